@@ -1,0 +1,1419 @@
+using Microsoft.Xna.Framework.Graphics;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Engine;
+using CardsCore;
+using Solitaire.Core;
+using Hud;
+using Core;
+using App;
+using App.Friends;
+
+namespace Screens
+{
+    /// <summary>
+    /// The game screen.
+    /// </summary>
+    public class GameScreen : GameWindowManager
+    {
+        #region Members
+
+        /// <summary>
+        /// The game.
+        /// </summary>
+        private GameSession2 session;
+
+        /// <summary>
+        /// The generator.
+        /// </summary>
+        private GenClass generator;
+
+        /// <summary>
+        /// The stored layout.
+        /// </summary>
+        private GenClass.GameState layoutState;
+
+        /// <summary>
+        /// The base width of the opacity bars.
+        /// </summary>
+        private float baseWidth;
+
+        /// <summary>
+        /// The viewport.
+        /// </summary>
+        private Microsoft.Xna.Framework.Graphics.Viewport viewport;
+
+        /// <summary>
+        /// The dialog deal number.
+        /// </summary>
+        private StringHolder dealNumberText;
+
+        /// <summary>
+        /// The area of the rules button.
+        /// </summary>
+        private Dimension? rulesButtonArea;
+
+        /// <summary>
+        /// The area of the stats button.
+        /// </summary>
+        private Dimension? statsButtonArea;
+
+        /// <summary>
+        /// True while the content check runs.
+        /// </summary>
+        public bool RefreshInProgress;
+
+        /// <summary>
+        /// The seed.
+        /// </summary>
+        private uint? currentSeed;
+
+        /// <summary>
+        /// The seed file content.
+        /// </summary>
+        private string seedFileContent;
+
+        /// <summary>
+        /// The source of the stored layout.
+        /// </summary>
+        private sbyte layoutSource;
+
+        /// <summary>
+        /// The file name of the stored layout.
+        /// </summary>
+        private string layoutFileName;
+
+        /// <summary>
+        /// The autoplay levels offered.
+        /// </summary>
+        private sbyte[/*4*/] autoplayLevels = new sbyte[4];
+
+        #endregion
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GameScreen"/> class.
+        /// </summary>
+        public GameScreen(GameSession2 owner, MessageWindowManager parent, ScreenHost data) : base(parent, data)
+        {
+            session = owner;
+            Log2.Assert(session != null, "No game.");
+            generator = session.GetGameRules();
+            Log2.Assert(generator != null, "No gen.");
+        }
+
+        #endregion
+        #region Methods
+
+        /// <summary>
+        /// The method enables the mode.
+        /// </summary>
+        public override void ApplyData(object data = null)
+        {
+            if (tempBackground != null) tempBackground.ap();
+            if (PlatformDetector.IsPhoneOrTablet() && mainBackground != null) mainBackground.ap();
+            // baseWidth must be read before ApplyLayoutSizes, which scales both bars from it.
+            baseWidth = skillButton.v();
+            ApplyLayoutSizes();
+            ResetViewport();
+            generator.ConfigureLighting();
+            //
+            // Board
+            session.GetEffects().A(10, session.d(false).c().g());
+            session.F(false);
+            if (!PlatformDetector.IsPhoneOrTablet()) SelectLayout();
+            //
+            // Autoplay data activate.
+            ComputeAutoplayAvailability();
+            UpdateAutoplayMenu();
+            //
+            // HELP
+            if (PlatformDetector.IsPhoneOrTablet()
+                && rulesButton != null && statsButton != null)
+            {
+                rulesButtonArea = rulesButton.t();
+                statsButtonArea = statsButton.t();
+                if (session.GetInteraction().A(true) == true)
+                {
+                    UpdateHelpPanels(0);
+                }
+                else
+                {
+                    UpdateHelpPanels(null);
+                }
+            }
+            //
+            // NEW GAME.
+            if (gameNumValue != null)
+            {
+                GenClass.GenFilePath seedFile = generator.GetFilePath(GenClass.DealPhase.Seed, false);
+                if ((seedFile != null)
+                    && (StringExtensions.IsNotNullOrEmpty(seedFile.Text))
+                    && (DataFile.FileExists(seedFile.Tag, seedFile.Text, false) == true))
+                {
+                    // The seed file is reread only when its path differs from the one cached. The
+                    // same path reuses currentSeed without reading the file.
+                    if (StringExtensions.EqualsNullSafe(seedFileContent, seedFile.Text) == false)
+                    {
+                        currentSeed = null;
+                        seedFileContent = null;
+                        GenClass.GameState savedState = generator.ReadGameFile(seedFile, false,
+                            null, false, out bool loaded);
+                        if ((loaded == true) && (savedState != null))
+                        {
+                            // A number is shown only for games started from an explicit seed.
+                            // Otherwise the field is cleared.
+                            if (savedState.vars.GameStartedWithSeed == true)
+                            {
+                                currentSeed = savedState.vars.ShuffleSeed;
+                            }
+                            else //
+                            {
+                                currentSeed = null;
+                            }
+                            seedFileContent = seedFile.Text;
+                        }
+                    }
+                }
+                else
+                {
+                    currentSeed = null;
+                    seedFileContent = null;
+                }
+                //
+                // Set the text.
+                if (currentSeed.HasValue == true)
+                {
+                    gameNumValue.A(currentSeed.Value.ToString());
+                }
+                else //
+                {
+                    gameNumValue.B("");
+                }
+            }
+            //
+            // RENDERING
+            session.d(false).c().b();
+            //
+            if (session.d(false).c().t())
+            {
+                Control target = renderBackground;
+                if (PlatformDetector.IsPhoneOrTablet())
+                {
+                    target = mainBackground;
+                }
+                ComputeViewport(session, target, ref viewport);
+            }
+            //
+            if (PlatformDetector.IsPhoneActive())
+            {
+                if (device.IsLandscapeNow())
+                {
+                    List<Control> controls = new List<Control>();
+                    controls.Add(rulesButton);
+                    controls.Add(statsButton);
+                    controls.Add(scoresButton);
+                    Control.A(controls);
+                }
+                else
+                {
+                    List<Control> controls = new List<Control>();
+                    controls.Add(statsButton);
+                    controls.Add(rulesButton);
+                    Control.A(controls);
+                }
+            }
+            //
+            // Done
+            ContentCheck02();
+        }
+
+        /// <summary>
+        /// Shifts the panels to the anchor.
+        /// </summary>
+        /// <param name='anchor'>
+        /// Anchor: the control to align to.
+        /// </param>
+        /// <param name='amount'>
+        /// Amount: the padding.
+        /// </param>
+        internal void ResizeWidgets(Control anchor, float amount)
+        {
+            //
+            // Check.
+            renderBackground.aB();
+            background.aC();
+            float height = (bottomBackground.aB() - renderBackground.aC());
+            // shiftUp moves every panel from background up to the anchor's top plus padding. The
+            // chain stops at the panel after autoplayInfoButton.
+            float shiftUp = (background.aB() - (anchor.aB() + amount));
+            //
+            // Shift panels.
+            Control current = background;
+            //
+            while ((current != null)
+                    && (current != autoplayInfoButton.BL()))
+            {
+                current.E(current.Z() - shiftUp);
+                current = current.BL();
+            }
+            //
+            // Shift under panels.
+            float shiftDown = ((anchor.aC() - amount) - bottomBackground.aC());
+            //
+            // Shift panels.
+            current = bottomBackground;
+            //
+            while ((current != null)
+                    && (current != autoplayInfoButton.BL()))
+            {
+                current.E(current.Z() + shiftDown);
+                current = current.BL();
+            }
+            //
+            // Adjust the size of the grand parent.
+            renderBackground.s(bottomBackground.aB() - height);
+            renderBackground.d(bottomBackground.y());
+            renderBackground.e(bottomBackground.z());
+        }
+
+        /// <summary>
+        /// Handles a clicked control.
+        /// </summary>
+        /// <returns>
+        /// true: handled.
+        /// </returns>
+        /// <param name='source'>
+        /// Source: the button.
+        /// </param>
+        /// <param name='value'>
+        /// Value: the event.
+        /// </param>
+        public override bool Dispatch(Control source, Control.ControlEvent value)
+        {
+            if (source == autoplayButton)
+            {
+                SetAutoplayLevel();
+            }
+            //
+            else if (source == autoplayInfoButton)
+            {
+                ShowAutoplayMenu();
+            }
+            else if (source == gameNumValue)
+            {
+                ShowNewDealDialog();
+            }
+            else if (source == rulesButton)
+            {
+                if (PlatformDetector.IsPhoneOrTablet())
+                {
+                    ShowRules();
+                }
+            }
+            else if (source == scoresButton)
+            {
+                if (PlatformDetector.IsPhoneOrTablet())
+                {
+                    ShowAutoplayInfo();
+                }
+            }
+            else if (source == statsButton)
+            {
+                if (PlatformDetector.IsPhoneOrTablet())
+                {
+                    ShowTutorial();
+                }
+            }
+            else //
+            {
+                return false;
+            }
+            //
+            return true;
+        }
+
+        /// <summary>
+        /// Sets the deck buttons and the opacity bars.
+        /// </summary>
+        public void ApplyLayoutSizes()
+        {
+            //
+            // Deck buttons.
+            GenClass.FullGameInfo info = generator.games[generator.variant];
+            deck1Button.B(info.FanCount >= 1);
+            deck2Button.B(info.FanCount >= 2);
+            deck3Button.B(info.FanCount >= 3);
+            //
+            // Opacity.
+            Dimension dm = difficultyButton.t();
+            // The bar width is the percentage of baseWidth left after the foundations: 101 minus
+            // FoundationCount. For example, 8 foundations and baseWidth 200 give 186. Widths of 1
+            // or less are set to 1 so the bar stays visible.
+            dm.W = (baseWidth * (101f - info.FoundationCount) / 100f);
+            if (dm.W <= 1f)
+                dm.W = 1f;
+            difficultyButton.a(in dm);
+            dm = skillButton.t();
+            // For example, 5 reserves with baseWidth 200 give a width of 10.
+            dm.W = (baseWidth * info.ReserveCount / 100f);
+            if (dm.W <= 1f)
+                dm.W = 1f;
+            skillButton.a(in dm);
+        }
+
+        /// <summary>
+        /// Stores the current board as the layout before the game.
+        /// </summary>
+        public void LoadLayout()
+        {
+            if (PlatformDetector.IsPhoneOrTablet() == true)
+            {
+                return;
+            }
+            //
+            // Check variable.
+            if (generator == null)
+            {
+                return;
+            }
+            //
+            // Check object
+            if (layoutState == null)
+            {
+                layoutState = new GenClass.GameState(session.g());
+            }
+            //
+            // Convert into data.
+            generator.CopyState(layoutState, in generator.Board, true, true);
+            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, true);
+            generator.WriteGameFile(file, generator.Board, false);
+        }
+
+        /// <summary>
+        /// Loads a stored layout and applies it.
+        /// </summary>
+        public void SelectLayout()
+        {
+            if (PlatformDetector.IsPhoneOrTablet() == true)
+            {
+                return;
+            }
+            //
+            // Check variable.
+            if (generator == null)
+            {
+                return;
+            }
+            //
+            generator.InitializeGames(true);
+            //
+            bool found = false;
+            //
+            // Get a fresh one.
+            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, false);
+            // A layout is reread from disk only when nothing is held, when it came from another
+            // source, or when the file name changed. Otherwise the cached state from this source
+            // is reused without touching the file.
+            if ((layoutState == null) || (layoutSource != 1) || !StringExtensions.EqualsNullSafe(file.Text, layoutFileName))
+            {
+                if (DataFile.FileExists(file.Text, false) == true)
+                {
+                    bool loaded;
+                    layoutState = generator.ReadGameFile(file, false,
+                        null, true, out loaded);
+                    if (layoutState != null)
+                    {
+                        found = true;
+                        layoutFileName = file.Text;
+                        layoutSource = 1;
+                    }
+                    else //
+                    {
+                        // An unreadable before-game file is deleted so the next call does not keep
+                        // failing on it. An unreadable not-won file, below, is kept.
+                        DataFile.DeleteFile(file.Text, true);
+                    }
+                }
+            }
+            else if (layoutState != null)
+            {
+                found = true;
+            }
+            //
+            if (found == false)
+            {
+                // The fallback order is before-game, then not-won, then snapshot. Each later
+                // source is tried only when the earlier ones gave no layout.
+                file = generator.GetFilePath(GenClass.DealPhase.NotWon, false);
+                if ((layoutState == null) || (layoutSource != 2) || !StringExtensions.EqualsNullSafe(file.Text, layoutFileName))
+                {
+                    if (DataFile.FileExists(file.Text, false) == true)
+                    {
+                        bool loaded;
+                        layoutState = generator.ReadGameFile(file, false,
+                            null, true, out loaded);
+                        if (layoutState != null)
+                        {
+                            found = true;
+                            layoutFileName = file.Text;
+                            layoutSource = 2;
+                        }
+                    }
+                }
+                else if (layoutState != null)
+                {
+                    found = true;
+                }
+            }
+            //
+            if (found == false)
+            {
+                file = generator.GetFilePath(GenClass.DealPhase.Snapshot, false);
+                if ((layoutState == null) || (layoutSource != 3) || !StringExtensions.EqualsNullSafe(file.Text, layoutFileName))
+                {
+                    if (DataFile.FileExists(file.Text, false) == true)
+                    {
+                        bool loaded;
+                        layoutState = generator.ReadGameFile(file, false,
+                            null, true, out loaded);
+                        if (layoutState != null)
+                        {
+                            found = true;
+                            layoutFileName = file.Text;
+                            layoutSource = 3;
+                        }
+                        else //
+                        {
+                            DataFile.DeleteFile(file.Text, true);
+                        }
+                    }
+                }
+                else if (layoutState != null)
+                {
+                    found = true;
+                }
+            }
+            //
+            if ((found == true) && (IsLayoutValid() == false))
+            {
+                found = false;
+                //
+                file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, false);
+                if (DataFile.FileExists(file.Text, false) == true)
+                {
+                    DataFile.DeleteFile(file.Text, true);
+                }
+                file = generator.GetFilePath(GenClass.DealPhase.Snapshot, false);
+                if (DataFile.FileExists(file.Text, false) == true)
+                {
+                    DataFile.DeleteFile(file.Text, true);
+                }
+                //
+                layoutFileName = null;
+                layoutSource = 0;
+            }
+            //
+            // Done.
+            if (found == true)
+            {
+                ApplyLayoutToGroups();
+                return;
+            }
+            // When no usable layout is found, the state is cleared, so GetController draws
+            // nothing.
+            layoutState = null;
+        }
+
+        /// <summary>
+        /// Checks the pile counts of the stored layout.
+        /// </summary>
+        /// <returns>
+        /// True: good.
+        /// </returns>
+        public bool IsLayoutValid()
+        {
+            if (PlatformDetector.IsPhoneOrTablet() == true)
+            {
+                Log2.Error("Should not be called.");
+                return false;
+            }
+            //
+            // Check variable.
+            if (generator == null || layoutState == null)
+            {
+                return false;
+            }
+            //
+            if ((layoutState.reserves.A() < 0)
+                || (layoutState.reserves.A() > 28)
+                || (layoutState.cells.A() < 0)
+                || (layoutState.cells.A() > 11)
+                || (layoutState.foundations.A() < 0)
+                || (layoutState.foundations.A() > 12)
+                || (layoutState.fans.A() < 0)
+                || (layoutState.fans.A() > 64)
+                || (layoutState.tableaus.A() < 0)
+                || (layoutState.tableaus.A() > 52)
+                 )
+            {
+                return false;
+            }
+            //
+            return true;
+        }
+
+        /// <summary>
+        /// Puts the stored layout into the card loader.
+        /// </summary>
+        public void ApplyLayoutToGroups()
+        {
+            if (PlatformDetector.IsPhoneOrTablet() == true)
+            {
+                Log2.Error("Should not be called.");
+                return;
+            }
+            //
+            // Check variable.
+            if (generator == null)
+            {
+                return;
+            }
+            //
+            // Our job.
+            if (layoutState == null)
+            {
+                Log2.Error("No layout gen.");
+                return;
+            }
+            //
+            // Clear all.
+            layoutState.ruleSet.SpaceModel = null;
+            layoutState.rules.SpaceModel = null;
+            for (int i = 0; i < layoutState.reserves.A(); i++)
+            {
+                layoutState.reserves.a(i).SpaceModel = null;
+            }
+            for (int i = 0; i < layoutState.cells.A(); i++)
+            {
+                layoutState.cells.a(i).SpaceModel = null;
+            }
+            for (int i = 0; i < layoutState.foundations.A(); i++)
+            {
+                layoutState.foundations.a(i).SpaceModel = null;
+            }
+            for (int i = 0; i < layoutState.fans.A(); i++)
+            {
+                layoutState.fans.a(i).SpaceModel = null;
+            }
+            for (int i = 0; i < layoutState.tableaus.A(); i++)
+            {
+                layoutState.tableaus.a(i).SpaceModel = null;
+            }
+            //
+            // Space
+            session.GetCardLoader().A((short)layoutState.vars.FoundationRank, (short)10);
+            session.GetCardLoader().A((short)layoutState.vars.TableauSpaceRank, (short)200);
+            session.GetCardLoader().A(layoutState.vars.FanSpaceRank, (short)300);
+            session.GetCardLoader().A(layoutState.vars.DeckSpaceType);
+            if (layoutState.vars.ShowWaste == true)
+            {
+                session.GetCardLoader().A((short)(-1), (short)500);
+            }
+            //
+            // Put cards.
+            session.GetCardLoader().A((CardGroup)layoutState.ruleSet, false);
+            if (layoutState.vars.ShowWaste == true)
+            {
+                session.GetCardLoader().A((CardGroup)layoutState.rules, false);
+            }
+            for (int i = 0; i < layoutState.reserves.A(); i++)
+            {
+                session.GetCardLoader().A(layoutState.reserves.a(i), false);
+            }
+            for (int i = 0; i < layoutState.cells.A(); i++)
+            {
+                session.GetCardLoader().A(layoutState.cells.a(i), false);
+            }
+            for (int i = 0; i < layoutState.foundations.A(); i++)
+            {
+                session.GetCardLoader().A(layoutState.foundations.a(i), false);
+            }
+            for (int i = 0; i < layoutState.tableaus.A(); i++)
+            {
+                // Only tableaus whose UserData1 is positive are put into the card loader.
+                // GetController still draws all of them.
+                if (layoutState.tableaus.a(i).State.UserData1 > 0)
+                {
+                    session.GetCardLoader().A(layoutState.tableaus.a(i), false);
+                }
+            }
+            for (int i = 0; i < layoutState.fans.A(); i++)
+            {
+                session.GetCardLoader().A(layoutState.fans.a(i), false);
+            }
+        }
+
+        /// <summary>
+        /// Fills the autoplay button with the offered levels.
+        /// </summary>
+        public void UpdateAutoplayMenu()
+        {
+            if (autoplayButton == null || autoplayInfoButton == null)
+            {
+                return;
+            }
+            // autoplayLevels holds 0 or 1 per level, so the sum is the number of offered levels
+            // and equals the number of button positions.
+            int total = 0;
+            for (int i = 0; i < 4; i++)
+            {
+                total = total + autoplayLevels[i];
+            }
+            //
+            // Draw or not.
+            if (total > 0)
+            {
+                autoplayButton.BJ();
+                autoplayButton.a(total, new MessageWindowManager.AutoplayCallback(GetAutoplayLabel));
+                UserOptionsManager.GameOptions options = session.B(false).F().GameOptions;
+                int position = 0;
+                // A button position is the count of offered levels below the chosen level. For
+                // example, with levels {1,0,1,1} and AutoplayLevel 2, the position is 1. When the
+                // stored level is not offered, no position is selected.
+                for (int level = 0; level < 4; level++)
+                {
+                    if (options.AutoplayLevel == level)
+                    {
+                        autoplayButton.A(position, false);
+                    }
+                    position = position + autoplayLevels[level];
+                }
+            }
+            else //
+            {
+                autoplayButton.Bj();
+                autoplayButton.A(LanguageManager.FetchText("Game_AutoplayNotAvailable"));
+            }
+        }
+
+        /// <summary>
+        /// Gets the text of an autoplay button position.
+        /// </summary>
+        /// <returns>
+        /// The text.
+        /// </returns>
+        /// <param name='pos'>
+        /// Position.
+        /// </param>
+        /// <param name='source'>
+        /// Source: the button.
+        /// </param>
+        public string GetAutoplayLabel(int pos, Control source)
+        {
+            //
+            // Check if the level is matching the
+            // button position.
+            int position = 0;
+            //
+            for (int level = 0; level < 4; level++)
+            {
+                if ((pos == position)
+                    && (autoplayLevels[level] != 0))
+                {
+                    if (level == 0)
+                    {
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 0)?.A();
+                    }
+                    else if (level == 1)
+                    {
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 1)?.A();
+                    }
+                    else if (level == 2)
+                    {
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 2)?.A();
+                    }
+                    else if (level == 3)
+                    {
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 3)?.A();
+                    }
+                }
+                //
+                position = position + autoplayLevels[level];
+            }
+            //
+            return "Autoplay: ???";
+        }
+
+        /// <summary>
+        /// The method calls when button "Autoplay" was pressed.
+        /// </summary>
+        public void SetAutoplayLevel()
+        {
+            if (autoplayButton == null)
+            {
+                return;
+            }
+            //
+            UserOptionsManager.GameOptions options = session.B(false).F().GameOptions;
+            //
+            // Retrieve the new position from the button.
+            int selected = autoplayButton.bc();
+            //
+            // Check if the level is matching the
+            // button position.
+            int position = 0;
+            // This is the reverse of the menu mapping. A position that matches no offered level
+            // leaves the option unchanged.
+            for (sbyte level = 0; level < 4; level++)
+            {
+                if ((selected == position)
+                    && (autoplayLevels[level] != 0))
+                {
+                    options.AutoplayLevel = level;
+                    return;
+                }
+                //
+                position = position + autoplayLevels[level];
+            }
+        }
+
+        /// <summary>
+        /// The method call when button "Autoplay Option" was pressed.
+        /// </summary>
+        public void ShowAutoplayMenu()
+        {
+            Screen.A(LanguageManager.FetchText("Game_AutoplayLevels")?.A(),
+                LanguageManager.FetchText("GameAutoplayMessage1")?.A(),
+                new MessageWindowManager.PopupCallback(this.AutoplayNew));
+        }
+
+        /// <summary>
+        /// The Event "after Autoplay New"
+        /// </summary>
+        /// <param name='result'>
+        /// Result: the dialog result.
+        /// </param>
+        private void AutoplayNew(MessageWindowManager.PopupResult result)
+        {
+            Screen.A((string)null, LanguageManager.FetchText("GameAutoplayMessage2")?.A(),
+                new MessageWindowManager.PopupCallback(this.AutoplayNew2));
+        }
+
+        /// <summary>
+        /// The Event "after Autoplay New2"
+        /// </summary>
+        /// <param name='result'>
+        /// Result: the dialog result.
+        /// </param>
+        private void AutoplayNew2(MessageWindowManager.PopupResult result)
+        {
+            Screen.a((string)null, LanguageManager.FetchText("GameAutoplayMessage3")?.A());
+        }
+
+        /// <summary>
+        /// Computes the autoplay levels offered by the game.
+        /// </summary>
+        public void ComputeAutoplayAvailability()
+        {
+            GenClass.FullGameInfo info = generator.games[generator.variant];
+            for (int i = 0; i < 4; i++)
+            {
+                autoplayLevels[i] = 0;
+            }
+            //
+            // Check if any.
+            if (info.SuitFlags[0] == true)
+            {
+                if ((info.SuitFlags[1] && info.SuitFlags[2])
+                    || (info.SuitFlags[1] && info.SuitFlags[3])
+                    || (info.SuitFlags[2] && info.SuitFlags[3]))
+                {
+                    if (info.SuitFlags[1] == true)
+                    {
+                        autoplayLevels[1] = 1;
+                    }
+                    if (info.SuitFlags[2] == true)
+                    {
+                        autoplayLevels[2] = 1;
+                    }
+                    if (info.SuitFlags[3] == true)
+                    {
+                        autoplayLevels[3] = 1;
+                    }
+                }
+                else
+                {
+                    if (info.SuitFlags[1] == true)
+                    {
+                        autoplayLevels[1] = 1;
+                    }
+                    if (info.SuitFlags[2] == true)
+                    {
+                        autoplayLevels[2] = 1;
+                    }
+                    if (info.SuitFlags[3] == true)
+                    {
+                        autoplayLevels[3] = 1;
+                    }
+                    if ((autoplayLevels[1] + autoplayLevels[2] + autoplayLevels[3]) != 1)
+                    {
+                        Log2.Error("Autoplay problem");
+                    }
+                }
+                autoplayLevels[0] = 1;
+            }
+        }
+
+        /// <summary>
+        /// Switches to the next offered autoplay level.
+        /// </summary>
+        /// <returns>
+        /// True: yes.
+        /// </returns>
+        /// <param name='msg'>
+        /// Message.
+        /// </param>
+        public bool TryChangeAutoplay(out string msg)
+        {
+            int total = 0;
+            msg = null;
+            //
+            for (int i = 0; i < 4; i++)
+            {
+                total = total + autoplayLevels[i];
+            }
+            if (total == 0)
+            {
+                // Not good
+                msg = LanguageManager.FetchText("Game_AutoplayNotAvailable2")?.A();
+                return false;
+            }
+            //
+            UserOptionsManager.GameOptions options = session.B(false).F().GameOptions;
+            //
+            // Find the level after the current one.
+            sbyte current = -1;
+            sbyte next = -1;
+            // The search takes the first offered level after the current one. When the current
+            // level is the last offered or is not offered at all, the loop below wraps to the
+            // lowest offered level, which may be the current level itself.
+            for (sbyte level = 0; level < 4; level++)
+            {
+                if (options.AutoplayLevel == level)
+                {
+                    current = level;
+                }
+                else if (current >= 0 && next < 0)
+                {
+                    if (autoplayLevels[level] != 0)
+                    {
+                        next = level;
+                    }
+                }
+            }
+            //
+            // Prefer anything else.
+            if (next < 0)
+            {
+                for (sbyte level = 0; level < 4; level++)
+                {
+                    if (autoplayLevels[level] != 0)
+                    {
+                        next = level;
+                        // Setting level to 4 ends the loop after the first hit, so the lowest
+                        // offered level is chosen.
+                        level = 4;
+                    }
+                }
+            }
+            if (next < 0)
+            {
+                msg = "Internal error changing autoplay options";
+                return false;
+            }
+            //
+            if (next == 0)
+            {
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 0)?.A();
+            }
+            if (next == 1)
+            {
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 1)?.A();
+            }
+            if (next == 2)
+            {
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 2)?.A();
+            }
+            if (next == 3)
+            {
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 3)?.A();
+            }
+            options.AutoplayLevel = next;
+            return true;
+        }
+
+        /// <summary>
+        /// Asks for a new deal number.
+        /// </summary>
+        public void ShowNewDealDialog()
+        {
+            uint? seed = generator.GetShuffleSeed(true);
+            //
+            if (seed.HasValue && seed.Value > 0)
+            {
+                dealNumberText = new StringHolder(seed.Value.ToString());
+            }
+            else //
+            {
+                dealNumberText = new StringHolder("");
+            }
+            //
+            Screen.A((string)null, LanguageManager.FetchText("Game_EnterNewDealNumber")?.A(),
+                dealNumberText,
+                new MessageWindowManager.PopupCallback(this.ConfirmDealNumber),
+                10, (MessageWindowManager.TextValidator)null,
+                Control.ControlKind2.Number, null);
+        }
+
+        /// <summary>
+        /// Checks the entered deal number.
+        /// </summary>
+        /// <param name='result'>
+        /// Result.
+        /// </param>
+        public void ConfirmDealNumber(MessageWindowManager.PopupResult result)
+        {
+            if (result != MessageWindowManager.PopupResult.Confirmed)
+            {
+                return;
+            }
+            // The deal number must be 1 to 10 digits with no sign or spaces. This matches the
+            // 10-character limit of the dialog. TryParse still rejects values above uint.MaxValue,
+            // such as 9999999999.
+            int length = dealNumberText.A().Length;
+            //
+            if (length < 1 || length > 10)
+            {
+                return;
+            }
+            //
+            // Check each digit
+            for (int i = 0; i < length; i++)
+            {
+                if ((dealNumberText.A()[i] < '0')
+                    || (dealNumberText.A()[i] > '9'))
+                {
+                    return;
+                }
+            }
+            //
+            // Check number
+            uint number;
+            if (uint.TryParse(dealNumberText.A(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite,
+                    CultureInfo.InvariantCulture, out number) == false)
+            {
+                return;
+            }
+            // Zero is refused, and ShowNewDealDialog also shows an empty field for a seed of 0.
+            if (number == 0)
+            {
+                return;
+            }
+
+            Screen.A((string)null, LanguageManager.FetchText("Game_GameNumberNote")?.A(),
+                new MessageWindowManager.PopupCallback(this.ApplyDealNumber));
+        }
+
+        /// <summary>
+        /// Starts the deal with the entered number.
+        /// </summary>
+        /// <param name='result'>
+        /// Result.
+        /// </param>
+        public void ApplyDealNumber(MessageWindowManager.PopupResult result)
+        {
+            //
+            // Check number
+            uint number;
+            // The text is parsed again because this runs as a later popup callback. The digit and
+            // length checks from ConfirmDealNumber are not repeated here.
+            if (uint.TryParse(dealNumberText.A(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite,
+                    CultureInfo.InvariantCulture, out number) == false)
+            {
+                return;
+            }
+            if (number == 0)
+            {
+                return;
+            }
+            session.d(false).c().A(number);
+        }
+
+        /// <summary>
+        /// Shows the help screen.
+        /// </summary>
+        public void ShowRules()
+        {
+            Screen.A(MainMenuScreen2.HelpScreen, (object)null);
+        }
+
+        /// <summary>
+        /// Shows the scores screen.
+        /// </summary>
+        public void ShowAutoplayInfo()
+        {
+            Screen.A(MainMenuScreen2.ScoresScreen, (object)null);
+        }
+
+        /// <summary>
+        /// Shows the stats screen.
+        /// </summary>
+        public void ShowTutorial()
+        {
+            Screen.A(MainMenuScreen2.StatsScreen, (object)null);
+        }
+
+        /// <summary>
+        /// Recomputes the viewport while the main screen is shown.
+        /// </summary>
+        public void ResetViewport()
+        {
+            if (!PlatformDetector.IsPhoneOrTablet())
+            {
+                // On desktop, the viewport is recomputed only while the main screen is open.
+                // Otherwise the previous value is kept.
+                if (!Screen.IsOpen() || Screen.GetScreen() != MainMenuScreen2.MainScreen)
+                {
+                    return;
+                }
+                ComputeViewport(session, renderBackground, ref viewport);
+            }
+        }
+
+        /// <summary>
+        /// Computes the viewport inside a control.
+        /// </summary>
+        /// <param name='game'>
+        /// The game.
+        /// </param>
+        /// <param name='target'>
+        /// The control holding the viewport.
+        /// </param>
+        /// <param name='result'>
+        /// The viewport.
+        /// </param>
+        internal static void ComputeViewport(GameSession2 game, Control target, ref Microsoft.Xna.Framework.Graphics.Viewport result)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            GameLauncher launcher = game.e();
+            Dimension area = target.ai();
+            int left = (int)area.X;
+            int top = (int)area.Y;
+            int right = (int)area.Right;
+            int bottom = (int)area.Bottom;
+            int margin = 4;
+            result.X = left + margin;
+            result.Y = top + margin;
+            // The margin is taken off both sides, so the width shrinks by 8 units. For example, an
+            // area from 100 to 300 gives X = 104 and Width = 192, still in 640x480 layout units at
+            // this point.
+            result.Width = right - left - margin - margin;
+            result.Height = bottom - top - margin - margin;
+            // The X and Width values are scaled by the device width and the Y and Height values by
+            // the device height, so non-uniform aspect ratios stretch the viewport independently
+            // on each axis.
+            result.X *= launcher.ViewportManager.A().W;
+            result.Y *= launcher.ViewportManager.A().H;
+            result.Width *= launcher.ViewportManager.A().W;
+            result.Height *= launcher.ViewportManager.A().H;
+            // The layout units are converted to device pixels by multiplying first and then
+            // dividing by 640 and 480. Multiplying first keeps the integer division from
+            // truncating to 0. For example, X = 104 at a width of 1280 gives 104 * 1280 / 640 =
+            // 208.
+            result.X /= 640;
+            result.Y /= 480;
+            result.Width /= 640;
+            result.Height /= 480;
+            result.MinDepth = 0f;
+            result.MaxDepth = 1f;
+        }
+
+        /// <summary>
+        /// Updates the screen.
+        /// </summary>
+        public override void Update()
+        {
+
+        }
+
+        /// <summary>
+        /// Sets the help panels.
+        /// </summary>
+        /// <param name='k'>
+        /// No value: in game.
+        /// </param>
+        private void UpdateHelpPanels(System.Nullable<int> k)
+        {
+            //
+            // In game
+            if (k.HasValue == false)
+            {
+                rulesButton.C("InGame_Rules");
+            }
+            //
+            // Help mode/tutorial.
+            else //
+            {
+                rulesButton.C("Help_Tutorial");
+            }
+            //
+            if (PlatformDetector.IsPhoneActive() && device.IsPortraitNow()
+                && (rulesButton != null) && (statsButton != null)
+                && rulesButtonArea.HasValue && statsButtonArea.HasValue)
+            {
+                if (k.HasValue == false)
+                {
+                    Dimension area = rulesButtonArea.Value;
+                    rulesButton.a(in area);
+                    area = statsButtonArea.Value;
+                    statsButton.a(in area);
+                }
+                else //
+                {
+                    // In help mode, stats narrows by 20 and rules grows 20 to the left, so their
+                    // combined span is unchanged. With no value given, the saved areas are
+                    // restored.
+                    statsButton.c(statsButtonArea.Value.W - 20f);
+                    rulesButton.b(rulesButtonArea.Value.X - 20f);
+                    rulesButton.c(rulesButtonArea.Value.W + 20f);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Draws the board when the screen is rendered.
+        /// </summary>
+        public override void HandleEvent(ScreenView view)
+        {
+            if (view != ScreenView.Render)
+            {
+                return;
+            }
+            //
+            if (PlatformDetector.IsPhoneOrTablet() == true)
+            {
+                return;
+            }
+            //
+            device.SceneRenderer.A(in viewport);
+            session.GetGraphics().A(true);
+            DrawX();
+            session.GetGraphics().C();
+            device.SceneRenderer.ar();
+            if (autoplayButton != null
+                && Screen.IsOpen() == true && Screen.IsPopupOn() == false
+                && autoplayButton.be() == true)
+            {
+                // The scissor or renderer state is saved and restored around drawing the button on
+                // top of the board, but only when the button is open and no popup is showing.
+                bool restore = device.SceneRenderer.G(true);
+                device.SceneRenderer.k();
+                autoplayButton.BH();
+                device.SceneRenderer.L();
+                if (restore == true)
+                {
+                    device.SceneRenderer.ak();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The method performs the work of "Draw X".
+        /// </summary>
+        private void DrawX()
+        {
+            if (PlatformDetector.IsPhoneOrTablet() == false)
+            {
+                GetController(false);
+            }
+        }
+
+        /// <summary>
+        /// Draws the cards of the stored layout.
+        /// </summary>
+        /// <param name='force'>
+        /// Not used.
+        /// </param>
+        internal void GetController(bool force)
+        {
+            if ((generator == null) || (layoutState == null))
+            {
+                return;
+            }
+            // The calls to aI and ai bracket the drawing only when aSG exists and k() holds. Both
+            // checks use the same condition, so they stay paired.
+            if (session.d(false).c().aSG != null && session.d(false).c().aSG.k())
+            {
+                session.g().aI();
+            }
+            session.g().aj();
+            if (layoutState.vars.ShowDeck)
+            {
+                session.g().A((CardGroup)layoutState.ruleSet);
+            }
+            if (layoutState.vars.ShowWaste)
+            {
+                session.g().A((CardGroup)layoutState.rules);
+            }
+            int i = 0;
+            for (; i < layoutState.cells.A(); i++)
+            {
+                session.g().A(layoutState.cells.a(i));
+            }
+            i = 0;
+            for (; i < layoutState.foundations.A(); i++)
+            {
+                session.g().A(layoutState.foundations.a(i));
+            }
+            i = 0;
+            for (; i < layoutState.fans.A(); i++)
+            {
+                session.g().A(layoutState.fans.a(i));
+            }
+            i = 0;
+            for (; i < layoutState.tableaus.A(); i++)
+            {
+                session.g().A(layoutState.tableaus.a(i));
+            }
+            // Reserves are drawn only when ShowReserve is positive. The deck and the waste follow
+            // their own flags.
+            if (layoutState.vars.ShowReserve > 0)
+            {
+                i = 0;
+                for (; i < layoutState.reserves.A(); i++)
+                {
+                    session.g().A(layoutState.reserves.a(i));
+                }
+            }
+            session.g().aK();
+            if (session.d(false).c().aSG != null && session.d(false).c().aSG.k())
+            {
+                session.g().ai();
+            }
+        }
+
+        /// <summary>
+        /// Checks the stored files and rebuilds the snapshot if needed.
+        /// </summary>
+        private void ContentCheck02()
+        {
+            if (PlatformDetector.IsPhoneOrTablet() == true)
+            {
+                return;
+            }
+            // This guard stops a nested call, for example one from the draw passes or ReturnToMenu
+            // below, from starting a second rebuild.
+            if (RefreshInProgress == true)
+            {
+                return;
+            }
+            RefreshInProgress = true;
+            //
+            GenClass.GenFilePath file = generator.GetFilePath
+                (GenClass.DealPhase.NotWon, false);
+            // A valid not-won file, or an existing valid snapshot, means nothing needs rebuilding.
+            // Each early return clears the in-progress flag.
+            if (generator.ValidateSaveFile(file.Text) == true)
+            {
+                RefreshInProgress = false;
+                return;
+            }
+            Log2.Error("Content file not ok: " + file);
+            file = generator.GetFilePath
+                (GenClass.DealPhase.Snapshot, false);
+            if (DataFile.FileExists(file.Text, false) == true)
+            {
+                if (generator.ValidateSaveFile(file.Text) == true)
+                {
+                    RefreshInProgress = false;
+                    return;
+                }
+                Log2.NoteWarning("Layout not ok: " + file);
+                DataFile.DeleteFile(file.Text, true);
+            }
+            //
+            // For first people.
+            if (Screen.IsOpen() == true && Screen.IsPopupOn() == false)
+            {
+                Screen.b((string)null, LanguageManager.FetchText("Game_PreparingSnapshot")?.A());
+                // Draw passes run while the popup is shown so the message is actually displayed
+                // before the blocking work below.
+                device.RunDrawPasses();
+                Screen.EndPopup();
+            }
+            //
+            // Preparations
+            int firstCard = session.d(false).c().aru.bL();
+            int scrollShift = (int)session.d(false).c().aru.bn();
+            session.d(false).c().A(generator.variant, false, 1u);
+
+            // Pending moves are finished for at most 2 seconds. If animations are still running
+            // after that, they are stopped so the screen does not hang.
+            DateTime deadline = DateTime.Now.AddSeconds(2);
+            int measure = device.BeginTimeMeasure();
+            while (session.GetGestures().d() == true
+                && DateTime.Now < deadline)
+            {
+                generator.FinishMove();
+                device.EndTimeMeasure(measure);
+            }
+            device.StopTimeMeasure(measure);
+            if (DateTime.Now >= deadline)
+            {
+                Log2.Error("Warning: animations not completed");
+                session.GetGestures().C();
+            }
+            session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Reset);
+            session.d(false).c().aru.A(firstCard, 1, 0);
+            session.d(false).c().aru.m(scrollShift);
+            //
+            // Store the snapshot.
+            GenClass.GenFilePath snapshot = generator.GetFilePath(GenClass.DealPhase.Snapshot, true);
+            file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, false);
+            // The snapshot is copied from the before-game file only when that file exists.
+            // Otherwise no snapshot is written.
+            if (DataFile.FileExists(file.Text, false) == true)
+            {
+                DataFile.CopyFile(file.Text, snapshot.Text, false);
+            }
+            session.d(false).c().N();
+            //
+            // Ok
+            RefreshInProgress = false;
+        }
+
+        /// <summary>
+        /// Clears the stored layout and seed.
+        /// </summary>
+        public void ResetGameState()
+        {
+            // ClearState runs only when both objects exist. The cached source, file name and seed
+            // are reset in every case, so the next SelectLayout and ApplyData reread from disk.
+            if (layoutState != null && generator != null)
+            {
+                generator.ClearState(layoutState);
+            }
+            layoutState = null;
+            layoutSource = 0;
+            layoutFileName = null;
+            currentSeed = null;
+            seedFileContent = null;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,2191 @@
+using System;
+using System.Collections.Generic;
+using App;
+using App.Friends;
+using Core;
+using Engine;
+using Hud;
+using Solitaire.Core;
+namespace Screens
+{
+	public class MainMenuScreen : App.Friends.MainMenuScreen
+	{
+		public enum ButtonCommand
+		{
+			None,
+			StartGame,
+			ContinueGame,
+			ShowProfile,
+			ShowOptions,
+			ShowMoreMenu,
+			GoOnline,
+			Exit
+		}
+		private enum PanelKind
+		{
+			First,
+			Second,
+			Third,
+			Fourth
+		}
+		private class ButtonLayout
+		{
+			public Control Button;
+			public TextRenderer.VerticalAlignment Alignment;
+			public float Scale;
+		}
+		private class TipEntry
+		{
+			public LocalizedText Title;
+			public LocalizedText Body;
+			public TipEntry (string titleKey, string bodyKey)
+			{
+				Title = LanguageManager.FetchText (titleKey);
+				Body = LanguageManager.FetchText (bodyKey);
+			}
+		}
+		private readonly float[] badgeWidths = new float[] {
+			40f,
+			90f,
+			60f,
+			60f,
+			50f
+		};
+		private readonly float[] badgeHeights = new float[] {
+			30f,
+			50f,
+			70f,
+			35f,
+			50f
+		};
+		private readonly float[] badgeWidthDivisors = new float[] {
+			1.5f,
+			1.2f,
+			1.2f,
+			1.2f,
+			1.5f
+		};
+		private readonly float[] badgeHeightDivisors = new float[] {
+			2.5f,
+			2.5f,
+			3.2f,
+			2.5f,
+			2.5f
+		};
+		private const float StepFactor = 15f;
+		private GameSession2 session;
+		private GenClass rules;
+		private int gamesPanelScroll;
+		private PictureManager newBadge;
+		private DesktopHelper.SineWave startPulse;
+		private bool firstGameNoted;
+		private bool dlcEntryShown;
+		private bool otherGamesShown;
+		private MainMenuScreen.ButtonCommand pendingCommand;
+		private bool shareOfferShown;
+		private bool recommendSent;
+		private Nullable<Dimension> stripBounds;
+		private GameAdCarousel gameAds;
+		private Nullable<DateTime> delayedActionTime;
+		private bool consoleMode;
+		private bool promptsShown;
+		private string lastRightButtonName;
+		private float gamesPanelTop;
+		private bool continueWasVisible;
+		private bool moreMenuOpen;
+		private List<MainMenuScreen.TipEntry> tips;
+		/// <summary>
+		/// Banner animation state is static, so it survives new menu instances and is shared by
+		/// every caller of AnimateBanner.
+		/// </summary>
+		private static float[] bannerSamples = new float[2];
+		private static float bannerPhase = 3.14159274f;
+		private static int bannerSide = 0;
+		private static int bannerShownSide = -1;
+		private static bool bannerFirstTime = true;
+		public MainMenuScreen (GameSession2 session, MessageWindowManager screens, ScreenHost host) : base (screens, host)
+		{
+			this.session = session;
+			this.rules = this.session.GetGameRules ();
+			Log2.Assert (this.rules != null, "No gen.");
+			this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+			this.gamesPanelScroll = -1;
+			this.firstGameNoted = false;
+		}
+		public override void ApplyData (object data)
+		{
+			this.rules = this.session.GetGameRules ();
+			Log2.Assert (this.rules != null, "No genp.");
+			// An out-of-range variant is reset to the first game before anything reads it.
+			if (this.rules.variant < 0 || this.rules.variant >= this.rules.GameCount) {
+				this.rules.SelectCode (0);
+			}
+			this.consoleMode = (PlatformDetector.IsDesktopOrUnset () && !this.session.bwg (false).Misc.UseLegacyInterface);
+			this.session.GetInputDevices ()?.SetSuspended (this.session.bwg (false).Misc.HideInterfaceIcons);
+			this.UpdateShareButtonDate ();
+			bool unlocked = false;
+			// The bonus game unlocks only after a recommend was sent from this menu and at least
+			// two contacts are verified. The game list is then rebuilt so the new game appears.
+			if (this.recommendSent && !(bool)this.session.C (false).AlgerianPatienceUnlocked) {
+				if (new ContactManager (this.LayoutInfo, this.session.e ().aLI).CountVerified () >= 2) {
+					unlocked = true;
+					this.session.C (false).AlgerianPatienceUnlocked = (BoolOneByte)true;
+					this.rules.BuildGameList2 ();
+				}
+			}
+			this.OnUpdateLayout ();
+			this.OnDeactivate ();
+			this.GetController (true);
+			if (unlocked) {
+				// Any open popup is closed first so the unlock message is not hidden behind it.
+				if (this.Screen.IsPopupOn ()) {
+					this.Screen.EndPopup ();
+				}
+				this.Screen.B ("Algerian patience has been unlocked!");
+			}
+			// The flag is set before the popup is shown, so the native-or-English question is
+			// asked only once, even if it is dismissed.
+			if (!this.session.bwg (false).Misc.ShowedGameNamesNativeOrEnglishPopup && !LanguageManager.IsEnglish () && !this.Screen.IsPopupOn ()) {
+				this.session.bwg (false).Misc.ShowedGameNamesNativeOrEnglishPopup = true;
+				string text = LanguageManager.FormatToken ("General_GameNamesMsg", LanguageManager.GetCurrentLanguageDisplayName ());
+				if (StringExtensions.IsNotNullOrEmpty (text)) {
+					// A trailing full stop is swapped for a colon because the message is followed
+					// by the two language choices.
+					if (text.EndsWith (".")) {
+						text = text.Substring (0, text.Length - 1) + ":";
+					}
+					this.Screen.A (LanguageManager.GetCurrentLanguageDisplayName (), LanguageManager.FetchTextOrDefault ("General_EnglishLanguage", "English", false)?.GetKey ());
+					this.Screen.b ((string)null, text, new MessageWindowManager.PopupCallback (this.OnGameNamesChoice));
+				}
+			}
+			if (this.DemoTimeLabel != null) {
+				this.DemoTimeLabel.ap ();
+			}
+			// When this check holds, initial focus goes to Continue if it is showing, otherwise to
+			// New Game.
+			if (this.Screen.Clear ()) {
+				if (this.ContinueGameButton.k ()) {
+					this.ContinueGameButton.aR ();
+					return;
+				}
+				this.NewGameButton.aR ();
+			}
+		}
+		public void GetController (bool reload)
+		{
+			this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+			this.session.g ().ai ();
+			if (this.BonusNoteLabel != null && this.BonusInfoButton != null && this.BonusMarker != null) {
+				this.BonusNoteLabel.ap ();
+				this.BonusInfoButton.ap ();
+				this.BonusMarker.ap ();
+				if (this.BonusBackground != null) {
+					this.BonusBackground.ap ();
+				}
+			}
+			if (this.ChallengeButton != null) {
+				this.ChallengeButton.ap ();
+			}
+			if (this.CompeteButton != null) {
+				this.CompeteButton.ap ();
+			}
+			if (this.OcmButton != null) {
+				this.OcmButton.ap ();
+				this.OtherGamesButton.C ("Main_OtherGames");
+			}
+			this.LayoutInfo.SetWindowTitle (GameInfo.LocalizedTitle ());
+			if (this.TabButton != null) {
+				if (this.TabButton != null) {
+					this.TabButton.ap ();
+				}
+				if (this.GamesFavsButton != null) {
+					this.GamesFavsButton.ap ();
+				}
+				if (this.FavsAddRemoveButton != null) {
+					this.FavsAddRemoveButton.ap ();
+				}
+			}
+			this.DebugButton?.ap ();
+			this.RefreshGamesPanel ();
+			if (!this.IsOffline (true)) {
+				this.RefreshGameNames (reload);
+			}
+			this.RefreshNewBadge ();
+			MainMenuScreen.LayoutButtonStrip (this.session, this.TextPicture, reload, ref this.stripBounds);
+			if (this.GamesFavsButton != null && this.GamesButton != null) {
+				Dimension gamesBounds = this.GamesButton.t ();
+				this.GamesFavsButton.a (in gamesBounds);
+				this.GamesFavsButton.CG ();
+			}
+			if (this.TypeButton != null) {
+				this.TypeButton.a (4, "Main_TypeList");
+				this.TypeButton.A<sbyte> (this.session.bwg (false).Menus.McType, new Control.IndexChangedCallback (this.OnTypeChanged), false);
+			}
+			if (this.PlayerChangeButton != null) {
+				// On narrow layouts and web builds the button shows only the player name, without
+				// the label text.
+				if ((PlatformDetector.IsTabletActive () && this.LayoutInfo.IsPortraitNow () && this.DlcButton != null) || (PlatformDetector.IsPhoneActive () && this.LayoutInfo.IsPortraitNow ()) || PlatformDetector.IsWebHosted ()) {
+					this.PlayerChangeButton.A (this.session.a (false).A (true));
+					this.PlayerChangeButton.b ((string)null);
+				} else {
+					string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.a (false).A (true));
+					this.PlayerChangeButton.A (text);
+					this.PlayerChangeButton.b ((string)null);
+				}
+			}
+			this.dlcEntryShown = true;
+			// Web builds hide Other Games and leave it out of the more menu.
+			if (PlatformDetector.IsWebHosted ()) {
+				this.otherGamesShown = false;
+				if (this.OtherGamesButton != null) {
+					this.OtherGamesButton.ap ();
+				}
+				if (!PlatformDetector.IsDesktopOrUnset ()) {
+					Log2.Error ("Buttons not updated for hiding other games button.");
+				}
+			} else {
+				this.otherGamesShown = true;
+			}
+			if (!this.session.CanPlay ()) {
+				if (this.ShareButton != null) {
+					this.ShareButton.ap ();
+				}
+			}
+			if (reload && !this.consoleMode) {
+				if (PlatformDetector.IsDesktopOrUnset ()) {
+					Control button = this.OptionsButton;
+					List<Control> list = new List<Control> ();
+					// This walks the sibling chain from Options through Exit inclusive, collecting
+					// only the controls that pass l(). Exit ends the walk.
+					while (button != null) {
+						if (button.l ()) {
+							list.Add (button);
+						}
+						if (button == this.ExitButton) {
+							button = null;
+						} else {
+							button = button.BL ();
+						}
+					}
+					if (list.Count > 0 && this.OptionsButton != null && this.OptionsButton.p () != null) {
+						Control.A (list);
+						this.OptionsButton.p ().SpaceButtons (list, true, false);
+						Control.A (list, StepFactor);
+						this.OptionsButton.p ().ArrangeButtons (list, true, false, 0f);
+					}
+					List<Control> list2 = new List<Control> ();
+					list2.Add (this.NewGameButton);
+					list2.Add (this.ContinueGameButton);
+					list2.Add (this.QuitGameButton);
+					Control.A (list2);
+				} else if (!PlatformDetector.IsPhoneActive () && PlatformDetector.IsTabletActive ()) {
+					if (!this.session.CanPlay ()) {
+						Log2.ReportNeedsUpdating ((Log2.ModuleName)null);
+					}
+					List<Control> list3 = new List<Control> ();
+					list3.Add (this.VideosButton);
+					list3.Add (this.AwardsButton);
+					list3.Add (this.OptionsButton);
+					Control.A (list3);
+					List<Control> list4 = new List<Control> ();
+					list4.Add (this.ShareButton);
+					list4.Add (this.TipsButton);
+					list4.Add (this.DlcButton);
+					list4.Add (this.AboutButton);
+					Control.A (list4);
+				}
+			}
+			this.LayoutInfo.SceneRenderer.ar ();
+			// Only the first build starts the phase at pi, clears the history and picks a random
+			// side. Later builds keep the animation running and only force the current side to be
+			// redrawn.
+			if (MainMenuScreen.bannerFirstTime) {
+				MainMenuScreen.bannerPhase = 3.14159274f;
+				MainMenuScreen.bannerSide = ObjectCopier.a (2);
+				MainMenuScreen.bannerSamples [0] = 0f;
+				MainMenuScreen.bannerSamples [1] = 0f;
+				MainMenuScreen.bannerFirstTime = false;
+			} else {
+				MainMenuScreen.bannerShownSide = -1;
+			}
+			this.RefreshCurrentMenu ();
+			if (!ObjectCopier.A (true)) {
+				Control newGameButton = this.NewGameButton;
+				if (newGameButton == null) {
+					return;
+				}
+				Nullable<ColourRGB> tint = new Nullable<ColourRGB> (Colour.Red);
+				newGameButton.a (in tint);
+			}
+		}
+		internal static void LayoutButtonStrip (GameSession2 session, Control strip, bool reload, ref Nullable<Dimension> bounds)
+		{
+			if (strip == null) {
+				return;
+			}
+			ManagedTexture texture;
+			if (PlatformDetector.IsPhoneActive ()) {
+				float width;
+				if (session.e ().IsPortraitNow ()) {
+					width = 380f;
+				} else {
+					width = 320f;
+				}
+				Dimension dimension = strip.t ();
+				float centerX = dimension.CenterX;
+				dimension.W = width * session.e ().ViewportManager.tx;
+				dimension.X = centerX - dimension.W / 2f;
+				strip.a (in dimension);
+			}
+			if (PlatformDetector.IsDesktopOrUnset ()) {
+				Dimension dimension2 = strip.t ();
+				float centerY = dimension2.CenterY;
+				dimension2.H = 35f;
+				dimension2.Y = centerY - dimension2.H / 2f;
+				strip.a (in dimension2);
+			}
+			strip.Cg ();
+			texture = session.d (false).GetCountryScores ().GetUserPanel ().d ();
+			if (texture != null && texture.HasTexture ()) {
+				strip.A (texture, (sbyte)0);
+			}
+		}
+		internal static void AnimateBanner (GameSession2 session, Control banner)
+		{
+			if (banner == null) {
+				return;
+			}
+			bool wrapped;
+			// The phase advances by twice the fixed step divided by 15 each frame. At a 1/60 s
+			// step that is 2/900 per frame.
+			float sample = DesktopHelper.SineOscillate (ref MainMenuScreen.bannerPhase, session.e ().FixedStepSeconds * 2f / StepFactor, out wrapped);
+			// The previous sample was falling and the new one is rising, so the wave has just
+			// passed a trough. The banner side is swapped there, while alpha is at its lowest, so
+			// the swap is hidden.
+			if (MainMenuScreen.bannerSamples [1] > MainMenuScreen.bannerSamples [0] && sample > MainMenuScreen.bannerSamples [0]) {
+				MainMenuScreen.bannerSide = 1 - MainMenuScreen.bannerSide;
+			}
+			// The sample is stretched by 15 and capped at 1, so the banner stays fully opaque for
+			// any sample of 1/15 or more. For example, 0.05 gives 0.75 and 0.2 gives 1. It only
+			// fades near the bottom of the wave.
+			float alpha = sample * StepFactor;
+			if (alpha > 1f) {
+				alpha = 1f;
+			}
+			// Textures and padding are reapplied only when the side changes. Setting
+			// bannerShownSide to -1 forces a reapply.
+			if (MainMenuScreen.bannerSide != MainMenuScreen.bannerShownSide) {
+				if (MainMenuScreen.bannerSide == 0) {
+					banner.A (session.d (false).GetCountryScores ().GetUserPanel ().d (), (sbyte)0);
+					banner.D (0f, 0f, 0f, 0f);
+				} else {
+					banner.A (session.d (false).GetCountryScores ().GetUserPanel ().E (), true, 0.5f);
+					banner.D (10f, 0f, 10f, 0f);
+				}
+				MainMenuScreen.bannerShownSide = MainMenuScreen.bannerSide;
+			}
+			banner.j (alpha);
+			// Shift the history so the next call can compare the newest sample with the one before
+			// it to spot the trough.
+			MainMenuScreen.bannerSamples [1] = MainMenuScreen.bannerSamples [0];
+			MainMenuScreen.bannerSamples [0] = sample;
+		}
+		public void UpdateButtonLayout ()
+		{
+			if (!PlatformDetector.IsPhoneOrTablet ()) {
+				return;
+			}
+			if (!this.LayoutInfo.IsPortraitNow ()) {
+				return;
+			}
+			// At a vertical scale of 1 or more the rows already fit, so only the info rows are
+			// realigned.
+			if (this.LayoutInfo.ViewportManager.ty >= 1f) {
+				this.AlignGameInfoRows ();
+				return;
+			}
+			float rowHeight = this.Screen.GetSlot ().BHS * this.LayoutInfo.ViewportManager.ty;
+			GameScreen gameScreen = this.session.d (false).CurrentState ();
+			if (gameScreen == null || gameScreen.scoresButton == null) {
+				Log2.ReportInternalError ((Log2.ModuleName)null);
+				return;
+			}
+			if (!this.session.CanPlay ()) {
+				Log2.ReportNeedsUpdating ((Log2.ModuleName)null);
+			}
+			MainMenuScreen.ButtonLayout[] array = new MainMenuScreen.ButtonLayout[] {
+				new MainMenuScreen.ButtonLayout {
+					Button = this.MoreSolitairesButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.BonusInfoButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.GameTitleLabel,
+					Alignment = TextRenderer.VerticalAlignment.Top,
+					Scale = 1.25f
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.TabButton,
+					Alignment = TextRenderer.VerticalAlignment.Top,
+					Scale = 1.25f
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.FavsAddRemoveButton,
+					Alignment = TextRenderer.VerticalAlignment.Top,
+					Scale = 1.25f
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.CompeteButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.NewGameButton,
+					Alignment = TextRenderer.VerticalAlignment.Bottom,
+					Scale = 1f
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.ContinueGameButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle,
+					Scale = 1f
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.QuitGameButton,
+					Alignment = TextRenderer.VerticalAlignment.Top,
+					Scale = 0.7f
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.TextPicture,
+					Alignment = TextRenderer.VerticalAlignment.Top,
+					Scale = 1.25f
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.MobileMenuButton,
+					Alignment = TextRenderer.VerticalAlignment.Top
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.OptionsButton,
+					Alignment = TextRenderer.VerticalAlignment.Top
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.VideosButton,
+					Alignment = TextRenderer.VerticalAlignment.Top
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.ShareButton,
+					Alignment = TextRenderer.VerticalAlignment.Top
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.TipsButton,
+					Alignment = TextRenderer.VerticalAlignment.Top
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.DlcButton,
+					Alignment = TextRenderer.VerticalAlignment.Top
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.PlayerChangeButton,
+					Alignment = TextRenderer.VerticalAlignment.Top
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.OtherGamesButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.AboutButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = this.ExitButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = gameScreen.scoresButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = gameScreen.statsButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				},
+				new MainMenuScreen.ButtonLayout {
+					Button = gameScreen.rulesButton,
+					Alignment = TextRenderer.VerticalAlignment.Middle
+				}
+			};
+			for (int i = 0; i < array.Length; i++) {
+				MainMenuScreen.ButtonLayout layout = array [i];
+				Control button = layout.Button;
+				TextRenderer.VerticalAlignment alignment = layout.Alignment;
+				if (button == this.AboutButton && PlatformDetector.IsTabletActive ()) {
+					alignment = TextRenderer.VerticalAlignment.Top;
+				}
+				if (button == this.TabButton && PlatformDetector.IsTabletActive ()) {
+					button = null;
+				}
+				if (button == this.PlayerChangeButton && PlatformDetector.IsTabletActive ()) {
+					alignment = TextRenderer.VerticalAlignment.Middle;
+				}
+				float height = rowHeight;
+				if (layout.Scale > 0.1f) {
+					height *= layout.Scale;
+				}
+				// Only controls wider than the row height are resized. A Scale of 0.1 or less,
+				// including unset, keeps the plain row height. Top keeps the top edge, Middle
+				// keeps the centre, and Bottom keeps the bottom edge.
+				if (button != null && button.W () > rowHeight) {
+					Dimension dimension = button.t ();
+					if (alignment == TextRenderer.VerticalAlignment.Top) {
+						dimension.H = height;
+					} else if (alignment == TextRenderer.VerticalAlignment.Middle) {
+						float centerY = dimension.CenterY;
+						dimension.H = height;
+						dimension.Y = centerY - height / 2f;
+					} else {
+						float bottom = dimension.Bottom;
+						dimension.H = height;
+						dimension.Y = bottom - height;
+					}
+					button.a (in dimension);
+				}
+			}
+			if (PlatformDetector.IsPhoneActive ()) {
+				this.ButtonsBackground.s (this.MobileMenuButton.t ().Bottom + 8f);
+				this.GameBackground.S (this.ButtonsBackground.t ().Bottom + 4f);
+				float top = this.GameBackground.t ().Top + 7f;
+				this.TabButton.V (top);
+				this.FavsAddRemoveButton.F (this.TabButton.aA () - 5f);
+				this.FavsAddRemoveButton.d (this.TabButton, 0f);
+				this.GameTitleLabel.V (top);
+				this.TypeBackground.S (this.GameTitleLabel.X ());
+				this.TypeBackground.s (this.GameBackground.X () - 7f);
+				this.TextPicture.d (this.ButtonsBackground, 0f);
+				this.GamesButton.V (top + 3f);
+				gameScreen.scoresButton.V (this.GameTitleLabel.X () + 5f);
+				float rowTop = gameScreen.scoresButton.t ().Bottom + 6f;
+				gameScreen.statsButton.V (rowTop);
+				gameScreen.rulesButton.V (rowTop);
+				this.ContinueGameButton.v (this.QuitGameButton.V () - 5f);
+				this.NewGameButton.v (this.ContinueGameButton.V () - 5f);
+			} else if (PlatformDetector.IsTabletActive ()) {
+				this.NewGameButton.v (this.ContinueGameButton.V () - 7f);
+				this.QuitGameButton.V (this.ContinueGameButton.X () + 7f);
+				this.FavsAddRemoveButton.F (this.TabButton.aA () - 5f);
+				this.FavsAddRemoveButton.d (this.TabButton, 0f);
+				this.TextPicture.d (this.OtherGamesButton, 0f);
+			}
+			this.AlignGameInfoRows ();
+		}
+		private void AlignGameInfoRows ()
+		{
+			if (!PlatformDetector.IsPhoneOrTablet ()) {
+				return;
+			}
+			if (!this.LayoutInfo.IsPortraitNow ()) {
+				return;
+			}
+			GameScreen gameScreen = this.session.d (false).CurrentState ();
+			if (gameScreen == null || gameScreen.scoresButton == null) {
+				Log2.ReportInternalError ((Log2.ModuleName)null);
+				return;
+			}
+			Control decksRow, skillRow, gameNumRow;
+			if (PlatformDetector.IsPhoneActive ()) {
+				decksRow = gameScreen.decksBackground;
+				skillRow = gameScreen.skillBackground;
+				gameNumRow = gameScreen.gameNumBackground;
+			} else {
+				decksRow = gameScreen.decksLabel;
+				skillRow = gameScreen.skillLabel;
+				gameNumRow = gameScreen.gameNumLabel;
+			}
+			float gap = gameScreen.rulesButton.a (decksRow);
+			float gap2 = skillRow.a (gameNumRow);
+			float gap3 = gameNumRow.a (this.NewGameButton);
+			// The three gaps are averaged so the decks row and the game-number row share one
+			// spacing. For example, gaps of 10, 14 and 12 give 12.
+			float spacing = (gap + gap2 + gap3) / 3f;
+			float shift = gameScreen.rulesButton.X () + spacing - decksRow.V ();
+			if (shift != 0f) {
+				// Every control from the decks row up to, but not including, the control after the
+				// skill button moves by the same shift, so the group stays together.
+				for (Control row = decksRow; row != gameScreen.skillButton.BL (); row = row.BL ()) {
+					row.C (row.V () + shift);
+				}
+			}
+			float shift2 = skillRow.X () + spacing - gameNumRow.V ();
+			if (shift2 != 0f) {
+				if (gameScreen.gameNumBackground != null) {
+					gameScreen.gameNumBackground.C (gameScreen.gameNumBackground.V () + shift2);
+				}
+				gameScreen.gameNumValue.C (gameScreen.gameNumValue.V () + shift2);
+				gameScreen.gameNumLabel.C (gameScreen.gameNumLabel.V () + shift2);
+			}
+		}
+		public override bool Dispatch (Control control, Control.ControlEvent controlEvent)
+		{
+			if (control == this.PlayerChangeButton) {
+				this.pendingCommand = MainMenuScreen.ButtonCommand.ShowProfile;
+			} else if (control == this.TypeButton) {
+				this.RebuildMenuTree ();
+			} else if (control == this.GamesButton) {
+				this.ScheduleDelayedAction ();
+			} else if (control == this.NewGameButton) {
+				this.pendingCommand = MainMenuScreen.ButtonCommand.StartGame;
+			} else if (control == this.ContinueGameButton) {
+				this.pendingCommand = MainMenuScreen.ButtonCommand.ContinueGame;
+			} else if (control == this.QuitGameButton) {
+				this.StartNewGame ();
+			} else if (control == this.AboutButton) {
+				this.ShowProfileMenu ();
+			} else if (control == this.OptionsButton) {
+				this.pendingCommand = MainMenuScreen.ButtonCommand.ShowOptions;
+			} else if (control == this.MobileMenuButton) {
+				this.pendingCommand = MainMenuScreen.ButtonCommand.ShowMoreMenu;
+			} else {
+				if (this.DispatchConsole (control, controlEvent)) {
+					return true;
+				}
+				if (control == this.VideosButton) {
+					this.ShowVideos ();
+				} else if (control == this.AwardsButton) {
+					this.ShowCredits ();
+				} else if (control == this.DlcButton) {
+					MainMenuScreen.DismissDlcButton (this.session);
+				} else if (control == this.MoreSolitairesButton) {
+					MainMenuScreen.OpenSettingsMenu (this.session);
+				} else if (control == this.TextPicture) {
+					this.pendingCommand = MainMenuScreen.ButtonCommand.GoOnline;
+				} else if (control == this.TipsButton) {
+					this.ShowNextTip ();
+				} else if (control == this.ShareButton) {
+					this.ShowAlgerianPatienceOffer ();
+				} else if (control == this.OtherGamesButton) {
+					this.ShowGameAds ();
+				} else if (control == this.ExitButton) {
+					this.pendingCommand = MainMenuScreen.ButtonCommand.Exit;
+				} else {
+					switch (this.session.bwg (false).Menus.McType) {
+					case 0:
+						return this.session.d (false).CurrentState ().Dispatch (control, controlEvent);
+					case 1:
+						return this.session.d (false).ResetFlow ().A (control, controlEvent);
+					case 2:
+						return this.session.d (false).GetScorePanel ().A (control, controlEvent);
+					case 3:
+						return this.session.d (false).GetStatsPanel ().Dispatch (control, controlEvent);
+					}
+				}
+			}
+			return true;
+		}
+		public void RefreshNewBadge ()
+		{
+			this.session.d (false).GetCountryScores ().GetUserPanel ().D ();
+			// The badge is loaded only when the player exists, the aGz flag holds, and at least
+			// one unseen item exists. The checks match the ones HandleEvent uses to place it.
+			if (this.session.a (true) != null && this.session.a (false).aGz && ((this.session.A (false).aFK != null && this.session.A (false).aFK.BMR) || this.session.bwg (false).ClickedVideoButton < 0 || this.session.bwg (false).ClickedTipsButton < 0 || this.session.bwg (false).ClickedGamesButton < 0 || (this.DlcButton != null && this.DlcButton.l () && this.session.a (false).aGY >= 30u && this.session.bwg (false).ClickedDlcButton < 2) || this.ShouldOfferShare ())) {
+				this.newBadge = new PictureManager (this.LayoutInfo);
+				this.newBadge.LoadFromFile (null, "Content/Common/Misc/New.ttx", false);
+				this.newBadge.CreateGraphics ();
+			}
+		}
+		public void ClearNewBadge ()
+		{
+			this.newBadge = null;
+			this.session.d (false).GetCountryScores ().GetUserPanel ().e ();
+		}
+		private void UpdateShareButtonDate ()
+		{
+			// Share-date rule: it applies only while ClickedShareButton is at most 1. Below 20 on
+			// aGY the date is cleared. The first call at 20 or more sets the date 4 days ahead.
+			// Once that date has passed, the value becomes 2, which ends the share offer because
+			// ShouldOfferShare needs 1 or less.
+			if (this.session.bwg (false).ClickedShareButton <= 1) {
+				if (this.session.a (false).aGY < 20u) {
+					this.session.bwg (false).ClickedShareButtonDate = default(Nullable<DateTime>);
+					return;
+				}
+				if (!this.session.bwg (false).ClickedShareButtonDate.HasValue) {
+					this.session.bwg (false).ClickedShareButtonDate = new Nullable<DateTime>(DateTime.Now.AddDays (4.0));
+					return;
+				}
+				if (DateTime.Now >= this.session.bwg (false).ClickedShareButtonDate.Value) {
+					this.session.bwg (false).ClickedShareButton = 2;
+				}
+			}
+		}
+		private bool ShouldOfferShare ()
+		{
+			// All four conditions must hold. Once the offer has been opened in this menu instance
+			// it is not offered again, even if later refused.
+			return this.session.bwg (false).ClickedShareButton <= 1 && this.session.a (false).aGY >= 20u && !(bool)this.session.C (false).AlgerianPatienceUnlocked && !this.shareOfferShown;
+		}
+		public void RefreshGamesPanel ()
+		{
+			this.rules.SelectCode (this.GetGamesPanelPos ());
+			this.LayoutGamesList ();
+		}
+		public override void Update ()
+		{
+			// Commands set in Dispatch are carried out here on the next update. Each is cleared
+			// before it runs, so a handler that re-enters Update does not repeat it.
+			if (this.pendingCommand > MainMenuScreen.ButtonCommand.None) {
+				switch (this.pendingCommand) {
+				case MainMenuScreen.ButtonCommand.StartGame:
+					this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+					this.StartGame (true);
+					return;
+				case MainMenuScreen.ButtonCommand.ContinueGame:
+					this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+					this.ResumeGame ();
+					return;
+				case MainMenuScreen.ButtonCommand.ShowProfile:
+					this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+					this.Initialize ();
+					MainMenuScreen.InitializeUserMenus (this.session);
+					return;
+				case MainMenuScreen.ButtonCommand.ShowOptions:
+					this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+					this.ShowOptions ();
+					return;
+				case MainMenuScreen.ButtonCommand.ShowMoreMenu:
+					this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+					this.ShowMobileMenu ();
+					return;
+				case MainMenuScreen.ButtonCommand.GoOnline:
+					this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+					MainMenuScreen.GoOnline (this.session);
+					return;
+				case MainMenuScreen.ButtonCommand.Exit:
+					this.pendingCommand = MainMenuScreen.ButtonCommand.None;
+					this.ConfirmExit ();
+					return;
+				default:
+					Log2.Error ("Unknown button command " + this.pendingCommand.ToString ());
+					return;
+				}
+			}
+			// While a games-list selection is waiting, the menu refresh is skipped. The selection
+			// is applied once its time has passed.
+			if (this.delayedActionTime.HasValue) {
+				if (DateTime.Now > this.delayedActionTime.Value) {
+					this.delayedActionTime = default(Nullable<DateTime>);
+					this.ApplyGamesPanelSelection ();
+				}
+				return;
+			}
+			this.RefreshCurrentMenu ();
+		}
+		public void RefreshCurrentMenu ()
+		{
+			MainMenuScreen2 dialogs = this.session.d (false);
+			switch (this.session.bwg (false).Menus.McType) {
+			case 0:
+				dialogs.CurrentState ().Update ();
+				break;
+			case 1:
+				dialogs.ResetFlow ().a ();
+				break;
+			case 2:
+				dialogs.GetScorePanel ().a ();
+				break;
+			case 3:
+				dialogs.GetStatsPanel ().Update ();
+				break;
+			}
+			if (this.newBadge != null) {
+				this.newBadge.UpdateAnimation (1f);
+			}
+			MainMenuScreen.AnimateBanner (this.session, this.TextPicture);
+			if (PlatformDetector.IsDesktopOrUnset () && this.LayoutInfo.IsKeyDown2 (VirtualKey.KeyO)) {
+				Control hovered = this.TextPicture.p ().GetHoveredButton (false);
+				if (hovered == null || (hovered.vx != Control.ControlKind.BEc && hovered.vx != Control.ControlKind.Field)) {
+					this.ShowOptions ();
+				}
+			}
+			if (!this.session.bwg (false).Misc.StartedAGame && this.NewGameButton != null && this.NewGameButton.l () && this.NewGameButton.k ()) {
+				if (this.startPulse == null) {
+					this.startPulse = new DesktopHelper.SineWave (this.LayoutInfo, 10f, 0.6f, 0.4f, 0f);
+				}
+				this.NewGameButton.j (this.startPulse.Sample ());
+			}
+		}
+		public void SetTabIndex (int index)
+		{
+			if (this.TypeButton == null) {
+				return;
+			}
+			this.TypeButton.b (index);
+			this.RebuildMenuTree ();
+		}
+		public void RebuildMenuTree ()
+		{
+			MainMenuScreen2 dialogs = this.session.d (false);
+			Control lastButton;
+			if (this.ExitButton != null) {
+				lastButton = this.ExitButton;
+			} else if (this.AboutButton != null) {
+				lastButton = this.AboutButton;
+			} else {
+				lastButton = this.OptionsButton;
+			}
+			if (lastButton == null) {
+				return;
+			}
+			Window window = lastButton.p ();
+			if (window == null) {
+				return;
+			}
+			Control focused = null;
+			if (this.Screen.IsDragging2 ()) {
+				focused = window.GetHoveredButton (false);
+			}
+			Control button = window.GetFirstGroup ().I ();
+			if (button == null) {
+				return;
+			}
+			while (button.Bk () != null && button != lastButton) {
+				button = button.Bk ();
+				window.GetFirstGroup ().a (button.BL ());
+			}
+			if (PlatformDetector.IsPhoneOrTablet ()) {
+				this.session.bwg (false).Menus.McType = 0;
+				if (PlatformDetector.IsTabletActive ()) {
+					if (this.LayoutInfo.IsPortraitNow ()) {
+						dialogs.CurrentState ().Initialize ();
+						dialogs.CurrentState ().AddTabletPortraitButtons (window);
+						dialogs.CurrentState ().ApplyData (null);
+					} else {
+						dialogs.CurrentState ().Initialize ();
+						dialogs.CurrentState ().AddTabletLandscapeButtons (window);
+						dialogs.CurrentState ().ApplyData (null);
+					}
+				} else if (this.LayoutInfo.IsPortraitNow ()) {
+					dialogs.CurrentState ().Initialize ();
+					dialogs.CurrentState ().AddPhonePortraitButtons (window);
+					dialogs.CurrentState ().ApplyData (null);
+				} else {
+					dialogs.CurrentState ().Initialize ();
+					dialogs.CurrentState ().AddPhoneLandscapeButtons (window);
+					dialogs.CurrentState ().ApplyData (null);
+				}
+			} else {
+				switch (this.session.bwg (false).Menus.McType) {
+				case 0:
+					dialogs.CurrentState ().Initialize ();
+					dialogs.CurrentState ().AddDesktopButtons (window);
+					dialogs.CurrentState ().ApplyData (null);
+					break;
+				case 1:
+					dialogs.ResetFlow ().Initialize ();
+					dialogs.ResetFlow ().A (window);
+					dialogs.ResetFlow ().ApplyData (null);
+					break;
+				case 2:
+					dialogs.GetScorePanel ().Initialize ();
+					dialogs.GetScorePanel ().A (window);
+					dialogs.GetScorePanel ().ApplyData (null);
+					break;
+				case 3:
+					dialogs.GetStatsPanel ().Initialize ();
+					dialogs.GetStatsPanel ().AddDefaultControls (window);
+					dialogs.GetStatsPanel ().ApplyData (null);
+					break;
+				}
+			}
+			this.RestoreFocus (window, focused, false);
+			this.UpdateControllerPrompts (false);
+		}
+		private void RestoreFocus (Window window, Control button, bool autoFocus = false)
+		{
+			if (window == null || button == null) {
+				return;
+			}
+			Control found = window.FindButton (button.vT, false);
+			if (found == button && found.l ()) {
+				found.aR ();
+				if (autoFocus) {
+					this.Screen.AutoFocus ();
+				}
+				this.Screen.Refresh ();
+			}
+		}
+		public bool CanShowTips ()
+		{
+			// Tips are available only on the visible main screen in console mode.
+			if (!((ScreenHost)this.session.d (false)).IsVisible ()) {
+				return false;
+			}
+			if (((ScreenHost)this.session.d (false)).CurrentState () != MainMenuScreen2.MainScreen) {
+				return false;
+			}
+			if (!this.consoleMode) {
+				return false;
+			}
+			return true;
+		}
+		public float? GetOptionalOffset ()
+		{
+			return null;
+		}
+		internal static void InitializeUserMenus (GameSession2 session)
+		{
+			session.A (false).aFj.AlwaysLoadLastUser = false;
+			session.SaveEndGameState ();
+			session.UnloadUser ();
+			session.A (GameSession2.GameState.UserMenus);
+			if (PlatformDetector.IsPhoneOrTablet ()) {
+				session.D (false).A (UserMenu.UserSelectKey, (object)"");
+				return;
+			}
+			session.D (false).A (UserMenu.UserKey, (object)null);
+		}
+		/// <summary>
+		/// The saved game code is tried first, then the current game's code. If both fail, index 0
+		/// is used. A saved code of 0 counts as unset and is not logged as bad.
+		/// </summary>
+		public int GetGamesPanelPos ()
+		{
+			UserOptionsManager.MiscOptions misc = this.session.bwg (false).Misc;
+			int index = -1;
+			if (misc.GamesPanelGameCode != 0) {
+				index = this.rules.FindGameIndex (misc.GamesPanelGameCode, true);
+			}
+			if (index < 0 || index >= this.rules.GameCount) {
+				if (misc.GamesPanelGameCode != 0) {
+					Log2.Error ("Misc games panel pos has a bad value of " + misc.GamesPanelGameCode.ToString () + ".");
+				}
+				misc.GamesPanelGameCode = this.rules.GetCurrentGameCode ();
+				index = this.rules.FindGameIndex (misc.GamesPanelGameCode, true);
+			}
+			if (index < 0 || index >= this.rules.GameCount) {
+				Log2.Error ("Invalid game num " + index.ToString ());
+				index = 0;
+			}
+			return index;
+		}
+		public void RefreshGameNames (bool rebuild)
+		{
+			string text = this.rules.GetDisplayGameName (this.rules.variant, false, true);
+			if (this.GameTitleLabel != null) {
+				this.GameTitleLabel.B (text);
+			}
+			if (rebuild) {
+				this.RebuildMenuTree ();
+			}
+			bool flag = this.rules.SaveGame (false, true);
+			if (this.ContinueGameButton != null) {
+				this.ContinueGameButton.A (flag);
+			}
+			if (this.QuitGameButton != null) {
+				this.QuitGameButton.A (flag);
+			}
+		}
+		public string GetGameTitle (int index, Control control = null)
+		{
+			return this.rules.GetDisplayGameName (index, true, true);
+		}
+		public string GetGameTitleFromIndex (int index, Control control = null)
+		{
+			return this.GetGameTitle (this.rules.BeginGame (this.session.c (false).GameCodes [index], true), null);
+		}
+		public bool IsOffline (bool check = true)
+		{
+			return false;
+		}
+		public void OnDeactivate ()
+		{
+		}
+		public void OnReset ()
+		{
+		}
+		public void SelectCurrentTab ()
+		{
+			if (this.session.bwg (false).MainMenuTabPos == 0) {
+				this.OnGameSelected (this.GamesButton.bW ());
+				return;
+			}
+			this.OnFavouriteSelected (new Nullable<int>(this.GamesFavsButton.bW ()));
+		}
+		private void OnGameSelected (int index)
+		{
+		}
+		private void OnFavouriteSelected (Nullable<int> index)
+		{
+		}
+		public void OnUpdateLayout ()
+		{
+		}
+		public void ScheduleDelayedAction ()
+		{
+			// During a drag the selection waits 0.3 s. Otherwise it is applied on the next update.
+			if (this.Screen.IsDragging2 ()) {
+				this.delayedActionTime = new Nullable<DateTime>(DateTime.Now.AddSeconds (0.3));
+				return;
+			}
+			this.delayedActionTime = new Nullable<DateTime>(DateTime.Now);
+		}
+		private void ApplyGamesPanelSelection ()
+		{
+			if (this.GamesButton == null) {
+				return;
+			}
+			this.session.bwg (false).Misc.GamesPanelGameCode = this.session.GetGameRules ().GetGameCode (this.GamesButton.bL ());
+			// The scroll position is saved so LayoutGamesList can restore it after the list is
+			// rebuilt.
+			this.gamesPanelScroll = (int)this.GamesButton.bn ();
+			this.rules.SelectCode (this.GetGamesPanelPos ());
+			this.RefreshAfterAction ();
+		}
+		public void RefreshAfterAction ()
+		{
+			this.RefreshGameNames (true);
+			if (PlatformDetector.IsDesktopOrUnset () && this.session.g ().N () != this.session.GetCardLoader ().A () && !this.session.GetCardLoader ().A ()) {
+				this.session.H ().A (false, (sbyte)0, true);
+				this.session.H ().A (-1);
+			}
+			if (this.Screen.GetScreen () == MainMenuScreen2.HelpScreen) {
+				this.Screen.A (MainMenuScreen2.MainScreen, (object)null);
+				this.Screen.A (MainMenuScreen2.HelpScreen, (object)null);
+			}
+			this.UpdateControllerPrompts (false);
+		}
+		public void LayoutGamesList ()
+		{
+			UserOptionsManager.MiscOptions misc = this.session.bwg (false).Misc;
+			if (this.GamesButton == null) {
+				return;
+			}
+			// A negative row count is passed to the list for long lists on each platform.
+			int visibleRows = -3;
+			if (PlatformDetector.IsPhoneOrTablet ()) {
+				visibleRows = -1;
+			}
+			if (this.GamesButton != null) {
+				float rowHeight = 40f;
+				if (PlatformDetector.IsPhoneActive ()) {
+					if (this.LayoutInfo.IsPortraitNow ()) {
+						rowHeight = 40f;
+					} else {
+						rowHeight = 60f;
+					}
+				}
+				Dimension dimension = this.GamesButton.t ();
+				// Full list height is one row per game, for example 25 games × 40 = 1000. It is
+				// cut below so the list ends 10 units above the bonus note, or above the More
+				// Solitaires button if no bonus control is showing.
+				dimension.H = this.rules.GameCount * rowHeight;
+				if (this.TabButton != null) {
+					dimension.Y = this.TabButton.t ().Y;
+				}
+				float limit = this.MoreSolitairesButton.t ().Y;
+				if (this.BonusBackground != null && this.BonusBackground.l ()) {
+					limit = this.BonusBackground.t ().Y;
+				} else if (this.BonusNoteLabel != null && this.BonusNoteLabel.l ()) {
+					limit = this.BonusNoteLabel.t ().Y;
+				}
+				limit -= 10f;
+				if (dimension.Y + dimension.H >= limit) {
+					dimension.H = limit - dimension.Y;
+				}
+				this.GamesButton.a (in dimension);
+				if (this.GamesBackground != null && this.GamesBackground.l ()) {
+					// The background is 4 units taller above the list and 5 below it.
+					float topMargin = 4f;
+					float bottomMargin = 5f;
+					Dimension dimension2 = this.GamesBackground.t ();
+					dimension2.Y = dimension.Y - topMargin;
+					dimension2.H = dimension.H + topMargin + bottomMargin;
+					this.GamesBackground.a (in dimension2);
+					if (this.GameTitleLabel != null) {
+						dimension2 = this.GamesBackground.t ();
+						dimension2.Y = this.GameTitleLabel.t ().Y;
+						this.GamesBackground.a (in dimension2);
+						dimension = this.GamesButton.t ();
+						dimension.Y = this.GameTitleLabel.t ().Y + topMargin;
+						this.GamesButton.a (in dimension);
+					}
+				}
+				// Lists of 10 games or fewer show every row. Longer lists use the platform row
+				// setting: -3 on desktop, -1 on phone and tablet.
+				if (this.rules.GameCount <= 10) {
+					this.GamesButton.A (this.rules.GameCount, this.rules.GameCount, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
+				} else {
+					this.GamesButton.A (this.rules.GameCount, visibleRows, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
+				}
+				this.GamesButton.A (this.rules.variant, (sbyte)0, (sbyte)0);
+			}
+			// A negative saved scroll means none was stored, so the list keeps its default
+			// position.
+			if (this.gamesPanelScroll >= 0) {
+				this.GamesButton.m ((float)this.gamesPanelScroll);
+			}
+		}
+		public void StartGame (bool showScreen = true)
+		{
+			this.session.bwg (false).Misc.StartedAGame = true;
+			if (!ObjectCopier.A (false)) {
+				// The release check can be bypassed only while both Shift and Ctrl are held.
+				if (!this.LayoutInfo.IsShiftHeld () || !this.LayoutInfo.IsCtrlHeld ()) {
+					this.Screen.B ("This game is not configured for release.\n\nPlease contact the developer.");
+					return;
+				}
+			}
+			// On the first play of a game that has a lesson, the player is asked first. Launching
+			// waits for the answer.
+			if (this.session.B (false).F ().GameOptions.NumPlays == 0u && !this.session.GetHud ().a () && this.session.GetInteraction ().K () != 0) {
+				this.Screen.b ((string)null, LanguageManager.FetchText ("Main_LearnGamePrompt")?.GetKey (), new MessageWindowManager.PopupCallback (this.OnStartGameConfirmed));
+				return;
+			}
+			this.LaunchGame ();
+		}
+		public void OnStartGameConfirmed (MessageWindowManager.PopupResult result)
+		{
+			// NumPlays is raised to 1 before acting, so the lesson prompt is never shown twice.
+			// Confirming starts the lesson. Any other answer starts a normal deal.
+			if (this.session.B (false).F ().GameOptions.NumPlays == 0u) {
+				this.session.B (false).F ().GameOptions.NumPlays = 1u;
+			}
+			if (result != MessageWindowManager.PopupResult.Confirmed) {
+				this.LaunchGame ();
+				return;
+			}
+			this.session.GetInteraction ().L ();
+		}
+		public void LaunchGame ()
+		{
+			this.session.d (false).GetCountryScores ().userManager.E ();
+			this.session.GetTutorial ().d (false);
+			this.ResetGameState ();
+			this.BeginGame (false, 0u, true, -1);
+			this.session.GetTimeTracker ().A ();
+			this.session.GetScoreboard ().a ();
+			this.session.GetInteraction ().c ();
+			this.rules.Board.aKp.GameStartedWithSeed = false;
+		}
+		public void ResetGameState ()
+		{
+			this.session.GetTutorial ().d (false);
+			// The unfinished saved deal is counted in stats only when it could be resumed and the
+			// board's aKP flag is clear.
+			if (this.rules.SaveGame (false, false) && this.rules.ResumeGame (true) && !this.rules.Board.aKP) {
+				this.session.GetStatsConverter ().A (false, true, 0);
+			}
+			this.session.B (false).E ();
+		}
+		public void StartGameWithSeed (uint seed)
+		{
+			// A seed of 0 means no seed, so nothing is started.
+			if (seed == 0u) {
+				return;
+			}
+			if (this.rules.ShouldAutoPlay () && this.rules.SaveGame (false, true) && this.rules.ResumeGame (true) && !this.rules.Board.aKP) {
+				this.session.GetStatsConverter ().A (false, true, 0);
+			}
+			this.session.B (false).E ();
+			this.BeginGame (false, seed, true, -1);
+			this.session.GetTimeTracker ().A ();
+			this.session.GetScoreboard ().a ();
+			this.session.GetInteraction ().c ();
+			this.rules.Board.aKp.GameStartedWithSeed = true;
+		}
+		public void ResumeGame ()
+		{
+			this.session.d (false).GetCountryScores ().userManager.E ();
+			this.BeginGame (true, 0u, true, -1);
+			this.session.GetTimeTracker ().b ();
+			this.session.GetScoreboard ().B ();
+		}
+		public void StartNewGame ()
+		{
+			this.ResetGame ((sbyte)1);
+		}
+		public void ResetGame (sbyte mode = -1)
+		{
+			// Stats are recorded before the board is reset, so the deal being thrown away still
+			// counts unless an interaction is active.
+			this.rules.ResumeGame (true);
+			this.session.GetTimeTracker ().b ();
+			this.session.GetScoreboard ().B ();
+			if (!this.session.GetInteraction ().b ()) {
+				this.session.GetStatsConverter ().A (false, true, 0);
+			}
+			this.session.B (false).E ();
+			this.rules.Board.aKp.NumPlays = 0;
+			this.session.GetTimeTracker ().A ();
+			this.session.GetScoreboard ().a ();
+			this.session.GetInteraction ().c ();
+			this.rules.CommitGameFiles ();
+			this.rules.InitializeGames (true);
+			// Mode 1 always refreshes the names. A negative mode refreshes only when the main
+			// screen is open. Mode 0 never refreshes.
+			if (mode == 1 || (mode < 0 && this.Screen.IsOpen () && ((ScreenHost)this.session.d (false)).CurrentState () == MainMenuScreen2.MainScreen)) {
+				this.RefreshGameNames (true);
+				if (this.session.bwg (false).Menus.McType == 2) {
+					this.session.d (false).GetScorePanel ().ApplyData (null);
+				}
+			}
+			this.session.GetScoreboard ().Hh = -1;
+		}
+		public void BeginGame (bool resume, uint seed, bool showScreen = true, int gameIndex = -1)
+		{
+			int index;
+			if (gameIndex < 0) {
+				index = this.GetGamesPanelPos ();
+			} else {
+				index = gameIndex;
+			}
+			// The seed is kept only when the caller passes an explicit game index. With -1 the
+			// deal is always random.
+			if (gameIndex < 0) {
+				seed = 0u;
+			}
+			if (showScreen) {
+				if (PlatformDetector.IsPhoneOrTablet ()) {
+					this.Screen.A (MainMenuScreen2.InGameMenuScreen, (object)null);
+				} else {
+					this.Screen.A ((sbyte)(-1));
+				}
+			}
+			// For rules without autoplay, the chosen index is replaced by the currently selected
+			// variant.
+			if (!this.session.GetGameRules ().ShouldAutoPlay ()) {
+				index = this.rules.variant;
+			}
+			this.ApplyGameState (index, resume, seed);
+			this.session.GetCursorHandler ().a (true);
+			if (this.session.GetGameRules ().ShouldAutoPlay () && !this.Screen.HasScreen () && !this.firstGameNoted) {
+				this.firstGameNoted = true;
+			}
+			this.session.GetPauseMenu ().A ((sbyte)0);
+			this.session.d (false).CurrentState ().ComputeAutoplayAvailability ();
+			this.session.GetDecksSettings ().d ();
+			if (PlatformDetector.IsPhoneOrTablet ()) {
+				this.session.d (false).IsVisible ().d ();
+				this.session.d (false).PeekState ().D ();
+			}
+			this.session.GetGestures ().J ();
+			if (resume && this.rules.Board.aKp.TutorialGame && !this.session.GetInteraction ().b ()) {
+				this.session.GetInteraction ().A ((sbyte)2);
+			}
+			this.session.GetScoreboard ().Hh = -1;
+			this.session.d (false).CurrentState ().ResetGameState ();
+		}
+		public void ApplyGameState (int index, bool resume, uint seed)
+		{
+			this.session.A (GameSession2.GameState.Playing);
+			this.session.GetEffects ()?.A (-1, default(Nullable<float>));
+			this.session.F (false);
+			this.session.GetSoundManager ().E ();
+			if (PlatformDetector.SupportsFullscreen ()) {
+				this.session.EnableCursorLock ();
+			}
+			this.rules.SelectCode (index);
+			if (PlatformDetector.IsPhoneOrTablet () && this.LayoutInfo.SceneRenderer != null && this.LayoutInfo.SceneRenderer.t ()) {
+				Log2.Error ("Lighting was on.");
+				this.LayoutInfo.SceneRenderer.u ();
+			}
+			bool resumed = false;
+			// Resume first loads a fresh board, then tries the save. If resuming fails, it falls
+			// back to a new deal, seeded only when the seed is not 0.
+			if (resume) {
+				this.rules.NewGame (false, default(Nullable<uint>));
+				resumed = this.rules.ResumeGame (false);
+			}
+			if (!resumed) {
+				if (seed == 0u) {
+					this.rules.NewGame (true, default(Nullable<uint>));
+				} else {
+					this.rules.NewGame (true, new Nullable<uint>(seed));
+				}
+			}
+			// The new deal is saved straight away, except during an interaction or tutorial.
+			if (this.rules.ShouldAutoPlay () && !this.session.GetInteraction ().b () && !this.session.GetTutorial ().I ()) {
+				this.rules.SaveOngoingGame ();
+			}
+			if (PlatformDetector.IsPhoneOrTablet ()) {
+				this.session.d (false).PeekState ().D ();
+			}
+			this.rules.ValidateOrQuit ("main menu start game", true);
+		}
+		public void ShowProfileMenu ()
+		{
+			this.Screen.A (MainMenuScreen2.AboutScreen, (object)null);
+		}
+		public void HandleBackPressed ()
+		{
+			// Back from the more menu closes it and goes to options rather than back to the main
+			// menu.
+			if (this.moreMenuOpen) {
+				this.CloseMoreMenu ();
+				this.ShowOptions ();
+				return;
+			}
+			if (this.ConsoleMenuButton.l ()) {
+				this.ShowMoreMenu ();
+				return;
+			}
+			if (this.MobileMenuButton.l ()) {
+				this.ShowMobileMenu ();
+				return;
+			}
+			this.ShowOptions ();
+		}
+		internal void ShowOptions ()
+		{
+			this.Screen.A (OptionsMenu.OptionsKey, (object)null);
+		}
+		private void ShowMobileMenu ()
+		{
+			List<MessageWindowManager.ChoiceEntry> list = new List<MessageWindowManager.ChoiceEntry> ();
+			string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.a (false).A (true));
+			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Awards_Title")?.GetKey (), new Control.SimpleHandler (this.OnMobileAwards), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Videos")?.GetKey (), new Control.SimpleHandler (this.OnMobileVideos), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Tips")?.GetKey (), new Control.SimpleHandler (this.OnMobileTips), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_DLC")?.GetKey (), new Control.SimpleHandler (this.OnMobileDlc), false));
+			if (this.session.CanPlay ()) {
+				list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Share")?.GetKey (), new Control.SimpleHandler (this.OnMobileShare), false));
+			}
+			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_OtherGames")?.GetKey (), new Control.SimpleHandler (this.OnMobileOtherGames), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (text, new Control.SimpleHandler (this.OnMobilePlayer), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("About_Title")?.GetKey (), new Control.SimpleHandler (this.OnMobileAbout), false));
+			if (!PlatformDetector.IsDebugBuild ()) {
+				list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Exit")?.GetKey (), new Control.SimpleHandler (this.OnMobileExit), false));
+			}
+			Control[] buttons;
+			this.Screen.A (list, true, out buttons);
+			if (this.Screen.GetPopupWindow () != null) {
+				Microsoft.Xna.Framework.Vector2 position = this.MobileMenuButton.aj ();
+				// The popup opens at the button only if its bottom stays above 480. Otherwise only
+				// its X follows the button, and its Y is kept.
+				if (this.Screen.GetPopupWindow ().GetBounds ().H + position.Y < 480f) {
+					this.Screen.GetPopupWindow ().SetPosition (this.MobileMenuButton.aj ());
+					return;
+				}
+				this.Screen.GetPopupWindow ().SetPosition (this.MobileMenuButton.aj ().X, this.Screen.GetPopupWindow ().GetBounds ().Y);
+			}
+		}
+		public void ShowHelp ()
+		{
+			this.Screen.A (DeckScreens.CardsDeckTabId, (object)null);
+		}
+		public static void DismissDlcButton (GameSession2 session)
+		{
+			// A value of 2 ends the DLC badge, which shows only while the count is below 2.
+			session.bwg (false).ClickedDlcButton = 2;
+			session.D (false).A (MainMenuScreen2.DlcOffersScreen, (object)null);
+		}
+		public void ShowVideos ()
+		{
+			this.Screen.A (MainMenuScreen2.VideosScreen, (object)null);
+		}
+		public void ShowCredits ()
+		{
+			((ScreenHost)this.session.d (false)).Show (MainMenuScreen2.AwardsScreen, (object)null);
+		}
+		public void ShowAlgerianPatienceOffer ()
+		{
+			if ((bool)this.session.C (false).AlgerianPatienceUnlocked) {
+				this.OnShareUnlockConfirmed (MessageWindowManager.PopupResult.Confirmed);
+				return;
+			}
+			this.shareOfferShown = true;
+			string message;
+			string gameName = "'" + LanguageManager.FetchText ("GN_AlgerianPatience")?.GetKey () + "'";
+			ContactManager contacts = new ContactManager (this.LayoutInfo, this.session.e ().aLI);
+			// With no contacts the player is asked to recommend, otherwise to verify.
+			if (contacts.Count () == 0) {
+				message = LanguageManager.FormatTokenWithTwoArgs ("Recommend_ShareUnlockRecommend", gameName, GameInfo.LocalizedTitle ());
+			} else {
+				message = LanguageManager.FormatToken ("Recommend_ShareUnlockVerify", gameName);
+			}
+			this.Screen.B ((string)null, message, new MessageWindowManager.PopupCallback (this.OnShareUnlockConfirmed));
+		}
+		private void OnShareUnlockConfirmed (MessageWindowManager.PopupResult result)
+		{
+			if (result != MessageWindowManager.PopupResult.Confirmed) {
+				return;
+			}
+			this.EnsureGameAds ();
+			RecommendScreen.RecommendArgs args = new RecommendScreen.RecommendArgs {
+				ReferrerName = this.gameAds.GetSelectedSlug (),
+				SendNow = true,
+				VerifyEnabled = true,
+				VerifiedCount = new Nullable<int>(2),
+				ContactEmail = "unlock Algerian Patience"
+			};
+			// If the game is already unlocked, the recommend is sent with no verify count and no
+			// contact label.
+			if ((bool)this.session.C (false).AlgerianPatienceUnlocked) {
+				args.VerifiedCount = new Nullable<int>(0);
+				args.ContactEmail = null;
+			}
+			this.recommendSent = true;
+			this.session.d (false).GetToolbarPanel ().Recommend (args, new RecommendScreen.CloseHandler (this.OnRecommendClosed));
+		}
+		public override void HandleEvent (ScreenView view)
+		{
+			if (view != ScreenView.yj) {
+				return;
+			}
+			if (this.session.GetGameState () != GameSession2.GameState.MainMenu) {
+				return;
+			}
+			MainMenuScreen2 dialogs = this.session.d (false);
+			switch (this.session.bwg (false).Menus.McType) {
+			case 0:
+				dialogs.CurrentState ().HandleEvent (view);
+				break;
+			case 3:
+				dialogs.GetStatsPanel ().HandleEvent (view);
+				break;
+			}
+			// Only one badge is drawn. It goes on the first button that matches, in this order:
+			// About, Share, Videos, Tips, Other Games, DLC.
+			if (this.newBadge != null && this.newBadge.IsGraphicsCreated ()) {
+				bool placed = false;
+				if (this.session.A (false).aFK != null && this.session.A (false).aFK.BMR) {
+					this.PositionPopup (this.AboutButton);
+					placed = true;
+				}
+				if (!placed) {
+					if (this.ShouldOfferShare ()) {
+						this.PositionPopup (this.ShareButton);
+						placed = true;
+					}
+				}
+				if (!placed) {
+					if (this.session.bwg (false).ClickedVideoButton < 0) {
+						this.PositionPopup (this.VideosButton);
+						placed = true;
+					}
+				}
+				if (!placed) {
+					if (this.session.bwg (false).ClickedTipsButton < 0) {
+						this.PositionPopup (this.TipsButton);
+						placed = true;
+					}
+				}
+				if (!placed) {
+					if (this.session.bwg (false).ClickedGamesButton < 0) {
+						this.PositionPopup (this.OtherGamesButton);
+						placed = true;
+					}
+				}
+				if (!placed) {
+					if (this.session.a (false).aGY >= 30u && this.session.bwg (false).ClickedDlcButton < 2) {
+						this.PositionPopup (this.DlcButton);
+						placed = true;
+					}
+				}
+			}
+		}
+		public void PositionPopup (Control button)
+		{
+			if (this.newBadge == null) {
+				return;
+			}
+			if (button == null || !button.l ()) {
+				return;
+			}
+			if (!PlatformDetector.IsPhoneOrTablet ()) {
+				this.LayoutInfo.SceneRenderer.f (true);
+			}
+			int size = (int)this.Screen.B ();
+			Dimension area = button.ai ();
+			// The badge is pushed right so that part of it hangs past the button's right edge. For
+			// size 1: x = right − 90/1.2 = right − 75, so 15 units of the 90-wide badge stick out,
+			// and it is raised by 50/2.5 = 20. The size index must be 0–4, matching the five-entry
+			// badge arrays.
+			area.X += area.W - this.badgeWidths [size] / this.badgeWidthDivisors [size];
+			area.W = this.badgeWidths [size];
+			area.Y -= this.badgeHeights [size] / this.badgeHeightDivisors [size];
+			area.H = this.badgeHeights [size];
+			// Only the width is scaled by the viewport factor. X is then recomputed so the badge
+			// keeps the centre worked out above.
+			area.W *= this.LayoutInfo.ViewportManager.tX;
+			area.X = area.CenterX - area.W / 2f;
+			this.newBadge.SetDrawArea (in area);
+			this.newBadge.DrawAllSets ();
+			if (!PlatformDetector.IsPhoneOrTablet ()) {
+				this.LayoutInfo.SceneRenderer.ak ();
+			}
+		}
+		public void ShowGameAds ()
+		{
+			this.EnsureGameAds ();
+			this.gameAds.UpdateAvailability ();
+			GameAdScreen adScreen = this.session.d (false).GetGameAdsPanel ();
+			Log2.Assert (adScreen != null, "No game ads CC.");
+			adScreen.SetGameState (this.gameAds);
+			adScreen.EnablePaging ();
+			adScreen.SetNoteTextShown (new Nullable<bool>(false));
+			this.gameAds.SetLinkInfo ("https://games.example/solitaire/iga/", "Solitaire_Mac", this.session.a (false).A (true));
+			// A negative click count means the games badge was never cleared. Opening the ads
+			// clears it.
+			if (this.session.bwg (false).ClickedGamesButton < 0) {
+				this.session.bwg (false).ClickedGamesButton = 0;
+				Log2.Error ("There is no new ad.");
+			}
+			// The ad index holder is created once and then bound, so the carousel position is kept
+			// between visits.
+			if (this.session.bwg (false).Misc.GameAdNum == null) {
+				this.session.bwg (false).Misc.GameAdNum = new IntHolder (0);
+			}
+			this.gameAds.BindIntHolder (this.session.bwg (false).Misc.GameAdNum);
+			this.Screen.A (MainMenuScreen2.GameAdsScreen, (object)null);
+		}
+		private void EnsureGameAds ()
+		{
+			if (this.gameAds != null) {
+				return;
+			}
+			bool useStoreLinks = true;
+			this.gameAds = new GameAdCarousel (this.LayoutInfo, GameAdCarousel.Game2.Solitaire3D, useStoreLinks, RecommendController.RecommendScreenId);
+		}
+		public GameAdCarousel GetAdsPanel ()
+		{
+			this.EnsureGameAds ();
+			return this.gameAds;
+		}
+		internal static void GoOnline (GameSession2 session)
+		{
+			session.A (true, false);
+			OnlineLauncher.Launch ((AppGame)session.e (), session.D (false), LanguageManager.FetchText ("Misc_GoOnline")?.GetKey (), null, OnlineLauncher.GoOnlineMode.Always, OnlineLauncher.ExitMode.IfOffline);
+		}
+		public void ConfirmExit ()
+		{
+			this.Screen.A (LanguageManager.FetchSubText ("Main_ExitOrWindowedButtons", 0).ToString (), (string)null);
+			this.Screen.B ((string)null, LanguageManager.FetchText ("Main_ExitMsg").ToString (), new MessageWindowManager.PopupCallback (this.OnExitConfirmed));
+		}
+		private void OnExitConfirmed (MessageWindowManager.PopupResult result)
+		{
+			if (result != MessageWindowManager.PopupResult.Confirmed) {
+				return;
+			}
+			DesktopHelper.QuitGame (this.LayoutInfo, 0, (DesktopHelper.ExitCallback)null);
+		}
+		public static void OpenSettingsMenu (GameSession2 session)
+		{
+			session.D (false).A (MainMenuScreen2.FinishScreen, (object)null);
+		}
+		internal bool InitializeMainMenu ()
+		{
+			if (((ScreenHost)this.session.d (false)).CurrentState () != MainMenuScreen2.MainScreen) {
+				return false;
+			}
+			this.ConsoleMenuBackground?.ap ();
+			this.ConsoleMenuButton?.ap ();
+			this.TypeButtonsBackground?.ap ();
+			this.MainWindow.SetMessageHandler ((Window.MessageFilter)null);
+			this.Screen.A ((MessageWindowManager.SelectionChangedHandler)null);
+			// Without console mode the console controls stay hidden, and no handlers are attached.
+			if (!this.consoleMode) {
+				return false;
+			}
+			float favsOffset;
+			Control button = this.BottomDivider;
+			while (button != null) {
+				button.ap ();
+				if (button == this.ExitButton) {
+					button = null;
+				} else {
+					button = button.BL ();
+				}
+			}
+			this.TextPicture?.b (false);
+			// The panel top is taken from the picture only once, the first time, and then reused.
+			if (this.gamesPanelTop == 0f) {
+				this.gamesPanelTop = this.TextPicture.aC ();
+			}
+			// The gap between the tab and favourites buttons is measured before the tab moves, so
+			// the favourites button keeps its offset.
+			favsOffset = this.FavsAddRemoveButton.aB () - this.TabButton.aB ();
+			this.TabButton.G (this.gamesPanelTop + 0f);
+			this.FavsAddRemoveButton.G (this.TabButton.aB () + favsOffset);
+			this.GamesButton.E (this.gamesPanelTop + 0f);
+			this.MoreSolitairesButton.v (470f);
+			Log2.DebugMessage ("_mainWinGamesPanel.Y: " + this.GamesButton.Z ().ToString ());
+			this.TabButton.A (new Control.bly (this.HandleZoom));
+			this.GamesButton.A (new Control.bly (this.HandleZoom));
+			this.GamesFavsButton.A (new Control.bly (this.HandleZoom));
+			this.FavsAddRemoveButton.A (new Control.bly (this.HandleZoom));
+			this.AttachListHandlers ();
+			this.TabButton.b (false);
+			this.FavsAddRemoveButton.b (false);
+			this.LayoutConsoleButtons ();
+			this.UpdateControllerPrompts (true);
+			this.Screen.A (new MessageWindowManager.SelectionChangedHandler (this.OnSelectionChanged));
+			return true;
+		}
+		private void LayoutConsoleButtons ()
+		{
+			if (this.GameTitleLabel == null || this.GameDivider == null || this.TypeBackground == null) {
+				Log2.ReportInternalError ((Log2.ModuleName)null);
+				return;
+			}
+			Dimension dividerBounds = this.GameDivider.t ();
+			this.GameTitleLabel.B (in dividerBounds);
+			this.GameTitleLabel.A (TextRenderer.HorizontalAlignment.Center);
+			this.GameDivider.ap ();
+			this.GameTitleLabel.I (this.TextPicture.aD () - 1f);
+			this.ConsoleMenuBackground.L ();
+			this.ConsoleMenuBackground.f (this.TypeBackground.aa ());
+			this.ConsoleMenuBackground.e (this.TypeBackground.z ());
+			this.ConsoleMenuBackground.G (this.TabButton.aB ());
+			this.ConsoleMenuBackground.G (this.ConsoleMenuBackground.aB () - 3f);
+			this.ConsoleMenuBackground.F (37f);
+			Dimension buttonArea = new Dimension (0f, this.ConsoleMenuBackground.aB () + 6f, 0f, this.ConsoleMenuBackground.aA () - 11f);
+			this.ConsoleMenuButton.L ();
+			this.NewGameButton.b (in buttonArea);
+			this.ContinueGameButton.b (in buttonArea);
+			this.QuitGameButton.b (in buttonArea);
+			this.ConsoleMenuButton.b (in buttonArea);
+			Dimension menuBounds = this.ConsoleMenuButton.t ();
+			this.NewGameButton.B (in menuBounds);
+			menuBounds = this.ConsoleMenuButton.t ();
+			this.ContinueGameButton.B (in menuBounds);
+			menuBounds = this.ConsoleMenuButton.t ();
+			this.QuitGameButton.B (in menuBounds);
+			float indent = this.ConsoleMenuBackground.ab () - this.ConsoleMenuButton.ab ();
+			this.NewGameButton.f (this.ConsoleMenuBackground.aa () + indent);
+			this.MainWindow.SpaceButtons (new Control[] {
+				this.NewGameButton,
+				this.ContinueGameButton,
+				this.QuitGameButton,
+				this.ConsoleMenuButton
+			}, true, false);
+			this.TypeButtonsBackground.L ();
+			menuBounds = this.ConsoleMenuBackground.t ();
+			this.TypeButtonsBackground.B (in menuBounds);
+			this.TypeButtonsBackground.G (this.ConsoleMenuBackground.aC () + 10f);
+			this.TypeButtonsBackground.F (27f);
+			buttonArea.Y = this.TypeButtonsBackground.aB () + 0f;
+			buttonArea.H = this.TypeButtonsBackground.aA () - 0f;
+			this.TypeButton.b (in buttonArea);
+			this.TypeBackground.G (this.TypeButtonsBackground.aC () + 2f);
+			this.TypeBackground.s (470f);
+			switch (this.session.bwg (false).Menus.McType) {
+			case 0:
+				this.session.d (false).CurrentState ().ResizeWidgets (this.TypeBackground, 8f);
+				break;
+			case 3:
+				this.session.d (false).GetStatsPanel ().RepositionPanels (this.TypeBackground, 8f);
+				break;
+			case 2:
+				this.session.d (false).GetScorePanel ().A (this.TypeBackground, 8f);
+				break;
+			case 1:
+				this.session.d (false).ResetFlow ().A (this.TypeBackground, 8f);
+				break;
+			}
+			this.NewGameButton.A (new Control.bly (MessageWindowManager.A));
+			this.ContinueGameButton.A (new Control.bly (MessageWindowManager.A));
+			this.QuitGameButton.A (new Control.bly (MessageWindowManager.A));
+			this.ConsoleMenuButton.A (new Control.bly (MessageWindowManager.A));
+			if (this.TypeButton.BQ () == 0) {
+				GameScreen gameScreen = this.session.d (false).CurrentState ();
+				gameScreen.gameNumValue?.A (new Control.bly (MessageWindowManager.a));
+				gameScreen.autoplayButton?.A (new Control.bly (MessageWindowManager.a));
+				gameScreen.autoplayInfoButton?.A (new Control.bly (MessageWindowManager.a));
+				return;
+			}
+			if (this.TypeButton.BQ () == 3) {
+				ScoresMenu scores = this.session.d (false).GetStatsPanel ();
+				scores.SubmitButton?.A (new Control.bly (MessageWindowManager.a));
+				scores.UpdateButton?.A (new Control.bly (MessageWindowManager.a));
+				scores.SpeedButton?.A (new Control.bly (MessageWindowManager.a));
+				scores.SystemButton?.A (new Control.bly (MessageWindowManager.a));
+				scores.ResetButton?.A (new Control.bly (MessageWindowManager.a));
+				return;
+			}
+			if (this.TypeButton.BQ () == 2) {
+				this.session.d (false).GetScorePanel ().aTZ?.A (new Control.bly (MessageWindowManager.a));
+			}
+		}
+		private void UpdateControllerPrompts (bool force)
+		{
+			bool show = false;
+			if (PlatformDetector.IsLegacyDevice () || this.Screen.Clear ()) {
+				show = true;
+			}
+			if (!this.consoleMode) {
+				show = false;
+			}
+			if (this.ContinueGameButton == null) {
+				return;
+			}
+			if (show && this.ContinueGameButton.k () != this.continueWasVisible) {
+				force = true;
+			}
+			// Prompts are redrawn only when shown or hidden changes, when forced, or when
+			// Continue's visibility changes while prompts are shown.
+			if (!force && this.promptsShown == show) {
+				return;
+			}
+			this.promptsShown = show;
+			if (!show) {
+				this.session.GetInputDevices ().ClearActorCue (this.NewGameButton);
+				this.session.GetInputDevices ().ClearActorCue (this.ContinueGameButton);
+				this.session.GetInputDevices ().ClearActorCue (this.ConsoleMenuButton);
+				this.session.GetInputDevices ().ClearActorCue (this.TabButton);
+				this.session.GetInputDevices ().ClearActorCue (this.FavsAddRemoveButton);
+				return;
+			}
+			// Start is shown on Continue when a saved deal exists, otherwise on New Game. Only one
+			// of the two ever carries the cue.
+			if (this.ContinueGameButton.k ()) {
+				this.session.GetInputDevices ().QueueActorCue (this.ContinueGameButton, GamePadController.GamePadAction.StartPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
+				this.session.GetInputDevices ().ClearActorCue (this.NewGameButton);
+			} else {
+				this.session.GetInputDevices ().QueueActorCue (this.NewGameButton, GamePadController.GamePadAction.StartPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
+				this.session.GetInputDevices ().ClearActorCue (this.ContinueGameButton);
+			}
+			this.continueWasVisible = this.ContinueGameButton.k ();
+			this.session.GetInputDevices ().QueueActorCue (this.ConsoleMenuButton, GamePadController.GamePadAction.BackPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
+			this.UpdateListPrompts ();
+		}
+		private void UpdateListPrompts ()
+		{
+			if (!this.Screen.HasScreen () || this.Screen.GetScreen () != MainMenuScreen2.MainScreen) {
+				return;
+			}
+			if (this.GamesButton == null || this.GamesFavsButton == null) {
+				Log2.ReportNotSetup ((Log2.ModuleName)null);
+				return;
+			}
+			bool cued = false;
+			if (this.GamesButton.l () && this.Screen.aA () == this.GamesButton) {
+				this.session.GetInputDevices ().QueueActorCue (this.TabButton, GamePadController.GamePadAction.ButtonYPressed, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
+				this.session.GetInputDevices ().QueueActorCue (this.FavsAddRemoveButton, GamePadController.GamePadAction.ButtonBReleased, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
+				cued = true;
+			}
+			if (this.GamesFavsButton.l () && this.Screen.aA () == this.GamesFavsButton) {
+				this.session.GetInputDevices ().QueueActorCue (this.TabButton, GamePadController.GamePadAction.ButtonXPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
+				this.session.GetInputDevices ().QueueActorCue (this.FavsAddRemoveButton, GamePadController.GamePadAction.ButtonBReleased, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
+				cued = true;
+			}
+			if (!cued) {
+				this.session.GetInputDevices ().ClearActorCue (this.TabButton);
+				this.session.GetInputDevices ().ClearActorCue (this.FavsAddRemoveButton);
+			}
+		}
+		private void OnSelectionChanged (Control selected, Control previous, bool flag)
+		{
+			if (((ScreenHost)this.session.d (false)).CurrentState () != MainMenuScreen2.MainScreen || this.TypeButton == null) {
+				this.Screen.A ((MessageWindowManager.SelectionChangedHandler)null);
+				this.lastRightButtonName = null;
+				return;
+			}
+			if (selected == this.GamesButton || selected == this.GamesFavsButton) {
+				if (previous != null) {
+					this.lastRightButtonName = previous.vT;
+					// The remembered button is dropped if it matches the name of a control between
+					// the picture and Exit. Type, New Game and Continue are the exceptions and are
+					// still remembered.
+					for (Control button = this.TextPicture; button != this.ExitButton; button = button.BL ()) {
+						if (button != this.TypeButton && button != this.NewGameButton && button != this.ContinueGameButton && StringExtensions.EqualsNullSafe (button.vT, this.lastRightButtonName)) {
+							this.lastRightButtonName = null;
+						}
+					}
+				} else {
+					this.lastRightButtonName = null;
+				}
+				this.UpdateListPrompts ();
+			}
+			this.session.GetInputDevices ().ApplyUnitCommand (selected, previous, ControllerButtonRenderer.ButtonPosition.HiddenRight);
+		}
+		private bool HandleZoom (Control control, MessageWindowManager.InputEvent input)
+		{
+			if (input.Kind == MessageWindowManager.InputKind.Zoom) {
+				if (!input.Pressed) {
+					this.session.GetInputDevices ().ClearActorCue (this.TabButton);
+					this.session.GetInputDevices ().ClearActorCue (this.FavsAddRemoveButton);
+					Control target = null;
+					if (this.lastRightButtonName != null) {
+						target = this.MainWindow.FindButton (this.lastRightButtonName, false);
+						if (target != null && target != this.TypeButton && target != this.NewGameButton && target != this.ContinueGameButton) {
+							bool found = false;
+							// The target is accepted only if it comes after Exit in the sibling
+							// chain. Otherwise focus falls back to New Game.
+							for (Control button = this.ExitButton.BL (); button != null; button = button.BL ()) {
+								if (button == target) {
+									found = true;
+									break;
+								}
+							}
+							if (!found) {
+								Log2.Warn ("Last right button does not exist: " + this.lastRightButtonName);
+								target = null;
+							}
+						}
+					}
+					this.RestoreFocus (this.MainWindow, target != null ? target : this.NewGameButton, true);
+					this.lastRightButtonName = null;
+				}
+				return true;
+			}
+			return false;
+		}
+		private void AttachListHandlers ()
+		{
+			if (this.GamesButton != null) {
+				this.GamesButton.c (true, false);
+				this.GamesButton.A (new Control.bly (this.HandleListInput));
+			}
+			if (this.GamesFavsButton != null) {
+				this.GamesFavsButton.c (true, false);
+				this.GamesFavsButton.A (new Control.bly (this.HandleListInput));
+			}
+		}
+		private bool HandleListInput (Control control, MessageWindowManager.InputEvent input)
+		{
+			sbyte tab;
+			switch (input.Kind) {
+			case MessageWindowManager.InputKind.Wheel:
+				tab = 0;
+				break;
+			case MessageWindowManager.InputKind.Hover:
+				tab = 1;
+				break;
+			case MessageWindowManager.InputKind.Scroll:
+				return true;
+			case MessageWindowManager.InputKind.Zoom:
+				return this.HandleZoom (control, input);
+			case MessageWindowManager.InputKind.DragStart:
+				if (this.GamesButton.l ()) {
+					if (!input.Pressed) {
+						this.OnGameSelected (this.GamesButton.bW ());
+					}
+					return true;
+				}
+				if (this.GamesFavsButton.l ()) {
+					if (!input.Pressed) {
+						this.OnFavouriteSelected (new Nullable<int>(this.GamesFavsButton.bW ()));
+					}
+					return true;
+				}
+				return false;
+			default:
+				return false;
+			}
+			// Wheel and hover act only on release. Selecting the tab that is already active does
+			// nothing.
+			if (input.Pressed) {
+				return true;
+			}
+			if (this.TabButton.BQ () == tab) {
+				return true;
+			}
+			this.GamesButton.K (true);
+			this.GamesFavsButton.K (true);
+			this.TabButton.A ((int)tab, (sbyte)1);
+			return true;
+		}
+		private bool DispatchConsole (Control control, Control.ControlEvent controlEvent)
+		{
+			if (control == this.ConsoleMenuButton) {
+				this.ShowMoreMenu ();
+			} else {
+				return false;
+			}
+			return true;
+		}
+		private void ShowMoreMenu ()
+		{
+			if (this.moreMenuOpen) {
+				Log2.ReportAlreadyExists ((Log2.ModuleName)null);
+			}
+			List<MessageWindowManager.ChoiceEntry> list = new List<MessageWindowManager.ChoiceEntry> ();
+			list.Add (new MessageWindowManager.ChoiceEntry (this.OptionsButton?.q (), new Control.SimpleHandler (this.OnMoreOptions), true));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.VideosButton?.q (), new Control.SimpleHandler (this.OnMoreVideos), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.AwardsButton?.q (), new Control.SimpleHandler (this.OnMoreAwards), false));
+			if (this.dlcEntryShown) {
+				list.Add (new MessageWindowManager.ChoiceEntry (this.DlcButton?.q (), new Control.SimpleHandler (this.OnMoreDlc), false));
+			}
+			list.Add (new MessageWindowManager.ChoiceEntry (this.TipsButton?.q (), new Control.SimpleHandler (this.OnMoreTips), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.AboutButton?.q (), new Control.SimpleHandler (this.OnMoreAbout), false));
+			if (this.otherGamesShown) {
+				list.Add (new MessageWindowManager.ChoiceEntry (this.OtherGamesButton?.q (), new Control.SimpleHandler (this.OnMoreOtherGames), false));
+			}
+			if (this.session.CanPlay ()) {
+				list.Add (new MessageWindowManager.ChoiceEntry (this.ShareButton?.q (), new Control.SimpleHandler (this.OnMoreShare), false));
+			}
+			list.Add (new MessageWindowManager.ChoiceEntry (this.PlayerChangeButton?.q (), new Control.SimpleHandler (this.OnMorePlayer), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.ExitButton?.q (), new Control.SimpleHandler (this.OnMoreExit), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Common_ButtonGoBack")?.GetKey (), new Control.SimpleHandler (this.OnMoreBack), false));
+			Control[] buttons;
+			// If the popup could not be opened, the menu is not marked open.
+			if (!this.Screen.A ((string)null, (string)null, list, default(Nullable<float>), true, false, false, new MessageWindowManager.PopupCallback (this.OnMoreMenuClosed), out buttons)) {
+				return;
+			}
+			this.moreMenuOpen = true;
+			if (this.Screen.GetPopupWindow () != null) {
+				Window popup = this.Screen.GetPopupWindow ();
+				popup.CenterX (this.ConsoleMenuButton.ah ());
+				popup.Top (this.ConsoleMenuButton.aH ());
+				this.Screen.Refresh ();
+				this.Screen.AutoFocus ();
+				popup.SetMessageHandler (new Window.MessageFilter (this.FilterMoreMenuInput));
+			}
+			if (this.Screen.Clear ()) {
+				// Back is cued on the first entry and A on the last, the Go Back entry.
+				this.session.GetInputDevices ().QueueActorCue (buttons [0], GamePadController.GamePadAction.BackPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
+				this.session.GetInputDevices ().QueueActorCue (buttons [buttons.Length - 1], GamePadController.GamePadAction.ButtonAReleased, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
+			}
+		}
+		private void CloseMoreMenu ()
+		{
+			if (!this.moreMenuOpen) {
+				Log2.ReportDoesNotExist ((Log2.ModuleName)null);
+			}
+			this.Screen.EndPopup ();
+			this.moreMenuOpen = false;
+		}
+		private void BuildTips ()
+		{
+			if (this.tips != null) {
+				return;
+			}
+			this.tips = new List<MainMenuScreen.TipEntry> ();
+			this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_GameSpeeds", "Tips_GameSpeeds"));
+			this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_ColoredDecks", "Tips_ColoredDecks"));
+			this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Tutorials", "Tips_Tutorials"));
+			if (!PlatformDetector.IsRestricted ()) {
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Startup", "Tips_Startup"));
+			}
+			this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Alignment", "Tips_Alignment"));
+			this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_WhatsNew", "Tips_WhatsNew"));
+			this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Platforms", "Tips_Platforms"));
+			if (PlatformDetector.IsDesktopOrUnset ()) {
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Backgrounds", "Tips_Backgrounds_Desktop"));
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_CardBacks", "Tips_CardBacks_Desktop"));
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Cameras_Desktop", "Tips_Cameras_Desktop"));
+				if (!this.session.g ().E () && PlatformDetector.SupportsNetwork ()) {
+					this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_CreateDecks_Desktop", "Tips_CreateDecks_Desktop"));
+				}
+				if (!PlatformDetector.IsLegacyDevice ()) {
+					this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Modes_Desktop", "Tips_Modes_Desktop"));
+					this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Keys_Desktop", "Tips_Keys_Desktop"));
+				}
+			}
+			if (PlatformDetector.IsPhoneOrTablet ()) {
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Backgrounds", "Tips_Backgrounds_Mobile"));
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_CardBacks", "Tips_CardBacks_Mobile"));
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Rotation_Mobile", "Tips_Rotation_Mobile"));
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_ScreenSize_Mobile", "Tips_ScreenSize_Mobile"));
+				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Brightness_Mobile", "Tips_Brightness_Mobile"));
+			}
+		}
+		public void ShowNextTip ()
+		{
+			if (this.Screen.IsPopupOn ()) {
+				return;
+			}
+			this.BuildTips ();
+			this.session.bwg (false).CurrentTipNum++;
+			// Tip number wraps to 0 past the last tip. ShowCurrentTip also clamps it into range,
+			// because the stored number can come from an earlier, longer list.
+			if (this.session.bwg (false).CurrentTipNum >= this.tips.Count) {
+				this.session.bwg (false).CurrentTipNum = 0;
+			}
+			this.ShowCurrentTip (false);
+		}
+		public void OnTipChanged (MessageWindowManager.PopupResult result)
+		{
+			if (result == MessageWindowManager.PopupResult.Confirmed) {
+				this.session.bwg (false).CurrentTipNum--;
+				this.ShowCurrentTip (true);
+				return;
+			}
+			if (result == MessageWindowManager.PopupResult.No) {
+				this.session.bwg (false).CurrentTipNum++;
+				this.ShowCurrentTip (false);
+			}
+		}
+		public void ShowCurrentTip (bool previous = false)
+		{
+			if (this.tips == null) {
+				Log2.ReportNotSetup ((Log2.ModuleName)null);
+				return;
+			}
+			if (this.session.bwg (false).CurrentTipNum < 0) {
+				this.session.bwg (false).CurrentTipNum = 0;
+			}
+			if (this.session.bwg (false).CurrentTipNum >= this.tips.Count) {
+				this.session.bwg (false).CurrentTipNum = this.tips.Count - 1;
+			}
+			MainMenuScreen.TipEntry tip = this.tips [this.session.bwg (false).CurrentTipNum];
+			this.Screen.a (LanguageManager.FetchText ("Common_PreviousShort")?.GetKey (), LanguageManager.FetchText ("Common_NextShort")?.GetKey (), LanguageManager.FetchText ("Common_ButtonDone")?.GetKey ());
+			if (PlatformDetector.IsPhoneActive ()) {
+				this.Screen.C (640f, 430f);
+			} else if (PlatformDetector.IsTabletActive () && this.LayoutInfo.IsPortraitNow ()) {
+				this.Screen.C (520f, 220f);
+			} else if (PlatformDetector.IsTabletActive () && this.LayoutInfo.IsLandscapeNow ()) {
+				this.Screen.C (420f, 350f);
+			} else {
+				this.Screen.C (480f, 240f);
+			}
+			this.Screen.C (tip.Title?.GetKey (), tip.Body?.GetKey (), new MessageWindowManager.PopupCallback (this.OnTipChanged));
+			if (previous) {
+				this.Screen.ac ().aR ();
+			} else {
+				this.Screen.ad ().aR ();
+			}
+			// Previous is enabled only after the first tip, and Next only before the last.
+			this.Screen.ac ().A ((this.session.bwg (false).CurrentTipNum > 0));
+			this.Screen.ad ().A ((this.session.bwg (false).CurrentTipNum < this.tips.Count - 1));
+			this.Screen.AutoFocus ();
+			this.Screen.Refresh ();
+		}
+		private void OnGameNamesChoice (MessageWindowManager.PopupResult result)
+		{
+			bool wasEnglish = this.session.bwg (false).Misc.ShowGameNamesInEnglish;
+			if (result == MessageWindowManager.PopupResult.Confirmed) {
+				this.session.bwg (false).Misc.ShowGameNamesInEnglish = false;
+			} else {
+				this.session.bwg (false).Misc.ShowGameNamesInEnglish = true;
+			}
+			// The game list is rebuilt only when the choice actually changes the naming setting.
+			if (this.session.bwg (false).Misc.ShowGameNamesInEnglish != wasEnglish) {
+				this.rules.BuildGameList2 ();
+				this.GetController (true);
+			}
+		}
+		private void OnTypeChanged (Control control)
+		{
+			this.session.bwg (false).Menus.McType = (sbyte)control.BQ ();
+		}
+		private void OnMobileAwards ()
+		{
+			this.Screen.EndPopup ();
+			this.ShowCredits ();
+		}
+		private void OnMobileVideos ()
+		{
+			this.Screen.EndPopup ();
+			this.ShowVideos ();
+		}
+		private void OnMobileTips ()
+		{
+			this.Screen.EndPopup ();
+			this.ShowNextTip ();
+		}
+		private void OnMobileDlc ()
+		{
+			this.Screen.EndPopup ();
+			MainMenuScreen.DismissDlcButton (this.session);
+		}
+		private void OnMobileShare ()
+		{
+			this.Screen.EndPopup ();
+			this.ShowAlgerianPatienceOffer ();
+		}
+		private void OnMobileOtherGames ()
+		{
+			this.Screen.EndPopup ();
+			this.ShowGameAds ();
+		}
+		private void OnMobilePlayer ()
+		{
+			this.Screen.EndPopup ();
+			this.Initialize ();
+			MainMenuScreen.InitializeUserMenus (this.session);
+		}
+		private void OnMobileAbout ()
+		{
+			this.Screen.EndPopup ();
+			this.ShowProfileMenu ();
+		}
+		private void OnMobileExit ()
+		{
+			this.Screen.EndPopup ();
+			this.ConfirmExit ();
+		}
+		private void OnRecommendClosed (bool sent)
+		{
+			this.session.GetGraphics ().a (true);
+		}
+		private void OnMoreOptions ()
+		{
+			this.CloseMoreMenu ();
+			this.ShowOptions ();
+		}
+		private void OnMoreVideos ()
+		{
+			this.CloseMoreMenu ();
+			this.ShowVideos ();
+		}
+		private void OnMoreAwards ()
+		{
+			this.CloseMoreMenu ();
+			this.ShowCredits ();
+		}
+		private void OnMoreDlc ()
+		{
+			this.CloseMoreMenu ();
+			MainMenuScreen.DismissDlcButton (this.session);
+		}
+		private void OnMoreTips ()
+		{
+			this.CloseMoreMenu ();
+			this.ShowNextTip ();
+		}
+		private void OnMoreAbout ()
+		{
+			this.CloseMoreMenu ();
+			this.ShowProfileMenu ();
+		}
+		private void OnMoreOtherGames ()
+		{
+			this.CloseMoreMenu ();
+			this.ShowGameAds ();
+		}
+		private void OnMoreShare ()
+		{
+			this.CloseMoreMenu ();
+			this.ShowAlgerianPatienceOffer ();
+		}
+		private void OnMorePlayer ()
+		{
+			this.CloseMoreMenu ();
+			MainMenuScreen.InitializeUserMenus (this.session);
+		}
+		private void OnMoreExit ()
+		{
+			this.CloseMoreMenu ();
+			this.ConfirmExit ();
+		}
+		private void OnMoreBack ()
+		{
+			this.CloseMoreMenu ();
+		}
+		private void OnMoreMenuClosed (MessageWindowManager.PopupResult result)
+		{
+			this.moreMenuOpen = false;
+		}
+		private bool FilterMoreMenuInput (Window window, MessageWindowManager.InputEvent input)
+		{
+			MessageWindowManager.InputKind kind = input.Kind;
+			// DragEnd only closes the menu. BGo closes it and opens options. Both are consumed on
+			// press and on release, but act only on release.
+			if (kind != MessageWindowManager.InputKind.DragEnd) {
+				if (kind == MessageWindowManager.InputKind.BGo) {
+					if (!input.Pressed) {
+						this.CloseMoreMenu ();
+						this.ShowOptions ();
+					}
+					return true;
+				}
+			} else {
+				if (!input.Pressed) {
+					this.CloseMoreMenu ();
+				}
+				return true;
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,788 @@
+using System.Collections.Generic;
+
+namespace Screens
+{
+	/// <summary>
+	/// Options screen: reloads every option row from the saved settings in ApplyData and writes
+	/// each change back to the settings as soon as the player makes it.
+	/// </summary>
+	public class OptionsScreen : App.Friends.OptionsMenu2
+		{
+		#region Subcomponents
+
+		Hud.GameSession2
+		game;
+
+		#endregion
+
+		#region Non-persistent object state
+
+		bool
+		gameSpeedMessageShown;
+
+		#endregion
+
+
+
+		public override void
+		Update
+		()
+			{
+			}
+
+		public override void
+		HandleEvent
+		(
+		Core.ScreenView view
+		)
+			{
+			}
+
+		public
+		OptionsScreen
+		(
+		Hud.GameSession2 session,
+		Core.MessageWindowManager windows,
+		Core.ScreenHost host
+		) : base( windows, host )
+			{
+			this.game = session;
+			App.Log2.Assert( game != null, "No game." );
+			}
+
+		public override void
+		ApplyData
+		(
+		object data
+		)
+			{
+			// Base class method not called. All menu items will be reloaded.
+
+			// User interface
+			if( InterfaceValue != null )
+				{
+				InterfaceValue.a( 3, "General_InterfaceList" );
+				InterfaceValue.F( true );
+				// Three interface choices map onto two flags: index 0 is the legacy interface, 1
+				// the new one with icons, 2 the new one with icons hidden.
+				// OnLegacyInterfaceChanged reverses this mapping, so the two must change together.
+				if(game.bwg(false).Misc.UseLegacyInterface == true)
+					{
+					InterfaceValue.A( 0, (sbyte)0 );
+					}
+				else
+					{
+					if(game.bwg(false).Misc.HideInterfaceIcons == true)
+						InterfaceValue.A( 2, (sbyte)0 );
+					else
+						InterfaceValue.A( 1, (sbyte)0 );
+					}
+				}
+
+			// Language of game names
+			if( GameNamesValue != null )
+				{
+				if( App.LanguageManager.IsEnglish() )
+					{
+					// With English as the current language there is only one choice, so the row
+					// and its label and info button are acted on with Bj rather than offered.
+					GameNamesValue.A( 1, new string[] { "English" } );
+					GameNamesValue.b( 0 );
+					if( GameNamesLabel != null )
+						GameNamesLabel.Bj();
+					GameNamesValue.Bj();
+					if( GameNamesInfo != null )
+						GameNamesInfo.Bj();
+					}
+				else
+					{
+					// English is always offered as an option.
+					GameNamesValue.A( 2, new string[] { App.LanguageManager.GetCurrentLanguageDisplayName(), App.LanguageManager.FetchTextOrDefault( "General_EnglishLanguage", "English", false )?.A() } );
+					// Index 0 is the current language and index 1 is English, so the saved flag
+					// selects English when it is true.
+					GameNamesValue.f( game.bwg(false).Misc.ShowGameNamesInEnglish );
+					}
+				}
+
+			// Game speed
+			if( GameSpeedValue != null )
+				{
+				GameSpeedValue.a( 2, "General_GameSpeedList" );
+				GameSpeedValue.A( (int)game.bwg(false).GameSpeed, (sbyte)0 );
+				// The speed row is acted on with Bj whenever the rules object reports false from
+				// bP.
+				if(!game.GetGameRules().bP())
+					GameSpeedValue.Bj();
+				}
+
+			// Undo level
+			if( UndoValue != null )
+				{
+				UndoValue.a( 3, "General_UndoLevelList" );
+				// The trailing false is passed to every row set up with a callback. Each callback
+				// writes its value straight into the settings, so there is no separate save step.
+				UndoValue.A<sbyte>( game.bwg(false).Misc.UndoLevel, new Core.Control.IndexChangedCallback( OnUndoLevelSelected ), false );
+				}
+
+			// Show score reduction warning
+			if( ScoresReductionValue != null )
+				{
+				ScoresReductionValue.a( 2, "Common_OffOnList" );
+				ScoresReductionValue.A<bool>( game.bwg(false).Misc.ShowScoreReductionWarning, new Core.Control.IndexChangedCallback( OnScoreReductionSelected ), false );
+				}
+
+			if(App.PlatformDetector.IsPhoneOrTablet())
+				{
+				// Rotation
+				if( RotationValue != null )
+					{
+					RotationValue.a( 3, "General_RotationList" );
+					RotationValue.A<App.Friends.SettingsManager.MobileRotationMode>( game.bwg(false).Misc.RotationSettingMobile, new Core.Control.IndexChangedCallback( OnRotationSelected ), false );
+					}
+				}
+			else if( App.PlatformDetector.IsDesktopOrUnset() )
+				{
+				// Show playable moves
+				if( ShowPlayMovesValue != null )
+					{
+					ShowPlayMovesValue.a( 2, "Common_NoYesList" );
+					ShowPlayMovesValue.A<bool>( game.bwg(false).Misc.ShowPlayableMoves, new Core.Control.IndexChangedCallback( OnShowPlayMovesSelected ), false );
+					}
+				}
+
+			// Foundation effects
+			if( FndEffectsValue != null )
+				{
+				// Desktop foundation effects use B/a and its callback reads bD, while the mobile
+				// row below uses a/A and BR. Keep each row paired with its own reader.
+				FndEffectsValue.B( 4, "General_FndEffectsList" );
+				FndEffectsValue.a<sbyte>( game.bwg(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
+				}
+
+			if(App.PlatformDetector.IsPhoneOrTablet())
+				{
+				// Foundation effects
+				if( FirstPanelEntry != null )
+					{
+					FirstPanelEntry.a( 4, "General_FndEffectsList" );
+					FirstPanelEntry.F( true );
+					FirstPanelEntry.A<sbyte>( game.bwg(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnMobileFoundationEffectsSelected ), false );
+					}
+				}
+			else
+				{
+				// Swap mouse buttons
+				if( SwapButtonsValue != null )
+					{
+					SwapButtonsValue.a( 2, "Common_OffOnList" );
+					SwapButtonsValue.A<bool>( game.bwg(false).Misc.SwapMouseButtons, new Core.Control.IndexChangedCallback( OnSwapButtonsSelected ), false );
+					}
+
+				// Cursor speed
+				if( CursorSpeedValue != null )
+					{
+					CursorSpeedValue.F( true );
+					CursorSpeedValue.a( 6, "General_CursorSpeedList" );
+					CursorSpeedValue.A<sbyte>( game.bwg(false).Misc.CursorSpeed, new Core.Control.IndexChangedCallback( OnCursorSpeedSelected ), false );
+					// Without fullscreen support the cursor speed row and its info button are
+					// acted on with Bj. OnCursorSpeedChanged also forces the value back to 0 in
+					// that case.
+					if(!App.PlatformDetector.SupportsFullscreen())
+						{
+						CursorSpeedValue.Bj();
+						if(CursorSpeedInfo != null)
+							CursorSpeedInfo.Bj();
+						}
+					}
+				}
+
+			// Date format
+			if( DateFormatValue != null )
+				{
+				DateFormatValue.a( 2, "General_DateFormatList" );
+				// The date format lives in the module options, not in the bwg settings, and is
+				// stored as a cast of the row index.
+				DateFormatValue.A<sbyte>( (sbyte)game.GetModuleOptions().DateFormat, new Core.Control.IndexChangedCallback( OnDateFormatSelected ), false );
+				}
+
+			// Update scores automatically
+			if( UpdateScoresValue != null )
+				{
+				UpdateScoresValue.a( 2, "General_UpdateScoresList" );
+				UpdateScoresValue.A<bool>( game.bwg(false).Scores.UpdateAutomatically, new Core.Control.IndexChangedCallback( OnUpdateScoresSelected ), false );
+				}
+
+			// Awards popups
+			if( AwardsPopupsValue != null )
+				{
+				AwardsPopupsValue.a( 2, "Common_OffOnList" );
+				AwardsPopupsValue.A<bool>( game.bwg(false).Misc.ShowAwardsPopups, new Core.Control.IndexChangedCallback( OnAwardsPopupsSelected ), false );
+				}
+
+			this.CanLeave();
+
+			// End game - move cards
+			if( EndGameCardsValue != null )
+				{
+				EndGameCardsValue.a( 2, "Common_OffOnList" );
+				EndGameCardsValue.A<bool>( game.bwg(false).Misc.GameOverMoveCards, new Core.Control.IndexChangedCallback( OnEndGameCardsSelected ), false );
+				}
+
+			// End game - what to do next
+			if( EndGameAfterValue != null )
+				{
+				EndGameAfterValue.B( 3, "GameOver_AfterEngGameList" );
+				EndGameAfterValue.a<sbyte>( game.bwg(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
+				}
+
+			if( HybridModeValue != null )
+				{
+				// The hybrid mode row is removed with ap, and the background loses the same height
+				// so no empty gap is left.
+				if( HybridModeValue.l() )
+					{
+					HybridModeValue.ap();
+
+					if( HybridModeLabel != null )
+						HybridModeLabel.ap();
+
+					if( HybridModeInfo != null )
+						HybridModeInfo.ap();
+
+					// Shrink the background by the height of the hybrid mode row.
+					if( Background != null )
+						{
+						Engine.Dimension z = Background.t();
+						z.H -= HybridModeValue.t().H;
+						Background.a( z );
+						}
+					}
+				}
+
+			_ = game.bwg(false).Misc.PowerType;
+
+			// Device
+			if( DeviceLabel != null )
+				{
+				DeviceLabel.B( App.PlatformDetector.IsNotLegacyDevice() );
+				if( App.PlatformDetector.IsTabletActive() )
+					{
+					if( Background != null )
+						{
+						// Move the device button to the bottom of the background.
+						Engine.Dimension w = DeviceLabel.t();
+						Engine.Dimension x = Background.t();
+						w.X = x.X + 5;
+						// The device button is pinned 5 units in from the left and 7 up from the
+						// bottom edge. For example, a background at Y=100 with H=400 and a button
+						// with H=30 gives Y=463.
+						w.Y = x.Y + x.H - w.H - 7;
+						DeviceLabel.a( w );
+						}
+					}
+				DeviceLabel.ap();
+				}
+
+			// Layout for the mobile interface
+
+			if(App.PlatformDetector.IsPhoneOrTablet())
+				this.ArrangeMobileRows();
+			}
+
+		// Lays out the option rows for the mobile interface.
+		//
+		private void
+		ArrangeMobileRows
+		(
+		)
+			{
+			// Only the phone layout is rearranged here. Tablets return below and keep the designed
+			// positions.
+			if(!App.PlatformDetector.IsPhoneOrTablet())
+				return;
+
+			if( ! Preferences.aL() )
+				return;
+
+			if( App.PlatformDetector.IsTabletActive() )
+				return;
+
+			// Check for some unlikely scenarios
+			if( ShowPlayMovesValue?.l() ?? false )
+				App.Log2.Error( "This function needs to be updated for ShowPlayMovesChoice." );
+			if( SwapButtonsValue?.l() ?? false )
+				App.Log2.Error( "This function needs to be updated for SwapButtonsChoice." );
+			if( CursorSpeedValue?.l() ?? false )
+				App.Log2.Error( "This function needs to be updated for CursorSpeedChoice." );
+			if( DeviceLabel?.l() ?? false )
+				App.Log2.Error( "This function needs to be updated for DeviceButton." );
+			if( EndGameCardsValue?.l() ?? false )
+				App.Log2.Error( "This function needs to be updated for EndGameCardsChoice." );
+			if( EndGameAfterValue?.l() ?? false )
+				App.Log2.Error( "This function needs to be updated for EndGameAfterList." );
+			if( HybridModeValue?.l() ?? false )
+				App.Log2.Error( "This function needs to be updated for HybridModeChoice." );
+
+			// The order of this list is the top-to-bottom order of the rows on screen.
+			System.Collections.Generic.List<Core.Window.ButtonRow>
+			ds = new System.Collections.Generic.List<Core.Window.ButtonRow>();
+
+			ds.Add( new Core.Window.ButtonRow( RotationLabel, RotationValue ) );
+			ds.Add( new Core.Window.ButtonRow( GameNamesLabel, GameNamesValue, GameNamesInfo ) );
+			ds.Add( new Core.Window.ButtonRow( GameSpeedLabel, GameSpeedValue, GameSpeedInfo ) );
+			ds.Add( new Core.Window.ButtonRow( UndoLabel, UndoValue, UndoInfo ) );
+			ds.Add( new Core.Window.ButtonRow( ScoresReductionLabel, ScoresReductionValue ) );
+			ds.Add( new Core.Window.ButtonRow( FndEffectsLabel, FirstPanelEntry ) );
+			ds.Add( new Core.Window.ButtonRow( DateFormatLabel, DateFormatValue ) );
+			ds.Add( new Core.Window.ButtonRow( AwardsPopupsLabel, AwardsPopupsValue ) );
+			ds.Add( new Core.Window.ButtonRow( UpdateScoresLabel, UpdateScoresValue ) );
+
+			// All rows are assumed to share the window that owns the rotation label. If there is
+			// none, nothing is laid out.
+			Core.Window
+			rowWindow = RotationLabel.vu;
+			if( rowWindow == null )
+				{
+				App.Log2.ReportInternalError( (App.Log2.ModuleName)null );
+				return;
+				}
+
+			rowWindow.MaximiseWindow();
+			rowWindow.LayoutButtonRows( ds );
+			}
+
+		public bool
+		CanLeave
+		(
+		)
+			{
+			return true;
+			}
+
+		public void
+		OnBack
+		(
+		)
+			{
+			}
+
+		public override bool
+		Dispatch
+		(
+		Core.Control control,
+		Core.Control.ControlEvent controlEvent
+		)
+			{
+			// Controls are matched by reference. Any control not listed returns false so the base
+			// class can handle it.
+			if( (object)control == (object)InterfaceValue )
+				{
+				OnLegacyInterfaceChanged();
+				}
+			else if( (object)control == (object)GameNamesValue )
+				{
+				OnGameNamesChanged();
+				}
+			else if( (object)control == (object)GameNamesInfo )
+				{
+				ShowGameNamesMessage();
+				}
+			else if( (object)control == (object)GameSpeedValue )
+				{
+				OnGameSpeedChanged();
+				}
+			else if( (object)control == (object)GameSpeedInfo )
+				{
+				ShowGameSpeedMessage();
+				}
+			else if( (object)control == (object)UndoValue )
+				{
+				OnUndoLevelChanged();
+				}
+			else if( (object)control == (object)UndoInfo )
+				{
+				ShowUndoMessage();
+				}
+			else if( (object)control == (object)CursorSpeedValue )
+				{
+				OnCursorSpeedChanged();
+				}
+			else if( (object)control == (object)CursorSpeedInfo )
+				{
+				ShowCursorSpeedInfo();
+				}
+			else if( (object)control == (object)RotationValue )
+				{
+				this.OnRotationChanged();
+				}
+			else if( (object)control == (object)UpdateScoresValue )
+				{
+				OnScoreUpdateChanged();
+				}
+			else if( MainWindow != null && MainWindow.IsHideButton( control ) )
+				{
+				this.GetController( true );
+				}
+			else
+				{
+				return false;
+				}
+
+			return true;
+			}
+
+		public void
+		OnRotationChanged
+		(
+		)
+			{
+			}
+
+		public void
+		OnLegacyInterfaceChanged
+		(
+		)
+			{
+			int	cy = InterfaceValue.BQ();
+			if( cy == 0 )
+				{
+				game.bwg(false).Misc.UseLegacyInterface = true;
+				}
+			else
+				{
+				game.bwg(false).Misc.UseLegacyInterface = false;
+				game.bwg(false).Misc.HideInterfaceIcons = ( cy == 2 );
+				}
+			}
+
+		public void
+		OnGameNamesChanged
+		(
+		)
+			{
+			game.bwg(false).Misc.ShowGameNamesInEnglish = GameNamesValue.Bq();
+
+			game.GetGameRules()?.Bk();
+			}
+
+		public void
+		ShowGameNamesMessage
+		(
+		)
+			{
+			Dialog.B( App.LanguageManager.FormatToken( "General_GameNamesMsg", App.LanguageManager.GetCurrentLanguageDisplayName() ) );
+			}
+
+		public void
+		OnGameSpeedChanged
+		(
+		)
+			{
+			// This is the same condition that OnGameSpeedConfirmed tests again. When it holds, the
+			// change needs a confirmation that the game will end. Otherwise the change is applied
+			// at once as if confirmed.
+			if( game.GetInteraction().b() == false && game.GetStatsConverter().a() && game.GetGameRules().ex.aKP == false )
+				Dialog.B( (string)null, App.LanguageManager.FetchText( "General_EndGameMsg" )?.A(), new Core.MessageWindowManager.PopupCallback( OnGameSpeedConfirmed ) );
+			else
+				OnGameSpeedConfirmed( Core.MessageWindowManager.PopupResult.Confirmed );
+			}
+
+		public void
+		OnGameSpeedConfirmed
+		(
+		Core.MessageWindowManager.PopupResult result
+		)
+			{
+			if( result != Core.MessageWindowManager.PopupResult.Confirmed )
+				{
+				// On cancel the row is reset to the stored speed, so the screen never shows a
+				// speed that was not saved.
+				GameSpeedValue.A( (int)game.bwg(false).GameSpeed, (sbyte)0 );
+				return;
+				}
+
+			sbyte	cy = GameSpeedValue.BR();
+
+			if( game.GetInteraction().b() == false && game.GetStatsConverter().a() && game.GetGameRules().ex.aKP == false )
+				{
+				// The speed is saved only after the game has got back to the main menu, so a
+				// failed return leaves the old speed in force.
+				if( game.GetGameState() != Hud.GameSession2.GameState.MainMenu && game.GetDialogs().ReturnToMenu( Hud.MenuController.ReturnReason.Exit ) == false )
+					{
+					// Stop here if returning to the menu failed.
+					return;
+					}
+
+				game.d(false).c().A( (sbyte)(-1) );
+
+				game.bwg(false).GameSpeed = cy;
+
+				// The speed explanation is shown at most once per screen instance.
+				if(!gameSpeedMessageShown)
+					ShowGameSpeedMessage();
+				}
+			else
+				{
+				// Note the change of speed.
+
+				game.bwg(false).GameSpeed = cy;
+
+				game.GetGestures().b();
+
+				if(!gameSpeedMessageShown)
+					ShowGameSpeedMessage();
+				}
+			}
+
+		public void
+		ShowGameSpeedMessage
+		(
+		)
+			{
+			Dialog.A( App.LanguageManager.FetchText("General_GameSpeedMsg") );
+			gameSpeedMessageShown = true;
+			}
+
+		public void
+		OnUndoLevelChanged
+		(
+		)
+			{
+			}
+
+		public void
+		ShowUndoMessage
+		(
+		)
+			{
+			Dialog.A( App.LanguageManager.FetchText("General_UndoMessageHeading"), App.LanguageManager.FetchText("General_UndoMessage") );
+			}
+
+		public void
+		OnCursorSpeedChanged
+		(
+		)
+			{
+			if( App.PlatformDetector.SupportsFullscreen() )
+				{
+				game.DisableCursorLock();
+				game.EnableCursorLock();
+				return;
+				}
+			else
+				{
+				// Without fullscreen support the cursor speed is forced to 0 both in the settings
+				// and in the row.
+				game.bwg(false).Misc.CursorSpeed = 0;
+				CursorSpeedValue.A( 0, (sbyte)0 );
+				Dialog.A( App.LanguageManager.FetchText("Common_Sorry"), App.LanguageManager.FetchText("Misc_FeatureUnavailableAppleSandbox") );
+				}
+			}
+
+		public void
+		ShowCursorSpeedInfo
+		(
+		)
+			{
+			Dialog.A( App.LanguageManager.FetchText("General_CursorSpeedInfo") );
+			}
+
+		public void
+		RefreshLayout
+		(
+		Core.MessageWindowManager windows,
+		Core.Control.ControlEvent controlEvent,
+		int x,
+		int y
+		)
+			{
+			OnRefresh();
+			}
+
+		public void
+		ShowPowerTypeMessage
+		(
+		)
+			{
+			Dialog.A( App.LanguageManager.FetchText("General_PowerTypeMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
+			}
+
+		public void
+		OnRefresh
+		(
+		)
+			{
+			}
+
+		public void
+		ShowPowerMessage
+		(
+		)
+			{
+			Dialog.A( App.LanguageManager.FetchText("General_PowerMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
+			}
+
+		public void
+		OnScoreUpdateChanged
+		(
+		)
+			{
+			if( !App.PlatformDetector.IsPhoneOrTablet() )
+				return;
+
+			_ = game.bwg(false).Scores.UpdateAutomatically;
+			}
+
+		public void
+		TryClose
+		(
+		bool force,
+		out bool canClose
+		)
+			{
+			canClose = true;
+
+			GetController( false );
+			}
+
+		public void
+		GetController
+		(
+		bool apply
+		)
+			{
+			// The current language is stored only when more than one language exists and it
+			// differs from the stored one. This runs even when apply is false, which is how
+			// TryClose calls it.
+			if( App.LanguageManager.GetLanguageCount() > 1 && !App.StringExtensions.EqualsNullSafe( game.bwg(false).Misc.Language, App.LanguageManager.GetCurrentLanguageId() ) )
+				{
+				game.bwg(false).Misc.Language = App.LanguageManager.GetCurrentLanguageId();
+				game.GetCursorHandler().a();
+				}
+
+			if( apply == false )
+				return;
+
+			this.OnBack();
+
+			game.d(false).e().C();
+			}
+
+		private void
+		OnUndoLevelSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.UndoLevel = control.BR();
+			}
+
+		private void
+		OnScoreReductionSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.ShowScoreReductionWarning = control.Bq();
+			}
+
+		private void
+		OnRotationSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.RotationSettingMobile = (App.Friends.SettingsManager.MobileRotationMode)control.BR();
+			}
+
+		private void
+		OnShowPlayMovesSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.ShowPlayableMoves = control.Bq();
+			}
+
+		private void
+		OnFoundationEffectsSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.FoundationEffects = control.bD();
+			}
+
+		private void
+		OnMobileFoundationEffectsSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.FoundationEffects = control.BR();
+			}
+
+		private void
+		OnSwapButtonsSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.SwapMouseButtons = control.Bq();
+			}
+
+		private void
+		OnCursorSpeedSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.CursorSpeed = control.BR();
+			}
+
+		private void
+		OnDateFormatSelected
+		(
+		Core.Control control
+		)
+			{
+			game.GetModuleOptions().DateFormat = (App.Friends.SplashScreen2.DateFormat)control.BR();
+			}
+
+		private void
+		OnUpdateScoresSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Scores.UpdateAutomatically = control.Bq();
+			}
+
+		private void
+		OnAwardsPopupsSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.ShowAwardsPopups = control.Bq();
+			}
+
+		private void
+		OnEndGameCardsSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.GameOverMoveCards = control.Bq();
+			}
+
+		private void
+		OnEndGameAfterSelected
+		(
+		Core.Control control
+		)
+			{
+			game.bwg(false).Misc.GameOverWhatToDo = (sbyte)control.bc();
+			}
+		}
+	}
