@@ -681,7 +681,7 @@ namespace App
 
             // The channels were written directly above, so the colour's cached form is refreshed
             // before it is used.
-            source.UpdateCache();
+            source.Clamp();
 
             actualRatio = normalised;
 

@@ -602,7 +602,7 @@ namespace App
 
 		public void SetClearColour(in Engine.ColourRGB col)
 		{
-			clearColour = new Color(col.R, col.G, col.bxa);
+			clearColour = new Color(col.R, col.G, col.B);
 		}
 
 		public void SetClearColourRgb(float red, float green, float blue)
@@ -1492,7 +1492,7 @@ namespace App
 		{
 			ambientColour.X = colour.R;
 			ambientColour.Y = colour.G;
-			ambientColour.Z = colour.bxa;
+			ambientColour.Z = colour.B;
 			ApplyAmbientColour();
 		}
 
@@ -1629,10 +1629,10 @@ namespace App
 		{
 			primaryLight.DiffuseColour.X = mainCol.R;
 			primaryLight.DiffuseColour.Y = mainCol.G;
-			primaryLight.DiffuseColour.Z = mainCol.bxa;
+			primaryLight.DiffuseColour.Z = mainCol.B;
 			primaryLight.SpecularColour.X = specularCol.R;
 			primaryLight.SpecularColour.Y = specularCol.G;
-			primaryLight.SpecularColour.Z = specularCol.bxa;
+			primaryLight.SpecularColour.Z = specularCol.B;
 			primaryLight.Direction = direction;
 			primaryLight.Direction.Normalize();
 			ApplyPrimaryLight();
@@ -1656,10 +1656,10 @@ namespace App
 		{
 			primaryLight.DiffuseColour.X = mainCol.R;
 			primaryLight.DiffuseColour.Y = mainCol.G;
-			primaryLight.DiffuseColour.Z = mainCol.bxa;
+			primaryLight.DiffuseColour.Z = mainCol.B;
 			primaryLight.SpecularColour.X = specularCol.R;
 			primaryLight.SpecularColour.Y = specularCol.G;
-			primaryLight.SpecularColour.Z = specularCol.bxa;
+			primaryLight.SpecularColour.Z = specularCol.B;
 			ApplyPrimaryLight();
 		}
 
@@ -1667,7 +1667,7 @@ namespace App
 		{
 			primaryLight.DiffuseColour.X = colour.R;
 			primaryLight.DiffuseColour.Y = colour.G;
-			primaryLight.DiffuseColour.Z = colour.bxa;
+			primaryLight.DiffuseColour.Z = colour.B;
 			ApplyPrimaryLight();
 		}
 
@@ -1675,7 +1675,7 @@ namespace App
 		{
 			primaryLight.SpecularColour.X = colour.R;
 			primaryLight.SpecularColour.Y = colour.G;
-			primaryLight.SpecularColour.Z = colour.bxa;
+			primaryLight.SpecularColour.Z = colour.B;
 			ApplyPrimaryLight();
 		}
 
@@ -1695,9 +1695,9 @@ namespace App
 				Log2.Error("Invalid light number " + index + ".");
 				return;
 			}
-			pointLights[index].Diffuse = new Vector3(diffuse.R, diffuse.G, diffuse.bxa);
+			pointLights[index].Diffuse = new Vector3(diffuse.R, diffuse.G, diffuse.B);
 			Engine.ColourRGB black = Engine.Colour.Black;
-			if (!specular.a(black))
+			if (!specular.Equals(black))
 			{
 				Log2.Error("Specular colour not implemented yet.");
 			}

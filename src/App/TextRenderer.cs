@@ -119,7 +119,7 @@ namespace App
 
 			RecalculateRenderTransform();
 
-			tint.a();
+			tint.Reset();
 			drawColour = Color.White;
 			hasTint = false;
 
@@ -712,20 +712,20 @@ namespace App
 		{
 			if (colour == null)
 			{
-				tint.a();
+				tint.Reset();
 				drawColour = Color.White;
 				hasTint = false;
 				return;
 			}
-			tint.A(colour.Value);
-			drawColour = new Color(tint.R, tint.G, tint.bxb, tint.bxc);
+			tint.CopyFrom(colour.Value);
+			drawColour = new Color(tint.R, tint.G, tint.B, tint.A);
 			hasTint = true;
 		}
 
 		public void SetTint(in ColourRGBA col)
 		{
-			tint.A(col);
-			drawColour = new Color(tint.R, tint.G, tint.bxb, tint.bxc);
+			tint.CopyFrom(col);
+			drawColour = new Color(tint.R, tint.G, tint.B, tint.A);
 			hasTint = true;
 		}
 
@@ -733,13 +733,13 @@ namespace App
 		{
 			if (colour == null)
 			{
-				tint.a();
+				tint.Reset();
 				drawColour = Color.White;
 				hasTint = false;
 				return;
 			}
-			tint.A(colour.Value);
-			drawColour = new Color(tint.R, tint.G, tint.bxb, tint.bxc);
+			tint.CopyFrom(colour.Value);
+			drawColour = new Color(tint.R, tint.G, tint.B, tint.A);
 			hasTint = true;
 		}
 
@@ -748,15 +748,15 @@ namespace App
 		/// </summary>
 		public void SetTint(float red, float green, float blue, float alpha)
 		{
-			tint.A(red, green, blue, alpha);
-			drawColour = new Color(tint.R, tint.G, tint.bxb, tint.bxc);
+			tint.Set(red, green, blue, alpha);
+			drawColour = new Color(tint.R, tint.G, tint.B, tint.A);
 			hasTint = true;
 		}
 
 		public void SetTint(ColourRGB colour, float alpha = 1.0f)
 		{
-			tint.A(colour, alpha);
-			drawColour = new Color(tint.R, tint.G, tint.bxb, tint.bxc);
+			tint.Set(colour, alpha);
+			drawColour = new Color(tint.R, tint.G, tint.B, tint.A);
 			hasTint = true;
 		}
 

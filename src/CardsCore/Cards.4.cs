@@ -550,7 +550,7 @@ namespace CardsCore
 											Log2.Error("Value 4 is not zero in line: " + line);
 											result = false;
 										} else {
-											colour.A(red, green, blue);
+											colour.Set(red, green, blue);
 											result = true;
 										}
 									}
@@ -578,7 +578,7 @@ namespace CardsCore
 										Log2.Error("Value 3 is not a float in line: " + line);
 										result = false;
 									} else {
-										colour.A(red, green, blue);
+										colour.Set(red, green, blue);
 										result = true;
 									}
 								}

@@ -27,7 +27,7 @@ namespace CardsCore
             }
             file.WriteLine2("MCG_FADE_LEVEL: "+Layout.Alpha.ToString("F5"));
             file.WriteLine2("MCG_USE_BASE_COL: "+(Layout.IsVisible ? 1 : 0).ToString());
-            file.WriteLine2("MCG_BASE_COL: "+Layout.ColourPrimary.R.ToString("F5") + " " + Layout.ColourPrimary.G.ToString("F5") + " " + Layout.ColourPrimary.bxa.ToString("F5"));
+            file.WriteLine2("MCG_BASE_COL: "+Layout.ColourPrimary.R.ToString("F5") + " " + Layout.ColourPrimary.G.ToString("F5") + " " + Layout.ColourPrimary.B.ToString("F5"));
             file.WriteLine2("MCG_COURT_CARDS_MIRRORED: "+Layout.Layer.ToString());
             file.WriteLine2("MCG_COURT_CARDS_WIDTH: "+Layout.Bounds.W.ToString("F5"));
             file.WriteLine2("MCG_COURT_CARDS_HEIGHT: "+Layout.Bounds.H.ToString("F5"));
@@ -42,10 +42,10 @@ namespace CardsCore
             file.WriteLine2("MCG_COURT_PIPS_H: "+Layout.HeightDimension.H.ToString("F5"));
             file.WriteLine2("MCG_NUM_ACES_PICS: "+Layout.Flags.ToString());
             file.WriteLine2("MCG_ADD_ACES_CENTER_PIP: "+Layout.Priority.ToString());
-            file.WriteLine2("MCG_HEARTS_COL: "+Layout.ColourSecondary.R.ToString("F5") + " " + Layout.ColourSecondary.G.ToString("F5") + " " + Layout.ColourSecondary.bxa.ToString("F5"));
-            file.WriteLine2("MCG_SPADES_COL: "+Layout.ColourHighlight.R.ToString("F5") + " " + Layout.ColourHighlight.G.ToString("F5") + " " + Layout.ColourHighlight.bxa.ToString("F5"));
-            file.WriteLine2("MCG_DIAMONDS_COL: "+Layout.ColourTertiary.R.ToString("F5") + " " + Layout.ColourTertiary.G.ToString("F5") + " " + Layout.ColourTertiary.bxa.ToString("F5"));
-            file.WriteLine2("MCG_CLUBS_COL: "+Layout.BlueColour.R.ToString("F5") + " " + Layout.BlueColour.G.ToString("F5") + " " + Layout.BlueColour.bxa.ToString("F5"));
+            file.WriteLine2("MCG_HEARTS_COL: "+Layout.ColourSecondary.R.ToString("F5") + " " + Layout.ColourSecondary.G.ToString("F5") + " " + Layout.ColourSecondary.B.ToString("F5"));
+            file.WriteLine2("MCG_SPADES_COL: "+Layout.ColourHighlight.R.ToString("F5") + " " + Layout.ColourHighlight.G.ToString("F5") + " " + Layout.ColourHighlight.B.ToString("F5"));
+            file.WriteLine2("MCG_DIAMONDS_COL: "+Layout.ColourTertiary.R.ToString("F5") + " " + Layout.ColourTertiary.G.ToString("F5") + " " + Layout.ColourTertiary.B.ToString("F5"));
+            file.WriteLine2("MCG_CLUBS_COL: "+Layout.BlueColour.R.ToString("F5") + " " + Layout.BlueColour.G.ToString("F5") + " " + Layout.BlueColour.B.ToString("F5"));
             file.WriteLine2("MCG_SUITS_TRANS: "+Layout.Count.ToString());
             file.WriteLine2("MCG_SUITS_NO_COLOURS: "+(Layout.IsEnabled ? 1 : 0).ToString());
             file.WriteLine2("MCG_RANKS_ON: "+Layout.BorderIndex.ToString());
@@ -971,7 +971,7 @@ namespace CardsCore
 						}
 						int red = (int)((float)min * ActiveStyle.ColourPrimary.R);
 						int green = (int)((float)min * ActiveStyle.ColourPrimary.G);
-						int blue = (int)((float)min * ActiveStyle.ColourPrimary.bxa);
+						int blue = (int)((float)min * ActiveStyle.ColourPrimary.B);
 						pixel.Red = (byte)red;
 						pixel.Green = (byte)green;
 						pixel.Blue = (byte)blue;
@@ -1063,7 +1063,7 @@ namespace CardsCore
 			if (green > 255) {
 				green = 255;
 			}
-			int blue = (int)(255f * col.bxa);
+			int blue = (int)(255f * col.B);
 			if (blue > 255) {
 				blue = 255;
 			}

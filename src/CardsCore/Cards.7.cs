@@ -1339,7 +1339,7 @@ namespace CardsCore
         {
             if (this.PulseEffect != null)
             {
-                this.GlowColour.bxc = this.PulseEffect.Sample();
+                this.GlowColour.A = this.PulseEffect.Sample();
             }
         }
 
@@ -1351,8 +1351,8 @@ namespace CardsCore
             {
                 this.PulseEffect = new App.DesktopHelper.SineWave(this.Clock, 4f, 0.6f, BorderWidthSmall, 0f);
                 Engine.ColourRGB gold = Engine.Colour.Gold;
-                gold = gold.a(0.2f);
-                gold = gold.b(0.3f);
+                gold = gold.Darken(0.2f);
+                gold = gold.Desaturate(0.3f);
                 this.GlowColour = new Engine.ColourRGBA(gold);
             }
             return this.DrawHighlight(group, first, last, new Engine.ColourRGBA?(this.GlowColour));

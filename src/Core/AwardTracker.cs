@@ -816,13 +816,13 @@ namespace Core
         /// Colour of the unlocked level.
         /// </summary>
         public static readonly Engine.ColourRGB LockedColour = new ColourRGB(90.0f / 255.0f, 100.0f / 255.0f, 112.0f / 255.0f)
-                .a(0.2f);
+                .Darken(0.2f);
 
         /// <summary>
         /// Colour of the bronze level.
         /// </summary>
         public static readonly Engine.ColourRGB BronzeColour = new ColourRGB(226.0f / 255.0f, 125.0f / 255.0f, 73.0f / 255.0f)
-            .a(0.1f);
+            .Darken(0.1f);
 
         /// <summary>
         /// Colour of the silver level.
@@ -1954,7 +1954,7 @@ namespace Core
             if (awardsTexture == null)
                 return;
 
-            awardsTexture.SetTintRgba(glowColour.R, glowColour.G, glowColour.G, glowColour.bxc * opacity);
+            awardsTexture.SetTintRgba(glowColour.R, glowColour.G, glowColour.G, glowColour.A * opacity);
             awardsTexture.SetTexCoords(in glowTexCoords);
             awardsTexture.DrawNineSlice(in area, 10.00f, 10.00f, 0.04f, 0.04f, true, false);
         }
@@ -2028,7 +2028,7 @@ namespace Core
             // it centred.
             float innerY = y - dimensions.Y * innerImageOffset;
 
-            innerTexture.SetTintRgba(entry.Tint.R, entry.Tint.G, entry.Tint.bxb, entry.Tint.bxc * innerImageOpacity * opacity);
+            innerTexture.SetTintRgba(entry.Tint.R, entry.Tint.G, entry.Tint.B, entry.Tint.A * innerImageOpacity * opacity);
             innerTexture.SetRect(x - innerSize.X / 2, innerY - innerSize.Y / 2, innerSize.X, innerSize.Y);
             innerTexture.Flush();
         }

@@ -2,7 +2,7 @@ namespace Core {
 	public partial class Control {
 		public void SetTintColour(float red, float green, float blue, float alpha) {
 			HasBackground = true;
-			Tint.A(red, green, blue, alpha);
+			Tint.Set(red, green, blue, alpha);
 			this.UpdateBlendedColour ();
 			Host.Reset ();
 		}
@@ -12,7 +12,7 @@ namespace Core {
 			if (!col.HasValue) {
 				Tint.R = 1f;
 				Tint.G = 1f;
-				Tint.bxb = 1f;
+				Tint.B = 1f;
 				HasBackground = false;
 				this.UpdateBlendedColour ();
 				Host.Reset ();
@@ -20,7 +20,7 @@ namespace Core {
 			}
 			HasBackground = true;
 			Engine.ColourRGB colour = col.Value;
-			Tint.A(in colour);
+			Tint.CopyFrom(in colour);
 			this.UpdateBlendedColour ();
 			Host.Reset ();
 		}
@@ -28,16 +28,16 @@ namespace Core {
 			// Alpha 1 with no background keeps the control untinted. Any other alpha switches the
 			// background on, using the stored RGB values.
 			if (alpha == 1f && !HasBackground) {
-				if (Tint.bxc != 1f) {
-					Tint.bxc = 1f;
+				if (Tint.A != 1f) {
+					Tint.A = 1f;
 					this.UpdateBlendedColour ();
 					Host.Reset ();
 				}
 				return;
 			}
 			HasBackground = true;
-			if (Tint.bxc != alpha) {
-				Tint.bxc = alpha;
+			if (Tint.A != alpha) {
+				Tint.A = alpha;
 				this.UpdateBlendedColour ();
 				Host.Reset ();
 			}
@@ -62,24 +62,24 @@ namespace Core {
 			if (!HasBackground) {
 				return 1f;
 			}
-			return Tint.bxc;
+			return Tint.A;
 		}
 		public void SetOverlay(in System.Nullable<Engine.ColourRGBA> col) {
 			if (!col.HasValue) {
-				ForegroundColour.a ();
+				ForegroundColour.Reset ();
 				HasForeground = false;
 				Host.Reset ();
 				return;
 			}
 			HasForeground = true;
 			Engine.ColourRGBA colour = col.Value;
-			ForegroundColour.A(in colour);
+			ForegroundColour.CopyFrom(in colour);
 			this.UpdateBlendedColour ();
 			Host.Reset ();
 		}
 		public void SetForegroundRgba(float red, float green, float blue, float alpha) {
 			HasForeground = true;
-			ForegroundColour.A(red, green, blue, alpha);
+			ForegroundColour.Set(red, green, blue, alpha);
 			this.UpdateBlendedColour ();
 			Host.Reset ();
 		}
@@ -94,10 +94,10 @@ namespace Core {
 			if (HasBackground) {
 				// The product is taken per channel. Example: tint alpha 0.5 times overlay alpha
 				// 0.8 gives 0.4.
-				BlendedColour.A(Tint.R * ForegroundColour.R, Tint.G * ForegroundColour.G, Tint.bxb * ForegroundColour.bxb, Tint.bxc * ForegroundColour.bxc);
+				BlendedColour.Set(Tint.R * ForegroundColour.R, Tint.G * ForegroundColour.G, Tint.B * ForegroundColour.B, Tint.A * ForegroundColour.A);
 				return;
 			}
-			BlendedColour.A(in ForegroundColour);
+			BlendedColour.CopyFrom(in ForegroundColour);
 		}
 		internal void ApplyLocalisedText(string styleName) {
 			if (global::App.StringExtensions.IsNullOrEmpty(styleName)) {
@@ -166,7 +166,7 @@ namespace Core {
 			}
 			// With a background, only alpha exactly 0 hides the control. Any alpha above zero
 			// still draws and accepts clicks.
-			if (HasBackground && Tint.bxc == 0f) {
+			if (HasBackground && Tint.A == 0f) {
 				return false;
 			}
 			if (!this.ApplyScissor ()) {
@@ -329,9 +329,9 @@ namespace Core {
 						// Colour precedence is the blended overlay, then the background tint, then
 						// the layout's own colours.
 						if (HasForeground) {
-							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * BlendedColour.R, layout.BIV * BlendedColour.G, layout.BIv * BlendedColour.bxb, layout.BIW * BlendedColour.bxc, true);
+							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * BlendedColour.R, layout.BIV * BlendedColour.G, layout.BIv * BlendedColour.B, layout.BIW * BlendedColour.A, true);
 						} else if (HasBackground) {
-							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * Tint.R, layout.BIV * Tint.G, layout.BIv * Tint.bxb, layout.BIW * Tint.bxc, true);
+							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * Tint.R, layout.BIV * Tint.G, layout.BIv * Tint.B, layout.BIW * Tint.A, true);
 						} else {
 							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu, layout.BIV, layout.BIv, layout.BIW, true);
 						}
@@ -339,9 +339,9 @@ namespace Core {
 				} else if (layout.BIw != null) {
 					layout.BIw.A(in bounds);
 					if (HasForeground) {
-						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * BlendedColour.R, layout.BIV * BlendedColour.G, layout.BIv * BlendedColour.bxb, layout.BIW * BlendedColour.bxc, true);
+						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * BlendedColour.R, layout.BIV * BlendedColour.G, layout.BIv * BlendedColour.B, layout.BIW * BlendedColour.A, true);
 					} else if (HasBackground) {
-						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * Tint.R, layout.BIV * Tint.G, layout.BIv * Tint.bxb, layout.BIW * Tint.bxc, true);
+						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * Tint.R, layout.BIV * Tint.G, layout.BIv * Tint.B, layout.BIW * Tint.A, true);
 					} else {
 						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu, layout.BIV, layout.BIv, layout.BIW, true);
 					}
@@ -547,24 +547,24 @@ namespace Core {
 					renderer.SetTint(in value);
 					return;
 				}
-				renderer.SetTint(colour.Value.R, colour.Value.G, colour.Value.bxb, colour.Value.bxc * settings.BIc);
+				renderer.SetTint(colour.Value.R, colour.Value.G, colour.Value.B, colour.Value.A * settings.BIc);
 				return;
 			}
 			// An inactive control, unless overridden, has its alpha multiplied by settings.BIc.
 			// Example: BIc 0.5 and alpha 1 gives 0.5.
 			if (IsActive4 || IsOverridden) {
 				if (HasBackground) {
-					renderer.SetTint(BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.bxb * Tint.bxb, BaseColour.bxc * Tint.bxc);
+					renderer.SetTint(BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.B * Tint.B, BaseColour.A * Tint.A);
 					return;
 				}
 				renderer.SetTint(in BaseColour);
 				return;
 			}
 			if (HasBackground) {
-				renderer.SetTint(BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.bxb * Tint.bxb, BaseColour.bxc * Tint.bxc * settings.BIc);
+				renderer.SetTint(BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.B * Tint.B, BaseColour.A * Tint.A * settings.BIc);
 				return;
 			}
-			renderer.SetTint(BaseColour.R, BaseColour.G, BaseColour.bxb, BaseColour.bxc * settings.BIc);
+			renderer.SetTint(BaseColour.R, BaseColour.G, BaseColour.B, BaseColour.A * settings.BIc);
 		}
 		protected MessageWindowManager.WindowLayout GetTextMetrics() {
 			// Metrics come from Canvas first, then from the host's slot, then from a default

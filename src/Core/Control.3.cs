@@ -1069,7 +1069,7 @@ namespace Core
                 {
                     if (HasBackground)
                     {
-                        renderer.SetTint( BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.bxb * Tint.bxb, BaseColour.bxc * Tint.bxc );
+                        renderer.SetTint( BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.B * Tint.B, BaseColour.A * Tint.A );
                     }
                     else
                     {
@@ -1080,7 +1080,7 @@ namespace Core
                 {
                     if (HasBackground)
                     {
-                        renderer.SetTint( BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.bxb * Tint.bxb, BaseColour.bxc * Tint.bxc );
+                        renderer.SetTint( BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.B * Tint.B, BaseColour.A * Tint.A );
                     }
                     else
                     {
@@ -1091,11 +1091,11 @@ namespace Core
                 {
                     if (HasBackground)
                     {
-                        renderer.SetTint( BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.bxb * Tint.bxb, (BaseColour.bxc * Tint.bxc) * 0.5f );
+                        renderer.SetTint( BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.B * Tint.B, (BaseColour.A * Tint.A) * 0.5f );
                     }
                     else
                     {
-                        renderer.SetTint( BaseColour.R, BaseColour.G, BaseColour.bxb, BaseColour.bxc * 0.5f );
+                        renderer.SetTint( BaseColour.R, BaseColour.G, BaseColour.B, BaseColour.A * 0.5f );
                     }
                 }
 

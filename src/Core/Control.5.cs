@@ -903,8 +903,8 @@ namespace Core
 
         Picture.Brush.SetDrawArea(in Picture.Bounds);
         if (HasBackground && Picture.Opacity != 1.0f)
-          Picture.Brush.DrawAllSetsScaled(Tint.bxc * Picture.Opacity);
-        else if (HasBackground) Picture.Brush.DrawAllSetsScaled(Tint.bxc);
+          Picture.Brush.DrawAllSetsScaled(Tint.A * Picture.Opacity);
+        else if (HasBackground) Picture.Brush.DrawAllSetsScaled(Tint.A);
         else if (Picture.Opacity != 1.0f)
           Picture.Brush.DrawAllSetsScaled(Picture.Opacity);
         else
@@ -929,7 +929,7 @@ namespace Core
       } else
         Host.Renderer.DisableBlend();
       if (HasBackground && Picture.Opacity != 1.0f)
-        Picture.Shape.SetTintRgba(Tint.R, Tint.G, Tint.bxb, Tint.bxc * Picture.Opacity);
+        Picture.Shape.SetTintRgba(Tint.R, Tint.G, Tint.B, Tint.A * Picture.Opacity);
       else if (HasBackground) Picture.Shape.SetTint(in Tint);
       else if (Picture.Opacity != 1.0f)
         Picture.Shape.SetTintRgba(1.0f, 1.0f, 1.0f, Picture.Opacity);

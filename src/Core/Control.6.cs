@@ -113,7 +113,7 @@ namespace Core
 					float alpha = 1f;
 					if (this.HasBackground)
 					{
-						alpha = this.Tint.bxc;
+						alpha = this.Tint.A;
 					}
 					// Ring 0 fills DisabledStyle with SelectionColour, ring 1 fills NormalStyle
 					// with BorderColour, and ring 2 fills FocusStyle with TextColour. Each is
@@ -124,7 +124,7 @@ namespace Core
 						if (this.Host.Settings.BIH)
 						{
 							this.Style.DisabledStyle.AddTriangleCoordinates(i, x1, y1, 0f, x2, y2, 0f, x3, y3, 0f);
-							ColourRGBA colour = new ColourRGBA(this.Style.SelectionColour.R, this.Style.SelectionColour.G, this.Style.SelectionColour.bxb, this.Style.SelectionColour.bxc * alpha);
+							ColourRGBA colour = new ColourRGBA(this.Style.SelectionColour.R, this.Style.SelectionColour.G, this.Style.SelectionColour.B, this.Style.SelectionColour.A * alpha);
 							this.Style.DisabledStyle.SetTriangleColour(i, in colour);
 						}
 					}
@@ -133,14 +133,14 @@ namespace Core
 						if (this.Host.Settings.BIG)
 						{
 							this.Style.NormalStyle.AddTriangleCoordinates(i, x1, y1, 0f, x2, y2, 0f, x3, y3, 0f);
-							ColourRGBA colour2 = new ColourRGBA(this.Style.BorderColour.R, this.Style.BorderColour.G, this.Style.BorderColour.bxb, this.Style.BorderColour.bxc * alpha);
+							ColourRGBA colour2 = new ColourRGBA(this.Style.BorderColour.R, this.Style.BorderColour.G, this.Style.BorderColour.B, this.Style.BorderColour.A * alpha);
 							this.Style.NormalStyle.SetTriangleColour(i, in colour2);
 						}
 					}
 					else if (this.Host.Settings.BIg)
 					{
 						this.Style.FocusStyle.AddTriangleCoordinates(i, x1, y1, 0f, x2, y2, 0f, x3, y3, 0f);
-						ColourRGBA colour3 = new ColourRGBA(this.Style.TextColour.R, this.Style.TextColour.G, this.Style.TextColour.bxb, this.Style.TextColour.bxc * alpha);
+						ColourRGBA colour3 = new ColourRGBA(this.Style.TextColour.R, this.Style.TextColour.G, this.Style.TextColour.B, this.Style.TextColour.A * alpha);
 						this.Style.FocusStyle.SetTriangleColour(i, in colour3);
 					}
 				}

@@ -190,7 +190,7 @@ namespace Core
 				}
 				// The caret glyph is drawn at 40% of the base alpha and stretched to 1.5 times the
 				// vertical scale.
-				renderer.SetTint(this.BaseColour.R, this.BaseColour.G, this.BaseColour.bxb, this.BaseColour.bxc * 0.4f);
+				renderer.SetTint(this.BaseColour.R, this.BaseColour.G, this.BaseColour.B, this.BaseColour.A * 0.4f);
 				if (layout.BHv.X > 0f && layout.BHv.Y > 0f)
 				{
 					renderer.SetScale(this.OffsetX * layout.BHv.X * this.GetParentScaleX(), this.OffsetY * layout.BHv.Y * this.GetParentScaleY() * 1.5f);

@@ -164,7 +164,7 @@ namespace Core {
             GlyphStyle style = default(GlyphStyle);
             style.StyleName = text;
             style.Size = new Vector2(width, height);
-            style.Colour.A(r, g, b, a);
+            style.Colour.Set(r, g, b, a);
 
             slot.Styles.Add(style);
             return slot.Styles.Count - 1;

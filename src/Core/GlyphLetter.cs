@@ -223,12 +223,12 @@ namespace Core
 				}
 				if (tween.colorSet)
 				{
-					this.colour.A(in tween.colorOverride);
+					this.colour.CopyFrom(in tween.colorOverride);
 					this.colourSet = true;
 				}
 				if (tween.gradientSet)
 				{
-					this.colour.A(in tween.gradientCurrent);
+					this.colour.CopyFrom(in tween.gradientCurrent);
 					this.colourSet = true;
 				}
 				if (tween.shakeSet)
@@ -339,11 +339,11 @@ namespace Core
 				{
 					if (this.colourSet)
 					{
-						this.panel.secondaryContent.SetTintRgba(this.colour.R, this.colour.G, this.colour.bxb, this.colour.bxc * this.alphaOverride);
+						this.panel.secondaryContent.SetTintRgba(this.colour.R, this.colour.G, this.colour.B, this.colour.A * this.alphaOverride);
 					}
 					else
 					{
-						this.panel.secondaryContent.SetTintRgba(this.panel.tint.R, this.panel.tint.G, this.panel.tint.bxb, this.panel.tint.bxc * this.alphaOverride);
+						this.panel.secondaryContent.SetTintRgba(this.panel.tint.R, this.panel.tint.G, this.panel.tint.B, this.panel.tint.A * this.alphaOverride);
 					}
 				}
 				else if (this.colourSet)
@@ -361,12 +361,12 @@ namespace Core
 				{
 					// Shadow alpha is scaled by the same alpha override and colour alpha as the
 					// letter, so it fades along with it.
-					float alpha = this.panel.shadowColour.bxc;
+					float alpha = this.panel.shadowColour.A;
 					if (this.alphaOverride != -99f)
 					{
 						if (this.colourSet)
 						{
-							alpha *= this.alphaOverride * this.colour.bxc;
+							alpha *= this.alphaOverride * this.colour.A;
 						}
 						else
 						{
@@ -375,9 +375,9 @@ namespace Core
 					}
 					else if (this.colourSet)
 					{
-						alpha *= this.colour.bxc;
+						alpha *= this.colour.A;
 					}
-					this.panel.contentSource.A(this.panel.shadowColour.R, this.panel.shadowColour.G, this.panel.shadowColour.bxb, alpha);
+					this.panel.contentSource.A(this.panel.shadowColour.R, this.panel.shadowColour.G, this.panel.shadowColour.B, alpha);
 					this.panel.contentSource.A(0f + this.panel.shadowOffset.X, 0f + this.panel.shadowOffset.Y, this.text, false);
 					// Without an override the main tint is reset after the shadow so the letter is
 					// not drawn in shadow colour.
@@ -390,11 +390,11 @@ namespace Core
 				{
 					if (this.colourSet)
 					{
-						this.panel.contentSource.A(this.colour.R, this.colour.G, this.colour.bxb, this.colour.bxc * this.alphaOverride);
+						this.panel.contentSource.A(this.colour.R, this.colour.G, this.colour.B, this.colour.A * this.alphaOverride);
 					}
 					else
 					{
-						this.panel.contentSource.A(this.panel.tint.R, this.panel.tint.G, this.panel.tint.bxb, this.panel.tint.bxc * this.alphaOverride);
+						this.panel.contentSource.A(this.panel.tint.R, this.panel.tint.G, this.panel.tint.B, this.panel.tint.A * this.alphaOverride);
 					}
 				}
 				else if (this.colourSet)

@@ -974,7 +974,7 @@ namespace Core
             }
             // Colour components are 0..1; values above 1 wrap when cast to byte.
             byte red = (byte)((float)col.R * 255.0f); byte green = (byte)((float)col.G * 255.0f);
-            byte blue = (byte)((float)col.bxb * 255.0f); byte alpha = (byte)((float)col.bxc * 255.0f);
+            byte blue = (byte)((float)col.B * 255.0f); byte alpha = (byte)((float)col.A * 255.0f);
             try
             {
                 Color[] pixels = new Color[this.Width() * this.Height()];
@@ -1237,7 +1237,7 @@ namespace Core
                                     // Tint channels are multiplied straight into the byte. A tint
                                     // outside 0..1 is not clamped before the cast to byte.
                                     newColor.R = (byte)(color.R * colourTint.Value.R); newColor.G = (byte)(color.G * colourTint.Value.G);
-                                    newColor.B = (byte)(color.B * colourTint.Value.bxa); newColor.A = color.A;
+                                    newColor.B = (byte)(color.B * colourTint.Value.B); newColor.A = color.A;
                                 }
                             }
                             else if (color.A > 0)
@@ -1258,7 +1258,7 @@ namespace Core
                                 {
                                     red = (int)((newColor.R * invertAlpha) / 255) + (int)(color.R * colourTint.Value.R) * color.A / 255;
                                     green = (int)((newColor.G * invertAlpha) / 255) + (int)(color.G * colourTint.Value.G) * color.A / 255;
-                                    blue = (int)((newColor.B * invertAlpha) / 255) + (int)(color.B * colourTint.Value.bxa) * color.A / 255;
+                                    blue = (int)((newColor.B * invertAlpha) / 255) + (int)(color.B * colourTint.Value.B) * color.A / 255;
                                 }
                                 if (red > 255) red = 255;
                                 if (green > 255) green = 255;
@@ -1278,7 +1278,7 @@ namespace Core
                             else
                             {
                                 newColor.R = (byte)(color.R * colourTint.Value.R); newColor.G = (byte)(color.G * colourTint.Value.G);
-                                newColor.B = (byte)(color.B * colourTint.Value.bxa); newColor.A = color.A;
+                                newColor.B = (byte)(color.B * colourTint.Value.B); newColor.A = color.A;
                             }
                         }
                     }

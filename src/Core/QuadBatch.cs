@@ -575,13 +575,13 @@ namespace Core
     public void SetQuadColourRgba ( int quad_num, in Engine.ColourRGBA col )
     {
       // Channels are passed as floats to Color, which clamps them to 0..1.
-      this.SetQuadColor ( quad_num, new Color ( col.R, col.G, col.bxb, col.bxc ) );
+      this.SetQuadColor ( quad_num, new Color ( col.R, col.G, col.B, col.A ) );
     }
 
     public void SetQuadColourRgb ( int quad_num, in Engine.ColourRGB col )
     {
       // RGB input is drawn fully opaque.
-      this.SetQuadColor ( quad_num, new Color ( col.R, col.G, col.bxa, 1.0f ) );
+      this.SetQuadColor ( quad_num, new Color ( col.R, col.G, col.B, 1.0f ) );
     }
 
     //

@@ -58,7 +58,7 @@ namespace Core
             borderColour = global::App.ColourRGBExtensions.ToXnaColor(Engine.Colour.Black) * alpha;
             line1Colour = global::App.ColourRGBExtensions.ToXnaColor(Engine.Colour.White) * alpha;
             line2Colour = global::App.ColourRGBExtensions.ToXnaColor(Engine.Colour.Beige) * alpha;
-            backgroundColour = global::App.ColourRGBExtensions.ToXnaColor(Engine.Colour.Gray2.B(0.1F)) * alpha;
+            backgroundColour = global::App.ColourRGBExtensions.ToXnaColor(Engine.Colour.Gray2.Lighten(0.1F)) * alpha;
 
             // Handlers are registered before the text is set and content is loaded. A later
             // content-load event then rebuilds the backdrop even if the device was not ready yet.

@@ -167,12 +167,12 @@ namespace Core
 
         public void SetTint(float red, float green, float blue)
         {
-            tint.A(red, green, blue, tint.bxc);
+            tint.Set(red, green, blue, tint.A);
         }
 
         public void SetTintRgb(ColourRGB colour)
         {
-            tint.A(colour, tint.bxc);
+            tint.Set(colour, tint.A);
         }
 
         public bool SetText(string text, bool measure = false)

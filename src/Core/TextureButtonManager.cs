@@ -106,7 +106,7 @@ namespace Core
             {
                 TextureIndex = -1;
                 Coords.SetFull();
-                Tint.A();
+                Tint.Reset();
             }
         }
 
@@ -809,10 +809,10 @@ namespace Core
 
             ButtonStateImage image = textureButtons[buttonIndex].States[(int)state];
 
-            if (colour != null && colour.Value.bxc > 0)
+            if (colour != null && colour.Value.A > 0)
             {
                 image.UseColour = true;
-                image.Tint.A(colour.Value);
+                image.Tint.CopyFrom(colour.Value);
             }
             else
             {
@@ -1202,8 +1202,8 @@ namespace Core
                 {
                     float red = image.Tint.R * colour.Value.R;
                     float green = image.Tint.G * colour.Value.G;
-                    float blue = image.Tint.bxb * colour.Value.bxb;
-                    float alpha = image.Tint.bxc * colour.Value.bxc;
+                    float blue = image.Tint.B * colour.Value.B;
+                    float alpha = image.Tint.A * colour.Value.A;
 
                     texture.DrawQuad(uLeft, vTop, uRight, vBottom, red, green, blue, alpha, true);
                 }
@@ -1238,8 +1238,8 @@ namespace Core
                 {
                     float red = image.Tint.R * colour.Value.R;
                     float green = image.Tint.G * colour.Value.G;
-                    float blue = image.Tint.bxb * colour.Value.bxb;
-                    float alpha = image.Tint.bxc * colour.Value.bxc;
+                    float blue = image.Tint.B * colour.Value.B;
+                    float alpha = image.Tint.A * colour.Value.A;
 
                     texture.DrawWithRgba(image.Coords, red, green, blue, alpha, true);
                 }

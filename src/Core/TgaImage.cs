@@ -441,10 +441,10 @@ namespace Core
             if(colour.HasValue)
             {
                 // Colour channels in 0..1 are scaled to 0..255 and truncated, so 0.5 becomes 127.
-                byte alpha = (byte)(colour.Value.bxc * 255f);
+                byte alpha = (byte)(colour.Value.A * 255f);
                 byte red = (byte)(colour.Value.R * 255f);
                 byte green = (byte)(colour.Value.G * 255f);
-                byte blue = (byte)(colour.Value.bxb * 255f);
+                byte blue = (byte)(colour.Value.B * 255f);
                 Pixel value = new Pixel(red, green, blue, alpha);
                 for(int y = 0; y < Height; y++)
                 {

@@ -262,7 +262,7 @@ namespace Core
 				return;
 			}
 			int num = e * 3;
-			Color color = new Color(col.R, col.G, col.bxb, col.bxc);
+			Color color = new Color(col.R, col.G, col.B, col.A);
 			switch (kind)
 			{
 				case VertexBuffer.VertexKind.PositionColor: {
@@ -319,7 +319,7 @@ namespace Core
 				return;
 			}
 			int num = e * 3 + (int)f;
-			Color color = new Color(col.R, col.G, col.bxb, col.bxc);
+			Color color = new Color(col.R, col.G, col.B, col.A);
 			switch (kind)
 			{
 				case VertexBuffer.VertexKind.PositionColor: {

@@ -541,7 +541,7 @@ namespace Core
             this.SetAlignment(Options.Alignment);
 
             HasTint = false;
-            OverrideColour.SetWhite();
+            OverrideColour.Reset();
 
             // Bounds are set last, because SetBounds runs layout that reads the title, textures
             // and scale set above.
@@ -2346,8 +2346,8 @@ namespace Core
         {
             Tint.R = red;
             Tint.G = green;
-            Tint.Blue = blue;
-            Tint.Alpha = alpha;
+            Tint.B = blue;
+            Tint.A = alpha;
         }
 
         public void SetColour(ColourRGBA colour)
@@ -2405,7 +2405,7 @@ namespace Core
                 HasTint = false;
                 OverrideColour.R = 1;
                 OverrideColour.G = 1;
-                OverrideColour.Blue = 1;
+                OverrideColour.B = 1;
             }
             else
             {
@@ -2420,13 +2420,13 @@ namespace Core
             // the earlier RGB values.
             if (alpha == 1 && HasTint == false)
             {
-                OverrideColour.Alpha = 1;
+                OverrideColour.A = 1;
                 HasTint = false;
             }
             else
             {
                 HasTint = true;
-                OverrideColour.Alpha = alpha;
+                OverrideColour.A = alpha;
             }
         }
 
@@ -2454,7 +2454,7 @@ namespace Core
             }
             else
             {
-                return OverrideColour.Alpha;
+                return OverrideColour.A;
             }
         }
 
@@ -3678,8 +3678,8 @@ namespace Core
             {
                 font.SetTint(Tint.R * OverrideColour.R,
                              Tint.G * OverrideColour.G,
-                             Tint.Blue * OverrideColour.Blue,
-                             Tint.Alpha * OverrideColour.Alpha);
+                             Tint.B * OverrideColour.B,
+                             Tint.A * OverrideColour.A);
             }
             else
             {

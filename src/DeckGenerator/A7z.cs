@@ -103,11 +103,11 @@ namespace DeckGenerator
 				ColourRGB colour=Colour.FernGreen;
 				// The green is adjusted before its alpha is set to 0.3, so the heading style is a
 				// faded, tinted green.
-				colour=colour.b(0.8f);
-				DetailsPanel.SetStyle(1,colour.a(0.3f),0.8f,0.8f);
+				colour=colour.Desaturate(0.8f);
+				DetailsPanel.SetStyle(1,colour.Darken(0.3f),0.8f,0.8f);
 				DetailsPanel.SetStyle(2,Colour.White,1f,1f);
 				colour=Colour.LightGoldenrodYellow;
-				DetailsPanel.SetStyle(3,colour.B(0.2f),0.8f,0.8f);
+				DetailsPanel.SetStyle(3,colour.Lighten(0.2f),0.8f,0.8f);
 				creditsText="";
 				creditsText+="<1>created by\n";
 				creditsText+="<2>TelriLia\n";

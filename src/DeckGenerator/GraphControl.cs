@@ -2201,7 +2201,7 @@ namespace DeckGenerator
 							float alpha = 1;
 
 							ColourRGB colour = Colour.BlizzardBlue;
-							colour = colour.B(0.6f);
+							colour = colour.Lighten(0.6f);
 							ColourRGBA wickColour = new ColourRGBA(colour, alpha);
 
 							for(int i = 0; i < 2; i++)
@@ -2231,8 +2231,8 @@ namespace DeckGenerator
 							for(int i = 0; i < 2; i++)
 							{
 								colour = Colour.SlateGray;
-								colour = colour.b(0.3f);
-								colour = colour.B(0.3f);
+								colour = colour.Desaturate(0.3f);
+								colour = colour.Lighten(0.3f);
 								series.outlineBuffer.A(index * 2 + i, new ColourRGBA(colour, 1f));
 							}
 
@@ -2297,15 +2297,15 @@ namespace DeckGenerator
 							for(int i = 0; i < 4; i++)
 							{
 								colour = Colour.SelectiveYellow;
-								colour = colour.b(0.5f);
-								colour = colour.B(0.2f);
+								colour = colour.Desaturate(0.5f);
+								colour = colour.Lighten(0.2f);
 								series.fillBuffer.A(index * 12 + i, new ColourRGBA(colour, 0.5f));
 							}
 
 							for(int i = 4; i < 12; i++)
 							{
 								colour = Colour.Blue;
-								colour = colour.a(0.2f);
+								colour = colour.Darken(0.2f);
 								series.fillBuffer.A(index * 12 + i, new ColourRGBA(colour, 0.5f));
 							}
 						}

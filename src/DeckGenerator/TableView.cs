@@ -2071,16 +2071,16 @@ namespace DeckGenerator
 					=
 					this.headingTint.G;
 				
-				t8.bxb
+				t8.B
 					=
-					this.headingTint.bxb;
+					this.headingTint.B;
 			}
 
 			if ( t6 < 0 )
 			{
-				t8.bxc
+				t8.A
 					=
-					this.headingTint.bxc;
+					this.headingTint.A;
 			}
 
 			this.SetHeadingStyle(
@@ -2247,8 +2247,8 @@ namespace DeckGenerator
 
 			if ( t4.Tint.R != 1 ||
 				 t4.Tint.G != 1 ||
-				 t4.Tint.bxb != 1 ||
-				 t4.Tint.bxc != 1
+				 t4.Tint.B != 1 ||
+				 t4.Tint.A != 1
 				)
 			{
 				t4.HasTint
@@ -3501,8 +3501,8 @@ namespace DeckGenerator
 								va.SetTint(
 									vc.R * this.headingTint.R,
 									vc.G * this.headingTint.G,
-									vc.bxb * this.headingTint.bxb,
-									vc.bxc * this.headingTint.bxc
+									vc.B * this.headingTint.B,
+									vc.A * this.headingTint.A
 								);
 							}
 
@@ -3722,10 +3722,10 @@ namespace DeckGenerator
 												* pt.Tint.R,
 												ch.Colour.Value.G
 												* pt.Tint.G,
-												ch.Colour.Value.bxb
-												* pt.Tint.bxb,
-												ch.Colour.Value.bxc
-												* pt.Tint.bxc
+												ch.Colour.Value.B
+												* pt.Tint.B,
+												ch.Colour.Value.A
+												* pt.Tint.A
 											);
 										}
 										else
@@ -3746,12 +3746,12 @@ namespace DeckGenerator
 												vc.G
 												* this.rowTints [ ue ].G
 												* pt.Tint.G,
-												vc.bxb
-												* this.rowTints [ ue ].bxb
-												* pt.Tint.bxb,
-												vc.bxc
-												* this.rowTints [ ue ].bxc
-												* pt.Tint.bxc
+												vc.B
+												* this.rowTints [ ue ].B
+												* pt.Tint.B,
+												vc.A
+												* this.rowTints [ ue ].A
+												* pt.Tint.A
 											);
 										}
 										else
@@ -3761,10 +3761,10 @@ namespace DeckGenerator
 												* this.rowTints [ ue ].R,
 												vc.G
 												* this.rowTints [ ue ].G,
-												vc.bxb
-												* this.rowTints [ ue ].bxb,
-												vc.bxc
-												* this.rowTints [ ue ].bxc
+												vc.B
+												* this.rowTints [ ue ].B,
+												vc.A
+												* this.rowTints [ ue ].A
 											);
 										}
 									}

@@ -308,7 +308,7 @@ namespace Hud
 				// Add text.
 				session.GetDisplay().SetScale( textScale );
 				// Text alpha uses ScoreTimeBlend so text fades together with the boxes.
-				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.bxa, session.bwg( false ).Misc.ScoreTimeBlend );
+				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, session.bwg( false ).Misc.ScoreTimeBlend );
 
 				session.GetDisplay().BeginDrawingDefault((sbyte)1);
 
@@ -390,7 +390,7 @@ namespace Hud
 				// Add text.
 				session.GetDisplay().BeginDrawingDefault((sbyte)1);
 				session.GetDisplay().SetScale( textScale );
-				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.bxa, opacity * session.bwg( false ).Misc.ScoreTimeBlend );
+				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, opacity * session.bwg( false ).Misc.ScoreTimeBlend );
 
 				if( menuCaption != null )
 					session.GetDisplay().DrawTextAligned( scoreCentreX, clockCentreY, menuCaption, false );
@@ -433,19 +433,19 @@ namespace Hud
 			session.GetDisplay().BeginDrawingDefault((sbyte)1);
 			if( show_type == 0 )
 			{
-				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.bxa, 0.35f );
+				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, 0.35f );
 				// Time and score sit at the centres of the left and right halves of 640, and the
 				// rules text sits at the midpoint of 320.
 				session.GetDisplay().DrawTextAligned( 160, mid, session.GetTimeTracker().E(), false );
 				session.GetDisplay().DrawTextAligned( 480, mid, session.GetScoreboard().C(), false );
-				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.bxa, 0.7f );
+				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, 0.7f );
 				session.GetDisplay().DrawTextAligned( 10, mid, TextRenderer.HorizontalAlignment.Left, TextRenderer.VerticalAlignment.Middle, new LocalizedText( "Solitaire 3D" ), false );
 				session.GetDisplay().DrawTextAligned( 320, mid, new LocalizedText( session.GetGameRules().Bm() ), false );
 				session.GetDisplay().DrawTextAligned( 630, mid, TextRenderer.HorizontalAlignment.Right, TextRenderer.VerticalAlignment.Middle, new LocalizedText( "TelriLia.com" ), false );
 			}
 			else
 			{
-				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.bxa, 1.0f );
+				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, 1.0f );
 				session.GetDisplay().DrawTextAligned( 10, mid, TextRenderer.HorizontalAlignment.Left, TextRenderer.VerticalAlignment.Middle, new LocalizedText( "For Macs, PCs, iPhones, iPads & Android" ), false );
 				session.GetDisplay().DrawTextAligned( 630, mid, TextRenderer.HorizontalAlignment.Right, TextRenderer.VerticalAlignment.Middle, new LocalizedText( "TelriLia.com" ), false );
 			}
@@ -581,9 +581,9 @@ namespace Hud
 				return false;
 
 			// Keep sync'ing opacity.
-			if( boxColour.bxc != session.bwg( false ).Misc.ScoreTimeBlend )
+			if( boxColour.A != session.bwg( false ).Misc.ScoreTimeBlend )
 			{
-				boxColour.bxc = session.bwg( false ).Misc.ScoreTimeBlend;
+				boxColour.A = session.bwg( false ).Misc.ScoreTimeBlend;
 			}
 
 			bool changed = false;

@@ -2363,7 +2363,7 @@ namespace Hud
             ColourRGB white = Colour.White;
             colour = new ColourRGBA( in white, 1f );
         }
-        colour.bxc = ArrowTransparent * alpha;
+        colour.A = ArrowTransparent * alpha;
 
         if( move.SegmentCount > 1 )
         {

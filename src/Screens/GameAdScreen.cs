@@ -419,7 +419,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         // overwrite it.
         if(mEntranceSetColor == false)
           {
-          mAnimateEntrance.A(in Download.vZ);
+          mAnimateEntrance.CopyFrom(in Download.vZ);
           mEntranceSetColor = true;
           }
 

@@ -43,10 +43,10 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         emptyPieOutlineColour = new ColourRGBA(Colour.BlueD4, 1.0f);
         emptyPieColour = new ColourRGBA(Colour.BlueD3, 1.0f);
         seriesWidth = 1F;
-        percentFillColour = new ColourRGBA(Colour.AstronautBlue.b(0.4F).a(0.2F), 1.0f);
-        percentLineColour = new ColourRGBA(Colour.AstronautBlue.b(0.4F).B(0.1F), 1.0f);
-        timesFillColour = new ColourRGBA(Colour.Pelorous.b(0.4F).B(0.1F), 1.0f);
-        timesLineColour = new ColourRGBA(Colour.Pelorous.b(0.4F).B(0.4F), 1.0f);
+        percentFillColour = new ColourRGBA(Colour.AstronautBlue.Desaturate(0.4F).Darken(0.2F), 1.0f);
+        percentLineColour = new ColourRGBA(Colour.AstronautBlue.Desaturate(0.4F).Lighten(0.1F), 1.0f);
+        timesFillColour = new ColourRGBA(Colour.Pelorous.Desaturate(0.4F).Lighten(0.1F), 1.0f);
+        timesLineColour = new ColourRGBA(Colour.Pelorous.Desaturate(0.4F).Lighten(0.4F), 1.0f);
         graphPrimaryColour = new ColourRGBA(Colour.White4, 1.0f);
         graphSecondaryColour = new ColourRGBA(Colour.White4, 1.0f);
         graphGridColour = new ColourRGBA(Colour.White3, 1.0f);

@@ -22,7 +22,7 @@ namespace App.Friends
                     break;
 
                 case ColourSet.Yellow:
-                    mainColour = new ColourRGB(1f, 0.996f, 0.91f).AddParity(0.95f);
+                    mainColour = new ColourRGB(1f, 0.996f, 0.91f).Desaturate(0.95f);
                     break;
 
                 case ColourSet.Blue:
