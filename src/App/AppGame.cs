@@ -318,6 +318,13 @@ namespace App
     #endregion
 
     #region Input
+    private MouseButtonCallback MouseButtonEventCB;
+    private MouseMoveCallback MouseMoveEventCB;
+    private MouseWheelCallback MouseWheelEventCB;
+    private KeyCallback KeyEventCB;
+    private MouseState lastMouseState;
+    private readonly HashSet<Keys> keysHeld=new HashSet<Keys>();
+
     private void HookInputEvents()
     {
       MouseButtonEventCB=OnMouseButton;
@@ -368,6 +375,52 @@ namespace App
     {
       return mousePosition.X>=area.X && mousePosition.Y>=area.Y
         && mousePosition.X<area.Right && mousePosition.Y<area.Bottom;
+    }
+
+    /// <summary>
+    /// Turns the change in the polled mouse state since the last update into move, button and
+    /// wheel events, in that order. Buttons are numbered 0 left, 1 right, 2 middle, 3 and 4 the
+    /// extra buttons. The wheel delta is in MonoGame's units of 120 per notch.
+    /// </summary>
+    private void PollMouseEvents()
+    {
+      MouseState state=Mouse.GetState();
+      MouseState last=lastMouseState;
+      lastMouseState=state;
+      if(state.X!=last.X || state.Y!=last.Y)
+      {
+        MouseMoveEventCB?.Invoke(state.X,state.Y);
+      }
+      Microsoft.Xna.Framework.Input.ButtonState[] now={state.LeftButton,state.RightButton,state.MiddleButton,state.XButton1,state.XButton2};
+      Microsoft.Xna.Framework.Input.ButtonState[] before={last.LeftButton,last.RightButton,last.MiddleButton,last.XButton1,last.XButton2};
+      for(int i=0;i<now.Length;i++)
+      {
+        if(now[i]!=before[i])
+        {
+          MouseButtonEventCB?.Invoke((byte)i,now[i]==Microsoft.Xna.Framework.Input.ButtonState.Pressed,state.X,state.Y);
+        }
+      }
+      int wheelX=state.HorizontalScrollWheelValue-last.HorizontalScrollWheelValue;
+      int wheelY=state.ScrollWheelValue-last.ScrollWheelValue;
+      if(wheelX!=0 || wheelY!=0)
+      {
+        MouseWheelEventCB?.Invoke(wheelX,wheelY);
+      }
+    }
+
+    /// <summary>
+    /// A key-down for a key that is already held is a repeat.
+    /// </summary>
+    private void OnWindowKeyDown(object sender,InputKeyEventArgs e)
+    {
+      bool repeat=!keysHeld.Add(e.Key);
+      KeyEventCB?.Invoke(e.Key,true,repeat);
+    }
+
+    private void OnWindowKeyUp(object sender,InputKeyEventArgs e)
+    {
+      keysHeld.Remove(e.Key);
+      KeyEventCB?.Invoke(e.Key,false,false);
     }
 
     private void OnMouseButton(byte button,bool down,float x,float y)
@@ -696,6 +749,8 @@ namespace App
       Window.AllowUserResizing=true;
       Window.ClientSizeChanged+=OnClientSizeChanged;
       Window.OrientationChanged+=OnWindowOrientationChanged;
+      Window.KeyDown+=OnWindowKeyDown;
+      Window.KeyUp+=OnWindowKeyUp;
       ConfigurePlatformWindow();
       OnWindowOrientationChanged(this,null);
       HookInputEvents();
@@ -1087,6 +1142,7 @@ namespace App
           }
         }
       }
+      PollMouseEvents();
       CheckIdle();
       if(!UpdateFrame())
       {
@@ -2852,6 +2908,10 @@ namespace App
     }
 
     public delegate void UnloadHandler();
+    public delegate void MouseButtonCallback(byte button,bool down,float x,float y);
+    public delegate void MouseMoveCallback(float x,float y);
+    public delegate void MouseWheelCallback(float x,float y);
+    public delegate void KeyCallback(Keys key,bool down,bool repeat);
     public delegate void OrientationHandler();
     public delegate void UpdateHandler();
     public delegate void FontSetupHandler(TextRenderer renderer);

@@ -84,7 +84,7 @@ namespace App
 
                 if (randomMax == 0) return 0;
 
-                v = (float)((ObjectCopier.GetRandomInt() % randomMax) * 0.000001);
+                v = (float)((ObjectCopier.RandomInt() % randomMax) * 0.000001);
             }
             else if (max < 0.1f)
             {
@@ -92,7 +92,7 @@ namespace App
 
                 if (randomMax == 0) return 0;
 
-                v = (float)((ObjectCopier.GetRandomInt() % randomMax) * 0.00001);
+                v = (float)((ObjectCopier.RandomInt() % randomMax) * 0.00001);
             }
             else if (max < 1)
             {
@@ -100,7 +100,7 @@ namespace App
 
                 if (randomMax == 0) return 0;
 
-                v = (((ObjectCopier.GetRandomInt() % randomMax) * 0.0001f));
+                v = (((ObjectCopier.RandomInt() % randomMax) * 0.0001f));
             }
             else if (max < 10)
             {
@@ -108,7 +108,7 @@ namespace App
 
                 if (randomMax == 0) return 0;
 
-                v = (((ObjectCopier.GetRandomInt() % randomMax) * 0.001f));
+                v = (((ObjectCopier.RandomInt() % randomMax) * 0.001f));
             }
             else if (max < 100)
             {
@@ -116,7 +116,7 @@ namespace App
 
                 if (randomMax == 0) return 0;
 
-                v = (((ObjectCopier.GetRandomInt() % randomMax) * 0.01f));
+                v = (((ObjectCopier.RandomInt() % randomMax) * 0.01f));
             }
             else
             {
@@ -126,7 +126,7 @@ namespace App
 
                 if (randomMax == 0) return 0;
 
-                v = (float)((ObjectCopier.GetRandomInt() % randomMax));
+                v = (float)((ObjectCopier.RandomInt() % randomMax));
             }
 
 
@@ -137,7 +137,7 @@ namespace App
 
             // With invertSign, about half of the results are negated, so the range becomes (-max,
             // max).
-            if (invertSign) if (ObjectCopier.GetRandomInt() % 2 == 0) v = -v;
+            if (invertSign) if (ObjectCopier.RandomInt() % 2 == 0) v = -v;
 
 
             return v;
@@ -156,7 +156,7 @@ namespace App
         public static int RandomSign()
         {
             // A remainder of 0 maps to -1 and a remainder of 1 maps to 1.
-            return ((ObjectCopier.GetRandomInt() % 2) * 2 - 1);
+            return ((ObjectCopier.RandomInt() % 2) * 2 - 1);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace App
                 return false;
             }
 
-            if ((ObjectCopier.GetRandomInt () % (maxp + 1)) > 0)
+            if ((ObjectCopier.RandomInt () % (maxp + 1)) > 0)
             {
                 return true;
             }
@@ -187,7 +187,7 @@ namespace App
                 return true;
             }
 
-            if ((ObjectCopier.GetRandomInt() % maxp) == 0)
+            if ((ObjectCopier.RandomInt() % maxp) == 0)
             {
                 return true;
             }
@@ -263,7 +263,7 @@ namespace App
             }
 
             // The result lies from min to max-1; max is never returned.
-            value = ObjectCopier.GetRandomInt() % (max - min) + min;
+            value = ObjectCopier.RandomInt() % (max - min) + min;
 
             if (invertSign && RollChance (1))
             {
@@ -289,7 +289,7 @@ namespace App
 
             // The sum is formed in long, so min plus the random offset cannot wrap around in uint
             // arithmetic.
-            return (uint)((long)min + (ObjectCopier.GetRandomInt() % (long)range));
+            return (uint)((long)min + (ObjectCopier.RandomInt() % (long)range));
         }
 
 

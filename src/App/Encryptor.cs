@@ -152,7 +152,7 @@ namespace App
         /// <param name="source">Source data.</param>
         public byte[] EncryptString(string source)
         {
-            return Encrypt(ObjectCopier.a(source, true));
+            return Encrypt(ObjectCopier.ToUtf8Bytes(source, true));
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ namespace App
             if (decryptedData == null)
                 return null;
 
-            return ObjectCopier.a(decryptedData, true);
+            return ObjectCopier.FromUtf8Bytes(decryptedData, true);
         }
 
         /// <summary>
@@ -177,7 +177,7 @@ namespace App
         /// <param name="text">Text.</param>
         public string EncryptToBase64(string text, bool pack)
         {
-            var encryptedData = Encrypt(ObjectCopier.a(text, true));
+            var encryptedData = Encrypt(ObjectCopier.ToUtf8Bytes(text, true));
             if (encryptedData == null)
                 return null;
 
@@ -216,7 +216,7 @@ namespace App
                     return null;
                 }
 
-                return ObjectCopier.a(Decrypt(bData), true);
+                return ObjectCopier.FromUtf8Bytes(Decrypt(bData), true);
             }
             catch (Exception E)
             {
@@ -291,7 +291,7 @@ namespace App
             if (file.Create(fileName, false) == false)
                 return false;
 
-            var data = ObjectCopier.A((object)value);
+            var data = ObjectCopier.StructToBytes((object)value);
             if (data == null)
             {
                 file.Close();
@@ -326,7 +326,7 @@ namespace App
                 return false;
             }
 
-            var data = ObjectCopier.A((object)value);
+            var data = ObjectCopier.StructToBytes((object)value);
             if (data == null)
                 return false;
 
@@ -354,7 +354,7 @@ namespace App
                 return false;
             }
 
-            var data = ObjectCopier.A<T>(obj);
+            var data = ObjectCopier.SerializeToBytes<T>(obj);
             if (data == null)
                 return false;
 
@@ -401,7 +401,7 @@ namespace App
                 return false;
             }
 
-            var data = ObjectCopier.A<T>(obj);
+            var data = ObjectCopier.SerializeToBytes<T>(obj);
             if (data == null)
                 return false;
 
@@ -473,7 +473,7 @@ namespace App
                 return false;
             }
 
-            int? size = ObjectCopier.a((object)value);
+            int? size = ObjectCopier.TryGetStructSize((object)value);
             if (size == null)
                 return false;
 
@@ -485,7 +485,7 @@ namespace App
             if (decryptedData == null)
                 return false;
 
-            if (ObjectCopier.A<T>(decryptedData, ref value) == false)
+            if (ObjectCopier.TryFillStruct<T>(decryptedData, ref value) == false)
                 return false;
 
             return true;
@@ -519,7 +519,7 @@ namespace App
             if (decryptedData == null)
                 return null;
 
-            return ObjectCopier.A<T>(decryptedData);
+            return ObjectCopier.BytesToStructOrDefault<T>(decryptedData);
         }
 
         public bool ReadStructFromFile<T>(string fileName, ref T value) where T : struct
@@ -530,7 +530,7 @@ namespace App
                 return false;
             }
 
-            int? size = ObjectCopier.a((object)value);
+            int? size = ObjectCopier.TryGetStructSize((object)value);
             if (size == null)
                 return false;
 
@@ -551,7 +551,7 @@ namespace App
             if (decryptedData == null)
                 return false;
 
-            if (ObjectCopier.A<T>(decryptedData, ref value) == false)
+            if (ObjectCopier.TryFillStruct<T>(decryptedData, ref value) == false)
                 return false;
 
             return true;
@@ -573,7 +573,7 @@ namespace App
             if (decryptedData == null)
                 return default(T);
 
-            return ObjectCopier.a<T>(decryptedData);
+            return ObjectCopier.DeserializeFromBytes<T>(decryptedData);
         }
 
         public async Task<T> ReadObjectFromStringAsync<T>(string fileName)
@@ -592,7 +592,7 @@ namespace App
             if (decryptedData == null)
                 return default(T);
 
-            return ObjectCopier.a<T>(decryptedData);
+            return ObjectCopier.DeserializeFromBytes<T>(decryptedData);
         }
 
         public T ReadObjectFromFile<T>(string directory, string fileName)
@@ -611,7 +611,7 @@ namespace App
             if (decryptedData == null)
                 return default(T);
 
-            return ObjectCopier.a<T>(decryptedData);
+            return ObjectCopier.DeserializeFromBytes<T>(decryptedData);
         }
 
         public byte[] EncryptObject<T>(T obj)
@@ -783,7 +783,7 @@ namespace App
 
                 int size = pData.Length - (pData.Length % 8);
 
-                des3.A(pData, size);
+                des3.EncryptBlocks(pData, size);
                 return true;
             }
             catch (Exception E)
@@ -813,7 +813,7 @@ namespace App
 
                 int size = pData.Length - (pData.Length % 8);
 
-                des3.a(pData, size);
+                des3.DecryptBlocks(pData, size);
                 return true;
             }
             catch (Exception E)

@@ -27,7 +27,7 @@ namespace App
                 var Attributes = SecKeyChain.QueryAsData(q);
                 if (Attributes == null)
                 {
-                    var errorAdd = SecKeyChain.AddGenericPassword(service, account, Hud.ObjectCopier.ToBytes(data, false));
+                    var errorAdd = SecKeyChain.AddGenericPassword(service, account, Hud.ObjectCopier.ToUtf8Bytes(data, false));
                     if (errorAdd != SecStatusCode.Success)
                     {
                         Log2.Error("Err: " + errorAdd.ToString());
@@ -120,7 +120,7 @@ namespace App
                 return null;
             }
             ok = false;
-            return Hud.ObjectCopier.ToText(data, false);
+            return Hud.ObjectCopier.FromUtf8Bytes(data, false);
         }
     }
 }

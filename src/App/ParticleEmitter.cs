@@ -903,7 +903,7 @@ namespace App
 			{
 				// The shallow copy is followed by fresh arrays, so settings copies never share the
 				// wobble or spread arrays.
-				Hud.ObjectCopier.Copy<EmitterSettings>(this, o);
+				Hud.ObjectCopier.CopyMembersFrom<EmitterSettings>(this, o);
 				WobbleModes = new sbyte[3];
 				for (int i = 0; i < 3; ++i)
 					WobbleModes[i] = o.WobbleModes[i];

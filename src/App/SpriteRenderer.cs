@@ -523,8 +523,8 @@ namespace App
 				Log2.ReportDoesNotExist(null);
 				return;
 			}
-			lightingEffect.B(true);
-			lightingEffect.a(false);
+			lightingEffect.SetVertexColourEnabled(true);
+			lightingEffect.SetTextureEnabled(false);
 			ApplyLightingSettings();
 		}
 
@@ -539,16 +539,16 @@ namespace App
 				ClearTexture();
 				return;
 			}
-			lightingEffect.a(true);
-			lightingEffect.A(texture);
+			lightingEffect.SetTextureEnabled(true);
+			lightingEffect.SetTexture(texture);
 		}
 
 		internal void ClearTexture()
 		{
 			if (lightingEffect != null)
 			{
-				lightingEffect.a(false);
-				lightingEffect.A(null);
+				lightingEffect.SetTextureEnabled(false);
+				lightingEffect.SetTexture(null);
 			}
 		}
 
@@ -556,7 +556,7 @@ namespace App
 		{
 			if (lightingEffect != null)
 			{
-				lightingEffect.F();
+				lightingEffect.ApplyChanges();
 			}
 		}
 
@@ -1435,11 +1435,11 @@ namespace App
 			{
 				lightingEffect.LightingEnabled = lightingEnabled;
 				lightingEffect.AmbientLightColor = ambientColour;
-				lightingEffect.A(diffuseColour);
-				lightingEffect.a(emissiveColour);
-				lightingEffect.B(specularColour);
-				lightingEffect.A(specularPower);
-				lightingEffect.a(alpha);
+				lightingEffect.SetDiffuseColour(diffuseColour);
+				lightingEffect.SetEmissiveColour(emissiveColour);
+				lightingEffect.SetSpecularColour(specularColour);
+				lightingEffect.SetSpecularPower(specularPower);
+				lightingEffect.SetAlpha(alpha);
 				ApplyPrimaryLight();
 				ApplyAmbientLight();
 			}
@@ -1585,7 +1585,7 @@ namespace App
 			if (lightingEffect != null)
 			{
 				lightingEffect.DirectionalLight0.Enabled = true;
-				lightingEffect.D().A(false);
+				lightingEffect.GetPointLight().SetEnabled(false);
 			}
 			ApplyPrimaryLight();
 		}
@@ -1602,7 +1602,7 @@ namespace App
 				lightingEffect.DirectionalLight0.SpecularColor = primaryLight.SpecularColour;
 				lightingEffect.DirectionalLight0.Direction = primaryLight.Direction;
 				lightingEffect.DirectionalLight0.Enabled = lightingMode == LightingMode.Directional;
-				lightingEffect.D().A(lightingMode != LightingMode.Directional);
+				lightingEffect.GetPointLight().SetEnabled(lightingMode != LightingMode.Directional);
 			}
 		}
 
@@ -1617,7 +1617,7 @@ namespace App
 			if (lightingEffect != null)
 			{
 				lightingEffect.DirectionalLight0.Enabled = lightingMode == LightingMode.Directional;
-				lightingEffect.D().A(lightingMode != LightingMode.Directional);
+				lightingEffect.GetPointLight().SetEnabled(lightingMode != LightingMode.Directional);
 				ApplyPointLight(0);
 			}
 		}
@@ -1756,8 +1756,8 @@ namespace App
 			{
 				if (index == 0)
 				{
-					lightingEffect.D().A(pointLights[0].Diffuse);
-					lightingEffect.D().a(pointLights[0].Position);
+					lightingEffect.GetPointLight().SetDiffuseColour(pointLights[0].Diffuse);
+					lightingEffect.GetPointLight().SetPosition(pointLights[0].Position);
 				}
 				else
 				{
@@ -1782,7 +1782,7 @@ namespace App
 			{
 				if (index == 0)
 				{
-					lightingEffect.D().A(pointLights[0].Range, pointLights[0].Falloff, pointLights[0].AttenuationConstant, pointLights[0].AttenuationLinear);
+					lightingEffect.GetPointLight().SetAttenuation(pointLights[0].Range, pointLights[0].Falloff, pointLights[0].AttenuationConstant, pointLights[0].AttenuationLinear);
 					if (pointLights[0].AttenuationQuadratic != 0.0)
 					{
 						Log2.Error("AttenuationQuadratic not implemented.");
@@ -1807,7 +1807,7 @@ namespace App
 			{
 				if (index == 0)
 				{
-					lightingEffect.D().a(pointLights[0].Position);
+					lightingEffect.GetPointLight().SetPosition(pointLights[0].Position);
 				}
 				else
 				{

@@ -251,9 +251,9 @@ namespace App
 				}
 
 				effect = new LightingEffect(game.GraphicsDevice);
-				effect.A(texture);
-				effect.a(true);
-				effect.B(true);
+				effect.SetTexture(texture);
+				effect.SetTextureEnabled(true);
+				effect.SetVertexColourEnabled(true);
 
 				effect.LightingEnabled = false;
 				effect.Projection = Matrix.Identity;
@@ -1451,7 +1451,7 @@ namespace App
 					}
 					else if (BitmapFont != null && effect != null)
 					{
-						effect.F();
+						effect.ApplyChanges();
 
 						foreach (EffectPass pass in effect.CurrentTechnique.Passes)
 						{
@@ -1997,11 +1997,11 @@ namespace App
 
 			public FontSettings(FontSettings other)
 			{
-				ObjectCopier.A(this, other);
+				ObjectCopier.CopyMembersFrom(this, other);
 			}
 			public void CopyFrom(FontSettings other)
 			{
-				ObjectCopier.A(this, other);
+				ObjectCopier.CopyMembersFrom(this, other);
 			}
 		}
 		public enum FontSourceKind

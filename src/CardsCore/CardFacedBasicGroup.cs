@@ -90,6 +90,14 @@ namespace CardsCore
 		
 		
 
+		/// <summary>
+		/// The entry at index i, by reference like the indexer, so callers can change it in place.
+		/// </summary>
+		public ref Card.FacedBasic GetCard(int i)
+		{
+			return ref Cards[i];
+		}
+
 		public void Resize(int size)
 		{
 			// Every previous entry is dropped, not kept: all slots start at their default value,

@@ -3622,6 +3622,64 @@ namespace CardsCore
 			this.State.NumCards = 0;
 		}
 
+		/// <summary>
+		/// Copies another group into this one. copyData takes its name, state, space model and card
+		/// array size; copyOpen copies the cards in use (below the source's NumCards) and copyClosed
+		/// the unused slots above them. The copied cards stay owned by this group; setDirty notifies
+		/// each copied card so it is repainted.
+		/// </summary>
+		public bool Copy(CardGroup source, bool copyData, bool copyOpen, bool copyClosed, bool setDirty)
+		{
+			if ( source == null )
+			{
+				Log2.ReportIncorrectParameters(null);
+				return false;
+			}
+
+			if ( copyData )
+			{
+				this.name = source.name;
+				this.State = source.State;
+				this.Transform = source.Transform;
+				this.SpaceModelNum = source.SpaceModelNum;
+				this.SpaceModel = source.SpaceModel;
+				int size = source.CardItems == null ? 0 : source.CardItems.Length;
+				if ( size == 0 )
+				{
+					this.CardItems = null;
+				}
+				else if ( this.CardItems == null || this.CardItems.Length != size )
+				{
+					this.CardItems = new Card[size];
+					for ( int i = 0; i < size; i++ )
+					{
+						this.CardItems[i] = new Card(this.cards);
+					}
+				}
+			}
+
+			if ( this.CardItems == null || source.CardItems == null )
+			{
+				return true;
+			}
+
+			int count = Math.Min(this.CardItems.Length, source.CardItems.Length);
+			for ( int i = 0; i < count; i++ )
+			{
+				if ( i < source.State.NumCards ? copyOpen : copyClosed )
+				{
+					this.CardItems[i].CopyFrom(source.CardItems[i], false, true, true);
+					this.CardItems[i].Group = this;
+					if ( setDirty )
+					{
+						this.CardItems[i].NotifyChanged();
+					}
+				}
+			}
+
+			return true;
+		}
+
 		public void ClearGroup(bool clearState = true)
 		{
 			if ( this.CardItems != null )

@@ -247,10 +247,14 @@ namespace CardsCore
             public float Padding;
             public float Margin;
             public float Inset;
+            /// <summary>
+            /// Nonzero while this channel runs a deal whose cards are to be turned over when it ends.
+            /// </summary>
+            public int DealMode;
 
-            public int CardCount
+            public int CardCount()
             {
-                get { return this.cardCount; }
+                return this.cardCount;
             }
 
             /// <summary>
@@ -265,8 +269,7 @@ namespace CardsCore
                     this.Slots[i] = new AnimatedCard();
                 }
 
-                // CardCount is fixed at construction and has no setter; replacing Slots later does
-                // not update it.
+                // CardCount() is fixed at construction; replacing Slots later does not update it.
                 this.cardCount = count;
             }
         }

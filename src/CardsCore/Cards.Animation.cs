@@ -820,7 +820,7 @@ namespace CardsCore {
 				App.Log2.Error("Bad animation number " + animNum.ToString());
 				return false;
 			}
-			return this.Animations[animNum].SelectHandler != null;
+			return this.Animations[animNum].DeselectHandler != null;
 		}
 
 		public bool HasDefaultAnimationEndHandler()
@@ -862,7 +862,7 @@ namespace CardsCore {
 				return false;
 			}
 			Cards.AnimationState state = this.Animations[animNum];
-			if (state.SelectHandler != null && keepExisting)
+			if (state.DeselectHandler != null && keepExisting)
 			{
 				if (warnIfSet)
 				{
@@ -870,7 +870,7 @@ namespace CardsCore {
 				}
 				return false;
 			}
-			state.SelectHandler = handler;
+			state.DeselectHandler = handler;
 			return true;
 		}
 

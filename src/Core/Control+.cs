@@ -24,23 +24,23 @@ namespace Core
 			// input.
 			switch(Kind)
 			{
-				case ControlKind.One:
+				case ControlKind.Button:
 					return this.HandleNavigation(ca);
-				case ControlKind.Seven:
+				case ControlKind.Dropdown:
 					return this.HandleInput3(ca);
-				case ControlKind.Eight:
+				case ControlKind.CheckBox:
 					return this.HandleMouseEvent(ca);
-				case ControlKind.Nine:
+				case ControlKind.Input2:
 					return this.HandleInput2(ca);
-				case ControlKind.Ten:
+				case ControlKind.List:
 					return this.HandleInput5(ca);
-				case ControlKind.Three:
+				case ControlKind.Field:
 					return HandleInput4(ca);
-				case ControlKind.Four:
-				case ControlKind.Five:
-				case ControlKind.Fourteen:
-				case ControlKind.Fifteen:
-				case ControlKind.Eighteen:
+				case ControlKind.Slider:
+				case ControlKind.ScrollBar:
+				case ControlKind.Text:
+				case ControlKind.Table:
+				case ControlKind.TextBox:
 				{
 					App.Log2.ReportInternalError();
 					break;
@@ -54,23 +54,23 @@ namespace Core
 			{
 				return false;
 			}
-			// Each kind reads only one of the two axis values: Seven and Ten take cb, Nine and
-			// Three take ca.
+			// Each kind reads only one of the two axis values: Dropdown and List take cb, Input2 and
+			// Field take ca.
 			switch(Kind)
 			{
-				case ControlKind.Seven:
+				case ControlKind.Dropdown:
 					return HandleStick(cb);
-				case ControlKind.Nine:
+				case ControlKind.Input2:
 					return HandleAxis(ca);
-				case ControlKind.Ten:
+				case ControlKind.List:
 					return IsScrollBlocked(cb);
-				case ControlKind.Three:
+				case ControlKind.Field:
 					return HandleScroll2(ca);
-				case ControlKind.Four:
-				case ControlKind.Five:
-				case ControlKind.Fourteen:
-				case ControlKind.Fifteen:
-				case ControlKind.Eighteen:
+				case ControlKind.Slider:
+				case ControlKind.ScrollBar:
+				case ControlKind.Text:
+				case ControlKind.Table:
+				case ControlKind.TextBox:
 				{
 					App.Log2.ReportInternalError();
 					break;
@@ -315,18 +315,18 @@ namespace Core
 			return ca;
 		}
 		/// <summary>
-		/// cb marks a Kind Four control inside a Kind Eleven parent. For those, the popup menu gets
+		/// cb marks a Slider control inside a ColourPicker parent. For those, the popup menu gets
 		/// the event first, and then OnClick and the callback below still run, checked only for
 		/// step readiness rather than screen identity.
 		/// </summary>
 		internal bool Activate(ControlEvent ca = null)
 		{
 			bool cb = false;
-			if(Kind == ControlKind.Four)
+			if(Kind == ControlKind.Slider)
 			{
 				if(Parent != null)
 				{
-					if(Parent.Kind == ControlKind.Eleven)
+					if(Parent.Kind == ControlKind.ColourPicker)
 					{
 						cb = true;
 					}
@@ -377,7 +377,7 @@ namespace Core
 						ControlEvent ce = this.CreateEventArgs();
 						cc = Controller.GetPopupMenu(true).HandleControlEvent(this, ce);
 					}
-					if(cc && Kind == ControlKind.One && Host != null && Host.IsOpen())
+					if(cc && Kind == ControlKind.Button && Host != null && Host.IsOpen())
 					{
 						Host.SetRedrawMode(MessageWindowManager.RedrawMode.None);
 					}
@@ -437,7 +437,7 @@ namespace Core
 			{
 				if(Host.IsOpen())
 				{
-					if(Kind == ControlKind.One)
+					if(Kind == ControlKind.Button)
 					{
 						if(Host != null)
 						{
@@ -470,9 +470,9 @@ namespace Core
 				App.Log2.Error("Zero val passed as mult");
 				return false;
 			}
-			Binding.Alignment = SourceKind.Third;
-			Binding.IntState = ca;
-			Binding.IntValue = cb;
+			Binding.Kind = SourceKind.Int;
+			Binding.IntValue = ca;
+			Binding.IntScale = cb;
 			return true;
 		}
 		public bool BindUInt(Engine.UIntHolder ca, uint cb = 1U)
@@ -482,9 +482,9 @@ namespace Core
 				App.Log2.Error("Zero val passed as mult");
 				return false;
 			}
-			Binding.Alignment = SourceKind.ThirdAlt;
-			Binding.UIntState = ca;
-			Binding.UIntValue = cb;
+			Binding.Kind = SourceKind.UInt;
+			Binding.UIntValue = ca;
+			Binding.UIntScale = cb;
 			return true;
 		}
 		public bool BindShort(Engine.ShortHolder ca, short cb = 1)
@@ -494,9 +494,9 @@ namespace Core
 				App.Log2.Error("Zero val passed as mult");
 				return false;
 			}
-			Binding.Alignment = SourceKind.Fourth;
-			Binding.ShortState = ca;
-			Binding.ShortValue = cb;
+			Binding.Kind = SourceKind.Short;
+			Binding.ShortValue = ca;
+			Binding.ShortScale = cb;
 			return true;
 		}
 		public bool BindUShort(Engine.UShortHolder ca, ushort cb = 1)
@@ -506,9 +506,9 @@ namespace Core
 				App.Log2.Error("Zero val passed as mult");
 				return false;
 			}
-			Binding.Alignment = SourceKind.FourthAlt;
-			Binding.UShortState = ca;
-			Binding.UShortValue = cb;
+			Binding.Kind = SourceKind.UShort;
+			Binding.UShortValue = ca;
+			Binding.UShortScale = cb;
 			return true;
 		}
 		public bool BindLong(Engine.LongHolder ca, long cb = 1L)
@@ -518,9 +518,9 @@ namespace Core
 				App.Log2.Error("Zero val passed as mult");
 				return false;
 			}
-			Binding.Alignment = SourceKind.Fifth;
-			Binding.LongState = ca;
-			Binding.LongValue = cb;
+			Binding.Kind = SourceKind.Long;
+			Binding.LongValue = ca;
+			Binding.LongScale = cb;
 			return true;
 		}
 		public bool BindULong(Engine.ULongHolder ca, ulong cb = 1UL)
@@ -530,27 +530,27 @@ namespace Core
 				App.Log2.Error("Zero val passed as mult");
 				return false;
 			}
-			Binding.Alignment = SourceKind.FifthAlt;
-			Binding.ULongState = ca;
-			Binding.ULongValue = cb;
+			Binding.Kind = SourceKind.ULong;
+			Binding.ULongValue = ca;
+			Binding.ULongScale = cb;
 			return true;
 		}
 		public bool BindBool(Engine.BoolHolder ca)
 		{
-			Binding.Alignment = SourceKind.FirstAlt;
-			Binding.BoolState = ca;
+			Binding.Kind = SourceKind.Bool;
+			Binding.BoolValue = ca;
 			return true;
 		}
 		public bool BindSByte(Engine.SByteHolder ca)
 		{
-			Binding.Alignment = SourceKind.Second;
-			Binding.SByteState = ca;
+			Binding.Kind = SourceKind.SByte;
+			Binding.SByteValue = ca;
 			return true;
 		}
 		public bool BindByte(Engine.ByteHolder ca)
 		{
-			Binding.Alignment = SourceKind.SecondAlt;
-			Binding.ByteState = ca;
+			Binding.Kind = SourceKind.Byte;
+			Binding.ByteValue = ca;
 			return true;
 		}
 		public bool BindFloat(Engine.FloatHolder ca, float cb = 1f)
@@ -560,9 +560,9 @@ namespace Core
 				App.Log2.Error("Zero val passed as mult");
 				return false;
 			}
-			Binding.Alignment = SourceKind.Sixth;
-			Binding.FloatState = ca;
-			Binding.FloatValue = cb;
+			Binding.Kind = SourceKind.Float;
+			Binding.FloatValue = ca;
+			Binding.FloatScale = cb;
 			return true;
 		}
 		/// <summary>
@@ -572,14 +572,14 @@ namespace Core
 		{
 			if(ca != null)
 			{
-				Binding.Alignment = SourceKind.Seventh;
-				Binding.ColourState = ca;
-				Binding.FloatValue = 1f;
+				Binding.Kind = SourceKind.Colour;
+				Binding.ColourHolder = ca;
+				Binding.FloatScale = 1f;
 			}
 			else
 			{
-				Binding.Alignment = SourceKind.First;
-				Binding.ColourState = null;
+				Binding.Kind = SourceKind.None;
+				Binding.ColourHolder = null;
 			}
 			return true;
 		}
@@ -711,7 +711,7 @@ namespace Core
 		/// </summary>
 		public void SetListTexts(int ca, App.LocalizedText[] cb)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return;
@@ -741,7 +741,7 @@ namespace Core
 		}
 		public void SetListStrings(int ca, string[] cb)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return;
@@ -793,7 +793,7 @@ namespace Core
 		/// </summary>
 		public void SetListItemFactory(int ca, MessageWindowManager.ButtonFactory cb)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return;
@@ -826,7 +826,7 @@ namespace Core
 		}
 		public void SetListNameFactory(int ca, MessageWindowManager.AutoplayCallback cb)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return;
@@ -859,7 +859,7 @@ namespace Core
 		}
 		public void SetListToken(int ca, string cb)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return;
@@ -901,7 +901,7 @@ namespace Core
 		/// </summary>
 		public void SelectItem(int ca, bool cb)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return;
@@ -995,7 +995,7 @@ namespace Core
 		}
 		public int GetListCount()
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return 0;
@@ -1004,7 +1004,7 @@ namespace Core
 		}
 		public int GetSelectedIndex3()
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return 0;
@@ -1013,7 +1013,7 @@ namespace Core
 		}
 		public sbyte GetSelectedSByte()
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return 0;
@@ -1027,7 +1027,7 @@ namespace Core
 		}
 		public string GetSelectedText2()
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return null;
@@ -1056,7 +1056,7 @@ namespace Core
 		}
 		private string GetFocusedText()
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return null;
@@ -1095,7 +1095,7 @@ namespace Core
 		}
 		private string GetTextAt(int ca)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return null;
@@ -1133,7 +1133,7 @@ namespace Core
 		/// </summary>
 		private bool SelectByText(string ca, bool cb)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return false;
@@ -1175,7 +1175,7 @@ namespace Core
 		}
 		public int IndexOfText(string ca)
 		{
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("button not a list: " + Label);
 				return -1;
@@ -1226,7 +1226,7 @@ namespace Core
 			{
 				return false;
 			}
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				return false;
 			}
@@ -1404,7 +1404,7 @@ namespace Core
 				this.CommitSelection(false, true);
 				return false;
 			}
-			if(Kind != ControlKind.Seven)
+			if(Kind != ControlKind.Dropdown)
 			{
 				App.Log2.Error("Open List ID %s is not a list: " + Label);
 				return false;

@@ -139,12 +139,13 @@ namespace Core {
 			}
 			// Pressed notification is sent before kind-specific input handling.
 			this.NotifyPressed ();
+			this.OnPress ();
 			switch (Kind) {
-			case global::Core.Control.ControlKind.Three:
+			case global::Core.Control.ControlKind.Field:
 				return UpdateToggle ();
-			case global::Core.Control.ControlKind.Seven:
+			case global::Core.Control.ControlKind.Dropdown:
 				return HandleScrollHold ();
-			case global::Core.Control.ControlKind.Ten:
+			case global::Core.Control.ControlKind.List:
 				return ApplyInertia ();
 			default:
 				if (RenderSprite ()) {
@@ -244,8 +245,8 @@ namespace Core {
 			state = this.ResolveState ();
 			this.ApplyState(state);
 			this.RenderState(state);
-			// Kind Ten controls never invoke the draw callback.
-			if (OnDraw != null && Kind != global::Core.Control.ControlKind.Ten) {
+			// List controls never invoke the draw callback.
+			if (OnDraw != null && Kind != global::Core.Control.ControlKind.List) {
 				OnDraw.Invoke(this, in Bounds2, state, DrawArgument);
 			}
 			this.RefreshBounds ();
@@ -263,7 +264,7 @@ namespace Core {
 			TextureButtonManager.ButtonState2 state = this.ResolveState ();
 			this.ApplyState(state);
 			this.RenderState(state);
-			if (OnDraw != null && Kind != global::Core.Control.ControlKind.Ten) {
+			if (OnDraw != null && Kind != global::Core.Control.ControlKind.List) {
 				OnDraw.Invoke(this, in Bounds2, state, DrawArgument);
 			}
 		}
@@ -273,22 +274,22 @@ namespace Core {
 				state = global::Core.TextureButtonManager.ButtonState2.Hover;
 			}
 			switch (Kind) {
-			case global::Core.Control.ControlKind.Seven:
+			case global::Core.Control.ControlKind.Dropdown:
 				DrawButton(state);
 				return;
-			case global::Core.Control.ControlKind.Nine:
+			case global::Core.Control.ControlKind.Input2:
 				this.DrawChoice(state);
 				return;
-			case global::Core.Control.ControlKind.Ten:
+			case global::Core.Control.ControlKind.List:
 				DrawItems(state);
 				return;
 			default:
 				this.DrawCurrentState(state);
 				switch (Kind) {
-				case global::Core.Control.ControlKind.Eight:
+				case global::Core.Control.ControlKind.CheckBox:
 					this.DrawCheckmark(state);
 					break;
-				case global::Core.Control.ControlKind.Twelve:
+				case global::Core.Control.ControlKind.PieChart:
 					DrawSpinner(state);
 					break;
 				}
@@ -380,19 +381,19 @@ namespace Core {
 		internal virtual void RenderState(TextureButtonManager.ButtonState2 state) {
 			this.PrepareFrame ();
 			switch (Kind) {
-			case global::Core.Control.ControlKind.Seven:
+			case global::Core.Control.ControlKind.Dropdown:
 				DrawListItems ();
 				return;
-			case global::Core.Control.ControlKind.Eight:
+			case global::Core.Control.ControlKind.CheckBox:
 				this.LayoutText(state);
 				return;
-			case global::Core.Control.ControlKind.Nine:
+			case global::Core.Control.ControlKind.Input2:
 				this.DrawContent ();
 				return;
-			case global::Core.Control.ControlKind.Ten:
+			case global::Core.Control.ControlKind.List:
 				DrawItemTexts ();
 				return;
-			case global::Core.Control.ControlKind.Three:
+			case global::Core.Control.ControlKind.Field:
 				DrawText ();
 				return;
 			default:
@@ -635,7 +636,7 @@ namespace Core {
 			if (!IsShown2) {
 				return false;
 			}
-			if (Kind == global::Core.Control.ControlKind.Seven) {
+			if (Kind == global::Core.Control.ControlKind.Dropdown) {
 				Draw(this.ResolveState ());
 				return true;
 			}
@@ -648,7 +649,7 @@ namespace Core {
 			if (ClipBounds.H <= 0f) {
 				return false;
 			}
-			if (Kind == global::Core.Control.ControlKind.Two && !HasPrimaryTexture () && !HasPicture ()) {
+			if (Kind == global::Core.Control.ControlKind.Text2 && !HasPrimaryTexture () && !HasPicture ()) {
 				return true;
 			}
 			if (Host.D()) {
@@ -732,7 +733,7 @@ namespace Core {
 			if (Host.Renderer == null) {
 				return;
 			}
-			if (Kind == global::Core.Control.ControlKind.Two && !HasPrimaryTexture () && !HasPicture ()) {
+			if (Kind == global::Core.Control.ControlKind.Text2 && !HasPrimaryTexture () && !HasPicture ()) {
 				return;
 			}
 			if (!Host.D()) {
@@ -751,20 +752,20 @@ namespace Core {
 				return;
 			}
 			IsActive3 = true;
-			if (Kind == global::Core.Control.ControlKind.Ten) {
+			if (Kind == global::Core.Control.ControlKind.List) {
 				Capture ();
 			}
 			Host.Reset ();
 		}
 		internal virtual void Release() {
 			switch (Kind) {
-			case global::Core.Control.ControlKind.Three:
+			case global::Core.Control.ControlKind.Field:
 				ResetOnFocusLoss ();
 				break;
-			case global::Core.Control.ControlKind.Seven:
+			case global::Core.Control.ControlKind.Dropdown:
 				this.CommitSelection(false, true);
 				break;
-			case global::Core.Control.ControlKind.Ten:
+			case global::Core.Control.ControlKind.List:
 				ResetDragState ();
 				break;
 			}
@@ -818,28 +819,28 @@ namespace Core {
 			if (!IsHoverableNow()) {
 				return false;
 			}
-			// A Kind One control is activated only when the controller has a popup menu or the
+			// A Button control is activated only when the controller has a popup menu or the
 			// control is busy.
-			if (Kind == global::Core.Control.ControlKind.One && Controller != null && Controller.GetPopupMenu(false) == null && !IsBusy(true)) {
+			if (Kind == global::Core.Control.ControlKind.Button && Controller != null && Controller.GetPopupMenu(false) == null && !IsBusy(true)) {
 				return false;
 			}
-			if (Kind == global::Core.Control.ControlKind.Two) {
+			if (Kind == global::Core.Control.ControlKind.Text2) {
 				return false;
 			}
-			if (Kind == global::Core.Control.ControlKind.Seventeen) {
+			if (Kind == global::Core.Control.ControlKind.ActionButton) {
 				return false;
 			}
-			if (Kind == global::Core.Control.ControlKind.Fourteen) {
+			if (Kind == global::Core.Control.ControlKind.Text) {
 				// The control is blocked only when the cast succeeds and reports no scroll bar. If
 				// the cast fails, the check passes.
 				if ((this as global::DeckGenerator.DialogueBox)?.HasScrollBar() == false) {
 					return false;
 				}
 			}
-			if (Kind == global::Core.Control.ControlKind.Thirteen) {
+			if (Kind == global::Core.Control.ControlKind.Graph) {
 				return false;
 			}
-			if (Kind == global::Core.Control.ControlKind.Twelve) {
+			if (Kind == global::Core.Control.ControlKind.PieChart) {
 				return false;
 			}
 			return true;
@@ -880,14 +881,14 @@ namespace Core {
 			global::App.Log2.Error("Could not find ourself in group.");
 			return -1;
 		}
-		private void ResetState() {
+		public virtual void ResetState() {
 			IsChecked3 = false;
 			ScrollOffset = 0f;
 			// IsReady requires initialized, so this must run before any input is handled.
 			initialized = true;
 		}
 		public void SetChecked2(bool isChecked, bool notify) {
-			if (Kind != global::Core.Control.ControlKind.Eight) {
+			if (Kind != global::Core.Control.ControlKind.CheckBox) {
 				global::App.Log2.Error("Button " + Label + " is not a checkbox.");
 				return;
 			}
@@ -898,20 +899,20 @@ namespace Core {
 			IsChecked3 = isChecked;
 			// The bound holder receives 1 or 0 according to its kind. A kind whose holder is null
 			// is skipped silently.
-			if (Binding.Alignment == global::Core.Control.SourceKind.FirstAlt) {
-				if (Binding.BoolState != null) {
-					Binding.BoolState.A(isChecked);
+			if (Binding.Kind == global::Core.Control.SourceKind.Bool) {
+				if (Binding.BoolValue != null) {
+					Binding.BoolValue.A(isChecked);
 				}
-			} else if (Binding.Alignment == global::Core.Control.SourceKind.Second) {
-				if (Binding.SByteState != null) {
-					Binding.SByteState.A((sbyte)(isChecked ? 1 : 0));
+			} else if (Binding.Kind == global::Core.Control.SourceKind.SByte) {
+				if (Binding.SByteValue != null) {
+					Binding.SByteValue.A((sbyte)(isChecked ? 1 : 0));
 				}
-			} else if (Binding.Alignment == global::Core.Control.SourceKind.SecondAlt) {
-				if (Binding.ByteState != null) {
-					Binding.ByteState.A((byte)(isChecked ? 1 : 0));
+			} else if (Binding.Kind == global::Core.Control.SourceKind.Byte) {
+				if (Binding.ByteValue != null) {
+					Binding.ByteValue.A((byte)(isChecked ? 1 : 0));
 				}
-			} else if (Binding.Alignment == global::Core.Control.SourceKind.Third && Binding.IntState != null) {
-				Binding.IntState.A(isChecked ? 1 : 0);
+			} else if (Binding.Kind == global::Core.Control.SourceKind.Int && Binding.IntValue != null) {
+				Binding.IntValue.A(isChecked ? 1 : 0);
 			}
 			// An event with WasSelected is raised only when notify is set and IsBusy(false) holds.
 			if (notify && IsBusy(false)) {
@@ -952,7 +953,7 @@ namespace Core {
 			}
 		}
 		private void BindValue(Engine.BoolHolder holder, bool notify) {
-			if (Kind != global::Core.Control.ControlKind.Eight) {
+			if (Kind != global::Core.Control.ControlKind.CheckBox) {
 				return;
 			}
 			if (!this.BindBool(holder)) {
@@ -961,7 +962,7 @@ namespace Core {
 			this.SetChecked2(holder.A(), notify);
 		}
 		private void BindValue(Engine.IntHolder holder, bool notify) {
-			if (Kind != global::Core.Control.ControlKind.Eight) {
+			if (Kind != global::Core.Control.ControlKind.CheckBox) {
 				return;
 			}
 			if (!this.BindInt(holder, 1)) {
@@ -970,7 +971,7 @@ namespace Core {
 			this.SetChecked2((holder.A() > 0), notify);
 		}
 		private void BindValue(Engine.SByteHolder holder, bool notify) {
-			if (Kind != global::Core.Control.ControlKind.Eight) {
+			if (Kind != global::Core.Control.ControlKind.CheckBox) {
 				return;
 			}
 			if (!this.BindSByte(holder)) {
@@ -979,7 +980,7 @@ namespace Core {
 			this.SetChecked2((holder.A() > 0), notify);
 		}
 		private void BindValue(Engine.ByteHolder holder, bool notify) {
-			if (Kind != global::Core.Control.ControlKind.Eight) {
+			if (Kind != global::Core.Control.ControlKind.CheckBox) {
 				return;
 			}
 			if (!this.BindByte(holder)) {
@@ -1162,8 +1163,8 @@ namespace Core {
 			this.UpdateArrows ();
 		}
 		public bool IsRadioChecked() {
-			// Only Kind Nine reports a radio state; every other kind reports false.
-			if (Kind != global::Core.Control.ControlKind.Nine) {
+			// Only Input2 reports a radio state; every other kind reports false.
+			if (Kind != global::Core.Control.ControlKind.Input2) {
 				return false;
 			}
 			return Check.IsWrapped;

@@ -436,7 +436,7 @@ namespace Core
         /// </summary>
         public int GetChoiceIndex()
         {
-            if (Kind != ControlKind.Nine)
+            if (Kind != ControlKind.Input2)
             {
                 Log2.Error( "Not a choice button." );
                 return 0;
@@ -450,7 +450,7 @@ namespace Core
         /// </summary>
         public bool GetChoiceBool()
         {
-            if (Kind != ControlKind.Nine)
+            if (Kind != ControlKind.Input2)
             {
                 Log2.Error( "Not a choice button." );
                 return false;
@@ -464,7 +464,7 @@ namespace Core
 
         public sbyte GetChoiceSByte()
         {
-            if (Kind != ControlKind.Nine)
+            if (Kind != ControlKind.Input2)
             {
                 Log2.Error( "Not a choice button." );
                 return 0;
@@ -605,39 +605,39 @@ namespace Core
             // The new index is written back to the bound holder, narrowed with unchecked casts. A
             // bool holder gets index > 0, and an index of 200 stored in an sbyte holder reads back
             // as -56.
-            if (Binding.Alignment == SourceKind.FirstAlt)
+            if (Binding.Kind == SourceKind.Bool)
             {
-                if (Binding.BoolState != null)
+                if (Binding.BoolValue != null)
                 {
-                    Binding.BoolState.A( index > 0 );
+                    Binding.BoolValue.A( index > 0 );
                 }
             }
-            else if (Binding.Alignment == SourceKind.Second)
+            else if (Binding.Kind == SourceKind.SByte)
             {
-                if (Binding.SByteState != null)
+                if (Binding.SByteValue != null)
                 {
-                    Binding.SByteState.A( (sbyte)index );
+                    Binding.SByteValue.A( (sbyte)index );
                 }
             }
-            else if (Binding.Alignment == SourceKind.SecondAlt)
+            else if (Binding.Kind == SourceKind.Byte)
             {
-                if (Binding.ByteState != null)
+                if (Binding.ByteValue != null)
                 {
-                    Binding.ByteState.A( (byte)index );
+                    Binding.ByteValue.A( (byte)index );
                 }
             }
-            else if (Binding.Alignment == SourceKind.Third)
+            else if (Binding.Kind == SourceKind.Int)
             {
-                if (Binding.IntState != null)
+                if (Binding.IntValue != null)
                 {
-                    Binding.IntState.A( index );
+                    Binding.IntValue.A( index );
                 }
             }
-            else if (Binding.Alignment == SourceKind.Fourth)
+            else if (Binding.Kind == SourceKind.Short)
             {
-                if (Binding.ShortState != null)
+                if (Binding.ShortValue != null)
                 {
-                    Binding.ShortState.A( (short)index );
+                    Binding.ShortValue.A( (short)index );
                 }
             }
 
@@ -668,7 +668,7 @@ namespace Core
 
         public short GetChoiceShort()
         {
-            if (Kind != ControlKind.Nine)
+            if (Kind != ControlKind.Input2)
             {
                 Log2.Error( "Not a choice button." );
                 return 0;
@@ -688,7 +688,7 @@ namespace Core
 
         public void BindBool( BoolHolder holder, bool notify = false )
         {
-            if (Kind != ControlKind.Nine)
+            if (Kind != ControlKind.Input2)
             {
                 Log2.Error( "Not a choice button." );
                 return;
@@ -708,7 +708,7 @@ namespace Core
 
         public void BindSByte( SByteHolder holder, bool notify = false )
         {
-            if (Kind != ControlKind.Nine)
+            if (Kind != ControlKind.Input2)
             {
                 return;
             }
@@ -728,7 +728,7 @@ namespace Core
 
         public void BindByte( ByteHolder holder, bool notify = false )
         {
-            if (Kind != ControlKind.Nine)
+            if (Kind != ControlKind.Input2)
             {
                 return;
             }
@@ -1577,7 +1577,7 @@ namespace Core
 
         private void Deselect()
         {
-            ClearSelection();
+            CancelPress();
 
             DragState = 0;
         }
@@ -1621,25 +1621,25 @@ namespace Core
 
             switch (Kind)
             {
-                case ControlKind.Seven:
+                case ControlKind.Dropdown:
                     HandleMouseButton( button, pressed );
                     return true;
 
-                case ControlKind.Eight:
+                case ControlKind.CheckBox:
                     SetFromByte( button, pressed );
                     return true;
 
-                case ControlKind.Nine:
+                case ControlKind.Input2:
                     return HandleConfirm( button, pressed );
 
-                case ControlKind.Ten:
+                case ControlKind.List:
                     HandleMouse( button, pressed );
                     return true;
                 default:
                     // Default kinds: a release while DragState is set only ends the drag and is
                     // not handled. A press marks the control pressed, and activates at once when
                     // selection is deferred. A release activates only if that press was recorded;
-                    // kind Three runs HandleMouseDown instead.
+                    // kind Field runs HandleMouseDown instead.
                     if (DragState != 0)
                     {
                         if (!pressed)
@@ -1662,7 +1662,7 @@ namespace Core
                     {
                         IsFocusable2 = false;
 
-                        if (Kind == ControlKind.Three)
+                        if (Kind == ControlKind.Field)
                         {
                             HandleMouseDown();
                         }
@@ -1676,14 +1676,14 @@ namespace Core
             }
         }
 
-        internal virtual void ClearSelection()
+        internal virtual void CancelPress()
         {
             if (!initialized)
             {
                 return;
             }
 
-            if (Kind == ControlKind.Seven)
+            if (Kind == ControlKind.Dropdown)
             {
                 CommitSelection( false, false );
             }
@@ -1718,11 +1718,11 @@ namespace Core
                 return false;
             }
 
-            // A pending drag is continued by kind Ten. Other kinds simply end it and still report
+            // A pending drag is continued by kind List. Other kinds simply end it and still report
             // the move as handled.
             if (DragState != 0)
             {
-                if (Kind == ControlKind.Ten)
+                if (Kind == ControlKind.List)
                 {
                     return HandleDrag();
                 }
@@ -1733,10 +1733,10 @@ namespace Core
 
             switch (Kind)
             {
-                case ControlKind.Seven:
+                case ControlKind.Dropdown:
                     return HandleHover();
 
-                case ControlKind.Nine:
+                case ControlKind.Input2:
                     return UpdateHoverSelection();
             }
 
@@ -1767,13 +1767,13 @@ namespace Core
 
             switch (Kind)
             {
-                case ControlKind.Three:
+                case ControlKind.Field:
                     return IsEditing();
-                case ControlKind.Seven:
+                case ControlKind.Dropdown:
                     return IsListOpen();
-                case ControlKind.Ten:
-                case ControlKind.Fourteen:
-                case ControlKind.Sixteen:
+                case ControlKind.List:
+                case ControlKind.Text:
+                case ControlKind.Panel:
                     return DragState != 0;
                 default:
                     return false;
@@ -1820,9 +1820,9 @@ namespace Core
 
             switch (Kind)
             {
-                case ControlKind.Seven:
+                case ControlKind.Dropdown:
                     return HandleWheel( amount );
-                case ControlKind.Ten:
+                case ControlKind.List:
                     return Scroll( amount );
             }
 
@@ -1867,23 +1867,23 @@ namespace Core
 
             switch (Kind)
             {
-                case ControlKind.One:
+                case ControlKind.Button:
                     handled = IsConfirmKey( key );
                     break;
-                case ControlKind.Eight:
+                case ControlKind.CheckBox:
                     handled = HandleArrowKey( key );
                     break;
-                case ControlKind.Nine:
+                case ControlKind.Input2:
                     handled = HandleKey( key );
                     break;
 
-                case ControlKind.Three:
+                case ControlKind.Field:
                     handled = HandleKey3( key );
                     break;
-                case ControlKind.Ten:
+                case ControlKind.List:
                     handled = HandleKey4( key );
                     break;
-                case ControlKind.Seven:
+                case ControlKind.Dropdown:
                     handled = HandleKey2( key );
                     break;
             }

@@ -423,8 +423,8 @@ namespace Core
             ClearMarks();
             Items = new ListData();
             LayoutButtons(-1);
-            // Select and the Bind methods do nothing unless Kind is Ten.
-            Kind = ControlKind.Ten;
+            // Select and the Bind methods do nothing unless Kind is List.
+            Kind = ControlKind.List;
             UpdateLayout2();
         }
 
@@ -600,7 +600,7 @@ namespace Core
 
         public void Select(int index, sbyte notify, sbyte modifiers)
         {
-            if (Kind != ControlKind.Ten) {
+            if (Kind != ControlKind.List) {
                 App.Log2.Error("Button is not a panel");
                 return;
             }
@@ -701,35 +701,35 @@ namespace Core
             // The index is written back into whichever holder the binding kind names, using a
             // plain cast. For example, an index of -1 (possible when IsLocked is set) becomes 255
             // as a byte and 65535 as a ushort.
-            if (Binding.Alignment == SourceKind.Third) {
-                if (Binding.IntState != null) {
-                    Binding.IntState.SetValue(index);
+            if (Binding.Kind == SourceKind.Int) {
+                if (Binding.IntValue != null) {
+                    Binding.IntValue.SetValue(index);
                 }
             }
-            else if (Binding.Alignment == SourceKind.Fourth)
+            else if (Binding.Kind == SourceKind.Short)
             {
-                if (Binding.ShortState != null) {
-                    Binding.ShortState.SetValue((short)index);
+                if (Binding.ShortValue != null) {
+                    Binding.ShortValue.SetValue((short)index);
                 }
             }
-            else if (Binding.Alignment == SourceKind.FourthAlt)
+            else if (Binding.Kind == SourceKind.UShort)
             {
-                if (Binding.UShortState != null)
+                if (Binding.UShortValue != null)
                 {
-                    Binding.UShortState.SetValue((ushort)index);
+                    Binding.UShortValue.SetValue((ushort)index);
                 }
             }
-            else if (Binding.Alignment == SourceKind.Second)
+            else if (Binding.Kind == SourceKind.SByte)
             {
-                if (Binding.SByteState != null)
+                if (Binding.SByteValue != null)
                 {
-                    Binding.SByteState.SetValue((sbyte)index);
+                    Binding.SByteValue.SetValue((sbyte)index);
                 }
             }
-            else if (Binding.Alignment == SourceKind.SecondAlt)
+            else if (Binding.Kind == SourceKind.Byte)
             {
-                if (Binding.ByteState != null) {
-                    Binding.ByteState.SetValue((byte)index);
+                if (Binding.ByteValue != null) {
+                    Binding.ByteValue.SetValue((byte)index);
                 }
             }
 
@@ -1173,7 +1173,7 @@ namespace Core
         public void BindInt(Engine.IntHolder holder, 
             sbyte notify)
         {
-            if (Kind != ControlKind.Ten) {
+            if (Kind != ControlKind.List) {
                 return;
             }
             if (!BindInt(holder, 1)) {
@@ -1184,7 +1184,7 @@ namespace Core
 
         private void BindShort(ShortHolder holder, sbyte notify)
         {
-            if (Kind != ControlKind.Ten) {
+            if (Kind != ControlKind.List) {
                 return;
             }
             if (!BindShort(holder, (short)1)) {
@@ -1196,7 +1196,7 @@ namespace Core
         private void BindSByte(SByteHolder holder, 
             sbyte notify)
         {
-            if (Kind != ControlKind.Ten) {
+            if (Kind != ControlKind.List) {
                 return;
             }
             if (!BindSByte(holder)) {
@@ -1207,26 +1207,26 @@ namespace Core
 
         private void HandleBinding(sbyte notify)
         {
-            if (Kind != ControlKind.Ten) {
+            if (Kind != ControlKind.List) {
                 return;
             }
             // The holder for the current binding kind is read without a null check, so it must be
             // set.
-            switch (Binding.Alignment) {
-                case SourceKind.Third:
-                    Select(Binding.IntState.GetValue(), notify, 0);
+            switch (Binding.Kind) {
+                case SourceKind.Int:
+                    Select(Binding.IntValue.GetValue(), notify, 0);
                     break;
-                case SourceKind.Fourth:
-                    Select(Binding.ShortState.GetValue(), notify, 0);
+                case SourceKind.Short:
+                    Select(Binding.ShortValue.GetValue(), notify, 0);
                     break;
-                case SourceKind.FourthAlt:
-                    Select(Binding.UShortState.GetValue(), notify, 0);
+                case SourceKind.UShort:
+                    Select(Binding.UShortValue.GetValue(), notify, 0);
                     break;
-                case SourceKind.Second:
-                    Select(Binding.SByteState.GetValue(), notify, 0);
+                case SourceKind.SByte:
+                    Select(Binding.SByteValue.GetValue(), notify, 0);
                     break;
-                case SourceKind.SecondAlt:
-                    Select(Binding.ByteState.GetValue(), notify, 0);
+                case SourceKind.Byte:
+                    Select(Binding.ByteValue.GetValue(), notify, 0);
                     break;
             }
         }

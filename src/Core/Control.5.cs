@@ -358,7 +358,7 @@ namespace Core
     {
       float rmouseY = Host.MouseLocal.Y;
 
-      if (Kind != ControlKind.Ten) return false;
+      if (Kind != ControlKind.List) return false;
 
       if (DragState == 1 && !Items.HasHeader) {
         DragState = 0;

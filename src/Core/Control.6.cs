@@ -722,33 +722,33 @@ namespace Core
 		{
 			switch (kind)
 			{
-			case Control.ControlKind.One:
+			case Control.ControlKind.Button:
 				return TextureButtonManager.StandardButton.StandardButton27;
-			case Control.ControlKind.Two:
+			case Control.ControlKind.Text2:
 				return TextureButtonManager.StandardButton.StandardButton4;
-			case Control.ControlKind.Three:
+			case Control.ControlKind.Field:
 				return TextureButtonManager.StandardButton.StandardButton28;
-			case Control.ControlKind.Nine:
+			case Control.ControlKind.Input2:
 				return TextureButtonManager.StandardButton.StandardButton29;
-			case Control.ControlKind.Ten:
+			case Control.ControlKind.List:
 				return TextureButtonManager.StandardButton.StandardButton30;
-			case Control.ControlKind.Seven:
+			case Control.ControlKind.Dropdown:
 				return TextureButtonManager.StandardButton.StandardButton29;
-			case Control.ControlKind.Fifteen:
+			case Control.ControlKind.Table:
 				return TextureButtonManager.StandardButton.StandardButton4;
-			case Control.ControlKind.Four:
+			case Control.ControlKind.Slider:
 				return TextureButtonManager.StandardButton.StandardButton10;
-			case Control.ControlKind.Five:
+			case Control.ControlKind.ScrollBar:
 				return TextureButtonManager.StandardButton.StandardButton12;
-			case Control.ControlKind.Six:
+			case Control.ControlKind.ScrollBar2:
 				return TextureButtonManager.StandardButton.StandardButton31;
-			case Control.ControlKind.Eleven:
+			case Control.ControlKind.ColourPicker:
 				return TextureButtonManager.StandardButton.StandardButton10;
-			case Control.ControlKind.Eight:
+			case Control.ControlKind.CheckBox:
 				return TextureButtonManager.StandardButton.StandardButton27;
-			case Control.ControlKind.Seventeen:
+			case Control.ControlKind.ActionButton:
 				return TextureButtonManager.StandardButton.StandardButton3;
-			case Control.ControlKind.Eighteen:
+			case Control.ControlKind.TextBox:
 				return TextureButtonManager.StandardButton.StandardButton4;
 			default:
 				return TextureButtonManager.StandardButton.StandardButton3;
@@ -1150,8 +1150,8 @@ namespace Core
 		private void InitialiseState()
 		{
 			this.state = new Control.ButtonState();
-			// New controls start as kind Three, which MapStyleToFont maps to StandardButton28.
-			this.Kind = Control.ControlKind.Three;
+			// New controls start as kind Field, which MapStyleToFont maps to StandardButton28.
+			this.Kind = Control.ControlKind.Field;
 			this.initialized = true;
 		}
 		internal void SetIntValue(int? maxLength = null)
@@ -1295,7 +1295,7 @@ namespace Core
 			{
 				return;
 			}
-			this.Binding.Alignment = Control.SourceKind.SeventhAlt;
+			this.Binding.Kind = Control.SourceKind.String;
 			this.Binding.TextSink = holder;
 			this.SetMaxLength(maxLength);
 			this.SetText(holder.A(), false);
@@ -1306,8 +1306,8 @@ namespace Core
 			{
 				return;
 			}
-			this.Binding.Alignment = Control.SourceKind.Third;
-			this.Binding.IntState = holder;
+			this.Binding.Kind = Control.SourceKind.Int;
+			this.Binding.IntValue = holder;
 			// Max length is set before the text, so the initial value is already cut: 12345 with
 			// max 3 shows "123".
 			this.SetMaxLength(maxLength);
@@ -1319,8 +1319,8 @@ namespace Core
 			{
 				return;
 			}
-			this.Binding.Alignment = Control.SourceKind.Fourth;
-			this.Binding.ShortState = holder;
+			this.Binding.Kind = Control.SourceKind.Short;
+			this.Binding.ShortValue = holder;
 			this.SetMaxLength(maxLength);
 			this.SetNumberText((int)holder.A());
 		}
@@ -1330,8 +1330,8 @@ namespace Core
 			{
 				return;
 			}
-			this.Binding.Alignment = Control.SourceKind.FourthAlt;
-			this.Binding.UShortState = holder;
+			this.Binding.Kind = Control.SourceKind.UShort;
+			this.Binding.UShortValue = holder;
 			this.SetMaxLength(maxLength);
 			this.SetNumberText((int)holder.A());
 		}

@@ -111,21 +111,21 @@ namespace Core
 					this.Binding.TextSink.A("");
 				}
 			}
-			else if (this.Binding.IntState != null)
+			else if (this.Binding.IntValue != null)
 			{
-				this.Binding.IntState.A(this.GetIntValue());
+				this.Binding.IntValue.A(this.GetIntValue());
 			}
-			else if (this.Binding.ShortState != null)
+			else if (this.Binding.ShortValue != null)
 			{
 				// In the default unchecked context, the cast wraps values outside the short range.
 				// For example, 40000 becomes -25536.
-				this.Binding.ShortState.A((short)this.GetIntValue());
+				this.Binding.ShortValue.A((short)this.GetIntValue());
 			}
-			else if (this.Binding.UShortState != null)
+			else if (this.Binding.UShortValue != null)
 			{
 				// In the default unchecked context, negative values wrap. For example, -1 becomes
 				// 65535.
-				this.Binding.UShortState.A((ushort)this.GetIntValue());
+				this.Binding.UShortValue.A((ushort)this.GetIntValue());
 			}
 			if (this.Host != null && result != 0)
 			{
@@ -1100,25 +1100,25 @@ namespace Core
 		public enum ControlKind
 		{
 			Invalid = -1,
-			Zero,
-			One,
-			Two,
-			Three,
-			Four,
-			Five,
-			Six,
-			Seven,
-			Eight,
-			Nine,
-			Ten,
-			Eleven,
-			Twelve,
-			Thirteen,
-			Fourteen,
-			Fifteen,
-			Sixteen,
-			Seventeen,
-			Eighteen
+			ImageText,
+			Button,
+			Text2,
+			Field,
+			Slider,
+			ScrollBar,
+			ScrollBar2,
+			Dropdown,
+			CheckBox,
+			Input2,
+			List,
+			ColourPicker,
+			PieChart,
+			Graph,
+			Text,
+			Table,
+			Panel,
+			ActionButton,
+			TextBox
 		}
 
 		public enum ControlKind2
@@ -1141,20 +1141,20 @@ namespace Core
 
 		public enum SourceKind
 		{
-			First,
-			FirstAlt,
-			Second,
-			SecondAlt,
-			Third,
-			ThirdAlt,
-			Fourth,
-			FourthAlt,
-			Fifth,
-			FifthAlt,
-			Sixth,
+			None,
+			Bool,
+			SByte,
+			Byte,
+			Int,
+			UInt,
+			Short,
+			UShort,
+			Long,
+			ULong,
+			Float,
 			SixthAlt,
-			Seventh,
-			SeventhAlt,
+			Colour,
+			String,
 			Eighth
 		}
 
@@ -1250,43 +1250,43 @@ namespace Core
 
 		internal class BindingSet
 		{
-			public global::Core.Control.SourceKind Alignment;
+			public global::Core.Control.SourceKind Kind;
 
-			public Engine.BoolHolder BoolState;
+			public Engine.BoolHolder BoolValue;
 
-			public Engine.SByteHolder SByteState;
+			public Engine.SByteHolder SByteValue;
 
-			public Engine.ByteHolder ByteState;
+			public Engine.ByteHolder ByteValue;
 
-			public Engine.IntHolder IntState;
+			public Engine.IntHolder IntValue;
 
-			public int IntValue;
+			public int IntScale;
 
-			public Engine.UIntHolder UIntState;
+			public Engine.UIntHolder UIntValue;
 
-			public uint UIntValue;
+			public uint UIntScale;
 
-			public Engine.ShortHolder ShortState;
+			public Engine.ShortHolder ShortValue;
 
-			public short ShortValue;
+			public short ShortScale;
 
-			public Engine.UShortHolder UShortState;
+			public Engine.UShortHolder UShortValue;
 
-			public ushort UShortValue;
+			public ushort UShortScale;
 
-			public Engine.LongHolder LongState;
+			public Engine.LongHolder LongValue;
 
-			public long LongValue;
+			public long LongScale;
 
-			public Engine.ULongHolder ULongState;
+			public Engine.ULongHolder ULongValue;
 
-			public ulong ULongValue;
+			public ulong ULongScale;
 
-			public Engine.FloatHolder FloatState;
+			public Engine.FloatHolder FloatValue;
 
-			public float FloatValue;
+			public float FloatScale;
 
-			public Engine.ColourRGBHolder ColourState;
+			public Engine.ColourRGBHolder ColourHolder;
 
 			public Engine.StringHolder TextSink;
 		}

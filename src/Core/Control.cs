@@ -232,7 +232,7 @@ namespace Core {
 
 		internal int[] actionArgs = new int[2];
 
-		internal BindingSet Binding = new BindingSet() { Alignment = SourceKind.First };
+		internal BindingSet Binding = new BindingSet() { Kind = SourceKind.None };
 
 		private Binding2[] itemSlots = new Binding2[4];
 
@@ -523,33 +523,50 @@ namespace Core {
         }
 
 		/// <summary>
-		/// Kinds Zero, One and Two need no setup and are marked arranged here. Other kinds listed
+		/// Puts the control back to the initial state of its kind.
+		/// </summary>
+		public virtual void Reset() {
+			this.Arrange();
+		}
+
+		/// <summary>
+		/// Kinds ImageText, Button and Text2 need no setup and are marked arranged here, and so are the
+		/// widget kinds, whose own classes do their setup (Reset or ResetState). Other kinds listed
 		/// hand off to their own setup, and kinds not listed leave the initialized flag unchanged.
 		/// </summary>
 		public virtual void Arrange() {
 			this.Opacity = 0f;
 			switch(this.Kind) {
-				case ControlKind.Three:
+				case ControlKind.Field:
 					this.InitialiseState();
 					return;
-				case ControlKind.Seven:
+				case ControlKind.Dropdown:
 					this.InitListState();
 					return;
-				case ControlKind.Eight:
+				case ControlKind.CheckBox:
 					this.ResetState();
 					return;
-				case ControlKind.Nine:
+				case ControlKind.Input2:
 					this.InitialiseCheckState();
 					return;
-				case ControlKind.Ten:
+				case ControlKind.List:
 					this.Setup();
 					return;
-				case ControlKind.Twelve:
+				case ControlKind.PieChart:
 					this.ResetStyle();
 					return;
-				case ControlKind.Zero:
-				case ControlKind.One:
-				case ControlKind.Two:
+				case ControlKind.ImageText:
+				case ControlKind.Button:
+				case ControlKind.Text2:
+				case ControlKind.Slider:
+				case ControlKind.ScrollBar:
+				case ControlKind.ScrollBar2:
+				case ControlKind.ColourPicker:
+				case ControlKind.Graph:
+				case ControlKind.Text:
+				case ControlKind.Table:
+				case ControlKind.ActionButton:
+				case ControlKind.TextBox:
 					this.initialized = true;
 					return;
 				default:
@@ -570,7 +587,7 @@ namespace Core {
             if (!this.LoadSecondaryTextures()) {
                 flag = false;
             }
-			if(this.Kind == ControlKind.Twelve && !this.IsActive2()) {
+			if(this.Kind == ControlKind.PieChart && !this.IsActive2()) {
 				flag = false;
 			}
             this.UpdateLayout();
@@ -580,7 +597,7 @@ namespace Core {
 		internal virtual void Teardown() {
 			this.UnloadPrimaryTextures();
 			this.UnloadSecondaryTextures();
-			if(this.Kind == ControlKind.Twelve) {
+			if(this.Kind == ControlKind.PieChart) {
 				this.ClearStyle();
 			}
 		}
@@ -902,13 +919,13 @@ namespace Core {
 
 		/// <summary>
 		/// A null part, or a control that is not attached, returns the whole screen area. Only kind
-		/// Nine supports sub-part areas; other kinds report the call and return the whole area.
+		/// Input2 supports sub-part areas; other kinds report the call and return the whole area.
 		/// </summary>
 		public Engine.Dimension ApplyScissor(int? part) {
 			if (!part.HasValue || !this.IsAttached()) {
 				return this.Bounds2;
 			}
-			if (this.Kind == ControlKind.Nine) {
+			if (this.Kind == ControlKind.Input2) {
 				Engine.Dimension dimension = this.Bounds2;
 				float zoomed_x,zoomed_width;
 				this.GetPartBounds(part.Value, out zoomed_x, out zoomed_width);
@@ -1081,8 +1098,8 @@ namespace Core {
             float shadow_pos;
             float shadow_pos2;
 			// Grows the clip area by the base layer's shadow offsets so the shadow is not cut off.
-			// Kinds Ten and Fourteen and a negative BaseLayer skip this step.
-			if (this.BaseLayer >= 0 && this.Kind != ControlKind.Ten && this.Kind != ControlKind.Fourteen && this.Host.Textures.GetButtonOffsets(this.BaseLayer, out shadow_blur, out shadow_pos, out shadow_pos2)) {
+			// Kinds List and Text and a negative BaseLayer skip this step.
+			if (this.BaseLayer >= 0 && this.Kind != ControlKind.List && this.Kind != ControlKind.Text && this.Host.Textures.GetButtonOffsets(this.BaseLayer, out shadow_blur, out shadow_pos, out shadow_pos2)) {
                 this.ClipBounds.X -= shadow_blur;
                 this.ClipBounds.W += shadow_blur * 2f;
                 this.ClipBounds.Y -= shadow_pos;
@@ -1139,9 +1156,9 @@ namespace Core {
                 this.ClipBounds.H = 0f;
             } 
             //Calculate border width
-            if (this.Kind == ControlKind.One || this.Kind == ControlKind.Two ||
-                this.Kind == ControlKind.Four) {
-                // Kinds One, Two and Four with a base texture layer or custom skin add a share of
+            if (this.Kind == ControlKind.Button || this.Kind == ControlKind.Text2 ||
+                this.Kind == ControlKind.Slider) {
+                // Kinds Button, Text2 and Slider with a base texture layer or custom skin add a share of
                 // the unscaled width to the border. For example, BorderWidth 4, BorderScale 0.05
                 // and W 200 give 14.
                 if(this.BaseLayer >= 0 ||
@@ -1172,13 +1189,13 @@ namespace Core {
 		
 		internal virtual void LayoutChildren() {
 			switch(this.Kind) {
-				case ControlKind.Nine:
+				case ControlKind.Input2:
 					this.RefreshLayout();
 					break;
-				case ControlKind.Ten:
+				case ControlKind.List:
 					this.Refresh();
 					break;
-				case ControlKind.Twelve:
+				case ControlKind.PieChart:
 					this.DrawRings();
 					break;
 			}
@@ -1319,10 +1336,10 @@ namespace Core {
                 right = this.Bounds2.X + this.Bounds2.W - this.Padding;
 			}
 			MessageWindowManager.WindowLayout layout = this.GetTextMetrics();
-			// Kind Eight reserves two arrow widths plus gaps on the right. For example, X 0, W
+			// Kind CheckBox reserves two arrow widths plus gaps on the right. For example, X 0, W
 			// 200, Padding 10, ArrowWidth 20 and ArrowGap 5 give right 140. Symmetry then moves
 			// left to 60.
-			if(this.Kind == ControlKind.Eight) {
+			if(this.Kind == ControlKind.CheckBox) {
 				right = right - (layout.ArrowWidth + layout.ArrowGap);
 				right = right - (layout.ArrowWidth + layout.ArrowGap);
 			}

@@ -855,7 +855,7 @@ namespace Core
             // The lighting effect is switched with B(false) for this kind and switched back with
             // B(true) after drawing. Both calls must stay paired, or the state leaks into the next
             // draw.
-            renderer.lightingEffect.B ( false );
+            renderer.lightingEffect.SetVertexColourEnabled ( false );
 
             if ( texture != null )
             {
@@ -930,7 +930,7 @@ namespace Core
         switch ( kind )
         {
           case VertexKind.PositionNormalTexture :
-            renderer.lightingEffect.B ( true );
+            renderer.lightingEffect.SetVertexColourEnabled ( true );
 
             if ( texture != null )
             {

@@ -484,7 +484,7 @@ namespace Core
             {
                 ButtonStateImage target = button.States[i];
                 Log2.WarnNotTested(null);
-                ObjectCopier.A(target, normal);
+                ObjectCopier.CopyMembersFrom(target, normal);
             }
 
             return true;

@@ -457,7 +457,7 @@ namespace Core
 						}
 						// Turned off for the kinds without colour and turned back on after
 						// drawing, so later draws see it restored.
-						renderer.lightingEffect.B(false);
+						renderer.lightingEffect.SetVertexColourEnabled(false);
 						break;
 					}
 					case VertexBuffer.VertexKind.PositionColorTexture: {
@@ -470,7 +470,7 @@ namespace Core
 						if (texture != null) {
 							renderer.SetTexture(texture.Texture());
 						}
-						renderer.lightingEffect.B(false);
+						renderer.lightingEffect.SetVertexColourEnabled(false);
 						break;
 					}
 					case VertexBuffer.VertexKind.PositionNormalColorTexture: {
@@ -528,7 +528,7 @@ namespace Core
 						if (texture != null) {
 							renderer.ClearTexture();
 						}
-						renderer.lightingEffect.B(true);
+						renderer.lightingEffect.SetVertexColourEnabled(true);
 						break;
 					}
 					case VertexBuffer.VertexKind.PositionColorTexture: {
@@ -541,7 +541,7 @@ namespace Core
 						if (texture != null) {
 							renderer.ClearTexture();
 						}
-						renderer.lightingEffect.B(true);
+						renderer.lightingEffect.SetVertexColourEnabled(true);
 						break;
 					}
 					case VertexBuffer.VertexKind.PositionNormalColorTexture: {

@@ -377,7 +377,7 @@ namespace Core
             public string BackgroundTexture;
             public string FontName;
             public TextRenderer.HorizontalAlignment Alignment;
-            public ColourRGBA Colour;
+            public ColourRGBA? Colour;
             public string HideButtonText;
             public string HideTexture;
             public string ExtraButtonText;
@@ -503,7 +503,7 @@ namespace Core
 
             // Options are copied, so later edits to the caller's object do not affect the window.
             Options = new WindowOptions();
-            ObjectCopier.Copy<WindowOptions>(Options, options);
+            ObjectCopier.CopyMembersFrom<WindowOptions>(Options, options);
 
             // Title buttons need a title bar; without one they are turned off.
             if (Options.HasHideButton == true && Options.HasTitleBar == false)
@@ -536,7 +536,7 @@ namespace Core
             this.SetBorder(Options.BorderTexture);
             this.SetBackground(Options.BackgroundTexture);
             this.SetFont(Options.FontName, false);
-            this.SetColour(Options.Colour);
+            this.SetColour(Options.Colour.GetValueOrDefault());
             this.SetScale(new Microsoft.Xna.Framework.Vector2(1, 1));
             this.SetAlignment(Options.Alignment);
 

@@ -68,10 +68,10 @@ namespace DeckGenerator
 			// before the update state is applied to it below.
 			VersionLabel.B(LanguageManager.FetchText("Startup_Version")+" "+DesktopHelper.FormatFloat(7.84f));
 
-			game.A(false).B();
+			game.GetSettings(false).B();
 			// The same 7.84 value is passed here and above; both have to change together with the
 			// version check in ShowVersionHistory.
-			UpdateManager.ShowVersionLabel(VersionLabel,7.84f,game.A(false).aFK);
+			UpdateManager.ShowVersionLabel(VersionLabel,7.84f,game.GetSettings(false).aFK);
 
 			if(CopyrightLabel!=null)
 			{
@@ -198,7 +198,7 @@ namespace DeckGenerator
 			{
 				// A missing update record counts as no update, so the button image and prompt
 				// apply only when one is known.
-				if(game.A(false).aFK?.BMR ?? false)
+				if(game.GetSettings(false).aFK?.BMR ?? false)
 				{
 					VersionLabel.E(Screen.GetTextures().GetStandardButtonId(TextureButtonManager.StandardButton.StandardButton27));
 
@@ -221,7 +221,7 @@ namespace DeckGenerator
 		{
 			if(UpdateManager.IsSupported())
 			{
-				UpdateManager.AnimateUpdateButton(Display,VersionLabel,game.A(false).aFK);
+				UpdateManager.AnimateUpdateButton(Display,VersionLabel,game.GetSettings(false).aFK);
 			}
 		}
 
@@ -238,7 +238,7 @@ namespace DeckGenerator
 					return true;
 				}
 
-				game.d(false).e().C();
+				game.GetScreens(false).e().C();
 				return true;
 			}
 
@@ -263,7 +263,7 @@ namespace DeckGenerator
 			// Log button handling
 			else if(k==LogButton)
 			{
-				game.d(false).Show(OptionsMenu.LogKey,null);
+				game.GetScreens(false).Show(OptionsMenu.LogKey,null);
 			}
 
 			// Version label handling
@@ -410,7 +410,7 @@ namespace DeckGenerator
 			historyText+="\n";
 			// The note is shown only when the popup is opened from somewhere other than the about
 			// screen itself.
-			if(game.d(false).CurrentState()!=MainMenuScreen2.AboutScreen)
+			if(game.GetScreens(false).CurrentState()!=MainMenuScreen2.AboutScreen)
 			{
 				historyText+="<4>Note: This message can also be viewed from the About screen.\n";
 			}
@@ -470,12 +470,12 @@ namespace DeckGenerator
 			}
 
 			// The dialog opens only when an update record exists and its flag is set.
-			if(game.A(false).aFK==null || !game.A(false).aFK.BMR)
+			if(game.GetSettings(false).aFK==null || !game.GetSettings(false).aFK.BMR)
 			{
 				return;
 			}
 
-			UpdateManager.ShowUpdateDialog(Display,Screen,game.A(false).aFK);
+			UpdateManager.ShowUpdateDialog(Display,Screen,game.GetSettings(false).aFK);
 		}
 	}
 

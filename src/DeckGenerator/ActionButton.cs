@@ -26,7 +26,7 @@ namespace DeckGenerator {
         }
 
         public override void ResetState() {
-            BG();
+            GetTextMetrics();
             hasCloseButton = false;
             simpleHandler = null;
             pressHandler = null;
@@ -43,7 +43,7 @@ namespace DeckGenerator {
             closeLabel = new LocalizedText("X");
             simpleHandler = handler;
             closeOnEscape = escapeCloses;
-            vf = true;
+            initialized = true;
         }
         
         /// <summary>
@@ -53,52 +53,52 @@ namespace DeckGenerator {
             hasCloseButton = true;
             pressHandler = handler;
             closeOnEscape = escapeCloses;
-            vf = true;
+            initialized = true;
         }
 
-        internal override void ClearPressed() {
+        internal override void CancelPress() {
             hovered = false;
         }
 
-        internal override void Render() {
-            if (vU == null || vU.Textures == null) {
+        internal override void Draw() {
+            if (Host == null || Host.Textures == null) {
                 return;
             }
-            MessageWindowManager.WindowLayout layout = BG();
+            MessageWindowManager.WindowLayout layout = GetTextMetrics();
             float headerHeight = layout.Bhu * scaler.pointScaleY;
-            if (!BC()) {
+            if (!CanBeClicked()) {
                 return;
             }
 
             ColourRGBA? ColourRGBA;
-            if (vz) {
-                ColourRGBA = Wa;
+            if (HasBackground) {
+                ColourRGBA = Tint;
             }
             else {
                 ColourRGBA = null;
             }
             // Draws the header strip and the body separately. vw.H is shortened to the header
             // height for the header drawing steps, then restored.
-            if (au()) {
-                float w = vw.W;
-                Bi();
-                vU.Textures.DrawButtonAt(vU.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton25), TextureButtonManager.ButtonState2.Normal, vw.X, vw.Y, w, headerHeight, ColourRGBA);
-                vU.Textures.DrawButtonAt(vU.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton26), TextureButtonManager.ButtonState2.Normal, vw.X, vw.Y + headerHeight, vw.W, vw.H - headerHeight, ColourRGBA);
-                float h2 = vw.H;
-                vw.H = headerHeight;
-                Bh();
-                Bf();
-                BE();
-                vw.H = h2;
+            if (HasFirstText()) {
+                float w = Bounds2.W;
+                UpdateScrollBar();
+                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton25), TextureButtonManager.ButtonState2.Normal, Bounds2.X, Bounds2.Y, w, headerHeight, ColourRGBA);
+                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton26), TextureButtonManager.ButtonState2.Normal, Bounds2.X, Bounds2.Y + headerHeight, Bounds2.W, Bounds2.H - headerHeight, ColourRGBA);
+                float h2 = Bounds2.H;
+                Bounds2.H = headerHeight;
+                ApplyScissor();
+                PrepareFrame();
+                RenderDefault();
+                Bounds2.H = h2;
             }
             else {
-                Bi();
-                this.A(TextureButtonManager.ButtonState2.Normal, vw.X, vw.Y, vw.W, vw.H);
-                Bh();
+                UpdateScrollBar();
+                this.DrawStateRect(TextureButtonManager.ButtonState2.Normal, Bounds2.X, Bounds2.Y, Bounds2.W, Bounds2.H);
+                ApplyScissor();
             }
-            if (hasCloseButton && vu != null) {
+            if (hasCloseButton && Controller != null) {
                 // The button sits at the right edge of the header, inset by Bhv, and is BhV wide.
-                float buttonX = vw.X + vw.W - layout.BhV - layout.Bhv;
+                float buttonX = Bounds2.X + Bounds2.W - layout.BhV - layout.Bhv;
                 float h;
                 // Uses the header height less a BhW margin above and below. The button is skipped
                 // when the margins take more than the header.
@@ -111,19 +111,19 @@ namespace DeckGenerator {
                         ecode = TextureButtonManager.ButtonState2.Normal;
                     }
 
-                    vU.Textures.DrawButtonAt(vU.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton27), ecode, buttonX, vw.Y + layout.BhW, layout.BhV, h, ColourRGBA);
-                    if (!au()) {
-                        Bf();
+                    Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton27), ecode, buttonX, Bounds2.Y + layout.BhW, layout.BhV, h, ColourRGBA);
+                    if (!HasFirstText()) {
+                        PrepareFrame();
                     }
 
-                    vU.a(WD, TextRenderer.HorizontalAlignment.Center, 0f, buttonX, vw.Y + layout.BhW, layout.BhV, h, vu.Zr, closeLabel, true, true, false);
+                    Host.a(FontId, TextRenderer.HorizontalAlignment.Center, 0f, buttonX, Bounds2.Y + layout.BhW, layout.BhV, h, Controller.Zr, closeLabel, true, true, false);
                 }
             }
-            Bc();
+            RefreshBounds();
         }
 
-        internal override bool HandleInput(sbyte button, bool released, byte clickCount, bool consumed) {
-            if (!A(button, released, clickCount)) {
+        internal override bool HandleAction(sbyte button, bool released, byte clickCount, bool consumed) {
+            if (!CanHandle(button, released, clickCount)) {
                 return false;
             }
             // Fires only on a press of button 0; releases and other buttons are still consumed, so
@@ -137,8 +137,8 @@ namespace DeckGenerator {
                 }
                 // When both handlers are set, pressHandler wins and simpleHandler is not called.
                 if (pressHandler != null) {
-                    ControlEvent controlEvent = ba();
-                    pressHandler(vU, controlEvent, 0, 0);
+                    ControlEvent controlEvent = CreateEventArgs();
+                    pressHandler(Host, controlEvent, 0, 0);
                 }
                 else if (simpleHandler != null) {
                     simpleHandler();
@@ -148,53 +148,53 @@ namespace DeckGenerator {
             return false;
         }
 
-        internal override void OnLayout() {
+        internal override void LayoutChildren() {
         }
 
-        internal override bool UpdateHover() {
-            if (!Bw()) {
+        internal override bool TryMoveFocus() {
+            if (!IsActive()) {
                 return false;
             }
-            if (!hasCloseButton || vu == null || vU == null) {
+            if (!hasCloseButton || Controller == null || Host == null) {
                 return false;
             }
-            MessageWindowManager.WindowLayout layout = BG();
+            MessageWindowManager.WindowLayout layout = GetTextMetrics();
             float headerHeight = layout.Bhu * scaler.pointScaleY;
             // The hit area spans the full header height, while the drawn button is inset by BhW.
-            Dimension rect = new Dimension(vw.X + vw.W - layout.BhV - layout.Bhv, vw.Y, layout.BhV, headerHeight);
-            hovered = vU.A(rect, null);
+            Dimension rect = new Dimension(Bounds2.X + Bounds2.W - layout.BhV - layout.Bhv, Bounds2.Y, layout.BhV, headerHeight);
+            hovered = Host.A(rect, null);
             // Always returns false, so updating the hover state never claims the event.
             return false;
         }
 
-        internal override bool CanFocus() {
+        internal override bool CanActivate2() {
             return false;
         }
 
-        internal override bool HandleKey(VirtualKey key) {
-            if (!BY()) {
+        internal override bool HandleKeyInput(VirtualKey key) {
+            if (!IsReady2()) {
                 return false;
             }
             // With closeOnEscape off, Escape passes on like any other key.
             if (key == VirtualKey.Escape && closeOnEscape) {
                 if (pressHandler != null) {
-                    ControlEvent controlEvent = ba();
-                    pressHandler(vU, controlEvent, 0, 0);
+                    ControlEvent controlEvent = CreateEventArgs();
+                    pressHandler(Host, controlEvent, 0, 0);
                 }
                 else if (simpleHandler != null) {
                     simpleHandler();
                 }
-                return A(key, true);
+                return FilterKey(key, true);
             }
-            return A(key, false);
+            return FilterKey(key, false);
         }
 
-        internal override void LayoutChanged() {
-            base.LayoutChanged();
+        internal override void Press() {
+            base.Press();
         }
 
-        internal override void Refresh() {
-            base.Refresh();
+        internal override void Release() {
+            base.Release();
         }
     }
 }

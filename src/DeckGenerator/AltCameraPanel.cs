@@ -169,28 +169,28 @@ namespace DeckGenerator {
 		public Window CreateAltMainWindow (WindowGroup _nc) {
 			AltMainWindow = null;
 			Window.WindowOptions cw_parms = new Window.WindowOptions () {
-				type = Window.WindowPlacement.Default,
-				x = 0f,
-				y = 0f,
-				width = 640f,
-				height = 480f,
-				drag_mode = Window.DragMode.None,
-				border = false,
-				translucent = false,
+				Placement = Window.WindowPlacement.Default,
+				X = 0f,
+				Y = 0f,
+				Width = 640f,
+				Height = 480f,
+				DragMode = Window.DragMode.None,
+				HasTitleBar = false,
+				HasExtraButton = false,
 
-				custom_button = false,
-				custom_button_text = "MWIN_TEXBUT_NONE",
-				custom_button_back = null,
-				custom_button_fore = null,
+				HasHideButton = false,
+				BackgroundTexture = "MWIN_TEXBUT_NONE",
+				HideTexture = null,
+				ExtraTexture = null,
 
-				left_button_text = "MWIN_TEXBUT_NONE",
-				text_font = "MWIN_FONT_DEFAULT",
-				back = null,
-				fore = null,
-				sel_back = null,
-				def_back = null,
-				click_back = null,
-				disable_back = null
+				BorderTexture = "MWIN_TEXBUT_NONE",
+				FontName = "MWIN_FONT_DEFAULT",
+				IconName = null,
+				HideButtonText = null,
+				ExtraButtonText = null,
+				TitleToken = null,
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 			// This forces Desktop layout on top of whatever CreateAltCameraCollection set.
 			_nc.SetLayout (AppGame.Layout.Desktop);

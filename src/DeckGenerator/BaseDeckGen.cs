@@ -287,21 +287,21 @@ namespace DeckGenerator
                 Y = 0f,
                 Width = 640f,
                 Height = 480f,
-                Drag = Window.DragMode.None,
-                AlwaysDraw = false,
-                RequiresClicks = false,
+                DragMode = Window.DragMode.None,
+                HasHideButton = false,
+                HasExtraButton = false,
                 HasTitleBar = false,
-                BackgroundName = "MWIN_TEXBUT_NONE",
-                BackgroundAFilename = null,
-                BackgroundBFilename = null,
-                BorderName = "MWIN_TEXBUT_NONE",
+                BackgroundTexture = "MWIN_TEXBUT_NONE",
+                HideButtonText = null,
+                ExtraButtonText = null,
+                BorderTexture = "MWIN_TEXBUT_NONE",
                 FontName = "MWIN_FONT_DEFAULT",
                 IconName = null,
-                HideTextureName = null,
-                ExtraTextureName = null,
-                TitleText = null,
-                OverrideColour = null,
-                Tag = null
+                HideTexture = null,
+                ExtraTexture = null,
+                TitleToken = null,
+                Colour = null,
+                HideButtonToken = null
             };
             // This overrides the layout CreateCollection set on the group just before.
             _wm.SetLayout(AppGame.Layout.Desktop);

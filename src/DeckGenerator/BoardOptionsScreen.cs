@@ -339,29 +339,29 @@ namespace DeckGenerator
             I.Height = 480;
 
             I.Placement = MWINGUI.WindowPlacement.Default;
-            I.DragBehaviour = MWINGUI.DragMode.None;
+            I.DragMode = MWINGUI.DragMode.None;
 
-            I.ShowTitle = false;
-            I.Resizable = false;
-            I.ShowBackButton = false;
+            I.HasTitleBar = false;
+            I.HasExtraButton = false;
+            I.HasHideButton = false;
 
-            I.OffsetX = 0f;
-            I.OffsetY = 0f;
+            I.X = 0f;
+            I.Y = 0f;
 
-            I.TitleTexture = "MWIN_TEXBUT_NONE";
-            I.BackButtonTexture = null;
-            I.ExtraButtonTexture = null;
+            I.BorderTexture = "MWIN_TEXBUT_NONE";
+            I.HideTexture = null;
+            I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.Font = "MWIN_FONT_DEFAULT";
+            I.FontName = "MWIN_FONT_DEFAULT";
 
-            I.Title = null;
-            I.BackText = null;
-            I.ExtraText = null;
+            I.IconName = null;
+            I.HideButtonText = null;
+            I.ExtraButtonText = null;
 
-            I.TitleKey = null;
-            I.BackKey = null;
-            I.ExtraKey = null;
+            I.TitleToken = null;
+            I.HideButtonToken = null;
+            I.ExtraButtonToken = null;
 
             O.SetLayout(AppGame.Layout.Desktop);
 
@@ -583,29 +583,29 @@ namespace DeckGenerator
             I.Height = 430;
 
             I.Placement = MWINGUI.WindowPlacement.Default;
-            I.DragBehaviour = MWINGUI.DragMode.None;
+            I.DragMode = MWINGUI.DragMode.None;
 
-            I.ShowTitle = true;
-            I.Resizable = false;
-            I.ShowBackButton = true;
+            I.HasTitleBar = true;
+            I.HasExtraButton = false;
+            I.HasHideButton = true;
 
-            I.OffsetX = 0f;
-            I.OffsetY = 50f;
+            I.X = 0f;
+            I.Y = 50f;
 
-            I.TitleTexture = "MWIN_TEXBUT_DEFAULT";
-            I.BackButtonTexture = "MWIN_TEXBUT_DEFAULT";
-            I.ExtraButtonTexture = null;
+            I.BorderTexture = "MWIN_TEXBUT_DEFAULT";
+            I.HideTexture = "MWIN_TEXBUT_DEFAULT";
+            I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.Font = "Main";
+            I.FontName = "Main";
 
-            I.Title = "Backgrounds";
-            I.BackText = "Back";
-            I.ExtraText = null;
+            I.IconName = "Backgrounds";
+            I.HideButtonText = "Back";
+            I.ExtraButtonText = null;
 
-            I.TitleKey = "Options_BackgroundsTitle";
-            I.BackKey = "Common_ButtonGoBack";
-            I.ExtraKey = null;
+            I.TitleToken = "Options_BackgroundsTitle";
+            I.HideButtonToken = "Common_ButtonGoBack";
+            I.ExtraButtonToken = null;
 
             O.SetLayout(AppGame.Layout.PhonePortrait);
 
@@ -728,29 +728,29 @@ namespace DeckGenerator
             I.Height = 425;
 
             I.Placement = MWINGUI.WindowPlacement.Default;
-            I.DragBehaviour = MWINGUI.DragMode.None;
+            I.DragMode = MWINGUI.DragMode.None;
 
-            I.ShowTitle = true;
-            I.Resizable = false;
-            I.ShowBackButton = true;
+            I.HasTitleBar = true;
+            I.HasExtraButton = false;
+            I.HasHideButton = true;
 
-            I.OffsetX = 0f;
-            I.OffsetY = 55f;
+            I.X = 0f;
+            I.Y = 55f;
 
-            I.TitleTexture = "MWIN_TEXBUT_DEFAULT";
-            I.BackButtonTexture = "MWIN_TEXBUT_DEFAULT";
-            I.ExtraButtonTexture = null;
+            I.BorderTexture = "MWIN_TEXBUT_DEFAULT";
+            I.HideTexture = "MWIN_TEXBUT_DEFAULT";
+            I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.Font = "Main";
+            I.FontName = "Main";
 
-            I.Title = "Backgrounds";
-            I.BackText = "Back";
-            I.ExtraText = null;
+            I.IconName = "Backgrounds";
+            I.HideButtonText = "Back";
+            I.ExtraButtonText = null;
 
-            I.TitleKey = "Options_BackgroundsTitle";
-            I.BackKey = "Common_ButtonGoBack";
-            I.ExtraKey = null;
+            I.TitleToken = "Options_BackgroundsTitle";
+            I.HideButtonToken = "Common_ButtonGoBack";
+            I.ExtraButtonToken = null;
 
             O.SetLayout(AppGame.Layout.PhoneLandscape);
 
@@ -867,29 +867,29 @@ namespace DeckGenerator
             I.Height = 445;
 
             I.Placement = MWINGUI.WindowPlacement.Default;
-            I.DragBehaviour = MWINGUI.DragMode.None;
+            I.DragMode = MWINGUI.DragMode.None;
 
-            I.ShowTitle = true;
-            I.Resizable = false;
-            I.ShowBackButton = true;
+            I.HasTitleBar = true;
+            I.HasExtraButton = false;
+            I.HasHideButton = true;
 
-            I.OffsetX = 0f;
-            I.OffsetY = 35f;
+            I.X = 0f;
+            I.Y = 35f;
 
-            I.TitleTexture = "MWIN_TEXBUT_DEFAULT";
-            I.BackButtonTexture = "MWIN_TEXBUT_DEFAULT";
-            I.ExtraButtonTexture = null;
+            I.BorderTexture = "MWIN_TEXBUT_DEFAULT";
+            I.HideTexture = "MWIN_TEXBUT_DEFAULT";
+            I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.Font = "Main";
+            I.FontName = "Main";
 
-            I.Title = "Backgrounds";
-            I.BackText = "Back";
-            I.ExtraText = null;
+            I.IconName = "Backgrounds";
+            I.HideButtonText = "Back";
+            I.ExtraButtonText = null;
 
-            I.TitleKey = "Options_BackgroundsTitle";
-            I.BackKey = "Common_ButtonGoBack";
-            I.ExtraKey = null;
+            I.TitleToken = "Options_BackgroundsTitle";
+            I.HideButtonToken = "Common_ButtonGoBack";
+            I.ExtraButtonToken = null;
 
             O.SetLayout(AppGame.Layout.TabletPortrait);
 
@@ -1028,29 +1028,29 @@ namespace DeckGenerator
             I.Height = 440;
 
             I.Placement = MWINGUI.WindowPlacement.Default;
-            I.DragBehaviour = MWINGUI.DragMode.None;
+            I.DragMode = MWINGUI.DragMode.None;
 
-            I.ShowTitle = true;
-            I.Resizable = false;
-            I.ShowBackButton = true;
+            I.HasTitleBar = true;
+            I.HasExtraButton = false;
+            I.HasHideButton = true;
 
-            I.OffsetX = 0f;
-            I.OffsetY = 40f;
+            I.X = 0f;
+            I.Y = 40f;
 
-            I.TitleTexture = "MWIN_TEXBUT_DEFAULT";
-            I.BackButtonTexture = "MWIN_TEXBUT_DEFAULT";
-            I.ExtraButtonTexture = null;
+            I.BorderTexture = "MWIN_TEXBUT_DEFAULT";
+            I.HideTexture = "MWIN_TEXBUT_DEFAULT";
+            I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.Font = "Main";
+            I.FontName = "Main";
 
-            I.Title = "Backgrounds";
-            I.BackText = "Back";
-            I.ExtraText = null;
+            I.IconName = "Backgrounds";
+            I.HideButtonText = "Back";
+            I.ExtraButtonText = null;
 
-            I.TitleKey = "Options_BackgroundsTitle";
-            I.BackKey = "Common_ButtonGoBack";
-            I.ExtraKey = null;
+            I.TitleToken = "Options_BackgroundsTitle";
+            I.HideButtonToken = "Common_ButtonGoBack";
+            I.ExtraButtonToken = null;
 
             O.SetLayout(AppGame.Layout.TabletLandscape);
 

@@ -370,19 +370,19 @@ public class ContactsScreenBase : ScreenElement
 			, Height = 450f
 			, DragMode = Window.DragMode.None
 			, HasTitleBar = true
-			, ExtraButton = false
-			, HideButton = true
+			, HasExtraButton = false
+			, HasHideButton = true
 			, BackgroundTexture = "MWIN_TEXBUT_DEFAULT"
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
 			, FontName = "Main"
-			, Title = "Contacts"
-			, HideText = "Back"
-			, IconName = null
-			, ExtraText = null
-			, Tag = null
-			, FirstGroupText = null };
+			, IconName = "Contacts"
+			, HideButtonText = "Back"
+			, TitleToken = null
+			, ExtraButtonText = null
+			, HideButtonToken = null
+			, ExtraButtonToken = null };
 
 		// The collection is switched to this layout before the window is added to it.
 		win.SetLayout(AppGame.Layout.Desktop);
@@ -534,19 +534,19 @@ public class ContactsScreenBase : ScreenElement
 			, Height = 430f
 			, DragMode = Window.DragMode.None
 			, HasTitleBar = true
-			, ExtraButton = false
-			, HideButton = true
+			, HasExtraButton = false
+			, HasHideButton = true
 			, BackgroundTexture = "MWIN_TEXBUT_DEFAULT"
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
 			, FontName = "Main"
-			, Title = "Contacts"
-			, HideText = "Back"
-			, IconName = null
-			, ExtraText = null
-			, Tag = null
-			, FirstGroupText = null };
+			, IconName = "Contacts"
+			, HideButtonText = "Back"
+			, TitleToken = null
+			, ExtraButtonText = null
+			, HideButtonToken = null
+			, ExtraButtonToken = null };
 
 		win.SetLayout(AppGame.Layout.PhonePortrait);
 		MainWindow = win.AddWindow("MainWin", in wbs);
@@ -679,19 +679,19 @@ public class ContactsScreenBase : ScreenElement
 			, Height = 425f
 			, DragMode = Window.DragMode.None
 			, HasTitleBar = true
-			, ExtraButton = false
-			, HideButton = true
+			, HasExtraButton = false
+			, HasHideButton = true
 			, BackgroundTexture = "MWIN_TEXBUT_DEFAULT"
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
 			, FontName = "Main"
-			, Title = "Contacts"
-			, HideText = "Back"
-			, IconName = null
-			, ExtraText = null
-			, Tag = null
-			, FirstGroupText = null };
+			, IconName = "Contacts"
+			, HideButtonText = "Back"
+			, TitleToken = null
+			, ExtraButtonText = null
+			, HideButtonToken = null
+			, ExtraButtonToken = null };
 
 		win.SetLayout(AppGame.Layout.PhoneLandscape);
 		MainWindow = win.AddWindow("MainWin", in wbs);
@@ -827,19 +827,19 @@ public class ContactsScreenBase : ScreenElement
 			, Height = 445f
 			, DragMode = Window.DragMode.None
 			, HasTitleBar = true
-			, ExtraButton = false
-			, HideButton = true
+			, HasExtraButton = false
+			, HasHideButton = true
 			, BackgroundTexture = "MWIN_TEXBUT_DEFAULT"
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
 			, FontName = "Main"
-			, Title = "Contacts"
-			, HideText = "Back"
-			, IconName = null
-			, ExtraText = null
-			, Tag = null
-			, FirstGroupText = null };
+			, IconName = "Contacts"
+			, HideButtonText = "Back"
+			, TitleToken = null
+			, ExtraButtonText = null
+			, HideButtonToken = null
+			, ExtraButtonToken = null };
 
 		win.SetLayout(AppGame.Layout.TabletPortrait);
 		MainWindow = win.AddWindow("MainWin", in wbs);
@@ -972,19 +972,19 @@ public class ContactsScreenBase : ScreenElement
 			, Height = 440f
 			, DragMode = Window.DragMode.None
 			, HasTitleBar = true
-			, ExtraButton = false
-			, HideButton = true
+			, HasExtraButton = false
+			, HasHideButton = true
 			, BackgroundTexture = "MWIN_TEXBUT_DEFAULT"
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
 			, FontName = "Main"
-			, Title = "Contacts"
-			, HideText = "Back"
-			, IconName = null
-			, ExtraText = null
-			, Tag = null
-			, FirstGroupText = null };
+			, IconName = "Contacts"
+			, HideButtonText = "Back"
+			, TitleToken = null
+			, ExtraButtonText = null
+			, HideButtonToken = null
+			, ExtraButtonToken = null };
 
 		win.SetLayout(AppGame.Layout.TabletLandscape);
 		MainWindow = win.AddWindow("MainWin", in wbs);

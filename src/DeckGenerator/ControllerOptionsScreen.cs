@@ -223,18 +223,18 @@ namespace DeckGenerator {
             e.DragMode = Core.Window.DragMode.None;
             e.HasTitleBar = false;
             e.HasHideButton = false;
-            e.IsHidden = false;
-            e.Background = "MWIN_TEXBUT_NONE";
-            e.PrimaryAction = null;
-            e.SecondaryAction = null;
-            e.Border = "MWIN_TEXBUT_NONE";
-            e.Font = "MWIN_FONT_DEFAULT";
-            e.Tag = null;
-            e.KeyHandler = null;
-            e.ActivateHandler = null;
-            e.MessageHandler = null;
-            e.DragHandler = null;
-            e.PopupMenu = null;
+            e.HasExtraButton = false;
+            e.BackgroundTexture = "MWIN_TEXBUT_NONE";
+            e.HideTexture = null;
+            e.ExtraTexture = null;
+            e.BorderTexture = "MWIN_TEXBUT_NONE";
+            e.FontName = "MWIN_FONT_DEFAULT";
+            e.IconName = null;
+            e.HideButtonText = null;
+            e.HideButtonToken = null;
+            e.ExtraButtonText = null;
+            e.ExtraButtonToken = null;
+            e.TitleToken = null;
             // The group's layout is forced to Desktop here, overriding the layout set from the
             // window manager in CreateControllers.
             d.SetLayout(App.AppGame.Layout.Desktop);

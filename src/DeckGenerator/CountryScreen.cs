@@ -274,21 +274,21 @@ namespace DeckGenerator
 				Y = 0f,
 				Width = 640f,
 				Height = 480f,
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				Title = null,
+				TitleToken = null,
 				IconName = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				TitleGroupText = null,
+				HideButtonText = null,
 				ExtraButtonText = null,
-				Tag = null,
-				PopupMenu = null
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			// The layout is set on the group before the window is added. This way the window is
@@ -415,21 +415,21 @@ namespace DeckGenerator
 				Y = 0f,
 				Width = 640f,
 				Height = 480f,
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				Title = null,
+				TitleToken = null,
 				IconName = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				TitleGroupText = null,
+				HideButtonText = null,
 				ExtraButtonText = null,
-				Tag = null,
-				PopupMenu = null
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			d.SetLayout (App.AppGame.Layout.PhonePortrait);
@@ -540,21 +540,21 @@ namespace DeckGenerator
 				Y = 0f,
 				Width = 640f,
 				Height = 480f,
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				Title = null,
+				TitleToken = null,
 				IconName = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				TitleGroupText = null,
+				HideButtonText = null,
 				ExtraButtonText = null,
-				Tag = null,
-				PopupMenu = null
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			d.SetLayout (App.AppGame.Layout.PhoneLandscape);
@@ -665,21 +665,21 @@ namespace DeckGenerator
 				Y = 0f,
 				Width = 640f,
 				Height = 480f,
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				Title = null,
+				TitleToken = null,
 				IconName = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				TitleGroupText = null,
+				HideButtonText = null,
 				ExtraButtonText = null,
-				Tag = null,
-				PopupMenu = null
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			d.SetLayout (App.AppGame.Layout.TabletPortrait);
@@ -790,21 +790,21 @@ namespace DeckGenerator
 				Y = 0f,
 				Width = 640f,
 				Height = 480f,
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				Title = null,
+				TitleToken = null,
 				IconName = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				TitleGroupText = null,
+				HideButtonText = null,
 				ExtraButtonText = null,
-				Tag = null,
-				PopupMenu = null
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			d.SetLayout (App.AppGame.Layout.TabletLandscape);

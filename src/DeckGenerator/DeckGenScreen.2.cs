@@ -178,30 +178,30 @@ namespace DeckGenerator
 
             Window.WindowOptions bpsc = new Window.WindowOptions
             {
-                Left = 0,
+                X = 0,
                 Width = 640,
                 DragMode = Window.DragMode.None,
-                StartHidden = false,
-                Title = "Edit Deck",
+                HasExtraButton = false,
+                IconName = "Edit Deck",
                 BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
                 HideButtonText = "Back",
                 ExtraButtonText = "Config",
-                IconName = "Decks_Edit",
+                TitleToken = "Decks_Edit",
                 BorderTexture = null,
             };
 
             // Fixed geometry: the window spans 640 by 450 starting 30 down, which the control
             // coordinates in CreateButtons are laid out against.
             bpsc.Placement = Window.WindowPlacement.Default;
-            bpsc.Top = 30;
+            bpsc.Y = 30;
             bpsc.Height = 450;
             bpsc.HasTitleBar = true;
             bpsc.HasHideButton = true;
-            bpsc.TitleBarTexture = "MWIN_TEXBUT_DEFAULT";
-            bpsc.Font = "Main";
-            bpsc.ButtonTexture = "MWIN_TEXBUT_DEFAULT";
+            bpsc.BorderTexture = "MWIN_TEXBUT_DEFAULT";
+            bpsc.FontName = "Main";
+            bpsc.HideTexture = "MWIN_TEXBUT_DEFAULT";
             bpsc.ExtraTexture = null;
-            bpsc.HideTexture = "Common_ButtonGoBack";
+            bpsc.HideButtonToken = "Common_ButtonGoBack";
 
             // Forces the Desktop layout on the collection regardless of the layout set by
             // CreateDeckCollection.

@@ -78,7 +78,7 @@ namespace DeckGenerator
 		{
 			state = new DialogueBox.DialogueState();
 			scrollBar = null;
-			swipe = new SwipeAnimator(vt);
+			swipe = new SwipeAnimator(Host2);
 			Reset();
 			if (manager != null && manager.Textures != null)
 			{
@@ -148,26 +148,26 @@ namespace DeckGenerator
 			state.Text = text;
 			state.ScrollPosition.SetValue(0.0f);
 			LayoutLines();
-			IsPressed = false;
-			IsHovered = false;
-			IsVisible = true;
+			IsFocusable2 = false;
+			IsActive3 = false;
+			IsShown2 = true;
 			UpdateLayout();
 		}
 
 		/// <summary>Load text from source.</summary>
 		public void LoadTextSource()
 		{
-			if (GetSourceText() == null)
+			if (GetText2() == null)
 			{
 				Log2.Error("No text");
 				return;
 			}
-			state.Text = GetSourceText();
+			state.Text = GetText2();
 			state.ScrollPosition.SetValue(0.0f);
 			LayoutLines();
-			IsPressed = false;
-			IsHovered = false;
-			IsVisible = true;
+			IsFocusable2 = false;
+			IsActive3 = false;
+			IsShown2 = true;
 			UpdateLayout();
 		}
 
@@ -182,19 +182,19 @@ namespace DeckGenerator
 		/// <summary>Set normal colour and alpha.</summary>
 		public void SetColour(float red, float green, float blue, float alpha)
 		{
-			SetNormalColour(red, green, blue, alpha);
+			SetTintRgba(red, green, blue, alpha);
 		}
 
 		/// <summary>Set normal colour and alpha.</summary>
 		public void SetColour(Engine.ColourRGB colour, float alpha)
 		{
-			SetNormalColour(colour.R, colour.G, colour.B, alpha);
+			SetTintRgba(colour.R, colour.G, colour.B, alpha);
 		}
 
 		/// <summary>Set normal colour and alpha.</summary>
 		public void SetColour(Engine.ColourRGBA colour)
 		{
-			SetNormalColour(colour.R, colour.G, colour.B, colour.A);
+			SetTintRgba(colour.R, colour.G, colour.B, colour.A);
 		}
 
 		/// <summary>Set text style.</summary>
@@ -344,22 +344,22 @@ namespace DeckGenerator
 			{
 				return;
 			}
-			if (FontIndex < 0)
+			if (FontId < 0)
 			{
 				return;
 			}
-			TextRenderer font = ChartEnvironment.Fonts.GetFont(FontIndex);
+			TextRenderer font = Host.Fonts.GetFont(FontId);
 			if (font == null)
 			{
 				return;
 			}
-			MessageWindowManager.WindowLayout layout = GetLayout();
+			MessageWindowManager.WindowLayout layout = GetTextMetrics();
 			Microsoft.Xna.Framework.Vector2 savedScale = font.GetScale();
-			ApplyFontScale(font, layout.FontScale, TextScaleX, TextScaleY);
-			float left = PlotArea.X + layout.PaddingX;
-			float right = PlotArea.X + PlotArea.W - layout.PaddingX;
-			float top = PlotArea.Y + layout.PaddingY;
-			float bottom = PlotArea.Y + PlotArea.H - layout.PaddingY;
+			SetFrameOffset(font, layout.FontScale, OffsetX, OffsetY);
+			float left = Bounds2.X + layout.PaddingX;
+			float right = Bounds2.X + Bounds2.W - layout.PaddingX;
+			float top = Bounds2.Y + layout.PaddingY;
+			float bottom = Bounds2.Y + Bounds2.H - layout.PaddingY;
 			bool fitsInView = false;
 			// State.Text was already checked above, so this branch is always false here and
 			// fitsInView is only set by the trial layout.
@@ -396,7 +396,7 @@ namespace DeckGenerator
 			else
 			{
 				state.ScrollBarVisible = true;
-				right = PlotArea.X + PlotArea.W - layout.ScrollBarWidth - layout.PaddingX;
+				right = Bounds2.X + Bounds2.W - layout.ScrollBarWidth - layout.PaddingX;
 			}
 			float lineHeight = font.GetLineHeightScaled(true, true);
 			// A font with no usable line height produces no lines at all, so drawing and scrolling
@@ -425,12 +425,12 @@ namespace DeckGenerator
 						if (span.Style > 0 && state.Styles[span.Style - 1].Scale > 0.0f)
 						{
 							scale = state.Styles[span.Style - 1].Scale;
-							ApplyFontScale(font, layout.FontScale, TextScaleX * scale, TextScaleY * scale);
+							SetFrameOffset(font, layout.FontScale, OffsetX * scale, OffsetY * scale);
 						}
 						else
 						{
 							scale = 1f;
-							ApplyFontScale(font, layout.FontScale, TextScaleX, TextScaleY);
+							SetFrameOffset(font, layout.FontScale, OffsetX, OffsetY);
 						}
 						System.Collections.Generic.List<TextRenderer.LineSegment> segments = new System.Collections.Generic.List<TextRenderer.LineSegment>();
 						// The wrap width is the same for every span. Only the font scale changes,
@@ -482,7 +482,7 @@ namespace DeckGenerator
 				state.Spans.Clear();
 				state.TotalHeight = 0.0f;
 			}
-			state.ViewHeight = PlotArea.H - layout.PaddingY - layout.PaddingY;
+			state.ViewHeight = Bounds2.H - layout.PaddingY - layout.PaddingY;
 			// The font is shared, so its scale is put back before any other code uses it.
 			font.SetScale(savedScale);
 			UpdateCentering();
@@ -518,10 +518,10 @@ namespace DeckGenerator
 		{
 			if (state.IsCentered)
 			{
-				MessageWindowManager.WindowLayout layout = GetLayout();
+				MessageWindowManager.WindowLayout layout = GetTextMetrics();
 				// Half of the free space above the content. With H = 200, PaddingY = 10 and
 				// TotalHeight = 90, the offset is 50. Only one padding is subtracted here.
-				state.CenterOffset = (PlotArea.H - layout.PaddingY - state.TotalHeight) / 2f;
+				state.CenterOffset = (Bounds2.H - layout.PaddingY - state.TotalHeight) / 2f;
 				// Text that fills or overflows the view is not centred. A null offset means
 				// drawing starts at the top.
 				if (state.CenterOffset <= 0f)
@@ -543,22 +543,22 @@ namespace DeckGenerator
 		}
 
 		/// <summary>Update component.</summary>
-		internal override void OnLayoutChanged()
+		internal override void LayoutChildren()
 		{
 			BuildTextRuns();
 			UpdateLayout();
 		}
 
 		/// <summary>Update component.</summary>
-		internal override bool Update()
+		internal override bool ProcessInput()
 		{
 			// Auto-scroll takes priority. While it runs, swipe input is not processed.
-			UpdateState();
+			NotifyPressed();
 			if (state.IsScrolling)
 			{
 				return AdvanceScroll();
 			}
-			if (!IsUpdatable())
+			if (!IsReady())
 			{
 				return false;
 			}
@@ -586,7 +586,7 @@ namespace DeckGenerator
 		}
 
 		/// <summary>Inertial scroll.</summary>
-		internal override void TickScroll()
+		internal override void OnPress()
 		{
 			if (state.IsScrolling)
 			{
@@ -601,7 +601,7 @@ namespace DeckGenerator
 			{
 				return false;
 			}
-			if (!IsVisible || !IsEnabled)
+			if (!IsShown2 || !IsActive4)
 			{
 				return false;
 			}
@@ -609,7 +609,7 @@ namespace DeckGenerator
 			// The speed is scaled to the view's share of the screen and to the frame time. With
 			// ViewHeight 300, screen height 600 and speed 1, the position grows by 25 units per
 			// second.
-			position.SetValue(position.GetValue() + state.ScrollSpeed * (state.ViewHeight * 50f / (float)vt.DisplayMetrics.GetScreenSize().H) * vt.FrameDelta);
+			position.SetValue(position.GetValue() + state.ScrollSpeed * (state.ViewHeight * 50f / (float)Host2.ViewportManager.CurrentSize().H) * Host2.FixedStepSeconds);
 			if (state.ScrollPosition.GetValue() > state.TotalHeight)
 			{
 				// Once the text has scrolled fully past, it restarts one view height below the
@@ -622,34 +622,34 @@ namespace DeckGenerator
 		/// <summary>Display on current draw batch.</summary>
 		internal override void Draw()
 		{
-			if (!IsDrawable())
+			if (!CanBeClicked())
 			{
 				return;
 			}
-			TextureButtonManager.ButtonState2 buttonState = GetButtonState();
-			DrawClipped(buttonState);
+			TextureButtonManager.ButtonState2 buttonState = ResolveState();
+			ApplyState(buttonState);
 			DrawLines();
-			EndClip();
+			UpdateScrollBar();
 			DrawFocus();
 			if (scrollBar != null)
 			{
-				scrollBar.Render();
+				scrollBar.Draw();
 			}
 		}
 
 		/// <summary>Add quad to draw.</summary>
-		internal override void DrawClipped(TextureButtonManager.ButtonState2 buttonState)
+		internal override void ApplyState(TextureButtonManager.ButtonState2 buttonState)
 		{
 			if (!state.ScrollBarVisible)
 			{
-				DrawBackground(buttonState);
+				DrawCurrentState(buttonState);
 				return;
 			}
 			// The background is narrowed by the scroll bar width only for this call. PlotArea is
 			// restored at once, so the layout maths elsewhere still sees the full width.
-			PlotArea.W -= state.Layout.ScrollBarWidth;
-			DrawBackground(buttonState);
-			PlotArea.W += state.Layout.ScrollBarWidth;
+			Bounds2.W -= state.Layout.ScrollBarWidth;
+			DrawCurrentState(buttonState);
+			Bounds2.W += state.Layout.ScrollBarWidth;
 		}
 
 		/// <summary>Display text.</summary>
@@ -659,29 +659,29 @@ namespace DeckGenerator
 			{
 				return;
 			}
-			if (FontIndex < 0)
+			if (FontId < 0)
 			{
 				return;
 			}
-			TextRenderer font = ChartEnvironment.Fonts.GetFont(FontIndex);
+			TextRenderer font = Host.Fonts.GetFont(FontId);
 			if (font == null)
 			{
 				return;
 			}
-			MessageWindowManager.WindowLayout layout = GetLayout();
-			float left = PlotArea.X + layout.PaddingX;
+			MessageWindowManager.WindowLayout layout = GetTextMetrics();
+			float left = Bounds2.X + layout.PaddingX;
 			// ContentWidth already excludes the scroll bar when it is shown, so right-aligned and
 			// centred lines avoid it.
 			float right = left + state.Layout.ContentWidth - layout.PaddingX - layout.PaddingX;
-			float top = PlotArea.Y + layout.PaddingY;
-			float bottom = top + PlotArea.H - layout.PaddingY - layout.PaddingY;
+			float top = Bounds2.Y + layout.PaddingY;
+			float bottom = top + Bounds2.H - layout.PaddingY - layout.PaddingY;
 			bool wasClipping = false;
 			// The scissor state in force before this call is remembered, so a clip set by an
 			// enclosing control is restored instead of being switched off.
-			if (ChartEnvironment.UseClipping())
+			if (Host.UseClipping())
 			{
-				wasClipping = vt.Graphics.IsScissorEnabled();
-				BeginClip(left - layout.PaddingX, top, right - left + layout.PaddingX + layout.PaddingX, bottom - top);
+				wasClipping = Host.Renderer.IsScissorEnabled();
+				ApplyScissor(left - layout.PaddingX, top, right - left + layout.PaddingX + layout.PaddingX, bottom - top);
 			}
 			font.BeginDrawingChecked2(1, out var startedDrawing);
 			float lineHeight = font.GetLineHeightScaled(true, true);
@@ -705,7 +705,7 @@ namespace DeckGenerator
 					Engine.ColourRGBA colour;
 					if (item.StyleIndex <= 0 || item.StyleIndex >= 5)
 					{
-						colour = TextColour;
+						colour = BaseColour;
 					}
 					else
 					{
@@ -726,15 +726,15 @@ namespace DeckGenerator
 					{
 						alignment = TextRenderer.HorizontalAlignment.Right;
 					}
-					else if (TextAlignment == TextRenderer.HorizontalAlignment.Center)
+					else if (Alignment == TextRenderer.HorizontalAlignment.Center)
 					{
 						alignment = TextRenderer.HorizontalAlignment.Center;
 					}
-					else if (TextAlignment == TextRenderer.HorizontalAlignment.Left)
+					else if (Alignment == TextRenderer.HorizontalAlignment.Left)
 					{
 						alignment = TextRenderer.HorizontalAlignment.Left;
 					}
-					else if (TextAlignment == TextRenderer.HorizontalAlignment.Right)
+					else if (Alignment == TextRenderer.HorizontalAlignment.Right)
 					{
 						alignment = TextRenderer.HorizontalAlignment.Right;
 					}
@@ -759,11 +759,11 @@ namespace DeckGenerator
 					if (item.StyleIndex > 0 && state.Styles[item.StyleIndex - 1].Scale > 0.0f)
 					{
 						scale = state.Styles[item.StyleIndex - 1].Scale;
-						ApplyFontScale(font, layout.FontScale, TextScaleX * scale, TextScaleY * scale);
+						SetFrameOffset(font, layout.FontScale, OffsetX * scale, OffsetY * scale);
 					}
 					else
 					{
-						ApplyFontScale(font, layout.FontScale, TextScaleX, TextScaleY);
+						SetFrameOffset(font, layout.FontScale, OffsetX, OffsetY);
 					}
 					if (LocalizedTextExtensions.IsNotBlank(item.Line.Text))
 					{
@@ -775,15 +775,15 @@ namespace DeckGenerator
 					break;
 				}
 			}
-			if (ChartEnvironment.UseClipping())
+			if (Host.UseClipping())
 			{
 				if (wasClipping)
 				{
-					RestoreClip();
+					UpdateScrollBar();
 				}
 				else
 				{
-					EndClip();
+					UpdateScrollBar();
 				}
 			}
 			// The font's drawing is ended only if this call started it. A batch opened by the
@@ -797,12 +797,12 @@ namespace DeckGenerator
 		/// <summary>Update scroll controls.</summary>
 		public void UpdateLayout()
 		{
-			MessageWindowManager.WindowLayout layout = GetLayout();
+			MessageWindowManager.WindowLayout layout = GetTextMetrics();
 			float thumbInset = (layout.ScrollBarSlotWidth - layout.ScrollBarWidth) / 2f;
-			state.Layout.ScrollBarLeft = PlotArea.X + PlotArea.W - layout.ScrollBarSlotWidth;
-			state.Layout.ViewTop = PlotArea.Y;
-			state.Layout.ViewRight = PlotArea.X + PlotArea.W;
-			state.Layout.ViewBottom = PlotArea.Y + PlotArea.H;
+			state.Layout.ScrollBarLeft = Bounds2.X + Bounds2.W - layout.ScrollBarSlotWidth;
+			state.Layout.ViewTop = Bounds2.Y;
+			state.Layout.ViewRight = Bounds2.X + Bounds2.W;
+			state.Layout.ViewBottom = Bounds2.Y + Bounds2.H;
 			state.Layout.ScrollBarWidth = state.Layout.ViewRight - state.Layout.ScrollBarLeft;
 			state.Layout.ViewHeight = state.Layout.ViewBottom - state.Layout.ViewTop;
 			state.Layout.ThumbLeft = state.Layout.ScrollBarLeft + thumbInset;
@@ -813,7 +813,7 @@ namespace DeckGenerator
 			if (!state.ScrollBarVisible || state.TotalHeight <= state.ViewHeight || state.Lines.Count == 0 || state.IsScrolling)
 			{
 				state.ScrollBarVisible = false;
-				state.Layout.ContentWidth = PlotArea.W;
+				state.Layout.ContentWidth = Bounds2.W;
 				state.Layout.ThumbTop = 0f;
 				state.Layout.ThumbBottom = 0f;
 				state.Layout.ThumbHeight = 0f;
@@ -842,7 +842,7 @@ namespace DeckGenerator
 			}
 			// The scroll position is truncated to a whole number before the thumb position is
 			// computed.
-			state.Layout.ThumbTop = PlotArea.Y + state.ViewHeight * (int)state.ScrollPosition.GetValue() / state.TotalHeight;
+			state.Layout.ThumbTop = Bounds2.Y + state.ViewHeight * (int)state.ScrollPosition.GetValue() / state.TotalHeight;
 			state.Layout.ThumbBottom = state.Layout.ThumbTop + state.Layout.ThumbHeight;
 			// The thumb is clamped to the bottom of the view, and its height is kept by moving its
 			// top up.
@@ -852,14 +852,14 @@ namespace DeckGenerator
 				state.Layout.ThumbTop = state.Layout.ThumbBottom - state.Layout.ThumbHeight;
 			}
 			state.ScrollBarVisible = true;
-			state.Layout.ContentWidth = PlotArea.W - state.Layout.ScrollBarWidth;
+			state.Layout.ContentWidth = Bounds2.W - state.Layout.ScrollBarWidth;
 			if (PlatformDetector.IsPhoneOrTablet())
 			{
 				Engine.Dimension holeRelDim;
-				holeRelDim.X = PlotArea.X;
-				holeRelDim.Y = PlotArea.Y;
-				holeRelDim.W = PlotArea.W;
-				holeRelDim.H = PlotArea.H;
+				holeRelDim.X = Bounds2.X;
+				holeRelDim.Y = Bounds2.Y;
+				holeRelDim.W = Bounds2.W;
+				holeRelDim.H = Bounds2.H;
 				if (state.ViewHeight >= state.TotalHeight)
 				{
 					holeRelDim.W -= layout.ScrollBarWidth;
@@ -886,7 +886,7 @@ namespace DeckGenerator
 			}
 			if (scrollBar != null)
 			{
-				Engine.Dimension reldim = new Engine.Dimension(RelativeBounds.X + RelativeBounds.W - layout.ScrollBarWidth, RelativeBounds.Y, layout.ScrollBarWidth, RelativeBounds.H);
+				Engine.Dimension reldim = new Engine.Dimension(Bounds.X + Bounds.W - layout.ScrollBarWidth, Bounds.Y, layout.ScrollBarWidth, Bounds.H);
 				scrollBar.SetRelativeBounds(reldim);
 				scrollBar.RecalculateBounds();
 				// The lower bound sits just below 0, so a position of exactly 0 is inside the
@@ -903,15 +903,15 @@ namespace DeckGenerator
 		}
 
 		/// <summary>Check input.</summary>
-		internal override bool HandleInput(sbyte pointerId, bool isDown, byte buttons, bool isMoving)
+		internal override bool HandleAction(sbyte pointerId, bool isDown, byte buttons, bool isMoving)
 		{
 			if (scrollBar != null)
 			{
 				// The scroll bar gets input first while it is pressed or hovered. The swipe
 				// position is then synced so a later swipe continues from where the bar left it.
-				if (scrollBar.PointerState != 0 || ChartEnvironment.IsMouseOver(scrollBar.PlotArea))
+				if (scrollBar.PointerState != 0 || Host.IsMouseOver(scrollBar.Bounds2))
 				{
-					bool handled = scrollBar.HandleInput(pointerId, isDown, buttons, isMoving);
+					bool handled = scrollBar.HandleAction(pointerId, isDown, buttons, isMoving);
 					if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled())
 					{
 						swipe.SetPosition(state.ScrollPosition.GetValue());
@@ -919,11 +919,11 @@ namespace DeckGenerator
 					return handled;
 				}
 			}
-			if (!CheckPointer(pointerId, isDown, buttons))
+			if (!CanHandle(pointerId, isDown, buttons))
 			{
 				return false;
 			}
-			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.HandlePointer(pointerId, isDown, ChartEnvironment.MousePosition, false, false, isMoving))
+			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.HandlePointer(pointerId, isDown, Host.MousePosition, false, false, isMoving))
 			{
 				return true;
 			}
@@ -931,35 +931,35 @@ namespace DeckGenerator
 		}
 
 		/// <summary>Trigger mouse/touch exit response.</summary>
-		internal override void Deselect()
+		internal override void CancelPress()
 		{
 			if (scrollBar != null)
 			{
-				scrollBar.OnPointerReleased();
+				scrollBar.CancelPress();
 			}
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled())
 			{
-				swipe.HandlePointer(0, false, ChartEnvironment.MousePosition, true, false, false);
+				swipe.HandlePointer(0, false, Host.MousePosition, true, false, false);
 			}
 		}
 
 		/// <summary>Respond to mouse up.</summary>
-		internal override bool HandleAccept()
+		internal override bool TryMoveFocus()
 		{
-			if (!IsAcceptingInput())
+			if (!IsActive())
 			{
 				return false;
 			}
 			if (scrollBar != null && scrollBar.PointerState != 0)
 			{
-				scrollBar.OnDragMove();
+				scrollBar.TryMoveFocus();
 				UpdateLayout();
 				return true;
 			}
-			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.EndPointer(ChartEnvironment.MousePosition, 0))
+			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.EndPointer(Host.MousePosition, 0))
 			{
-				// A completed swipe resets the shared pointer state in ChartEnvironment.
-				ChartEnvironment.Reset();
+				// A completed swipe resets the shared pointer state in the manager.
+				Host.Reset();
 				return true;
 			}
 			return false;
@@ -968,7 +968,7 @@ namespace DeckGenerator
 		/// <summary>Respond to mouse wheel.</summary>
 		internal override bool HandleScroll(float amount)
 		{
-			if (!IsScrollable())
+			if (!IsFullyActive())
 			{
 				return false;
 			}
@@ -992,31 +992,31 @@ namespace DeckGenerator
 		}
 
 		/// <summary>Check to see if the mouse is over the additional region of the component.</summary>
-		internal override bool HasActiveScroll()
+		internal override bool CanActivate2()
 		{
 			if (scrollBar != null)
 			{
-				return scrollBar.IsDragging();
+				return scrollBar.CanActivate2();
 			}
 			return false;
 		}
 
 		/// <summary>Press key.</summary>
-		internal override bool HandleCommand(VirtualKey key)
+		internal override bool HandleKeyInput(VirtualKey key)
 		{
-			if (!IsFocused())
+			if (!IsReady2())
 			{
 				return false;
 			}
 			if (scrollBar != null)
 			{
-				return scrollBar.HandleCommand(key);
+				return scrollBar.HandleKeyInput(key);
 			}
 			return false;
 		}
 
 		/// <summary>Handle cursors.</summary>
-		internal override bool HandleNavigation(MessageWindowManager.InputEvent input)
+		internal override bool HandleInput(MessageWindowManager.InputEvent input)
 		{
 			switch (input.Kind)
 			{
@@ -1025,14 +1025,14 @@ namespace DeckGenerator
 			case MessageWindowManager.InputKind.None:
 				if (!input.Pressed)
 				{
-					HandleCommand(VirtualKey.PageDown);
+					HandleKeyInput(VirtualKey.PageDown);
 				}
 				return true;
 			case MessageWindowManager.InputKind.Tap:
 			case MessageWindowManager.InputKind.DragStart:
 				if (!input.Pressed)
 				{
-					HandleCommand(VirtualKey.PageUp);
+					HandleKeyInput(VirtualKey.PageUp);
 				}
 				return true;
 			case MessageWindowManager.InputKind.Wheel:
@@ -1043,19 +1043,19 @@ namespace DeckGenerator
 				{
 					if (input.Kind == MessageWindowManager.InputKind.Wheel)
 					{
-						HandleCommand(VirtualKey.ArrowUp);
+						HandleKeyInput(VirtualKey.ArrowUp);
 					}
 					if (input.Kind == MessageWindowManager.InputKind.Hover)
 					{
-						HandleCommand(VirtualKey.ArrowDown);
+						HandleKeyInput(VirtualKey.ArrowDown);
 					}
 					if (input.Kind == MessageWindowManager.InputKind.ShoulderLeft)
 					{
-						HandleCommand(VirtualKey.PageUp);
+						HandleKeyInput(VirtualKey.PageUp);
 					}
 					if (input.Kind == MessageWindowManager.InputKind.ShoulderRight)
 					{
-						HandleCommand(VirtualKey.PageDown);
+						HandleKeyInput(VirtualKey.PageDown);
 					}
 				}
 				return true;
@@ -1065,7 +1065,7 @@ namespace DeckGenerator
 		}
 
 		/// <summary>Respond to joypad stick.</summary>
-		internal override bool HandleDrag(float x, float y)
+		internal override bool HandleAxis(float x, float y)
 		{
 			if (scrollBar != null)
 			{
@@ -1073,33 +1073,33 @@ namespace DeckGenerator
 				{
 					return false;
 				}
-				// The stick deflection is applied per second through FrameDelta, as a fraction of
+				// The stick deflection is applied per second through FixedStepSeconds, as a fraction of
 				// the scroll range.
-				scrollBar.AdjustByFraction(y * 1f * vt.FrameDelta, true);
+				scrollBar.AdjustByFraction(y * 1f * Host2.FixedStepSeconds, true);
 				return true;
 			}
 			return false;
 		}
 
 		/// <summary>Activate component.</summary>
-		internal override void Activate()
+		internal override void Press()
 		{
-			base.Activate();
+			base.Press();
 			if (scrollBar != null)
 			{
-				scrollBar.Activate();
+				scrollBar.Press();
 			}
 		}
 
 		/// <summary>Reset focus.</summary>
-		internal override void Deactivate()
+		internal override void Release()
 		{
 			// The scroll bar gives up focus before the base deactivation runs.
 			if (scrollBar != null)
 			{
-				scrollBar.OnFocusLost();
+				scrollBar.Release();
 			}
-			base.Deactivate();
+			base.Release();
 		}
 
 		/// <summary>Clear up.</summary>

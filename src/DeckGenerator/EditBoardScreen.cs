@@ -219,26 +219,26 @@ namespace DeckGenerator
 			MainWindow = null;
 			Window.WindowOptions settings = new Window.WindowOptions()
 			{
-				BLK = Window.WindowPlacement.Default, 
-				BLk = 0f, 
-				BLL = 0f, 
-				BLl = 640f, 
-				BLM = 480f, 
-				BLm = Window.DragMode.None, 
-				BLN = false, 
-				BLn = false, 
-				BLO = false, 
-				BLP = "MWIN_TEXBUT_NONE", 
-				BLS = null, 
-				BLT = null, 
-				BLp = "MWIN_TEXBUT_NONE", 
-				BLQ = "MWIN_FONT_DEFAULT", 
-				BLo = null, 
-				BLr = null, 
-				BLs = null, 
-				BLt = null, 
-				BLU = null, 
-				BLu = null
+				Placement = Window.WindowPlacement.Default, 
+				X = 0f, 
+				Y = 0f, 
+				Width = 640f, 
+				Height = 480f, 
+				DragMode = Window.DragMode.None, 
+				HasHideButton = false, 
+				HasExtraButton = false, 
+				HasTitleBar = false, 
+				BorderTexture = "MWIN_TEXBUT_NONE", 
+				HideTexture = null, 
+				ExtraTexture = null, 
+				BackgroundTexture = "MWIN_TEXBUT_NONE", 
+				FontName = "MWIN_FONT_DEFAULT", 
+				IconName = null, 
+				HideButtonText = null, 
+				ExtraButtonText = null, 
+				TitleToken = null, 
+				HideButtonToken = null, 
+				ExtraButtonToken = null
 			};
 			// This replaces whatever layout CreateSetsCollection set on the same group, so the
 			// group always ends up with the Desktop layout, whichever layout was asked for.

@@ -200,22 +200,22 @@ namespace DeckGenerator
 				Y = 0f,
 				Width = 640f,
 				Height = 480f,
-				Drag = Window.DragMode.None,
+				DragMode = Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
-				Background = "MWIN_TEXBUT_NONE",
-				Title = null,
-				Icon = null,
-				Border = "MWIN_TEXBUT_NONE",
+				BackgroundTexture = "MWIN_TEXBUT_NONE",
+				IconName = null,
+				TitleToken = null,
+				BorderTexture = "MWIN_TEXBUT_NONE",
 
-				Font = "MWIN_FONT_DEFAULT",
+				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				ExtraText = null,
-				GroupText = null,
-				PopupMenu = null,
-				Tag = null
+				ExtraButtonText = null,
+				HideButtonText = null,
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			// The group is forced to the desktop layout before the window is added, whatever

@@ -222,7 +222,7 @@ namespace DeckGenerator
 			horzTickBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 2, null);
 
 			Reset();
-			Layout();
+			LayoutChildren();
 		}
 
 
@@ -248,13 +248,13 @@ namespace DeckGenerator
 			vertMin = 0.0M;
 			vertMax = 100.0M;
 
-			MessageWindowManager.WindowLayout layout = BG();
+			MessageWindowManager.WindowLayout layout = GetTextMetrics();
 			options = new GraphOptions()
 			{
-				Kind = vU.Settings.BIl,
-				showBody = vU.Settings.BIm,
-				tickStyle = vU.Settings.BIN,
-				showGrid = vU.Settings.BIM,
+				Kind = Host.Settings.BIl,
+				showBody = Host.Settings.BIm,
+				tickStyle = Host.Settings.BIN,
+				showGrid = Host.Settings.BIM,
 				horzPadding = layout.Bhm,
 				barPadding = layout.BhN,
 				labelPadding = layout.BhO,
@@ -268,9 +268,9 @@ namespace DeckGenerator
 
 			colours = new ColourScheme()
 			{
-				primaryColour = new ColourRGBA(vU.Settings.BIj),
-				secondaryColour = new ColourRGBA(vU.Settings.BIK),
-				gridColour = new ColourRGBA(vU.Settings.BIL),
+				primaryColour = new ColourRGBA(Host.Settings.BIj),
+				secondaryColour = new ColourRGBA(Host.Settings.BIK),
+				gridColour = new ColourRGBA(Host.Settings.BIL),
 			};
 
 
@@ -287,7 +287,7 @@ namespace DeckGenerator
 			// Update the defining data
 			options = graphOptions;
 
-			Layout();
+			LayoutChildren();
 		}
 		public void SetGraphOptionValues(ChartKind? kind = null,
 					bool? showBody = null,
@@ -311,17 +311,17 @@ namespace DeckGenerator
 			if(markPadding.HasValue) options.markPadding = markPadding.Value;
 			if(outlineWidth.HasValue) options.outlineWidth = outlineWidth.Value;
 
-			Layout();
+			LayoutChildren();
 		}
 
 		private float ScaleX(float value)
 		{
-			return value * vU.E();
+			return value * Host.E();
 		}
 
 		private float ScaleY(float value)
 		{
-			return value * vt.QD.tz;
+			return value * Host2.QD.tz;
 		}
 
 		public void SetHorzAxis(AxisOptions axis)
@@ -329,14 +329,14 @@ namespace DeckGenerator
 			horzAxis = axis;
 
 			UpdateColours();
-			Layout();
+			LayoutChildren();
 		}
 		public void SetVertAxis(AxisOptions axis)
 		{
 			vertAxis = axis;
 
 			UpdateColours();
-			Layout();
+			LayoutChildren();
 		}
 
 
@@ -369,15 +369,15 @@ namespace DeckGenerator
 
 			// Stroke width
 			if(markerSize.HasValue) series.markerSize = markerSize.Value;
-			else series.markerSize = BG().Bhn;
+			else series.markerSize = GetTextMetrics().Bhn;
 
 			if(lineColour.HasValue) series.lineColour = new ColourRGBA(lineColour.Value);
-			else series.lineColour = new ColourRGBA(vU.Settings.BIk);
+			else series.lineColour = new ColourRGBA(Host.Settings.BIk);
 
 			if(fillColour.HasValue) series.fillColour = new ColourRGBA(fillColour.Value);
 			else
 			{
-				ColourRGB faded = vU.Settings.BIk.B(0.2f);
+				ColourRGB faded = Host.Settings.BIk.B(0.2f);
 				series.fillColour = new ColourRGBA(faded);
 			}
 
@@ -386,15 +386,15 @@ namespace DeckGenerator
 			series.isPointMode = false;
 			series.Data = null;
 			series.PointValues = new List<PointValue>();
-			series.shapeBuffer = new VertexBuffer(vU.Host, VertexBuffer.bkt.BDw, 0, null);
-			series.horzShapeBuffer = new VertexBuffer(vU.Host, VertexBuffer.bkt.BDw, 0, null);
-			series.outlineBuffer = new VertexBuffer(vU.Host, VertexBuffer.bkt.BDw, 0, null);
-			series.fillBuffer = new VertexBuffer(vU.Host, VertexBuffer.bkt.BDw, 0, null);
+			series.shapeBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
+			series.horzShapeBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
+			series.outlineBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
+			series.fillBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
 
 			AllSeries.Add(series);
 
 			EnsureSeriesPoints(AllSeries.Count - 1);
-			Layout();
+			LayoutChildren();
 		}
 
 		private void EnsureSeriesPoints(int seriesIndex)
@@ -533,7 +533,7 @@ namespace DeckGenerator
 			zoomOffset = offset;
 			zoomScale = scale;
 
-			Layout();
+			LayoutChildren();
 		}
 		public void ResetSeries(int seriesIndex)
 		{
@@ -1085,9 +1085,9 @@ namespace DeckGenerator
 			}
 
 			if(refresh == false) return;
-			Layout();
+			LayoutChildren();
 			UpdateMarks();
-			Layout();
+			LayoutChildren();
 		}
 
 
@@ -1257,7 +1257,7 @@ namespace DeckGenerator
 
 		private void MeasureMark(int markIndex)
 		{
-			TextRenderer font = vU.Fonts.A(WD);
+			TextRenderer font = Host.Fonts.A(FontId);
 
 			if(font == null) return;
 
@@ -1299,7 +1299,7 @@ namespace DeckGenerator
 
 
 
-		internal override void Layout()
+		internal override void LayoutChildren()
 		{
 			if(axisBuffer == null) return;
 
@@ -1452,35 +1452,35 @@ namespace DeckGenerator
 			if(axisOnLeft == true)
 			{
 				// The vertical axis is to the left
-				plotLeft = vw.X + horzPaddingX + vertLabelWidth * vertAxis.labelSize.X + markPaddingX + 3 + horzPaddingX;
-				plotRight = vw.X + vw.W - horzPaddingX - horzPaddingX;
+				plotLeft = Bounds2.X + horzPaddingX + vertLabelWidth * vertAxis.labelSize.X + markPaddingX + 3 + horzPaddingX;
+				plotRight = Bounds2.X + Bounds2.W - horzPaddingX - horzPaddingX;
 
 				axisRight = plotRight;
 			}
 			else
 			{
 				// The vertical axis is to the right
-				plotLeft = vw.X + horzPaddingX;
-				plotRight = vw.X + vw.W - horzPaddingX - horzPaddingX - vertLabelWidth * vertAxis.labelSize.X - markPaddingX - 3;
+				plotLeft = Bounds2.X + horzPaddingX;
+				plotRight = Bounds2.X + Bounds2.W - horzPaddingX - horzPaddingX - vertLabelWidth * vertAxis.labelSize.X - markPaddingX - 3;
 
-				axisRight = vw.X + vw.W - horzPaddingX - horzPaddingX;
+				axisRight = Bounds2.X + Bounds2.W - horzPaddingX - horzPaddingX;
 			}
 
-			plotTop = vw.Y + horzPaddingY;
+			plotTop = Bounds2.Y + horzPaddingY;
 
 			// Extra space before.
-			if(au() == true)
+			if(HasFirstText() == true)
 			{
-				TextRenderer font = vU.Fonts.A(WD);
+				TextRenderer font = Host.Fonts.A(FontId);
 
 				if(font != null)
-					plotTop += font.GetLineHeight() * vY + horzPaddingY;
+					plotTop += font.GetLineHeight() * OffsetY + horzPaddingY;
 
 				else
 					plotTop += 10 + horzPaddingY;
 			}
 
-			axisBottom = vw.Y + vw.H - horzPaddingY - 16;
+			axisBottom = Bounds2.Y + Bounds2.H - horzPaddingY - 16;
 
 			plotBottom = axisBottom - footerHeight;
 
@@ -1506,7 +1506,7 @@ namespace DeckGenerator
 			float gridHalfX = ScaleX(options.barPadding) / 2;
 			float gridHalfY = ScaleY(options.barPadding) / 2;
 
-			float borderLeft = vw.X + horzPaddingX;
+			float borderLeft = Bounds2.X + horzPaddingX;
 			float borderRight = plotRight;
 
 			float borderTop = plotTop - gridHalfY;
@@ -1615,7 +1615,7 @@ namespace DeckGenerator
 					// markPosition is in half-desktop-width units, matching the renderer
 					// translations in DrawGraph. Date mode adds 0.5 so each mark sits at the
 					// centre of its candle slot instead of its left edge.
-					marks[k].markPosition = (decimal)(position * (availableSpace - labelPaddingX) / segmentCount + plotLeft + halfVertPaddingX + offset) / ((decimal)vU.Desktop.a().W / 2.0M);
+					marks[k].markPosition = (decimal)(position * (availableSpace - labelPaddingX) / segmentCount + plotLeft + halfVertPaddingX + offset) / ((decimal)Host.Desktop.a().W / 2.0M);
 
 				}
 
@@ -1623,7 +1623,7 @@ namespace DeckGenerator
 
 				// Converts the spacing of the first two marks back to pixels. This reads marks[1],
 				// so it relies on marks holding at least two entries whenever segmentCount > 0.
-				if(segmentCount > 0) markSpacing = (float)(marks[1].markPosition - marks[0].markPosition) * (vU.Desktop.a().W / 2f);
+				if(segmentCount > 0) markSpacing = (float)(marks[1].markPosition - marks[0].markPosition) * (Host.Desktop.a().W / 2f);
 			}
 
 			foreach(Series series in AllSeries)
@@ -1694,7 +1694,7 @@ namespace DeckGenerator
 							vertLabels = new AxisLabel[labelCount];
 
 							decimal height = (decimal)(topLabelY - vertTitleY);
-							TextRenderer font = vU.Fonts.A(WD);
+							TextRenderer font = Host.Fonts.A(FontId);
 
 							float widest = 0;
 
@@ -1727,7 +1727,7 @@ namespace DeckGenerator
 								// flipped, the space the renderer translations in DrawGraph use;
 								// yPixels keeps the raw pixel value for text and the plotTop
 								// clipping test.
-								vertLabels[i].yPosition = (plotBottom - halfVertPaddingY - (float)offset - labelPaddingY) / -(vU.Desktop.a().H / 2f);
+								vertLabels[i].yPosition = (plotBottom - halfVertPaddingY - (float)offset - labelPaddingY) / -(Host.Desktop.a().H / 2f);
 								vertLabels[i].yPixels = plotBottom - halfVertPaddingY - (float)offset - labelPaddingY;
 							}
 
@@ -1766,7 +1766,7 @@ namespace DeckGenerator
 							if(widest > 0 && widest != vertLabelWidth)
 							{
 								vertLabelWidth = widest;
-								Layout();
+								LayoutChildren();
 								return;
 							}
 
@@ -2341,14 +2341,14 @@ namespace DeckGenerator
 			return y;
 		}
 
-		internal override void Render()
+		internal override void Draw()
 		{
-			if(!BC())
+			if(!CanBeClicked())
 				return;
 
-			base.B(BD());
+			base.B(ResolveState());
 
-			Bc();
+			RefreshBounds();
 
 			DrawGraph();
 
@@ -2375,7 +2375,7 @@ namespace DeckGenerator
 			if(options.tickStyle != TickStyle.NoTicks)
 			{
 
-				vU.Renderer.aN();
+				Host.Renderer.aN();
 
 				if(options.tickStyle == TickStyle.InnerTicks)
 				{
@@ -2391,7 +2391,7 @@ namespace DeckGenerator
 							{
 								if(pixels > plotTop)
 								{
-									vU.Renderer.B(0, position, 0);
+									Host.Renderer.B(0, position, 0);
 
 									if(j != 0)
 									{
@@ -2416,7 +2416,7 @@ namespace DeckGenerator
 					{
 						for(int j = 0; j < markCount; j++)
 						{
-							vU.Renderer.B((float)marks[j].markPosition, 0, 0);
+							Host.Renderer.B((float)marks[j].markPosition, 0, 0);
 							horzTickBuffer.D();
 						}
 					}
@@ -2429,41 +2429,41 @@ namespace DeckGenerator
 						// markCount - 1 jumps straight to the end, with a minimum of 1.
 						for(int j = 0; j < markCount; j += Math.Max(1, markCount - 1))
 						{
-							vU.Renderer.B((float)marks[j].markPosition, 0, 0);
+							Host.Renderer.B((float)marks[j].markPosition, 0, 0);
 							horzTickBuffer.D();
 						}
 					}
 				}
 
-				vU.Renderer.an();
+				Host.Renderer.an();
 			}
 
 			if(horzAxis.showLine && marks != null)
 			{
-				vU.Renderer.aN();
+				Host.Renderer.aN();
 				for(int j = 0; j < markCount; j++)
 				{
-					vU.Renderer.B((float)marks[j].markPosition, 0, 0);
+					Host.Renderer.B((float)marks[j].markPosition, 0, 0);
 					horzGridBuffer.D();
 				}
 
-				vU.Renderer.an();
+				Host.Renderer.an();
 			}
 
 			if(vertAxis.showLine && vertLabels != null && vertLabels.Length > 1)
 			{
-				vU.Renderer.aN();
+				Host.Renderer.aN();
 
 				for(int j = 1; j < vertLabels.Length; j++)
 				{
 					if(vertLabels[j].yPixels > plotTop)
 					{
-						vU.Renderer.B(0, vertLabels[j].yPosition, 0);
+						Host.Renderer.B(0, vertLabels[j].yPosition, 0);
 						vertGridBuffer.D();
 					}
 				}
 
-				vU.Renderer.an();
+				Host.Renderer.an();
 			}
 
 			// Lines
@@ -2481,24 +2481,24 @@ namespace DeckGenerator
 
 		private void DrawLabels()
 		{
-			Bf();
+			PrepareFrame();
 
 			TextRenderer font;
 
-			if(au() == true)
+			if(HasFirstText() == true)
 			{
 				// Height is shrunk temporarily so BE draws only into the header band above the
 				// plot, then put back.
-				Dimension saved = vw;
-				vw.H = plotTop - vw.Y;
-				BE();
-				vw.H = saved.H;
+				Dimension saved = Bounds2;
+				Bounds2.H = plotTop - Bounds2.Y;
+				RenderDefault();
+				Bounds2.H = saved.H;
 			}
 
 			if(labels == null)
 				return;
 
-			font = vU.Fonts.A(WD);
+			font = Host.Fonts.A(FontId);
 
 			if(font == null)
 				return;
@@ -2507,7 +2507,7 @@ namespace DeckGenerator
 
 			if(horzAxis.showLabels == true && markCount > 0)
 			{
-				float lastRight = vw.X + ScaleX(options.horzPadding);
+				float lastRight = Bounds2.X + ScaleX(options.horzPadding);
 
 				font.SetTint(horzAxis.labelColour);
 				font.SetScale(horzAxis.labelSize);
@@ -2520,7 +2520,7 @@ namespace DeckGenerator
 					{
 						if(!LocalizedTextExtensions.IsNotBlank(labels.horzEndLabel) || j != 0)
 						{
-							float centre = (float)marks[j].markPosition * (vU.Desktop.a().W / 2);
+							float centre = (float)marks[j].markPosition * (Host.Desktop.a().W / 2);
 							float halfWidth = maxMarkHeight / 2 * font.GetScaleX();
 
 							float left = centre - halfWidth;
@@ -2529,7 +2529,7 @@ namespace DeckGenerator
 							// A label is drawn only when it starts more than 2 px past the
 							// previous one and fits in the control, so crowded labels are thinned
 							// out.
-							if(left > lastRight + 2 && right <= vw.X + vw.W)
+							if(left > lastRight + 2 && right <= Bounds2.X + Bounds2.W)
 							{
 								if(j == 0 || (axisOnLeft == true && lastRight > vertLabelX) || (axisOnLeft == false && lastRight < vertLabelX))
 								{
@@ -2566,7 +2566,7 @@ namespace DeckGenerator
 					}
 				}
 
-				Bf();
+				PrepareFrame();
 			}
 
 			if(vertAxis.showLabels == true && vertLabels != null)
@@ -2589,7 +2589,7 @@ namespace DeckGenerator
 					}
 				}
 
-				Bf();
+				PrepareFrame();
 			}
 
 			if(LocalizedTextExtensions.IsNotBlank(labels.horzLabel))

@@ -42,11 +42,11 @@ namespace DeckGenerator
             hsv.H = 180;
             hsv.S = 0.5f;
             hsv.V = 0.5f;
-            NeedsRedraw = true;
-            if (Manager.IsOpen())
+            initialized = true;
+            if (Host.IsOpen())
             {
                 CreateSliders();
-                CreateTextures();
+                IsValid();
             }
             // Until the sliders exist, reset values stay in hsv alone.
             if (sliders[0] != null)
@@ -55,10 +55,10 @@ namespace DeckGenerator
             }
         }
 
-        internal override bool CreateTextures()
+        internal override bool IsValid()
         {
             // If the base fails, no bar textures or buffers are created.
-            if (!base.CreateTextures())
+            if (!base.IsValid())
             {
                 return false;
             }
@@ -66,7 +66,7 @@ namespace DeckGenerator
             {
                 int w = 360;
                 int h = 32;
-                textures[i] = new Core.ManagedTexture(Graphics, null, false);
+                textures[i] = new Core.ManagedTexture(Host2, null, false);
                 // On failure the failing slot is cleared. Textures created earlier in this loop
                 // are kept, and the hue table and buffers are left as they were.
                 if (!textures[i].CreateTexture(ref w, ref h, true, null))
@@ -92,7 +92,7 @@ namespace DeckGenerator
             return true;
         }
 
-        internal override void ReleaseTextures()
+        internal override void Teardown()
         {
             for (int i = 0; i < 3; i++)
             {
@@ -112,19 +112,19 @@ namespace DeckGenerator
                     pixelBuffers[i] = null;
                 }
             }
-            base.ReleaseTextures();
+            base.Teardown();
         }
 
         public bool CreateSliders()
         {
-            if (Manager != null && Manager.Textures != null)
+            if (Host != null && Host.Textures != null)
             {
                 for (int i = 0; i < 3; i++)
                 {
                     if (sliders[i] == null)
                     {
                         string name = "Colour_HS_" + i;
-                        sliders[i] = new Slider(Manager, name, ParentPage, "MWIN_TEXBUT_NONE", null, Bounds.X, Bounds.Y, Bounds.W, Bounds.H);
+                        sliders[i] = new Slider(Host, name, Canvas, "MWIN_TEXBUT_NONE", null, Bounds.X, Bounds.Y, Bounds.W, Bounds.H);
                         if (i == 0)
                         {
                             // The hue slider spans whole degrees 0..359, matching the hue table.
@@ -142,7 +142,7 @@ namespace DeckGenerator
                         sliders[i].SetThumbSize(0.6f);
                     }
                 }
-                LayoutSliders();
+                LayoutChildren();
             }
             else
             {
@@ -170,9 +170,9 @@ namespace DeckGenerator
             PushColour();
             // An event is sent only when asked for and when a receiver exists; otherwise the
             // control is just marked dirty.
-            if (gSend && HasReceiver(false))
+            if (gSend && IsBusy(false))
             {
-                Control.ControlEvent gMessage = CreateEvent();
+                Control.ControlEvent gMessage = CreateEventArgs();
                 gMessage.IsContinuous = false;
                 base.SendEvent(gMessage);
                 return;
@@ -193,7 +193,7 @@ namespace DeckGenerator
             this.changedHandler = gFunction;
         }
 
-        internal override void RaiseChanged()
+        internal override void RaiseOnClick()
         {
             this.changedHandler?.Invoke(this);
         }
@@ -233,28 +233,28 @@ namespace DeckGenerator
 
         public void PushColour()
         {
-            if (Source.Kind != Control.SourceKind.Colour)
+            if (Binding.Kind != Control.SourceKind.Colour)
             {
                 return;
             }
-            if (Source.ColourHolder == null)
+            if (Binding.ColourHolder == null)
             {
                 return;
             }
-            Source.ColourHolder.SetValue(App.ColourHSVExtensions.ToColourRGB(hsv));
+            Binding.ColourHolder.SetValue(App.ColourHSVExtensions.ToColourRGB(hsv));
         }
 
         public void Sync(bool gSend = false)
         {
-            if (Source.Kind != Control.SourceKind.Colour)
+            if (Binding.Kind != Control.SourceKind.Colour)
             {
                 return;
             }
-            if (Source.ColourHolder == null)
+            if (Binding.ColourHolder == null)
             {
                 return;
             }
-            ColourRGB cRGB = Source.ColourHolder.GetValue();
+            ColourRGB cRGB = Binding.ColourHolder.GetValue();
             SetColour(cRGB, gSend);
         }
 
@@ -277,24 +277,24 @@ namespace DeckGenerator
             col.B = rgb.B;
         }
 
-        internal override void Activate()
+        internal override void Press()
         {
-            base.Activate();
+            base.Press();
         }
 
-        internal override void ReleaseSliders()
+        internal override void Release()
         {
             for (int i = 0; i < 3; i++)
             {
                 if(sliders[i] != null)
                 {
-                    sliders[i].OnCaptureLost();
+                    sliders[i].Release();
                 }
             }
-            base.ReleaseSliders();
+            base.Release();
         }
 
-        internal override void LayoutSliders()
+        internal override void LayoutChildren()
         {
             float spacingY = 2f;
             // The three bars share the height, with two gaps of 2 units between them. For example,
@@ -316,19 +316,19 @@ namespace DeckGenerator
 
         internal override void Draw()
         {
-            if (Manager == null)
+            if (Host == null)
             {
                 return;
             }
-            if (Manager.Textures == null)
+            if (Host.Textures == null)
             {
                 return;
             }
-            if (!IsVisible())
+            if (!CanBeClicked())
             {
                 return;
             }
-            base.DrawBackground(GetDrawAlpha());
+            base.DrawBackground(ResolveState());
             for (int i = 0; i < 3; i++)
             {
                 if (sliders[i] != null)
@@ -340,10 +340,10 @@ namespace DeckGenerator
                         textures[i].SetDimension(in sliders[i].GetScreenBounds());
                         textures[i].Flush();
                     }
-                    sliders[i].Draw();
+                    sliders[i].DrawFrame();
                 }
             }
-            DrawForeground();
+            RenderDefault();
         }
 
         public void OnSliderChanged(Core.MessageWindowManager tb, Core.Control.ControlEvent evt, int i, int j)
@@ -355,9 +355,9 @@ namespace DeckGenerator
             UpdateFromSliders(true);
         }
 
-        internal override bool HandleInput(sbyte s, bool down, byte d, bool hover)
+        internal override bool HandleAction(sbyte s, bool down, byte d, bool hover)
         {
-            if (!AcceptsInput(s, down, d))
+            if (!CanHandle(s, down, d))
             {
                 return false;
             }
@@ -365,14 +365,14 @@ namespace DeckGenerator
             // a hover step.
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                Focus();
+                TryMoveFocus();
             }
             bool res = false;
             for (int i = 0; i < 3; i++)
             {
                 if (sliders[i] != null)
                 {
-                    if (sliders[i].OnMouseDown(s, down, d, hover))
+                    if (sliders[i].HandleAction(s, down, d, hover))
                     {
                         res = true;
                     }
@@ -381,20 +381,20 @@ namespace DeckGenerator
             return res;
         }
 
-        internal override void UpdateSliders()
+        internal override void CancelPress()
         {
             for (int i = 0; i < 3; i++)
             {
                 if (sliders[i] != null)
                 {
-                    sliders[i].OnMouseUp();
+                    sliders[i].CancelPress();
                 }
             }
         }
 
         internal override bool HandleScroll(float c)
         {
-            if (!IsEnabled())
+            if (!IsFullyActive())
             {
                 return false;
             }
@@ -403,7 +403,7 @@ namespace DeckGenerator
             {
                 if (sliders[i] != null)
                 {
-                    if (sliders[i].OnWheel(c))
+                    if (sliders[i].HandleScroll(c))
                     {
                         res = true;
                     }
@@ -412,7 +412,7 @@ namespace DeckGenerator
             return res;
         }
 
-        internal override bool Focus()
+        internal override bool TryMoveFocus()
         {
             if (Window == null)
             {
@@ -422,22 +422,22 @@ namespace DeckGenerator
             // If several sliders are under the pointer, the last one found wins.
             for (int i = 0; i < 3; i++)
             {
-                if (sliders[i] != null && Manager != null)
+                if (sliders[i] != null && Host != null)
                 {
-                    if (Manager.IsMouseOver(sliders[i].ScreenBounds, null))
+                    if (Host.IsMouseOver(sliders[i].ScreenBounds, null))
                     {
                         rm = i;
                     }
                 }
             }
             // HeldState becomes 1 only when some slider is held.
-            HeldState = 0;
+            DragState = 0;
             int held = -1;
             for (int i = 0; i < 3; i++)
             {
                 if (sliders[i] != null && sliders[i].IsHeld())
                 {
-                    HeldState = 1;
+                    DragState = 1;
                     held = i;
                 }
             }
@@ -449,14 +449,14 @@ namespace DeckGenerator
                 {
                     if (sliders[i] != null && i != rm && ((Core.Control)sliders[i]).IsActivated() && !IsHeld())
                     {
-                        sliders[i].OnCaptureLost();
+                        sliders[i].Release();
                     }
                 }
             }
             // A held slider keeps the drag even when the pointer has moved onto another bar.
             if (held >= 0)
             {
-                sliders[held].OnDrag();
+                sliders[held].TryMoveFocus();
                 return true;
             }
             if (rm >= 0)
@@ -464,19 +464,19 @@ namespace DeckGenerator
                 // The hovered slider is activated if needed and then dragged.
                 if (!((Core.Control)sliders[rm]).IsActivated())
                 {
-                    sliders[rm].Activate();
+                    sliders[rm].Press();
                 }
-                sliders[rm].OnDrag();
+                sliders[rm].TryMoveFocus();
                 return true;
             }
             return false;
         }
 
-        internal override bool IsAnySliderActive()
+        internal override bool CanActivate2()
         {
             for (int i = 0; i < 3; i++)
             {
-                if (sliders[i] != null && sliders[i].IsDragging())
+                if (sliders[i] != null && sliders[i].CanActivate2())
                 {
                     return true;
                 }
@@ -484,14 +484,14 @@ namespace DeckGenerator
             return false;
         }
 
-        internal override bool HandleAction(VirtualKey _act)
+        internal override bool HandleKeyInput(VirtualKey _act)
         {
             return false;
         }
 
         public void UpdateFromSliders(bool gSend)
         {
-            if (Manager == null)
+            if (Host == null)
             {
                 return;
             }
@@ -526,12 +526,12 @@ namespace DeckGenerator
 
         public void RedrawTextures(bool gSend)
         {
-            if (Manager == null)
+            if (Host == null)
             {
                 return;
             }
-            Core.MessageWindowManager.WindowLayout border = GetLayout();
-            Core.MessageWindowManager.WindowSettings style = Manager.Settings;
+            Core.MessageWindowManager.WindowLayout border = GetTextMetrics();
+            Core.MessageWindowManager.WindowSettings style = Host.Settings;
             int borderX = border.BorderX;
             int borderY = border.BorderY;
             int hue = (int)hsv.H;
@@ -639,9 +639,9 @@ namespace DeckGenerator
             }
             // The bound holder is updated on every redraw, whether or not an event is sent.
             PushColour();
-            if (gSend && HasReceiver(false))
+            if (gSend && IsBusy(false))
             {
-                Control.ControlEvent gMessage = CreateEvent();
+                Control.ControlEvent gMessage = CreateEventArgs();
                 gMessage.IsContinuous = false;
                 for (int i = 0; i < 3; i++)
                 {

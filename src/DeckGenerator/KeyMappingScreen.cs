@@ -195,21 +195,21 @@ namespace DeckGenerator
 				Y = 0f,
 				Width = 640f,
 				Height = 480f,
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				Title = null,
+				TitleToken = null,
 				IconName = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				TitleGroupText = null,
+				HideButtonText = null,
 				ExtraButtonText = null,
-				Tag = null,
-				PopupMenu = null
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			d.SetLayout (App.AppGame.Layout.Desktop);

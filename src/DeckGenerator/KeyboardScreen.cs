@@ -393,7 +393,7 @@ namespace DeckGenerator
             this.MainWindow = null;
             // All layouts use the same 640 by 480 window at the origin with no title bar, drag or
             // extra buttons; the widget coordinates below are laid out in that space.
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, Left = 0f, Top = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", BorderTexture = null, IconTexture = null, TitleTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraText = null, Tag = null, Parent = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is set to Desktop before the window is added, even when this is
             // called as the fallback for an unknown layout.
             c.SetLayout(App.AppGame.Layout.Desktop);
@@ -583,7 +583,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, Left = 0f, Top = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", BorderTexture = null, IconTexture = null, TitleTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraText = null, Tag = null, Parent = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is forced to PhonePortrait, even when this was chosen as a
             // fallback.
             c.SetLayout(App.AppGame.Layout.PhonePortrait);
@@ -760,7 +760,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, Left = 0f, Top = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", BorderTexture = null, IconTexture = null, TitleTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraText = null, Tag = null, Parent = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is forced to PhoneLandscape, even when this was chosen as a
             // fallback.
             c.SetLayout(App.AppGame.Layout.PhoneLandscape);
@@ -934,7 +934,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, Left = 0f, Top = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", BorderTexture = null, IconTexture = null, TitleTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraText = null, Tag = null, Parent = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is set to TabletPortrait before the window is added.
             c.SetLayout(App.AppGame.Layout.TabletPortrait);
             this.MainWindow = c.AddWindow("MainWin", in options);
@@ -1107,7 +1107,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, Left = 0f, Top = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", BorderTexture = null, IconTexture = null, TitleTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraText = null, Tag = null, Parent = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is set to TabletLandscape before the window is added.
             c.SetLayout(App.AppGame.Layout.TabletLandscape);
             this.MainWindow = c.AddWindow("MainWin", in options);

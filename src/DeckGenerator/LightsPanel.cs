@@ -255,16 +255,16 @@ namespace DeckGenerator
                 HasHideButton     = false,
                 HasExtraButton    = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                Title             = null,
-                Icon              = null,
+                IconName             = null,
+                TitleToken              = null,
                 BorderTexture     = "MWIN_TEXBUT_NONE",
-                Font              = "MWIN_FONT_DEFAULT",
+                FontName              = "MWIN_FONT_DEFAULT",
                 HideTexture       = null,
                 ExtraTexture      = null,
-                ExtraText         = null,
-                KeyHandler        = null,
-                ActivateHandler   = null,
-                MessageHandler    = null,
+                ExtraButtonText         = null,
+                HideButtonText        = null,
+                HideButtonToken   = null,
+                ExtraButtonToken    = null,
             };
 
             // This overrides the layout that CreateLightsCollection copied from the manager, so

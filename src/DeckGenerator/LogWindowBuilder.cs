@@ -317,25 +317,25 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleText = "Log Entries",
+                IconName = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
-                Left = 0.0f,
+                X = 0.0f,
                 Width = 640.0f,
-                Top = 30.0f,
+                Y = 30.0f,
                 Height = 450.0f,
                 FontName = "Main",
                 HideButtonText = "Back",
-                TitleKey = "Logs_Title",
+                TitleToken = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
                 HasTitleBar = true,
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonKey = "Common_ButtonGoBack",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonText = null,
-                IconName = null,
-                ExtraButtonKey = null
+                BorderTexture = null,
+                ExtraButtonToken = null
             };
 
             // The group is switched to this window's layout before the window is added. That keeps
@@ -494,25 +494,25 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleText = "Log Entries",
+                IconName = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
-                Left = 0.0f,
+                X = 0.0f,
                 Width = 640.0f,
-                Top = 50.0f,
+                Y = 50.0f,
                 Height = 430.0f,
                 FontName = "Main",
                 HideButtonText = "Back",
-                TitleKey = "Logs_Title",
+                TitleToken = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
                 HasTitleBar = true,
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonKey = "Common_ButtonGoBack",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonText = null,
-                IconName = null,
-                ExtraButtonKey = null
+                BorderTexture = null,
+                ExtraButtonToken = null
             };
 
             d.SetLayout(App.AppGame.Layout.PhonePortrait);
@@ -660,25 +660,25 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleText = "Log Entries",
+                IconName = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
-                Left = 0.0f,
+                X = 0.0f,
                 Width = 640.0f,
-                Top = 55.0f,
+                Y = 55.0f,
                 Height = 425.0f,
                 FontName = "Main",
                 HideButtonText = "Back",
-                TitleKey = "Logs_Title",
+                TitleToken = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
                 HasTitleBar = true,
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonKey = "Common_ButtonGoBack",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonText = null,
-                IconName = null,
-                ExtraButtonKey = null
+                BorderTexture = null,
+                ExtraButtonToken = null
             };
 
             d.SetLayout(App.AppGame.Layout.PhoneLandscape);
@@ -818,25 +818,25 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleText = "Log Entries",
+                IconName = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
-                Left = 0.0f,
+                X = 0.0f,
                 Width = 640.0f,
-                Top = 35.0f,
+                Y = 35.0f,
                 Height = 450.0f,
                 FontName = "Main",
                 HideButtonText = "Back",
-                TitleKey = "Logs_Title",
+                TitleToken = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
                 HasTitleBar = true,
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonKey = "Common_ButtonGoBack",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonText = null,
-                IconName = null,
-                ExtraButtonKey = null
+                BorderTexture = null,
+                ExtraButtonToken = null
             };
 
             d.SetLayout(App.AppGame.Layout.TabletPortrait);
@@ -980,25 +980,25 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleText = "Log Entries",
+                IconName = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
-                Left = 0.0f,
+                X = 0.0f,
                 Width = 640.0f,
-                Top = 40.0f,
+                Y = 40.0f,
                 Height = 445.0f,
                 FontName = "Main",
                 HideButtonText = "Back",
-                TitleKey = "Logs_Title",
+                TitleToken = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
                 HasTitleBar = true,
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonKey = "Common_ButtonGoBack",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonText = null,
-                IconName = null,
-                ExtraButtonKey = null
+                BorderTexture = null,
+                ExtraButtonToken = null
             };
 
             d.SetLayout(App.AppGame.Layout.TabletLandscape);

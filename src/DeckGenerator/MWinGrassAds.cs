@@ -418,18 +418,18 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			DragMode = Window.DragMode.None,
 			HasTitleBar = true,
 			HasExtraButton = false,
-			HasBackButton = true,
+			HasHideButton = true,
 			BorderTexture = "MWIN_TEXBUT_DEFAULT",
-			BackButtonTexture = "MWIN_TEXBUT_DEFAULT",
-			ExtraButtonTexture = null,
+			HideTexture = "MWIN_TEXBUT_DEFAULT",
+			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
 			FontName = "Main",
-			Title = "Also by TelriLia",
-			BackButtonText = "Back",
+			IconName = "Also by TelriLia",
+			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleKey = "GameAds_AlsoText",
-			BackButtonKey = "Common_ButtonGoBack",
-			ExtraButtonKey = null
+			TitleToken = "GameAds_AlsoText",
+			HideButtonToken = "Common_ButtonGoBack",
+			ExtraButtonToken = null
 		};
 	
 		// Use Desktop size.
@@ -742,18 +742,18 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			DragMode = Window.DragMode.None,
 			HasTitleBar = true,
 			HasExtraButton = false,
-			HasBackButton = true,
+			HasHideButton = true,
 			BorderTexture = "MWIN_TEXBUT_DEFAULT",
-			BackButtonTexture = "MWIN_TEXBUT_DEFAULT",
-			ExtraButtonTexture = null,
+			HideTexture = "MWIN_TEXBUT_DEFAULT",
+			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
 			FontName = "Main",
-			Title = "Also by TelriLia",
-			BackButtonText = "Back",
+			IconName = "Also by TelriLia",
+			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleKey = "GameAds_AlsoText",
-			BackButtonKey = "Common_ButtonGoBack",
-			ExtraButtonKey = null
+			TitleToken = "GameAds_AlsoText",
+			HideButtonToken = "Common_ButtonGoBack",
+			ExtraButtonToken = null
 		};
 	
 		// Use Phone Portrait size.
@@ -968,18 +968,18 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			DragMode = Window.DragMode.None,
 			HasTitleBar = true,
 			HasExtraButton = true,
-			HasBackButton = true,
+			HasHideButton = true,
 			BorderTexture = "MWIN_TEXBUT_DEFAULT",
-			BackButtonTexture = "MWIN_TEXBUT_DEFAULT",
-			ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
+			HideTexture = "MWIN_TEXBUT_DEFAULT",
+			ExtraTexture = "MWIN_TEXBUT_DEFAULT",
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
 			FontName = "Main",
-			Title = "Also by TelriLia",
-			BackButtonText = "Back",
+			IconName = "Also by TelriLia",
+			HideButtonText = "Back",
 			ExtraButtonText = "Get App!",
-			TitleKey = "GameAds_AlsoText",
-			BackButtonKey = "Common_ButtonGoBack",
-			ExtraButtonKey = "GameAds_GetApp"
+			TitleToken = "GameAds_AlsoText",
+			HideButtonToken = "Common_ButtonGoBack",
+			ExtraButtonToken = "GameAds_GetApp"
 		};
 	
 		// Use Phone Landscape size.
@@ -1207,18 +1207,18 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			DragMode = Window.DragMode.None,
 			HasTitleBar = true,
 			HasExtraButton = false,
-			HasBackButton = true,
+			HasHideButton = true,
 			BorderTexture = "MWIN_TEXBUT_DEFAULT",
-			BackButtonTexture = "MWIN_TEXBUT_DEFAULT",
-			ExtraButtonTexture = null,
+			HideTexture = "MWIN_TEXBUT_DEFAULT",
+			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
 			FontName = "Main",
-			Title = "Also by TelriLia",
-			BackButtonText = "Back",
+			IconName = "Also by TelriLia",
+			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleKey = "GameAds_AlsoText",
-			BackButtonKey = "Common_ButtonGoBack",
-			ExtraButtonKey = null
+			TitleToken = "GameAds_AlsoText",
+			HideButtonToken = "Common_ButtonGoBack",
+			ExtraButtonToken = null
 		};
 	
 		// Use Tablet Portrait size.
@@ -1443,18 +1443,18 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			DragMode = Window.DragMode.None,
 			HasTitleBar = true,
 			HasExtraButton = false,
-			HasBackButton = true,
+			HasHideButton = true,
 			BorderTexture = "MWIN_TEXBUT_DEFAULT",
-			BackButtonTexture = "MWIN_TEXBUT_DEFAULT",
-			ExtraButtonTexture = null,
+			HideTexture = "MWIN_TEXBUT_DEFAULT",
+			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
 			FontName = "Main",
-			Title = "Also by TelriLia",
-			BackButtonText = "Back",
+			IconName = "Also by TelriLia",
+			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleKey = "GameAds_AlsoText",
-			BackButtonKey = "Common_ButtonGoBack",
-			ExtraButtonKey = null
+			TitleToken = "GameAds_AlsoText",
+			HideButtonToken = "Common_ButtonGoBack",
+			ExtraButtonToken = null
 		};
 	
 		// Use Tablet Landscape size.

@@ -262,8 +262,8 @@ namespace DeckGenerator
 			MainWindow = null;
 			
 			Window.WindowOptions R = new Window.WindowOptions {Placement = Window.WindowPlacement.Default, X = 0.0f, Y =  0.0f, Width = 640.0f, Height = 480.0f, DragMode = Window.DragMode.None,
-				ShowTitleBar = false, ShowHideButton = false, StartHidden = false, BorderTexture = "MWIN_TEXBUT_NONE", Title = null, TitleFont = null,
-				BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, KeyHandler = null, MessageHandler = null,  DragHandler = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
+				BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 			
 			pv_Ud.SetLayout(AppGame.Layout.Desktop);
 

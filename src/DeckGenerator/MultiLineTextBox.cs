@@ -205,7 +205,7 @@ namespace DeckGenerator
 			}
 
 			swipe = new SwipeAnimator(manager.Host);
-			InUse = true;
+			initialized = true;
 		}
 
 		#endregion
@@ -263,7 +263,7 @@ namespace DeckGenerator
 		public void ClearText()
 		{
 			SetTextInternal(null, false, null, null);
-			Manager.Reset();
+			Host.Reset();
 		}
 
 		/// <summary>
@@ -271,12 +271,12 @@ namespace DeckGenerator
 		/// </summary>
 		public void SetText(string text)
 		{
-			if (!InUse) {
+			if (!initialized) {
 				Log2.ReportNotSetup(null);
 				return;
 			}
 			SetTextInternal(text, false, null, null);
-			Manager.Reset();
+			Host.Reset();
 		}
 
 		/// <summary>
@@ -287,13 +287,13 @@ namespace DeckGenerator
 		/// </summary>
 		public void AppendText(string text, string prefix = null, ColourRGBA? colour = null)
 		{
-			if (!InUse) {
+			if (!initialized) {
 				Log2.ReportNotSetup(null);
 				return;
 			}
 			SetTextInternal(text, true, prefix, colour);
 			ScrollToBottom();
-			Manager.Reset();
+			Host.Reset();
 		}
 
 		/// <summary>
@@ -302,7 +302,7 @@ namespace DeckGenerator
 		/// </summary>
 		public void SetLocalizedText(string key, bool lineNumbers = false)
 		{
-			if (!InUse) {
+			if (!initialized) {
 				Log2.ReportNotSetup(null);
 				return;
 			}
@@ -310,7 +310,7 @@ namespace DeckGenerator
 
 			string text = DataFile.ReadText(key);
 			SetTextInternal(text, false, null, null);
-			Manager.Reset();
+			Host.Reset();
 		}
 
 		/// <summary>
@@ -377,9 +377,9 @@ namespace DeckGenerator
 			selection = null;
 			float maxWidth = 0f;
 			int maxLength = 0;
-			TextRenderer font = GetFont();
+			TextRenderer font = GetFrame();
 			if (font != null) {
-				PrepareFont();
+				PrepareFrame();
 				foreach (LineEntry line in lines) {
 					if (LocalizedTextExtensions.IsNotBlank(line.Text)) {
 						float width = font.MeasureTextWidth(line.Text.GetKey(), false);
@@ -397,7 +397,7 @@ namespace DeckGenerator
 					horizontalBarOn = true;
 
 					if (horizontalBar == null) {
-						horizontalBar = new Slider(Manager, HorizontalScrollBarId, OwnerPage, "MWIN_TEXBUT_DEFAULT", null,
+						horizontalBar = new Slider(Host, HorizontalScrollBarId, Canvas, "MWIN_TEXBUT_DEFAULT", null,
 							0f, 0f, 1f, 1f);
 						horizontalBar.SetRange(0d, 1d, 0.1, 0.01);
 						horizontalBar.SetValue(0, false);
@@ -411,9 +411,9 @@ namespace DeckGenerator
 					horizontalBar.SetRange(0, maxLength - pageSize, pageSize, 1);
 					horizontalBar.SetValueWithCallback(horizontalScroll, 1f, false);
 					// The horizontal bar takes space from the bottom of the text area.
-					textArea.H = Bounds.H - marginY - marginY - horizontalBar.DrawBounds.H;
+					textArea.H = Bounds.H - marginY - marginY - horizontalBar.Bounds.H;
 					if (base.IsFocused()) {
-						horizontalBar.OnActivated();
+						horizontalBar.Press();
 					}
 
 					verticalBarOn = true;
@@ -448,21 +448,21 @@ namespace DeckGenerator
 			if (!horizontalBarOn) {
 				return;
 			}
-			MessageWindowManager.WindowLayout layout = GetLayout();
+			MessageWindowManager.WindowLayout layout = GetTextMetrics();
 			Dimension barDim;
 			if (verticalBarOn) {
 				barDim = new Dimension(
-					DrawBounds.X + marginX,
-					DrawBounds.Y + DrawBounds.H - marginY - layout.ScrollBarHeight,
-					DrawBounds.W - marginX - marginX - layout.ScrollBarWidth,
+					Bounds.X + marginX,
+					Bounds.Y + Bounds.H - marginY - layout.ScrollBarHeight,
+					Bounds.W - marginX - marginX - layout.ScrollBarWidth,
 					layout.ScrollBarHeight);
 				horizontalBar.SetBounds(in barDim);
 				return;
 			}
 			barDim = new Dimension(
-				DrawBounds.X + marginX,
-				DrawBounds.Y + DrawBounds.H - marginY - layout.ScrollBarHeight,
-				DrawBounds.W - marginX - marginX,
+				Bounds.X + marginX,
+				Bounds.Y + Bounds.H - marginY - layout.ScrollBarHeight,
+				Bounds.W - marginX - marginX,
 				layout.ScrollBarHeight);
 			horizontalBar.SetBounds(in barDim);
 		}
@@ -659,7 +659,7 @@ namespace DeckGenerator
 			UpdateLayout();
 			// A redraw is requested only if the position actually moved.
 			if (scrollPosition.Get() != oldVal) {
-				Manager.Reset();
+				Host.Reset();
 			}
 		}
 
@@ -719,7 +719,7 @@ namespace DeckGenerator
 		/// </summary>
 		public void RequestRedraw()
 		{
-			Manager.Reset();
+			Host.Reset();
 		}
 
 		/// <summary>
@@ -727,7 +727,7 @@ namespace DeckGenerator
 		/// </summary>
 		public void Invalidate()
 		{
-			Manager.Reset();
+			Host.Reset();
 		}
 
 		/// <summary>
@@ -770,13 +770,13 @@ namespace DeckGenerator
 		/// </summary>
 		public bool UpdateLayout()
 		{
-			MessageWindowManager.WindowLayout layout = GetLayout();
+			MessageWindowManager.WindowLayout layout = GetTextMetrics();
 			textArea.X = Bounds.X + marginX;
 			textArea.Y = Bounds.Y + marginY;
 			textArea.W = Bounds.W - marginX - marginX;
 			textArea.H = Bounds.H - marginY - marginY;
 			if (horizontalBarOn) {
-				textArea.H -= horizontalBar.DrawBounds.H;
+				textArea.H -= horizontalBar.Bounds.H;
 			}
 			ComputeVisibleLineCount();
 			// Every layout pass resets horizontal scrolling to the first character.
@@ -824,25 +824,25 @@ namespace DeckGenerator
 			}
 
 			if (verticalBar == null) {
-				verticalBar = new ScrollBar(Manager, VerticalScrollBarId, OwnerPage, "MWIN_TEXBUT_DEFAULT", null,
+				verticalBar = new ScrollBar(Host, VerticalScrollBarId, Canvas, "MWIN_TEXBUT_DEFAULT", null,
 					0f, 0f, 1f, 1f);
 				verticalBar.SetRange(0d, 1d, 0.1, 0.01);
 				verticalBar.SetValue(0, false);
 			}
 			Dimension barDim = new Dimension(
-				DrawBounds.X + DrawBounds.W - marginX - layout.ScrollBarWidth,
-				DrawBounds.Y + marginY,
+				Bounds.X + Bounds.W - marginX - layout.ScrollBarWidth,
+				Bounds.Y + marginY,
 				layout.ScrollBarWidth,
-				DrawBounds.H - marginY - marginY);
+				Bounds.H - marginY - marginY);
 			verticalBar.SetBounds(in barDim);
 			verticalBar.Activate();
 			// The vertical bar counts whole lines. With 40 lines and 10 visible it ranges over
 			// 0..30 with a page size of 10.
 			verticalBar.SetRange(0, GetLineCount() - visibleLineCount, visibleLineCount, 1);
 			verticalBar.SetValueFromHolder(scrollPosition, 1f, false);
-			textArea.W = Bounds.W - marginX - marginX - verticalBar.DrawBounds.W;
+			textArea.W = Bounds.W - marginX - marginX - verticalBar.Bounds.W;
 			if (base.IsFocused()) {
-				verticalBar.OnActivated();
+				verticalBar.Press();
 			}
 
 			verticalBarOn = true;
@@ -893,8 +893,8 @@ namespace DeckGenerator
 		void ComputeVisibleLineCount()
 		{
 			visibleLineCount = 0;
-			PrepareFont();
-			TextRenderer font = Manager.Fonts.Get(FontId);
+			PrepareFrame();
+			TextRenderer font = Host.Fonts.Get(FontId);
 			if (font == null) {
 				return;
 			}
@@ -916,7 +916,7 @@ namespace DeckGenerator
 
 		#region Ticking
 
-		internal override void OnLayoutChanged()
+		internal override void LayoutChildren()
 		{
 			// A null swipe means construction has not finished, so there is no layout to update
 			// yet.
@@ -924,14 +924,14 @@ namespace DeckGenerator
 				return;
 			}
 			UpdateLayout();
-			Manager.Reset();
+			Host.Reset();
 		}
 
 		/// <summary>
 		/// Handle swipe updates.
 		/// Called once per frame.
 		/// </summary>
-		internal override bool ProcessInputFrame()
+		internal override bool ProcessInput()
 		{
 			if (!PlatformDetector.IsPhoneOrTablet()) {
 				return false;
@@ -958,42 +958,42 @@ namespace DeckGenerator
 
 		internal override void Draw()
 		{
-			if (!IsVisible()) {
+			if (!CanBeClicked()) {
 				return;
 			}
-			TextureButtonManager.ButtonState2 state = GetDrawState();
+			TextureButtonManager.ButtonState2 state = ResolveState();
 			if (drawBackground) {
-				DrawBackground(state);
+				DrawCurrentState(state);
 			}
 			DrawBorder(state);
-			DrawLines(state);
-			CustomDraw?.Invoke(this, in Bounds, state, CustomDrawData);
+			RenderState(state);
+			OnDraw?.Invoke(this, in Bounds, state, DrawArgument);
 			if (verticalBar != null) {
-				BeginChildDraw();
-				verticalBar.RenderContent();
-				EndClip();
+				ApplyScissorToSource();
+				verticalBar.DrawFrame();
+				UpdateScrollBar();
 			}
 			if (horizontalBar != null) {
-				BeginChildDraw();
-				horizontalBar.Draw();
-				EndClip();
+				ApplyScissorToSource();
+				horizontalBar.DrawFrame();
+				UpdateScrollBar();
 			}
-			EndDraw();
+			RefreshBounds();
 		}
 
-		internal override void DrawLines(TextureButtonManager.ButtonState2 state)
+		internal override void RenderState(TextureButtonManager.ButtonState2 state)
 		{
 			if (lines == null) {
 				return;
 			}
-			PrepareFont();
-			TextRenderer font = Manager.Fonts.Get(FontId);
+			PrepareFrame();
+			TextRenderer font = Host.Fonts.Get(FontId);
 			if (font == null) {
 				return;
 			}
-			MessageWindowManager.WindowLayout layout = GetLayout();
-			bool clipping = Manager.Renderer.IsScissorEnabled();
-			TextRenderer.HorizontalAlignment alignment = TextAlignment;
+			MessageWindowManager.WindowLayout layout = GetTextMetrics();
+			bool clipping = Host.Renderer.IsScissorEnabled();
+			TextRenderer.HorizontalAlignment alignment = Alignment;
 			float x = Bounds.X + marginX;
 			float width = Bounds.W - marginX - marginX;
 			float lineHeight = font.GetLineHeight();
@@ -1017,7 +1017,7 @@ namespace DeckGenerator
 				// scroll 3.4 with lineHeight 16, line 4 lands at (4 - 3 - 0.4) * 16 = 9.6 px below
 				// textArea.Y.
 				float y = (num - (int)scrollPosition.Get() + offset) * lineHeight + textArea.Y;
-				if (y < 0f || y >= SystemState.DisplayMetrics.GetSize().H - lineHeight || num >= lines.Length) {
+				if (y < 0f || y >= Host2.ViewportManager.CurrentSize().H - lineHeight || num >= lines.Length) {
 					continue;
 				}
 				LineEntry entry = lines[num];
@@ -1035,7 +1035,7 @@ namespace DeckGenerator
 				// out above or below is clipped to the part that overlaps the text area, so
 				// scrolled lines never draw over the border or the horizontal bar.
 				if (y >= textArea.Y && lineBottom <= areaBottom) {
-					SetClip(x, y, width, lineHeight);
+					ApplyScissor(x, y, width, lineHeight);
 				} else {
 					float clipY = y;
 					if (clipY < textArea.Y) {
@@ -1047,7 +1047,7 @@ namespace DeckGenerator
 						// 10 px clip height.
 						clipH -= lineBottom - areaBottom;
 					}
-					SetClip(x, clipY, width, clipH);
+					ApplyScissor(x, clipY, width, clipH);
 				}
 
 				font.BeginDrawingDefault(1);
@@ -1055,11 +1055,11 @@ namespace DeckGenerator
 
 				if (showLineNumbers) {
 					if (selected) {
-						SetFontTint(font, (ColourRGBA)Colour.Green);
+						ApplyFrameColour(font, (ColourRGBA)Colour.Green);
 					} else {
-						SetFontTint(font, numberColour);
+						ApplyFrameColour(font, numberColour);
 					}
-					Manager.DrawText(FontId, alignment, layout.VerticalAlignment, x, y, width, lineHeight, null,
+					Host.DrawText(FontId, alignment, layout.VerticalAlignment, x, y, width, lineHeight, null,
 						new LocalizedText((num + 1).ToString() + ":"), Style.GetTextColour(), false, false);
 					// Line numbers take a fixed 35 px column. The text is shifted right by it here
 					// and shifted back after the line, so x is unchanged for the next line.
@@ -1070,13 +1070,13 @@ namespace DeckGenerator
 				// reset only when an earlier line or the line number changed it, which avoids a
 				// reset for every plain line.
 				if (entry.ReplacementColour.HasValue) {
-					SetFontTint(font, entry.ReplacementColour.Value);
+					ApplyFrameColour(font, entry.ReplacementColour.Value);
 					tinted = true;
 				} else if (selected) {
-					SetFontTint(font, (ColourRGBA)Colour.Green);
+					ApplyFrameColour(font, (ColourRGBA)Colour.Green);
 					tinted = true;
 				} else if (tinted || showLineNumbers) {
-					SetFontTint(font, null);
+					ApplyFrameColour(font, null);
 					tinted = false;
 				}
 
@@ -1092,7 +1092,7 @@ namespace DeckGenerator
 				}
 				if (shown != null && LocalizedTextExtensions.IsNotBlank(shown)) {
 					if (!showLineNumbers || LocalizedTextExtensions.IsNotBlank(entry.Text)) {
-						Manager.DrawText(FontId, alignment, layout.VerticalAlignment, x, y, width, lineHeight, null,
+						Host.DrawText(FontId, alignment, layout.VerticalAlignment, x, y, width, lineHeight, null,
 							shown, Style.GetTextColour(), false, false);
 					}
 				}
@@ -1106,22 +1106,22 @@ namespace DeckGenerator
 			// A tint left by the last drawn line must not leak into later text drawn with the same
 			// font.
 			if (tinted) {
-				SetFontTint(font, null);
+				ApplyFrameColour(font, null);
 			}
 			// If clipping was on before drawing, the earlier clip is restored. Otherwise clipping
 			// is switched off.
 			if (clipping) {
-				RestoreClip();
+				UpdateScrollBar();
 				return;
 			}
-			EndClip();
+			UpdateScrollBar();
 		}
 
 		#endregion
 
 		#region User Input
 
-		internal override bool HandlePointerPress(sbyte button, bool pressed, byte clicks, bool touch)
+		internal override bool HandleAction(sbyte button, bool pressed, byte clicks, bool touch)
 		{
 			// The position is captured first, so the NotifyPositionChanged calls in each branch
 			// compare against the value from before this event.
@@ -1129,8 +1129,8 @@ namespace DeckGenerator
 			if (verticalBar != null) {
 				// A scroll bar takes the event while it is held or under the pointer. The swipe
 				// animator is then synced so a later swipe starts from the bar's position.
-				if (verticalBar.PressState != 0 || Manager.IsMouseOver(in verticalBar.Bounds, null)) {
-					bool handled = ((Control)verticalBar).HandlePointerPress(button, pressed, clicks, touch);
+				if (verticalBar.DragState != 0 || Host.IsMouseOver(in verticalBar.Bounds, null)) {
+					bool handled = ((Control)verticalBar).HandleAction(button, pressed, clicks, touch);
 					if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()) {
 						swipe.SyncPosition(scrollPosition.Get());
 					}
@@ -1139,8 +1139,8 @@ namespace DeckGenerator
 				}
 			}
 			if (horizontalBar != null) {
-				if (horizontalBar.PressState != 0 || Manager.IsMouseOver(in horizontalBar.Bounds, null)) {
-					return ((Control)horizontalBar).HandlePointerPress(button, pressed, clicks, touch);
+				if (horizontalBar.DragState != 0 || Host.IsMouseOver(in horizontalBar.Bounds, null)) {
+					return ((Control)horizontalBar).HandleAction(button, pressed, clicks, touch);
 				}
 			}
 			if (!base.AcceptPress(button, pressed, clicks)) {
@@ -1150,7 +1150,7 @@ namespace DeckGenerator
 
 			bool swiped = false;
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()
-				&& swipe.HandlePress(button, pressed, in Manager.MousePosition, false, false, touch)) {
+				&& swipe.HandlePress(button, pressed, in Host.MousePosition, false, false, touch)) {
 				// The release of a swipe is consumed so it does not also change the selection.
 				if (!pressed) {
 					return true;
@@ -1163,8 +1163,8 @@ namespace DeckGenerator
 				return false;
 			}
 
-			float mouseX = Manager.MouseLocal.X;
-			float mouseY = Manager.MouseLocal.Y;
+			float mouseX = Host.MouseLocal.X;
+			float mouseY = Host.MouseLocal.Y;
 			bool inside = true;
 			if (mouseX < textArea.X || mouseX > textArea.X + textArea.W) {
 				inside = false;
@@ -1187,13 +1187,13 @@ namespace DeckGenerator
 			// Only a left-button press outside the text still goes on to the branch below, which
 			// clears PressState.
 			if (!inside && (button != 0 || !pressed)) {
-				PressState = 0;
+				DragState = 0;
 				selection = null;
 				NotifyPositionChanged();
 				return false;
 			}
 
-			if (PressState == 0 && selectionEnabled && lineHeight > 0f) {
+			if (DragState == 0 && selectionEnabled && lineHeight > 0f) {
 				// Line under the pointer: the scroll position plus whole rows from the top. At
 				// scroll 3 and mouseY 40 px below the area top with 16 px rows, this is line 5.
 				int line = (int)(scrollPosition.Get() + (mouseY - textArea.Y) / lineHeight);
@@ -1205,7 +1205,7 @@ namespace DeckGenerator
 				}
 				// Shift-click, or a release over a line, only widens the existing selection. It
 				// never shrinks it. A plain press starts a new one-line selection.
-				if (selection != null && (SystemState.IsShiftDown() || !pressed)) {
+				if (selection != null && (Host2.IsShiftHeld() || !pressed)) {
 					if (line < selection.FirstLine) {
 						selection.FirstLine = line;
 					} else if (line > selection.LastLine) {
@@ -1219,11 +1219,11 @@ namespace DeckGenerator
 				}
 				// The press line becomes the anchor that drag selection grows from.
 				if (pressed) {
-					PressState = 1;
+					DragState = 1;
 					selectionAnchor = line;
 				}
 			} else {
-				PressState = 0;
+				DragState = 0;
 				NotifyPositionChanged();
 				return true;
 			}
@@ -1231,59 +1231,59 @@ namespace DeckGenerator
 			return false;
 		}
 
-		internal override void HandleMouseRelease()
+		internal override void CancelPress()
 		{
 			CaptureScrollPosition();
 			if (verticalBar != null) {
-				verticalBar.OnPointerReleased();
+				verticalBar.CancelPress();
 			}
 			if (horizontalBar != null) {
-				horizontalBar.OnMouseUp();
+				horizontalBar.CancelPress();
 			}
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()) {
-				swipe.HandlePress(0, false, in Manager.MousePosition, true, false, false);
+				swipe.HandlePress(0, false, in Host.MousePosition, true, false, false);
 			}
 			// A release after a press started in the text resets PressState and drops the
 			// selection.
-			if (PressState != 0) {
+			if (DragState != 0) {
 				selection = null;
-				PressState = 0;
+				DragState = 0;
 			}
 			NotifyPositionChanged();
 		}
 
-		internal override bool HandleMouseDrag()
+		internal override bool TryMoveFocus()
 		{
-			if (!CanDrag()) {
+			if (!IsActive()) {
 				return false;
 			}
 			CaptureScrollPosition();
 			// A held bar takes the drag before swiping or selecting. Vertical moves re-run the
 			// layout so the text follows the bar.
-			if (verticalBar != null && verticalBar.PressState != 0) {
-				verticalBar.OnDragMove();
+			if (verticalBar != null && verticalBar.DragState != 0) {
+				verticalBar.TryMoveFocus();
 				NotifyPositionChanged();
 				UpdateLayout();
 				return true;
 			}
-			if (horizontalBar != null && horizontalBar.PressState != 0) {
-				horizontalBar.OnDrag();
+			if (horizontalBar != null && horizontalBar.DragState != 0) {
+				horizontalBar.TryMoveFocus();
 				return true;
 			}
 
 			bool swiped = false;
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()) {
-				if (swipe.HandleMove(in Manager.MousePosition, 0)) {
+				if (swipe.HandleMove(in Host.MousePosition, 0)) {
 					swiped = true;
 				}
 				if (swipe.IsScrolling()) {
-					Manager.Reset();
+					Host.Reset();
 					NotifyPositionChanged();
 					return true;
 				}
 			}
 			if (swiped) {
-				Manager.Reset();
+				Host.Reset();
 				NotifyPositionChanged();
 				return true;
 			}
@@ -1291,10 +1291,10 @@ namespace DeckGenerator
 			// Drag selection always keeps the anchor line inside the range. Moving above the
 			// anchor pulls LastLine back to the anchor, and moving below it pushes FirstLine
 			// forward to it. Moving back toward the anchor shrinks the range.
-			if (selection != null && PressState != 0 && visibleLineCount > 0) {
+			if (selection != null && DragState != 0 && visibleLineCount > 0) {
 				float lineHeight = textArea.H / visibleLineCount;
 				if (lineHeight > 0f) {
-					int line = (int)(scrollPosition.Get() + (Manager.MouseLocal.Y - textArea.Y) / lineHeight);
+					int line = (int)(scrollPosition.Get() + (Host.MouseLocal.Y - textArea.Y) / lineHeight);
 					if (line >= 0 && line < GetLineCount()) {
 						if (line < selection.FirstLine) {
 							selection.FirstLine = line;
@@ -1318,50 +1318,50 @@ namespace DeckGenerator
 			return false;
 		}
 
-		internal override bool IsDragging()
+		internal override bool CanActivate2()
 		{
-			if (verticalBar != null && verticalBar.IsDragging()) {
+			if (verticalBar != null && verticalBar.CanActivate2()) {
 				return true;
 			}
-			if (horizontalBar != null && horizontalBar.IsDragging()) {
+			if (horizontalBar != null && horizontalBar.CanActivate2()) {
 				return true;
 			}
 			return false;
 		}
 
-		internal override bool HandleScrollWheel(float amount)
+		internal override bool HandleScroll(float amount)
 		{
-			if (!CanScroll()) {
+			if (!IsFullyActive()) {
 				return false;
 			}
 			CaptureScrollPosition();
-			if (verticalBar != null && ((Control)verticalBar).HandleScrollWheel(amount)) {
+			if (verticalBar != null && ((Control)verticalBar).HandleScroll(amount)) {
 				NotifyPositionChanged();
 				UpdateLayout();
 				return true;
 			}
-			if (horizontalBar != null && ((Control)horizontalBar).HandleScrollWheel(amount)) {
+			if (horizontalBar != null && ((Control)horizontalBar).HandleScroll(amount)) {
 				return true;
 			}
 			NotifyPositionChanged();
 			return true;
 		}
 
-		internal override bool HandleCommand(VirtualKey key)
+		internal override bool HandleKeyInput(VirtualKey key)
 		{
-			if (!CanHandleKeys()) {
+			if (!IsReady2()) {
 				return false;
 			}
 			bool selectAll = false;
 			switch (key) {
 			case VirtualKey.KeyA:
-				if (selectionEnabled && SystemState.IsControlDown()) {
+				if (selectionEnabled && Host2.IsCtrlHeld()) {
 					selectAll = true;
 				}
 				break;
 			case VirtualKey.KeyC:
 				// Ctrl+C copies the selected lines, or all of the text when nothing is selected.
-				if (SystemState.IsControlDown() && Clipboard.IsSupported()) {
+				if (Host2.IsCtrlHeld() && Clipboard.IsSupported()) {
 					string text = GetSelectedText();
 					if (StringExtensions.IsNullOrEmpty(text)) {
 						text = GetText();
@@ -1384,7 +1384,7 @@ namespace DeckGenerator
 			return base.HandleCommand(key, true);
 		}
 
-		internal override bool HandleDragOver(MessageWindowManager.InputEvent inputEvent)
+		internal override bool HandleInput(MessageWindowManager.InputEvent inputEvent)
 		{
 			return false;
 		}
@@ -1406,26 +1406,26 @@ namespace DeckGenerator
 
 		#endregion
 
-		internal override void OnActivated()
+		internal override void Press()
 		{
-			base.OnActivated();
+			base.Press();
 			if (verticalBar != null) {
-				verticalBar.OnActivated();
+				verticalBar.Press();
 			}
 			if (horizontalBar != null) {
-				horizontalBar.OnActivated();
+				horizontalBar.Press();
 			}
 		}
 
-		internal override void OnDeactivated()
+		internal override void Release()
 		{
 			if (verticalBar != null) {
-				verticalBar.OnFocusLost();
+				verticalBar.Release();
 			}
 			if (horizontalBar != null) {
-				horizontalBar.OnCaptureLost();
+				horizontalBar.Release();
 			}
-			base.OnDeactivated();
+			base.Release();
 		}
 
 		#endregion
@@ -1440,7 +1440,7 @@ namespace DeckGenerator
 		{
 			// After Close, the text setters log that the widget is not set up and do nothing.
 			ReleaseLines();
-			InUse = false;
+			initialized = false;
 		}
 
 		/// <summary>

@@ -322,17 +322,17 @@ namespace DeckGenerator
       HasTitleBar = false,
       HasHideButton = false,
       HasExtraButton = false,
-      Background = "MWIN_TEXBUT_NONE",
-      Title = null,
-      Icon = null,
-      Border = "MWIN_TEXBUT_NONE",
-      Font = "MWIN_FONT_DEFAULT",
-      Tag = null,
-      KeyHandler = null,
-      ActivateHandler = null,
-      MessageHandler = null,
-      DragHandler = null,
-      PopupMenu = null};
+      BackgroundTexture = "MWIN_TEXBUT_NONE",
+      IconName = null,
+      TitleToken = null,
+      BorderTexture = "MWIN_TEXBUT_NONE",
+      FontName = "MWIN_FONT_DEFAULT",
+      HideTexture = null,
+      HideButtonText = null,
+      HideButtonToken = null,
+      ExtraButtonText = null,
+      ExtraButtonToken = null,
+      ExtraTexture = null};
       d.SetLayout (App.AppGame.Layout.Desktop);
       MainWindow = d.AddWindow ("MainWin", f);
       if (MainWindow == null)

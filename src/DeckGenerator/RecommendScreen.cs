@@ -193,7 +193,7 @@ namespace DeckGenerator
 			// The options differ between layouts only in the numeric values, the two title strings
 			// and the field set to "+" in the non-desktop layouts. Everything else is shared by
 			// all five layouts.
-			Window.WindowOptions e = new Window.WindowOptions() {BLN = true, BLK = Window.WindowPlacement.Default, BLL = 30f, BLM = 450f, BLl = 640f, BLk = 0f, BLs = null, BLr = "Back", BLT = null, BLS = "MWIN_TEXBUT_DEFAULT", BLR = null, BLQ = "Main", BLP = "MWIN_TEXBUT_DEFAULT", BLO = true, BLn = false, BLt = "Recommend_Title", BLo = "Recommend the Game", BLm = Window.DragMode.None, BLp = "MWIN_TEXBUT_DEFAULT", BLU = "Common_ButtonGoBack", BLu = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 30f, Height = 450f, Width = 640f, X = 0f, ExtraButtonText = null, HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.Desktop);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -300,7 +300,7 @@ namespace DeckGenerator
 		public Window CreatePhonePortraitWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {BLN = true, BLK = Window.WindowPlacement.Default, BLL = 50f, BLM = 430f, BLl = 640f, BLk = 0f, BLs = "+", BLr = "Back", BLT = null, BLS = "MWIN_TEXBUT_DEFAULT", BLR = null, BLQ = "Main", BLP = "MWIN_TEXBUT_DEFAULT", BLO = true, BLn = false, BLt = "Recommend_TitleShort", BLo = "Recommend", BLm = Window.DragMode.None, BLp = "MWIN_TEXBUT_DEFAULT", BLU = "Common_ButtonGoBack", BLu = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 50f, Height = 430f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_TitleShort", IconName = "Recommend", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.PhonePortrait);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -398,7 +398,7 @@ namespace DeckGenerator
 		public Window CreatePhoneLandscapeWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {BLN = true, BLK = Window.WindowPlacement.Default, BLL = 55f, BLM = 425f, BLl = 640f, BLk = 0f, BLs = "+", BLr = "Back", BLT = null, BLS = "MWIN_TEXBUT_DEFAULT", BLR = null, BLQ = "Main", BLP = "MWIN_TEXBUT_DEFAULT", BLO = true, BLn = false, BLt = "Recommend_Title", BLo = "Recommend the Game", BLm = Window.DragMode.None, BLp = "MWIN_TEXBUT_DEFAULT", BLU = "Common_ButtonGoBack", BLu = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 55f, Height = 425f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.PhoneLandscape);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -500,7 +500,7 @@ namespace DeckGenerator
 		public Window CreateTabletPortraitWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {BLN = true, BLK = Window.WindowPlacement.Default, BLL = 35f, BLM = 445f, BLl = 640f, BLk = 0f, BLs = "+", BLr = "Back", BLT = null, BLS = "MWIN_TEXBUT_DEFAULT", BLR = null, BLQ = "Main", BLP = "MWIN_TEXBUT_DEFAULT", BLO = true, BLn = false, BLt = "Recommend_Title", BLo = "Recommend the Game", BLm = Window.DragMode.None, BLp = "MWIN_TEXBUT_DEFAULT", BLU = "Common_ButtonGoBack", BLu = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 35f, Height = 445f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.TabletPortrait);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -600,7 +600,7 @@ namespace DeckGenerator
 		public Window CreateTabletLandscapeWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {BLN = true, BLK = Window.WindowPlacement.Default, BLL = 40f, BLM = 440f, BLl = 640f, BLk = 0f, BLs = "+", BLr = "Back", BLT = null, BLS = "MWIN_TEXBUT_DEFAULT", BLR = null, BLQ = "Main", BLP = "MWIN_TEXBUT_DEFAULT", BLO = true, BLn = false, BLt = "Recommend_Title", BLo = "Recommend the Game", BLm = Window.DragMode.None, BLp = "MWIN_TEXBUT_DEFAULT", BLU = "Common_ButtonGoBack", BLu = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 40f, Height = 440f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.TabletLandscape);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)

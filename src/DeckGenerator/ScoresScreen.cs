@@ -268,7 +268,7 @@ namespace DeckGenerator {
 			// MainWindow is cleared first, so a failed AddWindow leaves it null rather than
 			// pointing at a window from an earlier call.
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, Left = 0F, Top = 0F, Width = 640F, Height = 480F, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, Texture = "MWIN_TEXBUT_NONE", HideButtonTexture = null, ExtraButtonTexture = null, TitleTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideButtonText = null, ExtraButtonText = null, TitleKey = null, HideButtonKey = null, ExtraButtonKey = null };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 0F, Width = 640F, Height = 480F, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, ExtraButtonText = null, TitleToken = null, HideButtonToken = null, ExtraButtonToken = null };
 			d.SetLayout( AppGame.Layout.Desktop );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -546,7 +546,7 @@ namespace DeckGenerator {
 			// MainWindow is cleared first so a failed AddWindow does not leave an earlier window
 			// in place.
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, Left = 0F, Top = 50F, Width = 640F, Height = 430F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, Texture = "MWIN_TEXBUT_DEFAULT", HideButtonTexture = "MWIN_TEXBUT_DEFAULT", ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonKey = "Common_ButtonGoBack", ExtraButtonKey = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 50F, Width = 640F, Height = 430F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.PhonePortrait );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -822,7 +822,7 @@ namespace DeckGenerator {
 		public Window BuildPhoneLandscapeWindow( WindowGroup d )
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, Left = 0F, Top = 55F, Width = 640F, Height = 425F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, Texture = "MWIN_TEXBUT_DEFAULT", HideButtonTexture = "MWIN_TEXBUT_DEFAULT", ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonKey = "Common_ButtonGoBack", ExtraButtonKey = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 55F, Width = 640F, Height = 425F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.PhoneLandscape );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -1079,7 +1079,7 @@ namespace DeckGenerator {
 		public Window BuildTabletPortraitWindow( WindowGroup d )
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, Left = 0F, Top = 35F, Width = 640F, Height = 445F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, Texture = "MWIN_TEXBUT_DEFAULT", HideButtonTexture = "MWIN_TEXBUT_DEFAULT", ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonKey = "Common_ButtonGoBack", ExtraButtonKey = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 35F, Width = 640F, Height = 445F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.TabletPortrait );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -1348,7 +1348,7 @@ namespace DeckGenerator {
 		public Window BuildTabletLandscapeWindow( WindowGroup d )
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, Left = 0F, Top = 40F, Width = 640F, Height = 440F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, Texture = "MWIN_TEXBUT_DEFAULT", HideButtonTexture = "MWIN_TEXBUT_DEFAULT", ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonKey = "Common_ButtonGoBack", ExtraButtonKey = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 40F, Width = 640F, Height = 440F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.TabletLandscape );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {

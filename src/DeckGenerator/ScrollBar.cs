@@ -61,8 +61,8 @@ namespace DeckGenerator
 
         public void SetTicksVisible(bool visible)
         {
-            this.ShowTopButton = visible;
-            this.ShowBottomButton = visible;
+            this.HasLeftArrow = visible;
+            this.HasRightArrow = visible;
         }
 
         public void SetRange(int minimum, int maximum, int clickStep = 0, int wheelStep = 0)
@@ -106,7 +106,7 @@ namespace DeckGenerator
             this.pageStep = clickStep;
             scrollStep = wheelStep;
 
-            this.IsDirty = true;
+            this.initialized = true;
         }
 
         /// <summary>
@@ -287,12 +287,12 @@ namespace DeckGenerator
             if (force == false && currentValue == value)
             {
                 UpdateText();
-                if (notify && CanNotify(false))
+                if (notify && IsBusy(false))
                 {
-                    Control.ControlEvent controlEvent = CreateEvent();
+                    Control.ControlEvent controlEvent = CreateEventArgs();
                     controlEvent.FromDrag = fromDrag;
                     controlEvent.Value = value;
-                    this.SendEvent(controlEvent);
+                    this.Activate(controlEvent);
                 }
                 return;
             }
@@ -347,12 +347,12 @@ namespace DeckGenerator
                     }
                 }
             }
-            if (notify && CanNotify(false))
+            if (notify && IsBusy(false))
             {
-                Control.ControlEvent controlEvent = CreateEvent();
+                Control.ControlEvent controlEvent = CreateEventArgs();
                 controlEvent.FromDrag = fromDrag;
                 controlEvent.Value = value;
-                SendEvent(controlEvent);
+                Activate(controlEvent);
             }
             else if (!this.IsTracking())
             {
@@ -526,19 +526,19 @@ namespace DeckGenerator
             return currentValue;
         }
 
-        internal override void Render()
+        internal override void Draw()
         {
-            if (!BeginRender())
+            if (!CanBeClicked())
             {
                 return;
             }
-            RenderContent();
-            EndRender();
+            DrawFrame();
+            RefreshBounds();
         }
 
-        internal override void RenderContent()
+        internal override void DrawFrame()
         {
-            ButtonState2 state = GetButtonState();
+            ButtonState2 state = ResolveState();
 
             base.DrawOutline(state); // Draw outline only.
             this.DrawBar(state);
@@ -547,31 +547,31 @@ namespace DeckGenerator
 
         private void DrawBar(ButtonState2 state)
         {
-            WindowLayout layout = GetLayout();
+            WindowLayout layout = GetTextMetrics();
 
-            float width = layout.ScrollBarWidth * Manager.Desktop.Scale;
+            float width = layout.ScrollBarWidth * Host.Desktop.Scale;
             float thumbY = GetThumbPosition();
             // The bar is centred horizontally within the control bounds.
             float x = Bounds.X + Bounds.W / 2f - width / 2f;
 
             ColourRGBA? tint = null;
-            if (UseTint)
+            if (HasBackground)
             {
                 tint = new Engine.ColourRGBA?(this.Tint);
             }
-            if (ShowTopButton)
+            if (HasLeftArrow)
             {
-                this.Manager.Textures.DrawButtonAt(this.Manager.Textures.GetStandardButtonIndex(StandardButton.StandardButton5), state, x, this.Bounds.Y + layout.ArrowMargin, width, layout.ArrowHeight, tint);
+                this.Host.Textures.DrawButtonAt(this.Host.Textures.GetStandardButtonIndex(StandardButton.StandardButton5), state, x, this.Bounds.Y + layout.ArrowMargin, width, layout.ArrowHeight, tint);
             }
-            if (ShowBottomButton)
+            if (HasRightArrow)
             {
-                this.Manager.Textures.DrawButtonAt(this.Manager.Textures.GetStandardButtonIndex(StandardButton.StandardButton6), state, x, this.Bounds.Y + this.Bounds.H - layout.ArrowHeight - layout.ArrowMargin, width, layout.ArrowHeight, tint);
+                this.Host.Textures.DrawButtonAt(this.Host.Textures.GetStandardButtonIndex(StandardButton.StandardButton6), state, x, this.Bounds.Y + this.Bounds.H - layout.ArrowHeight - layout.ArrowMargin, width, layout.ArrowHeight, tint);
             }
             // The thumb is always drawn in the Normal state whatever the pointer state is, and it
             // is drawn last so it sits on top.
-            this.Manager.Textures.DrawButtonAt(Manager.Textures.GetStandardButtonIndex(StandardButton.StandardButton11), ButtonState2.Normal, x, thumbY, width, layout.ThumbHeight, tint);
+            this.Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(StandardButton.StandardButton11), ButtonState2.Normal, x, thumbY, width, layout.ThumbHeight, tint);
         }
-        internal override bool OnPointerEvent(sbyte button, bool pressed, byte clickCount, bool handled)
+        internal override bool HandleAction(sbyte button, bool pressed, byte clickCount, bool handled)
         {
             this.IsPressed = false;
             if (!base.OnPointerEvent(button, pressed, clickCount))
@@ -583,7 +583,7 @@ namespace DeckGenerator
             if (button != 0 || pressed == false) // Mouse up ends drag.
             {
                 bool wasDragging = false;
-                if (this.DragMode != 0) // Was dragging.
+                if (this.DragState != 0) // Was dragging.
                 {
                     wasDragging = true;
                 }
@@ -592,19 +592,19 @@ namespace DeckGenerator
             }
 
             this.IsPressed = true;
-            float mouseY = this.Manager.MouseLocal.Y;
+            float mouseY = this.Host.MouseLocal.Y;
             float top = this.Bounds.Y;
             if (mouseY < top || mouseY >= top + this.Bounds.H)
             {
                 return false;
             }
-            WindowLayout layout = this.GetLayout();
-            if (this.ShowTopButton && mouseY > top + layout.ArrowMargin && mouseY < top + layout.ArrowMargin + layout.ArrowHeight)
+            WindowLayout layout = this.GetTextMetrics();
+            if (this.HasLeftArrow && mouseY > top + layout.ArrowMargin && mouseY < top + layout.ArrowMargin + layout.ArrowHeight)
             {
                 this.StepByButton(0);
                 return true;
             }
-            if (this.ShowBottomButton && mouseY > top + this.Bounds.H - (layout.ArrowMargin + layout.ArrowHeight) && mouseY < top + this.Bounds.H - layout.ArrowMargin)
+            if (this.HasRightArrow && mouseY > top + this.Bounds.H - (layout.ArrowMargin + layout.ArrowHeight) && mouseY < top + this.Bounds.H - layout.ArrowMargin)
             {
                 this.StepByButton(1);
                 return true;
@@ -615,7 +615,7 @@ namespace DeckGenerator
                 // The grab offset is stored relative to the thumb centre, so the thumb doesn't
                 // jump when the drag begins.
                 this.DragOffset = mouseY - thumbY - layout.ThumbHeight / 2f;
-                DragMode = 1;
+                DragState = 1;
                 return true;
             }
             double clickedValue = this.PositionToValue(mouseY);
@@ -634,10 +634,10 @@ namespace DeckGenerator
             return true;
         }
 
-        internal override void OnPointerReleased()
+        internal override void CancelPress()
         {
             this.CommitPendingChange();
-            base.OnPointerReleased();
+            base.CancelPress();
         }
 
         private bool StepByButton(int button)
@@ -649,28 +649,28 @@ namespace DeckGenerator
             return this.StepValue(1);
         }
 
-        internal override bool OnDragMove()
+        internal override bool TryMoveFocus()
         {
-            if (!CanDrag())
+            if (!IsActive())
             {
                 return false;
             }
-            if (DragMode == 0) // Not dragging.
+            if (DragState == 0) // Not dragging.
             {
                 return false;
             }
-            float mouseY = Manager.MouseLocal.Y;
+            float mouseY = Host.MouseLocal.Y;
             mouseY -= DragOffset;
             double newValue = this.PositionToValue(mouseY);
             this.SetValue(newValue, true, false, true);
             // Manager.Reset is called after every drag move, following the value update.
-            Manager.Reset();
+            Host.Reset();
             return true;
         }
 
-        internal override bool OnWheel(float delta)
+        internal override bool HandleScroll(float delta)
         {
-            if (!CanScroll())
+            if (!IsFullyActive())
             {
                 return false;
             }
@@ -694,18 +694,18 @@ namespace DeckGenerator
             // A redraw is requested only when the steps actually changed the value.
             if (this.currentValue != previousValue)
             {
-                this.Manager.Redraw(RedrawMode.Refresh);
+                this.Host.Redraw(RedrawMode.Refresh);
             }
             return true;
         }
 
-        internal override bool IsDragging()
+        internal override bool CanActivate2()
         {
-            if (!CanInteract())
+            if (!IsInteractive())
             {
                 return false;
             }
-            return DragMode != 0; // Dragging.
+            return DragState != 0; // Dragging.
         }
 
         internal void CommitPendingChange()
@@ -717,12 +717,12 @@ namespace DeckGenerator
             // The flag is cleared before SetValue so that the re-entrant call can't commit twice.
             this.changePending = false;
 
-            this.DragMode = 0;
+            this.DragState = 0;
             this.IsPressed = false;
             this.SetValue(this.GetValue(), false, false, true);
         }
 
-        internal override bool OnKeyDown(VirtualKey key)
+        internal override bool HandleKeyInput(VirtualKey key)
         {
             if (!this.HasKeyFocus())
             {
@@ -763,7 +763,7 @@ namespace DeckGenerator
             return base.CompleteKey(key, true);
         }
 
-        internal override bool OnInputEvent(InputEvent inputEvent)
+        internal override bool HandleInput(InputEvent inputEvent)
         {
             InputKind kind = inputEvent.Kind;
             switch (kind)
@@ -900,18 +900,18 @@ namespace DeckGenerator
             return true;
         }
 
-        internal override void OnFocusLost()
+        internal override void Release()
         {
             CommitPendingChange();
-            base.OnFocusLost();
+            base.Release();
         }
 
         private float GetThumbPosition()
         {
             float top = this.Bounds.Y;
-            WindowLayout layout = GetLayout();
+            WindowLayout layout = GetTextMetrics();
             double offset;
-            if (ShowTopButton)
+            if (HasLeftArrow)
             {
                 offset = currentValue - minimumValue;
                 // This is the usable track length: the height minus the thumb, both track margins
@@ -928,7 +928,7 @@ namespace DeckGenerator
             }
 
             float start;
-            if (ShowTopButton)
+            if (HasLeftArrow)
             {
                 start = top + layout.TrackMargin + layout.ArrowHeight;
             }
@@ -956,10 +956,10 @@ namespace DeckGenerator
         private double ComputeValueAtPosition(float position)
         {
             float top = this.Bounds.Y;
-            WindowLayout layout = GetLayout();
+            WindowLayout layout = GetTextMetrics();
             double value, trackLength;
 
-            if (ShowTopButton)
+            if (HasLeftArrow)
             {
                 // The value is taken at the thumb centre, which is why half the thumb height is
                 // subtracted. With a track from 0 to 100, a range of 0 to 100 and a thumb of 20, a

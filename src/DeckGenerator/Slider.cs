@@ -104,8 +104,8 @@ namespace DeckGenerator
 
         public void SetShowEnds(bool show)
         {
-            ShowHighEnd = show;
-            ShowLowEnd = show;
+            HasRightArrow = show;
+            HasLeftArrow = show;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace DeckGenerator
             pageStep = page;
             lineStep = line;
             integerRange = false;
-            Dirty = true;
+            initialized = true;
         }
 
         /// <summary>
@@ -169,9 +169,9 @@ namespace DeckGenerator
         {
             // The caption prefix length is recorded even when show is false, so a later display
             // call keeps it.
-            if (withCaption && HasCaption(0))
+            if (withCaption && HasText(0))
             {
-                captionLength = LocalizedTextExtensions.GetKeyLength(Captions[0]);
+                captionLength = LocalizedTextExtensions.GetKeyLength(Frames[0]);
             }
             else
             {
@@ -203,9 +203,9 @@ namespace DeckGenerator
 
         public void SetIntegerDisplay(bool show, bool withCaption, bool bracket = true)
         {
-            if (withCaption && HasCaption(0))
+            if (withCaption && HasText(0))
             {
-                captionLength = LocalizedTextExtensions.GetKeyLength(Captions[0]);
+                captionLength = LocalizedTextExtensions.GetKeyLength(Frames[0]);
             }
             else
             {
@@ -237,9 +237,9 @@ namespace DeckGenerator
             string text = "";
             // If the caption has become shorter than captionLength, the prefix is dropped and only
             // the value is shown.
-            if (HasCaption(0) && Captions[0].GetText().Length >= captionLength)
+            if (HasText(0) && Frames[0].GetText().Length >= captionLength)
             {
-                text = Captions[0].GetText().Substring(0, captionLength);
+                text = Frames[0].GetText().Substring(0, captionLength);
             }
             // Cuts off a previously appended " [value]" so that repeated updates do not stack
             // brackets. This needs a prefix long enough to include the old bracket.
@@ -335,7 +335,7 @@ namespace DeckGenerator
         {
             if (Kind != ControlKind.Scrollbar)
             {
-                Log2.Error("Not a scrollbar: " + Name);
+                Log2.Error("Not a scrollbar: " + Label);
                 return;
             }
             // Clamping happens before snapping, so a snapped value can land just outside the
@@ -353,19 +353,19 @@ namespace DeckGenerator
             if (!force && currentValue == newValue)
             {
                 UpdateText();
-                if (raise && CanRaiseEvent(false))
+                if (raise && IsBusy(false))
                 {
-                    ControlEvent evt = CreateEvent();
+                    ControlEvent evt = CreateEventArgs();
                     evt.FromDrag = fromDrag;
                     evt.Value = newValue;
-                    SendEvent(evt);
+                    Activate(evt);
                 }
                 return;
             }
             newValue = Snap(newValue);
             currentValue = newValue;
             UpdateText();
-            switch (Source.Kind)
+            switch (Binding.Kind)
             {
                 case SourceKind.SByte:
                 {
@@ -373,9 +373,9 @@ namespace DeckGenerator
                     // even though sbyte can hold it.
                     int b = MathUtil.Round(newValue);
                     b = MathUtil.Clamp(b, -127, 127);
-                    if (Source.SByteValue != null)
+                    if (Binding.SByteValue != null)
                     {
-                        Source.SByteValue.SetValue((sbyte)b);
+                        Binding.SByteValue.SetValue((sbyte)b);
                     }
                     break;
                 }
@@ -383,45 +383,45 @@ namespace DeckGenerator
                 {
                     int b = MathUtil.Round(newValue);
                     b = MathUtil.Clamp(b, 0, 255);
-                    if (Source.ByteValue != null)
+                    if (Binding.ByteValue != null)
                     {
-                        Source.ByteValue.SetValue((byte)b);
+                        Binding.ByteValue.SetValue((byte)b);
                     }
                     break;
                 }
                 case SourceKind.Int:
-                    if (Source.IntValue != null)
+                    if (Binding.IntValue != null)
                     {
-                        Source.IntValue.SetValue(MathUtil.Round(newValue));
+                        Binding.IntValue.SetValue(MathUtil.Round(newValue));
                     }
                     break;
                 case SourceKind.Float:
-                    if (Source.FloatValue != null)
+                    if (Binding.FloatValue != null)
                     {
                         // A positive FloatScale undoes the multiplication done in Bind and
                         // SyncFromSource. For example, with scale 100 a slider value of 50 stores
                         // 0.5.
-                        if (Source.FloatScale > 0f)
+                        if (Binding.FloatScale > 0f)
                         {
-                            Source.FloatValue.SetValue((float)newValue / Source.FloatScale);
+                            Binding.FloatValue.SetValue((float)newValue / Binding.FloatScale);
                         }
                         else
                         {
-                            Source.FloatValue.SetValue((float)newValue);
+                            Binding.FloatValue.SetValue((float)newValue);
                         }
                     }
                     break;
             }
             // releasePending is only reached when an event was raised or a handler exists. Without
             // either, a drag leaves nothing for EndDrag to send again.
-            if (raise && CanRaiseEvent(false))
+            if (raise && IsBusy(false))
             {
-                ControlEvent evt = CreateEvent();
+                ControlEvent evt = CreateEventArgs();
                 evt.FromDrag = fromDrag;
                 evt.Value = newValue;
-                SendEvent(evt);
+                Activate(evt);
             }
-            else if (!HasHandler())
+            else if (!IsBusy())
             {
                 return;
             }
@@ -497,7 +497,7 @@ namespace DeckGenerator
             valueChanged = null;
         }
 
-        internal override void RaiseChanged()
+        internal override void RaiseOnClick()
         {
             if (valueChanged != null)
             {
@@ -548,7 +548,7 @@ namespace DeckGenerator
             {
                 return;
             }
-            if (!BindSource(holder))
+            if (!BindSByte(holder))
             {
                 return;
             }
@@ -561,7 +561,7 @@ namespace DeckGenerator
             {
                 return;
             }
-            if (!BindSource(holder))
+            if (!BindByte(holder))
             {
                 return;
             }
@@ -574,13 +574,13 @@ namespace DeckGenerator
             {
                 return;
             }
-            if (!BindSource(holder, scale))
+            if (!BindInt(holder, scale))
             {
                 return;
             }
             // The holder value is multiplied by IntScale taken from Source, which BindSource has
             // just set from scale.
-            SetValue(holder.GetValue() * Source.IntScale, raise);
+            SetValue(holder.GetValue() * Binding.IntScale, raise);
         }
 
         /// <summary>
@@ -589,7 +589,7 @@ namespace DeckGenerator
         /// </summary>
         public void Bind(FloatHolder holder, float scale, bool raise)
         {
-            if (!BindSource(holder, scale))
+            if (!BindFloat(holder, scale))
             {
                 return;
             }
@@ -601,7 +601,7 @@ namespace DeckGenerator
             {
                 return;
             }
-            SetValue(holder.GetValue() * Source.FloatScale, raise);
+            SetValue(holder.GetValue() * Binding.FloatScale, raise);
         }
 
         /// <summary>
@@ -614,24 +614,24 @@ namespace DeckGenerator
             {
                 return;
             }
-            switch (Source.Kind)
+            switch (Binding.Kind)
             {
                 case SourceKind.SByte:
-                    SetValue((int)Source.SByteValue.GetValue(), raise);
+                    SetValue((int)Binding.SByteValue.GetValue(), raise);
                     break;
                 case SourceKind.Byte:
-                    SetValue((int)Source.ByteValue.GetValue(), raise);
+                    SetValue((int)Binding.ByteValue.GetValue(), raise);
                     break;
                 case SourceKind.Int:
-                    SetValue(Source.IntValue.GetValue() * Source.IntScale, raise);
+                    SetValue(Binding.IntValue.GetValue() * Binding.IntScale, raise);
                     break;
                 case SourceKind.Float:
                     // The product is cast to float before SetValue, so a double-precision holder
                     // product loses precision here.
-                    SetValue((float)(Source.FloatValue.GetValue() * Source.FloatScale), raise);
+                    SetValue((float)(Binding.FloatValue.GetValue() * Binding.FloatScale), raise);
                     break;
                 default:
-                    Log2.Error("Type not implemented: " + Source.Kind.ToString());
+                    Log2.Error("Type not implemented: " + Binding.Kind.ToString());
                     break;
             }
         }
@@ -703,22 +703,22 @@ namespace DeckGenerator
             return (byte)num;
         }
 
-        internal override void Render()
+        internal override void Draw()
         {
-            if (!IsVisible())
+            if (!CanBeClicked())
             {
                 return;
             }
-            Draw();
-            FinishRender();
+            DrawFrame();
+            RefreshBounds();
         }
 
-        internal override void Draw()
+        internal override void DrawFrame()
         {
-            TextureButtonManager.ButtonState2 state = GetState();
+            TextureButtonManager.ButtonState2 state = ResolveState();
             base.DrawBackground(state);
             DrawTrack(state);
-            DrawForeground(state);
+            RenderState(state);
         }
 
         /// <summary>
@@ -727,41 +727,41 @@ namespace DeckGenerator
         /// </summary>
         private void DrawTrack(TextureButtonManager.ButtonState2 stylePiece)
         {
-            MessageWindowManager.WindowLayout styleSheet = GetLayout();
-            float num = styleSheet.EndHeight * HeightScale();
+            MessageWindowManager.WindowLayout styleSheet = GetTextMetrics();
+            float num = styleSheet.EndHeight * GetParentScaleY();
             float thumbOffsetLeft = GetThumbLeft();
             float num2 = Bounds.Y + Bounds.H / 2f - num / 2f;
             ColourRGBA? value = null;
-            if (IsTinted)
+            if (HasBackground)
             {
                 value = Tint;
             }
-            if (ShowLowEnd)
+            if (HasLeftArrow)
             {
-                Manager.Textures.DrawButtonAt(Manager.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton5), stylePiece, Bounds.X + styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
+                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton5), stylePiece, Bounds.X + styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
             }
-            if (ShowHighEnd)
+            if (HasRightArrow)
             {
-                Manager.Textures.DrawButtonAt(Manager.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton6), stylePiece, Bounds.X + Bounds.W - styleSheet.EndWidth - styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
+                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton6), stylePiece, Bounds.X + Bounds.W - styleSheet.EndWidth - styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
             }
-            Manager.Textures.DrawButtonAt(Manager.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton9), TextureButtonManager.ButtonState2.Normal, thumbOffsetLeft, num2, styleSheet.ThumbWidth * WidthScale(), num, value);
+            Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton9), TextureButtonManager.ButtonState2.Normal, thumbOffsetLeft, num2, styleSheet.ThumbWidth * GetParentScaleX(), num, value);
         }
 
         /// <summary>
         /// Order of tests: outside the bounds, then the low arrow, the high arrow, the thumb, and
         /// finally a track click that pages toward the pointer.
         /// </summary>
-        internal override bool OnMouseDown(sbyte button, bool pressed, byte clicks, bool handled)
+        internal override bool HandleAction(sbyte button, bool pressed, byte clicks, bool handled)
         {
-            IsCapturing = false;
-            if (!AcceptMouseDown(button, pressed, clicks))
+            IsFocusable2 = false;
+            if (!CanHandle(button, pressed, clicks))
             {
                 return false;
             }
             if (button == 0 && pressed)
             {
-                IsCapturing = true;
-                float x = Manager.MouseLocal.X;
+                IsFocusable2 = true;
+                float x = Host.MouseLocal.X;
                 float x2 = Bounds.X;
                 if (x < x2 || x >= x2 + Bounds.W)
                 {
@@ -769,19 +769,19 @@ namespace DeckGenerator
                     // bounds and false is returned.
                     return false;
                 }
-                MessageWindowManager.WindowLayout layout = GetLayout();
-                if (ShowLowEnd && x > x2 + layout.EndMargin && x < x2 + layout.EndMargin + layout.EndWidth)
+                MessageWindowManager.WindowLayout layout = GetTextMetrics();
+                if (HasLeftArrow && x > x2 + layout.EndMargin && x < x2 + layout.EndMargin + layout.EndWidth)
                 {
                     StepDirection(0);
                     return true;
                 }
-                if (ShowHighEnd && x > x2 + Bounds.W - layout.EndMargin - layout.EndWidth && x < x2 + Bounds.W - layout.EndMargin)
+                if (HasRightArrow && x > x2 + Bounds.W - layout.EndMargin - layout.EndWidth && x < x2 + Bounds.W - layout.EndMargin)
                 {
                     StepDirection(1);
                     return true;
                 }
                 float num = GetThumbLeft();
-                float num2 = layout.ThumbWidth * WidthScale();
+                float num2 = layout.ThumbWidth * GetParentScaleX();
                 if (x >= num && x < num + num2)
                 {
                     // The offset is measured from the thumb centre, because PositionToValue
@@ -819,10 +819,10 @@ namespace DeckGenerator
             return result;
         }
 
-        internal override void OnMouseUp()
+        internal override void CancelPress()
         {
             EndDrag();
-            base.OnMouseUp();
+            base.CancelPress();
         }
 
         private void StepDirection(int direction)
@@ -837,9 +837,9 @@ namespace DeckGenerator
             }
         }
 
-        internal override bool OnDrag()
+        internal override bool TryMoveFocus()
         {
-            if (!CanDrag())
+            if (!IsActive())
             {
                 return false;
             }
@@ -847,7 +847,7 @@ namespace DeckGenerator
             {
                 return false;
             }
-            float x = Manager.MouseLocal.X;
+            float x = Host.MouseLocal.X;
             x -= DragOffset;
             double num = PositionToValue(x);
             SetValueInternal(num, true, false, true);
@@ -858,9 +858,9 @@ namespace DeckGenerator
         /// The loops run ceil(|delta|) steps. For example, a delta of 1.5 steps twice and 0.2 steps
         /// once.
         /// </summary>
-        internal override bool OnWheel(float delta)
+        internal override bool HandleScroll(float delta)
         {
-            if (!CanScroll())
+            if (!IsFullyActive())
             {
                 return false;
             }
@@ -881,14 +881,14 @@ namespace DeckGenerator
             }
             if (currentValue != previous)
             {
-                Manager.RequestRedraw(MessageWindowManager.RedrawMode.Refresh);
+                Host.RequestRedraw(MessageWindowManager.RedrawMode.Refresh);
             }
             return true;
         }
 
-        internal override bool IsDragging()
+        internal override bool CanActivate2()
         {
-            if (!IsEnabled())
+            if (!IsInteractive())
             {
                 return false;
             }
@@ -898,7 +898,7 @@ namespace DeckGenerator
         private void EndDrag()
         {
             DragState = 0;
-            IsCapturing = false;
+            IsFocusable2 = false;
             if (releasePending)
             {
                 releasePending = false;
@@ -908,9 +908,9 @@ namespace DeckGenerator
             }
         }
 
-        internal override bool OnKeyAction(VirtualKey key)
+        internal override bool HandleKeyInput(VirtualKey key)
         {
-            if (!AcceptsKeys())
+            if (!IsReady2())
             {
                 return false;
             }
@@ -941,13 +941,13 @@ namespace DeckGenerator
                     break;
                 default:
                     keyboardActive = false;
-                    return FinishKeyAction(key, false);
+                    return FilterKey(key, false);
             }
             keyboardActive = true;
-            return FinishKeyAction(key, true);
+            return FilterKey(key, true);
         }
 
-        internal override bool OnInputAction(MessageWindowManager.InputEvent input)
+        internal override bool HandleInput(MessageWindowManager.InputEvent input)
         {
             switch (input.Kind)
             {
@@ -967,7 +967,7 @@ namespace DeckGenerator
             return false;
         }
 
-        internal override bool OnAxis(float x, float y)
+        internal override bool HandleAxis(float x, float y)
         {
             if (x == 0)
             {
@@ -975,7 +975,7 @@ namespace DeckGenerator
             }
             // The amount is a fraction of the whole range scaled by frame time. At 60 frames per
             // second, with dt = 1/60 and x = 0.5, the value moves half the range in one frame.
-            AdjustByFraction(x * 60 * Clock.DeltaSeconds, true);
+            AdjustByFraction(x * 60 * Host2.FixedStepSeconds, true);
             return true;
         }
 
@@ -1060,10 +1060,10 @@ namespace DeckGenerator
             SetValueInternal(num, false, false, true);
         }
 
-        internal override void OnCaptureLost()
+        internal override void Release()
         {
             EndDrag();
-            base.OnCaptureLost();
+            base.Release();
         }
 
         /// <summary>
@@ -1073,8 +1073,8 @@ namespace DeckGenerator
         private float GetThumbLeft()
         {
             float x = Bounds.X;
-            MessageWindowManager.WindowLayout layout = GetLayout();
-            float num = layout.ThumbWidth * WidthScale();
+            MessageWindowManager.WindowLayout layout = GetTextMetrics();
+            float num = layout.ThumbWidth * GetParentScaleX();
             double num2;
             if (useCurve && maximum > minimum)
             {
@@ -1100,7 +1100,7 @@ namespace DeckGenerator
             {
                 num2 = currentValue - minimum;
             }
-            if (ShowLowEnd)
+            if (HasLeftArrow)
             {
                 num2 *= Bounds.W - num - layout.TrackPadding * 2f - layout.EndWidth * 2f;
             }
@@ -1111,7 +1111,7 @@ namespace DeckGenerator
                 num2 *= x + Bounds.W - x - num - layout.TrackPadding * 2f;
             }
             float num5;
-            if (ShowLowEnd)
+            if (HasLeftArrow)
             {
                 num5 = x + layout.TrackPadding + layout.EndWidth;
             }
@@ -1142,9 +1142,9 @@ namespace DeckGenerator
             double num;
             double span;
             float x = Bounds.X;
-            MessageWindowManager.WindowLayout layout = GetLayout();
-            float num2 = layout.ThumbWidth * WidthScale();
-            if (ShowLowEnd)
+            MessageWindowManager.WindowLayout layout = GetTextMetrics();
+            float num2 = layout.ThumbWidth * GetParentScaleX();
+            if (HasLeftArrow)
             {
                 num = position - num2 / 2f - (x + layout.TrackPadding + layout.EndWidth);
                 num *= maximum - minimum;
@@ -1203,17 +1203,17 @@ namespace DeckGenerator
         /// </summary>
         public bool IsMouseOverThumb()
         {
-            if (Manager == null)
+            if (Host == null)
             {
                 return false;
             }
-            if (Manager.MouseLocal.Y < Bounds.Y || Manager.MouseLocal.Y >= Bounds.Y + Bounds.H)
+            if (Host.MouseLocal.Y < Bounds.Y || Host.MouseLocal.Y >= Bounds.Y + Bounds.H)
             {
                 return false;
             }
-            MessageWindowManager.WindowLayout layout = GetLayout();
+            MessageWindowManager.WindowLayout layout = GetTextMetrics();
             float num = GetThumbLeft();
-            if (Manager.MouseLocal.X < num || Manager.MouseLocal.X >= num + layout.ThumbWidth * WidthScale())
+            if (Host.MouseLocal.X < num || Host.MouseLocal.X >= num + layout.ThumbWidth * GetParentScaleX())
             {
                 return false;
             }

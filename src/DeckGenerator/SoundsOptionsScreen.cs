@@ -180,23 +180,23 @@ namespace DeckGenerator
 				D.Height = 480f;				// Win Height				
 				D.DragMode = Window.DragMode.None;				// Type
 				D.HasTitleBar = false;
+				D.HasExtraButton = false;
 				D.HasHideButton = false;
-				D.HasBackButton = false;
 
 				D.BackgroundTexture = "MWIN_TEXBUT_NONE";
-				D.Icon = null;
-				D.BackIcon = null;
-				D.HideIcon = null;
-				D.TitleKey = null;
-				D.ExtraTextKey = null;
+				D.ExtraTexture = null;
+				D.HideButtonText = null;
+				D.Colour = null;
+				D.TitleToken = null;
+				D.ExtraButtonToken = null;
 
-				D.TitleTexture = "MWIN_TEXBUT_NONE";
-				D.Font = "MWIN_FONT_DEFAULT";
-				D.Title = null;
+				D.BorderTexture = "MWIN_TEXBUT_NONE";
+				D.FontName = "MWIN_FONT_DEFAULT";
+				D.IconName = null;
 
-				D.BackTexture = null;
-				D.BackText = null;
-				D.BackTextKey = null;
+				D.HideTexture = null;
+				D.ExtraButtonText = null;
+				D.HideButtonToken = null;
 			}
 
 			d.SetLayout (AppGame.Layout.Desktop);
@@ -318,23 +318,23 @@ namespace DeckGenerator
 				D.Height = 365f;				// Win Height				
 				D.DragMode = Window.DragMode.None;				// Type
 				D.HasTitleBar = true;
-				D.HasHideButton = false;
-				D.HasBackButton = true;
+				D.HasExtraButton = false;
+				D.HasHideButton = true;
 
 				D.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
-				D.Icon = null;
-				D.BackIcon = "Back";
-				D.HideIcon = null;
-				D.TitleKey = "Options_SoundsTitle";
-				D.ExtraTextKey = null;
+				D.ExtraTexture = null;
+				D.HideButtonText = "Back";
+				D.Colour = null;
+				D.TitleToken = "Options_SoundsTitle";
+				D.ExtraButtonToken = null;
 
-				D.TitleTexture = "MWIN_TEXBUT_DEFAULT";
-				D.Font = "Main";
-				D.Title = "Sounds";
+				D.BorderTexture = "MWIN_TEXBUT_DEFAULT";
+				D.FontName = "Main";
+				D.IconName = "Sounds";
 
-				D.BackTexture = "MWIN_TEXBUT_DEFAULT";
-				D.BackText = null;
-				D.BackTextKey = "Common_ButtonGoBack";
+				D.HideTexture = "MWIN_TEXBUT_DEFAULT";
+				D.ExtraButtonText = null;
+				D.HideButtonToken = "Common_ButtonGoBack";
 			}
 
 			d.SetLayout (AppGame.Layout.PhonePortrait);
@@ -442,23 +442,23 @@ namespace DeckGenerator
 				D.Height = 425f;				// Win Height				
 				D.DragMode = Window.DragMode.None;				// Type
 				D.HasTitleBar = true;
-				D.HasHideButton = false;
-				D.HasBackButton = true;
+				D.HasExtraButton = false;
+				D.HasHideButton = true;
 
 				D.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
-				D.Icon = null;
-				D.BackIcon = "Back";
-				D.HideIcon = null;
-				D.TitleKey = "Options_SoundsTitle";
-				D.ExtraTextKey = null;
+				D.ExtraTexture = null;
+				D.HideButtonText = "Back";
+				D.Colour = null;
+				D.TitleToken = "Options_SoundsTitle";
+				D.ExtraButtonToken = null;
 
-				D.TitleTexture = "MWIN_TEXBUT_DEFAULT";
-				D.Font = "Main";
-				D.Title = "Sounds";
+				D.BorderTexture = "MWIN_TEXBUT_DEFAULT";
+				D.FontName = "Main";
+				D.IconName = "Sounds";
 
-				D.BackTexture = "MWIN_TEXBUT_DEFAULT";
-				D.BackText = null;
-				D.BackTextKey = "Common_ButtonGoBack";
+				D.HideTexture = "MWIN_TEXBUT_DEFAULT";
+				D.ExtraButtonText = null;
+				D.HideButtonToken = "Common_ButtonGoBack";
 			}
 
 			d.SetLayout (AppGame.Layout.PhoneLandscape);
@@ -562,23 +562,23 @@ namespace DeckGenerator
 				D.Height = 480f;				// Win Height				
 				D.DragMode = Window.DragMode.None;				// Type
 				D.HasTitleBar = false;
+				D.HasExtraButton = false;
 				D.HasHideButton = false;
-				D.HasBackButton = false;
 
 				D.BackgroundTexture = "MWIN_TEXBUT_NONE";
-				D.Icon = null;
-				D.BackIcon = null;
-				D.HideIcon = null;
-				D.TitleKey = null;
-				D.ExtraTextKey = null;
+				D.ExtraTexture = null;
+				D.HideButtonText = null;
+				D.Colour = null;
+				D.TitleToken = null;
+				D.ExtraButtonToken = null;
 
-				D.TitleTexture = "MWIN_TEXBUT_NONE";
-				D.Font = "MWIN_FONT_DEFAULT";
-				D.Title = null;
+				D.BorderTexture = "MWIN_TEXBUT_NONE";
+				D.FontName = "MWIN_FONT_DEFAULT";
+				D.IconName = null;
 
-				D.BackTexture = null;
-				D.BackText = null;
-				D.BackTextKey = null;
+				D.HideTexture = null;
+				D.ExtraButtonText = null;
+				D.HideButtonToken = null;
 			}
 
 			d.SetLayout (AppGame.Layout.TabletPortrait);
@@ -685,23 +685,23 @@ namespace DeckGenerator
 				D.Height = 480f;				// Win Height				
 				D.DragMode = Window.DragMode.None;				// Type
 				D.HasTitleBar = false;
+				D.HasExtraButton = false;
 				D.HasHideButton = false;
-				D.HasBackButton = false;
 
 				D.BackgroundTexture = "MWIN_TEXBUT_NONE";
-				D.Icon = null;
-				D.BackIcon = null;
-				D.HideIcon = null;
-				D.TitleKey = null;
-				D.ExtraTextKey = null;
+				D.ExtraTexture = null;
+				D.HideButtonText = null;
+				D.Colour = null;
+				D.TitleToken = null;
+				D.ExtraButtonToken = null;
 
-				D.TitleTexture = "MWIN_TEXBUT_NONE";
-				D.Font = "MWIN_FONT_DEFAULT";
-				D.Title = null;
+				D.BorderTexture = "MWIN_TEXBUT_NONE";
+				D.FontName = "MWIN_FONT_DEFAULT";
+				D.IconName = null;
 
-				D.BackTexture = null;
-				D.BackText = null;
-				D.BackTextKey = null;
+				D.HideTexture = null;
+				D.ExtraButtonText = null;
+				D.HideButtonToken = null;
 			}
 			d.SetLayout (AppGame.Layout.TabletLandscape);
 

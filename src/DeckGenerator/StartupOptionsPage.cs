@@ -248,25 +248,25 @@ public class StartupOptionsPage : Core.ScreenElement
     Core.Window.WindowOptions wg = new Core.Window.WindowOptions()
     {
       Placement = global::Core.Window.WindowPlacement.Default,
-      Left = 0.0F,
-      Top = 0.0F,
+      X = 0.0F,
+      Y = 0.0F,
       Width = 640.0F,
       Height = 480.0F,
       DragMode = global::Core.Window.DragMode.None,
       HasTitleBar = false,
+      HasExtraButton = false,
       HasHideButton = false,
-      HasBackButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      Font = "MWIN_FONT_DEFAULT",
-      Title = null,
-      BackButtonText = null,
+      FontName = "MWIN_FONT_DEFAULT",
+      IconName = null,
       HideButtonText = null,
-      TitleKey = null,
-      BackButtonTexture = null,
-      HideButtonTexture = null,
-      BackButtonKey = null,
-      HideButtonKey = null
+      ExtraButtonText = null,
+      TitleToken = null,
+      HideTexture = null,
+      ExtraTexture = null,
+      HideButtonToken = null,
+      ExtraButtonToken = null
     };
     // Sets the group to Desktop explicitly, because this method is also the fallback for layouts
     // not listed.
@@ -368,25 +368,25 @@ public class StartupOptionsPage : Core.ScreenElement
     Core.Window.WindowOptions wg = new Core.Window.WindowOptions()
     {
       Placement = global::Core.Window.WindowPlacement.Default,
-      Left = 0.0F,
-      Top = 50.0F,
+      X = 0.0F,
+      Y = 50.0F,
       Width = 640.0F,
       Height = 115.0F,
       DragMode = global::Core.Window.DragMode.None,
       HasTitleBar = true,
-      HasHideButton = false,
-      HasBackButton = true,
+      HasExtraButton = false,
+      HasHideButton = true,
       BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
       BorderTexture = "MWIN_TEXBUT_DEFAULT",
-      Font = "Main",
-      Title = "Startup Options",
-      BackButtonText = "Back",
-      HideButtonText = null,
-      TitleKey = "Options_StartupTitle",
-      BackButtonTexture = "MWIN_TEXBUT_DEFAULT",
-      HideButtonTexture = null,
-      BackButtonKey = "Common_ButtonGoBack",
-      HideButtonKey = null
+      FontName = "Main",
+      IconName = "Startup Options",
+      HideButtonText = "Back",
+      ExtraButtonText = null,
+      TitleToken = "Options_StartupTitle",
+      HideTexture = "MWIN_TEXBUT_DEFAULT",
+      ExtraTexture = null,
+      HideButtonToken = "Common_ButtonGoBack",
+      ExtraButtonToken = null
     };
     // The group is set to the layout this window was built for.
     mwins.SetLayout(AppGame.Layout.PhonePortrait);
@@ -467,25 +467,25 @@ public class StartupOptionsPage : Core.ScreenElement
     Core.Window.WindowOptions wg = new Core.Window.WindowOptions()
     {
       Placement = global::Core.Window.WindowPlacement.Default,
-      Left = 0.0F,
-      Top = 55.0F,
+      X = 0.0F,
+      Y = 55.0F,
       Width = 640.0F,
       Height = 150.0F,
       DragMode = global::Core.Window.DragMode.None,
       HasTitleBar = true,
-      HasHideButton = false,
-      HasBackButton = true,
+      HasExtraButton = false,
+      HasHideButton = true,
       BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
       BorderTexture = "MWIN_TEXBUT_DEFAULT",
-      Font = "Main",
-      Title = "Startup Options",
-      BackButtonText = "Back",
-      HideButtonText = null,
-      TitleKey = "Options_StartupTitle",
-      BackButtonTexture = "MWIN_TEXBUT_DEFAULT",
-      HideButtonTexture = null,
-      BackButtonKey = "Common_ButtonGoBack",
-      HideButtonKey = null
+      FontName = "Main",
+      IconName = "Startup Options",
+      HideButtonText = "Back",
+      ExtraButtonText = null,
+      TitleToken = "Options_StartupTitle",
+      HideTexture = "MWIN_TEXBUT_DEFAULT",
+      ExtraTexture = null,
+      HideButtonToken = "Common_ButtonGoBack",
+      ExtraButtonToken = null
     };
     mwins.SetLayout(AppGame.Layout.PhoneLandscape);
     MainWindow = mwins.AddWindow("MainWin", wg);
@@ -561,25 +561,25 @@ public class StartupOptionsPage : Core.ScreenElement
     Core.Window.WindowOptions wg = new Core.Window.WindowOptions()
     {
       Placement = global::Core.Window.WindowPlacement.Default,
-      Left = 0.0F,
-      Top = 0.0F,
+      X = 0.0F,
+      Y = 0.0F,
       Width = 640.0F,
       Height = 480.0F,
       DragMode = global::Core.Window.DragMode.None,
       HasTitleBar = false,
+      HasExtraButton = false,
       HasHideButton = false,
-      HasBackButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      Font = "MWIN_FONT_DEFAULT",
-      Title = null,
-      BackButtonText = null,
+      FontName = "MWIN_FONT_DEFAULT",
+      IconName = null,
       HideButtonText = null,
-      TitleKey = null,
-      BackButtonTexture = null,
-      HideButtonTexture = null,
-      BackButtonKey = null,
-      HideButtonKey = null
+      ExtraButtonText = null,
+      TitleToken = null,
+      HideTexture = null,
+      ExtraTexture = null,
+      HideButtonToken = null,
+      ExtraButtonToken = null
     };
     mwins.SetLayout(AppGame.Layout.TabletPortrait);
     MainWindow = mwins.AddWindow("MainWin", wg);
@@ -667,25 +667,25 @@ public class StartupOptionsPage : Core.ScreenElement
     Core.Window.WindowOptions wg = new Core.Window.WindowOptions()
     {
       Placement = global::Core.Window.WindowPlacement.Default,
-      Left = 0.0F,
-      Top = 0.0F,
+      X = 0.0F,
+      Y = 0.0F,
       Width = 640.0F,
       Height = 480.0F,
       DragMode = global::Core.Window.DragMode.None,
       HasTitleBar = false,
+      HasExtraButton = false,
       HasHideButton = false,
-      HasBackButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      Font = "MWIN_FONT_DEFAULT",
-      Title = null,
-      BackButtonText = null,
+      FontName = "MWIN_FONT_DEFAULT",
+      IconName = null,
       HideButtonText = null,
-      TitleKey = null,
-      BackButtonTexture = null,
-      HideButtonTexture = null,
-      BackButtonKey = null,
-      HideButtonKey = null
+      ExtraButtonText = null,
+      TitleToken = null,
+      HideTexture = null,
+      ExtraTexture = null,
+      HideButtonToken = null,
+      ExtraButtonToken = null
     };
     mwins.SetLayout(AppGame.Layout.TabletLandscape);
     MainWindow = mwins.AddWindow("MainWin", wg);

@@ -337,26 +337,26 @@ namespace DeckGenerator
             // Populate startup info
             Window.WindowOptions start_info = new Window.WindowOptions
             {
-                Type = Window.WindowPlacement.Default,
+                Placement = Window.WindowPlacement.Default,
                 X = 0.0F,
                 Y = 0.0F,
-                MaxWidth = 640.0F,
-                MaxHeight = 480.0F,
+                Width = 640.0F,
+                Height = 480.0F,
                 DragMode = Window.DragMode.None,
-                MoveAble = false,
-                CanClose = false,
-                IsPopup = false,
-                BackTexture = "MWIN_TEXBUT_NONE",
-                LeftButtonTexture = null,
-                RightButtonTexture = null,
-                TitleTexture = "MWIN_TEXBUT_NONE",
-                Font = "MWIN_FONT_DEFAULT",
-                Title = null,
-                LeftButtonLabel = null,
-                RightButtonLabel = null,
-                TitleKey = null,
-                LeftButtonKey = null,
-                RightButtonKey = null
+                HasTitleBar = false,
+                HasHideButton = false,
+                HasExtraButton = false,
+                BackgroundTexture = "MWIN_TEXBUT_NONE",
+                HideTexture = null,
+                ExtraTexture = null,
+                BorderTexture = "MWIN_TEXBUT_NONE",
+                FontName = "MWIN_FONT_DEFAULT",
+                IconName = null,
+                HideButtonText = null,
+                ExtraButtonText = null,
+                TitleToken = null,
+                HideButtonToken = null,
+                ExtraButtonToken = null
             };
             
             // Set layout
@@ -741,26 +741,26 @@ namespace DeckGenerator
             // Populate startup info
             Window.WindowOptions start_info = new Window.WindowOptions
             {
-                Type = Window.WindowPlacement.Default,
+                Placement = Window.WindowPlacement.Default,
                 X = 0.0F,
                 Y = 50.0F,
-                MaxWidth = 640.0F,
-                MaxHeight = 430.0F,
+                Width = 640.0F,
+                Height = 430.0F,
                 DragMode = Window.DragMode.None,
-                MoveAble = true,
-                CanClose = true,
-                IsPopup = true,
-                BackTexture = "MWIN_TEXBUT_DEFAULT",
-                LeftButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                RightButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "%1 Statistics",
-                LeftButtonLabel = "Back",
-                RightButtonLabel = "Reset",
-                TitleKey = "Stats_GamesStatistics",
-                LeftButtonKey = "Common_ButtonGoBack",
-                RightButtonKey = "Stats_Reset"
+                HasTitleBar = true,
+                HasHideButton = true,
+                HasExtraButton = true,
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "%1 Statistics",
+                HideButtonText = "Back",
+                ExtraButtonText = "Reset",
+                TitleToken = "Stats_GamesStatistics",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Stats_Reset"
             };
             
             // Set layout
@@ -1173,26 +1173,26 @@ namespace DeckGenerator
             // Populate startup info
             Window.WindowOptions start_info = new Window.WindowOptions
             {
-                Type = Window.WindowPlacement.Default,
+                Placement = Window.WindowPlacement.Default,
                 X = 0.0F,
                 Y = 55.0F,
-                MaxWidth = 640.0F,
-                MaxHeight = 425.0F,
+                Width = 640.0F,
+                Height = 425.0F,
                 DragMode = Window.DragMode.None,
-                MoveAble = true,
-                CanClose = true,
-                IsPopup = true,
-                BackTexture = "MWIN_TEXBUT_DEFAULT",
-                LeftButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                RightButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "%1 Statistics",
-                LeftButtonLabel = "Back",
-                RightButtonLabel = "Reset",
-                TitleKey = "Stats_GamesStatistics",
-                LeftButtonKey = "Common_ButtonGoBack",
-                RightButtonKey = "Stats_Reset"
+                HasTitleBar = true,
+                HasHideButton = true,
+                HasExtraButton = true,
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "%1 Statistics",
+                HideButtonText = "Back",
+                ExtraButtonText = "Reset",
+                TitleToken = "Stats_GamesStatistics",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Stats_Reset"
             };
             
             // Set layout
@@ -1605,26 +1605,26 @@ namespace DeckGenerator
             // Populate startup info
             Window.WindowOptions start_info = new Window.WindowOptions
             {
-                Type = Window.WindowPlacement.Default,
+                Placement = Window.WindowPlacement.Default,
                 X = 0.0F,
                 Y = 35.0F,
-                MaxWidth = 640.0F,
-                MaxHeight = 445.0F,
+                Width = 640.0F,
+                Height = 445.0F,
                 DragMode = Window.DragMode.None,
-                MoveAble = true,
-                CanClose = true,
-                IsPopup = true,
-                BackTexture = "MWIN_TEXBUT_DEFAULT",
-                LeftButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                RightButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "%1 Statistics",
-                LeftButtonLabel = "Back",
-                RightButtonLabel = "Reset",
-                TitleKey = "Stats_GamesStatistics",
-                LeftButtonKey = "Common_ButtonGoBack",
-                RightButtonKey = "Stats_Reset"
+                HasTitleBar = true,
+                HasHideButton = true,
+                HasExtraButton = true,
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "%1 Statistics",
+                HideButtonText = "Back",
+                ExtraButtonText = "Reset",
+                TitleToken = "Stats_GamesStatistics",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Stats_Reset"
             };
             
             // Set layout
@@ -2036,26 +2036,26 @@ namespace DeckGenerator
             // Populate startup info
             Window.WindowOptions start_info = new Window.WindowOptions
             {
-                Type = Window.WindowPlacement.Default,
+                Placement = Window.WindowPlacement.Default,
                 X = 0.0F,
                 Y = 40.0F,
-                MaxWidth = 640.0F,
-                MaxHeight = 440.0F,
+                Width = 640.0F,
+                Height = 440.0F,
                 DragMode = Window.DragMode.None,
-                MoveAble = true,
-                CanClose = true,
-                IsPopup = true,
-                BackTexture = "MWIN_TEXBUT_DEFAULT",
-                LeftButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                RightButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "%1 Statistics",
-                LeftButtonLabel = "Back",
-                RightButtonLabel = "Reset",
-                TitleKey = "Stats_GamesStatistics",
-                LeftButtonKey = "Common_ButtonGoBack",
-                RightButtonKey = "Stats_Reset"
+                HasTitleBar = true,
+                HasHideButton = true,
+                HasExtraButton = true,
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "%1 Statistics",
+                HideButtonText = "Back",
+                ExtraButtonText = "Reset",
+                TitleToken = "Stats_GamesStatistics",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Stats_Reset"
             };
             
             // Set layout

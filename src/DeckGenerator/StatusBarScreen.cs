@@ -228,8 +228,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 457.2f, Width = 640.0f, Height = 22.8f, DragMode = Window.DragMode.None,
-				ShowTitleBar = false, ShowHideButton = false, StartHidden = false, BorderTexture = "MWIN_TEXBUT_NONE", Title = null, TitleFont = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, KeyHandler = null, MessageHandler = null,  DragHandler = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			// The group's layout is set to match the window built here, replacing what
 			// BuildStatusBar set.
@@ -374,8 +374,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 450.2f, Width = 640.0f, Height = 29.8f, DragMode = Window.DragMode.None,
-				ShowTitleBar = false, ShowHideButton = false, StartHidden = false, BorderTexture = "MWIN_TEXBUT_NONE", Title = null, TitleFont = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, KeyHandler = null, MessageHandler = null,  DragHandler = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			pv_Ud.SetLayout(AppGame.Layout.PhoneLandscape);
 			
@@ -515,8 +515,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = -4.0f, Y = 468f, Width = 648.0f, Height = 13.13f, DragMode = Window.DragMode.None,
-				ShowTitleBar = false, ShowHideButton = false, StartHidden = false, BorderTexture = "MWIN_TEXBUT_NONE", Title = null, TitleFont = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, KeyHandler = null, MessageHandler = null,  DragHandler = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			pv_Ud.SetLayout(AppGame.Layout.TabletPortrait);
 
@@ -656,8 +656,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 462.2f, Width = 640.0f, Height = 17.8f, DragMode = Window.DragMode.None,
-				ShowTitleBar = false, ShowHideButton = false, StartHidden = false, BorderTexture = "MWIN_TEXBUT_NONE", Title = null, TitleFont = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, KeyHandler = null, MessageHandler = null,  DragHandler = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			pv_Ud.SetLayout(AppGame.Layout.TabletLandscape);
 			

@@ -178,25 +178,25 @@ public class SystemOptionsPage : Core.ScreenElement
     Core.Window.WindowOptions wg = new Core.Window.WindowOptions()
     {
       Placement = global::Core.Window.WindowPlacement.Default,
-      Left = 0.0F,
-      Top = 0.0F,
+      X = 0.0F,
+      Y = 0.0F,
       Width = 640.0F,
       Height = 480.0F,
       DragMode = global::Core.Window.DragMode.None,
       HasTitleBar = false,
+      HasExtraButton = false,
       HasHideButton = false,
-      HasBackButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      Font = "MWIN_FONT_DEFAULT",
-      Title = null,
-      BackButtonText = null,
+      FontName = "MWIN_FONT_DEFAULT",
+      IconName = null,
       HideButtonText = null,
-      TitleKey = null,
-      BackButtonTexture = null,
-      HideButtonTexture = null,
-      BackButtonKey = null,
-      HideButtonKey = null
+      ExtraButtonText = null,
+      TitleToken = null,
+      HideTexture = null,
+      ExtraTexture = null,
+      HideButtonToken = null,
+      ExtraButtonToken = null
     };
     mwins.SetLayout(AppGame.Layout.Desktop);
     MainWindow = mwins.AddWindow("MainWin", wg);

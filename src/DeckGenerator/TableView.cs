@@ -198,14 +198,14 @@ namespace DeckGenerator
 				
 				scrollBar.ap( );
 
-                contentBounds.W = this.vw.W - this.horizontalPadding - this.horizontalPadding;
+                contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding;
 
 			}
 			else
 			{
 				this.scrollBar = null;
 
-                contentBounds.W = this.vw.W - this.horizontalPadding - this.horizontalPadding;
+                contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding;
 			}
 
             swipeAnimator = new SwipeAnimator( pmwin.Host );
@@ -225,7 +225,7 @@ namespace DeckGenerator
 		public override void
 			ResetState( )
 		{
-			MessageWindowManager.WindowLayout sk = BG( );
+			MessageWindowManager.WindowLayout sk = GetTextMetrics( );
 			
 			this.columns = new Column[ 0 ];
 			this.rows.Clear( );
@@ -237,11 +237,11 @@ namespace DeckGenerator
 
 			this.rowHeight = 0;
 			this.showHeading = false;
-            this.selectionEnabled = this.vU.Settings.BIE;
+            this.selectionEnabled = this.Host.Settings.BIE;
             this.selectionMode = 0;
             this.lastSelectedRow = -1;
             this.clickToSelect = true;
-            this.alternateRows = this.vU.Settings.BIf;
+            this.alternateRows = this.Host.Settings.BIf;
             this.useFullRowBounds = true;
             this.drawOuterFrame = true;
             this.horizontalPadding = 2;
@@ -257,10 +257,10 @@ namespace DeckGenerator
             this.headingSpacing = sk.BhL;
             this.rowAlpha = 0.75f;
             this.scrollPosition.A( 0 );
-            this.autoWidth = this.vU.Settings.BIe;
+            this.autoWidth = this.Host.Settings.BIe;
 
 
-            this.drawColumnDividers = this.vU.Settings.BIF;
+            this.drawColumnDividers = this.Host.Settings.BIF;
 
             this.hasHighlights = false;
 
@@ -281,7 +281,7 @@ namespace DeckGenerator
 
             this.SetCursor( -1, 0, false );
 
-            vx = Control.ControlKind.BEF;
+            Kind = Control.ControlKind.BEF;
 
             this.LayoutColumns( );
 		}
@@ -512,7 +512,7 @@ namespace DeckGenerator
 			if ( t1 < 1 )
 			{
 				Log2.Error(
-					"invalid num cols  [" + t1 + "]  (ID:  [" + this.vT + "] )"
+					"invalid num cols  [" + t1 + "]  (ID:  [" + this.Label + "] )"
 					);
 				
 				return false;
@@ -558,9 +558,9 @@ namespace DeckGenerator
             this.LayoutColumns( );
 
 			// This marks the table as set up.
-			this.vf = true;
+			this.initialized = true;
 
-            this.vU.Reset( );
+            this.Host.Reset( );
 
 			return true;
 		}
@@ -571,7 +571,7 @@ namespace DeckGenerator
 			int? t2 = null 
             )
         {
-            if ( ! this.vf )
+            if ( ! this.initialized )
             {
                 Log2.ReportNotSetup( null );
 
@@ -598,7 +598,7 @@ namespace DeckGenerator
                 this.UpdateRowsPerPage( );
             }
 
-            this.vU.Reset( );
+            this.Host.Reset( );
 
             return true;
         }
@@ -610,7 +610,7 @@ namespace DeckGenerator
 			this.hasHighlights = false;
 			this.hasChildControls = false;
 			this.childControls.Clear( );
-            this.vU.Reset( );
+            this.Host.Reset( );
 		}
 
         /// <summary>
@@ -620,7 +620,7 @@ namespace DeckGenerator
         public int
 			AddRow( )
 		{
-			if ( ! this.vf )
+			if ( ! this.initialized )
 			{
 				Log2.ReportNotSetup( null );
 
@@ -643,7 +643,7 @@ namespace DeckGenerator
 
 			this.LayoutColumns( );
 
-            this.vU.Reset( );
+            this.Host.Reset( );
 
 			return this.rows.Count - 1;
 		}
@@ -1294,9 +1294,9 @@ namespace DeckGenerator
 				44,
 				18,
 				26
-			} )[ ( int ) vU.Host.GetLayout( AppGame.Layout.Unset ) ];
+			} )[ ( int ) Host.Host.GetLayout( AppGame.Layout.Unset ) ];
 
-			float fHeight = this.vw.H;
+			float fHeight = this.Bounds2.H;
 
 			if ( sizeMode == SizeMode.Fit )
 			{
@@ -1345,7 +1345,7 @@ namespace DeckGenerator
             sbyte t4 = 0
 			)
 		{
-            if ( vx != Control.ControlKind.BEF )
+            if ( Kind != Control.ControlKind.BEF )
             {
                 Log2.Error( "Button is not a panel" );
                 return false;
@@ -1412,26 +1412,26 @@ namespace DeckGenerator
 
             // The row index is narrowed to sbyte or byte for those holder kinds, so indices above
             // 127 or 255 wrap.
-            if ( WS.Bem == Control.SourceKind.BEJ )
+            if ( Binding.Bem == Control.SourceKind.BEJ )
             {
-                if ( WS.Beo != null )
-                    WS.Beo.A( t1 );
+                if ( Binding.Beo != null )
+                    Binding.Beo.A( t1 );
             }
-            else if ( WS.Bem == Control.SourceKind.BEI )
+            else if ( Binding.Bem == Control.SourceKind.BEI )
             {
-                if ( WS.Ben != null )
-                    WS.Ben.A( ( sbyte ) t1 );
+                if ( Binding.Ben != null )
+                    Binding.Ben.A( ( sbyte ) t1 );
             }
-            else if ( WS.Bem == Control.SourceKind.BEi )
+            else if ( Binding.Bem == Control.SourceKind.BEi )
             {
-                if ( WS.BeO != null )
-                    WS.BeO.A( ( byte ) t1 );
+                if ( Binding.BeO != null )
+                    Binding.BeO.A( ( byte ) t1 );
             }
 
 
-            if ( t3 && i( false ) )
+            if ( t3 && IsBusy( false ) )
 			{
-                Control.ControlEvent sl = ba( );
+                Control.ControlEvent sl = CreateEventArgs( );
 
 				sl.Bek = sz.IsSelected;
 
@@ -1442,12 +1442,12 @@ namespace DeckGenerator
 				// After the event is dispatched, control falls through to the reset below.
 				base.A( sl );
 			}
-			else if ( !this.bA( ) )
+			else if ( !this.RunClickHandler( ) )
 			{
 				return true;
 			}
 				
-			vU.Reset( );
+			Host.Reset( );
 			return true;
 		}
 
@@ -1568,7 +1568,7 @@ namespace DeckGenerator
 
             // A redraw is requested only when the position actually moved.
             if (this.scrollPosition.A() != prevScroll)
-				vU.Reset( );
+				Host.Reset( );
 		}
 
 		public int
@@ -1665,7 +1665,7 @@ namespace DeckGenerator
 			if ( rowsPerPage <= 0 )
 			{
 				Log2.Error( " ["
-					+ this.vT + " ]: NUM PER PAGE <= 0" );
+					+ this.Label + " ]: NUM PER PAGE <= 0" );
 				return false;
 			}
 
@@ -1678,7 +1678,7 @@ namespace DeckGenerator
             // The first two terms cancel out, so y depends only on t1, the fraction and rowHeight.
             // t1 therefore acts as an absolute row index, not an offset within the page.
             float y = ( ( GetFirstVisibleRow() + t1 - ( int ) scrollPosition.A() + scrollFp ) * this.rowHeight ) + this.contentBounds.Y;
-			float x = this.vw.X + this.horizontalPadding;
+			float x = this.Bounds2.X + this.horizontalPadding;
 
 			for ( int i = 0; i < t2; i++ )
 				x += this.columns[ i ].Width;
@@ -1719,11 +1719,11 @@ namespace DeckGenerator
 
 			pt2b1.X
 				=
-				this.vw.X + this.horizontalPadding;
+				this.Bounds2.X + this.horizontalPadding;
 
             pt2b1.W
                 =
-                this.vw.W - this.horizontalPadding - this.horizontalPadding;
+                this.Bounds2.W - this.horizontalPadding - this.horizontalPadding;
 
             pt2b1.Y
                 =
@@ -1737,7 +1737,7 @@ namespace DeckGenerator
 
             if (this.scrollBarVisible)
             {
-                pt2b1.W -= this.BG().Bhb;
+                pt2b1.W -= this.GetTextMetrics().Bhb;
             }
 
 			return true;
@@ -1772,7 +1772,7 @@ namespace DeckGenerator
 
 			ptCol.X
 				=
-				this.vw.X
+				this.Bounds2.X
 				+
 				this.horizontalPadding
 				+
@@ -1797,11 +1797,11 @@ namespace DeckGenerator
         public float GetViewWidth()
         {
             if (scrollBarVisible)
-                return vw.Bottom;
+                return Bounds2.Bottom;
 
             Dimension last;
             if ( !GetCellBounds2( GetLastVisibleRow(), 0, out last ) )
-                return vw.Bottom;
+                return Bounds2.Bottom;
 
             return last.Bottom;
         }
@@ -1823,7 +1823,7 @@ namespace DeckGenerator
 
 			lastSelectedRow = -1;
 
-            vU.Reset();
+            Host.Reset();
 		}
 
         public void
@@ -1839,7 +1839,7 @@ namespace DeckGenerator
                 rows[i].IsSelected = true;
             }
 
-            vU.Reset();
+            Host.Reset();
         }
 
         public void
@@ -2087,7 +2087,7 @@ namespace DeckGenerator
 				t7,
 				t8
 				);
-			vU.Reset( );
+			Host.Reset( );
 		}
 		
 
@@ -2141,7 +2141,7 @@ namespace DeckGenerator
 				}
 			}
 
-			vU.Reset( );
+			Host.Reset( );
 		}
 		
 
@@ -2263,7 +2263,7 @@ namespace DeckGenerator
 			}
 
 
-			vU.Reset( );
+			Host.Reset( );
 		}
 
 		
@@ -2337,7 +2337,7 @@ namespace DeckGenerator
 				}
 			}
 
-			vU.Reset( );
+			Host.Reset( );
 		}
 
 		
@@ -2528,7 +2528,7 @@ namespace DeckGenerator
 					this.columns[ i - 1 ].Width;
 			}
 
-			vU.Reset( );
+			Host.Reset( );
 		}
 
 		
@@ -2589,7 +2589,7 @@ namespace DeckGenerator
 
             CenterRow(k1);
 
-            vU.Reset();
+            Host.Reset();
         }
 
 
@@ -2628,7 +2628,7 @@ namespace DeckGenerator
             }
 			
 			UpdateLayout( );
-            vU.Reset( );
+            Host.Reset( );
 		}
 		
 
@@ -2652,7 +2652,7 @@ namespace DeckGenerator
 
         public bool SelectRowFromHolder( IntHolder t1, bool t2 )
         {
-            if ( vx != Control.ControlKind.BEF )
+            if ( Kind != Control.ControlKind.BEF )
             {
                 return false;
             }
@@ -2676,7 +2676,7 @@ namespace DeckGenerator
 
 		public bool SelectRowFromHolder( SByteHolder t1, bool t2 )
 		{
-			if ( vx != Control.ControlKind.BEF )
+			if ( Kind != Control.ControlKind.BEF )
 			{
 				return false;
 			}
@@ -2698,7 +2698,7 @@ namespace DeckGenerator
 
 		public void ActivateSelectedRow( bool t1 )
 		{
-			if ( vx != Control.ControlKind.BEF )
+			if ( Kind != Control.ControlKind.BEF )
 			{
 				return;
 			}
@@ -2709,16 +2709,16 @@ namespace DeckGenerator
 				return;
 			}
 
-            switch (WS.Bem)
+            switch (Binding.Bem)
             {
                 case Control.SourceKind.BEI:
-                    this.SelectRow((int)WS.Ben.A(), 1, t1);
+                    this.SelectRow((int)Binding.Ben.A(), 1, t1);
                     break;
                 case Control.SourceKind.BEi:
-                    this.SelectRow((int)WS.BeO.A(), 1, t1);
+                    this.SelectRow((int)Binding.BeO.A(), 1, t1);
                     break;
                 case Control.SourceKind.BEJ:
-                    this.SelectRow(WS.Beo.A(), 1, t1);
+                    this.SelectRow(Binding.Beo.A(), 1, t1);
                     break;
                 default:
                     break;
@@ -2736,21 +2736,21 @@ namespace DeckGenerator
 		public bool
 			UpdateLayout( )
 		{
-			MessageWindowManager.WindowLayout sk = this.BG( );
+			MessageWindowManager.WindowLayout sk = this.GetTextMetrics( );
 
-            this.contentBounds.X = this.vw.X + this.horizontalPadding;
-            this.contentBounds.W = this.vw.W - this.horizontalPadding - this.horizontalPadding;
+            this.contentBounds.X = this.Bounds2.X + this.horizontalPadding;
+            this.contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding;
             if ( this.showHeading )
             {
-                this.contentBounds.H = this.vw.H - this.topPadding - this.headingHeight - this.bottomPadding;
-                this.contentBounds.Y = this.vw.Y + this.topPadding + this.headingHeight;
+                this.contentBounds.H = this.Bounds2.H - this.topPadding - this.headingHeight - this.bottomPadding;
+                this.contentBounds.Y = this.Bounds2.Y + this.topPadding + this.headingHeight;
             }
             else
             {
                 // With no heading, bottomPadding is used on both top and bottom. headingHeight is
                 // also 0 here, because SetStyleFlags zeroes it whenever the heading is off.
-                this.contentBounds.H = this.vw.H - this.bottomPadding - this.headingHeight - this.bottomPadding;
-                this.contentBounds.Y = this.vw.Y + this.bottomPadding + this.headingHeight;
+                this.contentBounds.H = this.Bounds2.H - this.bottomPadding - this.headingHeight - this.bottomPadding;
+                this.contentBounds.Y = this.Bounds2.Y + this.bottomPadding + this.headingHeight;
             }
 
 			// rowsPerPage of 0 or less would divide by zero, so one row then fills the whole
@@ -2767,7 +2767,7 @@ namespace DeckGenerator
 
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                Dimension dim = this.vw;
+                Dimension dim = this.Bounds2;
 
                 // Swipe bounds are narrowed by the scroll bar width only when all rows fit.
                 if (this.rowsPerPage >= this.rows.Count)
@@ -2801,7 +2801,7 @@ namespace DeckGenerator
                         this.scrollPosition.A( ),
                         0,
                         fBottomMax,
-                        ( rowsPerPage * this.vw.H ) / ( this.vw.H - this.headingHeight ),
+                        ( rowsPerPage * this.Bounds2.H ) / ( this.Bounds2.H - this.headingHeight ),
                         0,
                         true,
                         1
@@ -2841,9 +2841,9 @@ namespace DeckGenerator
 
                 this.scrollBar
     = new ScrollBar(
-        vU,
+        Host,
         ScrollBarId,
-        vV,
+        Canvas,
         "MWIN_TEXBUT_DEFAULT",
         null,
         0,
@@ -2873,7 +2873,7 @@ namespace DeckGenerator
 					=
 					new Dimension
 						{
-							X = this.vW.X + this.vW.W - this.horizontalPadding - sk.Bha,
+							X = this.Bounds.X + this.Bounds.W - this.horizontalPadding - sk.Bha,
 							W = sk.Bha,
 							Y = 0,
 							H = 0
@@ -2883,13 +2883,13 @@ namespace DeckGenerator
 
 				if ( this.showHeading )
 				{
-					pt2b1.Y = this.vW.Y + this.topPadding + this.headingHeight;
-					pt2b1.H = this.vW.H - this.topPadding - this.bottomPadding - this.headingHeight;
+					pt2b1.Y = this.Bounds.Y + this.topPadding + this.headingHeight;
+					pt2b1.H = this.Bounds.H - this.topPadding - this.bottomPadding - this.headingHeight;
 				}
 				else
 				{
-					pt2b1.Y = this.vW.Y + this.bottomPadding + this.headingHeight;
-					pt2b1.H = this.vW.H - this.bottomPadding - this.bottomPadding - this.headingHeight;
+					pt2b1.Y = this.Bounds.Y + this.bottomPadding + this.headingHeight;
+					pt2b1.H = this.Bounds.H - this.bottomPadding - this.bottomPadding - this.headingHeight;
 				}
 
 				this.scrollBar.a(
@@ -2917,7 +2917,7 @@ namespace DeckGenerator
 
                 // Row content is narrowed by the scroll bar width so text does not run under the
                 // bar.
-                this.contentBounds.W = this.vw.W - this.horizontalPadding - this.horizontalPadding - this.scrollBar.vW.W;
+                this.contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding - this.scrollBar.Bounds.W;
 
                 if ( base.j( ) )
                 {
@@ -2933,7 +2933,7 @@ namespace DeckGenerator
 		}
         
 
-        internal override void OnLayoutChanged()
+        internal override void LayoutChildren()
         {
             if ( swipeAnimator == null )
             {
@@ -2943,19 +2943,19 @@ namespace DeckGenerator
             this.UpdateRowsPerPage();
             this.LayoutColumns();
             this.UpdateLayout();
-            this.vU.Reset();
+            this.Host.Reset();
         }
         
         
 		internal override bool
-			UpdateScrolling( )
+			ProcessInput( )
 		{
-            if ( !BB() )
+            if ( !IsReady() )
             {
                 return false;
             }
 
-			Bb( );
+			NotifyPressed( );
 
 			if ( !PlatformDetector.IsPhoneOrTablet( ) )
 			{
@@ -2980,14 +2980,14 @@ namespace DeckGenerator
         }
 
 		
-        internal override void Render()
+        internal override void Draw()
         {
-            if ( !this.BC( ) )
+            if ( !this.CanBeClicked( ) )
 			{
                 return;
             }
 
-            TextureButtonManager.ButtonState2 nk = this.BD();
+            TextureButtonManager.ButtonState2 nk = this.ResolveState();
 
             if ( this.drawOuterFrame )
             {
@@ -2996,47 +2996,47 @@ namespace DeckGenerator
                     );
             }
 
-            this.RenderBackground(
+            this.ApplyState(
                 nk
                 );
 
-            this.RenderContent(
+            this.RenderState(
                 nk
                 );
 
             this.RenderChildren();
 
-            if ( this.vQ != null )
+            if ( this.OnDraw != null )
             {
-                this.vQ(
+                this.OnDraw(
                     this,
-                    this.vw,
+                    this.Bounds2,
                     nk,
-                    this.vq
+                    this.DrawArgument
                     );
             }
 
             if ( this.scrollBar != null )
 			{
-				BI( );
+				ApplyScissorToSource( );
 
-				this.scrollBar.RenderContent( );
+				this.scrollBar.DrawFrame( );
 
-                Bi();
+                UpdateScrollBar();
             }
 
-            Bc();
+            RefreshBounds();
 
             this.Ca();
         }
 
 
         internal override void
-			RenderBackground(
+			ApplyState(
 			TextureButtonManager.ButtonState2 t1
 			)
         {
-            TextureButtonManager textures = this.vU.Textures;
+            TextureButtonManager textures = this.Host.Textures;
             float scrollDelta;
 
             if ( this.showHeading )
@@ -3047,7 +3047,7 @@ namespace DeckGenerator
                 {
                     TextureButtonManager.ButtonState2 state = TextureButtonManager.ButtonState2.Normal;
 
-                    if ( !this.vH )
+                    if ( !this.IsActive4 )
                     {
                         state = TextureButtonManager.ButtonState2.Disabled;
                     }
@@ -3057,9 +3057,9 @@ namespace DeckGenerator
                     textures.DrawButtonAt(
                         textures.GetStandardButtonIndex( TextureButtonManager.StandardButton.StandardButton19 ),
                         state,
-                        this.vw.X + this.horizontalPadding,
-                        this.vw.Y + this.topPadding,
-                        this.vw.W - this.horizontalPadding - this.horizontalPadding,
+                        this.Bounds2.X + this.horizontalPadding,
+                        this.Bounds2.Y + this.topPadding,
+                        this.Bounds2.W - this.horizontalPadding - this.horizontalPadding,
                         this.headingHeight,
                         borderColour
                         );
@@ -3071,7 +3071,7 @@ namespace DeckGenerator
                 // own size, which is a third of the heading height.
                 if ( cursor.ColumnIndex >= 0 && cursor.ColumnIndex < this.columns.Length )
                 {
-                    float markerX = this.vw.X + this.horizontalPadding;
+                    float markerX = this.Bounds2.X + this.horizontalPadding;
 
                     for ( int i = 0; i <= cursor.ColumnIndex; i++ )
                     {
@@ -3095,19 +3095,19 @@ namespace DeckGenerator
                         markerId,
                         TextureButtonManager.ButtonState2.Normal,
                         markerX - markerSize,
-                        this.vw.Y + this.topPadding + this.headingHeight / 2f - markerSize / 2f,
+                        this.Bounds2.Y + this.topPadding + this.headingHeight / 2f - markerSize / 2f,
                         markerSize,
                         markerSize,
                         null
                         );
                 }
 
-                this.Bi( );
+                this.UpdateScrollBar( );
             }
 
             if ( this.rowsPerPage <= 0 )
             {
-                Log2.Error( " [" + this.vT + " ]: NUM PER PAGE <= 0" );
+                Log2.Error( " [" + this.Label + " ]: NUM PER PAGE <= 0" );
                 return;
             }
 
@@ -3144,7 +3144,7 @@ namespace DeckGenerator
                     numCols = this.columns.Length;
                 }
 
-                float x1 = this.vw.X + this.horizontalPadding;
+                float x1 = this.Bounds2.X + this.horizontalPadding;
 
                 ColourRGBA? baseTint = null;
 
@@ -3230,7 +3230,7 @@ namespace DeckGenerator
 
                 if ( this.hasHighlights )
                 {
-                    x1 = this.vw.X + this.horizontalPadding;
+                    x1 = this.Bounds2.X + this.horizontalPadding;
 
                     for ( int i2 = 0; i2 < this.columns.Length; i2++ )
                     {
@@ -3269,16 +3269,16 @@ namespace DeckGenerator
                     }
                 }
 
-                this.Bi( );
+                this.UpdateScrollBar( );
             }
 
             if ( this.showGridLines )
             {
-                MessageWindowManager.WindowLayout sk = this.BG( );
+                MessageWindowManager.WindowLayout sk = this.GetTextMetrics( );
 
                 if ( this.drawColumnDividers && this.columns.Length > 1 && sk.BhK > 0f )
                 {
-                    float fy = this.vw.Y + this.headingOffset;
+                    float fy = this.Bounds2.Y + this.headingOffset;
                     float fh;
                     int fx;
 
@@ -3287,14 +3287,14 @@ namespace DeckGenerator
                     // sized to the row count.
                     if ( this.useFullRowBounds )
                     {
-                        fh = this.vW.H;
+                        fh = this.Bounds.H;
                         fx = 1;
                     }
                     else
                     {
                         fh = this.rowHeight * this.rows.Count;
                         // This starts at the top of row 0, so the dividers scroll with the rows.
-                        fy = ( ( int ) ( -this.scrollPosition.A( ) ) + scrollDelta ) * this.rowHeight + this.vw.Y + this.headingHeight;
+                        fy = ( ( int ) ( -this.scrollPosition.A( ) ) + scrollDelta ) * this.rowHeight + this.Bounds2.Y + this.headingHeight;
                         fx = 2;
                     }
 
@@ -3318,7 +3318,7 @@ namespace DeckGenerator
 
                         if ( !this.useFullRowBounds && i2 == 0 )
                         {
-                            fy2 = this.vw.Y + this.headingOffset;
+                            fy2 = this.Bounds2.Y + this.headingOffset;
                             fh2 = this.headingHeight - this.headingOffset + this.headingSpacing;
                         }
 
@@ -3333,7 +3333,7 @@ namespace DeckGenerator
                                 this.UpdateScrollBounds( true );
                             }
 
-                            float x1b = this.vw.X + this.horizontalPadding;
+                            float x1b = this.Bounds2.X + this.horizontalPadding;
 
                             for ( int i = 0; i < this.columns.Length - 1; i++ )
                             {
@@ -3357,7 +3357,7 @@ namespace DeckGenerator
 
                             if ( i2 == 1 || fx == 1 )
                             {
-                                this.Bi( );
+                                this.UpdateScrollBar( );
                             }
                         }
                     }
@@ -3367,13 +3367,13 @@ namespace DeckGenerator
 		
 
 		internal override void
-			RenderContent(
+			RenderState(
 			TextureButtonManager.ButtonState2 t1
 			)
 		{
-			Bf( );
+			PrepareFrame( );
 
-			TextRenderer va = this.vU.Fonts.A( this.WD );
+			TextRenderer va = this.Host.Fonts.A( this.FontId );
 
 			if ( va == null )
 				return;
@@ -3383,13 +3383,13 @@ namespace DeckGenerator
 			ColourRGBA vc = va.GetTint( );
 
 			float fr;
-            MessageWindowManager.WindowLayout sk = this.BG();
+            MessageWindowManager.WindowLayout sk = this.GetTextMetrics();
 
             if ( rowsPerPage <= 0 )
 			{
 				Log2.Error(
 					" ["
-					+ this.vT + " ]: NUM PER PAGE <= 0"
+					+ this.Label + " ]: NUM PER PAGE <= 0"
 					);
 				return;
 			}
@@ -3407,13 +3407,13 @@ namespace DeckGenerator
 				return;
 
 
-			bool wasDrawing = this.vU.Renderer.O( );
+			bool wasDrawing = this.Host.Renderer.O( );
 
 			float
 				x_pos,
                 y_hmm;
 
-            this.A(
+            this.ComputeSpanOut(
 				out x_pos,
 				out y_hmm,
 				sk.BHx
@@ -3428,7 +3428,7 @@ namespace DeckGenerator
 			{
 				float x1
 					=
-					this.vw.X
+					this.Bounds2.X
 					+
 					this.horizontalPadding;
 
@@ -3446,7 +3446,7 @@ namespace DeckGenerator
 					{
 						TextRenderer.HorizontalAlignment eg
 							=
-							this.WE;
+							this.Alignment;
 
 						if ( this.columns[ i2 ].Alignment != TextRenderer.HorizontalAlignment.Unspecified )
 						{
@@ -3464,9 +3464,9 @@ namespace DeckGenerator
 								=
 								this.heading.Cells[ i2 ];
 
-							this.c(
+							this.ApplyScissor(
 								x1,
-                                this.vw.Y + this.topPadding,
+                                this.Bounds2.Y + this.topPadding,
 								sw,
 								this.headingHeight
 							);
@@ -3506,19 +3506,19 @@ namespace DeckGenerator
 								);
 							}
 
-							this.vU.a(
-								this.WD,
+							this.Host.a(
+								this.FontId,
 								eg,
 								sk.BHx,
                                 x1,
-                                this.vw.Y + this.topPadding,
+                                this.Bounds2.Y + this.topPadding,
 								sw,
 								this.headingHeight,
 								null,
 								ch.Text,
-								vu.c( ),
+								Controller.c( ),
 								false,
-								this.WF
+								this.ClipText
 							);
 							va.EndDrawing( );
 						}
@@ -3531,7 +3531,7 @@ namespace DeckGenerator
 			{
 				float x1
 					=
-					this.vw.X
+					this.Bounds2.X
 					+
 					this.horizontalPadding;
 
@@ -3563,7 +3563,7 @@ namespace DeckGenerator
 
 						TextRenderer.HorizontalAlignment eg
 							=
-							this.WE;
+							this.Alignment;
 
 						if ( pt.Alignment != TextRenderer.HorizontalAlignment.Unspecified )
 						{
@@ -3586,7 +3586,7 @@ namespace DeckGenerator
 
 							// Rows whose top would fall off the viewport are skipped. The partial
 							// rows drawn at the edges are clipped to contentBounds below.
-							if ( ec >= 0f && ec < this.vt.ViewportManager.a().H - fr )
+							if ( ec >= 0f && ec < this.Host2.ViewportManager.a().H - fr )
 							{
 								if (
 									i >= 0 &&
@@ -3614,7 +3614,7 @@ namespace DeckGenerator
 
 									if ( ec >= this.contentBounds.Y && ea <= ud )
 									{
-										this.c(
+										this.ApplyScissor(
 											x1,
 											ec,
 											sw,
@@ -3646,7 +3646,7 @@ namespace DeckGenerator
 												ea - ud;
 										}
 
-										this.c(
+										this.ApplyScissor(
 											x1,
 											eb_1,
 											sw,
@@ -3769,8 +3769,8 @@ namespace DeckGenerator
 										}
 									}
 
-									this.vU.a(
-										this.WD,
+									this.Host.a(
+										this.FontId,
 										eg,
 										sk.BHx,
 										x1,
@@ -3779,9 +3779,9 @@ namespace DeckGenerator
 										fr,
 										null,
 										ch.Text,
-										vu.c( ),
+										Controller.c( ),
 										false,
-										this.WF
+										this.ClipText
 									);
 									va.EndDrawing( );
 								}
@@ -3807,11 +3807,11 @@ namespace DeckGenerator
 
 			if ( wasDrawing )
 			{
-				Bh( );
+				ApplyScissor( );
 			}
 			else
 			{
-				Bi( );
+				UpdateScrollBar( );
 			}
         }
 		
@@ -3861,7 +3861,7 @@ namespace DeckGenerator
 
 				float x1
 					=
-					this.vw.X + this.horizontalPadding;
+					this.Bounds2.X + this.horizontalPadding;
 
 				for ( int i2 = 0;
 					  i2 < this.columns.Length;
@@ -3948,7 +3948,7 @@ namespace DeckGenerator
 
 				}
 
-				this.Bi( );
+				this.UpdateScrollBar( );
 
             }
 
@@ -4023,7 +4023,7 @@ namespace DeckGenerator
 					}
 				}
 			}
-            Bi( );
+            UpdateScrollBar( );
 		}
 		
 		
@@ -4033,13 +4033,13 @@ namespace DeckGenerator
 		/// </summary>
 		public void UpdateScrollBounds( bool offset = false )
 		{
-            if ( vU == null )
+            if ( Host == null )
 			{
                 Log2.Error( "No mwin." );
                 return;
 			}
 
-			if ( !this.vU.D( ) )
+			if ( !this.Host.D( ) )
 			{
                 return;
 			}
@@ -4050,14 +4050,14 @@ namespace DeckGenerator
 			{
 				float offy = 0;
 				if ( scrollBar != null )
-                    offy = scrollBar.vW.W+1;
-				this.c(
+                    offy = scrollBar.Bounds.W+1;
+				this.ApplyScissor(
 					this.contentBounds.X,
-					this.vw.Y
+					this.Bounds2.Y
 					+
 					this.topPadding,
 					this.contentBounds.W + offy,
-					this.vw.H - this.topPadding - this.bottomPadding
+					this.Bounds2.H - this.topPadding - this.bottomPadding
 					);
             }
 			else
@@ -4071,7 +4071,7 @@ namespace DeckGenerator
 		
 		public void Repaint( )
 		{
-			this.Bi( );
+			this.UpdateScrollBar( );
 		}
 		
 
@@ -4081,7 +4081,7 @@ namespace DeckGenerator
 		/// event. t1 is the button, with 0 the primary, and t2 is true for a press.
 		/// </summary>
 		internal override bool
-			HandleMouseInput(
+			HandleAction(
 			sbyte t1,
 			bool t2,
 			byte t3,
@@ -4091,12 +4091,12 @@ namespace DeckGenerator
 			// While the scroll bar is being dragged (Ws is non-zero) it keeps every pointer event,
 			// even outside its bounds.
 			if ( this.scrollBar != null &&
-                (this.scrollBar.Ws != 0 ||
-				this.vU.A( this.scrollBar.vw, null )
+                (this.scrollBar.DragState != 0 ||
+				this.Host.A( this.scrollBar.Bounds2, null )
 				)
 				)
 			{
-				bool r = this.scrollBar.OnPointerEvent(
+				bool r = this.scrollBar.HandleAction(
 					t1,
 					t2,
 					t3,
@@ -4136,7 +4136,7 @@ namespace DeckGenerator
 						// A swipe that took the event repositions children. On release the event
 						// ends here. On press, th records that a swipe has started, so a later
 						// click can cancel it through E().
-						if ( this.swipeAnimator.A( t1, t2, this.vU.MousePosition, false, false, t4 ) )
+						if ( this.swipeAnimator.A( t1, t2, this.Host.MousePosition, false, false, t4 ) )
 						{
 							PositionChildren( );
 
@@ -4156,8 +4156,8 @@ namespace DeckGenerator
 				return false;
 			}
 
-			float mx = this.vU.MouseLocal.X;
-			float my = this.vU.MouseLocal.Y;
+			float mx = this.Host.MouseLocal.X;
+			float my = this.Host.MouseLocal.Y;
 
 			bool ej = true;
 			if ( mx < this.contentBounds.X || mx > this.contentBounds.X + this.contentBounds.W )
@@ -4173,15 +4173,15 @@ namespace DeckGenerator
 			// A heading click counts only when the pointer is above the content, below the top
 			// padding, and not already captured.
 			if ( ej == false &&
-				 this.Ws == 0 &&
+				 this.DragState == 0 &&
 				 this.showHeading
 				)
 			{
 				if ( my < this.contentBounds.Y )
 				{
-					if ( my >= this.vw.Y + this.topPadding )
+					if ( my >= this.Bounds2.Y + this.topPadding )
 					{
-						float mDist = this.vw.X + this.horizontalPadding;
+						float mDist = this.Bounds2.X + this.horizontalPadding;
 
 						int putyIdx = -1;
 
@@ -4233,9 +4233,9 @@ namespace DeckGenerator
 										= ( sbyte ) ( 1 - ef.ColumnDirection );
 								}
 								
-								if ( this.i( false ) )
+								if ( this.IsBusy( false ) )
 								{
-									Control.ControlEvent vt = this.ba( );
+									Control.ControlEvent vt = this.CreateEventArgs( );
 									vt.BeL
 										=
 										true;
@@ -4249,7 +4249,7 @@ namespace DeckGenerator
 								this.swipeAnimator.E( );
 							}
 
-							this.Ws
+							this.DragState
 								=
 								0;
 							return true;
@@ -4282,7 +4282,7 @@ namespace DeckGenerator
 				if ( t1 != 0 || !t2 )
 				{
 
-					this.Ws
+					this.DragState
 						=
 						0;
 
@@ -4293,7 +4293,7 @@ namespace DeckGenerator
             
 
 			if ( this.hasChildControls &&
-				 this.Ws == 0
+				 this.DragState == 0
 				)
 			{
                 foreach ( Control br in this.childControls )
@@ -4328,7 +4328,7 @@ namespace DeckGenerator
 			}
 			
 			if ( !t2 &&
-				 this.Ws == 0 &&
+				 this.DragState == 0 &&
 				 this.selectionEnabled &&
 				 lH > 0 )
 			{
@@ -4353,8 +4353,8 @@ namespace DeckGenerator
 				// Shift or the alt alias keeps the existing selection, and mode 2 always keeps it.
 				if ( this.selectionMode == 0 ||
 					 this.selectionMode != 2 &&
-					 !this.vt.IsShiftHeld( ) &&
-					 !this.vt.IsRightAltAlias( )
+					 !this.Host2.IsShiftHeld( ) &&
+					 !this.Host2.IsRightAltAlias( )
 				)
 				{
 					this.ClearSelection( );
@@ -4363,7 +4363,7 @@ namespace DeckGenerator
 				// Shift-click selects the range from the anchor to the clicked row. The inner rows
 				// are selected without events, and only the clicked row fires one.
 				if ( this.selectionMode > 0 &&
-					 this.vt.IsShiftHeld( ) &&
+					 this.Host2.IsShiftHeld( ) &&
 					 lastSelectedRow >= 0 &&
 					 lastSelectedRow != num
 				   )
@@ -4425,7 +4425,7 @@ namespace DeckGenerator
 					}
 					else if ( this.selectionMode == 1 )
                     {
-                        if ( this.vt.IsRightAltAlias( ) )
+                        if ( this.Host2.IsRightAltAlias( ) )
                         {
                             this.SelectRow(
                                 num,
@@ -4462,7 +4462,7 @@ namespace DeckGenerator
 			}
 			else
 			{
-				this.Ws = 0;
+				this.DragState = 0;
 
 				return true;
 			}
@@ -4471,16 +4471,16 @@ namespace DeckGenerator
 			return false;
         }
 
-        internal override void ReleaseMouse()
+        internal override void CancelPress()
 		{
             if ( this.scrollBar != null )
 			{
-                this.scrollBar.OnPointerReleased();
+                this.scrollBar.CancelPress();
 			}
 			if ( PlatformDetector.IsPhoneOrTablet() &&
 				 this.swipeAnimator.A() )
 			{
-                this.swipeAnimator.A((sbyte)0, false, this.vU.MousePosition, true, false, false);
+                this.swipeAnimator.A((sbyte)0, false, this.Host.MousePosition, true, false, false);
                 this.PositionChildren();
 			}
         }
@@ -4491,18 +4491,18 @@ namespace DeckGenerator
 		/// swipe that moved the view takes priority over child hover changes.
 		/// </summary>
 		internal override bool
-			HandleHover( )
+			TryMoveFocus( )
 		{
-			if ( !this.Bw( ) )
+			if ( !this.IsActive( ) )
 			{
 				return false;
 			}
 			
 			if ( this.scrollBar != null &&
-				 this.scrollBar.Ws != 0
+				 this.scrollBar.DragState != 0
 				)
             {
-                this.scrollBar.OnDragMove();
+                this.scrollBar.TryMoveFocus();
                 this.UpdateLayout();
 
                 return true;
@@ -4516,7 +4516,7 @@ namespace DeckGenerator
 				 this.swipeAnimator.A()
 				)
 			{
-				if ( this.swipeAnimator.A( this.vU.MousePosition, 0 ) )
+				if ( this.swipeAnimator.A( this.Host.MousePosition, 0 ) )
 				{
 					th = true;
 				}
@@ -4525,7 +4525,7 @@ namespace DeckGenerator
 				{
 					PositionChildren();
 
-					this.vU.Reset();
+					this.Host.Reset();
 
 					return true;
 				}
@@ -4537,14 +4537,14 @@ namespace DeckGenerator
 					false;
 
 			if ( this.hasChildControls &&
-				 this.Ws == 0
+				 this.DragState == 0
 				)
 			{
 				foreach ( Control br in this.childControls )
 				{
 					if ( br.l( ) )
 					{
-						if ( this.vU.A( br.vw, null ) )
+						if ( this.Host.A( br.vw, null ) )
 						{
 							if ( !br.j( ) )
 							{
@@ -4595,7 +4595,7 @@ namespace DeckGenerator
 			if ( !bgj && th )
 			{
 				this.PositionChildren( );
-				this.vU.Reset( );
+				this.Host.Reset( );
 
 				return true;
 			}
@@ -4609,11 +4609,11 @@ namespace DeckGenerator
         /// While a scroll bar exists, only its drag state counts, and child controls are not
         /// checked.
         /// </summary>
-        internal override bool HasActiveChildren()
+        internal override bool CanActivate2()
 		{
 			if ( this.scrollBar != null )
 			{
-				return this.scrollBar.IsDragging();
+				return this.scrollBar.CanActivate2();
 			}
 
 			if ( this.hasChildControls )
@@ -4637,17 +4637,17 @@ namespace DeckGenerator
 		/// of scrolling. It always returns true, so the wheel never goes on to other controls.
 		/// </summary>
 		internal override bool
-			HandleWheel(
+			HandleScroll(
             float t1
 			)
 		{
-			if ( !this.Bx( ) )
+			if ( !this.IsFullyActive( ) )
 			{
 				return false;
 			}
 
 			if ( this.scrollBar != null &&
-				 this.scrollBar.OnWheel( t1 )
+				 this.scrollBar.HandleScroll( t1 )
 				)
 			{
                 this.UpdateLayout();
@@ -4702,11 +4702,11 @@ namespace DeckGenerator
 		/// modes. Other keys go to the base handler.
 		/// </summary>
 		internal override bool
-			HandleNavigation(
+			HandleKeyInput(
 			VirtualKey t1
 			)
 		{
-			if ( !this.BY( ) )
+			if ( !this.IsReady2( ) )
 			{
 				return false;
 			}
@@ -4735,7 +4735,7 @@ namespace DeckGenerator
 			case VirtualKey.KeyA:
 				if ( this.selectionEnabled &&
 					 this.selectionMode > 0 &&
-					 this.vt.IsRightAltAlias( )
+					 this.Host2.IsRightAltAlias( )
 				)
 				{
 					se = true;
@@ -4822,7 +4822,7 @@ namespace DeckGenerator
 					if ( this.scrollPosition.A() != bloy )
 						{
 							this.UpdateLayout( );
-							this.vU.Reset( );
+							this.Host.Reset( );
 						}
 				}
 			}
@@ -4843,9 +4843,9 @@ namespace DeckGenerator
 			MessageWindowManager.InputEvent t1
 			)
 		{
-			if ( this.vU.aA( ) == this )
+			if ( this.Host.aA( ) == this )
 			{
-				if ( !this.vU.aB( ) )
+				if ( !this.Host.aB( ) )
 				{
 					if ( t1.Kind == MessageWindowManager.InputKind.None )
 					{
@@ -4897,12 +4897,12 @@ namespace DeckGenerator
 						{
 							// Confirming the focused row selects it alone. Confirming a row that
 							// is already first selected clears the selection instead.
-							if ( this.GetFirstSelectedRow() != this.vU.ActiveButtonFrame )
+							if ( this.GetFirstSelectedRow() != this.Host.ActiveButtonFrame )
 							{
 								this.ClearSelection();
                                 
 								this.SelectRow(
-									this.vU.ActiveButtonFrame, 1, true, 0
+									this.Host.ActiveButtonFrame, 1, true, 0
 								);
 							}
 							else
@@ -4915,11 +4915,11 @@ namespace DeckGenerator
 					case MessageWindowManager.InputKind.DragEnd:
 						if ( !t1.Pressed )
 						{
-							this.vU.E( true );
+							this.Host.E( true );
 
 							if ( this.focusEnabled )
 							{
-								this.vu.A( t1 );
+								this.Controller.A( t1 );
 							}
 						}
 						return true;
@@ -4934,7 +4934,7 @@ namespace DeckGenerator
 			case MessageWindowManager.InputKind.None:
 				if ( t1.Pressed )
 				{
-					this.HandleNavigation( VirtualKey.ArrowDown );
+					this.HandleKeyInput( VirtualKey.ArrowDown );
 				}
 				return true;
 
@@ -4942,7 +4942,7 @@ namespace DeckGenerator
 			case MessageWindowManager.InputKind.DragStart:
 				if ( t1.Pressed )
 				{
-					this.HandleNavigation( VirtualKey.ArrowUp );
+					this.HandleKeyInput( VirtualKey.ArrowUp );
 				}
 				return true;
 
@@ -4954,22 +4954,22 @@ namespace DeckGenerator
 				{
 					if ( t1.Kind == MessageWindowManager.InputKind.Wheel )
 					{
-						this.HandleNavigation( VirtualKey.ArrowUp );
+						this.HandleKeyInput( VirtualKey.ArrowUp );
 					}
 
 					if ( t1.Kind == MessageWindowManager.InputKind.Hover )
 					{
-						this.HandleNavigation( VirtualKey.ArrowDown );
+						this.HandleKeyInput( VirtualKey.ArrowDown );
 					}
 
 					if ( t1.Kind == MessageWindowManager.InputKind.BGN )
 					{
-						this.HandleNavigation( VirtualKey.PageUp );
+						this.HandleKeyInput( VirtualKey.PageUp );
 					}
 
 					if ( t1.Kind == MessageWindowManager.InputKind.BGn )
 					{
-						this.HandleNavigation( VirtualKey.PageDown );
+						this.HandleKeyInput( VirtualKey.PageDown );
 					}
 				}
 				return true;
@@ -4999,21 +4999,21 @@ namespace DeckGenerator
 		/// </summary>
 		public void EnterScrollMode( bool t1 )
 		{
-			this.vU.d( t1 );
+			this.Host.d( t1 );
 
 			if ( !this.focusInitialised )
 			{
 				if ( this.CountSelectedRows( ) > 0 )
 				{
-					this.vU.ActiveButtonFrame = this.GetFirstSelectedRow( );
+					this.Host.ActiveButtonFrame = this.GetFirstSelectedRow( );
 				}
 				else if ( this.GetMiddleVisibleRow( ) > 0 )
 				{
-					this.vU.ActiveButtonFrame = this.GetMiddleVisibleRow( );
+					this.Host.ActiveButtonFrame = this.GetMiddleVisibleRow( );
 				}
 				else
 				{
-					this.vU.ActiveButtonFrame = 0;
+					this.Host.ActiveButtonFrame = 0;
 				}
 				
                 this.focusInitialised = true;
@@ -5037,35 +5037,35 @@ namespace DeckGenerator
 
 			if ( t1 != 0 )
 			{
-				this.vU.ActiveButtonFrame += t1;
+				this.Host.ActiveButtonFrame += t1;
 			}
 
-			if ( this.vU.ActiveButtonFrame < 0 )
+			if ( this.Host.ActiveButtonFrame < 0 )
 			{
-				this.vU.ActiveButtonFrame = 0;
+				this.Host.ActiveButtonFrame = 0;
 			}
-			else if ( this.vU.ActiveButtonFrame >= this.GetRowCount( ) )
+			else if ( this.Host.ActiveButtonFrame >= this.GetRowCount( ) )
 			{
-				this.vU.ActiveButtonFrame = this.GetRowCount( ) - 1;
+				this.Host.ActiveButtonFrame = this.GetRowCount( ) - 1;
 			}
 
-			if ( this.GetFirstVisibleRow( ) > this.vU.ActiveButtonFrame )
+			if ( this.GetFirstVisibleRow( ) > this.Host.ActiveButtonFrame )
 			{
-				this.ScrollToRow( this.vU.ActiveButtonFrame );
+				this.ScrollToRow( this.Host.ActiveButtonFrame );
 			}
-			else if ( this.vU.ActiveButtonFrame > this.GetLastVisibleRow() )
+			else if ( this.Host.ActiveButtonFrame > this.GetLastVisibleRow() )
 			{
 				// Puts the focused row on the last line of the page.
-				this.ScrollToRow( this.vU.ActiveButtonFrame - this.rowsPerPage + 1 );
+				this.ScrollToRow( this.Host.ActiveButtonFrame - this.rowsPerPage + 1 );
 			}
 
 			this.GetRowBounds(
-				this.vU.ActiveButtonFrame,
-				out this.vU.Xy
+				this.Host.ActiveButtonFrame,
+				out this.Host.Xy
 			);
 
-			this.vU.A(
-				ref this.vU.Xy,
+			this.Host.A(
+				ref this.Host.Xy,
                 3, 1
 				);
 		}
@@ -5073,9 +5073,9 @@ namespace DeckGenerator
 		
 		public void ExitScrollMode( bool t1 )
 		{
-			if ( this.vU.aA( ) == this )
+			if ( this.Host.aA( ) == this )
 			{
-				this.vU.E( false );
+				this.Host.E( false );
 			}
 
 			if ( t1 )
@@ -5085,7 +5085,7 @@ namespace DeckGenerator
         }
 
 		internal override bool
-			HandleScrollInput(
+			HandleAxis(
 			float t1,
 			float t3
 			)
@@ -5099,16 +5099,16 @@ namespace DeckGenerator
                 this.scrollBar.AdjustByFraction(
 					t3
 					* 1
-					* this.vt.FixedStepSeconds,
+					* this.Host2.FixedStepSeconds,
 					true
                 );
 
-                if ( this.vU.aA() == this &&
-					 this.vU.aB( )
+                if ( this.Host.aA() == this &&
+					 this.Host.aB( )
 					
 				)
 				{
-					this.vU.ActiveButtonFrame
+					this.Host.ActiveButtonFrame
 						= this.GetMiddleVisibleRow( );
 
 					this.MoveFocus( 0 );
@@ -5132,35 +5132,35 @@ namespace DeckGenerator
         }
 
         
-		internal override void Activate( )
+		internal override void Press( )
 		{
-			base.E();
+			base.Press();
 			if ( this.scrollBar != null )
 			{
-				this.scrollBar.E();
+				this.scrollBar.Press();
 			}
 
 			if ( this.focusEnabled &&
-				 this.vU.IsDragging2( ) )
+				 this.Host.IsDragging2( ) )
 			{
 				if (
 					 this.GetRowCount( ) > 0
 					)
 				{
-					this.vU.A( this, null );
+					this.Host.A( this, null );
                     this.EnterScrollMode( false );
 				}
 			}
 		}
 		
 		
-		internal override void Deactivate( )
+		internal override void Release( )
 		{
             if ( this.scrollBar != null )
             {
-                this.scrollBar.OnFocusLost();
+                this.scrollBar.Release();
 			}
-            base.e( );
+            base.Release( );
         }
 
         /// <summary>
@@ -5173,7 +5173,7 @@ namespace DeckGenerator
             this.hasChildControls = false;
             this.childControls.Clear( );
             this.ClearRows( );
-            this.vf = false;
+            this.initialized = false;
         }
 
         /// <summary>

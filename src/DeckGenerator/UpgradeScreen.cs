@@ -271,7 +271,7 @@ namespace DeckGenerator
         public Core.Window CreateDesktopWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, Left = 0, Top = 0, Width = 640, Height = 480, Drag = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, IsModal = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, Icon = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", TitleTexture = null, HideTexture = null, ExtraTexture = null, IconTexture = null, Tag = null, PopupMenu = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The Universal layout is recorded on the group as Desktop, not Universal. Code that
             // compares the group layout against Universal will not match this window.
             group.SetLayout(global::App.AppGame.Layout.Desktop);
@@ -555,7 +555,7 @@ namespace DeckGenerator
         public Core.Window CreatePhonePortraitWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, Left = 0, Top = 0, Width = 640, Height = 480, Drag = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, IsModal = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, Icon = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", TitleTexture = null, HideTexture = null, ExtraTexture = null, IconTexture = null, Tag = null, PopupMenu = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.PhonePortrait);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)
@@ -830,7 +830,7 @@ namespace DeckGenerator
         public Core.Window CreatePhoneLandscapeWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, Left = 0, Top = 0, Width = 640, Height = 480, Drag = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, IsModal = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, Icon = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", TitleTexture = null, HideTexture = null, ExtraTexture = null, IconTexture = null, Tag = null, PopupMenu = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.PhoneLandscape);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)
@@ -1098,7 +1098,7 @@ namespace DeckGenerator
         public Core.Window CreateTabletPortraitWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, Left = 0, Top = 0, Width = 640, Height = 480, Drag = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, IsModal = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, Icon = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", TitleTexture = null, HideTexture = null, ExtraTexture = null, IconTexture = null, Tag = null, PopupMenu = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.TabletPortrait);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)
@@ -1375,7 +1375,7 @@ namespace DeckGenerator
         public Core.Window CreateTabletLandscapeWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, Left = 0, Top = 0, Width = 640, Height = 480, Drag = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, IsModal = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, Icon = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", TitleTexture = null, HideTexture = null, ExtraTexture = null, IconTexture = null, Tag = null, PopupMenu = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.TabletLandscape);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)

@@ -235,16 +235,16 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                Title = null,
-                Icon = null,
+                IconName = null,
+                TitleToken = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                Font = "MWIN_FONT_DEFAULT",
+                FontName = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
-                KeyHandler = null,
-                ActivateHandler = null,
-                MessageHandler = null,
-                DragHandler = null
+                HideButtonText = null,
+                HideButtonToken = null,
+                ExtraButtonText = null,
+                ExtraButtonToken = null
             };
             // Forces the group's layout to match the controls added below, even when the group was
             // set to another layout before this call.
@@ -444,16 +444,16 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                Title = null,
-                Icon = null,
+                IconName = null,
+                TitleToken = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                Font = "MWIN_FONT_DEFAULT",
+                FontName = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
-                KeyHandler = null,
-                ActivateHandler = null,
-                MessageHandler = null,
-                DragHandler = null
+                HideButtonText = null,
+                HideButtonToken = null,
+                ExtraButtonText = null,
+                ExtraButtonToken = null
             };
             group.SetLayout(AppGame.Layout.PhonePortrait);
             this.MainWindow = group.AddWindow("MainWin", options);
@@ -626,16 +626,16 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                Title = null,
-                Icon = null,
+                IconName = null,
+                TitleToken = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                Font = "MWIN_FONT_DEFAULT",
+                FontName = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
-                KeyHandler = null,
-                ActivateHandler = null,
-                MessageHandler = null,
-                DragHandler = null
+                HideButtonText = null,
+                HideButtonToken = null,
+                ExtraButtonText = null,
+                ExtraButtonToken = null
             };
             group.SetLayout(AppGame.Layout.PhoneLandscape);
             this.MainWindow = group.AddWindow("MainWin", options);
@@ -806,16 +806,16 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                Title = null,
-                Icon = null,
+                IconName = null,
+                TitleToken = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                Font = "MWIN_FONT_DEFAULT",
+                FontName = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
-                KeyHandler = null,
-                ActivateHandler = null,
-                MessageHandler = null,
-                DragHandler = null
+                HideButtonText = null,
+                HideButtonToken = null,
+                ExtraButtonText = null,
+                ExtraButtonToken = null
             };
             group.SetLayout(AppGame.Layout.TabletPortrait);
             this.MainWindow = group.AddWindow("MainWin", options);
@@ -1000,16 +1000,16 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                Title = null,
-                Icon = null,
+                IconName = null,
+                TitleToken = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                Font = "MWIN_FONT_DEFAULT",
+                FontName = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
-                KeyHandler = null,
-                ActivateHandler = null,
-                MessageHandler = null,
-                DragHandler = null
+                HideButtonText = null,
+                HideButtonToken = null,
+                ExtraButtonText = null,
+                ExtraButtonToken = null
             };
             group.SetLayout(AppGame.Layout.TabletLandscape);
             this.MainWindow = group.AddWindow("MainWin", options);

@@ -279,7 +279,7 @@ namespace DeckGenerator
             // and tablet builders 50 + 430, 55 + 425, 35 + 445 and 40 + 440. BLl is 640 in all
             // five.
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { BLK = Core.Window.WindowPlacement.Default, BLk = 0.0f, BLL = 30.0f, BLl = 640.0f, BLM = 450.0f, BLm = Core.Window.DragMode.None, BLN = true, BLn = false, BLo = "Videos", BLO = true, BLP = "MWIN_TEXBUT_DEFAULT", BLp = "MWIN_TEXBUT_NONE", BLQ = "Main", BLr = "Back", BLs = null, BLS = "MWIN_TEXBUT_DEFAULT", BLt = "Main_Videos", BLT = null, BLU = "Common_ButtonGoBack", BLu = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 30.0f, Width = 640.0f, Height = 450.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = "Main_Videos", ExtraTexture = null, HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.Desktop);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -493,7 +493,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { BLK = Core.Window.WindowPlacement.Default, BLk = 0.0f, BLL = 50.0f, BLl = 640.0f, BLM = 430.0f, BLm = Core.Window.DragMode.None, BLN = true, BLn = false, BLo = "Videos", BLO = true, BLP = "MWIN_TEXBUT_DEFAULT", BLp = "MWIN_TEXBUT_DEFAULT", BLQ = "Main", BLr = "Back", BLs = null, BLS = "MWIN_TEXBUT_DEFAULT", BLt = null, BLT = null, BLU = null, BLu = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 50.0f, Width = 640.0f, Height = 430.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.PhonePortrait);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -696,7 +696,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { BLK = Core.Window.WindowPlacement.Default, BLk = 0.0f, BLL = 55.0f, BLl = 640.0f, BLM = 425.0f, BLm = Core.Window.DragMode.None, BLN = true, BLn = false, BLo = "Videos", BLO = true, BLP = "MWIN_TEXBUT_DEFAULT", BLp = "MWIN_TEXBUT_DEFAULT", BLQ = "Main", BLr = "Back", BLs = null, BLS = "MWIN_TEXBUT_DEFAULT", BLt = null, BLT = null, BLU = null, BLu = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 55.0f, Width = 640.0f, Height = 425.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.PhoneLandscape);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -899,7 +899,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { BLK = Core.Window.WindowPlacement.Default, BLk = 0.0f, BLL = 35.0f, BLl = 640.0f, BLM = 445.0f, BLm = Core.Window.DragMode.None, BLN = true, BLn = false, BLo = "Videos", BLO = true, BLP = "MWIN_TEXBUT_DEFAULT", BLp = "MWIN_TEXBUT_DEFAULT", BLQ = "Main", BLr = "Back", BLs = null, BLS = "MWIN_TEXBUT_DEFAULT", BLt = null, BLT = null, BLU = null, BLu = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 35.0f, Width = 640.0f, Height = 445.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.TabletPortrait);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -1098,7 +1098,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { BLK = Core.Window.WindowPlacement.Default, BLk = 0.0f, BLL = 40.0f, BLl = 640.0f, BLM = 440.0f, BLm = Core.Window.DragMode.None, BLN = true, BLn = false, BLo = "Videos", BLO = true, BLP = "MWIN_TEXBUT_DEFAULT", BLp = "MWIN_TEXBUT_DEFAULT", BLQ = "Main", BLr = "Back", BLs = null, BLS = "MWIN_TEXBUT_DEFAULT", BLt = null, BLT = null, BLU = null, BLu = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 40.0f, Width = 640.0f, Height = 440.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.TabletLandscape);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)

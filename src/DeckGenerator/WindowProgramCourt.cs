@@ -276,23 +276,23 @@ namespace DeckGenerator
 				Width = 640.0f,
 				Height = 480.0f,
 
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
-				Background = "MWIN_TEXBUT_NONE",
+				BackgroundTexture = "MWIN_TEXBUT_NONE",
 
-				Title = null,
-				Icon = null,
+				TitleToken = null,
+				HideButtonText = null,
 
-				Border = "MWIN_TEXBUT_NONE",
-				Font = "MWIN_FONT_DEFAULT",
+				BorderTexture = "MWIN_TEXBUT_NONE",
+				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				IconName = null,
-				FirstGroupText = null,
-				Tag = null,
-				PopupMenu = null
+				ExtraButtonText = null,
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			// Create our window
@@ -950,23 +950,23 @@ namespace DeckGenerator
 				Width = 640.0f,
 				Height = 480.0f,
 
-				Drag = Core.Window.DragMode.None,
+				DragMode = Core.Window.DragMode.None,
 				HasTitleBar = false,
 				HasHideButton = false,
 				HasExtraButton = false,
-				Background = "MWIN_TEXBUT_NONE",
+				BackgroundTexture = "MWIN_TEXBUT_NONE",
 
-				Title = null,
-				Icon = null,
+				TitleToken = null,
+				HideButtonText = null,
 
-				Border = "MWIN_TEXBUT_NONE",
-				Font = "MWIN_FONT_DEFAULT",
+				BorderTexture = "MWIN_TEXBUT_NONE",
+				FontName = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				IconName = null,
-				FirstGroupText = null,
-				Tag = null,
-				PopupMenu = null
+				ExtraButtonText = null,
+				HideButtonToken = null,
+				ExtraButtonToken = null
 			};
 
 			// Create our window

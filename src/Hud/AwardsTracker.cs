@@ -71,10 +71,10 @@ namespace Hud
         public AwardsTracker(GameSession2 aSession)
         {
             session = aSession;
-            launcher = aSession.e();
+            launcher = aSession.GetGame();
             // The tracker is built once per session; the last two arguments are passed through as
             // given.
-            awardTracker = new global::Core.AwardTracker(aSession.e(), aSession.e().Session, SoundManager.GetSoundEngine(), true, 0.5f);
+            awardTracker = new global::Core.AwardTracker(aSession.GetGame(), aSession.GetGame().Session, SoundManager.GetSoundEngine(), true, 0.5f);
             // The tracker calls back into RefreshProgress whenever it rechecks, so counters are
             // pulled from fileData rather than pushed.
             awardTracker.SetRecheckCallback(this.RefreshProgress);
@@ -95,8 +95,8 @@ namespace Hud
             // regardless of the stored volume.
             awardTracker.SetSoundVolume
             (
-                session.bwg(false).Sounds.AwardsSoundsOn ?
-                    session.bwg(false).Sounds.AwardsSoundsVol :
+                session.GetOptions(false).Sounds.AwardsSoundsOn ?
+                    session.GetOptions(false).Sounds.AwardsSoundsVol :
                     0.0f
             );
         }
@@ -110,7 +110,7 @@ namespace Hud
         {
             // The isTemp flag selects the temporary file name; SaveAsync writes with true and
             // LoadData reads with false, so promoting the temp file is left to the write call.
-            return session.a(false).aGv.A(session.a(false).B(), "awd", isTemp, false);
+            return session.GetUser(false).aGv.A(session.GetUser(false).B(), "awd", isTemp, false);
         }
         
         /// <summary>
@@ -512,7 +512,7 @@ namespace Hud
             }
 
             // Count number of shares.
-            contacts = new global::App.Friends.ContactManager(launcher, session.e().Session);
+            contacts = new global::App.Friends.ContactManager(launcher, session.GetGame().Session);
 
             // Check.
             fileData.NumSharesDone = contacts.CountVerified();
@@ -539,7 +539,7 @@ namespace Hud
         private void RefreshProgress(out bool aShowPopups)
         {
             // Save.
-            aShowPopups = session.bwg(false).Misc.ShowAwardsPopups;
+            aShowPopups = session.GetOptions(false).Misc.ShowAwardsPopups;
 
             // Defaults if no settings.
             if (fileData == null)

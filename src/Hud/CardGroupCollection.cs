@@ -100,6 +100,33 @@ namespace Hud
             FilledCount = n;
         }
 
+        /// <summary>
+        /// The group at index i (see the indexer), for callers that use a method.
+        /// </summary>
+        public CardGroup GetGroup( int i )
+        { return this[i]; }
+
+        /// <summary>
+        /// The current number of active groups (see Count), for callers that use a method.
+        /// </summary>
+        public int GetCount()
+        { return FilledCount; }
+
+        /// <summary>
+        /// The maximum number of groups (see Capacity), for callers that use a method.
+        /// </summary>
+        public int GetCapacity()
+        { return MaxGroups; }
+
+        /// <summary>
+        /// Empties every group (see Reset) and then makes the first n of them active.
+        /// </summary>
+        public void ResetToCount( int n )
+        {
+            Reset();
+            SetCount( n );
+        }
+
         public CardGroup this[int i]
         {
             get

@@ -26,10 +26,10 @@ namespace Hud
     {
       Game3D = game3d;
       Log2.Assert(Game3D != null, "No game.");
-      effectRenderer = new ManagedTexture(Game3D.Context3D(), null, false);
+      effectRenderer = new ManagedTexture(Game3D.GetGame(), null, false);
       for (int i = 0; i < MaxEffects; i++)
       {
-        Images[i] = new GameSession(Game3D.Context3D());
+        Images[i] = new GameSession(Game3D.GetGame());
       }
       // Clears positions and timers so every slot starts idle.
       ResetAll();
@@ -85,7 +85,7 @@ namespace Hud
 
       // Time runs three times the frame delta on phones and tablets and twice on other platforms.
       // For example, a 16 ms frame adds 48 ms or 32 ms.
-      if (PlatformDetector.IsPhoneOrTablet()) { ddtimemsecdelta = Game3D.Context3D().AnimationDeltaMSec * 3 * fTime; } else { ddtimemsecdelta = Game3D.Context3D().AnimationDeltaMSec * 2 * fTime; }
+      if (PlatformDetector.IsPhoneOrTablet()) { ddtimemsecdelta = Game3D.GetGame().AnimationDeltaMSec * 3 * fTime; } else { ddtimemsecdelta = Game3D.GetGame().AnimationDeltaMSec * 2 * fTime; }
       for (int s = 0; s < MaxEffects; s++)
       {
         if (Images[s] != null && Images[s].IsPlaying())
@@ -114,11 +114,11 @@ namespace Hud
           bool bFirst = false;
           // Each effect gets its own begin and end sprite pair, because bFirst is reset on every
           // pass.
-          if (!bFirst) { Game3D.Context3D().Batch3D.BeginSprites(); bFirst = true; }
+          if (!bFirst) { Game3D.GetGame().Batch3D.BeginSprites(); bFirst = true; }
           // Y is negated when drawing, and Spawn already stored the position with Y negated.
-          Game3D.Context3D().Batch3D.DrawSprite(ImagesPosWorld[s].X, -ImagesPosWorld[s].Y, 0.0f, ImagesPosScale[s].X, ImagesPosScale[s].Y, 1.0f);
+          Game3D.GetGame().Batch3D.DrawSprite(ImagesPosWorld[s].X, -ImagesPosWorld[s].Y, 0.0f, ImagesPosScale[s].X, ImagesPosScale[s].Y, 1.0f);
           Images[s].Draw(false, false, false, false);
-          if (bFirst) { Game3D.Context3D().Batch3D.EndSprites(); }
+          if (bFirst) { Game3D.GetGame().Batch3D.EndSprites(); }
           SetVisible(false);
         }
       }

@@ -828,7 +828,7 @@ namespace Hud
 
 		public bool ReadStruct<T>(ref T value) where T : struct
 		{
-			int? size = ObjectCopier.SizeOf(value);
+			int? size = ObjectCopier.TryGetStructSize(value);
 
 			if (size == null || size <= 0)
 			{
@@ -843,7 +843,7 @@ namespace Hud
 				return false;
 			}
 
-			if (!ObjectCopier.FromBytes<T>(data, ref value))
+			if (!ObjectCopier.TryFillStruct<T>(data, ref value))
 			{
 				return false;
 			}
@@ -853,7 +853,7 @@ namespace Hud
 
 		public bool ReadStruct<T>(ref T value, global::App.Serializer.ReadDelegate<T> handler) where T : struct
 		{
-			int? size = ObjectCopier.SizeOf(value);
+			int? size = ObjectCopier.TryGetStructSize(value);
 
 			if (size == null || size <= 0)
 			{
@@ -878,7 +878,7 @@ namespace Hud
 
 		public bool WriteStruct<T>(in T value) where T : struct
 		{
-			byte[] array = ObjectCopier.ToBytes(value);
+			byte[] array = ObjectCopier.StructToBytes(value);
 
 			if (array == null)
 			{
@@ -1214,7 +1214,7 @@ namespace Hud
 			}
 
 			// file size is new requirement for reading struct
-			int? struct_size = ObjectCopier.SizeOf(value);
+			int? struct_size = ObjectCopier.TryGetStructSize(value);
 			if (struct_size == null)
 			{
 				return false;
@@ -1258,7 +1258,7 @@ namespace Hud
 			}
 
 			// file size is new requirement for reading struct
-			int? struct_size = ObjectCopier.SizeOf(value);
+			int? struct_size = ObjectCopier.TryGetStructSize(value);
 			if (struct_size == null)
 			{
 				return false;

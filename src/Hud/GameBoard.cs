@@ -46,13 +46,13 @@ namespace Hud
         {
             this.game = session;
             Log2.Assert(this.game != null, "No game.");
-            this.launcher = this.game.e();
+            this.launcher = this.game.GetGame();
             Log2.Assert(this.launcher != null, "No program.");
             this.gen = this.game.GetGameRules();
             Log2.Assert(this.gen != null, "No gen.");
-            this.cards = this.game.g();
+            this.cards = this.game.GetCards();
             Log2.Assert(this.cards != null, "No cards.");
-            this.cardRenderer = this.game.H();
+            this.cardRenderer = this.game.GetDeckFactory();
             Log2.Assert(this.cardRenderer != null, "No loadCards.");
             // Seeds both margin inputs with 60, so TopMargin and LeftMargin would both work out to
             // 30 if they were derived before LayoutBoard overwrites Fm and FN.
@@ -87,7 +87,7 @@ namespace Hud
         /// </summary>
         public void Relayout(AppGame.Layout layout = AppGame.Layout.Unset)
         {
-            if (this.game == null || this.game.a(false) == null || !this.game.a(false).aGz)
+            if (this.game == null || this.game.GetUser(false) == null || !this.game.GetUser(false).aGz)
             {
                 Log2.ReportNotSetup(null);
                 return;
@@ -98,7 +98,7 @@ namespace Hud
             if (PlatformDetector.IsPhoneOrTablet()) this.cards.SetDefaultSpeed(2);
             else this.cards.SetDefaultSpeed(2.5f);
             LayoutBoard(0, 0, layout);
-            this.game.GetTrackerPanel()?.A(this.game.F().aew.aFj.BoardTexQuality);
+            this.game.GetTrackerPanel()?.A(this.game.GetModules().aew.aFj.BoardTexQuality);
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace Hud
                 this.cards.PrepareTexture(this.reserveSpace, false, true);
             }
             this.cards.PrepareTexture(this.StockSpace, false, false);
-            this.game.F().A(this.game.GetTrackerPanel(), this.game.GetEffects(), out this.gen.Fm, out this.gen.FN, out this.gen.Fn, AppGame.Layout.Unset, null, null);
+            this.game.GetModules().A(this.game.GetTrackerPanel(), this.game.GetEffects(), out this.gen.Fm, out this.gen.FN, out this.gen.Fn, AppGame.Layout.Unset, null, null);
             // The margins are half of the computed values; for example Fm = 60 gives TopMargin =
             // 30.
             this.gen.TopMargin = this.gen.Fm * 0.5F; this.gen.LeftMargin = this.gen.FN * 0.5F;
@@ -285,9 +285,9 @@ namespace Hud
                 // Group ids by range: foundations 10+, cells 100+, tableaus 200+, fans 300+, deck
                 // 400, waste 500, reserves 600+. The upper bound of each range is the live pile
                 // count.
-                if (group.State.UserData1 >= 200 && group.State.UserData1 < 200 + this.gen.Board.tableaus.A()) group.State.CardSpaceType = this.tableauSpaceType;
-                else if (group.State.UserData1 >= 300 && group.State.UserData1 < 300 + this.gen.Board.fans.A()) group.State.CardSpaceType = this.fanSpaceType;
-                else if (group.State.UserData1 >= 10 && group.State.UserData1 < 10 + this.gen.Board.foundations.A())
+                if (group.State.UserData1 >= 200 && group.State.UserData1 < 200 + this.gen.Board.tableaus.GetCount()) group.State.CardSpaceType = this.tableauSpaceType;
+                else if (group.State.UserData1 >= 300 && group.State.UserData1 < 300 + this.gen.Board.fans.GetCount()) group.State.CardSpaceType = this.fanSpaceType;
+                else if (group.State.UserData1 >= 10 && group.State.UserData1 < 10 + this.gen.Board.foundations.GetCount())
                 {
                     // With FoundationShowSpaces set to 2, foundations from id 14 onward use the
                     // second foundation look.
@@ -296,7 +296,7 @@ namespace Hud
                         group.State.CardSpaceType = this.foundationSpaceType2;
                     else group.State.CardSpaceType = this.foundationSpaceType;
                 }
-                else if (group.State.UserData1 >= 100 && group.State.UserData1 < 100 + this.gen.Board.cells.A())
+                else if (group.State.UserData1 >= 100 && group.State.UserData1 < 100 + this.gen.Board.cells.GetCount())
                     group.State.CardSpaceType = this.cellSpaceType;
                 else if (group.State.UserData1 == 400) group.State.CardSpaceType = this.deckSpaceType;
                 else if (group.State.UserData1 == 500) group.State.CardSpaceType = this.wasteSpaceType;
@@ -311,16 +311,16 @@ namespace Hud
                 // model below.
                 return;
             }
-            if (group.State.UserData1 >= 200 && group.State.UserData1 < 200 + this.gen.Board.tableaus.A()) group.SpaceModel = tableauSpace;
-            else if (group.State.UserData1 >= 300 && group.State.UserData1 < 300 + this.gen.Board.fans.A()) group.SpaceModel = fanSpace;
-            else if (group.State.UserData1 >= 10 && group.State.UserData1 < 10 + this.gen.Board.foundations.A())
+            if (group.State.UserData1 >= 200 && group.State.UserData1 < 200 + this.gen.Board.tableaus.GetCount()) group.SpaceModel = tableauSpace;
+            else if (group.State.UserData1 >= 300 && group.State.UserData1 < 300 + this.gen.Board.fans.GetCount()) group.SpaceModel = fanSpace;
+            else if (group.State.UserData1 >= 10 && group.State.UserData1 < 10 + this.gen.Board.foundations.GetCount())
             {
                 if (this.gen.Board.vars.FoundationShowSpaces == 2
                     && group.State.UserData1 >= 14)
                     group.SpaceModel = foundationSpace2;
                 else group.SpaceModel = foundationSpace;
             }
-            else if (group.State.UserData1 >= 100 && group.State.UserData1 < 100 + this.gen.Board.cells.A())
+            else if (group.State.UserData1 >= 100 && group.State.UserData1 < 100 + this.gen.Board.cells.GetCount())
                 group.SpaceModel = cellSpace;
             else if (group.State.UserData1 == 400) group.SpaceModel = deckSpace;
             else if (group.State.UserData1 == 500) group.SpaceModel = wasteSpace;
@@ -385,27 +385,27 @@ namespace Hud
                 else if (groupId == 500) this.wasteSpaceType = cardSpaceType;
                 if (groupId == 10 || groupId == 11)
                 {
-                    for (int i = 0; i < this.gen.Board.foundations.A(); i++)
-                        this.ApplyGroupSpace(this.gen.Board.foundations.a(i));
+                    for (int i = 0; i < this.gen.Board.foundations.GetCount(); i++)
+                        this.ApplyGroupSpace(this.gen.Board.foundations.GetGroup(i));
                 }
                 else if (groupId == 100)
                 {
-                    for (int j = 0; j < this.gen.Board.cells.A(); j++)
-                        this.ApplyGroupSpace(this.gen.Board.cells.a(j));
+                    for (int j = 0; j < this.gen.Board.cells.GetCount(); j++)
+                        this.ApplyGroupSpace(this.gen.Board.cells.GetGroup(j));
                 }
                 else if (groupId == 200)
                 {
-                    for (int j = 0; j < this.gen.Board.tableaus.A(); j++)
-                        this.ApplyGroupSpace(this.gen.Board.tableaus.a(j));
+                    for (int j = 0; j < this.gen.Board.tableaus.GetCount(); j++)
+                        this.ApplyGroupSpace(this.gen.Board.tableaus.GetGroup(j));
                 }
                 else if (groupId == 300)
                 {
-                    for (int j = 0; j < this.gen.Board.fans.A(); j++)
-                        this.ApplyGroupSpace(this.gen.Board.fans.a(j));
+                    for (int j = 0; j < this.gen.Board.fans.GetCount(); j++)
+                        this.ApplyGroupSpace(this.gen.Board.fans.GetGroup(j));
                 }
                 else if (groupId == 600)
                 {
-                    for (int j = 0; j < this.gen.ClampReservedGroups(null); j++) this.ApplyGroupSpace(this.gen.Board.reserves.a(j));
+                    for (int j = 0; j < this.gen.ClampReservedGroups(null); j++) this.ApplyGroupSpace(this.gen.Board.reserves.GetGroup(j));
                 }
                 else if (groupId == 400)
                     this.ApplyGroupSpace((this.gen.Board.ruleSet));
@@ -468,7 +468,7 @@ namespace Hud
         public void ShowMovesForCard(CardsCore.Card card)
         {
             // On desktop the highlight is skipped when ShowPlayableMoves is off.
-            if (PlatformDetector.IsDesktopOrUnset() && this.game.bwg(false).Misc.ShowPlayableMoves == false) return;
+            if (PlatformDetector.IsDesktopOrUnset() && this.game.GetOptions(false).Misc.ShowPlayableMoves == false) return;
             // The card batch is ended so the highlight can be drawn in its own sprite batch, with
             // lighting off on desktop. The card batch is started again afterwards.
             this.cards.EndDraw();

@@ -717,7 +717,7 @@ namespace Hud
             this.tutorial.Reset();
             this.SetGameState(GameState.UserMenus);
             ((ScreenHost)this.screens).Start();
-            this.screens.GetOptionsMenu().GetBoardsPanel(false).SetRefreshHandler(new BoardsScreen.RefreshHandler(this.screens.PeekState().Refresh));
+            this.screens.GetOptionsMenu().GetBoardsPanel(false).SetRefreshHandler(new BoardsScreen.RefreshHandler(this.screens.PeekState().RefreshLayout));
             this.screens.GetCountryScores().Reset();
             return true;
         }
@@ -872,7 +872,7 @@ namespace Hud
             }
             if (this.user != null)
             {
-                this.screens.PeekState().Refresh();
+                this.screens.PeekState().RefreshLayout();
             }
         }
 
@@ -1210,14 +1210,14 @@ namespace Hud
             // again if card sounds are off.
             this.CardSystem.SetMoveHandler(new Cards.CardSlotChanged(this.controller.OnCardMoved));
             this.gameRules.InitializeGames(false);
-            this.screens.GetInfoPanel().Load();
+            this.screens.GetInfoPanel().Reset();
             this.SetGameState(GameState.MainMenu);
             // SelectCode must run after the state becomes MainMenu and the game list is
             // initialised.
             this.gameRules.SelectCode(this.screens.Start().GetGamesPanelPos());
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                this.screens.IsActive().Refresh();
+                this.screens.IsActive().OnRefresh();
                 this.SetOrientation(this.Game.GetCurrentOrientation(), true);
             }
             this.UpdateCardSounds();
@@ -1295,7 +1295,7 @@ namespace Hud
                 // showing.
                 if (!this.windows.IsPopupOn() && this.GetUser(false).RunCounter >= 10u && this.GetUser(false).RunCounter % 5u == 4u)
                 {
-                    this.screens.GetFinishPanel().Show((string)null);
+                    this.screens.GetFinishPanel().Open((string)null);
                 }
             }
             if (title != null || message != null)
@@ -1642,7 +1642,7 @@ namespace Hud
             {
                 this.DisableCursorLock();
             }
-            this.screens.GetInfoPanel().Unload();
+            this.screens.GetInfoPanel().Reset();
             this.SaveEndGameState();
             if (this.userOptions != null)
             {
@@ -1658,7 +1658,7 @@ namespace Hud
 
         public void ResetDeckView()
         {
-            this.screens.ResetFlow().Reset();
+            this.screens.ResetFlow().ResetHelpIndex();
         }
 
         public void ToggleMenuMode()
@@ -1692,7 +1692,7 @@ namespace Hud
             {
                 if (active && this.windows.IsOpen() && this.windows.GetScreen() == MainMenuScreen2.PauseScreen && this.pausedOnDeactivate)
                 {
-                    this.screens.GetDebugPanel().Resume();
+                    this.screens.GetDebugPanel().ResetGameState();
                 }
                 else if (!active && this.gameState == GameState.Playing)
                 {
@@ -1824,14 +1824,14 @@ namespace Hud
             }
             if (this.windows.IsOpen() && this.windows.GetScreen() == MainMenuScreen2.ScoresScreen)
             {
-                this.screens.GetStatsPanel().Refresh(-1);
+                this.screens.GetStatsPanel().RebuildList(-1);
             }
             this.LoadMenuBarTextures();
             this.hudLayout.LayoutHud();
             this.tutorial.ApplyLayout();
             if (this.windows.IsOpen() && ((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.FinishScreen)
             {
-                this.screens.GetFinishPanel().Relayout();
+                this.screens.GetFinishPanel().PlaceVideo();
             }
             if (this.recordingPlayer.IsPlaying())
             {
@@ -2397,7 +2397,7 @@ namespace Hud
                                 {
                                     // An empty range always counts as a new best, because there is
                                     // nothing to beat.
-                                    if (entry == null || FlagAccessors.GetScoreValue(entry) < gameOptions.GameScore)
+                                    if (entry == null || FlagAccessors.RefValue1(entry) < gameOptions.GameScore)
                                     {
                                         isBest = true;
                                         bestRange = range;
@@ -2435,7 +2435,7 @@ namespace Hud
                             {
                                 if (isBest)
                                 {
-                                    this.windows.ShowQuestion(null, message, new MessageWindowManager.PopupCallback(this.screens.GetStatsPanel().OnSubmitScore));
+                                    this.windows.ShowQuestion(null, message, new MessageWindowManager.PopupCallback(this.screens.GetStatsPanel().OnReloadConfirmed));
                                 }
                                 else
                                 {
@@ -2496,7 +2496,7 @@ namespace Hud
                 // it. This happens whether or not a window was open.
                 if (this.celebration.IsActive())
                 {
-                    this.screens.NextState().Click();
+                    this.screens.NextState().CheckGameOverAction();
                 }
             }
             return false;
@@ -2541,12 +2541,12 @@ namespace Hud
                 {
                     if (this.windows.GetScreen() == MainMenuScreen2.GameOverScreen)
                     {
-                        this.screens.NextState().Hover();
+                        this.screens.NextState().StartFadeOut();
                         return;
                     }
                     if (this.windows.GetScreen() == MainMenuScreen2.PlayerScreen)
                     {
-                        this.screens.Cleanup().Hover();
+                        this.screens.Cleanup().ResetFadeTimer();
                         return;
                     }
                 }
@@ -2691,7 +2691,7 @@ namespace Hud
                 if (this.windows.GetScreen() == OptionsMenu.OptionsKey && (this.backSource > 0 || this.menuShownByBack))
                 {
                     this.backSource = 0;
-                    this.screens.GetOptionsMenu().GetOptionsPage(false).Exit(true, false);
+                    this.screens.GetOptionsMenu().GetOptionsPage(false).NavigateBack(true, false);
                     if (this.menuShownByBack && this.windows.GetScreen() == MainMenuScreen2.InGameMenuScreen)
                     {
                         this.hudLayout.BeginMenuTransition(1);
@@ -2750,7 +2750,7 @@ namespace Hud
                     if (this.backSource > 0 || this.menuShownByBack)
                     {
                         this.backSource = 0;
-                        this.screens.GetOptionsMenu().GetOptionsPage(false).Exit(true, false);
+                        this.screens.GetOptionsMenu().GetOptionsPage(false).NavigateBack(true, false);
                         if (this.menuShownByBack && this.windows.GetScreen() == MainMenuScreen2.InGameMenuScreen)
                         {
                             this.hudLayout.BeginMenuTransition(1);

@@ -68,10 +68,10 @@ namespace Hud
         {
             // Clears the stored time before the first refresh so the rules check and label start
             // from zero.
-            this.game.B(false).F().GameTimeDeciSecs = 0;
+            this.game.GetUserOptions(false).F().GameTimeDeciSecs = 0;
 
             // Set score time to current time.
-            this.startTime = this.game.e().QM;
+            this.startTime = this.game.GetGame().QM;
             this.paused = false;
             this.timeText.ChangeKey("");
             this.inUse = true;
@@ -84,10 +84,10 @@ namespace Hud
             this.RefreshTime(false);
 
             // Redraw scene.
-            this.game.g().ai();
+            this.game.GetCards().ai();
 
             // Release the timer.
-            if (!this.game.GetGestures().d())
+            if (!this.game.GetGestures().IsBusy())
             {
                 this.Stop();
             }
@@ -103,9 +103,9 @@ namespace Hud
             // Thresholds are in deciseconds: more than 4 plays in under 0.1 s, more than 8 in
             // under 1 s, or more than 30 in under 3 s marks the score. Returns false when flagged.
             // The argument only tags the log line.
-            if (((this.game.GetGameRules().ex.aKp.NumPlays > 4) && (this.game.B(false).F().GameTimeDeciSecs < 1)) || ((this.game.GetGameRules().ex.aKp.NumPlays > 8) && (this.game.B(false).F().GameTimeDeciSecs < 10)) || ((this.game.GetGameRules().ex.aKp.NumPlays > 30) && (this.game.B(false).F().GameTimeDeciSecs < 30)))
+            if (((this.game.GetGameRules().ex.aKp.NumPlays > 4) && (this.game.GetUserOptions(false).F().GameTimeDeciSecs < 1)) || ((this.game.GetGameRules().ex.aKp.NumPlays > 8) && (this.game.GetUserOptions(false).F().GameTimeDeciSecs < 10)) || ((this.game.GetGameRules().ex.aKp.NumPlays > 30) && (this.game.GetUserOptions(false).F().GameTimeDeciSecs < 30)))
             {
-                App.Log2.InfoRaw("GT> [" + aa + ", " + this.game.GetGameRules().ex.aKp.NumPlays.ToString() + ", " + this.game.B(false).F().GameTimeDeciSecs.ToString());
+                App.Log2.InfoRaw("GT> [" + aa + ", " + this.game.GetGameRules().ex.aKp.NumPlays.ToString() + ", " + this.game.GetUserOptions(false).F().GameTimeDeciSecs.ToString());
                 this.game.GetGameRules().ex.aKp.ScoreProblem = true;
                 return false;
             }
@@ -144,11 +144,11 @@ namespace Hud
             // Rebuilds the start so that now minus start equals the stored time, e.g. clock 500.0
             // s with 1234 deciseconds stored gives start 376.6 s. Pause time already spent is thus
             // carried in the start offset.
-            this.startTime = this.game.e().QM - ((this.game.B(false).F().GameTimeDeciSecs / 10.0));
+            this.startTime = this.game.GetGame().QM - ((this.game.GetUserOptions(false).F().GameTimeDeciSecs / 10.0));
 
             // Update.
             this.RefreshTime(true);
-            this.game.g().ai();
+            this.game.GetCards().ai();
 
             // Check the game time.
             this.CheckGameTimeRules("GBC");
@@ -181,7 +181,7 @@ namespace Hud
             }
 
             // Save the pause startTime.
-            this.pauseStartTime = this.game.e().QM;
+            this.pauseStartTime = this.game.GetGame().QM;
 
             this.paused = true;
 
@@ -192,7 +192,7 @@ namespace Hud
             if (aa)
             {
                 // Show pause view.
-                this.game.g().aI();
+                this.game.GetCards().aI();
             }
 
             // A game has been paused.
@@ -223,7 +223,7 @@ namespace Hud
 
             // Pause length on the game clock; it is added to the start so paused time never counts
             // toward the elapsed time.
-            double aa = (this.game.e().QM - this.pauseStartTime);
+            double aa = (this.game.GetGame().QM - this.pauseStartTime);
             // A clock earlier than the pause start means time ran backwards, so the pause counts
             // as zero and the score is marked suspect.
             if (aa < 0)
@@ -241,7 +241,7 @@ namespace Hud
             this.RefreshTime(false);
 
             // Redraw scene.
-            this.game.g().ai();
+            this.game.GetCards().ai();
 
             // A game has been resumed from pause.
             this.CheckGameTimeRules("RG");
@@ -266,7 +266,7 @@ namespace Hud
                 return;
             }
 
-            this.finishTime = this.game.e().QM;
+            this.finishTime = this.game.GetGame().QM;
             this.finished = true;
 
             this.RefreshTime(true);
@@ -305,7 +305,7 @@ namespace Hud
         public void Tick()
         {
             // Limits refreshes from ticks to about once per game-clock second.
-            if (this.game.e().QM < this.nextTickTime)
+            if (this.game.GetGame().QM < this.nextTickTime)
             {
                 return;
             }
@@ -313,7 +313,7 @@ namespace Hud
             // Show new time (if changed).
             this.RefreshTime(false);
 
-            this.nextTickTime = (this.game.e().QM + 1.0);
+            this.nextTickTime = (this.game.GetGame().QM + 1.0);
         }
 
         // Redraw.
@@ -331,7 +331,7 @@ namespace Hud
             {
                 // While held the start follows the clock, so the elapsed time stays at zero until
                 // the timer is released.
-                this.startTime = this.game.e().QM;
+                this.startTime = this.game.GetGame().QM;
             }
 
             // Calculate the new time.
@@ -345,7 +345,7 @@ namespace Hud
             }
             else
             {
-                ab = (this.game.e().QM - this.startTime);
+                ab = (this.game.GetGame().QM - this.startTime);
             }
 
             // Only redraw if time has changed.
@@ -364,17 +364,17 @@ namespace Hud
             }
 
             // Stored in whole deciseconds, truncated: 83.47 s becomes 834.
-            this.game.B(false).F().GameTimeDeciSecs = ((int)((ab * 10.0)));
+            this.game.GetUserOptions(false).F().GameTimeDeciSecs = ((int)((ab * 10.0)));
 
             // The short format (no tenths) is always used for the live label.
-            this.FormatTime(this.game.B(false).F().GameTimeDeciSecs, false);
+            this.FormatTime(this.game.GetUserOptions(false).F().GameTimeDeciSecs, false);
             this.lastTime = ab;
 
             // Only phones and tablets get the extra label update; the scoreboard is redrawn on
             // every platform.
             if (App.PlatformDetector.IsPhoneOrTablet())
             {
-                this.game.d(false).m().A(this.timeText);
+                this.game.GetScreens(false).m().A(this.timeText);
             }
 
             this.game.GetScoreboard().b();
@@ -398,7 +398,7 @@ namespace Hud
             int af = aa;
 
             // Format 1 shows only hours and minutes, ignoring the long flag; 45678 shows as 1:16.
-            if ((this.game.bwg(false).Misc.ShowTimeFormat == 1))
+            if ((this.game.GetOptions(false).Misc.ShowTimeFormat == 1))
             {
                 this.timeText.ChangeKey((ac.ToString() + (":" + ad.ToString("D2"))));
             }

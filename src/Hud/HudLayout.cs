@@ -86,13 +86,13 @@ namespace Hud
 		{
 			session = gameSession;
 			Log2.Assert(session != null, "No game.");
-			launcher = session.GetLauncher();
+			launcher = session.GetGame();
 			Log2.Assert(launcher != null, "No program.");
-			windowManager = session.GetWindowManager(false);
+			windowManager = session.GetWindows(false);
 			Log2.Assert(windowManager != null, "No mwin.");
-			gameMenu = session.GetComponents(false).GetGameMenu();
+			gameMenu = session.GetScreens(false).GetGameMenu();
 			Log2.Assert(gameMenu != null, "No inGameCC.");
-			statBar = session.GetComponents(false).GetStatBar();
+			statBar = session.GetScreens(false).GetStatBar();
 			Log2.Assert(statBar != null, "No statbarCC.");
 			// The 99x99 viewports are placeholders until LayoutHud runs on a phone or tablet with
 			// a ready session.
@@ -191,7 +191,7 @@ namespace Hud
 		public void LayoutHud()
 		{
 			if (!PlatformDetector.IsPhoneOrTablet()) return;
-			if (!session.IsReady()) return;
+			if (!session.IsUserLoaded()) return;
 
 			// Get hide/show settings
 			bool hideStatusBar = session.GetSettings(false).Misc.HideStatsbarMobile;
@@ -702,7 +702,7 @@ namespace Hud
 				return;
 			}
 			launcher.SceneRenderer.ResetViewport();
-			float brightness = session.GetComponents(false).GetLighting().GetBrightness();
+			float brightness = session.GetScreens(false).PeekState().GetOverallBrightness();
 			if (menuVisible && session.MenuBar != null)
 			{
 				if (session.ShouldHideMenu() && ShowsStatusBar() && menuAlpha < 1f)

@@ -69,7 +69,7 @@ namespace Hud
 
             Log2.Assert(game != null, "No game.");
 
-            messageWindows = game.D(false);
+            messageWindows = game.GetWindows(false);
 
             Log2.Assert(messageWindows != null, "No mwin.");
         }
@@ -219,20 +219,20 @@ namespace Hud
             // Skipped when a seed is given, so the supplied seed is not replaced.
             if (!seed.HasValue)
             {
-                game.B(false).E();
+                game.GetUserOptions(false).E();
             }
 
             game.GetStatsConverter().A(false, true, 0);
 
             game.GetTransitions().E(0);
-            game.d(false).G().A(true);
+            game.GetScreens(false).G().A(true);
 
             game.GetInteraction().C();
             // Deals using the seed; must come after input is reset at line 200 and before the
             // state changes to Playing.
             game.GetGameRules().a(true, seed);
 
-            game.A(GameSession2.GameState.Playing);
+            game.SetGameState(GameSession2.GameState.Playing);
 
             game.GetTimeTracker().A();
 
@@ -246,7 +246,7 @@ namespace Hud
                 game.GetGameRules().ex.aKp.GameStartedWithSeed = true;
             }
 
-            game.GetGestures().J();
+            game.GetGestures().ResetDelay();
 
             if (PlatformDetector.IsDesktopOrUnset())
             {
@@ -274,15 +274,15 @@ namespace Hud
                 {
                     if (blocked)
                     {
-                        if (game.bwg(false).Misc.UndoLevel == 1)
+                        if (game.GetOptions(false).Misc.UndoLevel == 1)
                         {
-                            if (game.bwg(false).Misc.ShowUndoPopup)
+                            if (game.GetOptions(false).Misc.ShowUndoPopup)
                             {
                                 if (!messageWindows.IsOpen())
                                 {
                                     if (game.GetGameState() == GameSession2.GameState.Playing)
                                     {
-                                        game.d(false).j().BvK = true;
+                                        game.GetScreens(false).j().BvK = true;
 
                                         messageWindows.A(MainMenuScreen2.PopupScreen, -1);
 
@@ -312,7 +312,7 @@ namespace Hud
 
         public void OpenDialog()
         {
-            DesktopHelper.QuitGame(game.e(), 0, null);
+            DesktopHelper.QuitGame(game.GetGame(), 0, null);
         }
 
         /// <summary>
@@ -369,9 +369,9 @@ namespace Hud
             }
 
 
-            if (!game.e().IsMouseVisibleNow())
+            if (!game.GetGame().IsMouseVisibleNow())
             {
-                game.e().ShowMouse();
+                game.GetGame().ShowMouse();
             }
 
             if (PlatformDetector.SupportsFullscreen())
@@ -386,7 +386,7 @@ namespace Hud
                 // true without the teardown below.
                 if (messageWindows.GetScreen() == MainMenuScreen2.FinishScreen)
                 {
-                    game.d(false).L().G();
+                    game.GetScreens(false).L().G();
                     return true;
                 }
                 else if (messageWindows.GetScreen().IsSet())
@@ -414,7 +414,7 @@ namespace Hud
 
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                game.d(false).h().A(true, null, false);
+                game.GetScreens(false).h().A(true, null, false);
             }
 
             game.GetInteraction().C();
@@ -437,7 +437,7 @@ namespace Hud
 
             game.GetTimeTracker().d();
 
-            game.A(GameSession2.GameState.MainMenu);
+            game.SetGameState(GameSession2.GameState.MainMenu);
 
             // The recording is torn down only after the state is MainMenu.
             if (startFrom != RecordingPlayer.StartFrom.None)
@@ -450,7 +450,7 @@ namespace Hud
 
             messageWindows.A(MainMenuScreen2.MainScreen, -1);
 
-            game.f(false);
+            game.UpdateClearColour(false);
 
 
             // A recording started from the menu returns to the videos screen on top of the main
@@ -507,20 +507,20 @@ namespace Hud
 
             if (slot == 10)
             {
-                game.d(false).G().A(false);
+                game.GetScreens(false).G().A(false);
                 game.GetTimeTracker().A();
 
                 ShowPanel(OptionsMenu.CameraKey);
 
                 game.GetEffects()?.A(-1);
-                game.F(false);
+                game.UpdateCamera(false);
             }
             else if (slot >= 0)
             {
                 game.GetEffects().aeF.Current = slot;
 
                 game.GetEffects()?.A(-1);
-                game.F(false);
+                game.UpdateCamera(false);
             }
         }
 
@@ -532,7 +532,7 @@ namespace Hud
         public void SwitchDeck(
             short index)
         {
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
 
 
             if (index == 99)
@@ -551,7 +551,7 @@ namespace Hud
 
 
             // Shown before the switch since loading a deck can take a moment.
-            game.e().ShowMessage("Please wait...", TextLabel.VerticalAnchor.Middle, 1);
+            game.GetGame().ShowMessage("Please wait...", TextLabel.VerticalAnchor.Middle, 1);
 
 
             #region Mobile.
@@ -564,7 +564,7 @@ namespace Hud
                     {
                         game.GetTrackerPanel().A(index);
 
-                        game.d(false).n().c(false).j();
+                        game.GetScreens(false).n().c(false).j();
                     }
                 }
             }
@@ -585,7 +585,7 @@ namespace Hud
                 {
                     game.GetTrackerPanel().a(index);
 
-                    game.d(false).n().c(false).j();
+                    game.GetScreens(false).n().c(false).j();
                 }
             }
 
@@ -607,7 +607,7 @@ namespace Hud
             }
 
 
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -632,7 +632,7 @@ namespace Hud
             }
 
 
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -648,7 +648,7 @@ namespace Hud
 
         public void OpenCredits()
         {
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -667,7 +667,7 @@ namespace Hud
         /// </summary>
         public void OpenPreferences()
         {
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -679,7 +679,7 @@ namespace Hud
             {
                 if (PlatformDetector.IsPhoneOrTablet()) // Mobile.
                 {
-                    game.d(false).h().J();
+                    game.GetScreens(false).h().J();
                 }
             }
         }
@@ -689,7 +689,7 @@ namespace Hud
         /// </summary>
         public void ChooseDeck()
         {
-            CardsCore.Cards.DeckEntry deck = game.g().FindDeck(game.GetDecksSettings().agu.CurDeckNameDesktop);
+            CardsCore.Cards.DeckEntry deck = game.GetCards().FindDeck(game.GetDecksSettings().agu.CurDeckNameDesktop);
 
             if (deck != null)
             {
@@ -699,7 +699,7 @@ namespace Hud
                 if (messageWindows.IsOpen() || messageWindows.IsPopupOn() || game.GetGameState() != GameSession2.GameState.Playing) { return; }
 
 
-                game.d(false).G().A(false);
+                game.GetScreens(false).G().A(false);
                 game.GetTimeTracker().A();
 
 
@@ -709,7 +709,7 @@ namespace Hud
 
         public void ChooseSet()
         {
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -754,7 +754,7 @@ namespace Hud
             if (messageWindows.IsPopupOn() || game.GetGameState() != GameSession2.GameState.Playing) { return; }
 
 
-            game.d(false).f().A(out string text);
+            game.GetScreens(false).f().A(out string text);
 
 
             bool wasOpen = false;
@@ -792,13 +792,13 @@ namespace Hud
             if (messageWindows.IsOpen() || messageWindows.IsPopupOn() || game.GetGameState() != GameSession2.GameState.Playing) { return; }
 
 
-            game.bwg(false).Misc.SwapMouseButtons = !game.bwg(false).Misc.SwapMouseButtons;
+            game.GetOptions(false).Misc.SwapMouseButtons = !game.GetOptions(false).Misc.SwapMouseButtons;
 
 
             messageWindows.C(true);
 
 
-            if (game.bwg(false).Misc.SwapMouseButtons)
+            if (game.GetOptions(false).Misc.SwapMouseButtons)
             {
                 messageWindows.A((LocalizedText)null, LanguageManager.FetchText("Game_MouseButtonsSwapped"), 1.0, false);
             }
@@ -824,7 +824,7 @@ namespace Hud
 
 
 
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -840,7 +840,7 @@ namespace Hud
 
         public void OpenShop()
         {
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -876,7 +876,7 @@ namespace Hud
             }
 
 
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -903,7 +903,7 @@ namespace Hud
 
         public void OpenProfile()
         {
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 
@@ -919,7 +919,7 @@ namespace Hud
 
         public void OpenLeaderboard()
         {
-            game.d(false).G().A(false);
+            game.GetScreens(false).G().A(false);
             game.GetTimeTracker().A();
 
 

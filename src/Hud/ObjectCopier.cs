@@ -337,7 +337,7 @@ namespace Hud
 
                 using (MemoryStream stream = new MemoryStream()) {
 
-                    Serializer.Serialize <T>(stream, value);
+                    ProtoBuf.Serializer.Serialize <T>(stream, value);
 
                     return stream.ToArray();
                 }
@@ -352,7 +352,7 @@ namespace Hud
 
             try {
                 using (MemoryStream stream = new MemoryStream(data)) {
-                    return Serializer.Deserialize<T>(stream);
+                    return ProtoBuf.Serializer.Deserialize<T>(stream);
                 }
             } catch (Exception ex) {
                 Log2.LogException(ex);

@@ -82,7 +82,7 @@ namespace Hud
         return;
       }
 
-      session.B(false).F().GameOptions.NumPlays++;
+      session.GetUserOptions(false).F().GameOptions.NumPlays++;
 
       CalendarDate today = CalendarDate.Today();
 
@@ -223,7 +223,7 @@ namespace Hud
     /// </summary>
     public bool ImportStats()
     {
-      if (!session.G()) {
+      if (!session.IsUserLoaded()) {
         Log2.ReportNotSetup(null);
         return false;
       }

@@ -22,12 +22,12 @@ namespace Hud
 
     private string GetPath(bool ensureSession)
     {
-      if (!session.a(false).aGz) {
+      if (!session.GetUser(false).aGz) {
         Log2.Error("User not loaded");
         return null;
       }
 
-      return session.a(false).aGv.A(session.a(false).B(), FileName, ensureSession, false);
+      return session.GetUser(false).aGv.A(session.GetUser(false).B(), FileName, ensureSession, false);
     }
 
     internal void Flush()
@@ -68,7 +68,7 @@ namespace Hud
       FileVersion file_version = new FileVersion();
       // Checks the marshalled size before reading, because the record is copied as raw bytes and
       // any layout change would shift every field.
-      int? size_of_struct = ObjectCopier.a((object)file_version);
+      int? size_of_struct = ObjectCopier.TryGetStructSize((object)file_version);
       if (!size_of_struct.HasValue || size_of_struct != 4) {
         Log2.Error("Bad statsVersionSize of " + size_of_struct);
         return null;
@@ -109,7 +109,7 @@ namespace Hud
       isPastEndOfFile = false;
       StatsLine line;
       // Are we lying about the size?
-      int? size_of_struct = ObjectCopier.a((object)(line = default(StatsLine)));
+      int? size_of_struct = ObjectCopier.TryGetStructSize((object)(line = default(StatsLine)));
       if (!size_of_struct.HasValue || size_of_struct != StatsLineSize) {
         Log2.Error("Struct size is " + size_of_struct + ", not " + StatsLineSize + ".");
         return null;
@@ -149,10 +149,10 @@ namespace Hud
       StatsLine line = new StatsLine {
         Date = dt,
         Won = (sbyte)(isWin ? 1 : 0),
-        Time = (session.B(false).F().GameTimeDeciSecs * 10),
+        Time = (session.GetUserOptions(false).F().GameTimeDeciSecs * 10),
         Game = GetGameId()
       };
-      int? size_of_struct = ObjectCopier.a((object)line);
+      int? size_of_struct = ObjectCopier.TryGetStructSize((object)line);
       if (size_of_struct.HasValue && size_of_struct == StatsLineSize) {
         string path = GetPath(true);
         if (StringExtensions.IsNullOrEmpty(path)) {

@@ -26,13 +26,13 @@ namespace Hud
 
     private string GetPath(bool ensureSession)
     {
-      if (!session.a(false).aGz) {
+      if (!session.GetUser(false).aGz) {
         Log2.Error("User not loaded");
         return null;
       }
 
       // Differs from StatsFile only in the last flag passed here and in the file name.
-      return session.a(false).aGv.A(session.a(false).B(), FileName, ensureSession, true);
+      return session.GetUser(false).aGv.A(session.GetUser(false).B(), FileName, ensureSession, true);
     }
   
     internal bool ValidateFile()
@@ -65,7 +65,7 @@ namespace Hud
     {
       // Are we lying about the size?
       NamedFileVersion file_version = new NamedFileVersion();
-      int? size_of_struct = ObjectCopier.a((object)file_version);
+      int? size_of_struct = ObjectCopier.TryGetStructSize((object)file_version);
       // The header is padded to 16 bytes, so a size check of 4 like StatsFile's would reject it.
       if (!size_of_struct.HasValue || size_of_struct != FileVersionSize) {
         Log2.Error("Bad statsVersionSize of " + size_of_struct);
@@ -106,7 +106,7 @@ namespace Hud
       isPastEndOfFile = false;
       NamedStatsLine line;
       // Are we lying about the size?
-      int? size_of_struct = ObjectCopier.a((object)(line = default(NamedStatsLine)));
+      int? size_of_struct = ObjectCopier.TryGetStructSize((object)(line = default(NamedStatsLine)));
       if (!size_of_struct.HasValue || size_of_struct != StatsLineSize) {
         Log2.Error("Struct size is " + size_of_struct + ", not " + StatsLineSize + ".");
         return null;
@@ -148,12 +148,12 @@ namespace Hud
         Month = dt.Month,
         Day = dt.Day,
         Won = (sbyte)(isWin ? 1 : 0),
-        Time = (session.B(false).F().GameTimeDeciSecs * 10)
+        Time = (session.GetUserOptions(false).F().GameTimeDeciSecs * 10)
       };
       // The name is wrapped in underscores, or is "_?_" when unknown, and ImportLines depends on
       // that wrapping.
       line.SetName(GetGameName());
-      int? size_of_struct = ObjectCopier.a((object)line);
+      int? size_of_struct = ObjectCopier.TryGetStructSize((object)line);
       if (size_of_struct.HasValue && size_of_struct == StatsLineSize) {
         string path = GetPath(true);
         if (StringExtensions.IsNullOrEmpty(path)) {
@@ -521,12 +521,12 @@ namespace Hud
 
       public string GetName()
       {
-        return ObjectCopier.B(NameBytes);
+        return ObjectCopier.BytesToCString(NameBytes);
       }
 
       public void SetName(string v)
       {
-        NameBytes = ObjectCopier.A(v, GameNameSize, true);
+        NameBytes = ObjectCopier.FixedNameBytes(v, GameNameSize, true);
       }
 
       public bool IsValid()

@@ -108,22 +108,22 @@ namespace Hud
         {
             m_Game = game;
             Log2.Assert(m_Game != null, "No game.");
-            m_Launcher = game.GetLauncher();
+            m_Launcher = game.GetGame();
             Log2.Assert(m_Launcher != null, "No program.");
             m_Sol = game.GetGameRules();
             Log2.Assert(m_Sol != null, "No gen.");
             m_Cards = game.GetCards();
             Log2.Assert(m_Cards != null, "No cards.");
-            m_CardRenderer = game.GetCardRenderer();
+            m_CardRenderer = game.GetDeckFactory();
             Log2.Assert(m_CardRenderer != null, "No load cards.");
 
             // Payload sizes are indexed by StateType. Entries left at 0 mark state types that
             // carry no payload in the file.
             m_FileStateSize = new short[StateTypeCount];
-            m_FileStateSize[(int)StateType.MouseMove] = (short)Bytes.SizeOf(default(MouseMoveEvent));
-            m_FileStateSize[(int)StateType.MousePress] = (short)Bytes.SizeOf(default(MousePressEvent));
-            m_FileStateSize[(int)StateType.Select] = (short)Bytes.SizeOf(default(SelectEvent));
-            m_FileStateSize[(int)StateType.Text] = (short)Bytes.SizeOf(default(TextEvent));
+            m_FileStateSize[(int)StateType.MouseMove] = (short)ObjectCopier.GetStructSize(default(MouseMoveEvent));
+            m_FileStateSize[(int)StateType.MousePress] = (short)ObjectCopier.GetStructSize(default(MousePressEvent));
+            m_FileStateSize[(int)StateType.Select] = (short)ObjectCopier.GetStructSize(default(SelectEvent));
+            m_FileStateSize[(int)StateType.Text] = (short)ObjectCopier.GetStructSize(default(TextEvent));
 
             m_FileData = default;
             m_SolStates = new List<StateEntry>();
@@ -174,7 +174,7 @@ namespace Hud
                 Log2.Error("Already setup");
             }
         
-            if (!m_Game.GetScreenState(false).IsLoadGame() || !m_Game.GetScreenState(false).GetCurrent().IsLoadGameReady())
+            if (!m_Game.IsUserLoaded() || !m_Sol.IsCurrentGameReady())
             {
                 Log2.Error("Unexpected call");
                 return false;
@@ -218,16 +218,16 @@ namespace Hud
             }
 
             m_OldOptions.SavedLockFourCols = m_Game.GetDecksSettings().Settings.LockFourCols;
-            m_OldOptions.SavedCardAlign    = m_Game.GetGlobals(false).Misc.CardAlign;
-            m_OldOptions.SavedCardSpacing  = m_Game.GetGlobals(false).Misc.CardSpacing;
+            m_OldOptions.SavedCardAlign    = m_Game.GetOptions(false).Misc.CardAlign;
+            m_OldOptions.SavedCardSpacing  = m_Game.GetOptions(false).Misc.CardSpacing;
 
             m_Game.GetDecksSettings().Settings.LockFourCols = (bool)m_FileData.LockFourCols;
-            m_Game.GetGlobals(false).Misc.CardAlign = m_FileData.CardAlign;
-            m_Game.GetGlobals(false).Misc.CardSpacing = m_FileData.CardSpacing;
+            m_Game.GetOptions(false).Misc.CardAlign = m_FileData.CardAlign;
+            m_Game.GetOptions(false).Misc.CardSpacing = m_FileData.CardSpacing;
 
             // The deal must use the recording's seed, because StartPlayback checks that the board
             // seed matches the file.
-            m_Game.GetRegistry(false).GetGames().StartOfGame(false, GetRecordingSeed(), false, m_Sol.variant);
+            m_Game.GetScreens(false).Start().BeginGame(false, GetRecordingSeed(), false, m_Sol.variant);
 
             customSetup?.Invoke();
 
@@ -285,8 +285,8 @@ namespace Hud
                 Log2.Error("Unknown from where " + m_FromWhere.ToString());
             }
                 
-            m_Game.ExitGame(GameSession2.GameState.MainMenu);
-            m_Game.ResetAnimations(false);
+            m_Game.SetGameState(GameSession2.GameState.MainMenu);
+            m_Game.ResetView(false);
 
             m_TitleControl = null;
             m_AreaControl = null;
@@ -299,8 +299,8 @@ namespace Hud
             }
 
             m_Game.GetDecksSettings().Settings.LockFourCols = m_OldOptions.SavedLockFourCols;
-            m_Game.GetGlobals(false).Misc.CardAlign = m_OldOptions.SavedCardAlign;
-            m_Game.GetGlobals(false).Misc.CardSpacing = m_OldOptions.SavedCardSpacing;
+            m_Game.GetOptions(false).Misc.CardAlign = m_OldOptions.SavedCardAlign;
+            m_Game.GetOptions(false).Misc.CardSpacing = m_OldOptions.SavedCardSpacing;
             
             // Animation speed is reset to the player's own holder, undoing the override from
             // RefreshSpeed.
@@ -311,7 +311,7 @@ namespace Hud
             m_LocType = SaveLocation.Unset;
             
             m_Sol.BuildGameList2();
-            m_Sol.SelectCode(m_Game.GetRegistry(false).GetGames().GetCurrentGame());
+            m_Sol.SelectCode(m_Game.GetScreens(false).Start().GetGamesPanelPos());
             m_EndHandler = null;
 
             m_BeenSetup = false;
@@ -668,7 +668,7 @@ namespace Hud
             // The header must be exactly 320 bytes when measured. Each state then adds a 4-byte
             // header plus the payload size from m_FileStateSize, and the total must equal the file
             // length.
-            size += Bytes.SizeOf(fileData);
+            size += ObjectCopier.GetStructSize(fileData);
             if (size != RecordingHeaderSize)
             {
                 Log2.Error("Struct size problem (" + size + " !=  " + RecordingHeaderSize + ").");
@@ -711,7 +711,7 @@ namespace Hud
                     return false;
                 }
                 
-                int stateSize = Bytes.SizeOf(item);
+                int stateSize = ObjectCopier.GetStructSize(item);
                 if (stateSize != 4)
                 {
                     file.Close();
@@ -1021,7 +1021,7 @@ namespace Hud
             
             if (skipUpdateScreen)
             {
-                m_Game.GetGestures().Clear();
+                m_Game.GetGestures().Finish();
             }
             
             if (LogLevel >= 1)
@@ -1282,7 +1282,7 @@ namespace Hud
                         Log2.DebugRaw("Player > Playing back game [" + m_FileData.GetShortCode() + ", " + m_FileData.ShuffleSeed + "].");
                     }
                     int id = m_Sol.FindGameIndexByCodeName(m_FileData.GetShortCode(), true);
-                    m_Game.GetRegistry(false).GetGames().AllocAndSetSeed(id, false, m_FileData.ShuffleSeed);
+                    m_Game.GetScreens(false).Start().ApplyGameState(id, false, m_FileData.ShuffleSeed);
                     ChangeSpeedBy(0);
                     ShowGameName();
                     break;
@@ -1445,7 +1445,7 @@ namespace Hud
                 bool flag = m_Launcher.SceneRenderer.TryBeginFrame(true);
                 // The banner layout is picked by the screen's layout index, which must be below 5,
                 // the length of m_AnimSpeedMenuDimensions.
-                ref Dimension dim = ref m_AnimSpeedMenuDimensions[(int) m_Game.GetScreenState(false).GetLayoutIndex()];
+                ref Dimension dim = ref m_AnimSpeedMenuDimensions[(int) m_Launcher.GetLayout(AppGame.Layout.Unset)];
                 m_Launcher.SceneRenderer.ResetBlendMode();
                 m_Game.GetInteraction().DrawBanner(in dim, m_StateTextLength);
                 m_Launcher.SceneRenderer.DisableBlend();
@@ -1782,7 +1782,7 @@ namespace Hud
         public void ExitPlayer(bool force)
         {
             m_EndHandler = null;
-            m_Game.GetRegistry(false).GetPlayerScreen().Close();
+            m_Game.GetScreens(false).GetFinishPanel().Close();
             if (LogLevel >= 1)
             {
                 Log2.DebugRaw("Player > Exit(" + force + ").");
@@ -1902,12 +1902,12 @@ namespace Hud
 
             public string GetText()
             {
-                return Bytes.ToText(TextBytes);
+                return ObjectCopier.BytesToCString(TextBytes);
             }
 
             public void SetText(string text)
             {
-                TextBytes = Bytes.FromText(text, TextFieldLength, true);
+                TextBytes = ObjectCopier.FixedNameBytes(text, TextFieldLength, true);
             }
 
             public static bool ReadFrom(SerializationReader reader, ref TextEvent value)
@@ -1971,62 +1971,62 @@ namespace Hud
 
             public string GetGameCode()
             {
-                return Bytes.ToText(GameCodeBytes);
+                return ObjectCopier.BytesToCString(GameCodeBytes);
             }
 
             public void SetGameCode(string text)
             {
-                GameCodeBytes = Bytes.FromText(text, 32, true);
+                GameCodeBytes = ObjectCopier.FixedNameBytes(text, 32, true);
             }
 
             public string GetLanguageCode()
             {
-                return Bytes.ToText(LanguageBytes);
+                return ObjectCopier.BytesToCString(LanguageBytes);
             }
 
             public void SetLanguageCode(string text)
             {
-                LanguageBytes = Bytes.FromText(text, 3, true);
+                LanguageBytes = ObjectCopier.FixedNameBytes(text, 3, true);
             }
 
             public string GetPlayerName()
             {
-                return Bytes.ToText(NameBytes);
+                return ObjectCopier.BytesToCString(NameBytes);
             }
 
             public void SetPlayerName(string text)
             {
-                NameBytes = Bytes.FromText(text, TextFieldLength, true);
+                NameBytes = ObjectCopier.FixedNameBytes(text, TextFieldLength, true);
             }
 
             public string GetDescription()
             {
-                return Bytes.ToText(DescriptionBytes);
+                return ObjectCopier.BytesToCString(DescriptionBytes);
             }
 
             public void SetDescription(string text)
             {
-                DescriptionBytes = Bytes.FromText(text, 128, true);
+                DescriptionBytes = ObjectCopier.FixedNameBytes(text, 128, true);
             }
 
             public string GetShortCode()
             {
-                return Bytes.ToText(ShortCodeBytes);
+                return ObjectCopier.BytesToCString(ShortCodeBytes);
             }
 
             public void SetShortCode(string text)
             {
-                ShortCodeBytes = Bytes.FromText(text, 5, true);
+                ShortCodeBytes = ObjectCopier.FixedNameBytes(text, 5, true);
             }
 
             public string GetNotes()
             {
-                return Bytes.ToText(ExtraBytes);
+                return ObjectCopier.BytesToCString(ExtraBytes);
             }
 
             public void SetNotes(string text)
             {
-                ExtraBytes = Bytes.FromText(text, 61, true);
+                ExtraBytes = ObjectCopier.FixedNameBytes(text, 61, true);
             }
 
             /// <summary>

@@ -48,7 +48,7 @@ public class ScoreKeeper
         GS = gs;
         Log2.Assert(GS != null, "No game.");
 
-        mwin = GS.GetMessageWindows(false);
+        mwin = GS.GetWindows(false);
         Log2.Assert(mwin != null, "No mwin.");
 
         gen = gs.GetGameRules();
@@ -63,7 +63,7 @@ public class ScoreKeeper
         localScores = new List<HighScores.ScoreEntry>();
         periodScores = new List<HighScores.ScoreEntry>();
 
-        classScores = new HighScores(GS.GetPaths().GetPath("Scores", true), GS.GetPaths().JsonData, false);
+        classScores = new HighScores(GS.GetGame().GetAppDataSubFolder("Scores", true), GS.GetGame().Session, false);
     }
 
     ~ScoreKeeper()
@@ -73,14 +73,14 @@ public class ScoreKeeper
 
     public void ResetScore()
     {
-        GS.GetPlayArea(false).GetFooter().GameScore = 0;
+        GS.GetUserOptions(false).GetFooter().GameScore = 0;
         UpdateScoreText();
         RecalculateScore();
     }
 
 	public void ResetGameScore()
 	{
-		GS.GetPlayArea(false).GetFooter().GameScore = 0;
+		GS.GetUserOptions(false).GetFooter().GameScore = 0;
 		UpdateScoreText();
 		RecalculateScore();
     }
@@ -96,7 +96,7 @@ public class ScoreKeeper
 		if(gen.ActionLock != 0)
 			return;
 
-		if(GS.GetGestures().IsDragging())
+		if(GS.GetGestures().IsBusy())
 			return;
 
 		int sc = 0;
@@ -115,7 +115,7 @@ public class ScoreKeeper
 		sc -= gen.Board.overlay0.State.NumCards*sd.StockWastePenalty;
 
 		for(int i=0; i<gen.Board.foundations.Count(); i++)
-			sc += sd.FoundationBonus * gen.Board.foundations.At(i).State.NumCards;
+			sc += sd.FoundationBonus * gen.Board.foundations.GetGroup(i).State.NumCards;
 
 		int st = 0, sg = 0;
 		if(sd.PrimaryRule >= 0 || sd.SecondaryRule >= 0)
@@ -171,7 +171,7 @@ public class ScoreKeeper
 			st = 0; sg = 0;
 			for(int i=0; i<gen.Board.fans.Count(); i++)
 			{
-				CardGroup fan = gen.Board.fans.At(i);
+				CardGroup fan = gen.Board.fans.GetGroup(i);
 
 				if(fan.State.NumCards > 1)
 				{
@@ -215,7 +215,7 @@ public class ScoreKeeper
 		// penalty off and also avoids dividing by zero.
 		int score_ds = 0;
 		if(sd.TimePenaltyInterval > 0)
-			score_ds = GS.GetPlayArea(false).GetFooter().GameTimeDeciSecs / 10 / sd.TimePenaltyInterval;
+			score_ds = GS.GetUserOptions(false).GetFooter().GameTimeDeciSecs / 10 / sd.TimePenaltyInterval;
 		sc -= score_ds * sd.TimePenalty;
 
 		sc -= gen.Board.firstStock.UndoNumCheats * sd.CheatUndoPenalty;
@@ -230,7 +230,7 @@ public class ScoreKeeper
 		// The total is clamped so the stored score is never negative.
 		if(sc < 0) sc = 0;
 
-		GS.GetPlayArea(false).GetFooter().GameScore = sc;
+		GS.GetUserOptions(false).GetFooter().GameScore = sc;
 	
         UpdateScoreText();
     }
@@ -242,7 +242,7 @@ public class ScoreKeeper
 
     public void UpdateScoreText()
     {
-        varScore.ChangeKey(GS.GetPlayArea(false).GetFooter().GameScore.ToString());
+        varScore.ChangeKey(GS.GetUserOptions(false).GetFooter().GameScore.ToString());
         if(PlatformDetector.IsPhoneOrTablet())
             GS.GetWindows(false).GetMainWindow().UpdateVar(varScore);
     }
@@ -267,9 +267,9 @@ public class ScoreKeeper
         }
 
         if(allowForBackup)
-            return GS.GetPaths().GetPath("Scores", forSave) + "/" + gen.GetGameFileName2(gen.variant) + ".sco";
+            return GS.GetGame().GetAppDataSubFolder("Scores", forSave) + "/" + gen.GetGameFileName2(gen.variant) + ".sco";
         else
-            return GS.GetPaths().GetPath("Scores", forSave) + "/" + gen.GetGameFileName2(gen.variant) + ".scn";
+            return GS.GetGame().GetAppDataSubFolder("Scores", forSave) + "/" + gen.GetGameFileName2(gen.variant) + ".scn";
     }
         
     /// <summary>
@@ -281,7 +281,7 @@ public class ScoreKeeper
         ScoreIndex = -1;
 
         for(int i=0; i<localScores.Count; i++)
-            FlagAccessors.Flag(localScores[i]) = 0;
+            FlagAccessors.RefFlag4(localScores[i]) = 0;
         ssLastGame = new HighScores.ScoreEntry();
 
         if(gen.Board.firstStock.TutorialGame)
@@ -293,7 +293,7 @@ public class ScoreKeeper
             return;
         }
 
-        int newScore = GS.GetPlayArea(false).GetFooter().GameScore;
+        int newScore = GS.GetUserOptions(false).GetFooter().GameScore;
 
         // The following are never recorded: tutorial games, scores of zero, scores above 200000,
         // games with no recorded time, and boards flagged with a score problem.
@@ -306,7 +306,7 @@ public class ScoreKeeper
 			return;
 		}
 
-        if(GS.GetPlayArea(false).GetFooter().GameTimeDeciSecs == 0)
+        if(GS.GetUserOptions(false).GetFooter().GameTimeDeciSecs == 0)
         {
 			Log2.NoteWarning("AddGameScore: AS_DS");
             return;
@@ -329,7 +329,7 @@ public class ScoreKeeper
         // the first matching entry seen in each period is that period's best, and later lower
         // entries from a closed period can be pruned.
         for(int i=0; i<localScores.Count; i++)
-            FlagAccessors.Flag(localScores[i]) = 0;
+            FlagAccessors.RefFlag4(localScores[i]) = 0;
 
         CalendarDate today = CalendarDate.UtcToday();
 
@@ -348,36 +348,36 @@ public class ScoreKeeper
             {
                 HighScores.ScoreEntry ss = localScores[i];
 
-                if(FlagAccessors.Speed(ss) == speed && ss.UserId == GS.GetUser(false).GetUserNumber()
+                if(FlagAccessors.RefFlag3(ss) == speed && ss.UserId == GS.GetUser(false).GetUserNumber()
                 && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true)))
                 {
                     if(bestYear < 0)
-                        bestYear = FlagAccessors.Score(ss);
+                        bestYear = FlagAccessors.RefValue1(ss);
 
                     if(ss.Date.Year < today.Year)
                     {
-                        if(FlagAccessors.Score(ss) < bestYear)
-                            FlagAccessors.Flag(ss) = 99;
+                        if(FlagAccessors.RefValue1(ss) < bestYear)
+                            FlagAccessors.RefFlag4(ss) = 99;
                     }
                     else
                     {
                         if(bestMonth < 0)
-                            bestMonth = FlagAccessors.Score(ss);
+                            bestMonth = FlagAccessors.RefValue1(ss);
 
                         if(ss.Date.Month < today.Month)
                         {
-                            if(FlagAccessors.Score(ss) < bestMonth)
-                                FlagAccessors.Flag(ss) = 99;
+                            if(FlagAccessors.RefValue1(ss) < bestMonth)
+                                FlagAccessors.RefFlag4(ss) = 99;
                         }
                         else
                         {
                             if(bestWeek < 0)
-                                bestWeek = FlagAccessors.Score(ss);
+                                bestWeek = FlagAccessors.RefValue1(ss);
 
                             // Before the 9th of the month, today.Day - 8 would reach zero or
                             // below, so nothing from the current month is pruned on those days.
-                            if(today.Day >= 9 && ss.Date.Day < today.Day - 8 && FlagAccessors.Score(ss) < bestWeek)
-                                FlagAccessors.Flag(ss) = 99;
+                            if(today.Day >= 9 && ss.Date.Day < today.Day - 8 && FlagAccessors.RefValue1(ss) < bestWeek)
+                                FlagAccessors.RefFlag4(ss) = 99;
                         }
                     }
                 }
@@ -388,7 +388,7 @@ public class ScoreKeeper
         // into slot i is not skipped.
         for(int i = 0; i < localScores.Count; i++)
         {
-            if(FlagAccessors.Flag(localScores[i]) == 99)
+            if(FlagAccessors.RefFlag4(localScores[i]) == 99)
             {
                 localScores.RemoveAt(i);
                 i--;
@@ -415,15 +415,15 @@ public class ScoreKeeper
             ssNew.ClientCode = "US";
 
         // Flag 1 marks the entry just added. SaveLocalScores uses it to set ScoreIndex.
-        FlagAccessors.Flag(ssNew) = 1;
-        FlagAccessors.Score(ssNew) = newScore;
-        FlagAccessors.Cheated(ssNew) = (sbyte)(addToMain ? 1 : 0);
-        FlagAccessors.SeedStarted(ssNew) = (sbyte)(gen.Board.firstStock.GameStartedWithSeed ? 1 : 0);
+        FlagAccessors.RefFlag4(ssNew) = 1;
+        FlagAccessors.RefValue1(ssNew) = newScore;
+        FlagAccessors.RefFlag1(ssNew) = (sbyte)(addToMain ? 1 : 0);
+        FlagAccessors.RefFlag2(ssNew) = (sbyte)(gen.Board.firstStock.GameStartedWithSeed ? 1 : 0);
         // Speed is stored one higher than the setting, so a setting of 0 is saved as 1.
         // FillPeriodScores subtracts the 1 again.
-        FlagAccessors.Speed(ssNew) = (sbyte)(GS.GetSettings(false).GameSpeed + 1);
-        FlagAccessors.GameTime(ssNew) = GS.GetPlayArea(false).GetFooter().GameTimeDeciSecs;
-        FlagAccessors.ShuffleSeed(ssNew) = gen.Board.firstStock.ShuffleSeed;
+        FlagAccessors.RefFlag3(ssNew) = (sbyte)(GS.GetSettings(false).GameSpeed + 1);
+        FlagAccessors.RefValue2(ssNew) = GS.GetUserOptions(false).GetFooter().GameTimeDeciSecs;
+        FlagAccessors.RefValue3(ssNew) = gen.Board.firstStock.ShuffleSeed;
         ssNew.Rating = (char)(int)PlatformDetector.GetPlatformCode(false, false, false, false);
         localScores.Add(ssNew);
 
@@ -433,7 +433,7 @@ public class ScoreKeeper
         // matching row after a reload.
         ssLastGame = new HighScores.ScoreEntry();
 
-        ObjectCopier.Copy(ssLastGame, ssNew);
+        ObjectCopier.CopyMembersFrom(ssLastGame, ssNew);
 
         SaveLocalScores();
     }
@@ -442,7 +442,7 @@ public class ScoreKeeper
     {
         // A last score of zero or less means nothing was recorded since the last reset, so null is
         // returned.
-        if(FlagAccessors.Score(ssLastGame) <= 0)
+        if(FlagAccessors.RefValue1(ssLastGame) <= 0)
         {
             if(errIfNull) Log2.Error("No last added score.");
             return null;
@@ -463,19 +463,19 @@ public class ScoreKeeper
             return false;
         }
 
-        if(FlagAccessors.Score(ss1) != FlagAccessors.Score(ss2))
+        if(FlagAccessors.RefValue1(ss1) != FlagAccessors.RefValue1(ss2))
             return false;
 
-        if(FlagAccessors.GameTime(ss1) != FlagAccessors.GameTime(ss2))
+        if(FlagAccessors.RefValue2(ss1) != FlagAccessors.RefValue2(ss2))
             return false;
 
-        if(FlagAccessors.Cheated(ss1) != FlagAccessors.Cheated(ss2))
+        if(FlagAccessors.RefFlag1(ss1) != FlagAccessors.RefFlag1(ss2))
             return false;
 
-        if(FlagAccessors.SeedStarted(ss1) != FlagAccessors.SeedStarted(ss2))
+        if(FlagAccessors.RefFlag2(ss1) != FlagAccessors.RefFlag2(ss2))
             return false;
 
-        if(FlagAccessors.Speed(ss1) != FlagAccessors.Speed(ss2))
+        if(FlagAccessors.RefFlag3(ss1) != FlagAccessors.RefFlag3(ss2))
             return false;
         
         if(ss1.SetNumber != ss2.SetNumber)
@@ -515,7 +515,7 @@ public class ScoreKeeper
 
         for(int i = 0; i < localScores.Count; i++)
         {
-            if(FlagAccessors.Flag(localScores[i]) != 0)
+            if(FlagAccessors.RefFlag4(localScores[i]) != 0)
             {
                 ScoreIndex = i;
                 ScoreGameNumber = gen.variant;
@@ -541,13 +541,13 @@ public class ScoreKeeper
             HighScores.ScoreEntry ss = localScores[i];
 
             lsfd.Lines[i] = new LocalScoresFileDataLine();
-            lsfd.Lines[i].Score = FlagAccessors.Score(ss);
-            lsfd.Lines[i].Cheated = FlagAccessors.Cheated(ss);
-            lsfd.Lines[i].SeedStarted = FlagAccessors.SeedStarted(ss);
-            lsfd.Lines[i].SpeedSetting = FlagAccessors.Speed(ss);
+            lsfd.Lines[i].Score = FlagAccessors.RefValue1(ss);
+            lsfd.Lines[i].Cheated = FlagAccessors.RefFlag1(ss);
+            lsfd.Lines[i].SeedStarted = FlagAccessors.RefFlag2(ss);
+            lsfd.Lines[i].SpeedSetting = FlagAccessors.RefFlag3(ss);
             lsfd.Lines[i].Date = ss.Date;
-            lsfd.Lines[i].GameTime = FlagAccessors.GameTime(ss);
-            lsfd.Lines[i].ShuffleSeed = FlagAccessors.ShuffleSeed(ss);
+            lsfd.Lines[i].GameTime = FlagAccessors.RefValue2(ss);
+            lsfd.Lines[i].ShuffleSeed = FlagAccessors.RefValue3(ss);
             lsfd.Lines[i].UserNumber = ss.UserId;
             lsfd.Lines[i].UserName = ss.UserName;
             lsfd.Lines[i].CountryCode = ss.ClientCode;
@@ -635,15 +635,15 @@ public class ScoreKeeper
 						ClientCode = lfdd.CountryCode
 					};
 
-					FlagAccessors.Score(ss) = lfdd.Score;
-					FlagAccessors.Cheated(ss) = lfdd.Cheated;
-					FlagAccessors.SeedStarted(ss) = lfdd.SeedStarted;
-					FlagAccessors.Speed(ss) = lfdd.SpeedSetting;
-					FlagAccessors.GameTime(ss) = lfdd.GameTime;
-					FlagAccessors.ShuffleSeed(ss) = lfdd.ShuffleSeed;
+					FlagAccessors.RefValue1(ss) = lfdd.Score;
+					FlagAccessors.RefFlag1(ss) = lfdd.Cheated;
+					FlagAccessors.RefFlag2(ss) = lfdd.SeedStarted;
+					FlagAccessors.RefFlag3(ss) = lfdd.SpeedSetting;
+					FlagAccessors.RefValue2(ss) = lfdd.GameTime;
+					FlagAccessors.RefValue3(ss) = lfdd.ShuffleSeed;
 					
 					if(AreScoresEqual(ss, ssLastGame, true))
-						FlagAccessors.Flag(ss) = 1;
+						FlagAccessors.RefFlag4(ss) = 1;
 
 					localScores.Add(ss);
 				}
@@ -738,11 +738,11 @@ public class ScoreKeeper
     /// </summary>
     int CompareScores(HighScores.ScoreEntry s1, HighScores.ScoreEntry s2)
     {
-        if(FlagAccessors.Score(s1) != FlagAccessors.Score(s2))
-            return FlagAccessors.Score(s2) - FlagAccessors.Score(s1);
+        if(FlagAccessors.RefValue1(s1) != FlagAccessors.RefValue1(s2))
+            return FlagAccessors.RefValue1(s2) - FlagAccessors.RefValue1(s1);
 
-        if(FlagAccessors.GameTime(s1) != FlagAccessors.GameTime(s2))
-            return FlagAccessors.GameTime(s1) - FlagAccessors.GameTime(s2);
+        if(FlagAccessors.RefValue2(s1) != FlagAccessors.RefValue2(s2))
+            return FlagAccessors.RefValue2(s1) - FlagAccessors.RefValue2(s2);
 
         return s2.UserName.CompareTo(s1.UserName);
     }
@@ -820,7 +820,7 @@ public class ScoreKeeper
             HighScores.ScoreEntry ss = localScores[i];
 
             if(i < first3Refresh && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true))
-            && StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).countryCode) && FlagAccessors.SeedStarted(ss) != 0)
+            && StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).countryCode) && FlagAccessors.RefFlag2(ss) != 0)
             {
                 localScores.RemoveAt(i);
                 first3Refresh--;
@@ -858,7 +858,7 @@ public class ScoreKeeper
             {
 				Log2.Error(string.Format("Score set num {0} != {1}.", ss.SetNumber, gnUInt));
 			}
-			else if(FlagAccessors.Speed(ss) - 1 == gameSpeed)
+			else if(FlagAccessors.RefFlag3(ss) - 1 == gameSpeed)
 			{
 				bool rangeIsIn, toDayIsSameWeek, toDayIsSameMonth, toDayIsSameYear;
 
@@ -1382,10 +1382,10 @@ public class ScoreKeeper
 
 			if(StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true))
 			&& StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).countryCode)
-			&& FlagAccessors.Score(ss) > bestScore)
+			&& FlagAccessors.RefValue1(ss) > bestScore)
 			{
 				bestIndex = i;
-				bestScore = FlagAccessors.Score(ss);
+				bestScore = FlagAccessors.RefValue1(ss);
 			}
 		}
 
@@ -1485,10 +1485,10 @@ public class ScoreKeeper
 
 			if(StringExtensions.EqualsNullSafe(ss1.UserName, GS.GetUser(false).GetName(true))
 			&& StringExtensions.EqualsNullSafe(ss1.ClientCode, GS.GetUser(false).countryCode)
-			&& FlagAccessors.Score(ss1) > bestScore)
+			&& FlagAccessors.RefValue1(ss1) > bestScore)
 			{
 				bestIndex = i;
-				bestScore = FlagAccessors.Score(ss1);
+				bestScore = FlagAccessors.RefValue1(ss1);
 			}
 		}
 
@@ -1533,14 +1533,14 @@ public class ScoreKeeper
 			|| !StringExtensions.EqualsNullSafe(ss1.ClientCode, GS.GetUser(false).countryCode))
 				continue;
 
-			if(FlagAccessors.Score(ss1) > bestScore)
+			if(FlagAccessors.RefValue1(ss1) > bestScore)
 			{
 				if(lastSelectionType < 1)
 					lastSelectionType = 1;
 
 				// Only entries with flag 0 are considered, which leaves out the entry that was
 				// just added and is still flagged.
-				if(FlagAccessors.Flag(ss1) == 0)
+				if(FlagAccessors.RefFlag4(ss1) == 0)
 				{
 					if(lastSelectionType < 2)
 						lastSelectionType = 2;
@@ -1560,7 +1560,7 @@ public class ScoreKeeper
 							lastSelectionType = 3;
 
 						bestIndex = i;
-						bestScore = FlagAccessors.Score(ss1);
+						bestScore = FlagAccessors.RefValue1(ss1);
 					}
 				}
 			}
@@ -1615,7 +1615,7 @@ public class ScoreKeeper
 
 		// Games started from a seed are not submitted online. A progress message is shown instead,
 		// and false is returned.
-		if(FlagAccessors.SeedStarted(ss) != 0)
+		if(FlagAccessors.RefFlag2(ss) != 0)
 		{
 			mwin.ShowProgress((string) null,
 			LanguageManager.FetchText("Score_InternetGameNumberMessage")?.GetKey(),
@@ -1624,7 +1624,7 @@ public class ScoreKeeper
 			return false;
 		}
 		
-		if(FlagAccessors.Score(ss) == 0)
+		if(FlagAccessors.RefValue1(ss) == 0)
 		{
 			Log2.Error("Internal Error (s 0)");
 			mwin.ShowMessage((LocalizedText) null, LanguageManager.FetchText("Common_InternalError"));
@@ -1637,11 +1637,11 @@ public class ScoreKeeper
 				(uint)MaxSavedScores, GetSetNumber(false),
                 ss,
 				new HighScores.MessageCallback(OnSubmitProgress),
-                (object)mwin, out GS.GetPlayArea(false).GetFooter().MiscOptions.InternetMinHighScore);
+                (object)mwin, out GS.GetUserOptions(false).GetFooter().MiscOptions.InternetMinHighScore);
 
 		if(res == HighScores.SubmitResult.AddedNew)
 		{
-			GS.GetGraphics().AddSubmittedScore(GS.GetGameRules().GetCurrentGameCode(), FlagAccessors.Score(ss));
+			GS.GetGraphics().AddSubmittedScore(GS.GetGameRules().GetCurrentGameCode(), FlagAccessors.RefValue1(ss));
 			
 			GS.GetWindows(false).GetScoresWindow().UpdateScores(true);
 		}
@@ -1649,7 +1649,7 @@ public class ScoreKeeper
 		// Clearing the last version-check date makes the next check treat the version as never
 		// checked.
 		if(res == HighScores.SubmitResult.OldVersion)
-			GS.GetSets().Online.VersionCheck.LastVersionCheckDate = default(CalendarDate);
+			GS.GetResolution().LastVersionCheckDate = default(CalendarDate);
 
 		if(res == HighScores.SubmitResult.Error || res == HighScores.SubmitResult.OldVersion)
 		{
@@ -1862,9 +1862,9 @@ public class ScoreKeeper
 
                 if(ss != null)
                 {
-                    FlagAccessors.Cheated(ss) = -1;
-                    FlagAccessors.SeedStarted(ss) = 0;
-                    FlagAccessors.Flag(ss) = 0;
+                    FlagAccessors.RefFlag1(ss) = -1;
+                    FlagAccessors.RefFlag2(ss) = 0;
+                    FlagAccessors.RefFlag4(ss) = 0;
                 }
             }
         }

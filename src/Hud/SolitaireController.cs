@@ -193,16 +193,16 @@ namespace Hud
 			if (callback == null)
 			{
 				completionCallback = null;
-				session.GetCards().Animations[0].Callback = new Cards.AnimationCallback(this.InvokeCompletionCallback);
+				session.GetCards().Animations[0].ChangeHandler = new Cards.AnimationCallback(this.InvokeCompletionCallback);
 				return;
 			}
 			// Replacing an existing callback is allowed but logged.
-			if (session.GetCards().Animations[0].Callback != null)
+			if (session.GetCards().Animations[0].ChangeHandler != null)
 			{
 				Log2.Error("Callback already specified - overwriting");
 			}
 			completionCallback = callback;
-			session.GetCards().Animations[0].Callback = new Cards.AnimationCallback(this.InvokeCompletionCallback);
+			session.GetCards().Animations[0].ChangeHandler = new Cards.AnimationCallback(this.InvokeCompletionCallback);
 		}
 
 		/// <summary>
@@ -214,15 +214,15 @@ namespace Hud
 			if (callback == null)
 			{
 				foundationCallback = null;
-				session.GetCards().Animations[0].EndHandler = null;
+				session.GetCards().Animations[0].DeselectHandler = null;
 				return;
 			}
-			if (session.GetCards().Animations[0].EndHandler != null)
+			if (session.GetCards().Animations[0].DeselectHandler != null)
 			{
 				Log2.Error("Callback already specified - overwriting");
 			}
 			foundationCallback = callback;
-			session.GetCards().Animations[0].EndHandler = new Cards.AnimationEndHandler(this.InvokeFoundationCallback);
+			session.GetCards().Animations[0].DeselectHandler = new Cards.AnimationEndHandler(this.InvokeFoundationCallback);
 		}
 
 		private void InvokeFoundationCallback(int animation)
@@ -292,7 +292,7 @@ namespace Hud
 				// pile index.
 				if (deal.Place[index] >= 200 && deal.Place[index] < 200 + state.tableaus.GetCount())
 				{
-					CardGroup cardGroup = state.tableaus.Get(deal.Place[index] - 200);
+					CardGroup cardGroup = state.tableaus.GetGroup(deal.Place[index] - 200);
 					// The target count is post-incremented so the next card dealt to the same pile
 					// lands one slot higher.
 					cards.AddCardToAnimation(deck, from, cardGroup, cardGroup.State.NumCards++, faceUp, false);
@@ -300,19 +300,19 @@ namespace Hud
 				}
 				else if (deal.Place[index] >= 300 && deal.Place[index] < 300 + state.fans.GetCount())
 				{
-					CardGroup cardGroup2 = state.fans.Get(deal.Place[index] - 300);
+					CardGroup cardGroup2 = state.fans.GetGroup(deal.Place[index] - 300);
 					cards.AddCardToAnimation(deck, from, cardGroup2, cardGroup2.State.NumCards++, faceUp, false);
 					deck.State.NumCards -= 1;
 				}
 				else if (deal.Place[index] >= 600 && deal.Place[index] < 600 + state.reserves.GetCount())
 				{
-					CardGroup cardGroup3 = state.reserves.Get(deal.Place[index] - 600);
+					CardGroup cardGroup3 = state.reserves.GetGroup(deal.Place[index] - 600);
 					cards.AddCardToAnimation(deck, from, cardGroup3, cardGroup3.State.NumCards++, faceUp, false);
 					deck.State.NumCards -= 1;
 				}
 				else if (deal.Place[index] >= 100 && deal.Place[index] < 100 + state.cells.GetCount())
 				{
-					CardGroup cardGroup4 = state.cells.Get(deal.Place[index] - 100);
+					CardGroup cardGroup4 = state.cells.GetGroup(deal.Place[index] - 100);
 					cards.AddCardToAnimation(deck, from, cardGroup4, cardGroup4.State.NumCards++, faceUp, false);
 					deck.State.NumCards -= 1;
 				}
@@ -324,7 +324,7 @@ namespace Hud
 				}
 				else if (deal.Place[index] >= 10 && deal.Place[index] < 10 + state.foundations.GetCount())
 				{
-					CardGroup cardGroup5 = state.foundations.Get(deal.Place[index] - 10);
+					CardGroup cardGroup5 = state.foundations.GetGroup(deal.Place[index] - 10);
 					cards.AddCardToAnimation(deck, from, cardGroup5, cardGroup5.State.NumCards++, faceUp, false);
 					deck.State.NumCards -= 1;
 				}
@@ -342,9 +342,9 @@ namespace Hud
 					int found = -1;
 					// The scan keeps the last match, so the face-up card per tableau is the final
 					// card queued into that tableau.
-					for (int k = 0; k < session.GetCards().Animations[0].GetCount(); k++)
+					for (int k = 0; k < session.GetCards().Animations[0].CardCount(); k++)
 					{
-						bool flag4 = session.GetCards().Animations[0].Items[k].PreviousGroup == state.tableaus.Get(index);
+						bool flag4 = session.GetCards().Animations[0].Slots[k].PreviousGroup == state.tableaus.GetGroup(index);
 						if (flag4)
 						{
 							found = k;
@@ -353,13 +353,13 @@ namespace Hud
 					bool flag5 = found >= 0;
 					if (flag5)
 					{
-						session.GetCards().Animations[0].Items[found].HeldCard.ShowFace = true;
+						session.GetCards().Animations[0].Slots[found].HeldCard.ShowFace = true;
 						bool flag6 = deal.Type == GenClass.DealType.LastCardsFaceUp;
 						if (flag6)
 						{
 							// LastCardsFaceUp also gives those cards half alpha; Klondike only
 							// shows the face.
-							session.GetCards().Animations[0].Items[found].Alpha = 0.5f;
+							session.GetCards().Animations[0].Slots[found].Alpha = 0.5f;
 						}
 					}
 				}
@@ -399,7 +399,7 @@ namespace Hud
 
 		public void MoveWasteToTableau(int count, int from, int to, float speed, bool faceUp = true)
 		{
-			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.tableaus.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.tableaus.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
@@ -408,41 +408,41 @@ namespace Hud
 			// the given speed.
 			if (count == 13)
 			{
-				this.cards.StartMoveCards(count, 1, true, 1, this.state.tableaus.Get(from), this.state.foundations.Get(to), this.state.tableaus.Get(from).State.NumCards - count, faceUp, 0.2f, null, false);
+				this.cards.StartMoveCards(count, 1, true, 1, this.state.tableaus.GetGroup(from), this.state.foundations.GetGroup(to), this.state.tableaus.GetGroup(from).State.NumCards - count, faceUp, 0.2f, null, false);
 			}
 			else
 			{
-				this.cards.MoveCardsBunch(count, 1, 0, this.state.tableaus.Get(from), this.state.foundations.Get(to), faceUp, speed * this.speedFactor, null, false);
+				this.cards.MoveCardsBunch(count, 1, 0, this.state.tableaus.GetGroup(from), this.state.foundations.GetGroup(to), faceUp, speed * this.speedFactor, null, false);
 			}
 			this.BindCardEvents(false);
 		}
 
 		public void MoveStockToTableau(int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.cells.GetCount() || this.state.tableaus.Get(from).State.NumCards < 1)
+			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.cells.GetCount() || this.state.tableaus.GetGroup(from).State.NumCards < 1)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(1, 1, 0, this.state.tableaus.Get(from), this.state.cells.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(1, 1, 0, this.state.tableaus.GetGroup(from), this.state.cells.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveTableauToWaste(int from, float speed)
 		{
-			if (from < 0 || from >= this.state.tableaus.GetCount() || this.state.tableaus.Get(from).State.NumCards < 1)
+			if (from < 0 || from >= this.state.tableaus.GetCount() || this.state.tableaus.GetGroup(from).State.NumCards < 1)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(1, 1, 0, this.state.tableaus.Get(from), this.state.rules, true, speed, null, false);
+			this.cards.MoveCardsBunch(1, 1, 0, this.state.tableaus.GetGroup(from), this.state.rules, true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveWasteToReserve(int count, int from, int to, float speed, bool together)
 		{
 			int perStep;
-			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.reserves.GetCount() || this.state.tableaus.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.reserves.GetCount() || this.state.tableaus.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
@@ -452,62 +452,62 @@ namespace Hud
 			{
 				perStep = count;
 			}
-			this.cards.MoveCardsBunch(count, perStep, 0, this.state.tableaus.Get(from), this.state.reserves.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, perStep, 0, this.state.tableaus.GetGroup(from), this.state.reserves.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveTableauToColumn(int count, int from, int to, float speed, bool? faceUp = null)
 		{
-			if (from < 0 || from >= this.state.fans.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.fans.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.fans.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.fans.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.fans.Get(from), this.state.foundations.Get(to), faceUp, speed * this.speedFactor, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.fans.GetGroup(from), this.state.foundations.GetGroup(to), faceUp, speed * this.speedFactor, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveTableauToStock(int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.fans.GetCount() || to < 0 || to >= this.state.cells.GetCount() || this.state.fans.Get(from).State.NumCards < 1)
+			if (from < 0 || from >= this.state.fans.GetCount() || to < 0 || to >= this.state.cells.GetCount() || this.state.fans.GetGroup(from).State.NumCards < 1)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(1, 1, 0, this.state.fans.Get(from), this.state.cells.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(1, 1, 0, this.state.fans.GetGroup(from), this.state.cells.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveStockToWaste(int from, float speed)
 		{
-			if (from < 0 || from >= this.state.fans.GetCount() || this.state.fans.Get(from).State.NumCards < 1)
+			if (from < 0 || from >= this.state.fans.GetCount() || this.state.fans.GetGroup(from).State.NumCards < 1)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(1, 1, 0, this.state.fans.Get(from), this.state.rules, null, speed, null, false);
+			this.cards.MoveCardsBunch(1, 1, 0, this.state.fans.GetGroup(from), this.state.rules, null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveReserveToTableau(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.cells.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.cells.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.cells.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.cells.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.cells.Get(from), this.state.foundations.Get(to), null, speed * this.speedFactor, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.cells.GetGroup(from), this.state.foundations.GetGroup(to), null, speed * this.speedFactor, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveReserveToFoundation(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.cells.GetCount() || to < 0 || to >= this.state.tableaus.GetCount() || this.state.cells.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.cells.GetCount() || to < 0 || to >= this.state.tableaus.GetCount() || this.state.cells.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.cells.Get(from), this.state.tableaus.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.cells.GetGroup(from), this.state.tableaus.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -525,7 +525,7 @@ namespace Hud
 			int[] sizes = new int[this.state.tableaus.GetCount()];
 			for (int i = 0; i < this.state.tableaus.GetCount(); i++)
 			{
-				sizes[i] = this.state.tableaus.Get(i).State.NumCards;
+				sizes[i] = this.state.tableaus.GetGroup(i).State.NumCards;
 			}
 			this.cards.PrepareAnimation(count, 1, speed, null);
 			for (int n = 0; n < count; n++)
@@ -534,8 +534,8 @@ namespace Hud
 				{
 					to = from;
 				}
-				CardGroup source = this.state.cells.Get(from);
-				CardGroup target = this.state.tableaus.Get(to);
+				CardGroup source = this.state.cells.GetGroup(from);
+				CardGroup target = this.state.tableaus.GetGroup(to);
 				// The source index is always the top of the current cell, read fresh per card.
 				this.cards.AddCardToAnimation(source, source.State.NumCards - 1, target, sizes[to]++, true, false);
 				if (cycleTarget)
@@ -560,7 +560,7 @@ namespace Hud
 						}
 						tries++;
 					}
-					while (this.state.cells.Get(from).State.NumCards == 0 && tries <= this.state.cells.GetCount());
+					while (this.state.cells.GetGroup(from).State.NumCards == 0 && tries <= this.state.cells.GetCount());
 				}
 			}
 			this.cards.FinishAddingCards(true);
@@ -569,56 +569,56 @@ namespace Hud
 
 		public void MoveTableauToFoundation(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.cells.GetCount() || to < 0 || to >= this.state.reserves.GetCount() || this.state.cells.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.cells.GetCount() || to < 0 || to >= this.state.reserves.GetCount() || this.state.cells.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.cells.Get(from), this.state.reserves.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.cells.GetGroup(from), this.state.reserves.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveFoundationToTableau(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.tableaus.GetCount() || this.state.foundations.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.tableaus.GetCount() || this.state.foundations.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.Get(from), this.state.tableaus.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.GetGroup(from), this.state.tableaus.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveFoundationToReserve(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.fans.GetCount() || this.state.foundations.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.fans.GetCount() || this.state.foundations.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.Get(from), this.state.fans.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.GetGroup(from), this.state.fans.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveFoundationToReserveSlot(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.reserves.GetCount() || this.state.foundations.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.reserves.GetCount() || this.state.foundations.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.Get(from), this.state.reserves.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.GetGroup(from), this.state.reserves.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveFoundationToFoundation(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.foundations.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.foundations.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || this.state.foundations.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.Get(from), this.state.foundations.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.foundations.GetGroup(from), this.state.foundations.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -629,7 +629,7 @@ namespace Hud
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.foundations.Get(to), null, speed * this.speedFactor, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.foundations.GetGroup(to), null, speed * this.speedFactor, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -640,7 +640,7 @@ namespace Hud
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.reserves.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.reserves.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -651,7 +651,7 @@ namespace Hud
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.ruleSet, this.state.foundations.Get(to), true, speed * this.speedFactor, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.ruleSet, this.state.foundations.GetGroup(to), true, speed * this.speedFactor, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -676,14 +676,14 @@ namespace Hud
 			int[] sizes = new int[this.state.tableaus.GetCount()];
 			for (int i = 0; i < this.state.tableaus.GetCount(); i++)
 			{
-				sizes[i] = this.state.tableaus.Get(i).State.NumCards;
+				sizes[i] = this.state.tableaus.GetGroup(i).State.NumCards;
 			}
 			this.cards.PrepareAnimation(count, 1, speed, null);
 			for (int n = 0; n < count; n++)
 			{
 				// Cards are taken from the top of the deck downward; the deck count itself is not
 				// reduced while queueing.
-				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.tableaus.Get(to), sizes[to]++, true, false);
+				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.tableaus.GetGroup(to), sizes[to]++, true, false);
 				if (spread == 0)
 				{
 					continue;
@@ -724,12 +724,12 @@ namespace Hud
 			int[] sizes = new int[this.state.fans.GetCount()];
 			for (int i = 0; i < this.state.fans.GetCount(); i++)
 			{
-				sizes[i] = this.state.fans.Get(i).State.NumCards;
+				sizes[i] = this.state.fans.GetGroup(i).State.NumCards;
 			}
 			this.cards.PrepareAnimation(count, 1, speed, null);
 			for (int n = 0; n < count; n++)
 			{
-				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.fans.Get(to), sizes[to]++, true, false);
+				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.fans.GetGroup(to), sizes[to]++, true, false);
 				if (cycleTarget)
 				{
 					to++;
@@ -762,12 +762,12 @@ namespace Hud
 			int[] sizes = new int[this.state.reserves.GetCount()];
 			for (int i = 0; i < this.state.reserves.GetCount(); i++)
 			{
-				sizes[i] = this.state.reserves.Get(i).State.NumCards;
+				sizes[i] = this.state.reserves.GetGroup(i).State.NumCards;
 			}
 			this.cards.PrepareAnimation(count, 1, speed, null);
 			for (int n = 0; n < count; n++)
 			{
-				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.reserves.Get(to), sizes[to]++, true, false);
+				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.reserves.GetGroup(to), sizes[to]++, true, false);
 				if (spread == 0)
 				{
 					continue;
@@ -805,12 +805,12 @@ namespace Hud
 			int[] sizes = new int[this.state.cells.GetCount()];
 			for (int i = 0; i < this.state.cells.GetCount(); i++)
 			{
-				sizes[i] = this.state.cells.Get(i).State.NumCards;
+				sizes[i] = this.state.cells.GetGroup(i).State.NumCards;
 			}
 			this.cards.PrepareAnimation(count, 1, speed, null);
 			for (int n = 0; n < count; n++)
 			{
-				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.cells.Get(to), sizes[to]++, true, false);
+				this.cards.AddCardToAnimation(this.state.ruleSet, this.state.ruleSet.State.NumCards - 1 - n, this.state.cells.GetGroup(to), sizes[to]++, true, false);
 				if (cycleTarget)
 				{
 					to++;
@@ -826,19 +826,19 @@ namespace Hud
 
 		public void MoveReserveToColumn(int count, int from, int to, float speed)
 		{
-			CardGroup reserve = this.state.reserves.Get(from);
+			CardGroup reserve = this.state.reserves.GetGroup(from);
 			if (from < 0 || from >= this.state.reserves.GetCount() || to < 0 || to >= this.state.foundations.GetCount() || reserve.State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.Get(from), this.state.foundations.Get(to), true, speed * this.speedFactor, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.GetGroup(from), this.state.foundations.GetGroup(to), true, speed * this.speedFactor, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveReserveToTableauStack(int count, int from, int to, float speed, bool together)
 		{
-			CardGroup reserve = this.state.reserves.Get(from);
+			CardGroup reserve = this.state.reserves.GetGroup(from);
 			if (from < 0 || from >= this.state.reserves.GetCount() || to < 0 || to >= this.state.tableaus.GetCount() || reserve.State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
@@ -849,31 +849,31 @@ namespace Hud
 			{
 				perStep = count;
 			}
-			this.cards.MoveCardsBunch(count, perStep, 0, this.state.reserves.Get(from), this.state.tableaus.Get(to), null, speed, null, false);
+			this.cards.MoveCardsBunch(count, perStep, 0, this.state.reserves.GetGroup(from), this.state.tableaus.GetGroup(to), null, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveReserveToBoard(int count, int from, int to, float speed)
 		{
-			CardGroup reserve = this.state.reserves.Get(from);
+			CardGroup reserve = this.state.reserves.GetGroup(from);
 			if (from < 0 || from >= this.state.reserves.GetCount() || to < 0 || to >= this.state.fans.GetCount() || reserve.State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.Get(from), this.state.fans.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.GetGroup(from), this.state.fans.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveReserveToFoundationSlot(int count, int from, int to, float speed)
 		{
-			CardGroup reserve = this.state.reserves.Get(from);
+			CardGroup reserve = this.state.reserves.GetGroup(from);
 			if (from < 0 || from >= this.state.reserves.GetCount() || to < 0 || to >= this.state.cells.GetCount() || reserve.State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.Get(from), this.state.cells.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.GetGroup(from), this.state.cells.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -884,25 +884,25 @@ namespace Hud
 				Log2.Error("Reserves are the same: " + from.ToString());
 				return;
 			}
-			CardGroup reserve = this.state.reserves.Get(from);
+			CardGroup reserve = this.state.reserves.GetGroup(from);
 			if (from < 0 || from >= this.state.reserves.GetCount() || to < 0 || to >= this.state.reserves.GetCount() || reserve.State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.Get(from), this.state.reserves.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.GetGroup(from), this.state.reserves.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveReserveToStock(int count, int from, float speed)
 		{
-			CardGroup reserve = this.state.reserves.Get(from);
+			CardGroup reserve = this.state.reserves.GetGroup(from);
 			if (from < 0 || from >= this.state.reserves.GetCount() || reserve.State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.Get(from), this.state.rules, true, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.reserves.GetGroup(from), this.state.rules, true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -913,7 +913,7 @@ namespace Hud
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.tableaus.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.tableaus.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -924,7 +924,7 @@ namespace Hud
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.fans.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.rules, this.state.fans.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -943,67 +943,67 @@ namespace Hud
 			sbyte flip = 1;
 			// flip is 1 only when the waste's bottom card and the deck's first card show different
 			// faces, so the moved cards match the deck.
-			if (this.state.rules.GetCardAt(0).ShowFace == this.state.ruleSet.GetCardChecked(0, true).ShowFace)
+			if (this.state.rules.GetCardAt(0).FaceUp2 == this.state.ruleSet.GetCardChecked(0, true).FaceUp2)
 			{
 				flip = 0;
 			}
-			this.cards.MoveCardsBunch(count, perStep, flip, this.state.rules, this.state.ruleSet, this.state.ruleSet.GetCardChecked(0, true).ShowFace, speed, null, false);
+			this.cards.MoveCardsBunch(count, perStep, flip, this.state.rules, this.state.ruleSet, this.state.ruleSet.GetCardChecked(0, true).FaceUp2, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveTableauSwap(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.tableaus.GetCount() || this.state.tableaus.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.tableaus.GetCount() || to < 0 || to >= this.state.tableaus.GetCount() || this.state.tableaus.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
 			// The whole run moves as a single step because the per-step count equals count.
-			this.cards.MoveCardsBunch(count, count, 0, this.state.tableaus.Get(from), this.state.tableaus.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, count, 0, this.state.tableaus.GetGroup(from), this.state.tableaus.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void MoveStockSwap(int count, int from, int to, float speed)
 		{
-			if (from < 0 || from >= this.state.fans.GetCount() || to < 0 || to >= this.state.fans.GetCount() || this.state.fans.Get(from).State.NumCards < count)
+			if (from < 0 || from >= this.state.fans.GetCount() || to < 0 || to >= this.state.fans.GetCount() || this.state.fans.GetGroup(from).State.NumCards < count)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCardsBunch(count, 1, 0, this.state.fans.Get(from), this.state.fans.Get(to), true, speed, null, false);
+			this.cards.MoveCardsBunch(count, 1, 0, this.state.fans.GetGroup(from), this.state.fans.GetGroup(to), true, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void FlipTableauCard(int index, float speed, bool faceDown)
 		{
-			if (index < 0 || index >= this.state.tableaus.GetCount() || this.state.tableaus.Get(index).State.NumCards < 1)
+			if (index < 0 || index >= this.state.tableaus.GetCount() || this.state.tableaus.GetGroup(index).State.NumCards < 1)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCards(this.state.tableaus.Get(index), this.state.tableaus.Get(index), !faceDown, speed, null, false);
+			this.cards.MoveCards(this.state.tableaus.GetGroup(index), this.state.tableaus.GetGroup(index), !faceDown, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void FlipStockCard(int index, float speed, bool faceDown)
 		{
-			if (index < 0 || index >= this.state.fans.GetCount() || this.state.fans.Get(index).State.NumCards < 1)
+			if (index < 0 || index >= this.state.fans.GetCount() || this.state.fans.GetGroup(index).State.NumCards < 1)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCards(this.state.fans.Get(index), this.state.fans.Get(index), !faceDown, speed, null, false);
+			this.cards.MoveCards(this.state.fans.GetGroup(index), this.state.fans.GetGroup(index), !faceDown, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
 		public void FlipReserveCard(int index, float speed, bool faceDown)
 		{
-			if (index < 0 || index >= this.state.reserves.GetCount() || this.state.reserves.Get(index).State.NumCards < 1)
+			if (index < 0 || index >= this.state.reserves.GetCount() || this.state.reserves.GetGroup(index).State.NumCards < 1)
 			{
 				Log2.Error("Parameter Error");
 				return;
 			}
-			this.cards.MoveCards(this.state.reserves.Get(index), this.state.reserves.Get(index), !faceDown, speed, null, false);
+			this.cards.MoveCards(this.state.reserves.GetGroup(index), this.state.reserves.GetGroup(index), !faceDown, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -1063,7 +1063,7 @@ namespace Hud
 			int added;
 			for (int i = 0; i < this.state.foundations.GetCount(); i++)
 			{
-				total += this.state.foundations.Get(i).State.NumCards;
+				total += this.state.foundations.GetGroup(i).State.NumCards;
 			}
 			if (total == 0)
 			{
@@ -1080,12 +1080,12 @@ namespace Hud
 			added = 0;
 			for (int g = 0; g < this.state.foundations.GetCount(); g++)
 			{
-				CardGroup group = this.state.foundations.Get(g);
+				CardGroup group = this.state.foundations.GetGroup(g);
 				for (int n = 0; n < group.State.NumCards; n++)
 				{
 					// Each card is placed above the deck's current top by the running added count,
 					// so the deck order follows the foundation order.
-					this.cards.AddCardToAnimation(group, group.State.NumCards - 1 - n, this.state.ruleSet, this.state.ruleSet.State.NumCards + added, this.state.ruleSet.GetCardChecked(0, true).ShowFace, false);
+					this.cards.AddCardToAnimation(group, group.State.NumCards - 1 - n, this.state.ruleSet, this.state.ruleSet.State.NumCards + added, this.state.ruleSet.GetCardChecked(0, true).FaceUp2, false);
 					added++;
 				}
 			}
@@ -1099,16 +1099,16 @@ namespace Hud
 			int added;
 			for (int i = 0; i < this.state.tableaus.GetCount(); i++)
 			{
-				total += this.state.tableaus.Get(i).State.NumCards;
+				total += this.state.tableaus.GetGroup(i).State.NumCards;
 			}
 			this.cards.PrepareAnimation(total, 1, speed, null);
 			added = 0;
 			for (int g = 0; g < this.state.tableaus.GetCount(); g++)
 			{
-				CardGroup group = this.state.tableaus.Get(g);
+				CardGroup group = this.state.tableaus.GetGroup(g);
 				for (int n = 0; n < group.State.NumCards; n++)
 				{
-					this.cards.AddCardToAnimation(group, group.State.NumCards - 1 - n, this.state.ruleSet, this.state.ruleSet.State.NumCards + added, this.state.ruleSet.GetCardChecked(0, true).ShowFace, false);
+					this.cards.AddCardToAnimation(group, group.State.NumCards - 1 - n, this.state.ruleSet, this.state.ruleSet.State.NumCards + added, this.state.ruleSet.GetCardChecked(0, true).FaceUp2, false);
 					added++;
 				}
 			}
@@ -1122,7 +1122,7 @@ namespace Hud
 			int added;
 			for (int i = 0; i < this.state.fans.GetCount(); i++)
 			{
-				total += this.state.fans.Get(i).State.NumCards;
+				total += this.state.fans.GetGroup(i).State.NumCards;
 			}
 			if (this.state.ruleSet.GetMaxCardsChecked() < total)
 			{
@@ -1132,10 +1132,10 @@ namespace Hud
 			added = 0;
 			for (int g = 0; g < this.state.fans.GetCount(); g++)
 			{
-				CardGroup group = this.state.fans.Get(g);
+				CardGroup group = this.state.fans.GetGroup(g);
 				for (int n = 0; n < group.State.NumCards; n++)
 				{
-					this.cards.AddCardToAnimation(group, group.State.NumCards - 1 - n, this.state.ruleSet, this.state.ruleSet.State.NumCards + added, this.state.ruleSet.GetCardChecked(0, true).ShowFace, false);
+					this.cards.AddCardToAnimation(group, group.State.NumCards - 1 - n, this.state.ruleSet, this.state.ruleSet.State.NumCards + added, this.state.ruleSet.GetCardChecked(0, true).FaceUp2, false);
 					added++;
 				}
 			}
@@ -1145,7 +1145,7 @@ namespace Hud
 
 		public void MoveReserveToWaste(int from, float speed)
 		{
-			CardGroup reserve = this.state.reserves.Get(from);
+			CardGroup reserve = this.state.reserves.GetGroup(from);
 			if (from < 0 || from >= this.state.reserves.GetCount())
 			{
 				Log2.Error("Parameter Error");
@@ -1155,7 +1155,7 @@ namespace Hud
 			{
 				this.state.ruleSet.SetMaxCards(reserve.State.NumCards);
 			}
-			this.cards.MoveCardsBunch(reserve.State.NumCards, 1, 0, reserve, this.state.ruleSet, this.state.ruleSet.GetCardChecked(0, true).ShowFace, speed, null, false);
+			this.cards.MoveCardsBunch(reserve.State.NumCards, 1, 0, reserve, this.state.ruleSet, this.state.ruleSet.GetCardChecked(0, true).FaceUp2, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -1166,7 +1166,7 @@ namespace Hud
 			{
 				this.state.ruleSet.SetMaxCards(waste.State.NumCards);
 			}
-			this.cards.MoveCardsBunch(waste.State.NumCards, 1, 0, waste, this.state.ruleSet, this.state.ruleSet.GetCardChecked(0, true).ShowFace, speed, null, false);
+			this.cards.MoveCardsBunch(waste.State.NumCards, 1, 0, waste, this.state.ruleSet, this.state.ruleSet.GetCardChecked(0, true).FaceUp2, speed, null, false);
 			this.BindCardEvents(false);
 		}
 
@@ -1261,7 +1261,7 @@ namespace Hud
 
 		public bool HasCallback()
 		{
-			return session.GetCards().Animations[0].Callback != null;
+			return session.GetCards().Animations[0].ChangeHandler != null;
 		}
 
 		public void OnCardMoved(int soundId, Cards.AnimationKind kind, Cards.AnimatedCard card, bool flipped)
@@ -1305,7 +1305,7 @@ namespace Hud
 				bool toFoundation = false;
 				for (int i = 0; i < state.foundations.GetCount(); i++)
 				{
-					if (card.PreviousGroup != null && card.PreviousGroup == state.foundations.Get(i))
+					if (card.PreviousGroup != null && card.PreviousGroup == state.foundations.GetGroup(i))
 					{
 						toFoundation = true;
 					}
@@ -1314,7 +1314,7 @@ namespace Hud
 				{
 					for (int i = 0; i < state.foundations.GetCount(); i++)
 					{
-						if (card.Group == state.foundations.Get(i))
+						if (card.Group == state.foundations.GetGroup(i))
 						{
 							toFoundation = false;
 						}
@@ -1331,7 +1331,7 @@ namespace Hud
 						// neither.
 						if (session.GetSettings(false).Misc.FoundationEffects == 2 || session.GetSettings(false).Misc.FoundationEffects == 3)
 						{
-							session.GetDisplayDriver().PlaySoundById(card.CardRef.SoundId);
+							session.GetDisplayDriver().PlayRankSound(card.CardRef.Rank2);
 						}
 						else
 						{
@@ -1354,13 +1354,13 @@ namespace Hud
 							// With a PreviousGroup the sparkle sits at the group position plus the
 							// held card's offset; otherwise the held card position is used as it
 							// stands.
-							Vector3 position = new Vector3(card.PreviousGroup.State.Pos.X + card.HeldCard.Pos.X, card.PreviousGroup.State.Pos.Y + card.HeldCard.Pos.Y, card.PreviousGroup.State.Pos.Z + card.HeldCard.Pos.Z);
+							Vector3 position = new Vector3(card.PreviousGroup.State.Pos.X + card.HeldCard.FixedPos2.X, card.PreviousGroup.State.Pos.Y + card.HeldCard.FixedPos2.Y, card.PreviousGroup.State.Pos.Z + card.HeldCard.FixedPos2.Z);
 							CardSparkleEffect sparkle = session.GetSoundManager();
 							sparkle.Spawn(in position, in effectSize);
 							return;
 						}
 						CardSparkleEffect sparkleAtCard = session.GetSoundManager();
-						sparkleAtCard.Spawn(in card.HeldCard.Pos, in effectSize);
+						sparkleAtCard.Spawn(in card.HeldCard.FixedPos2, in effectSize);
 					}
 					return;
 				}

@@ -136,7 +136,7 @@ namespace Hud
 
             // With sound off, nothing is loaded and loaded stays false. Every play method then
             // returns early.
-            if (!game.F().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.aFj.SoundOn)
             {
                 return true;
             }
@@ -152,7 +152,7 @@ namespace Hud
 
             // Create new sound container.
 
-            sounds = new SoundCollection(game.e(), musicEngine);
+            sounds = new SoundCollection(game.GetGame(), musicEngine);
 
             // Clear sound instances.
 
@@ -244,42 +244,42 @@ namespace Hud
         {
             // Play priority; the menu sound if on, else the fitted level sound.
 
-            if (game.bwg(true) != null)
+            if (game.GetOptions(true) != null)
             {
-                if (game.bwg(false).Sounds.MenuSoundsOn)
+                if (game.GetOptions(false).Sounds.MenuSoundsOn)
                 {
-                    game.D(false).A(musicEngine,
-                        game.bwg(false).Sounds.MenuSoundsVol, true);
+                    game.GetWindows(false).A(musicEngine,
+                        game.GetOptions(false).Sounds.MenuSoundsVol, true);
 
                     return;
                 }
                 else
-                if (game.D(false).G())
+                if (game.GetWindows(false).G())
                 {
-                    game.D(false).g();
+                    game.GetWindows(false).g();
                     return;
                 }
             }
-            else if (game.A(true) != null)
+            else if (game.GetSettings(true) != null)
             {
                 // A missing menu volume is filled in once with the defaults: on, at 0.1.
-                if (!game.f().MenuSoundsVolume.HasValue)
+                if (!game.GetResolution().MenuSoundsVolume.HasValue)
                 {
-                    game.f().MenuSoundsOn = true;
-                    game.f().MenuSoundsVolume = 0.1f;
+                    game.GetResolution().MenuSoundsOn = true;
+                    game.GetResolution().MenuSoundsVolume = 0.1f;
                 }
 
-                if (game.f().MenuSoundsOn)
+                if (game.GetResolution().MenuSoundsOn)
                 {
-                    game.D(false).A(musicEngine,
-                        /* Menu vol */ game.f().MenuSoundsVolume.Value, true);
+                    game.GetWindows(false).A(musicEngine,
+                        /* Menu vol */ game.GetResolution().MenuSoundsVolume.Value, true);
 
                     return;
                 }
                 else
-                if (game.D(false).G())
+                if (game.GetWindows(false).G())
                 {
-                    game.D(false).g();
+                    game.GetWindows(false).g();
                     return;
                 }
             }
@@ -300,9 +300,9 @@ namespace Hud
         {
             // Volumes are applied only when the session data flag, sound, loading and the
             // container are all present.
-            if (game.a(true) == null || !game.a(false).aGz) return;
+            if (game.GetUser(true) == null || !game.GetUser(false).aGz) return;
 
-            if (!game.F().Settings.aFj.SoundOn) return;
+            if (!game.GetModules().Settings.aFj.SoundOn) return;
 
             // If not inited, do nothing.
 
@@ -321,28 +321,28 @@ namespace Hud
             // drop at 0.5, foundation at 0.3.
             for (int index = 0; index < PickupSoundCount; index++)
                 sounds.SetVolume(soundIds[PickupSoundStart + index],
-                    game.bwg(false).Sounds.CardSoundsVol * 0.9f * z);
+                    game.GetOptions(false).Sounds.CardSoundsVol * 0.9f * z);
 
             for (int index = 0; index < DropSoundCount; index++)
                 sounds.SetVolume(soundIds[DropSoundStart + index],
-                    game.bwg(false).Sounds.CardSoundsVol * 0.5f * z);
+                    game.GetOptions(false).Sounds.CardSoundsVol * 0.5f * z);
 
             for (int index = 0; index < DealSoundCount; index++)
                 sounds.SetVolume(soundIds[DealSoundStart + index],
-                    game.bwg(false).Sounds.CardSoundsVol * 0.8f * z);
+                    game.GetOptions(false).Sounds.CardSoundsVol * 0.8f * z);
 
             for (int index = 0; index < TurnSoundCount; index++)
                 sounds.SetVolume(soundIds[TurnSoundStart + index],
-                    game.bwg(false).Sounds.CardSoundsVol * 0.9f * z);
+                    game.GetOptions(false).Sounds.CardSoundsVol * 0.9f * z);
 
             for (int index = 0; index < FoundationSoundCount; index++)
                 sounds.SetVolume(soundIds[FoundationSoundStart + index],
-                    game.bwg(false).Sounds.CardSoundsVol * 0.3f * z);
+                    game.GetOptions(false).Sounds.CardSoundsVol * 0.3f * z);
 
 
             // The controller sound uses its own volume setting, scaled by 0.2.
             sounds.SetVolume(soundIds[ControllerSoundIndex],
-                game.bwg(false).Sounds.ControllerSoundsVol * 0.2f * z);
+                game.GetOptions(false).Sounds.ControllerSoundsVol * 0.2f * z);
         }
 
         /// <summary> Play card sound. </summary>
@@ -355,7 +355,7 @@ namespace Hud
 
             // Not if sounds off.
 
-            if (!game.F().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.aFj.SoundOn)
                 return;
 
             // If not started, do nothing.
@@ -364,7 +364,7 @@ namespace Hud
                 return;
 
             // Not in a movie.
-            if (game.d(false).CurrentState().RefreshInProgress)
+            if (game.GetScreens(false).CurrentState().RefreshInProgress)
                 return;
 
             // Not in help.
@@ -412,7 +412,7 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.F().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.aFj.SoundOn)
                 return;
 
             // Only when set up.
@@ -421,7 +421,7 @@ namespace Hud
                 return;
 
             // Not in a movie.
-            if (game.d(false).CurrentState().RefreshInProgress)
+            if (game.GetScreens(false).CurrentState().RefreshInProgress)
                 return;
 
             // Not in help.
@@ -462,7 +462,7 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.F().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.aFj.SoundOn)
                 return;
 
             // Only when set up.
@@ -476,7 +476,7 @@ namespace Hud
                 return;
 
             // Not in a movie.
-            if (game.d(false).CurrentState().RefreshInProgress)
+            if (game.GetScreens(false).CurrentState().RefreshInProgress)
                 return;
 
             // Not in help.
@@ -507,12 +507,12 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.F().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.aFj.SoundOn)
                 return;
 
             // Not if no background music.
 
-            if (!game.bwg(false).Sounds.GameMusicOn)
+            if (!game.GetOptions(false).Sounds.GameMusicOn)
                 return;
 
             // No engine.
@@ -572,7 +572,7 @@ namespace Hud
 
             // Stop when music is switched off.
 
-            if (!game.bwg(false).Sounds.GameMusicOn && musicStarted)
+            if (!game.GetOptions(false).Sounds.GameMusicOn && musicStarted)
             {
                 // Switching music off mid-track stops and unloads it.
                 StopMusic(false);
@@ -581,7 +581,7 @@ namespace Hud
             }
 
             // The setting runs from 0 to 100; for example, 75 becomes 0.75.
-            musicEngine.SetVolume(game.bwg(false).Sounds.GameMusicVol100 / 100f);
+            musicEngine.SetVolume(game.GetOptions(false).Sounds.GameMusicVol100 / 100f);
         }
 
         /// <summary> Stop completion music. </summary>
@@ -589,7 +589,7 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.F().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.aFj.SoundOn)
                 return;
 
             // If not started, stop.
@@ -631,7 +631,7 @@ namespace Hud
             }
 
             if (stopMenuSound)
-                game.D(false).g();
+                game.GetWindows(false).g();
 
             // After this, LoadSounds can run again because loaded is false.
             loaded = false;

@@ -93,7 +93,7 @@ namespace Hud
 			Log2.Assert( session != null, "No game." );
 
 			// The game reference is taken once here and never refreshed.
-			game = user.e();
+			game = user.GetGame();
 			Log2.Assert( game != null, "No program." );
 			textColour = Colour.White;
 			textScale = Microsoft.Xna.Framework.Vector2.Zero;
@@ -216,34 +216,34 @@ namespace Hud
 					return;
 
 				// Nothing is drawn when no item is enabled and the menu button has fully faded.
-				if( ( session.bwg( false ).Misc.ShowScore == false ) && ( session.bwg( false ).Misc.ShowTime == false ) && ( session.bwg( false ).Misc.ShowClock == false ) && ( opacity <= 0 ) )
+				if( ( session.GetOptions( false ).Misc.ShowScore == false ) && ( session.GetOptions( false ).Misc.ShowTime == false ) && ( session.GetOptions( false ).Misc.ShowClock == false ) && ( opacity <= 0 ) )
 					return;
 
 				// Decide what to draw
 				sbyte show = 1;
-				if( session.bwg( false ).Misc.ShowScore == false )
+				if( session.GetOptions( false ).Misc.ShowScore == false )
 					show = 2;
-				else if( session.bwg( false ).Misc.ShowTime == false )
+				else if( session.GetOptions( false ).Misc.ShowTime == false )
 					show = 0;
 
 				// Start.
 				bool beginDraw = game.SceneRenderer.g( true );
 
 				// Draw popup boxes.
-				if( session.bwg( false ).Misc.ScoreTimeBlend < 1.0f )
+				if( session.GetOptions( false ).Misc.ScoreTimeBlend < 1.0f )
 					game.SceneRenderer.k();
 
 				// Time clock.
-				if( session.bwg( false ).Misc.ShowTime == true )
+				if( session.GetOptions( false ).Misc.ShowTime == true )
 				{
 					session.ScoreBackground.SetRect( clockX, scoreY, buttonWidth, buttonHeight );
 					session.ScoreBackground.DrawTinted( in boxColour );
 				}
 
 				// Score.
-				if( session.bwg( false ).Misc.ShowScore == true )
+				if( session.GetOptions( false ).Misc.ShowScore == true )
 				{
-					if( session.bwg( false ).Misc.ShowScore == true )
+					if( session.GetOptions( false ).Misc.ShowScore == true )
 					{
 						session.ScoreBackground.SetRect( scoreX, scoreY, buttonWidth, buttonHeight );
 						session.ScoreBackground.DrawTinted( in boxColour );
@@ -259,7 +259,7 @@ namespace Hud
 				}
 
 				// Wall clock.
-				if( session.bwg( false ).Misc.ShowClock == true )
+				if( session.GetOptions( false ).Misc.ShowClock == true )
 				{
 					if( show == 0 )
 						session.ScoreBackground.SetRect( clockX, scoreY, buttonWidth, buttonHeight );
@@ -273,16 +273,16 @@ namespace Hud
 				// Add battery box.
 				BatteryIndicator indicator = session.GetPromotions();
 				BatteryIndicator.BatteryState battery = indicator?.GetState();
-				if( ( indicator != null ) && ( battery != null ) && ( battery.IsPresent == true ) && ( battery.ChargePercent != null ) && ( session.bwg( false ).Misc.BatteryShowType != 5 ) )
+				if( ( indicator != null ) && ( battery != null ) && ( battery.IsPresent == true ) && ( battery.ChargePercent != null ) && ( session.GetOptions( false ).Misc.BatteryShowType != 5 ) )
 				{
 					// Type 3 always shows the battery, and type 5 never does, since it is excluded
 					// above. Other types show it only on AC power, and only while the charge is at
 					// or under the throb percentage, or type 0, type 2 at 25 or less, or type 1 at
 					// 50 or less.
-					if( ( session.bwg( false ).Misc.BatteryShowType == 3 ) || ( ( battery.OnAcPower == true ) && ( ( ( battery.ChargePercent.Value >= 0 ) && ( battery.ChargePercent.Value <= session.bwg( false ).Misc.BatteryThrobPerc ) ) || ( ( session.bwg( false ).Misc.BatteryShowType == 0 ) || ( ( session.bwg( false ).Misc.BatteryShowType == 2 ) && ( battery.ChargePercent.Value <= 25 ) ) || ( ( session.bwg( false ).Misc.BatteryShowType == 1 ) && ( battery.ChargePercent.Value <= 50 ) ) ) ) ) )
+					if( ( session.GetOptions( false ).Misc.BatteryShowType == 3 ) || ( ( battery.OnAcPower == true ) && ( ( ( battery.ChargePercent.Value >= 0 ) && ( battery.ChargePercent.Value <= session.GetOptions( false ).Misc.BatteryThrobPerc ) ) || ( ( session.GetOptions( false ).Misc.BatteryShowType == 0 ) || ( ( session.GetOptions( false ).Misc.BatteryShowType == 2 ) && ( battery.ChargePercent.Value <= 25 ) ) || ( ( session.GetOptions( false ).Misc.BatteryShowType == 1 ) && ( battery.ChargePercent.Value <= 50 ) ) ) ) ) )
 					{
 						// Set blink to semi-transparent.
-						if( ( battery.OnAcPower == true ) && ( battery.ChargePercent.Value >= 0 ) && ( battery.ChargePercent.Value <= session.bwg( false ).Misc.BatteryThrobPerc ) )
+						if( ( battery.OnAcPower == true ) && ( battery.ChargePercent.Value >= 0 ) && ( battery.ChargePercent.Value <= session.GetOptions( false ).Misc.BatteryThrobPerc ) )
 						{
 							// While throbbing, alpha follows a sine driven by blinkTimer. On
 							// leaving that state, alpha is set once back to BatteryTrans as a
@@ -293,7 +293,7 @@ namespace Hud
 						// Set blink back to solid.
 						else if( blinking == true )
 						{
-							indicator.SetAlpha( session.bwg( false ).Misc.BatteryTrans / 100.0f );
+							indicator.SetAlpha( session.GetOptions( false ).Misc.BatteryTrans / 100.0f );
 							blinking = false;
 						}
 
@@ -302,26 +302,26 @@ namespace Hud
 					}
 				}
 
-				if( session.bwg( false ).Misc.ScoreTimeBlend < 1.0f )
+				if( session.GetOptions( false ).Misc.ScoreTimeBlend < 1.0f )
 					game.SceneRenderer.L();
 
 				// Add text.
 				session.GetDisplay().SetScale( textScale );
 				// Text alpha uses ScoreTimeBlend so text fades together with the boxes.
-				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, session.bwg( false ).Misc.ScoreTimeBlend );
+				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, session.GetOptions( false ).Misc.ScoreTimeBlend );
 
 				session.GetDisplay().BeginDrawingDefault((sbyte)1);
 
 				// Add time.
-				if( session.bwg( false ).Misc.ShowTime == true )
+				if( session.GetOptions( false ).Misc.ShowTime == true )
 					session.GetDisplay().DrawTextAligned( clockCentreX, scoreCentreY, session.GetTimeTracker().E(), false );
 
 				// Add score.
-				if( session.bwg( false ).Misc.ShowScore == true )
+				if( session.GetOptions( false ).Misc.ShowScore == true )
 				{
 					if( session.GetInteraction().b() == false )
 					{
-						if( session.bwg( false ).Misc.ShowScore == true )
+						if( session.GetOptions( false ).Misc.ShowScore == true )
 						{
 							session.GetDisplay().DrawTextAligned( scoreCentreX, scoreCentreY, session.GetScoreboard().C(), false );
 						}
@@ -333,7 +333,7 @@ namespace Hud
 					}
 				}
 				// Add current time.
-				if ((session.bwg(false).Misc.ShowClock == true) && (session.GetTutorial().I() == false))
+				if ((session.GetOptions(false).Misc.ShowClock == true) && (session.GetTutorial().I() == false))
 				{
 					if (show == 0)
 						session.GetDisplay().DrawTextAligned (clockCentreX, scoreCentreY, GetClockLabel(), false);
@@ -378,7 +378,7 @@ namespace Hud
 				if( opacity != 1)
 				{
 					// Set alpha.
-					session.ScoreBackground.DrawTinted (new Engine.ColourRGBA (1.0f, 1.0f, 1.0f, opacity * session.bwg(false).Misc.ScoreTimeBlend));
+					session.ScoreBackground.DrawTinted (new Engine.ColourRGBA (1.0f, 1.0f, 1.0f, opacity * session.GetOptions(false).Misc.ScoreTimeBlend));
 				}
 				else
 				{
@@ -390,7 +390,7 @@ namespace Hud
 				// Add text.
 				session.GetDisplay().BeginDrawingDefault((sbyte)1);
 				session.GetDisplay().SetScale( textScale );
-				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, opacity * session.bwg( false ).Misc.ScoreTimeBlend );
+				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, opacity * session.GetOptions( false ).Misc.ScoreTimeBlend );
 
 				if( menuCaption != null )
 					session.GetDisplay().DrawTextAligned( scoreCentreX, clockCentreY, menuCaption, false );
@@ -492,7 +492,7 @@ namespace Hud
 			// On phones and tablets the text is also pushed into the session display, since
 			// DrawStatus only calls this method there.
 			if( PlatformDetector.IsPhoneOrTablet() == true )
-				session.d( false ).m().ChangeKey( clockText );
+				session.GetScreens( false ).m().ChangeKey( clockText );
 
 			return clockText;
 		}
@@ -506,11 +506,11 @@ namespace Hud
 			}
 
 			// If menu button was pressed recently then do nothing.
-			if( session.d( false ).G().BVE != null )
+			if( session.GetScreens( false ).G().BVE != null )
 			{
 				// Ignores opening within half a second of the last menu press. This stops the
 				// press that closed the menu from reopening it.
-				double period = game.GameTime - session.d( false ).G().BVE.Value;
+				double period = game.GameTime - session.GetScreens( false ).G().BVE.Value;
 				if( period < 0.5 )
 				{
 					return;
@@ -538,7 +538,7 @@ namespace Hud
 			}
 
 			// The button stays visible unless HideMenuButton is enabled.
-			if (session.bwg (false).Misc.HideMenuButton == false) {
+			if (session.GetOptions (false).Misc.HideMenuButton == false) {
 				return;
 			}
 
@@ -564,13 +564,13 @@ namespace Hud
 		// Update.
 		public bool Update( bool callingTap )
 		{
-			if( session.a( true ) == null )
+			if( session.GetUser( true ) == null )
 			{
 				return false;
 			}
 
 			// Refresh battery life.
-			if( ( session.GetPromotions() != null ) && ( session.bwg( false ).Misc.BatteryShowType != 5 ) && ( game.GameTime >= nextBatteryRefresh ) )
+			if( ( session.GetPromotions() != null ) && ( session.GetOptions( false ).Misc.BatteryShowType != 5 ) && ( game.GameTime >= nextBatteryRefresh ) )
 			{
 				session.GetPromotions().Refresh();
 				// Refreshes at most once every 5 seconds of game time.
@@ -581,9 +581,9 @@ namespace Hud
 				return false;
 
 			// Keep sync'ing opacity.
-			if( boxColour.A != session.bwg( false ).Misc.ScoreTimeBlend )
+			if( boxColour.A != session.GetOptions( false ).Misc.ScoreTimeBlend )
 			{
-				boxColour.A = session.bwg( false ).Misc.ScoreTimeBlend;
+				boxColour.A = session.GetOptions( false ).Misc.ScoreTimeBlend;
 			}
 
 			bool changed = false;
@@ -621,7 +621,7 @@ namespace Hud
 				}
 
 				// Hide menu mode.
-				if( ( session.bwg( false ).Misc.HideMenuButton == true ) && ( game.GameTime > fadeStart + 1.0 ) )
+				if( ( session.GetOptions( false ).Misc.HideMenuButton == true ) && ( game.GameTime > fadeStart + 1.0 ) )
 				{
 					HideMenu();
 				}

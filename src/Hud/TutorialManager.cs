@@ -52,7 +52,7 @@ namespace Hud {
             Log2.Assert(this.session!=null,"No game.");
             this.rules=session.GetGameRules();
             Log2.Assert(this.rules!=null,"No gen.");
-            this.launcher=this.session.e();
+            this.launcher=this.session.GetGame();
             this.Renderer=new ManagedTexture(this.launcher,null,false);
             this.Reset();
             return;
@@ -136,20 +136,20 @@ namespace Hud {
         /// the first play. NumPlays is raised to 1 so the automatic intro is not offered again.
         /// </summary>
         public bool TryStart() {
-            if(this.session.D(false).IsOpen()&&this.session.D(false).GetScreen()!=MainMenuScreen2.InGameMenuScreen) {
+            if(this.session.GetWindows(false).IsOpen()&&this.session.GetWindows(false).GetScreen()!=MainMenuScreen2.InGameMenuScreen) {
                 return false;
             }
-            if(this.session.D(false).IsPopupOn()) {
+            if(this.session.GetWindows(false).IsPopupOn()) {
                 return false;
             }
             if(!this.CanPrompt(false)) {
                 return false;
             }
-            if(this.pendingTrigger==(sbyte)0&&this.session.B(false).F().GameOptions.NumPlays!=0U) {
+            if(this.pendingTrigger==(sbyte)0&&this.session.GetUserOptions(false).F().GameOptions.NumPlays!=0U) {
                 return false;
             }
-            if(this.session.B(false).F().GameOptions.NumPlays<=0U) {
-                this.session.B(false).F().GameOptions.NumPlays=1U;
+            if(this.session.GetUserOptions(false).F().GameOptions.NumPlays<=0U) {
+                this.session.GetUserOptions(false).F().GameOptions.NumPlays=1U;
             }
             // Trigger 1 skips the intro and waits for the start delay; trigger 0 shows the
             // first-game intro with two buttons.
@@ -255,7 +255,7 @@ namespace Hud {
                     case TutorialState.Waiting: {
                         // Waits at least 0.5 s after the start time, and until no gesture is in
                         // progress, before marking the board as a tutorial game.
-                        if(this.launcher.GameTime>this.waitStart+(double)0.50f&&!this.session.GetGestures().d()) {
+                        if(this.launcher.GameTime>this.waitStart+(double)0.50f&&!this.session.GetGestures().IsBusy()) {
                             this.PrepareAssets();
                             if(this.session.GetHud().a()) {
                                 this.CurrentState=TutorialState.Finished;
@@ -307,7 +307,7 @@ namespace Hud {
                 // Both assisted and normal start a new game with the overlay closed. An assisted
                 // game then reactivates the tutorial with trigger 1, so TryStart skips the intro.
                 if(choice==(sbyte)0||choice==(sbyte)1) {
-                    this.session.d(false).c().A((sbyte)0);
+                    this.session.GetScreens(false).c().A((sbyte)0);
                     this.CurrentState=TutorialState.Dismissed;
                     this.active=false;
                     this.ClearMessage();
@@ -324,11 +324,11 @@ namespace Hud {
                 if(choice==(sbyte)2) {
                     this.ClearMessage();
                     this.session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Forfeit);
-                    this.session.d(false).c().N();
+                    this.session.GetScreens(false).c().N();
                     this.active=false;
                     this.ClearMessage();
                     this.HideOverlay();
-                    this.session.D(false).A(LanguageManager.FetchText("Tutorials_ReturnMenu"));
+                    this.session.GetWindows(false).A(LanguageManager.FetchText("Tutorials_ReturnMenu"));
                 }
             }
             else {
@@ -980,10 +980,10 @@ namespace Hud {
             marginY=1.5f;
             // Grows the box by the values read from H() plus a small fixed margin, so the
             // highlight surrounds the cards and not only their centre points.
-            minX-=this.session.H().aHB+marginX;
-            maxX+=this.session.H().aHB+marginX;
-            minY-=this.session.H().aHb+marginY;
-            maxY+=this.session.H().aHb+marginY;
+            minX-=this.session.GetDeckFactory().aHB+marginX;
+            maxX+=this.session.GetDeckFactory().aHB+marginX;
+            minY-=this.session.GetDeckFactory().aHb+marginY;
+            maxY+=this.session.GetDeckFactory().aHb+marginY;
             // Y is negated and the min and max are swapped, because board Y points up while screen
             // Y points down.
             this.SetHighlight(true,
@@ -1041,7 +1041,7 @@ namespace Hud {
             return null;
         }
         public void ShowViewOtherPrompt() {
-            if(this.session.GetGameState()!=GameSession2.GameState.MainMenu||!this.session.D(false).IsOpen()||this.session.D(false).GetScreen()!=MainMenuScreen2.MainScreen) {
+            if(this.session.GetGameState()!=GameSession2.GameState.MainMenu||!this.session.GetWindows(false).IsOpen()||this.session.GetWindows(false).GetScreen()!=MainMenuScreen2.MainScreen) {
                 Log2.Error("Not in main menu");
                 return;
             }
@@ -1068,7 +1068,7 @@ namespace Hud {
             if(message==null) {
                 return;
             }
-            this.session.D(false).B(null,message,this.OnViewOtherResponse);
+            this.session.GetWindows(false).B(null,message,this.OnViewOtherResponse);
             return;
         }
         public void OnViewOtherResponse(MessageWindowManager.PopupResult result) {
@@ -1085,12 +1085,12 @@ namespace Hud {
             options.GameCode=code.HasValue?code.GetValueOrDefault().ToString():null;
             setup=options;
             if(!this.session.GetTutorial().Setup(setup,RecordingPlayer.StartFrom.Restart,this.NavigateToMenu)) {
-                this.session.D(false).a("Sorry","Could not show tutorials.");
+                this.session.GetWindows(false).a("Sorry","Could not show tutorials.");
             }
             return;
         }
         public void NavigateToMenu() {
-            this.session.D(false).A(MainMenuScreen2.PlayerScreen,null);
+            this.session.GetWindows(false).A(MainMenuScreen2.PlayerScreen,null);
             return;
         }
     }

@@ -780,7 +780,7 @@ namespace Hud
         Moves.Clear();
         MoveNum = 0;
         ApplyTextNum = 0;
-        TextChangePause = Game.e().QM + 3d;
+        TextChangePause = Game.GetGame().QM + 3d;
 
         if( Gen.HitCandidates.Count == 0 )
         {
@@ -795,7 +795,7 @@ namespace Hud
         CollectMoves();
 
         double speed = (53 - Moves.Count) / 53d;
-        FramePause = Game.e().QM + 1d * speed;
+        FramePause = Game.GetGame().QM + 1d * speed;
         ArrowTransparent = 0f;
         ArrowTransparentDir = 1;
 
@@ -900,7 +900,7 @@ namespace Hud
                 }
                 else if( fromGroups != null )
                 {
-                    fromGroup = fromGroups.a( stackIndex );
+                    fromGroup = fromGroups.GetGroup( stackIndex );
                 }
                 else
                 {
@@ -987,7 +987,7 @@ namespace Hud
                         }
                         else if( toGroups != null )
                         {
-                            toGroup = toGroups.a( toIndex );
+                            toGroup = toGroups.GetGroup( toIndex );
                         }
                         else
                         {
@@ -1076,7 +1076,7 @@ namespace Hud
                             {
                                 for( int i = 0; i < toIndex; i++ )
                                 {
-                                    if( i < Gen.Board.reserves.Count() && Gen.Board.reserves.a( i ).GetNumCards() == 0 )
+                                    if( i < Gen.Board.reserves.Count() && Gen.Board.reserves.GetGroup( i ).GetNumCards() == 0 )
                                     {
                                         ok = false;
                                         break;
@@ -1093,7 +1093,7 @@ namespace Hud
                                 int first = toIndex >= 4 ? 4 : 0;
                                 for( int i = first; i < toIndex; i++ )
                                 {
-                                    if( i < Gen.Board.foundations.Count() && Gen.Board.foundations.a( i ).GetNumCards() == 0 )
+                                    if( i < Gen.Board.foundations.Count() && Gen.Board.foundations.GetGroup( i ).GetNumCards() == 0 )
                                     {
                                         ok = false;
                                         break;
@@ -1113,7 +1113,7 @@ namespace Hud
                             // Check that the game allows the pick up and drop
                             if( board.selection.B() )
                             {
-                                if( Gen.AutoplayContext.aKW != null )
+                                if( Gen.AutoplayContext.dropCallback != null )
                                 {
                                     short savedSelection = board.selection.aKN;
                                     short savedTarget = Gen.ClickTarget;
@@ -1126,7 +1126,7 @@ namespace Hud
                                     board.selection.aKN = (short)( (int)part.FromWhere + stackIndex );
                                     Gen.ClickTarget = board.selection.aKN;
                                     Gen.DragTargetPlace = (short)cardIndex;
-                                    if( !Gen.AutoplayContext.aKW( 0, true, 2 ) )
+                                    if( !Gen.AutoplayContext.dropCallback( 0, true, 2 ) )
                                     {
                                         ok = false;
                                     }
@@ -1140,7 +1140,7 @@ namespace Hud
                                         fromGroup.SetNumCards( (short)cardIndex );
                                         Gen.ClickTarget = (short)( (int)part.ToWhere.Value + toIndex );
                                         Gen.DragTargetPlace = (short)( toGroup.GetNumCards() - 1 );
-                                        if( !Gen.AutoplayContext.aKW( 0, false, 2 ) )
+                                        if( !Gen.AutoplayContext.dropCallback( 0, false, 2 ) )
                                         {
                                             ok = false;
                                         }
@@ -1270,7 +1270,7 @@ namespace Hud
                         bool found = false;
                         for( int i = 0; i < GenData.reserves.Count(); i++ )
                         {
-                            group = GenData.reserves.a( i );
+                            group = GenData.reserves.GetGroup( i );
                             stackIndex = i;
                             if( group.GetTopCard( false ) != null && group.GetTopCard( true ).Rank2 == Cards.Rank.King )
                             {
@@ -1288,7 +1288,7 @@ namespace Hud
                         bool found = false;
                         for( int i = 0; i < GenData.tableaus.Count(); i++ )
                         {
-                            group = GenData.tableaus.a( i );
+                            group = GenData.tableaus.GetGroup( i );
                             stackIndex = i;
                             if( group.GetTopCard( false ) != null && group.GetTopCard( true ).Rank2 == Cards.Rank.King )
                             {
@@ -1424,8 +1424,8 @@ namespace Hud
         move.IsTopCard = true;
 
         Vector3 startPos = group.State.Pos;
-        startPos.X += Game.H().agZ * 0.3f;
-        startPos.Y -= Game.H().agz * 0.8f;
+        startPos.X += Game.GetDeckFactory().agZ * 0.3f;
+        startPos.Y -= Game.GetDeckFactory().agz * 0.8f;
         BuildArrowPath( in startPos, in group.State.Pos, ref move );
         Moves.Add( move );
     }
@@ -1658,7 +1658,7 @@ namespace Hud
                         }
                         for( int i = fp; i < fp+4; i++ )
                         {
-                            if( GenData.foundations.a(i).GetNumCards() > 0 && GenData.foundations.a(i).GetTopCard(true).GetSuit() == fromCard.GetSuit() )
+                            if( GenData.foundations.GetGroup(i).GetNumCards() > 0 && GenData.foundations.GetGroup(i).GetTopCard(true).GetSuit() == fromCard.GetSuit() )
                             {
                                 i = 8;
                                 ok = false;
@@ -1936,7 +1936,7 @@ namespace Hud
                         // in 13-slot blocks, and slot k plus rank minus 2 must match.
                         if( toIndex > 0 && !Gen.IsSuitStart( toIndex ) && fromCard != null )
                         {
-                            CardGroup tgToB = GenData.tableaus.a( toIndex - 1 );
+                            CardGroup tgToB = GenData.tableaus.GetGroup( toIndex - 1 );
                             if( tgToB.State.NumCards != 1 )
                                 ok = false;
                             if( ok && tgToB.GetCardAt(0).Suit2 != fromCard.Suit2 )
@@ -1951,15 +1951,15 @@ namespace Hud
                             // hold the same suit in order, rank 2 at slot k.
                             for( int i = k; i < toIndex; i++ )
                             {
-                                if( GenData.tableaus.a(i).State.NumCards != 1 ||
-                                    GenData.tableaus.a(i).GetCardAt(0).Suit2 != fromCard.Suit2 ||
-                                    (int) GenData.tableaus.a(i).GetCardAt(0).Rank2 != ( i - k + 2 ) )
+                                if( GenData.tableaus.GetGroup(i).State.NumCards != 1 ||
+                                    GenData.tableaus.GetGroup(i).GetCardAt(0).Suit2 != fromCard.Suit2 ||
+                                    (int) GenData.tableaus.GetGroup(i).GetCardAt(0).Rank2 != ( i - k + 2 ) )
                                 {
                                     ok = false;
                                 }
                             }
                             // A card sitting right after a King is not moved.
-                            if( fromIndex > 0 && !Gen.IsSuitStart( fromIndex ) && GenData.tableaus.a(fromIndex - 1).State.NumCards == 1 && GenData.tableaus.a(fromIndex - 1).GetCardAt(0).Rank2 == Cards.Rank.King )
+                            if( fromIndex > 0 && !Gen.IsSuitStart( fromIndex ) && GenData.tableaus.GetGroup(fromIndex - 1).State.NumCards == 1 && GenData.tableaus.GetGroup(fromIndex - 1).GetCardAt(0).Rank2 == Cards.Rank.King )
                                 ok = false;
                         }
                         else
@@ -2039,9 +2039,9 @@ namespace Hud
             // out, and 0 holds.
             if( ArrowTransparentDir == 99 )
             {
-                if( Game.e().QM >= FramePause )
+                if( Game.GetGame().QM >= FramePause )
                 {
-                    FramePause = Game.e().QM + 1d * speed;
+                    FramePause = Game.GetGame().QM + 1d * speed;
                     ArrowTransparentDir = 1;
                 }
             }
@@ -2049,7 +2049,7 @@ namespace Hud
             {
                 if( ArrowTransparentDir > 0 )
                 {
-                    ArrowTransparent += (float)( 6d * Game.e().QN / speed );
+                    ArrowTransparent += (float)( 6d * Game.GetGame().QN / speed );
                     if( ArrowTransparent >= 1f )
                     {
                         ArrowTransparent = 1f;
@@ -2058,7 +2058,7 @@ namespace Hud
                 }
                 else
                 {
-                    ArrowTransparent -= (float)( 8d * Game.e().QN / speed );
+                    ArrowTransparent -= (float)( 8d * Game.GetGame().QN / speed );
                     if( ArrowTransparent <= 0f )
                     {
                         ArrowTransparent = 0f;
@@ -2066,7 +2066,7 @@ namespace Hud
                     }
                 }
             }
-            else if( !IsTutorialsWithArrowsTogether && Game.e().QM >= FramePause && Moves.Count > 1 )
+            else if( !IsTutorialsWithArrowsTogether && Game.GetGame().QM >= FramePause && Moves.Count > 1 )
             {
                 if( ArrowTransparent > 0f )
                 {
@@ -2079,16 +2079,16 @@ namespace Hud
                     {
                         MoveNum = 0;
                     }
-                    FramePause = Game.e().QM + MOVE_CHANGE_DELAY * speed;
+                    FramePause = Game.GetGame().QM + MOVE_CHANGE_DELAY * speed;
                     ApplyTextNum = 0;
-                    TextChangePause = Game.e().QM + 3d;
+                    TextChangePause = Game.GetGame().QM + 3d;
                     ArrowTransparentDir = 99;
                 }
             }
 
             // Every 3 seconds the text steps through the part's three texts and goes back to the
             // first on a blank one.
-            if( Game.e().QM >= TextChangePause && Moves[MoveNum].Part != null )
+            if( Game.GetGame().QM >= TextChangePause && Moves[MoveNum].Part != null )
             {
                 if( ApplyTextNum < 2 )
                 {
@@ -2102,13 +2102,13 @@ namespace Hud
                 {
                     ApplyTextNum = 0;
                 }
-                TextChangePause = Game.e().QM + 3d;
+                TextChangePause = Game.GetGame().QM + 3d;
             }
         }
 
         // Once the tutorial has finished and no moves are left, with nothing held or dragged, it
         // switches to the options message.
-        if( Game.GetInteraction().CurrentState == TutorialManager.TutorialState.Finished && !Game.GetGestures().d() &&
+        if( Game.GetInteraction().CurrentState == TutorialManager.TutorialState.Finished && !Game.GetGestures().IsBusy() &&
             GenData.selection.aKm.State.NumCards == 0 && Moves.Count == 0 )
         {
             Game.GetInteraction().CurrentState = TutorialManager.TutorialState.ChoosingOption;
@@ -2125,7 +2125,7 @@ namespace Hud
     public void DrawHighlight()
     {
         // Draw the arrows and the hint text
-        if( !Game.GetInteraction().IsTutorialActive() || GenData.selection.aKm.State.NumCards != 0 || Game.GetGestures().d() ||
+        if( !Game.GetInteraction().IsTutorialActive() || GenData.selection.aKm.State.NumCards != 0 || Game.GetGestures().IsBusy() ||
             GenData.isPaused || Game.GetTimeTracker().a() || Game.GetTimeTracker().c() )
         {
             return;
@@ -2137,7 +2137,7 @@ namespace Hud
         {
             box = new Dimension( 0f, 450f, 640f, 30f );
             textOffset = -2f;
-            if( PlatformDetector.IsPhoneActive() && Game.e().al() )
+            if( PlatformDetector.IsPhoneActive() && Game.GetGame().al() )
             {
                 box.Y = 440f;
                 box.H = 40f;
@@ -2167,10 +2167,10 @@ namespace Hud
                 last = MoveNum;
             }
 
-            Game.e().Qd.k();
+            Game.GetGame().Qd.k();
             if( PlatformDetector.IsDesktopOrUnset() )
             {
-                Game.e().Qd.u();
+                Game.GetGame().Qd.u();
             }
             for( int i = first; i <= last; i++ )
             {
@@ -2178,9 +2178,9 @@ namespace Hud
             }
             if( PlatformDetector.IsDesktopOrUnset() )
             {
-                Game.e().Qd.U();
+                Game.GetGame().Qd.U();
             }
-            Game.e().Qd.L();
+            Game.GetGame().Qd.L();
 
             if( first < 0 || first >= Moves.Count )
             {
@@ -2193,30 +2193,30 @@ namespace Hud
             PendingMove move = Moves[first];
             if( move.Part != null )
             {
-                bool wasActive = Game.e().Qd.g( true );
-                Game.e().Qd.k();
+                bool wasActive = Game.GetGame().Qd.g( true );
+                Game.GetGame().Qd.k();
                 Game.GetInteraction().DrawFrame( in box, 1f );
-                Game.e().Qd.L();
+                Game.GetGame().Qd.L();
                 if( LocalizedTextExtensions.IsNotBlank( move.Part.Texts[ApplyTextNum] ) )
                 {
                     DrawHintText( move.Part.Texts[ApplyTextNum], box, textOffset );
                 }
                 if( wasActive )
                 {
-                    Game.e().Qd.ak();
+                    Game.GetGame().Qd.ak();
                 }
             }
         }
         else
         {
-            bool wasActive = Game.e().Qd.g( true );
-            Game.e().Qd.k();
+            bool wasActive = Game.GetGame().Qd.g( true );
+            Game.GetGame().Qd.k();
             Game.GetInteraction().DrawFrame( in box, 1f );
-            Game.e().Qd.L();
+            Game.GetGame().Qd.L();
             DrawHintText( LanguageManager.FetchText( "Tutorials_NoMorePlaysAvailable" ), box, textOffset );
             if( wasActive )
             {
-                Game.e().Qd.ak();
+                Game.GetGame().Qd.ak();
             }
         }
     }
@@ -2247,7 +2247,7 @@ namespace Hud
         // they leave from the card's visible part.
         if( !move.IsTopCard )
         {
-            start.Y += Game.H().agz / 4f;
+            start.Y += Game.GetDeckFactory().agz / 4f;
         }
 
         Matrix rotation = Matrix.CreateRotationZ( MathUtil.AngleFromPoints( start.X, start.Y, endPos.X, endPos.Y ) );
@@ -2277,7 +2277,7 @@ namespace Hud
             move.SegmentCount = PathSegmentCount - 1;
         }
         // Short paths under 7 segments and nearly vertical ones use the straight arrow.
-        if( move.SegmentCount < 7 || MathUtil.Abs( endPos.X - start.X ) < Game.H().agZ )
+        if( move.SegmentCount < 7 || MathUtil.Abs( endPos.X - start.X ) < Game.GetDeckFactory().agZ )
         {
             move.SegmentCount = 0;
         }
@@ -2369,7 +2369,7 @@ namespace Hud
         {
             // Curved arrow
             Microsoft.Xna.Framework.Color fill = ColourRGBAExtensions.ToXnaColor( colour );
-            Game.e().Qd.aO();
+            Game.GetGame().Qd.aO();
             for( int i = 0; i < move.SegmentCount - 1; i++ )
             {
                 global::Core.ManagedTexture.VertexData vertices = new global::Core.ManagedTexture.VertexData();
@@ -2425,7 +2425,7 @@ namespace Hud
         float middleX = startX + startPart;
         float tipX = middleX + middlePart;
 
-        Game.e().Qd.B( ref move.Transform );
+        Game.GetGame().Qd.B( ref move.Transform );
         Game.GetInteraction().Renderer.SetTint( in colour );
         float height = GetLineWidth( 0.625f );
         float halfHeight = height / 2f;

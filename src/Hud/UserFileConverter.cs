@@ -40,7 +40,7 @@ namespace Hud
 			sol = new UserFileRecord();
 			// Marshalled size of the old record; with Pack=1 there is no padding, so every field
 			// added, removed or resized here changes this number and the size check below.
-			long numSol = ObjectCopier.SizeOf(sol);
+			long numSol = ObjectCopier.GetStructSize(sol);
 
 			System.Nullable<long> numFi = DataFile.GetFileSize(oldFilePath, true);
 			if (!numFi.HasValue)
@@ -55,16 +55,16 @@ namespace Hud
 			{
 				//*******************
 				// We have to just check the size before we can load the file and get the version.
-				App.Log2.DebugMessage("UI: " + ObjectCopier.SizeOf(sol).ToString());
-				App.Log2.DebugMessage("IO: " + ObjectCopier.SizeOf(default(UserOptionsRecord)).ToString());
-				App.Log2.DebugMessage("DO: " + ObjectCopier.SizeOf(default(DecksRecord)).ToString());
-				App.Log2.DebugMessage("CO: " + ObjectCopier.SizeOf(default(CameraRecord)).ToString());
-				App.Log2.DebugMessage("LO: " + ObjectCopier.SizeOf(default(LightRecord)).ToString());
-				App.Log2.DebugMessage("SO: " + ObjectCopier.SizeOf(default(SetsRecord)).ToString());
-				App.Log2.DebugMessage("MO: " + ObjectCopier.SizeOf(default(GameOptionsRecord)).ToString());
-				App.Log2.DebugMessage("PO: " + ObjectCopier.SizeOf(default(PrintRecord)).ToString());
-				App.Log2.DebugMessage("MO: " + ObjectCopier.SizeOf(default(MenusRecord)).ToString());
-				App.Log2.DebugMessage("DO: " + ObjectCopier.SizeOf(default(PathsRecord)).ToString());
+				App.Log2.DebugMessage("UI: " + ObjectCopier.GetStructSize(sol).ToString());
+				App.Log2.DebugMessage("IO: " + ObjectCopier.GetStructSize(default(UserOptionsRecord)).ToString());
+				App.Log2.DebugMessage("DO: " + ObjectCopier.GetStructSize(default(DecksRecord)).ToString());
+				App.Log2.DebugMessage("CO: " + ObjectCopier.GetStructSize(default(CameraRecord)).ToString());
+				App.Log2.DebugMessage("LO: " + ObjectCopier.GetStructSize(default(LightRecord)).ToString());
+				App.Log2.DebugMessage("SO: " + ObjectCopier.GetStructSize(default(SetsRecord)).ToString());
+				App.Log2.DebugMessage("MO: " + ObjectCopier.GetStructSize(default(GameOptionsRecord)).ToString());
+				App.Log2.DebugMessage("PO: " + ObjectCopier.GetStructSize(default(PrintRecord)).ToString());
+				App.Log2.DebugMessage("MO: " + ObjectCopier.GetStructSize(default(MenusRecord)).ToString());
+				App.Log2.DebugMessage("DO: " + ObjectCopier.GetStructSize(default(PathsRecord)).ToString());
 
 				App.Log2.Error("Old file size " + numFi.Value.ToString() + " != " + numSol.ToString() + " + " + 16.ToString());
 				return false;
@@ -100,7 +100,7 @@ namespace Hud
 
 			//*************************************************
 			// Version number.
-			string verText = ObjectCopier.BytesToString(sol.Options.ReservedBytes10);
+			string verText = ObjectCopier.BytesToCString(sol.Options.ReservedBytes10);
 			if (App.StringExtensions.IsNullOrEmpty(verText))
 				return false;
 			int verNum;
@@ -117,13 +117,13 @@ namespace Hud
 
 			//*************************************************
 			// User name.
-			string name = ObjectCopier.BytesToString(sol.GameCodeBytes);
+			string name = ObjectCopier.BytesToCString(sol.GameCodeBytes);
 			if (App.StringExtensions.IsNullOrEmpty(name))
 				return false;
 
 			//*************************************************
 			// Store code.
-			string storeCode = ObjectCopier.BytesToString(sol.SettingsPathBytes);
+			string storeCode = ObjectCopier.BytesToCString(sol.SettingsPathBytes);
 			if (storeCode == null)
 				return false;
 			string storeName = null;
@@ -205,7 +205,7 @@ namespace Hud
 						UsingCustomPhoto = opt.UsingCustomPhoto > 0,
 
 						// Image search path.
-						ImageSearchPath = ObjectCopier.BytesToString(opt.GameOptions.ImageSearchPathBytes),
+						ImageSearchPath = ObjectCopier.BytesToCString(opt.GameOptions.ImageSearchPathBytes),
 					},
 				};
 
@@ -224,14 +224,14 @@ namespace Hud
 
 					CurDeckNameDesktop = "Belgian 1",
 					CurBackDesktop = opt.DecksRecord.CurBackDesktop,
-					PublishName = ObjectCopier.BytesToString(opt.PathsRecord.PublishName),
+					PublishName = ObjectCopier.BytesToCString(opt.PathsRecord.PublishName),
 					PrintCardsBlurCards = (opt.PrintRecord.PrintBlurCards > 0),
 					PrintCardsCardsShape = opt.PrintRecord.PrintCardsShape,
 					PrintCardsImagesSize = opt.PrintRecord.PrintImagesSize,
 				};
 				solOpt.Misc = new UserOptionsManager.MiscOptions()
 				{
-					Language = ObjectCopier.BytesToString(opt.GameOptions.Language),
+					Language = ObjectCopier.BytesToCString(opt.GameOptions.Language),
 					CardAlign = opt.GameOptions.CardAlign,
 					CardSpacing = opt.GameOptions.CardSpacing,
 					ShowDeckNumCards = (opt.GameOptions.ShowDeckNumCards > 0),
@@ -381,7 +381,7 @@ namespace Hud
 							byte[] rec = new byte[5];
 							Array.Copy(favFi.FavCodes, gameNum * 5, rec, 0, 5);
 
-							string gameCodeRec = ObjectCopier.BytesToCode(rec, true);
+							string gameCodeRec = ObjectCopier.FromAsciiBytes(rec, true);
 							favsData.GameCodes.Add(gameCodeRec);
 						}
 						catch (Exception ex)
@@ -424,7 +424,7 @@ namespace Hud
 
 			public string ToText()
 			{
-				return ObjectCopier.BytesToString(this.Bytes);
+				return ObjectCopier.BytesToCString(this.Bytes);
 			}
 		}
 

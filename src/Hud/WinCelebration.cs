@@ -92,7 +92,7 @@ namespace Hud
 			m_Anim = game.GetGestures();
 			Log2.Assert( m_Anim != null, "No anim." );
 			
-			m_GraphicsManager = m_Game.GetGraphicsManager();
+			m_GraphicsManager = m_Game.GetGame();
 			
 			m_WhiteHaze = new ProgressBar( m_GraphicsManager );
 			
@@ -204,7 +204,7 @@ namespace Hud
 			// follow StartCustomAnimation.
 			LoadWhite();
 
-			m_Game.PlayMusic( true );
+			m_Game.SetWideClipRange( true );
 		}
 		
 		/// <summary>
@@ -309,7 +309,7 @@ namespace Hud
 			// On phone or tablet the text colour is dimmed by the deck palette's brightness.
 			if( PlatformDetector.IsPhoneOrTablet() )
 			{
-				for( int i = 0; i < 3; i ++ ) textColour[ i ] *= m_Game.GetDeck( false ).GetPalette().GetBright();
+				for( int i = 0; i < 3; i ++ ) textColour[ i ] *= m_Game.GetScreens( false ).PeekState().GetOverallBrightness();
 			}
 			
 			double TravLabelA = 1;
@@ -362,7 +362,7 @@ namespace Hud
 			cd.IsFaceUp = true;
 			cd.Alpha = this.m_PhaseStart;
 			
-			cd.Direction = m_Game.GetCardRenderer().CardScale;
+			cd.Direction = m_Game.GetDeckFactory().CardScale;
 			
 			// Slot order maps to cards. Each block of 13 slots runs rank 13 down to 1, and the
 			// blocks take suits 0, 3, 2, 1. For example, num 0 gives suit 0 rank 13, num 12 gives
@@ -375,7 +375,7 @@ namespace Hud
 
 			cd.TopCard.Set( CardS, CardV );
 
-			cd.TopCard.IsRevealed = true;
+			cd.TopCard.FaceUp2 = true;
 		}
 		
 		public void SetStage0Init( int num, ref CardsCore.Cards.AnimatedCard cd )
@@ -444,7 +444,7 @@ namespace Hud
 						cd.Status = 2;
 						cd.Rotation = 1;
 						
-						if( m_Game.GetGeneralSettings( false ).Sounds.CardSoundsOn && cd.Slot != 0 )
+						if( m_Game.GetOptions( false ).Sounds.CardSoundsOn && cd.Slot != 0 )
 						{
 							m_Game.GetDisplayDriver().PlaySoundById( cd.Slot - 1 );
 						}
@@ -647,7 +647,7 @@ namespace Hud
 					
 					cde.Anchor.X = m_Gen.Board.Stock.Space.Pos.X;
 					cde.Anchor.Y = m_Gen.Board.Stock.Space.Pos.Y;
-					cde.Anchor.Z = m_Gen.Board.Stock.Space.Pos.Z + m_Game.GetCardRenderer().CardDepth * m_Gen.Board.Deal.TotalCards;
+					cde.Anchor.Z = m_Gen.Board.Stock.Space.Pos.Z + m_Game.GetDeckFactory().CardDepth * m_Gen.Board.Deal.TotalCards;
 
 					cde.Timestamp = m_GraphicsManager.GameTime;
 				}
@@ -713,7 +713,7 @@ namespace Hud
 						cde.Direction.Z = 1;
 					}
 					
-					cde.Anchor = new Vector3( 0, 0, m_Game.GetCardRenderer().HalfCardHeight );
+					cde.Anchor = new Vector3( 0, 0, m_Game.GetDeckFactory().HalfCardHeight );
 				}
 				
 				m_Anim.hasPendingEffects = true;
@@ -741,14 +741,14 @@ namespace Hud
 						// NumLeadEls, so the stock pile appears to shrink as cards leave.
 						for( int j = i - 1; j >= 0; j -- )
 						{
-							d.Slots[ j ].Anchor.Z = m_Gen.Board.Stock.Space.Pos.Z + m_Game.GetCardRenderer().CardDepth * i * NumLeadEls;
+							d.Slots[ j ].Anchor.Z = m_Gen.Board.Stock.Space.Pos.Z + m_Game.GetDeckFactory().CardDepth * i * NumLeadEls;
 						}
 					}
 				}
 				else if( cde.Status == 1 )
 				{
 					cde.Status = 2;
-					cde.Tilt = new Vector3( 0, 0, m_Game.GetCardRenderer().HalfCardHeight );
+					cde.Tilt = new Vector3( 0, 0, m_Game.GetDeckFactory().HalfCardHeight );
 				}
 				else if( cde.Status == 2 )
 				{
@@ -875,14 +875,14 @@ namespace Hud
 							
 							CardsCore.Cards.AnimatedCard firstCard = new CardsCore.Cards.AnimatedCard();
 							
-							ObjectCopier.Copy( firstCard, d.Slots[ 0 ] );
+							ObjectCopier.CopyMembersFrom( firstCard, d.Slots[ 0 ] );
 							
 							for( int j = 1; j < d.CardCount(); j ++ )
 							{
-								ObjectCopier.Copy( d.Slots[ j - 1 ], d.Slots[ j ] );
+								ObjectCopier.CopyMembersFrom( d.Slots[ j - 1 ], d.Slots[ j ] );
 							}
 							
-							ObjectCopier.Copy( d.Slots[ d.CardCount() - 1 ], firstCard );
+							ObjectCopier.CopyMembersFrom( d.Slots[ d.CardCount() - 1 ], firstCard );
 							
 							// Setting i to -1 restarts the loop from slot 0 after the rotation, so
 							// every card is processed against the new order this frame.
@@ -990,7 +990,7 @@ namespace Hud
 				}
 				else
 				{
-					m_Wheel.wheelDirection = (sbyte)( 1 - ( ObjectCopier.OneIn( 2 ) ? 1 : 0 ) );
+					m_Wheel.wheelDirection = (sbyte)( 1 - ( ObjectCopier.RandomChance( 2 ) ? 1 : 0 ) );
 				}
 				
 				m_StageInitialPhase = 1;
@@ -1022,9 +1022,9 @@ namespace Hud
 			{
 				CardsCore.Cards.AnimatedCard cde = d.Slots[ i ];
 
-				cde.Anchor.X = (float)Math.Sin( m_Wheel.wheelAngle + cde.StartX * MathHelper.TwoPi * m_Wheel.wheelScale ) * ( m_Gen.TopMargin - m_Game.GetCardRenderer().CardWidth ) * m_Wheel.wheelScale * 0.1f * ( cde.StartX + 0.5f );
+				cde.Anchor.X = (float)Math.Sin( m_Wheel.wheelAngle + cde.StartX * MathHelper.TwoPi * m_Wheel.wheelScale ) * ( m_Gen.TopMargin - m_Game.GetDeckFactory().CardWidth ) * m_Wheel.wheelScale * 0.1f * ( cde.StartX + 0.5f );
 
-				cde.Anchor.Y = (float)Math.Cos( m_Wheel.wheelAngle + cde.StartX * MathHelper.TwoPi * m_Wheel.wheelScale ) * ( m_Gen.LeftMargin - m_Game.GetCardRenderer().CardHeight ) * m_Wheel.wheelScale * 0.1f * ( cde.StartX + 0.5f );
+				cde.Anchor.Y = (float)Math.Cos( m_Wheel.wheelAngle + cde.StartX * MathHelper.TwoPi * m_Wheel.wheelScale ) * ( m_Gen.LeftMargin - m_Game.GetDeckFactory().CardHeight ) * m_Wheel.wheelScale * 0.1f * ( cde.StartX + 0.5f );
 				
 				if( m_Wheel.wheelDirection != 0 )
 				{
@@ -1324,23 +1324,23 @@ namespace Hud
 				
 				if( m_Sway.pattern == 0 )
 				{
-					cde.Tilt.X += sinV * m_Game.GetCardRenderer().CardWidth * step;
-					cde.Tilt.Y += cosV * m_Game.GetCardRenderer().CardHeight * step;
+					cde.Tilt.X += sinV * m_Game.GetDeckFactory().CardWidth * step;
+					cde.Tilt.Y += cosV * m_Game.GetDeckFactory().CardHeight * step;
 				}
 				else if( m_Sway.pattern == 1 )
 				{
-					cde.Tilt.X += cosV * m_Game.GetCardRenderer().CardWidth * step;
-					cde.Tilt.Y += sinV * m_Game.GetCardRenderer().CardHeight * step;
+					cde.Tilt.X += cosV * m_Game.GetDeckFactory().CardWidth * step;
+					cde.Tilt.Y += sinV * m_Game.GetDeckFactory().CardHeight * step;
 				}
 				else if( m_Sway.pattern == 2 )
 				{
-					cde.Tilt.X += sinV * cosV * 1000 * m_Game.GetCardRenderer().CardWidth * step;
-					cde.Tilt.Y += cosV * m_Game.GetCardRenderer().CardHeight * step;
+					cde.Tilt.X += sinV * cosV * 1000 * m_Game.GetDeckFactory().CardWidth * step;
+					cde.Tilt.Y += cosV * m_Game.GetDeckFactory().CardHeight * step;
 				}
 				else if( m_Sway.pattern == 3 )
 				{
-					cde.Tilt.X += ( sinV + cosV ) * 0.5f * m_Game.GetCardRenderer().CardWidth * step;
-					cde.Tilt.Y += cosV * m_Game.GetCardRenderer().CardHeight * step;
+					cde.Tilt.X += ( sinV + cosV ) * 0.5f * m_Game.GetDeckFactory().CardWidth * step;
+					cde.Tilt.Y += cosV * m_Game.GetDeckFactory().CardHeight * step;
 				}
 				else if( m_Sway.pattern == 4 )
 				{
@@ -1770,7 +1770,7 @@ namespace Hud
 				{
 					m_ProgressDraw = 0;
 					m_FadePhase = 1;
-					m_Game.GetCardLoader().SetCardSize( 1, 1, AppGame.Layout.Unset );
+					m_Game.GetCardLoader().LayoutBoard( 1, 1, AppGame.Layout.Unset );
 				}
 			}
 			else if( m_FadePhase == 1 )
@@ -1926,7 +1926,7 @@ namespace Hud
 					else if( j == 1 ) f = DesktopHelper.SineOscillateSimple( ref this.m_SquareltPhase[ i ].Y, m_GraphicsManager.FixedStepSeconds * this.m_SquareSpeed[ i ].Y ) * 0.5f + 0.2f;
 					else f = DesktopHelper.SineOscillateSimple( ref this.m_SquareltPhase[ i ].Z, m_GraphicsManager.FixedStepSeconds * this.m_SquareSpeed[ i ].Z ) * 0.5f + 0.2f;
 					
-					if( PlatformDetector.IsPhoneOrTablet() ) f *= m_Game.GetDeck( false ).GetPalette().GetBright();
+					if( PlatformDetector.IsPhoneOrTablet() ) f *= m_Game.GetScreens( false ).PeekState().GetOverallBrightness();
 					
 					if( j == 0 ) this.m_SquareColour[ i ].R = f;
 					else if( j == 1 ) this.m_SquareColour[ i ].G = f;
@@ -2019,7 +2019,7 @@ namespace Hud
 			
 			// The && binds tighter than the ||. Text shows when the setting is 1, or when it is 2
 			// and the banners have not yet cycled once.
-			if( m_Game.GetGeneralSettings( false ).Misc.GameOverShowText == 1 || m_Game.GetGeneralSettings( false ).Misc.GameOverShowText == 2 && !m_TextCycled )
+			if( m_Game.GetOptions( false ).Misc.GameOverShowText == 1 || m_Game.GetOptions( false ).Misc.GameOverShowText == 2 && !m_TextCycled )
 			{
 				if( m_FadePhase >= 1 && m_SquareImageDrawOrder >= 0 )
 				{
@@ -2126,7 +2126,7 @@ namespace Hud
 			
 			UnloadWhite();
 			
-			m_Game.PlayMusic( false );
+			m_Game.SetWideClipRange( false );
 			
 			( (AppGame)m_GraphicsManager ).ShowMouse();
 		}

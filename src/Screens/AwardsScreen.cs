@@ -559,7 +559,7 @@ namespace Screens
 					// null.
 					if (award.GetLevel() == AwardTracker.Level.Gold)
 					{
-						Dialog.Show(award.GetTitle(), completedMessage);
+						Screen.Show(award.GetTitle(), completedMessage);
 						return;
 					}
 
@@ -567,19 +567,19 @@ namespace Screens
 					// exists, no dialog opens.
 					if (StringExtensions.IsNotNullOrEmpty(completedMessage) && StringExtensions.IsNotNullOrEmpty(taskMessage))
 					{
-						Dialog.Show(award.GetTitle(), taskMessage + "\n\n" + completedMessage);
+						Screen.Show(award.GetTitle(), taskMessage + "\n\n" + completedMessage);
 						return;
 					}
 
 					if (StringExtensions.IsNotNullOrEmpty(taskMessage))
 					{
-						Dialog.Show(award.GetTitle(), taskMessage);
+						Screen.Show(award.GetTitle(), taskMessage);
 						return;
 					}
 
 					if (StringExtensions.IsNotNullOrEmpty(completedMessage))
 					{
-						Dialog.Show(award.GetTitle(), completedMessage);
+						Screen.Show(award.GetTitle(), completedMessage);
 						return;
 					}
 				}
@@ -590,7 +590,7 @@ namespace Screens
 		{
 			this.OnHide();
 
-			Dialog.Close();
+			Screen.Close();
 		}
 	}
 }

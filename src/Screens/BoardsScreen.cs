@@ -115,7 +115,7 @@ namespace Screens
 			else if (this.RenderBgButton != null && this.BackgroundButton != null)
 			{
 				Engine.Dimension size = this.BackgroundButton.GetBounds();
-				this.RenderBgButton.SetBounds(size);
+				this.RenderBgButton.SetBoundsCopy(size);
 				this.RenderBgButton.Hide();
 			}
 
@@ -672,7 +672,7 @@ namespace Screens
 			{
 				this.RefreshBoards();
 
-				curSetDesktop.setOptions.WhichDesktop = (short)1;
+				curSetDesktop.setOptions.WhichDesktop = (sbyte)1;
 				this.SelectBoardSet();
 
 				return;

@@ -148,7 +148,7 @@ namespace Screens
 			}
 			else
 			{
-				string sCodeData = ObjectCopier.BytesToString(aCodeData, false);
+				string sCodeData = ObjectCopier.FromUtf8Bytes(aCodeData, false);
 
 				// Decoded text must be exactly 14 characters: 2 prefix characters, 2 for the first
 				// name, 2 for the last name, then 8 date digits.
@@ -340,11 +340,11 @@ namespace Screens
 											{
 												// With all 26 slots in use, a random slot is
 												// overwritten.
-												iDataKey = ObjectCopier.RandomInt( 26 );
+												iDataKey = ObjectCopier.RandomBelow( 26 );
 											}
 
 											sKey = "Data" + ((char)(65 + iDataKey));
-											byte[] aData = ObjectCopier.StringToBytes(sCode, false);
+											byte[] aData = ObjectCopier.ToUtf8Bytes(sCode, false);
 
 											SecureStore.Save( CodeSalt, sLoc, sKey, aData, false );
 

@@ -45,8 +45,8 @@ namespace Screens
         private const int MaxListRows = 18;
 
         public DeckGenScreen(ScreenHost host, SplashScreen2 appInst, OptionsMenu options,
-            DeckScreens.CardsGetter cardsGetter, DeckScreens.DecksGetter decksGetter,
-            DeckScreens.RendererGetter rendererGetter, ScreenFallback fallback)
+            DeckScreens.CardsProvider cardsGetter, DeckScreens.DeckProvider decksGetter,
+            DeckScreens.LoadCardsProvider rendererGetter, ScreenFallback fallback)
             : base(host)
         {
             m_appInst = appInst;
@@ -231,31 +231,31 @@ namespace Screens
             // control; later calls reuse them.
             if (DeckCollection == null || DeckCollection.FindControl(MainWindow.Content, "ShapeText", false) == null)
             {
-                if (!mMainPips.CreateMainWindow(MainWindow))
+                if (!mMainPips.AddButtons(MainWindow))
                 {
                     return;
                 }
-                if (!mShapes.CreateWindow(MainWindow))
+                if (!mShapes.AddShapesControls(MainWindow))
                 {
                     return;
                 }
-                if (!mBase.CreateWindow(MainWindow))
+                if (!mBase.AddButtons(MainWindow))
                 {
                     return;
                 }
-                if (!mSuits.CreateWindow(MainWindow))
+                if (!mSuits.AddSuitsControls(MainWindow))
                 {
                     return;
                 }
-                if (!mRanks.CreateWindow(MainWindow))
+                if (!mRanks.AddRanksControls(MainWindow))
                 {
                     return;
                 }
-                if (!mAces.CreateWindow(MainWindow))
+                if (!mAces.AddButtons(MainWindow))
                 {
                     return;
                 }
-                if (!mCourts.CreateMainWindow(MainWindow))
+                if (!mCourts.AddButtons(MainWindow))
                 {
                     return;
                 }
@@ -377,7 +377,7 @@ namespace Screens
             // Each row is 19 units high, so 10 shapes give a list 190 high; unlike the lists
             // below, this height is not clipped.
             dim.H = 19f * cdkc.GetShapeCount();
-            mShapes.SysShapeButton.SetBounds(in dim);
+            mShapes.SysShapeButton.SetBoundsCopy(in dim);
 
             mBase.BaseButton.SetLocalizedItems(2, "DeckGen_BaseList");
             mBase.BaseButton.SetValueWithCallback<short>(cdkc.Deck.Top, new Control.IndexChangedCallback(SetTop), false);
@@ -392,7 +392,7 @@ namespace Screens
             mBase.SysBaseButton.SetSelectionWithCallback<short>(cdkc.Deck.StepX, new Control.IndexChangedCallback(SetStepX));
             dim = mBase.SysBaseButton.GetBounds();
             dim.H = 342f;
-            mBase.SysBaseButton.SetBounds(in dim);
+            mBase.SysBaseButton.SetBoundsCopy(in dim);
 
             mSuits.SuitsInput.SetLocalizedItems(2, "DeckGen_SuitsList");
             mSuits.SuitsInput.SetValueWithCallback<short>(cdkc.Deck.Bottom, new Control.IndexChangedCallback(SetBottom), false);
@@ -413,7 +413,7 @@ namespace Screens
             {
                 dim.H = 440f - dim.Y;
             }
-            mSuits.SysSuitsButton.SetBounds(in dim);
+            mSuits.SysSuitsButton.SetBoundsCopy(in dim);
 
             mRanks.RanksInput.SetLocalizedItems(2, "DeckGen_RanksList");
             mRanks.RanksInput.SetValueWithCallback<short>(cdkc.Deck.Start, new Control.IndexChangedCallback(SetStart), false);
@@ -432,7 +432,7 @@ namespace Screens
             {
                 dim.H = 440f - dim.Y;
             }
-            mRanks.SysRanksButton.SetBounds(in dim);
+            mRanks.SysRanksButton.SetBoundsCopy(in dim);
             mRanks.SysRanksButton.ReverseSelection();
 
             mAces.AcesButton.SetLocalizedItems(3, "DeckGen_AcesList");
@@ -452,7 +452,7 @@ namespace Screens
             {
                 dim.H = 440f - dim.Y;
             }
-            mAces.SysAcesButton.SetBounds(in dim);
+            mAces.SysAcesButton.SetBoundsCopy(in dim);
 
             mCourts.KingsField.SetLocalizedItems(2, "DeckGen_CourtList");
             mCourts.KingsField.SetValueWithCallback<short>(cdkc.Deck.OffsetX, new Control.IndexChangedCallback(SetOffsetX), false);
@@ -471,7 +471,7 @@ namespace Screens
             {
                 dim.H = 440f - dim.Y;
             }
-            mCourts.KingsSystemButton.SetBounds(in dim);
+            mCourts.KingsSystemButton.SetBoundsCopy(in dim);
 
             mCourts.QueensField.SetLocalizedItems(2, "DeckGen_CourtList");
             mCourts.QueensField.SetValueWithCallback<short>(cdkc.Deck.OffsetY, new Control.IndexChangedCallback(SetOffsetY), false);
@@ -486,7 +486,7 @@ namespace Screens
 
             mCourts.QueensSystemButton.SetItems(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
             mCourts.QueensSystemButton.SetSelectionWithCallback<short>(cdkc.Deck.ShiftY, new Control.IndexChangedCallback(SetShiftY));
-            mCourts.QueensSystemButton.SetBounds(in dim);
+            mCourts.QueensSystemButton.SetBoundsCopy(in dim);
 
             mCourts.JacksField.SetLocalizedItems(2, "DeckGen_CourtList");
             mCourts.JacksField.SetValueWithCallback<short>(cdkc.Deck.PadX, new Control.IndexChangedCallback(SetPadX), false);
@@ -499,7 +499,7 @@ namespace Screens
 
             mCourts.JacksSystemButton.SetItems(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
             mCourts.JacksSystemButton.SetSelectionWithCallback<short>(cdkc.Deck.Spread, new Control.IndexChangedCallback(SetSpread));
-            mCourts.JacksSystemButton.SetBounds(in dim);
+            mCourts.JacksSystemButton.SetBoundsCopy(in dim);
 
             // The shape list is moved to the shape input's X and set to 150 wide, keeping its Y
             // and height.
@@ -928,7 +928,7 @@ namespace Screens
             }
             if (loadCards.GenerateDeck(true, (sbyte)0, true) > 0)
             {
-                Screen.ShowMessage(null, LanguageManager.FetchText("DeckGen_GenDeckMessage")?.ToDisplayString());
+                Screen.ShowMessage(null, LanguageManager.FetchText("DeckGen_GenDeckMessage")?.GetDisplayText());
                 UiManager.RenderFrame();
                 loadCards.GenerateDeck(false, (sbyte)0, true);
                 Screen.EndPopup();
@@ -1791,11 +1791,11 @@ namespace Screens
         {
             if (UiManager.Window != null && !UiManager.Window.IsWindowed)
             {
-                Screen.ShowMessage(null, LanguageManager.FetchText("DeckGen_SwitchToWindowedMode")?.ToDisplayString(), new MessageWindowManager.PopupCallback(OnSwitchToWindowedResult));
+                Screen.ShowMessage(null, LanguageManager.FetchText("DeckGen_SwitchToWindowedMode")?.GetDisplayText(), new MessageWindowManager.PopupCallback(OnSwitchToWindowedResult));
                 return;
             }
             string text = LanguageManager.FetchText("DeckGen_EditFilesExternally")?.ToString() + "\n\n" + LanguageManager.FetchText("DeckGen_ChangeToPngFiles")?.ToString();
-            Screen.SetButtonLabels(LanguageManager.FetchText("Common_ButtonOk")?.ToDisplayString(), LanguageManager.FetchText("Misc_OpenFolder")?.ToDisplayString());
+            Screen.SetButtonLabels(LanguageManager.FetchText("Common_ButtonOk")?.GetDisplayText(), LanguageManager.FetchText("Misc_OpenFolder")?.GetDisplayText());
             Screen.ShowChoice(null, text, new MessageWindowManager.PopupCallback(OnOpenFolderResult));
         }
 
@@ -1941,11 +1941,11 @@ namespace Screens
                 Log2.ReportNotSetup(null);
                 return false;
             }
-            if (!ObjectCopier.AreEqual<Cards.CardStyle>(mSavedLayout, cdkc.Layout))
+            if (!ObjectCopier.AreStructsEqual<Cards.CardStyle>(mSavedLayout, cdkc.Layout))
             {
                 return true;
             }
-            if (!ObjectCopier.AreEqual<Cards.DeckInfo>(mSavedDeck, cdkc.Deck))
+            if (!ObjectCopier.AreStructsEqual<Cards.DeckInfo>(mSavedDeck, cdkc.Deck))
             {
                 return true;
             }
@@ -1996,7 +1996,7 @@ namespace Screens
                     // waits for the next drawn frame.
                     if (m_pipsDirty)
                     {
-                        Screen.ShowMessage(null, LanguageManager.FetchTextOrDefault("DeckGen_GenDeckMessage", "Please wait...", false)?.ToDisplayString());
+                        Screen.ShowMessage(null, LanguageManager.FetchTextOrDefault("DeckGen_GenDeckMessage", "Please wait...", false)?.GetDisplayText());
                     }
                     mWaitingForFrame = true;
                     mCloseStep++;
@@ -2451,9 +2451,9 @@ namespace Screens
         private CourtHandler mCourts;
         private SplashScreen2 m_appInst;
         private OptionsMenu mOptions;
-        private DeckScreens.CardsGetter mLoadCardsGetter;
-        private DeckScreens.DecksGetter mDecksGetter;
-        private DeckScreens.RendererGetter mRendererGetter;
+        private DeckScreens.CardsProvider mLoadCardsGetter;
+        private DeckScreens.DeckProvider mDecksGetter;
+        private DeckScreens.LoadCardsProvider mRendererGetter;
         private ScreenFallback mFallback;
         private Cards cdkc;
         private DeckManager dkgs;

@@ -86,13 +86,13 @@ namespace Screens
 			if(!PlatformDetector.IsPhoneOrTablet())
 			{
 				HideMenuValue.a(2,"Common_NoYesList");
-				HideMenuValue.A<bool>(game.bwg(false).Misc.HideMenuButton,SetHideMenuButton,false);
+				HideMenuValue.A<bool>(game.GetOptions(false).Misc.HideMenuButton,SetHideMenuButton,false);
 			}
 
 			// Cache it.
 			if(batteryShowType==-1)
 			{
-				batteryShowType=game.bwg(false).Misc.BatteryShowType;
+				batteryShowType=game.GetOptions(false).Misc.BatteryShowType;
 			}
 
 			if(PlatformDetector.IsPhoneOrTablet())
@@ -146,7 +146,7 @@ namespace Screens
 				{
 					HideMenuValue.F(true);
 					HideMenuValue.a(3,"Display_HideMenu");
-					HideMenuValue.A<sbyte>(game.bwg(false).Misc.HideMenuMobile,SetHideMenuMobile,false);
+					HideMenuValue.A<sbyte>(game.GetOptions(false).Misc.HideMenuMobile,SetHideMenuMobile,false);
 				}
 
 				if(MenuSizeValue!=null)
@@ -165,26 +165,26 @@ namespace Screens
 						}
 						// Tablets have no menu size choice, so the stored size is forced to 0 each
 						// time the page is filled.
-						game.bwg(false).Misc.MenuSizeMobile=0;
+						game.GetOptions(false).Misc.MenuSizeMobile=0;
 					}
 					else
 					{
 						MenuSizeValue.a(2,"Display_MenuSizeList");
-						MenuSizeValue.A<sbyte>(game.bwg(false).Misc.MenuSizeMobile,SetMenuSizeMobile,false);
+						MenuSizeValue.A<sbyte>(game.GetOptions(false).Misc.MenuSizeMobile,SetMenuSizeMobile,false);
 					}
 				}
 
 				if(HideStatusBarValue!=null)
 				{
 					HideStatusBarValue.a(2,"Common_NoYesList");
-					HideStatusBarValue.A<bool>(game.bwg(false).Misc.HideStatsbarMobile,SetHideStatsbarMobile,false);
+					HideStatusBarValue.A<bool>(game.GetOptions(false).Misc.HideStatsbarMobile,SetHideStatsbarMobile,false);
 				}
 
 				if(HideTypeValue!=null)
 				{
 					HideTypeValue.F(true);
 					HideTypeValue.a(2,"Display_HideTypeList");
-					HideTypeValue.A<sbyte>(game.bwg(false).Misc.HideTypeMobile,SetHideTypeMobile,false);
+					HideTypeValue.A<sbyte>(game.GetOptions(false).Misc.HideTypeMobile,SetHideTypeMobile,false);
 				}
 
 				if(MenuPosValue!=null)
@@ -193,7 +193,7 @@ namespace Screens
 					// Top is listed before Bottom here, reversing the order of the battery
 					// position list entries, so choice 0 shows "Top".
 					MenuPosValue.A(2,new string[]{LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",1,"Top",false)?.A(),LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",0,"Bottom",false)?.A()});
-					MenuPosValue.A<sbyte>(game.bwg(false).Misc.MenuPosMobile,SetMenuPosMobile,false);
+					MenuPosValue.A<sbyte>(game.GetOptions(false).Misc.MenuPosMobile,SetMenuPosMobile,false);
 				}
 
 				if(BrightnessControl!=null)
@@ -205,19 +205,19 @@ namespace Screens
 					{
 						BrightnessControl.SetIntegerDisplay(true,false,false);
 					}
-					BrightnessControl.SetValueWithCallback<int>(game.bwg(false).Misc.OverallBrightnessMobile,SetOverallBrightness,false);
+					BrightnessControl.SetValueWithCallback<int>(game.GetOptions(false).Misc.OverallBrightnessMobile,SetOverallBrightness,false);
 				}
 
 				if(CardsBrightnessControl!=null)
 				{
 					CardsBrightnessControl.SetRange(10,100,0,0);
-					CardsBrightnessControl.SetValueWithCallback<int>(game.bwg(false).Misc.CardsBrightnessMobile,SetCardsBrightness,false);
+					CardsBrightnessControl.SetValueWithCallback<int>(game.GetOptions(false).Misc.CardsBrightnessMobile,SetCardsBrightness,false);
 				}
 
 				if(BgBrightnessControl!=null)
 				{
 					BgBrightnessControl.SetRange(10,100,0,0);
-					BgBrightnessControl.SetValueWithCallback<int>(game.bwg(false).Misc.BgBrightnessMobile,SetBgBrightness,false);
+					BgBrightnessControl.SetValueWithCallback<int>(game.GetOptions(false).Misc.BgBrightnessMobile,SetBgBrightness,false);
 				}
 
 				if(ShowBatteryToggle!=null)
@@ -227,23 +227,23 @@ namespace Screens
 					if(game.GetPromotions()!=null && game.GetPromotions().GetState().BnT)
 					{
 						ShowBatteryToggle.BJ();
-						if(app!=null)
+						if(ShowBatteryLabel!=null)
 						{
-							app.BJ();
+							ShowBatteryLabel.BJ();
 						}
 					}
 					else
 					{
-						game.bwg(false).Misc.ShowBatteryMobile=false;
+						game.GetOptions(false).Misc.ShowBatteryMobile=false;
 						ShowBatteryToggle.Bj();
-						if(app!=null)
+						if(ShowBatteryLabel!=null)
 						{
-							app.Bj();
+							ShowBatteryLabel.Bj();
 						}
 					}
 
 					ShowBatteryToggle.a(2,"Common_NoYesList");
-					ShowBatteryToggle.A<bool>(game.bwg(false).Misc.ShowBatteryMobile,SetShowBatteryMobile,false);
+					ShowBatteryToggle.A<bool>(game.GetOptions(false).Misc.ShowBatteryMobile,SetShowBatteryMobile,false);
 				}
 			}
 
@@ -259,7 +259,7 @@ namespace Screens
 
 			if(AlignValue!=null)
 			{
-				AlignValue.A<sbyte>(game.bwg(false).Misc.CardAlign,SetCardAlign,false);
+				AlignValue.A<sbyte>(game.GetOptions(false).Misc.CardAlign,SetCardAlign,false);
 			}
 
 			if(SpacingValue!=null)
@@ -274,7 +274,7 @@ namespace Screens
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.A<sbyte>(game.bwg(false).Misc.CardSpacing,SetCardSpacing,false);
+				SpacingValue.A<sbyte>(game.GetOptions(false).Misc.CardSpacing,SetCardSpacing,false);
 			}
 
 			if(DeckNumValue!=null)
@@ -284,7 +284,7 @@ namespace Screens
 
 			if(DeckNumValue!=null)
 			{
-				DeckNumValue.A<bool>(game.bwg(false).Misc.ShowDeckNumCards,SetShowDeckNumCards,false);
+				DeckNumValue.A<bool>(game.GetOptions(false).Misc.ShowDeckNumCards,SetShowDeckNumCards,false);
 			}
 
 			if(ShowTimeValue!=null)
@@ -294,7 +294,7 @@ namespace Screens
 
 			if(ShowTimeValue!=null)
 			{
-				ShowTimeValue.A<bool>(game.bwg(false).Misc.ShowTime,SetShowTime,false);
+				ShowTimeValue.A<bool>(game.GetOptions(false).Misc.ShowTime,SetShowTime,false);
 			}
 
 			if(TimeFormatValue!=null)
@@ -304,7 +304,7 @@ namespace Screens
 
 			if(TimeFormatValue!=null)
 			{
-				TimeFormatValue.A<sbyte>(game.bwg(false).Misc.ShowTimeFormat,SetShowTimeFormat,false);
+				TimeFormatValue.A<sbyte>(game.GetOptions(false).Misc.ShowTimeFormat,SetShowTimeFormat,false);
 			}
 
 			if(ShowScoresValue!=null)
@@ -314,7 +314,7 @@ namespace Screens
 
 			if(ShowScoresValue!=null)
 			{
-				ShowScoresValue.A<bool>(game.bwg(false).Misc.ShowScore,SetShowScore,false);
+				ShowScoresValue.A<bool>(game.GetOptions(false).Misc.ShowScore,SetShowScore,false);
 			}
 
 			if(ShowClockValue!=null)
@@ -324,7 +324,7 @@ namespace Screens
 
 			if(ShowClockValue!=null)
 			{
-				ShowClockValue.A<bool>(game.bwg(false).Misc.ShowClock,SetShowClock,false);
+				ShowClockValue.A<bool>(game.GetOptions(false).Misc.ShowClock,SetShowClock,false);
 			}
 
 			if(!PlatformDetector.IsPhoneOrTablet())
@@ -332,23 +332,23 @@ namespace Screens
 				if(ScoresTimeBlendControl!=null)
 				{
 					ScoresTimeBlendControl.SetRange(0.1f,1.0f,0.0f,0.0f);
-					ScoresTimeBlendControl.SetValueWithCallback<float>(game.bwg(false).Misc.ScoreTimeBlend,SetScoreTimeBlend,false);
+					ScoresTimeBlendControl.SetValueWithCallback<float>(game.GetOptions(false).Misc.ScoreTimeBlend,SetScoreTimeBlend,false);
 				}
 				ShowBatteryValue.B(6,"Display_ShowBatteryList");
-				ShowBatteryValue.a<sbyte>(game.bwg(false).Misc.BatteryShowType,SetBatteryShowType,false);
+				ShowBatteryValue.a<sbyte>(game.GetOptions(false).Misc.BatteryShowType,SetBatteryShowType,false);
 
 				BatteryPosValue.a(4,"Display_BatteryPosList");
-				BatteryPosValue.A<sbyte>(game.bwg(false).Misc.BatteryPos,SetBatteryPos,false);
+				BatteryPosValue.A<sbyte>(game.GetOptions(false).Misc.BatteryPos,SetBatteryPos,false);
 
 				// The flash threshold runs from 1 to 95 percent and its label is updated right
 				// after the value is set.
 				FlashBatteryControl.SetRange(1,95,0,0);
-				FlashBatteryControl.SetValueWithCallback<int>(game.bwg(false).Misc.BatteryThrobPerc,SetBatteryThrobPerc,false);
+				FlashBatteryControl.SetValueWithCallback<int>(game.GetOptions(false).Misc.BatteryThrobPerc,SetBatteryThrobPerc,false);
 
 				UpdateBatteryThrobLabel();
 
 				BatteryTransControl.SetRange(0,100,0,0);
-				BatteryTransControl.SetValueWithCallback<int>(game.bwg(false).Misc.BatteryTrans,SetBatteryTrans,false);
+				BatteryTransControl.SetValueWithCallback<int>(game.GetOptions(false).Misc.BatteryTrans,SetBatteryTrans,false);
 
 				// With no battery indicator, every battery control is disabled but keeps its
 				// loaded value.
@@ -448,11 +448,11 @@ namespace Screens
 			rows.Add(new Window.ButtonRow(TimeFormatLabel,TimeFormatValue));
 			rows.Add(new Window.ButtonRow(ShowScoresLabel,ShowScoresValue));
 			rows.Add(new Window.ButtonRow(ShowClockLabel,ShowClockValue));
-			rows.Add(new Window.ButtonRow(app,ShowBatteryToggle));
+			rows.Add(new Window.ButtonRow(ShowBatteryLabel,ShowBatteryToggle));
 			rows.Add(new Window.ButtonRow());
 			rows.Add(new Window.ButtonRow(AlignTextLabel,AlignValue));
 			rows.Add(new Window.ButtonRow(SpacingLabel,SpacingValue));
-			rows.Add(new Window.ButtonRow(api,DeckNumValue));
+			rows.Add(new Window.ButtonRow(DeckNumLabel,DeckNumValue));
 			// The rows are laid out in the window that owns the brightness label; without one
 			// nothing is arranged.
 			Window window=BrightnessLabel.vu;
@@ -481,11 +481,11 @@ namespace Screens
 			}
 
 			// Update brightness stuff
-			if(game.a(false).aGz)
+			if(game.GetUser(false).aGz)
 			{
-				overallBrightness=game.bwg(false).Misc.OverallBrightnessMobile/100f;
-				cardsBrightness=game.bwg(false).Misc.CardsBrightnessMobile/100f;
-				backgroundBrightness=game.bwg(false).Misc.BgBrightnessMobile/100f;
+				overallBrightness=game.GetOptions(false).Misc.OverallBrightnessMobile/100f;
+				cardsBrightness=game.GetOptions(false).Misc.CardsBrightnessMobile/100f;
+				backgroundBrightness=game.GetOptions(false).Misc.BgBrightnessMobile/100f;
 			}
 			else
 			{
@@ -498,9 +498,9 @@ namespace Screens
 			if(overallBrightness<0.1f || cardsBrightness<0.1f || backgroundBrightness<0.1f)
 			{
 				Log2.Error("Brightnesses: "+overallBrightness+" "+cardsBrightness+" "+backgroundBrightness);
-				game.bwg(false).Misc.OverallBrightnessMobile=100;
-				game.bwg(false).Misc.CardsBrightnessMobile=100;
-				game.bwg(false).Misc.BgBrightnessMobile=100;
+				game.GetOptions(false).Misc.OverallBrightnessMobile=100;
+				game.GetOptions(false).Misc.CardsBrightnessMobile=100;
+				game.GetOptions(false).Misc.BgBrightnessMobile=100;
 				ApplyBrightness(evt);
 				return;
 			}
@@ -519,15 +519,15 @@ namespace Screens
 			{
 				game.GetTrackerPanel().aGQ.A(background,background,background,1f);
 			}
-			game.GetCardLoader().HA.A(cards,cards,cards,1f);
+			game.GetCardLoader().StockSpace.A(cards,cards,cards,1f);
 			if(game.GetSoundManager().Fv!=null)
 			{
 				game.GetSoundManager().Fv.A(grey,grey,grey,1f);
 			}
-			game.g().kf.A(cards,cards,cards,1f);
-			game.g().kG.A(grey,grey,grey,1f);
-			game.g().ke.A(cards,cards,cards,1f);
-			game.g().kg.A(grey,grey,grey,1f);
+			game.GetCards().kf.A(cards,cards,cards,1f);
+			game.GetCards().kG.A(grey,grey,grey,1f);
+			game.GetCards().ke.A(cards,cards,cards,1f);
+			game.GetCards().kg.A(grey,grey,grey,1f);
 		}
 
 		/** <summary>Do OnChange processing</summary> */
@@ -686,13 +686,13 @@ namespace Screens
 		/** <summary>Store the hide title bar setting and tell about the restart</summary> */
 		public void GetController(bool wo)
 		{
-			if(game.F()==null || game.F().aew==null)
+			if(game.GetModules()==null || game.GetModules().aew==null)
 			{
 				Log2.ReportNotSetup(null);
 				return;
 			}
 
-			game.F().aew.aFj.HideTitleBarMobile=wo;
+			game.GetModules().aew.aFj.HideTitleBarMobile=wo;
 
 			// The setting is always stored, but the restart notice appears at most once every 10
 			// seconds.
@@ -711,7 +711,7 @@ namespace Screens
 			game.GetPauseMenu().C();
 			// The double tap hint is shown once per page instance, the first time a mobile menu
 			// hide mode other than 0 is chosen.
-			if(PlatformDetector.IsPhoneOrTablet() && game.bwg(false).Misc.HideMenuMobile>0 && !menuHintShown)
+			if(PlatformDetector.IsPhoneOrTablet() && game.GetOptions(false).Misc.HideMenuMobile>0 && !menuHintShown)
 			{
 				Screen.B("During play if the menu is hidden, double tap an empty area to show it.");
 				menuHintShown=true;
@@ -743,11 +743,11 @@ namespace Screens
 			UpdateScoreVisibility();
 			if(TimeFormatLabel!=null)
 			{
-				TimeFormatLabel.A(game.bwg(false).Misc.ShowTime);
+				TimeFormatLabel.A(game.GetOptions(false).Misc.ShowTime);
 			}
 			if(TimeFormatValue!=null)
 			{
-				TimeFormatValue.A(game.bwg(false).Misc.ShowTime);
+				TimeFormatValue.A(game.GetOptions(false).Misc.ShowTime);
 			}
 		}
 
@@ -764,7 +764,7 @@ namespace Screens
 		{
 			bool wo=false;
 			// The blend label and slider are enabled when any of time, score or clock is shown.
-			if(game.bwg(false).Misc.ShowTime || game.bwg(false).Misc.ShowScore || game.bwg(false).Misc.ShowClock)
+			if(game.GetOptions(false).Misc.ShowTime || game.GetOptions(false).Misc.ShowScore || game.GetOptions(false).Misc.ShowClock)
 			{
 				wo=true;
 			}
@@ -793,15 +793,15 @@ namespace Screens
 			{
 				// Positions 0 and 1 give a horizontal 40 by 14 area at the bottom or top; 2 gives
 				// a vertical 14 by 40 area on the left, and any other value puts it on the right.
-				if(game.bwg(false).Misc.BatteryPos==0)
+				if(game.GetOptions(false).Misc.BatteryPos==0)
 				{
 					battery.ConfigureArea(true,new Dimension(300,463,40,14));
 				}
-				else if(game.bwg(false).Misc.BatteryPos==1)
+				else if(game.GetOptions(false).Misc.BatteryPos==1)
 				{
 					battery.ConfigureArea(true,new Dimension(300,2,40,14));
 				}
-				else if(game.bwg(false).Misc.BatteryPos==2)
+				else if(game.GetOptions(false).Misc.BatteryPos==2)
 				{
 					battery.ConfigureArea(false,new Dimension(4,220,14,40));
 				}
@@ -811,7 +811,7 @@ namespace Screens
 				}
 				// Transparency is stored as 0 to 100 and passed on as alpha between 0 and 1.
 				// Example: 75 gives 0.75.
-				battery.SetAlpha(game.bwg(false).Misc.BatteryTrans/100f);
+				battery.SetAlpha(game.GetOptions(false).Misc.BatteryTrans/100f);
 			}
 
 			// Inform
@@ -830,7 +830,7 @@ namespace Screens
 			if(FlashBatteryControl!=null)
 			{
 				// The slider caption shows the stored percentage, such as "20 %".
-				FlashBatteryControl.B(game.bwg(false).Misc.BatteryThrobPerc+" %");
+				FlashBatteryControl.B(game.GetOptions(false).Misc.BatteryThrobPerc+" %");
 			}
 		}
 
@@ -850,139 +850,139 @@ namespace Screens
 		/** <summary>Open the menu</summary> */
 		public void OnOpenMenu()
 		{
-			game.d(false).e().C();
+			game.GetScreens(false).e().C();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideMenuButton(Control op)
 		{
-			game.bwg(false).Misc.HideMenuButton=op.Bq();
+			game.GetOptions(false).Misc.HideMenuButton=op.Bq();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideMenuMobile(Control op)
 		{
-			game.bwg(false).Misc.HideMenuMobile=op.BR();
+			game.GetOptions(false).Misc.HideMenuMobile=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetMenuSizeMobile(Control op)
 		{
-			game.bwg(false).Misc.MenuSizeMobile=op.BR();
+			game.GetOptions(false).Misc.MenuSizeMobile=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideStatsbarMobile(Control op)
 		{
-			game.bwg(false).Misc.HideStatsbarMobile=op.Bq();
+			game.GetOptions(false).Misc.HideStatsbarMobile=op.Bq();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideTypeMobile(Control op)
 		{
-			game.bwg(false).Misc.HideTypeMobile=op.BR();
+			game.GetOptions(false).Misc.HideTypeMobile=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetMenuPosMobile(Control op)
 		{
-			game.bwg(false).Misc.MenuPosMobile=op.BR();
+			game.GetOptions(false).Misc.MenuPosMobile=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetOverallBrightness(Slider vo)
 		{
-			game.bwg(false).Misc.OverallBrightnessMobile=vo.GetIntValue();
+			game.GetOptions(false).Misc.OverallBrightnessMobile=vo.GetIntValue();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetCardsBrightness(Slider vo)
 		{
-			game.bwg(false).Misc.CardsBrightnessMobile=vo.GetIntValue();
+			game.GetOptions(false).Misc.CardsBrightnessMobile=vo.GetIntValue();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetBgBrightness(Slider vo)
 		{
-			game.bwg(false).Misc.BgBrightnessMobile=vo.GetIntValue();
+			game.GetOptions(false).Misc.BgBrightnessMobile=vo.GetIntValue();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowBatteryMobile(Control op)
 		{
-			game.bwg(false).Misc.ShowBatteryMobile=op.Bq();
+			game.GetOptions(false).Misc.ShowBatteryMobile=op.Bq();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetCardAlign(Control op)
 		{
-			game.bwg(false).Misc.CardAlign=op.BR();
+			game.GetOptions(false).Misc.CardAlign=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetCardSpacing(Control op)
 		{
-			game.bwg(false).Misc.CardSpacing=op.BR();
+			game.GetOptions(false).Misc.CardSpacing=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowDeckNumCards(Control op)
 		{
-			game.bwg(false).Misc.ShowDeckNumCards=op.Bq();
+			game.GetOptions(false).Misc.ShowDeckNumCards=op.Bq();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowTime(Control op)
 		{
-			game.bwg(false).Misc.ShowTime=op.Bq();
+			game.GetOptions(false).Misc.ShowTime=op.Bq();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowTimeFormat(Control op)
 		{
-			game.bwg(false).Misc.ShowTimeFormat=op.BR();
+			game.GetOptions(false).Misc.ShowTimeFormat=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowScore(Control op)
 		{
-			game.bwg(false).Misc.ShowScore=op.Bq();
+			game.GetOptions(false).Misc.ShowScore=op.Bq();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowClock(Control op)
 		{
-			game.bwg(false).Misc.ShowClock=op.Bq();
+			game.GetOptions(false).Misc.ShowClock=op.Bq();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetScoreTimeBlend(Slider vo)
 		{
-			game.bwg(false).Misc.ScoreTimeBlend=vo.GetFloatValue();
+			game.GetOptions(false).Misc.ScoreTimeBlend=vo.GetFloatValue();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetBatteryShowType(Control op)
 		{
-			game.bwg(false).Misc.BatteryShowType=op.bD();
+			game.GetOptions(false).Misc.BatteryShowType=op.bD();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetBatteryPos(Control op)
 		{
-			game.bwg(false).Misc.BatteryPos=op.BR();
+			game.GetOptions(false).Misc.BatteryPos=op.BR();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetBatteryThrobPerc(Slider vo)
 		{
-			game.bwg(false).Misc.BatteryThrobPerc=vo.GetIntValue();
+			game.GetOptions(false).Misc.BatteryThrobPerc=vo.GetIntValue();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetBatteryTrans(Slider vo)
 		{
-			game.bwg(false).Misc.BatteryTrans=vo.GetIntValue();
+			game.GetOptions(false).Misc.BatteryTrans=vo.GetIntValue();
 		}
 	}
 }

@@ -1336,40 +1336,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
             5 + xboxExtra,
                    global::App.PlatformDetector.IsDesktopOrUnset() ? 200.0f : 300.0f,
                    bubbleHeight,
-                   new global::Core.MessageWindowManager.AutoplayCallback(chosen =>
-                     {
-                     label_to_build.EndPopup();
-                     int choice = langIndexHolder.A();
-                     // The first rows are the computer platforms: on desktop they open the game
-                     // page, elsewhere they show a hint. The indexes here must match the labels in
-                     // the choice callback below.
-                     if (choice == 0 || choice == 1 || (xboxExtra == 1 && choice == 2))
-                       {
-                       if (global::App.PlatformDetector.IsDesktopOrUnset())
-                         {
-                         mVal.OpenGamePage();
-                         return;
-                         }
-                       label_to_build.B("Go online to  TelriLia.example  on your computer to download the app.");
-                       return;
-                       }
-                     if (choice == 2 + xboxExtra)
-                       {
-                       iOS_Menu(label_to_build, true, false, false);
-                       return;
-                       }
-                     if (choice == 3 + xboxExtra)
-                       {
-                       iOS_Menu(label_to_build, false, true, false);
-                       return;
-                       }
-                     // Every index past the iPad row falls through to the Android hint.
-                     iOS_Menu(label_to_build, false, false, true);
-                     }),
-                   false,
-                   false,
-                   langIndexHolder,
-                   new global::Core.MessageWindowManager.ChoiceCallback((index, control) =>
+                   new global::Core.MessageWindowManager.AutoplayCallback((index, control) =>
                      {
                      if (index == 0)
                        {
@@ -1396,6 +1363,39 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                        return "Android";
                        }
                      return null;
+                     }),
+                   false,
+                   false,
+                   langIndexHolder,
+                   new global::Core.MessageWindowManager.ChoiceCallback(chosen =>
+                     {
+                     label_to_build.EndPopup();
+                     int choice = langIndexHolder.A();
+                     // The first rows are the computer platforms: on desktop they open the game
+                     // page, elsewhere they show a hint. The indexes here must match the labels in
+                     // the item-text callback above.
+                     if (choice == 0 || choice == 1 || (xboxExtra == 1 && choice == 2))
+                       {
+                       if (global::App.PlatformDetector.IsDesktopOrUnset())
+                         {
+                         mVal.OpenGamePage();
+                         return;
+                         }
+                       label_to_build.B("Go online to  TelriLia.example  on your computer to download the app.");
+                       return;
+                       }
+                     if (choice == 2 + xboxExtra)
+                       {
+                       iOS_Menu(label_to_build, true, false, false);
+                       return;
+                       }
+                     if (choice == 3 + xboxExtra)
+                       {
+                       iOS_Menu(label_to_build, false, true, false);
+                       return;
+                       }
+                     // Every index past the iPad row falls through to the Android hint.
+                     iOS_Menu(label_to_build, false, false, true);
                      }),
                    (global::Core.MessageWindowManager.PanelCallback)null,
                    (global::Core.MessageWindowManager.PopupCallback)null);

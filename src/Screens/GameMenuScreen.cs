@@ -55,7 +55,7 @@ namespace Screens
             //  Setup statbar
             if ((global::App.PlatformDetector.IsPhoneOrTablet() && !(this.Screen.GetDesktop().HasWindow("Statbar"))))
             {
-                this.main.GetMenuHost(false).GetStatusBar().Bind(this.Screen);
+                this.main.GetScreens(false).GetStatusBar().Bind(this.Screen);
             }
 
             this.activeBoard = this.MainButton.GetWindow().Container;
@@ -70,7 +70,7 @@ namespace Screens
             // one.
             if (global::App.PlatformDetector.IsDesktopOrUnset() && (this.UndoButton != null) && (this.BackFrame != null) && growCores == Microsoft.Xna.Framework.Vector2.Zero)
             {
-                growCores = this.UndoButton.GetScale();
+                growCores = this.UndoButton.GetScaleVector();
                 origPosMenuButtons = this.UndoButton.GetBounds();
                 origPosSpacer = this.BackFrame.GetBounds();
             }
@@ -85,10 +85,10 @@ namespace Screens
             //  Rt Side
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
-                this.main.GetMenuHost(false).GetScoreBar().Refresh();
-                if (this.main.GetMenuHost(false).GetStatusBar().Data != null)
+                this.main.GetScreens(false).GetScoreBar().Refresh();
+                if (this.main.GetScreens(false).GetStatusBar().Data != null)
                 {
-                    ((Core.ScreenElement)this.main.GetMenuHost(false).GetStatusBar()).ApplyData(null);
+                    ((Core.ScreenElement)this.main.GetScreens(false).GetStatusBar()).ApplyData(null);
                 }
             }
             else
@@ -121,17 +121,17 @@ namespace Screens
         }
         public void RefreshGlossaryLayout()
         {
-            if ((((this.MainWindow != null) && (this.MainButton != null)) && (this.QuitButton != null)))
+            if ((((this.MainWindow != null) && (this.MainButton != null)) && (this.ExitButton != null)))
             {
                 // The frame shrinks so its bottom keeps the same gap below MainButton that it had
                 // below QuitButton, and then QuitButton is hidden. This runs only while QuitButton
                 // is visible, so repeated calls don't shrink it again.
-                if ((this.BackFrame != null) && this.QuitButton.IsVisible())
+                if ((this.BackFrame != null) && this.ExitButton.IsVisible())
                 {
                     var cvt = this.BackFrame.GetBounds();
-                    var ccvt = (cvt.Bottom - this.QuitButton.GetBottom());
+                    var ccvt = (cvt.Bottom - this.ExitButton.GetBottom());
                     this.BackFrame.StretchToBottom((this.MainButton.GetBottom() + ccvt));
-                    this.QuitButton.Hide();
+                    this.ExitButton.Hide();
                 }
             }
         }
@@ -201,7 +201,7 @@ namespace Screens
             {
                 this.ShowQuit();
             }
-            else if ((sender == this.QuitButton))
+            else if ((sender == this.ExitButton))
             {
                 this.CloseMenu();
             }
@@ -242,7 +242,7 @@ namespace Screens
         }
         public void RefreshToggles()
         {
-            if (this.main.GetGestures().IsActive())
+            if (this.main.GetGestures().IsBusy())
             {
                 return;
             }
@@ -358,7 +358,7 @@ namespace Screens
                 global::App.Log2.ReportInternalError(null);
                 return;
             }
-            this.main.GetMenuHost(false).GetRestartPanel().RestartRequested = true;
+            this.main.GetScreens(false).GetRestartPanel().RestartRequested = true;
             if (!this.Screen.IsOpen())
             {
                 this.Screen.PushScreen(global::App.Friends.MainMenuScreen2.PopupScreen, -1);
@@ -378,7 +378,7 @@ namespace Screens
             }
             else
             {
-                this.newGameSeed = this.main.GetProfiles(false).GetCurrent().LastGameSeedNumber;
+                this.newGameSeed = this.main.GetUserOptions(false).GetCurrent().LastGameSeedNumber;
             }
             this.TryNewGame(true);
         }
@@ -427,7 +427,7 @@ namespace Screens
         {
             if (this.Screen.GetScreen() == global::App.Friends.MainMenuScreen2.PauseScreen)
             {
-                this.main.GetMenuHost(false).GetPausePanel().Close();
+                this.main.GetScreens(false).GetPausePanel().Close();
             }
 
             if (result != Core.MessageWindowManager.PopupResult.Confirmed)
@@ -479,7 +479,7 @@ namespace Screens
 
             this.AnimateFocus(true, this.TutorialButton, true);
             this.main.GetDialogs().OpenOptions();
-            this.main.GetMenuHost(false).GetInfoBar().Open();
+            this.main.GetScreens(false).GetInfoBar().Open();
             this.mtVeryBad = false;
         }
         public void ShowAbout()
@@ -563,11 +563,11 @@ namespace Screens
                 {
                     return;
                 }
-                this.main.GetMenuHost(false).GetStatusBar().Refresh();
+                this.main.GetScreens(false).GetStatusBar().Refresh();
             }
 
             this.ClearPanelSelection();
-            this.main.GetMenuHost(false).GetInfoBar().Close();
+            this.main.GetScreens(false).GetInfoBar().Close();
         }
 
         public void ClearPanelSelection()

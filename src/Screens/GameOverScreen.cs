@@ -86,19 +86,19 @@ namespace Screens
 			{
 			// Base class method not called. Items added before content loaded.
 
-			if( game.f().SoundOn == false )
+			if( game.GetResolution().SoundOn == false )
 				{
-				aqY.Bj();
+				Text1.Bj();
 				}
 
-			aqZ.A( App.LanguageManager.FetchText("Scores_ScoreTitle")?.A()+": "+game.B(false).F().GameScore+"   "+App.LanguageManager.FetchText("Scores_TimeTitle")?.A()+": "+game.GetTimeTracker().A( game.B(false).F().GameTimeDeciSecs, true ) );
+			ScoreText.A( App.LanguageManager.FetchText("Scores_ScoreTitle")?.A()+": "+game.GetUserOptions(false).F().GameScore+"   "+App.LanguageManager.FetchText("Scores_TimeTitle")?.A()+": "+game.GetTimeTracker().A( game.GetUserOptions(false).F().GameTimeDeciSecs, true ) );
 
-			aRB.aQ();
+			MainButton.aQ();
 
 			// Calling with index -1 only refreshes the captions and does not toggle anything. Any
 			// index of 0 or more toggles.
-			HandleButton( new Core.Control.ControlEvent { Bed = aqY }, -1, -1 );
-			HandleButton( new Core.Control.ControlEvent { Bed = aqy }, -1, -1 );
+			HandleButton( new Core.Control.ControlEvent { Bed = Text1 }, -1, -1 );
+			HandleButton( new Core.Control.ControlEvent { Bed = Text2 }, -1, -1 );
 
 			panelShown = false;
 
@@ -113,10 +113,10 @@ namespace Screens
 
 			// Each control is set to the current opacity, which is 0 here, so the panel starts out
 			// invisible.
-			for( Core.Control control=aqx; control!=null; control=control.BL() )
+			for( Core.Control control=Bg; control!=null; control=control.BL() )
 				control.j( panelOpacity );
 
-			if( game.B(false).F().GameScore > 0 )
+			if( game.GetUserOptions(false).F().GameScore > 0 )
 				{
 				App.Friends.HighScores.ScoreEntry	// Score for last game played.
 				lastScore = game.GetScoreboard().a(true);
@@ -124,7 +124,7 @@ namespace Screens
 				// The high score is offered only if the newest scoreboard entry is this game's
 				// score. Otherwise the scoreboard and the game disagree and an internal error is
 				// reported.
-				if( lastScore != null && Hud.FlagAccessors.A( lastScore ) == game.B(false).F().GameScore )
+				if( lastScore != null && Hud.FlagAccessors.RefValue1( lastScore ) == game.GetUserOptions(false).F().GameScore )
 					{
 					submitHighScore = false;
 
@@ -141,7 +141,7 @@ namespace Screens
 							{
 							if( submitHighScore == false &&
 								( ( rangeScore == null ) ||
-								Hud.FlagAccessors.A( lastScore ) > Hud.FlagAccessors.A( rangeScore ) ) )
+								Hud.FlagAccessors.RefValue1( lastScore ) > Hud.FlagAccessors.RefValue1( rangeScore ) ) )
 								{
 								submitHighScore = true;
 								highScoreRange = (App.Friends.HighScores.Range)rangeIndex;
@@ -165,30 +165,30 @@ namespace Screens
 		(
 		)
 			{
-			if( aqY == null )
+			if( Text1 == null )
 				return;
 
 			// Respond to ticks by checking dialog and popup states.
 
 			// Submit high score if necessary.
-			if( submitHighScore && dialogState == 0 && game.GetTransitions().D() && Dialog.IsPopupOn() == false )
+			if( submitHighScore && dialogState == 0 && game.GetTransitions().D() && Screen.IsPopupOn() == false )
 				{
 				App.Friends.HighScores.ScoreEntry	// Score for last game played.
 				lastScore = game.GetScoreboard().a(true);
 
 				// The score is checked again because the scoreboard may have changed between
 				// ApplyData and the first tick that allows the dialog.
-				if( lastScore != null && Hud.FlagAccessors.A( lastScore ) == game.B(false).F().GameScore )
+				if( lastScore != null && Hud.FlagAccessors.RefValue1( lastScore ) == game.GetUserOptions(false).F().GameScore )
 					{
 					string	message;
 
-					message = App.LanguageManager.FormatTokenWithArgs( "GameOver_NewHighScoreSubmit", App.Friends.HighScores.PeriodNamesLower[(int)highScoreRange], Hud.FlagAccessors.A( lastScore ).ToString(), game.GetGameRules().Bm() );
+					message = App.LanguageManager.FormatTokenWithArgs( "GameOver_NewHighScoreSubmit", App.Friends.HighScores.PeriodNamesLower[(int)highScoreRange], Hud.FlagAccessors.RefValue1( lastScore ).ToString(), game.GetGameRules().Bm() );
 					if( App.StringExtensions.IsNotNullOrEmpty( message ) == true )
 						{
 						_unused.I();
-						Dialog.SetPopupReady();
-						Dialog.B( (string)null, message, new Core.MessageWindowManager.PopupCallback( OnConfirmResult ) );
-						Dialog.GetDesktop().E();
+						Screen.SetPopupReady();
+						Screen.B( (string)null, message, new Core.MessageWindowManager.PopupCallback( OnConfirmResult ) );
+						Screen.GetDesktop().E();
 
 						dialogTimer = 0;
 						}
@@ -203,7 +203,7 @@ namespace Screens
 					}
 				}
 
-			if( Dialog.IsPopupOn() )
+			if( Screen.IsPopupOn() )
 				{
 				// Fade the dialog in, hold it, then fade it out.
 				if( dialogState >= 1 && dialogState < 10 )
@@ -242,13 +242,13 @@ namespace Screens
 							{
 							dialogState = 10;
 
-							Dialog.EndPopup();
+							Screen.EndPopup();
 
 							if( panelShown == false )
 								{
 								_unused.i();
 
-								Core.Window window = aqX;
+								Core.Window window = Window;
 								if( window == null )
 									return;
 
@@ -262,11 +262,11 @@ namespace Screens
 					if( dialogTimer >= holdLevel )
 						{
 						// The dialog's fade level is capped at 0.75 while the timer runs past it.
-						Dialog.C( holdLevel );
+						Screen.C( holdLevel );
 						}
 					else
 						{
-						Dialog.C( dialogTimer );
+						Screen.C( dialogTimer );
 						}
 					}
 
@@ -284,7 +284,7 @@ namespace Screens
 				if( App.PlatformDetector.IsDesktopOrUnset() )
 					mouseStart = _unused.QD.c();
 
-				aqX?.EnableInput();
+				Window?.EnableInput();
 				}
 
 			// Fade the panel in.
@@ -298,7 +298,7 @@ namespace Screens
 					panelOpacity = 1;
 				// Input is turned off once the panel is at least half visible.
 				if( panelOpacity >= 0.5f )
-					aqX?.DisableInput();
+					Window?.DisableInput();
 
 				bf = true;
 				}
@@ -315,7 +315,7 @@ namespace Screens
 
 			if( bf )
 				{
-				for( Core.Control control=aqx; control!=null; control=control.BL() )
+				for( Core.Control control=Bg; control!=null; control=control.BL() )
 					control.j( panelOpacity );
 				}
 			}
@@ -341,7 +341,7 @@ namespace Screens
 			if( result != Core.MessageWindowManager.PopupResult.Confirmed )
 				return;
 
-			HandleButton( new Core.Control.ControlEvent { Bed = aqz }, -1, -1 );
+			HandleButton( new Core.Control.ControlEvent { Bed = SubmitButton }, -1, -1 );
 			}
 
 		public void
@@ -349,7 +349,7 @@ namespace Screens
 		(
 		)
 			{
-			if( Dialog.IsPopupOn() )
+			if( Screen.IsPopupOn() )
 				{
 				// If dialog is active, out of game popup not required.
 				return;
@@ -378,16 +378,16 @@ namespace Screens
 		(
 		)
 			{
-			if( Dialog.IsPopupOn() )
+			if( Screen.IsPopupOn() )
 				{
 				// If dialog is active, out of game popup not required.
 				return;
 				}
 
-			if( aqx == null )
+			if( Bg == null )
 				return;
 
-			Engine.Dimension	bounds = aqx.ai();
+			Engine.Dimension	bounds = Bg.ai();
 
 			// Nothing happens when the pointer is within 5 units above the panel's top or anywhere
 			// below it.
@@ -398,12 +398,12 @@ namespace Screens
 
 			// Settings value 0 returns to the menu, 1 starts a new game, and 2 returns to the menu
 			// and calls A(3) on c(). Any other value does nothing.
-			if( game.bwg(false).Misc.GameOverWhatToDo == 0 )
-				HandleButton( new Core.Control.ControlEvent { Bed = aRB }, -1, -1 );
-			else if( game.bwg(false).Misc.GameOverWhatToDo == 1 )
-				HandleButton( new Core.Control.ControlEvent { Bed = aRA }, -1, -1 );
-			else if( game.bwg(false).Misc.GameOverWhatToDo == 2 )
-				HandleButton( new Core.Control.ControlEvent { Bed = aRa }, -1, -1 );
+			if( game.GetOptions(false).Misc.GameOverWhatToDo == 0 )
+				HandleButton( new Core.Control.ControlEvent { Bed = MainButton }, -1, -1 );
+			else if( game.GetOptions(false).Misc.GameOverWhatToDo == 1 )
+				HandleButton( new Core.Control.ControlEvent { Bed = NewButton }, -1, -1 );
+			else if( game.GetOptions(false).Misc.GameOverWhatToDo == 2 )
+				HandleButton( new Core.Control.ControlEvent { Bed = ScoresButton }, -1, -1 );
 			}
 
 		public bool
@@ -418,16 +418,16 @@ namespace Screens
 
 			// Process click.
 
-			if( controlEvent.Bed == aqY )
+			if( controlEvent.Bed == Text1 )
 				{
 				if( index >= 0 )
 					{
 					// Toggles on off, off on.
 
-					game.bwg(false).Sounds.GameMusicOn = !game.bwg(false).Sounds.GameMusicOn;
+					game.GetOptions(false).Sounds.GameMusicOn = !game.GetOptions(false).Sounds.GameMusicOn;
 
 					// Applies game music setting
-					if( game.bwg(false).Sounds.GameMusicOn == false )
+					if( game.GetOptions(false).Sounds.GameMusicOn == false )
 						{
 						game.GetDisplayDriver().B(false);
 						}
@@ -437,22 +437,22 @@ namespace Screens
 						}
 					}
 
-				aqY.A( App.LanguageManager.FetchText("GameOver_Music")?.A() + ": " + App.LanguageManager.GetSubText( "Common_OffOnList", game.bwg(false).Sounds.GameMusicOn ? 1 : 0 )?.A() );
+				Text1.A( App.LanguageManager.FetchText("GameOver_Music")?.A() + ": " + App.LanguageManager.GetSubText( "Common_OffOnList", game.GetOptions(false).Sounds.GameMusicOn ? 1 : 0 )?.A() );
 				}
-			else if( controlEvent.Bed == aqy )
+			else if( controlEvent.Bed == Text2 )
 				{
 				if( index >= 0 )
 					{
-					game.bwg(false).Misc.GameOverShowText++;
+					game.GetOptions(false).Misc.GameOverShowText++;
 
 					// The text setting cycles through the values 0, 1 and 2.
-					if( game.bwg(false).Misc.GameOverShowText >= 3 )
-						game.bwg(false).Misc.GameOverShowText = 0;
+					if( game.GetOptions(false).Misc.GameOverShowText >= 3 )
+						game.GetOptions(false).Misc.GameOverShowText = 0;
 					}
 
-				aqy.A( App.LanguageManager.FetchText("GameOver_Text")?.A() + ": " + App.LanguageManager.GetSubText("GameOver_TextList", game.bwg(false).Misc.GameOverShowText )?.A() );
+				Text2.A( App.LanguageManager.FetchText("GameOver_Text")?.A() + ": " + App.LanguageManager.GetSubText("GameOver_TextList", game.GetOptions(false).Misc.GameOverShowText )?.A() );
 				}
-			else if( controlEvent.Bed == aqz )
+			else if( controlEvent.Bed == SubmitButton )
 				{
 				dialogState = 0;
 
@@ -460,13 +460,13 @@ namespace Screens
 				// then calls the scoreboard steps below in that order.
 				game.GetDialogs().ReturnToMenu( Hud.MenuController.ReturnReason.Abandoned );
 
-				game.d(false).c().A( 3 );
+				game.GetScreens(false).c().A( 3 );
 
-				game.A( false, false );
+				game.SaveAndClose( false, false );
 
-				game.d(false).d().E();
+				game.GetScreens(false).d().E();
 				}
-			else if( controlEvent.Bed == aRA )
+			else if( controlEvent.Bed == NewButton )
 				{
 				PausedAt = _unused.QM;
 
@@ -474,15 +474,15 @@ namespace Screens
 
 				game.GetDialogs().StartNewGame( null );
 				}
-			else if( controlEvent.Bed == aRa )
+			else if( controlEvent.Bed == ScoresButton )
 				{
 				dialogState = 0;
 
 				game.GetDialogs().ReturnToMenu( Hud.MenuController.ReturnReason.Abandoned );
 
-				game.d(false).c().A( 3 );
+				game.GetScreens(false).c().A( 3 );
 				}
-			else if( controlEvent.Bed == aRB )
+			else if( controlEvent.Bed == MainButton )
 				{
 				dialogState = 0;
 

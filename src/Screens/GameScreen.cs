@@ -120,8 +120,8 @@ namespace Screens
             generator.ConfigureLighting();
             //
             // Board
-            session.GetEffects().A(10, session.d(false).c().g());
-            session.F(false);
+            session.GetEffects().A(10, session.GetScreens(false).c().g());
+            session.UpdateCamera(false);
             if (!PlatformDetector.IsPhoneOrTablet()) SelectLayout();
             //
             // Autoplay data activate.
@@ -194,9 +194,9 @@ namespace Screens
             }
             //
             // RENDERING
-            session.d(false).c().b();
+            session.GetScreens(false).c().b();
             //
-            if (session.d(false).c().t())
+            if (session.GetScreens(false).c().t())
             {
                 Control target = renderBackground;
                 if (PlatformDetector.IsPhoneOrTablet())
@@ -382,7 +382,7 @@ namespace Screens
             // Check object
             if (layoutState == null)
             {
-                layoutState = new GenClass.GameState(session.g());
+                layoutState = new GenClass.GameState(session.GetCards());
             }
             //
             // Convert into data.
@@ -546,16 +546,16 @@ namespace Screens
                 return false;
             }
             //
-            if ((layoutState.reserves.A() < 0)
-                || (layoutState.reserves.A() > 28)
-                || (layoutState.cells.A() < 0)
-                || (layoutState.cells.A() > 11)
-                || (layoutState.foundations.A() < 0)
-                || (layoutState.foundations.A() > 12)
-                || (layoutState.fans.A() < 0)
-                || (layoutState.fans.A() > 64)
-                || (layoutState.tableaus.A() < 0)
-                || (layoutState.tableaus.A() > 52)
+            if ((layoutState.reserves.GetCount() < 0)
+                || (layoutState.reserves.GetCount() > 28)
+                || (layoutState.cells.GetCount() < 0)
+                || (layoutState.cells.GetCount() > 11)
+                || (layoutState.foundations.GetCount() < 0)
+                || (layoutState.foundations.GetCount() > 12)
+                || (layoutState.fans.GetCount() < 0)
+                || (layoutState.fans.GetCount() > 64)
+                || (layoutState.tableaus.GetCount() < 0)
+                || (layoutState.tableaus.GetCount() > 52)
                  )
             {
                 return false;
@@ -591,67 +591,67 @@ namespace Screens
             // Clear all.
             layoutState.ruleSet.SpaceModel = null;
             layoutState.rules.SpaceModel = null;
-            for (int i = 0; i < layoutState.reserves.A(); i++)
+            for (int i = 0; i < layoutState.reserves.GetCount(); i++)
             {
-                layoutState.reserves.a(i).SpaceModel = null;
+                layoutState.reserves.GetGroup(i).SpaceModel = null;
             }
-            for (int i = 0; i < layoutState.cells.A(); i++)
+            for (int i = 0; i < layoutState.cells.GetCount(); i++)
             {
-                layoutState.cells.a(i).SpaceModel = null;
+                layoutState.cells.GetGroup(i).SpaceModel = null;
             }
-            for (int i = 0; i < layoutState.foundations.A(); i++)
+            for (int i = 0; i < layoutState.foundations.GetCount(); i++)
             {
-                layoutState.foundations.a(i).SpaceModel = null;
+                layoutState.foundations.GetGroup(i).SpaceModel = null;
             }
-            for (int i = 0; i < layoutState.fans.A(); i++)
+            for (int i = 0; i < layoutState.fans.GetCount(); i++)
             {
-                layoutState.fans.a(i).SpaceModel = null;
+                layoutState.fans.GetGroup(i).SpaceModel = null;
             }
-            for (int i = 0; i < layoutState.tableaus.A(); i++)
+            for (int i = 0; i < layoutState.tableaus.GetCount(); i++)
             {
-                layoutState.tableaus.a(i).SpaceModel = null;
+                layoutState.tableaus.GetGroup(i).SpaceModel = null;
             }
             //
             // Space
-            session.GetCardLoader().A((short)layoutState.vars.FoundationRank, (short)10);
-            session.GetCardLoader().A((short)layoutState.vars.TableauSpaceRank, (short)200);
-            session.GetCardLoader().A(layoutState.vars.FanSpaceRank, (short)300);
-            session.GetCardLoader().A(layoutState.vars.DeckSpaceType);
+            session.GetCardLoader().ApplySpaceGroup((short)layoutState.vars.FoundationRank, (short)10);
+            session.GetCardLoader().ApplySpaceGroup((short)layoutState.vars.TableauSpaceRank, (short)200);
+            session.GetCardLoader().ApplyRankToSpace(layoutState.vars.FanSpaceRank, (short)300);
+            session.GetCardLoader().SetDeckSpaceType(layoutState.vars.DeckSpaceType);
             if (layoutState.vars.ShowWaste == true)
             {
-                session.GetCardLoader().A((short)(-1), (short)500);
+                session.GetCardLoader().ApplySpaceGroup((short)(-1), (short)500);
             }
             //
             // Put cards.
-            session.GetCardLoader().A((CardGroup)layoutState.ruleSet, false);
+            session.GetCardLoader().AssignGroupSpace((CardGroup)layoutState.ruleSet, false);
             if (layoutState.vars.ShowWaste == true)
             {
-                session.GetCardLoader().A((CardGroup)layoutState.rules, false);
+                session.GetCardLoader().AssignGroupSpace((CardGroup)layoutState.rules, false);
             }
-            for (int i = 0; i < layoutState.reserves.A(); i++)
+            for (int i = 0; i < layoutState.reserves.GetCount(); i++)
             {
-                session.GetCardLoader().A(layoutState.reserves.a(i), false);
+                session.GetCardLoader().AssignGroupSpace(layoutState.reserves.GetGroup(i), false);
             }
-            for (int i = 0; i < layoutState.cells.A(); i++)
+            for (int i = 0; i < layoutState.cells.GetCount(); i++)
             {
-                session.GetCardLoader().A(layoutState.cells.a(i), false);
+                session.GetCardLoader().AssignGroupSpace(layoutState.cells.GetGroup(i), false);
             }
-            for (int i = 0; i < layoutState.foundations.A(); i++)
+            for (int i = 0; i < layoutState.foundations.GetCount(); i++)
             {
-                session.GetCardLoader().A(layoutState.foundations.a(i), false);
+                session.GetCardLoader().AssignGroupSpace(layoutState.foundations.GetGroup(i), false);
             }
-            for (int i = 0; i < layoutState.tableaus.A(); i++)
+            for (int i = 0; i < layoutState.tableaus.GetCount(); i++)
             {
                 // Only tableaus whose UserData1 is positive are put into the card loader.
                 // GetController still draws all of them.
-                if (layoutState.tableaus.a(i).State.UserData1 > 0)
+                if (layoutState.tableaus.GetGroup(i).State.UserData1 > 0)
                 {
-                    session.GetCardLoader().A(layoutState.tableaus.a(i), false);
+                    session.GetCardLoader().AssignGroupSpace(layoutState.tableaus.GetGroup(i), false);
                 }
             }
-            for (int i = 0; i < layoutState.fans.A(); i++)
+            for (int i = 0; i < layoutState.fans.GetCount(); i++)
             {
-                session.GetCardLoader().A(layoutState.fans.a(i), false);
+                session.GetCardLoader().AssignGroupSpace(layoutState.fans.GetGroup(i), false);
             }
         }
 
@@ -677,7 +677,7 @@ namespace Screens
             {
                 autoplayButton.BJ();
                 autoplayButton.a(total, new MessageWindowManager.AutoplayCallback(GetAutoplayLabel));
-                UserOptionsManager.GameOptions options = session.B(false).F().GameOptions;
+                UserOptionsManager.GameOptions options = session.GetUserOptions(false).F().GameOptions;
                 int position = 0;
                 // A button position is the count of offered levels below the chosen level. For
                 // example, with levels {1,0,1,1} and AutoplayLevel 2, the position is 1. When the
@@ -756,7 +756,7 @@ namespace Screens
                 return;
             }
             //
-            UserOptionsManager.GameOptions options = session.B(false).F().GameOptions;
+            UserOptionsManager.GameOptions options = session.GetUserOptions(false).F().GameOptions;
             //
             // Retrieve the new position from the button.
             int selected = autoplayButton.bc();
@@ -891,7 +891,7 @@ namespace Screens
                 return false;
             }
             //
-            UserOptionsManager.GameOptions options = session.B(false).F().GameOptions;
+            UserOptionsManager.GameOptions options = session.GetUserOptions(false).F().GameOptions;
             //
             // Find the level after the current one.
             sbyte current = -1;
@@ -1048,7 +1048,7 @@ namespace Screens
             {
                 return;
             }
-            session.d(false).c().A(number);
+            session.GetScreens(false).c().A(number);
         }
 
         /// <summary>
@@ -1110,7 +1110,7 @@ namespace Screens
             {
                 return;
             }
-            GameLauncher launcher = game.e();
+            GameLauncher launcher = game.GetGame();
             Dimension area = target.ai();
             int left = (int)area.X;
             int top = (int)area.Y;
@@ -1257,53 +1257,53 @@ namespace Screens
             }
             // The calls to aI and ai bracket the drawing only when aSG exists and k() holds. Both
             // checks use the same condition, so they stay paired.
-            if (session.d(false).c().aSG != null && session.d(false).c().aSG.k())
+            if (session.GetScreens(false).c().aSG != null && session.GetScreens(false).c().aSG.k())
             {
-                session.g().aI();
+                session.GetCards().aI();
             }
-            session.g().aj();
+            session.GetCards().aj();
             if (layoutState.vars.ShowDeck)
             {
-                session.g().A((CardGroup)layoutState.ruleSet);
+                session.GetCards().A((CardGroup)layoutState.ruleSet);
             }
             if (layoutState.vars.ShowWaste)
             {
-                session.g().A((CardGroup)layoutState.rules);
+                session.GetCards().A((CardGroup)layoutState.rules);
             }
             int i = 0;
-            for (; i < layoutState.cells.A(); i++)
+            for (; i < layoutState.cells.GetCount(); i++)
             {
-                session.g().A(layoutState.cells.a(i));
+                session.GetCards().A(layoutState.cells.GetGroup(i));
             }
             i = 0;
-            for (; i < layoutState.foundations.A(); i++)
+            for (; i < layoutState.foundations.GetCount(); i++)
             {
-                session.g().A(layoutState.foundations.a(i));
+                session.GetCards().A(layoutState.foundations.GetGroup(i));
             }
             i = 0;
-            for (; i < layoutState.fans.A(); i++)
+            for (; i < layoutState.fans.GetCount(); i++)
             {
-                session.g().A(layoutState.fans.a(i));
+                session.GetCards().A(layoutState.fans.GetGroup(i));
             }
             i = 0;
-            for (; i < layoutState.tableaus.A(); i++)
+            for (; i < layoutState.tableaus.GetCount(); i++)
             {
-                session.g().A(layoutState.tableaus.a(i));
+                session.GetCards().A(layoutState.tableaus.GetGroup(i));
             }
             // Reserves are drawn only when ShowReserve is positive. The deck and the waste follow
             // their own flags.
             if (layoutState.vars.ShowReserve > 0)
             {
                 i = 0;
-                for (; i < layoutState.reserves.A(); i++)
+                for (; i < layoutState.reserves.GetCount(); i++)
                 {
-                    session.g().A(layoutState.reserves.a(i));
+                    session.GetCards().A(layoutState.reserves.GetGroup(i));
                 }
             }
-            session.g().aK();
-            if (session.d(false).c().aSG != null && session.d(false).c().aSG.k())
+            session.GetCards().aK();
+            if (session.GetScreens(false).c().aSG != null && session.GetScreens(false).c().aSG.k())
             {
-                session.g().ai();
+                session.GetCards().ai();
             }
         }
 
@@ -1358,15 +1358,15 @@ namespace Screens
             }
             //
             // Preparations
-            int firstCard = session.d(false).c().aru.bL();
-            int scrollShift = (int)session.d(false).c().aru.bn();
-            session.d(false).c().A(generator.variant, false, 1u);
+            int firstCard = session.GetScreens(false).c().aru.bL();
+            int scrollShift = (int)session.GetScreens(false).c().aru.bn();
+            session.GetScreens(false).c().A(generator.variant, false, 1u);
 
             // Pending moves are finished for at most 2 seconds. If animations are still running
             // after that, they are stopped so the screen does not hang.
             DateTime deadline = DateTime.Now.AddSeconds(2);
             int measure = device.BeginTimeMeasure();
-            while (session.GetGestures().d() == true
+            while (session.GetGestures().IsBusy() == true
                 && DateTime.Now < deadline)
             {
                 generator.FinishMove();
@@ -1376,11 +1376,11 @@ namespace Screens
             if (DateTime.Now >= deadline)
             {
                 Log2.Error("Warning: animations not completed");
-                session.GetGestures().C();
+                session.GetGestures().Finish();
             }
             session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Reset);
-            session.d(false).c().aru.A(firstCard, 1, 0);
-            session.d(false).c().aru.m(scrollShift);
+            session.GetScreens(false).c().aru.A(firstCard, 1, 0);
+            session.GetScreens(false).c().aru.m(scrollShift);
             //
             // Store the snapshot.
             GenClass.GenFilePath snapshot = generator.GetFilePath(GenClass.DealPhase.Snapshot, true);
@@ -1391,7 +1391,7 @@ namespace Screens
             {
                 DataFile.CopyFile(file.Text, snapshot.Text, false);
             }
-            session.d(false).c().N();
+            session.GetScreens(false).c().N();
             //
             // Ok
             RefreshInProgress = false;

@@ -93,8 +93,8 @@ namespace Screens
 		    	this.PlayVideo();
 		    }
 
-		    // Runs straight after PlayVideo: it detaches the display target and hides Background.
-		    this.StopVideo();
+		    // Runs straight after PlayVideo: it points the playback at Background's area and hides Background.
+		    this.PlaceVideo();
 
 		}
 
@@ -170,7 +170,7 @@ namespace Screens
 			if ( m_SampleIdx < 0 || m_SampleIdx >= m_Session.GetScreenMode().GetCount() )
 			{
 				// An unknown or out-of-range index falls back to a random recording.
-				m_SampleIdx = ObjectCopier.RandomInt( m_Session.GetScreenMode().GetCount() );
+				m_SampleIdx = ObjectCopier.RandomBelow( m_Session.GetScreenMode().GetCount() );
 			}
 
 			RecordingPlayer.SetupOptions oSample = m_Session.GetScreenMode().GetItem( m_SampleIdx );
@@ -196,13 +196,13 @@ namespace Screens
 		public void OnVideoFinished()
 		{
 			if ( Background == null ) return;
-			this.StopVideo();
+			this.PlaceVideo();
 			// Handing end-of-playback to Dismiss moves on to the next recording, so samples keep
 			// playing in turn.
 			m_Session.GetTutorial().SetEndHandler( new RecordingPlayer.PlaybackEnded(this.Dismiss) );
 		}
 
-		public void StopVideo()
+		public void PlaceVideo()
 		{
 			if ( Background == null ) return;
 			m_Session.GetTutorial().SetDisplayTarget( null, Background, 0.0f, 0.0f );

@@ -40,12 +40,12 @@ namespace Screens
 				// through the "Main_PlayerName" localized format.
 				if (PlatformDetector.IsTabletActive() && DisplayManager.aL() && DlcButton != null || (PlatformDetector.IsPhoneActive() && DisplayManager.aL()) || PlatformDetector.IsWebHosted())
 				{
-					PlayerChangeButton.A(_game.a(false).A(true));
+					PlayerChangeButton.A(_game.GetUser(false).A(true));
 					PlayerChangeButton.b((string)null);
 				}
 				else
 				{
-					string s = LanguageManager.FormatToken("Main_PlayerName", _game.a(false).A(true));
+					string s = LanguageManager.FormatToken("Main_PlayerName", _game.GetUser(false).A(true));
 					PlayerChangeButton.A(s);
 					PlayerChangeButton.b((string)null);
 				}
@@ -91,17 +91,17 @@ namespace Screens
 			StatsBackground.ap();
 			Update();
 			// Colours the play button red when ObjectCopier.A(true) fails.
-			if (!ObjectCopier.A(true))
+			if (!ObjectCopier.UseByteArrays(true))
 			{
 				ColourRGB? colour = Colour.Red;
 				PlayButton?.a(in colour);
 			}
 			GameScreen.ComputeViewport(_game, CardsBackground, ref _viewport);
 			_game.GetEffects().A(10, null);
-			_game.F(false);
+			_game.UpdateCamera(false);
 			if (!PlatformDetector.IsPhoneOrTablet())
 			{
-				_game.d(false).f().C();
+				_game.GetScreens(false).f().C();
 			}
 			// DisplayManager.u() runs only on the first time the menu is shown, not on later
 			// returns.
@@ -114,12 +114,12 @@ namespace Screens
 
 		public void ShowOverlay()
 		{
-			_game.d(false).N().B().D();
+			_game.GetScreens(false).N().B().D();
 		}
 
 		public void HideOverlay()
 		{
-			_game.d(false).N().B().e();
+			_game.GetScreens(false).N().B().e();
 		}
 
 		/// <summary>
@@ -194,7 +194,7 @@ namespace Screens
 
 		internal void OpenHome()
 		{
-			((ScreenHost)_game.d(false)).Show(MainMenuScreen2.MainScreen, null);
+			((ScreenHost)_game.GetScreens(false)).Show(MainMenuScreen2.MainScreen, null);
 		}
 
 		private void ChangePlayer()
@@ -231,7 +231,7 @@ namespace Screens
 			{
 				DisplayManager.Qd.A(in _viewport);
 				_game.GetCursorHandler().A(true);
-				_game.d(false).f().A(true);
+				_game.GetScreens(false).f().A(true);
 				_game.GetCursorHandler().C();
 				DisplayManager.Qd.ar();
 			}
@@ -244,7 +244,7 @@ namespace Screens
 
 		public void OpenProfile()
 		{
-			((ScreenHost)_game.d(false)).Show(MainMenuScreen2.AwardsScreen, null);
+			((ScreenHost)_game.GetScreens(false)).Show(MainMenuScreen2.AwardsScreen, null);
 		}
 
 		public void OpenHelp()

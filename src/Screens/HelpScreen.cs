@@ -44,6 +44,14 @@ namespace Screens
             this.tutIndex = value;
         }
 
+        /// <summary>
+        /// Points the help back at the current variant, as CloseHelp does.
+        /// </summary>
+        public void ResetHelpIndex()
+        {
+            this.tutIndex = -1;
+        }
+
 
         //  Work methods
         public override void ApplyData(object sender = null)
@@ -105,7 +113,7 @@ namespace Screens
             }
 
             // The launcher is refreshed after the tutorial button state changes.
-            this.main.GetMenuHost(false).GetLauncher().Refresh();
+            this.main.GetScreens(false).GetLauncher().Refresh();
 
             // Hooks the R key (see FilterKey) so it closes the help while this screen is showing.
             this.helpGroup?.SetInputFilter(this.FilterKey, true);
@@ -367,7 +375,7 @@ namespace Screens
                     if (i < this.tutListCellCount)
                     {
                         var li = choice.Rules[i];
-                        bawPB.SetText(global::App.LanguageManager.FetchSubText("Help_GlossaryTitleList", li));
+                        bawPB.SetText(global::App.LanguageManager.FetchSubText("Help_GlossaryTitleList", li)?.GetKey());
                         var rx = (int)bawPB.GetTextWidth();
                         //  Wrap to the next line
                         if ((leftX + rx + (8)) > endRx)
@@ -505,11 +513,11 @@ namespace Screens
                     // board is now loaded.
                     if (this.gen.SaveGame(true, true))
                     {
-                        this.main.GetMenuHost(false).GetLauncher().Resume();
+                        this.main.GetScreens(false).GetLauncher().Resume();
                     }
                     else
                     {
-                        this.main.GetMenuHost(false).GetLauncher().StartNew(true);
+                        this.main.GetScreens(false).GetLauncher().StartNew(true);
                     }
                     this.gen.Board.State.TutorialGame = true;
                     this.main.GetInteraction().StartTutorial(2);
@@ -534,28 +542,28 @@ namespace Screens
             {
                 this.tutIndex = (-1);
             }
-            if ((global::App.PlatformDetector.IsPhoneOrTablet() && this.main.GetWindowManager(false).GetScreen() == global::App.Friends.MainMenuScreen2.HelpScreen && this.main.GetGameState() == Hud.GameSession2.GameState.MainMenu))
+            if ((global::App.PlatformDetector.IsPhoneOrTablet() && this.main.GetWindows(false).GetScreen() == global::App.Friends.MainMenuScreen2.HelpScreen && this.main.GetGameState() == Hud.GameSession2.GameState.MainMenu))
             {
-                this.main.GetWindowManager(false).CloseScreen();
+                this.main.GetWindows(false).CloseScreen();
                 return;
             }
             // From the main menu, these source screens opened help over themselves, so closing the
             // top screen is enough. Play state is not touched.
-            if ((this.main.GetGameState() == Hud.GameSession2.GameState.MainMenu && ((Core.ScreenHost)this.main.GetMenuHost(false)).IsVisible()))
+            if ((this.main.GetGameState() == Hud.GameSession2.GameState.MainMenu && ((Core.ScreenHost)this.main.GetScreens(false)).IsVisible()))
             {
-                var src = ((Core.ScreenHost)this.main.GetMenuHost(false)).CurrentState();
+                var src = ((Core.ScreenHost)this.main.GetScreens(false)).CurrentState();
                 if (src == global::App.Friends.MainMenuScreen2.AboutScreen || src == global::App.Friends.OptionsMenu.OptionsKey || src == global::App.Friends.MainMenuScreen2.PauseScreen || src == global::App.Friends.MainMenuScreen2.HelpScreen || src == global::App.Friends.OptionsMenu.StartupKey || src == global::App.Friends.OptionsMenu.KeysKey || src == global::App.Friends.MainMenuScreen2.FinishScreen || src == global::App.Friends.MainMenuScreen2.VideosScreen || src == global::App.Friends.DeckScreens.CardsDeckTabId || src == global::App.Friends.DeckScreens.DeckGenTabId || src == global::App.Friends.DeckScreens.PrintTabId || src == global::App.Friends.DeckScreens.PublishTabId || src == global::App.Friends.OptionsMenu.SettingsKey)
                 {
-                    this.main.GetWindowManager(false).CloseScreen();
+                    this.main.GetWindows(false).CloseScreen();
                     return;
                 }
             }
             if ((global::App.PlatformDetector.IsPhoneActive()))
             {
-                var src = ((Core.ScreenHost)this.main.GetMenuHost(false)).CurrentState();
+                var src = ((Core.ScreenHost)this.main.GetScreens(false)).CurrentState();
                 if (src == global::App.Friends.OptionsMenu.StartupKey || src == global::App.Friends.OptionsMenu.SettingsKey || src == global::App.Friends.DeckScreens.CardsDeckTabId)
                 {
-                    this.main.GetWindowManager(false).CloseScreen();
+                    this.main.GetWindows(false).CloseScreen();
                     return;
                 }
             }
@@ -564,25 +572,25 @@ namespace Screens
             // already on top. Desktop pops one menu level instead.
             if ((global::App.PlatformDetector.IsPhoneOrTablet()))
             {
-                if (this.main.GetWindowManager(false).IsOpen())
+                if (this.main.GetWindows(false).IsOpen())
                 {
-                    if (this.main.GetWindowManager(false).GetScreen() == global::App.Friends.MainMenuScreen2.InGameMenuScreen)
+                    if (this.main.GetWindows(false).GetScreen() == global::App.Friends.MainMenuScreen2.InGameMenuScreen)
                     {
-                        this.main.GetWindowManager(false).CloseScreens(-1);
+                        this.main.GetWindows(false).CloseScreens(-1);
                     }
                     else
                     {
-                        this.main.GetWindowManager(false).ShowScreen(global::App.Friends.MainMenuScreen2.InGameMenuScreen, null);
+                        this.main.GetWindows(false).ShowScreen(global::App.Friends.MainMenuScreen2.InGameMenuScreen, null);
                     }
                 }
             }
             else
             {
-                this.main.GetMenuHost(false).Pop(1);
+                this.main.GetScreens(false).Pop(1);
             }
             if ((global::App.PlatformDetector.IsPhoneOrTablet()))
             {
-                this.main.GetMenuHost(false).GetToolbar().Refresh();
+                this.main.GetScreens(false).GetToolbar().Refresh();
             }
             // These steps run on every path that reaches here and always set the state to Playing,
             // even if help was opened from a paused game.

@@ -84,7 +84,7 @@ public class KeyHelpScreen : KeyMappingScreen
 		// enabled, because OnSelectionChanged dereferences inputController without a null check.
 		if (this.inputController != null && this.showScrollWheelTip)
 		{
-			Dialog.A(new MessageWindowManager.SelectionChangedHandler(this.OnSelectionChanged));
+			Screen.A(new MessageWindowManager.SelectionChangedHandler(this.OnSelectionChanged));
 		}
 	}
 
@@ -234,7 +234,7 @@ public class KeyHelpScreen : KeyMappingScreen
 	{
 		if (this.closeGuard == null || !this.closeGuard())
 		{
-			Dialog.A();
+			Screen.A();
 		}
 	}
 

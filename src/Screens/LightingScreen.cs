@@ -291,7 +291,7 @@ public class LightingScreen : LightsPanel
 	{
 		if (this.leaveDialogCallback == null || !this.leaveDialogCallback())
 		{
-			Dialog.A();
+			Screen.A();
 		}
 	}
 

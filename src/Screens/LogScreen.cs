@@ -179,12 +179,12 @@ public class LogScreen : LogWindowBuilder
 		{
 			if (this.CountEntries() <= 0)
 			{
-				Dialog.B("There are no log entries to copy.");
+				Screen.B("There are no log entries to copy.");
 				return true;
 			}
 			if (this.LogTextBox.bM() <= 0)
 			{
-				Dialog.B("You have not selected any lines.");
+				Screen.B("You have not selected any lines.");
 				return true;
 			}
 			this.GetController(true);
@@ -193,14 +193,14 @@ public class LogScreen : LogWindowBuilder
 		{
 			if (this.CountEntries() <= 0)
 			{
-				Dialog.B("There are no log entries to copy.");
+				Screen.B("There are no log entries to copy.");
 				return true;
 			}
 			this.GetController(false);
 		}
 		else if (pEvent.Bed == this.HelpButton)
 		{
-			Dialog.B("Use the copy buttons to copy the log entries to the system clipboard.\n\nYou can then use an external app's \"Paste\" command to paste the entries into an e-Mail or forum posting.");
+			Screen.B("Use the copy buttons to copy the log entries to the system clipboard.\n\nYou can then use an external app's \"Paste\" command to paste the entries into an e-Mail or forum posting.");
 		}
 		else
 		{
@@ -209,7 +209,7 @@ public class LogScreen : LogWindowBuilder
 				return false;
 			}
 			this.ClearEntries();
-			Dialog.A();
+			Screen.A();
 		}
 		return true;
 	}
@@ -252,11 +252,11 @@ public class LogScreen : LogWindowBuilder
 		}
 		if (!Clipboard.CopyText(text))
 		{
-			Dialog.b("A problem occurred copying the logs to the clipboard.");
+			Screen.b("A problem occurred copying the logs to the clipboard.");
 			text = null;
 			return;
 		}
-		Dialog.B("Copy successful.\n\nYou can now use an external app's \"Paste\" command to paste the log entries into an e-Mail or forum posting.");
+		Screen.B("Copy successful.\n\nYou can now use an external app's \"Paste\" command to paste the log entries into an e-Mail or forum posting.");
 	}
 
 	public void ClearEntries()

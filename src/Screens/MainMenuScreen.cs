@@ -120,16 +120,16 @@ namespace Screens
 			if (this.rules.variant < 0 || this.rules.variant >= this.rules.GameCount) {
 				this.rules.SelectCode (0);
 			}
-			this.consoleMode = (PlatformDetector.IsDesktopOrUnset () && !this.session.bwg (false).Misc.UseLegacyInterface);
-			this.session.GetInputDevices ()?.SetSuspended (this.session.bwg (false).Misc.HideInterfaceIcons);
+			this.consoleMode = (PlatformDetector.IsDesktopOrUnset () && !this.session.GetOptions (false).Misc.UseLegacyInterface);
+			this.session.GetInputDevices ()?.SetSuspended (this.session.GetOptions (false).Misc.HideInterfaceIcons);
 			this.UpdateShareButtonDate ();
 			bool unlocked = false;
 			// The bonus game unlocks only after a recommend was sent from this menu and at least
 			// two contacts are verified. The game list is then rebuilt so the new game appears.
-			if (this.recommendSent && !(bool)this.session.C (false).AlgerianPatienceUnlocked) {
-				if (new ContactManager (this.LayoutInfo, this.session.e ().aLI).CountVerified () >= 2) {
+			if (this.recommendSent && !(bool)this.session.GetExtraData (false).AlgerianPatienceUnlocked) {
+				if (new ContactManager (this.LayoutInfo, this.session.GetGame ().aLI).CountVerified () >= 2) {
 					unlocked = true;
-					this.session.C (false).AlgerianPatienceUnlocked = (BoolOneByte)true;
+					this.session.GetExtraData (false).AlgerianPatienceUnlocked = (BoolOneByte)true;
 					this.rules.BuildGameList2 ();
 				}
 			}
@@ -145,8 +145,8 @@ namespace Screens
 			}
 			// The flag is set before the popup is shown, so the native-or-English question is
 			// asked only once, even if it is dismissed.
-			if (!this.session.bwg (false).Misc.ShowedGameNamesNativeOrEnglishPopup && !LanguageManager.IsEnglish () && !this.Screen.IsPopupOn ()) {
-				this.session.bwg (false).Misc.ShowedGameNamesNativeOrEnglishPopup = true;
+			if (!this.session.GetOptions (false).Misc.ShowedGameNamesNativeOrEnglishPopup && !LanguageManager.IsEnglish () && !this.Screen.IsPopupOn ()) {
+				this.session.GetOptions (false).Misc.ShowedGameNamesNativeOrEnglishPopup = true;
 				string text = LanguageManager.FormatToken ("General_GameNamesMsg", LanguageManager.GetCurrentLanguageDisplayName ());
 				if (StringExtensions.IsNotNullOrEmpty (text)) {
 					// A trailing full stop is swapped for a colon because the message is followed
@@ -174,7 +174,7 @@ namespace Screens
 		public void GetController (bool reload)
 		{
 			this.pendingCommand = MainMenuScreen.ButtonCommand.None;
-			this.session.g ().ai ();
+			this.session.GetCards ().ai ();
 			if (this.BonusNoteLabel != null && this.BonusInfoButton != null && this.BonusMarker != null) {
 				this.BonusNoteLabel.ap ();
 				this.BonusInfoButton.ap ();
@@ -219,16 +219,16 @@ namespace Screens
 			}
 			if (this.TypeButton != null) {
 				this.TypeButton.a (4, "Main_TypeList");
-				this.TypeButton.A<sbyte> (this.session.bwg (false).Menus.McType, new Control.IndexChangedCallback (this.OnTypeChanged), false);
+				this.TypeButton.A<sbyte> (this.session.GetOptions (false).Menus.McType, new Control.IndexChangedCallback (this.OnTypeChanged), false);
 			}
 			if (this.PlayerChangeButton != null) {
 				// On narrow layouts and web builds the button shows only the player name, without
 				// the label text.
 				if ((PlatformDetector.IsTabletActive () && this.LayoutInfo.IsPortraitNow () && this.DlcButton != null) || (PlatformDetector.IsPhoneActive () && this.LayoutInfo.IsPortraitNow ()) || PlatformDetector.IsWebHosted ()) {
-					this.PlayerChangeButton.A (this.session.a (false).A (true));
+					this.PlayerChangeButton.A (this.session.GetUser (false).A (true));
 					this.PlayerChangeButton.b ((string)null);
 				} else {
-					string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.a (false).A (true));
+					string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.GetUser (false).A (true));
 					this.PlayerChangeButton.A (text);
 					this.PlayerChangeButton.b ((string)null);
 				}
@@ -301,7 +301,7 @@ namespace Screens
 			// redrawn.
 			if (MainMenuScreen.bannerFirstTime) {
 				MainMenuScreen.bannerPhase = 3.14159274f;
-				MainMenuScreen.bannerSide = ObjectCopier.a (2);
+				MainMenuScreen.bannerSide = ObjectCopier.RandomBelow (2);
 				MainMenuScreen.bannerSamples [0] = 0f;
 				MainMenuScreen.bannerSamples [1] = 0f;
 				MainMenuScreen.bannerFirstTime = false;
@@ -309,7 +309,7 @@ namespace Screens
 				MainMenuScreen.bannerShownSide = -1;
 			}
 			this.RefreshCurrentMenu ();
-			if (!ObjectCopier.A (true)) {
+			if (!ObjectCopier.UseByteArrays (true)) {
 				Control newGameButton = this.NewGameButton;
 				if (newGameButton == null) {
 					return;
@@ -326,14 +326,14 @@ namespace Screens
 			ManagedTexture texture;
 			if (PlatformDetector.IsPhoneActive ()) {
 				float width;
-				if (session.e ().IsPortraitNow ()) {
+				if (session.GetGame ().IsPortraitNow ()) {
 					width = 380f;
 				} else {
 					width = 320f;
 				}
 				Dimension dimension = strip.t ();
 				float centerX = dimension.CenterX;
-				dimension.W = width * session.e ().ViewportManager.tx;
+				dimension.W = width * session.GetGame ().ViewportManager.tx;
 				dimension.X = centerX - dimension.W / 2f;
 				strip.a (in dimension);
 			}
@@ -345,7 +345,7 @@ namespace Screens
 				strip.a (in dimension2);
 			}
 			strip.Cg ();
-			texture = session.d (false).GetCountryScores ().GetUserPanel ().d ();
+			texture = session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop ();
 			if (texture != null && texture.HasTexture ()) {
 				strip.A (texture, (sbyte)0);
 			}
@@ -358,7 +358,7 @@ namespace Screens
 			bool wrapped;
 			// The phase advances by twice the fixed step divided by 15 each frame. At a 1/60 s
 			// step that is 2/900 per frame.
-			float sample = DesktopHelper.SineOscillate (ref MainMenuScreen.bannerPhase, session.e ().FixedStepSeconds * 2f / StepFactor, out wrapped);
+			float sample = DesktopHelper.SineOscillate (ref MainMenuScreen.bannerPhase, session.GetGame ().FixedStepSeconds * 2f / StepFactor, out wrapped);
 			// The previous sample was falling and the new one is rising, so the wave has just
 			// passed a trough. The banner side is swapped there, while alpha is at its lowest, so
 			// the swap is hidden.
@@ -376,10 +376,10 @@ namespace Screens
 			// bannerShownSide to -1 forces a reapply.
 			if (MainMenuScreen.bannerSide != MainMenuScreen.bannerShownSide) {
 				if (MainMenuScreen.bannerSide == 0) {
-					banner.A (session.d (false).GetCountryScores ().GetUserPanel ().d (), (sbyte)0);
+					banner.A (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop (), (sbyte)0);
 					banner.D (0f, 0f, 0f, 0f);
 				} else {
-					banner.A (session.d (false).GetCountryScores ().GetUserPanel ().E (), true, 0.5f);
+					banner.A (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetSecondaryBackdrop (), true, 0.5f);
 					banner.D (10f, 0f, 10f, 0f);
 				}
 				MainMenuScreen.bannerShownSide = MainMenuScreen.bannerSide;
@@ -405,7 +405,7 @@ namespace Screens
 				return;
 			}
 			float rowHeight = this.Screen.GetSlot ().BHS * this.LayoutInfo.ViewportManager.ty;
-			GameScreen gameScreen = this.session.d (false).CurrentState ();
+			GameScreen gameScreen = this.session.GetScreens (false).CurrentState ();
 			if (gameScreen == null || gameScreen.scoresButton == null) {
 				Log2.ReportInternalError ((Log2.ModuleName)null);
 				return;
@@ -585,7 +585,7 @@ namespace Screens
 			if (!this.LayoutInfo.IsPortraitNow ()) {
 				return;
 			}
-			GameScreen gameScreen = this.session.d (false).CurrentState ();
+			GameScreen gameScreen = this.session.GetScreens (false).CurrentState ();
 			if (gameScreen == null || gameScreen.scoresButton == null) {
 				Log2.ReportInternalError ((Log2.ModuleName)null);
 				return;
@@ -666,15 +666,15 @@ namespace Screens
 				} else if (control == this.ExitButton) {
 					this.pendingCommand = MainMenuScreen.ButtonCommand.Exit;
 				} else {
-					switch (this.session.bwg (false).Menus.McType) {
+					switch (this.session.GetOptions (false).Menus.McType) {
 					case 0:
-						return this.session.d (false).CurrentState ().Dispatch (control, controlEvent);
+						return this.session.GetScreens (false).CurrentState ().Dispatch (control, controlEvent);
 					case 1:
-						return this.session.d (false).ResetFlow ().A (control, controlEvent);
+						return this.session.GetScreens (false).ResetFlow ().Dispatch (control, controlEvent);
 					case 2:
-						return this.session.d (false).GetScorePanel ().A (control, controlEvent);
+						return this.session.GetScreens (false).GetScorePanel ().Dispatch (control, controlEvent);
 					case 3:
-						return this.session.d (false).GetStatsPanel ().Dispatch (control, controlEvent);
+						return this.session.GetScreens (false).GetStatsPanel ().Dispatch (control, controlEvent);
 					}
 				}
 			}
@@ -682,10 +682,10 @@ namespace Screens
 		}
 		public void RefreshNewBadge ()
 		{
-			this.session.d (false).GetCountryScores ().GetUserPanel ().D ();
+			this.session.GetScreens (false).GetCountryScores ().GetUserPanel ().RefreshBackdrops ();
 			// The badge is loaded only when the player exists, the aGz flag holds, and at least
 			// one unseen item exists. The checks match the ones HandleEvent uses to place it.
-			if (this.session.a (true) != null && this.session.a (false).aGz && ((this.session.A (false).aFK != null && this.session.A (false).aFK.BMR) || this.session.bwg (false).ClickedVideoButton < 0 || this.session.bwg (false).ClickedTipsButton < 0 || this.session.bwg (false).ClickedGamesButton < 0 || (this.DlcButton != null && this.DlcButton.l () && this.session.a (false).aGY >= 30u && this.session.bwg (false).ClickedDlcButton < 2) || this.ShouldOfferShare ())) {
+			if (this.session.GetUser (true) != null && this.session.GetUser (false).aGz && ((this.session.GetSettings (false).aFK != null && this.session.GetSettings (false).aFK.BMR) || this.session.GetOptions (false).ClickedVideoButton < 0 || this.session.GetOptions (false).ClickedTipsButton < 0 || this.session.GetOptions (false).ClickedGamesButton < 0 || (this.DlcButton != null && this.DlcButton.l () && this.session.GetUser (false).aGY >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) || this.ShouldOfferShare ())) {
 				this.newBadge = new PictureManager (this.LayoutInfo);
 				this.newBadge.LoadFromFile (null, "Content/Common/Misc/New.ttx", false);
 				this.newBadge.CreateGraphics ();
@@ -694,7 +694,7 @@ namespace Screens
 		public void ClearNewBadge ()
 		{
 			this.newBadge = null;
-			this.session.d (false).GetCountryScores ().GetUserPanel ().e ();
+			this.session.GetScreens (false).GetCountryScores ().GetUserPanel ().ResetBackdrops ();
 		}
 		private void UpdateShareButtonDate ()
 		{
@@ -702,17 +702,17 @@ namespace Screens
 			// aGY the date is cleared. The first call at 20 or more sets the date 4 days ahead.
 			// Once that date has passed, the value becomes 2, which ends the share offer because
 			// ShouldOfferShare needs 1 or less.
-			if (this.session.bwg (false).ClickedShareButton <= 1) {
-				if (this.session.a (false).aGY < 20u) {
-					this.session.bwg (false).ClickedShareButtonDate = default(Nullable<DateTime>);
+			if (this.session.GetOptions (false).ClickedShareButton <= 1) {
+				if (this.session.GetUser (false).aGY < 20u) {
+					this.session.GetOptions (false).ClickedShareButtonDate = default(Nullable<DateTime>);
 					return;
 				}
-				if (!this.session.bwg (false).ClickedShareButtonDate.HasValue) {
-					this.session.bwg (false).ClickedShareButtonDate = new Nullable<DateTime>(DateTime.Now.AddDays (4.0));
+				if (!this.session.GetOptions (false).ClickedShareButtonDate.HasValue) {
+					this.session.GetOptions (false).ClickedShareButtonDate = new Nullable<DateTime>(DateTime.Now.AddDays (4.0));
 					return;
 				}
-				if (DateTime.Now >= this.session.bwg (false).ClickedShareButtonDate.Value) {
-					this.session.bwg (false).ClickedShareButton = 2;
+				if (DateTime.Now >= this.session.GetOptions (false).ClickedShareButtonDate.Value) {
+					this.session.GetOptions (false).ClickedShareButton = 2;
 				}
 			}
 		}
@@ -720,7 +720,7 @@ namespace Screens
 		{
 			// All four conditions must hold. Once the offer has been opened in this menu instance
 			// it is not offered again, even if later refused.
-			return this.session.bwg (false).ClickedShareButton <= 1 && this.session.a (false).aGY >= 20u && !(bool)this.session.C (false).AlgerianPatienceUnlocked && !this.shareOfferShown;
+			return this.session.GetOptions (false).ClickedShareButton <= 1 && this.session.GetUser (false).aGY >= 20u && !(bool)this.session.GetExtraData (false).AlgerianPatienceUnlocked && !this.shareOfferShown;
 		}
 		public void RefreshGamesPanel ()
 		{
@@ -780,16 +780,16 @@ namespace Screens
 		}
 		public void RefreshCurrentMenu ()
 		{
-			MainMenuScreen2 dialogs = this.session.d (false);
-			switch (this.session.bwg (false).Menus.McType) {
+			MainMenuScreen2 dialogs = this.session.GetScreens (false);
+			switch (this.session.GetOptions (false).Menus.McType) {
 			case 0:
 				dialogs.CurrentState ().Update ();
 				break;
 			case 1:
-				dialogs.ResetFlow ().a ();
+				dialogs.ResetFlow ().Update ();
 				break;
 			case 2:
-				dialogs.GetScorePanel ().a ();
+				dialogs.GetScorePanel ().Update ();
 				break;
 			case 3:
 				dialogs.GetStatsPanel ().Update ();
@@ -805,7 +805,7 @@ namespace Screens
 					this.ShowOptions ();
 				}
 			}
-			if (!this.session.bwg (false).Misc.StartedAGame && this.NewGameButton != null && this.NewGameButton.l () && this.NewGameButton.k ()) {
+			if (!this.session.GetOptions (false).Misc.StartedAGame && this.NewGameButton != null && this.NewGameButton.l () && this.NewGameButton.k ()) {
 				if (this.startPulse == null) {
 					this.startPulse = new DesktopHelper.SineWave (this.LayoutInfo, 10f, 0.6f, 0.4f, 0f);
 				}
@@ -822,7 +822,7 @@ namespace Screens
 		}
 		public void RebuildMenuTree ()
 		{
-			MainMenuScreen2 dialogs = this.session.d (false);
+			MainMenuScreen2 dialogs = this.session.GetScreens (false);
 			Control lastButton;
 			if (this.ExitButton != null) {
 				lastButton = this.ExitButton;
@@ -851,7 +851,7 @@ namespace Screens
 				window.GetFirstGroup ().a (button.BL ());
 			}
 			if (PlatformDetector.IsPhoneOrTablet ()) {
-				this.session.bwg (false).Menus.McType = 0;
+				this.session.GetOptions (false).Menus.McType = 0;
 				if (PlatformDetector.IsTabletActive ()) {
 					if (this.LayoutInfo.IsPortraitNow ()) {
 						dialogs.CurrentState ().Initialize ();
@@ -872,7 +872,7 @@ namespace Screens
 					dialogs.CurrentState ().ApplyData (null);
 				}
 			} else {
-				switch (this.session.bwg (false).Menus.McType) {
+				switch (this.session.GetOptions (false).Menus.McType) {
 				case 0:
 					dialogs.CurrentState ().Initialize ();
 					dialogs.CurrentState ().AddDesktopButtons (window);
@@ -880,12 +880,12 @@ namespace Screens
 					break;
 				case 1:
 					dialogs.ResetFlow ().Initialize ();
-					dialogs.ResetFlow ().A (window);
+					dialogs.ResetFlow ().AddDesktopWidgets (window);
 					dialogs.ResetFlow ().ApplyData (null);
 					break;
 				case 2:
 					dialogs.GetScorePanel ().Initialize ();
-					dialogs.GetScorePanel ().A (window);
+					dialogs.GetScorePanel ().AddDesktopControls (window);
 					dialogs.GetScorePanel ().ApplyData (null);
 					break;
 				case 3:
@@ -915,10 +915,10 @@ namespace Screens
 		public bool CanShowTips ()
 		{
 			// Tips are available only on the visible main screen in console mode.
-			if (!((ScreenHost)this.session.d (false)).IsVisible ()) {
+			if (!((ScreenHost)this.session.GetScreens (false)).IsVisible ()) {
 				return false;
 			}
-			if (((ScreenHost)this.session.d (false)).CurrentState () != MainMenuScreen2.MainScreen) {
+			if (((ScreenHost)this.session.GetScreens (false)).CurrentState () != MainMenuScreen2.MainScreen) {
 				return false;
 			}
 			if (!this.consoleMode) {
@@ -932,15 +932,15 @@ namespace Screens
 		}
 		internal static void InitializeUserMenus (GameSession2 session)
 		{
-			session.A (false).aFj.AlwaysLoadLastUser = false;
+			session.GetSettings (false).aFj.AlwaysLoadLastUser = false;
 			session.SaveEndGameState ();
 			session.UnloadUser ();
-			session.A (GameSession2.GameState.UserMenus);
+			session.SetGameState (GameSession2.GameState.UserMenus);
 			if (PlatformDetector.IsPhoneOrTablet ()) {
-				session.D (false).A (UserMenu.UserSelectKey, (object)"");
+				session.GetWindows (false).A (UserMenu.UserSelectKey, (object)"");
 				return;
 			}
-			session.D (false).A (UserMenu.UserKey, (object)null);
+			session.GetWindows (false).A (UserMenu.UserKey, (object)null);
 		}
 		/// <summary>
 		/// The saved game code is tried first, then the current game's code. If both fail, index 0
@@ -948,7 +948,7 @@ namespace Screens
 		/// </summary>
 		public int GetGamesPanelPos ()
 		{
-			UserOptionsManager.MiscOptions misc = this.session.bwg (false).Misc;
+			UserOptionsManager.MiscOptions misc = this.session.GetOptions (false).Misc;
 			int index = -1;
 			if (misc.GamesPanelGameCode != 0) {
 				index = this.rules.FindGameIndex (misc.GamesPanelGameCode, true);
@@ -989,7 +989,7 @@ namespace Screens
 		}
 		public string GetGameTitleFromIndex (int index, Control control = null)
 		{
-			return this.GetGameTitle (this.rules.BeginGame (this.session.c (false).GameCodes [index], true), null);
+			return this.GetGameTitle (this.rules.FindGameIndexByCodeName (this.session.GetFavourites (false).GameCodes [index], true), null);
 		}
 		public bool IsOffline (bool check = true)
 		{
@@ -1003,7 +1003,7 @@ namespace Screens
 		}
 		public void SelectCurrentTab ()
 		{
-			if (this.session.bwg (false).MainMenuTabPos == 0) {
+			if (this.session.GetOptions (false).MainMenuTabPos == 0) {
 				this.OnGameSelected (this.GamesButton.bW ());
 				return;
 			}
@@ -1032,7 +1032,7 @@ namespace Screens
 			if (this.GamesButton == null) {
 				return;
 			}
-			this.session.bwg (false).Misc.GamesPanelGameCode = this.session.GetGameRules ().GetGameCode (this.GamesButton.bL ());
+			this.session.GetOptions (false).Misc.GamesPanelGameCode = this.session.GetGameRules ().GetGameCode (this.GamesButton.bL ());
 			// The scroll position is saved so LayoutGamesList can restore it after the list is
 			// rebuilt.
 			this.gamesPanelScroll = (int)this.GamesButton.bn ();
@@ -1042,9 +1042,9 @@ namespace Screens
 		public void RefreshAfterAction ()
 		{
 			this.RefreshGameNames (true);
-			if (PlatformDetector.IsDesktopOrUnset () && this.session.g ().N () != this.session.GetCardLoader ().A () && !this.session.GetCardLoader ().A ()) {
-				this.session.H ().A (false, (sbyte)0, true);
-				this.session.H ().A (-1);
+			if (PlatformDetector.IsDesktopOrUnset () && this.session.GetCards ().N () != this.session.GetCardLoader ().A () && !this.session.GetCardLoader ().A ()) {
+				this.session.GetDeckFactory ().A (false, (sbyte)0, true);
+				this.session.GetDeckFactory ().A (-1);
 			}
 			if (this.Screen.GetScreen () == MainMenuScreen2.HelpScreen) {
 				this.Screen.A (MainMenuScreen2.MainScreen, (object)null);
@@ -1054,7 +1054,7 @@ namespace Screens
 		}
 		public void LayoutGamesList ()
 		{
-			UserOptionsManager.MiscOptions misc = this.session.bwg (false).Misc;
+			UserOptionsManager.MiscOptions misc = this.session.GetOptions (false).Misc;
 			if (this.GamesButton == null) {
 				return;
 			}
@@ -1125,8 +1125,8 @@ namespace Screens
 		}
 		public void StartGame (bool showScreen = true)
 		{
-			this.session.bwg (false).Misc.StartedAGame = true;
-			if (!ObjectCopier.A (false)) {
+			this.session.GetOptions (false).Misc.StartedAGame = true;
+			if (!ObjectCopier.UseByteArrays (false)) {
 				// The release check can be bypassed only while both Shift and Ctrl are held.
 				if (!this.LayoutInfo.IsShiftHeld () || !this.LayoutInfo.IsCtrlHeld ()) {
 					this.Screen.B ("This game is not configured for release.\n\nPlease contact the developer.");
@@ -1135,7 +1135,7 @@ namespace Screens
 			}
 			// On the first play of a game that has a lesson, the player is asked first. Launching
 			// waits for the answer.
-			if (this.session.B (false).F ().GameOptions.NumPlays == 0u && !this.session.GetHud ().a () && this.session.GetInteraction ().K () != 0) {
+			if (this.session.GetUserOptions (false).F ().GameOptions.NumPlays == 0u && !this.session.GetHud ().a () && this.session.GetInteraction ().K () != 0) {
 				this.Screen.b ((string)null, LanguageManager.FetchText ("Main_LearnGamePrompt")?.GetKey (), new MessageWindowManager.PopupCallback (this.OnStartGameConfirmed));
 				return;
 			}
@@ -1145,8 +1145,8 @@ namespace Screens
 		{
 			// NumPlays is raised to 1 before acting, so the lesson prompt is never shown twice.
 			// Confirming starts the lesson. Any other answer starts a normal deal.
-			if (this.session.B (false).F ().GameOptions.NumPlays == 0u) {
-				this.session.B (false).F ().GameOptions.NumPlays = 1u;
+			if (this.session.GetUserOptions (false).F ().GameOptions.NumPlays == 0u) {
+				this.session.GetUserOptions (false).F ().GameOptions.NumPlays = 1u;
 			}
 			if (result != MessageWindowManager.PopupResult.Confirmed) {
 				this.LaunchGame ();
@@ -1156,7 +1156,7 @@ namespace Screens
 		}
 		public void LaunchGame ()
 		{
-			this.session.d (false).GetCountryScores ().userManager.E ();
+			this.session.GetScreens (false).GetCountryScores ().userManager.E ();
 			this.session.GetTutorial ().d (false);
 			this.ResetGameState ();
 			this.BeginGame (false, 0u, true, -1);
@@ -1173,7 +1173,7 @@ namespace Screens
 			if (this.rules.SaveGame (false, false) && this.rules.ResumeGame (true) && !this.rules.Board.aKP) {
 				this.session.GetStatsConverter ().A (false, true, 0);
 			}
-			this.session.B (false).E ();
+			this.session.GetUserOptions (false).E ();
 		}
 		public void StartGameWithSeed (uint seed)
 		{
@@ -1184,7 +1184,7 @@ namespace Screens
 			if (this.rules.ShouldAutoPlay () && this.rules.SaveGame (false, true) && this.rules.ResumeGame (true) && !this.rules.Board.aKP) {
 				this.session.GetStatsConverter ().A (false, true, 0);
 			}
-			this.session.B (false).E ();
+			this.session.GetUserOptions (false).E ();
 			this.BeginGame (false, seed, true, -1);
 			this.session.GetTimeTracker ().A ();
 			this.session.GetScoreboard ().a ();
@@ -1193,7 +1193,7 @@ namespace Screens
 		}
 		public void ResumeGame ()
 		{
-			this.session.d (false).GetCountryScores ().userManager.E ();
+			this.session.GetScreens (false).GetCountryScores ().userManager.E ();
 			this.BeginGame (true, 0u, true, -1);
 			this.session.GetTimeTracker ().b ();
 			this.session.GetScoreboard ().B ();
@@ -1212,7 +1212,7 @@ namespace Screens
 			if (!this.session.GetInteraction ().b ()) {
 				this.session.GetStatsConverter ().A (false, true, 0);
 			}
-			this.session.B (false).E ();
+			this.session.GetUserOptions (false).E ();
 			this.rules.Board.aKp.NumPlays = 0;
 			this.session.GetTimeTracker ().A ();
 			this.session.GetScoreboard ().a ();
@@ -1221,10 +1221,10 @@ namespace Screens
 			this.rules.InitializeGames (true);
 			// Mode 1 always refreshes the names. A negative mode refreshes only when the main
 			// screen is open. Mode 0 never refreshes.
-			if (mode == 1 || (mode < 0 && this.Screen.IsOpen () && ((ScreenHost)this.session.d (false)).CurrentState () == MainMenuScreen2.MainScreen)) {
+			if (mode == 1 || (mode < 0 && this.Screen.IsOpen () && ((ScreenHost)this.session.GetScreens (false)).CurrentState () == MainMenuScreen2.MainScreen)) {
 				this.RefreshGameNames (true);
-				if (this.session.bwg (false).Menus.McType == 2) {
-					this.session.d (false).GetScorePanel ().ApplyData (null);
+				if (this.session.GetOptions (false).Menus.McType == 2) {
+					this.session.GetScreens (false).GetScorePanel ().ApplyData (null);
 				}
 			}
 			this.session.GetScoreboard ().Hh = -1;
@@ -1260,24 +1260,24 @@ namespace Screens
 				this.firstGameNoted = true;
 			}
 			this.session.GetPauseMenu ().A ((sbyte)0);
-			this.session.d (false).CurrentState ().ComputeAutoplayAvailability ();
+			this.session.GetScreens (false).CurrentState ().ComputeAutoplayAvailability ();
 			this.session.GetDecksSettings ().d ();
 			if (PlatformDetector.IsPhoneOrTablet ()) {
-				this.session.d (false).IsVisible ().d ();
-				this.session.d (false).PeekState ().D ();
+				this.session.GetScreens (false).IsVisible ().RefreshToggles ();
+				this.session.GetScreens (false).PeekState ().CheckMobileLayout ();
 			}
-			this.session.GetGestures ().J ();
+			this.session.GetGestures ().ResetDelay ();
 			if (resume && this.rules.Board.aKp.TutorialGame && !this.session.GetInteraction ().b ()) {
 				this.session.GetInteraction ().A ((sbyte)2);
 			}
 			this.session.GetScoreboard ().Hh = -1;
-			this.session.d (false).CurrentState ().ResetGameState ();
+			this.session.GetScreens (false).CurrentState ().ResetGameState ();
 		}
 		public void ApplyGameState (int index, bool resume, uint seed)
 		{
-			this.session.A (GameSession2.GameState.Playing);
+			this.session.SetGameState (GameSession2.GameState.Playing);
 			this.session.GetEffects ()?.A (-1, default(Nullable<float>));
-			this.session.F (false);
+			this.session.UpdateCamera (false);
 			this.session.GetSoundManager ().E ();
 			if (PlatformDetector.SupportsFullscreen ()) {
 				this.session.EnableCursorLock ();
@@ -1306,7 +1306,7 @@ namespace Screens
 				this.rules.SaveOngoingGame ();
 			}
 			if (PlatformDetector.IsPhoneOrTablet ()) {
-				this.session.d (false).PeekState ().D ();
+				this.session.GetScreens (false).PeekState ().CheckMobileLayout ();
 			}
 			this.rules.ValidateOrQuit ("main menu start game", true);
 		}
@@ -1340,7 +1340,7 @@ namespace Screens
 		private void ShowMobileMenu ()
 		{
 			List<MessageWindowManager.ChoiceEntry> list = new List<MessageWindowManager.ChoiceEntry> ();
-			string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.a (false).A (true));
+			string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.GetUser (false).A (true));
 			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Awards_Title")?.GetKey (), new Control.SimpleHandler (this.OnMobileAwards), false));
 			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Videos")?.GetKey (), new Control.SimpleHandler (this.OnMobileVideos), false));
 			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Tips")?.GetKey (), new Control.SimpleHandler (this.OnMobileTips), false));
@@ -1374,8 +1374,8 @@ namespace Screens
 		public static void DismissDlcButton (GameSession2 session)
 		{
 			// A value of 2 ends the DLC badge, which shows only while the count is below 2.
-			session.bwg (false).ClickedDlcButton = 2;
-			session.D (false).A (MainMenuScreen2.DlcOffersScreen, (object)null);
+			session.GetOptions (false).ClickedDlcButton = 2;
+			session.GetWindows (false).A (MainMenuScreen2.DlcOffersScreen, (object)null);
 		}
 		public void ShowVideos ()
 		{
@@ -1383,18 +1383,18 @@ namespace Screens
 		}
 		public void ShowCredits ()
 		{
-			((ScreenHost)this.session.d (false)).Show (MainMenuScreen2.AwardsScreen, (object)null);
+			((ScreenHost)this.session.GetScreens (false)).Show (MainMenuScreen2.AwardsScreen, (object)null);
 		}
 		public void ShowAlgerianPatienceOffer ()
 		{
-			if ((bool)this.session.C (false).AlgerianPatienceUnlocked) {
+			if ((bool)this.session.GetExtraData (false).AlgerianPatienceUnlocked) {
 				this.OnShareUnlockConfirmed (MessageWindowManager.PopupResult.Confirmed);
 				return;
 			}
 			this.shareOfferShown = true;
 			string message;
 			string gameName = "'" + LanguageManager.FetchText ("GN_AlgerianPatience")?.GetKey () + "'";
-			ContactManager contacts = new ContactManager (this.LayoutInfo, this.session.e ().aLI);
+			ContactManager contacts = new ContactManager (this.LayoutInfo, this.session.GetGame ().aLI);
 			// With no contacts the player is asked to recommend, otherwise to verify.
 			if (contacts.Count () == 0) {
 				message = LanguageManager.FormatTokenWithTwoArgs ("Recommend_ShareUnlockRecommend", gameName, GameInfo.LocalizedTitle ());
@@ -1418,12 +1418,12 @@ namespace Screens
 			};
 			// If the game is already unlocked, the recommend is sent with no verify count and no
 			// contact label.
-			if ((bool)this.session.C (false).AlgerianPatienceUnlocked) {
+			if ((bool)this.session.GetExtraData (false).AlgerianPatienceUnlocked) {
 				args.VerifiedCount = new Nullable<int>(0);
 				args.ContactEmail = null;
 			}
 			this.recommendSent = true;
-			this.session.d (false).GetToolbarPanel ().Recommend (args, new RecommendScreen.CloseHandler (this.OnRecommendClosed));
+			this.session.GetScreens (false).GetToolbarPanel ().Recommend (args, new RecommendScreen.CloseHandler (this.OnRecommendClosed));
 		}
 		public override void HandleEvent (ScreenView view)
 		{
@@ -1433,8 +1433,8 @@ namespace Screens
 			if (this.session.GetGameState () != GameSession2.GameState.MainMenu) {
 				return;
 			}
-			MainMenuScreen2 dialogs = this.session.d (false);
-			switch (this.session.bwg (false).Menus.McType) {
+			MainMenuScreen2 dialogs = this.session.GetScreens (false);
+			switch (this.session.GetOptions (false).Menus.McType) {
 			case 0:
 				dialogs.CurrentState ().HandleEvent (view);
 				break;
@@ -1446,7 +1446,7 @@ namespace Screens
 			// About, Share, Videos, Tips, Other Games, DLC.
 			if (this.newBadge != null && this.newBadge.IsGraphicsCreated ()) {
 				bool placed = false;
-				if (this.session.A (false).aFK != null && this.session.A (false).aFK.BMR) {
+				if (this.session.GetSettings (false).aFK != null && this.session.GetSettings (false).aFK.BMR) {
 					this.PositionPopup (this.AboutButton);
 					placed = true;
 				}
@@ -1457,25 +1457,25 @@ namespace Screens
 					}
 				}
 				if (!placed) {
-					if (this.session.bwg (false).ClickedVideoButton < 0) {
+					if (this.session.GetOptions (false).ClickedVideoButton < 0) {
 						this.PositionPopup (this.VideosButton);
 						placed = true;
 					}
 				}
 				if (!placed) {
-					if (this.session.bwg (false).ClickedTipsButton < 0) {
+					if (this.session.GetOptions (false).ClickedTipsButton < 0) {
 						this.PositionPopup (this.TipsButton);
 						placed = true;
 					}
 				}
 				if (!placed) {
-					if (this.session.bwg (false).ClickedGamesButton < 0) {
+					if (this.session.GetOptions (false).ClickedGamesButton < 0) {
 						this.PositionPopup (this.OtherGamesButton);
 						placed = true;
 					}
 				}
 				if (!placed) {
-					if (this.session.a (false).aGY >= 30u && this.session.bwg (false).ClickedDlcButton < 2) {
+					if (this.session.GetUser (false).aGY >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) {
 						this.PositionPopup (this.DlcButton);
 						placed = true;
 					}
@@ -1517,24 +1517,24 @@ namespace Screens
 		{
 			this.EnsureGameAds ();
 			this.gameAds.UpdateAvailability ();
-			GameAdScreen adScreen = this.session.d (false).GetGameAdsPanel ();
+			GameAdScreen adScreen = this.session.GetScreens (false).GetGameAdsPanel ();
 			Log2.Assert (adScreen != null, "No game ads CC.");
 			adScreen.SetGameState (this.gameAds);
 			adScreen.EnablePaging ();
 			adScreen.SetNoteTextShown (new Nullable<bool>(false));
-			this.gameAds.SetLinkInfo ("https://games.example/solitaire/iga/", "Solitaire_Mac", this.session.a (false).A (true));
+			this.gameAds.SetLinkInfo ("https://games.example/solitaire/iga/", "Solitaire_Mac", this.session.GetUser (false).A (true));
 			// A negative click count means the games badge was never cleared. Opening the ads
 			// clears it.
-			if (this.session.bwg (false).ClickedGamesButton < 0) {
-				this.session.bwg (false).ClickedGamesButton = 0;
+			if (this.session.GetOptions (false).ClickedGamesButton < 0) {
+				this.session.GetOptions (false).ClickedGamesButton = 0;
 				Log2.Error ("There is no new ad.");
 			}
 			// The ad index holder is created once and then bound, so the carousel position is kept
 			// between visits.
-			if (this.session.bwg (false).Misc.GameAdNum == null) {
-				this.session.bwg (false).Misc.GameAdNum = new IntHolder (0);
+			if (this.session.GetOptions (false).Misc.GameAdNum == null) {
+				this.session.GetOptions (false).Misc.GameAdNum = new IntHolder (0);
 			}
-			this.gameAds.BindIntHolder (this.session.bwg (false).Misc.GameAdNum);
+			this.gameAds.BindIntHolder (this.session.GetOptions (false).Misc.GameAdNum);
 			this.Screen.A (MainMenuScreen2.GameAdsScreen, (object)null);
 		}
 		private void EnsureGameAds ()
@@ -1552,8 +1552,8 @@ namespace Screens
 		}
 		internal static void GoOnline (GameSession2 session)
 		{
-			session.A (true, false);
-			OnlineLauncher.Launch ((AppGame)session.e (), session.D (false), LanguageManager.FetchText ("Misc_GoOnline")?.GetKey (), null, OnlineLauncher.GoOnlineMode.Always, OnlineLauncher.ExitMode.IfOffline);
+			session.SaveAndClose (true, false);
+			OnlineLauncher.Launch ((AppGame)session.GetGame (), session.GetWindows (false), LanguageManager.FetchText ("Misc_GoOnline")?.GetKey (), null, OnlineLauncher.GoOnlineMode.Always, OnlineLauncher.ExitMode.IfOffline);
 		}
 		public void ConfirmExit ()
 		{
@@ -1569,11 +1569,11 @@ namespace Screens
 		}
 		public static void OpenSettingsMenu (GameSession2 session)
 		{
-			session.D (false).A (MainMenuScreen2.FinishScreen, (object)null);
+			session.GetWindows (false).A (MainMenuScreen2.FinishScreen, (object)null);
 		}
 		internal bool InitializeMainMenu ()
 		{
-			if (((ScreenHost)this.session.d (false)).CurrentState () != MainMenuScreen2.MainScreen) {
+			if (((ScreenHost)this.session.GetScreens (false)).CurrentState () != MainMenuScreen2.MainScreen) {
 				return false;
 			}
 			this.ConsoleMenuBackground?.ap ();
@@ -1667,18 +1667,18 @@ namespace Screens
 			this.TypeButton.b (in buttonArea);
 			this.TypeBackground.G (this.TypeButtonsBackground.aC () + 2f);
 			this.TypeBackground.s (470f);
-			switch (this.session.bwg (false).Menus.McType) {
+			switch (this.session.GetOptions (false).Menus.McType) {
 			case 0:
-				this.session.d (false).CurrentState ().ResizeWidgets (this.TypeBackground, 8f);
+				this.session.GetScreens (false).CurrentState ().ResizeWidgets (this.TypeBackground, 8f);
 				break;
 			case 3:
-				this.session.d (false).GetStatsPanel ().RepositionPanels (this.TypeBackground, 8f);
+				this.session.GetScreens (false).GetStatsPanel ().RepositionPanels (this.TypeBackground, 8f);
 				break;
 			case 2:
-				this.session.d (false).GetScorePanel ().A (this.TypeBackground, 8f);
+				this.session.GetScreens (false).GetScorePanel ().ShiftGraphLayout (this.TypeBackground, 8f);
 				break;
 			case 1:
-				this.session.d (false).ResetFlow ().A (this.TypeBackground, 8f);
+				this.session.GetScreens (false).ResetFlow ().LayoutPanels (this.TypeBackground, 8f);
 				break;
 			}
 			this.NewGameButton.A (new Control.bly (MessageWindowManager.A));
@@ -1686,14 +1686,14 @@ namespace Screens
 			this.QuitGameButton.A (new Control.bly (MessageWindowManager.A));
 			this.ConsoleMenuButton.A (new Control.bly (MessageWindowManager.A));
 			if (this.TypeButton.BQ () == 0) {
-				GameScreen gameScreen = this.session.d (false).CurrentState ();
+				GameScreen gameScreen = this.session.GetScreens (false).CurrentState ();
 				gameScreen.gameNumValue?.A (new Control.bly (MessageWindowManager.a));
 				gameScreen.autoplayButton?.A (new Control.bly (MessageWindowManager.a));
 				gameScreen.autoplayInfoButton?.A (new Control.bly (MessageWindowManager.a));
 				return;
 			}
 			if (this.TypeButton.BQ () == 3) {
-				ScoresMenu scores = this.session.d (false).GetStatsPanel ();
+				ScoresMenu scores = this.session.GetScreens (false).GetStatsPanel ();
 				scores.SubmitButton?.A (new Control.bly (MessageWindowManager.a));
 				scores.UpdateButton?.A (new Control.bly (MessageWindowManager.a));
 				scores.SpeedButton?.A (new Control.bly (MessageWindowManager.a));
@@ -1702,7 +1702,7 @@ namespace Screens
 				return;
 			}
 			if (this.TypeButton.BQ () == 2) {
-				this.session.d (false).GetScorePanel ().aTZ?.A (new Control.bly (MessageWindowManager.a));
+				this.session.GetScreens (false).GetScorePanel ().ResetButton?.A (new Control.bly (MessageWindowManager.a));
 			}
 		}
 		private void UpdateControllerPrompts (bool force)
@@ -1774,7 +1774,7 @@ namespace Screens
 		}
 		private void OnSelectionChanged (Control selected, Control previous, bool flag)
 		{
-			if (((ScreenHost)this.session.d (false)).CurrentState () != MainMenuScreen2.MainScreen || this.TypeButton == null) {
+			if (((ScreenHost)this.session.GetScreens (false)).CurrentState () != MainMenuScreen2.MainScreen || this.TypeButton == null) {
 				this.Screen.A ((MessageWindowManager.SelectionChangedHandler)null);
 				this.lastRightButtonName = null;
 				return;
@@ -1924,8 +1924,8 @@ namespace Screens
 			this.moreMenuOpen = true;
 			if (this.Screen.GetPopupWindow () != null) {
 				Window popup = this.Screen.GetPopupWindow ();
-				popup.CenterX (this.ConsoleMenuButton.ah ());
-				popup.Top (this.ConsoleMenuButton.aH ());
+				popup.CenterX = this.ConsoleMenuButton.ah ();
+				popup.Top = this.ConsoleMenuButton.aH ();
 				this.Screen.Refresh ();
 				this.Screen.AutoFocus ();
 				popup.SetMessageHandler (new Window.MessageFilter (this.FilterMoreMenuInput));
@@ -1963,7 +1963,7 @@ namespace Screens
 				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Backgrounds", "Tips_Backgrounds_Desktop"));
 				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_CardBacks", "Tips_CardBacks_Desktop"));
 				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Cameras_Desktop", "Tips_Cameras_Desktop"));
-				if (!this.session.g ().E () && PlatformDetector.SupportsNetwork ()) {
+				if (!this.session.GetCards ().E () && PlatformDetector.SupportsNetwork ()) {
 					this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_CreateDecks_Desktop", "Tips_CreateDecks_Desktop"));
 				}
 				if (!PlatformDetector.IsLegacyDevice ()) {
@@ -1985,23 +1985,23 @@ namespace Screens
 				return;
 			}
 			this.BuildTips ();
-			this.session.bwg (false).CurrentTipNum++;
+			this.session.GetOptions (false).CurrentTipNum++;
 			// Tip number wraps to 0 past the last tip. ShowCurrentTip also clamps it into range,
 			// because the stored number can come from an earlier, longer list.
-			if (this.session.bwg (false).CurrentTipNum >= this.tips.Count) {
-				this.session.bwg (false).CurrentTipNum = 0;
+			if (this.session.GetOptions (false).CurrentTipNum >= this.tips.Count) {
+				this.session.GetOptions (false).CurrentTipNum = 0;
 			}
 			this.ShowCurrentTip (false);
 		}
 		public void OnTipChanged (MessageWindowManager.PopupResult result)
 		{
 			if (result == MessageWindowManager.PopupResult.Confirmed) {
-				this.session.bwg (false).CurrentTipNum--;
+				this.session.GetOptions (false).CurrentTipNum--;
 				this.ShowCurrentTip (true);
 				return;
 			}
 			if (result == MessageWindowManager.PopupResult.No) {
-				this.session.bwg (false).CurrentTipNum++;
+				this.session.GetOptions (false).CurrentTipNum++;
 				this.ShowCurrentTip (false);
 			}
 		}
@@ -2011,13 +2011,13 @@ namespace Screens
 				Log2.ReportNotSetup ((Log2.ModuleName)null);
 				return;
 			}
-			if (this.session.bwg (false).CurrentTipNum < 0) {
-				this.session.bwg (false).CurrentTipNum = 0;
+			if (this.session.GetOptions (false).CurrentTipNum < 0) {
+				this.session.GetOptions (false).CurrentTipNum = 0;
 			}
-			if (this.session.bwg (false).CurrentTipNum >= this.tips.Count) {
-				this.session.bwg (false).CurrentTipNum = this.tips.Count - 1;
+			if (this.session.GetOptions (false).CurrentTipNum >= this.tips.Count) {
+				this.session.GetOptions (false).CurrentTipNum = this.tips.Count - 1;
 			}
-			MainMenuScreen.TipEntry tip = this.tips [this.session.bwg (false).CurrentTipNum];
+			MainMenuScreen.TipEntry tip = this.tips [this.session.GetOptions (false).CurrentTipNum];
 			this.Screen.a (LanguageManager.FetchText ("Common_PreviousShort")?.GetKey (), LanguageManager.FetchText ("Common_NextShort")?.GetKey (), LanguageManager.FetchText ("Common_ButtonDone")?.GetKey ());
 			if (PlatformDetector.IsPhoneActive ()) {
 				this.Screen.C (640f, 430f);
@@ -2035,28 +2035,28 @@ namespace Screens
 				this.Screen.ad ().aR ();
 			}
 			// Previous is enabled only after the first tip, and Next only before the last.
-			this.Screen.ac ().A ((this.session.bwg (false).CurrentTipNum > 0));
-			this.Screen.ad ().A ((this.session.bwg (false).CurrentTipNum < this.tips.Count - 1));
+			this.Screen.ac ().A ((this.session.GetOptions (false).CurrentTipNum > 0));
+			this.Screen.ad ().A ((this.session.GetOptions (false).CurrentTipNum < this.tips.Count - 1));
 			this.Screen.AutoFocus ();
 			this.Screen.Refresh ();
 		}
 		private void OnGameNamesChoice (MessageWindowManager.PopupResult result)
 		{
-			bool wasEnglish = this.session.bwg (false).Misc.ShowGameNamesInEnglish;
+			bool wasEnglish = this.session.GetOptions (false).Misc.ShowGameNamesInEnglish;
 			if (result == MessageWindowManager.PopupResult.Confirmed) {
-				this.session.bwg (false).Misc.ShowGameNamesInEnglish = false;
+				this.session.GetOptions (false).Misc.ShowGameNamesInEnglish = false;
 			} else {
-				this.session.bwg (false).Misc.ShowGameNamesInEnglish = true;
+				this.session.GetOptions (false).Misc.ShowGameNamesInEnglish = true;
 			}
 			// The game list is rebuilt only when the choice actually changes the naming setting.
-			if (this.session.bwg (false).Misc.ShowGameNamesInEnglish != wasEnglish) {
+			if (this.session.GetOptions (false).Misc.ShowGameNamesInEnglish != wasEnglish) {
 				this.rules.BuildGameList2 ();
 				this.GetController (true);
 			}
 		}
 		private void OnTypeChanged (Control control)
 		{
-			this.session.bwg (false).Menus.McType = (sbyte)control.BQ ();
+			this.session.GetOptions (false).Menus.McType = (sbyte)control.BQ ();
 		}
 		private void OnMobileAwards ()
 		{

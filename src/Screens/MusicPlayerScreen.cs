@@ -71,15 +71,15 @@ namespace Screens
                     {
                         // Linear fade from 0.75 at 0.333 per second, about 2.25 seconds to reach
                         // zero, clamped so it never goes negative.
-                        fadeLevel = fadeLevel - FadeOutRate*session.e().FixedStepSeconds;
+                        fadeLevel = fadeLevel - FadeOutRate*session.GetGame().FixedStepSeconds;
                         if (fadeLevel < 0f)
                         {
                             fadeLevel = 0f;
                         }
                         this.ApplyVolume();
-                        if (global::App.PlatformDetector.IsDesktopOrUnset() && ((global::App.AppGame) session.e()).IsMouseVisibleNow())
+                        if (global::App.PlatformDetector.IsDesktopOrUnset() && ((global::App.AppGame) session.GetGame()).IsMouseVisibleNow())
                         {
-                            ((global::App.AppGame) session.e()).HideMouse();
+                            ((global::App.AppGame) session.GetGame()).HideMouse();
                         }
                     }
                 }
@@ -88,7 +88,7 @@ namespace Screens
             {
                 if (fadeLevel < 0.75f)
                 {
-                    fadeLevel = fadeLevel + 2f*session.e().FixedStepSeconds;
+                    fadeLevel = fadeLevel + 2f*session.GetGame().FixedStepSeconds;
                     if (fadeLevel > 0.75f)
                     {
                         fadeLevel = 0.75f;
@@ -102,9 +102,9 @@ namespace Screens
                     fadeStartTime = new DateTime?(DateTime.Now.AddSeconds(6));
                 }
                 // On desktop the mouse cursor is hidden during fade-out and shown again here.
-                if (global::App.PlatformDetector.IsDesktopOrUnset() && !((global::App.AppGame) session.e()).IsMouseVisibleNow())
+                if (global::App.PlatformDetector.IsDesktopOrUnset() && !((global::App.AppGame) session.GetGame()).IsMouseVisibleNow())
                 {
-                    ((global::App.AppGame) session.e()).ShowMouse();
+                    ((global::App.AppGame) session.GetGame()).ShowMouse();
                 }
             }
             return;

@@ -66,13 +66,13 @@ namespace Screens
 				// Three interface choices map onto two flags: index 0 is the legacy interface, 1
 				// the new one with icons, 2 the new one with icons hidden.
 				// OnLegacyInterfaceChanged reverses this mapping, so the two must change together.
-				if(game.bwg(false).Misc.UseLegacyInterface == true)
+				if(game.GetOptions(false).Misc.UseLegacyInterface == true)
 					{
 					InterfaceValue.A( 0, (sbyte)0 );
 					}
 				else
 					{
-					if(game.bwg(false).Misc.HideInterfaceIcons == true)
+					if(game.GetOptions(false).Misc.HideInterfaceIcons == true)
 						InterfaceValue.A( 2, (sbyte)0 );
 					else
 						InterfaceValue.A( 1, (sbyte)0 );
@@ -100,7 +100,7 @@ namespace Screens
 					GameNamesValue.A( 2, new string[] { App.LanguageManager.GetCurrentLanguageDisplayName(), App.LanguageManager.FetchTextOrDefault( "General_EnglishLanguage", "English", false )?.A() } );
 					// Index 0 is the current language and index 1 is English, so the saved flag
 					// selects English when it is true.
-					GameNamesValue.f( game.bwg(false).Misc.ShowGameNamesInEnglish );
+					GameNamesValue.f( game.GetOptions(false).Misc.ShowGameNamesInEnglish );
 					}
 				}
 
@@ -108,7 +108,7 @@ namespace Screens
 			if( GameSpeedValue != null )
 				{
 				GameSpeedValue.a( 2, "General_GameSpeedList" );
-				GameSpeedValue.A( (int)game.bwg(false).GameSpeed, (sbyte)0 );
+				GameSpeedValue.A( (int)game.GetOptions(false).GameSpeed, (sbyte)0 );
 				// The speed row is acted on with Bj whenever the rules object reports false from
 				// bP.
 				if(!game.GetGameRules().bP())
@@ -121,14 +121,14 @@ namespace Screens
 				UndoValue.a( 3, "General_UndoLevelList" );
 				// The trailing false is passed to every row set up with a callback. Each callback
 				// writes its value straight into the settings, so there is no separate save step.
-				UndoValue.A<sbyte>( game.bwg(false).Misc.UndoLevel, new Core.Control.IndexChangedCallback( OnUndoLevelSelected ), false );
+				UndoValue.A<sbyte>( game.GetOptions(false).Misc.UndoLevel, new Core.Control.IndexChangedCallback( OnUndoLevelSelected ), false );
 				}
 
 			// Show score reduction warning
 			if( ScoresReductionValue != null )
 				{
 				ScoresReductionValue.a( 2, "Common_OffOnList" );
-				ScoresReductionValue.A<bool>( game.bwg(false).Misc.ShowScoreReductionWarning, new Core.Control.IndexChangedCallback( OnScoreReductionSelected ), false );
+				ScoresReductionValue.A<bool>( game.GetOptions(false).Misc.ShowScoreReductionWarning, new Core.Control.IndexChangedCallback( OnScoreReductionSelected ), false );
 				}
 
 			if(App.PlatformDetector.IsPhoneOrTablet())
@@ -137,7 +137,7 @@ namespace Screens
 				if( RotationValue != null )
 					{
 					RotationValue.a( 3, "General_RotationList" );
-					RotationValue.A<App.Friends.SettingsManager.MobileRotationMode>( game.bwg(false).Misc.RotationSettingMobile, new Core.Control.IndexChangedCallback( OnRotationSelected ), false );
+					RotationValue.A<App.Friends.SettingsManager.MobileRotationMode>( game.GetOptions(false).Misc.RotationSettingMobile, new Core.Control.IndexChangedCallback( OnRotationSelected ), false );
 					}
 				}
 			else if( App.PlatformDetector.IsDesktopOrUnset() )
@@ -146,7 +146,7 @@ namespace Screens
 				if( ShowPlayMovesValue != null )
 					{
 					ShowPlayMovesValue.a( 2, "Common_NoYesList" );
-					ShowPlayMovesValue.A<bool>( game.bwg(false).Misc.ShowPlayableMoves, new Core.Control.IndexChangedCallback( OnShowPlayMovesSelected ), false );
+					ShowPlayMovesValue.A<bool>( game.GetOptions(false).Misc.ShowPlayableMoves, new Core.Control.IndexChangedCallback( OnShowPlayMovesSelected ), false );
 					}
 				}
 
@@ -156,7 +156,7 @@ namespace Screens
 				// Desktop foundation effects use B/a and its callback reads bD, while the mobile
 				// row below uses a/A and BR. Keep each row paired with its own reader.
 				FndEffectsValue.B( 4, "General_FndEffectsList" );
-				FndEffectsValue.a<sbyte>( game.bwg(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
+				FndEffectsValue.a<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
 				}
 
 			if(App.PlatformDetector.IsPhoneOrTablet())
@@ -166,7 +166,7 @@ namespace Screens
 					{
 					FirstPanelEntry.a( 4, "General_FndEffectsList" );
 					FirstPanelEntry.F( true );
-					FirstPanelEntry.A<sbyte>( game.bwg(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnMobileFoundationEffectsSelected ), false );
+					FirstPanelEntry.A<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnMobileFoundationEffectsSelected ), false );
 					}
 				}
 			else
@@ -175,7 +175,7 @@ namespace Screens
 				if( SwapButtonsValue != null )
 					{
 					SwapButtonsValue.a( 2, "Common_OffOnList" );
-					SwapButtonsValue.A<bool>( game.bwg(false).Misc.SwapMouseButtons, new Core.Control.IndexChangedCallback( OnSwapButtonsSelected ), false );
+					SwapButtonsValue.A<bool>( game.GetOptions(false).Misc.SwapMouseButtons, new Core.Control.IndexChangedCallback( OnSwapButtonsSelected ), false );
 					}
 
 				// Cursor speed
@@ -183,7 +183,7 @@ namespace Screens
 					{
 					CursorSpeedValue.F( true );
 					CursorSpeedValue.a( 6, "General_CursorSpeedList" );
-					CursorSpeedValue.A<sbyte>( game.bwg(false).Misc.CursorSpeed, new Core.Control.IndexChangedCallback( OnCursorSpeedSelected ), false );
+					CursorSpeedValue.A<sbyte>( game.GetOptions(false).Misc.CursorSpeed, new Core.Control.IndexChangedCallback( OnCursorSpeedSelected ), false );
 					// Without fullscreen support the cursor speed row and its info button are
 					// acted on with Bj. OnCursorSpeedChanged also forces the value back to 0 in
 					// that case.
@@ -209,14 +209,14 @@ namespace Screens
 			if( UpdateScoresValue != null )
 				{
 				UpdateScoresValue.a( 2, "General_UpdateScoresList" );
-				UpdateScoresValue.A<bool>( game.bwg(false).Scores.UpdateAutomatically, new Core.Control.IndexChangedCallback( OnUpdateScoresSelected ), false );
+				UpdateScoresValue.A<bool>( game.GetOptions(false).Scores.UpdateAutomatically, new Core.Control.IndexChangedCallback( OnUpdateScoresSelected ), false );
 				}
 
 			// Awards popups
 			if( AwardsPopupsValue != null )
 				{
 				AwardsPopupsValue.a( 2, "Common_OffOnList" );
-				AwardsPopupsValue.A<bool>( game.bwg(false).Misc.ShowAwardsPopups, new Core.Control.IndexChangedCallback( OnAwardsPopupsSelected ), false );
+				AwardsPopupsValue.A<bool>( game.GetOptions(false).Misc.ShowAwardsPopups, new Core.Control.IndexChangedCallback( OnAwardsPopupsSelected ), false );
 				}
 
 			this.CanLeave();
@@ -225,14 +225,14 @@ namespace Screens
 			if( EndGameCardsValue != null )
 				{
 				EndGameCardsValue.a( 2, "Common_OffOnList" );
-				EndGameCardsValue.A<bool>( game.bwg(false).Misc.GameOverMoveCards, new Core.Control.IndexChangedCallback( OnEndGameCardsSelected ), false );
+				EndGameCardsValue.A<bool>( game.GetOptions(false).Misc.GameOverMoveCards, new Core.Control.IndexChangedCallback( OnEndGameCardsSelected ), false );
 				}
 
 			// End game - what to do next
 			if( EndGameAfterValue != null )
 				{
 				EndGameAfterValue.B( 3, "GameOver_AfterEngGameList" );
-				EndGameAfterValue.a<sbyte>( game.bwg(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
+				EndGameAfterValue.a<sbyte>( game.GetOptions(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
 				}
 
 			if( HybridModeValue != null )
@@ -259,7 +259,7 @@ namespace Screens
 					}
 				}
 
-			_ = game.bwg(false).Misc.PowerType;
+			_ = game.GetOptions(false).Misc.PowerType;
 
 			// Device
 			if( DeviceLabel != null )
@@ -446,12 +446,12 @@ namespace Screens
 			int	cy = InterfaceValue.BQ();
 			if( cy == 0 )
 				{
-				game.bwg(false).Misc.UseLegacyInterface = true;
+				game.GetOptions(false).Misc.UseLegacyInterface = true;
 				}
 			else
 				{
-				game.bwg(false).Misc.UseLegacyInterface = false;
-				game.bwg(false).Misc.HideInterfaceIcons = ( cy == 2 );
+				game.GetOptions(false).Misc.UseLegacyInterface = false;
+				game.GetOptions(false).Misc.HideInterfaceIcons = ( cy == 2 );
 				}
 			}
 
@@ -460,7 +460,7 @@ namespace Screens
 		(
 		)
 			{
-			game.bwg(false).Misc.ShowGameNamesInEnglish = GameNamesValue.Bq();
+			game.GetOptions(false).Misc.ShowGameNamesInEnglish = GameNamesValue.Bq();
 
 			game.GetGameRules()?.Bk();
 			}
@@ -470,7 +470,7 @@ namespace Screens
 		(
 		)
 			{
-			Dialog.B( App.LanguageManager.FormatToken( "General_GameNamesMsg", App.LanguageManager.GetCurrentLanguageDisplayName() ) );
+			Screen.B( App.LanguageManager.FormatToken( "General_GameNamesMsg", App.LanguageManager.GetCurrentLanguageDisplayName() ) );
 			}
 
 		public void
@@ -482,7 +482,7 @@ namespace Screens
 			// change needs a confirmation that the game will end. Otherwise the change is applied
 			// at once as if confirmed.
 			if( game.GetInteraction().b() == false && game.GetStatsConverter().a() && game.GetGameRules().ex.aKP == false )
-				Dialog.B( (string)null, App.LanguageManager.FetchText( "General_EndGameMsg" )?.A(), new Core.MessageWindowManager.PopupCallback( OnGameSpeedConfirmed ) );
+				Screen.B( (string)null, App.LanguageManager.FetchText( "General_EndGameMsg" )?.A(), new Core.MessageWindowManager.PopupCallback( OnGameSpeedConfirmed ) );
 			else
 				OnGameSpeedConfirmed( Core.MessageWindowManager.PopupResult.Confirmed );
 			}
@@ -497,7 +497,7 @@ namespace Screens
 				{
 				// On cancel the row is reset to the stored speed, so the screen never shows a
 				// speed that was not saved.
-				GameSpeedValue.A( (int)game.bwg(false).GameSpeed, (sbyte)0 );
+				GameSpeedValue.A( (int)game.GetOptions(false).GameSpeed, (sbyte)0 );
 				return;
 				}
 
@@ -513,9 +513,9 @@ namespace Screens
 					return;
 					}
 
-				game.d(false).c().A( (sbyte)(-1) );
+				game.GetScreens(false).c().A( (sbyte)(-1) );
 
-				game.bwg(false).GameSpeed = cy;
+				game.GetOptions(false).GameSpeed = cy;
 
 				// The speed explanation is shown at most once per screen instance.
 				if(!gameSpeedMessageShown)
@@ -525,9 +525,9 @@ namespace Screens
 				{
 				// Note the change of speed.
 
-				game.bwg(false).GameSpeed = cy;
+				game.GetOptions(false).GameSpeed = cy;
 
-				game.GetGestures().b();
+				game.GetGestures().ResetDelay();
 
 				if(!gameSpeedMessageShown)
 					ShowGameSpeedMessage();
@@ -539,7 +539,7 @@ namespace Screens
 		(
 		)
 			{
-			Dialog.A( App.LanguageManager.FetchText("General_GameSpeedMsg") );
+			Screen.A( App.LanguageManager.FetchText("General_GameSpeedMsg") );
 			gameSpeedMessageShown = true;
 			}
 
@@ -555,7 +555,7 @@ namespace Screens
 		(
 		)
 			{
-			Dialog.A( App.LanguageManager.FetchText("General_UndoMessageHeading"), App.LanguageManager.FetchText("General_UndoMessage") );
+			Screen.A( App.LanguageManager.FetchText("General_UndoMessageHeading"), App.LanguageManager.FetchText("General_UndoMessage") );
 			}
 
 		public void
@@ -573,9 +573,9 @@ namespace Screens
 				{
 				// Without fullscreen support the cursor speed is forced to 0 both in the settings
 				// and in the row.
-				game.bwg(false).Misc.CursorSpeed = 0;
+				game.GetOptions(false).Misc.CursorSpeed = 0;
 				CursorSpeedValue.A( 0, (sbyte)0 );
-				Dialog.A( App.LanguageManager.FetchText("Common_Sorry"), App.LanguageManager.FetchText("Misc_FeatureUnavailableAppleSandbox") );
+				Screen.A( App.LanguageManager.FetchText("Common_Sorry"), App.LanguageManager.FetchText("Misc_FeatureUnavailableAppleSandbox") );
 				}
 			}
 
@@ -584,7 +584,7 @@ namespace Screens
 		(
 		)
 			{
-			Dialog.A( App.LanguageManager.FetchText("General_CursorSpeedInfo") );
+			Screen.A( App.LanguageManager.FetchText("General_CursorSpeedInfo") );
 			}
 
 		public void
@@ -604,7 +604,7 @@ namespace Screens
 		(
 		)
 			{
-			Dialog.A( App.LanguageManager.FetchText("General_PowerTypeMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
+			Screen.A( App.LanguageManager.FetchText("General_PowerTypeMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
 			}
 
 		public void
@@ -619,7 +619,7 @@ namespace Screens
 		(
 		)
 			{
-			Dialog.A( App.LanguageManager.FetchText("General_PowerMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
+			Screen.A( App.LanguageManager.FetchText("General_PowerMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
 			}
 
 		public void
@@ -630,7 +630,7 @@ namespace Screens
 			if( !App.PlatformDetector.IsPhoneOrTablet() )
 				return;
 
-			_ = game.bwg(false).Scores.UpdateAutomatically;
+			_ = game.GetOptions(false).Scores.UpdateAutomatically;
 			}
 
 		public void
@@ -654,9 +654,9 @@ namespace Screens
 			// The current language is stored only when more than one language exists and it
 			// differs from the stored one. This runs even when apply is false, which is how
 			// TryClose calls it.
-			if( App.LanguageManager.GetLanguageCount() > 1 && !App.StringExtensions.EqualsNullSafe( game.bwg(false).Misc.Language, App.LanguageManager.GetCurrentLanguageId() ) )
+			if( App.LanguageManager.GetLanguageCount() > 1 && !App.StringExtensions.EqualsNullSafe( game.GetOptions(false).Misc.Language, App.LanguageManager.GetCurrentLanguageId() ) )
 				{
-				game.bwg(false).Misc.Language = App.LanguageManager.GetCurrentLanguageId();
+				game.GetOptions(false).Misc.Language = App.LanguageManager.GetCurrentLanguageId();
 				game.GetCursorHandler().a();
 				}
 
@@ -665,7 +665,7 @@ namespace Screens
 
 			this.OnBack();
 
-			game.d(false).e().C();
+			game.GetScreens(false).e().C();
 			}
 
 		private void
@@ -674,7 +674,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.UndoLevel = control.BR();
+			game.GetOptions(false).Misc.UndoLevel = control.BR();
 			}
 
 		private void
@@ -683,7 +683,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.ShowScoreReductionWarning = control.Bq();
+			game.GetOptions(false).Misc.ShowScoreReductionWarning = control.Bq();
 			}
 
 		private void
@@ -692,7 +692,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.RotationSettingMobile = (App.Friends.SettingsManager.MobileRotationMode)control.BR();
+			game.GetOptions(false).Misc.RotationSettingMobile = (App.Friends.SettingsManager.MobileRotationMode)control.BR();
 			}
 
 		private void
@@ -701,7 +701,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.ShowPlayableMoves = control.Bq();
+			game.GetOptions(false).Misc.ShowPlayableMoves = control.Bq();
 			}
 
 		private void
@@ -710,7 +710,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.FoundationEffects = control.bD();
+			game.GetOptions(false).Misc.FoundationEffects = control.bD();
 			}
 
 		private void
@@ -719,7 +719,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.FoundationEffects = control.BR();
+			game.GetOptions(false).Misc.FoundationEffects = control.BR();
 			}
 
 		private void
@@ -728,7 +728,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.SwapMouseButtons = control.Bq();
+			game.GetOptions(false).Misc.SwapMouseButtons = control.Bq();
 			}
 
 		private void
@@ -737,7 +737,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.CursorSpeed = control.BR();
+			game.GetOptions(false).Misc.CursorSpeed = control.BR();
 			}
 
 		private void
@@ -755,7 +755,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Scores.UpdateAutomatically = control.Bq();
+			game.GetOptions(false).Scores.UpdateAutomatically = control.Bq();
 			}
 
 		private void
@@ -764,7 +764,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.ShowAwardsPopups = control.Bq();
+			game.GetOptions(false).Misc.ShowAwardsPopups = control.Bq();
 			}
 
 		private void
@@ -773,7 +773,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.GameOverMoveCards = control.Bq();
+			game.GetOptions(false).Misc.GameOverMoveCards = control.Bq();
 			}
 
 		private void
@@ -782,7 +782,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.bwg(false).Misc.GameOverWhatToDo = (sbyte)control.bc();
+			game.GetOptions(false).Misc.GameOverWhatToDo = (sbyte)control.bc();
 			}
 		}
 	}

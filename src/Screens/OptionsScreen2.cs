@@ -791,7 +791,7 @@ namespace Screens
                 {
                     Dimension tmp = temp.GetArea();
                     tmp.Y += targetY;
-                    temp.SetPosition(tmp.X, tmp.Y);
+                    temp.SetPositionXY(tmp.X, tmp.Y);
                 }
 
                 if (TypeBackground != null)
@@ -827,7 +827,7 @@ namespace Screens
                 {
                     Dimension tmp = temp.GetArea();
                     tmp.Y += targetW;
-                    temp.SetPosition(tmp.X, tmp.Y);
+                    temp.SetPositionXY(tmp.X, tmp.Y);
                 }
             }
 
@@ -932,16 +932,16 @@ namespace Screens
 
             float backgroundLeft = TypeBackground.GetLeft();
 
-            TypeBackground.SetPosition(backgroundLeft, 1f);
+            TypeBackground.SetPositionXY(backgroundLeft, 1f);
 
             float typeLeft = TypeButton.GetLeft();
 
-            TypeButton.SetPosition(typeLeft, 3f);
+            TypeButton.SetPositionXY(typeLeft, 3f);
 
             float panelLeft = background.GetLeft();
 
             Dimension vn = TypeButton.GetArea();
-            background.SetPosition(panelLeft, vn.Y + vn.H + 8f);
+            background.SetPositionXY(panelLeft, vn.Y + vn.H + 8f);
 
             // This pass tracks the highest top and the lowest bottom among visible controls.
             // optionsButton ends up as the control whose bottom is lowest, which the panel height
@@ -994,7 +994,7 @@ namespace Screens
                 if (temp.IsVisible())
                 {
                     Dimension tmp = temp.GetArea();
-                    temp.SetPosition(tmp.X, tmp.Y + targetY);
+                    temp.SetPositionXY(tmp.X, tmp.Y + targetY);
                 }
             }
 

@@ -312,24 +312,24 @@ namespace Screens
 						"",
 						""
 					});
-                    string recommendText = LanguageManager.FetchTextOrDefault("Recommend_Recommend", "Recommend", false);
+                    string recommendText = LanguageManager.FetchTextOrDefault("Recommend_Recommend", "Recommend", false)?.GetKey();
                     if (recommendText != null)
                     {
                         recommendText = recommendText.ToDisplayText();
                     }
                     recommendButtons[row] = new Control(this.Screen, "Rec_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", recommendText, 0f, 0f, 1f, 1f);
-                    recommendButtons[row].SetHandler(new Control.ControlHandler(this.SendRecommendation), row, -1, false);
+                    recommendButtons[row].SetIndexedCallback(new Control.ControlHandler(this.SendRecommendation), row, -1, false);
                     deleteButtons[row] = new Control(this.Screen, "Del_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 0f, 0f, 1f, 1f);
-                    deleteButtons[row].SetHandler(new Control.ControlHandler(this.ConfirmRemove), row, -1, false);
+                    deleteButtons[row].SetIndexedCallback(new Control.ControlHandler(this.ConfirmRemove), row, -1, false);
                     if (verifyEnabled)
                     {
-                        string verifyText = LanguageManager.FetchTextOrDefault("Recommend_Verify", "Verify", false);
+                        string verifyText = LanguageManager.FetchTextOrDefault("Recommend_Verify", "Verify", false)?.GetKey();
                         if (verifyText != null)
                         {
                             verifyText = verifyText.ToDisplayText();
                         }
                         verifyButtons[row] = new Control(this.Screen, "Ver_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", verifyText, 0f, 0f, 1f, 1f);
-                        verifyButtons[row].SetHandler(new Control.ControlHandler(this.StartVerify), row, -1, false);
+                        verifyButtons[row].SetIndexedCallback(new Control.ControlHandler(this.StartVerify), row, -1, false);
                     }
                     // Slots per row: recommend, delete and verify, or only the first two when
                     // verification is off.
@@ -368,7 +368,7 @@ namespace Screens
                         // look.
                         if (slot == verifySlot && contacts.GetContact(row).Verified)
                         {
-                            string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_Verified", "Verified!", false);
+                            string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_Verified", "Verified!", false)?.GetKey();
                             button.SetCaption(verifiedText);
                             button.Disable();
                             System.Nullable<Engine.ColourRGBA> tint = new System.Nullable<Engine.ColourRGBA>(ColourPresets.GreenTranslucent);
@@ -385,7 +385,7 @@ namespace Screens
                 this.ContactsList.SetColumnCount(1);
                 this.ContactsList.SetHeadingVisible(false);
                 this.ContactsList.SetSizeMode(TableView.SizeMode.Fit, null);
-                string noContactsText = LanguageManager.FetchTextOrDefault("Recommend_NoContacts", "(no contacts)", false);
+                string noContactsText = LanguageManager.FetchTextOrDefault("Recommend_NoContacts", "(no contacts)", false)?.GetKey();
                 if (noContactsText != null)
                 {
                     noContactsText = noContactsText.ToDisplayText();
@@ -411,7 +411,7 @@ namespace Screens
         {
             if (verifyEnabled && contacts.Count() > 0)
             {
-                var helpButton = this.VerifyHelpButton;
+                var helpButton = this.VerifyInfoButton;
                 if (helpButton != null)
                 {
                     // The help button is enabled only when there is goal text, since the help
@@ -439,7 +439,7 @@ namespace Screens
             }
             else
             {
-                var helpButton = this.VerifyHelpButton;
+                var helpButton = this.VerifyInfoButton;
                 if (helpButton != null)
                 {
                     helpButton.Hide();
@@ -474,7 +474,7 @@ namespace Screens
                 }
                 else
                 {
-                    if (control == this.VerifyHelpButton)
+                    if (control == this.VerifyInfoButton)
                     {
                         this.ShowVerifyHelp();
                     }
@@ -532,7 +532,7 @@ namespace Screens
                     return;
                 }
             }
-            string waitText = LanguageManager.FetchTextOrDefault("Common_PleaseWait", "Please wait...", false);
+            string waitText = LanguageManager.FetchTextOrDefault("Common_PleaseWait", "Please wait...", false)?.GetKey();
             if (waitText != null)
             {
                 waitText = waitText.ToDisplayText();
@@ -566,14 +566,14 @@ namespace Screens
                 return;
             }
             RecommendMailer.Reset();
-            string sentText = LanguageManager.FetchTextOrDefault("Recommend_SentOk", "Your recommendation was sent successfully.", false);
+            string sentText = LanguageManager.FetchTextOrDefault("Recommend_SentOk", "Your recommendation was sent successfully.", false)?.GetKey();
             if (sentText != null)
             {
                 sentText = sentText.ToDisplayText();
             }
             if (StringExtensions.IsNotNullOrEmpty(extraCode))
             {
-                string codeText = LanguageManager.FetchTextOrDefault("Recommend_SentCode", "A code to verify this contact was send with the recommendation email.", false);
+                string codeText = LanguageManager.FetchTextOrDefault("Recommend_SentCode", "A code to verify this contact was send with the recommendation email.", false)?.GetKey();
                 if (codeText != null)
                 {
                     codeText = codeText.ToDisplayText();
@@ -582,7 +582,7 @@ namespace Screens
                 // the other part.
                 sentText = sentText + "\n\n" + codeText;
             }
-            string thanksText = LanguageManager.FetchTextOrDefault("Upgrades_Thanks", "Thanks!", false);
+            string thanksText = LanguageManager.FetchTextOrDefault("Upgrades_Thanks", "Thanks!", false)?.GetKey();
             if (thanksText != null)
             {
                 thanksText = thanksText.ToDisplayText();
@@ -607,7 +607,7 @@ namespace Screens
             codeInput = new StringHolder(null);
             verifyIndex = index;
             this.Screen.SetKeyboardMode(Control.ControlKind2.Numeric, false, false);
-            string prompt = LanguageManager.FetchTextOrDefault("Recommend_EnterCode", "Enter the code in the email your friend received from your recommendation", false);
+            string prompt = LanguageManager.FetchTextOrDefault("Recommend_EnterCode", "Enter the code in the email your friend received from your recommendation", false)?.GetKey();
             if (prompt != null)
             {
                 prompt = prompt.ToDisplayText();
@@ -636,8 +636,8 @@ namespace Screens
             }
             if (!StringExtensions.EqualsNullSafe(codeInput.GetValue(), contact.GetInitialsCode()))
             {
-                string sorryText = LanguageManager.FetchTextOrDefault("Common_Sorry", "Sorry", false);
-                string badCodeText = LanguageManager.FetchTextOrDefault("Recommend_BadCode", "The verification code is not correct.", false);
+                string sorryText = LanguageManager.FetchTextOrDefault("Common_Sorry", "Sorry", false)?.GetKey();
+                string badCodeText = LanguageManager.FetchTextOrDefault("Recommend_BadCode", "The verification code is not correct.", false)?.GetKey();
                 this.Screen.ShowNotice(sorryText, badCodeText);
                 return;
             }
@@ -646,7 +646,7 @@ namespace Screens
             contact.Verified = true;
             contacts.SaveContacts();
             this.ApplyData(null);
-            string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_VerifiedOk", "Verification successful!", false);
+            string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_VerifiedOk", "Verification successful!", false)?.GetKey();
             this.Screen.ShowNotice(verifiedText);
         }
 

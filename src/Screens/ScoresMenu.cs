@@ -96,7 +96,7 @@ namespace Screens {
 				// Selector index is Range - 1, e.g. a stored Range of 2 selects item 1.
 				RangeSelector.SetSelectedIndex((int)_session.GetUserOptions(false).Scores.Range - 1, 0);
 				if (_highScores.RangeCount > 4 && PlatformDetector.IsDesktopOrUnset()) {
-					RangeSelector.SetPadding(2f);
+					RangeSelector.SetPaddingAll(2f);
 				}
 			}
 			// Devices must lie below GetDeviceOptionCount for this platform, otherwise the stored
@@ -116,18 +116,18 @@ namespace Screens {
 					// row, up to the Find Me button less a 10 unit gap, to the range selector; the
 					// list then starts 10 units below that row and keeps its bottom edge.
 					bounds.W = bounds.W * 3f / 4f;
-					WhichSelector.SetBounds(in bounds);
+					WhichSelector.SetBoundsCopy(in bounds);
 					Dimension findBounds = FindMeButton.GetBounds();
 					bounds.X += bounds.W + 10f;
 					bounds.W = findBounds.X - bounds.X - 10f;
-					RangeSelector.SetBounds(in bounds);
+					RangeSelector.SetBoundsCopy(in bounds);
 					Dimension listBounds = ((Control)ScoresList).GetBounds();
 					float listTop = bounds.Y + bounds.H + 10f;
 					// New height is old bottom minus new top, so the list's bottom stays fixed
 					// while its top moves.
 					listBounds.H = listBounds.Y + listBounds.H - listTop;
 					listBounds.Y = listTop;
-					ScoresList.SetBounds(in listBounds);
+					ScoresList.SetBoundsCopy(in listBounds);
 				}
 				if (PlatformDetector.IsTabletActive() || PlatformDetector.IsPhoneActive() && DeviceInfo.IsLandscape()) {
 					if (WhichSelector != null && RangeSelector != null && FindMeButton != null) {
@@ -135,11 +135,11 @@ namespace Screens {
 						// The wider layouts instead widen Which by a third, the inverse of the
 						// portrait scale, with 30 unit gaps.
 						bounds.W = bounds.W * 4f / 3f;
-						WhichSelector.SetBounds(in bounds);
+						WhichSelector.SetBoundsCopy(in bounds);
 						Dimension findBounds = FindMeButton.GetBounds();
 						bounds.X += bounds.W + 30f;
 						bounds.W = findBounds.X - bounds.X - 30f;
-						RangeSelector.SetBounds(in bounds);
+						RangeSelector.SetBoundsCopy(in bounds);
 					}
 				}
 				if (PlatformDetector.IsDesktopOrUnset()) {
@@ -368,10 +368,10 @@ namespace Screens {
 			}
 			// Uploading is allowed only while the scores screen is open, or on desktop when the
 			// main menu embeds the table (McType 3).
-			if (Screen.IsOpen() && Screen.GetScreen() == MainMenuScreen2.ScoresScreen) {
+			if (Screen.IsOpen() && Screen.GetScreen() == App.Friends.MainMenuScreen2.ScoresScreen) {
 				return true;
 			}
-			if (PlatformDetector.IsDesktopOrUnset() && Screen.IsOpen() && Screen.GetScreen() == MainMenuScreen2.MainScreen && _session.GetGameState() == GameSession2.GameState.MainMenu && _session.GetUserOptions(false).Menus.McType == 3) {
+			if (PlatformDetector.IsDesktopOrUnset() && Screen.IsOpen() && Screen.GetScreen() == App.Friends.MainMenuScreen2.MainScreen && _session.GetGameState() == GameSession2.GameState.MainMenu && _session.GetUserOptions(false).Menus.McType == 3) {
 				return true;
 			}
 			return false;
@@ -434,10 +434,10 @@ namespace Screens {
 				return _session.GetDisplay().FilterText(name);
 			}
 			if (column == _colTime) {
-				return _session.GetTimeTracker().FormatTime(FlagAccessors.GetElapsedTime(entry), true).GetText();
+				return _session.GetTimeTracker().FormatTime(FlagAccessors.RefValue2(entry), true).GetText();
 			}
 			if (column == _colScore) {
-				return FlagAccessors.GetScoreValue(entry).ToString();
+				return FlagAccessors.RefValue1(entry).ToString();
 			}
 			return "";
 		}
@@ -680,7 +680,7 @@ namespace Screens {
 					ScoresList.SetCellText(row, column, GetCellText(row, column));
 				}
 				// Entries whose dim flag is 1 are drawn in a darker grey.
-				if (_scores != null && FlagAccessors.GetDimFlag(_scores[_rowMap[row]]) == 1) {
+				if (_scores != null && FlagAccessors.RefFlag1(_scores[_rowMap[row]]) == 1) {
 					ScoresList.SetRowColour(row, Colour.DimGray.Darken(0.1f));
 				}
 			}
@@ -746,7 +746,7 @@ namespace Screens {
 				}
 				if ((int)_session.GetUserOptions(false).Scores.Which == 0) {
 					for (int row = 0; row < _rowCount; row++) {
-						if (FlagAccessors.GetNewFlag(_scores[_rowMap[row]]) != 0) {
+						if (FlagAccessors.RefFlag4(_scores[_rowMap[row]]) != 0) {
 							ScoresList.SelectRow(row, 1, false, 0);
 						}
 					}
@@ -818,7 +818,7 @@ namespace Screens {
 						ScrollToSelected();
 					}
 					if (result < 0 && result != -2) {
-						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Failed", "Failed", false));
+						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Failed", "Failed", false)?.GetKey());
 						UpdateButton.SetTextColour(1f, 0f, 0f, 1f);
 						_failedTime = DateTime.Now;
 					}
@@ -846,7 +846,7 @@ namespace Screens {
 					}
 					if (!_failedTime.HasValue && !_scoreKeeper.IsScoreTableReady() && !UpdateButton.IsEnabled()) {
 						UpdateButton.Enable();
-						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Update", "Update", false));
+						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Update", "Update", false)?.GetKey());
 					}
 				}
 			}
@@ -901,7 +901,7 @@ namespace Screens {
 			if (ScoresList == null) {
 				return;
 			}
-			if (_session.GetSplashScreen().LoadingScreen == null) {
+			if (_session.GetModules().LoadingScreen == null) {
 				return;
 			}
 			if (PlatformDetector.IsDesktopOrUnset()) {
@@ -935,7 +935,7 @@ namespace Screens {
 				Dimension cell;
 				if (_colCountry >= 0 && ScoresList.GetCellBounds2(row, _colCountry, out cell)) {
 					float centre = cell.X + cell.W / 2f;
-					int flag = _session.GetSplashScreen().LoadingScreen.FindFlag(entry.ClientCode, true);
+					int flag = _session.GetModules().LoadingScreen.FindFlag(entry.ClientCode, true);
 					// A negative flag index means no flag is known for the client code, so the
 					// cell stays empty.
 					if (flag >= 0) {
@@ -952,7 +952,7 @@ namespace Screens {
 						halfWidth *= DeviceInfo.Display.Scale;
 						cell.X = centre - halfWidth;
 						cell.W = halfWidth + halfWidth;
-						_session.GetSplashScreen().LoadingScreen.DrawFlag(flag, in cell, 1f);
+						_session.GetModules().LoadingScreen.DrawFlag(flag, in cell);
 					}
 				}
 				if (_colDevice >= 0 && ScoresList.GetCellBounds2(row, _colDevice, out cell)) {
@@ -1136,7 +1136,7 @@ namespace Screens {
 				return;
 			}
 			UpdateButton.Disable();
-			UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Updating", "Updating...", false));
+			UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Updating", "Updating...", false)?.GetKey());
 			UpdateButton.SetTextColour(1f, 1f, 1f, 0.69803923f);
 		}
 
@@ -1233,8 +1233,8 @@ namespace Screens {
 			SaveMenuState();
 			// On phone and tablet, closing from the main menu's scores screen goes back a screen
 			// and does not resume the game.
-			if (PlatformDetector.IsPhoneOrTablet() && _session.GetMenuWindows(false).GetScreen() == MainMenuScreen2.ScoresScreen && _session.GetGameState() == GameSession2.GameState.MainMenu) {
-				_session.GetMenuWindows(false).GoBack();
+			if (PlatformDetector.IsPhoneOrTablet() && _session.GetWindows(false).GetScreen() == App.Friends.MainMenuScreen2.ScoresScreen && _session.GetGameState() == GameSession2.GameState.MainMenu) {
+				_session.GetWindows(false).GoBack();
 				return;
 			}
 			_session.GetUiManager(false).GetMenuController().Close();
@@ -1250,7 +1250,7 @@ namespace Screens {
 
 		private bool HandleKey(VirtualKey key) {
 			// The S key closes the screen only while the scores screen is actually shown.
-			if (key == VirtualKey.KeyS && Screen.IsScreenShown(MainMenuScreen2.ScoresScreen, false)) {
+			if (key == VirtualKey.KeyS && Screen.IsScreenShown(App.Friends.MainMenuScreen2.ScoresScreen, false)) {
 				CloseScores();
 				return true;
 			}

@@ -62,7 +62,7 @@ namespace Screens
 
         public void ResetGameState()
         {
-            session.d(false).e().C();
+            session.GetScreens(false).e().C();
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
                 session.GetPauseMenu().a((sbyte) 2);

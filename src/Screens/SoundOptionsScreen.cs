@@ -53,62 +53,62 @@ namespace Screens
 		{
 			// Bails out before touching settings if the session, its aew data or the sound
 			// settings object is missing.
-			if (_game.F() == null || _game.F().aew == null || _game.bwg(true) == null)
+			if (_game.GetModules() == null || _game.GetModules().aew == null || _game.GetOptions(true) == null)
 			{
 				Log2.ReportNotSetup(null);
 				return;
 			}
 			// With master sound off, every effect slider is forced to zero and off, so the sliders
 			// show the muted state.
-			if (!_game.f().SoundOn)
+			if (!_game.GetResolution().SoundOn)
 			{
-				_game.bwg(false).Sounds.CardSoundsOn = false;
-				_game.bwg(false).Sounds.CardSoundsVol = 0f;
-				_game.bwg(false).Sounds.ControllerSoundsOn = false;
-				_game.bwg(false).Sounds.ControllerSoundsVol = 0f;
-				_game.bwg(false).Sounds.AwardsSoundsOn = false;
-				_game.bwg(false).Sounds.AwardsSoundsVol = 0f;
-				_game.bwg(false).Sounds.MenuSoundsOn = false;
-				_game.bwg(false).Sounds.MenuSoundsVol = 0f;
+				_game.GetOptions(false).Sounds.CardSoundsOn = false;
+				_game.GetOptions(false).Sounds.CardSoundsVol = 0f;
+				_game.GetOptions(false).Sounds.ControllerSoundsOn = false;
+				_game.GetOptions(false).Sounds.ControllerSoundsVol = 0f;
+				_game.GetOptions(false).Sounds.AwardsSoundsOn = false;
+				_game.GetOptions(false).Sounds.AwardsSoundsVol = 0f;
+				_game.GetOptions(false).Sounds.MenuSoundsOn = false;
+				_game.GetOptions(false).Sounds.MenuSoundsVol = 0f;
 			}
-			if (!_game.f().MusicOn)
+			if (!_game.GetResolution().MusicOn)
 			{
-				_game.bwg(false).Sounds.GameMusicOn = false;
-				_game.bwg(false).Sounds.GameMusicVol100 = 0;
+				_game.GetOptions(false).Sounds.GameMusicOn = false;
+				_game.GetOptions(false).Sounds.GameMusicVol100 = 0;
 			}
 			// Baseline for Update; it reacts only to later changes, so opening the page neither
 			// starts nor stops music.
-			_musicOn = _game.bwg(false).Sounds.GameMusicOn;
-			_musicVolume = _game.bwg(false).Sounds.GameMusicVol100;
+			_musicOn = _game.GetOptions(false).Sounds.GameMusicOn;
+			_musicVolume = _game.GetOptions(false).Sounds.GameMusicVol100;
 			if (CardSoundsVolume != null)
 			{
 				CardSoundsVolume.SetCurve(true, 1f);
 				CardSoundsVolume.SetRange(0f, 1f, 0f, 0f);
-				CardSoundsVolume.SetValueWithCallback(_game.bwg(false).Sounds.CardSoundsVol, OnCardSoundsVolumeChanged, false);
+				CardSoundsVolume.SetValueWithCallback(_game.GetOptions(false).Sounds.CardSoundsVol, OnCardSoundsVolumeChanged, false);
 			}
 			if (ControllerSoundsVolume != null)
 			{
 				ControllerSoundsVolume.SetCurve(true, 1f);
 				ControllerSoundsVolume.SetRange(0f, 1f, 0f, 0f);
-				ControllerSoundsVolume.SetValueWithCallback(_game.bwg(false).Sounds.ControllerSoundsVol, OnControllerSoundsVolumeChanged, false);
+				ControllerSoundsVolume.SetValueWithCallback(_game.GetOptions(false).Sounds.ControllerSoundsVol, OnControllerSoundsVolumeChanged, false);
 			}
 			if (MenuSoundsVolume != null)
 			{
 				MenuSoundsVolume.SetCurve(true, 1f);
 				MenuSoundsVolume.SetRange(0f, 1f, 0f, 0f);
-				MenuSoundsVolume.SetValueWithCallback(_game.bwg(false).Sounds.MenuSoundsVol, OnMenuSoundsVolumeChanged, false);
+				MenuSoundsVolume.SetValueWithCallback(_game.GetOptions(false).Sounds.MenuSoundsVol, OnMenuSoundsVolumeChanged, false);
 			}
 			if (AwardsSoundsVolume != null)
 			{
 				AwardsSoundsVolume.SetCurve(true, 1f);
 				AwardsSoundsVolume.SetRange(0f, 1f, 0f, 0f);
-				AwardsSoundsVolume.SetValueWithCallback(_game.bwg(false).Sounds.AwardsSoundsVol, OnAwardsSoundsVolumeChanged, false);
+				AwardsSoundsVolume.SetValueWithCallback(_game.GetOptions(false).Sounds.AwardsSoundsVol, OnAwardsSoundsVolumeChanged, false);
 			}
 			if (EndGameMusicVolume != null)
 			{
 				EndGameMusicVolume.SetCurve(true, 1f);
 				EndGameMusicVolume.SetRange(0, 100, 0, 0);
-				EndGameMusicVolume.SetValueWithCallback(_game.bwg(false).Sounds.GameMusicVol100, OnGameMusicVolumeChanged, false);
+				EndGameMusicVolume.SetValueWithCallback(_game.GetOptions(false).Sounds.GameMusicVol100, OnGameMusicVolumeChanged, false);
 			}
 			// The Toggle calls with a null event refresh each on-flag and value label from the
 			// stored volume without playing any preview.
@@ -150,7 +150,7 @@ namespace Screens
 			list.Add(new Window.ButtonRow(EndGameMusicLabel, EndGameMusicVolume));
 			list.Add(new Window.ButtonRow());
 			list.Add(new Window.ButtonRow(AwardsSoundsLabel, AwardsSoundsVolume));
-			Window window = CardSoundsVolume.vu;
+			Window window = CardSoundsVolume.Controller;
 			if (window == null)
 			{
 				Log2.ReportInternalError(null);
@@ -175,12 +175,12 @@ namespace Screens
 		/// </summary>
 		public override void Update()
 		{
-			if (_game.bwg(true) == null)
+			if (_game.GetOptions(true) == null)
 			{
 				return;
 			}
-			bool gameMusicOn = _game.bwg(false).Sounds.GameMusicOn;
-			byte gameMusicVol100 = _game.bwg(false).Sounds.GameMusicVol100;
+			bool gameMusicOn = _game.GetOptions(false).Sounds.GameMusicOn;
+			byte gameMusicVol100 = _game.GetOptions(false).Sounds.GameMusicVol100;
 			if (gameMusicOn != _musicOn)
 			{
 				if (!gameMusicOn)
@@ -254,16 +254,16 @@ namespace Screens
 		public void ToggleCardSounds(Control.ControlEvent controlEvent)
 		{
 			// A volume above zero is what makes a group "on"; there is no separate switch.
-			_game.bwg(false).Sounds.CardSoundsOn = _game.bwg(false).Sounds.CardSoundsVol > 0f;
+			_game.GetOptions(false).Sounds.CardSoundsOn = _game.GetOptions(false).Sounds.CardSoundsVol > 0f;
 			// Raising any effect volume while master sound is off turns master sound back on,
 			// otherwise the preview would be silent.
-			if (_game.bwg(false).Sounds.CardSoundsOn && !_game.F().aew.aFj.SoundOn)
+			if (_game.GetOptions(false).Sounds.CardSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
 			{
-				_game.f().SoundOn = true;
-				_game.A(false).a(false);
-				_game.a();
+				_game.GetResolution().SoundOn = true;
+				_game.GetSettings(false).a(false);
+				_game.UpdateCardSounds();
 			}
-			CardSoundsVolume.B(FormatVolume(_game.bwg(false).Sounds.CardSoundsVol));
+			CardSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.CardSoundsVol));
 			if (controlEvent != null)
 			{
 				if (_nextSoundTime == DateTime.MinValue)
@@ -290,14 +290,14 @@ namespace Screens
 
 		public void ToggleControllerSounds(Control.ControlEvent controlEvent)
 		{
-			_game.bwg(false).Sounds.ControllerSoundsOn = _game.bwg(false).Sounds.ControllerSoundsVol > 0f;
-			if (_game.bwg(false).Sounds.ControllerSoundsOn && !_game.F().aew.aFj.SoundOn)
+			_game.GetOptions(false).Sounds.ControllerSoundsOn = _game.GetOptions(false).Sounds.ControllerSoundsVol > 0f;
+			if (_game.GetOptions(false).Sounds.ControllerSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
 			{
-				_game.f().SoundOn = true;
-				_game.A(false).a(false);
-				_game.a();
+				_game.GetResolution().SoundOn = true;
+				_game.GetSettings(false).a(false);
+				_game.UpdateCardSounds();
 			}
-			ControllerSoundsVolume.B(FormatVolume(_game.bwg(false).Sounds.ControllerSoundsVol));
+			ControllerSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.ControllerSoundsVol));
 			if (controlEvent != null)
 			{
 				if (_nextSoundTime == DateTime.MinValue)
@@ -316,50 +316,50 @@ namespace Screens
 
 		private void ToggleMenuSounds(Control.ControlEvent controlEvent)
 		{
-			_game.bwg(false).Sounds.MenuSoundsOn = _game.bwg(false).Sounds.MenuSoundsVol > 0f;
-			if (_game.bwg(false).Sounds.MenuSoundsOn && !_game.F().aew.aFj.SoundOn)
+			_game.GetOptions(false).Sounds.MenuSoundsOn = _game.GetOptions(false).Sounds.MenuSoundsVol > 0f;
+			if (_game.GetOptions(false).Sounds.MenuSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
 			{
-				_game.f().SoundOn = true;
+				_game.GetResolution().SoundOn = true;
 				// Menu sound settings are also copied into f(), and this happens before the
 				// refresh calls below run.
-				_game.f().MenuSoundsOn = true;
-				_game.f().MenuSoundsVolume = _game.bwg(false).Sounds.MenuSoundsVol;
-				_game.A(false).a(false);
-				_game.a();
+				_game.GetResolution().MenuSoundsOn = true;
+				_game.GetResolution().MenuSoundsVolume = _game.GetOptions(false).Sounds.MenuSoundsVol;
+				_game.GetSettings(false).a(false);
+				_game.UpdateCardSounds();
 			}
-			_game.f().MenuSoundsOn = _game.bwg(false).Sounds.MenuSoundsOn;
-			_game.f().MenuSoundsVolume = _game.bwg(false).Sounds.MenuSoundsVol;
-			MenuSoundsVolume.B(FormatVolume(_game.bwg(false).Sounds.MenuSoundsVol));
+			_game.GetResolution().MenuSoundsOn = _game.GetOptions(false).Sounds.MenuSoundsOn;
+			_game.GetResolution().MenuSoundsVolume = _game.GetOptions(false).Sounds.MenuSoundsVol;
+			MenuSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.MenuSoundsVol));
 			if (controlEvent == null)
 			{
 				return;
 			}
 			// The menu preview starts only if not already playing and then follows the slider's
 			// volume; dropping to zero stops it.
-			if (_game.bwg(false).Sounds.MenuSoundsOn)
+			if (_game.GetOptions(false).Sounds.MenuSoundsOn)
 			{
-				if (!_game.D(false).G())
+				if (!_game.GetWindows(false).G())
 				{
 					_game.GetDisplayDriver().PlayMenuSound();
 				}
-				_game.D(false).a(_game.bwg(false).Sounds.MenuSoundsVol);
+				_game.GetWindows(false).a(_game.GetOptions(false).Sounds.MenuSoundsVol);
 			}
-			else if (_game.D(false).G())
+			else if (_game.GetWindows(false).G())
 			{
-				_game.D(false).g();
+				_game.GetWindows(false).g();
 			}
 		}
 
 		private void ToggleAwardsSounds(Control.ControlEvent controlEvent)
 		{
-			_game.bwg(false).Sounds.AwardsSoundsOn = _game.bwg(false).Sounds.AwardsSoundsVol > 0f;
-			if (_game.bwg(false).Sounds.AwardsSoundsOn && !_game.F().aew.aFj.SoundOn)
+			_game.GetOptions(false).Sounds.AwardsSoundsOn = _game.GetOptions(false).Sounds.AwardsSoundsVol > 0f;
+			if (_game.GetOptions(false).Sounds.AwardsSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
 			{
-				_game.f().SoundOn = true;
-				_game.A(false).a(false);
-				_game.a();
+				_game.GetResolution().SoundOn = true;
+				_game.GetSettings(false).a(false);
+				_game.UpdateCardSounds();
 			}
-			AwardsSoundsVolume.B(FormatVolume(_game.bwg(false).Sounds.AwardsSoundsVol));
+			AwardsSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.AwardsSoundsVol));
 			// The awards preview is skipped when the event's Bee flag is set.
 			if (controlEvent != null && !controlEvent.Bee)
 			{
@@ -391,8 +391,8 @@ namespace Screens
 
 		private void ToggleGameMusic(Control.ControlEvent controlEvent)
 		{
-			_game.bwg(false).Sounds.GameMusicOn = _game.bwg(false).Sounds.GameMusicVol100 > 0;
-			EndGameMusicVolume.B((!_game.bwg(false).Sounds.GameMusicOn) ? "Off" : _game.bwg(false).Sounds.GameMusicVol100.ToString());
+			_game.GetOptions(false).Sounds.GameMusicOn = _game.GetOptions(false).Sounds.GameMusicVol100 > 0;
+			EndGameMusicVolume.B((!_game.GetOptions(false).Sounds.GameMusicOn) ? "Off" : _game.GetOptions(false).Sounds.GameMusicVol100.ToString());
 			if (controlEvent != null)
 			{
 				_game.GetDisplayDriver().UpdateMusicVolume(false);
@@ -417,33 +417,33 @@ namespace Screens
 			_musicStopTime = null;
 			if (back)
 			{
-				_game.d(false).e().C();
+				_game.GetScreens(false).e().C();
 			}
 		}
 
 		private void OnCardSoundsVolumeChanged(Slider slider)
 		{
-			_game.bwg(false).Sounds.CardSoundsVol = slider.GetFloatValue();
+			_game.GetOptions(false).Sounds.CardSoundsVol = slider.GetFloatValue();
 		}
 
 		private void OnControllerSoundsVolumeChanged(Slider slider)
 		{
-			_game.bwg(false).Sounds.ControllerSoundsVol = slider.GetFloatValue();
+			_game.GetOptions(false).Sounds.ControllerSoundsVol = slider.GetFloatValue();
 		}
 
 		private void OnMenuSoundsVolumeChanged(Slider slider)
 		{
-			_game.bwg(false).Sounds.MenuSoundsVol = slider.GetFloatValue();
+			_game.GetOptions(false).Sounds.MenuSoundsVol = slider.GetFloatValue();
 		}
 
 		private void OnAwardsSoundsVolumeChanged(Slider slider)
 		{
-			_game.bwg(false).Sounds.AwardsSoundsVol = slider.GetFloatValue();
+			_game.GetOptions(false).Sounds.AwardsSoundsVol = slider.GetFloatValue();
 		}
 
 		private void OnGameMusicVolumeChanged(Slider slider)
 		{
-			_game.bwg(false).Sounds.GameMusicVol100 = slider.GetByteValue();
+			_game.GetOptions(false).Sounds.GameMusicVol100 = slider.GetByteValue();
 		}
 	}
 }

@@ -139,21 +139,21 @@ namespace Screens
 		{
 			// When time, clock and score are all hidden, the whole "Statbar" group is removed and
 			// the references reset, leaving no empty bar.
-			if (StatBarSettings != null && Screen.O() && !_game.bwg(false).Misc.ShowTime && !_game.bwg(false).Misc.ShowClock && !_game.bwg(false).Misc.ShowScore)
+			if (StatBarSettings != null && Screen.O() && !_game.GetOptions(false).Misc.ShowTime && !_game.GetOptions(false).Misc.ShowClock && !_game.GetOptions(false).Misc.ShowScore)
 			{
 				Screen.l().a("Statbar");
 				ResetStatBar();
 				return;
 			}
-			float num = _game.d(false).g().B();
+			float num = _game.GetScreens(false).g().B();
 			GameTimeLabel?.p();
-			GameTimeLabel?.B(_game.bwg(false).Misc.ShowTime);
-			GameTimeLabel?.j(_game.bwg(false).Misc.ScoreTimeBlend);
+			GameTimeLabel?.B(_game.GetOptions(false).Misc.ShowTime);
+			GameTimeLabel?.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
 			GameTimeLabel?.B(num, num, num, 1f);
 			if (ClockLabel != null)
 			{
 				Dimension bounds = ClockLabel.t();
-				if (_game.bwg(false).Misc.ShowBatteryMobile)
+				if (_game.GetOptions(false).Misc.ShowBatteryMobile)
 				{
 					// The 320 is the centre the layout uses. With the battery shown, the clock
 					// sits mirrored against the battery label across it; otherwise the clock is
@@ -165,20 +165,20 @@ namespace Screens
 					bounds.X = 320f - bounds.W / 2f;
 				}
 				ClockLabel.a(bounds);
-				ClockLabel.B(_game.bwg(false).Misc.ShowClock);
-				ClockLabel.j(_game.bwg(false).Misc.ScoreTimeBlend);
+				ClockLabel.B(_game.GetOptions(false).Misc.ShowClock);
+				ClockLabel.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
 				ClockLabel.B(num, num, num, 1f);
 			}
 			if (BatteryLabel != null)
 			{
-				BatteryLabel.j(_game.bwg(false).Misc.ScoreTimeBlend);
+				BatteryLabel.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
 				BatteryLabel.B(num, num, num, 1f);
 				LayoutScoreLabel();
 			}
 			if (GameScoreLabel != null)
 			{
-				GameScoreLabel.B(_game.bwg(false).Misc.ShowScore);
-				GameScoreLabel.j(_game.bwg(false).Misc.ScoreTimeBlend);
+				GameScoreLabel.B(_game.GetOptions(false).Misc.ShowScore);
+				GameScoreLabel.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
 				GameScoreLabel.B(num, num, num, 1f);
 			}
 			GameTimeLabel?.p();
@@ -275,7 +275,7 @@ namespace Screens
 			BatteryIndicator battery = _game.GetPromotions();
 			if (battery != null)
 			{
-				float num = _game.d(false).g().B();
+				float num = _game.GetScreens(false).g().B();
 				battery.SetColor(num, num, num);
 				battery.SetAlpha(BatteryLabel.BA());
 				// Battery icon width and height per Screen.B() size class; index 0 is zero-sized.
@@ -290,7 +290,7 @@ namespace Screens
 				Dimension dimension = BatteryLabel.ai();
 				// With the clock hidden the icon is placed in a fixed 40-wide slot at X 300,
 				// centred on 320.
-				if (!_game.bwg(false).Misc.ShowClock)
+				if (!_game.GetOptions(false).Misc.ShowClock)
 				{
 					dimension.X = 300f;
 					dimension.W = 40f;
@@ -301,7 +301,7 @@ namespace Screens
 
 		public void HideBatteryIfMobile()
 		{
-			if (_game.bwg(false).Misc.ShowBatteryMobile)
+			if (_game.GetOptions(false).Misc.ShowBatteryMobile)
 			{
 				_game.GetPromotions()?.Draw(false);
 			}
@@ -326,7 +326,7 @@ namespace Screens
 		{
 			StatBarSettings = null;
 			ActiveStatBar = null;
-			((ScreenElement)_game.d(false).m()).Initialize();
+			((ScreenElement)_game.GetScreens(false).m()).Initialize();
 		}
 	}
 }

@@ -118,14 +118,14 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         PieSetBox.a(5, "Stats_Times1List");
         // The final false is passed to the selection call, so the selection is set from the stored
         // ScPieSet. OnPieSetChanged only writes the new index back into the menu settings.
-        PieSetBox.A<sbyte>(game.bwg(false).Menus.ScPieSet, new Control.IndexChangedCallback(OnPieSetChanged), false);
+        PieSetBox.A<sbyte>(game.GetOptions(false).Menus.ScPieSet, new Control.IndexChangedCallback(OnPieSetChanged), false);
 
         // Drawn after the pie selector is restored, so the first chart matches the stored period.
         UpdatePieChart();
 
         GraphSetBox.F(true);
         GraphSetBox.a(4, "Stats_Times2List");
-        GraphSetBox.A<sbyte>(game.bwg(false).Menus.ScGraphSet, new Control.IndexChangedCallback(OnGraphSetChanged), false);
+        GraphSetBox.A<sbyte>(game.GetOptions(false).Menus.ScGraphSet, new Control.IndexChangedCallback(OnGraphSetChanged), false);
 
         options = new GraphControl.GraphOptions {
             Kind = GraphControl.ChartKind.Combined,
@@ -153,13 +153,13 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         
         // Type 0 is win percentage and any other value is average time. Both calls store the type
         // and then redraw.
-        if (game.bwg(false).Menus.ScGraphType == 0) {
+        if (game.GetOptions(false).Menus.ScGraphType == 0) {
             ShowWinPercentGraph();
         } else {
             ShowTimesGraph();
         }
 
-        game.d(false).c().t();
+        game.GetScreens(false).c().t();
     }
 
     /// <summary>
@@ -239,13 +239,13 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
         PieNoDataLabel.ap();
 
-        if (game.bwg(false).Menus.ScPieSet == 0) {
+        if (game.GetOptions(false).Menus.ScPieSet == 0) {
             game.GetStatsConverter().A(rules.variant, -1, out played, out won);
-        } else if (game.bwg(false).Menus.ScPieSet == 1) {
+        } else if (game.GetOptions(false).Menus.ScPieSet == 1) {
             game.GetStatsConverter().A(rules.variant, 0, out played, out won);
-        } else if (game.bwg(false).Menus.ScPieSet == 2) {
+        } else if (game.GetOptions(false).Menus.ScPieSet == 2) {
             game.GetStatsConverter().A(rules.variant, 7, out played, out won);
-        } else if (game.bwg(false).Menus.ScPieSet == 3) {
+        } else if (game.GetOptions(false).Menus.ScPieSet == 3) {
             game.GetStatsConverter().A(rules.variant, PeriodDays, out played, out won);
         } else {
             game.GetStatsConverter().A(rules.variant, 365, out played, out won);
@@ -312,7 +312,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
     public void UpdateGraph()
     {
         string maxLabel = "100%";
-        sbyte graphType = game.bwg(false).Menus.ScGraphType;
+        sbyte graphType = game.GetOptions(false).Menus.ScGraphType;
 
         if (graphType > 0) {
             maxLabel = "0:00:00";
@@ -335,13 +335,13 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
         // Graph period by ScGraphSet: 0 is all recorded days, then 7, PeriodDays and 365. Any
         // other value leaves the graph untouched.
-        if (game.bwg(false).Menus.ScGraphSet == 0) {
+        if (game.GetOptions(false).Menus.ScGraphSet == 0) {
             days = dayCount;
-        } else if (game.bwg(false).Menus.ScGraphSet == 1) {
+        } else if (game.GetOptions(false).Menus.ScGraphSet == 1) {
             days = 7;
-        } else if (game.bwg(false).Menus.ScGraphSet == 2) {
+        } else if (game.GetOptions(false).Menus.ScGraphSet == 2) {
             days = PeriodDays;
-        } else if (game.bwg(false).Menus.ScGraphSet == 3) {
+        } else if (game.GetOptions(false).Menus.ScGraphSet == 3) {
             days = 365;
         } else {
             return;
@@ -731,14 +731,14 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
     public void ShowWinPercentGraph()
     {
-        game.bwg(false).Menus.ScGraphType = 0;
+        game.GetOptions(false).Menus.ScGraphType = 0;
         WonLostHistoryLabel.C("Stats_PercGamesWonHistory");
         UpdateGraph();
     }
 
     public void ShowTimesGraph()
     {
-        game.bwg(false).Menus.ScGraphType = 1;
+        game.GetOptions(false).Menus.ScGraphType = 1;
         WonLostHistoryLabel.C("Stats_GamesWonTimesHistory");
         UpdateGraph();
     }
@@ -792,12 +792,12 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
     private void OnPieSetChanged(Control control)
     {
-        game.bwg(false).Menus.ScPieSet = control.BR();
+        game.GetOptions(false).Menus.ScPieSet = control.BR();
     }
 
     private void OnGraphSetChanged(Control control)
     {
-        game.bwg(false).Menus.ScGraphSet = control.BR();
+        game.GetOptions(false).Menus.ScGraphSet = control.BR();
     }
 }
 

@@ -38,7 +38,7 @@ namespace Screens
                 BodyText.e(true);
                 // The checkbox is bound to the saved ShowUndoPopup setting and writes changes back
                 // through OnShowAgainChanged.
-                ShowAgainButton.A<bool>(session.bwg(false).Misc.ShowUndoPopup, new Core.Control.IndexChangedCallback(this.OnShowAgainChanged));
+                ShowAgainButton.A<bool>(session.GetOptions(false).Misc.ShowUndoPopup, new Core.Control.IndexChangedCallback(this.OnShowAgainChanged));
             }
             else
             {
@@ -132,12 +132,12 @@ namespace Screens
             // The popup is closed first, then the current deal (true) or the previous deal (false)
             // is restarted.
             this.ClearCheatFlags();
-            session.d(false).h().A(current);
+            session.GetScreens(false).h().A(current);
         }
 
         private void OnShowAgainChanged(Core.Control control)
         {
-            session.bwg(false).Misc.ShowUndoPopup = control.Bm();
+            session.GetOptions(false).Misc.ShowUndoPopup = control.Bm();
         }
     }
 }

@@ -57,8 +57,8 @@ namespace Screens {
 			CountryButton.B(m_modules.LoadingScreen.GetNameByCode(m_countryCode));
 			m_flagIndex = m_modules.LoadingScreen.GetIndexByCode(m_countryCode, true);
 			CountryButton.A(new Control.blm(this.DrawItem), 0);
-			m_userMenu.GetUserPanel().D();
-			m_userMenu.GetUserPanel().A(TitlePicture, false);
+			m_userMenu.GetUserPanel().RefreshBackdrops();
+			m_userMenu.GetUserPanel().ApplyScreenLayout(TitlePicture, false);
 			if (m_modules.ModuleConfig.BOr) {
 				m_modules.LoadingScreen.CanShow();
 			}

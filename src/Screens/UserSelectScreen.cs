@@ -48,8 +48,8 @@ namespace Screens {
 			DeleteButton.A((GetUserCount() >= 1));							
 			SettingsButton.ap();
 
-			userMenu.GetUserPanel().D();
-			userMenu.GetUserPanel().A(TitleImage, false);			
+			userMenu.GetUserPanel().RefreshBackdrops();
+			userMenu.GetUserPanel().ApplyScreenLayout(TitleImage, false);			
 
 			if (modules.ModuleConfig.BOr) {
 				modules.LoadingScreen.CanShow();
@@ -285,7 +285,7 @@ namespace Screens {
 				Screen.A(UserMenu.NewKey, null);
 				// After a reset, the create screen opens with the old name filled in, so the
 				// profile is remade under the same name.
-				userMenu.GetNewPanel().a(text);
+				userMenu.GetNewPanel().TryCreateUser(text);
 				text = null;
 				return;
 			}

@@ -36,7 +36,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
 
     public override void ApplyData(object data)
     {
-        game.bwg(false).ClickedVideoButton = 0;
+        game.GetOptions(false).ClickedVideoButton = 0;
 
         if (RenameButton != null) {
             RenameButton.ap();
@@ -72,19 +72,19 @@ public class VideosScreen : DeckGenerator.VideosScreen
 
         // An out-of-range stored type, for example one saved on a phone and opened on desktop,
         // falls back to type 0 so it can safely index selectedRows.
-        if (game.bwg(false).VideosType < 0 || game.bwg(false).VideosType >= typeCount) {
-            game.bwg(false).VideosType = 0;
+        if (game.GetOptions(false).VideosType < 0 || game.GetOptions(false).VideosType >= typeCount) {
+            game.GetOptions(false).VideosType = 0;
         }
 
-        TypeButton.A<sbyte>(game.bwg(false).VideosType, new Control.IndexChangedCallback(OnVideoTypeChanged), false);
+        TypeButton.A<sbyte>(game.GetOptions(false).VideosType, new Control.IndexChangedCallback(OnVideoTypeChanged), false);
 
         RefreshVideoPanel();
 
         if (VideosButton != null) {
             // Restores the row the player last chose for this type. This has to run after
             // RefreshVideoPanel rebuilds the rows.
-            if (selectedRows[game.bwg(false).VideosType] >= 0) {
-                VideosButton.SelectRow(selectedRows[game.bwg(false).VideosType], 1, true, 0);
+            if (selectedRows[game.GetOptions(false).VideosType] >= 0) {
+                VideosButton.SelectRow(selectedRows[game.GetOptions(false).VideosType], 1, true, 0);
                 VideosButton.ScrollToSelected();
             }
         }
@@ -94,7 +94,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
     {
         // The list is loaded for the current type first. The row loop below reads its count and
         // entries.
-        game.GetScreenMode().A((RecordingPlayer.SaveLocation) (int) game.bwg(false).VideosType, false);
+        game.GetScreenMode().A((RecordingPlayer.SaveLocation) (int) game.GetOptions(false).VideosType, false);
 
         if (VideosButton == null) {
             return;
@@ -198,7 +198,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
     {
         UpdateVideoList();
 
-        if (game.bwg(false).VideosType == 0) {
+        if (game.GetOptions(false).VideosType == 0) {
             if (InfoButton != null) {
                 InfoButton.A(LanguageManager.FetchText("Videos_MoreTutorialsAvailable"));
                 InfoButton.L();
@@ -230,7 +230,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
             InfoButton.A(LanguageManager.FetchText("Tutorials_Share"));
             InfoButton.L();
         }
-        else if (!game.GetGameRules().HasGameCodeName(option.GameCode) && game.bwg(false).VideosViewedUpgradeVideo) {
+        else if (!game.GetGameRules().HasGameCodeName(option.GameCode) && game.GetOptions(false).VideosViewedUpgradeVideo) {
             if (PlatformDetector.IsPhoneOrTablet()) {
                 InfoButton.A(LanguageManager.FetchText("Videos_NeedToUpgradeGame_Mobile"));
                 InfoButton.L();
@@ -250,9 +250,9 @@ public class VideosScreen : DeckGenerator.VideosScreen
             ++typeCount;
         }
 
-        if (VideosButton != null && game.bwg(false).VideosType >= 0 &&
-                game.bwg(false).VideosType < typeCount) {
-            selectedRows[(int) game.bwg(false).VideosType] = VideosButton.GetFirstSelectedRow();
+        if (VideosButton != null && game.GetOptions(false).VideosType >= 0 &&
+                game.GetOptions(false).VideosType < typeCount) {
+            selectedRows[(int) game.GetOptions(false).VideosType] = VideosButton.GetFirstSelectedRow();
         }
     }
 
@@ -270,7 +270,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
         // Playing a video for a game the player doesn't have turns on the upgrade prompt for later
         // selections.
         if (!game.GetGameRules().HasGameCodeName(option.GameCode)) {
-            game.bwg(false).VideosViewedUpgradeVideo = true;
+            game.GetOptions(false).VideosViewedUpgradeVideo = true;
         }
 
         // Any running player is exited before a new video is set up.
@@ -290,7 +290,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
 
     public void OpenTutorials()
     {
-        game.d(false).L().f();
+        game.GetScreens(false).L().f();
     }
 
     public void CloseVideos()
@@ -301,7 +301,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
 
     private void OnVideoTypeChanged(Control control)
     {
-        game.bwg(false).VideosType = control.BR();
+        game.GetOptions(false).VideosType = control.BR();
     }
 }
 

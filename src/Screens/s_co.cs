@@ -130,12 +130,12 @@ namespace Screens
       // bound.
       if (decks.GetActiveDeckIndex() < 0 || decks.GetActiveDeckIndex() >= cards.GetDeckCount())
       {
-        Dialog.Close();
+        Screen.Close();
         return;
       }
       #endregion /Validate deck index
 
-      InfoLabel.SetText(LanguageManager.FetchText("Print_MainMessage"));
+      InfoLabel.SetText(LanguageManager.FetchText("Print_MainMessage")?.GetKey());
       InfoLabel.SetWrap(true);
       CardShapeInput.SetListItems(3, "Print_ShapeList");
       // Each control writes its choice straight into decks.Options when changed, so it persists
@@ -212,7 +212,7 @@ namespace Screens
     public void ShowCardsBgHelp()
     {
       #region normal
-      Dialog.ShowInfo(LanguageManager.FetchText("Print_CardsBg"),
+      Screen.ShowInfo(LanguageManager.FetchText("Print_CardsBg"),
         LanguageManager.FetchText("Print_ShapeInfoMessage"));
       #endregion /normal
     }
@@ -220,7 +220,7 @@ namespace Screens
     public void ShowImagesSizeHelp()
     {
       #region normal
-      Dialog.ShowInfo(LanguageManager.FetchText("Print_ImagesSizeText"),
+      Screen.ShowInfo(LanguageManager.FetchText("Print_ImagesSizeText"),
         LanguageManager.FetchText("Print_ImagesSizeMessage"));
       #endregion /normal
     }
@@ -228,7 +228,7 @@ namespace Screens
     public void ShowBlurHelp()
     {
       #region normal
-      Dialog.ShowInfo(LanguageManager.FetchText("Print_Blur"),
+      Screen.ShowInfo(LanguageManager.FetchText("Print_Blur"),
         LanguageManager.FetchText("Print_BlurMessage"));
       #endregion /normal
     }
@@ -244,8 +244,8 @@ namespace Screens
       {
         if (!bOk)
         {
-          Dialog.Dismiss();
-          Dialog.ShowError("There was a problem accessing the folder.");
+          Screen.Dismiss();
+          Screen.ShowError("There was a problem accessing the folder.");
         }
         return;
       }
@@ -271,8 +271,8 @@ namespace Screens
       var dir = m_NextStrFullDir;
       if (StringExtensions.IsNullOrEmpty(dir))
       {
-        Dialog.Dismiss();
-        Dialog.ShowError("Problem getting a location to store the files.");
+        Screen.Dismiss();
+        Screen.ShowError("Problem getting a location to store the files.");
         return;
       }
       // The four-column setting is turned off while images are generated. Both the failure and
@@ -283,16 +283,16 @@ namespace Screens
       // decides whether "Open Folder" is offered.
       if (!GenerateDeckImages(dir, out m_NextStrFinalReport))
       {
-        Dialog.Dismiss();
+        Screen.Dismiss();
         CleanUpTempFiles();
         cards.SetFourColumns(bAnimate);
         RestoreDeckState();
-        Dialog.ShowError("Problem generating deck");
+        Screen.ShowError("Problem generating deck");
         return;
       }
 
-      Dialog.Dismiss();
-      Dialog.ShowProgress(null, LanguageManager.FetchText("Print_CleaningUp")?.GetKey());
+      Screen.Dismiss();
+      Screen.ShowProgress(null, LanguageManager.FetchText("Print_CleaningUp")?.GetKey());
       CleanUpTempFiles();
       cards.SetFourColumns(bAnimate);
       RestoreDeckState();
@@ -301,14 +301,14 @@ namespace Screens
       {
         if (StringExtensions.IsNotNullOrEmpty(m_NextStrFinalReport))
         {
-          Dialog.SetButtons("Ok",
+          Screen.SetButtons("Ok",
              "Open Folder");
-          Dialog.ShowQuestion(null,
+          Screen.ShowQuestion(null,
             strSuccessMessage,
             OnOpenFolderResult);
           return;
         }
-        Dialog.ShowMessage(null,
+        Screen.ShowMessage(null,
           strSuccessMessage
           );
       }
@@ -401,7 +401,7 @@ namespace Screens
 
       #region load images
       cards.MarkDirty();
-      Dialog.ShowProgress(null, LanguageManager.FetchText("Print_GenHighResDeck")?.GetKey());
+      Screen.ShowProgress(null, LanguageManager.FetchText("Print_GenHighResDeck")?.GetKey());
 
       if (cards.ValidateDeck() < 0)
         return false;
@@ -433,10 +433,10 @@ namespace Screens
       { iStartX = 142; iStartY = 195; }
       int iWidth = iPicWidth;
       int iHeight = iPicHeight;
-      Dialog.ShowProgress(null, LanguageManager.FetchText("Print_CreatingCardBackPic")?.GetKey());
+      Screen.ShowProgress(null, LanguageManager.FetchText("Print_CreatingCardBackPic")?.GetKey());
       var image = new TgaImage();
       // One 32-bit white canvas is reused for every sheet and refilled white after each save.
-      if (!image.CreateFilled(iWidth, iHeight, 32, Engine.Colour.White))
+      if (!image.CreateFilledRgb(iWidth, iHeight, 32, Engine.Colour.White))
         return false;
       {
         var imgCardBack = new TgaImage();
@@ -482,7 +482,7 @@ namespace Screens
 
       for (var i = 0; i < ctPicture; ++i)
       {
-        Dialog.ShowProgress(null,
+        Screen.ShowProgress(null,
           LanguageManager.FormatToken("Print_CreatingCardFrontsPic", (i + 1).ToString())
           );
         string[] strCurDirList = null;
@@ -586,7 +586,7 @@ namespace Screens
 
     public void CloseScreen()
     {
-      Dialog.Close();
+      Screen.Close();
     }
 
   }
@@ -726,7 +726,7 @@ namespace Screens
       if (PlatformDetector.IsPhoneOrTablet())
       {
         Log2.Error("Should not be called.");
-        Dialog.Close();
+        Screen.Close();
         return;
       }
 
@@ -745,7 +745,7 @@ namespace Screens
       // The dialog closes if the desktop's current deck name is not found.
       if (!cards.HasDeck(decks.Options.CurDeckNameDesktop, true))
       {
-        Dialog.Close();
+        Screen.Close();
         return;
       }
       ClearState();
@@ -822,12 +822,12 @@ namespace Screens
     {
       if (CopyInput.GetSelection() != 1)
       {
-        Dialog.ShowInfo(null, LanguageManager.FetchText("Publish_MustAcceptCopyright"));
+        Screen.ShowInfo(null, LanguageManager.FetchText("Publish_MustAcceptCopyright"));
         return;
       }
       if (AllowInput.GetSelection() != 1)
       {
-        Dialog.ShowInfo(null, LanguageManager.FetchText("Publish_MustAlllow"));
+        Screen.ShowInfo(null, LanguageManager.FetchText("Publish_MustAlllow"));
         return;
       }
       // Send and the default button stay disabled while PublishDeck runs synchronously, then are
@@ -876,7 +876,7 @@ namespace Screens
           {
             gData.images[i] = new PublishImage();
             gData.images[i].imageBytes = PayloadCodec.Deflate(igCur, false);
-            gData.images[i].imageName = PathUtil.GetFileName(strCurPicture, true);
+            gData.images[i].imageName = PathUtil.GetFileName(strCurPicture);
           }
         }
       }
@@ -899,7 +899,7 @@ namespace Screens
         ClearState();
         return false;
       }
-      Dialog.ShowMessage(null,
+      Screen.ShowMessage(null,
           LanguageManager.FetchText("Publish_DeckSentOk")?.GetKey(),
           OnSentOkClosed
         );
@@ -958,17 +958,17 @@ namespace Screens
       string str = AsyncRunner.RunSync<string>(() => WebHelper.DownloadStringAsync(strURL, 10d));
       if (StringExtensions.IsNullOrEmpty(str))
       {
-        Dialog.ShowError(LanguageManager.FetchText("Misc_CouldNotConnectToTelriLia"));
+        Screen.ShowError(LanguageManager.FetchText("Misc_CouldNotConnectToTelriLia"));
         return false;
       }
       else if (str.Length < 2 || str.Length >= 512)
       {
-        Dialog.ShowError(LanguageManager.FetchText("Publish_CouldNotGetInfo"));
+        Screen.ShowError(LanguageManager.FetchText("Publish_CouldNotGetInfo"));
         return false;
       }
       else if (str[0] != ' ')
       {
-        Dialog.ShowError(LanguageManager.FetchText("Publish_CouldNotGetInfo"));
+        Screen.ShowError(LanguageManager.FetchText("Publish_CouldNotGetInfo"));
         return false;
       }
       else if (str[1] == 'Y')
@@ -977,7 +977,7 @@ namespace Screens
       }
       else if (str[1] == 'N' && str.Length > 3)
       {
-        Dialog.ShowError(str.Substring(3));
+        Screen.ShowError(str.Substring(3));
         return false;
       }
       else if (str[1] == 'V' && str.Length > 3)
@@ -1017,7 +1017,7 @@ namespace Screens
             {
               strMes = LanguageManager.FetchText("Publish_OldVersionMessage")?.GetKey();
             }
-            Dialog.ShowError(strMes);
+            Screen.ShowError(strMes);
             return false;
           }
         }
@@ -1029,19 +1029,19 @@ namespace Screens
       {
         string strCGIError = str.Substring(3);
         Log2.Error("Cgi Result error: " + strCGIError);
-        Dialog.ShowError("Problem sending [EC_" + strCGIError + "]");
+        Screen.ShowError("Problem sending [EC_" + strCGIError + "]");
         return false;
       }
 
       Log2.Error("Cgi unknown error [" + str + "]");
-      Dialog.ShowError("Problem sending [99]");
+      Screen.ShowError("Problem sending [99]");
       return false;
     }
 
     private bool TransferData(PublishPayload infoCards)
     {
       StatusLabel.Invalidate();
-      StatusLabel.SetText(LanguageManager.FetchText("Publish_SettingUpTransfer"));
+      StatusLabel.SetText(LanguageManager.FetchText("Publish_SettingUpTransfer")?.GetKey());
       StatusLabel.Invalidate();
       Screen4.Redraw();
       StatusLabel.Refresh();
@@ -1055,13 +1055,13 @@ namespace Screens
       catch (System.Exception e)
       {
         Log2.LogException(e, null);
-        Dialog.ShowError("An error occurred preparing the data (E01).");
+        Screen.ShowError("An error occurred preparing the data (E01).");
         return false;
       }
 
       if (szJSON == null)
       {
-        Dialog.ShowError("An error occurred preparing the data (E02).");
+        Screen.ShowError("An error occurred preparing the data (E02).");
         return false;
       }
       // The JSON is encrypted with strPostVersion before posting, so a server expecting a
@@ -1073,7 +1073,7 @@ namespace Screens
       szJSON = null;
       if (postData == null)
       {
-        Dialog.ShowError("An error occurred preparing the data (E03).");
+        Screen.ShowError("An error occurred preparing the data (E03).");
         return false;
       }
       #endregion /Get deck JSON
@@ -1083,19 +1083,19 @@ namespace Screens
       postData = null;
       if (strResult == null)
       {
-        Dialog.ShowError("Could not send the data.");
+        Screen.ShowError("Could not send the data.");
         return false;
       }
       else if (strResult.StartsWith("Y "))
         return true;
       else if (strResult.Length > 3 && strResult.StartsWith("X "))
       {
-        Dialog.ShowError("Could not send the data:\n\n" + strResult.Substring(3));
+        Screen.ShowError("Could not send the data:\n\n" + strResult.Substring(3));
       }
       else
       {
         Log2.Error("Unexpected result: " + strResult);
-        Dialog.ShowError("could not send the data.");
+        Screen.ShowError("could not send the data.");
       }
       return false;
     }
@@ -1122,7 +1122,7 @@ namespace Screens
                 ;
 
       StatusLabel.Invalidate();
-      StatusLabel.SetText(LanguageManager.FetchText("Publish_FinalisingTransfer"));
+      StatusLabel.SetText(LanguageManager.FetchText("Publish_FinalisingTransfer")?.GetKey());
       StatusLabel.Invalidate();
       Screen4.Redraw();
       StatusLabel.Refresh();
@@ -1130,17 +1130,17 @@ namespace Screens
       string str = AsyncRunner.RunSync<string>(() => WebHelper.DownloadStringAsync(strURL, 10d));
       if (StringExtensions.IsNullOrEmpty(str))
       {
-        Dialog.ShowError("Could not complete transfer.");
+        Screen.ShowError("Could not complete transfer.");
         return false;
       }
       else if (str.Length < 2 || str.Length >= 512)
       {
-        Dialog.ShowError("Error completing transfer.");
+        Screen.ShowError("Error completing transfer.");
         return false;
       }
       else if (str[0] != ' ')
       {
-        Dialog.ShowError("Problem completing transfer.");
+        Screen.ShowError("Problem completing transfer.");
         return false;
       }
       else if (str[1] == 'Y')
@@ -1149,26 +1149,26 @@ namespace Screens
       }
       else if (str.Length > 3 && str.StartsWith("X "))
       {
-        Dialog.ShowError("Could not complete the transfer:\n\n"
+        Screen.ShowError("Could not complete the transfer:\n\n"
           + str.Substring(3)
           );
       }
       else
       {
         Log2.Error("Unexpected result: " + str);
-        Dialog.ShowError("could not complete the transfer.");
+        Screen.ShowError("could not complete the transfer.");
       }
       return false;
     }
 
     public void ShowDone()
     {
-      Dialog.Close();
+      Screen.Close();
     }
 
     private void OnSentOkClosed(MessageWindowManager.PopupResult _buttons)
     {
-      Dialog.Close();
+      Screen.Close();
     }
 
     /// <summary>

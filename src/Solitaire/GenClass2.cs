@@ -15,7 +15,7 @@ namespace Solitaire
 			/// </summary>
 			public bool TryAutoplay(int whereFrom, int whereNum, sbyte rowCol)
 			{
-				Hud.UserOptionsManager.GameOptions gOpts = gameHost.GetOptionsManager(false).GetCurrentGameOptions().GameOptions;
+				Hud.UserOptionsManager.GameOptions gOpts = gameHost.GetUserOptions(false).GetCurrentGameOptions().GameOptions;
 				short highest;
 				Cards.Suit cSuit = Cards.Suit.Unset;
 				Cards.Rank cRank = Cards.Rank.Unset;
@@ -25,8 +25,8 @@ namespace Solitaire
 					return false;
 				// Keep the callback already queued in the autoplay context so a chained sequence
 				// resumes through the same entry point rather than restarting from this method.
-				if (AutoplayContext.PendingCallback != null)
-					stackedQuickplayCB = AutoplayContext.PendingCallback;
+				if (AutoplayContext.moveCallback4 != null)
+					stackedQuickplayCB = AutoplayContext.moveCallback4;
 				// Face-down tops on tableaus and fans are turned first; each flip schedules a
 				// re-entry, so no card moves until every top card is face up.
 				if (!EnsureTableausFaceUp(stackedQuickplayCB))
@@ -89,9 +89,9 @@ namespace Solitaire
 				{
 					for (int i = 0; i < Board.cells.GetCount(); ++i)
 					{
-						if (Board.cells.GetAt(i).State.NumCards > 0)
+						if (Board.cells.GetGroup(i).State.NumCards > 0)
 						{
-							GetCardFace(Board.cells.GetAt(i).GetCardAt(0), Board.vars.AcesHigh, out cSuit, out cRank);
+							GetCardFace(Board.cells.GetGroup(i).GetCardAt(0), Board.vars.AcesHigh, out cSuit, out cRank);
 							if (TryPlaceOnFoundation(100, cSuit, cRank, highest, i, 0, stackedQuickplayCB))
 								return false;
 						}
@@ -103,7 +103,7 @@ namespace Solitaire
 						return false;
 					for (int i = 0; i < Board.fans.GetCount(); ++i)
 					{
-						CardsCore.CardGroup fan = Board.fans.GetAt(i);
+						CardsCore.CardGroup fan = Board.fans.GetGroup(i);
 						if (fan.State.NumCards > 0)
 						{
 							GetCardFace(fan.GetCardAt(fan.State.NumCards - 1), Board.vars.AcesHigh, out cSuit, out cRank);
@@ -162,7 +162,7 @@ namespace Solitaire
 				highest = (short)((short)Board.vars.FoundationRank + ColumnCount2);
 				for (short i = 0; i < Board.foundations.GetCount(); i++)
 				{
-					CardsCore.CardGroup cGrp = Board.foundations.GetAt(i);
+					CardsCore.CardGroup cGrp = Board.foundations.GetGroup(i);
 					if (cGrp.State.NumCards > 0)
 					{
 						Cards.Suit cSuit;
@@ -190,7 +190,7 @@ namespace Solitaire
 			{
 				for (int i = 0; i < Board.tableaus.GetCount(); ++i)
 				{
-					CardsCore.CardGroup cell = Board.tableaus.GetAt(i);
+					CardsCore.CardGroup cell = Board.tableaus.GetGroup(i);
 					if (cell.State.NumCards > 0)
 					{
 						Cards.Suit cSuit;
@@ -210,7 +210,7 @@ namespace Solitaire
 			{
 				for (int i = 0; i < Board.reserves.GetCount(); ++i)
 				{
-					CardsCore.CardGroup cells = Board.reserves.GetAt(i);
+					CardsCore.CardGroup cells = Board.reserves.GetGroup(i);
 					if (cells.State.NumCards > 0 && cells.GetCardAt(cells.State.NumCards - 1).FaceUp2)
 					{
 						Cards.Suit cSuit;
@@ -248,7 +248,7 @@ namespace Solitaire
 			/// </summary>
 			public bool TryPlaceOnFoundation(int whereId, Cards.Suit suit, Cards.Rank rank, short highest, int whereFrom, sbyte blank, MoveCallback stackedQuickplayCB)
 			{
-				Hud.UserOptionsManager.GameOptions gOpts = gameHost.GetOptionsManager(false).GetCurrentGameOptions().GameOptions;
+				Hud.UserOptionsManager.GameOptions gOpts = gameHost.GetUserOptions(false).GetCurrentGameOptions().GameOptions;
 				float stepTime = 0.3f;
 
 				// While cards are animating, nothing moves. The step is queued on whichever
@@ -258,11 +258,11 @@ namespace Solitaire
 				{
 					if (!cardFactory.HasDefaultAnimationCallback())
 					{
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 					}
 					else if (!cardFactory.HasDefaultAnimationEndHandler())
 					{
-						gameHost.GetGestures().SetPendingEndCallback(stackedQuickplayCB);
+						gameHost.GetGestures().SetFoundationCallback(stackedQuickplayCB);
 					}
 					else
 					{
@@ -300,7 +300,7 @@ namespace Solitaire
 				}
 				for (int i = 0; i < Board.foundations.GetCount(); ++i)
 				{
-					CardsCore.CardGroup fan = Board.foundations.GetAt(i);
+					CardsCore.CardGroup fan = Board.foundations.GetGroup(i);
 					bool bl = false;
 					// A pile already holding KingRank cards is treated as full and is skipped.
 					if (fan.State.NumCards > 0 && fan.State.NumCards < KingRank)
@@ -353,11 +353,11 @@ namespace Solitaire
 									bl = true;
 							}
 						}
-						else if (Board.vars.SelDropRule.FoundationRule == CallbackCode && AutoplayContext.CustomFoundationRule != null)
+						else if (Board.vars.SelDropRule.FoundationRule == CallbackCode && AutoplayContext.actionHandler1 != null)
 						{
 							// The custom rule gets a foundation code and a source code in the same
 							// numbering the undo snapshots use for GroupWhere.
-							bl = AutoplayContext.CustomFoundationRule((short)(FoundationBase + i), (short)(whereId + whereFrom), true, suit, rank, blank);
+							bl = AutoplayContext.actionHandler1((short)(FoundationBase + i), (short)(whereId + whereFrom), true, suit, rank, blank);
 						}
 					}
 					else if (fan.State.NumCards < KingRank)
@@ -382,7 +382,7 @@ namespace Solitaire
 							{
 								for (int j = len; j < len + 4; j++)
 								{
-									if (j != i && Board.foundations.GetAt(j).GetNumCards() > 0 && Board.foundations.GetAt(j).GetCardAt(0).Suit2 == suit)
+									if (j != i && Board.foundations.GetGroup(j).GetNumCards() > 0 && Board.foundations.GetGroup(j).GetCardAt(0).Suit2 == suit)
 										bl = false;
 								}
 							}
@@ -403,33 +403,33 @@ namespace Solitaire
 					// is set right after the move so the chain goes on.
 					if (whereId == 100)
 					{
-						gameHost.GetGestures().MoveCellToFoundation(1, whereFrom, i, stepTime);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().MoveReserveToTableau(1, whereFrom, i, stepTime);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 					}
 					else if (whereId == 200)
 					{
-						gameHost.GetGestures().MoveTableauToFoundation(1, whereFrom, i, stepTime, true);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().MoveWasteToTableau(1, whereFrom, i, stepTime, true);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 					}
 					else if (whereId == 300)
 					{
-						gameHost.GetGestures().MoveFanToFoundation(1, whereFrom, i, stepTime, default(bool?));
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().MoveTableauToColumn(1, whereFrom, i, stepTime, default(bool?));
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 					}
 					else if (whereId == 500)
 					{
-						gameHost.GetGestures().MoveWasteToFoundation(1, i, stepTime);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().MoveStockToReserve(1, i, stepTime);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 					}
 					else if (whereId == 400)
 					{
-						gameHost.GetGestures().MoveDeckToFoundation(1, i, stepTime);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().MoveWasteToTableauStack(1, i, stepTime);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 					}
 					else if (whereId == 600)
 					{
-						gameHost.GetGestures().MoveReserveToFoundation(1, whereFrom, i, stepTime);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().MoveReserveToColumn(1, whereFrom, i, stepTime);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 					}
 					return true;
 				}
@@ -444,11 +444,11 @@ namespace Solitaire
 			{
 				for (int i = 0; i < Board.tableaus.GetCount(); ++i)
 				{
-					CardsCore.CardGroup cells = Board.tableaus.GetAt(i);
+					CardsCore.CardGroup cells = Board.tableaus.GetGroup(i);
 					if (cells.State.NumCards > 0 && !cells.GetTopCard(true).FaceUp2)
 					{
 						gameHost.GetGestures().FlipTableauCard(i, 0.5f, false);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 						return false;
 					}
 				}
@@ -459,11 +459,11 @@ namespace Solitaire
 			{
 				for (int i = 0; i < Board.fans.GetCount(); ++i)
 				{
-					CardsCore.CardGroup fans = Board.fans.GetAt(i);
+					CardsCore.CardGroup fans = Board.fans.GetGroup(i);
 					if (fans.State.NumCards > 0 && !fans.GetTopCard(true).FaceUp2)
 					{
-						gameHost.GetGestures().FlipFanCard(i, 0.5f, false);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().FlipStockCard(i, 0.5f, false);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 						return false;
 					}
 				}
@@ -474,11 +474,11 @@ namespace Solitaire
 			{
 				for (int i = 0; i < Board.reserves.GetCount(); ++i)
 				{
-					CardsCore.CardGroup cells = Board.reserves.GetAt(i);
+					CardsCore.CardGroup cells = Board.reserves.GetGroup(i);
 					if (cells.State.NumCards > 0 && !cells.GetCardAt(cells.State.NumCards - 1).FaceUp2)
 					{
 						gameHost.GetGestures().FlipReserveCard(i, 0.5f, false);
-						gameHost.GetGestures().SetPendingCallback(stackedQuickplayCB);
+						gameHost.GetGestures().SetCompletionCallback(stackedQuickplayCB);
 						return false;
 					}
 				}
@@ -495,7 +495,7 @@ namespace Solitaire
 
 				for (int i = 0; i < Board.foundations.GetCount(); ++i)
 				{
-					count += Board.foundations.GetAt(i).State.NumCards;
+					count += Board.foundations.GetGroup(i).State.NumCards;
 				}
 				if (count >= Board.vars.TotalCards)
 				{
@@ -539,14 +539,14 @@ namespace Solitaire
 					return false;
 				if (gameHost.GetGestures().IsBusy())
 				{
-					if (gameHost.GetGestures().HasPendingCallback())
+					if (gameHost.GetGestures().HasCallback())
 					{
-						if (gameHost.GetGestures().HasPendingEndCallback())
+						if (gameHost.GetGestures().IsAwaitingCallback())
 							return false;
-						gameHost.GetGestures().SetPendingEndCallback(new MoveCallback(PushUndoState));
+						gameHost.GetGestures().SetFoundationCallback(new MoveCallback(PushUndoState));
 						return false;
 					}
-					gameHost.GetGestures().SetPendingCallback(new MoveCallback(PushUndoState));
+					gameHost.GetGestures().SetCompletionCallback(new MoveCallback(PushUndoState));
 					return false;
 				}
 				// Indexes below -1 are clamped up to -1.
@@ -580,7 +580,7 @@ namespace Solitaire
 					{
 						for (int i = 0; i < state.cells.GetCount(); i++)
 						{
-							if (state.cells.GetAt(i).State.NumCards != lastUndo.Cells[i].NumCards)
+							if (state.cells.GetGroup(i).State.NumCards != lastUndo.Cells[i].NumCards)
 							{
 								same = false;
 								// Setting the index to 10000 ends the loop early.
@@ -592,7 +592,7 @@ namespace Solitaire
 					{
 						for (int i = 0; i < state.fans.GetCount(); i++)
 						{
-							if (state.fans.GetAt(i).State.NumCards != lastUndo.Fans[i].NumCards)
+							if (state.fans.GetGroup(i).State.NumCards != lastUndo.Fans[i].NumCards)
 							{
 								same = false;
 								i = 10000;
@@ -603,7 +603,7 @@ namespace Solitaire
 					{
 						for (int i = 0; i < state.tableaus.GetCount(); i++)
 						{
-							if (state.tableaus.GetAt(i).State.NumCards != lastUndo.Tableaus[i].NumCards)
+							if (state.tableaus.GetGroup(i).State.NumCards != lastUndo.Tableaus[i].NumCards)
 							{
 								same = false;
 								i = 10000;
@@ -614,7 +614,7 @@ namespace Solitaire
 					{
 						for (int i = 0; i < state.foundations.GetCount(); i++)
 						{
-							if (state.foundations.GetAt(i).State.NumCards != lastUndo.Foundations[i].NumCards)
+							if (state.foundations.GetGroup(i).State.NumCards != lastUndo.Foundations[i].NumCards)
 							{
 								same = false;
 								i = 10000;
@@ -625,7 +625,7 @@ namespace Solitaire
 					{
 						for (int i = 0; i < state.reserves.GetCount(); i++)
 						{
-							if (state.reserves.GetAt(i).State.NumCards != lastUndo.Reserves[i].NumCards)
+							if (state.reserves.GetGroup(i).State.NumCards != lastUndo.Reserves[i].NumCards)
 							{
 								same = false;
 								i = 10000;
@@ -763,9 +763,9 @@ namespace Solitaire
 					ClearState(newState);
 				}
 				if (App.PlatformDetector.IsPhoneOrTablet())
-					RefreshCompactLayout(false);
+					ReapplyLayout(false);
 				if (Board.vars.FoundationRank != oldRank)
-					gameHost.GetCardLoader().SetFoundationRank((short)Board.vars.FoundationRank);
+					gameHost.GetCardLoader().ApplyRank((short)Board.vars.FoundationRank);
 				if (Board.vars.DeckSpaceType != oldDeckType)
 					gameHost.GetCardLoader().SetDeckSpaceType(Board.vars.DeckSpaceType);
 				ApplyCardAlignment();
@@ -844,23 +844,23 @@ namespace Solitaire
 				numCards += CountGroupCards(Board.rules);
 				for (short i = 0; i < Board.reserves.GetCount(); ++i)
 				{
-					numCards += CountGroupCards(Board.reserves.GetAt(i));
+					numCards += CountGroupCards(Board.reserves.GetGroup(i));
 				}
 				for (short i = 0; i < Board.foundations.GetCount(); ++i)
 				{
-					numCards += CountGroupCards(Board.foundations.GetAt(i));
+					numCards += CountGroupCards(Board.foundations.GetGroup(i));
 				}
 				for (short i = 0; i < Board.tableaus.GetCount(); ++i)
 				{
-					numCards += CountGroupCards(Board.tableaus.GetAt(i));
+					numCards += CountGroupCards(Board.tableaus.GetGroup(i));
 				}
 				for (short i = 0; i < Board.fans.GetCount(); ++i)
 				{
-					numCards += CountGroupCards(Board.fans.GetAt(i));
+					numCards += CountGroupCards(Board.fans.GetGroup(i));
 				}
 				for (short i = 0; i < Board.cells.GetCount(); ++i)
 				{
-					numCards += CountGroupCards(Board.cells.GetAt(i));
+					numCards += CountGroupCards(Board.cells.GetGroup(i));
 				}
 				GenUndoDetails newUndo = new GenUndoDetails
 				{
@@ -883,27 +883,27 @@ namespace Solitaire
 				newUndo.Cells = new GenUndoCardGroup[Board.cells.GetCount()];
 				for (short i = 0; i < Board.reserves.GetCount(); ++i)
 				{
-					if (!CaptureGroup(newUndo, Board.reserves.GetAt(i), (short)(600 + i), ref count, out newUndo.Reserves[i]))
+					if (!CaptureGroup(newUndo, Board.reserves.GetGroup(i), (short)(600 + i), ref count, out newUndo.Reserves[i]))
 						return null;
 				}
 				for (short i = 0; i < Board.foundations.GetCount(); ++i)
 				{
-					if (!CaptureGroup(newUndo, Board.foundations.GetAt(i), (short)(FoundationBase + i), ref count, out newUndo.Foundations[i]))
+					if (!CaptureGroup(newUndo, Board.foundations.GetGroup(i), (short)(FoundationBase + i), ref count, out newUndo.Foundations[i]))
 						return null;
 				}
 				for (short i = 0; i < Board.tableaus.GetCount(); ++i)
 				{
-					if (!CaptureGroup(newUndo, Board.tableaus.GetAt(i), (short)(200 + i), ref count, out newUndo.Tableaus[i]))
+					if (!CaptureGroup(newUndo, Board.tableaus.GetGroup(i), (short)(200 + i), ref count, out newUndo.Tableaus[i]))
 						return null;
 				}
 				for (short i = 0; i < Board.fans.GetCount(); ++i)
 				{
-					if (!CaptureGroup(newUndo, Board.fans.GetAt(i), (short)(300 + i), ref count, out newUndo.Fans[i]))
+					if (!CaptureGroup(newUndo, Board.fans.GetGroup(i), (short)(300 + i), ref count, out newUndo.Fans[i]))
 						return null;
 				}
 				for (short i = 0; i < Board.cells.GetCount(); ++i)
 				{
-					if (!CaptureGroup(newUndo, Board.cells.GetAt(i), (short)(100 + i), ref count, out newUndo.Cells[i]))
+					if (!CaptureGroup(newUndo, Board.cells.GetGroup(i), (short)(100 + i), ref count, out newUndo.Cells[i]))
 						return null;
 				}
 				if (count != numCards)
@@ -994,27 +994,27 @@ namespace Solitaire
 					return null;
 				for (int i = 0; i < state.reserves.GetCount(); ++i)
 				{
-					if (!RestoreGroupState(details, state.reserves.GetAt(i), in details.Reserves[i], 600 + i))
+					if (!RestoreGroupState(details, state.reserves.GetGroup(i), in details.Reserves[i], 600 + i))
 						return null;
 				}
 				for (int i = 0; i < state.foundations.GetCount(); ++i)
 				{
-					if (!RestoreGroupState(details, state.foundations.GetAt(i), in details.Foundations[i], FoundationBase + i))
+					if (!RestoreGroupState(details, state.foundations.GetGroup(i), in details.Foundations[i], FoundationBase + i))
 						return null;
 				}
 				for (int i = 0; i < state.tableaus.GetCount(); ++i)
 				{
-					if (!RestoreGroupState(details, state.tableaus.GetAt(i), in details.Tableaus[i], 200 + i))
+					if (!RestoreGroupState(details, state.tableaus.GetGroup(i), in details.Tableaus[i], 200 + i))
 						return null;
 				}
 				for (int i = 0; i < state.fans.GetCount(); ++i)
 				{
-					if (!RestoreGroupState(details, state.fans.GetAt(i), in details.Fans[i], 300 + i))
+					if (!RestoreGroupState(details, state.fans.GetGroup(i), in details.Fans[i], 300 + i))
 						return null;
 				}
 				for (int i = 0; i < state.cells.GetCount(); ++i)
 				{
-					if (!RestoreGroupState(details, state.cells.GetAt(i), in details.Cells[i], 100 + i))
+					if (!RestoreGroupState(details, state.cells.GetGroup(i), in details.Cells[i], 100 + i))
 						return null;
 				}
 				// Each card goes back to its group by the GroupWhere range and its slot by
@@ -1034,27 +1034,27 @@ namespace Solitaire
 					}
 					else if (ugc.GroupWhere >= 600 && ugc.GroupWhere < 628)
 					{
-						if (!RestoreCard(state.reserves.GetAt(ugc.GroupWhere - 600), in ugc))
+						if (!RestoreCard(state.reserves.GetGroup(ugc.GroupWhere - 600), in ugc))
 							return null;
 					}
 					else if (ugc.GroupWhere >= FoundationBase && ugc.GroupWhere < 22)
 					{
-						if (!RestoreCard(state.foundations.GetAt(ugc.GroupWhere - FoundationBase), in ugc))
+						if (!RestoreCard(state.foundations.GetGroup(ugc.GroupWhere - FoundationBase), in ugc))
 							return null;
 					}
 					else if (ugc.GroupWhere >= 200 && ugc.GroupWhere < 252)
 					{
-						if (!RestoreCard(state.tableaus.GetAt(ugc.GroupWhere - 200), in ugc))
+						if (!RestoreCard(state.tableaus.GetGroup(ugc.GroupWhere - 200), in ugc))
 							return null;
 					}
 					else if (ugc.GroupWhere >= 300 && ugc.GroupWhere < 364)
 					{
-						if (!RestoreCard(state.fans.GetAt(ugc.GroupWhere - 300), in ugc))
+						if (!RestoreCard(state.fans.GetGroup(ugc.GroupWhere - 300), in ugc))
 							return null;
 					}
 					else if (ugc.GroupWhere >= 100 && ugc.GroupWhere < 111)
 					{
-						if (!RestoreCard(state.cells.GetAt(ugc.GroupWhere - 100), in ugc))
+						if (!RestoreCard(state.cells.GetGroup(ugc.GroupWhere - 100), in ugc))
 							return null;
 					}
 					else
@@ -1067,29 +1067,29 @@ namespace Solitaire
 					return null;
 				if (!ValidateGroup(state.rules, true))
 					return null;
-				for (int i = 0; i < state.reserves.GetLength(); ++i)
+				for (int i = 0; i < state.reserves.GetCount(); ++i)
 				{
-					if (!ValidateGroup(state.reserves.GetAt(i), true))
+					if (!ValidateGroup(state.reserves.GetGroup(i), true))
 						return null;
 				}
-				for (int i = 0; i < state.foundations.GetLength(); ++i)
+				for (int i = 0; i < state.foundations.GetCount(); ++i)
 				{
-					if (!ValidateGroup(state.foundations.GetAt(i), true))
+					if (!ValidateGroup(state.foundations.GetGroup(i), true))
 						return null;
 				}
-				for (int i = 0; i < state.tableaus.GetLength(); ++i)
+				for (int i = 0; i < state.tableaus.GetCount(); ++i)
 				{
-					if (!ValidateGroup(state.tableaus.GetAt(i), true))
+					if (!ValidateGroup(state.tableaus.GetGroup(i), true))
 						return null;
 				}
-				for (int i = 0; i < state.fans.GetLength(); ++i)
+				for (int i = 0; i < state.fans.GetCount(); ++i)
 				{
-					if (!ValidateGroup(state.fans.GetAt(i), true))
+					if (!ValidateGroup(state.fans.GetGroup(i), true))
 						return null;
 				}
-				for (int i = 0; i < state.cells.GetLength(); ++i)
+				for (int i = 0; i < state.cells.GetCount(); ++i)
 				{
-					if (!ValidateGroup(state.cells.GetAt(i), true))
+					if (!ValidateGroup(state.cells.GetGroup(i), true))
 						return null;
 				}
 				if (!ValidateFacedGroup(state.deal.Cards, false))

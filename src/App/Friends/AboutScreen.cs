@@ -224,7 +224,7 @@ public Core.Window CreateDesktopWindow(Core.WindowGroup d) {
 MainWindow = null;
 // Only the desktop layout uses the "MWIN_TEXBUT_NONE" texture for the hide button; all the other
 // layouts use the default button texture.
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 30f, Width = 640f, Height = 450f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_NONE", FontName = "Main", Title = "About", HideText = "Back", ExtraText = null, TitleKey = "About_Title", HideKey = "Common_ButtonGoBack", ExtraKey = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 30f, Width = 640f, Height = 450f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_NONE", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 // The group's layout is set before the window is added, so the window is created under the layout
 // it was built for.
 d.SetLayout(global::App.AppGame.Layout.Desktop);
@@ -480,7 +480,7 @@ return  true;
 /// </summary>
 public Core.Window CreatePhonePortraitWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 50f, Width = 640f, Height = 430f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", Title = "About", HideText = "Back", ExtraText = null, TitleKey = "About_Title", HideKey = "Common_ButtonGoBack", ExtraKey = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 50f, Width = 640f, Height = 430f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.PhonePortrait);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {
@@ -714,7 +714,7 @@ return  true;
 /// </summary>
 public Core.Window CreatePhoneLandscapeWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 55f, Width = 640f, Height = 425f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", Title = "About", HideText = "Back", ExtraText = null, TitleKey = "About_Title", HideKey = "Common_ButtonGoBack", ExtraKey = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 55f, Width = 640f, Height = 425f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.PhoneLandscape);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {
@@ -939,7 +939,7 @@ return  true;
 /// </summary>
 public Core.Window CreateTabletPortraitWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 35f, Width = 640f, Height = 445f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", Title = "About", HideText = "Back", ExtraText = null, TitleKey = "About_Title", HideKey = "Common_ButtonGoBack", ExtraKey = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 35f, Width = 640f, Height = 445f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.TabletPortrait);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {
@@ -1168,7 +1168,7 @@ return  true;
 /// </summary>
 public Core.Window CreateTabletLandscapeWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 40f, Width = 640f, Height = 440f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", TitleTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", Title = "About", HideText = "Back", ExtraText = null, TitleKey = "About_Title", HideKey = "Common_ButtonGoBack", ExtraKey = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 40f, Width = 640f, Height = 440f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.TabletLandscape);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {

@@ -95,7 +95,7 @@ namespace App.Friends
             // already held to it see the new values.
             if (userModule != null)
             {
-                ObjectCopier.A<SplashConfig>(this.ModuleConfig, userModule);
+                ObjectCopier.CopyMembersFrom<SplashConfig>(this.ModuleConfig, userModule);
             }
 
             this.GameModule = new UserManager(
@@ -608,7 +608,7 @@ namespace App.Friends
 
                 if (source != null)
                 {
-                    ObjectCopier.A<SplashScreen2.Options>(this, source);
+                    ObjectCopier.CopyMembersFrom<SplashScreen2.Options>(this, source);
                 }
             }
 
@@ -645,8 +645,8 @@ namespace App.Friends
             public SplashScreen2.SplashAnchor SecondaryAnchor;
             public SplashScreen2.SplashMode TextureMode;
             public string TexturePath;
-            public float Opacity;
-            public float Delay;
+            public float TitleWidthScale;
+            public float TitleHeightScale;
             public bool ShowSecondary;
             public bool SecondaryAnimated;
             public bool TextureFiltered;
@@ -705,7 +705,8 @@ namespace App.Friends
             Stretch = 1,
             Tile = 2,
             Fill = 3,
-            Fit = 4
+            Fit = 4,
+            Touch = 5
         }
 
         public enum SplashAnchor : int

@@ -2107,7 +2107,7 @@ namespace App.Friends
 
             public void CopyFrom(in BoardManager.BackgroundSettings d)
             {
-                ObjectCopier.A<BackgroundSettings>(this, d);
+                ObjectCopier.CopyMembersFrom<BackgroundSettings>(this, d);
             }
         }
 

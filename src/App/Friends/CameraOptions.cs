@@ -109,7 +109,7 @@ namespace App.Friends {
             public void CopyFrom(CameraOptions camos) {
                 if (camos == null)
                     return;
-                ObjectCopier.A (this, camos);
+                ObjectCopier.CopyMembersFrom (this, camos);
             }
         }
     } // end of partial class CameraController

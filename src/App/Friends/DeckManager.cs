@@ -129,7 +129,7 @@ namespace App.Friends {
             /// locations element by element so this instance owns its own arrays.
             /// </summary>
             public void CopyFrom(in DecksOptions o, bool exec_cards_funcs) {
-                ObjectCopier.A(this, o);
+                ObjectCopier.CopyMembersFrom(this, o);
                 // Assumes both arrays hold at least UserBackCount entries.
                 for (int i = 0; i < DeckManager.UserBackCount; i++)
                     this.UserCardBacksDesktop[i] = o.UserCardBacksDesktop[i];

@@ -265,26 +265,26 @@ namespace App.Friends
 
             Window.WindowOptions pars = new Window.WindowOptions
             {
-                texnameClient = "MWIN_TEXBUT_DEFAULT",
-                xoffsetClient = 0,
-                yoffsetClient = 30,
-                widthClient = 640,
-                heightClient = 450,
-                texnameBack = "MWIN_TEXBUT_DEFAULT",
-                alignText = Window.WindowPlacement.Default,
-                alignBack = Window.DragMode.None,
-                renderBack = true,
-                renderClient = false,
-                renderGradient = true,
-                textTitle = "DLC Code",
-                textBack = "Back",
-                titleBack = null,
-                idTitle_ = "DlcCode_Title",
-                idBack = "Common_ButtonGoBack",
-                idBack_ = null,
-                idClient = "MWIN_TEXBUT_NONE",
-                idClient_ = null,
-                collectionId = "Main"
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                X = 0,
+                Y = 30,
+                Width = 640,
+                Height = 450,
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                Placement = Window.WindowPlacement.Default,
+                DragMode = Window.DragMode.None,
+                HasHideButton = true,
+                HasExtraButton = false,
+                HasTitleBar = true,
+                IconName = "DLC Code",
+                HideButtonText = "Back",
+                ExtraButtonText = null,
+                TitleToken = "DlcCode_Title",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = null,
+                BorderTexture = "MWIN_TEXBUT_NONE",
+                ExtraTexture = null,
+                FontName = "Main"
             };
 
             // This runs after CreateDlcCollection has set the group to mwinp.B(), so the group's

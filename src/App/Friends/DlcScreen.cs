@@ -260,22 +260,22 @@ namespace App.Friends
                 X = 0f, Y = 30f, Width = 640f, Height = 450f,
                 DragMode = Window.DragMode.None,
 
-                HideButtonVisible = true,
-                SecondButtonVisible = false,
-                FirstButtonVisible = true,
+                HasTitleBar = true,
+                HasExtraButton = false,
+                HasHideButton = true,
 
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                FirstButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                SecondButtonTexture = null,
-                ExtraButtonTexture = "MWIN_TEXBUT_NONE",
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = null,
+                BorderTexture = "MWIN_TEXBUT_NONE",
 
-                LayoutName = "Main",
-                TitleText = "Downloadable Content",
-                FirstButtonText = "Back",
-                SecondButtonText = null,
-                TitleTextKey = "Dlc_Title",
-                FirstButtonTextKey = "Common_ButtonGoBack",
-                SecondButtonTextKey = null
+                FontName = "Main",
+                IconName = "Downloadable Content",
+                HideButtonText = "Back",
+                ExtraButtonText = null,
+                TitleToken = "Dlc_Title",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = null
             };
 
             // The group's layout must be set before AddWindow so the new window is registered
@@ -434,22 +434,22 @@ namespace App.Friends
                 X = 0f, Y = 50f, Width = 640f, Height = 430f,
                 DragMode = Window.DragMode.None,
 
-                HideButtonVisible = true,
-                SecondButtonVisible = true,
-                FirstButtonVisible = true,
+                HasTitleBar = true,
+                HasExtraButton = true,
+                HasHideButton = true,
 
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                FirstButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                SecondButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                LayoutName = "Main",
-                TitleText = "Downloadable Content",
-                FirstButtonText = "Back",
-                SecondButtonText = "Restore",
-                TitleTextKey = "Dlc_Title",
-                FirstButtonTextKey = "Common_ButtonGoBack",
-                SecondButtonTextKey = "Upgrades_Restore"
+                FontName = "Main",
+                IconName = "Downloadable Content",
+                HideButtonText = "Back",
+                ExtraButtonText = "Restore",
+                TitleToken = "Dlc_Title",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Upgrades_Restore"
             };
 
             // Set before AddWindow so the window is registered under the phone portrait layout.
@@ -599,22 +599,22 @@ namespace App.Friends
                 X = 0f, Y = 55f, Width = 640f, Height = 425f,
                 DragMode = Window.DragMode.None,
 
-                HideButtonVisible = true,
-                SecondButtonVisible = true,
-                FirstButtonVisible = true,
+                HasTitleBar = true,
+                HasExtraButton = true,
+                HasHideButton = true,
 
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                FirstButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                SecondButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                LayoutName = "Main",
-                TitleText = "Downloadable Content",
-                FirstButtonText = "Back",
-                SecondButtonText = "Restore",
-                TitleTextKey = "Dlc_Title",
-                FirstButtonTextKey = "Common_ButtonGoBack",
-                SecondButtonTextKey = "Upgrades_Restore"
+                FontName = "Main",
+                IconName = "Downloadable Content",
+                HideButtonText = "Back",
+                ExtraButtonText = "Restore",
+                TitleToken = "Dlc_Title",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Upgrades_Restore"
             };
 
             // Set before AddWindow so the window is registered under the phone landscape layout.
@@ -763,22 +763,22 @@ namespace App.Friends
                 X = 0f, Y = 35f, Width = 640f, Height = 445f,
                 DragMode = Window.DragMode.None,
 
-                HideButtonVisible = true,
-                SecondButtonVisible = true,
-                FirstButtonVisible = true,
+                HasTitleBar = true,
+                HasExtraButton = true,
+                HasHideButton = true,
 
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                FirstButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                SecondButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                LayoutName = "Main",
-                TitleText = "Downloadable Content",
-                FirstButtonText = "Back",
-                SecondButtonText = "Restore",
-                TitleTextKey = "Dlc_Title",
-                FirstButtonTextKey = "Common_ButtonGoBack",
-                SecondButtonTextKey = "Upgrades_Restore"
+                FontName = "Main",
+                IconName = "Downloadable Content",
+                HideButtonText = "Back",
+                ExtraButtonText = "Restore",
+                TitleToken = "Dlc_Title",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Upgrades_Restore"
             };
 
             // Set before AddWindow so the window is registered under the tablet portrait layout.
@@ -924,22 +924,22 @@ namespace App.Friends
                 X = 0f, Y = 40f, Width = 640f, Height = 440f,
                 DragMode = Window.DragMode.None,
 
-                HideButtonVisible = true,
-                SecondButtonVisible = true,
-                FirstButtonVisible = true,
+                HasTitleBar = true,
+                HasExtraButton = true,
+                HasHideButton = true,
 
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                FirstButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                SecondButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
+                BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                LayoutName = "Main",
-                TitleText = "Downloadable Content",
-                FirstButtonText = "Back",
-                SecondButtonText = "Restore",
-                TitleTextKey = "Dlc_Title",
-                FirstButtonTextKey = "Common_ButtonGoBack",
-                SecondButtonTextKey = "Upgrades_Restore"
+                FontName = "Main",
+                IconName = "Downloadable Content",
+                HideButtonText = "Back",
+                ExtraButtonText = "Restore",
+                TitleToken = "Dlc_Title",
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Upgrades_Restore"
             };
 
             // Set before AddWindow so the window is registered under the tablet landscape layout.

@@ -412,7 +412,7 @@ namespace App.Friends {
          // older window.
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  30f , Width =  640f , Height =  450f , DragBehaviour = global::Core.Window.DragMode.None , HasTitleBar =  true , HasHideButton =  false , HasBackButton =  true , ButtonTexture =  "MWIN_TEXBUT_DEFAULT" , BackButtonTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , TitleTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , BackText =  "Back" , ExtraText =  null , TitleKey =  "Friends_Title" , BackTextKey =  "Common_ButtonGoBack" , ExtraTextKey =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  30f , Width =  640f , Height =  450f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  "Friends_Title" , HideButtonToken =  "Common_ButtonGoBack" , ExtraButtonToken =  null}
           ;
 
          // The group is set to this window's layout before the window is added, so the window is
@@ -843,7 +843,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  50f , Width =  640f , Height =  480f , DragBehaviour = global::Core.Window.DragMode.None , HasTitleBar =  true , HasHideButton =  false , HasBackButton =  true , ButtonTexture =  "MWIN_TEXBUT_DEFAULT" , BackButtonTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , TitleTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , BackText =  "Back" , ExtraText =  null , TitleKey =  null , BackTextKey =  null , ExtraTextKey =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  50f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . PhonePortrait ) ;
@@ -1246,7 +1246,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  55f , Width =  640f , Height =  480f , DragBehaviour = global::Core.Window.DragMode.None , HasTitleBar =  true , HasHideButton =  false , HasBackButton =  true , ButtonTexture =  "MWIN_TEXBUT_DEFAULT" , BackButtonTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , TitleTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , BackText =  "Back" , ExtraText =  null , TitleKey =  null , BackTextKey =  null , ExtraTextKey =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  55f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . PhoneLandscape ) ;
@@ -1641,7 +1641,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  35f , Width =  640f , Height =  445f , DragBehaviour = global::Core.Window.DragMode.None , HasTitleBar =  true , HasHideButton =  false , HasBackButton =  true , ButtonTexture =  "MWIN_TEXBUT_DEFAULT" , BackButtonTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , TitleTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , BackText =  "Back" , ExtraText =  null , TitleKey =  null , BackTextKey =  null , ExtraTextKey =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  35f , Width =  640f , Height =  445f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . TabletPortrait ) ;
@@ -2056,7 +2056,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  40f , Width =  640f , Height =  480f , DragBehaviour = global::Core.Window.DragMode.None , HasTitleBar =  true , HasHideButton =  false , HasBackButton =  true , ButtonTexture =  "MWIN_TEXBUT_DEFAULT" , BackButtonTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , TitleTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , BackText =  "Back" , ExtraText =  null , TitleKey =  null , BackTextKey =  null , ExtraTextKey =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  40f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . TabletLandscape ) ;

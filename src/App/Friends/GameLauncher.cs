@@ -44,7 +44,7 @@ namespace App.Friends
                 appDataLocation, appDataFolder, appName,
                 useShared,
                 publicLocation, publicFolder,
-                AppGame.StartMode.Normal)
+                AppGame.StartMode.Standard)
         {
             Setup(publishTesting);
         }
@@ -225,8 +225,8 @@ namespace App.Friends
 
                     TextureMode =
                         PlatformDetector.IsDesktopOrUnset()
-                        ? SplashScreen2.SplashMode.NONE
-                        : SplashScreen2.SplashMode.XNATOUCH,
+                        ? SplashScreen2.SplashMode.Default
+                        : SplashScreen2.SplashMode.Touch,
                 };
 
             splash.InitModule(
@@ -342,7 +342,7 @@ namespace App.Friends
 
 
             messageWindows =
-                game.D(false);
+                game.GetWindows(false);
 
             Log2.Assert(
                 messageWindows != null,
@@ -412,7 +412,7 @@ namespace App.Friends
 
             Log2.Assert(game != null, "");
 
-            if (!game.A())
+            if (!game.LoadContent())
             {
                 result = false;
             }
@@ -448,7 +448,7 @@ namespace App.Friends
         {
             if (game != null)
             {
-                game.d();
+                game.UnloadContent();
             }
 
 
@@ -542,7 +542,7 @@ namespace App.Friends
             }
 
 
-            game.g(active);
+            game.OnActivated(active);
         }
 
         #endregion Device.
@@ -753,7 +753,7 @@ namespace App.Friends
             }
 
 
-            return game.A(e);
+            return game.HandleInput(e);
         }
 
         private void OnGamePadEvent(
@@ -766,7 +766,7 @@ namespace App.Friends
             }
 
 
-            game.A(gamePadEvent);
+            game.HandleGamePad(gamePadEvent);
         }
 
         protected override void RefreshView()
@@ -787,7 +787,7 @@ namespace App.Friends
 
 
 
-            game.A(GetCurrentOrientation(), true);
+            game.SetOrientation(GetCurrentOrientation(), true);
         }
 
         #endregion Input.

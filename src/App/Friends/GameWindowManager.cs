@@ -280,7 +280,7 @@ namespace App.Friends
             mainWindow = null;
             // A fixed, frameless, undraggable window with no title, hide or extra button. The
             // panel's look comes only from the controls placed in it.
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, Drag = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, KeyHandler = null, ActivateHandler = null, MessageHandler = null, DragHandler = null, Tag = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
             // Set before AddWindow so the window is added under the desktop layout, whatever the
             // group held before.
             group.SetLayout(AppGame.Layout.Desktop);
@@ -565,7 +565,7 @@ namespace App.Friends
         public Window CreatePhonePortraitWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, Drag = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, KeyHandler = null, ActivateHandler = null, MessageHandler = null, DragHandler = null, Tag = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
             group.SetLayout(AppGame.Layout.PhonePortrait);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }
@@ -797,7 +797,7 @@ namespace App.Friends
         public Window CreatePhoneLandscapeWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, Drag = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, KeyHandler = null, ActivateHandler = null, MessageHandler = null, DragHandler = null, Tag = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
             group.SetLayout(AppGame.Layout.PhoneLandscape);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }
@@ -1020,7 +1020,7 @@ namespace App.Friends
         public Window CreateTabletPortraitWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, Drag = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, KeyHandler = null, ActivateHandler = null, MessageHandler = null, DragHandler = null, Tag = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
             group.SetLayout(AppGame.Layout.TabletPortrait);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }
@@ -1236,7 +1236,7 @@ namespace App.Friends
         public Window CreateTabletLandscapeWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, Drag = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, KeyHandler = null, ActivateHandler = null, MessageHandler = null, DragHandler = null, Tag = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
             group.SetLayout(AppGame.Layout.TabletLandscape);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }

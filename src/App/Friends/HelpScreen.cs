@@ -287,16 +287,16 @@ namespace App.Friends {
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                HideButtonTexture = null,
-                ExtraButtonTexture = null,
-                TitleTexture = "MWIN_TEXBUT_NONE",
-                Font = "MWIN_FONT_DEFAULT",
-                Title = null,
+                HideTexture = null,
+                ExtraTexture = null,
+                BorderTexture = "MWIN_TEXBUT_NONE",
+                FontName = "MWIN_FONT_DEFAULT",
+                IconName = null,
                 HideButtonText = null,
                 ExtraButtonText = null,
-                Icon = null,
-                HideButtonTextKey = null,
-                ExtraButtonTextKey = null
+                TitleToken = null,
+                HideButtonToken = null,
+                ExtraButtonToken = null
             };
             // Sets the group to Desktop regardless of the layout the caller set on it.
             d.SetLayout(global::App.AppGame.Layout.Desktop);
@@ -595,16 +595,16 @@ namespace App.Friends {
                 HasHideButton = true,
                 HasExtraButton = true,
                 BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "Title",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                Icon = null,
-                HideButtonTextKey = "Common_ButtonGoBack",
-                ExtraButtonTextKey = "Help_Tutorial"
+                TitleToken = null,
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Help_Tutorial"
             };
             // Overrides the group's layout with PhonePortrait.
             d.SetLayout(global::App.AppGame.Layout.PhonePortrait);
@@ -708,16 +708,16 @@ namespace App.Friends {
                 HasHideButton = true,
                 HasExtraButton = true,
                 BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "Title",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                Icon = null,
-                HideButtonTextKey = "Common_ButtonGoBack",
-                ExtraButtonTextKey = "Help_Tutorial"
+                TitleToken = null,
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Help_Tutorial"
             };
             d.SetLayout(global::App.AppGame.Layout.PhoneLandscape);
             mainWindow = d.AddWindow("MainWin",in e);
@@ -818,16 +818,16 @@ namespace App.Friends {
                 HasHideButton = true,
                 HasExtraButton = true,
                 BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "Title",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                Icon = null,
-                HideButtonTextKey = "Common_ButtonGoBack",
-                ExtraButtonTextKey = "Help_Tutorial"
+                TitleToken = null,
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Help_Tutorial"
             };
             d.SetLayout(global::App.AppGame.Layout.TabletPortrait);
             mainWindow = d.AddWindow("MainWin",in e);
@@ -949,16 +949,16 @@ namespace App.Friends {
                 HasHideButton = true,
                 HasExtraButton = true,
                 BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
-                HideButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                ExtraButtonTexture = "MWIN_TEXBUT_DEFAULT",
-                TitleTexture = "MWIN_TEXBUT_DEFAULT",
-                Font = "Main",
-                Title = "Title",
+                HideTexture = "MWIN_TEXBUT_DEFAULT",
+                ExtraTexture = "MWIN_TEXBUT_DEFAULT",
+                BorderTexture = "MWIN_TEXBUT_DEFAULT",
+                FontName = "Main",
+                IconName = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                Icon = null,
-                HideButtonTextKey = "Common_ButtonGoBack",
-                ExtraButtonTextKey = "Help_Tutorial"
+                TitleToken = null,
+                HideButtonToken = "Common_ButtonGoBack",
+                ExtraButtonToken = "Help_Tutorial"
             };
             d.SetLayout(global::App.AppGame.Layout.TabletLandscape);
             mainWindow = d.AddWindow("MainWin",in e);

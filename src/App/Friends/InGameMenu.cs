@@ -252,16 +252,16 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			Title = null,
-			TitleFont = null,
+			IconName = null,
+			TitleToken = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			Font = "MWIN_FONT_DEFAULT",
-			Icon = null,
+			FontName = "MWIN_FONT_DEFAULT",
+			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
-			ExtraText = null,
-			Tag = null,
-			Parent = null
+			ExtraButtonText = null,
+			HideButtonToken = null,
+			ExtraButtonToken = null
 		};
 
 		// The group's layout is set before the window is added. CreateCollection has already set
@@ -509,16 +509,16 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			Title = null,
-			TitleFont = null,
+			IconName = null,
+			TitleToken = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			Font = "MWIN_FONT_DEFAULT",
-			Icon = null,
+			FontName = "MWIN_FONT_DEFAULT",
+			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
-			ExtraText = null,
-			Tag = null,
-			Parent = null
+			ExtraButtonText = null,
+			HideButtonToken = null,
+			ExtraButtonToken = null
 		};
 
 		aDesktop.SetLayout(AppGame.Layout.PhonePortrait);
@@ -745,16 +745,16 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			Title = null,
-			TitleFont = null,
+			IconName = null,
+			TitleToken = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			Font = "MWIN_FONT_DEFAULT",
-			Icon = null,
+			FontName = "MWIN_FONT_DEFAULT",
+			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
-			ExtraText = null,
-			Tag = null,
-			Parent = null
+			ExtraButtonText = null,
+			HideButtonToken = null,
+			ExtraButtonToken = null
 		};
 
 		aDesktop.SetLayout(AppGame.Layout.PhoneLandscape);
@@ -950,16 +950,16 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			Title = null,
-			TitleFont = null,
+			IconName = null,
+			TitleToken = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			Font = "MWIN_FONT_DEFAULT",
-			Icon = null,
+			FontName = "MWIN_FONT_DEFAULT",
+			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
-			ExtraText = null,
-			Tag = null,
-			Parent = null
+			ExtraButtonText = null,
+			HideButtonToken = null,
+			ExtraButtonToken = null
 		};
 
 		aDesktop.SetLayout(AppGame.Layout.TabletPortrait);
@@ -1171,16 +1171,16 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			Title = null,
-			TitleFont = null,
+			IconName = null,
+			TitleToken = null,
 			BackgroundTexture = "Back4",
-			Font = "MWIN_FONT_DEFAULT",
-			Icon = null,
+			FontName = "MWIN_FONT_DEFAULT",
+			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
-			ExtraText = null,
-			Tag = null,
-			Parent = null
+			ExtraButtonText = null,
+			HideButtonToken = null,
+			ExtraButtonToken = null
 		};
 
 		aDesktop.SetLayout(AppGame.Layout.TabletLandscape);

@@ -207,27 +207,27 @@ namespace App.Friends {
 
             Window.WindowOptions bwp = new Window.WindowOptions();
             bwp.Placement = Window.WindowPlacement.Default;
-            bwp.Left = 0;
-            bwp.Top = 0;
+            bwp.X = 0;
+            bwp.Y = 0;
             // 640x480 matches the virtual coordinate space the controls are placed in, so control
             // positions map one to one onto this window.
             bwp.Width = 640;
             bwp.Height = 480;
-            bwp.Drag = Window.DragMode.None;
+            bwp.DragMode = Window.DragMode.None;
             bwp.HasTitleBar = false;
             bwp.HasHideButton = false;
             bwp.HasExtraButton = false;
-            bwp.Background = "MWIN_TEXBUT_NONE";
-            bwp.Title = null;
-            bwp.Icon = null;
-            bwp.Border = "MWIN_TEXBUT_NONE";
-            bwp.Font = "MWIN_FONT_DEFAULT";
+            bwp.BackgroundTexture = "MWIN_TEXBUT_NONE";
+            bwp.IconName = null;
+            bwp.TitleToken = null;
+            bwp.BorderTexture = "MWIN_TEXBUT_NONE";
+            bwp.FontName = "MWIN_FONT_DEFAULT";
             bwp.HideTexture = null;
             bwp.ExtraTexture = null;
-            bwp.KeyHandler = null;
-            bwp.MessageHandler = null;
-            bwp.DragHandler = null;
-            bwp.Tag = null;
+            bwp.HideButtonText = null;
+            bwp.ExtraButtonText = null;
+            bwp.ExtraButtonToken = null;
+            bwp.HideButtonToken = null;
 
             // The group is forced to the desktop layout before the window is added, whatever
             // layout CreateDesigner set from mwinp.

@@ -130,7 +130,7 @@ namespace App.Friends
                     // These callbacks can run after the session is gone, so each one checks for
                     // null before forwarding.
                     if (session == null) return;
-                    session.f(busy);
+                    session.UpdateClearColour(busy);
                 }),
 
                 new OptionsMenu.AreaChangedHandler((in Dimension area, bool flag) =>
@@ -138,7 +138,7 @@ namespace App.Friends
                     if (session == null) return;
                     // The area is passed by readonly reference to avoid copying the dimension
                     // struct.
-                    session.A(in area, flag);
+                    session.DrawMenuCards(in area, flag);
                 }),
 
                 new Screens.CameraSettingsPanel.CameraSettingProvider(() =>
@@ -151,20 +151,20 @@ namespace App.Friends
 
                 new Screens.CameraSettingsPanel.SettingsChangedHandler(() =>
                 {
-                    if (session != null) session.F(true);
+                    if (session != null) session.UpdateCamera(true);
                 }),
 
                 new Screens.LightingScreen.OptionsProvider(() =>
                 {
                     // The first call only checks that the data exists; the options themselves are
                     // read through a different accessor.
-                    if (session == null || (session.a(false) == null)) return null;
-                    return session.bwg(false).LightOptions;
+                    if (session == null || (session.GetUser(false) == null)) return null;
+                    return session.GetOptions(false).LightOptions;
                 }),
 
                 new Screens.LightingScreen.ChangedAction(() =>
                 {
-                    if (session != null) session.e(true);
+                    if (session != null) session.ApplyLighting(true);
                 }),
 
                 new Screens.BoardsScreen.BoardSetProvider(() =>
@@ -188,9 +188,9 @@ namespace App.Friends
                 OptionsMenu,
                 game.GetInputDevices(),
                 true,
-                new DeckScreens.bvb(() => { return session?.g(); }),
-                new DeckScreens.bvc(() => { return session?.GetDecksSettings(); }),
-                new DeckScreens.bvd(() => { return session?.H(); }),
+                new DeckScreens.CardsProvider(() => { return session?.g(); }),
+                new DeckScreens.DeckProvider(() => { return session?.GetDecksSettings(); }),
+                new DeckScreens.LoadCardsProvider(() => { return session?.H(); }),
 
                 new Screens.DeckGenScreen.ScreenFallback(()=>
                 {
@@ -221,7 +221,7 @@ namespace App.Friends
 
             // The contacts navigator must exist before the recommend controller, which takes it as
             // a parameter.
-            MessagePanel = new ContactsNavigator(this, null, game.e().Session);
+            MessagePanel = new ContactsNavigator(this, null, game.GetGame().Session);
 
             // The recommend controller is tied to this game's carousel entry, with the numeric
             // setting it requires.
@@ -244,7 +244,7 @@ namespace App.Friends
                     Label = new Screens.OptionsScreen2.LocalizedText("Main", "Options_MainTitleShort"),
                     SecondaryLabel = new Screens.OptionsScreen2.LocalizedText("General Options", "Options_MainTitle"),
 
-                    OnLayout = OptionsPanel.GetController,
+                    OnLayout = OptionsPanel.PopulateLayout,
                     OnActivated = OptionsPanel.ApplyData,
                     OnSelected = OptionsPanel.Update,
                     OnInput = OptionsPanel.HandleEvent,
@@ -262,7 +262,7 @@ namespace App.Friends
                     Label = new Screens.OptionsScreen2.LocalizedText("Display", "Options_DisplayTitleShort"),
                     SecondaryLabel = new Screens.OptionsScreen2.LocalizedText("Display Options", "Options_DisplayTitle"),
 
-                    OnLayout = DisplayPanel.GetController,
+                    OnLayout = DisplayPanel.ApplyLayout,
                     OnActivated = DisplayPanel.ApplyData,
                     OnSelected = DisplayPanel.Update,
                     OnInput = DisplayPanel.HandleEvent,
@@ -279,7 +279,7 @@ namespace App.Friends
                     Label = new Screens.OptionsScreen2.LocalizedText("Sounds", "Options_SoundsTitleShort"),
                     SecondaryLabel = new Screens.OptionsScreen2.LocalizedText("Sounds", "Options_SoundsTitle"),
 
-                    OnLayout = SoundsPanel.GetController,
+                    OnLayout = SoundsPanel.ApplyLayout,
                     OnActivated = SoundsPanel.ApplyData,
                     OnSelected = SoundsPanel.Update,
                     OnInput = SoundsPanel.HandleEvent,
@@ -725,7 +725,7 @@ namespace App.Friends
 
             var text = "";
 
-            if (game.bwg(false).Misc.SwapMouseButtons)
+            if (game.GetOptions(false).Misc.SwapMouseButtons)
             {
                 text = left + ": " + quickMoves + "\n" +
                     right + ": " + dragCards + "\n\n" +
@@ -739,7 +739,7 @@ namespace App.Friends
             }
 
             // The text is shown as a message with a localized title.
-            game.D(false).a(
+            game.GetWindows(false).a(
                 LanguageManager.FetchText("Keys_MouseControlsMessageTitle").A(),
                 text
                 );

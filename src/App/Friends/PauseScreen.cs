@@ -369,8 +369,8 @@ namespace App.Friends
                     HasHideButton = false,
 
                     HasExtraButton = false,
-                    HideButtonTexture = "MWIN_TEXBUT_NONE",
-                    ExtraButtonTexture = "MWIN_TEXBUT_NONE",
+                    BackgroundTexture = "MWIN_TEXBUT_NONE",
+                    BorderTexture = "MWIN_TEXBUT_NONE",
                     FontName = "MWIN_FONT_DEFAULT"
                     };
 
@@ -525,8 +525,8 @@ namespace App.Friends
                     HasHideButton = false,
 
                     HasExtraButton = false,
-                    HideButtonTexture = "MWIN_TEXBUT_NONE",
-                    ExtraButtonTexture = "MWIN_TEXBUT_NONE",
+                    BackgroundTexture = "MWIN_TEXBUT_NONE",
+                    BorderTexture = "MWIN_TEXBUT_NONE",
                     FontName = "MWIN_FONT_DEFAULT"
                     };
 
@@ -648,8 +648,8 @@ namespace App.Friends
                     HasHideButton = false,
 
                     HasExtraButton = false,
-                    HideButtonTexture = "MWIN_TEXBUT_NONE",
-                    ExtraButtonTexture = "MWIN_TEXBUT_NONE",
+                    BackgroundTexture = "MWIN_TEXBUT_NONE",
+                    BorderTexture = "MWIN_TEXBUT_NONE",
                     FontName = "MWIN_FONT_DEFAULT"
                     };
 
@@ -767,8 +767,8 @@ namespace App.Friends
                     HasHideButton = false,
 
                     HasExtraButton = false,
-                    HideButtonTexture = "MWIN_TEXBUT_NONE",
-                    ExtraButtonTexture = "MWIN_TEXBUT_NONE",
+                    BackgroundTexture = "MWIN_TEXBUT_NONE",
+                    BorderTexture = "MWIN_TEXBUT_NONE",
                     FontName = "MWIN_FONT_DEFAULT"
                     };
 
@@ -887,8 +887,8 @@ namespace App.Friends
                     HasHideButton = false,
 
                     HasExtraButton = false,
-                    HideButtonTexture = "MWIN_TEXBUT_NONE",
-                    ExtraButtonTexture = "MWIN_TEXBUT_NONE",
+                    BackgroundTexture = "MWIN_TEXBUT_NONE",
+                    BorderTexture = "MWIN_TEXBUT_NONE",
                     FontName = "MWIN_FONT_DEFAULT"
                     };
 

@@ -105,7 +105,7 @@ public static class RecommendMailer
     // The encoded result is added straight to the query string, so the codec's output must already
     // be safe to use in a URL.
     var processed = global::Hud.PayloadCodec.EncryptAndEncode(recommendKey,
-                            global::Hud.ObjectCopier.A(request, true),
+                            global::Hud.ObjectCopier.ToAsciiBytes(request, true),
                             false);
     if (global::App.StringExtensions.IsNullOrEmpty(processed))
       {

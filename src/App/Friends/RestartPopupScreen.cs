@@ -241,29 +241,29 @@ namespace App.Friends
             MainWindow = null;
 
             Core.Window.WindowOptions creInf = new Core.Window.WindowOptions();
-            creInf.BLK = Core.Window.WindowPlacement.Default;
-            creInf.BLk = 0.0F;
-            creInf.BLL = 0.0F;
+            creInf.Placement = Core.Window.WindowPlacement.Default;
+            creInf.X = 0.0F;
+            creInf.Y = 0.0F;
             // 640 by 480 matches the coordinate space used by every layout below. For example, the
             // desktop OK button at x 270 with width 101 is centred at 320.5, the middle of 640.
-            creInf.BLl = 640.0F;
-            creInf.BLM = 480.0F;
-            creInf.BLm = Core.Window.DragMode.None;
-            creInf.BLN = false;
-            creInf.BLn = false;
-            creInf.BLO = false;
+            creInf.Width = 640.0F;
+            creInf.Height = 480.0F;
+            creInf.DragMode = Core.Window.DragMode.None;
+            creInf.HasHideButton = false;
+            creInf.HasExtraButton = false;
+            creInf.HasTitleBar = false;
 
-            creInf.BLP = "MWIN_TEXBUT_NONE";
-            creInf.BLp = "MWIN_TEXBUT_NONE";
-            creInf.BLQ = "MWIN_FONT_DEFAULT";
-            creInf.BLS = null;
-            creInf.BLT = null;
-            creInf.BLo = null;
-            creInf.BLr = null;
-            creInf.BLs = null;
-            creInf.BLt = null;
-            creInf.BLU = null;
-            creInf.BLu = null;
+            creInf.BorderTexture = "MWIN_TEXBUT_NONE";
+            creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
+            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.HideTexture = null;
+            creInf.ExtraTexture = null;
+            creInf.IconName = null;
+            creInf.HideButtonText = null;
+            creInf.ExtraButtonText = null;
+            creInf.TitleToken = null;
+            creInf.HideButtonToken = null;
+            creInf.ExtraButtonToken = null;
 
             // Overrides the layout set in CreatePopupCollection. This matters when this method is
             // called directly or through the fallback.
@@ -445,27 +445,27 @@ namespace App.Friends
             MainWindow = null;
 
             Core.Window.WindowOptions creInf = new Core.Window.WindowOptions();
-            creInf.BLK = Core.Window.WindowPlacement.Default;
-            creInf.BLk = 0.0F;
-            creInf.BLL = 0.0F;
-            creInf.BLl = 640.0F;
-            creInf.BLM = 480.0F;
-            creInf.BLm = Core.Window.DragMode.None;
-            creInf.BLN = false;
-            creInf.BLn = false;
-            creInf.BLO = false;
+            creInf.Placement = Core.Window.WindowPlacement.Default;
+            creInf.X = 0.0F;
+            creInf.Y = 0.0F;
+            creInf.Width = 640.0F;
+            creInf.Height = 480.0F;
+            creInf.DragMode = Core.Window.DragMode.None;
+            creInf.HasHideButton = false;
+            creInf.HasExtraButton = false;
+            creInf.HasTitleBar = false;
 
-            creInf.BLP = "MWIN_TEXBUT_NONE";
-            creInf.BLp = "MWIN_TEXBUT_NONE";
-            creInf.BLQ = "MWIN_FONT_DEFAULT";
-            creInf.BLS = null;
-            creInf.BLT = null;
-            creInf.BLo = null;
-            creInf.BLr = null;
-            creInf.BLs = null;
-            creInf.BLt = null;
-            creInf.BLU = null;
-            creInf.BLu = null;
+            creInf.BorderTexture = "MWIN_TEXBUT_NONE";
+            creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
+            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.HideTexture = null;
+            creInf.ExtraTexture = null;
+            creInf.IconName = null;
+            creInf.HideButtonText = null;
+            creInf.ExtraButtonText = null;
+            creInf.TitleToken = null;
+            creInf.HideButtonToken = null;
+            creInf.ExtraButtonToken = null;
 
             collection.SetLayout(App.AppGame.Layout.PhonePortrait);
 
@@ -633,27 +633,27 @@ namespace App.Friends
             MainWindow = null;
 
             Core.Window.WindowOptions creInf = new Core.Window.WindowOptions();
-            creInf.BLK = Core.Window.WindowPlacement.Default;
-            creInf.BLk = 0.0F;
-            creInf.BLL = 0.0F;
-            creInf.BLl = 640.0F;
-            creInf.BLM = 480.0F;
-            creInf.BLm = Core.Window.DragMode.None;
-            creInf.BLN = false;
-            creInf.BLn = false;
-            creInf.BLO = false;
+            creInf.Placement = Core.Window.WindowPlacement.Default;
+            creInf.X = 0.0F;
+            creInf.Y = 0.0F;
+            creInf.Width = 640.0F;
+            creInf.Height = 480.0F;
+            creInf.DragMode = Core.Window.DragMode.None;
+            creInf.HasHideButton = false;
+            creInf.HasExtraButton = false;
+            creInf.HasTitleBar = false;
 
-            creInf.BLP = "MWIN_TEXBUT_NONE";
-            creInf.BLp = "MWIN_TEXBUT_NONE";
-            creInf.BLQ = "MWIN_FONT_DEFAULT";
-            creInf.BLS = null;
-            creInf.BLT = null;
-            creInf.BLo = null;
-            creInf.BLr = null;
-            creInf.BLs = null;
-            creInf.BLt = null;
-            creInf.BLU = null;
-            creInf.BLu = null;
+            creInf.BorderTexture = "MWIN_TEXBUT_NONE";
+            creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
+            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.HideTexture = null;
+            creInf.ExtraTexture = null;
+            creInf.IconName = null;
+            creInf.HideButtonText = null;
+            creInf.ExtraButtonText = null;
+            creInf.TitleToken = null;
+            creInf.HideButtonToken = null;
+            creInf.ExtraButtonToken = null;
 
             collection.SetLayout(App.AppGame.Layout.PhoneLandscape);
 
@@ -820,27 +820,27 @@ namespace App.Friends
         {
             MainWindow = null;
             Core.Window.WindowOptions creInf = new Core.Window.WindowOptions();
-            creInf.BLK = Core.Window.WindowPlacement.Default;
-            creInf.BLk = 0.0F;
-            creInf.BLL = 0.0F;
-            creInf.BLl = 640.0F;
-            creInf.BLM = 480.0F;
-            creInf.BLm = Core.Window.DragMode.None;
-            creInf.BLN = false;
-            creInf.BLn = false;
-            creInf.BLO = false;
+            creInf.Placement = Core.Window.WindowPlacement.Default;
+            creInf.X = 0.0F;
+            creInf.Y = 0.0F;
+            creInf.Width = 640.0F;
+            creInf.Height = 480.0F;
+            creInf.DragMode = Core.Window.DragMode.None;
+            creInf.HasHideButton = false;
+            creInf.HasExtraButton = false;
+            creInf.HasTitleBar = false;
 
-            creInf.BLP = "MWIN_TEXBUT_NONE";
-            creInf.BLp = "MWIN_TEXBUT_NONE";
-            creInf.BLQ = "MWIN_FONT_DEFAULT";
-            creInf.BLS = null;
-            creInf.BLT = null;
-            creInf.BLo = null;
-            creInf.BLr = null;
-            creInf.BLs = null;
-            creInf.BLt = null;
-            creInf.BLU = null;
-            creInf.BLu = null;
+            creInf.BorderTexture = "MWIN_TEXBUT_NONE";
+            creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
+            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.HideTexture = null;
+            creInf.ExtraTexture = null;
+            creInf.IconName = null;
+            creInf.HideButtonText = null;
+            creInf.ExtraButtonText = null;
+            creInf.TitleToken = null;
+            creInf.HideButtonToken = null;
+            creInf.ExtraButtonToken = null;
 
             collection.SetLayout(App.AppGame.Layout.TabletPortrait);
 
@@ -1008,27 +1008,27 @@ namespace App.Friends
             MainWindow = null;
 
             Core.Window.WindowOptions creInf = new Core.Window.WindowOptions();
-            creInf.BLK = Core.Window.WindowPlacement.Default;
-            creInf.BLk = 0.0F;
-            creInf.BLL = 0.0F;
-            creInf.BLl = 640.0F;
-            creInf.BLM = 480.0F;
-            creInf.BLm = Core.Window.DragMode.None;
-            creInf.BLN = false;
-            creInf.BLn = false;
-            creInf.BLO = false;
+            creInf.Placement = Core.Window.WindowPlacement.Default;
+            creInf.X = 0.0F;
+            creInf.Y = 0.0F;
+            creInf.Width = 640.0F;
+            creInf.Height = 480.0F;
+            creInf.DragMode = Core.Window.DragMode.None;
+            creInf.HasHideButton = false;
+            creInf.HasExtraButton = false;
+            creInf.HasTitleBar = false;
 
-            creInf.BLP = "MWIN_TEXBUT_NONE";
-            creInf.BLp = "MWIN_TEXBUT_NONE";
-            creInf.BLQ = "MWIN_FONT_DEFAULT";
-            creInf.BLS = null;
-            creInf.BLT = null;
-            creInf.BLo = null;
-            creInf.BLr = null;
-            creInf.BLs = null;
-            creInf.BLt = null;
-            creInf.BLU = null;
-            creInf.BLu = null;
+            creInf.BorderTexture = "MWIN_TEXBUT_NONE";
+            creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
+            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.HideTexture = null;
+            creInf.ExtraTexture = null;
+            creInf.IconName = null;
+            creInf.HideButtonText = null;
+            creInf.ExtraButtonText = null;
+            creInf.TitleToken = null;
+            creInf.HideButtonToken = null;
+            creInf.ExtraButtonToken = null;
 
             collection.SetLayout(App.AppGame.Layout.TabletLandscape);
 

@@ -247,11 +247,11 @@ namespace App.Friends {
 			// Cleared first, so a failed AddWindow leaves MainWindow null instead of holding the
 			// previous window.
 			MainWindow = null;
-			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, PosX = 0.0f, PosY = 0.0f, SizeX = 640, SizeY = 480, DragMode = Window.DragMode.None, UsesPNotV = false, IsModal = false, IsScrollable = false, DefPressTexName = "MWIN_TEXBUT_NONE",
-				DefTexColourFilter = null, DefBorderTexName = null,
-				DefHoverTexName = "MWIN_TEXBUT_NONE", DefFontName = "MWIN_FONT_DEFAULT", DefTexName = null,
-				DefPressTexColourFilter = null, DefHoverTexColourFilter = null, 
-				DefPressBorderTexName = null, DefHoverBorderTexName = null, DefDisabledTexName = null
+			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
+				IconName = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				HideButtonText = null, ExtraButtonText = null, 
+				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.Desktop);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -411,11 +411,11 @@ namespace App.Friends {
 		/// </summary>
 		public Window CreatePhonePortraitWindow(WindowGroup inColl) {
 			MainWindow = null;
-			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, PosX = 0.0f, PosY = 0.0f, SizeX = 640, SizeY = 480, DragMode = Window.DragMode.None, UsesPNotV = false, IsModal = false, IsScrollable = false, DefPressTexName = "MWIN_TEXBUT_NONE",
-				DefTexColourFilter = null, DefBorderTexName = null,
-				DefHoverTexName = "MWIN_TEXBUT_NONE", DefFontName = "MWIN_FONT_DEFAULT", DefTexName = null,
-				DefPressTexColourFilter = null, DefHoverTexColourFilter = null, 
-				DefPressBorderTexName = null, DefHoverBorderTexName = null, DefDisabledTexName = null
+			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
+				IconName = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				HideButtonText = null, ExtraButtonText = null, 
+				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.PhonePortrait);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -581,11 +581,11 @@ namespace App.Friends {
 		/// </summary>
 		public Window CreatePhoneLandscapeWindow(WindowGroup inColl) {
 			MainWindow = null;
-			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, PosX = 0.0f, PosY = 0.0f, SizeX = 640, SizeY = 480, DragMode = Window.DragMode.None, UsesPNotV = false, IsModal = false, IsScrollable = false, DefPressTexName = "MWIN_TEXBUT_NONE",
-				DefTexColourFilter = null, DefBorderTexName = null,
-				DefHoverTexName = "MWIN_TEXBUT_NONE", DefFontName = "MWIN_FONT_DEFAULT", DefTexName = null,
-				DefPressTexColourFilter = null, DefHoverTexColourFilter = null, 
-				DefPressBorderTexName = null, DefHoverBorderTexName = null, DefDisabledTexName = null
+			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
+				IconName = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				HideButtonText = null, ExtraButtonText = null, 
+				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.PhoneLandscape);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -749,11 +749,11 @@ namespace App.Friends {
 		/// </summary>
 		public Window CreateTabletPortraitWindow(WindowGroup inColl) {
 			MainWindow = null;
-			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, PosX = 0.0f, PosY = 0.0f, SizeX = 640, SizeY = 480, DragMode = Window.DragMode.None, UsesPNotV = false, IsModal = false, IsScrollable = false, DefPressTexName = "MWIN_TEXBUT_NONE",
-				DefTexColourFilter = null, DefBorderTexName = null,
-				DefHoverTexName = "MWIN_TEXBUT_NONE", DefFontName = "MWIN_FONT_DEFAULT", DefTexName = null,
-				DefPressTexColourFilter = null, DefHoverTexColourFilter = null, 
-				DefPressBorderTexName = null, DefHoverBorderTexName = null, DefDisabledTexName = null
+			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
+				IconName = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				HideButtonText = null, ExtraButtonText = null, 
+				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.TabletPortrait);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -916,11 +916,11 @@ namespace App.Friends {
 		/// </summary>
 		public Window CreateTabletLandscapeWindow(WindowGroup inColl) {
 			MainWindow = null;
-			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, PosX = 0.0f, PosY = 0.0f, SizeX = 640, SizeY = 480, DragMode = Window.DragMode.None, UsesPNotV = false, IsModal = false, IsScrollable = false, DefPressTexName = "MWIN_TEXBUT_NONE",
-				DefTexColourFilter = null, DefBorderTexName = null,
-				DefHoverTexName = "MWIN_TEXBUT_NONE", DefFontName = "MWIN_FONT_DEFAULT", DefTexName = null,
-				DefPressTexColourFilter = null, DefHoverTexColourFilter = null, 
-				DefPressBorderTexName = null, DefHoverBorderTexName = null, DefDisabledTexName = null
+			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
+				IconName = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				HideButtonText = null, ExtraButtonText = null, 
+				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.TabletLandscape);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);

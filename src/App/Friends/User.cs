@@ -80,7 +80,7 @@ namespace App.Friends
 			// Draws a fresh id in the MinUserId..MaxUserId range; whether the upper bound can be
 			// returned depends on RandomRange, and ids are not checked for uniqueness against
 			// other users.
-			return (ushort)ObjectCopier.RandomRange((uint)1, (uint)30000);
+			return (ushort)ObjectCopier.RandomBetween((uint)1, (uint)30000);
 		}
 
 		public bool TrySetUserIdSmall(ushort id)

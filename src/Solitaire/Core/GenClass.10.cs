@@ -26,19 +26,19 @@ namespace Solitaire.Core
             // Every card except the last Board.cells.A() goes face down, round-robin over the
             // tableaus as place 200 plus the column index; with 3 tableaus, cards 0,1,2,3 go to
             // 200,201,202,200.
-            for (index = 0; index < deal.Cards.Length - Board.cells.A(); index++)
+            for (index = 0; index < deal.Cards.Length - Board.cells.GetCount(); index++)
             {
                 deal.Place[index] = 200 + tableau;
-                deal.Cards.A(index).FaceUp = false;
+                deal.Cards.GetCard(index).FaceUp = false;
                 tableau++;
-                if (tableau >= Board.tableaus.A()) tableau = 0;
+                if (tableau >= Board.tableaus.GetCount()) tableau = 0;
             }
             // The last Board.cells.A() cards go face up to places 100 upward in order; with 52
             // cards and 4 cells, card 48 goes to 100 and card 51 to 103.
-            for (index = deal.Cards.Length - Board.cells.A(); index < deal.Cards.Length; index++)
+            for (index = deal.Cards.Length - Board.cells.GetCount(); index < deal.Cards.Length; index++)
             {
-                deal.Place[index] = 100 + index - (deal.Cards.Length - Board.cells.A());
-                deal.Cards.A(index).FaceUp = true;
+                deal.Place[index] = 100 + index - (deal.Cards.Length - Board.cells.GetCount());
+                deal.Cards.GetCard(index).FaceUp = true;
             }
             return true;
         }
@@ -49,11 +49,11 @@ namespace Solitaire.Core
             if (!CanStartFoundationRun(Stock, area, click)) return false;
             int count = -1;
             int total = 0;
-            for (int i = 0; i < Board.cells.A(); i++)
+            for (int i = 0; i < Board.cells.GetCount(); i++)
             {
-                if (Board.cells.a(i).State.NumCards > 0)
+                if (Board.cells.GetGroup(i).State.NumCards > 0)
                 {
-                    total += Board.cells.a(i).State.NumCards;
+                    total += Board.cells.GetGroup(i).State.NumCards;
                     // count keeps the first non-empty cell and is used as both source and target
                     // of the gathered move.
                     if (count < 0) count = i;
@@ -68,16 +68,16 @@ namespace Solitaire.Core
                 return true;
             }
             // All cell cards are moved in one gesture, and TryCollectWaste runs once it finishes.
-            gameHost.GetGestures().bwd(total, count, count, true, true, true, 0.4f);
-            gameHost.GetGestures().bwd(new MoveCallback(TryCollectWaste));
+            gameHost.GetGestures().MoveTableauRun(total, count, count, true, true, true, 0.4f);
+            gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryCollectWaste));
             return true;
         }
         public bool TryCollectWaste(int Stock, int Foundations, sbyte click)
         {
             // An empty stock skips the waste step and goes straight to the column scan.
             if (Board.ruleSet.State.NumCards <= 0) return TryMoveKingToEmptyColumn(Stock, Foundations, click);
-            gameHost.GetGestures().a(Board.cells.A(), 0, true, 0.5f);
-            gameHost.GetGestures().bwd(new MoveCallback(TryMoveKingToEmptyColumn));
+            gameHost.GetGestures().MoveWasteToFoundationRun(Board.cells.GetCount(), 0, true, 0.5f);
+            gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryMoveKingToEmptyColumn));
             return true;
         }
         public bool TryMoveKingToEmptyColumn(int Stock, int Foundations, sbyte click)
@@ -85,9 +85,9 @@ namespace Solitaire.Core
             // EnsureTableausFaceUp gets this method as its callback, so the scan can be retried
             // once the tableaus are face up.
             if (!EnsureTableausFaceUp(new MoveCallback(TryMoveKingToEmptyColumn))) return false;
-            for (int i = 0; i < Board.tableaus.A(); i++)
+            for (int i = 0; i < Board.tableaus.GetCount(); i++)
             {
-                CardGroup tableau = Board.tableaus.a(i);
+                CardGroup tableau = Board.tableaus.GetGroup(i);
                 short begin = -1;
                 short start = -1;
                 short current = -1;
@@ -144,9 +144,9 @@ namespace Solitaire.Core
                 if (current == 1)
                 {
                     int emptyFoundation = -1;
-                    for (int k = 0; k < Board.foundations.A(); k++)
+                    for (int k = 0; k < Board.foundations.GetCount(); k++)
                     {
-                        if (Board.foundations.a(k).State.NumCards == 0)
+                        if (Board.foundations.GetGroup(k).State.NumCards == 0)
                         {
                             emptyFoundation = k;
                             // Setting k past any foundation count stops the search at the first
@@ -161,8 +161,8 @@ namespace Solitaire.Core
                         Log2.ReportInternalError(null);
                         return false;
                     }
-                    gameHost.GetGestures().bwd(KingRank, i, emptyFoundation, 0.6f, true);
-                    gameHost.GetGestures().bwd(new MoveCallback(TryRestockWaste));
+                    gameHost.GetGestures().MoveWasteToTableau(KingRank, i, emptyFoundation, 0.6f, true);
+                    gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryRestockWaste));
                     // The move is queued with TryRestockWaste as its follow-up, so this returns
                     // false while the gesture is still pending.
                     return false;
@@ -177,7 +177,7 @@ namespace Solitaire.Core
         {
             // The last foundation holding cards ends the chain by locking the board; otherwise the
             // search for the next run starts again.
-            if (Board.foundations.A() > 0 && Board.foundations.a(Board.foundations.A() - 1).State.NumCards > 0)
+            if (Board.foundations.GetCount() > 0 && Board.foundations.GetGroup(Board.foundations.GetCount() - 1).State.NumCards > 0)
             {
                 LockBoard();
                 return true;
@@ -204,7 +204,7 @@ namespace Solitaire.Core
 
             #region Setup stock, card appearance and custom methods
 
-            SetUpStock(52, 25, DealType.LastCardsFaceUp, 1f);
+            SetUpDeck(52, 25, DealType.LastCardsFaceUp, 1f);
             SetDealSetupCallback(new MoveCallback(DealTableauForward));
             SetDropCallback(new DropCallback(TryPlayCardAnywhere));
             SetPickupCallback(new PickupCallback(CanPlaceOnReserve));
@@ -231,24 +231,24 @@ namespace Solitaire.Core
 
             #region Create foundations
 
-            LayoutTableaus(5, 0, Geometry.akJ, GetScaledX(0), true, null);
+            LayoutTableaus(5, 0, Geometry.PileRowBelowY, GetScaledX(0), true, null);
 
             #endregion
 
             #region Create tableaux
 
-            LayoutFoundations(4, KingRank, Board.tableaus.a(3).State.Pos.X - GetScaledX(1),
-                Geometry.aki, GetScaledX(2), 0.0f, 0, 1, Cards.Rank.AceLow);
+            LayoutFoundations(4, KingRank, Board.tableaus.GetGroup(3).State.Pos.X - GetScaledX(1),
+                Geometry.PileRowY, GetScaledX(2), 0.0f, 0, 1, Cards.Rank.AceLow);
 
             #endregion
 
             #region Create waste and reserve
 
             float reserveX = GetScaledX(3);
-            LayoutDeck(Board.tableaus.a(0).State.Pos.X - reserveX, Board.foundations.a(0).State.Pos.Y, 2, false);
-            LayoutCellRow(1, Board.tableaus.a(0).State.Pos.X - reserveX, Board.tableaus.a(0).State.Pos.Y, 0.0f, 0.0f, false);
+            LayoutDeck(Board.tableaus.GetGroup(0).State.Pos.X - reserveX, Board.foundations.GetGroup(0).State.Pos.Y, 2, false);
+            LayoutCellRow(1, Board.tableaus.GetGroup(0).State.Pos.X - reserveX, Board.tableaus.GetGroup(0).State.Pos.Y, 0.0f, 0.0f, false);
             SetReserveOptions(1, true, true, false, false);
-            LayoutSingleReserve(Board.tableaus.a(4).State.Pos.X + reserveX, Board.tableaus.a(0).State.Pos.Y, 3);
+            LayoutSingleReserve(Board.tableaus.GetGroup(4).State.Pos.X + reserveX, Board.tableaus.GetGroup(0).State.Pos.Y, 3);
 
             #endregion
 
@@ -270,27 +270,27 @@ namespace Solitaire.Core
             for (i = 0; i < 8; i++)
             {
                 deal.Place[i] = 200;
-                deal.Cards.A(i).FaceUp = false;
+                deal.Cards.GetCard(i).FaceUp = false;
             }
             for (i = 8; i < 14; i++)
             {
                 deal.Place[i] = 201;
-                deal.Cards.A(i).FaceUp = false;
+                deal.Cards.GetCard(i).FaceUp = false;
             }
             for (i = 14; i < 18; i++)
             {
                 deal.Place[i] = 202;
-                deal.Cards.A(i).FaceUp = false;
+                deal.Cards.GetCard(i).FaceUp = false;
             }
             for (i = 18; i < 20; i++)
             {
                 deal.Place[i] = 203;
-                deal.Cards.A(i).FaceUp = false;
+                deal.Cards.GetCard(i).FaceUp = false;
             }
-            deal.Cards.A(7).FaceUp = true;
-            deal.Cards.A(13).FaceUp = true;
-            deal.Cards.A(17).FaceUp = true;
-            deal.Cards.A(19).FaceUp = true;
+            deal.Cards.GetCard(7).FaceUp = true;
+            deal.Cards.GetCard(13).FaceUp = true;
+            deal.Cards.GetCard(17).FaceUp = true;
+            deal.Cards.GetCard(19).FaceUp = true;
             return true;
         }
         public bool TryPlayCardAnywhere(sbyte Stock, bool area, sbyte click)
@@ -304,8 +304,8 @@ namespace Solitaire.Core
             {
                 if (Board.ruleSet.State.NumCards > 0)
                 {
-                    gameHost.GetGestures().bwd(5, 0, 1, 0.5f);
-                    gameHost.GetGestures().bwd(new MoveCallback(TryAutoplay));
+                    gameHost.GetGestures().MoveWasteFanOut(5, 0, 1, 0.5f);
+                    gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryAutoplay));
                     return true;
                 }
                 else return false;
@@ -318,7 +318,7 @@ namespace Solitaire.Core
             if (SelectPile(Template) != 600) return true;
             // A pickup from the single reserve is allowed only while its cards plus those picked
             // up total at most 3.
-            if (GetPickupCount(Column) + Board.reserves.a(0).State.NumCards <= 3) return true;
+            if (GetPickupCount(Column) + Board.reserves.GetGroup(0).State.NumCards <= 3) return true;
             return false;
         }
         public void ResetLayout()
@@ -350,7 +350,7 @@ namespace Solitaire.Core
             // ModeEpsilon uses 8 columns instead of 6; the stock deals 8 reserve cards plus rows
             // times 4, so 32 or 24 cards.
             if (variant == ModeEpsilon) rows = 8;
-            SetUpStock(104, (short)(8 * extra + rows * columns), DealType.AllCardsFaceUp, 0.5f);
+            SetUpDeck(104, (short)(8 * extra + rows * columns), DealType.AllCardsFaceUp, 0.5f);
             SetDealSetupCallback(new MoveCallback(DealFaceUpLayout));
             SetPostDealCallback(new MoveCallback(TryDealFromStock));
             SetDropCallback(new DropCallback(TryDropOnTableau2));
@@ -374,7 +374,7 @@ namespace Solitaire.Core
 
             #region Create foundations
 
-            LayoutFoundations(8, KingRank, GetScaledX(0), Geometry.aki, GetScaledX(1), 0.0f, 1, 2, Cards.Rank.AceLow);
+            LayoutFoundations(8, KingRank, GetScaledX(0), Geometry.PileRowY, GetScaledX(1), 0.0f, 1, 2, Cards.Rank.AceLow);
 
             #endregion
 
@@ -385,26 +385,26 @@ namespace Solitaire.Core
             float shift = GetXValue(2) * layout.CardWidth;
 
             for (int i = 0; i < 4; i++)
-                Board.foundations.a(i).State.Pos.X -= shift;
+                Board.foundations.GetGroup(i).State.Pos.X -= shift;
             for (int i = 4; i < 8; i++)
-                Board.foundations.a(i).State.Pos.X += shift;
+                Board.foundations.GetGroup(i).State.Pos.X += shift;
             for (int i = 0; i < 8; i++)
-                Board.foundations.a(i).LayoutCards();
+                Board.foundations.GetGroup(i).LayoutCards();
 
-            gameHost.GetCardLoader().A(Cards.Rank.AceLow, 10);
-            gameHost.GetCardLoader().A(Cards.Rank.King, 11);
+            gameHost.GetCardLoader().ApplyRankToSpace(Cards.Rank.AceLow, 10);
+            gameHost.GetCardLoader().ApplyRankToSpace(Cards.Rank.King, 11);
 
             short? feb = null;
             if (variant == ModeZeta || variant == ModeEta)
                 feb = 16;
 
-            LayoutTableaus(rows, 0, Geometry.akJ, GetScaledX(3), true, feb);
+            LayoutTableaus(rows, 0, Geometry.PileRowBelowY, GetScaledX(3), true, feb);
 
             if (variant == ModeEta)
             {
                 for (int i = 0; i < rows; i++)
                 {
-                    Board.tableaus.a(i).AlignCards(CardGroup.AlignType.Stacked, 52, 0.0f, 0.0f, 0.0f, 0.0f);
+                    Board.tableaus.GetGroup(i).AlignCards(CardGroup.AlignType.Stacked, 52, 0.0f, 0.0f, 0.0f, 0.0f);
                 }
             }
 
@@ -414,18 +414,18 @@ namespace Solitaire.Core
 
             #region Create stock
 
-            LayoutReserves(8, -GetScaledX(4), Board.tableaus.a(0).State.Pos.Y, 0.0f, GetScaledY(0), false, 1);
+            LayoutReserves(8, -GetScaledX(4), Board.tableaus.GetGroup(0).State.Pos.Y, 0.0f, GetScaledY(0), false, 1);
             for (int i = 4; i < 8; i++)
             {
                 // Reserves 4 to 7 mirror reserves 0 to 3 across the vertical centre line at the
                 // same height.
-                Board.reserves.a(i).State.Pos.X = -Board.reserves.a(i - 4).State.Pos.X;
-                Board.reserves.a(i).State.Pos.Y = Board.reserves.a(i - 4).State.Pos.Y;
-                Board.reserves.a(i).LayoutCards();
+                Board.reserves.GetGroup(i).State.Pos.X = -Board.reserves.GetGroup(i - 4).State.Pos.X;
+                Board.reserves.GetGroup(i).State.Pos.Y = Board.reserves.GetGroup(i - 4).State.Pos.Y;
+                Board.reserves.GetGroup(i).LayoutCards();
             }
             sbyte foundations = 1;
             if (variant == ModeEpsilon) foundations = 2;
-            LayoutDeck(-GetScaledX(5), Geometry.aki, foundations, false);
+            LayoutDeck(-GetScaledX(5), Geometry.PileRowY, foundations, false);
 
             #endregion
 
@@ -453,17 +453,17 @@ namespace Solitaire.Core
             {
                 // The first 8 cards fill the reserves in turn; the rest go round-robin over the
                 // tableaus, all face up.
-                if (i < 8 && Board.reserves.A() > 0)
+                if (i < 8 && Board.reserves.GetCount() > 0)
                 {
-                    deal.Place[i] = 600 + i % Board.reserves.A();
-                    deal.Cards.A(i).FaceUp = true;
+                    deal.Place[i] = 600 + i % Board.reserves.GetCount();
+                    deal.Cards.GetCard(i).FaceUp = true;
                 }
                 else
                 {
                     deal.Place[i] = 200 + foundationIndex;
-                    deal.Cards.A(i).FaceUp = true;
+                    deal.Cards.GetCard(i).FaceUp = true;
                     foundationIndex++;
-                    if (foundationIndex >= Board.tableaus.A())
+                    if (foundationIndex >= Board.tableaus.GetCount())
                         foundationIndex = 0;
                 }
             }
@@ -485,9 +485,9 @@ namespace Solitaire.Core
                 return false;
             }
             bool found = false;
-            for (int i = 0; i < Board.reserves.A(); i++)
+            for (int i = 0; i < Board.reserves.GetCount(); i++)
             {
-                Card top = Board.reserves.a(i).GetTopCard(true);
+                Card top = Board.reserves.GetGroup(i).GetTopCard(true);
                 if (top != null)
                 {
                     // If no reserve top is an Ace or King, the first Ace or King found in the
@@ -496,15 +496,15 @@ namespace Solitaire.Core
                     if ((top.GetRank() == Cards.Rank.AceLow || top.GetRank() == Cards.Rank.King))
                     {
                         found = true;
-                        i = Board.reserves.A();
+                        i = Board.reserves.GetCount();
                     }
                 }
             }
             if (!found)
             {
-                for (int j = 0; j < Board.tableaus.A(); j++)
+                for (int j = 0; j < Board.tableaus.GetCount(); j++)
                 {
-                    CardGroup tableau = Board.tableaus.a(j);
+                    CardGroup tableau = Board.tableaus.GetGroup(j);
                     for (int l = 0; l < tableau.GetNumCards(); l++)
                     {
                         Card card = tableau.GetCardAt(l);
@@ -512,7 +512,7 @@ namespace Solitaire.Core
                         {
                             if (card.GetRank() == Cards.Rank.AceLow || card.GetRank() == Cards.Rank.King)
                             {
-                                Card reserveCard = Board.reserves.a(0).GetCardAt(0);
+                                Card reserveCard = Board.reserves.GetGroup(0).GetCardAt(0);
                                 if (reserveCard != null)
                                 {
                                     Card.Tiny cardTiny = Cards.ToTiny(card);
@@ -521,9 +521,9 @@ namespace Solitaire.Core
                                     reserveCard.LoadTiny(in cardTiny);
                                     // Setting both loop indices past their limits stops the search
                                     // after a single swap.
-                                    j = Board.tableaus.A();
+                                    j = Board.tableaus.GetCount();
                                     l = tableau.GetNumCards();
-                                    RefreshDeal(false);
+                                    ReapplyLayout(false);
                                 }
                             }
                         }
@@ -532,7 +532,7 @@ namespace Solitaire.Core
             }
 
             // The stored autoplay follow-up, if any, runs whether or not a swap happened.
-            AutoplayContext.aKw?.Invoke(0, 0, click);
+            AutoplayContext.moveCallback4?.Invoke(0, 0, click);
 
             return false;
         }
@@ -558,10 +558,10 @@ namespace Solitaire.Core
                 }
                 // A deal gives 4 cards per column, capped by what remains: 6 columns and 10 stock
                 // cards deal 10.
-                int max = Board.tableaus.A() * 4;
+                int max = Board.tableaus.GetCount() * 4;
                 if (Board.ruleSet.GetNumCards() < max) max = Board.ruleSet.GetNumCards();
-                gameHost.GetGestures().bwd(max, 0, 4, 0.1f);
-                gameHost.GetGestures().bwd(AutoplayContext.aKw);
+                gameHost.GetGestures().MoveWasteFanOut(max, 0, 4, 0.1f);
+                gameHost.GetGestures().SetCompletionCallback(AutoplayContext.moveCallback4);
 
                 return true;
             }
@@ -571,17 +571,17 @@ namespace Solitaire.Core
         {
             if (Board.ruleSet.GetNumCards() > 0)
             {
-                for (int i = 0; i < Board.tableaus.A(); i++)
+                for (int i = 0; i < Board.tableaus.GetCount(); i++)
                 {
-                    if (Board.tableaus.a(i).GetNumCards() == 0)
+                    if (Board.tableaus.GetGroup(i).GetNumCards() == 0)
                     {
                         // An empty column is refilled with up to 4 stock cards; the first such
                         // column found wins and autoplay waits for the gesture.
                         int max = 4;
                         if (Board.ruleSet.GetNumCards() < max)
                             max = Board.ruleSet.GetNumCards();
-                        gameHost.GetGestures().bwd(max, i, 0, 0.3f);
-                        gameHost.GetGestures().bwd(AutoplayContext.aKw);
+                        gameHost.GetGestures().MoveWasteFanOut(max, i, 0, 0.3f);
+                        gameHost.GetGestures().SetCompletionCallback(AutoplayContext.moveCallback4);
                         return false;
                     }
                 }
@@ -626,7 +626,7 @@ namespace Solitaire.Core
 
             #region Setup stock
 
-            SetUpStock(104, 40, DealType.AllCardsFaceUp, 0.5f);
+            SetUpDeck(104, 40, DealType.AllCardsFaceUp, 0.5f);
             SetDealSetupCallback(new MoveCallback(DealTwoRowsLayout));
             SetDropCallback(new DropCallback(TryDropOnWaste2));
             SetAutoPlayCallback(new MoveCallback(TryAutoplay));
@@ -647,20 +647,20 @@ namespace Solitaire.Core
 
             #region Create foundations
 
-            LayoutFoundations(8, KingRank, GetScaledX(0), Geometry.aki - GetScaledY(0),
+            LayoutFoundations(8, KingRank, GetScaledX(0), Geometry.PileRowY - GetScaledY(0),
                 0.0f, GetScaledY(1), 0, 1, Cards.Rank.AceLow);
 
             for (int i = 4; i < 8; i++)
             {
                 // Foundations 4 to 7 sit one card width plus a gap to the right of 0 to 3, at the
                 // same height.
-                Board.foundations.a(i).State.Pos.X = Board.foundations.a(i - 4).State.Pos.X + layout.CardWidth
+                Board.foundations.GetGroup(i).State.Pos.X = Board.foundations.GetGroup(i - 4).State.Pos.X + layout.CardWidth
                     * (1.0f + GetXValue(1));
-                Board.foundations.a(i).State.Pos.Y = Board.foundations.a(i - 4).State.Pos.Y;
-                Board.foundations.a(i).LayoutCards();
+                Board.foundations.GetGroup(i).State.Pos.Y = Board.foundations.GetGroup(i - 4).State.Pos.Y;
+                Board.foundations.GetGroup(i).LayoutCards();
             }
 
-            gameHost.GetCardLoader().A(Cards.Rank.AceLow, 10);
+            gameHost.GetCardLoader().ApplyRankToSpace(Cards.Rank.AceLow, 10);
 
             Board.vars.TableauShowSpaces = true;
 
@@ -668,7 +668,7 @@ namespace Solitaire.Core
 
             #region Create tableaux
 
-            LayoutTableaus(8, GetScaledX(2), Geometry.aki - GetScaledY(2), GetScaledX(3), true, 14);
+            LayoutTableaus(8, GetScaledX(2), Geometry.PileRowY - GetScaledY(2), GetScaledX(3), true, 14);
             SetReserveOptions(1, true, false, false, false);
 
             LayoutReserves(8, GetScaledX(2), -GetScaledY(3), GetScaledX(3), 0.0f, true, 13);
@@ -677,7 +677,7 @@ namespace Solitaire.Core
             {
                 // Tableau drawing is clipped just below the reserve row so long columns do not run
                 // under it.
-                Board.tableaus.a(i).SetMaxRenderY(Board.reserves.a(0).State.Pos.Y + layout.CardHeight * 0.3f);
+                Board.tableaus.GetGroup(i).SetMaxRenderY(Board.reserves.GetGroup(0).State.Pos.Y + layout.CardHeight * 0.3f);
             }
 
             #endregion
@@ -698,7 +698,7 @@ namespace Solitaire.Core
         {
             Deal deal = Board.deal;
 
-            if (Board.tableaus.A() <= 0 || Board.reserves.A() <= 0)
+            if (Board.tableaus.GetCount() <= 0 || Board.reserves.GetCount() <= 0)
             {
                 Log2.ReportInternalError(null);
                 return false;
@@ -711,13 +711,13 @@ namespace Solitaire.Core
                     // The first 8 cards go one per tableau and the rest round-robin over the
                     // reserves, all face up; with 8 reserves, card 8 goes to 600 and card 15 to
                     // 607.
-                    deal.Place[i] = 200 + i % Board.tableaus.A();
-                    deal.Cards.A(i).FaceUp = true;
+                    deal.Place[i] = 200 + i % Board.tableaus.GetCount();
+                    deal.Cards.GetCard(i).FaceUp = true;
                 }
                 else
                 {
-                    deal.Place[i] = 600 + i % Board.reserves.A();
-                    deal.Cards.A(i).FaceUp = true;
+                    deal.Place[i] = 600 + i % Board.reserves.GetCount();
+                    deal.Cards.GetCard(i).FaceUp = true;
                 }
             }
 
@@ -732,10 +732,10 @@ namespace Solitaire.Core
             {
                 if (Board.ruleSet.GetNumCards() <= 0) return true;
                 // The stock deals up to 4 cards per reserve, capped by the cards left.
-                int max = Board.reserves.A() * 4;
+                int max = Board.reserves.GetCount() * 4;
                 if (Board.ruleSet.GetNumCards() < max) max = Board.ruleSet.GetNumCards();
-                gameHost.GetGestures().d(max, 0, 4, 0.1f);
-                gameHost.GetGestures().bwd(AutoplayContext.aKw);
+                gameHost.GetGestures().MoveWasteToReserves(max, 0, 4, 0.1f);
+                gameHost.GetGestures().SetCompletionCallback(AutoplayContext.moveCallback4);
                 return true;
             }
             return false;
@@ -846,7 +846,7 @@ namespace Solitaire.Core
                 cardFactory.A(Board.ruleSet);
                 // The deck count shows only when enabled, the stock is not empty and its bottom
                 // card is face down.
-                if (gameHost.bwg(false).Misc.ShowDeckNumCards
+                if (gameHost.GetOptions(false).Misc.ShowDeckNumCards
                     && Board.ruleSet.State.NumCards > 0
                     && !Board.ruleSet.GetCardAt(0).FaceUp2)
                 {
@@ -868,27 +868,27 @@ namespace Solitaire.Core
             {
                 cardFactory.A(Board.rules);
             }
-            for (int i = 0; i < Board.cells.A(); i++)
+            for (int i = 0; i < Board.cells.GetCount(); i++)
             {
-                cardFactory.A(Board.cells.a(i));
+                cardFactory.A(Board.cells.GetGroup(i));
             }
-            for (int i = 0; i < Board.foundations.A(); i++)
+            for (int i = 0; i < Board.foundations.GetCount(); i++)
             {
-                cardFactory.A(Board.foundations.a(i));
+                cardFactory.A(Board.foundations.GetGroup(i));
             }
-            for (int i = 0; i < Board.fans.A(); i++)
+            for (int i = 0; i < Board.fans.GetCount(); i++)
             {
-                cardFactory.A(Board.fans.a(i));
+                cardFactory.A(Board.fans.GetGroup(i));
             }
-            for (int i = 0; i < Board.tableaus.A(); i++)
+            for (int i = 0; i < Board.tableaus.GetCount(); i++)
             {
-                cardFactory.A(Board.tableaus.a(i));
+                cardFactory.A(Board.tableaus.GetGroup(i));
             }
             if (Board.vars.ShowReserve > 0)
             {
-                for (int i = 0; i < Board.reserves.A(); i++)
+                for (int i = 0; i < Board.reserves.GetCount(); i++)
                 {
-                    cardFactory.A(Board.reserves.a(i));
+                    cardFactory.A(Board.reserves.GetGroup(i));
                 }
             }
             // On phones and tablets a scrolled drag draws the selection at the drag offset first,
@@ -952,7 +952,7 @@ namespace Solitaire.Core
             if (IsWideScreen())
             {
                 gameHost.GetDisplay().g();
-                float k = gameHost.d(false).g().b();
+                float k = gameHost.GetScreens(false).g().b();
                 gameHost.GetDisplay().A(k, k, k, 0.7f);
                 if (UsesIpadLayout())
                 {

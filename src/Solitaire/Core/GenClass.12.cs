@@ -72,32 +72,32 @@ namespace Solitaire.Core
         {
             // Every loaded value is reset before reading, so settings from the previous game
             // cannot leak into one whose file omits them.
-            TheLoadedGame = false;
+            scaleSaved = false;
             
-            TheCardScaleMult = 1.0f;            
+            savedScale = 1.0f;            
             
-            NumberOfWrittenIntegerVariables = 0;
-            NumberOfWrittenFloatVariables = 0;
+            lastGameIndex = 0;
+            lastVariant = 0;
             for (int i = 0; i < 8; i++)
             {
-                TheWrittenIntegerVariableValues[i] = 0.0f;
+                scaleValuesA[i] = 0.0f;
             }
 
             for (int i = 0; i < 8; i++)
             {
-                TheWrittenFloatVariableValues[i] = 0.0f;
+                scaleValuesB[i] = 0.0f;
             }
 
-            NumberOfSpecificWrittenIntegerVariables = 0;
-            NumberOfSpecificWrittenFloatVariables = 0;
+            pendingCount = 0;
+            pendingIndex = 0;
             for (int i = 0; i < 8; i++)
             {
-                TheSpecificWrittenIntegerVariableLoaded[i] = false;
+                scaleFlagsA[i] = false;
             }
 
             for (int i = 0; i < 8; i++)
             {
-                TheSpecificWrittenFloatVariableLoaded[i] = false;
+                scaleFlagsB[i] = false;
             }
 
             // UNSET means "reload whatever is current." Once the game list is built and a variant
@@ -107,7 +107,7 @@ namespace Solitaire.Core
             {
                 if (GamesLoaded > 0 && variant >= 0)
                 {
-                    gameCode = GetGameCode(gameHost.GetGenClass().variant);
+                    gameCode = GetGameCode(gameHost.GetGameRules().variant);
                     if (gameCode == GameCode.UNSET)
                     {
                         return false;
@@ -274,12 +274,12 @@ namespace Solitaire.Core
                                 // Only the first value is kept; the second is parsed but
                                 // discarded, so a malformed second value still throws and leaves
                                 // the scale unflagged.
-                                TheCardScaleMult = float.Parse(pieces[0], NumberStyles.Float, NumberFormatInfo.InvariantInfo);
+                                savedScale = float.Parse(pieces[0], NumberStyles.Float, NumberFormatInfo.InvariantInfo);
                                 float.Parse(pieces[1], NumberStyles.Float, NumberFormatInfo.InvariantInfo);
 
                                 // Set only after both numbers parse, so GetCardScale keeps
                                 // returning 1.0 when the scale line is absent or malformed.
-                                TheLoadedGame = true;
+                                scaleSaved = true;
                             }
                             else
                             {
@@ -300,22 +300,22 @@ namespace Solitaire.Core
 
                         s = gameString + "_X_" + i.ToString();
 
-                        if (ParseSettingLine(line, s, ref TheWrittenIntegerVariableValues[i]) == true)
+                        if (ParseSettingLine(line, s, ref scaleValuesA[i]) == true)
                         {
                             // The count becomes one past the highest index seen, not the number of
                             // keys found. If a file sets only _X_3, the count is 4 and indices 0
                             // to 2 read back as 0.
-                            if (i >= NumberOfWrittenIntegerVariables)
+                            if (i >= lastGameIndex)
                             {
-                                NumberOfWrittenIntegerVariables = i + 1;
+                                lastGameIndex = i + 1;
                             }
                             // Only the tablet pass marks entries as device-specific. The counter
                             // is bumped on every match, so a key repeated in the file is counted
                             // twice.
                             if (doOverride == true)
                             {
-                                TheSpecificWrittenIntegerVariableLoaded[i] = true;
-                                NumberOfSpecificWrittenIntegerVariables++;
+                                scaleFlagsA[i] = true;
+                                pendingCount++;
                             }
                         }                        
                     }
@@ -328,17 +328,17 @@ namespace Solitaire.Core
 
                         // Same rules as the X keys: up to eight Y entries, and the count is one
                         // past the highest index found.
-                        if (ParseSettingLine(line, s, ref TheWrittenFloatVariableValues[i]) == true)
+                        if (ParseSettingLine(line, s, ref scaleValuesB[i]) == true)
                         {
-                            if (i >= NumberOfWrittenFloatVariables)
+                            if (i >= lastVariant)
                             {
-                                NumberOfWrittenFloatVariables = i + 1;
+                                lastVariant = i + 1;
                             }
 
                             if (doOverride == true)
                             {
-                                TheSpecificWrittenFloatVariableLoaded[i] = true;
-                                NumberOfSpecificWrittenFloatVariables++;
+                                scaleFlagsB[i] = true;
+                                pendingIndex++;
                             }
                         }
                     }                                       
@@ -412,7 +412,7 @@ namespace Solitaire.Core
                 return -1;
             }
 
-            if (gameNum == AgsoIndex)
+            if (gameNum == ExtraVariantA)
             {
                 return ColumnCount;
             }
@@ -447,7 +447,7 @@ namespace Solitaire.Core
                 return EasyVariant;
             }
 
-            if (gameNum == DehnIndex)
+            if (gameNum == ExtraVariantD)
             {
                 return VariantWheelSpread;
             }
@@ -482,7 +482,7 @@ namespace Solitaire.Core
                 return DefaultGameNum;
             }
 
-            if (gameNum == EhvnIndex)
+            if (gameNum == ExtraVariantE)
             {
                 return DefaultGameNum;
             }
@@ -800,11 +800,11 @@ namespace Solitaire.Core
         /// </summary>
         public float GetCardScale()
         {
-            if (TheLoadedGame == false)
+            if (scaleSaved == false)
             {                
                 return 1.0f;
             }
-            return TheCardScaleMult;            
+            return savedScale;            
         }
 
         public float GetCardScaleOrDefault()
@@ -814,11 +814,11 @@ namespace Solitaire.Core
 
         public float GetCardScaleFallback()
         {
-            if (TheLoadedGame == false)
+            if (scaleSaved == false)
             {                
                 return 1.0f;
             }
-            return TheCardScaleMult;            
+            return savedScale;            
         }
 
         public float GetCardScaleValue()
@@ -832,7 +832,7 @@ namespace Solitaire.Core
         /// </summary>
         public bool HasColumn(int num)
         {
-            if (num < 0 || num >= NumberOfWrittenIntegerVariables)
+            if (num < 0 || num >= lastGameIndex)
             {
                 return false;
             }
@@ -841,7 +841,7 @@ namespace Solitaire.Core
 
         public bool HasRow(int num)
         {
-            if (num < 0 || num >= NumberOfWrittenFloatVariables)
+            if (num < 0 || num >= lastVariant)
             {
                 return false;
             }
@@ -854,7 +854,7 @@ namespace Solitaire.Core
         /// </summary>
         public float GetX(int num,bool errorFree = false)
         {
-            if (num < 0 || num >= NumberOfWrittenIntegerVariables)
+            if (num < 0 || num >= lastGameIndex)
             {
                 if (errorFree == true)
                 {
@@ -866,7 +866,7 @@ namespace Solitaire.Core
                     return 0.0f;
                 }
             }            
-            return TheWrittenIntegerVariableValues[num];            
+            return scaleValuesA[num];            
         }
 
         public float GetXValue(int num)
@@ -888,7 +888,7 @@ namespace Solitaire.Core
 
         public float GetY(int num, bool errorFree = false)
         {
-            if (num < 0 || num >= NumberOfWrittenFloatVariables)
+            if (num < 0 || num >= lastVariant)
             {
                 if (errorFree == true)
                 {
@@ -900,7 +900,7 @@ namespace Solitaire.Core
                     return 0.0f;
                 }
             }
-            return TheWrittenFloatVariableValues[num];
+            return scaleValuesB[num];
         }
 
         public float GetYValue(int num)
@@ -955,7 +955,7 @@ namespace Solitaire.Core
             AddGame(ref gameCodes, GenClass.GameCode.TRPE);
 
             // The cast throws if the unlock flag is null.
-            if ((bool)gameHost.GetGameRecord(false).AlgerianPatienceUnlocked)
+            if ((bool)gameHost.GetExtraData(false).AlgerianPatienceUnlocked)
             {
                 AddGame(ref gameCodes, GenClass.GameCode.ALGP);
             }
@@ -998,7 +998,7 @@ namespace Solitaire.Core
 
             // ALGP is hidden while it is locked unless includeAll is set, and SPIR is always
             // hidden on iPhone.
-            if (includeAll == false && (bool)gameHost.GetGameRecord(false).AlgerianPatienceUnlocked == false && gameCode == GameCode.ALGP)
+            if (includeAll == false && (bool)gameHost.GetExtraData(false).AlgerianPatienceUnlocked == false && gameCode == GameCode.ALGP)
             {
                 return false;
             }
@@ -1122,9 +1122,9 @@ namespace Solitaire.Core
             i++;
             ColumnCount = FindGameIndex(GameCode.AGBE, false);
             i++;
-            AgsoIndex = FindGameIndex(GameCode.AGSO, false);
+            ExtraVariantA = FindGameIndex(GameCode.AGSO, false);
             i++;
-            AlgpIndex = FindGameIndex(GameCode.ALGP, false);
+            ExtraVariantB = FindGameIndex(GameCode.ALGP, false);
             i++;
             VariantCornerOne = FindGameIndex(GameCode.ALTE, false);
             i++;
@@ -1170,7 +1170,7 @@ namespace Solitaire.Core
             i++;
             KlondikeIndex = FindGameIndex(GameCode.COLE, false);
             i++;
-            ColrIndex = FindGameIndex(GameCode.COLR, false);
+            ExtraVariantC = FindGameIndex(GameCode.COLR, false);
             i++;
             EasyVariant = FindGameIndex(GameCode.CRQU, false);
             i++;
@@ -1184,7 +1184,7 @@ namespace Solitaire.Core
             i++;
             CurdsAndWheyAltIndex = FindGameIndex(GameCode.CUW2, false);
             i++;
-            DehnIndex = FindGameIndex(GameCode.DEHN, false);
+            ExtraVariantD = FindGameIndex(GameCode.DEHN, false);
             i++;
             VariantWheelSpread = FindGameIndex(GameCode.DOKL, false);
             i++;
@@ -1194,7 +1194,7 @@ namespace Solitaire.Core
             i++;
             DoubleDealVariant = FindGameIndex(GameCode.DOYU, false);
             i++;
-            EhvnIndex = FindGameIndex(GameCode.EHVN, false);
+            ExtraVariantE = FindGameIndex(GameCode.EHVN, false);
             i++;
             VariantCellsSpace = FindGameIndex(GameCode.EIOF, false);
             i++;
@@ -1216,7 +1216,7 @@ namespace Solitaire.Core
             i++;
             KlondikeVariantB = FindGameIndex(GameCode.GARG, false);
             i++;
-            GianIndex = FindGameIndex(GameCode.GIAN, false);
+            ExtraVariantF = FindGameIndex(GameCode.GIAN, false);
             i++;
             AlternateGameNum = FindGameIndex(GameCode.GIZA, false);
             i++;
@@ -1232,9 +1232,9 @@ namespace Solitaire.Core
             i++;
             VariantSpiderRun = FindGameIndex(GameCode.INCH, false);
             i++;
-            KingIndex = FindGameIndex(GameCode.KING, false);
+            ExtraVariantG = FindGameIndex(GameCode.KING, false);
             i++;
-            Kdn8Index = FindGameIndex(GameCode.KDN8, false);
+            ExtraVariantH = FindGameIndex(GameCode.KDN8, false);
             i++;
             DefaultGameNum = FindGameIndex(GameCode.KLON, false);
             i++;
@@ -1248,13 +1248,13 @@ namespace Solitaire.Core
             i++;
             VariantWheelCycle = FindGameIndex(GameCode.LAV2, false);
             i++;
-            MartIndex = FindGameIndex(GameCode.MART, false);
+            ExtraVariantI = FindGameIndex(GameCode.MART, false);
             i++;
             HalfDeckGameNum = FindGameIndex(GameCode.MEMO, false);
             i++;
             FullDeckGameNum = FindGameIndex(GameCode.MEM2, false);
             i++;
-            MimiIndex = FindGameIndex(GameCode.MIMI, false);
+            ExtraVariantJ = FindGameIndex(GameCode.MIMI, false);
             i++;
             ClassicVariant = FindGameIndex(GameCode.MOCA, false);
             i++;
@@ -1266,7 +1266,7 @@ namespace Solitaire.Core
             i++;
             VariantWheelSolo = FindGameIndex(GameCode.PEEK, false);
             i++;
-            PengIndex = FindGameIndex(GameCode.PENG, false);
+            ExtraVariantK = FindGameIndex(GameCode.PENG, false);
             i++;
             TableauModeColumns = FindGameIndex(GameCode.PERS, false);
             i++;
@@ -1348,13 +1348,13 @@ namespace Solitaire.Core
             i++;
             ModeReverseDeal = FindGameIndex(GameCode.TRPE, false);
             i++;
-            TehnIndex = FindGameIndex(GameCode.TEHN, false);
+            ExtraVariantL = FindGameIndex(GameCode.TEHN, false);
             i++;
             VariantWheelGrid = FindGameIndex(GameCode.TRKL, false);
             i++;
             AcesUpIndex = FindGameIndex(GameCode.TUTO, false);
             i++;
-            TwenIndex = FindGameIndex(GameCode.TWEN, false);
+            ExtraVariantM = FindGameIndex(GameCode.TWEN, false);
             i++;
             VariantWasteFan = FindGameIndex(GameCode.UNLI, false);
             i++;
@@ -1486,7 +1486,7 @@ namespace Solitaire.Core
                             {
                                 if (doCompatibilityChanges == true)
                                 {
-                                    if (variant == KlondikeIndex || variant == DehnIndex || variant == TehnIndex || variant == VariantWheelSpread || variant == VariantTableauStack || variant == FortyThievesAltIndex || variant == AlternateGameNum || variant == ZoneReserveLock || variant == VariantSpiderRun || variant == DefaultGameNum || variant == VariantWheelLock || variant == VariantSpiderBuild || variant == VariantWheelCycle || variant == MimiIndex || variant == ClassicVariant || variant == VariantSpiderLock || variant == VariantFreeCellLike || IsReserveMode() == true || variant == IdleMode || variant == VariantDoubleTableau || variant == VariantSpiderGrid || variant == VariantWheelGrid || variant == AcesUpIndex || variant == VariantSpiderPair)
+                                    if (variant == KlondikeIndex || variant == ExtraVariantD || variant == ExtraVariantL || variant == VariantWheelSpread || variant == VariantTableauStack || variant == FortyThievesAltIndex || variant == AlternateGameNum || variant == ZoneReserveLock || variant == VariantSpiderRun || variant == DefaultGameNum || variant == VariantWheelLock || variant == VariantSpiderBuild || variant == VariantWheelCycle || variant == ExtraVariantJ || variant == ClassicVariant || variant == VariantSpiderLock || variant == VariantFreeCellLike || IsReserveMode() == true || variant == IdleMode || variant == VariantDoubleTableau || variant == VariantSpiderGrid || variant == VariantWheelGrid || variant == AcesUpIndex || variant == VariantSpiderPair)
                                     {
                                         if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_Left"))
                                         {
@@ -1521,7 +1521,7 @@ namespace Solitaire.Core
                                     description = LanguageManager.FetchText("RulePlace_BottomLeft")?.ToText();
                                 }
 
-                                if (doCompatibilityChanges == true && variant == AlgpIndex)
+                                if (doCompatibilityChanges == true && variant == ExtraVariantB)
                                 {
                                     if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_Top"))
                                     {

@@ -426,11 +426,11 @@ namespace Solitaire.Core
 			if (variant < 0)
 				variant = 0;
 			this.FullSetSavedIndex = variant;
-			this.savedExtraGameUnlocked = gameHost.GetUnlockState(false).ExtraGameUnlocked;         // Save to restore later, at the end ov the game
-			this.savedAlgerianPatienceUnlocked = gameHost.GetUnlockState(false).AlgerianPatienceUnlocked;
+			this.savedExtraGameUnlocked = gameHost.GetExtraData(false).ExtraGameUnlocked;         // Save to restore later, at the end ov the game
+			this.savedAlgerianPatienceUnlocked = gameHost.GetExtraData(false).AlgerianPatienceUnlocked;
 			variant = 0;
-			gameHost.GetUnlockState(false).ExtraGameUnlocked = true;
-			gameHost.GetUnlockState(false).AlgerianPatienceUnlocked = true;
+			gameHost.GetExtraData(false).ExtraGameUnlocked = true;
+			gameHost.GetExtraData(false).AlgerianPatienceUnlocked = true;
 			this.RebuildGameInfos(false);
 			return true;
 		}
@@ -449,9 +449,9 @@ namespace Solitaire.Core
 				Log2.Error("Games were not set to full set");
 			variant       = this.FullSetSavedIndex;
 			if (this.savedExtraGameUnlocked != null)
-				gameHost.GetUnlockState(false).ExtraGameUnlocked = this.savedExtraGameUnlocked.Value;
+				gameHost.GetExtraData(false).ExtraGameUnlocked = this.savedExtraGameUnlocked.Value;
 			if (this.savedAlgerianPatienceUnlocked != null)
-				gameHost.GetUnlockState(false).AlgerianPatienceUnlocked = this.savedAlgerianPatienceUnlocked.Value;
+				gameHost.GetExtraData(false).AlgerianPatienceUnlocked = this.savedAlgerianPatienceUnlocked.Value;
 			this.FullSetSavedIndex  = -1;
 			this.savedExtraGameUnlocked  = null;
 			this.savedAlgerianPatienceUnlocked  = null;
@@ -475,7 +475,7 @@ namespace Solitaire.Core
 		}
 		private void UpdateHoldTimer()
 		{                                                                                           // Set counter off for restart game
-			if (gameHost.GetGestures().IsHurrying())
+			if (gameHost.GetGestures().IsBusy())
 			{
 				if (gameHost.GetTutorial().IsActive() == false)
 				{
@@ -497,7 +497,7 @@ namespace Solitaire.Core
 		{                                                                                           // For restart game
 			if (holdStartTime != null)
 				return true;// We put in a pause so we can see how it's done previously
-			if (gameHost.GetGestures().IsHurrying())                                                 // Suppress waiting if we are hurrying
+			if (gameHost.GetGestures().IsBusy())                                                 // Suppress waiting if we are hurrying
 				return true;
 			return false;
 		}
@@ -814,7 +814,7 @@ namespace Solitaire.Core
 					if (PlatformDetector.IsPhoneOrTablet() && isTap || PlatformDetector.IsDesktopOrUnset() && !dragStarted)
 					{
 						this.CompleteDrop();
-						gameHost.GetGestures().SetClickState(1);
+						gameHost.GetGestures().SetSkipCount(1);
 						this.moveMade = false;
 						// The internal calls recurse into this method. moveMade is cleared first,
 						// so it tells whether either call moved a card.
@@ -822,7 +822,7 @@ namespace Solitaire.Core
 						bool played = this.TryPlayCard((sbyte)1, false, false, false, false, null, true);
 						if (!this.moveMade)
 						{
-							gameHost.GetGestures().NotifyNoMove(true);
+							gameHost.GetGestures().ConsumeSkip(true);
 							this.moveMade = false;
 						}
 						this.TryClearSelection(false);
@@ -1067,7 +1067,7 @@ namespace Solitaire.Core
 				{
 					this.CompleteDrop();
 					if (gameHost.GetSettings(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCards)
-						gameHost.GetSoundManager().Play(gameHost.GetGestures().GetPlaceSound());
+						gameHost.GetSoundManager().Play(gameHost.GetGestures().GetMoveDelay());
 				}
 				return false;
 			}
@@ -1088,11 +1088,11 @@ namespace Solitaire.Core
 					CompleteDrop();
 				return false;
 			}
-			if (AutoplayContext.MoveHandler != null)
+			if (AutoplayContext.dropCallback != null)
 			{
 				if (isReplay == false)
 					SaveDragState();
-				if (AutoplayContext.MoveHandler(action, isPress, (sbyte)0))
+				if (AutoplayContext.dropCallback(action, isPress, (sbyte)0))
 				{
 					if (recordedEvent != null)
 					{
@@ -1107,12 +1107,12 @@ namespace Solitaire.Core
 					if (isReplay == false)
 					{
 						FinishMove(true);
-						if (gameHost.GetSettings(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCardsBefore && !gameHost.GetGestures().NotifyNoMove(true))
+						if (gameHost.GetSettings(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCardsBefore && !gameHost.GetGestures().ConsumeSkip(true))
 						{
 							if (Board.selection.IsEmpty())
-								gameHost.GetSoundManager().Play(gameHost.GetGestures().GetPickupSound());
+								gameHost.GetSoundManager().Play(gameHost.GetGestures().GetFoundationDelay());
 							else
-								gameHost.GetSoundManager().Play(gameHost.GetGestures().GetPlaceSound());
+								gameHost.GetSoundManager().Play(gameHost.GetGestures().GetMoveDelay());
 						}
 					}
 					return true;

@@ -85,9 +85,9 @@ namespace Solitaire.Core
 		}
 		if(this.Board.vars.ShowReserve > 0)
 		{
-			for(short reserveIndex = 0; reserveIndex < this.Board.reserves.A(); reserveIndex += 1)
+			for(short reserveIndex = 0; reserveIndex < this.Board.reserves.GetCount(); reserveIndex += 1)
 			{
-				CardsCore.CardGroup reserve = this.Board.reserves.a((int)reserveIndex);
+				CardsCore.CardGroup reserve = this.Board.reserves.GetGroup((int)reserveIndex);
 				{
 					float x;
 					float y;
@@ -145,9 +145,9 @@ namespace Solitaire.Core
 			// -1 means the pile itself rather than a card.
 			if(hitPlace < 0)
 			{
-				for(short reserveIndex = 0; reserveIndex < this.Board.reserves.A(); reserveIndex += 1)
+				for(short reserveIndex = 0; reserveIndex < this.Board.reserves.GetCount(); reserveIndex += 1)
 				{
-					CardsCore.CardGroup reserve = this.Board.reserves.a((int)reserveIndex);
+					CardsCore.CardGroup reserve = this.Board.reserves.GetGroup((int)reserveIndex);
 					bool inArea = false;
 					float x;
 					float y;
@@ -194,9 +194,9 @@ namespace Solitaire.Core
 				}
 			}
 		}
-		for(short cellIndex = 0; cellIndex < this.Board.cells.A(); cellIndex += 1)
+		for(short cellIndex = 0; cellIndex < this.Board.cells.GetCount(); cellIndex += 1)
 		{
-			CardsCore.CardGroup cell = this.Board.cells.a((int)cellIndex);
+			CardsCore.CardGroup cell = this.Board.cells.GetGroup((int)cellIndex);
 			{
 				float x;
 				float y;
@@ -214,9 +214,9 @@ namespace Solitaire.Core
 				}
 			}
 		}
-		for(short tableauIndex = 0; tableauIndex < this.Board.tableaus.A(); tableauIndex += 1)
+		for(short tableauIndex = 0; tableauIndex < this.Board.tableaus.GetCount(); tableauIndex += 1)
 		{
-			CardsCore.CardGroup tableau = this.Board.tableaus.a((int)tableauIndex);
+			CardsCore.CardGroup tableau = this.Board.tableaus.GetGroup((int)tableauIndex);
 			{
 				float x;
 				float y;
@@ -270,9 +270,9 @@ namespace Solitaire.Core
 				{
 					maxHeight = this.Board.vars.TableauMaxHeight;
 				}
-				for(short tableauIndex = 0; tableauIndex < this.Board.tableaus.A(); tableauIndex += 1)
+				for(short tableauIndex = 0; tableauIndex < this.Board.tableaus.GetCount(); tableauIndex += 1)
 				{
-					CardsCore.CardGroup tableau = this.Board.tableaus.a((int)tableauIndex);
+					CardsCore.CardGroup tableau = this.Board.tableaus.GetGroup((int)tableauIndex);
 					// Stacked tableaus are skipped here. They occupy only their own footprint,
 					// which was tested above.
 					if(tableau.State.Align != CardsCore.CardGroup.AlignType.Stacked)
@@ -296,9 +296,9 @@ namespace Solitaire.Core
 		}
 		// Foundations are tested after the tableau fallback, so a foundation hit replaces a
 		// tableau area hit.
-		for(int foundationIndex = 0; foundationIndex < this.Board.foundations.A(); foundationIndex++)
+		for(int foundationIndex = 0; foundationIndex < this.Board.foundations.GetCount(); foundationIndex++)
 		{
-			CardsCore.CardGroup foundation = this.Board.foundations.a(foundationIndex);
+			CardsCore.CardGroup foundation = this.Board.foundations.GetGroup(foundationIndex);
 			{
 				float x;
 				float y;
@@ -318,9 +318,9 @@ namespace Solitaire.Core
 		// Fans can be turned off as pick-up targets by the layout.
 		if(!this.Board.vars.DontSelectFans)
 		{
-			for(int fanIndex = 0; fanIndex < this.Board.fans.A(); fanIndex++)
+			for(int fanIndex = 0; fanIndex < this.Board.fans.GetCount(); fanIndex++)
 			{
-				CardsCore.CardGroup fan = this.Board.fans.a(fanIndex);
+				CardsCore.CardGroup fan = this.Board.fans.GetGroup(fanIndex);
 				{
 					float x;
 					float y;
@@ -349,9 +349,9 @@ namespace Solitaire.Core
 						{
 							float rightEdge = card.FixedPos2.X + fan.State.Pos.X;
 							this.ResolvePointerAt(out x, out y, fan.State.Pos.Z);
-							if(fanIndex < this.Board.fans.A() - 1)
+							if(fanIndex < this.Board.fans.GetCount() - 1)
 							{
-								CardsCore.CardGroup nextFan = this.Board.fans.a(fanIndex + 1);
+								CardsCore.CardGroup nextFan = this.Board.fans.GetGroup(fanIndex + 1);
 								// If the next fan lies on the same row and its left edge would
 								// overlap this area, the right edge is pulled back one card width
 								// before the next fan's origin. The two areas then never overlap.
@@ -554,12 +554,12 @@ namespace Solitaire.Core
 		group.FillCompact(ref this.SelectedCompact, false);
 		// Tableau counts are saved only when the autoplay pickup callback is FindHoveredCard.
 		// Otherwise they are cleared to null.
-		if(this.AutoplayContext.aKy == new GenClass.PickupCallback(this.FindHoveredCard))
+		if(this.AutoplayContext.pickupCallback == new GenClass.PickupCallback(this.FindHoveredCard))
 		{
-			this.PreSelectionCounts = new int[this.Board.tableaus.A()];
-			for(int tableauIndex = 0; tableauIndex < this.Board.tableaus.A(); tableauIndex++)
+			this.PreSelectionCounts = new int[this.Board.tableaus.GetCount()];
+			for(int tableauIndex = 0; tableauIndex < this.Board.tableaus.GetCount(); tableauIndex++)
 			{
-				this.PreSelectionCounts[tableauIndex] = this.Board.tableaus.a(tableauIndex).State.NumCards;
+				this.PreSelectionCounts[tableauIndex] = this.Board.tableaus.GetGroup(tableauIndex).State.NumCards;
 			}
 		}
 		else
@@ -583,25 +583,25 @@ namespace Solitaire.Core
 		// AddPendingCandidate overwrites ClickTarget for every pile it checks, so the value is
 		// saved here and put back at the end.
 		short savedTarget = this.ClickTarget;
-		for(short i = 0; i < this.Board.foundations.A(); i += 1)
+		for(short i = 0; i < this.Board.foundations.GetCount(); i += 1)
 		{
-			this.AddPendingCandidate(this.Board.foundations.a((int)i), FoundationBase, (short)i, false);
+			this.AddPendingCandidate(this.Board.foundations.GetGroup((int)i), FoundationBase, (short)i, false);
 		}
-		for(short i = 0; i < this.Board.cells.A(); i += 1)
+		for(short i = 0; i < this.Board.cells.GetCount(); i += 1)
 		{
-			this.AddPendingCandidate(this.Board.cells.a((int)i), 100, (short)i, false);
+			this.AddPendingCandidate(this.Board.cells.GetGroup((int)i), 100, (short)i, false);
 		}
-		for(short i = 0; i < this.Board.reserves.A(); i += 1)
+		for(short i = 0; i < this.Board.reserves.GetCount(); i += 1)
 		{
-			this.AddPendingCandidate(this.Board.reserves.a((int)i), 600, (short)i, false);
+			this.AddPendingCandidate(this.Board.reserves.GetGroup((int)i), 600, (short)i, false);
 		}
-		for(short i = 0; i < this.Board.tableaus.A(); i += 1)
+		for(short i = 0; i < this.Board.tableaus.GetCount(); i += 1)
 		{
-			this.AddPendingCandidate(this.Board.tableaus.a((int)i), 200, (short)i, false);
+			this.AddPendingCandidate(this.Board.tableaus.GetGroup((int)i), 200, (short)i, false);
 		}
-		for(short i = 0; i < this.Board.fans.A(); i += 1)
+		for(short i = 0; i < this.Board.fans.GetCount(); i += 1)
 		{
-			this.AddPendingCandidate(this.Board.fans.a((int)i), (short)300, (short)i, false);
+			this.AddPendingCandidate(this.Board.fans.GetGroup((int)i), (short)300, (short)i, false);
 		}
 		this.AddPendingCandidate(this.Board.ruleSet, (short)400, (short)0, false);
 		this.AddPendingCandidate(this.Board.rules, (short)500, (short)0, false);
@@ -610,25 +610,25 @@ namespace Solitaire.Core
 		// range.
 		if(this.variant != this.AustralianPatienceIndex && this.variant != this.AlternateGameNum && this.variant != this.RainbowIndex)
 		{
-			if(this.Board.selection.fromWhere >= FoundationBase && this.Board.selection.fromWhere < FoundationBase + this.Board.foundations.A())
+			if(this.Board.selection.fromWhere >= FoundationBase && this.Board.selection.fromWhere < FoundationBase + this.Board.foundations.GetCount())
 			{
-				this.AddPendingCandidate(this.Board.foundations.a(this.Board.selection.fromWhere - FoundationBase), FoundationBase, (short)(this.Board.selection.fromWhere - FoundationBase), true);
+				this.AddPendingCandidate(this.Board.foundations.GetGroup(this.Board.selection.fromWhere - FoundationBase), FoundationBase, (short)(this.Board.selection.fromWhere - FoundationBase), true);
 			}
-			if(this.Board.selection.fromWhere >= 100 && this.Board.selection.fromWhere < 100 + this.Board.cells.A())
+			if(this.Board.selection.fromWhere >= 100 && this.Board.selection.fromWhere < 100 + this.Board.cells.GetCount())
 			{
-				this.AddPendingCandidate(this.Board.cells.a(this.Board.selection.fromWhere - 100), 100, (short)(this.Board.selection.fromWhere - 100), true);
+				this.AddPendingCandidate(this.Board.cells.GetGroup(this.Board.selection.fromWhere - 100), 100, (short)(this.Board.selection.fromWhere - 100), true);
 			}
-			if(this.Board.selection.fromWhere >= 200 && this.Board.selection.fromWhere < 200 + this.Board.tableaus.A())
+			if(this.Board.selection.fromWhere >= 200 && this.Board.selection.fromWhere < 200 + this.Board.tableaus.GetCount())
 			{
-				this.AddPendingCandidate(this.Board.tableaus.a(this.Board.selection.fromWhere - 200), 200, (short)(this.Board.selection.fromWhere - 200), true);
+				this.AddPendingCandidate(this.Board.tableaus.GetGroup(this.Board.selection.fromWhere - 200), 200, (short)(this.Board.selection.fromWhere - 200), true);
 			}
-			if(this.Board.selection.fromWhere >= 300 && this.Board.selection.fromWhere < 300 + this.Board.fans.A())
+			if(this.Board.selection.fromWhere >= 300 && this.Board.selection.fromWhere < 300 + this.Board.fans.GetCount())
 			{
-				this.AddPendingCandidate(this.Board.fans.a(this.Board.selection.fromWhere - 300), (short)300, (short)(this.Board.selection.fromWhere - 300), true);
+				this.AddPendingCandidate(this.Board.fans.GetGroup(this.Board.selection.fromWhere - 300), (short)300, (short)(this.Board.selection.fromWhere - 300), true);
 			}
-			if(this.Board.selection.fromWhere >= 600 && this.Board.selection.fromWhere < 600 + this.Board.reserves.A())
+			if(this.Board.selection.fromWhere >= 600 && this.Board.selection.fromWhere < 600 + this.Board.reserves.GetCount())
 			{
-				this.AddPendingCandidate(this.Board.reserves.a(this.Board.selection.fromWhere - 600), 600, (short)(this.Board.selection.fromWhere - 600), true);
+				this.AddPendingCandidate(this.Board.reserves.GetGroup(this.Board.selection.fromWhere - 600), 600, (short)(this.Board.selection.fromWhere - 600), true);
 			}
 			if(this.Board.selection.fromWhere == 400)
 			{
@@ -646,25 +646,25 @@ namespace Solitaire.Core
         {
 		this.DragLinks.Clear();
 		this.ActiveDragIndex = -1;
-		for(int i = 0; i < this.Board.foundations.A(); i++)
+		for(int i = 0; i < this.Board.foundations.GetCount(); i++)
 		{
-			this.Board.foundations.a(i).ClearDragFlags();
+			this.Board.foundations.GetGroup(i).ClearDragFlags();
 		}
-		for(int j = 0; j < this.Board.cells.A(); j++)
+		for(int j = 0; j < this.Board.cells.GetCount(); j++)
 		{
-			this.Board.cells.a(j).ClearDragFlags();
+			this.Board.cells.GetGroup(j).ClearDragFlags();
 		}
-		for(int k = 0; k < this.Board.tableaus.A(); k++)
+		for(int k = 0; k < this.Board.tableaus.GetCount(); k++)
 		{
-			this.Board.tableaus.a(k).ClearDragFlags();
+			this.Board.tableaus.GetGroup(k).ClearDragFlags();
 		}
-		for(int l = 0; l < this.Board.fans.A(); l++)
+		for(int l = 0; l < this.Board.fans.GetCount(); l++)
 		{
-			this.Board.fans.a(l).ClearDragFlags();
+			this.Board.fans.GetGroup(l).ClearDragFlags();
 		}
-		for(int m = 0; m < this.Board.reserves.A(); m++)
+		for(int m = 0; m < this.Board.reserves.GetCount(); m++)
 		{
-			this.Board.reserves.a(m).ClearDragFlags();
+			this.Board.reserves.GetGroup(m).ClearDragFlags();
 		}
 		this.Board.ruleSet.ClearDragFlags();
 		this.Board.rules.ClearDragFlags();
@@ -688,7 +688,7 @@ namespace Solitaire.Core
 			return;
 		}
 		this.SelectedGroup.LoadCompact(this.SelectedCompact);
-		this.gameHost.GetCardLoader().A(this.SelectedGroup, false);
+		this.gameHost.GetCardLoader().AssignGroupSpace(this.SelectedGroup, false);
 		this.RestoreDragState();
 		this.SelectedGroup = null;
 	}
@@ -785,27 +785,27 @@ namespace Solitaire.Core
 		short savedTarget = this.ClickTarget;
 		short savedDragPlace = this.DragTargetPlace;
         HitCandidates.Clear();
-		for(short i = 0; i < this.Board.foundations.A(); i += 1)
+		for(short i = 0; i < this.Board.foundations.GetCount(); i += 1)
 		{
-			this.AddHitCandidate(this.Board.foundations.a((int)i), FoundationBase, (short)i);
+			this.AddHitCandidate(this.Board.foundations.GetGroup((int)i), FoundationBase, (short)i);
 		}
-		for(short i = 0; i < this.Board.cells.A(); i += 1)
+		for(short i = 0; i < this.Board.cells.GetCount(); i += 1)
 		{
-			this.AddHitCandidate(this.Board.cells.a((int)i), 100, (short)i);
+			this.AddHitCandidate(this.Board.cells.GetGroup((int)i), 100, (short)i);
 		}
 		// Reserves are added last-first, so FindHoveredCard's first exact hit favours the
 		// higher-numbered reserve.
-		for(short i = (short)(this.Board.reserves.A() - 1); i >= 0; i -= 1)
+		for(short i = (short)(this.Board.reserves.GetCount() - 1); i >= 0; i -= 1)
 		{
-			this.AddHitCandidate(this.Board.reserves.a((int)i), 600, (short)i);
+			this.AddHitCandidate(this.Board.reserves.GetGroup((int)i), 600, (short)i);
 		}
-		for(short i = 0; i < this.Board.tableaus.A(); i += 1)
+		for(short i = 0; i < this.Board.tableaus.GetCount(); i += 1)
 		{
-			this.AddHitCandidate(this.Board.tableaus.a((int)i), 200, (short)i);
+			this.AddHitCandidate(this.Board.tableaus.GetGroup((int)i), 200, (short)i);
 		}
-		for(short i = 0; i < this.Board.fans.A(); i += 1)
+		for(short i = 0; i < this.Board.fans.GetCount(); i += 1)
 		{
-			this.AddHitCandidate(this.Board.fans.a((int)i), (short)300, (short)i);
+			this.AddHitCandidate(this.Board.fans.GetGroup((int)i), (short)300, (short)i);
 		}
 		this.AddHitCandidate(this.Board.ruleSet, (short)400, (short)0);
 		this.AddHitCandidate(this.Board.rules, (short)500, (short)0);
@@ -919,7 +919,7 @@ namespace Solitaire.Core
 		{
 			if(current.Pile != null)
 			{
-				if(current.GroupIndex < 0 || current.GroupIndex >= current.Pile.A() || current.Group == null)
+				if(current.GroupIndex < 0 || current.GroupIndex >= current.Pile.GetCount() || current.Group == null)
 				{
 					Log2.ReportInternalError(null);
 					return;
@@ -985,10 +985,10 @@ namespace Solitaire.Core
 			if(dx != 0 && current.Pile != null && current.Place2 != 600)
 			{
 				bool adjacent = false;
-				if((dx < 0 && current.GroupIndex > 0) || (dx > 0 && current.GroupIndex < current.Pile.A() - 1))
+				if((dx < 0 && current.GroupIndex > 0) || (dx > 0 && current.GroupIndex < current.Pile.GetCount() - 1))
 				{
-					CardsCore.CardGroup fromGroup = current.Pile.a((int)current.GroupIndex);
-					CardsCore.CardGroup toGroup = current.Pile.a(current.GroupIndex + dx);
+					CardsCore.CardGroup fromGroup = current.Pile.GetGroup((int)current.GroupIndex);
+					CardsCore.CardGroup toGroup = current.Pile.GetGroup(current.GroupIndex + dx);
 					float gap = toGroup.GetPosX() - fromGroup.GetPosX();
 					if(fromGroup.GetPosY() == toGroup.GetPosY() && ((dx < 0 && gap < 0f) || (dx > 0 && gap > 0f)) && MathUtil.Abs(gap) < this.layout.CardWidth * 1.6f)
 					{
@@ -998,7 +998,7 @@ namespace Solitaire.Core
 				if(adjacent)
 				{
 					short nextGroupIndex = (short)(current.GroupIndex + dx);
-					CardsCore.CardGroup nextGroup = current.Pile.a((int)nextGroupIndex);
+					CardsCore.CardGroup nextGroup = current.Pile.GetGroup((int)nextGroupIndex);
 					short topIndex = (short)(nextGroup.GetNumCards() - 1);
 					short startIndex = this.GetPickupStart(current.Place2, nextGroup, topIndex);
 					this.PositionCard(current.Pile, current.Place2, nextGroupIndex, nextGroup, (int)startIndex, new int?((int)topIndex), false);
@@ -1012,10 +1012,10 @@ namespace Solitaire.Core
 			if(dy != 0 && current.Pile != null && current.Place2 == 600 && this.Board.vars.ReserveVertical)
 			{
 				bool adjacent = false;
-				if((dy < 0 && current.GroupIndex > 0) || (dy > 0 && current.GroupIndex < current.Pile.A() - 1))
+				if((dy < 0 && current.GroupIndex > 0) || (dy > 0 && current.GroupIndex < current.Pile.GetCount() - 1))
 				{
-					CardsCore.CardGroup fromGroup = current.Pile.a((int)current.GroupIndex);
-					CardsCore.CardGroup toGroup = current.Pile.a(current.GroupIndex + dy);
+					CardsCore.CardGroup fromGroup = current.Pile.GetGroup((int)current.GroupIndex);
+					CardsCore.CardGroup toGroup = current.Pile.GetGroup(current.GroupIndex + dy);
 					// Y is negated so that dy > 0 matches a pile lower on the screen, where Y is
 					// smaller.
 					float gap = -(toGroup.GetPosY() - fromGroup.GetPosY());
@@ -1027,7 +1027,7 @@ namespace Solitaire.Core
 				if(adjacent)
 				{
 					short nextGroupIndex = (short)(current.GroupIndex + dy);
-					CardsCore.CardGroup nextGroup = current.Pile.a((int)nextGroupIndex);
+					CardsCore.CardGroup nextGroup = current.Pile.GetGroup((int)nextGroupIndex);
 					short topIndex = (short)(nextGroup.GetNumCards() - 1);
 					short startIndex = this.GetPickupStart(current.Place2, nextGroup, topIndex);
 					this.PositionCard(current.Pile, current.Place2, nextGroupIndex, nextGroup, (int)startIndex, new int?((int)topIndex), false);

@@ -381,9 +381,9 @@ namespace Solitaire.Core
                 // instead.
                 if (Board.vars.ReserveVertical && groupType == 600 && group != null && group.GetNumCards() == 1)
                 {
-                    if (groupIndex < Board.reserves.Count() - 1 && Board.reserves.a(groupIndex + 1).GetNumCards() == 1)
+                    if (groupIndex < Board.reserves.Count() - 1 && Board.reserves.GetGroup(groupIndex + 1).GetNumCards() == 1)
                     {
-                        position.Y = MathUtil.Midpoint(Board.reserves.a(groupIndex + 1).GetCardAt(0).ComputeAbsolutePos().Y + layout.HalfCardHeight, position.Y + layout.HalfCardHeight);
+                        position.Y = MathUtil.Midpoint(Board.reserves.GetGroup(groupIndex + 1).GetCardAt(0).ComputeAbsolutePos().Y + layout.HalfCardHeight, position.Y + layout.HalfCardHeight);
                     }
                     else if (groupIndex == Board.reserves.Count() - 1)
                     {
@@ -441,7 +441,7 @@ namespace Solitaire.Core
             {
                 return;
             }
-            if (!gameHost.bwg(false).Misc.ShowScoreReductionWarning)
+            if (!gameHost.GetOptions(false).Misc.ShowScoreReductionWarning)
             {
                 return;
             }
@@ -738,7 +738,7 @@ namespace Solitaire.Core
             }
             float duration = 0.5f;
             // An animation already running means no new one is started.
-            if (gameHost.GetGestures().d())
+            if (gameHost.GetGestures().IsBusy())
             {
                 return;
             }
@@ -759,15 +759,15 @@ namespace Solitaire.Core
                     switch (targetType)
                     {
                         case 200:
-                            gameHost.GetGestures().G((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveTableauSwap((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 10:
-                            gameHost.GetGestures().bwd((int)numCards, (int)sourceIndex, (int)targetIndex, duration, true);
+                            gameHost.GetGestures().MoveWasteToTableau((int)numCards, (int)sourceIndex, (int)targetIndex, duration, true);
                             break;
                         case 100:
                             if (numCards == 1)
                             {
-                                gameHost.GetGestures().bwd((int)sourceIndex, (int)targetIndex, duration);
+                                gameHost.GetGestures().MoveStockToTableau((int)sourceIndex, (int)targetIndex, duration);
                             }
                             else
                             {
@@ -777,7 +777,7 @@ namespace Solitaire.Core
                         case 500:
                             if (numCards == 1)
                             {
-                                gameHost.GetGestures().a((int)sourceIndex, duration);
+                                gameHost.GetGestures().MoveTableauToWaste((int)sourceIndex, duration);
                             }
                             else
                             {
@@ -785,7 +785,7 @@ namespace Solitaire.Core
                             }
                             break;
                         case 600:
-                            gameHost.GetGestures().a((int)numCards, (int)sourceIndex, (int)targetIndex, duration, true);
+                            gameHost.GetGestures().MoveWasteToReserve((int)numCards, (int)sourceIndex, (int)targetIndex, duration, true);
                             break;
                         default:
                             supported = false;
@@ -796,15 +796,15 @@ namespace Solitaire.Core
                     switch (targetType)
                     {
                         case 300:
-                            gameHost.GetGestures().g((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveStockSwap((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 10:
-                            gameHost.GetGestures().bwd((int)numCards, (int)sourceIndex, (int)targetIndex, duration, default(Nullable<bool>));
+                            gameHost.GetGestures().MoveTableauToColumn((int)numCards, (int)sourceIndex, (int)targetIndex, duration, default(Nullable<bool>));
                             break;
                         case 100:
                             if (numCards == 1)
                             {
-                                gameHost.GetGestures().a((int)sourceIndex, (int)targetIndex, duration);
+                                gameHost.GetGestures().MoveTableauToStock((int)sourceIndex, (int)targetIndex, duration);
                             }
                             else
                             {
@@ -814,7 +814,7 @@ namespace Solitaire.Core
                         case 500:
                             if (numCards == 1)
                             {
-                                gameHost.GetGestures().B((int)sourceIndex, duration);
+                                gameHost.GetGestures().MoveStockToWaste((int)sourceIndex, duration);
                             }
                             else
                             {
@@ -830,16 +830,16 @@ namespace Solitaire.Core
                     switch (targetType)
                     {
                         case 200:
-                            gameHost.GetGestures().b((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveFoundationToTableau((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 300:
-                            gameHost.GetGestures().C((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveFoundationToReserve((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 600:
-                            gameHost.GetGestures().c((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveFoundationToReserveSlot((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 10:
-                            gameHost.GetGestures().D((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveFoundationToFoundation((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         default:
                             supported = false;
@@ -850,17 +850,17 @@ namespace Solitaire.Core
                     switch (targetType)
                     {
                         case 200:
-                            gameHost.GetGestures().a((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveReserveToFoundation((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 10:
-                            gameHost.GetGestures().bwd((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveReserveToTableau((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 100:
                             // A move from one cell to another has no animation, and unlike
                             // unsupported pairs it is not logged.
                             return;
                         case 600:
-                            gameHost.GetGestures().B((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveTableauToFoundation((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         default:
                             supported = false;
@@ -873,17 +873,17 @@ namespace Solitaire.Core
                         case 200:
                             // Moves out of type 400 and type 500 pass only the target index, since
                             // those places have no source index.
-                            gameHost.GetGestures().bwd((int)numCards, (int)targetIndex, (short)0, duration);
+                            gameHost.GetGestures().MoveWasteFanOut((int)numCards, (int)targetIndex, (short)0, duration);
                             break;
                         case 10:
-                            gameHost.GetGestures().C((int)numCards, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveWasteToTableauStack((int)numCards, (int)targetIndex, duration);
                             break;
                         case 600:
                             // Moves into reserves animate only while reserves are shown. With the
                             // reserve hidden, the move ends without an error.
                             if (Board.vars.ShowReserve > 0)
                             {
-                                gameHost.GetGestures().d((int)numCards, (int)targetIndex, 0, duration);
+                                gameHost.GetGestures().MoveWasteToReserves((int)numCards, (int)targetIndex, 0, duration);
                             }
                             break;
                         default:
@@ -895,18 +895,18 @@ namespace Solitaire.Core
                     switch (targetType)
                     {
                         case 200:
-                            gameHost.GetGestures().D((int)numCards, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveStockToColumn((int)numCards, (int)targetIndex, duration);
                             break;
                         case 300:
-                            gameHost.GetGestures().d((int)numCards, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveStockToFoundationSlot((int)numCards, (int)targetIndex, duration);
                             break;
                         case 10:
-                            gameHost.GetGestures().B((int)numCards, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveStockToReserve((int)numCards, (int)targetIndex, duration);
                             break;
                         case 600:
                             if (Board.vars.ShowReserve > 0)
                             {
-                                gameHost.GetGestures().b((int)numCards, (int)targetIndex, duration);
+                                gameHost.GetGestures().MoveWasteToReserveStack((int)numCards, (int)targetIndex, duration);
                             }
                             break;
                         default:
@@ -918,22 +918,22 @@ namespace Solitaire.Core
                     switch (targetType)
                     {
                         case 200:
-                            gameHost.GetGestures().B((int)numCards, (int)sourceIndex, (int)targetIndex, duration, true);
+                            gameHost.GetGestures().MoveReserveToTableauStack((int)numCards, (int)sourceIndex, (int)targetIndex, duration, true);
                             break;
                         case 300:
-                            gameHost.GetGestures().e((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveReserveToBoard((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 10:
-                            gameHost.GetGestures().E((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveReserveToColumn((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 100:
-                            gameHost.GetGestures().F((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveReserveToFoundationSlot((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 600:
-                            gameHost.GetGestures().f((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
+                            gameHost.GetGestures().MoveReserveToReserve((int)numCards, (int)sourceIndex, (int)targetIndex, duration);
                             break;
                         case 500:
-                            gameHost.GetGestures().c((int)numCards, (int)sourceIndex, duration);
+                            gameHost.GetGestures().MoveReserveToStock((int)numCards, (int)sourceIndex, duration);
                             break;
                         default:
                             supported = false;
@@ -950,7 +950,7 @@ namespace Solitaire.Core
                 return;
             }
             // Runs only after an animation call was made.
-            gameHost.GetGestures().bwd(AutoplayContext.aKw);
+            gameHost.GetGestures().SetCompletionCallback(AutoplayContext.moveCallback4);
         }
 
         public void ClearPendingAnimations()
@@ -1128,7 +1128,7 @@ namespace Solitaire.Core
                     {
                         if (groupNum >= 0)
                         {
-                            CardGroup tableau = Board.tableaus.a(groupNum);
+                            CardGroup tableau = Board.tableaus.GetGroup(groupNum);
                             if (fast)
                             {
                                 FillFastVars(ref fastVars, tableau, 200, groupNum);
@@ -1149,7 +1149,7 @@ namespace Solitaire.Core
                             {
                                 Log2.NoteWarning("GenClass::DoQuickMove: Quick move [" + fast + "] check not ok for tableau " + groupNum);
                             }
-                            else if (AutoplayContext.aKy == null)
+                            else if (AutoplayContext.pickupCallback == null)
                             {
                                 Log2.Error("Quick move [" + fast + "] check not ok for tableau " + groupNum);
                             }
@@ -1201,7 +1201,7 @@ namespace Solitaire.Core
             {
                 for (int index = 0; index < (int)Board.foundations.Count(); index++)
                 {
-                    CardGroup foundation = Board.foundations.a(index);
+                    CardGroup foundation = Board.foundations.GetGroup(index);
                     if (fast)
                     {
                         FillFastVars(ref fastVars, foundation, 10, (short)index);
@@ -1224,7 +1224,7 @@ namespace Solitaire.Core
             {
                 for (int index = 0; index < (int)Board.tableaus.Count(); index++)
                 {
-                    CardGroup tableau = Board.tableaus.a(index);
+                    CardGroup tableau = Board.tableaus.GetGroup(index);
                     // Non-empty tableaus are tried before empty ones, so an empty column is used
                     // only when no build is possible.
                     if (tableau.GetNumCards() <= 0)
@@ -1251,7 +1251,7 @@ namespace Solitaire.Core
                 }
                 for (int index = 0; index < (int)Board.tableaus.Count(); index++)
                 {
-                    CardGroup tableau = Board.tableaus.a(index);
+                    CardGroup tableau = Board.tableaus.GetGroup(index);
                     if (tableau.GetNumCards() != 0)
                     {
                         continue;
@@ -1278,7 +1278,7 @@ namespace Solitaire.Core
             {
                 for (int index = 0; index < (int)Board.fans.Count(); index++)
                 {
-                    CardGroup fan = Board.fans.a(index);
+                    CardGroup fan = Board.fans.GetGroup(index);
                     if (fan.GetNumCards() <= 0)
                     {
                         continue;
@@ -1303,7 +1303,7 @@ namespace Solitaire.Core
                 }
                 for (int index = 0; index < (int)Board.fans.Count(); index++)
                 {
-                    CardGroup fan = Board.fans.a(index);
+                    CardGroup fan = Board.fans.GetGroup(index);
                     if (fan.GetNumCards() != 0)
                     {
                         continue;
@@ -1330,7 +1330,7 @@ namespace Solitaire.Core
             {
                 for (int index = 0; index < (int)Board.foundations.Count(); index++)
                 {
-                    CardGroup foundation = Board.foundations.a(index);
+                    CardGroup foundation = Board.foundations.GetGroup(index);
                     if (fast)
                     {
                         FillFastVars(ref fastVars, foundation, 10, (short)index);
@@ -1353,7 +1353,7 @@ namespace Solitaire.Core
             {
                 for (int index = 0; index < (int)Board.cells.Count(); index++)
                 {
-                    CardGroup cell = Board.cells.a(index);
+                    CardGroup cell = Board.cells.GetGroup(index);
                     if (fast)
                     {
                         FillFastVars(ref fastVars, cell, 100, (short)index);
@@ -1378,7 +1378,7 @@ namespace Solitaire.Core
                 {
                     for (int index = 0; index < (int)Board.reserves.Count(); index++)
                     {
-                        CardGroup reserve = Board.reserves.a(index);
+                        CardGroup reserve = Board.reserves.GetGroup(index);
                         if (reserve.GetNumCards() != 0)
                         {
                             continue;
@@ -1406,7 +1406,7 @@ namespace Solitaire.Core
                 {
                     for (int index = 0; index < (int)Board.reserves.Count(); index++)
                     {
-                        CardGroup reserve = Board.reserves.a(index);
+                        CardGroup reserve = Board.reserves.GetGroup(index);
                         if (fast)
                         {
                             FillFastVars(ref fastVars, reserve, 600, (short)index);
@@ -1473,9 +1473,9 @@ namespace Solitaire.Core
             int measure = boardView.BeginTimeMeasure();
             // Auto-moves are suppressed while animations are drained, so none start mid-wait.
             SuppressAutoMove = true;
-            while (gameHost.GetGestures().d() && (!gameHost.GetTransitions().c() && DateTime.Now < deadline))
+            while (gameHost.GetGestures().IsBusy() && (!gameHost.GetTransitions().c() && DateTime.Now < deadline))
             {
-                gameHost.GetGestures().c();
+                gameHost.GetGestures().Tick();
                 boardView.EndTimeMeasure(measure);
             }
             boardView.StopTimeMeasure(measure);
@@ -1483,15 +1483,15 @@ namespace Solitaire.Core
             {
                 gameHost.GetTransitions().E(0);
             }
-            if (gameHost.GetGestures().d())
+            if (gameHost.GetGestures().IsBusy())
             {
                 Log2.Error("Anim was not stopped");
-                gameHost.GetGestures().bwd(true);
+                gameHost.GetGestures().ApplyUndoState(true);
             }
             SuppressAutoMove = false;
             // In these states the ongoing-game file is not written; the existing files are
             // committed instead.
-            if (gameHost.GetGestures().E() || Board.isPaused || gameHost.GetTransitions().c() || !gameHost.GetInteraction().I() || Board.vars.NumPlays < 1)
+            if (gameHost.GetGestures().IsBusy() || Board.isPaused || gameHost.GetTransitions().c() || !gameHost.GetInteraction().I() || Board.vars.NumPlays < 1)
             {
                 CommitGameFiles();
                 return true;
@@ -1504,7 +1504,7 @@ namespace Solitaire.Core
             }
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                gameHost.d(false).f().b();
+                gameHost.GetScreens(false).f().b();
             }
             return true;
         }

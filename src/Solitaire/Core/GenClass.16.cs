@@ -16,11 +16,11 @@ namespace Solitaire.Core
 				// The compact arrays depend on these fixed group capacities; a state built with
 				// different maxima is refused rather than saved in a shape a later load could not
 				// match.
-				if (state.reserves.getMaxGroups() != 28
-					 || state.foundations.getMaxGroups() != ColumnCount2
-					 || state.tableaus.getMaxGroups() != 52
-					 || state.fans.getMaxGroups() != 64
-					 || state.cells.getMaxGroups() != AlternateFoundationRule)
+				if (state.reserves.GetCapacity() != 28
+					 || state.foundations.GetCapacity() != ColumnCount2
+					 || state.tableaus.GetCapacity() != 52
+					 || state.fans.GetCapacity() != 64
+					 || state.cells.GetCapacity() != AlternateFoundationRule)
 				{
 					 Log2.Error("Problem with max groups values.");
 					 return null;
@@ -47,45 +47,45 @@ namespace Solitaire.Core
 					 Deck = state.ruleSet.ToCompact(true),
 					 Waste = state.rules.ToCompact(true),
 					 Reserves = new CardGroup.Compact[numReserve],
-					 Foundations = new CardGroup.Compact[state.foundations.getNumStandardGroups()],
-					 Tableaus = new CardGroup.Compact[state.tableaus.getNumStandardGroups()],
-					 Fans = new CardGroup.Compact[state.fans.getNumStandardGroups()],
-					 Cells = new CardGroup.Compact[state.cells.getNumStandardGroups()],
+					 Foundations = new CardGroup.Compact[state.foundations.GetCount()],
+					 Tableaus = new CardGroup.Compact[state.tableaus.GetCount()],
+					 Fans = new CardGroup.Compact[state.fans.GetCount()],
+					 Cells = new CardGroup.Compact[state.cells.GetCount()],
 					 Deal = new Deal(state.deal),
 					 Selection = state.selection.ToCompact()
 				};
 
 				// Max group counts go into Vars so a reader can rebuild groups of the same
 				// capacity before filling them from the arrays.
-				genp.Vars.ReservesMaxGroups = state.reserves.getMaxGroups();
-				genp.Vars.FoundationsMaxGroups = state.foundations.getMaxGroups();
-				genp.Vars.TableausMaxGroups = state.tableaus.getMaxGroups();
-				genp.Vars.FansMaxGroups = state.fans.getMaxGroups();
-				genp.Vars.CellsMaxGroups = state.cells.getMaxGroups();
+				genp.Vars.ReservesMaxGroups = state.reserves.GetCapacity();
+				genp.Vars.FoundationsMaxGroups = state.foundations.GetCapacity();
+				genp.Vars.TableausMaxGroups = state.tableaus.GetCapacity();
+				genp.Vars.FansMaxGroups = state.fans.GetCapacity();
+				genp.Vars.CellsMaxGroups = state.cells.GetCapacity();
 
 				// The unclamped standard count is kept beside the clamped array, so the two may
 				// differ; readers must not assume ReservesNumGroups equals Reserves.Length.
-				genp.ReservesNumGroups = state.reserves.getNumStandardGroups();
+				genp.ReservesNumGroups = state.reserves.GetCount();
 
 				for (var i = 0; i < numReserve; ++i)
 				{
-					 genp.Reserves[i] = state.reserves.getGroupAt(i).ToCompact(true);
+					 genp.Reserves[i] = state.reserves.GetGroup(i).ToCompact(true);
 				}
 				for (var i = 0; i < genp.Foundations.Length; ++i)
 				{
-					 genp.Foundations[i] = state.foundations.getGroupAt(i).ToCompact(true);
+					 genp.Foundations[i] = state.foundations.GetGroup(i).ToCompact(true);
 				}
 				for (int i = 0; i < genp.Tableaus.Length; ++i)
 				{
-					 genp.Tableaus[i] = state.tableaus.getGroupAt(i).ToCompact(true);
+					 genp.Tableaus[i] = state.tableaus.GetGroup(i).ToCompact(true);
 				}
 				for (int i = 0; i < genp.Fans.Length; ++i)
 				{
-					 genp.Fans[i] = state.fans.getGroupAt(i).ToCompact(true);
+					 genp.Fans[i] = state.fans.GetGroup(i).ToCompact(true);
 				}
 				for (int i = 0; i < genp.Cells.Length; ++i)
 				{
-					 genp.Cells[i] = state.cells.getGroupAt(i).ToCompact(true);
+					 genp.Cells[i] = state.cells.GetGroup(i).ToCompact(true);
 				}
 
 				return genp;
@@ -368,7 +368,7 @@ namespace Solitaire.Core
 				ActiveDragIndex = -1;
 
 				if (PlatformDetector.IsPhoneOrTablet())
-					 RefreshTouchLayout(true);
+					 ReapplyLayout(true);
 
 				gameHost.ClearPointer();
 				return true;
@@ -392,20 +392,20 @@ namespace Solitaire.Core
 				genp.ruleSet.AssignCards(cardFactory);
 				genp.rules.AssignCards(cardFactory);
 
-				for (int i = 0; i < genp.reserves.getMaxGroups(); ++i)
-					 genp.reserves.getGroupAt(i).AssignCards(cardFactory);
+				for (int i = 0; i < genp.reserves.GetCapacity(); ++i)
+					 genp.reserves.GetGroup(i).AssignCards(cardFactory);
 
-				for (int i = 0; i < genp.foundations.getMaxGroups(); ++i)
-					 genp.foundations.getGroupAt(i).AssignCards(cardFactory);
+				for (int i = 0; i < genp.foundations.GetCapacity(); ++i)
+					 genp.foundations.GetGroup(i).AssignCards(cardFactory);
 
-				for (int i = 0; i < genp.tableaus.getMaxGroups(); ++i)
-					 genp.tableaus.getGroupAt(i).AssignCards(cardFactory);
+				for (int i = 0; i < genp.tableaus.GetCapacity(); ++i)
+					 genp.tableaus.GetGroup(i).AssignCards(cardFactory);
 
-				for (int i = 0; i < genp.fans.getMaxGroups(); ++i)
-					 genp.fans.getGroupAt(i).AssignCards(cardFactory);
+				for (int i = 0; i < genp.fans.GetCapacity(); ++i)
+					 genp.fans.GetGroup(i).AssignCards(cardFactory);
 
-				for (int i = 0; i < genp.cells.getMaxGroups(); ++i)
-					 genp.cells.getGroupAt(i).AssignCards(cardFactory);
+				for (int i = 0; i < genp.cells.GetCapacity(); ++i)
+					 genp.cells.GetGroup(i).AssignCards(cardFactory);
 
 				genp.selection.cardGroup.AssignCards(cardFactory);
 
@@ -417,29 +417,29 @@ namespace Solitaire.Core
 					 return;
 				}
 
-				gameHost.GetCardLoader().UpdateFoundationType((short)genp.vars.FoundationRank);
+				gameHost.GetCardLoader().ApplyRank((short)genp.vars.FoundationRank);
 
-				gameHost.GetCardLoader().UpdateDeckSpaceType(genp.vars.DeckSpaceType);
+				gameHost.GetCardLoader().SetDeckSpaceType(genp.vars.DeckSpaceType);
 
-				for (int i = 0; i < genp.foundations.getNumStandardGroups(); ++i)
-					 gameHost.GetCardLoader().UpdateCardGroup(genp.foundations.getGroupAt(i), false);
+				for (int i = 0; i < genp.foundations.GetCount(); ++i)
+					 gameHost.GetCardLoader().AssignGroupSpace(genp.foundations.GetGroup(i), false);
 
-				for (int i = 0; i < genp.tableaus.getNumStandardGroups(); ++i)
-					 gameHost.GetCardLoader().UpdateCardGroup(genp.tableaus.getGroupAt(i), false);
+				for (int i = 0; i < genp.tableaus.GetCount(); ++i)
+					 gameHost.GetCardLoader().AssignGroupSpace(genp.tableaus.GetGroup(i), false);
 
-				for (int i = 0; i < genp.fans.getNumStandardGroups(); ++i)
-					 gameHost.GetCardLoader().UpdateCardGroup(genp.fans.getGroupAt(i), false);
+				for (int i = 0; i < genp.fans.GetCount(); ++i)
+					 gameHost.GetCardLoader().AssignGroupSpace(genp.fans.GetGroup(i), false);
 
-				for (int i = 0; i < genp.cells.getNumStandardGroups(); ++i)
-					 gameHost.GetCardLoader().UpdateCardGroup(genp.cells.getGroupAt(i), false);
+				for (int i = 0; i < genp.cells.GetCount(); ++i)
+					 gameHost.GetCardLoader().AssignGroupSpace(genp.cells.GetGroup(i), false);
 
 				for (int i = 0; i < ClampReservedGroups(genp); ++i)
-					 gameHost.GetCardLoader().UpdateCardGroup(genp.reserves.getGroupAt(i), false);
+					 gameHost.GetCardLoader().AssignGroupSpace(genp.reserves.GetGroup(i), false);
 
-				gameHost.GetCardLoader().UpdateCardGroup(genp.ruleSet, false);
-				gameHost.GetCardLoader().UpdateCardGroup(genp.rules, false);
+				gameHost.GetCardLoader().AssignGroupSpace(genp.ruleSet, false);
+				gameHost.GetCardLoader().AssignGroupSpace(genp.rules, false);
 
-				gameHost.GetCardLoader().UpdateCardGroup(genp.selection.cardGroup, false);
+				gameHost.GetCardLoader().AssignGroupSpace(genp.selection.cardGroup, false);
 		  }
 
 		  public bool CopyGameStats()
@@ -498,7 +498,7 @@ namespace Solitaire.Core
 
 				// Save names combine the game's short name and the variant's file name, e.g.
 				// "<short>_<variant>.s3d" for progress and ".s3m" for motion.
-				baseName = GetSavedGamesPath(dotdotIt) + "/" + gameHost.GetGameInfo(false).GetShortName() + "_" + GetGameFileName2(variant);
+				baseName = GetSavedGamesPath(dotdotIt) + "/" + gameHost.GetUser(false).GetShortName() + "_" + GetGameFileName2(variant);
 
 				if (type == DealPhase.Motion)
 				{
@@ -583,19 +583,19 @@ namespace Solitaire.Core
 
 				float x;
 				if (alternate)
-					 x = Geometry.CellsStartXAlt;
+					 x = Geometry.SecondLeftColumnX;
 				else
-					 x = Geometry.CellsStartX;
+					 x = Geometry.LeftColumnX;
 
 				// Exactly four cells are laid out left to right from the chosen start X, each one
 				// card width plus the gap apart.
-				Board.cells.Clear(4);
+				Board.cells.ResetToCount(4);
 
 				for (int i = 0; i < 4; ++i)
 				{
-					 CardGroup cg = Board.cells.getGroupAt(i);
+					 CardGroup cg = Board.cells.GetGroup(i);
 					 cg.State.Pos.X = x;
-					 cg.State.Pos.Y = Geometry.TopY;
+					 cg.State.Pos.Y = Geometry.PileRowY;
 					 cg.State.Pos.Z = DepthZ;
 					 cg.FillGroup(cardFactory, "Cell", 1, 0, true, true, cg.State.Pos.X, cg.State.Pos.Y, cg.State.Pos.Z, true, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(100 + i), 0);
 					 cg.State.RenderSpaceIfEmpty = true;
@@ -614,11 +614,11 @@ namespace Solitaire.Core
 				width = layout.CardWidth * cellCount + xgap * (cellCount - 1);
 				height = layout.CardHeight * cellCount + ygap * (cellCount - 1);
 
-				Board.cells.Clear(cellCount);
+				Board.cells.ResetToCount(cellCount);
 
 				for (short i = 0; i < cellCount; ++i)
 				{
-					 CardGroup cg = Board.cells.getGroupAt(i);
+					 CardGroup cg = Board.cells.GetGroup(i);
 					 cg.State.Pos.X = startx;
 					 cg.State.Pos.Y = starty;
 					 cg.State.Pos.Z = DepthZ;
@@ -662,7 +662,7 @@ namespace Solitaire.Core
 				float width, height;
 				bool horizontal = true;
 
-				Board.foundations.Clear(pileCount);
+				Board.foundations.ResetToCount(pileCount);
 				Board.vars.FoundationShowSpaces = showSpaces;
 
 				if (ygap != 0f)
@@ -682,7 +682,7 @@ namespace Solitaire.Core
 
 				for (int i = 0; i < pileCount; ++i)
 				{
-					 CardGroup cg = Board.foundations.getGroupAt(i);
+					 CardGroup cg = Board.foundations.GetGroup(i);
 					 cg.State.Pos.X = startx;
 					 cg.State.Pos.Y = starty;
 					 cg.State.Pos.Z = DepthZ;
@@ -743,7 +743,7 @@ namespace Solitaire.Core
 
 		  public void LayoutFoundationsAt(short pileCount, short maxCards, float startx, float starty, float endx, float endy, bool horizontal, sbyte showSpaces, Cards.Rank foundationRank)
 		  {
-				Board.foundations.Clear(pileCount);
+				Board.foundations.ResetToCount(pileCount);
 				Board.vars.FoundationShowSpaces = showSpaces;
 
 				float spanX = endx - startx;
@@ -761,7 +761,7 @@ namespace Solitaire.Core
 
 				for (int i = 0; i < pileCount; ++i)
 				{
-					 CardGroup cg = Board.foundations.getGroupAt(i);
+					 CardGroup cg = Board.foundations.GetGroup(i);
 					 cg.State.Pos.X = startx + i * stepX;
 					 cg.State.Pos.Y = starty + i * stepY;
 					 cg.State.Pos.Z = DepthZ;
@@ -778,7 +778,7 @@ namespace Solitaire.Core
 				if (gap < 0f)
 					 gap = spacingDefault;
 
-				Board.foundations.Clear(4);
+				Board.foundations.ResetToCount(4);
 				Board.vars.FoundationShowSpaces = 1;
 
 				// The row is right-aligned: the last pile's left edge sits at the end X. E.g. 4
@@ -786,14 +786,14 @@ namespace Solitaire.Core
 				float width = layout.CardWidth * 4f + gap * 3f;
 				float x;
 				if (alternate)
-					 x = Geometry.FoundationsEndXAlt - width + layout.CardWidth;
+					 x = Geometry.SecondRightColumnX - width + layout.CardWidth;
 				else
-					 x = Geometry.FoundationsEndX - width + layout.CardWidth;
+					 x = Geometry.RightColumnX - width + layout.CardWidth;
 
 				for (int i = 0; i < 4; ++i)
 				{
-					 CardGroup cg = Board.foundations.getGroupAt(i);
-					 cg.FillGroup(cardFactory, "Fnd", KingRank, 0, true, true, x, Geometry.TopY, DepthZ, true, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(FoundationBase + i), 0);
+					 CardGroup cg = Board.foundations.GetGroup(i);
+					 cg.FillGroup(cardFactory, "Fnd", KingRank, 0, true, true, x, Geometry.PileRowY, DepthZ, true, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, false, (short)(FoundationBase + i), 0);
 					 cg.State.RenderSpaceIfEmpty = Board.vars.FoundationShowSpaces > 0;
 					 x += layout.CardWidth + gap;
 				}
@@ -806,12 +806,12 @@ namespace Solitaire.Core
 		  {
 				if (index < 0)
 				{
-					 for (int i = 0; i < Board.foundations.getMaxGroups(); ++i)
-						  Board.foundations.getGroupAt(i).SetAllFaceUp(faceUp);
+					 for (int i = 0; i < Board.foundations.GetCapacity(); ++i)
+						  Board.foundations.GetGroup(i).SetAllFaceUp(faceUp);
 					 return;
 				}
 
-				Board.foundations.getGroupAt(index).SetAllFaceUp(faceUp);
+				Board.foundations.GetGroup(index).SetAllFaceUp(faceUp);
 		  }
 
 		  public void LayoutTableaus(short pileCount, float startx, float starty, float xgap, bool integer_xgap, System.Nullable<short> numGroups = null)
@@ -819,7 +819,7 @@ namespace Solitaire.Core
 				// 52 matches the tableau max groups that BuildCompact requires.
 				if (pileCount < 0 || pileCount > 52) { Log2.Error("Invalid num tableaus <" + pileCount + ">"); return; }
 
-				Board.tableaus.Clear(pileCount);
+				Board.tableaus.ResetToCount(pileCount);
 
 				if (pileCount <= 0)
 					 return;
@@ -828,7 +828,7 @@ namespace Solitaire.Core
 
 				for (short i = 0; i < pileCount; ++i)
 				{
-					 CardGroup cg = Board.tableaus.getGroupAt(i);
+					 CardGroup cg = Board.tableaus.GetGroup(i);
 					 cg.State.Pos.X = startx;
 
 					 if (integer_xgap)
@@ -866,8 +866,8 @@ namespace Solitaire.Core
 				if (pileCount < 0 || pileCount > 64) { Log2.Error("Invalid num fans <" + pileCount + ">"); return; }
 
 				// Fans are only cleared when more are needed, so existing extra groups are kept.
-				if (Board.fans.getNumStandardGroups() < pileCount)
-					 Board.fans.Clear(pileCount);
+				if (Board.fans.GetCount() < pileCount)
+					 Board.fans.ResetToCount(pileCount);
 
 				if (pileCount <= 0)
 					 return;
@@ -876,7 +876,7 @@ namespace Solitaire.Core
 
 				for (int i = 0; i < pileCount; ++i)
 				{
-					 CardGroup cg = Board.fans.getGroupAt(i);
+					 CardGroup cg = Board.fans.GetGroup(i);
 					 cg.State.Pos.X = startx;
 					 cg.State.Pos.Y = starty;
 
@@ -970,9 +970,9 @@ namespace Solitaire.Core
 
 		  public void LayoutSingleReserve(float offsx, float offsy, System.Nullable<short> numGroups = null)
 		  {
-				Board.reserves.Clear(1);
+				Board.reserves.ResetToCount(1);
 
-				CardGroup cg = Board.reserves.getGroupAt(0);
+				CardGroup cg = Board.reserves.GetGroup(0);
 
 				CardGroup.AlignType alignType;
 				float xgap, ygap;
@@ -1004,7 +1004,7 @@ namespace Solitaire.Core
 					 ygap = FanOffset2;
 				}
 
-				Board.reserves.getGroupAt(0).FillGroup(cardFactory, "Res", ClampCardCount(156, numGroups), 0, true, true, offsx, offsy, DepthZ, true, alignType, 0, 0f, xgap, 0f, ygap, false, 600, 0);
+				Board.reserves.GetGroup(0).FillGroup(cardFactory, "Res", ClampCardCount(156, numGroups), 0, true, true, offsx, offsy, DepthZ, true, alignType, 0, 0f, xgap, 0f, ygap, false, 600, 0);
 
 				if (Board.vars.ReserveShowSpaces)
 					 cg.State.RenderSpaceIfEmpty = true;
@@ -1017,7 +1017,7 @@ namespace Solitaire.Core
 				// set and each group keeps its previous X and Y.
 				if (xgap != 0 && ygap != 0) { Log2.Error("Only one of xgap and ygap supported"); return; }
 
-				Board.reserves.Clear(pileCount);
+				Board.reserves.ResetToCount(pileCount);
 
 				if (pileCount <= 0)
 					 return;
@@ -1027,7 +1027,7 @@ namespace Solitaire.Core
 
 				for (int i = 0; i < pileCount; ++i)
 				{
-					 CardGroup cg = Board.reserves.getGroupAt(i);
+					 CardGroup cg = Board.reserves.GetGroup(i);
 					 // The card count is reset before FillGroup so old cards are not carried into
 					 // the new layout.
 					 cg.State.NumCards = 0;

@@ -306,7 +306,7 @@ namespace Solitaire.Core
 				if (tableauNum < 0 || tableauNum >= Board.tableaus.Count() || DragTargetPlace < 0)
 					return false;
 				details.FromGroupNum = tableauNum;
-				group = Board.tableaus.Get(tableauNum);
+				group = Board.tableaus.GetGroup(tableauNum);
 				details.StartIndex = DragTargetPlace;
 				// A tableau pickup takes everything from the clicked card to the top, e.g.
 				// clicking index 3 of 7 cards picks up 4.
@@ -316,7 +316,7 @@ namespace Solitaire.Core
 				if (!group.IsValidIndex(details.StartIndex) || !group.GetCardSafe(details.StartIndex).FaceUp2)
 					return false;
 				// With this option a stacked tableau is lifted whole, whatever card was clicked.
-				if (Board.vars.SelectionSelectsEntireTableauStack && Board.tableaus.Get(tableauNum).State.Align == CardsCore.CardGroup.AlignType.Stacked)
+				if (Board.vars.SelectionSelectsEntireTableauStack && Board.tableaus.GetGroup(tableauNum).State.Align == CardsCore.CardGroup.AlignType.Stacked)
 				{
 					details.StartIndex = 0;
 					details.NumCards = (short)(details.EndIndex - details.StartIndex);
@@ -328,7 +328,7 @@ namespace Solitaire.Core
 				if (fanNum < 0 || fanNum >= Board.fans.Count() || DragTargetPlace < 0)
 					return false;
 				details.FromGroupNum = fanNum;
-				group = Board.fans.Get(fanNum);
+				group = Board.fans.GetGroup(fanNum);
 				details.StartIndex = DragTargetPlace;
 				details.EndIndex = group.State.NumCards;
 				details.NumCards = (short)(details.EndIndex - details.StartIndex);
@@ -341,7 +341,7 @@ namespace Solitaire.Core
 				if (cellNum < 0 || cellNum >= Board.cells.Count())
 					return false;
 				details.FromGroupNum = cellNum;
-				group = Board.cells.Get(cellNum);
+				group = Board.cells.GetGroup(cellNum);
 				// A cell pickup covers index 0 only, yet NumCards is the cell's full count, which
 				// is at most one card when the cell holds a single card.
 				details.StartIndex = 0;
@@ -354,7 +354,7 @@ namespace Solitaire.Core
 				if (foundationNum < 0 || foundationNum >= Board.foundations.Count())
 					return false;
 				details.FromGroupNum = foundationNum;
-				group = Board.foundations.Get(foundationNum);
+				group = Board.foundations.GetGroup(foundationNum);
 				if (group.State.NumCards < 1)
 					return false;
 				// Foundation, waste and deck give up only their top card.
@@ -392,7 +392,7 @@ namespace Solitaire.Core
 				if (reserveNum < 0 || reserveNum >= Board.reserves.Count() || DragTargetPlace < 0)
 					return false;
 				details.FromGroupNum = reserveNum;
-				group = Board.reserves.Get(reserveNum);
+				group = Board.reserves.GetGroup(reserveNum);
 				if (group.State.NumCards < 1)
 					return false;
 				details.StartIndex = DragTargetPlace;
@@ -423,13 +423,13 @@ namespace Solitaire.Core
 			// rule compares them with the next card and then moves them forward.
 			GetCardFace(group.GetCardSafe(details.StartIndex), Board.vars.AcesHigh, out suit, out rank);
 			valid = true;
-			if (ruleCode == 14 && AutoplayContext.FoundationCheck != null)
+			if (ruleCode == 14 && AutoplayContext.actionHandler1 != null)
 			{
-				valid = AutoplayContext.FoundationCheck(ClickTarget, ClickTarget, false, suit, rank, mode);
+				valid = AutoplayContext.actionHandler1(ClickTarget, ClickTarget, false, suit, rank, mode);
 			}
-			if (ruleCode == 21 && details.NumCards == 1 && AutoplayContext.SequenceCheck != null)
+			if (ruleCode == 21 && details.NumCards == 1 && AutoplayContext.autoPlayCallback != null)
 			{
-				valid = AutoplayContext.SequenceCheck(ClickTarget, false, suit, rank, null, null, mode);
+				valid = AutoplayContext.autoPlayCallback(ClickTarget, false, suit, rank, null, null, mode);
 			}
 			// On the first break, i is set to EndIndex to leave the loop; valid stays false.
 			for (short i = (short)(details.StartIndex + 1); i < details.EndIndex; i++)
@@ -560,9 +560,9 @@ namespace Solitaire.Core
 					valid = false;
 					i = details.EndIndex;
 				}
-				else if (ruleCode == 21 && AutoplayContext.SequenceCheck != null)
+				else if (ruleCode == 21 && AutoplayContext.autoPlayCallback != null)
 				{
-					if (AutoplayContext.SequenceCheck(ClickTarget, false, suit, rank, nextSuit, nextRank, mode))
+					if (AutoplayContext.autoPlayCallback(ClickTarget, false, suit, rank, nextSuit, nextRank, mode))
 					{
 						suit = nextSuit;
 						rank = nextRank;
@@ -594,7 +594,7 @@ namespace Solitaire.Core
 			}
 			SetSelection(group);
 			align = CardsCore.CardGroup.AlignType.VertFromTop;
-			if (Board.vars.SelectionSelectsEntireTableauStack && ClickTarget >= 200 && ClickTarget < 200 + Board.tableaus.Count() && Board.tableaus.Get(ClickTarget - 200).State.Align == CardsCore.CardGroup.AlignType.Stacked)
+			if (Board.vars.SelectionSelectsEntireTableauStack && ClickTarget >= 200 && ClickTarget < 200 + Board.tableaus.Count() && Board.tableaus.GetGroup(ClickTarget - 200).State.Align == CardsCore.CardGroup.AlignType.Stacked)
 			{
 				align = CardsCore.CardGroup.AlignType.Stacked;
 			}
@@ -720,7 +720,7 @@ namespace Solitaire.Core
 			else
 			{
 				cardCount = Board.selection.pickedUp.NumCards;
-				CardsCore.CardGroup sourceGroup = GetGroupAt(Board.selection.pickedUp.FromGroupSet, Board.selection.pickedUp.FromGroupNum);
+				CardsCore.CardGroup sourceGroup = GetGroup(Board.selection.pickedUp.FromGroupSet, Board.selection.pickedUp.FromGroupNum);
 				if (sourceGroup == null)
 				{
 					return 0;
@@ -756,7 +756,7 @@ namespace Solitaire.Core
 				{
 					return 0;
 				}
-				tableau = Board.tableaus.Get(tableauNum);
+				tableau = Board.tableaus.GetGroup(tableauNum);
 				target = tableau;
 				if (tableau.State.NumCards <= 0)
 				{
@@ -774,7 +774,7 @@ namespace Solitaire.Core
 				{
 					return 0;
 				}
-				fan = Board.fans.Get(fanNum);
+				fan = Board.fans.GetGroup(fanNum);
 				target = fan;
 				if (fan.State.NumCards <= 0)
 				{
@@ -802,7 +802,7 @@ namespace Solitaire.Core
 					CompleteDrop();
 					return 1;
 				}
-				cell = Board.cells.Get(cellNum);
+				cell = Board.cells.GetGroup(cellNum);
 				target = cell;
 				if (cell.State.NumCards <= 0)
 				{
@@ -835,7 +835,7 @@ namespace Solitaire.Core
 					CompleteDrop();
 					return 1;
 				}
-				foundation = Board.foundations.Get(foundationNum);
+				foundation = Board.foundations.GetGroup(foundationNum);
 				target = foundation;
 				if (foundation.State.NumCards <= 0)
 				{
@@ -853,7 +853,7 @@ namespace Solitaire.Core
 				{
 					return 0;
 				}
-				reserve = Board.reserves.Get(reserveNum);
+				reserve = Board.reserves.GetGroup(reserveNum);
 				target = reserve;
 				if (Board.vars.ReserveMustBeEmpty && reserve.State.NumCards > 0)
 				{
@@ -939,9 +939,9 @@ namespace Solitaire.Core
 					}
 					else if (ruleCode == 14)
 					{
-						if (AutoplayContext.FoundationCheck != null)
+						if (AutoplayContext.actionHandler1 != null)
 						{
-							canDrop = AutoplayContext.FoundationCheck(ClickTarget, fromPlace, true, suit, rank, mode);
+							canDrop = AutoplayContext.actionHandler1(ClickTarget, fromPlace, true, suit, rank, mode);
 						}
 					}
 					else if (ruleCode == 13)
@@ -982,7 +982,7 @@ namespace Solitaire.Core
 						}
 						for (int i = firstIndex; i < firstIndex + 4; i++)
 						{
-							if (i != foundationIndex && Board.foundations.Get(i).GetNumCards() > 0 && Board.foundations.Get(i).GetCardAt(0).Suit2 == suit)
+							if (i != foundationIndex && Board.foundations.GetGroup(i).GetNumCards() > 0 && Board.foundations.GetGroup(i).GetCardAt(0).Suit2 == suit)
 							{
 								if (mode != 0)
 								{
@@ -1039,9 +1039,9 @@ namespace Solitaire.Core
 						}
 						else if (groupSet == 200 && rule.TableauSpaceRule == 20)
 						{
-							if (AutoplayContext.EmptyTableauCheck != null)
+							if (AutoplayContext.actionHandler2 != null)
 							{
-								canDrop = AutoplayContext.EmptyTableauCheck(ClickTarget, fromPlace, true, suit, rank, mode);
+								canDrop = AutoplayContext.actionHandler2(ClickTarget, fromPlace, true, suit, rank, mode);
 							}
 							else
 							{
@@ -1121,9 +1121,9 @@ namespace Solitaire.Core
 				}
 				else if (ruleCode == 14)
 				{
-					if (AutoplayContext.FoundationCheck != null)
+					if (AutoplayContext.actionHandler1 != null)
 					{
-						canDrop = AutoplayContext.FoundationCheck(ClickTarget, fromPlace, true, suit, rank, mode);
+						canDrop = AutoplayContext.actionHandler1(ClickTarget, fromPlace, true, suit, rank, mode);
 					}
 				}
 				else if (IsNextRank(topRank, rank))
@@ -1133,7 +1133,7 @@ namespace Solitaire.Core
 			}
 			else if (ruleCode == 21)
 			{
-				if (AutoplayContext.SequenceCheck != null && AutoplayContext.SequenceCheck(ClickTarget, true, topSuit, topRank, suit, rank, mode))
+				if (AutoplayContext.autoPlayCallback != null && AutoplayContext.autoPlayCallback(ClickTarget, true, topSuit, topRank, suit, rank, mode))
 				{
 					canDrop = true;
 				}
@@ -1161,7 +1161,7 @@ namespace Solitaire.Core
 				}
 			}
 			// The game-specific drop check can still veto a drop that the rules already allowed.
-			if (canDrop && AutoplayContext.DropCheck != null && !AutoplayContext.DropCheck(ClickTarget, mode))
+			if (canDrop && AutoplayContext.pickupCallback != null && !AutoplayContext.pickupCallback(ClickTarget, mode))
 			{
 				if (mode != 0)
 				{
@@ -1330,7 +1330,7 @@ namespace Solitaire.Core
 			bool allFilled = true;
 			for (int i = 0; i < Board.foundations.Count(); i++)
 			{
-				CardsCore.CardGroup group = Board.foundations.Get(i);
+				CardsCore.CardGroup group = Board.foundations.GetGroup(i);
 				int required;
 				if (group.GetMaxCardsChecked() < 1)
 				{

@@ -73,7 +73,7 @@ namespace Solitaire.Core
 				for (int by = 0; by < bw.State.NumCards; by++)
 				{
 					// A card fails if either index is negative or its Z depth is -100 or lower.
-					if (bw.GetCardAt(by).it < 0 || bw.GetCardAt(by).iU < 0 || (double)bw.GetCardAt(by).iw.Z <= -100.0)
+					if (bw.GetCardAt(by).Suit2 < 0 || bw.GetCardAt(by).Rank2 < 0 || (double)bw.GetCardAt(by).FixedPos2.Z <= -100.0)
 					{
 						App.Log2.Error("Invalid card " + by.ToString());
 						// Setting the count to zero empties the group rather than keeping a partly
@@ -100,7 +100,7 @@ namespace Solitaire.Core
 			{
 				for (int by = 0; by < bw.Length; by++)
 				{
-					if (bw.A(by).Suit < 0 || bw.A(by).Rank < 0)
+					if (bw.GetCard(by).Suit < 0 || bw.GetCard(by).Rank < 0)
 					{
 						App.Log2.Error("Invalid card " + by.ToString());
 						bw.Clear();

@@ -16,13 +16,13 @@ namespace Solitaire.Core
         {
             gameHost = session;
             Log2.Assert(gameHost != null, "No game.");
-            boardView = gameHost.e();
+            boardView = gameHost.GetGame();
             Log2.Assert(boardView != null, "No program.");
-            cardFactory = gameHost.g();
+            cardFactory = gameHost.GetCards();
             Log2.Assert(cardFactory != null, "No cardsClass.");
-            layout = gameHost.H();
+            layout = gameHost.GetDeckFactory();
             Log2.Assert(layout != null, "No loadCards.");
-            eventDispatcher = gameHost.D(false);
+            eventDispatcher = gameHost.GetWindows(false);
             Log2.Assert(eventDispatcher != null, "No mwin.");
 
             Board = new GameState(cardFactory);
@@ -68,7 +68,7 @@ namespace Solitaire.Core
 
             autoRefill = true;
             bypassProjection = false;
-            eQ = false;
+            layoutDirty = false;
             moveMade = false;
             dragDirection = 0;
             pauseLatched = false;
@@ -159,8 +159,8 @@ namespace Solitaire.Core
             }
 
             ClearDealHooks();
-            gameHost.k().A((short)0);
-            gameHost.k().A((sbyte)0);
+            gameHost.GetCardLoader().A((short)0);
+            gameHost.GetCardLoader().SetDeckSpaceType((sbyte)0);
             SetCardScale(1.0f, 1.0f);
             
             ResetBoard2();
@@ -192,7 +192,7 @@ namespace Solitaire.Core
         {
             ClearState (Board);
             AutoplayContext = new AutoplayContext2 ();
-            eQ = false;
+            layoutDirty = false;
             pauseLatched = false;
             Board.vars.SelPickupRule.DeckRule = 16;
         }
@@ -203,7 +203,7 @@ namespace Solitaire.Core
             DragTargetPlace = -1;
             HitCandidates.Clear();
             DragLinks.Clear();
-            gameHost.Q().B();
+            gameHost.GetGestures().Reset();
 
             ResetPendingClicks();
             ResetSpacing();
@@ -213,45 +213,45 @@ namespace Solitaire.Core
 		#region External Callbacks
         public void SetDealSetupCallback(GenClass.MoveCallback callback)
         {
-            AutoplayContext.aKu = callback;
+            AutoplayContext.moveCallback1 = callback;
         }
         public void SetPreDealCallback(GenClass.MoveCallback callback)
         {
-            AutoplayContext.aKV = callback;
+            AutoplayContext.moveCallback2 = callback;
         }
         public void SetPostDealCallback(GenClass.MoveCallback callback)
         {
-            AutoplayContext.aKv = callback;
+            AutoplayContext.moveCallback3 = callback;
         }
         public void SetDropCallback(GenClass.DropCallback callback)
         {
-            AutoplayContext.aKW = callback;
+            AutoplayContext.dropCallback = callback;
         }
         public void SetAutoPlayCallback(GenClass.MoveCallback callback)
         {
-            AutoplayContext.aKw = callback;
+            AutoplayContext.moveCallback4 = callback;
         }
         public void SetActionHandler(GenClass.ActionHandler handler)
         {
-            AutoplayContext.aKX = handler;
+            AutoplayContext.actionHandler1 = handler;
         }
         public void SetSecondaryActionHandler(GenClass.ActionHandler handler)
         {
-            AutoplayContext.aKx = handler;
+            AutoplayContext.actionHandler2 = handler;
         }
         public void SetPickupCallback(GenClass.PickupCallback callback)
         {
-            AutoplayContext.aKy = callback;
+            AutoplayContext.pickupCallback = callback;
         }
         public void SetAutoPlayHandler(GenClass.AutoPlayCallback callback)
         {
-            AutoplayContext.aKY = callback;
+            AutoplayContext.autoPlayCallback = callback;
         }
         public void SetCardScale(float scaleX, float scaleY)
         {
             // scaleY is always overwritten with scaleX, so card scaling is always uniform.
             scaleY = scaleX;
-            gameHost.k().A(scaleX, scaleY, AppGame.Layout.Unset);
+            gameHost.GetCardLoader().A(scaleX, scaleY, AppGame.Layout.Unset);
 
             UpdateLayoutMetrics();
         }
@@ -273,7 +273,7 @@ namespace Solitaire.Core
                 }
 
                 Vector3 screenSize;
-                screenSize = gameHost.g().GetPosition();
+                screenSize = gameHost.GetCards().GetPosition();
 
                 FanOffset2 = screenSize.X / 3.0f;
                 FanOffset = FanOffset2 * 1.2f;
@@ -293,7 +293,7 @@ namespace Solitaire.Core
                 PointerOffsetZ = -layout.CardDepth * 6.0f;
 
                 float screenWidth, screenHeight;
-                gameHost.F().A(out screenWidth, out screenHeight, GetLayout());
+                gameHost.GetModules().A(out screenWidth, out screenHeight, GetLayout());
                 // The left margin is turned into a fraction of the screen height before the pile
                 // rows are placed from it.
                 fnc_old /= screenHeight;
@@ -301,54 +301,54 @@ namespace Solitaire.Core
                 {
                     if (UsesIpadLayout())
                     {
-                        Geometry.akf = fnc_old - 1.5f - layout.HalfCardHeight;
-                        Geometry.akH = -fnc_old + 1.8f + layout.HalfCardHeight;
-                        Geometry.akg = fnc_old - 2.5f - layout.HalfCardHeight;
-                        Geometry.akI = -fnc_old + 2.8f + layout.HalfCardHeight;
+                        Geometry.TopRowY = fnc_old - 1.5f - layout.HalfCardHeight;
+                        Geometry.BottomRowY = -fnc_old + 1.8f + layout.HalfCardHeight;
+                        Geometry.SecondRowY = fnc_old - 2.5f - layout.HalfCardHeight;
+                        Geometry.SecondBottomRowY = -fnc_old + 2.8f + layout.HalfCardHeight;
                     }
                     else
                     {
-                        Geometry.akf = fnc_old - 1.3f - layout.HalfCardHeight;
-                        Geometry.akH = -fnc_old + 1.3f + layout.HalfCardHeight;
-                        Geometry.akg = fnc_old - 2.3f - layout.HalfCardHeight;
-                        Geometry.akI = -fnc_old + 2.3f + layout.HalfCardHeight;
+                        Geometry.TopRowY = fnc_old - 1.3f - layout.HalfCardHeight;
+                        Geometry.BottomRowY = -fnc_old + 1.3f + layout.HalfCardHeight;
+                        Geometry.SecondRowY = fnc_old - 2.3f - layout.HalfCardHeight;
+                        Geometry.SecondBottomRowY = -fnc_old + 2.3f + layout.HalfCardHeight;
                     }
-                    Geometry.akc = -fnc_new + 0.7f + layout.HalfCardWidth;
-                    Geometry.akd = -fnc_new + 1.5f + layout.HalfCardWidth;
-                    Geometry.aki = Geometry.akg;
-                    Geometry.akJ = Geometry.aki - layout.CardHeight * 1.3f;
-                    Geometry.akj = Geometry.akf;
-                    Geometry.akK = Geometry.akf - layout.CardHeight * 1.3f;
-                    Geometry.akN = layout.CardHeight * 0.2f;
+                    Geometry.LeftColumnX = -fnc_new + 0.7f + layout.HalfCardWidth;
+                    Geometry.SecondLeftColumnX = -fnc_new + 1.5f + layout.HalfCardWidth;
+                    Geometry.PileRowY = Geometry.SecondRowY;
+                    Geometry.PileRowBelowY = Geometry.PileRowY - layout.CardHeight * 1.3f;
+                    Geometry.TopPileY = Geometry.TopRowY;
+                    Geometry.TopPileBelowY = Geometry.TopRowY - layout.CardHeight * 1.3f;
+                    Geometry.FanStepY = layout.CardHeight * 0.2f;
                 }
                 else
                 {
                     if (UsesIpadLayout())
                     {
-                        Geometry.akf = fnc_old - 2.0f - layout.HalfCardHeight;
-                        Geometry.akH = -fnc_old + 2.0f + layout.HalfCardHeight;
-                        Geometry.akg = fnc_old - 3.0f - layout.HalfCardHeight;
-                        Geometry.akI = -fnc_old + 3.0f + layout.HalfCardHeight;
+                        Geometry.TopRowY = fnc_old - 2.0f - layout.HalfCardHeight;
+                        Geometry.BottomRowY = -fnc_old + 2.0f + layout.HalfCardHeight;
+                        Geometry.SecondRowY = fnc_old - 3.0f - layout.HalfCardHeight;
+                        Geometry.SecondBottomRowY = -fnc_old + 3.0f + layout.HalfCardHeight;
                     }
                     else
                     {
-                        Geometry.akf = fnc_old - 2.0f - layout.HalfCardHeight;
-                        Geometry.akH = -fnc_old + 2.0f + layout.HalfCardHeight;
-                        Geometry.akg = fnc_old - 3.0f - layout.HalfCardHeight;
-                        Geometry.akI = -fnc_old + 3.0f + layout.HalfCardHeight;
+                        Geometry.TopRowY = fnc_old - 2.0f - layout.HalfCardHeight;
+                        Geometry.BottomRowY = -fnc_old + 2.0f + layout.HalfCardHeight;
+                        Geometry.SecondRowY = fnc_old - 3.0f - layout.HalfCardHeight;
+                        Geometry.SecondBottomRowY = -fnc_old + 3.0f + layout.HalfCardHeight;
                     }
-                    Geometry.akc = -fnc_new + 1.5f + layout.HalfCardWidth;
-                    Geometry.akd = -fnc_new + 3.5f + layout.HalfCardWidth;
-                    Geometry.aki = Geometry.akg;
-                    Geometry.akJ = Geometry.aki - layout.CardHeight * 1.2f;
-                    Geometry.akj = Geometry.akf;
-                    Geometry.akK = Geometry.akf - layout.CardHeight * 1.2f;
-                    Geometry.akN = layout.CardHeight * 0.15f;
+                    Geometry.LeftColumnX = -fnc_new + 1.5f + layout.HalfCardWidth;
+                    Geometry.SecondLeftColumnX = -fnc_new + 3.5f + layout.HalfCardWidth;
+                    Geometry.PileRowY = Geometry.SecondRowY;
+                    Geometry.PileRowBelowY = Geometry.PileRowY - layout.CardHeight * 1.2f;
+                    Geometry.TopPileY = Geometry.TopRowY;
+                    Geometry.TopPileBelowY = Geometry.TopRowY - layout.CardHeight * 1.2f;
+                    Geometry.FanStepY = layout.CardHeight * 0.15f;
                 }
 
-                Geometry.akl = layout.CardWidth * 0.015f;
-                Geometry.akM = layout.CardWidth * 0.03f;
-                Geometry.akm = layout.CardWidth * 0.06f;
+                Geometry.GapXSmall = layout.CardWidth * 0.015f;
+                Geometry.GapXMedium = layout.CardWidth * 0.03f;
+                Geometry.GapXLarge = layout.CardWidth * 0.06f;
             }
             else
             {
@@ -360,38 +360,38 @@ namespace Solitaire.Core
                 DragShadowY = layout.CardHeight / 12.0f;
                 ReserveSpacingY = layout.CardHeight / 20.0f;
                 PointerOffsetZ = -layout.CardDepth * 6.0f;
-                Geometry.akf = fnc_old - 2.0f - layout.HalfCardHeight;
-                Geometry.akH = -fnc_old + 2.0f + layout.HalfCardHeight;
-                Geometry.akg = fnc_old - 3.0f - layout.HalfCardHeight;
-                Geometry.akI = -fnc_old + 3.0f + layout.HalfCardHeight;
-                Geometry.akc = -fnc_new + 2.5f + layout.HalfCardWidth;
-                Geometry.akd = -fnc_new + 3.5f + layout.HalfCardWidth;
-                Geometry.aki = Geometry.akg;
-                Geometry.akJ = Geometry.aki - layout.CardHeight * 1.25f;
-                Geometry.akj = Geometry.akf;
-                Geometry.akK = Geometry.akf - layout.CardHeight * 1.25f;
-                Geometry.akN = layout.CardHeight * 0.15f;
+                Geometry.TopRowY = fnc_old - 2.0f - layout.HalfCardHeight;
+                Geometry.BottomRowY = -fnc_old + 2.0f + layout.HalfCardHeight;
+                Geometry.SecondRowY = fnc_old - 3.0f - layout.HalfCardHeight;
+                Geometry.SecondBottomRowY = -fnc_old + 3.0f + layout.HalfCardHeight;
+                Geometry.LeftColumnX = -fnc_new + 2.5f + layout.HalfCardWidth;
+                Geometry.SecondLeftColumnX = -fnc_new + 3.5f + layout.HalfCardWidth;
+                Geometry.PileRowY = Geometry.SecondRowY;
+                Geometry.PileRowBelowY = Geometry.PileRowY - layout.CardHeight * 1.25f;
+                Geometry.TopPileY = Geometry.TopRowY;
+                Geometry.TopPileBelowY = Geometry.TopRowY - layout.CardHeight * 1.25f;
+                Geometry.FanStepY = layout.CardHeight * 0.15f;
 
-                Geometry.akl = layout.CardWidth * 0.015f;
-                Geometry.akM = layout.CardWidth * 0.03f;
-                Geometry.akm = layout.CardWidth * 0.06f;
+                Geometry.GapXSmall = layout.CardWidth * 0.015f;
+                Geometry.GapXMedium = layout.CardWidth * 0.03f;
+                Geometry.GapXLarge = layout.CardWidth * 0.06f;
             }
 
             // The two smaller vertical fan steps are 66% and 33% of akN.
-            Geometry.akn = Geometry.akN * 0.66f;
-            Geometry.akO = Geometry.akN * 0.33f;
+            Geometry.FanStepYMedium = Geometry.FanStepY * 0.66f;
+            Geometry.FanStepYSmall = Geometry.FanStepY * 0.33f;
 
             // The mirrored columns are the negated left-side values. The midpoints are the average
             // of each pair, for example (a - b) / 2 + b. With akc = 2 and akd = 4 that gives akD =
             // 3.
-            Geometry.akE = -Geometry.akc;
-            Geometry.akF = -Geometry.akd;
-            Geometry.akG = (Geometry.akf - Geometry.akg) / 2.0f + Geometry.akg;
-            Geometry.akh = (Geometry.akH - Geometry.akI) / 2.0f + Geometry.akI;
-            Geometry.akD = (Geometry.akc - Geometry.akd) / 2.0f + Geometry.akd;
-            Geometry.ake = (Geometry.akE - Geometry.akF) / 2.0f + Geometry.akF;
-            Geometry.akk = Geometry.akH + (Geometry.akf - Geometry.akH) / 2.0f;
-            Geometry.akL = Geometry.akk - (fnc_old - Geometry.akg);
+            Geometry.RightColumnX = -Geometry.LeftColumnX;
+            Geometry.SecondRightColumnX = -Geometry.SecondLeftColumnX;
+            Geometry.TopRowsMidY = (Geometry.TopRowY - Geometry.SecondRowY) / 2.0f + Geometry.SecondRowY;
+            Geometry.BottomRowsMidY = (Geometry.BottomRowY - Geometry.SecondBottomRowY) / 2.0f + Geometry.SecondBottomRowY;
+            Geometry.LeftColumnsMidX = (Geometry.LeftColumnX - Geometry.SecondLeftColumnX) / 2.0f + Geometry.SecondLeftColumnX;
+            Geometry.RightColumnsMidX = (Geometry.RightColumnX - Geometry.SecondRightColumnX) / 2.0f + Geometry.SecondRightColumnX;
+            Geometry.CenterY = Geometry.BottomRowY + (Geometry.TopRowY - Geometry.BottomRowY) / 2.0f;
+            Geometry.CenterLowY = Geometry.CenterY - (fnc_old - Geometry.SecondRowY);
         }
         public void SetUpDeck(short totalCards, short numDealt, GenClass.DealType dealType, float speed)
         {
@@ -409,7 +409,7 @@ namespace Solitaire.Core
             // The target is first rebuilt from the backup template. Only when the source had
             // capacity are its count and card faces copied in. An empty source leaves the target
             // with its counters cleared.
-            target.A(backup, true, true, true, true);
+            target.Copy(backup, true, true, true, true);
             if (source != null && source.GetMaxCardsChecked() > 0)
             {
                 target.SetMaxCards(source.GetMaxCardsChecked());
@@ -476,8 +476,8 @@ namespace Solitaire.Core
 
             // The reserve count is raised to match the saved board, so every saved reserve has a
             // pile to restore into.
-            if (Board.reserves.A () < SavedBoard.reserves.A ()) {
-                Board.reserves.A (SavedBoard.reserves.A ());
+            if (Board.reserves.GetCount () < SavedBoard.reserves.GetCount ()) {
+                Board.reserves.SetCount (SavedBoard.reserves.GetCount ());
             }
 
             // BackupState holds the freshly built, still empty layout. RestoreGroupCards uses it
@@ -491,25 +491,25 @@ namespace Solitaire.Core
             UpdateLayoutMetrics();
             
             int num;
-            for (num = 0; num < Board.foundations.a(); num++)
+            for (num = 0; num < Board.foundations.GetCount(); num++)
             {
-                RestoreGroupCards(Board.foundations.a(num), SavedBoard.foundations.a(num), BackupState.foundations.a(num));
+                RestoreGroupCards(Board.foundations.GetGroup(num), SavedBoard.foundations.GetGroup(num), BackupState.foundations.GetGroup(num));
             }
-            for (num = 0; num < Board.cells.a(); num++)
+            for (num = 0; num < Board.cells.GetCount(); num++)
             {
-                RestoreGroupCards(Board.cells.a(num), SavedBoard.cells.a(num), BackupState.cells.a(num));
+                RestoreGroupCards(Board.cells.GetGroup(num), SavedBoard.cells.GetGroup(num), BackupState.cells.GetGroup(num));
             }
-            for (num = 0; num < Board.tableaus.a(); num++)
+            for (num = 0; num < Board.tableaus.GetCount(); num++)
             {
-                RestoreGroupCards(Board.tableaus.a(num), SavedBoard.tableaus.a(num), BackupState.tableaus.a(num));
+                RestoreGroupCards(Board.tableaus.GetGroup(num), SavedBoard.tableaus.GetGroup(num), BackupState.tableaus.GetGroup(num));
             }
-            for (num = 0; num < Board.fans.a(); num++)
+            for (num = 0; num < Board.fans.GetCount(); num++)
             {
-                RestoreGroupCards(Board.fans.a(num), SavedBoard.fans.a(num), BackupState.fans.a(num));
+                RestoreGroupCards(Board.fans.GetGroup(num), SavedBoard.fans.GetGroup(num), BackupState.fans.GetGroup(num));
             }
-            for (num = 0; num < Board.reserves.a(); num++)
+            for (num = 0; num < Board.reserves.GetCount(); num++)
             {
-                RestoreGroupCards(Board.reserves.a(num), SavedBoard.reserves.a(num), BackupState.reserves.a(num));
+                RestoreGroupCards(Board.reserves.GetGroup(num), SavedBoard.reserves.GetGroup(num), BackupState.reserves.GetGroup(num));
             }
             RestoreGroupCards(Board.ruleSet, SavedBoard.ruleSet, BackupState.ruleSet);
             RestoreGroupCards(Board.rules, SavedBoard.rules, BackupState.rules);
@@ -519,16 +519,16 @@ namespace Solitaire.Core
             // that fan's new position, so the two stay stacked.
             if (IsReserveMode () || variant == AlternateGameNum || variant == AcesUpIndex || variant == ModeReverseDeal)
             {
-                for (num = 0; num < Board.reserves.A (); num++)
+                for (num = 0; num < Board.reserves.GetCount (); num++)
                 {
-                    for (var j = 0; j < Board.fans.A (); j++)
+                    for (var j = 0; j < Board.fans.GetCount (); j++)
                     {
-                        if (SavedBoard.reserves.a (num).State.Pos.X == SavedBoard.fans.a (j).State.Pos.X
-                            && SavedBoard.reserves.a (num).State.Pos.Y == SavedBoard.fans.a (j).State.Pos.Y)
+                        if (SavedBoard.reserves.GetGroup (num).State.Pos.X == SavedBoard.fans.GetGroup (j).State.Pos.X
+                            && SavedBoard.reserves.GetGroup (num).State.Pos.Y == SavedBoard.fans.GetGroup (j).State.Pos.Y)
                         {
-                            Board.reserves.a (num).State.Pos.X = Board.fans.a (j).State.Pos.X;
-                            Board.reserves.a (num).State.Pos.Y = Board.fans.a (j).State.Pos.Y;
-                            Board.reserves.a (num).UpdateTransform ();
+                            Board.reserves.GetGroup (num).State.Pos.X = Board.fans.GetGroup (j).State.Pos.X;
+                            Board.reserves.GetGroup (num).State.Pos.Y = Board.fans.GetGroup (j).State.Pos.Y;
+                            Board.reserves.GetGroup (num).UpdateTransform ();
                         }
                     }
                 }
@@ -546,7 +546,7 @@ namespace Solitaire.Core
 		public void SetFoundationRank(CardsCore.Cards.Rank rank)
 		{
 			Board.vars.FoundationRank = rank;
-			gameHost.k().A((short)(int)rank);
+			gameHost.GetCardLoader().A((short)(int)rank);
 		}
         #endregion
 		#region Other.
@@ -555,28 +555,28 @@ namespace Solitaire.Core
             Board.isDealing = true;
             if (Board.vars.FoundationShowSpaces > 0)
             {
-                for (int i = 0; i < Board.foundations.A (); i++)
+                for (int i = 0; i < Board.foundations.GetCount (); i++)
                 {
-                    Board.foundations.a (i).State.RenderSpaceIfEmpty = true;
+                    Board.foundations.GetGroup (i).State.RenderSpaceIfEmpty = true;
                 }
             }
             if (Board.vars.TableauShowSpaces)
             {
-                for (int i = 0; i < Board.tableaus.A (); i++)
+                for (int i = 0; i < Board.tableaus.GetCount (); i++)
                 {
-                    Board.tableaus.a (i).State.RenderSpaceIfEmpty = true;
+                    Board.tableaus.GetGroup (i).State.RenderSpaceIfEmpty = true;
                 }
             }
             if (Board.vars.ReserveShowSpaces)
             {
-                for (int i = 0; i < Board.reserves.A (); i++)
+                for (int i = 0; i < Board.reserves.GetCount (); i++)
                 {
-                    Board.reserves.a(i).State.RenderSpaceIfEmpty = true;
+                    Board.reserves.GetGroup(i).State.RenderSpaceIfEmpty = true;
                 }
             }
             ConfigureLighting();
 
-			gameHost.k().a((short)(-1));
+			gameHost.GetCardLoader().a((short)(-1));
         }
 		/// <summary>
 		/// Only builds and shuffles while the board is marked as dealing. ShowPileSpaces sets that
@@ -837,29 +837,29 @@ namespace Solitaire.Core
 			
 			// Without a deal-setup callback the animated deal is skipped completely. Only the
 			// post-deal callback runs, and it gets zero arguments.
-			if (AutoplayContext.aKu == null) {
-				if (AutoplayContext.aKv != null) {
-					AutoplayContext.aKv (0, 0, 0);
+			if (AutoplayContext.moveCallback1 == null) {
+				if (AutoplayContext.moveCallback3 != null) {
+					AutoplayContext.moveCallback3 (0, 0, 0);
 					ValidateOrQuit ("After post deal cb", false);
 				}
 				return;
 			}
 			
-			AutoplayContext.aKu (0, 0, 0);
+			AutoplayContext.moveCallback1 (0, 0, 0);
 			ValidateOrQuit ("After deal setup cb", false);
 
-			if (AutoplayContext.aKV != null) {
-				AutoplayContext.aKV (0, 0, 0);
+			if (AutoplayContext.moveCallback2 != null) {
+				AutoplayContext.moveCallback2 (0, 0, 0);
 				ValidateOrQuit ("After pre do deal func", false);
 			}
 			
 			// The deal itself is started only after the setup and pre-deal callbacks have run.
 			// OnDealComplete is registered only when gameHost.Q().d() reports that a deal is
 			// pending.
-			gameHost.Q().a(newSeed);
+			gameHost.GetGestures().Deal(newSeed);
 			ValidateOrQuit ("After setup from deal", false);
-			if (gameHost.Q().d ()) {
-				gameHost.Q().bwd (new MoveCallback(this.OnDealComplete));
+			if (gameHost.GetGestures().IsBusy ()) {
+				gameHost.GetGestures().SetCompletionCallback (new MoveCallback(this.OnDealComplete));
 			}
 		}
         public bool OnDealComplete(int first, int second, sbyte third)
@@ -874,18 +874,18 @@ namespace Solitaire.Core
 				CleanupDealtDeck ();
 			
 				if (ShouldAutoPlay()) {
-					eQ = true;
+					layoutDirty = true;
 				}
 			
 				bool result = false;
 			
 				// The post-deal callback takes priority. The autoplay callback runs only when no
 				// post-deal callback is set, and its result is returned.
-				if (AutoplayContext.aKv != null) {
-					result = AutoplayContext.aKv (first, second, third);
+				if (AutoplayContext.moveCallback3 != null) {
+					result = AutoplayContext.moveCallback3 (first, second, third);
 					ValidateOrQuit ("After post deal cb", false);
-				} else if (AutoplayContext.aKw != null) {
-					result = AutoplayContext.aKw (first, second, third);
+				} else if (AutoplayContext.moveCallback4 != null) {
+					result = AutoplayContext.moveCallback4 (first, second, third);
 					ValidateOrQuit ("After post deal autoplay", false);
 				}
 			
@@ -921,22 +921,22 @@ namespace Solitaire.Core
 				return;
 			}
 		
-			gameHost.Q().c ();
+			gameHost.GetGestures().Tick ();
 		
 			Board.selection.cardGroup.SettleCards ();
 		
-			for (int i = 0; i < Board.fans.A (); i++) {
-				Board.fans.a (i).SettleCards ();
+			for (int i = 0; i < Board.fans.GetCount (); i++) {
+				Board.fans.GetGroup (i).SettleCards ();
 			}
 		
 			// Autoplay is deferred while gameHost.Q().d() is true. eQ stays set, so a later
 			// FinishMove can still trigger it.
-			if (eQ && !gameHost.Q().d ()) {
+			if (layoutDirty && !gameHost.GetGestures().IsBusy ()) {
 				if (ShouldAutoPlay()) {
 					gameHost.M().B ();
 				}
 			
-				eQ = false;
+				layoutDirty = false;
 			}
 			cardFactory.UpdateGlow ();
 		
@@ -959,23 +959,23 @@ namespace Solitaire.Core
 
             // Foundations must be tested before cells. With eleven or more foundations the
             // foundation range would run into ids that start at 100 or above.
-            if (place >= 10 && place < 10 + Board.foundations.A())
+            if (place >= 10 && place < 10 + Board.foundations.GetCount())
             {
                 return 10;
             }
-            if (place >= 200 && place < 200 + Board.tableaus.A())
+            if (place >= 200 && place < 200 + Board.tableaus.GetCount())
             {
                 return 200;
             }
-            if (place >= 300 && place < 300 + Board.fans.A())
+            if (place >= 300 && place < 300 + Board.fans.GetCount())
             {
                 return 300;
             }
-            if (place >= 600 && place < 600 + Board.reserves.A())
+            if (place >= 600 && place < 600 + Board.reserves.GetCount())
             {
                 return 600;
             }
-            if (place >= 100 && place < 100 + Board.cells.A())
+            if (place >= 100 && place < 100 + Board.cells.GetCount())
             {
                 return 100;
             }
@@ -996,29 +996,29 @@ namespace Solitaire.Core
 
 			switch (section) {
 				case 10:
-					if (groupNum >= Board.foundations.A ()) {
+					if (groupNum >= Board.foundations.GetCount ()) {
 						Log2.Error ("Bad foundation num " + groupNum.ToString () + ".");
 						return null;
 					}
-					return Board.foundations.a (groupNum);
+					return Board.foundations.GetGroup (groupNum);
 				case 100:
-					if (groupNum >= Board.cells.A ()) {
+					if (groupNum >= Board.cells.GetCount ()) {
 						Log2.Error ("Bad cell num " + groupNum.ToString () + ".");
 						return null;
 					}
-					return Board.cells.a (groupNum);
+					return Board.cells.GetGroup (groupNum);
 				case 200:
-					if (groupNum >= Board.tableaus.A ()) {
+					if (groupNum >= Board.tableaus.GetCount ()) {
 						Log2.Error ("Bad tableau num " + groupNum.ToString () + ".");
 						return null;
 					}
-					return Board.tableaus.a (groupNum);
+					return Board.tableaus.GetGroup (groupNum);
 				case 300:
-					if (groupNum >= Board.fans.A ()) {
+					if (groupNum >= Board.fans.GetCount ()) {
 						Log2.Error ("Bad fan num " + groupNum.ToString () + ".");
 						return null;
 					}
-					return Board.fans.a (groupNum);
+					return Board.fans.GetGroup (groupNum);
 				case 400:
 					// The deck and waste are single groups, so only index 0 is accepted.
 					if (groupNum > 0) {
@@ -1033,11 +1033,11 @@ namespace Solitaire.Core
 					}
 					return Board.rules;
 				case 600:
-					if (groupNum >= Board.reserves.A ()) {
+					if (groupNum >= Board.reserves.GetCount ()) {
 						Log2.Error ("Bad reserve num " + groupNum.ToString () + ".");
 						return null;
 					}
-					return Board.reserves.a (groupNum);
+					return Board.reserves.GetGroup (groupNum);
 				default:
 					Log2.Error ("Unknown group set: " + section.ToString ());
 					return null;
@@ -1062,8 +1062,8 @@ namespace Solitaire.Core
             }
 
             if (Board.selection.cardGroup.State.NumCards == 0) {
-                if (AutoplayContext.aKw != null) {
-                    AutoplayContext.aKw (0, 0, 0);
+                if (AutoplayContext.moveCallback4 != null) {
+                    AutoplayContext.moveCallback4 (0, 0, 0);
                 }
 
                 RestartGame3 ();

@@ -15,17 +15,17 @@ namespace Solitaire.Core
 			// receives one of those cards.
 			if (Board.ruleSet.State.NumCards == 2)
 			{
-				Board.tableaus.A(7);
+				Board.tableaus.SetCount(7);
 				for (int ha = 5; ha < 7; ha++)
 				{
-					CardsCore.CardGroup cardGroup = Board.tableaus.a(ha);
-					cardGroup.State.Pos.X = Board.tableaus.a(ha - 5).State.Pos.X;
-					cardGroup.State.Pos.Y = Board.tableaus.a(0).State.Pos.Y - layout.CardHeight * 3f;
-					cardGroup.State.Pos.Z = Board.tableaus.a(0).State.Pos.Z;
+					CardsCore.CardGroup cardGroup = Board.tableaus.GetGroup(ha);
+					cardGroup.State.Pos.X = Board.tableaus.GetGroup(ha - 5).State.Pos.X;
+					cardGroup.State.Pos.Y = Board.tableaus.GetGroup(0).State.Pos.Y - layout.CardHeight * 3f;
+					cardGroup.State.Pos.Z = Board.tableaus.GetGroup(0).State.Pos.Z;
 					string text = "Tab" + ha.ToString();
-					cardGroup.FillGroupChecked(gameHost.g(), text, 2, 0, 1, 0, 0f, 0f, 0f, 1, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0f, DragShadowX, 0f, DragShadowY, 0, 200 + ha, 0);
+					cardGroup.FillGroupChecked(gameHost.GetCards(), text, 2, 0, 1, 0, 0f, 0f, 0f, 1, CardsCore.CardGroup.AlignType.VertFromTop, 0, 0f, DragShadowX, 0f, DragShadowY, 0, 200 + ha, 0);
 				}
-				gameHost.GetGestures().bwd(2, 5, (short)1, 0.5f);
+				gameHost.GetGestures().MoveWasteFanOut(2, 5, (short)1, 0.5f);
 				return false;
 			}
 			return FinishGame(0, 0, gZ);
@@ -34,7 +34,7 @@ namespace Solitaire.Core
 		public bool FinishGame(int hb, int hc, sbyte hd)
 		{
 			// The game is won only when reserve 0 holds all 52 cards.
-			if (Board.reserves.a(0).State.NumCards < 52)
+			if (Board.reserves.GetGroup(0).State.NumCards < 52)
 			{
 				return false;
 			}
@@ -48,7 +48,7 @@ namespace Solitaire.Core
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
 			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
-			SetUpMasterDeal104(104, 40, GenClass.DealType.AllCardsFaceUp, 1f);
+			SetUpDeck(104, 40, GenClass.DealType.AllCardsFaceUp, 1f);
 			selPickupRule.FoundationRule = 0;
 			if (variant == VariantFreeCellLike)
 			{
@@ -127,34 +127,34 @@ namespace Solitaire.Core
 			float num2;
 			if (variant == VariantCellsRun)
 			{
-				num2 = Geometry.akJ - GetScaledY(2);
+				num2 = Geometry.PileRowBelowY - GetScaledY(2);
 			}
 			else
 			{
-				num2 = Geometry.akJ;
+				num2 = Geometry.PileRowBelowY;
 			}
 			LayoutTableaus(num, 0f, num2, layout.CardWidth * 0.04f, true, col);
 			float num3;
 			if (variant == VariantCellsRun)
 			{
-				num3 = Board.tableaus.a(0).State.Pos.X - GetScaledX(0);
+				num3 = Board.tableaus.GetGroup(0).State.Pos.X - GetScaledX(0);
 			}
 			else
 			{
-				num3 = Board.tableaus.a(0).State.Pos.X;
+				num3 = Board.tableaus.GetGroup(0).State.Pos.X;
 			}
-			LayoutFoundations(8, KingRank, num3, Geometry.aki + GetScaledY(0), layout.CardWidth * 0.01f, 0f, 0, 1, CardsCore.Cards.Rank.AceLow);
+			LayoutFoundations(8, KingRank, num3, Geometry.PileRowY + GetScaledY(0), layout.CardWidth * 0.01f, 0f, 0, 1, CardsCore.Cards.Rank.AceLow);
 			float num4;
 			float num5;
 			if (variant == VariantCellsRun)
 			{
-				num4 = Board.tableaus.a(7).State.Pos.X + GetScaledX(0);
-				num5 = Board.foundations.a(0).State.Pos.Y - GetScaledY(1);
+				num4 = Board.tableaus.GetGroup(7).State.Pos.X + GetScaledX(0);
+				num5 = Board.foundations.GetGroup(0).State.Pos.Y - GetScaledY(1);
 			}
 			else
 			{
-				num4 = Board.tableaus.a(9).State.Pos.X;
-				num5 = Board.foundations.a(0).State.Pos.Y;
+				num4 = Board.tableaus.GetGroup(9).State.Pos.X;
+				num5 = Board.foundations.GetGroup(0).State.Pos.Y;
 			}
 			LayoutDeck(num4, num5, 1, false);
 			Board.ruleSet.State.RotateReverse = true;
@@ -236,14 +236,14 @@ namespace Solitaire.Core
 				deal.Place[i] = 200 + num;
 				if (i < BlockCardTotal)
 				{
-					deal.Cards.A(i).FaceUp = false;
+					deal.Cards.GetCard(i).FaceUp = false;
 				}
 				else
 				{
-					deal.Cards.A(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 				}
 				num++;
-				if (num >= Board.tableaus.A())
+				if (num >= Board.tableaus.GetCount())
 				{
 					num = 0;
 				}
@@ -259,8 +259,8 @@ namespace Solitaire.Core
 		public void AcesUp2ADeal()
 		{
 			MasterDealBase();
-			SetUpMasterDeal104(104, 39, GenClass.DealType.AllCardsFaceUp, 1f);
-			LayoutTableaus(7, 0f, Geometry.akJ + GetScaledY(1), layout.CardWidth * 0.1f, true, 16);
+			SetUpDeck(104, 39, GenClass.DealType.AllCardsFaceUp, 1f);
+			LayoutTableaus(7, 0f, Geometry.PileRowBelowY + GetScaledY(1), layout.CardWidth * 0.1f, true, 16);
 			// The first seven tableaus are copied into temporary groups before the layout is
 			// rebuilt. The layout then grows to KingRank tableaus: the first six of the new row go
 			// to slots 7..12, and the saved seven go back to slots 0..6.
@@ -271,26 +271,26 @@ namespace Solitaire.Core
 			}
 			for (int i = 0; i < 7; i++)
 			{
-				array[i].A(Board.tableaus.a(i), true, true, true, true);
+				array[i].Copy(Board.tableaus.GetGroup(i), true, true, true, true);
 			}
-			LayoutTableaus(6, 0f, Geometry.akJ - GetScaledY(2), layout.CardWidth * 0.1f, true, 16);
-			Board.tableaus.A(KingRank);
+			LayoutTableaus(6, 0f, Geometry.PileRowBelowY - GetScaledY(2), layout.CardWidth * 0.1f, true, 16);
+			Board.tableaus.SetCount(KingRank);
 			for (int i = 0; i < 6; i++)
 			{
-				Board.tableaus.a(i + 7).A(Board.tableaus.a(i), true, true, true, true);
+				Board.tableaus.GetGroup(i + 7).Copy(Board.tableaus.GetGroup(i), true, true, true, true);
 			}
 			for (int i = 0; i < 7; i++)
 			{
-				Board.tableaus.a(i).A(array[i], true, true, true, true);
+				Board.tableaus.GetGroup(i).Copy(array[i], true, true, true, true);
 			}
 			for (int i = 0; i < KingRank; i++)
 			{
-				CardsCore.CardGroup cardGroup = Board.tableaus.a(i);
+				CardsCore.CardGroup cardGroup = Board.tableaus.GetGroup(i);
 				// The upper seven tableaus are clipped just below tableau 8 so that their fans do
 				// not draw over the second row.
 				if (i < 7)
 				{
-					cardGroup.SetMaxRenderYLimit(true, Board.tableaus.a(8).State.Pos.Y + layout.CardHeight * 0.1f);
+					cardGroup.SetMaxRenderYLimit(true, Board.tableaus.GetGroup(8).State.Pos.Y + layout.CardHeight * 0.1f);
 				}
 				else
 				{
@@ -299,10 +299,10 @@ namespace Solitaire.Core
 			}
 			if (IsWideScreen() && IsAlternateMode())
 			{
-				for (int i = 0; i < Board.foundations.A(); i++)
+				for (int i = 0; i < Board.foundations.GetCount(); i++)
 				{
-					Board.foundations.a(i).State.Pos.X += GetScaledX(0);
-					Board.foundations.a(i).RefreshAndLayout(false);
+					Board.foundations.GetGroup(i).State.Pos.X += GetScaledX(0);
+					Board.foundations.GetGroup(i).RefreshAndLayout(false);
 				}
 				Board.ruleSet.State.Pos.X += GetScaledX(1);
 				Board.ruleSet.State.Pos.Y += GetScaledY(3);
@@ -321,7 +321,7 @@ namespace Solitaire.Core
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
 			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
-			SetUpMasterDeal104(52, 4, GenClass.DealType.AllCardsFaceUp, 1f);
+			SetUpDeck(52, 4, GenClass.DealType.AllCardsFaceUp, 1f);
 			selPickupRule.TableauRule = 8;
 			selPickupRule.FoundationRule = 16;
 			selDropRule.TableauRule = DropAnchorPile;
@@ -331,9 +331,9 @@ namespace Solitaire.Core
 			SetDealSetupCallback(new GenClass.MoveCallback(DealTableauForward));
 			SetDropCallback(new GenClass.DropCallback(AcesUpCheckMovesCheck));
 			SetAutoPlayCallback((GenClass.MoveCallback)null);
-			LayoutTableaus(4, 0f, Geometry.akg, GetScaledX(0), true, KingRank);
-			LayoutFoundations(1, 52, Board.tableaus.a(0).State.Pos.X - GetScaledX(1), Geometry.aki, 0f, 0f, 0, 1, CardsCore.Cards.Rank.Zero);
-			LayoutDeck(Board.tableaus.a(3).State.Pos.X + GetScaledX(1), Geometry.aki, 2, false);
+			LayoutTableaus(4, 0f, Geometry.SecondRowY, GetScaledX(0), true, KingRank);
+			LayoutFoundations(1, 52, Board.tableaus.GetGroup(0).State.Pos.X - GetScaledX(1), Geometry.PileRowY, 0f, 0f, 0, 1, CardsCore.Cards.Rank.Zero);
+			LayoutDeck(Board.tableaus.GetGroup(3).State.Pos.X + GetScaledX(1), Geometry.PileRowY, 2, false);
 			ShowPileSpaces();
 		}
 
@@ -351,8 +351,8 @@ namespace Solitaire.Core
 			{
 				if (Board.ruleSet.State.NumCards > 0)
 				{
-					gameHost.GetGestures().bwd(4, 0, (short)1, 0.5f);
-					gameHost.GetGestures().bwd((GenClass.MoveCallback)null);
+					gameHost.GetGestures().MoveWasteFanOut(4, 0, (short)1, 0.5f);
+					gameHost.GetGestures().SetCompletionCallback((GenClass.MoveCallback)null);
 				}
 				return true;
 			}
@@ -374,19 +374,19 @@ namespace Solitaire.Core
 			// when another tableau's top card has the same suit and a higher rank, or, failing
 			// that, the card moves into an empty tableau.
 			int num2 = ClickTarget - 200;
-			if (num2 < 0 || num2 >= Board.tableaus.A())
+			if (num2 < 0 || num2 >= Board.tableaus.GetCount())
 			{
 				return false;
 			}
-			CardsCore.CardGroup cardGroup = Board.tableaus.a(num2);
+			CardsCore.CardGroup cardGroup = Board.tableaus.GetGroup(num2);
 			bool flag;
 			this.TryGetCardFace(0, out st, out rk, true, whereto);
 			flag = false;
-			for (num = 0; num < Board.tableaus.A(); num++)
+			for (num = 0; num < Board.tableaus.GetCount(); num++)
 			{
 				if (num != num2)
 				{
-					CardsCore.CardGroup cardGroup2 = Board.tableaus.a(num);
+					CardsCore.CardGroup cardGroup2 = Board.tableaus.GetGroup(num);
 					if (cardGroup2.State.NumCards > 0)
 					{
 						CardsCore.Cards.Suit suit;
@@ -401,9 +401,9 @@ namespace Solitaire.Core
 			}
 			if (!flag)
 			{
-				for (num = 0; num < Board.tableaus.A(); num++)
+				for (num = 0; num < Board.tableaus.GetCount(); num++)
 				{
-					if (num != num2 && Board.tableaus.a(num).GetNumCards() == 0)
+					if (num != num2 && Board.tableaus.GetGroup(num).GetNumCards() == 0)
 					{
 						// While an action is in progress the click counts as handled, but nothing
 						// moves.
@@ -412,9 +412,9 @@ namespace Solitaire.Core
 							return true;
 						}
 						CompleteDrop();
-						gameHost.GetGestures().G(1, num2, num, 0.5f);
-						gameHost.GetGestures().b(2);
-						gameHost.GetGestures().bwd(new GenClass.MoveCallback(AcesUpFinishGame));
+						gameHost.GetGestures().MoveTableauSwap(1, num2, num, 0.5f);
+						gameHost.GetGestures().SetSkipCount(2);
+						gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(AcesUpFinishGame));
 						return true;
 					}
 				}
@@ -425,20 +425,20 @@ namespace Solitaire.Core
 				return true;
 			}
 			CompleteDrop();
-			gameHost.GetGestures().bwd(1, num2, 0, 0.5f, false);
-			gameHost.GetGestures().b(2);
-			gameHost.GetGestures().bwd(new GenClass.MoveCallback(AcesUpFinishGame));
+			gameHost.GetGestures().MoveWasteToTableau(1, num2, 0, 0.5f, false);
+			gameHost.GetGestures().SetSkipCount(2);
+			gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(AcesUpFinishGame));
 			return true;
 		}
 
 		public bool AcesUpFinishGame(int gX, int gY, sbyte gZ)
 		{
-			if (Board.foundations.A() <= 0)
+			if (Board.foundations.GetCount() <= 0)
 			{
 				Log2.Error("No foundations.");
 				return false;
 			}
-			if (Board.foundations.a(0).State.NumCards == 52)
+			if (Board.foundations.GetGroup(0).State.NumCards == 52)
 			{
 				LockBoard();
 				return true;
@@ -446,14 +446,14 @@ namespace Solitaire.Core
 			// Once 48 or more cards are on the foundation, the remaining tableau cards are swept
 			// one by one. Each move queues this method again, until the count reaches 52 and the
 			// board locks.
-			if (Board.foundations.a(0).State.NumCards >= 48)
+			if (Board.foundations.GetGroup(0).State.NumCards >= 48)
 			{
-				for (int num = 0; num < Board.tableaus.A(); num++)
+				for (int num = 0; num < Board.tableaus.GetCount(); num++)
 				{
-					if (Board.tableaus.a(num).State.NumCards > 0)
+					if (Board.tableaus.GetGroup(num).State.NumCards > 0)
 					{
-						gameHost.GetGestures().bwd(1, num, 0, 0.1f, true);
-						gameHost.GetGestures().bwd(new GenClass.MoveCallback(AcesUpFinishGame));
+						gameHost.GetGestures().MoveWasteToTableau(1, num, 0, 0.1f, true);
+						gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(AcesUpFinishGame));
 						return true;
 					}
 				}
@@ -467,17 +467,17 @@ namespace Solitaire.Core
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
 			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
-			SetUpMasterDeal104(52, 36, GenClass.DealType.AllCardsFaceUp, 1f);
+			SetUpDeck(52, 36, GenClass.DealType.AllCardsFaceUp, 1f);
 			SetDealSetupCallback(new GenClass.MoveCallback(DealTableauForward));
 			SetPreDealCallback(new GenClass.MoveCallback(PlaceLastCardOnFoundation));
 			this.SetDropCallback(new GenClass.DropCallback(DoubleFlourishSelection));
 			SetAutoPlayCallback(new GenClass.MoveCallback(CheckGameWon));
 			selPickupRule.TableauRule = 8;
 			selDropRule.FoundationRule = 7;
-			LayoutTableaus(7, 0f, Geometry.aki + GetScaledY(0), layout.CardWidth * 0.2f, true, 5);
-			LayoutFoundations(1, 52, Board.tableaus.a(2).State.Pos.X, Board.tableaus.a(0).State.Pos.Y - layout.CardHeight * 3f, 0f, 0f, (sbyte)0, (sbyte)0, CardsCore.Cards.Rank.Zero);
+			LayoutTableaus(7, 0f, Geometry.PileRowY + GetScaledY(0), layout.CardWidth * 0.2f, true, 5);
+			LayoutFoundations(1, 52, Board.tableaus.GetGroup(2).State.Pos.X, Board.tableaus.GetGroup(0).State.Pos.Y - layout.CardHeight * 3f, 0f, 0f, (sbyte)0, (sbyte)0, CardsCore.Cards.Rank.Zero);
 			Board.vars.RankWrapped = true;
-			LayoutDeck(Board.tableaus.a(4).State.Pos.X, Board.foundations.a(0).State.Pos.Y, (sbyte)2, false);
+			LayoutDeck(Board.tableaus.GetGroup(4).State.Pos.X, Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)2, false);
 			Board.ruleSet.State.RotateReverse = true;
 			Board.vars.QuickMoveCheckType = 1;
 			ShowPileSpaces();
@@ -508,8 +508,8 @@ namespace Solitaire.Core
 					return true;
 				}
 				// Each stock click deals one card and then checks for a win.
-				gameHost.GetGestures().C(1, 0, 0.5f);
-				gameHost.GetGestures().bwd(new GenClass.MoveCallback(CheckGameWon));
+				gameHost.GetGestures().MoveWasteToTableauStack(1, 0, 0.5f);
+				gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(CheckGameWon));
 				return true;
 			}
 			return false;
@@ -522,7 +522,7 @@ namespace Solitaire.Core
 
 			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
-			SetUpMasterDeal104(104, 104, GenClass.DealType.AllCardsFaceUp, 1f);
+			SetUpDeck(104, 104, GenClass.DealType.AllCardsFaceUp, 1f);
 			selPickupRule.TableauRule = 8;
 			selDropRule.FoundationRule = AlternateFoundationRule;
 			selDropRule.TableauRule = 7;
@@ -531,10 +531,10 @@ namespace Solitaire.Core
 			SetDropCallback(new GenClass.DropCallback(TwilightSagaMoveCheck));
 			SetAutoPlayCallback(new GenClass.MoveCallback(TryAutoplay));
 
-			LayoutFoundations(8, KingRank, 0f, Geometry.aki, layout.CardWidth * 0.1f, 0f, 1, 1, CardsCore.Cards.Rank.AceLow);
+			LayoutFoundations(8, KingRank, 0f, Geometry.PileRowY, layout.CardWidth * 0.1f, 0f, 1, 1, CardsCore.Cards.Rank.AceLow);
 			Board.vars.TableauShowSpaces = true;
-			LayoutTableaus(8, 0f, Geometry.akJ, layout.CardWidth * 0.1f, true, null);
-			LayoutDeck(Board.foundations.a(0).State.Pos.X, Geometry.akI, 2, false);
+			LayoutTableaus(8, 0f, Geometry.PileRowBelowY, layout.CardWidth * 0.1f, true, null);
+			LayoutDeck(Board.foundations.GetGroup(0).State.Pos.X, Geometry.SecondBottomRowY, 2, false);
 
 			Board.vars.RemoveDeckAfterDeal = true;
 			ShowPileSpaces();
@@ -564,7 +564,7 @@ namespace Solitaire.Core
 			num2 = 0;
 			for (; num2 < 104; num2++)
 			{
-				deal.Cards.A(num2).FaceUp = true;
+				deal.Cards.GetCard(num2).FaceUp = true;
 				// Cards are read from the deck top down (index 103 - num2) while Place is filled
 				// from index 0 upward, so deal slot num2 pairs with the card that number of
 				// positions from the top.
@@ -626,11 +626,11 @@ namespace Solitaire.Core
 			ClearDealHooks();
 			if (variant == IdleMode)
 			{
-				SetUpMasterDeal104(104, DropAnchorPile, GenClass.DealType.AllCardsFaceUp, 1f);
+				SetUpDeck(104, DropAnchorPile, GenClass.DealType.AllCardsFaceUp, 1f);
 			}
 			else if (variant == VariantPyramid)
 			{
-				SetUpMasterDeal104(104, BlockCardTotal, GenClass.DealType.AllCardsFaceUp, 1f);
+				SetUpDeck(104, BlockCardTotal, GenClass.DealType.AllCardsFaceUp, 1f);
 			}
 			selPickupRule.TableauRule = 8;
 			selPickupRule.WasteRule = 0;
@@ -648,7 +648,7 @@ namespace Solitaire.Core
 			{
 				SetPostDealCallback(new GenClass.MoveCallback(EasthavenInitCheck_R));
 			}
-			LayoutFoundations(8, KingRank, 0f, Geometry.akJ, GetScaledX(0), 0f, 1, 1, CardsCore.Cards.Rank.Zero);
+			LayoutFoundations(8, KingRank, 0f, Geometry.PileRowBelowY, GetScaledX(0), 0f, 1, 1, CardsCore.Cards.Rank.Zero);
 			float num;
 			if (IsWideScreen())
 			{
@@ -659,13 +659,13 @@ namespace Solitaire.Core
 				num = 1.5f;
 			}
 			Board.vars.TableauShowSpaces = true;
-			LayoutTableaus(9, 0f, Geometry.akJ - layout.CardHeight * num, GetScaledX(1), true, null);
-			LayoutDeck(Board.foundations.a(7).State.Pos.X, Geometry.aki, 2, false);
+			LayoutTableaus(9, 0f, Geometry.PileRowBelowY - layout.CardHeight * num, GetScaledX(1), true, null);
+			LayoutDeck(Board.foundations.GetGroup(7).State.Pos.X, Geometry.PileRowY, 2, false);
 			Board.ruleSet.State.RotateReverse = true;
-			LayoutWaste(Board.foundations.a(6).State.Pos.X - GetScaledX(2), Geometry.aki, 1, true, null, true);
+			LayoutWaste(Board.foundations.GetGroup(6).State.Pos.X - GetScaledX(2), Geometry.PileRowY, 1, true, null, true);
 			SetReserveOptions(1, false, true, false, false);
-			LayoutSingleReserve(Board.foundations.a(0).State.Pos.X, Geometry.aki, ColumnCount2);
-			SetFoundationBaseRank(CardsCore.Cards.Rank.Zero);
+			LayoutSingleReserve(Board.foundations.GetGroup(0).State.Pos.X, Geometry.PileRowY, ColumnCount2);
+			SetFoundationRank(CardsCore.Cards.Rank.Zero);
 			Board.vars.QuickCheckFoundationsFirst = true;
 			Board.vars.CVar1 = 0;
 
@@ -705,7 +705,7 @@ namespace Solitaire.Core
 				{
 					deal.Place[num] = 200 + num - num2;
 				}
-				deal.Cards.A(num).FaceUp = true;
+				deal.Cards.GetCard(num).FaceUp = true;
 			}
 			if (variant == VariantPyramid)
 			{
@@ -729,14 +729,14 @@ namespace Solitaire.Core
 				{
 					return false;
 				}
-				if (Board.tableaus.a(num).State.NumCards != 1)
+				if (Board.tableaus.GetGroup(num).State.NumCards != 1)
 				{
 					Log2.Error("Should only be one card in tableau");
 					return false;
 				}
-				SetFoundationBaseRank(GetRank(Board.tableaus.a(num).GetCardAt(0), false));
-				gameHost.GetGestures().bwd(1, num, 0, 0.5f, true);
-				gameHost.GetGestures().bwd(new GenClass.MoveCallback(EasthavenInitCheck_R));
+				SetFoundationRank(GetRank(Board.tableaus.GetGroup(num).GetCardAt(0), false));
+				gameHost.GetGestures().MoveWasteToTableau(1, num, 0, 0.5f, true);
+				gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(EasthavenInitCheck_R));
 				Board.vars.CVar1 = 1;
 				return true;
 			}
@@ -774,7 +774,7 @@ namespace Solitaire.Core
 			GenClass.Deal deal = Board.deal;
 			if (variant == VariantPyramid)
 			{
-				SetFoundationBaseRank(GetRank(Board.foundations.a(0).GetCardAt(0), false));
+				SetFoundationRank(GetRank(Board.foundations.GetGroup(0).GetCardAt(0), false));
 				// CVar1 tracks setup progress: 0 means the base rank is not chosen yet, 1 means it
 				// is chosen, and 2 means play is running. RelaxedEasthavenInit does nothing until
 				// the value reaches 2.
@@ -783,9 +783,9 @@ namespace Solitaire.Core
 				return false;
 			}
 			short num = 0;
-			for (short num2 = 0; num2 < Board.tableaus.A(); num2 += 1)
+			for (short num2 = 0; num2 < Board.tableaus.GetCount(); num2 += 1)
 			{
-				if (Board.tableaus.a(num2).State.NumCards == 0)
+				if (Board.tableaus.GetGroup(num2).State.NumCards == 0)
 				{
 					num += 1;
 				}
@@ -794,42 +794,42 @@ namespace Solitaire.Core
 			// pass assigns one face-up card to each of those empty tableaus, in tableau order.
 			SetDealStatus(num);
 			num = 0;
-			for (int i = 0; i < Board.tableaus.A(); i++)
+			for (int i = 0; i < Board.tableaus.GetCount(); i++)
 			{
-				if (Board.tableaus.a(i).State.NumCards == 0)
+				if (Board.tableaus.GetGroup(i).State.NumCards == 0)
 				{
-					deal.Cards.A(num).FaceUp = true;
+					deal.Cards.GetCard(num).FaceUp = true;
 					deal.Place[num] = 200 + i;
 					num += 1;
 				}
 			}
-			gameHost.GetGestures().a(false);
-			gameHost.GetGestures().bwd((GenClass.MoveCallback)null);
+			gameHost.GetGestures().Deal(false);
+			gameHost.GetGestures().SetCompletionCallback((GenClass.MoveCallback)null);
 			Board.vars.CVar1 = 2;
 			return false;
 		}
 
 		public bool RelaxedEasthavenInit(int gX, int gY, sbyte gZ)
 		{
-			UserOptionsManager.GameOptions gameOptions = gameHost.B(false).GetCurrentGameOptions().GameOptions;
+			UserOptionsManager.GameOptions gameOptions = gameHost.GetUserOptions(false).GetCurrentGameOptions().GameOptions;
 			if (Board.vars.CVar1 < 2) return false;
 			// Empty tableaus are refilled one card at a time. Each refill queues this same method
 			// again, so the next empty tableau is handled after the animation. The two variants
 			// check the waste and the deck in opposite order.
-			for (short num = 0; num < Board.tableaus.A(); num++)
+			for (short num = 0; num < Board.tableaus.GetCount(); num++)
 			{
-				if (Board.tableaus.a(num).State.NumCards == 0)
+				if (Board.tableaus.GetGroup(num).State.NumCards == 0)
 				{
 					if (variant == IdleMode)
 					{
 						if (Board.rules.State.NumCards > 0) {
-							gameHost.GetGestures().D(1, num, 0.3f);
-							gameHost.GetGestures().bwd(new GenClass.MoveCallback(RelaxedEasthavenInit));
+							gameHost.GetGestures().MoveStockToColumn(1, num, 0.3f);
+							gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(RelaxedEasthavenInit));
 							return false;
 						}
 						if (Board.ruleSet.State.NumCards > 0) {
-							gameHost.GetGestures().bwd(1, num, (short)0, 0.3f);
-							gameHost.GetGestures().bwd(new GenClass.MoveCallback(RelaxedEasthavenInit));
+							gameHost.GetGestures().MoveWasteFanOut(1, num, (short)0, 0.3f);
+							gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(RelaxedEasthavenInit));
 							return false;
 						}
 					}
@@ -837,14 +837,14 @@ namespace Solitaire.Core
 					{
 						if (Board.ruleSet.State.NumCards > 0)
 						{
-							gameHost.GetGestures().bwd(1, num, (short)0, 0.3f);
-							gameHost.GetGestures().bwd(new GenClass.MoveCallback(RelaxedEasthavenInit));
+							gameHost.GetGestures().MoveWasteFanOut(1, num, (short)0, 0.3f);
+							gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(RelaxedEasthavenInit));
 							return false;
 						}
 						if (Board.rules.State.NumCards > 0)
 						{
-							gameHost.GetGestures().D(1, num, 0.3f);
-							gameHost.GetGestures().bwd(new GenClass.MoveCallback(RelaxedEasthavenInit));
+							gameHost.GetGestures().MoveStockToColumn(1, num, 0.3f);
+							gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(RelaxedEasthavenInit));
 							return false;
 						}
 					}
@@ -879,15 +879,15 @@ namespace Solitaire.Core
 			ClearDealHooks();
 			if (variant == VariantAcesUp)
 			{
-				SetUpMasterDeal104(52, 0, GenClass.DealType.AllCardsFaceUp, 1f);
+				SetUpDeck(52, 0, GenClass.DealType.AllCardsFaceUp, 1f);
 			}
 			else if (variant == VariantFortyThieves)
 			{
-				SetUpMasterDeal104(52, 4, GenClass.DealType.AllCardsFaceUp, 1f);
+				SetUpDeck(52, 4, GenClass.DealType.AllCardsFaceUp, 1f);
 			}
 			else if (variant == SpecialGameBIndex)
 			{
-				SetUpMasterDeal104(52, 0, GenClass.DealType.AllCardsFaceUp, 1f);
+				SetUpDeck(52, 0, GenClass.DealType.AllCardsFaceUp, 1f);
 			}
 			Board.vars.RemoveDeckAfterDeal = true;
 			selPickupRule.FoundationRule = 16;
@@ -943,26 +943,26 @@ namespace Solitaire.Core
 				SetActionHandler(new GenClass.ActionHandler(MLSFoundationCheck));
 			}
 
-			LayoutFoundations(4, KingRank, 0f, Geometry.aki, GetScaledX(0), 0f, 1, 1, CardsCore.Cards.Rank.AceLow);
+			LayoutFoundations(4, KingRank, 0f, Geometry.PileRowY, GetScaledX(0), 0f, 1, 1, CardsCore.Cards.Rank.AceLow);
 			Board.vars.TableauShowSpaces = true;
 
 			if (variant == SpecialGameBIndex)
 			{
-				LayoutTableaus(8, 0f, Geometry.akJ, GetScaledX(0), true, null);
+				LayoutTableaus(8, 0f, Geometry.PileRowBelowY, GetScaledX(0), true, null);
 			}
 			else
 			{
-				LayoutTableaus(4, 0f, Geometry.akJ, GetScaledX(0), true, null);
+				LayoutTableaus(4, 0f, Geometry.PileRowBelowY, GetScaledX(0), true, null);
 			}
 			if (variant == SpecialGameBIndex)
 			{
-				LayoutDeck(Board.tableaus.a(1).State.Pos.X, Geometry.aki, 2, false);
-				LayoutWaste(Board.tableaus.a(0).State.Pos.X, Geometry.aki, 2, false, null, null);
+				LayoutDeck(Board.tableaus.GetGroup(1).State.Pos.X, Geometry.PileRowY, 2, false);
+				LayoutWaste(Board.tableaus.GetGroup(0).State.Pos.X, Geometry.PileRowY, 2, false, null, null);
 			}
 			else
 			{
-				LayoutDeck(Board.tableaus.a(Board.tableaus.A() - 1).State.Pos.X + layout.CardWidth * 1.5f, Geometry.aki, 2, false);
-				LayoutWaste(Board.tableaus.a(Board.tableaus.A() - 1).State.Pos.X + layout.CardWidth * 1.5f, Geometry.akJ, 2, false, null, null);
+				LayoutDeck(Board.tableaus.GetGroup(Board.tableaus.GetCount() - 1).State.Pos.X + layout.CardWidth * 1.5f, Geometry.PileRowY, 2, false);
+				LayoutWaste(Board.tableaus.GetGroup(Board.tableaus.GetCount() - 1).State.Pos.X + layout.CardWidth * 1.5f, Geometry.PileRowBelowY, 2, false, null, null);
 			}
 			Board.vars.QuickCheckFoundationsFirst = true;
 			ShowPileSpaces();
@@ -1023,11 +1023,11 @@ namespace Solitaire.Core
 						}
 						if (index > 0)
 						{
-							CardsCore.Card foundationCard = Board.foundations.a(index - 1).GetCardChecked(0, true);
+							CardsCore.Card foundationCard = Board.foundations.GetGroup(index - 1).GetCardChecked(0, true);
 							CardsCore.Card card = waste.GetCardAt(num);
 							CardsCore.Cards.SyncCard(foundationCard, in card, false, false);
-							Board.foundations.a(index - 1).SetNumCards(1);
-							Board.foundations.a(index - 1).RefreshAndLayout(true);
+							Board.foundations.GetGroup(index - 1).SetNumCards(1);
+							Board.foundations.GetGroup(index - 1).RefreshAndLayout(true);
 							CardsCore.Card wasteCard = waste.GetCardAt(num);
 							card = waste.GetCardAt(waste.State.NumCards - 1);
 							CardsCore.Cards.SyncCard(wasteCard, in card, false, true);
@@ -1041,7 +1041,7 @@ namespace Solitaire.Core
 					}
 				}
 			}
-			AutoplayContext.aKw?.Invoke(0, 0, gZ);
+			AutoplayContext.moveCallback4?.Invoke(0, 0, gZ);
 			return false;
 		}
 
@@ -1081,13 +1081,13 @@ namespace Solitaire.Core
 
 		public bool MLSFoundationCheck(short gZ, short ha, bool hb, CardsCore.Cards.Suit hc, CardsCore.Cards.Rank hd, sbyte he)
 		{
-			if (!hb || gZ < FoundationBase || gZ >= FoundationBase + Board.foundations.A())
+			if (!hb || gZ < FoundationBase || gZ >= FoundationBase + Board.foundations.GetCount())
 			{
 				Log2.Error("Bad Call (" + gZ.ToString() + ", " + hb.ToString() + ", [" + hc.ToString() + ", " + hd.ToString() + "])");
 				return false;
 			}
 			short num = (short)(gZ - FoundationBase);
-			CardsCore.CardGroup cardGroup = Board.foundations.a((int)num);
+			CardsCore.CardGroup cardGroup = Board.foundations.GetGroup((int)num);
 			if (cardGroup.State.NumCards < 1)
 			{
 				Log2.Error("Empty Foundation [" + num.ToString() + "]");

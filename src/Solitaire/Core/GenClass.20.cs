@@ -251,13 +251,13 @@ namespace Solitaire.Core
                             // Undo the trial drop, so the gesture animation carries out the real
                             // move from the original state.
                             CopyState(Board, in SavedBoard, true, true);
-                            if (tableauIndex >= 0) gameHost.GetGestures().AnimateMove(1, tableauIndex, dg, 1f, true);
-                            else if (fanIndex >= 0) gameHost.GetGestures().AnimateMove(1, fanIndex, dg, 1f, null);
-                            else if (reserveIndex >= 0) gameHost.GetGestures().AnimateFromReserve(1, reserveIndex, dg, 1f);
-                            else if (cellIndex >= 0) gameHost.GetGestures().AnimateMove(1, cellIndex, dg, 1f);
-                            else if (foundationIndex >= 0) gameHost.GetGestures().AnimateFromFoundation(1, foundationIndex, dg, 1f);
-                            else if (hitPlace == 400) gameHost.GetGestures().AnimateFromDeck(1, dg, 1f);
-                            else if (hitPlace == 500) gameHost.GetGestures().AnimateFromWaste(1, dg, 1f);
+                            if (tableauIndex >= 0) gameHost.GetGestures().MoveWasteToTableau(1, tableauIndex, dg, 1f, true);
+                            else if (fanIndex >= 0) gameHost.GetGestures().MoveTableauToColumn(1, fanIndex, dg, 1f, null);
+                            else if (reserveIndex >= 0) gameHost.GetGestures().MoveReserveToColumn(1, reserveIndex, dg, 1f);
+                            else if (cellIndex >= 0) gameHost.GetGestures().MoveReserveToTableau(1, cellIndex, dg, 1f);
+                            else if (foundationIndex >= 0) gameHost.GetGestures().MoveFoundationToFoundation(1, foundationIndex, dg, 1f);
+                            else if (hitPlace == 400) gameHost.GetGestures().MoveWasteToTableauStack(1, dg, 1f);
+                            else if (hitPlace == 500) gameHost.GetGestures().MoveStockToReserve(1, dg, 1f);
                             return true;
                         }
                         // The drop was reported but the foundation did not grow, so roll back and
@@ -799,14 +799,14 @@ namespace Solitaire.Core
             gameHost.GetDisplayDriver().Reset();
             // With the card-move setting on, the win sequence runs from the gesture completion
             // callback after the repeated moves. Otherwise it runs at once if gestures are ready.
-            if (gameHost.GetSettings(false).Misc.GameOverMoveCards && gameHost.GetGestures().IsReady())
+            if (gameHost.GetSettings(false).Misc.GameOverMoveCards && gameHost.GetGestures().CanMove())
             {
-                gameHost.GetGestures().SetRepeat(3, 0.75f);
+                gameHost.GetGestures().MoveAllCards(3, 0.75f);
                 gameHost.GetGestures().SetCompletionCallback(new MoveCallback(PlayWinSequence));
-                gameHost.GetGestures().SetStepCallback(null);
+                gameHost.GetGestures().SetFoundationCallback(null);
                 return;
             }
-            if (gameHost.GetGestures().IsReady())
+            if (gameHost.GetGestures().CanMove())
                 PlayWinSequence(0, 0, 0);
         }
 
@@ -821,7 +821,7 @@ namespace Solitaire.Core
             gameHost.GetSoundManager().StopAll();
             gameHost.GetTransitions().FadeOut(0.5f);
             gameHost.GetGestures().SetCompletionCallback(null);
-            gameHost.GetGestures().SetStepCallback(null);
+            gameHost.GetGestures().SetFoundationCallback(null);
             if (PlatformDetector.IsDesktopOrUnset())
             {
                 if (!eventDispatcher.IsOpen())

@@ -208,7 +208,7 @@ namespace Solitaire.Core
 				Log2.ReportIncorrectParameters(null);
 				return;
 			}
-			dest.CopyFrom(src, true, true, true, true);
+			dest.Copy(src, true, true, true, true);
 			if (ca) {
 				eN.GetCardLoader().ReLinkCardGroup(dest, false);
 			}
@@ -222,7 +222,7 @@ namespace Solitaire.Core
 			}
 			dest.fromWhere = src.fromWhere;
 			dest.pickedUp.CopyFrom(src.pickedUp);
-			dest.cardGroup.CopyFrom(src.cardGroup, true, true, true, true);
+			dest.cardGroup.Copy(src.cardGroup, true, true, true, true);
 			if (ca) {
 				eN.GetCardLoader().ReLinkCardGroup(dest.cardGroup, false);
 			}

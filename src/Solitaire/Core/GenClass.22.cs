@@ -314,30 +314,54 @@ namespace Solitaire.Core
 
         public class BoardGeometry
         {
-            public float value1;
-            public float value2;
-            public float value3;
-            public float value4;
-            public float value5;
-            public float value6;
-            public float value7;
-            public float value8;
-            public float value9;
-            public float value10;
-            public float value11;
-            public float value12;
-            public float value13;
-            public float value14;
-            public float value15;
-            public float value16;
-            public float value17;
-            public float value18;
-            public float value19;
-            public float value20;
-            public float value21;
-            public float value22;
-            public float value23;
-            public float value24;
+            /// <summary>Y of the top row of piles.</summary>
+            public float TopRowY;
+            /// <summary>Y of the row one step below the top row.</summary>
+            public float SecondRowY;
+            /// <summary>Y of the bottom row (the top row mirrored).</summary>
+            public float BottomRowY;
+            /// <summary>Y of the row one step above the bottom row.</summary>
+            public float SecondBottomRowY;
+            /// <summary>X of the leftmost column.</summary>
+            public float LeftColumnX;
+            /// <summary>X of the column one step right of the leftmost.</summary>
+            public float SecondLeftColumnX;
+            /// <summary>Y of the usual foundation row (the second row).</summary>
+            public float PileRowY;
+            /// <summary>Y of the row under PileRowY, usually the tableaus.</summary>
+            public float PileRowBelowY;
+            /// <summary>Y of piles on the top row (the same as TopRowY).</summary>
+            public float TopPileY;
+            /// <summary>Y of the row under TopPileY.</summary>
+            public float TopPileBelowY;
+            /// <summary>Vertical step between fanned cards.</summary>
+            public float FanStepY;
+            /// <summary>Two thirds of FanStepY.</summary>
+            public float FanStepYMedium;
+            /// <summary>One third of FanStepY.</summary>
+            public float FanStepYSmall;
+            /// <summary>1.5% of a card width.</summary>
+            public float GapXSmall;
+            /// <summary>3% of a card width.</summary>
+            public float GapXMedium;
+            /// <summary>6% of a card width.</summary>
+            public float GapXLarge;
+            /// <summary>X of the rightmost column (LeftColumnX mirrored).</summary>
+            public float RightColumnX;
+            /// <summary>X of the column one step left of the rightmost.</summary>
+            public float SecondRightColumnX;
+            /// <summary>Midway between TopRowY and SecondRowY.</summary>
+            public float TopRowsMidY;
+            /// <summary>Midway between BottomRowY and SecondBottomRowY.</summary>
+            public float BottomRowsMidY;
+            /// <summary>Midway between LeftColumnX and SecondLeftColumnX.</summary>
+            public float LeftColumnsMidX;
+            /// <summary>Midway between RightColumnX and SecondRightColumnX.</summary>
+            public float RightColumnsMidX;
+            /// <summary>Midway between the top and bottom rows.</summary>
+            public float CenterY;
+            /// <summary>CenterY less the top margin's distance to SecondRowY.</summary>
+            public float CenterLowY;
             public BoardGeometry() { }
         }
 

@@ -41,7 +41,7 @@ namespace Solitaire.Core
                 {
                     // Input stays locked until OnStockHintClosed runs after the popup closes.
                     eventDispatcher.SetInputLocked(true);
-                    eventDispatcher.ShowPopup((string)null, LanguageManager.FetchText("Game_ClickOnTableausToMoveStockCards")?.GetKey(), new MessageWindowManager.PopupCallback(OnStockHintClosed));
+                    eventDispatcher.ShowPopup((string)null, LanguageManager.FetchText("Game_ClickOnTableausToMoveStockCards")?.GetKey(), new MessageWindowManager.PopupCallback(OnPopupClosed));
                 }
 
                 // Abort
@@ -56,8 +56,8 @@ namespace Solitaire.Core
             if (iPH < 0 || iPH >= Board.tableaus.Count())
                 return false;
             
-            gameHost.GetGestures().MoveStockTo(1, iPH, 0.8f);
-            gameHost.GetGestures().Append(new MoveCallback(ContinueAutoMoveAces));
+            gameHost.GetGestures().MoveStockToColumn(1, iPH, 0.8f);
+            gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ContinueAutoMoveAces));
         }
 
         // Abort
@@ -74,11 +74,11 @@ namespace Solitaire.Core
         {
             for (i = 0; i < Board.foundations.Count(); i++)
             {
-                if (Board.foundations.Get(i).State.NumCards == 0)
+                if (Board.foundations.GetGroup(i).State.NumCards == 0)
                 {
-                    gameHost.GetGestures().MoveWasteTo(1, i, 0.8f);
+                    gameHost.GetGestures().MoveStockToReserve(1, i, 0.8f);
 
-                    gameHost.GetGestures().Append(new MoveCallback(ContinueAutoMoveAces));
+                    gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ContinueAutoMoveAces));
                     return false;
                 }
             }
@@ -91,7 +91,7 @@ namespace Solitaire.Core
         // Loop through each card displayed and test.
         for (i = 0; i < Board.tableaus.Count(); i++)
         {
-            CardGroup TabI = Board.tableaus.Get(i);
+            CardGroup TabI = Board.tableaus.GetGroup(i);
 
             if (TabI.State.NumCards > 0)
             {
@@ -100,7 +100,7 @@ namespace Solitaire.Core
 
                 for (int j = 0; j < Board.foundations.Count(); j++)
                 {
-                    CardGroup TabJ = Board.foundations.Get(j);
+                    CardGroup TabJ = Board.foundations.GetGroup(j);
 
                     // Only foundations that have started and are not yet full (fewer than KingRank
                     // cards) can take the next card of their suit.
@@ -114,11 +114,11 @@ namespace Solitaire.Core
                         // Four of hearts.
                         if (S1 == S2 && (int)R1 == (int)R2 + 1)
                         {
-                            gameHost.GetGestures().MoveTableauTo(1, i, j, 1.0f, true);
+                            gameHost.GetGestures().MoveWasteToTableau(1, i, j, 1.0f, true);
 
                             // Each automatic move queues this method again, so moves run one at a
                             // time until none apply and the win check is reached.
-                            gameHost.GetGestures().Append(new MoveCallback(ContinueAutoMoveAces)); 
+                            gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ContinueAutoMoveAces)); 
                             // Job done so skip everything else.
                             return false;
                         }
@@ -145,12 +145,12 @@ namespace Solitaire.Core
 
         ClearDealHooks();
 
-        SetDealSpec((short)52, (short)52, DealType.AllCardsFaceUp, 3.5f);
+        SetUpDeck((short)52, (short)52, DealType.AllCardsFaceUp, 3.5f);
         sR.TableauRule = 8;
         sR1.TableauRule = 0;
 
         SetDealSetupCallback(new MoveCallback(PlaceDealCards));
-        SetDropHandler(new DropCallback(TryFillSequences));
+        SetDropCallback(new DropCallback(TryFillSequences));
         SetAutoPlayCallback(new MoveCallback(CheckAllSuitsComplete));
 
         // Fifty-two single-card slots laid out as four rows of KingRank piles; the pile index is n
@@ -161,10 +161,10 @@ namespace Solitaire.Core
         {
             for (p = 0; p < KingRank; p++)
             {
-                CardGroup cg = Board.tableaus.Get(n * KingRank + p);
+                CardGroup cg = Board.tableaus.GetGroup(n * KingRank + p);
 
                 cg.State.Pos.X = p * GetScaledX(0) + layout.HalfCardWidth;
-                cg.State.Pos.Y = Geometry.TableauY - n * GetScaledY(0);
+                cg.State.Pos.Y = Geometry.PileRowY - n * GetScaledY(0);
 
                 if (IsReplayMode())
                     cg.State.Pos.Y -= GetScaledY(1);
@@ -183,14 +183,14 @@ namespace Solitaire.Core
 
         Board.vars.ShowReserve = 0;
 
-        LayoutSingleReserve(Board.tableaus.Get(0).State.Pos.X - layout.CardWidth * 15.0f, Geometry.TableauY, default(Nullable<short>));
+        LayoutSingleReserve(Board.tableaus.GetGroup(0).State.Pos.X - layout.CardWidth * 15.0f, Geometry.PileRowY, default(Nullable<short>));
 
         if (!IsWideScreen() || IsAlternateMode())
         {
             List<CardGroup> l = new List<CardGroup>();
 
             for (n = 0; n < Board.tableaus.Count(); n++)
-                l.Add(Board.tableaus.Get(n));
+                l.Add(Board.tableaus.GetGroup(n));
 
             CenterGroups(l, true, true, true);
         }
@@ -199,7 +199,7 @@ namespace Solitaire.Core
             List<CardGroup> l = new List<CardGroup>();
 
             for (n = 0; n < Board.tableaus.Count(); n++)
-                l.Add(Board.tableaus.Get(n));
+                l.Add(Board.tableaus.GetGroup(n));
 
             CenterGroups(l, true, false, true);
         }
@@ -207,8 +207,8 @@ namespace Solitaire.Core
 
         // joe is the vertical spacing between row 0 and row 1, and the deck is placed one row
         // beyond row 0 in the other direction.
-        float joe = Board.tableaus.Get(KingRank).State.Pos.Y - Board.tableaus.Get(0).State.Pos.Y;
-        LayoutDeck(Board.tableaus.Get(0).State.Pos.X, Board.tableaus.Get(0).State.Pos.Y - joe, (SByte)1, false);
+        float joe = Board.tableaus.GetGroup(KingRank).State.Pos.Y - Board.tableaus.GetGroup(0).State.Pos.Y;
+        LayoutDeck(Board.tableaus.GetGroup(0).State.Pos.X, Board.tableaus.GetGroup(0).State.Pos.Y - joe, (SByte)1, false);
 
         // CVar1 holds the redeals left; TryFillSequences and TryCompleteDeal count it down.
         Board.vars.CVar1 = 3;
@@ -237,9 +237,9 @@ namespace Solitaire.Core
             // Skip past non-empty tableaus.
             for (int dd = 0; dd < 5; dd++)
             {
-                if (Board.tableaus.Get(ss).State.NumCards > 0)
+                if (Board.tableaus.GetGroup(ss).State.NumCards > 0)
                 {
-                    while (Board.tableaus.Get(ss).State.NumCards > 0)
+                    while (Board.tableaus.GetGroup(ss).State.NumCards > 0)
                         ss++;
                     ss++;
                     if (ss >= Board.tableaus.Count())
@@ -250,13 +250,13 @@ namespace Solitaire.Core
 
             // While fewer than two redeals remain, a card is not dealt into the empty first slot
             // of a home row; that slot is kept free for a Two.
-            if (Board.vars.CVar1 < 2 && IsSuitStart(ss) && Board.tableaus.Get(ss).State.NumCards == 0)
+            if (Board.vars.CVar1 < 2 && IsSuitStart(ss) && Board.tableaus.GetGroup(ss).State.NumCards == 0)
                 ss++;
 
 
 
             D.Place[tM] = 200 + ss;
-            D.Cards.Get(tM).FaceUp = true;
+            D.Cards.GetCard(tM).FaceUp = true;
 
             // The stock is read from the top, so deal index tM matches stock position Length - tM
             // - 1; aces are sent to place 600, the reserve, instead of a tableau.
@@ -281,7 +281,7 @@ namespace Solitaire.Core
         if (ClickTarget >= 200 && ClickTarget < 252)
         {
             int i = ClickTarget - 200;
-            CardGroup cg = Board.tableaus.Get(i);
+            CardGroup cg = Board.tableaus.GetGroup(i);
 
             // Clicking a pile that holds a single card tries every slot and moves the card to the
             // first slot where CanPlaceOnTableau allows it.
@@ -294,8 +294,8 @@ namespace Solitaire.Core
                 {
                     if (CanPlaceOnTableau(i, cg.GetCardAt(0), k, false))
                     {
-                        gameHost.GetGestures().MoveToFoundation(1, i, k, 1.0f);
-                        gameHost.GetGestures().Append(new MoveCallback(CheckAllSuitsComplete));
+                        gameHost.GetGestures().MoveTableauSwap(1, i, k, 1.0f);
+                        gameHost.GetGestures().SetCompletionCallback(new MoveCallback(CheckAllSuitsComplete));
                         return true;
                     }
                 }
@@ -329,7 +329,7 @@ namespace Solitaire.Core
                     {
                         int j = r * KingRank + n;
 
-                        CardGroup cg = Board.tableaus.Get(j);
+                        CardGroup cg = Board.tableaus.GetGroup(j);
 
                         if (hHome[r] > 0)
                         {
@@ -374,8 +374,8 @@ namespace Solitaire.Core
                 if (run == 1)
                 {
                     gameHost.GetCards().FinishAddingCards(true);
-                    gameHost.GetGestures().Append(new MoveCallback(TryCompleteDeal));
-                    gameHost.GetGestures().Play(false);
+                    gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryCompleteDeal));
+                    gameHost.GetGestures().BindCardEvents(false);
                 }
             }
 
@@ -393,7 +393,7 @@ namespace Solitaire.Core
 
     public Boolean CanPlaceOnTableau(int type, Card card, int To, Boolean only_test)
     {
-        if (Board.tableaus.Get(To).State.NumCards == 0)
+        if (Board.tableaus.GetGroup(To).State.NumCards == 0)
         {
             if (IsSuitStart(To))
             {
@@ -404,8 +404,8 @@ namespace Solitaire.Core
                 // start is not moved pointlessly.
                 if (only_test && IsSuitStart(type))
                 {
-                    CardGroup Home = Board.tableaus.Get(type);
-                    CardGroup Home2 = Board.tableaus.Get(type + 1);
+                    CardGroup Home = Board.tableaus.GetGroup(type);
+                    CardGroup Home2 = Board.tableaus.GetGroup(type + 1);
 
                     if (Home.State.NumCards == 1 && Home2.State.NumCards == 1)
                     {
@@ -425,7 +425,7 @@ namespace Solitaire.Core
             }
             else
             {
-                CardGroup Home = Board.tableaus.Get(To - 1);
+                CardGroup Home = Board.tableaus.GetGroup(To - 1);
                 
                 if (Home.State.NumCards == 1)
                 {
@@ -446,7 +446,7 @@ namespace Solitaire.Core
     public Boolean TryCompleteDeal(int ph, int dP, SByte button)
     {
         DeckPile HP = Board.ruleSet;
-        CardGroup Tab = Board.reserves.Get(0);
+        CardGroup Tab = Board.reserves.GetGroup(0);
 
         // After a gather the stock holds the cards that were swept up, and four cards (the aces)
         // are expected in the reserve; any other count is reported and the redeal is abandoned.
@@ -469,8 +469,8 @@ namespace Solitaire.Core
         Board.deal.Cards.Resize(Board.ruleSet.State.NumCards);
         PlaceDealCards(0, 0, button);
 
-        gameHost.GetGestures().Begin(false);
-        gameHost.GetGestures().Append((MoveCallback)null);
+        gameHost.GetGestures().Deal(false);
+        gameHost.GetGestures().SetCompletionCallback((MoveCallback)null);
         return true;
     }
 
@@ -489,7 +489,7 @@ namespace Solitaire.Core
             {
                 int il = n * KingRank + m;
 
-                CardGroup cg = Board.tableaus.Get(il);
+                CardGroup cg = Board.tableaus.GetGroup(il);
 
                 if (cg.State.NumCards == 1)
                 {
@@ -524,9 +524,9 @@ namespace Solitaire.Core
 
         ClearDealHooks();
 
-        SetDealSpec((short)52, (short)24, DealType.AllCardsFaceUp, 1.0f);
+        SetUpDeck((short)52, (short)24, DealType.AllCardsFaceUp, 1.0f);
         SetDealSetupCallback(new MoveCallback(DealRoundRobin));
-        SetDropHandler(new DropCallback(TryMoveFromFan));
+        SetDropCallback(new DropCallback(TryMoveFromFan));
         SetAutoPlayCallback(new MoveCallback(TryAutoplay));
 
         FanR.FoundationRule = 0;
@@ -544,7 +544,7 @@ namespace Solitaire.Core
 
         Board.vars.FoundationShowSpaces = 1;
 
-        SetFoundationBaseRank(Cards.Rank.AceLow);
+        SetFoundationRank(Cards.Rank.AceLow);
         SetFoundationSpaces(-1, true);
 
         SetReserveOptions((SByte)1, false, true, true, false);
@@ -554,14 +554,14 @@ namespace Solitaire.Core
 
         for (hx = 0; hx < 4; hx++)
         {
-            CardGroup cg = Board.foundations.Get(hx);
+            CardGroup cg = Board.foundations.GetGroup(hx);
 
             // Foundations are centred around x = 0, spaced one scaled card width apart; hx - 2
             // runs from -2 to 1.
             float joj = layout.CardWidth * (hx - 2) * GetXValue(0) + GetScaledX(1);
 
             cg.State.Pos.X = joj;
-            cg.State.Pos.Y = Geometry.TableauY;
+            cg.State.Pos.Y = Geometry.PileRowY;
             cg.State.Pos.Z = DepthZ;
 
             cg.FillGroupChecked(gameHost.GetCards(), "Fnd " + hx.ToString(), KingRank, 0, (SByte)1, (SByte)1,
@@ -575,9 +575,9 @@ namespace Solitaire.Core
             {
                 // Fan index i * 4 + hx puts fans 0 to 3 in the first row under the foundations and
                 // fans 4 to 7 in the second.
-                CardGroup t = Board.fans.Get(i * 4 + hx);
+                CardGroup t = Board.fans.GetGroup(i * 4 + hx);
                 t.State.Pos.X = cg.State.Pos.X;
-                t.State.Pos.Y = Geometry.TableauY - GetScaledY(1) * (i + 1);
+                t.State.Pos.Y = Geometry.PileRowY - GetScaledY(1) * (i + 1);
                 t.State.Pos.Z = DepthZ;
 
                 Board.vars.FanMaxWidth = GetScaledX(2);
@@ -594,10 +594,10 @@ namespace Solitaire.Core
             // Reserves underneath.
             if (hx > 0)
             {
-                CardGroup r = Board.reserves.Get(hx - 1);
+                CardGroup r = Board.reserves.GetGroup(hx - 1);
 
                 r.State.Pos.X = cg.State.Pos.X;
-                r.State.Pos.Y = Geometry.TableauY - GetScaledY(1) * 3f;
+                r.State.Pos.Y = Geometry.PileRowY - GetScaledY(1) * 3f;
                 r.State.Pos.Z = DepthZ;
 
                 r.FillGroupChecked(gameHost.GetCards(), "Res " + (hx - 1).ToString(), FoundationBase, 0, (SByte)1, (SByte)1, r.State.Pos.X, r.State.Pos.Y, r.State.Pos.Z, (SByte)1,
@@ -607,7 +607,7 @@ namespace Solitaire.Core
             }
 
             if (hx == 0)
-                LayoutDeck(cg.State.Pos.X, Geometry.TableauY - GetScaledY(1) * 3f, (SByte)1, false);
+                LayoutDeck(cg.State.Pos.X, Geometry.PileRowY - GetScaledY(1) * 3f, (SByte)1, false);
         }
 
         UpdateRuleHighlights(true);
@@ -626,7 +626,7 @@ namespace Solitaire.Core
 
         // With the fans and reserves handled, a valid run start moves reserve cards onto the
         // foundations.
-        gameHost.GetGestures().MoveReserveTo(3, 0, 1, 0.7f);
+        gameHost.GetGestures().MoveWasteToReserves(3, 0, 1, 0.7f);
         return true;
     }
 
@@ -643,14 +643,14 @@ namespace Solitaire.Core
 
         Board.vars.RankWrapped = true;
 
-        SetDealSpec((short)104, (short)9, DealType.AllCardsFaceUp, 0.5f);
+        SetUpDeck((short)104, (short)9, DealType.AllCardsFaceUp, 0.5f);
         SetDealSetupCallback(new MoveCallback(DealTableauBackward));
         // The first card of the deal goes straight to a foundation, which MoveTopCardToFoundation
         // handles before the tableaus are filled.
         Board.deal.FirstCardToFoundation = true;
         SetPreDealCallback(new MoveCallback(MoveTopCardToFoundation));
-        SetDropHandler(new DropCallback(TryMoveFromWaste));
-        SetPickupFilter(new PickupCallback(IsReserveSlot));
+        SetDropCallback(new DropCallback(TryMoveFromWaste));
+        SetPickupCallback(new PickupCallback(IsReserveSlot));
         SetAutoPlayCallback(new MoveCallback(TryAutoplay));
         FanR.FoundationRule = 0;
         FanR.TableauRule = 8;
@@ -663,29 +663,29 @@ namespace Solitaire.Core
         FanR1.ReserveRule = 21;
         FanR1.DeckRule = 16;
 
-        SetTableauDropRule(new ActionHandler(CanDropOnEmptyTableau));
-        SetDropFilter(new AutoPlayCallback(CanDropFromReserve));
+        SetSecondaryActionHandler(new ActionHandler(CanDropOnEmptyTableau));
+        SetAutoPlayHandler(new AutoPlayCallback(CanDropFromReserve));
 
 
         Board.foundations.SetCount(8);
         Board.vars.FoundationShowSpaces = 1;
 
 
-        SetFoundationBaseRank(Cards.Rank.AceLow);
+        SetFoundationRank(Cards.Rank.AceLow);
 
         for (w = 0; w < 4; w++)
             SetFoundationSpaces(w, true);
 
 
 
-        LayoutFoundations((short)8, (short)KingRank, -GetScaledX(0), Geometry.TableauY, layout.CardWidth * 0.05f, 0.0f, (SByte)0, (SByte)1, Cards.Rank.Zero);
+        LayoutFoundations((short)8, (short)KingRank, -GetScaledX(0), Geometry.PileRowY, layout.CardWidth * 0.05f, 0.0f, (SByte)0, (SByte)1, Cards.Rank.Zero);
 
 
         // Set Tableaus
         Board.vars.TableauShowSpaces = true;
-        LayoutTableaus((short)8, Board.foundations.Get(0).State.Pos.X, Geometry.PileY, layout.CardWidth * 0.05f, false, default(Nullable<short>));
+        LayoutTableaus((short)8, Board.foundations.GetGroup(0).State.Pos.X, Geometry.PileRowBelowY, layout.CardWidth * 0.05f, false, default(Nullable<short>));
  
-        LayoutDeck(Board.foundations.Get(7).State.Pos.X + GetScaledX(1), Geometry.PileY + GetScaledY(0), (SByte)2, true);
+        LayoutDeck(Board.foundations.GetGroup(7).State.Pos.X + GetScaledX(1), Geometry.PileRowBelowY + GetScaledY(0), (SByte)2, true);
         SetReserveOptions((SByte)1, false, true, true, false);
 
         LayoutReserves((short)3, Board.ruleSet.State.Pos.X, Board.ruleSet.State.Pos.Y - layout.CardHeight * 1.1f, 0.0f, GetScaledY(1), false, default(Nullable<short>));
@@ -732,7 +732,7 @@ namespace Solitaire.Core
 
         // This rule is only expected for a single card dropped on an existing empty tableau;
         // anything else is reported as an internal error.
-        if (z < 0 || z >= Board.tableaus.Count() || Board.tableaus.Get(z).State.NumCards != 0 || GetPickupCount(f) != 1)
+        if (z < 0 || z >= Board.tableaus.Count() || Board.tableaus.GetGroup(z).State.NumCards != 0 || GetPickupCount(f) != 1)
         {
             Log2.ReportInternalError((Log2.ModuleName)null);
             return false;
@@ -773,25 +773,25 @@ namespace Solitaire.Core
 
         ClearDealHooks();
 
-        SetDealSpec((short)104, (short)8, DealType.AllCardsFaceUp, 0.7f);
+        SetUpDeck((short)104, (short)8, DealType.AllCardsFaceUp, 0.7f);
         SetDealSetupCallback(new MoveCallback(DealTableauForward));
-        SetDropHandler(new DropCallback(TryMoveWasteToFoundation));
+        SetDropCallback(new DropCallback(TryMoveWasteToFoundation));
         SetAutoPlayCallback(new MoveCallback(TryAutoplay));
         StammerR.FoundationRule = CallbackCode;
-        SetFoundationDropRule(new ActionHandler(CanDropOnReserve));
+        SetActionHandler(new ActionHandler(CanDropOnReserve));
         StammerR.TableauRule = 1;
         StammerR1.FoundationRule = FoundationBase;
         StammerR1.TableauRule = 1;
         StammerR1.TableauSpaceRule = 0;
 
-        LayoutFoundations((short)8, (short)KingRank, GetScaledX(0), Geometry.TableauY, GetScaledX(1), 0.0f, (SByte)1, (SByte)1, Cards.Rank.AceLow);
+        LayoutFoundations((short)8, (short)KingRank, GetScaledX(0), Geometry.PileRowY, GetScaledX(1), 0.0f, (SByte)1, (SByte)1, Cards.Rank.AceLow);
 
         SetFoundationSpaces(-1, true);
 
         // Set Tableaus
         Board.vars.TableauShowSpaces = true;
-        LayoutTableaus((short)8, GetScaledX(2), Geometry.PileY, GetScaledX(3), true, default(Nullable<short>));
-        LayoutDeck(Board.foundations.Get(0).State.Pos.X - GetScaledX(4), Geometry.PileY - GetScaledY(0), (SByte)2, false);
+        LayoutTableaus((short)8, GetScaledX(2), Geometry.PileRowBelowY, GetScaledX(3), true, default(Nullable<short>));
+        LayoutDeck(Board.foundations.GetGroup(0).State.Pos.X - GetScaledX(4), Geometry.PileRowBelowY - GetScaledY(0), (SByte)2, false);
 
 
         ShowPileSpaces();
@@ -805,8 +805,8 @@ namespace Solitaire.Core
         // each of the 8 tableaus and autoplay follows.
         if (CanStartFoundationRun(ph, check, button) && Board.ruleSet.State.NumCards > 0)
         {
-            gameHost.GetGestures().DealRow(8, 0, (short)1, 0.7f);
-            gameHost.GetGestures().Append(new MoveCallback(TryAutoplay));
+            gameHost.GetGestures().MoveWasteFanOut(8, 0, (short)1, 0.7f);
+            gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryAutoplay));
             return false;
         }
         return false;
@@ -837,7 +837,7 @@ namespace Solitaire.Core
 
         ClearDealHooks();
 
-        SetDealSpec((short)52, (short)52, DealType.AllCardsFaceUp, 1.0f);
+        SetUpDeck((short)52, (short)52, DealType.AllCardsFaceUp, 1.0f);
         FreeCellR.CellRule = 0;
         FreeCellR.FoundationRule = 8;
         FreeCellR.TableauRule = 2;
@@ -847,7 +847,7 @@ namespace Solitaire.Core
         FreeCellR1.TableauSpaceRule = AceOnlySpaceCode;
         SetDealSetupCallback(new MoveCallback(DealAndFillPiles));
         SetPreDealCallback(new MoveCallback(MoveTopCardToFoundation));
-        SetDropHandler(new DropCallback(TryMoveStock));
+        SetDropCallback(new DropCallback(TryMoveStock));
         SetAutoPlayCallback(new MoveCallback(TryAutoplay));
 
         LayoutFoundations((short)4, (short)KingRank, GetScaledX(0), 0.0f, 0.0f, layout.CardHeight * 0.1f, (SByte)1, (SByte)1, Cards.Rank.Zero);
@@ -855,10 +855,10 @@ namespace Solitaire.Core
         // Set Tableaus
         Board.vars.TableauShowSpaces = true;
         Board.vars.TableauSpaceRank = -1;
-        LayoutTableaus((short)7, -layout.CardWidth * 4.1f, Geometry.PileY, layout.CardWidth * 0.1f, false, new Nullable<short>((short)BlockCardTotal));
-        LayoutCellRow((short)7, Board.tableaus.Get(0).State.Pos.X, Geometry.TableauY, layout.CardWidth * 0.2f, 0.0f, false);
+        LayoutTableaus((short)7, -layout.CardWidth * 4.1f, Geometry.PileRowBelowY, layout.CardWidth * 0.1f, false, new Nullable<short>((short)BlockCardTotal));
+        LayoutCellRow((short)7, Board.tableaus.GetGroup(0).State.Pos.X, Geometry.PileRowY, layout.CardWidth * 0.2f, 0.0f, false);
 
-        LayoutDeck(Board.tableaus.Get(0).State.Pos.X, -layout.CardHeight * 2.1f, (SByte)2, false);
+        LayoutDeck(Board.tableaus.GetGroup(0).State.Pos.X, -layout.CardHeight * 2.1f, (SByte)2, false);
         Board.vars.RemoveDeckAfterDeal = true;
 
 
@@ -891,13 +891,13 @@ namespace Solitaire.Core
             if (i != 0 && hf == hX)
             {
                 D.Place[i] = FoundationBase + hz;
-                D.Cards.Get(i).FaceUp = true;
+                D.Cards.GetCard(i).FaceUp = true;
                 hz++;
                 continue;
             }
 
             D.Place[i] = 200 + hy;
-            D.Cards.Get(i).FaceUp = true;
+            D.Cards.GetCard(i).FaceUp = true;
             hy++;
 
             // Tableau placement wraps to pile 0 after the last pile, so the cards are dealt
@@ -933,7 +933,7 @@ namespace Solitaire.Core
 
         ClearDealHooks();
 
-        SetDealSpec((short)52, (short)52, DealType.AllCardsFaceUp, 1.5f);
+        SetUpDeck((short)52, (short)52, DealType.AllCardsFaceUp, 1.5f);
         Board.vars.RankWrapped = true;
         Board.vars.RemoveDeckAfterDeal = true;
 
@@ -941,7 +941,7 @@ namespace Solitaire.Core
         FortyThievesR1.FoundationRule = 7;
 
         SetDealSetupCallback(new MoveCallback(DealAcesReserve));
-        SetDropHandler(new DropCallback(TryPyramidMove));
+        SetDropCallback(new DropCallback(TryPyramidMove));
         SetAutoPlayCallback(new MoveCallback(TryAutoplay));
 
         LayoutFoundations((short)1, (short)52, 0f, 0f, 0f, 0f, (SByte)1, (SByte)1, Cards.Rank.AceLow);
@@ -950,7 +950,7 @@ namespace Solitaire.Core
 
         for (w = 0; w < CellCount; w++)
         {
-            CardGroup cg = Board.fans.Get(w);
+            CardGroup cg = Board.fans.GetGroup(w);
 
             cg.State.Pos.X = movX[w] * layout.CardWidth * GetXValue(0);
             cg.State.Pos.Y = -movY[w] * GetScaledY(0);
@@ -977,11 +977,11 @@ namespace Solitaire.Core
         List<CardGroup> ls = new List<CardGroup>();
 
         for (w = 0; w < Board.fans.Count(); w++)
-            ls.Add(Board.fans.Get(w));
+            ls.Add(Board.fans.GetGroup(w));
 
         CenterGroups(ls, false, true, true);
 
-        LayoutDeck(Board.foundations.Get(0).State.Pos.X, Board.foundations.Get(0).State.Pos.Y - layout.CardHeight * 1.1f, (SByte)2, false);
+        LayoutDeck(Board.foundations.GetGroup(0).State.Pos.X, Board.foundations.GetGroup(0).State.Pos.Y - layout.CardHeight * 1.1f, (SByte)2, false);
 
 
         Board.vars.QuickMoveCheckType = 1;
@@ -1019,12 +1019,12 @@ namespace Solitaire.Core
             if (xxx == Cards.Suit.Spades && yyy == Cards.Rank.AceLow)
             {
                 D.Place[i] = FoundationBase;
-                D.Cards.Get(i).FaceUp = true;
+                D.Cards.GetCard(i).FaceUp = true;
                 continue;
             }
 
             D.Place[i] = 300 + hy;
-            D.Cards.Get(i).FaceUp = true;
+            D.Cards.GetCard(i).FaceUp = true;
             // hz counts cards in the current fan, and hy moves to the next fan after every third
             // card.
             hz++;
@@ -1057,9 +1057,9 @@ namespace Solitaire.Core
 
         ClearDealHooks();
 
-        SetDealSpec((short)52, (short)52, DealType.AllCardsFaceUp, 1.5f);
+        SetUpDeck((short)52, (short)52, DealType.AllCardsFaceUp, 1.5f);
         SetDealSetupCallback(new MoveCallback(DealTableauForward));
-        SetDropHandler(new DropCallback(TryMoveSingle));
+        SetDropCallback(new DropCallback(TryMoveSingle));
         SetAutoPlayCallback(new MoveCallback(IsGameWon));
         CalculationR.TableauRule = 9;
         CalculationR1.TableauRule = 9;
@@ -1070,12 +1070,12 @@ namespace Solitaire.Core
         {
             CalculationR1.TableauSpaceRule = CellCount;
             Board.vars.TableauSpaceRank = KingRank;
-            LayoutTableaus((short)KingRank, 0.0f, Geometry.TableauY, layout.CardWidth * 0.015f, true, default(Nullable<short>));
+            LayoutTableaus((short)KingRank, 0.0f, Geometry.PileRowY, layout.CardWidth * 0.015f, true, default(Nullable<short>));
         }
         else
         {
             CalculationR1.TableauSpaceRule = 0;
-            LayoutTableaus((short)FoundationBase, 0.0f, Geometry.TableauY, layout.CardWidth * 0.1f, true, default(Nullable<short>));
+            LayoutTableaus((short)FoundationBase, 0.0f, Geometry.PileRowY, layout.CardWidth * 0.1f, true, default(Nullable<short>));
         }
 
 
@@ -1102,7 +1102,7 @@ namespace Solitaire.Core
 
         for (j = 0; j < Board.tableaus.Count(); j++)
         {
-            CardGroup Fan = Board.tableaus.Get(j);
+            CardGroup Fan = Board.tableaus.GetGroup(j);
 
             // The game is won when every tableau is either empty or holds exactly KingRank cards;
             // on the first failure j is pushed to the end to leave the loop.

@@ -64,11 +64,11 @@ namespace Solitaire.Core
 			this.Board.vars.TableauShowSpaces = true;
 			if (this.variant == this.VariantLeftTableau || this.variant == this.VariantDoubleDeal)
 			{
-				this.LayoutTableaus(6, this.GetScaledX(0), this.Geometry.TableauRowY, this.GetScaledX(1), true, maxCards);
+				this.LayoutTableaus(6, this.GetScaledX(0), this.Geometry.PileRowBelowY, this.GetScaledX(1), true, maxCards);
 			}
 			if (this.variant == this.VariantRightTableau)
 			{
-				this.LayoutTableaus(7, this.GetScaledX(0), this.Geometry.TableauRowY, this.GetScaledX(1), true, maxCards);
+				this.LayoutTableaus(7, this.GetScaledX(0), this.Geometry.PileRowBelowY, this.GetScaledX(1), true, maxCards);
 			}
 			float num;
 			if (this.IsWideScreen())
@@ -83,11 +83,11 @@ namespace Solitaire.Core
 			this.Board.vars.ReserveVertical = true;
 			if (this.variant == this.VariantLeftTableau || this.variant == this.VariantDoubleDeal)
 			{
-				this.LayoutReserves(16, num, this.Geometry.TopRowY, 0f, -this.GetScaledY(0), false, new short?(1));
+				this.LayoutReserves(16, num, this.Geometry.PileRowY, 0f, -this.GetScaledY(0), false, new short?(1));
 			}
 			if (this.variant == this.VariantRightTableau)
 			{
-				this.LayoutReserves(13, num, this.Geometry.TopRowY, 0f, -this.GetScaledY(0), false, new short?(1));
+				this.LayoutReserves(13, num, this.Geometry.PileRowY, 0f, -this.GetScaledY(0), false, new short?(1));
 			}
 			this.LayoutDeck(this.Board.tableaus.GetGroup(0).State.Pos.X, this.Board.foundations.GetGroup(0).State.Pos.Y, 2, false);
 			this.ShowPileSpaces();
@@ -120,7 +120,7 @@ namespace Solitaire.Core
 					deal.Place[i] = 200 + num;
 					if (this.variant == this.VariantLeftTableau)
 					{
-						deal.Cards.GetAt(i).FaceUp = true;
+						deal.Cards.GetCard(i).FaceUp = true;
 					}
 					if (this.variant == this.VariantDoubleDeal)
 					{
@@ -129,11 +129,11 @@ namespace Solitaire.Core
 						// face down, 6-11 face up, 12-17 face down, and so on.
 						if (num3 / 2 * 2 == num3)
 						{
-							deal.Cards.GetAt(i).FaceUp = false;
+							deal.Cards.GetCard(i).FaceUp = false;
 						}
 						else
 						{
-							deal.Cards.GetAt(i).FaceUp = true;
+							deal.Cards.GetCard(i).FaceUp = true;
 						}
 					}
 					num++;
@@ -146,7 +146,7 @@ namespace Solitaire.Core
 				else
 				{
 					deal.Place[i] = 600 + num2;
-					deal.Cards.GetAt(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					num2++;
 				}
 			}
@@ -263,13 +263,13 @@ namespace Solitaire.Core
 				if (deckPile.GetCardAt(deckPile.State.NumCards - 1 - i).Rank2 == CardsCore.Cards.Rank.AceLow)
 				{
 					deal.Place[i] = GenClass.FoundationBase + num4;
-					deal.Cards.GetAt(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					num4++;
 				}
 				else if (num3 < 35)
 				{
 					deal.Place[i] = 200 + num;
-					deal.Cards.GetAt(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					num++;
 					if (num >= this.Board.tableaus.GetCount())
 					{
@@ -280,7 +280,7 @@ namespace Solitaire.Core
 				else
 				{
 					deal.Place[i] = 600 + num2;
-					deal.Cards.GetAt(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					num2++;
 				}
 			}
@@ -304,7 +304,7 @@ namespace Solitaire.Core
 			selectionRule.ReserveRule = 8;
 			selectionRule2.ReserveRule = 0;
 			selectionRule2.FoundationRule = 13;
-			this.LayoutFoundations(8, GenClass.KingRank, this.GetScaledX(0), this.Geometry.TableauRowY + this.GetScaledY(0), 0f, this.layout.CardHeight * 0.2f, 0, 1, CardsCore.Cards.Rank.Zero);
+			this.LayoutFoundations(8, GenClass.KingRank, this.GetScaledX(0), this.Geometry.PileRowBelowY + this.GetScaledY(0), 0f, this.layout.CardHeight * 0.2f, 0, 1, CardsCore.Cards.Rank.Zero);
 			this.SetFoundationSpaces(-1, true);
 			// Foundations 4-7, the king piles, sit one column to the right of foundations 0-3 at
 			// the same height.
@@ -429,7 +429,7 @@ namespace Solitaire.Core
 					deal.Place[k] = 600 + num;
 					num++;
 				}
-				deal.Cards.GetAt(k).FaceUp = true;
+				deal.Cards.GetCard(k).FaceUp = true;
 			}
 			// Every non-foundation card becomes one reserve card, so the count must equal the
 			// reserve layout total.
@@ -457,8 +457,8 @@ namespace Solitaire.Core
 			// but still reports false.
 			if (this.CanStartFoundationRun(place, flag, mode) && this.Board.ruleSet.State.NumCards > 0)
 			{
-				this.gameHost.GetGestures().Schedule(20, 0, 1, 0.7f);
-				this.gameHost.GetGestures().SetCallback(null);
+				this.gameHost.GetGestures().MoveWasteToReserves(20, 0, 1, 0.7f);
+				this.gameHost.GetGestures().SetCompletionCallback(null);
 				return false;
 			}
 			return false;
@@ -496,8 +496,8 @@ namespace Solitaire.Core
 				{
 					if (this.Board.reserves.GetGroup(i).State.NumCards == 0)
 					{
-						this.gameHost.GetGestures().Schedule(1, i, 0, 0.7f);
-						this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.DealToEmptyPile));
+						this.gameHost.GetGestures().MoveWasteToReserves(1, i, 0, 0.7f);
+						this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.DealToEmptyPile));
 						return false;
 					}
 				}
@@ -520,9 +520,9 @@ namespace Solitaire.Core
 			selectionRule2.FoundationRule = 13;
 			selectionRule2.CellRule = 8;
 			selectionRule2.FanRule = 16;
-			this.LayoutFoundations(8, GenClass.KingRank, 0f, this.Geometry.TopRowY, this.GetScaledX(0), 0f, 1, 2, CardsCore.Cards.Rank.AceLow);
+			this.LayoutFoundations(8, GenClass.KingRank, 0f, this.Geometry.PileRowY, this.GetScaledX(0), 0f, 1, 2, CardsCore.Cards.Rank.AceLow);
 			// Gives King a rank value of 11 for the whole card loader in this layout.
-			this.gameHost.GetCardLoader().SetRankValue(CardsCore.Cards.Rank.King, 11);
+			this.gameHost.GetCardLoader().ApplyRankToSpace(CardsCore.Cards.Rank.King, 11);
 			this.Board.fans.SetCount(26);
 			this.Board.vars.DontSelectFanAreas = true;
 			int num = 0;
@@ -586,7 +586,7 @@ namespace Solitaire.Core
 			this.CenterGroups(list, false, true, true);
 			// The deck is positioned off fan 6, so CenterGroups has to run first for it to use the
 			// centred positions.
-			this.LayoutDeck(this.Board.fans.GetGroup(6).State.Pos.X - this.GetScaledX(5), this.Geometry.DeckRowY, 2, false);
+			this.LayoutDeck(this.Board.fans.GetGroup(6).State.Pos.X - this.GetScaledX(5), this.Geometry.PileRowBelowY, 2, false);
 			this.LayoutCellRow(8, 0f, this.Board.ruleSet.State.Pos.Y, this.GetScaledX(6), 0f, true);
 			this.ShowPileSpaces();
         }
@@ -629,13 +629,13 @@ namespace Solitaire.Core
 			this.Board.tableaus.SetCount(GenClass.ColumnCount2);
 			this.LayoutFoundations(4, GenClass.KingRank, this.GetScaledX(0), this.GetScaledY(0), 0f, this.GetScaledY(1), 1, 1, CardsCore.Cards.Rank.AceLow);
 			this.Board.vars.TableauShowSpaces = true;
-			this.LayoutTableaus(GenClass.ColumnCount2, -this.GetScaledX(1), this.Geometry.TopRowY, this.GetScaledX(2), false, new short?(17));
+			this.LayoutTableaus(GenClass.ColumnCount2, -this.GetScaledX(1), this.Geometry.PileRowY, this.GetScaledX(2), false, new short?(17));
 			// Tableaus 6 and up form a second row under the first six, lined up by column, with i
 			// - 6 as the one above.
 			for (int i = 6; i < GenClass.ColumnCount2; i++)
 			{
 				this.Board.tableaus.GetGroup(i).State.Pos.X = this.Board.tableaus.GetGroup(i - 6).State.Pos.X;
-				this.Board.tableaus.GetGroup(i).State.Pos.Y = this.Geometry.LowerRowY;
+				this.Board.tableaus.GetGroup(i).State.Pos.Y = this.Geometry.PileRowBelowY;
 				this.Board.tableaus.GetGroup(i).ApplyLayout(0, false, 0f, 0f, 0f, 0f, false);
 			}
 			// The top-row piles are clipped just above the lower row (tableau 8) so they do not
@@ -693,18 +693,18 @@ namespace Solitaire.Core
 				if (rank == CardsCore.Cards.Rank.AceLow)
 				{
 					deal.Place[i] = GenClass.FoundationBase + (int)suit;
-					deal.Cards.GetAt(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 				}
 				else
 				{
 					deal.Place[i] = 200 + num2;
 					if (num / 2 * 2 == num)
 					{
-						deal.Cards.GetAt(i).FaceUp = false;
+						deal.Cards.GetCard(i).FaceUp = false;
 					}
 					else
 					{
-						deal.Cards.GetAt(i).FaceUp = true;
+						deal.Cards.GetCard(i).FaceUp = true;
 					}
 					num2++;
 					if (num2 >= this.Board.tableaus.GetCount())
@@ -734,8 +734,8 @@ namespace Solitaire.Core
 			this.Board.vars.RemoveDeckAfterDeal = true;
 			selectionRule.TableauRule = 0;
 			selectionRule2.TableauRule = 0;
-			float num = this.Geometry.LeftEdgeX;
-			float num2 = this.Geometry.TopRowY;
+			float num = this.Geometry.LeftColumnX;
+			float num2 = this.Geometry.PileRowY;
 			this.Board.vars.TableauShowSpaces = false;
 			this.LayoutTableaus(52, num, num2, this.layout.CardWidth * 0.1f, false, new short?(2));
 			this.Board.vars.SelectionSelectsEntireTableauStack = true;
@@ -1035,7 +1035,7 @@ namespace Solitaire.Core
 			this.SetDropCallback(new GenClass.DropCallback(this.CanDropOnTableau2));
 			this.SetAutoPlayCallback(new GenClass.MoveCallback(this.TryAutoplay));
 			this.Board.vars.TableauShowSpaces = true;
-			this.LayoutFoundations(8, GenClass.KingRank, 0f, this.Geometry.TopRowY, this.layout.CardWidth * 0.1f, 0f, 1, 1, CardsCore.Cards.Rank.AceLow);
+			this.LayoutFoundations(8, GenClass.KingRank, 0f, this.Geometry.PileRowY, this.layout.CardWidth * 0.1f, 0f, 1, 1, CardsCore.Cards.Rank.AceLow);
 			float[] array = new float[2];
 			if (this.IsWideScreen())
 			{
@@ -1075,7 +1075,7 @@ namespace Solitaire.Core
 				deal.Place[i] = 200 + num;
 				// Alternates by full pass. Pass 0 (i / count even) is dealt face up and the next
 				// pass face down, so with 7 tableaus cards 0-6 are up and 7-13 down.
-				deal.Cards.GetAt(i).FaceUp = (1 - i / this.Board.tableaus.GetCount() % 2 > 0);
+				deal.Cards.GetCard(i).FaceUp = (1 - i / this.Board.tableaus.GetCount() % 2 > 0);
 				num++;
 				if (num >= this.Board.tableaus.GetCount())
 				{

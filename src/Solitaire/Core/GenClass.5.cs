@@ -14,9 +14,9 @@ namespace Solitaire.Core
 			ClearDealHooks();
 
 			if (variant == HalfDeckGameNum) {
-				ConfigureDeal(104, 26, GenClass.DealType.None, 1.0f);
+				SetUpDeck(104, 26, GenClass.DealType.None, 1.0f);
 			} else {
-				ConfigureDeal(104, 52, GenClass.DealType.None, 1.5f);
+				SetUpDeck(104, 52, GenClass.DealType.None, 1.5f);
 			}
 
 			SetDealSetupCallback(this.ShuffleAndRedeal2);
@@ -30,13 +30,13 @@ namespace Solitaire.Core
 
 			if (this.variant == HalfDeckGameNum) {
 				x = -GetScaledX(0);
-				y = (Geometry.aki - GetScaledY(0));
+				y = (Geometry.PileRowY - GetScaledY(0));
 				xd = GetScaledX(1);
 				yd = GetScaledY(1);
 
 			} else {
 				x = -GetScaledX(0);
-				y = (Geometry.aki - GetScaledY(0));
+				y = (Geometry.PileRowY - GetScaledY(0));
 				xd = GetScaledX(1);
 				yd = GetScaledY(1);
 
@@ -52,9 +52,9 @@ namespace Solitaire.Core
 			float _x = x;
 			float _y = y;
 
-			for (int cn = 0; cn < Board.tableaus.A(); cn++)
+			for (int cn = 0; cn < Board.tableaus.GetCount(); cn++)
 			{
-				CardsCore.CardGroup cards = Board.tableaus.a(cn);
+				CardsCore.CardGroup cards = Board.tableaus.GetGroup(cn);
 				cards.State.Pos.X = _x;
 				cards.State.Pos.Y = _y;
 
@@ -111,9 +111,9 @@ namespace Solitaire.Core
 			}
 
 			List<CardsCore.CardGroup> acardspiles = new List<CardsCore.CardGroup>();
-			for (int cn = 0; cn < Board.tableaus.A(); cn++)
+			for (int cn = 0; cn < Board.tableaus.GetCount(); cn++)
 			{
-				acardspiles.Add(Board.tableaus.a(cn));
+				acardspiles.Add(Board.tableaus.GetGroup(cn));
 			}
 
 			CenterGroups(acardspiles, true, true, true);
@@ -126,7 +126,7 @@ namespace Solitaire.Core
 				}
 				else
 				{
-					LayoutDeck(Board.tableaus.a(0).State.Pos.X, Board.tableaus.a(51).State.Pos.Y, 2, false);
+					LayoutDeck(Board.tableaus.GetGroup(0).State.Pos.X, Board.tableaus.GetGroup(51).State.Pos.Y, 2, false);
 				}
 			}
 			else
@@ -137,7 +137,7 @@ namespace Solitaire.Core
 				}
 				else
 				{
-					LayoutDeck(Board.tableaus.a(44).State.Pos.X, Board.tableaus.a(45).State.Pos.Y, 2, false);
+					LayoutDeck(Board.tableaus.GetGroup(44).State.Pos.X, Board.tableaus.GetGroup(45).State.Pos.Y, 2, false);
 				}
 			}
 			SetReserveOptions(1, false, false, true, false);
@@ -205,7 +205,7 @@ namespace Solitaire.Core
 				CardsCore.Card c = null;
 				// Each dealt card goes to tableau 200 + i, one card per pile, dealt face down.
 				my_deal.Place[i] = 200 + i;
-				my_deal.Cards.A(i).FaceUp = false;
+				my_deal.Cards.GetCard(i).FaceUp = false;
 
 				if (i < sh)
 				{
@@ -282,9 +282,9 @@ namespace Solitaire.Core
 		public bool TryPlaceSingleCard(sbyte place, bool active, sbyte task)
 		{
 			int exposedCount = 0;
-			for (int i = 0; i < Board.tableaus.A(); i++)
+			for (int i = 0; i < Board.tableaus.GetCount(); i++)
 			{
-				if (Board.tableaus.a(i).State.NumCards == 1 && Board.tableaus.a(i).GetCardAt(0).FaceUp2)
+				if (Board.tableaus.GetGroup(i).State.NumCards == 1 && Board.tableaus.GetGroup(i).GetCardAt(0).FaceUp2)
 				{
 					exposedCount++;
 				}
@@ -301,10 +301,10 @@ namespace Solitaire.Core
 				return false;
 
 			int pileIndex = this.ClickTarget - 200;
-			if (pileIndex < 0 || pileIndex >= Board.tableaus.A() || this.DragTargetPlace < 0)
+			if (pileIndex < 0 || pileIndex >= Board.tableaus.GetCount() || this.DragTargetPlace < 0)
 				return false;
 
-			if (Board.tableaus.a(pileIndex).State.NumCards != 1)
+			if (Board.tableaus.GetGroup(pileIndex).State.NumCards != 1)
 				return false;
 
 			// With nothing exposed, any single-card pile may be turned. With one card already
@@ -312,16 +312,16 @@ namespace Solitaire.Core
 			// exposed.
 			if (exposedCount == 0)
 			{
-				this.gameHost.GetGestures().bwd(pileIndex, 0.3f, false);
+				this.gameHost.GetGestures().FlipTableauCard(pileIndex, 0.3f, false);
 				return true;
 			}
 			else
 			{
-				if (Board.tableaus.a(pileIndex).GetCardAt(0).FaceUp2)
+				if (Board.tableaus.GetGroup(pileIndex).GetCardAt(0).FaceUp2)
 				{
 					return false;
 				}
-				this.gameHost.GetGestures().bwd(pileIndex, 0.3f, false);
+				this.gameHost.GetGestures().FlipTableauCard(pileIndex, 0.3f, false);
 				return true;
 			}
 		}
@@ -337,9 +337,9 @@ namespace Solitaire.Core
 
 			int exposedCount = 0;
 
-			for (int i = 0; i < Board.tableaus.A(); i++)
+			for (int i = 0; i < Board.tableaus.GetCount(); i++)
 			{
-				if (Board.tableaus.a(i).State.NumCards == 1 && Board.tableaus.a(i).GetCardAt(0).FaceUp2)
+				if (Board.tableaus.GetGroup(i).State.NumCards == 1 && Board.tableaus.GetGroup(i).GetCardAt(0).FaceUp2)
 				{
 					exposedCount++;
 				}
@@ -354,13 +354,13 @@ namespace Solitaire.Core
 				CardsCore.Card card = null;
 				CardsCore.Card card2 = null;
 
-				for (int i = 0; i < Board.tableaus.A(); i++)
+				for (int i = 0; i < Board.tableaus.GetCount(); i++)
 				{
-					if (Board.tableaus.a(i).State.NumCards == 1 && Board.tableaus.a(i).GetCardAt(0).FaceUp2)
+					if (Board.tableaus.GetGroup(i).State.NumCards == 1 && Board.tableaus.GetGroup(i).GetCardAt(0).FaceUp2)
 					{
 						if (card == null)
-							card = Board.tableaus.a(i).GetCardAt(0);
-						else card2 = Board.tableaus.a(i).GetCardAt(0);
+							card = Board.tableaus.GetGroup(i).GetCardAt(0);
+						else card2 = Board.tableaus.GetGroup(i).GetCardAt(0);
 					}
 				}
 
@@ -401,9 +401,9 @@ namespace Solitaire.Core
 		{
 			int exposedCount = 0;
 			int firstPile = -1;
-			for (int i = 0; i < Board.tableaus.A(); i++)
+			for (int i = 0; i < Board.tableaus.GetCount(); i++)
 			{
-				if (Board.tableaus.a(i).State.NumCards == 1 && Board.tableaus.a(i).GetCardAt(0).FaceUp2)
+				if (Board.tableaus.GetGroup(i).State.NumCards == 1 && Board.tableaus.GetGroup(i).GetCardAt(0).FaceUp2)
 				{
 					if (firstPile < 0)
 					{
@@ -426,10 +426,10 @@ namespace Solitaire.Core
 				App.DesktopHelper.BusyWait(1.0);
 			}
 
-			this.gameHost.GetGestures().bwd(firstPile, 0.3f, true);
+			this.gameHost.GetGestures().FlipTableauCard(firstPile, 0.3f, true);
 			// Queues this method again, so the exposed cards are processed one per pass until the
 			// count reaches zero.
-			this.gameHost.GetGestures().bwd(this.TryMoveExposedCardsFromInt);
+			this.gameHost.GetGestures().SetCompletionCallback(this.TryMoveExposedCardsFromInt);
 
 			return true;
 		}
@@ -439,9 +439,9 @@ namespace Solitaire.Core
 			bool hasCards = false;
 			int exposedCount = 0;
 			int firstPile = -1;
-			for (int i = 0; i < Board.tableaus.A(); i++)
+			for (int i = 0; i < Board.tableaus.GetCount(); i++)
 			{
-				if (Board.tableaus.a(i).State.NumCards == 1 && Board.tableaus.a(i).GetCardAt(0).FaceUp2)
+				if (Board.tableaus.GetGroup(i).State.NumCards == 1 && Board.tableaus.GetGroup(i).GetCardAt(0).FaceUp2)
 				{
 					if (firstPile < 0)
 					{
@@ -449,7 +449,7 @@ namespace Solitaire.Core
 					}
 					exposedCount++;
 				}
-				if (Board.tableaus.a(i).State.NumCards > 0)
+				if (Board.tableaus.GetGroup(i).State.NumCards > 0)
 				{
 					hasCards = true;
 				}
@@ -474,8 +474,8 @@ namespace Solitaire.Core
 				App.DesktopHelper.BusyWait(1.0);
 			}
 
-			this.gameHost.GetGestures().a(1, firstPile, 0, 0.3f, true);
-			this.gameHost.GetGestures().bwd(this.TryRecycleOrMoveFromInt);
+			this.gameHost.GetGestures().MoveWasteToReserve(1, firstPile, 0, 0.3f, true);
+			this.gameHost.GetGestures().SetCompletionCallback(this.TryRecycleOrMoveFromInt);
 
 			return true;
 		}
@@ -488,7 +488,7 @@ namespace Solitaire.Core
 		public int CalculateHomeBonus()
 		{
 			// Each card in the first reserve scores 50 points.
-			return Board.reserves.a(0).State.NumCards * 50;
+			return Board.reserves.GetGroup(0).State.NumCards * 50;
 		}
 
 		public void SetupFiveColumns()
@@ -502,7 +502,7 @@ namespace Solitaire.Core
 
 			// Five Columns deals 25 face-up cards into a 5x5 grid. After every fifth pile the
 			// layout returns to the first column and steps down one row.
-			ConfigureDeal(52, 25, GenClass.DealType.AllCardsFaceUp, 1.0f);
+			SetUpDeck(52, 25, GenClass.DealType.AllCardsFaceUp, 1.0f);
 
 			SetDealSetupCallback(this.DealTableauForward);
 			SetDropCallback(TryMoveFromTableau);
@@ -512,7 +512,7 @@ namespace Solitaire.Core
 			drule.TableauRule = 0;
 
 			float x = -layout.CardWidth * 4f;
-			float y = Geometry.aki;
+			float y = Geometry.PileRowY;
 			float xd = GetScaledX(0);
 			float yd = GetScaledY(0);
 
@@ -522,9 +522,9 @@ namespace Solitaire.Core
 			float _x = x;
 			float _y = y;
 
-			for (int cn = 0; cn < Board.tableaus.A(); cn++)
+			for (int cn = 0; cn < Board.tableaus.GetCount(); cn++)
 			{
-				CardsCore.CardGroup cards = Board.tableaus.a(cn);
+				CardsCore.CardGroup cards = Board.tableaus.GetGroup(cn);
 				cards.State.Pos.X = _x;
 				cards.State.Pos.Y = _y;
 
@@ -540,19 +540,19 @@ namespace Solitaire.Core
 				cards.ApplyLayout(0, false, 0f, 0f, 0f, 0f, false);
 			}
 
-			LayoutDeck(Board.tableaus.a(4).State.Pos.X + GetScaledX(1), Board.tableaus.a(0).State.Pos.Y, 1, false);
+			LayoutDeck(Board.tableaus.GetGroup(4).State.Pos.X + GetScaledX(1), Board.tableaus.GetGroup(0).State.Pos.Y, 1, false);
 
 			SetReserveOptions(1, false, false, true, false);
-			LayoutSingleReserve(Board.tableaus.a(0).State.Pos.X - GetScaledX(1),
-				Board.tableaus.a(24).State.Pos.Y);
+			LayoutSingleReserve(Board.tableaus.GetGroup(0).State.Pos.X - GetScaledX(1),
+				Board.tableaus.GetGroup(24).State.Pos.Y);
 
 			List<CardsCore.CardGroup> acardspiles = new List<CardsCore.CardGroup>();
-			for (int cn = 0; cn < Board.tableaus.A(); cn++)
+			for (int cn = 0; cn < Board.tableaus.GetCount(); cn++)
 			{
-				acardspiles.Add(Board.tableaus.a(cn));
+				acardspiles.Add(Board.tableaus.GetGroup(cn));
 			}
 			acardspiles.Add(Board.ruleSet);
-			acardspiles.Add(Board.reserves.a(0));
+			acardspiles.Add(Board.reserves.GetGroup(0));
 
 			CenterGroups(acardspiles, true, true, true);
 
@@ -575,9 +575,9 @@ namespace Solitaire.Core
 			int pileIndex = this.ClickTarget - 200;
 
 			GenClass.AutoPlayState storeab = Board.selection;
-			if (this.GetPickupCount(task) == 1 && pileIndex >= 0 && pileIndex < Board.tableaus.A())
+			if (this.GetPickupCount(task) == 1 && pileIndex >= 0 && pileIndex < Board.tableaus.GetCount())
 			{
-				CardsCore.CardGroup cards1 = Board.tableaus.a(pileIndex);
+				CardsCore.CardGroup cards1 = Board.tableaus.GetGroup(pileIndex);
 
 				if (cards1.State.NumCards < 1) {
 					return false;
@@ -652,8 +652,8 @@ namespace Solitaire.Core
 
 					// After a successful pair drop, the pair is cleared and the game-won check is
 					// queued.
-					this.gameHost.GetGestures().a(2, pileIndex, 0, 0.5f, false);
-					this.gameHost.GetGestures().bwd(this.TryCompleteGameFromInt);
+					this.gameHost.GetGestures().MoveWasteToReserve(2, pileIndex, 0, 0.5f, false);
+					this.gameHost.GetGestures().SetCompletionCallback(this.TryCompleteGameFromInt);
 				}
 
 				return true;
@@ -673,22 +673,22 @@ namespace Solitaire.Core
 			// method runs again.
 			if (this.variant == ClassicVariant)
 			{
-				for (int i = 0; i < Board.tableaus.A(); i++)
+				for (int i = 0; i < Board.tableaus.GetCount(); i++)
 				{
-					if (Board.tableaus.a(i).State.NumCards == 1 && i > 0 && Board.tableaus.a(i - 1).State.NumCards == 0)
+					if (Board.tableaus.GetGroup(i).State.NumCards == 1 && i > 0 && Board.tableaus.GetGroup(i - 1).State.NumCards == 0)
 					{
 						found = 1;
 						fromPile = i;
 						toPile = i - 1;
 						for (int j = 0; j < i; j++)
 						{
-							if (Board.tableaus.a(j).State.NumCards == 0)
+							if (Board.tableaus.GetGroup(j).State.NumCards == 0)
 							{
 								toPile = j;
 								j = i;
 							}
 						}
-						i = Board.tableaus.A();
+						i = Board.tableaus.GetCount();
 					}
 				}
 			}
@@ -696,8 +696,8 @@ namespace Solitaire.Core
 			{
 				if (task == 0)
 				{
-					this.gameHost.GetGestures().G(1, fromPile, toPile, 1.5f);
-					this.gameHost.GetGestures().bwd(this.TryFillEmptyPileFromInt);
+					this.gameHost.GetGestures().MoveTableauSwap(1, fromPile, toPile, 1.5f);
+					this.gameHost.GetGestures().SetCompletionCallback(this.TryFillEmptyPileFromInt);
 				}
 				return true;
 			}
@@ -706,14 +706,14 @@ namespace Solitaire.Core
 			// each refill schedules another pass.
 			if (Board.ruleSet.State.NumCards > 0)
 			{
-				for (int k = 0; k < Board.tableaus.A(); k++)
+				for (int k = 0; k < Board.tableaus.GetCount(); k++)
 				{
-					if (Board.tableaus.a(k).State.NumCards == 0)
+					if (Board.tableaus.GetGroup(k).State.NumCards == 0)
 					{
 						if (task == 0)
 						{
-							this.gameHost.GetGestures().bwd(1, k, 0, 0.5f);
-							this.gameHost.GetGestures().bwd(this.TryFillEmptyPileFromInt);
+							this.gameHost.GetGestures().MoveWasteFanOut(1, k, 0, 0.5f);
+							this.gameHost.GetGestures().SetCompletionCallback(this.TryFillEmptyPileFromInt);
 						}
 						return true;
 					}
@@ -749,7 +749,7 @@ namespace Solitaire.Core
 		public bool TryCompleteGame(sbyte place, bool active, sbyte task)
 		{
 			// The game is won when all 52 cards are in the first reserve.
-			if (Board.reserves.a(0).State.NumCards == 52)
+			if (Board.reserves.GetGroup(0).State.NumCards == 52)
 			{
 				this.LockBoard();
 				return true;
@@ -765,7 +765,7 @@ namespace Solitaire.Core
 		public int CalculateFoundationScore()
 		{
 			// Each card in the first reserve scores 10 points.
-			return Board.reserves.a(0).State.NumCards * 10;
+			return Board.reserves.GetGroup(0).State.NumCards * 10;
 		}
 
 		public void SetupEightByEight()
@@ -779,12 +779,12 @@ namespace Solitaire.Core
 
 			// The 8x8 variant deals 72 of 104 cards face up: 8 cards go to the foundations and 64
 			// to the fan grid. ShuffleSuitPairs sets where each card goes.
-			ConfigureDeal(104, 72, GenClass.DealType.AllCardsFaceUp, 1.0f);
+			SetUpDeck(104, 72, GenClass.DealType.AllCardsFaceUp, 1.0f);
 
 			SetDealSetupCallback(this.DealTableauForward);
 			SetPreDealCallback(this.ShuffleSuitPairs);
 			SetDropCallback(this.TryMoveFromFanOrDeck);
-			SetCustomPlacementRule(this.IsValidPlacement);
+			SetAutoPlayHandler(this.IsValidPlacement);
 			SetAutoPlayCallback(this.CheckGameWon);
 
 			prule.FanRule = 21;
@@ -805,8 +805,8 @@ namespace Solitaire.Core
 				// right of foundations 0 to 3.
 				for (int i = 4; i < 8; i++)
 				{
-					Board.foundations.a(i).State.Pos.X = Board.foundations.a(i - 4).State.Pos.X + (layout.CardWidth * 1.2f);
-					Board.foundations.a(i).State.Pos.Y = Board.foundations.a(i - 4).State.Pos.Y;
+					Board.foundations.GetGroup(i).State.Pos.X = Board.foundations.GetGroup(i - 4).State.Pos.X + (layout.CardWidth * 1.2f);
+					Board.foundations.GetGroup(i).State.Pos.Y = Board.foundations.GetGroup(i - 4).State.Pos.Y;
 				}
 			}
 			else
@@ -814,7 +814,7 @@ namespace Solitaire.Core
 				LayoutFoundations(8, (short)KingRank, GetScaledX(0), GetScaledY(0), GetScaledX(1), 0f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.Unset);
 				for (int i = 4; i < 8; i++)
 				{
-					Board.foundations.a(i).State.Pos.X += layout.CardWidth * 0.2f;
+					Board.foundations.GetGroup(i).State.Pos.X += layout.CardWidth * 0.2f;
 				}
 			}
 
@@ -825,7 +825,7 @@ namespace Solitaire.Core
 			{
 				for (int j = 0; j < 8; j++)
 				{
-					CardsCore.CardGroup cardGroup = Board.fans.a(i * 8 + j);
+					CardsCore.CardGroup cardGroup = Board.fans.GetGroup(i * 8 + j);
 					cardGroup.State.Pos.X = layout.CardWidth * GetXValue(2) + j * GetScaledX(3);
 					cardGroup.State.Pos.Y = GetScaledY(1) - i * GetScaledY(2);
 
@@ -966,7 +966,7 @@ namespace Solitaire.Core
 
 		public bool IsValidPlacement(short n, bool b, Cards.Suit suit, Cards.Rank rank, Cards.Suit? suit2, Cards.Rank? rank2, sbyte task)
 		{
-			if (n < 300 || n >= 300 + Board.fans.A())
+			if (n < 300 || n >= 300 + Board.fans.GetCount())
 				return false;
 
 			// Fans only accept a card dropped on an empty place, with no card under it.
@@ -1008,11 +1008,11 @@ namespace Solitaire.Core
 				{
 					open = true;
 				}
-				if (index > 0 && this.Board.fans.a(index - 1).GetNumCards() == 0)
+				if (index > 0 && this.Board.fans.GetGroup(index - 1).GetNumCards() == 0)
 				{
 					open = true;
 				}
-				if (index < 63 && this.Board.fans.a(index + 1).GetNumCards() == 0)
+				if (index < 63 && this.Board.fans.GetGroup(index + 1).GetNumCards() == 0)
 				{
 					open = true;
 				}
@@ -1023,11 +1023,11 @@ namespace Solitaire.Core
 				{
 					open = true;
 				}
-				if (index >= 8 && this.Board.fans.a(index - 8).GetNumCards() == 0)
+				if (index >= 8 && this.Board.fans.GetGroup(index - 8).GetNumCards() == 0)
 				{
 					open = true;
 				}
-				if (index <= 55 && this.Board.fans.a(index + 8).GetNumCards() == 0)
+				if (index <= 55 && this.Board.fans.GetGroup(index + 8).GetNumCards() == 0)
 				{
 					open = true;
 				}
@@ -1081,8 +1081,8 @@ namespace Solitaire.Core
 			}
 			else
 			{
-				this.gameHost.GetGestures().bwd(1, 0.5f);
-				this.gameHost.GetGestures().bwd(this.CheckGameWon);
+				this.gameHost.GetGestures().DrawCards(1, 0.5f);
+				this.gameHost.GetGestures().SetCompletionCallback(this.CheckGameWon);
 			}
 
 			return true;
@@ -1112,7 +1112,7 @@ namespace Solitaire.Core
 
 			ClearDealHooks();
 
-			ConfigureDeal(52, 49, GenClass.DealType.None, 1.0f);
+			SetUpDeck(52, 49, GenClass.DealType.None, 1.0f);
 
 			prule.FoundationRule = 8;
 			prule.TableauRule = 0;
@@ -1138,19 +1138,19 @@ namespace Solitaire.Core
 			
 			Board.vars.TableauShowSpaces = true;
 
-			LayoutFoundations(4, (short)KingRank, Geometry.akd, Geometry.aki, Geometry.akm, 0f, (sbyte)0, (sbyte)1, CardsCore.Cards.Rank.AceLow);
+			LayoutFoundations(4, (short)KingRank, Geometry.SecondLeftColumnX, Geometry.PileRowY, Geometry.GapXLarge, 0f, (sbyte)0, (sbyte)1, CardsCore.Cards.Rank.AceLow);
 
-			LayoutTableaus(7, 0f, Geometry.akJ, Geometry.akm * 2f, true);
+			LayoutTableaus(7, 0f, Geometry.PileRowBelowY, Geometry.GapXLarge * 2f, true);
 
-			LayoutDeck(-Board.foundations.a(0).State.Pos.X, Board.foundations.a(0).State.Pos.Y, (sbyte)1, false);
+			LayoutDeck(-Board.foundations.GetGroup(0).State.Pos.X, Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, false);
 
-			LayoutWaste(Board.ruleSet.State.Pos.X - layout.CardWidth - Geometry.akM, Board.foundations.a(0).State.Pos.Y, (sbyte)1, (bool?)true, default(short?), (bool?)true);
+			LayoutWaste(Board.ruleSet.State.Pos.X - layout.CardWidth - Geometry.GapXMedium, Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, (bool?)true, default(short?), (bool?)true);
 
 			Board.ruleSet.State.RotateReverse = true;
 
-			for (int i = 0; i < this.Board.tableaus.A(); i++)
+			for (int i = 0; i < this.Board.tableaus.GetCount(); i++)
 			{
-				this.Board.tableaus.a(i).State.RotateReverse = true;
+				this.Board.tableaus.GetGroup(i).State.RotateReverse = true;
 			}
 
 			UpdateRuleHighlights(true);
@@ -1173,15 +1173,15 @@ namespace Solitaire.Core
 					// rows are.
 					if (col <= 2)
 					{
-						my_deal.Cards.A(index).FaceUp = true;
+						my_deal.Cards.GetCard(index).FaceUp = true;
 					}
 					else if (row >= col)
 					{
-						my_deal.Cards.A(index).FaceUp = true;
+						my_deal.Cards.GetCard(index).FaceUp = true;
 					}
 					else
 					{
-						my_deal.Cards.A(index).FaceUp = false;
+						my_deal.Cards.GetCard(index).FaceUp = false;
 					}
 				}
 			}
@@ -1227,14 +1227,14 @@ namespace Solitaire.Core
 
 			ClearDealHooks();
 
-			ConfigureDeal(52, (short)CellCount, GenClass.DealType.AllCardsFaceUp, 1.0f);
+			SetUpDeck(52, (short)CellCount, GenClass.DealType.AllCardsFaceUp, 1.0f);
 
 			prule.FoundationRule = 16;
 			prule.FanRule = 8;
 			prule.WasteRule = 0;
 
 			drule.FoundationRule = (short)CallbackCode;
-			SetCustomDropRule(this.CanDropOnTableau);
+			SetActionHandler(this.CanDropOnTableau);
 			drule.FanRule = 16;
 			drule.WasteRule = 16;
 
@@ -1246,8 +1246,8 @@ namespace Solitaire.Core
 			LayoutFoundations(4, (short)KingRank, GetScaledX(0), GetScaledY(2), 0f, GetScaledY(0), 1, 1, Cards.Rank.Zero);
 			for (int i = 0; i < 4; i++)
 			{
-				Board.foundations.a(i).State.Align = CardsCore.CardGroup.AlignType.HorzFromLeft;
-				Board.foundations.a(i).ApplyGaps((short)KingRank, 0f, this.FanOffset2, 0f, this.FanOffset2, false);
+				Board.foundations.GetGroup(i).State.Align = CardsCore.CardGroup.AlignType.HorzFromLeft;
+				Board.foundations.GetGroup(i).ApplyGaps((short)KingRank, 0f, this.FanOffset2, 0f, this.FanOffset2, false);
 			}
 
 			LayoutFans(4, GetScaledX(1), GetScaledY(2), GetScaledY(0), (sbyte)2, false, (short)4);
@@ -1306,19 +1306,19 @@ namespace Solitaire.Core
 						// In the low variant, the first ColumnCount2 cards are dealt face down.
 						if (k >= GenClass.ColumnCount2)
 						{
-							engineFreeForm.Cards.A(k).FaceUp = true;
+							engineFreeForm.Cards.GetCard(k).FaceUp = true;
 						}
 						else
 						{
-							engineFreeForm.Cards.A(k).FaceUp = false;
+							engineFreeForm.Cards.GetCard(k).FaceUp = false;
 						}
 					}
 					else
 					{
-						engineFreeForm.Cards.A(k).FaceUp = true;
+						engineFreeForm.Cards.GetCard(k).FaceUp = true;
 					}
 					fanIndex++;
-					if (fanIndex >= this.Board.fans.A())
+					if (fanIndex >= this.Board.fans.GetCount())
 					{
 						fanIndex = 0;
 					}
@@ -1326,7 +1326,7 @@ namespace Solitaire.Core
 				else
 				{
 					engineFreeForm.Place[k] = GenClass.FoundationBase;
-					engineFreeForm.Cards.A(k).FaceUp = true;
+					engineFreeForm.Cards.GetCard(k).FaceUp = true;
 				}
 			}
 			return true;

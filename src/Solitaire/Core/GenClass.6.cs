@@ -25,7 +25,7 @@ namespace Solitaire.Core {
 				Log2.ReportInternalError(null);
 				return false;
 			}
-			CardsCore.CardGroup foundation = Board.foundations.Get(foundationIndex);
+			CardsCore.CardGroup foundation = Board.foundations.GetGroup(foundationIndex);
 			if (foundation.GetNumCards() == 0) {
 				if (rank != Board.vars.FoundationRank) {
 					return false;
@@ -41,7 +41,7 @@ namespace Solitaire.Core {
 			}
 			// Scans every card of the previous foundation rather than its top card, so any rank
 			// that pile has ever received qualifies.
-			CardsCore.CardGroup previous = Board.foundations.Get(foundationIndex - 1);
+			CardsCore.CardGroup previous = Board.foundations.GetGroup(foundationIndex - 1);
 			for (int i = 0; i < previous.GetNumCards(); i++) {
 				if (previous.GetCardAt(i).GetRank() == rank) {
 					return true;
@@ -75,7 +75,7 @@ namespace Solitaire.Core {
 			this.SetFoundationSpaces(0, false);
 			// Lays the only foundation out left to right for all 52 cards at 0.3 of the fan
 			// offset, so the whole discard run stays visible.
-			this.Board.foundations.Get(0).AlignCards(CardsCore.CardGroup.AlignType.HorzFromLeft, ((short)(52)), 0F, 0F, 0F, FanOffset2*0.3F);
+			this.Board.foundations.GetGroup(0).AlignCards(CardsCore.CardGroup.AlignType.HorzFromLeft, ((short)(52)), 0F, 0F, 0F, FanOffset2*0.3F);
 			this.Board.vars.RemoveDeckAfterDeal = true;
 			this.Board.vars.DontSelectFanAreas = true;
 			this.Board.fans.SetCount(ColumnCount2);
@@ -85,7 +85,7 @@ namespace Solitaire.Core {
 			}
 			float maxWidth;
 			for (int i = 0; (i < this.Board.fans.Count()); i = (i + 1)) {
-				CardsCore.CardGroup fan = this.Board.fans.Get(i);
+				CardsCore.CardGroup fan = this.Board.fans.GetGroup(i);
 				// Grid position from the fan index. With 4 columns, fan 5 goes to column 1, row 1.
 				// Rows step downward because Y is subtracted.
 				int column = (i % columns);
@@ -101,10 +101,10 @@ namespace Solitaire.Core {
 			// The render width is the gap between fans 0 and 1 minus an eighth of a card, so
 			// neighbouring fans do not overlap. This needs at least two fans and assumes fan 1
 			// sits to the right of fan 0 in the same row.
-			maxWidth = (((this.Board.fans.Get(1).GetPosX() - this.Board.fans.Get(0).GetPosX()) 
+			maxWidth = (((this.Board.fans.GetGroup(1).GetPosX() - this.Board.fans.GetGroup(0).GetPosX()) 
 						- (this.layout.CardWidth / 8F)));
 			for (int i = 0; (i < this.Board.fans.Count()); i = (i + 1)) {
-				this.Board.fans.Get(i).SetMaxRenderW(maxWidth);
+				this.Board.fans.GetGroup(i).SetMaxRenderW(maxWidth);
 			}
 			this.ShowPileSpaces();
 		}
@@ -123,7 +123,7 @@ namespace Solitaire.Core {
 				}
 				for (int i = 0; (i < deal.Cards.Length); i = (i + 1)) {
 					deal.Place[i] = (300 + fan);
-					deal.Cards.Get(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					fan = (fan + 1);
 					if ((fan >= this.Board.fans.Count())) {
 						fan = 0;
@@ -156,8 +156,8 @@ namespace Solitaire.Core {
 										+ ClickTarget + ")."));
 						return false;
 					}
-					this.gameHost.GetGestures().Queue(2, fan, 0, 0.5F, new bool?(false));
-					this.gameHost.GetGestures().Queue(new MoveCallback(this.IsFanComplete));
+					this.gameHost.GetGestures().MoveTableauToColumn(2, fan, 0, 0.5F, new bool?(false));
+					this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.IsFanComplete));
 				}
 				return true;
 			}
@@ -190,8 +190,8 @@ namespace Solitaire.Core {
 			}
 			// The result of this lookup is not used; the fromWhere range was already checked
 			// above.
-			this.Board.fans.Get((fromWhere - 300));
-			if ((this.Board.fans.Get((toWhere - 300)).GetNumCards() == 0)) {
+			this.Board.fans.GetGroup((fromWhere - 300));
+			if ((this.Board.fans.GetGroup((toWhere - 300)).GetNumCards() == 0)) {
 				return false;
 			}
 			// Ranks are compared as their numeric enum values, so the sum depends on how the Rank
@@ -212,7 +212,7 @@ namespace Solitaire.Core {
 		/// exactly when the single foundation holds all 52 cards.
 		/// </summary>
 		public bool IsFanComplete(int value1, int value2, sbyte pointer) {
-			if ((this.Board.foundations.Get(0).GetNumCards() == 52)) {
+			if ((this.Board.foundations.GetGroup(0).GetNumCards() == 52)) {
 				this.LockBoard();
 				return true;
 			}
@@ -240,33 +240,33 @@ namespace Solitaire.Core {
 			dropRule.TableauSpaceRule = FanSpaceCode;
 			dropRule.WasteRule = ((byte)(16));
 			dropRule.FoundationRule = KingRank;
-			this.LayoutFoundations(((short)(8)), KingRank, this.GetScaledX(0), (Geometry.TopY 
+			this.LayoutFoundations(((short)(8)), KingRank, this.GetScaledX(0), (Geometry.PileRowY 
 							- this.GetScaledY(0)), 0F, this.GetScaledY(1), ((sbyte)(0)), ((sbyte)(2)), CardsCore.Cards.Rank.AceLow);
 			// Foundations 4–7 are placed one card width plus a gap to the right of foundations
 			// 0–3, each beside its partner and at the same height. LayoutCards is called again so
 			// cards follow the moved piles.
 			for (int i = 4; (i < 8); i = (i + 1)) {
-				this.Board.foundations.Get(i).State.Pos.X = (this.Board.foundations.Get((i - 4)).State.Pos.X + (this.layout.CardWidth
+				this.Board.foundations.GetGroup(i).State.Pos.X = (this.Board.foundations.GetGroup((i - 4)).State.Pos.X + (this.layout.CardWidth
 								* (1F + this.GetXValue(1))));
-				this.Board.foundations.Get(i).State.Pos.Y = this.Board.foundations.Get((i - 4)).State.Pos.Y;
-				this.Board.foundations.Get(i).LayoutCards();
+				this.Board.foundations.GetGroup(i).State.Pos.Y = this.Board.foundations.GetGroup((i - 4)).State.Pos.Y;
+				this.Board.foundations.GetGroup(i).LayoutCards();
 			}
 			// Sends aces toward the ascending foundations and kings toward the descending ones for
 			// automatic placement.
-			this.gameHost.GetCardLoader().SetRankPlace(CardsCore.Cards.Rank.AceLow, FoundationBase);
-			this.gameHost.GetCardLoader().SetRankPlace(CardsCore.Cards.Rank.King, AlternateFoundationRule);
-			this.LayoutTableaus(BlockCardTotal, this.GetScaledX(2), (Geometry.TopY 
+			this.gameHost.GetCardLoader().ApplyRankToSpace(CardsCore.Cards.Rank.AceLow, FoundationBase);
+			this.gameHost.GetCardLoader().ApplyRankToSpace(CardsCore.Cards.Rank.King, AlternateFoundationRule);
+			this.LayoutTableaus(BlockCardTotal, this.GetScaledX(2), (Geometry.PileRowY 
 							- this.GetScaledY(2)), this.GetScaledX(3), true, new short?());
 			// Tableaus from FoundationBase upward form a second row under the first, one card
 			// height plus a gap lower. Each upper tableau is clipped 0.6 of a card height into the
 			// lower one's position so the two rows do not overlap on screen.
 			for (int i = FoundationBase; (i < BlockCardTotal); i = (i + 1)) {
-				this.Board.tableaus.Get(i).State.Pos.X = this.Board.tableaus.Get((i - FoundationBase)).State.Pos.X;
-				this.Board.tableaus.Get(i).State.Pos.Y = (this.Board.tableaus.Get((i - FoundationBase)).State.Pos.Y - (this.layout.CardHeight
+				this.Board.tableaus.GetGroup(i).State.Pos.X = this.Board.tableaus.GetGroup((i - FoundationBase)).State.Pos.X;
+				this.Board.tableaus.GetGroup(i).State.Pos.Y = (this.Board.tableaus.GetGroup((i - FoundationBase)).State.Pos.Y - (this.layout.CardHeight
 								* (1F + this.GetYValue(3))));
-				this.Board.tableaus.Get(i).LayoutCards();
-				this.Board.tableaus.Get((i - FoundationBase)).SetMaxRenderY((this.Board.tableaus.Get(i).State.Pos.Y + (this.layout.CardHeight * 0.6F)));
-				this.Board.tableaus.Get((i - FoundationBase)).LayoutCards();
+				this.Board.tableaus.GetGroup(i).LayoutCards();
+				this.Board.tableaus.GetGroup((i - FoundationBase)).SetMaxRenderY((this.Board.tableaus.GetGroup(i).State.Pos.Y + (this.layout.CardHeight * 0.6F)));
+				this.Board.tableaus.GetGroup((i - FoundationBase)).LayoutCards();
 			}
 			this.LayoutDeck(this.GetScaledX(4), -this.GetScaledY(4), ((sbyte)(2)), false);
 			this.LayoutWaste(this.GetScaledX(5), -this.GetScaledY(5), ((sbyte)(2)), false, new short?(), new bool?());
@@ -287,7 +287,7 @@ namespace Solitaire.Core {
 			for (int i = 0; (i 
 						< deal.Cards.Length); i = (i + 1)) {
 				deal.Place[i] = (200 + (i % this.Board.tableaus.Count()));
-				deal.Cards.Get(i).FaceUp = true;
+				deal.Cards.GetCard(i).FaceUp = true;
 			}
 			return true;
 		}
@@ -317,8 +317,8 @@ namespace Solitaire.Core {
 								&& (tableau 
 								< this.Board.tableaus.Count()))) {
 						this.CompleteDrop();
-						this.gameHost.GetGestures().MoveToTableau(1, tableau, 0.4F);
-						this.gameHost.GetGestures().Queue(new MoveCallback(this.TryDrawStock));
+						this.gameHost.GetGestures().MoveStockToColumn(1, tableau, 0.4F);
+						this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.TryDrawStock));
 						return true;
 					}
 				}
@@ -327,7 +327,7 @@ namespace Solitaire.Core {
 							&& (foundation < this.Board.foundations.Count()))) {
 					CardsCore.Card card = this.Board.rules.GetTopCard(true);
 					if ((card != null)) {
-						CardsCore.Card top = this.Board.foundations.Get(foundation).GetTopCard(true);
+						CardsCore.Card top = this.Board.foundations.GetGroup(foundation).GetTopCard(true);
 						bool canPlace = false;
 						if ((top != null)) {
 							// Foundations 0–3 build up by one in suit and 4–7 build down by one in
@@ -360,8 +360,8 @@ namespace Solitaire.Core {
 								for (int i = start; (i 
 											< (start + 4)); i = (i + 1)) {
 									if (((i != foundation) 
-												&& ((this.Board.foundations.Get(i).State.NumCards > 0) 
-												&& (this.Board.foundations.Get(i).GetCardAt(0).Suit2 
+												&& ((this.Board.foundations.GetGroup(i).State.NumCards > 0) 
+												&& (this.Board.foundations.GetGroup(i).GetCardAt(0).Suit2 
 												== card.GetSuit())))) {
 										canPlace = false;
 									}
@@ -370,8 +370,8 @@ namespace Solitaire.Core {
 						}
 						if (canPlace) {
 							this.CompleteDrop();
-							this.gameHost.GetGestures().MoveToFoundation(1, foundation, 0.4F);
-							this.gameHost.GetGestures().Queue(new MoveCallback(this.TryDrawStock));
+							this.gameHost.GetGestures().MoveStockToReserve(1, foundation, 0.4F);
+							this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.TryDrawStock));
 							return true;
 						}
 					}
@@ -408,16 +408,16 @@ namespace Solitaire.Core {
 		public bool TryDrawStock(int value1, int value2, sbyte pointer) {
 			if (((this.Board.ruleSet.State.NumCards > 0) 
 						&& (this.Board.rules.State.NumCards == 0))) {
-				this.gameHost.GetGestures().Queue(1, 0.4F);
-				this.gameHost.GetGestures().Queue(new MoveCallback(this.TryDrawStock));
+				this.gameHost.GetGestures().DrawCards(1, 0.4F);
+				this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.TryDrawStock));
 				return false;
 			}
 			if ((this.Board.rules.State.NumCards > 0)) {
 				for (int i = 0; (i 
 							< this.Board.tableaus.Count()); i = (i + 1)) {
-					if ((this.Board.tableaus.Get(i).State.NumCards == 0)) {
-						this.gameHost.GetGestures().MoveToTableau(1, i, 0.4F);
-						this.gameHost.GetGestures().Queue(new MoveCallback(this.TryDrawStock));
+					if ((this.Board.tableaus.GetGroup(i).State.NumCards == 0)) {
+						this.gameHost.GetGestures().MoveStockToColumn(1, i, 0.4F);
+						this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.TryDrawStock));
 						return false;
 					}
 				}
@@ -449,55 +449,55 @@ namespace Solitaire.Core {
 			this.SetReserveOptions(((sbyte)(1)), false, true, true, false);
 			if ((this.CanContinue() 
 						|| (this.IsWideScreen() && this.IsAlternateMode()))) {
-				this.LayoutReserves(((short)(6)), this.GetScaledX(3), this.Geometry.RowY, this.GetScaledX(4), 0F, true, new short?(((short)(DropAnchorPile))));
+				this.LayoutReserves(((short)(6)), this.GetScaledX(3), this.Geometry.PileRowBelowY, this.GetScaledX(4), 0F, true, new short?(((short)(DropAnchorPile))));
 			}
 			else {
-				this.LayoutReserves(((short)(6)), this.GetScaledX(3), this.Geometry.TopY, this.GetScaledX(4), 0F, true, new short?(((short)(DropAnchorPile))));
+				this.LayoutReserves(((short)(6)), this.GetScaledX(3), this.Geometry.PileRowY, this.GetScaledX(4), 0F, true, new short?(((short)(DropAnchorPile))));
 			}
 			if ((this.CanContinue() 
 						|| (this.IsWideScreen() && this.IsAlternateMode()))) {
-				this.LayoutTableaus(((short)(8)), 0F, (this.Geometry.RowY - this.GetScaledYOffset(1, 1F)), this.GetScaledX(4), true, new short?(((short)(55))));
+				this.LayoutTableaus(((short)(8)), 0F, (this.Geometry.PileRowBelowY - this.GetScaledYOffset(1, 1F)), this.GetScaledX(4), true, new short?(((short)(55))));
 			}
 			else {
-				this.LayoutTableaus(((short)(8)), 0F, this.Geometry.RowY, this.GetScaledX(4), true, new short?(((short)(55))));
+				this.LayoutTableaus(((short)(8)), 0F, this.Geometry.PileRowBelowY, this.GetScaledX(4), true, new short?(((short)(55))));
 			}
 			this.Board.vars.TableauShowSpaces = true;
 			if ((this.CanContinue() 
 						|| (this.IsWideScreen() && this.IsAlternateMode()))) {
-				this.LayoutFoundations(((short)(8)), KingRank, this.GetScaledX(0), this.Geometry.TopY, this.GetScaledX(1), 0F, ((sbyte)(1)), ((sbyte)(2)), CardsCore.Cards.Rank.AceLow);
+				this.LayoutFoundations(((short)(8)), KingRank, this.GetScaledX(0), this.Geometry.PileRowY, this.GetScaledX(1), 0F, ((sbyte)(1)), ((sbyte)(2)), CardsCore.Cards.Rank.AceLow);
 				// Moves foundations 0–3 left and 4–7 right by the same scaled gap, separating the
 				// ascending and descending groups.
 				for (int i = 0; (i < 8); i = (i + 1)) {
 					if ((i < 4)) {
-						this.Board.foundations.Get(i).State.Pos.X = (this.Board.foundations.Get(i).State.Pos.X 
+						this.Board.foundations.GetGroup(i).State.Pos.X = (this.Board.foundations.GetGroup(i).State.Pos.X 
 									- this.GetScaledX(2));
 					}
 					else {
-						this.Board.foundations.Get(i).State.Pos.X = (this.Board.foundations.Get(i).State.Pos.X + this.GetScaledX(2));
+						this.Board.foundations.GetGroup(i).State.Pos.X = (this.Board.foundations.GetGroup(i).State.Pos.X + this.GetScaledX(2));
 					}
-					this.Board.foundations.Get(i).LayoutCards();
+					this.Board.foundations.GetGroup(i).LayoutCards();
 				}
 			}
 			else {
-				this.LayoutFoundations(((short)(8)), KingRank, (this.Board.tableaus.Get(7).State.Pos.X + this.GetScaledXOffset(0, 1F)), (this.Geometry.TopY 
+				this.LayoutFoundations(((short)(8)), KingRank, (this.Board.tableaus.GetGroup(7).State.Pos.X + this.GetScaledXOffset(0, 1F)), (this.Geometry.PileRowY 
 								+ this.GetScaledY(0)), 0F, (this.layout.CardHeight * 0.2F), ((sbyte)(0)), ((sbyte)(2)), CardsCore.Cards.Rank.AceLow);
 				this.SetFoundationSpaces(-1, true);
 				for (int i = 4; (i < 8); i = (i + 1)) {
-					this.Board.foundations.Get(i).State.Pos.X = (this.Board.foundations.Get((i - 4)).State.Pos.X + this.GetScaledXOffset(1, 1F));
-					this.Board.foundations.Get(i).State.Pos.Y = this.Board.foundations.Get((i - 4)).State.Pos.Y;
-					this.Board.foundations.Get(i).LayoutCards();
+					this.Board.foundations.GetGroup(i).State.Pos.X = (this.Board.foundations.GetGroup((i - 4)).State.Pos.X + this.GetScaledXOffset(1, 1F));
+					this.Board.foundations.GetGroup(i).State.Pos.Y = this.Board.foundations.GetGroup((i - 4)).State.Pos.Y;
+					this.Board.foundations.GetGroup(i).LayoutCards();
 				}
 			}
-			this.gameHost.GetCardLoader().SetRankPlace(CardsCore.Cards.Rank.AceLow, FoundationBase);
-			this.gameHost.GetCardLoader().SetRankPlace(CardsCore.Cards.Rank.King, AlternateFoundationRule);
+			this.gameHost.GetCardLoader().ApplyRankToSpace(CardsCore.Cards.Rank.AceLow, FoundationBase);
+			this.gameHost.GetCardLoader().ApplyRankToSpace(CardsCore.Cards.Rank.King, AlternateFoundationRule);
 			this.SetFoundationSpaces(-1, true);
 			this.Board.vars.QuickCheckFoundationsFirst = true;
 			if ((this.CanContinue() 
 						|| (this.IsWideScreen() && this.IsAlternateMode()))) {
-				this.LayoutDeck((this.Board.tableaus.Get(0).State.Pos.X - this.GetScaledX(5)), this.Board.reserves.Get(0).State.Pos.Y, ((sbyte)(2)), false);
+				this.LayoutDeck((this.Board.tableaus.GetGroup(0).State.Pos.X - this.GetScaledX(5)), this.Board.reserves.GetGroup(0).State.Pos.Y, ((sbyte)(2)), false);
 			}
 			else {
-				this.LayoutDeck((this.Board.tableaus.Get(0).State.Pos.X - this.GetScaledXOffset(5, 1F)), this.Board.reserves.Get(0).State.Pos.Y, ((sbyte)(2)), false);
+				this.LayoutDeck((this.Board.tableaus.GetGroup(0).State.Pos.X - this.GetScaledXOffset(5, 1F)), this.Board.reserves.GetGroup(0).State.Pos.Y, ((sbyte)(2)), false);
 			}
 			this.ShowPileSpaces();
 		}
@@ -517,7 +517,7 @@ namespace Solitaire.Core {
 				int reserve;
 				for (int i = 0; (i < ColumnCount2); i = (i + 1)) {
 					deal.Place[i] = (200 + tableau);
-					deal.Cards.Get(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					tableau = (tableau + 1);
 					if ((tableau >= this.Board.tableaus.Count())) {
 						tableau = 2;
@@ -526,7 +526,7 @@ namespace Solitaire.Core {
 				reserve = 0;
 				for (int i = ColumnCount2; (i < deal.Cards.Length); i = (i + 1)) {
 					deal.Place[i] = (600 + reserve);
-					deal.Cards.Get(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					reserve = (reserve + 1);
 					if ((reserve >= this.Board.reserves.Count())) {
 						reserve = 0;
@@ -555,13 +555,13 @@ namespace Solitaire.Core {
 			}
 			if (this.CanStartFoundationRun(button, pickingUp, pointer)) {
 				if ((this.Board.ruleSet.State.NumCards >= ColumnCount2)) {
-					this.gameHost.GetGestures().DealCards(ColumnCount2, 0, 1, 0.3F);
-					this.gameHost.GetGestures().Queue(((MoveCallback)(null)));
+					this.gameHost.GetGestures().MoveWasteFanOut(ColumnCount2, 0, 1, 0.3F);
+					this.gameHost.GetGestures().SetCompletionCallback(((MoveCallback)(null)));
 					return false;
 				}
 				if ((this.Board.ruleSet.State.NumCards <= 8)) {
-					this.gameHost.GetGestures().Queue(this.Board.ruleSet.State.NumCards, 0, ((short)(1)), 0.1F);
-					this.gameHost.GetGestures().Queue(((MoveCallback)(null)));
+					this.gameHost.GetGestures().MoveWasteFanOut(this.Board.ruleSet.State.NumCards, 0, ((short)(1)), 0.1F);
+					this.gameHost.GetGestures().SetCompletionCallback(((MoveCallback)(null)));
 					return false;
 				}
 			}
@@ -587,13 +587,13 @@ namespace Solitaire.Core {
 			dropRule.TableauRule = ((byte)(6));
 			dropRule.TableauSpaceRule = 0;
 			if ((this.IsWideScreen() && this.IsAlternateMode())) {
-				this.gameHost.GetScreenLayout().Apply(this.GetLayout());
+				this.gameHost.GetCardLoader().Apply(this.GetLayout());
 			}
 			this.Board.foundations.SetCount(ColumnCount2);
 			this.Board.vars.FoundationShowSpaces = 1;
 			int index = 0;
 			for (; (index < ColumnCount2); index = (index + 1)) {
-				CardsCore.CardGroup foundation = this.Board.foundations.Get(index);
+				CardsCore.CardGroup foundation = this.Board.foundations.GetGroup(index);
 				// Each foundation sits on a circle at ComputeSlotAngle(index). X uses the sine and
 				// Y the cosine, each shifted by half a card so the angle locates the card's
 				// centre.
@@ -623,15 +623,15 @@ namespace Solitaire.Core {
 				index = 0;
 				float limit;
 				for (; (index < ColumnCount2); index = (index + 1)) {
-					CardsCore.CardGroup foundation = this.Board.foundations.Get(index);
+					CardsCore.CardGroup foundation = this.Board.foundations.GetGroup(index);
 					if ((foundation.State.Pos.Y > highest)) {
 						highest = foundation.State.Pos.Y;
 					}
 				}
-				limit = (this.Geometry.MaxY - highest);
+				limit = (this.Geometry.BottomRowY - highest);
 				index = 0;
 				for (; (index < ColumnCount2); index = (index + 1)) {
-					CardsCore.CardGroup foundation = this.Board.foundations.Get(index);
+					CardsCore.CardGroup foundation = this.Board.foundations.GetGroup(index);
 					if ((foundation.State.Pos.Y != limit)) {
 						foundation.UpdateTransform();
 					}
@@ -644,20 +644,20 @@ namespace Solitaire.Core {
 				this.LayoutTableaus(((short)(8)), 0F, this.GetScaledY(2), (this.layout.CardWidth * 0.1F), true, new short?());
 			}
 			else {
-				this.LayoutTableaus(((short)(8)), -this.GetScaledX(2), this.Geometry.TopY, (this.layout.CardWidth * 0.1F), false, new short?());
+				this.LayoutTableaus(((short)(8)), -this.GetScaledX(2), this.Geometry.PileRowY, (this.layout.CardWidth * 0.1F), false, new short?());
 				// Tableaus 4–7 sit directly below tableaus 0–3. ArrangeTableau gets the vertical
 				// gap between the two rows.
 				index = 4;
 				for (; (index < 8); index = (index + 1)) {
-					CardsCore.CardGroup lower = this.Board.tableaus.Get(index);
-					CardsCore.CardGroup upper = this.Board.tableaus.Get((index - 4));
+					CardsCore.CardGroup lower = this.Board.tableaus.GetGroup(index);
+					CardsCore.CardGroup upper = this.Board.tableaus.GetGroup((index - 4));
 					lower.State.Pos.X = upper.State.Pos.X;
 					lower.State.Pos.Y = -this.GetScaledY(2);
 				}
-				this.ArrangeTableau((this.Board.tableaus.Get(0).State.Pos.Y 
-							- this.Board.tableaus.Get(4).State.Pos.Y));
+				this.ArrangeTableau((this.Board.tableaus.GetGroup(0).State.Pos.Y 
+							- this.Board.tableaus.GetGroup(4).State.Pos.Y));
 			}
-			this.LayoutDeck(this.Board.foundations.Get(0).State.Pos.X, this.Board.foundations.Get(3).State.Pos.Y, ((sbyte)(2)), false);
+			this.LayoutDeck(this.Board.foundations.GetGroup(0).State.Pos.X, this.Board.foundations.GetGroup(3).State.Pos.Y, ((sbyte)(2)), false);
 			this.Board.vars.RemoveDeckAfterDeal = true;
 			this.ShowPileSpaces();
 		}
@@ -739,11 +739,11 @@ namespace Solitaire.Core {
 				}
 				if ((foundation >= 0)) {
 					deal.Place[i] = (FoundationBase + foundation);
-					deal.Cards.Get(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 				}
 				else {
 					deal.Place[i] = (200 + tableau);
-					deal.Cards.Get(i).FaceUp = true;
+					deal.Cards.GetCard(i).FaceUp = true;
 					tableau = (tableau + 1);
 					if ((tableau >= this.Board.tableaus.Count())) {
 						tableau = 0;
@@ -781,7 +781,7 @@ namespace Solitaire.Core {
 			this.Board.fans.SetCount(KingRank);
 			this.Board.vars.FanMaxWidth = layout.CardWidth;
 			for (int index = 0; (index < KingRank); index = (index + 1)) {
-				CardsCore.CardGroup fan = this.Board.fans.Get(index);
+				CardsCore.CardGroup fan = this.Board.fans.GetGroup(index);
 				if ((index < ColumnCount2)) {
 					float angle = this.ComputeSlotAngle((index + 1));
 					fan.State.Pos.X = (((float)(Math.Sin(angle)) 
@@ -792,8 +792,8 @@ namespace Solitaire.Core {
 								+ (this.layout.CardHeight * 0.5F));
 				}
 				else {
-					fan.State.Pos.X = this.Board.fans.Get(ColumnCount2).State.Pos.X;
-					fan.State.Pos.Y = this.Board.fans.Get(2).State.Pos.Y;
+					fan.State.Pos.X = this.Board.fans.GetGroup(ColumnCount2).State.Pos.X;
+					fan.State.Pos.Y = this.Board.fans.GetGroup(2).State.Pos.Y;
 				}
 				fan.State.Pos.Z = DepthZ;
 				fan.FillGroupChecked(this.gameHost.GetCards(), ("Fan " + index.ToString()), KingRank, 0, ((sbyte)(1)), ((sbyte)(1)), fan.State.Pos.X, fan.State.Pos.Y, fan.State.Pos.Z, ((sbyte)(1)), CardsCore.CardGroup.AlignType.HorzFromLeft, 0, 0F, FanOffset2, 0F, FanOffset2, ((sbyte)(0)), (300 + index), 0);
@@ -804,20 +804,20 @@ namespace Solitaire.Core {
 			// They are cleared straight after, so the deal starts from empty fans.
 			for (int index = 0; (index < KingRank); index = (index + 1)) {
 				for (int i = 0; (i < 4); i = (i + 1)) {
-					this.Board.fans.Get(index).AddNewCard(false, CardsCore.Cards.Suit.Hearts, CardsCore.Cards.Rank.Two, ((sbyte)(0)), true);
+					this.Board.fans.GetGroup(index).AddNewCard(false, CardsCore.Cards.Suit.Hearts, CardsCore.Cards.Rank.Two, ((sbyte)(0)), true);
 				}
-				groups.Add(this.Board.fans.Get(index));
+				groups.Add(this.Board.fans.GetGroup(index));
 			}
 			this.CenterGroups(groups, true, true, true);
 			for (int index = 0; (index < KingRank); index = (index + 1)) {
-				this.Board.fans.Get(index).ClearAllCards();
+				this.Board.fans.GetGroup(index).ClearAllCards();
 			}
-			this.Board.fans.Get(ColumnCount2).State.Pos.X = this.Board.fans.Get(AlternateFoundationRule).State.Pos.X;
-			this.Board.fans.Get(ColumnCount2).ApplyLayout(((short)(0)), false, 0F, 0F, 0F, 0F, false);
-			this.LayoutDeck(this.Board.fans.Get(ColumnCount2).State.Pos.X, this.Board.fans.Get(2).State.Pos.Y, ((sbyte)(2)), false);
+			this.Board.fans.GetGroup(ColumnCount2).State.Pos.X = this.Board.fans.GetGroup(AlternateFoundationRule).State.Pos.X;
+			this.Board.fans.GetGroup(ColumnCount2).ApplyLayout(((short)(0)), false, 0F, 0F, 0F, 0F, false);
+			this.LayoutDeck(this.Board.fans.GetGroup(ColumnCount2).State.Pos.X, this.Board.fans.GetGroup(2).State.Pos.Y, ((sbyte)(2)), false);
 			this.Board.vars.RemoveDeckAfterDeal = true;
 			this.ShowPileSpaces();
-			guardCounts[0] = -1;
+			UnsetSlots[0] = -1;
 		}
 		
 		/// <summary>
@@ -835,17 +835,17 @@ namespace Solitaire.Core {
 							< deal.Cards.Length); i = (i + 1)) {
 					deal.Place[i] = (300 + fan);
 					if ((i < (deal.Cards.Length - 1))) {
-						deal.Cards.Get(i).FaceUp = false;
+						deal.Cards.GetCard(i).FaceUp = false;
 					}
 					else {
-						deal.Cards.Get(i).FaceUp = true;
+						deal.Cards.GetCard(i).FaceUp = true;
 					}
 					fan = (fan + 1);
 					if ((fan >= this.Board.fans.Count())) {
 						fan = 0;
 					}
 				}
-				guardCounts[0] = -1;
+				UnsetSlots[0] = -1;
 				return true;
 			}
 			return false;
@@ -858,18 +858,18 @@ namespace Solitaire.Core {
 		/// position 0. A face-down top card is then cleared from that fan and the marker reset.
 		/// </summary>
 		public bool TryAutoFoundation(int value1, int value2, sbyte pointer) {
-			if (((guardCounts[0] < 0) 
-						|| (guardCounts[0] 
+			if (((UnsetSlots[0] < 0) 
+						|| (UnsetSlots[0] 
 						>= this.Board.fans.Count()))) {
 				Log2.Error("Interal Error 1");
 				return false;
 			}
-			CardsCore.CardGroup fan = this.Board.fans.Get(guardCounts[0]);
+			CardsCore.CardGroup fan = this.Board.fans.GetGroup(UnsetSlots[0]);
 			short found = -1;
 			for (short i = 0; (i < fan.GetNumCards()); i++) {
 				// The last matching position wins, so with duplicate cards the topmost one is
 				// moved.
-				if (fan.GetCardSafe(i).IsCard(((CardsCore.Cards.Suit)(guardCounts[1])), ((CardsCore.Cards.Rank)(guardCounts[2])))) {
+				if (fan.GetCardSafe(i).IsCard(((CardsCore.Cards.Suit)(UnsetSlots[1])), ((CardsCore.Cards.Rank)(UnsetSlots[2])))) {
 					found = i;
 				}
 			}
@@ -878,20 +878,20 @@ namespace Solitaire.Core {
 				return false;
 			}
 			if ((found > 0)) {
-				this.gameHost.GetGestures().Begin();
-				this.gameHost.GetGestures().Queue(fan, found, ((short)((found - 1))), 10F);
+				this.gameHost.GetGestures().Disable();
+				this.gameHost.GetGestures().MoveGroup(fan, found, ((short)((found - 1))), 10F);
 				this.SetAutoPlayCallback(((MoveCallback)(null)));
 				while (this.gameHost.GetGestures().IsBusy()) {
-					this.gameHost.GetGestures().Step();
+					this.gameHost.GetGestures().Tick();
 				}
 				this.SetAutoPlayCallback(new MoveCallback(this.TryAutoComplete));
 				this.TryAutoFoundation(value1, value2, pointer);
-				this.gameHost.GetGestures().Queue();
+				this.gameHost.GetGestures().Enable();
 				return true;
 			}
 			if (fan.GetTopCard(true).IsFaceDown()) {
-				this.gameHost.GetGestures().ClearFan(guardCounts[0], 1F, false);
-				guardCounts[0] = -1;
+				this.gameHost.GetGestures().FlipStockCard(UnsetSlots[0], 1F, false);
+				UnsetSlots[0] = -1;
 			}
 			return true;
 		}
@@ -906,7 +906,7 @@ namespace Solitaire.Core {
 				Log2.Error("Interal Error 1");
 				return;
 			}
-			CardsCore.CardGroup fan = this.Board.fans.Get(fanIndex);
+			CardsCore.CardGroup fan = this.Board.fans.GetGroup(fanIndex);
 			if ((fan.GetNumCards() < 1)) {
 				Log2.Error("Interal Error 2");
 				return;
@@ -916,15 +916,15 @@ namespace Solitaire.Core {
 			if ((top.Rank2 != CardsCore.Cards.Rank.AceLow) && (top.Rank2 != CardsCore.Cards.Rank.AceHigh)) {
 				target = ((int)(top.Rank2) - 1);
 			}
-			guardCounts[0] = target;
-			guardCounts[1] = ((int)(top.Suit2));
-			guardCounts[2] = ((int)(top.Rank2));
-			this.gameHost.GetGestures().MoveFan(1, fanIndex, target, 1F);
-			this.gameHost.GetGestures().Queue(new MoveCallback(this.TryAutoFoundation));
+			UnsetSlots[0] = target;
+			UnsetSlots[1] = ((int)(top.Suit2));
+			UnsetSlots[2] = ((int)(top.Rank2));
+			this.gameHost.GetGestures().MoveStockSwap(1, fanIndex, target, 1F);
+			this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.TryAutoFoundation));
 		}
 		
 		public bool ClearPendingMove(int value1, int value2, sbyte pointer) {
-			guardCounts[0] = -1;
+			UnsetSlots[0] = -1;
 			return true;
 		}
 		
@@ -954,7 +954,7 @@ namespace Solitaire.Core {
 		/// and rank for TryAutoFoundation.
 		/// </summary>
 		public bool TryPickUpFan(sbyte button, bool pickingUp, sbyte pointer) {
-			guardCounts[0] = -1;
+			UnsetSlots[0] = -1;
 			if ((button != 0)) {
 				return false;
 			}
@@ -963,7 +963,7 @@ namespace Solitaire.Core {
 						|| (fanIndex >= KingRank))) {
 				return false;
 			}
-			CardsCore.CardGroup fan = this.Board.fans.Get(fanIndex);
+			CardsCore.CardGroup fan = this.Board.fans.GetGroup(fanIndex);
 			if (pickingUp) {
 				if ((fan.GetNumCards() < 1)) {
 					return false;
@@ -1005,9 +1005,9 @@ namespace Solitaire.Core {
 			}
 			// The drop result is ignored; the marker is set and success returned regardless.
 			this.DropSelection(button, pickingUp, pointer, 300, false);
-			guardCounts[0] = target;
-			guardCounts[1] = ((int)(suit));
-			guardCounts[2] = ((int)(rank));
+			UnsetSlots[0] = target;
+			UnsetSlots[1] = ((int)(suit));
+			UnsetSlots[2] = ((int)(rank));
 			return true;
 		}
 	}

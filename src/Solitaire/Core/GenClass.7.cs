@@ -8,7 +8,7 @@ namespace Solitaire.Core
     {
         public bool TryAutoComplete(int first, int second, sbyte mode)
         {
-            if (guardCounts[0] >= 0)
+            if (UnsetSlots[0] >= 0)
             {
                 TryAutoFoundation(first, second, mode);
                 return true;
@@ -22,7 +22,7 @@ namespace Solitaire.Core
             // short or mismatched pile clears the flag.
             for (int pile = 0; pile < 12; pile++)
             {
-                CardGroup group = Board.fans.a(pile);
+                CardGroup group = Board.fans.GetGroup(pile);
                 if (group.GetNumCards() >= 4)
                 {
                     for (int index = 0; index < group.GetNumCards(); index++)
@@ -53,7 +53,7 @@ namespace Solitaire.Core
             kingPile = -1;
             for (int pile = 0; pile < 13; pile++)
             {
-                CardGroup group = Board.fans.a(pile);
+                CardGroup group = Board.fans.GetGroup(pile);
                 for (int index = 0; index < group.GetNumCards(); index++)
                 {
                     if (group.GetCardAt(index).GetRank() == Cards.Rank.King && group.GetCardAt(index).IsShowing())
@@ -75,7 +75,7 @@ namespace Solitaire.Core
             {
                 if (kingPile >= 0)
                 {
-                    gameHost.GetGestures().g(1, kingPile, 12, 0.2f);
+                    gameHost.GetGestures().MoveStockSwap(1, kingPile, 12, 0.2f);
                     return false;
                 }
 
@@ -96,7 +96,7 @@ namespace Solitaire.Core
             int bonus = 0;
             for (int pile = 0; pile < 12; pile++)
             {
-                CardGroup group = Board.fans.a(pile);
+                CardGroup group = Board.fans.GetGroup(pile);
                 if (group.GetNumCards() >= 4)
                 {
                     bool complete = true;
@@ -166,15 +166,15 @@ namespace Solitaire.Core
         {
             ref SelectionRule pickupRule = ref Board.vars.SelPickupRule;
             ref SelectionRule dropRule = ref Board.vars.SelDropRule;
-            A(GetCardScaleOrDefault(), GetCardScaleValue());
+            SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
             ClearDealHooks();
 
             // Ranks wrap, so building can continue from king back to ace.
             Board.vars.RankWrapped = true;
-            A((short)104, (short)104, DealType.AllCardsFaceUp, 1f);
+            SetUpDeck((short)104, (short)104, DealType.AllCardsFaceUp, 1f);
 
             SetDealSetupCallback(new MoveCallback(PlaceAcesAndKings));
-            A(new DropCallback(TryMoveToFoundation));
+            SetDropCallback(new DropCallback(TryMoveToFoundation));
             SetAutoPlayCallback(new MoveCallback(ContinuePickup));
             pickupRule.TableauRule = 8;
             pickupRule.FoundationRule = 8;
@@ -189,13 +189,13 @@ namespace Solitaire.Core
 
             for (int index = 4; index < 8; index++)
             {
-                Board.foundations.a(index).Ji.Pos.X = Board.foundations.a(index - 4).Ji.Pos.X;
-                Board.foundations.a(index).Ji.Pos.Y = Board.foundations.a(index - 4).Ji.Pos.Y - layout.CardHeight * (1f + GetYValue(1));
-                Board.foundations.a(index).LayoutCards();
+                Board.foundations.GetGroup(index).State.Pos.X = Board.foundations.GetGroup(index - 4).State.Pos.X;
+                Board.foundations.GetGroup(index).State.Pos.Y = Board.foundations.GetGroup(index - 4).State.Pos.Y - layout.CardHeight * (1f + GetYValue(1));
+                Board.foundations.GetGroup(index).LayoutCards();
             }
 
-            gameHost.GetCardLoader().A(Cards.Rank.AceLow, (short)10);
-            gameHost.GetCardLoader().A(Cards.Rank.King, (short)11);
+            gameHost.GetCardLoader().ApplyRankToSpace(Cards.Rank.AceLow, (short)10);
+            gameHost.GetCardLoader().ApplyRankToSpace(Cards.Rank.King, (short)11);
 
             LayoutTableaus((short)16, 0f, 0f, 0.1f, true, null);
 
@@ -203,10 +203,10 @@ namespace Solitaire.Core
             // Index 0 sits at -120, index 15 at +120, and each step is 16 degrees.
             for (int index = 0; index < 16; index++)
             {
-                CardGroup tableau = Board.tableaus.a(index);
+                CardGroup tableau = Board.tableaus.GetGroup(index);
                 float angle = ((float)index * 240f / 15f - 120f) * (0.017453292f);
-                tableau.Ji.Pos.X = (float)(Math.Sin(angle) * layout.CardWidth * GetXValue(2) + layout.CardWidth * GetXValue(3));
-                tableau.Ji.Pos.Y = (float)(Math.Cos(angle) * GetScaledY(2) + layout.CardHeight * 0.5f - GetScaledY(3));
+                tableau.State.Pos.X = (float)(Math.Sin(angle) * layout.CardWidth * GetXValue(2) + layout.CardWidth * GetXValue(3));
+                tableau.State.Pos.Y = (float)(Math.Cos(angle) * GetScaledY(2) + layout.CardHeight * 0.5f - GetScaledY(3));
                 tableau.AlignCards(CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f);
             }
 
@@ -252,21 +252,21 @@ namespace Solitaire.Core
                 if (rank == Cards.Rank.AceLow && !acePlaced[(int)suit])
                 {
                     deal.Place[index] = (short)(FoundationBase + (int)suit);
-                    deal.Cards.A(index).FaceUp = true;
+                    deal.Cards.GetCard(index).FaceUp = true;
                     acePlaced[(int)suit] = true;
                 }
                 else if (rank == Cards.Rank.King && !kingPlaced[(int)suit])
                 {
                     deal.Place[index] = (short)(14 + (int)suit);
-                    deal.Cards.A(index).FaceUp = true;
+                    deal.Cards.GetCard(index).FaceUp = true;
                     kingPlaced[(int)suit] = true;
                 }
                 else
                 {
                     deal.Place[index] = (short)(200 + nextPile);
-                    deal.Cards.A(index).FaceUp = true;
+                    deal.Cards.GetCard(index).FaceUp = true;
                     nextPile++;
-                    if (nextPile >= Board.tableaus.A())
+                    if (nextPile >= Board.tableaus.GetCount())
                     {
                         nextPile = 0;
                     }
@@ -318,12 +318,12 @@ namespace Solitaire.Core
                 {
                     if (pass == 1 && moveCount > 0)
                     {
-                        gameHost.g().PrepareAnimation(moveCount, 1, 0.5f, (Cards.AnimationCallback)null);
+                        gameHost.GetCards().PrepareAnimation(moveCount, 1, 0.5f, (Cards.AnimationCallback)null);
                     }
 
-                    for (int pile = 0; pile < Board.tableaus.A(); pile++)
+                    for (int pile = 0; pile < Board.tableaus.GetCount(); pile++)
                     {
-                        CardGroup tableau = Board.tableaus.a(pile);
+                        CardGroup tableau = Board.tableaus.GetGroup(pile);
                         if (tableau.GetNumCards() >= 2)
                         {
                             if (pass == 0)
@@ -339,15 +339,15 @@ namespace Solitaire.Core
                                 }
 
                                 bottom.SetUserData2(100 + pile);
-                                gameHost.g().AddCardToAnimation(tableau, 0, (CardGroup)Board.ruleSet, -1, false, false);
+                                gameHost.GetCards().AddCardToAnimation(tableau, 0, (CardGroup)Board.ruleSet, -1, false, false);
                             }
                         }
                     }
 
                     if (pass == 1 && moveCount > 0)
                     {
-                        gameHost.g().FinishAddingCards(true);
-                        gameHost.GetGestures().bwd(new MoveCallback(ReturnPickedCards));
+                        gameHost.GetCards().FinishAddingCards(true);
+                        gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ReturnPickedCards));
                     }
                 }
             }
@@ -377,14 +377,14 @@ namespace Solitaire.Core
                     pile = card.GetUserData2() - 100;
                 }
 
-                if (pile < 0 || pile >= Board.tableaus.A())
+                if (pile < 0 || pile >= Board.tableaus.GetCount())
                 {
                     Log2.Error("Bad UD2 in card " + index.ToString() + ": " + card.GetUserData2().ToString());
                     return false;
                 }
             }
 
-            gameHost.g().PrepareAnimation((int)Board.ruleSet.GetNumCards(), 1, 0.5f, (Cards.AnimationCallback)null);
+            gameHost.GetCards().PrepareAnimation((int)Board.ruleSet.GetNumCards(), 1, 0.5f, (Cards.AnimationCallback)null);
             // Walks from the top down, so the last card taken is the first one returned.
             for (int index = Board.ruleSet.GetNumCards() - 1; index >= 0; index--)
             {
@@ -395,10 +395,10 @@ namespace Solitaire.Core
                     pile = card.GetUserData2() - 100;
                 }
 
-                if (pile >= 0 && pile < Board.tableaus.A())
+                if (pile >= 0 && pile < Board.tableaus.GetCount())
                 {
                     card.SetUserData2(0);
-                    gameHost.g().AddCardToAnimation((CardGroup)Board.ruleSet, index, Board.tableaus.a(pile), -1, true, false);
+                    gameHost.GetCards().AddCardToAnimation((CardGroup)Board.ruleSet, index, Board.tableaus.GetGroup(pile), -1, true, false);
                 }
                 else
                 {
@@ -407,8 +407,8 @@ namespace Solitaire.Core
                 }
             }
 
-            gameHost.g().FinishAddingCards(true);
-            gameHost.GetGestures().bwd(new MoveCallback(ContinuePickup));
+            gameHost.GetCards().FinishAddingCards(true);
+            gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ContinuePickup));
             return true;
         }
 
@@ -441,7 +441,7 @@ namespace Solitaire.Core
             }
             else
             {
-                return Board.selection.cardGroup.Ji.NumCards;
+                return Board.selection.cardGroup.State.NumCards;
             }
         }
 
@@ -608,7 +608,7 @@ namespace Solitaire.Core
 
         public void StartDealAnimation()
         {
-            gameHost.GetGestures().bwd((int)Board.rules.Ji.NumCards, true, 0.3f);
+            gameHost.GetGestures().MoveWasteToStockCount((int)Board.rules.Ji.NumCards, true, 0.3f);
         }
 
         /// <summary>
@@ -633,8 +633,8 @@ namespace Solitaire.Core
                 count = deck.Ji.NumCards;
             }
 
-            gameHost.GetGestures().bwd(count, delay);
-            gameHost.GetGestures().bwd(callback);
+            gameHost.GetGestures().DrawCards(count, delay);
+            gameHost.GetGestures().SetCompletionCallback(callback);
         }
 
         public bool MoveTopCardToFoundation(int first, int second, sbyte mode)
@@ -660,14 +660,14 @@ namespace Solitaire.Core
                 variant == VariantWheelCycle || variant == LowVariant || variant == VariantWheelSolo || variant == AcesUpIndex ||
                 variant == VariantWasteFan)
             {
-                gameHost.GetCardLoader().A((sbyte)1);
+                gameHost.GetCardLoader().SetDeckSpaceType((sbyte)1);
             }
             else if (variant == VariantCornerOne || variant == VariantCellsOpen || variant == VariantCornerTwo || variant == ModeGamma ||
                 variant == KlondikeIndex || variant == VariantSpiderRun || variant == VariantSpiderBuild || variant == VariantSpiderLock ||
                 variant == VariantFreeCellLike || variant == VariantSpiderGrid || variant == ModeReverseDeal || variant == VariantSpiderPair ||
                 variant == VariantSpiderTriple)
             {
-                gameHost.GetCardLoader().A((sbyte)2);
+                gameHost.GetCardLoader().SetDeckSpaceType((sbyte)2);
             }
             else if (variant == VariantWheelDeal || IsStandardVariant() || variant == VariantTableauBuild || variant == VariantCellsRun ||
                 variant == FreeCellIndex || variant == KlondikeVariantB || variant == KlondikeVariantA || variant == ReserveModeWaste ||
@@ -676,18 +676,18 @@ namespace Solitaire.Core
             {
                 if (Board.vars.CVar1 > 0)
                 {
-                    gameHost.GetCardLoader().A((sbyte)1);
+                    gameHost.GetCardLoader().SetDeckSpaceType((sbyte)1);
                 }
                 else
                 {
-                    gameHost.GetCardLoader().A((sbyte)2);
+                    gameHost.GetCardLoader().SetDeckSpaceType((sbyte)2);
                 }
             }
         }
 
         public void SetDealStatus(short status)
         {
-            Board.deal.Cards.a(status);
+            Board.deal.Cards.Resize(status);
         }
 
         public bool ArrangeGroupFan(CardGroup group)
@@ -716,10 +716,10 @@ namespace Solitaire.Core
         {
             ref SelectionRule pickupRule = ref Board.vars.SelPickupRule;
             ref SelectionRule dropRule = ref Board.vars.SelDropRule;
-            A(GetCardScaleOrDefault(), GetCardScaleValue());
+            SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
             ClearDealHooks();
 
-            A((short)52, (short)52, DealType.AllCardsFaceUp, 1f);
+            SetUpDeck((short)52, (short)52, DealType.AllCardsFaceUp, 1f);
             Board.vars.RemoveDeckAfterDeal = true;
             pickupRule.CellRule = 0;
             pickupRule.FoundationRule = 0;
@@ -755,8 +755,8 @@ namespace Solitaire.Core
                 SetDealSetupCallback(new MoveCallback(DealTableauForward));
             }
 
-            A(new PickupCallback(IsValidDropTarget));
-            A(new DropCallback(CanDropOnTableau));
+            SetPickupCallback(new PickupCallback(IsValidDropTarget));
+            SetDropCallback(new DropCallback(CanDropOnTableau));
             SetAutoPlayCallback(new MoveCallback(TryAutoplay));
             Board.vars.TableauShowSpaces = true;
 
@@ -787,13 +787,13 @@ namespace Solitaire.Core
 
             if (variant == VariantCellsSpace)
             {
-                LayoutFoundations((short)4, (short)13, Geometry.akE, 0f, 0f, Geometry.akN, (sbyte)1, (sbyte)1, Cards.Rank.AceLow);
-                LayoutTableaus((short)8, -layout.CardWidth * 0.6f, Geometry.aki, layout.CardWidth * 0.07f, true, maxCards);
+                LayoutFoundations((short)4, (short)13, Geometry.RightColumnX, 0f, 0f, Geometry.FanStepY, (sbyte)1, (sbyte)1, Cards.Rank.AceLow);
+                LayoutTableaus((short)8, -layout.CardWidth * 0.6f, Geometry.PileRowY, layout.CardWidth * 0.07f, true, maxCards);
             }
             else if (variant == VariantCellsFan)
             {
-                LayoutFoundations((short)4, (short)13, 0f, Geometry.aki, layout.CardWidth * 0.1f, 0f, (sbyte)1, (sbyte)1, Cards.Rank.AceLow);
-                LayoutTableaus((short)10, 0f, Geometry.aki - layout.CardHeight * 1.2f, layout.CardWidth * 0.04f, true, maxCards);
+                LayoutFoundations((short)4, (short)13, 0f, Geometry.PileRowY, layout.CardWidth * 0.1f, 0f, (sbyte)1, (sbyte)1, Cards.Rank.AceLow);
+                LayoutTableaus((short)10, 0f, Geometry.PileRowY - layout.CardHeight * 1.2f, layout.CardWidth * 0.04f, true, maxCards);
             }
             else
             {
@@ -807,7 +807,7 @@ namespace Solitaire.Core
                 }
 
                 LayoutFoundationRow(Cards.Rank.AceLow, GetXValue(1) * layout.CardWidth, showSpaces);
-                LayoutTableaus((short)8, 0f, Geometry.akJ, GetScaledX(0), true, maxCards);
+                LayoutTableaus((short)8, 0f, Geometry.PileRowBelowY, GetScaledX(0), true, maxCards);
             }
 
             if (variant == VariantTableauFoundation || variant == VariantCellsBuild)
@@ -824,25 +824,25 @@ namespace Solitaire.Core
             {
                 // Eight cells, one above each tableau. The first eight tableaus must therefore
                 // exist before this runs.
-                Board.cells.A(8);
+                Board.cells.SetCount(8);
 
                 for (int index = 0; index < 8; index++)
                 {
-                    CardGroup cell = Board.cells.a(index);
+                    CardGroup cell = Board.cells.GetGroup(index);
                     cell.SetNumCards((short)0);
-                    cell.Ji.Pos.X = Board.tableaus.a(index).Ji.Pos.X;
-                    cell.Ji.Pos.Y = Geometry.akI;
-                    cell.Ji.Pos.Z = DepthZ;
-                    cell.FillGroupChecked(gameHost.g(), "Cell", 1, 0, 1, 1, cell.Ji.Pos.X, cell.Ji.Pos.Y, cell.Ji.Pos.Z, 1, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f,
+                    cell.State.Pos.X = Board.tableaus.GetGroup(index).State.Pos.X;
+                    cell.State.Pos.Y = Geometry.SecondBottomRowY;
+                    cell.State.Pos.Z = DepthZ;
+                    cell.FillGroupChecked(gameHost.GetCards(), "Cell", 1, 0, 1, 1, cell.State.Pos.X, cell.State.Pos.Y, cell.State.Pos.Z, 1, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f,
                          (sbyte)0, 100 + index, 0);
-                    cell.Ji.RenderSpaceIfEmpty = true;
+                    cell.State.RenderSpaceIfEmpty = true;
                 }
 
-                for (int index = 0; index < Board.tableaus.A(); index++)
+                for (int index = 0; index < Board.tableaus.GetCount(); index++)
                 {
                     // Tableaus stop drawing just below the cell row so they do not paint over the
                     // cells.
-                    Board.tableaus.a(index).SetMaxRenderY(Board.cells.a(0).Ji.Pos.Y + layout.CardHeight * 0.2f);
+                    Board.tableaus.GetGroup(index).SetMaxRenderY(Board.cells.GetGroup(0).State.Pos.Y + layout.CardHeight * 0.2f);
                 }
             }
             else if (variant == VariantCellsFan)
@@ -852,15 +852,15 @@ namespace Solitaire.Core
                 // with the cell at the same index.
                 for (int index = 2; index < 4; index++)
                 {
-                    CardGroup cell = Board.cells.a(index);
+                    CardGroup cell = Board.cells.GetGroup(index);
                     if (index == 2)
                     {
-                        cell.Ji.Pos.X = -Board.cells.a(1).Ji.Pos.X;
+                        cell.State.Pos.X = -Board.cells.GetGroup(1).State.Pos.X;
                     }
 
                     if (index == 3)
                     {
-                        cell.Ji.Pos.X = -Board.cells.a(0).Ji.Pos.X;
+                        cell.State.Pos.X = -Board.cells.GetGroup(0).State.Pos.X;
                     }
 
                     cell.ApplyLayout(0, false, 0f, 0f, 0f, 0f, false);
@@ -868,39 +868,39 @@ namespace Solitaire.Core
 
                 for (int index = 0; index < 4; index++)
                 {
-                    CardGroup foundation = Board.foundations.a(index);
-                    CardGroup cell = Board.cells.a(index);
-                    float foundationX = foundation.Ji.Pos.X;
-                    foundation.Ji.Pos.X = cell.Ji.Pos.X;
-                    cell.Ji.Pos.X = foundationX;
+                    CardGroup foundation = Board.foundations.GetGroup(index);
+                    CardGroup cell = Board.cells.GetGroup(index);
+                    float foundationX = foundation.State.Pos.X;
+                    foundation.State.Pos.X = cell.State.Pos.X;
+                    cell.State.Pos.X = foundationX;
                     foundation.ApplyLayout(0, false, 0f, 0f, 0f, 0f, false);
                     cell.ApplyLayout(0, false, 0f, 0f, 0f, 0f, false);
                 }
             }
             else
             {
-                Board.cells.A(3);
+                Board.cells.SetCount(3);
 
                 for (int index = 0; index < 3; index++)
                 {
-                    CardGroup cell = Board.cells.a(index);
+                    CardGroup cell = Board.cells.GetGroup(index);
                     cell.SetNumCards((short)0);
-                    cell.Ji.Pos.X = Board.tableaus.a(0).Ji.Pos.X + layout.CardWidth * 1.1f * index;
-                    cell.Ji.Pos.Y = Geometry.aki;
-                    cell.Ji.Pos.Z = DepthZ;
-                    cell.FillGroupChecked(gameHost.g(), "Cell", 1, 0, 1, 1, cell.Ji.Pos.X, cell.Ji.Pos.Y, cell.Ji.Pos.Z, 1, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f,
+                    cell.State.Pos.X = Board.tableaus.GetGroup(0).State.Pos.X + layout.CardWidth * 1.1f * index;
+                    cell.State.Pos.Y = Geometry.PileRowY;
+                    cell.State.Pos.Z = DepthZ;
+                    cell.FillGroupChecked(gameHost.GetCards(), "Cell", 1, 0, 1, 1, cell.State.Pos.X, cell.State.Pos.Y, cell.State.Pos.Z, 1, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f,
                          (sbyte)0, 100 + index, 0);
-                    cell.Ji.RenderSpaceIfEmpty = true;
+                    cell.State.RenderSpaceIfEmpty = true;
                 }
             }
 
             if (variant == VariantCellsSpace)
             {
-                LayoutDeck(Board.foundations.a(3).Ji.Pos.X, Board.cells.a(0).Ji.Pos.Y, 2, false);
+                LayoutDeck(Board.foundations.GetGroup(3).State.Pos.X, Board.cells.GetGroup(0).State.Pos.Y, 2, false);
             }
             else
             {
-                LayoutDeck(Board.foundations.a(3).Ji.Pos.X, -layout.CardHeight * 2.1f, 2, false);
+                LayoutDeck(Board.foundations.GetGroup(3).State.Pos.X, -layout.CardHeight * 2.1f, 2, false);
             }
 
             ShowPileSpaces();
@@ -955,11 +955,11 @@ namespace Solitaire.Core
 
             if (pickedUp > 0)
             {
-                pileCounts = new int[Board.tableaus.A()];
+                pileCounts = new int[Board.tableaus.GetCount()];
 
-                for (int index = 0; index < Board.tableaus.A(); index++)
+                for (int index = 0; index < Board.tableaus.GetCount(); index++)
                 {
-                    pileCounts[index] = Board.tableaus.a(index).Ji.NumCards;
+                    pileCounts[index] = Board.tableaus.GetGroup(index).State.NumCards;
                 }
             }
             else
@@ -973,7 +973,7 @@ namespace Solitaire.Core
                     return false;
                 }
 
-                if (PreSelectionCounts.Length != Board.tableaus.A())
+                if (PreSelectionCounts.Length != Board.tableaus.GetCount())
                 {
                     Log2.Error("Pre selection size not ok.");
                     return false;
@@ -983,17 +983,17 @@ namespace Solitaire.Core
             }
 
             targetPile = ClickTarget - 200;
-            if (targetPile < 0 || targetPile >= Board.tableaus.A())
+            if (targetPile < 0 || targetPile >= Board.tableaus.GetCount())
             {
                 return false;
             }
 
-            Board.tableaus.a(targetPile);
+            Board.tableaus.GetGroup(targetPile);
 
             maxMovable = 0;
-            for (int index = 0; index < Board.cells.A(); index++)
+            for (int index = 0; index < Board.cells.GetCount(); index++)
             {
-                if (Board.cells.a(index).Ji.NumCards == 0)
+                if (Board.cells.GetGroup(index).State.NumCards == 0)
                 {
                     maxMovable++;
                 }
@@ -1001,7 +1001,7 @@ namespace Solitaire.Core
 
             maxMovable = maxMovable + 1;
             sourcePile = GetPickupPlace(pickedUp) - 200;
-            for (int index = 0; index < Board.tableaus.A(); index++)
+            for (int index = 0; index < Board.tableaus.GetCount(); index++)
             {
                 if (index != targetPile)
                 {
@@ -1124,13 +1124,13 @@ namespace Solitaire.Core
                 {
                     deal.Place[index] = (short)(200 + nextPile);
                     nextPile++;
-                    if (nextPile >= Board.tableaus.A())
+                    if (nextPile >= Board.tableaus.GetCount())
                     {
                         nextPile = 0;
                     }
                 }
 
-                deal.Cards.A(index).FaceUp = true;
+                deal.Cards.GetCard(index).FaceUp = true;
             }
 
             return true;
@@ -1168,13 +1168,13 @@ namespace Solitaire.Core
                 {
                     deal.Place[index] = (short)(200 + nextPile);
                     nextPile++;
-                    if (nextPile >= Board.tableaus.A())
+                    if (nextPile >= Board.tableaus.GetCount())
                     {
                         nextPile = 0;
                     }
                 }
 
-                deal.Cards.A(index).FaceUp = true;
+                deal.Cards.GetCard(index).FaceUp = true;
             }
 
             return true;

@@ -20,51 +20,51 @@ namespace Solitaire.Core
 			// directly.
 			ref SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			ApplyCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			// The deal sizes follow the deck count: 104 and 156 cards need 8 and 12 foundations
 			// further down.
 			if (variant == VariantWheelSpread)
 			{
-				SetUpDeal(104, 45, DealType.Klondike, 1f);
+				SetUpDeck(104, 45, DealType.Klondike, 1f);
 			}
 			else if (variant == VariantWheelGrid)
 			{
-				SetUpDeal(156, 91, DealType.Klondike, 1f);
+				SetUpDeck(156, 91, DealType.Klondike, 1f);
 			}
-			else if (variant == cF)
+			else if (variant == ExtraVariantE)
 			{
-				SetUpDeal(52, 21, DealType.LastCardsFaceUp, 1f);
+				SetUpDeck(52, 21, DealType.LastCardsFaceUp, 1f);
 			}
-			else if (variant == cc)
+			else if (variant == ExtraVariantD)
 			{
-				SetUpDeal(104, 24, DealType.LastCardsFaceUp, 1f);
+				SetUpDeck(104, 24, DealType.LastCardsFaceUp, 1f);
 			}
-			else if (variant == Dr)
+			else if (variant == ExtraVariantL)
 			{
-				SetUpDeal(156, 36, DealType.LastCardsFaceUp, 1f);
+				SetUpDeck(156, 36, DealType.LastCardsFaceUp, 1f);
 			}
 			else if (variant == VariantWheelDeal)
 			{
-				SetUpDeal(52, 18, DealType.LastCardsFaceUp, 1f);
+				SetUpDeck(52, 18, DealType.LastCardsFaceUp, 1f);
 			}
 			else if (variant == VariantSpiderTriple)
 			{
-				SetUpDeal(52, 30, DealType.LastCardsFaceUp, 1f);
+				SetUpDeck(52, 30, DealType.LastCardsFaceUp, 1f);
 			}
 			else if (IsAllFaceUpVariant())
 			{
-				SetUpDeal(52, 28, DealType.AllCardsFaceUp, 1f);
+				SetUpDeck(52, 28, DealType.AllCardsFaceUp, 1f);
 			}
 			else
 			{
-				SetUpDeal(52, 28, DealType.Klondike, 1f);
+				SetUpDeck(52, 28, DealType.Klondike, 1f);
 			}
 			// This flag records whether the variant has a waste pile. The three variants that deal
 			// a card to every tableau have none, so their waste is never laid out and is hidden at
 			// the end.
 			bool flag = true;
-			if (variant == cF || variant == cc || variant == Dr)
+			if (variant == ExtraVariantE || variant == ExtraVariantD || variant == ExtraVariantL)
 			{
 				flag = false;
 			}
@@ -100,7 +100,7 @@ namespace Solitaire.Core
 			}
 			// Variants listed here never allow a move onto an empty tableau. The next group allows
 			// only a rank-13 card, and any other variant keeps its existing space rule.
-			if (variant == VariantSpiderGrid || variant == VariantWheelLock || variant == cF || variant == cc || variant == Dr || variant == VariantWheelDeal || variant == VariantSpiderTriple)
+			if (variant == VariantSpiderGrid || variant == VariantWheelLock || variant == ExtraVariantE || variant == ExtraVariantD || variant == ExtraVariantL || variant == VariantWheelDeal || variant == VariantSpiderTriple)
 			{
 				selDropRule.TableauSpaceRule = TableauSpaceRuleType.None;
 			}
@@ -142,10 +142,10 @@ namespace Solitaire.Core
 			}
 			// Wide layouts: 8 foundations for two decks and 12 for three, with between 8 and 13
 			// tableaus depending on the variant.
-			if (variant == VariantWheelSpread || variant == VariantWheelGrid || variant == cc || variant == Dr)
+			if (variant == VariantWheelSpread || variant == VariantWheelGrid || variant == ExtraVariantD || variant == ExtraVariantL)
 			{
 				short num = 9;
-				if (variant == cc)
+				if (variant == ExtraVariantD)
 				{
 					num = 8;
 				}
@@ -153,12 +153,12 @@ namespace Solitaire.Core
 				{
 					num = 13;
 				}
-				if (variant == Dr)
+				if (variant == ExtraVariantL)
 				{
 					num = 12;
 				}
 				short reverseTableaus = 8;
-				if (variant == VariantWheelGrid || variant == Dr)
+				if (variant == VariantWheelGrid || variant == ExtraVariantL)
 				{
 					reverseTableaus = 12;
 				}
@@ -167,16 +167,16 @@ namespace Solitaire.Core
 				// towards the centre.
 				if (IsWideScreen())
 				{
-					LayoutFoundations(reverseTableaus, 13, -GetScaledX(0), Geometry.AceOffsetY, GetScaledX(1), 0f, 1, 1, Rank.AceLow);
-					LayoutTableaus(num, 0f, Geometry.AceOffsetZ, GetScaledX(2), true, sPaceFlags);
+					LayoutFoundations(reverseTableaus, 13, -GetScaledX(0), Geometry.PileRowY, GetScaledX(1), 0f, 1, 1, Rank.AceLow);
+					LayoutTableaus(num, 0f, Geometry.PileRowBelowY, GetScaledX(2), true, sPaceFlags);
 					// The deck position is read back from a laid-out foundation, so
 					// LayoutFoundations must run before LayoutDeck.
-					LayoutDeck(Board.foundations.GetGroup(reverseTableaus - 1).State.Pos.X + GetScaledX(3), Geometry.AceOffsetY, 1, false);
+					LayoutDeck(Board.foundations.GetGroup(reverseTableaus - 1).State.Pos.X + GetScaledX(3), Geometry.PileRowY, 1, false);
 					if (flag)
 					{
 						// The waste is placed relative to the deck (ruleSet), so it must come
 						// after LayoutDeck.
-						LayoutWaste(Board.ruleSet.State.Pos.X - GetScaledX(4), Geometry.AceOffsetY, 1, true, null, true);
+						LayoutWaste(Board.ruleSet.State.Pos.X - GetScaledX(4), Geometry.PileRowY, 1, true, null, true);
 					}
 					Board.ruleSet.State.RotateReverse = true;
 					for (int i = 0; i < Board.tableaus.Count(); i++)
@@ -186,12 +186,12 @@ namespace Solitaire.Core
 				}
 				else
 				{
-					LayoutFoundations(reverseTableaus, 13, GetScaledX(0), Geometry.AceOffsetY, GetScaledX(1), 0f, 1, 1, Rank.AceLow);
-					LayoutTableaus(num, 0f, Geometry.AceOffsetZ, GetScaledX(2), true, sPaceFlags);
-					LayoutDeck(Board.foundations.GetGroup(0).State.Pos.X - GetScaledX(3), Geometry.AceOffsetY, 1, false);
+					LayoutFoundations(reverseTableaus, 13, GetScaledX(0), Geometry.PileRowY, GetScaledX(1), 0f, 1, 1, Rank.AceLow);
+					LayoutTableaus(num, 0f, Geometry.PileRowBelowY, GetScaledX(2), true, sPaceFlags);
+					LayoutDeck(Board.foundations.GetGroup(0).State.Pos.X - GetScaledX(3), Geometry.PileRowY, 1, false);
 					if (flag)
 					{
-						LayoutWaste(Board.ruleSet.State.Pos.X + GetScaledX(4), Geometry.AceOffsetY, 1, true, null, true);
+						LayoutWaste(Board.ruleSet.State.Pos.X + GetScaledX(4), Geometry.PileRowY, 1, true, null, true);
 					}
 				}
 			}
@@ -215,14 +215,14 @@ namespace Solitaire.Core
 				}
 				if (IsWideScreen())
 				{
-					LayoutFoundations(4, 13, Geometry.OffsetX, Geometry.AceOffsetY, Geometry.OffsetZ, 0f, 0, 1, Rank.AceLow);
-					LayoutTableaus(num2, 0f, Geometry.AceOffsetZ, Geometry.OffsetY, true, sPaceFlags);
+					LayoutFoundations(4, 13, Geometry.LeftColumnX, Geometry.PileRowY, Geometry.GapXMedium, 0f, 0, 1, Rank.AceLow);
+					LayoutTableaus(num2, 0f, Geometry.PileRowBelowY, Geometry.GapXLarge, true, sPaceFlags);
 					// The deck is the mirror image of the first foundation's X, which puts it on
 					// the opposite side of the board at the same height.
 					LayoutDeck(-Board.foundations.GetGroup(0).State.Pos.X, Board.foundations.GetGroup(0).State.Pos.Y, 1, false);
 					if (flag)
 					{
-						LayoutWaste(Board.ruleSet.State.Pos.X - layout.CardWidth - Geometry.OffsetZ, Board.foundations.GetGroup(0).State.Pos.Y, 1, true, null, true);
+						LayoutWaste(Board.ruleSet.State.Pos.X - layout.CardWidth - Geometry.GapXMedium, Board.foundations.GetGroup(0).State.Pos.Y, 1, true, null, true);
 					}
 					Board.ruleSet.State.RotateReverse = true;
 					for (int j = 0; j < Board.tableaus.Count(); j++)
@@ -235,7 +235,7 @@ namespace Solitaire.Core
 					// Narrow screens use a single foundation row. The deck and waste mirror
 					// foundations 3 and 2, so they need at least four foundations.
 					LayoutFoundationRow(Rank.AceLow, -1f, false);
-					LayoutTableaus(num2, 0f, Geometry.AceOffsetZ, layout.CardWidth * 0.08f, true, sPaceFlags);
+					LayoutTableaus(num2, 0f, Geometry.PileRowBelowY, layout.CardWidth * 0.08f, true, sPaceFlags);
 					LayoutDeck(-Board.foundations.GetGroup(3).State.Pos.X, Board.foundations.GetGroup(0).State.Pos.Y, 1, false);
 					if (flag)
 					{
@@ -282,7 +282,7 @@ namespace Solitaire.Core
 			}
 			// Variants without a waste deal one card to each tableau per click. The count is
 			// capped at the cards left, so with 3 cards and 8 tableaus only 3 are dealt.
-			if (variant == cF || variant == cc || variant == Dr)
+			if (variant == ExtraVariantE || variant == ExtraVariantD || variant == ExtraVariantL)
 			{
 				if (Board.ruleSet.State.NumCards <= 0)
 				{
@@ -293,8 +293,8 @@ namespace Solitaire.Core
 				{
 					num = Board.ruleSet.State.NumCards;
 				}
-				gameHost.GetGestures().DealToTableaus(num, 0, 1, 0.3f);
-				gameHost.GetGestures().SetCompleteCallback(new MoveCallback(TryAutoplay));
+				gameHost.GetGestures().MoveWasteFanOut(num, 0, 1, 0.3f);
+				gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryAutoplay));
 				return true;
 			}
 			// When the stock is empty, these variants return true without redealing, so the click
@@ -474,15 +474,15 @@ namespace Solitaire.Core
 			{
 				return true;
 			}
-			if (variant == cF)
+			if (variant == ExtraVariantE)
 			{
 				return true;
 			}
-			if (variant == cc)
+			if (variant == ExtraVariantD)
 			{
 				return true;
 			}
-			if (variant == Dr)
+			if (variant == ExtraVariantL)
 			{
 				return true;
 			}
@@ -502,7 +502,7 @@ namespace Solitaire.Core
 			{
 				return true;
 			}
-			if (variant == CN)
+			if (variant == ExtraVariantA)
 			{
 				return true;
 			}
@@ -517,11 +517,11 @@ namespace Solitaire.Core
 		{
 			ref SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			ApplyCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			// No cards are dealt to piles at the start; every card stays in the stock until the
 			// player places it.
-			SetUpDeal(52, 0, DealType.AllCardsFaceUp, 1f);
+			SetUpDeck(52, 0, DealType.AllCardsFaceUp, 1f);
 			SetDropCallback(new DropCallback(CanMoveToFoundation));
 			SetAutoPlayCallback(new MoveCallback(CheckWinOnDeal));
 			SetPickupCallback(new PickupCallback(IsTableauSlotEmpty));
@@ -704,8 +704,8 @@ namespace Solitaire.Core
 			{
 				if (Board.reserves.GetGroup(array[i]).State.NumCards == 1)
 				{
-					handCards[i].suit = Board.reserves.GetGroup(array[i]).GetCardAt(0).Suit;
-					handCards[i].rank = Board.reserves.GetGroup(array[i]).GetCardAt(0).Rank;
+					handCards[i].suit = Board.reserves.GetGroup(array[i]).GetCardAt(0).Suit2;
+					handCards[i].rank = Board.reserves.GetGroup(array[i]).GetCardAt(0).Rank2;
 					// Aces are promoted to high so that they sort after the King for the
 					// royal-flush and straight checks.
 					if (handCards[i].rank == Rank.AceLow)
@@ -884,7 +884,7 @@ namespace Solitaire.Core
 		{
 			ref SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			ApplyCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			float num = GetScaledY(0);
 			float xIsOffset = GetScaledY(1);
 			// Base Y of the fans is six row steps above the first scaled Y, so the seventh row
@@ -895,19 +895,19 @@ namespace Solitaire.Core
 			ClearDealHooks();
 			if (variant == AlternateGameNum)
 			{
-				SetUpDeal(52, 52, DealType.None, 1f);
+				SetUpDeck(52, 52, DealType.None, 1f);
 			}
 			else if (variant == AcesUpIndex)
 			{
-				SetUpDeal(52, 28, DealType.None, 1f);
+				SetUpDeck(52, 28, DealType.None, 1f);
 			}
 			else if (variant == ModeReverseDeal)
 			{
-				SetUpDeal(52, 29, DealType.None, 1f);
+				SetUpDeck(52, 29, DealType.None, 1f);
 			}
 			else
 			{
-				SetUpDeal(52, 29, DealType.None, 1f);
+				SetUpDeck(52, 29, DealType.None, 1f);
 			}
 			SetDealSetupCallback(new MoveCallback(TryCollectReserveCards));
 			SetDropCallback(new DropCallback(TryAutoMove));
@@ -952,7 +952,7 @@ namespace Solitaire.Core
 				{
 					selDropRule.TableauRule = 21;
 				}
-				SetPairingCallback(new AutoPlayCallback(CanPairCards));
+				SetAutoPlayHandler(new AutoPlayCallback(CanPairCards));
 			}
 			if (variant == ModeCellPile)
 			{
@@ -1003,7 +1003,7 @@ namespace Solitaire.Core
 				Board.vars.FoundationShowSpaces = 1;
 				Board.foundations.GetGroup(0).FillGroupChecked(gameHost.GetCards(), "Fnd", 52, 0, 1, 1, -cardW, num2, DepthZ, 1, CardGroup.AlignType.Stacked, 0, 0f, 0f, 0f, 0f, 0, 10, 0);
 				Board.foundations.GetGroup(0).State.RenderSpaceIfEmpty = true;
-				SetFoundationBaseRank(Rank.Zero);
+				SetFoundationRank(Rank.Zero);
 				SetFoundationSpaces(-1, false);
 				Board.vars.QuickMoveCheckType = 3;
 				Board.vars.DontSelectFoundations = true;
@@ -1116,7 +1116,7 @@ namespace Solitaire.Core
 				Board.vars.RemoveDeckAfterDeal = true;
 				// The extra tableaus sit 1.2 card heights below the last fan and receive the cards
 				// beyond the first 28.
-				LayoutTableaus(8, 0f, Board.fans.GetGroup(27).State.Pos.Y - layout.CardHeight * 1.2f, Geometry.OffsetY, true, 4);
+				LayoutTableaus(8, 0f, Board.fans.GetGroup(27).State.Pos.Y - layout.CardHeight * 1.2f, Geometry.GapXLarge, true, 4);
 			}
 			if (IsReserveMode())
 			{
@@ -1170,16 +1170,16 @@ namespace Solitaire.Core
 					// and only the 10-card bottom row is face up.
 					if (num < 18)
 					{
-						deal.Cards.GetAt(num).FaceUp = false;
+						deal.Cards.GetCard(num).FaceUp = false;
 					}
 					else
 					{
-						deal.Cards.GetAt(num).FaceUp = true;
+						deal.Cards.GetCard(num).FaceUp = true;
 					}
 				}
 				else
 				{
-					deal.Cards.GetAt(num).FaceUp = true;
+					deal.Cards.GetCard(num).FaceUp = true;
 				}
 			}
 			return true;
@@ -1257,23 +1257,23 @@ namespace Solitaire.Core
 			CompleteDrop();
 			if (flag)
 			{
-				gameHost.GetGestures().MoveFromReserve(1, num, 0, 0.5f);
+				gameHost.GetGestures().MoveReserveToColumn(1, num, 0, 0.5f);
 			}
 			else if (flag4)
 			{
-				gameHost.GetGestures().MoveFromTableau(1, num2, 0, 0.5f, true);
+				gameHost.GetGestures().MoveWasteToTableau(1, num2, 0, 0.5f, true);
 			}
 			else if (flag2)
 			{
-				gameHost.GetGestures().MoveFromDeck(1, 0, 0.5f);
+				gameHost.GetGestures().MoveWasteToTableauStack(1, 0, 0.5f);
 			}
 			else if (flag3)
 			{
-				gameHost.GetGestures().MoveFromWaste(1, 0, 0.5f);
+				gameHost.GetGestures().MoveStockToReserve(1, 0, 0.5f);
 			}
 			// After the King is moved, TryGatherSingles runs, so any further automatic gathering
 			// follows on.
-			gameHost.GetGestures().SetCompleteCallback(new MoveCallback(TryGatherSingles));
+			gameHost.GetGestures().SetCompletionCallback(new MoveCallback(TryGatherSingles));
 			return true;
 		}
 	}

@@ -40,7 +40,7 @@ namespace Solitaire.Core
 					// A card picked up from 400 and dropped back on 400 is removed alone.
 					this.CompleteDrop();
 					this.QueueCallback(1, (GenClass.MoveCallback)null, 1.2f);
-					this.gameHost.GetGestures().Start(false, true);
+					this.gameHost.GetGestures().BindCardEventsPair(false, true);
 				}
 				else if (this.Board.ruleSet.State.NumCards > 0)
 				{
@@ -52,7 +52,7 @@ namespace Solitaire.Core
 					this.TryGetCardFace(0, out suitVal2, out rank2, new System.Nullable<bool>(false), fromDropBox);
 					// EH is the target sum, so a pair whose ranks do not add up to it is turned
 					// down.
-					if ((int)rank1 + (int)rank2 != EH)
+					if ((int)rank1 + (int)rank2 != CountThirteen)
 					{
 						return false;
 					}
@@ -60,8 +60,8 @@ namespace Solitaire.Core
 					{
 						// The pair leaves the board before the pyramid is checked again, so
 						// TryGatherSingles runs as the callback once the animation ends.
-						this.gameHost.GetGestures().MoveDeckCards(2, 0, 0.5f);
-						this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.TryGatherSingles));
+						this.gameHost.GetGestures().MoveWasteToTableauStack(2, 0, 0.5f);
+						this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryGatherSingles));
 					}
 				}
 				// Any drop on 400 counts as handled here, even when the deck was empty and nothing
@@ -92,7 +92,7 @@ namespace Solitaire.Core
 					CardsCore.Cards.Suit suitVal2;
 					CardsCore.Cards.Rank rank2;
 					this.TryGetCardFace(0, out suitVal2, out rank2, new System.Nullable<bool>(false), fromDropBox);
-					if ((int)rank1 + (int)rank2 != EH)
+					if ((int)rank1 + (int)rank2 != CountThirteen)
 					{
 						return false;
 					}
@@ -104,8 +104,8 @@ namespace Solitaire.Core
 					}
 					if (this.DropSelection((int)passType, doPlay, fromDropBox, 600, false) > 0)
 					{
-						this.gameHost.GetGestures().MoveReserveCards(2, passContGrp, 0, 0.5f);
-						this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.TryGatherSingles));
+						this.gameHost.GetGestures().MoveReserveToColumn(2, passContGrp, 0, 0.5f);
+						this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryGatherSingles));
 					}
 				}
 			}
@@ -132,7 +132,7 @@ namespace Solitaire.Core
 					CardsCore.Cards.Suit suitVal2;
 					CardsCore.Cards.Rank rank2;
 					this.TryGetCardFace(0, out suitVal2, out rank2, new System.Nullable<bool>(false), fromDropBox);
-					if ((int)rank1 + (int)rank2 != EH)
+					if ((int)rank1 + (int)rank2 != CountThirteen)
 					{
 						return false;
 					}
@@ -143,8 +143,8 @@ namespace Solitaire.Core
 				}
 				if (this.DropSelection((int)passType, doPlay, fromDropBox, 500, false) > 0 && this.variant != this.ModeReverseDeal)
 				{
-					this.gameHost.GetGestures().MoveWasteCards(2, 0, 0.5f);
-					this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.TryGatherSingles));
+					this.gameHost.GetGestures().MoveStockToReserve(2, 0, 0.5f);
+					this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryGatherSingles));
 				}
 			}
 			// Targets from 200 upward are tableaus; only AlternateGameNum pairs against a
@@ -163,7 +163,7 @@ namespace Solitaire.Core
 				CardsCore.Cards.Suit suitVal2;
 				CardsCore.Cards.Rank rank2;
 				this.TryGetCardFace(0, out suitVal2, out rank2, new System.Nullable<bool>(false), fromDropBox);
-				if ((int)rank1 + (int)rank2 != EH)
+				if ((int)rank1 + (int)rank2 != CountThirteen)
 				{
 					return false;
 				}
@@ -173,8 +173,8 @@ namespace Solitaire.Core
 				}
 				if (this.DropSelection((int)passType, doPlay, fromDropBox, 200, false) > 0)
 				{
-					this.gameHost.GetGestures().MoveTableauCards(2, passContGrp2, 0, 0.5f, true);
-					this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.TryGatherSingles));
+					this.gameHost.GetGestures().MoveWasteToTableau(2, passContGrp2, 0, 0.5f, true);
+					this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryGatherSingles));
 				}
 			}
 			// The && binds tighter than ||, so a reserve mode needs CVar1 above zero, while
@@ -239,7 +239,7 @@ namespace Solitaire.Core
 				return false;
 			}
 			// Only the ranks count; suits and the pile play no part.
-			if ((int)rank + (int)otherRank.Value == EH)
+			if ((int)rank + (int)otherRank.Value == CountThirteen)
 			{
 				return true;
 			}
@@ -256,7 +256,7 @@ namespace Solitaire.Core
 			// only becomes live when the count is raised at the end.
 			CardsCore.CardGroup card2 = this.Board.reserves.GetGroup(this.Board.reserves.GetCount());
 			CardsCore.CardGroup cardStack = this.Board.fans.GetGroup(foundPile);
-			if (this.variant == this.ModeReverseDeal && this.Board.reserves.GetCount() >= Ef || this.variant != this.ModeReverseDeal && this.Board.reserves.GetCount() >= 7 || foundPile < 0 || foundPile >= this.Board.fans.GetCount())
+			if (this.variant == this.ModeReverseDeal && this.Board.reserves.GetCount() >= CountTen || this.variant != this.ModeReverseDeal && this.Board.reserves.GetCount() >= 7 || foundPile < 0 || foundPile >= this.Board.fans.GetCount())
 			{
 				Log2.Error("Internal Error [" + this.Board.reserves.GetCount().ToString() + ", " + foundPile.ToString() + "]");
 			}
@@ -268,9 +268,9 @@ namespace Solitaire.Core
 			card2.State.NumCards = 1;
 			// The reserve card takes over the fan card's exact position so that it does not jump
 			// on screen when the fan pile is cleared.
-			card2.GetCardAt(0).PosX = cardStack.GetCardAt(0).PosX;
-			card2.GetCardAt(0).PosZ = cardStack.GetCardAt(0).PosZ;
-			card2.GetCardAt(0).PosY = cardStack.GetCardAt(0).PosY;
+			card2.GetCardAt(0).FixedPos2.X = cardStack.GetCardAt(0).FixedPos2.X;
+			card2.GetCardAt(0).FixedPos2.Z = cardStack.GetCardAt(0).FixedPos2.Z;
+			card2.GetCardAt(0).FixedPos2.Y = cardStack.GetCardAt(0).FixedPos2.Y;
 			card2.GetCardAt(0).UpdateTransform();
 			cardStack.ClearAllCards();
 			card2.RefreshAndLayout(true);
@@ -328,13 +328,13 @@ namespace Solitaire.Core
 			{
 				if (this.Board.reserves.GetGroup((int)piles).State.NumCards == 1)
 				{
-					array[(int)num].CopyFrom(this.Board.reserves.GetGroup((int)piles), true, true, true, true);
+					array[(int)num].Copy(this.Board.reserves.GetGroup((int)piles), true, true, true, true);
 					num++;
 				}
 			}
 			// More single cards than reserve slots means the board state is broken, so nothing is
 			// moved.
-			if (this.variant == this.ModeReverseDeal && num > Ef || this.variant != this.ModeReverseDeal && num > 7)
+			if (this.variant == this.ModeReverseDeal && num > CountTen || this.variant != this.ModeReverseDeal && num > 7)
 			{
 				Log2.Error("Internal Error [" + num.ToString() + "]");
 				return false;
@@ -343,13 +343,13 @@ namespace Solitaire.Core
 			// example, singles at 1 and 4 become 0 and 1 and the count drops to 2.
 			for (short piles = 0; piles < num; piles++)
 			{
-				this.Board.reserves.GetGroup((int)piles).CopyFrom(array[(int)piles], true, true, true, true);
+				this.Board.reserves.GetGroup((int)piles).Copy(array[(int)piles], true, true, true, true);
 				this.Board.reserves.GetGroup((int)piles).RefreshAndLayout(true);
 				for (int card = 0; card < this.Board.reserves.GetGroup((int)piles).State.NumCards; card++)
 				{
 					// Each card is pointed back at its new group because the copy leaves it tied
 					// to the group it came from.
-					this.Board.reserves.GetGroup((int)piles).GetCardAt(card).OriginatingGroup = this.Board.reserves.GetGroup((int)piles);
+					this.Board.reserves.GetGroup((int)piles).GetCardAt(card).Group = this.Board.reserves.GetGroup((int)piles);
 				}
 			}
 			this.Board.reserves.SetCount((int)num);
@@ -367,12 +367,12 @@ namespace Solitaire.Core
 							// A fan pile counts as uncovered when it is in the bottom row or both
 							// piles under it are refillable; each range adds its own offset to
 							// reach those two piles.
-							if (foundPile >= Ej || (foundPile >= 9 && foundPile <= EJ && this.IsPileRefillable(foundPile + 9) && this.IsPileRefillable(foundPile + Ef)) || (foundPile >= 3 && foundPile <= 4 && this.IsPileRefillable(foundPile + 6) && this.IsPileRefillable(foundPile + 7)) || (foundPile >= 5 && foundPile <= 6 && this.IsPileRefillable(foundPile + 7) && this.IsPileRefillable(foundPile + 8)) || (foundPile >= 7 && foundPile <= 8 && this.IsPileRefillable(foundPile + 8) && this.IsPileRefillable(foundPile + 9)) || (foundPile == 0 && this.IsPileRefillable(3) && this.IsPileRefillable(4)) || (foundPile == 1 && this.IsPileRefillable(5) && this.IsPileRefillable(6)) || (foundPile == 2 && this.IsPileRefillable(7) && this.IsPileRefillable(8)))
+							if (foundPile >= CountEighteen || (foundPile >= 9 && foundPile <= CountSeventeen && this.IsPileRefillable(foundPile + 9) && this.IsPileRefillable(foundPile + CountTen)) || (foundPile >= 3 && foundPile <= 4 && this.IsPileRefillable(foundPile + 6) && this.IsPileRefillable(foundPile + 7)) || (foundPile >= 5 && foundPile <= 6 && this.IsPileRefillable(foundPile + 7) && this.IsPileRefillable(foundPile + 8)) || (foundPile >= 7 && foundPile <= 8 && this.IsPileRefillable(foundPile + 8) && this.IsPileRefillable(foundPile + 9)) || (foundPile == 0 && this.IsPileRefillable(3) && this.IsPileRefillable(4)) || (foundPile == 1 && this.IsPileRefillable(5) && this.IsPileRefillable(6)) || (foundPile == 2 && this.IsPileRefillable(7) && this.IsPileRefillable(8)))
 							{
 								curPile = foundPile;
 							}
 						}
-						else if (foundPile >= 21 || (foundPile >= EI && foundPile < 21 && this.IsPileRefillable(foundPile + 6) && this.IsPileRefillable(foundPile + 7)) || (foundPile >= Ef && foundPile < EI && this.IsPileRefillable(foundPile + 5) && this.IsPileRefillable(foundPile + 6)) || (foundPile >= 6 && foundPile < Ef && this.IsPileRefillable(foundPile + 4) && this.IsPileRefillable(foundPile + 5)) || (foundPile >= 3 && foundPile < 6 && this.IsPileRefillable(foundPile + 3) && this.IsPileRefillable(foundPile + 4)) || (foundPile >= 1 && foundPile < 3 && this.IsPileRefillable(foundPile + 2) && this.IsPileRefillable(foundPile + 3)) || (foundPile >= 0 && foundPile < 1 && this.IsPileRefillable(foundPile + 1) && this.IsPileRefillable(foundPile + 2)))
+						else if (foundPile >= 21 || (foundPile >= CountFifteen && foundPile < 21 && this.IsPileRefillable(foundPile + 6) && this.IsPileRefillable(foundPile + 7)) || (foundPile >= CountTen && foundPile < CountFifteen && this.IsPileRefillable(foundPile + 5) && this.IsPileRefillable(foundPile + 6)) || (foundPile >= 6 && foundPile < CountTen && this.IsPileRefillable(foundPile + 4) && this.IsPileRefillable(foundPile + 5)) || (foundPile >= 3 && foundPile < 6 && this.IsPileRefillable(foundPile + 3) && this.IsPileRefillable(foundPile + 4)) || (foundPile >= 1 && foundPile < 3 && this.IsPileRefillable(foundPile + 2) && this.IsPileRefillable(foundPile + 3)) || (foundPile >= 0 && foundPile < 1 && this.IsPileRefillable(foundPile + 1) && this.IsPileRefillable(foundPile + 2)))
 						{
 							curPile = foundPile;
 						}
@@ -392,8 +392,8 @@ namespace Solitaire.Core
 					// callback comes back here until none are left face down.
 					if (!this.Board.reserves.GetGroup((int)piles).GetCardAt(0).IsFaceUp)
 					{
-						this.gameHost.GetGestures().RevealReserveCard((int)piles, 0.5f, false);
-						this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.TryGatherSingles));
+						this.gameHost.GetGestures().FlipReserveCard((int)piles, 0.5f, false);
+						this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryGatherSingles));
 						return true;
 					}
 				}
@@ -564,15 +564,15 @@ namespace Solitaire.Core
 			{
 				if (this.IsWideScreen() && this.IsReplayMode())
 				{
-					this.LayoutTableaus((short)Eg, this.GetXValue(0), this.FG.RowA, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
-					this.LayoutFoundationsAt((short)Eg, (short)EH, this.FG.ColumnC, this.FG.RowC - this.layout.CardHeight * 1.1f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutTableaus((short)CountTwelve, this.GetXValue(0), this.FG.RowA, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.FG.ColumnC, this.FG.RowC - this.layout.CardHeight * 1.1f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 					this.LayoutDeck(this.Board.foundations.GetGroup(0).State.Pos.X, this.FG.RowC, (sbyte)2, false);
 				}
 				else
 				{
-					this.LayoutTableaus((short)Eg, 0f, this.FG.RowA, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
+					this.LayoutTableaus((short)CountTwelve, 0f, this.FG.RowA, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
 					this.LayoutDeck(this.FG.ColumnE, this.FG.RowF, (sbyte)2, false);
-					this.LayoutFoundationsAt((short)Eg, (short)EH, this.FG.ColumnE + this.layout.CardWidth * 1.1f, this.FG.RowF, this.FG.ColumnC, 0f, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.FG.ColumnE + this.layout.CardWidth * 1.1f, this.FG.RowF, this.FG.ColumnC, 0f, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
 					for (int foundPile = 0; foundPile < this.Board.tableaus.GetCount(); foundPile++)
 					{
 						this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.Board.ruleSet.State.Pos.Y + this.layout.CardHeight * 0.1f);
@@ -585,11 +585,11 @@ namespace Solitaire.Core
 				this.LayoutTableaus((short)7, this.GetScaledX(0), this.FG.RowC, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
 				if (this.IsWideScreen() && this.IsReplayMode())
 				{
-					this.LayoutFoundationsAt((short)4, (short)EH, this.FG.ColumnB, this.FG.RowC - this.layout.CardHeight * 1.1f, this.FG.ColumnB, this.FG.RowF, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt((short)4, (short)CountThirteen, this.FG.ColumnB, this.FG.RowC - this.layout.CardHeight * 1.1f, this.FG.ColumnB, this.FG.RowF, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 				else
 				{
-					this.LayoutFoundations((short)4, (short)EH, this.FG.ColumnB, this.FG.RowF, 0f, this.layout.CardHeight * 0.01f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnB, this.FG.RowF, 0f, this.layout.CardHeight * 0.01f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 				// The deck space is not drawn once the deck runs out in the tableau set variants.
 				this.Board.ruleSet.State.RenderSpaceIfEmpty = false;
@@ -603,12 +603,12 @@ namespace Solitaire.Core
 				this.SetPickupCallback(new GenClass.PickupCallback(this.IsValidDropTarget));
 				if (this.variant == this.ModeKlondikeFive)
 				{
-					this.LayoutTableaus((short)Ef, 0f, this.FG.RowA, this.FG.SpacingB, true, new System.Nullable<short>(curTot));
+					this.LayoutTableaus((short)CountTen, 0f, this.FG.RowA, this.FG.SpacingB, true, new System.Nullable<short>(curTot));
 					this.LayoutDeck(this.FG.ColumnF, this.FG.RowE, (sbyte)2, false);
 				}
 				else if (this.variant == this.ModeKlondikeEight)
 				{
-					this.LayoutTableaus((short)Eh, 0f, this.FG.RowA, this.FG.SpacingA, true, new System.Nullable<short>(curTot));
+					this.LayoutTableaus((short)CountFourteen, 0f, this.FG.RowA, this.FG.SpacingA, true, new System.Nullable<short>(curTot));
 					this.LayoutDeck(this.FG.ColumnF, this.FG.RowE, (sbyte)2, false);
 				}
 				this.Board.vars.RemoveDeckAfterDeal = true;
@@ -616,7 +616,7 @@ namespace Solitaire.Core
 			else
 			{
 				// cardNum is the number of foundations, one per EH cards in the total.
-				short cardNum = (short)(this.Board.vars.TotalCards / EH);
+				short cardNum = (short)(this.Board.vars.TotalCards / CountThirteen);
 				sbyte depth = 0;
 				float tabX = 1.1f * this.layout.CardWidth;
 				float tabY = 1.2f * this.layout.CardHeight;
@@ -625,8 +625,8 @@ namespace Solitaire.Core
 					if (this.IsAlternateMode() == true)
 					{
 						this.LayoutDeck(this.FG.ColumnA, this.FG.RowB, (sbyte)2, false);
-						this.LayoutFoundationsAt(cardNum, (short)EH, this.FG.ColumnA + tabX, this.Board.ruleSet.State.Pos.Y, this.FG.ColumnF, 0f, true, depth, CardsCore.Cards.Rank.Zero);
-						this.LayoutTableaus((short)Ef, 0f, this.FG.RowA, this.FG.SpacingB, true, new System.Nullable<short>(curTot));
+						this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.FG.ColumnA + tabX, this.Board.ruleSet.State.Pos.Y, this.FG.ColumnF, 0f, true, depth, CardsCore.Cards.Rank.Zero);
+						this.LayoutTableaus((short)CountTen, 0f, this.FG.RowA, this.FG.SpacingB, true, new System.Nullable<short>(curTot));
 						for (int foundPile = 0; foundPile < this.Board.tableaus.GetCount(); foundPile++)
 						{
 							this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.FG.RowF);
@@ -634,16 +634,16 @@ namespace Solitaire.Core
 					}
 					else
 					{
-						this.LayoutTableaus((short)Ef, this.FG.ColumnA, this.FG.RowA, this.FG.SpacingA, false, new System.Nullable<short>(curTot));
+						this.LayoutTableaus((short)CountTen, this.FG.ColumnA, this.FG.RowA, this.FG.SpacingA, false, new System.Nullable<short>(curTot));
 						this.LayoutDeck(this.FG.ColumnF, this.FG.RowA, (sbyte)2, false);
-						this.LayoutFoundationsAt(cardNum, (short)EH, this.FG.ColumnF, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.FG.RowE, false, depth, CardsCore.Cards.Rank.Zero);
+						this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.FG.ColumnF, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.FG.RowE, false, depth, CardsCore.Cards.Rank.Zero);
 					}
 				}
 				else
 				{
-					this.LayoutTableaus((short)Ef, this.FG.ColumnA, this.FG.RowA, this.FG.SpacingA, false, new System.Nullable<short>(curTot));
+					this.LayoutTableaus((short)CountTen, this.FG.ColumnA, this.FG.RowA, this.FG.SpacingA, false, new System.Nullable<short>(curTot));
 					this.LayoutDeck(this.FG.ColumnF, this.FG.RowA, (sbyte)2, false);
-					this.LayoutFoundationsAt(cardNum, (short)EH, this.FG.ColumnF, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.FG.RowE, false, depth, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.FG.ColumnF, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.FG.RowE, false, depth, CardsCore.Cards.Rank.Zero);
 				}
 			}
 			this.Board.vars.DontSelectFoundations = true;
@@ -663,7 +663,7 @@ namespace Solitaire.Core
 			{
 				return true;
 			}
-			if (this.variant == this.ActiveMode && this.DropSelection((int)passType, doPlay, fromDropBox, Ef, false) > 0)
+			if (this.variant == this.ActiveMode && this.DropSelection((int)passType, doPlay, fromDropBox, CountTen, false) > 0)
 			{
 				return true;
 			}
@@ -686,8 +686,8 @@ namespace Solitaire.Core
 				num = 3;
 			}
 			// After the deal animation the board is checked for finished runs.
-			this.gameHost.GetGestures().DealCards(num, 0, (short)1, 0.3f);
-			this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.TryCompleteSequences));
+			this.gameHost.GetGestures().MoveWasteFanOut(num, 0, (short)1, 0.3f);
+			this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryCompleteSequences));
 			return true;
 		}
 
@@ -821,7 +821,7 @@ namespace Solitaire.Core
 				// ActiveMode is won only when all eight foundations hold EH cards.
 				for (int pile = 0; pile < 8; pile++)
 				{
-					if (this.Board.foundations.GetGroup(pile).State.NumCards != EH)
+					if (this.Board.foundations.GetGroup(pile).State.NumCards != CountThirteen)
 					{
 						allFull = false;
 					}
@@ -841,19 +841,19 @@ namespace Solitaire.Core
 					CardsCore.CardGroup cards = this.Board.tableaus.GetGroup(pile);
 					// A pile counts as done only when it holds exactly EH cards of one suit
 					// running from EH down to 1.
-					if (cards.GetNumCards() == EH)
+					if (cards.GetNumCards() == CountThirteen)
 					{
 						bool inOrder = true;
-						for (int card = 1; card < EH; card++)
+						for (int card = 1; card < CountThirteen; card++)
 						{
-							if (cards.GetCardAt(card).GetSuitValue() != cards.GetCardAt(card - 1).GetSuitValue())
+							if (cards.GetCardAt(card).GetSuitIndex() != cards.GetCardAt(card - 1).GetSuitIndex())
 							{
 								inOrder = false;
 							}
 						}
-						for (int card = 0; card < EH; card++)
+						for (int card = 0; card < CountThirteen; card++)
 						{
-							if ((int)cards.GetCardAt(card).GetRankValue() != EH - card)
+							if ((int)cards.GetCardAt(card).GetRankIndex() != CountThirteen - card)
 							{
 								inOrder = false;
 							}
@@ -897,7 +897,7 @@ namespace Solitaire.Core
 						{
 							this.GetCardFaceValues(cards.GetCardAt(card), false, out suitVal, out rankVal);
 							// A run can only start at a face-up card of rank EH.
-							if (rankVal == EH)
+							if (rankVal == CountThirteen)
 							{
 								lastRank = rankVal;
 							}
@@ -947,13 +947,13 @@ namespace Solitaire.Core
 							found = 1000;
 						}
 					}
-					if (emptyPile == -1 || cards.State.NumCards < EH)
+					if (emptyPile == -1 || cards.State.NumCards < CountThirteen)
 					{
 						Log2.ReportInternalError(null);
 						return false;
 					}
-					this.gameHost.GetGestures().MoveTableauCards(EH, pile, emptyPile, 0.6f, true);
-					this.gameHost.GetGestures().SetCallback(new GenClass.MoveCallback(this.TryFillEmptyPile));
+					this.gameHost.GetGestures().MoveWasteToTableau(CountThirteen, pile, emptyPile, 0.6f, true);
+					this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryFillEmptyPile));
 					// The move animation's callback keeps the check going, so this returns false
 					// and only one run is moved per call.
 					return false;
@@ -1101,21 +1101,21 @@ namespace Solitaire.Core
 			else
 			{
 				// Empty tableau spaces take rule EJ, where TableauSpaceRank is set to EH.
-				dropRule.TableauSpaceRule = EJ;
-				this.Board.vars.TableauSpaceRank = EH;
+				dropRule.TableauSpaceRule = CountSeventeen;
+				this.Board.vars.TableauSpaceRank = CountThirteen;
 			}
 			short tableauCount;
 			if (this.variant == this.ModeTwoDeckDeal)
 			{
-				tableauCount = Ef;
+				tableauCount = CountTen;
 			}
 			else if (this.variant == this.DoubleScorpionIndex)
 			{
-				tableauCount = Ef;
+				tableauCount = CountTen;
 			}
 			else if (this.variant == this.ModeWideTableau)
 			{
-				tableauCount = Ef;
+				tableauCount = CountTen;
 			}
 			else
 			{
@@ -1124,14 +1124,14 @@ namespace Solitaire.Core
 			this.Board.vars.TableauShowSpaces = true;
 			if (this.variant == this.ModeWideTableau)
 			{
-				this.LayoutFoundations((short)4, (short)EH, this.FG.ColumnG + this.GetScaledX(0), this.FG.RowC + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+				this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnG + this.GetScaledX(0), this.FG.RowC + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				this.LayoutDeck(this.FG.ColumnB + this.GetScaledX(2), this.FG.RowC + this.GetScaledY(1), (sbyte)2, false);
 				this.LayoutTableaus(tableauCount, this.GetScaledX(3), this.FG.RowG + this.GetScaledY(2), this.GetScaledX(4), true, default(System.Nullable<short>));
 			}
 			else if (this.variant == this.ModeTwoDeckDeal || this.variant == this.DoubleScorpionIndex)
 			{
 				this.Board.vars.RemoveDeckAfterDeal = true;
-				this.LayoutFoundations((short)8, (short)EH, this.FG.ColumnG + this.GetScaledX(0), this.FG.RowC + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+				this.LayoutFoundations((short)8, (short)CountThirteen, this.FG.ColumnG + this.GetScaledX(0), this.FG.RowC + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				this.LayoutDeck(this.FG.ColumnB + this.GetScaledX(2), this.FG.RowC + this.GetScaledY(1), (sbyte)2, false);
 				this.LayoutTableaus(tableauCount, this.GetScaledX(3), this.FG.RowG + this.GetScaledY(2), this.GetScaledX(4), true, default(System.Nullable<short>));
 			}
@@ -1139,13 +1139,13 @@ namespace Solitaire.Core
 			{
 				if (this.IsAlternateMode())
 				{
-					this.LayoutFoundations((short)4, (short)EH, this.FG.ColumnG, this.FG.RowC, this.layout.CardWidth * 0.1f, 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnG, this.FG.RowC, this.layout.CardWidth * 0.1f, 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
 					this.LayoutDeck(this.FG.ColumnB, this.FG.RowC, (sbyte)2, false);
 					this.LayoutTableaus(tableauCount, 0f, this.FG.RowG, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
 				}
 				else
 				{
-					this.LayoutFoundations((short)4, (short)EH, this.FG.ColumnF, 0f, 0f, 0.1f * this.layout.CardHeight, (sbyte)1, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnF, 0f, 0f, 0.1f * this.layout.CardHeight, (sbyte)1, (sbyte)0, CardsCore.Cards.Rank.Zero);
 					this.LayoutDeck(this.FG.ColumnA, 0f, (sbyte)2, false);
 					this.LayoutTableaus(tableauCount, 0f, this.FG.RowC, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
 				}
@@ -1176,30 +1176,30 @@ namespace Solitaire.Core
 			{
 				for (row = 0; row < 5; row++)
 				{
-					for (col = 0; col < Ef; col++)
+					for (col = 0; col < CountTen; col++)
 					{
-						int index = row * Ef + col;
+						int index = row * CountTen + col;
 						deal.Place[index] = 200 + col;
 						// In the wide variant, the top three rows of columns 7 and beyond are
 						// dealt face down.
 						if (col >= 7 && row <= 2)
 						{
-							deal.Cards.GetCardAt(index).FaceUp = false;
+							deal.Cards.GetCard(index).FaceUp = false;
 						}
 						else
 						{
-							deal.Cards.GetCardAt(index).FaceUp = true;
+							deal.Cards.GetCard(index).FaceUp = true;
 						}
 					}
 				}
 			}
 			else if (this.variant == this.ModeTwoDeckDeal || this.variant == this.DoubleScorpionIndex)
 			{
-				for (row = 0; row < EG; row++)
+				for (row = 0; row < CountEleven; row++)
 				{
-					for (col = 0; col < Ef; col++)
+					for (col = 0; col < CountTen; col++)
 					{
-						int index = row * Ef + col;
+						int index = row * CountTen + col;
 						// The index check stops the rows from running past the 104 cards of the
 						// two-deck deal.
 						if (index < 104)
@@ -1208,11 +1208,11 @@ namespace Solitaire.Core
 							// The first four rows of the first five columns are face down.
 							if (row < 4 && col < 5)
 							{
-								deal.Cards.GetCardAt(index).FaceUp = false;
+								deal.Cards.GetCard(index).FaceUp = false;
 							}
 							else
 							{
-								deal.Cards.GetCardAt(index).FaceUp = true;
+								deal.Cards.GetCard(index).FaceUp = true;
 							}
 						}
 					}
@@ -1232,20 +1232,20 @@ namespace Solitaire.Core
 							// by 3 deep block.
 							if (col < 3 && row < 3)
 							{
-								deal.Cards.GetCardAt(index).FaceUp = false;
+								deal.Cards.GetCard(index).FaceUp = false;
 							}
 							else
 							{
-								deal.Cards.GetCardAt(index).FaceUp = true;
+								deal.Cards.GetCard(index).FaceUp = true;
 							}
 						}
 						else if (col < 4 && row < 3)
 						{
-							deal.Cards.GetCardAt(index).FaceUp = false;
+							deal.Cards.GetCard(index).FaceUp = false;
 						}
 						else
 						{
-							deal.Cards.GetCardAt(index).FaceUp = true;
+							deal.Cards.GetCard(index).FaceUp = true;
 						}
 					}
 				}
@@ -1280,14 +1280,14 @@ namespace Solitaire.Core
 			this.Board.vars.TableauShowSpaces = true;
 			if (this.variant == this.ModeSpecialB)
 			{
-				this.LayoutCellRow((short)EG, this.GetScaledX(0), this.FG.RowD, this.GetScaledX(1), 0f, true);
+				this.LayoutCellRow((short)CountEleven, this.GetScaledX(0), this.FG.RowD, this.GetScaledX(1), 0f, true);
 				// The special B layout lines tableaus up under the cells, using the same X start
 				// and spacing.
-				this.LayoutTableaus((short)EG, this.GetScaledX(0), this.FG.RowH, this.GetScaledX(1), true, new System.Nullable<short>((short)114));
+				this.LayoutTableaus((short)CountEleven, this.GetScaledX(0), this.FG.RowH, this.GetScaledX(1), true, new System.Nullable<short>((short)114));
 				if (this.IsWideScreen() && this.IsAlternateMode())
 				{
 					this.LayoutDeck(this.FG.ColumnE, this.FG.RowF, (sbyte)1, false);
-					this.LayoutFoundationsAt((short)Eg, (short)EH, this.FG.ColumnE + this.layout.CardWidth * 1.2f, this.FG.RowF, this.FG.ColumnC, this.FG.RowF, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.FG.ColumnE + this.layout.CardWidth * 1.2f, this.FG.RowF, this.FG.ColumnC, this.FG.RowF, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
 					for (int foundPile = 0; foundPile < this.Board.tableaus.GetCount(); foundPile++)
 					{
 						this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.FG.RowF + this.layout.CardHeight * 0.1f);
@@ -1296,7 +1296,7 @@ namespace Solitaire.Core
 				else
 				{
 					this.LayoutDeck(this.FG.ColumnE, this.FG.ColumnD, (sbyte)1, false);
-					this.LayoutFoundationsAt((short)Eg, (short)EH, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 			}
 			else
@@ -1308,13 +1308,13 @@ namespace Solitaire.Core
 					// Tableaus start at the X of the first cell so the columns line up under the
 					// cell row.
 					this.LayoutTableaus((short)9, this.Board.cells.GetGroup(0).State.Pos.X, this.FG.RowH, this.layout.CardWidth * 0.059f, false, new System.Nullable<short>((short)78));
-					this.LayoutFoundationsAt((short)8, (short)EH, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt((short)8, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 				else
 				{
 					this.LayoutCellRow((short)9, this.layout.CardWidth * 0.5f, this.Board.ruleSet.State.Pos.Y, this.layout.CardWidth * 0.02f, 0f, true);
 					this.LayoutTableaus((short)9, this.Board.cells.GetGroup(0).State.Pos.X, this.FG.RowH, this.layout.CardWidth * 0.019f, false, new System.Nullable<short>((short)78));
-					this.LayoutFoundationsAt((short)8, (short)EH, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt((short)8, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 			}
 			this.Board.vars.DontSelectFoundations = true;

@@ -378,28 +378,28 @@ namespace Solitaire.Core
 
             if (this.IsWideScreen() && this.IsReplayMode())
                 {
-                this.LayoutTableaus((short)7, 0f, this.Geometry.akJ, this.GetScaledX(0), true, default(System.Nullable<short>));
+                this.LayoutTableaus((short)7, 0f, this.Geometry.PileRowBelowY, this.GetScaledX(0), true, default(System.Nullable<short>));
                 this.SetReserveOptions((sbyte)1, false, true, true, false);
-                this.LayoutReserves((short)7, 0f, this.Geometry.aki, this.GetScaledX(0), 0f, true, new System.Nullable<short>((short)4));
+                this.LayoutReserves((short)7, 0f, this.Geometry.PileRowY, this.GetScaledX(0), 0f, true, new System.Nullable<short>((short)4));
                 }
             else
                 {
                 // The tableaus and reserves hang below the foundation row. Their Y is offset from
                 // foundation 0, so the foundations must be laid out before this.
-                this.LayoutTableaus((short)7, 0f, this.Board.foundations.a(0).State.Pos.Y - this.GetScaledY(0), this.GetScaledX(0), true, default(System.Nullable<short>));
+                this.LayoutTableaus((short)7, 0f, this.Board.foundations.GetGroup(0).State.Pos.Y - this.GetScaledY(0), this.GetScaledX(0), true, default(System.Nullable<short>));
                 this.SetReserveOptions((sbyte)1, false, true, true, false);
-                this.LayoutReserves((short)7, 0f, this.Board.foundations.a(0).State.Pos.Y - this.GetScaledY(1), this.GetScaledX(0), 0f, true, new System.Nullable<short>((short)4));
+                this.LayoutReserves((short)7, 0f, this.Board.foundations.GetGroup(0).State.Pos.Y - this.GetScaledY(1), this.GetScaledX(0), 0f, true, new System.Nullable<short>((short)4));
                 }
 
             if (this.IsWideScreen() && this.IsReplayMode())
                 {
                 // The deck X mirrors foundation 3's X. Foundations therefore have to exist before
                 // LayoutDeck is called, or a(3) would read an empty layout.
-                this.LayoutDeck(-this.Board.foundations.a(3).State.Pos.X, this.Board.tableaus.a(0).State.Pos.Y, (sbyte)2, false);
+                this.LayoutDeck(-this.Board.foundations.GetGroup(3).State.Pos.X, this.Board.tableaus.GetGroup(0).State.Pos.Y, (sbyte)2, false);
                 }
             else
                 {
-                this.LayoutDeck(-this.Board.foundations.a(3).State.Pos.X, this.Board.foundations.a(0).State.Pos.Y, (sbyte)2, false);
+                this.LayoutDeck(-this.Board.foundations.GetGroup(3).State.Pos.X, this.Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)2, false);
                 }
 
             this.ShowPileSpaces();
@@ -427,7 +427,7 @@ namespace Solitaire.Core
             // The first dealt card always goes face up onto foundation 0. This pairs with the
             // pre-deal callback that moves the top card to a foundation.
             deal.Place[0] = FoundationBase;
-            deal.Cards.A(0).FaceUp = true;
+            deal.Cards.GetCard(0).FaceUp = true;
             // Index 0 went to the first foundation above; indices 1 to 28 fill the tableau in a
             // staircase. The column counter runs to the tableau count, then restarts one column
             // further right each pass. With 7 tableaus the passes cover columns 0-6, 1-6, 2-6 and
@@ -436,10 +436,10 @@ namespace Solitaire.Core
                 {
                 deal.Place[index] = PlaceTableau + column;
 
-                deal.Cards.A(index).FaceUp = true;
+                deal.Cards.GetCard(index).FaceUp = true;
 
                 column++;
-                if (column >= this.Board.tableaus.A())
+                if (column >= this.Board.tableaus.GetCount())
                     {
                     // Resetting to nextStart instead of 0 is what makes each later pass one column
                     // shorter. Restarting at 0 would give every column the same height.
@@ -453,7 +453,7 @@ namespace Solitaire.Core
             for (index = 29; index < deal.Cards.Length; index++)
                 {
                 deal.Place[index] = PlaceStock + index - 29;
-                deal.Cards.A(index).FaceUp = true;
+                deal.Cards.GetCard(index).FaceUp = true;
                 }
 
             return true;
@@ -482,7 +482,7 @@ namespace Solitaire.Core
             if (!this.CanStartFoundationRun(source, isQuick, selection))
                 return false;
 
-            this.gameHost.GetGestures().d(7, 0, 1, 0.5f);
+            this.gameHost.GetGestures().MoveWasteToReserves(7, 0, 1, 0.5f);
 
             return true;
             }
@@ -526,7 +526,7 @@ namespace Solitaire.Core
             this.SetDropCallback(new DropCallback(this.TryDropOnTableau));
             this.SetAutoPlayCallback(new MoveCallback(this.TryAutoplay));
 
-            this.LayoutFoundations((short)8, (short)KingRank, -this.GetScaledX(0), this.Geometry.aki, 0f, 0f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
+            this.LayoutFoundations((short)8, (short)KingRank, -this.GetScaledX(0), this.Geometry.PileRowY, 0f, 0f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
             var p = new System.Nullable<short>();
             // The optional short passed to LayoutTableaus caps the stacking layout per variant.
             // When it is left null, the layout's own default applies.
@@ -541,19 +541,19 @@ namespace Solitaire.Core
 
             if (this.variant == PyramidVariant && this.IsWideScreen() && this.IsAlternateMode())
                 {
-                this.LayoutDeck(this.GetXValue(2), this.Geometry.akJ, (sbyte)1, false);
-                this.LayoutWaste(this.GetXValue(2) - this.layout.CardWidth * 1.2f, this.Geometry.akJ, (sbyte)1, true, default(System.Nullable<short>), default(System.Nullable<bool>));
-                this.LayoutTableaus((short)7, 0f, this.Geometry.akJ - this.layout.CardHeight * 1.4f, this.GetScaledX(1), true, p);
+                this.LayoutDeck(this.GetXValue(2), this.Geometry.PileRowBelowY, (sbyte)1, false);
+                this.LayoutWaste(this.GetXValue(2) - this.layout.CardWidth * 1.2f, this.Geometry.PileRowBelowY, (sbyte)1, true, default(System.Nullable<short>), default(System.Nullable<bool>));
+                this.LayoutTableaus((short)7, 0f, this.Geometry.PileRowBelowY - this.layout.CardHeight * 1.4f, this.GetScaledX(1), true, p);
                 }
             else
                 {
                 if (this.variant == KlondikeVariantA || this.variant == KlondikeVariantB)
-                    this.LayoutTableaus((short)9, 0f, this.Geometry.akJ, this.GetScaledX(1), true, p);
+                    this.LayoutTableaus((short)9, 0f, this.Geometry.PileRowBelowY, this.GetScaledX(1), true, p);
                 else
-                    this.LayoutTableaus((short)7, 0f, this.Geometry.akJ, this.GetScaledX(1), true, p);
+                    this.LayoutTableaus((short)7, 0f, this.Geometry.PileRowBelowY, this.GetScaledX(1), true, p);
 
-                this.LayoutDeck(-this.Board.foundations.a(0).State.Pos.X, this.Board.foundations.a(0).State.Pos.Y, (sbyte)1, false);
-                this.LayoutWaste(-this.Board.foundations.a(1).State.Pos.X, this.Board.foundations.a(0).State.Pos.Y, (sbyte)1, true, default(System.Nullable<short>), new System.Nullable<bool>(true));
+                this.LayoutDeck(-this.Board.foundations.GetGroup(0).State.Pos.X, this.Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, false);
+                this.LayoutWaste(-this.Board.foundations.GetGroup(1).State.Pos.X, this.Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, true, default(System.Nullable<short>), new System.Nullable<bool>(true));
                 }
 
             // RotateReverse lets the waste be turned back into the stock. CVar1 counts how many
@@ -671,24 +671,24 @@ namespace Solitaire.Core
             if (this.variant == DoubleDealVariant)
                 {
                 this.SetDealSetupCallback(new MoveCallback(this.RestoreLayoutAlt));
-                this.LayoutDeck(this.Geometry.akd, this.Geometry.akj, (sbyte)2, false);
-                this.LayoutFoundations((short)8, (short)KingRank, this.Geometry.akF, this.Geometry.akj, this.layout.CardWidth * 0.03f, 0f, (sbyte)2, (sbyte)1, CardsCore.Cards.Rank.AceLow);
-                this.LayoutTableaus((short)10, 0f, this.Geometry.akK, this.layout.CardWidth * 0.02f, true, default(System.Nullable<short>));
+                this.LayoutDeck(this.Geometry.SecondLeftColumnX, this.Geometry.TopPileY, (sbyte)2, false);
+                this.LayoutFoundations((short)8, (short)KingRank, this.Geometry.SecondRightColumnX, this.Geometry.TopPileY, this.layout.CardWidth * 0.03f, 0f, (sbyte)2, (sbyte)1, CardsCore.Cards.Rank.AceLow);
+                this.LayoutTableaus((short)10, 0f, this.Geometry.TopPileBelowY, this.layout.CardWidth * 0.02f, true, default(System.Nullable<short>));
                 }
             else
                 {
                 this.SetDealSetupCallback(new MoveCallback(this.RestoreLayout));
                 if (this.IsWideScreen() && this.IsReplayMode())
                     {
-                    this.LayoutFoundations((short)4, (short)KingRank, this.Geometry.akE, 0f, 0f, this.layout.CardHeight * 0.03f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
-                    this.LayoutTableaus((short)7, 0f, this.Geometry.aki, this.GetScaledX(0), true, default(System.Nullable<short>));
-                    this.LayoutDeck(-this.Board.foundations.a(3).State.Pos.X, this.Geometry.aki, (sbyte)2, false);
+                    this.LayoutFoundations((short)4, (short)KingRank, this.Geometry.RightColumnX, 0f, 0f, this.layout.CardHeight * 0.03f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
+                    this.LayoutTableaus((short)7, 0f, this.Geometry.PileRowY, this.GetScaledX(0), true, default(System.Nullable<short>));
+                    this.LayoutDeck(-this.Board.foundations.GetGroup(3).State.Pos.X, this.Geometry.PileRowY, (sbyte)2, false);
                     }
                 else
                     {
-                    this.LayoutFoundations((short)4, (short)KingRank, 0f, this.Geometry.aki, this.layout.CardWidth * 0.03f, 0f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
-                    this.LayoutTableaus((short)7, 0f, this.Geometry.akJ, this.GetScaledX(0), true, default(System.Nullable<short>));
-                    this.LayoutDeck(this.Geometry.akd, this.Geometry.aki, (sbyte)2, false);
+                    this.LayoutFoundations((short)4, (short)KingRank, 0f, this.Geometry.PileRowY, this.layout.CardWidth * 0.03f, 0f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
+                    this.LayoutTableaus((short)7, 0f, this.Geometry.PileRowBelowY, this.GetScaledX(0), true, default(System.Nullable<short>));
+                    this.LayoutDeck(this.Geometry.SecondLeftColumnX, this.Geometry.PileRowY, (sbyte)2, false);
                     }
                 }
 
@@ -720,9 +720,9 @@ namespace Solitaire.Core
                         deal.Place[placed] = PlaceTableau + column;
 
                         if (this.TableauGrid.Blobs[row].Bytes[column] == 2)
-                            deal.Cards.A(placed).FaceUp = true;
+                            deal.Cards.GetCard(placed).FaceUp = true;
                         else
-                            deal.Cards.A(placed).FaceUp = false;
+                            deal.Cards.GetCard(placed).FaceUp = false;
 
                         placed++;
                         }
@@ -782,9 +782,9 @@ namespace Solitaire.Core
                         deal.Place[placed] = PlaceTableau + column;
 
                         if (this.ReserveGrid.Blobs[row].Bytes[column] == 2)
-                            deal.Cards.A(placed).FaceUp = true;
+                            deal.Cards.GetCard(placed).FaceUp = true;
                         else
-                            deal.Cards.A(placed).FaceUp = false;
+                            deal.Cards.GetCard(placed).FaceUp = false;
 
                         placed++;
                         }
@@ -832,12 +832,12 @@ namespace Solitaire.Core
             this.Board.vars.TableauSpaceRank = KingRank;
             this.Board.vars.TableauShowSpaces = true;
 
-            this.LayoutTableaus((short)8, -this.GetScaledX(0), this.Geometry.akJ, this.GetScaledX(1), true, default(System.Nullable<short>));
-            this.LayoutFoundations((short)8, (short)KingRank, -this.GetScaledX(0), this.Geometry.aki, this.GetScaledX(1), 0f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
-            this.LayoutDeck(this.GetScaledX(2), this.Geometry.aki, (sbyte)2, false);
+            this.LayoutTableaus((short)8, -this.GetScaledX(0), this.Geometry.PileRowBelowY, this.GetScaledX(1), true, default(System.Nullable<short>));
+            this.LayoutFoundations((short)8, (short)KingRank, -this.GetScaledX(0), this.Geometry.PileRowY, this.GetScaledX(1), 0f, (sbyte)1, (sbyte)1, CardsCore.Cards.Rank.AceLow);
+            this.LayoutDeck(this.GetScaledX(2), this.Geometry.PileRowY, (sbyte)2, false);
 
             this.SetReserveOptions((sbyte)1, true, true, false, true);
-            this.LayoutSingleReserve(this.Board.ruleSet.State.Pos.X, this.Geometry.akJ, new System.Nullable<short>((short)KingRank));
+            this.LayoutSingleReserve(this.Board.ruleSet.State.Pos.X, this.Geometry.PileRowBelowY, new System.Nullable<short>((short)KingRank));
 
             this.ShowPileSpaces();
             }
@@ -867,8 +867,8 @@ namespace Solitaire.Core
             if (deck.State.NumCards <= 0)
                 return true;
 
-            this.gameHost.GetGestures().bwd(this.Board.tableaus.A(), 0, (short)1, 0.5f);
-            this.gameHost.GetGestures().bwd(new MoveCallback(this.ValidateDrop));
+            this.gameHost.GetGestures().MoveWasteFanOut(this.Board.tableaus.GetCount(), 0, (short)1, 0.5f);
+            this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.ValidateDrop));
 
             return true;
             }
@@ -926,11 +926,11 @@ namespace Solitaire.Core
             this.Board.vars.TableauSpaceRank = KingRank;
             this.Board.vars.TableauShowSpaces = true;
 
-            this.LayoutFoundations((short)8, (short)KingRank, this.GetScaledX(0), this.Geometry.aki, this.GetScaledX(1), 0f, (sbyte)1, (sbyte)2, CardsCore.Cards.Rank.AceLow);
-            this.LayoutTableaus((short)10, 0f, this.Geometry.akJ, this.GetScaledX(1), true, default(System.Nullable<short>));
-            this.LayoutDeck(-this.GetScaledX(2), this.Geometry.aki, (sbyte)2, false);
+            this.LayoutFoundations((short)8, (short)KingRank, this.GetScaledX(0), this.Geometry.PileRowY, this.GetScaledX(1), 0f, (sbyte)1, (sbyte)2, CardsCore.Cards.Rank.AceLow);
+            this.LayoutTableaus((short)10, 0f, this.Geometry.PileRowBelowY, this.GetScaledX(1), true, default(System.Nullable<short>));
+            this.LayoutDeck(-this.GetScaledX(2), this.Geometry.PileRowY, (sbyte)2, false);
 
-            this.gameHost.GetCardLoader().A((short)(-1), (short)11);
+            this.gameHost.GetCardLoader().ApplySpaceGroup((short)(-1), (short)11);
 
             this.ShowPileSpaces();
             }
@@ -951,13 +951,13 @@ namespace Solitaire.Core
                 {
                 deal.Place[index] = PlaceTableau + column;
 
-                deal.Cards.A(index).FaceUp = false;
+                deal.Cards.GetCard(index).FaceUp = false;
 
                 // Indices 7 and 36 are also flipped face up apart from the row ends listed in the
                 // switch.
                 if (index == 7 || index == 7 + 29)
                     {
-                    deal.Cards.A(index).FaceUp = true;
+                    deal.Cards.GetCard(index).FaceUp = true;
                     }
                 column++;
 
@@ -970,7 +970,7 @@ namespace Solitaire.Core
                     case 30:
                     case 33:
                     case 35:
-                        deal.Cards.A(index).FaceUp = true;
+                        deal.Cards.GetCard(index).FaceUp = true;
                         column = 0;
 
                         break;
@@ -991,12 +991,12 @@ namespace Solitaire.Core
 
             // Foundation numbers run from FoundationBase to FoundationBase plus the foundation
             // count minus one. Anything outside that range, or an invalid drop, is rejected.
-            if (target < FoundationBase || target >= FoundationBase + this.Board.foundations.A() || !valid)
+            if (target < FoundationBase || target >= FoundationBase + this.Board.foundations.GetCount() || !valid)
                 { global::App.Log2.ReportDisposed(null); return false; }
 
             index = target - FoundationBase;
 
-            group = this.Board.foundations.a(index);
+            group = this.Board.foundations.GetGroup(index);
 
             // The first four foundations take single cards built up from the ace. Indices 0 and 1
             // accept red suits only, and indices 2 and 3 black suits only.
@@ -1093,10 +1093,10 @@ namespace Solitaire.Core
 
             this.Board.vars.TableauShowSpaces = true;
 
-            this.LayoutTableaus((short)8, this.GetScaledX(0), this.Geometry.akJ, this.GetScaledX(1), true, new System.Nullable<short>((short)KingRank));
-            this.LayoutFoundations((short)8, (short)KingRank, this.Board.tableaus.a(0).State.Pos.X, this.Geometry.aki, this.GetScaledX(2), 0f, (sbyte)0, (sbyte)1, CardsCore.Cards.Rank.AceLow);
-            this.LayoutDeck(this.Board.tableaus.a(7).State.Pos.X + this.GetScaledX(3), this.Board.foundations.a(0).State.Pos.Y, (sbyte)1, false);
-            this.LayoutWaste(this.Board.ruleSet.State.Pos.X, this.Geometry.akJ, (sbyte)1, true, default(System.Nullable<short>), new System.Nullable<bool>(true));
+            this.LayoutTableaus((short)8, this.GetScaledX(0), this.Geometry.PileRowBelowY, this.GetScaledX(1), true, new System.Nullable<short>((short)KingRank));
+            this.LayoutFoundations((short)8, (short)KingRank, this.Board.tableaus.GetGroup(0).State.Pos.X, this.Geometry.PileRowY, this.GetScaledX(2), 0f, (sbyte)0, (sbyte)1, CardsCore.Cards.Rank.AceLow);
+            this.LayoutDeck(this.Board.tableaus.GetGroup(7).State.Pos.X + this.GetScaledX(3), this.Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, false);
+            this.LayoutWaste(this.Board.ruleSet.State.Pos.X, this.Geometry.PileRowBelowY, (sbyte)1, true, default(System.Nullable<short>), new System.Nullable<bool>(true));
 
             this.UpdateRuleHighlights(true);
             this.ShowPileSpaces();
@@ -1126,7 +1126,7 @@ namespace Solitaire.Core
                     {
                     int suitIndex = round % 4;
 
-                    if ((int)deck.GetCardAt(position).it == suitIndex && deck.GetCardAt(position).iU == CardsCore.Cards.Rank.AceLow)
+                    if ((int)deck.GetCardAt(position).Suit2 == suitIndex && deck.GetCardAt(position).Rank2 == CardsCore.Cards.Rank.AceLow)
                         {
                         CardsCore.Cards.SwapCards(deck.GetCardAt(position), deck.GetCardAt(deck.State.NumCards - round - 1), true);
                         position = deck.State.NumCards;
@@ -1145,7 +1145,7 @@ namespace Solitaire.Core
                 else
                     deal.Place[position] = PlaceTableau + position - 8;
 
-                deal.Cards.A(position).FaceUp = true;
+                deal.Cards.GetCard(position).FaceUp = true;
                 }
 
             return true;
@@ -1178,11 +1178,11 @@ namespace Solitaire.Core
 
         public bool IsValidFoundationMove(short target, short from, bool valid, Cards.Suit suit, Cards.Rank rank, sbyte selection)
             {
-            if (!valid || target < FoundationBase || target >= FoundationBase + this.Board.foundations.A())
+            if (!valid || target < FoundationBase || target >= FoundationBase + this.Board.foundations.GetCount())
                 { global::App.Log2.Error("Bad Call (" + target.ToString() + ", " + valid.ToString() + " [" + suit.ToString() + ", " + rank.ToString() + "])"); return false; }
 
             int index = target - FoundationBase;
-            CardGroup group = this.Board.foundations.a(index);
+            CardGroup group = this.Board.foundations.GetGroup(index);
 
             if (group.State.NumCards < 1)
                 { global::App.Log2.Error("Empty Foundation [" + index.ToString() + "]"); return false; }
@@ -1192,7 +1192,7 @@ namespace Solitaire.Core
                 return false;
 
             // 'from pile' is a tableau pile (pile names are 200 + tableau index #)
-            if (from < 200 || from >= 200 + this.Board.tableaus.A())
+            if (from < 200 || from >= 200 + this.Board.tableaus.GetCount())
                 return false;
 
             // Target foundation pile must have same index as from tableau pile
@@ -1200,11 +1200,11 @@ namespace Solitaire.Core
                 return false;
 
             // Matching suits?
-            if (group.GetCardAt(group.State.NumCards - 1).it != suit)
+            if (group.GetCardAt(group.State.NumCards - 1).Suit2 != suit)
                 return false;
 
             // Ranks in sequence?
-            if ((int)group.GetCardAt(group.State.NumCards - 1).iU != (int)rank - 1)
+            if ((int)group.GetCardAt(group.State.NumCards - 1).Rank2 != (int)rank - 1)
                 return false;
 
             // No Problems it seems - allow foundation drop
@@ -1241,18 +1241,18 @@ namespace Solitaire.Core
 
             // Rank.Zero is the base rank passed for these four foundations. The pre-deal callback
             // then moves the deck's top card onto them.
-            this.LayoutFoundations((short)4, (short)KingRank, this.GetXValue(0) * this.layout.CardWidth, this.Geometry.aki, this.GetXValue(1) * this.layout.CardWidth, 0f, (sbyte)0, (sbyte)1, CardsCore.Cards.Rank.Zero);
+            this.LayoutFoundations((short)4, (short)KingRank, this.GetXValue(0) * this.layout.CardWidth, this.Geometry.PileRowY, this.GetXValue(1) * this.layout.CardWidth, 0f, (sbyte)0, (sbyte)1, CardsCore.Cards.Rank.Zero);
             this.Board.vars.TableauShowSpaces = true;
 
-            this.LayoutTableaus((short)4, this.GetXValue(0) * this.layout.CardWidth, this.Geometry.akJ, this.GetXValue(1) * this.layout.CardWidth, false, default(System.Nullable<short>));
-            this.LayoutDeck(this.GetXValue(2) * this.layout.CardWidth, this.Geometry.aki, (sbyte)1, false);
+            this.LayoutTableaus((short)4, this.GetXValue(0) * this.layout.CardWidth, this.Geometry.PileRowBelowY, this.GetXValue(1) * this.layout.CardWidth, false, default(System.Nullable<short>));
+            this.LayoutDeck(this.GetXValue(2) * this.layout.CardWidth, this.Geometry.PileRowY, (sbyte)1, false);
             // The waste sits one card width plus one gap to the left of the deck. RotateReverse
             // lets it be turned back into the stock.
             this.Board.ruleSet.State.RotateReverse = true;
-            this.LayoutWaste(this.GetXValue(2) * this.layout.CardWidth - this.layout.CardWidth - this.GetXValue(1) * this.layout.CardWidth, this.Geometry.aki, (sbyte)1, true, default(System.Nullable<short>), new System.Nullable<bool>(true));
+            this.LayoutWaste(this.GetXValue(2) * this.layout.CardWidth - this.layout.CardWidth - this.GetXValue(1) * this.layout.CardWidth, this.Geometry.PileRowY, (sbyte)1, true, default(System.Nullable<short>), new System.Nullable<bool>(true));
             this.SetReserveOptions((sbyte)1, true, false, false, false);
 
-            this.LayoutSingleReserve(this.GetXValue(2) * this.layout.CardWidth, this.Geometry.akJ, new System.Nullable<short>((short)KingRank));
+            this.LayoutSingleReserve(this.GetXValue(2) * this.layout.CardWidth, this.Geometry.PileRowBelowY, new System.Nullable<short>((short)KingRank));
 
             this.UpdateRuleHighlights(true);
             this.ShowPileSpaces();

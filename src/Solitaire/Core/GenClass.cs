@@ -25,7 +25,7 @@ namespace Solitaire.Core
                     deal.Place[fa] = (Int16)(200 + (fa - 1));
                 else
                     deal.Place[fa] = 600;
-                deal.Cards.GetItem(fa).FaceUp = true;
+                deal.Cards.GetCard(fa).FaceUp = true;
             }
             return true;
         }
@@ -41,8 +41,8 @@ namespace Solitaire.Core
                 {
                     if (Board.tableaus.GetGroup(i).State.NumCards == 0)
                     {
-                        gameHost.GetGestures().QueueMove(1, 0, i, 0.2f, false);
-                        gameHost.GetGestures().SetNextCallback(new MoveCallback(CanDealWhenNoEmptyPile));
+                        gameHost.GetGestures().MoveReserveToTableauStack(1, 0, i, 0.2f, false);
+                        gameHost.GetGestures().SetCompletionCallback(new MoveCallback(CanDealWhenNoEmptyPile));
                         return false;
                     }
                 }
@@ -65,8 +65,8 @@ namespace Solitaire.Core
                 SetUpDeck((Int16)52, (Int16)52, DealType.None, 1.0f);
             }
             SetDealSetupCallback(new MoveCallback(DistributeCards));
-            SetDropHandler(new DropCallback(HandleDrop));
-            SetPickupHandler(new PickupCallback(CanPickUp2));
+            SetDropCallback(new DropCallback(HandleDrop));
+            SetPickupCallback(new PickupCallback(CanPickUp2));
             SetAutoPlayCallback(new MoveCallback(TryAutoplay));
 
             selectionRule.FanRule = 8;
@@ -101,11 +101,11 @@ namespace Solitaire.Core
             {
                 // The waste variant deals a larger deck (104 cards, set up above) and lays out 8
                 // foundations instead of 4.
-                LayoutFoundations((Int16)8, (Int16)KingRank, 0f, Geometry.HeaderY, GetScaledX(0), 0f, (SByte)1, (SByte)1, CardsCore.Cards.Rank.AceLow);
+                LayoutFoundations((Int16)8, (Int16)KingRank, 0f, Geometry.PileRowY, GetScaledX(0), 0f, (SByte)1, (SByte)1, CardsCore.Cards.Rank.AceLow);
             }
             else
             {
-                LayoutFoundations((Int16)4, (Int16)KingRank, 0f, Geometry.HeaderY, GetScaledX(0), 0f, (SByte)1, (SByte)1, CardsCore.Cards.Rank.AceLow);
+                LayoutFoundations((Int16)4, (Int16)KingRank, 0f, Geometry.PileRowY, GetScaledX(0), 0f, (SByte)1, (SByte)1, CardsCore.Cards.Rank.AceLow);
             }
             Board.vars.DontSelectFanAreas = true;
             float cardOffsetY;
@@ -161,8 +161,8 @@ namespace Solitaire.Core
                 // The column of fans is centred vertically between the area above the header and
                 // the bottom edge. y starts at the lowest fan and moves up by one card height plus
                 // a gap for each row.
-                Single yOfTopFan = Geometry.HeaderY - layout.CardHeight * (1 + GetYValue(1));
-                Single toY = Geometry.BottomY;
+                Single yOfTopFan = Geometry.PileRowY - layout.CardHeight * (1 + GetYValue(1));
+                Single toY = Geometry.BottomRowY;
                 Single l = yOfTopFan + ((toY - yOfTopFan) / 2);
                 Single fanH = fancols * layout.CardHeight + (fancols - 1) * GetScaledY(0);
                 float y = l + (fanH / 2) - layout.HalfCardHeight;
@@ -199,7 +199,7 @@ namespace Solitaire.Core
 
             if (variant == ReserveModeRuns || variant == ReserveModeCells)
             {
-                LayoutDeck(offsetX, Geometry.HeaderY, (SByte)1, false);
+                LayoutDeck(offsetX, Geometry.PileRowY, (SByte)1, false);
             }
             else if (variant == ReserveModeWaste)
             {
@@ -209,7 +209,7 @@ namespace Solitaire.Core
             }
             else if (variant == ReserveModeDeck || variant == ReserveModeFan)
             {
-                LayoutDeck(offsetX, Geometry.HeaderY, (SByte)2, false);
+                LayoutDeck(offsetX, Geometry.PileRowY, (SByte)2, false);
             }
 
             if (variant == ReserveModeRuns || variant == ReserveModeWaste)
@@ -361,8 +361,8 @@ namespace Solitaire.Core
                 {
                     return true;
                 }
-                gameHost.GetGestures().QueueWait(4.0f);
-                gameHost.GetGestures().SetNextCallback(new MoveCallback(ShuffleAndRedeal));
+                gameHost.GetGestures().MoveAllToStockFromStock(4.0f);
+                gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ShuffleAndRedeal));
             }
             return false;
         }
@@ -394,12 +394,12 @@ namespace Solitaire.Core
         {
             // The draw prompt is shown unless the message bar is already open and idle. The return
             // value tells callers whether the prompt was shown.
-            if (!gameHost.GetMessageBar(false).IsOpen() || !gameHost.GetMessageBar(false).IsIdle())
+            if (!gameHost.GetWindows(false).IsOpen() || !gameHost.GetWindows(false).IsIdle())
             {
                 Boolean flag = false;
-                if (!gameHost.GetMessageBar(false).IsOpen())
+                if (!gameHost.GetWindows(false).IsOpen())
                 {
-                    gameHost.GetMessageBar(false).SetOpen(true);
+                    gameHost.GetWindows(false).SetOpen(true);
                     flag = true;
                 }
                 Double num = 2.0;
@@ -408,11 +408,11 @@ namespace Solitaire.Core
                     // At game speed 0 the prompt stays up for 3 seconds instead of 2.
                     num = 3.0;
                 }
-                gameHost.GetMessageBar(false).ShowMessage((string)null, LanguageManager.FetchText("Game_SelectDrawCard")?.GetValue(), num, false);
+                gameHost.GetWindows(false).ShowMessage((string)null, LanguageManager.FetchText("Game_SelectDrawCard")?.GetValue(), num, false);
                 // Flush is called only when this method opened the bar itself.
                 if (flag)
                 {
-                    gameHost.GetMessageBar(false).Flush();
+                    gameHost.GetWindows(false).Flush();
                 }
                 return true;
             }
@@ -437,7 +437,7 @@ namespace Solitaire.Core
             {
                 value = RandomHelper.NextUInt();
             }
-            ShuffleWithSeed(false, new uint?(value));
+            NewGame(false, new uint?(value));
             // Decremented after the shuffle, so the next redeal skips a different number of
             // values. HandleDrop stops queuing redeals once this reaches 0.
             Board.vars.CVar1--;
@@ -488,11 +488,11 @@ namespace Solitaire.Core
                 }
                 if (dealCount > 0)
                 {
-                    deal.Cards.SetLength(dealCount);
+                    deal.Cards.Resize(dealCount);
                 }
                 else
                 {
-                    deal.Cards.SetLength(deck.State.NumCards);
+                    deal.Cards.Resize(deck.State.NumCards);
                 }
                 // Aces go into the first empty foundation and then fill upward from there. Setting
                 // i to 8 ends the search early. If no foundation is empty, foundationIndex stays
@@ -515,14 +515,14 @@ namespace Solitaire.Core
                 if (variant == ReserveModeWaste && deck.GetCardAt(deck.State.NumCards - i - 1).Rank2 == CardsCore.Cards.Rank.AceLow)
                 {
                     deal.Place[i] = (Int16)(FoundationBase + foundationIndex);
-                    deal.Cards.GetItem(i).FaceUp = true;
+                    deal.Cards.GetCard(i).FaceUp = true;
                     foundationIndex++;
                     flag = false;
                 }
                 if (flag)
                 {
                     deal.Place[i] = (Int16)(300 + fanIndex);
-                    deal.Cards.GetItem(i).FaceUp = true;
+                    deal.Cards.GetCard(i).FaceUp = true;
                     if (variant == ReserveModeWaste || variant == ReserveModeRuns || variant == ReserveModeCells)
                     {
                         // lay out in columns of 3
@@ -593,8 +593,8 @@ namespace Solitaire.Core
             {
                 if (Board.fans.GetGroup(i).State.NumCards == 0)
                 {
-                    gameHost.GetGestures().QueueFill(3, i, false, 0.5f);
-                    gameHost.GetGestures().SetNextCallback(new MoveCallback(CanDealWithStockCheck));
+                    gameHost.GetGestures().MoveWasteRun(3, i, false, 0.5f);
+                    gameHost.GetGestures().SetCompletionCallback(new MoveCallback(CanDealWithStockCheck));
                     return false;
                 }
             }
@@ -631,7 +631,7 @@ namespace Solitaire.Core
 
             SetUpDeck((Int16)52, (Int16)52, DealType.None, 1.0f);
             SetDealSetupCallback(new MoveCallback(DealFaceUpByRank));
-            SetDropHandler(new DropCallback(TryDropSingle));
+            SetDropCallback(new DropCallback(TryDropSingle));
             SetAutoPlayCallback(new MoveCallback(TryAutoplay));
             Board.vars.RemoveDeckAfterDeal = true;
 
@@ -645,7 +645,7 @@ namespace Solitaire.Core
             Board.fans.SetCount(8);
             Board.foundations.SetCount(4);
             Board.vars.FoundationShowSpaces = 1;
-            SetFoundationStartRank(CardsCore.Cards.Rank.AceLow);
+            SetFoundationRank(CardsCore.Cards.Rank.AceLow);
             SetFoundationSpaces(-1, true);
             for (Int32 i = 0; i < 4; i++)
             {
@@ -727,7 +727,7 @@ namespace Solitaire.Core
                         fanIndex = 0;
                     }
                 }
-                deal.Cards.GetItem(i).FaceUp = true;
+                deal.Cards.GetCard(i).FaceUp = true;
             }
             return true;
         }
@@ -766,7 +766,7 @@ namespace Solitaire.Core
             SetUpDeck((Int16)52, (Int16)52, DealType.None, 1.0f);
             SetDealSetupCallback(new MoveCallback(DealTableauFromStock));
             SetPostDealCallback(new MoveCallback(CheckKingsOnTop));
-            SetDropHandler(new DropCallback(TryDropToReserve));
+            SetDropCallback(new DropCallback(TryDropToReserve));
             SetAutoPlayCallback(new MoveCallback(TryAutoplay));
 
             selectionRule.FoundationRule = 0;
@@ -837,7 +837,7 @@ namespace Solitaire.Core
             }
             Board.tableaus.SetCount((Int32)(Int16)(array[0] + array[1]));
             Board.foundations.SetCount(4);
-            SetFoundationStartRank(CardsCore.Cards.Rank.AceLow);
+            SetFoundationRank(CardsCore.Cards.Rank.AceLow);
             Board.vars.FoundationShowSpaces = 1;
             SetFoundationSpaces(-1, true);
             for (Int32 i = 0; i < 4; i++)
@@ -850,7 +850,7 @@ namespace Solitaire.Core
                 }
                 else
                 {
-                    cardGroup.State.Pos.Y = Geometry.TopY - layout.CardHeight * i * GetYValue(1);
+                    cardGroup.State.Pos.Y = Geometry.PileRowY - layout.CardHeight * i * GetYValue(1);
                 }
                 cardGroup.State.Pos.Z = DepthZ;
                 cardGroup.FillGroupChecked(gameHost.GetCards(), "Fnd", KingRank, 0, (SByte)1, (SByte)1, cardGroup.State.Pos.X, cardGroup.State.Pos.Y, cardGroup.State.Pos.Z, (SByte)1, CardsCore.CardGroup.AlignType.Stacked, 0, 0, 0, 0, 0, (SByte)0, FoundationBase + i, 0);
@@ -994,7 +994,7 @@ namespace Solitaire.Core
                         tableauIndex = 0;
                     }
                 }
-                deal.Cards.GetItem(i).FaceUp = true;
+                deal.Cards.GetCard(i).FaceUp = true;
             }
             return true;
         }
@@ -1034,8 +1034,8 @@ namespace Solitaire.Core
                                     // next callback. It runs again after each animation, so a king
                                     // moves up step by step until the first positions hold every
                                     // king that pile has.
-                                    gameHost.GetGestures().QueueSwap(cardGroup, kingPos, (Int16)(kingPos - 1), 1f);
-                                    gameHost.GetGestures().SetNextCallback(new MoveCallback(CheckKingsOnTop));
+                                    gameHost.GetGestures().MoveGroup(cardGroup, kingPos, (Int16)(kingPos - 1), 1f);
+                                    gameHost.GetGestures().SetCompletionCallback(new MoveCallback(CheckKingsOnTop));
                                     return false;
                                 }
                                 Log2.Error("Check only should not be set.");
@@ -1142,8 +1142,8 @@ namespace Solitaire.Core
                         // Dealing the recycled stock is left to RecycleStock, which runs after the
                         // animation. The method still returns false so the drop is not treated as
                         // handled.
-                        gameHost.GetGestures().SetNextCallback(new MoveCallback(RecycleStock));
-                        gameHost.GetGestures().SetBlocking(false);
+                        gameHost.GetGestures().SetCompletionCallback(new MoveCallback(RecycleStock));
+                        gameHost.GetGestures().BindCardEvents(false);
                     }
                 }
             }
@@ -1181,12 +1181,12 @@ namespace Solitaire.Core
                     cardCount = this.Board.ruleSet.State.NumCards;
                 }
             }
-            this.Board.deal.Cards.SetLength(cardCount);
+            this.Board.deal.Cards.Resize(cardCount);
             this.DealTableauFromStock(0, 0, slot);
             // The waiting state and next callback set by TryRecycleWaste are cleared so the redeal
             // doesn't chain back into itself.
-            this.gameHost.GetGestures().SetWaiting(false);
-            this.gameHost.GetGestures().SetNextCallback((MoveCallback)null);
+            this.gameHost.GetGestures().BindCardEvents(false);
+            this.gameHost.GetGestures().SetCompletionCallback((MoveCallback)null);
             return true;
         }
 
@@ -1204,7 +1204,7 @@ namespace Solitaire.Core
 
             SetUpDeck((Int16)52, (Int16)5, DealType.AllCardsFaceUp, 1f);
             SetDealSetupCallback(new MoveCallback(DealTableauForward));
-            SetDropHandler(new DropCallback(TryMoveFromReserve));
+            SetDropCallback(new DropCallback(TryMoveFromReserve));
             SetAutoPlayCallback(new MoveCallback(ResolvePairs));
             selectionRule.TableauRule = 8;
             selectionRule.ReserveRule = 16;
@@ -1213,10 +1213,10 @@ namespace Solitaire.Core
             this.SetAutoPlayHandler(new AutoPlayCallback(IsAdjacentPileMove));
             this.Board.vars.TableauShrinkVertically = true;
             this.Board.vars.TableauShowSpaces = false;
-            LayoutTableaus((Int16)5, 0f, this.Geometry.TopY, GetScaledX(0), true, new Int16?((Int16)ColumnCount2));
+            LayoutTableaus((Int16)5, 0f, this.Geometry.PileRowY, GetScaledX(0), true, new Int16?((Int16)ColumnCount2));
             // The deck sits one step to the right of the fifth tableau, and the reserve one step
             // to the left of the first tableau.
-            LayoutDeck(this.Board.tableaus.GetGroup(4).State.Pos.X + GetScaledX(1), this.Geometry.TopY, (SByte)2, false);
+            LayoutDeck(this.Board.tableaus.GetGroup(4).State.Pos.X + GetScaledX(1), this.Geometry.PileRowY, (SByte)2, false);
             if (IsWideScreen())
             {
                 SetReserveOptions((SByte)1, false, false, true, false);
@@ -1225,7 +1225,7 @@ namespace Solitaire.Core
             {
                 SetReserveOptions((SByte)1, false, false, false, false);
             }
-            LayoutSingleReserve(this.Board.tableaus.GetGroup(0).State.Pos.X - GetScaledX(1), this.Geometry.BottomY, default(Nullable<Int16>));
+            LayoutSingleReserve(this.Board.tableaus.GetGroup(0).State.Pos.X - GetScaledX(1), this.Geometry.BottomRowY, default(Nullable<Int16>));
             ShowPileSpaces();
         }
 
@@ -1254,8 +1254,8 @@ namespace Solitaire.Core
                 {
                     return false;
                 }
-                gameHost.GetGestures().QueueDeal(numCards, 0, (Int16)1, 0.8f);
-                gameHost.GetGestures().SetNextCallback(new MoveCallback(ResolvePairs));
+                gameHost.GetGestures().MoveWasteFanOut(numCards, 0, (Int16)1, 0.8f);
+                gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ResolvePairs));
                 return true;
             }
             fanIndex = this.ClickTarget - 200;
@@ -1283,8 +1283,8 @@ namespace Solitaire.Core
                     }
                     if (this.DropSelection(source, released, slot, 200, false) > 0)
                     {
-                        gameHost.GetGestures().QueueMoveTo(2, fanIndex, 0, 0.5f, false);
-                        gameHost.GetGestures().SetNextCallback(new MoveCallback(ResolvePairs));
+                        gameHost.GetGestures().MoveWasteToReserve(2, fanIndex, 0, 0.5f, false);
+                        gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ResolvePairs));
                     }
                 }
             }
@@ -1321,8 +1321,8 @@ namespace Solitaire.Core
                 return true;
             }
             this.CompleteDrop();
-            this.gameHost.GetGestures().QueueMoveTo(1, foundationIndex, 0, 0.5f, false);
-            this.gameHost.GetGestures().SetNextCallback(new MoveCallback(this.ResolvePairs));
+            this.gameHost.GetGestures().MoveWasteToReserve(1, foundationIndex, 0, 0.5f, false);
+            this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.ResolvePairs));
             return true;
         }
     }
