@@ -119,6 +119,48 @@ namespace App
       LoadFontFromPath(null);
     }
 
+    #region Handlers
+    public void AddContentLoadHandler(ContentLoadHandler handler)
+    {
+      ContentLoaded+=handler;
+    }
+
+    public void RemoveContentLoadHandler(ContentLoadHandler handler)
+    {
+      ContentLoaded-=handler;
+    }
+
+    public void AddUnloadHandler(UnloadHandler handler)
+    {
+      ContentUnloaded+=handler;
+    }
+
+    public void RemoveUnloadHandler(UnloadHandler handler)
+    {
+      ContentUnloaded-=handler;
+    }
+
+    public void AddResizeHandler(ResizeHandler handler)
+    {
+      Resized+=handler;
+    }
+
+    public void RemoveResizeHandler(ResizeHandler handler)
+    {
+      Resized-=handler;
+    }
+
+    public void AddDrawHandler(DrawHandler handler)
+    {
+      Drawn+=handler;
+    }
+
+    public void RemoveDrawHandler(DrawHandler handler)
+    {
+      Drawn-=handler;
+    }
+    #endregion
+
     #region Layout
     /// <summary>
     /// An explicit layout is returned as given. Desktop, or an unknown platform, is always Desktop.
@@ -149,7 +191,7 @@ namespace App
       }
     }
 
-    public bool IsMobile(Layout layout)
+    public bool IsMobile(Layout layout=Layout.Unset)
     {
       return GetLayout(layout)>Layout.Desktop;
     }
@@ -171,13 +213,13 @@ namespace App
       return resolved==Layout.TabletPortrait || resolved==Layout.TabletLandscape;
     }
 
-    public bool IsPortrait(Layout layout)
+    public bool IsPortrait(Layout layout=Layout.Unset)
     {
       Layout resolved=GetLayout(layout);
       return resolved==Layout.Desktop || resolved==Layout.PhonePortrait || resolved==Layout.TabletPortrait;
     }
 
-    public bool IsLandscape(Layout layout)
+    public bool IsLandscape(Layout layout=Layout.Unset)
     {
       Layout resolved=GetLayout(layout);
       return resolved==Layout.PhoneLandscape || resolved==Layout.TabletLandscape;
@@ -1553,11 +1595,11 @@ namespace App
       switch(location)
       {
         case FolderLocation.ApplicationSupport:
-          return PathUtil.ToForwardSlashes(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
+          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
         case FolderLocation.Preferences:
-          return PathUtil.ToForwardSlashes(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
         case FolderLocation.Documents:
-          return PathUtil.ToForwardSlashes(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments));
+          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments));
         default:
           Log2.ReportIncorrectParameters(null);
           return ".";
@@ -1809,7 +1851,7 @@ namespace App
         {
           state=default(UnitStatus.UnitState);
           state.Mode=UnitStatus.UnitStateKind.Recorded;
-          state.Keyring=key;
+          state.Keyring=(VirtualKey)key;
           state.IsDocked=repeat;
           DispatchInput(in state);
         }
@@ -1827,7 +1869,7 @@ namespace App
         {
           state=default(UnitStatus.UnitState);
           state.Mode=UnitStatus.UnitStateKind.Keyed;
-          state.Keyring=key;
+          state.Keyring=(VirtualKey)key;
           DispatchInput(in state);
         }
       }
@@ -2611,22 +2653,22 @@ namespace App
 
     public bool IsPortraitNow()
     {
-      return IsOrientationLandscape(orientation);
+      return IsOrientationPortrait(orientation);
     }
 
     public bool IsLandscapeNow()
     {
-      return IsOrientationPortrait(orientation);
+      return IsOrientationLandscape(orientation);
     }
 
     public bool IsOrientationLandscape(ScreenOrientation value)
     {
-      return value<=ScreenOrientation.PortraitUpsideDown;
+      return value>=ScreenOrientation.LandscapeLeft;
     }
 
     public bool IsOrientationPortrait(ScreenOrientation value)
     {
-      return value>=ScreenOrientation.LandscapeLeft;
+      return value<=ScreenOrientation.PortraitUpsideDown;
     }
 
     /// <summary>

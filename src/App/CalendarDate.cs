@@ -349,18 +349,14 @@ namespace App {
 			return Year.ToString() + "." + Month.ToString("D2") + "." + Day.ToString("D2");
 		}
 
-		public static CalendarDate Today {
-			get {
-				System.DateTime dt = System.DateTime.Now;
-				return new CalendarDate(dt);
-			}
+		public static CalendarDate Today() {
+			System.DateTime dt = System.DateTime.Now;
+			return new CalendarDate(dt);
 		}
 
-		public static CalendarDate UtcToday {
-			get {
-				System.DateTime dt = System.DateTime.UtcNow;
-				return new CalendarDate(dt);
-			}
+		public static CalendarDate UtcToday() {
+			System.DateTime dt = System.DateTime.UtcNow;
+			return new CalendarDate(dt);
 		}
 
 		/// <summary>

@@ -121,42 +121,42 @@ namespace App
                 return;
             }
                 
-            pSprite.A(sprite, (sbyte)0);
+            pSprite.SetTexture(sprite, (sbyte)0);
             var texCoords = GetTexCoords(button);
-            pSprite.A(in texCoords);
-            var displayDimension = 17 * game.ViewportManager.tX;
+            pSprite.SetTexCoords(in texCoords);
+            var displayDimension = 17 * game.ViewportManager.fitX;
             switch (alignment)
             {
                 case ButtonPosition.Left:
-                    pSprite.d(6, 50, displayDimension, 17);
+                    pSprite.SetPictureBounds(6, 50, displayDimension, 17);
                     break;
                 case ButtonPosition.Right:
-                    pSprite.d(94, 50, displayDimension, 17);
+                    pSprite.SetPictureBounds(94, 50, displayDimension, 17);
                     break;
                 case ButtonPosition.Middle:
-                    pSprite.d(56, 50, displayDimension, 17);
+                    pSprite.SetPictureBounds(56, 50, displayDimension, 17);
                     break;
                 case ButtonPosition.TopLeft:
-                    pSprite.d(6, 24, displayDimension, 17);
+                    pSprite.SetPictureBounds(6, 24, displayDimension, 17);
                     break;
                 case ButtonPosition.TopRight:
-                    pSprite.d(94, 24, displayDimension, 17);
+                    pSprite.SetPictureBounds(94, 24, displayDimension, 17);
                     break;
                 case ButtonPosition.TopMiddle:
-                    pSprite.d(56, 24, displayDimension, 17);
+                    pSprite.SetPictureBounds(56, 24, displayDimension, 17);
                     break;
                 case ButtonPosition.HiddenLeft:
-                    pSprite.d(-6, 50, displayDimension, 17);
+                    pSprite.SetPictureBounds(-6, 50, displayDimension, 17);
                     break;
                 case ButtonPosition.HiddenRight:
-                    pSprite.d(106, 50, displayDimension, 17);
+                    pSprite.SetPictureBounds(106, 50, displayDimension, 17);
                     break;
                 default:
                     Log2.Error("Not supported: " + alignment.ToString());
                     break;
             }
 
-            pSprite.o(pAlpha);
+            pSprite.SetPictureAlpha(pAlpha);
         }
 
         public void FinishDraw(Control pSprite)

@@ -102,7 +102,7 @@ namespace App
 			CursorTypes = new string[] {"System", "Arrow 1", "Arrow 2", "Hand 1", "Hand 2"};
 			if (LanguageManager.HasToken("Controllers_CursorTypes")) {
 				for (var index = 0; index < CursorTypes.Length; index++) {
-					CursorTypes[index] = LanguageManager.FetchSubText("Controllers_CursorTypes", index)?.A();
+					CursorTypes[index] = LanguageManager.FetchSubText("Controllers_CursorTypes", index)?.GetKey();
 				}
 			}
 		
@@ -119,7 +119,7 @@ namespace App
 			}
 			// The texture is reloaded on every call, even when the object is already cached. On
 			// failure both members are cleared, so Draw skips drawing.
-			if (!CursorTexture.LoadImage(CursorFile, true, ManagedTexture.TextureAlphaMode.Premultiplied)) {
+			if (!CursorTexture.LoadImage(CursorFile, true, ManagedTexture.TextureAlphaMode.RequireAlpha)) {
 				CursorTexture = null;
 				CursorSpriteBatch = null;
 				return false;
@@ -219,7 +219,7 @@ namespace App
 			bool viewportSaved = game.SceneRenderer.SaveViewport();
 
 			CursorSpriteBatch.Begin(SpriteSortMode.Immediate, CursorBlendState, SamplerState.LinearWrap, DepthStencilState.None, RasterizerState.CullNone, null, null);
-			CursorSpriteBatch.Draw(CursorTexture.Texture, CursorBounds, Bounds, CursorColor);
+			CursorSpriteBatch.Draw(CursorTexture.Texture(), CursorBounds, Bounds, CursorColor);
 			CursorSpriteBatch.End();
 
 			if (viewportSaved) {

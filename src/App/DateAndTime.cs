@@ -66,11 +66,9 @@ namespace App {
 		}
 		//--------------------------
 
-		public static DateAndTime Now {
-			get {
-				System.DateTime dt = System.DateTime.Now;
-				return new DateAndTime(dt);
-			}
+		public static DateAndTime Now() {
+			System.DateTime dt = System.DateTime.Now;
+			return new DateAndTime(dt);
 		}
 
 		public static DateAndTime UtcNow {

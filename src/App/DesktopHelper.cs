@@ -2074,7 +2074,7 @@ namespace App
             // The modal panel is run outside full screen. One draw pass runs after leaving full
             // screen so the window is redrawn before the panel blocks. Full screen is restored on
             // every path after the panel closes.
-            if (a != null && !a.ViewportManager.IsWindowed)
+            if (a != null && !a.ViewportManager.needsRefresh)
             {
                 wasFullScreen = true;
                 a.ToggleFullScreen();
@@ -2101,7 +2101,7 @@ namespace App
             }
             // Runs after the modal loop, also when nothing was chosen, so the game can pick up
             // again from the blocked time.
-            a?.ResumeAfterModal();
+            a?.ResetFixedStep();
 
             // RunModal returns 1 for OK. Anything else, or an exception, is treated as no choice.
             if (!result.HasValue || result.Value != 1)
@@ -2780,7 +2780,7 @@ namespace App
                 // The banner is written once, on the first call, and then switched off.
                 if (bannerLevel > 0)
                 {
-                    Log2.WriteBannerRaw(bannerLevel - 1, "Monitoring " + PathUtil.ShortenPath(path) + " for changes...");
+                    Log2.WriteBannerRaw(bannerLevel - 1, "Monitoring " + PathUtil.GetFileName(path) + " for changes...");
                     bannerLevel = 0;
                 }
 
@@ -2797,7 +2797,7 @@ namespace App
                 {
                     if (verbose)
                     {
-                        Log2.DebugRaw("Setting modified time: " + PathUtil.ShortenPath(path));
+                        Log2.DebugRaw("Setting modified time: " + PathUtil.GetFileName(path));
                     }
 
                     lastModified = DataFile.GetLastWriteTime(path);
@@ -2825,7 +2825,7 @@ namespace App
                 {
                     if (verbose)
                     {
-                        Log2.DebugRaw("Not modified: " + PathUtil.ShortenPath(path));
+                        Log2.DebugRaw("Not modified: " + PathUtil.GetFileName(path));
                     }
 
                     return false;
@@ -2833,7 +2833,7 @@ namespace App
 
                 if (logChanges || verbose)
                 {
-                    Log2.DebugRaw(PathUtil.ShortenPath(path) + " was modified.");
+                    Log2.DebugRaw(PathUtil.GetFileName(path) + " was modified.");
                 }
 
                 lastModified = modified;

@@ -624,7 +624,7 @@ namespace App
 
             try
             {
-                var json = DataFile.JsonSerialization.A<T>(obj);
+                var json = DataFile.JsonSerialization.Serialize<T>(obj);
                 return EncryptString(json);
             }
             catch (Exception E)

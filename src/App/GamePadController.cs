@@ -438,10 +438,10 @@ namespace App
 			if (useCursor)
 			{
 				var cursor = new CursorRenderer (this._game);
-				cursor.SetCursorType (this._settings.CursorType);
-				cursor.SetCursorSize (this._settings.CursorSize);
-				cursor.SetAlpha (this._settings.CursorAlpha);
-				cursor.SetDirection (this._settings.CursorDir);
+				cursor.CursorType = this._settings.CursorType;
+				cursor.CursorScale = this._settings.CursorSize;
+				cursor.CursorAlpha = this._settings.CursorAlpha;
+				cursor.CursorMirror = this._settings.CursorDir;
 				this._gcursor = cursor;
 
 				this._game.MouseVisibilityFilter = new AppGame.NullableBoolFilter (this.SetIsOnWin);
@@ -498,22 +498,22 @@ namespace App
 			// apply settings to gcursor:
 			if (this._gcursor != null)
 			{
-				if (this._gcursor.GetCursorType () != this._settings.CursorType)
+				if (this._gcursor.CursorType != this._settings.CursorType)
 				{
-					this._gcursor.SetCursorType (this._settings.CursorType);
+					this._gcursor.CursorType = this._settings.CursorType;
 					this.SetIsMouseVisible();
 				}
-				if (this._gcursor.GetCursorSize () != this._settings.CursorSize)
+				if (this._gcursor.CursorScale != this._settings.CursorSize)
 				{
-					this._gcursor.SetCursorSize (this._settings.CursorSize);
+					this._gcursor.CursorScale = this._settings.CursorSize;
 				}
-				if (this._gcursor.GetAlpha () != this._settings.CursorAlpha)
+				if (this._gcursor.CursorAlpha != this._settings.CursorAlpha)
 				{
-					this._gcursor.SetAlpha (this._settings.CursorAlpha);
+					this._gcursor.CursorAlpha = this._settings.CursorAlpha;
 				}
-				if (this._gcursor.Flip () != this._settings.CursorDir)
+				if (this._gcursor.CursorMirror != this._settings.CursorDir)
 				{
-					this._gcursor.SetDirection (this._settings.CursorDir);
+					this._gcursor.CursorMirror = this._settings.CursorDir;
 				}
 			}
 		}
@@ -533,7 +533,7 @@ namespace App
 			this._settings.CursorType = value;
 			if (this.HasCursor ())
 			{
-				this._gcursor.SetCursorType (value);
+				this._gcursor.CursorType = value;
 			}
 			this.SetIsMouseVisible();
 		}
@@ -543,7 +543,7 @@ namespace App
 			this._settings.CursorSize = value;
 			if (this.HasCursor ())
 			{
-				this._gcursor.SetCursorSize (value);
+				this._gcursor.CursorScale = value;
 			}
 		}
 
@@ -552,7 +552,7 @@ namespace App
 			this._settings.CursorAlpha = value;
 			if (this.HasCursor ())
 			{
-				this._gcursor.SetAlpha (value);
+				this._gcursor.CursorAlpha = value;
 			}
 		}
 		
@@ -561,7 +561,7 @@ namespace App
 			this._settings.CursorDir = value;
 			if (this.HasCursor ())
 			{
-				this._gcursor.SetDirection (value);
+				this._gcursor.CursorMirror = value;
 			}
 		}
 
@@ -1336,7 +1336,7 @@ namespace App
 				return;
 			}
 
-			if (!control.IsShown () || !control.IsFocused ())
+			if (!control.IsShownNow () || !control.IsActiveNow ())
 			{
 				return;
 			}
@@ -1363,7 +1363,7 @@ namespace App
 			{
 				var table = (TableView)control;
 
-				if (table.Game.IsCtrlHeld ())
+				if (table.Host2.IsCtrlHeld ())
 				{
 					this.QueueActorCue (table, GamePadAction.ButtonAReleased, position, 0.9f);
 				}

@@ -171,7 +171,7 @@ namespace App
 
 		public static string GetAssetPath(string folder, string fileName)
 		{
-			return AssetsFolder + "/" + PathUtil.B(folder) + "/" + fileName;
+			return AssetsFolder + "/" + PathUtil.NormalizeTrailingSlash(folder) + "/" + fileName;
 		}
 
 		private enum PlatformId

@@ -406,8 +406,8 @@ namespace App
 			ResetBlendMode();
 			InitialiseLighting();
 			UpdateRasterizerState();
-			game.A(new AppGame.ContentLoadHandler(OnContentLoaded));
-			game.A(new AppGame.UnloadHandler(OnUnload));
+			game.AddContentLoadHandler(new AppGame.ContentLoadHandler(OnContentLoaded));
+			game.AddUnloadHandler(new AppGame.UnloadHandler(OnUnload));
 		}
 
 		/// <summary>
@@ -605,7 +605,7 @@ namespace App
 			clearColour = new Color(col.R, col.G, col.B);
 		}
 
-		public void SetClearColourRgb(float red, float green, float blue)
+		public void SetClearColour(float red, float green, float blue)
 		{
 			clearColour = new Color(red, green, blue);
 		}
@@ -2079,8 +2079,8 @@ namespace App
 		{
 			if (PlatformDetector.IsDesktopOrUnset() && game.ViewportManager != null)
 			{
-				int width = game.ViewportManager.A().W;
-				int height = game.ViewportManager.A().H;
+				int width = game.ViewportManager.BaseSize().W;
+				int height = game.ViewportManager.BaseSize().H;
 				float ratio = 1f;
 				if (height != 0f)
 				{
@@ -2336,16 +2336,16 @@ namespace App
 			{
 			default:
 				return;
-			case AppGame.ScreenOrientation.azZ:
+			case AppGame.ScreenOrientation.Portrait:
 				ResetWorldTransform();
 				return;
-			case AppGame.ScreenOrientation.azz:
+			case AppGame.ScreenOrientation.PortraitUpsideDown:
 				SetRotationDegrees(0f, 0f, (float)Math.PI);
 				return;
-			case AppGame.ScreenOrientation.BAA:
+			case AppGame.ScreenOrientation.LandscapeLeft:
 				SetRotationDegrees(0f, 0f, (float)Math.PI * 3f / 2f);
 				return;
-			case AppGame.ScreenOrientation.BAa:
+			case AppGame.ScreenOrientation.LandscapeRight:
 				SetRotationDegrees(0f, 0f, (float)Math.PI / 2f);
 				return;
 			}

@@ -83,7 +83,7 @@ namespace App
 
 			ResetState();
 
-			game.A(OnScalingChanged);
+			game.AddResizeHandler(OnScalingChanged);
 		}
 
 		public TextRenderer(AppGame core, FontSettings font)
@@ -95,7 +95,7 @@ namespace App
 			ResetState();
 
 			Settings = font;
-			game.A(OnScalingChanged);
+			game.AddResizeHandler(OnScalingChanged);
 		}
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace App
 		{
 			Dispose();
 
-			game.a(OnScalingChanged);
+			game.RemoveResizeHandler(OnScalingChanged);
 		}
 
 		private void ResetState()
@@ -203,7 +203,7 @@ namespace App
 				{
 					case FontSourceKind.Content:
 						{
-							string font = PathUtil.a(Settings.FontPath, true);
+							string font = PathUtil.GetPathWithoutExtension(Settings.FontPath, true);
 							BitmapFont = game.GetContentManager().Load<SpriteFont>(font);
 						}
 						break;
@@ -1148,7 +1148,7 @@ namespace App
 
 		public void BeginDrawing(sbyte mode)
 		{
-			BeginDrawingWithMode(AppGame.ScreenOrientation.azZ, mode);
+			BeginDrawingWithMode(AppGame.ScreenOrientation.Portrait, mode);
 		}
 
 		public void BeginDrawingDefault(sbyte mode)
@@ -1442,7 +1442,7 @@ namespace App
 						{
 							pass.Apply();
 
-							DynamicFont.DrawString(game.SceneRenderer.A(), str, Vector2.Zero, drawColour, Vector2.One, 0.0f);
+							DynamicFont.DrawString(game.SceneRenderer.GetSpriteBatch(), str, Vector2.Zero, drawColour, Vector2.One, 0.0f);
 						}
 
 						// The world matrix is restored after drawing so later scene drawing is not
@@ -1457,7 +1457,7 @@ namespace App
 						{
 							pass.Apply();
 
-							game.SceneRenderer.A().DrawString(BitmapFont, str, new Vector2(x, y), drawColour, 0.0f, origin, pureScale, SpriteEffects.None, 0.0f);
+							game.SceneRenderer.GetSpriteBatch().DrawString(BitmapFont, str, new Vector2(x, y), drawColour, 0.0f, origin, pureScale, SpriteEffects.None, 0.0f);
 						}
 					}
 				}
@@ -1465,11 +1465,11 @@ namespace App
 				{
 					if (BitmapFont != null)
 					{
-						game.SceneRenderer.A().DrawString(BitmapFont, str, new Vector2(x, y), drawColour, 0.0f, origin, renderScale, SpriteEffects.None, 0.0f);
+						game.SceneRenderer.GetSpriteBatch().DrawString(BitmapFont, str, new Vector2(x, y), drawColour, 0.0f, origin, renderScale, SpriteEffects.None, 0.0f);
 					}
 					else if (DynamicFont != null)
 					{
-						DynamicFont.DrawString(game.SceneRenderer.A(), str, new Vector2(x, y), drawColour, renderScale, 0.0f);
+						DynamicFont.DrawString(game.SceneRenderer.GetSpriteBatch(), str, new Vector2(x, y), drawColour, renderScale, 0.0f);
 					}
 				}
 			}

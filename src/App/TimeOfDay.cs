@@ -53,11 +53,9 @@ namespace App {
 		}
 		//---------------------------
 
-		public static TimeOfDay Now {
-			get {
-				System.DateTime dt = System.DateTime.Now;
-				return new TimeOfDay(dt);
-			}
+		public static TimeOfDay Now() {
+			System.DateTime dt = System.DateTime.Now;
+			return new TimeOfDay(dt);
 		}
 
 		public static TimeOfDay UtcNow {

@@ -603,7 +603,7 @@ namespace CardsCore
 					// Without a cards class there is no clock, so the tilt is left unchanged.
 					if ( this.cards != null )
 					{
-						this.State.Angle += -kx * MathHelper.PiOver2 * AngleDragFactor * this.cards.Clock.ElapsedScale;
+						this.State.Angle += -kx * MathHelper.PiOver2 * AngleDragFactor * this.cards.Clock.FixedStepSeconds;
 					}
 
 					// Max angle is 1.0f (one radian).
@@ -2064,21 +2064,21 @@ namespace CardsCore
 						// product should stay below 1, or the card will overshoot.
 						card.FixedPos2.X = card.SavePos2.X +
 								difference.X * GlobalSpeed *
-								this.cards.Clock.ElapsedScale * MoveSpeedScale;
+								this.cards.Clock.FixedStepSeconds * MoveSpeedScale;
 						card.FixedPos2.Y = card.SavePos2.Y +
 								difference.Y * GlobalSpeed *
-								this.cards.Clock.ElapsedScale * MoveSpeedScale;
+								this.cards.Clock.FixedStepSeconds * MoveSpeedScale;
 
                         const float AngleSpeed = 0.9f;
 						card.Rot2.X = card.SaveRot2.X +
 								angleDifference.X * AngleSpeed *
-								this.cards.Clock.ElapsedScale * MoveSpeedScale;
+								this.cards.Clock.FixedStepSeconds * MoveSpeedScale;
 						card.Rot2.Y = card.SaveRot2.Y +
 								angleDifference.Y * AngleSpeed *
-								this.cards.Clock.ElapsedScale * MoveSpeedScale;
+								this.cards.Clock.FixedStepSeconds * MoveSpeedScale;
 						card.Rot2.Z = card.SaveRot2.Z +
 								angleDifference.Z * AngleSpeed *
-								this.cards.Clock.ElapsedScale * MoveSpeedScale;
+								this.cards.Clock.FixedStepSeconds * MoveSpeedScale;
 						allCardsAtDestination = true;
 					}
 
@@ -2144,10 +2144,10 @@ namespace CardsCore
 						{
 							card.FixedPos2.X = card.SavePos2.X +
 								differenceBack.X * currentSpeed *
-								this.cards.Clock.ElapsedScale * MoveSpeedScale;
+								this.cards.Clock.FixedStepSeconds * MoveSpeedScale;
 							card.FixedPos2.Y = card.SavePos2.Y +
 								differenceBack.Y * currentSpeed *
-								this.cards.Clock.ElapsedScale * MoveSpeedScale;
+								this.cards.Clock.FixedStepSeconds * MoveSpeedScale;
 						}
 					}
 
@@ -2165,7 +2165,7 @@ namespace CardsCore
 					if ( this.cards != null )
 					{
 						this.State.Angle -= this.State.Angle *
-							AngleSettleRate * this.cards.Clock.ElapsedScale;
+							AngleSettleRate * this.cards.Clock.FixedStepSeconds;
 					}
 					if ( this.State.Angle < 0.0f )
 					{
@@ -2178,7 +2178,7 @@ namespace CardsCore
 					if ( this.cards != null )
 					{
 						this.State.Angle += (-this.State.Angle) *
-							AngleSettleRate * this.cards.Clock.ElapsedScale;
+							AngleSettleRate * this.cards.Clock.FixedStepSeconds;
 					}
 					if ( this.State.Angle > 0.0f )
 					{
@@ -2207,7 +2207,7 @@ namespace CardsCore
 				return;
 			}
 
-            this.cards.SetCardGroupStackPos(this);
+            this.cards.DrawPile(this);
         }
 
         public bool IsFannedAlign()

@@ -203,7 +203,7 @@ namespace CardsCore {
                 return false;
             }
             sp = new Vector3(0f, 0f, taz);
-            if (!Clock.SceneRenderer.GetViewCoordsAtCardOrigin(in Viewport, in pos, taz, ref sp)) {
+            if (!Clock.SceneRenderer.UnprojectWithOptionalViewport(in Viewport, in pos, taz, ref sp)) {
                 return false;
             }
             return true;
@@ -973,6 +973,23 @@ namespace CardsCore {
                 else {
                     Animations[DefaultAnimation].Slots[i].Slot = 0;
                 }
+            }
+            return true;
+        }
+        /// <summary>
+        /// Like SetAnimationLinks, but each slot's start and end tags come from the given functions,
+        /// called with the slot and its index (for example a random sound id per card). A null
+        /// function clears that tag on every slot.
+        /// </summary>
+        public bool SetCardComparers(CardComparer startTag, CardComparer endTag) {
+            if (!Animations[DefaultAnimation].IsDirty) {
+                Log2.Error("Animation not On");
+                return false;
+            }
+            for (int i = 0; i < Animations[DefaultAnimation].CardCount(); i++) {
+                AnimatedCard slot = Animations[DefaultAnimation].Slots[i];
+                slot.SlotIndex = startTag != null ? startTag(in slot, i) + 1 : 0;
+                slot.Slot = endTag != null ? endTag(in slot, i) + 1 : 0;
             }
             return true;
         }

@@ -160,12 +160,12 @@ namespace CardsCore
 				Log2.ReportIncorrectParameters(null);
 				result = false;
 			} else {
-				string deckName = PathUtil.d(path);
+				string deckName = PathUtil.GetLastFolderName(path);
 				if (StringExtensions.IsNullOrEmpty(deckName)) {
 					Log2.Error("No deck name.");
 					result = false;
 				} else {
-					string location = PathUtil.E(path);
+					string location = PathUtil.GetParentDirectory(path);
 					if (StringExtensions.IsNullOrEmpty(location)) {
 						Log2.Error("No deck location.");
 						result = false;
@@ -763,7 +763,7 @@ namespace CardsCore
 										&& !this.ReadFloatSetting(line, "MCG_COURT_PIPS_Y", ref this.Layout.HeightDimension.Y)
 										&& !this.ReadFloatSetting(line, "MCG_COURT_PIPS_W", ref this.Layout.HeightDimension.W)
 										&& !this.ReadFloatSetting(line, "MCG_COURT_PIPS_H", ref this.Layout.HeightDimension.H)
-										&& !this.ReadSByteSetting(line, "MCG_NUM_ACES_PICS", ref this.Layout.Flags)
+										&& !this.ReadIntSetting(line, "MCG_NUM_ACES_PICS", ref this.Layout.Flags)
 										&& !this.ReadSByteSetting(line, "MCG_ADD_ACES_CENTER_PIP", ref this.Layout.Priority)
 										&& !this.ReadColourSetting(line, "MCG_HEARTS_COL", ref this.Layout.ColourSecondary)
 										&& !this.ReadColourSetting(line, "MCG_SPADES_COL", ref this.Layout.ColourHighlight)
@@ -794,13 +794,13 @@ namespace CardsCore
 											&& !this.ReadFloatSetting(line, "MCG_SIDE_PIPS_Y", ref this.Layout.ExtentDimension.Y)
 											&& !this.ReadFloatSetting(line, "MCG_SIDE_PIPS_W", ref this.Layout.ExtentDimension.W)
 											&& !this.ReadFloatSetting(line, "MCG_SIDE_PIPS_H", ref this.Layout.ExtentDimension.H)
-											&& !this.ReadSByteSetting(line, "DG_BASE_TYPE", ref this.Deck.Top)
-											&& !this.ReadSByteSetting(line, "DG_SUITS_TYPE", ref this.Deck.Bottom)
-											&& !this.ReadSByteSetting(line, "DG_RANKS_TYPE", ref this.Deck.Start)
-											&& !this.ReadSByteSetting(line, "DG_ACES_TYPE", ref this.Deck.End)
-											&& !this.ReadSByteSetting(line, "DG_KINGS_TYPE", ref this.Deck.OffsetX)
-											&& !this.ReadSByteSetting(line, "DG_QUEENS_TYPE", ref this.Deck.OffsetY)
-											&& !this.ReadSByteSetting(line, "DG_JACKS_TYPE", ref this.Deck.PadX)) {
+											&& !this.ReadShortSetting(line, "DG_BASE_TYPE", ref this.Deck.Top)
+											&& !this.ReadShortSetting(line, "DG_SUITS_TYPE", ref this.Deck.Bottom)
+											&& !this.ReadShortSetting(line, "DG_RANKS_TYPE", ref this.Deck.Start)
+											&& !this.ReadShortSetting(line, "DG_ACES_TYPE", ref this.Deck.End)
+											&& !this.ReadShortSetting(line, "DG_KINGS_TYPE", ref this.Deck.OffsetX)
+											&& !this.ReadShortSetting(line, "DG_QUEENS_TYPE", ref this.Deck.OffsetY)
+											&& !this.ReadShortSetting(line, "DG_JACKS_TYPE", ref this.Deck.PadX)) {
 											if (line.StartsWith("DG_DEFAULT_SHAPE_STR")) {
 												// Each DG_DEFAULT_*_STR line gives a name that
 												// FindPartIndex looks up in part group 0 to 5.

@@ -202,14 +202,14 @@ namespace CardsCore
                         string fullPath = lister.GetFullPath(fileName);
                         if (fullPath == null || !App.StringExtensions.IsNotNullOrEmpty(fullPath) || !Hud.DataFile.DirectoryExists(fullPath, false))
                             continue;
-                        fullPath = Hud.PathUtil.B(fullPath);
-                        string folderName = Hud.PathUtil.d(fullPath);
+                        fullPath = Hud.PathUtil.NormalizeTrailingSlash(fullPath);
+                        string folderName = Hud.PathUtil.GetLastFolderName(fullPath);
                         if (!App.StringExtensions.IsNotNullOrEmpty(folderName))
                             continue;
                         string newPath = GetDecksFolder(true, true);
                         if (!App.StringExtensions.IsNotNullOrEmpty(newPath))
                             continue;
-                        newPath = Hud.PathUtil.B(newPath) + "/" + folderName;
+                        newPath = Hud.PathUtil.NormalizeTrailingSlash(newPath) + "/" + folderName;
                         if (Hud.DataFile.MoveDirectory(fullPath, newPath))
                         {
                             result = true;
@@ -294,7 +294,7 @@ namespace CardsCore
 			}
 			if (localised && Decks[index].IsUserDeck()) {
 				string key = Decks[index].DeckName.Replace(" ", "");
-				string localisedName = App.LanguageManager.FetchText("Decks_Deck" + key)?.A();
+				string localisedName = App.LanguageManager.FetchText("Decks_Deck" + key)?.GetKey();
 				if (App.StringExtensions.IsNotNullOrEmpty(localisedName)) {
 					return localisedName;
 				}

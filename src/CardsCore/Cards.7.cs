@@ -1102,20 +1102,20 @@ namespace CardsCore
                 // runs in the texture mode, and EndDraw undoes it in reverse order.
                 if (this.IsLocked)
                 {
-                    this.Clock.SceneRenderer.k();
+                    this.Clock.SceneRenderer.ResetBlendMode();
                 }
             }
-            this.Clock.SceneRenderer.d(false);
+            this.Clock.SceneRenderer.BeginSpriteBatch(false);
         }
 
         public void EndDraw()
         {
-            this.Clock.SceneRenderer.P();
+            this.Clock.SceneRenderer.EndSpriteBatch();
             if (!this.IsReady)
             {
                 if (this.IsLocked)
                 {
-                    this.Clock.SceneRenderer.L();
+                    this.Clock.SceneRenderer.DisableBlend();
                 }
             }
         }
@@ -1132,7 +1132,7 @@ namespace CardsCore
             // the number of cards.
             Microsoft.Xna.Framework.Matrix matrix = Microsoft.Xna.Framework.Matrix.CreateScale(this.Rotation.X, this.Rotation.Y, group.State.StackHeight);
             matrix = Microsoft.Xna.Framework.Matrix.Multiply(matrix, group.Transform);
-            this.Clock.SceneRenderer.B(ref matrix);
+            this.Clock.SceneRenderer.SetWorld(ref matrix);
             this.FlushDeckSide(group);
         }
 
@@ -1147,6 +1147,37 @@ namespace CardsCore
             for (int i = 0; i < group.State.NumCards; i++)
             {
                 this.DrawCardWithMatrix(group, i, group.CardItems[i]);
+            }
+        }
+
+        /// <summary>
+        /// Draws a whole group: its space when it is empty and asks for one, otherwise the cards in
+        /// use from the bottom up. A stacked group draws its deck side and only the top card, which
+        /// covers the others.
+        /// </summary>
+        public void DrawPile(CardGroup group)
+        {
+            if (group == null)
+            {
+                return;
+            }
+            if (group.State.NumCards == 0 || !group.HasAllocatedCards())
+            {
+                if (group.State.RenderSpaceIfEmpty)
+                {
+                    this.DrawCardSpace(group);
+                }
+                return;
+            }
+            if (group.State.Align == CardGroup.AlignType.Stacked)
+            {
+                this.DrawStack(group);
+                this.DrawCard(group, group.State.NumCards - 1, group.CardItems[group.State.NumCards - 1]);
+                return;
+            }
+            for (int i = 0; i < group.State.NumCards; i++)
+            {
+                this.DrawCard(group, i, group.CardItems[i]);
             }
         }
 
@@ -1167,16 +1198,16 @@ namespace CardsCore
                 flipped = Microsoft.Xna.Framework.Matrix.Multiply(flipped, matrix);
                 if (card.FaceUp2)
                 {
-                    this.Clock.SceneRenderer.B(ref flipped);
+                    this.Clock.SceneRenderer.SetWorld(ref flipped);
                     this.DrawBackOverlay(group, index, card.FixedPos2, card.RotateType2);
-                    this.Clock.SceneRenderer.B(ref matrix);
+                    this.Clock.SceneRenderer.SetWorld(ref matrix);
                     this.DrawFaceOverlay(group, index, card.FixedPos2, (int)card.FaceTexModNum2);
                 }
                 else
                 {
-                    this.Clock.SceneRenderer.B(ref matrix);
+                    this.Clock.SceneRenderer.SetWorld(ref matrix);
                     this.DrawFaceOverlay(group, index, card.FixedPos2, (int)card.FaceTexModNum2);
-                    this.Clock.SceneRenderer.B(ref flipped);
+                    this.Clock.SceneRenderer.SetWorld(ref flipped);
                     this.DrawBackOverlay(group, index, card.FixedPos2, card.RotateType2);
                 }
                 if (card.Selected2 && this.Controller != null)
@@ -1185,14 +1216,14 @@ namespace CardsCore
                     // the flipped matrix was set last, so the face matrix is restored first.
                     if (!card.FaceUp2)
                     {
-                        this.Clock.SceneRenderer.B(ref matrix);
+                        this.Clock.SceneRenderer.SetWorld(ref matrix);
                     }
                     this.Controller(card);
                 }
                 return;
             }
             this.ComputeCardMatrix(group, card, out matrix);
-            this.Clock.SceneRenderer.B(ref matrix);
+            this.Clock.SceneRenderer.SetWorld(ref matrix);
             // Level -1 wins over the face-up state, and Level 1 shows faces even for cards that
             // are face down.
             if ((card.FaceUp2 || this.Level == 1) && this.Level != -1)
@@ -1218,7 +1249,7 @@ namespace CardsCore
             }
             Microsoft.Xna.Framework.Matrix matrix;
             this.ComputeCardMatrix(group, card, out matrix);
-            this.Clock.SceneRenderer.B(ref matrix);
+            this.Clock.SceneRenderer.SetWorld(ref matrix);
             this.DrawShadowOverlay(group, index, card.FixedPos2, card.RotateType2);
         }
 
@@ -1253,7 +1284,7 @@ namespace CardsCore
             if (count > 1)
             {
                 CardGroup.AlignType align = group.GetAlign();
-                if (align != CardGroup.AlignType.SlightlyApart && align != CardGroup.AlignType.Stacked)
+                if (align != CardGroup.AlignType.VertFromTop && align != CardGroup.AlignType.Stacked)
                 {
                     return false;
                 }
@@ -1308,7 +1339,7 @@ namespace CardsCore
             // The frame is made 14% larger than the span in both directions, so it shows around
             // the card edges.
             matrix = Microsoft.Xna.Framework.Matrix.Multiply(Microsoft.Xna.Framework.Matrix.CreateScale(1.14f, scaleY + 0.14f, 1f), matrix);
-            this.Clock.SceneRenderer.B(ref matrix);
+            this.Clock.SceneRenderer.SetWorld(ref matrix);
             if (colour != null)
             {
                 this.Icon.SetTint(colour.Value);
@@ -1468,7 +1499,7 @@ namespace CardsCore
                 {
                     matrix = Microsoft.Xna.Framework.Matrix.Multiply(Microsoft.Xna.Framework.Matrix.CreateRotationZ(angle), matrix);
                 }
-                this.Clock.SceneRenderer.B(ref matrix);
+                this.Clock.SceneRenderer.SetWorld(ref matrix);
                 tex.Flush();
                 return;
             }

@@ -422,7 +422,7 @@ namespace CardsCore
             int count,
             bool withReveal,
             bool sameSuitsOnly);
-        public delegate bool DeckChangeHandler(string deckName, DeckInfo info, out bool changed);
+        public delegate bool DeckChangeHandler(string deckName, DeckKind kind, out bool changed);
         public delegate bool ElementFilterHandler(string settingsFilePath, DeckKind which);
         public delegate void Animator(CardGroup group);
         public delegate void CardHandler(Card card);
@@ -448,6 +448,19 @@ namespace CardsCore
         #endregion
 
         #region Settings Related Types
+        /// <summary>
+        /// Orders deck entries by name, ordinal and ignoring case.
+        /// </summary>
+        public class DeckNameComparer : System.Collections.Generic.IComparer<DeckEntry>
+        {
+            public static readonly DeckNameComparer Instance = new DeckNameComparer();
+
+            public int Compare(DeckEntry a, DeckEntry b)
+            {
+                return string.Compare(a?.DeckName, b?.DeckName, System.StringComparison.OrdinalIgnoreCase);
+            }
+        }
+
         public class DeckEntry
         {
             public string DeckName;

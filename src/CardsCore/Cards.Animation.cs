@@ -22,7 +22,7 @@ namespace CardsCore {
             {
                 // Height builds up over time, and each whole unit releases one more card, so cards
                 // leave one after another instead of all at once.
-                state.Height += this.Alpha * this.FrameTime.A() * this.Clock.FixedStepSeconds;
+                state.Height += this.Alpha * this.FrameTime.GetValue() * this.Clock.FixedStepSeconds;
                 // When a frame is long, several cards can be released in a single tick.
                 while (state.Sequence < (int)state.Height && state.Sequence < state.CardCount())
                 {
@@ -94,7 +94,7 @@ namespace CardsCore {
                 }
                 if (move.Status == 1)
                 {
-                    move.Rotation += this.FrameTime.A() * move.Alpha * this.Clock.FixedStepSeconds;
+                    move.Rotation += this.FrameTime.GetValue() * move.Alpha * this.Clock.FixedStepSeconds;
                     if (move.Rotation < 1f)
                     {
                         this.UpdateCardPosition(animNum, i);
@@ -274,7 +274,7 @@ namespace CardsCore {
 			for (int i = 0; i < state.CardCount(); i++)
 			{
 				Cards.AnimatedCard move = state.Slots[i];
-				move.Rotation += this.FrameTime.A() * move.Alpha * this.Clock.FixedStepSeconds;
+				move.Rotation += this.FrameTime.GetValue() * move.Alpha * this.Clock.FixedStepSeconds;
 			}
 			// Every slot advances by its own Alpha, but only the first slot's progress decides
 			// when the whole batch lands.
@@ -371,7 +371,7 @@ namespace CardsCore {
                 }
                 else if (move.Status == 1)
                 {
-                    move.Rotation += this.FrameTime.A() * state.Radius * this.Clock.FixedStepSeconds;
+                    move.Rotation += this.FrameTime.GetValue() * state.Radius * this.Clock.FixedStepSeconds;
                     if (move.Rotation < 1f)
                     {
                         this.UpdateCardPosition(animNum, i + state.Sequence);
@@ -461,7 +461,7 @@ namespace CardsCore {
                         }
                     case 1:
                         {
-                            move.Rotation += this.FrameTime.A() * state.Radius * this.Clock.FixedStepSeconds;
+                            move.Rotation += this.FrameTime.GetValue() * state.Radius * this.Clock.FixedStepSeconds;
                             if (move.Rotation < 1f)
                             {
                                 this.UpdateCardPosition(animNum, i);
@@ -561,7 +561,7 @@ namespace CardsCore {
                 }
                 else
                 {
-                    move.Rotation += this.FrameTime.A() * move.Alpha * this.Clock.FixedStepSeconds;
+                    move.Rotation += this.FrameTime.GetValue() * move.Alpha * this.Clock.FixedStepSeconds;
                     if (move.Rotation < 1f)
                     {
                         this.UpdateCardPosition(animNum, i);
@@ -573,7 +573,7 @@ namespace CardsCore {
                         move.IsFaceUp = false;
                         move.CardRef.FaceUp2 = move.HeldCard.FaceUp2;
                         toGroup.AddCard(move.CardRef, false, false, false);
-                        this.CopyCardState(toGroup.GetCardChecked(toGroup.GetNumCards() - 1, true), in move.HeldCard);
+                        Cards.CopyCardState(toGroup.GetCardChecked(toGroup.GetNumCards() - 1, true), in move.HeldCard);
                         if (i == 0)
                         {
                             this.NotifyMove(move.Slot, Cards.AnimationKind.Waste, move, false);
@@ -737,6 +737,27 @@ namespace CardsCore {
 			for (int i = 0; i < 4; i++)
 			{
 				this.RunAnimation(i);
+			}
+		}
+
+		/// <summary>
+		/// Draws the cards in flight on one running channel; an idle channel draws nothing.
+		/// </summary>
+		public void RunAnimation(int animNum)
+		{
+			if (animNum < 0 || animNum >= 4)
+			{
+				App.Log2.Error("Bad animation number " + animNum.ToString());
+				return;
+			}
+			Cards.AnimationState state = this.Animations[animNum];
+			if (!state.IsDirty || state.Group == null)
+			{
+				return;
+			}
+			for (int i = 0; i < state.CardCount(); i++)
+			{
+				this.DrawAnimatedCard(state, in state.Slots[i]);
 			}
 		}
 

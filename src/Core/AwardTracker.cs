@@ -1989,21 +1989,21 @@ namespace Core
             float badgeSize = applySizeFactor ? size * entry.SizeFactor : size;
             // The width is scaled by the viewport's horizontal factor so the badge keeps its
             // shape.
-            Vector2 dimensions = new Vector2(badgeSize * game.ViewportManager.tX, badgeSize);
+            Vector2 dimensions = new Vector2(badgeSize * game.ViewportManager.fitX, badgeSize);
 
             // On phones and tablets the height is recomputed from the width using a 640 by 480
             // base. The pair is then rescaled so the height (portrait) or the width (landscape)
             // equals the badge size.
-            if (PlatformDetector.IsPhoneOrTablet() && game.ViewportManager.tw.X > 0.0f)
+            if (PlatformDetector.IsPhoneOrTablet() && game.ViewportManager.scaleRatio.X > 0.0f)
             {
                 if (game.IsPortraitNow())
                 {
-                    dimensions.Y = dimensions.X * game.ViewportManager.tz * 480 / 640;
+                    dimensions.Y = dimensions.X * game.ViewportManager.aspectRatio * 480 / 640;
                     dimensions *= badgeSize / dimensions.Y;
                 }
                 else
                 {
-                    dimensions.Y = dimensions.X * game.ViewportManager.tz * 480 / 640;
+                    dimensions.Y = dimensions.X * game.ViewportManager.aspectRatio * 480 / 640;
                     dimensions *= badgeSize / dimensions.X;
                 }
             }

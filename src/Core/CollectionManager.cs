@@ -125,7 +125,7 @@ namespace Core
             {
                 // The popup is ended before the list is cleared, so no popup stays open without
                 // its group.
-                this.Owner.z();
+                this.Owner.DiscardPopup();
             }
 
             if ((this.Owner != null) && this.Owner.IsPopupOn())
@@ -137,7 +137,7 @@ namespace Core
             this.Collections.Clear();
             if (this.Owner != null)
             {
-                this.Owner.Reset();
+                this.Owner.RequestRedraw();
             }
         }
 
@@ -209,7 +209,7 @@ namespace Core
                     // group and over everything drawn earlier.
                     if (this.FadeRequested)
                     {
-                        this.Owner.Hotkeys.a(this.FadeAmount);
+                        this.Owner.Hotkeys.DrawDimOverlay(this.FadeAmount);
                     }
                     this.Collections[j].DrawWindows();
                 }
@@ -231,7 +231,7 @@ namespace Core
             }
             if (this.FadeRequested && this.Owner.PopupCollection.IsActive())
             {
-                this.Owner.Hotkeys.a(this.FadeAmount);
+                this.Owner.Hotkeys.DrawDimOverlay(this.FadeAmount);
             }
             this.Owner.PopupCollection.DrawWindows();
             return true;
@@ -241,15 +241,15 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.be())
+            if ((bl != null) && bl.CanActivate2())
             {
-                bl.f();
+                bl.CancelPress();
                 return true;
             }
 
             // Only when the Bhy setting is nonzero must a visible group be chosen first; if none
             // qualifies, back is not handled.
-            if ((this.Owner.Settings.Bhy != 0) && !this.SelectVisibleCollection())
+            if ((this.Owner.Settings.BackGroupMode != 0) && !this.SelectVisibleCollection())
             {
                 return false;
             }
@@ -274,7 +274,7 @@ namespace Core
                 // A group with an active area counts only while the owner accepts that area;
                 // otherwise any group may be picked. The later match wins, so the last qualifying
                 // group in the list becomes the visible one.
-                if (bolt2.hasActiveArea && !this.Owner.a(in bolt2.activeArea, default(Dimension?)))
+                if (bolt2.hasActiveArea && !this.Owner.IsMouseOver(in bolt2.activeArea, default(Dimension?)))
                 {
                     continue;
                 }
@@ -308,9 +308,9 @@ namespace Core
         {
             Control bl = GetTopPopup();
             // An open popup control that reports be() takes all input before any group sees it.
-            if ((bl != null) && bl.be())
+            if ((bl != null) && bl.CanActivate2())
             {
-                return bl.A(k, control, m, n);
+                return bl.HandleAction(k, control, m, n);
             }
 
             WindowGroup src = null;
@@ -324,7 +324,7 @@ namespace Core
                 }
                 // Same rule as SelectVisibleCollection: the last group whose area the owner
                 // accepts gets the keys and is activated first if needed.
-                if (bolt.hasActiveArea && !this.Owner.a(in bolt.activeArea, default(Dimension?)))
+                if (bolt.hasActiveArea && !this.Owner.IsMouseOver(in bolt.activeArea, default(Dimension?)))
                 {
                     continue;
                 }
@@ -346,9 +346,9 @@ namespace Core
         internal bool HandleAxis(float z)
         {
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.be())
+            if ((bl != null) && bl.CanActivate2())
             {
-                return bl.A(z);
+                return bl.HandleScroll(z);
             }
 
             bool flag = false;
@@ -383,9 +383,9 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.be())
+            if ((bl != null) && bl.CanActivate2())
             {
-                return bl.A(mouseState);
+                return bl.HandleKeyInput(mouseState);
             }
 
             for (int i = 0; i < this.Collections.Count; i++)
@@ -423,9 +423,9 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.be())
+            if ((bl != null) && bl.CanActivate2())
             {
-                return bl.c(mouseState);
+                return bl.HandleOtherKey(mouseState);
             }
 
             for (int i = 0; i < this.Collections.Count; i++)
@@ -462,9 +462,9 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.be())
+            if ((bl != null) && bl.CanActivate2())
             {
-                return bl.A(az);
+                return bl.HandleInput(az);
             }
 
             for (int i = 0; i < this.Collections.Count; i++)
@@ -507,7 +507,7 @@ namespace Core
                 return false;
             }
 
-            return bl.A(mX, mY);
+            return bl.HandleAxis(mX, mY);
         }
 
         internal WindowGroup GetFirstCollection()
@@ -565,6 +565,23 @@ namespace Core
         /// <summary>
         /// The msg flag turns off logging for lookups where a missing group is expected.
         /// </summary>
+        /// <summary>
+        /// The control that has the keyboard or pad focus: the hovered button of the focused window
+        /// in the top group, or null.
+        /// </summary>
+        internal Control FocusedControl
+        {
+            get { return this.GetTopPopup(); }
+        }
+
+        /// <summary>
+        /// True while keyboard or pad navigation has a highlighted control, so its outline is drawn.
+        /// </summary>
+        internal bool HasFocusHighlight
+        {
+            get { return this.Owner != null && this.Owner.GetHighlightedControl() != null; }
+        }
+
         internal WindowGroup FindCollection(string id, bool msg = true)
         {
             if (string.IsNullOrEmpty(id))

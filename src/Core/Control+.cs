@@ -339,12 +339,12 @@ namespace Core
 				{
 					if(ca != null)
 					{
-						cc = Controller.GetPopupMenu(true).HandleControlEvent(this, ca);
+						cc = Controller.GetPopupMenu(true).Dispatch(this, ca);
 					}
 					else
 					{
 						ControlEvent cd = this.CreateEventArgs();
-						cc = Controller.GetPopupMenu(true).HandleControlEvent(this, cd);
+						cc = Controller.GetPopupMenu(true).Dispatch(this, cd);
 					}
 					if(!this.IsStepReady())
 					{
@@ -370,16 +370,16 @@ namespace Core
 					this.SaveEntry((sbyte)2);
 					if(ca != null)
 					{
-						cc = Controller.GetPopupMenu(true).HandleControlEvent(this, ca);
+						cc = Controller.GetPopupMenu(true).Dispatch(this, ca);
 					}
 					else
 					{
 						ControlEvent ce = this.CreateEventArgs();
-						cc = Controller.GetPopupMenu(true).HandleControlEvent(this, ce);
+						cc = Controller.GetPopupMenu(true).Dispatch(this, ce);
 					}
 					if(cc && Kind == ControlKind.Button && Host != null && Host.IsOpen())
 					{
-						Host.SetRedrawMode(MessageWindowManager.RedrawMode.None);
+						Host.SetRedraw(MessageWindowManager.RedrawMode.None);
 					}
 					if(!this.ValidateState((sbyte)2))
 					{
@@ -387,7 +387,7 @@ namespace Core
 					}
 					// Reset runs only when the control is still on the screen it was activated
 					// from.
-					Host.Reset();
+					Host.RequestRedraw();
 					return true;
 				}
 			}
@@ -441,7 +441,7 @@ namespace Core
 					{
 						if(Host != null)
 						{
-							Host.SetRedrawMode(MessageWindowManager.RedrawMode.None);
+							Host.SetRedraw(MessageWindowManager.RedrawMode.None);
 						}
 					}
 				}
@@ -452,7 +452,7 @@ namespace Core
 			{
 				return true;
 			}
-			Host.Reset();
+			Host.RequestRedraw();
 			return true;
 		}
 		internal void SetOnRelease(ControlSelectHandler ca)
@@ -613,7 +613,7 @@ namespace Core
 			}
 			if(Controller != null && Controller.Container != null)
 			{
-				itemSlots[ca].Placeholder = Controller.Container.Name;
+				itemSlots[ca].Placeholder = Controller.Container.name;
 			}
 			else
 			{
@@ -1378,7 +1378,7 @@ namespace Core
 			}
 			if(Host != null)
 			{
-				Host.SetRedrawMode(MessageWindowManager.RedrawMode.Refresh);
+				Host.SetRedraw(MessageWindowManager.RedrawMode.Refresh);
 			}
 			this.LayoutVisibleItems();
 			return true;
@@ -1417,7 +1417,7 @@ namespace Core
 			int ca = (int)(Layout.Origin.Y / Bounds2.H);
 			// Rows that fit above and below the control row. With H=40, Origin.Y=100 and a 600
 			// high viewport, that gives 2 above and (600-100-40)/40+1 = 12 from the control down.
-			int cb = (int)((Host2.ViewportManager.GetDimension().H - Layout.Origin.Y - Bounds2.H) / Bounds2.H) + 1;
+			int cb = (int)((Host2.ViewportManager.CurrentSize().H - Layout.Origin.Y - Bounds2.H) / Bounds2.H) + 1;
 			// Both counts are clamped to the entries that actually exist before and after the
 			// anchor.
 			if(Layout.SelectionEnd + Layout.Repeat - ca < 0)
@@ -1460,9 +1460,9 @@ namespace Core
 				Layout.ScrollX = 0f;
 			}
 			//might happen when we change resolutions or the number of entries change but selection has not been updated
-			if(Layout.ScrollX + Layout.ScrollY > Host2.ViewportManager.GetDimension().H)
+			if(Layout.ScrollX + Layout.ScrollY > Host2.ViewportManager.CurrentSize().H)
 			{
-				Layout.ScrollY -= Host2.ViewportManager.GetDimension().H - Layout.ScrollX;
+				Layout.ScrollY -= Host2.ViewportManager.CurrentSize().H - Layout.ScrollX;
 			}
 			if(!Layout.IsFocused)
 			{
@@ -1477,9 +1477,9 @@ namespace Core
 			{
 				Layout.RightInset = Bounds2.H / 2f;
 				Layout.LeftInset = Layout.ScrollX + Layout.ScrollY - Layout.RightInset / 2f;
-				if(Layout.LeftInset > (Host2.ViewportManager.GetDimension().H - Layout.RightInset))
+				if(Layout.LeftInset > (Host2.ViewportManager.CurrentSize().H - Layout.RightInset))
 				{
-					Layout.LeftInset = Host2.ViewportManager.GetDimension().H - Layout.RightInset;
+					Layout.LeftInset = Host2.ViewportManager.CurrentSize().H - Layout.RightInset;
 				}
 			}
 			//is this entry currently selected ?
@@ -1542,7 +1542,7 @@ namespace Core
 			{
 				if(TextTableId >= 0)
 				{
-					Host.DrawText(FontId, Alignment, ca.TextScale, in Bounds2, null, App.LanguageManager.FetchTokenSubText(TextTableId, Layout.FirstVisible), Controller.IsFocusedNow(), true, ClipText);
+					Host.DrawText(FontId, Alignment, Padding, in Bounds2, null, App.LanguageManager.FetchTokenSubText(TextTableId, Layout.FirstVisible), Controller.IsFocusedNow(), true, ClipText);
 				}
 			}
 			else

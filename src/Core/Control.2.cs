@@ -4,7 +4,7 @@ namespace Core {
 			HasBackground = true;
 			Tint.Set(red, green, blue, alpha);
 			this.UpdateBlendedColour ();
-			Host.Reset ();
+			Host.RequestRedraw ();
 		}
 		public void SetBackground(in System.Nullable<Engine.ColourRGB> col) {
 			// Red, green and blue return to 1 but alpha is kept. Readers report white anyway while
@@ -15,14 +15,14 @@ namespace Core {
 				Tint.B = 1f;
 				HasBackground = false;
 				this.UpdateBlendedColour ();
-				Host.Reset ();
+				Host.RequestRedraw ();
 				return;
 			}
 			HasBackground = true;
 			Engine.ColourRGB colour = col.Value;
 			Tint.CopyFrom(in colour);
 			this.UpdateBlendedColour ();
-			Host.Reset ();
+			Host.RequestRedraw ();
 		}
 		public void SetTintAlpha2(float alpha) {
 			// Alpha 1 with no background keeps the control untinted. Any other alpha switches the
@@ -31,7 +31,7 @@ namespace Core {
 				if (Tint.A != 1f) {
 					Tint.A = 1f;
 					this.UpdateBlendedColour ();
-					Host.Reset ();
+					Host.RequestRedraw ();
 				}
 				return;
 			}
@@ -39,7 +39,7 @@ namespace Core {
 			if (Tint.A != alpha) {
 				Tint.A = alpha;
 				this.UpdateBlendedColour ();
-				Host.Reset ();
+				Host.RequestRedraw ();
 			}
 		}
 		/// <summary>
@@ -68,20 +68,20 @@ namespace Core {
 			if (!col.HasValue) {
 				ForegroundColour.Reset ();
 				HasForeground = false;
-				Host.Reset ();
+				Host.RequestRedraw ();
 				return;
 			}
 			HasForeground = true;
 			Engine.ColourRGBA colour = col.Value;
 			ForegroundColour.CopyFrom(in colour);
 			this.UpdateBlendedColour ();
-			Host.Reset ();
+			Host.RequestRedraw ();
 		}
 		public void SetForegroundRgba(float red, float green, float blue, float alpha) {
 			HasForeground = true;
 			ForegroundColour.Set(red, green, blue, alpha);
 			this.UpdateBlendedColour ();
-			Host.Reset ();
+			Host.RequestRedraw ();
 		}
 		/// <summary>
 		/// BlendedColour is valid only while HasForeground is set. SetOverlay(null) leaves it
@@ -114,7 +114,7 @@ namespace Core {
 			System.Nullable<Engine.ColourRGBA> colour = new System.Nullable<Engine.ColourRGBA>(style.Value.Colour);
 			this.SetScaleOrDefault(in colour);
 		}
-		internal void ApplyScissor(System.Nullable<TextureButtonManager.ButtonState2> state) {
+		internal void SetForcedState(System.Nullable<TextureButtonManager.ButtonState2> state) {
 			StateOverride = state;
 		}
 		public void SetDrawCallback(Control.DrawHandler handler, int argument) {
@@ -158,7 +158,7 @@ namespace Core {
 		}
 		internal void NotifyPressed() {
 			if (IsActive3 && this.CanActivate ()) {
-				Host.A(this, default(System.Nullable<int>));
+				Host.SetHighlightedControl(this, default(System.Nullable<int>));
 			}
 		}
 		protected bool CanBeClicked() {
@@ -187,7 +187,7 @@ namespace Core {
 			// the second wobbles, damped to 0.2 above Opacity 1/3 and to 0.5 above 2/3. Example:
 			// Opacity 0.2 gives sin(0.3π)=0.809 times sin(1.8π)=-0.588, so pulse is -0.476 times
 			// PulseScale. From Opacity 2/3 upward the first factor is sin(π), about zero.
-			if (Host.F () && Opacity > 0f) {
+			if (Host.IsPulseEnabled () && Opacity > 0f) {
 				float pulse = Opacity * 1.5f;
 				if (pulse > 1f) {
 					pulse = 1f;
@@ -231,7 +231,7 @@ namespace Core {
 			// runs UpdateScrollBar, whose guards mirror ApplyScissor's; keep the two sets of
 			// guards in step.
 			if (!this.CanBeClicked ()) {
-				if (Host.F () && Opacity > 0f) {
+				if (Host.IsPulseEnabled () && Opacity > 0f) {
 					Bounds2.CopyFrom(in SavedBounds);
 					ClipBounds.CopyFrom(in SavedClip);
 					OffsetX = SavedOffset.X;
@@ -250,7 +250,7 @@ namespace Core {
 				OnDraw.Invoke(this, in Bounds2, state, DrawArgument);
 			}
 			this.RefreshBounds ();
-			if (Host.F () && Opacity > 0f) {
+			if (Host.IsPulseEnabled () && Opacity > 0f) {
 				Bounds2.CopyFrom(in SavedBounds);
 				ClipBounds.CopyFrom(in SavedClip);
 				OffsetX = SavedOffset.X;
@@ -290,7 +290,7 @@ namespace Core {
 					this.DrawCheckmark(state);
 					break;
 				case global::Core.Control.ControlKind.PieChart:
-					DrawSpinner(state);
+					DrawRingMeshes(state);
 					break;
 				}
 				RenderPictureLayer ();
@@ -320,31 +320,31 @@ namespace Core {
 			}
 			if (HasCustomSkin) {
 				// A skin entry with neither a name nor a drawable falls back to entry 0.
-				MessageWindowManager.ButtonLayout layout = Skin.BIX[(int)state];
-				if (global::App.StringExtensions.IsNullOrEmpty(layout.BIr) && layout.BIw == null) {
-					layout = Skin.BIX[0];
+				MessageWindowManager.ButtonLayout layout = Skin.States[(int)state];
+				if (global::App.StringExtensions.IsNullOrEmpty(layout.FileName) && layout.Texture == null) {
+					layout = Skin.States[0];
 				}
-				if (global::App.StringExtensions.IsNotNullOrEmpty(layout.BIr)) {
-					if (layout.BIw != null) {
-						layout.BIw.A(in bounds);
+				if (global::App.StringExtensions.IsNotNullOrEmpty(layout.FileName)) {
+					if (layout.Texture != null) {
+						layout.Texture.SetDimension(in bounds);
 						// Colour precedence is the blended overlay, then the background tint, then
 						// the layout's own colours.
 						if (HasForeground) {
-							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * BlendedColour.R, layout.BIV * BlendedColour.G, layout.BIv * BlendedColour.B, layout.BIW * BlendedColour.A, true);
+							layout.Texture.DrawQuad(layout.U0, layout.V0, layout.U1, layout.V1, layout.Red * BlendedColour.R, layout.Green * BlendedColour.G, layout.Blue * BlendedColour.B, layout.Alpha * BlendedColour.A, true);
 						} else if (HasBackground) {
-							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * Tint.R, layout.BIV * Tint.G, layout.BIv * Tint.B, layout.BIW * Tint.A, true);
+							layout.Texture.DrawQuad(layout.U0, layout.V0, layout.U1, layout.V1, layout.Red * Tint.R, layout.Green * Tint.G, layout.Blue * Tint.B, layout.Alpha * Tint.A, true);
 						} else {
-							layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu, layout.BIV, layout.BIv, layout.BIW, true);
+							layout.Texture.DrawQuad(layout.U0, layout.V0, layout.U1, layout.V1, layout.Red, layout.Green, layout.Blue, layout.Alpha, true);
 						}
 					}
-				} else if (layout.BIw != null) {
-					layout.BIw.A(in bounds);
+				} else if (layout.Texture != null) {
+					layout.Texture.SetDimension(in bounds);
 					if (HasForeground) {
-						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * BlendedColour.R, layout.BIV * BlendedColour.G, layout.BIv * BlendedColour.B, layout.BIW * BlendedColour.A, true);
+						layout.Texture.DrawQuad(layout.U0, layout.V0, layout.U1, layout.V1, layout.Red * BlendedColour.R, layout.Green * BlendedColour.G, layout.Blue * BlendedColour.B, layout.Alpha * BlendedColour.A, true);
 					} else if (HasBackground) {
-						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu * Tint.R, layout.BIV * Tint.G, layout.BIv * Tint.B, layout.BIW * Tint.A, true);
+						layout.Texture.DrawQuad(layout.U0, layout.V0, layout.U1, layout.V1, layout.Red * Tint.R, layout.Green * Tint.G, layout.Blue * Tint.B, layout.Alpha * Tint.A, true);
 					} else {
-						layout.BIw.A(layout.BIS, layout.BIs, layout.BIT, layout.BIt, layout.BIu, layout.BIV, layout.BIv, layout.BIW, true);
+						layout.Texture.DrawQuad(layout.U0, layout.V0, layout.U1, layout.V1, layout.Red, layout.Green, layout.Blue, layout.Alpha, true);
 					}
 				}
 			} else if (HasForeground) {
@@ -415,20 +415,20 @@ namespace Core {
 			if (IsLookupText) {
 				// Lookup text with a LayoutMode other than 1 or 2 draws nothing.
 				if (LayoutMode == 1) {
-					Host.A(FontId, Alignment, Padding, in Bounds2, in noClip, global::App.LanguageManager.FetchTokenText(TextTableId), Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
+					Host.DrawText(FontId, Alignment, Padding, in Bounds2, in noClip, global::App.LanguageManager.FetchTokenText(TextTableId), Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
 					return;
 				}
 				if (LayoutMode == 2) {
 					// Two-line captions are moved apart symmetrically. Example: BHX 10 and OffsetY
 					// 1 with no positive BHv.Y puts line one at Y-10 and line two at Y+10.
-					if (layout.BHv.Y > 0f) {
-						shift = -layout.BHX * OffsetY * layout.BHv.Y;
+					if (layout.FrameOffsetScale.Y > 0f) {
+						shift = -layout.TwoLineOffset * OffsetY * layout.FrameOffsetScale.Y;
 					} else {
-						shift = -layout.BHX * OffsetY;
+						shift = -layout.TwoLineOffset * OffsetY;
 					}
-					Host.A(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, global::App.LanguageManager.FetchTokenSubText(TextTableId, 0), Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
+					Host.DrawText(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, global::App.LanguageManager.FetchTokenSubText(TextTableId, 0), Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
 					shift = -shift;
-					Host.A(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, global::App.LanguageManager.FetchTokenSubText(TextTableId, 1), Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
+					Host.DrawText(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, global::App.LanguageManager.FetchTokenSubText(TextTableId, 1), Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
 				}
 				return;
 			}
@@ -436,23 +436,23 @@ namespace Core {
 				return;
 			}
 			if (!this.HasText(1)) {
-				Host.A(FontId, Alignment, Padding, in Bounds2, in noClip, Frames[0], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
+				Host.DrawText(FontId, Alignment, Padding, in Bounds2, in noClip, Frames[0], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
 				return;
 			}
-			if (layout.BHv.Y > 0f) {
-				shift = -layout.BHX * OffsetY * layout.BHv.Y;
+			if (layout.FrameOffsetScale.Y > 0f) {
+				shift = -layout.TwoLineOffset * OffsetY * layout.FrameOffsetScale.Y;
 			} else {
-				shift = -layout.BHX * OffsetY;
+				shift = -layout.TwoLineOffset * OffsetY;
 			}
-			Host.A(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, Frames[0], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
+			Host.DrawText(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, Frames[0], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
 			shift = -shift;
-			Host.A(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, Frames[1], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
+			Host.DrawText(FontId, Alignment, Padding, Bounds2.X, Bounds2.Y + shift, Bounds2.W, Bounds2.H, noClip, Frames[1], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
 		}
 		protected void RenderSingleFrame() {
 			if (!this.HasText(0)) {
 				return;
 			}
-			Host.A(FontId, Alignment, Padding, Bounds2, default(System.Nullable<Engine.Dimension>), Frames[0], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
+			Host.DrawText(FontId, Alignment, Padding, Bounds2, default(System.Nullable<Engine.Dimension>), Frames[0], Controller != null ? Controller.IsFocusedNow () : true, true, ClipText);
 		}
 		public global::App.TextRenderer GetFrame() {
 			if (Host == null) {
@@ -477,10 +477,10 @@ namespace Core {
 			// With IsChecked2 set, offsets are multiplied by the desktop scale before scaleMult is
 			// applied.
 			if (IsChecked2) {
-				this.SetFrameOffset(renderer, in layout.BHv, OffsetX * Host.Desktop.tW.X, OffsetY * Host.Desktop.tW.Y);
+				this.SetFrameOffset(renderer, in layout.FrameOffsetScale, OffsetX * Host.Desktop.mouseScale.X, OffsetY * Host.Desktop.mouseScale.Y);
 				return;
 			}
-			this.SetFrameOffset(renderer, in layout.BHv, OffsetX, OffsetY);
+			this.SetFrameOffset(renderer, in layout.FrameOffsetScale, OffsetX, OffsetY);
 		}
 		public void SetFrameOffset(global::App.TextRenderer renderer, float x, float y) {
 			if (renderer == null) {
@@ -548,7 +548,7 @@ namespace Core {
 					renderer.SetTint(in value);
 					return;
 				}
-				renderer.SetTint(colour.Value.R, colour.Value.G, colour.Value.B, colour.Value.A * settings.BIc);
+				renderer.SetTint(colour.Value.R, colour.Value.G, colour.Value.B, colour.Value.A * settings.InactiveAlpha);
 				return;
 			}
 			// An inactive control, unless overridden, has its alpha multiplied by settings.BIc.
@@ -562,10 +562,10 @@ namespace Core {
 				return;
 			}
 			if (HasBackground) {
-				renderer.SetTint(BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.B * Tint.B, BaseColour.A * Tint.A * settings.BIc);
+				renderer.SetTint(BaseColour.R * Tint.R, BaseColour.G * Tint.G, BaseColour.B * Tint.B, BaseColour.A * Tint.A * settings.InactiveAlpha);
 				return;
 			}
-			renderer.SetTint(BaseColour.R, BaseColour.G, BaseColour.B, BaseColour.A * settings.BIc);
+			renderer.SetTint(BaseColour.R, BaseColour.G, BaseColour.B, BaseColour.A * settings.InactiveAlpha);
 		}
 		protected MessageWindowManager.WindowLayout GetTextMetrics() {
 			// Metrics come from Canvas first, then from the host's slot, then from a default
@@ -652,17 +652,17 @@ namespace Core {
 			if (Kind == global::Core.Control.ControlKind.Text2 && !HasPrimaryTexture () && !HasPicture ()) {
 				return true;
 			}
-			if (Host.D()) {
-				if (Host.Renderer.bxd()) {
-					if (Host.Desktop.Uc != null) {
-						Host.Desktop.Uc.A(ClipBounds);
+			if (Host.IsClippingEnabled()) {
+				if (Host.Renderer.IsViewportDefault()) {
+					if (Host.Desktop.displayHandler != null) {
+						Host.Desktop.displayHandler.SetBounds(ClipBounds);
 					} else {
-						Host.Renderer.A(ClipBounds);
+						Host.Renderer.SetCropScaledDimension(ClipBounds);
 					}
-				} else if (Host.Desktop.Uc != null) {
-					Host.Desktop.Uc.a(ClipBounds);
+				} else if (Host.Desktop.displayHandler != null) {
+					Host.Desktop.displayHandler.SetBoundsAbove(ClipBounds);
 				} else {
-					Host.Renderer.a(ClipBounds);
+					Host.Renderer.SetCropDimension(ClipBounds);
 				}
 			}
 			return true;
@@ -674,17 +674,17 @@ namespace Core {
 			if (Controller == null) {
 				return false;
 			}
-			if (!Host.D()) {
+			if (!Host.IsClippingEnabled()) {
 				return true;
 			}
-			if (Host.Renderer.bxd()) {
-				if (Host.Desktop.Uc != null) {
-					Host.Desktop.Uc.A(Controller.ScreenBounds);
+			if (Host.Renderer.IsViewportDefault()) {
+				if (Host.Desktop.displayHandler != null) {
+					Host.Desktop.displayHandler.SetBounds(Controller.ScreenBounds);
 				} else {
-					Host.Renderer.A(Controller.ScreenBounds);
+					Host.Renderer.SetCropScaledDimension(Controller.ScreenBounds);
 				}
 			} else {
-				Host.Renderer.a(Controller.ScreenBounds);
+				Host.Renderer.SetCropDimension(Controller.ScreenBounds);
 			}
 			return true;
 		}
@@ -702,7 +702,7 @@ namespace Core {
 				return false;
 			}
 			// When Host.D() is false no clip is set, but drawing still counts as allowed.
-			if (!Host.D()) {
+			if (!Host.IsClippingEnabled()) {
 				return true;
 			}
 			if (Controller != null) {
@@ -718,14 +718,14 @@ namespace Core {
 					x = Controller.ScreenBounds.X;
 				}
 			}
-			if (Host.Renderer.bxd()) {
-				if (Host.Desktop.Uc != null) {
-					Host.Desktop.Uc.A(new Engine.Dimension(x, y, width, height));
+			if (Host.Renderer.IsViewportDefault()) {
+				if (Host.Desktop.displayHandler != null) {
+					Host.Desktop.displayHandler.SetBounds(new Engine.Dimension(x, y, width, height));
 				} else {
-					Host.Renderer.A(new Engine.Dimension(x, y, width, height));
+					Host.Renderer.SetCropScaledDimension(new Engine.Dimension(x, y, width, height));
 				}
 			} else {
-				Host.Renderer.a(x, y, width, height);
+				Host.Renderer.SetCropRect(x, y, width, height);
 			}
 			return true;
 		}
@@ -736,14 +736,14 @@ namespace Core {
 			if (Kind == global::Core.Control.ControlKind.Text2 && !HasPrimaryTexture () && !HasPicture ()) {
 				return;
 			}
-			if (!Host.D()) {
+			if (!Host.IsClippingEnabled()) {
 				return;
 			}
 			if (ClipBounds.H <= 0f) {
 				return;
 			}
-			if (Host.Renderer.O()) {
-				Host.Renderer.N();
+			if (Host.Renderer.IsCropActive()) {
+				Host.Renderer.DisableCrop();
 			}
 		}
 		internal virtual void Press() {
@@ -755,7 +755,7 @@ namespace Core {
 			if (Kind == global::Core.Control.ControlKind.List) {
 				Capture ();
 			}
-			Host.Reset ();
+			Host.RequestRedraw ();
 		}
 		internal virtual void Release() {
 			switch (Kind) {
@@ -774,7 +774,7 @@ namespace Core {
 			this.Deselect ();
 			if (IsActive3) {
 				IsActive3 = false;
-				Host.Reset ();
+				Host.RequestRedraw ();
 			}
 		}
 		internal void Enable() {
@@ -789,12 +789,12 @@ namespace Core {
 			IsRefreshing = true;
 			IsActive4 = true;
 			if (IsShownNow() && Host != null && Controller != null) {
-				if (Host.A(in Bounds2, default(System.Nullable<Engine.Dimension>))) {
+				if (Host.IsMouseOver(in Bounds2, default(System.Nullable<Engine.Dimension>))) {
 					Controller.HandleInput ();
 				}
 			}
 			if (Host != null) {
-				Host.Reset ();
+				Host.RequestRedraw ();
 			}
 			IsRefreshing = false;
 		}
@@ -807,7 +807,7 @@ namespace Core {
 				Release();
 			}
 			IsActive4 = false;
-			Host.Reset ();
+			Host.RequestRedraw ();
 		}
 		internal bool CanActivate() {
 			if (!IsAttached()) {
@@ -901,18 +901,18 @@ namespace Core {
 			// is skipped silently.
 			if (Binding.Kind == global::Core.Control.SourceKind.Bool) {
 				if (Binding.BoolValue != null) {
-					Binding.BoolValue.A(isChecked);
+					Binding.BoolValue.SetValue(isChecked);
 				}
 			} else if (Binding.Kind == global::Core.Control.SourceKind.SByte) {
 				if (Binding.SByteValue != null) {
-					Binding.SByteValue.A((sbyte)(isChecked ? 1 : 0));
+					Binding.SByteValue.SetValue((sbyte)(isChecked ? 1 : 0));
 				}
 			} else if (Binding.Kind == global::Core.Control.SourceKind.Byte) {
 				if (Binding.ByteValue != null) {
-					Binding.ByteValue.A((byte)(isChecked ? 1 : 0));
+					Binding.ByteValue.SetValue((byte)(isChecked ? 1 : 0));
 				}
 			} else if (Binding.Kind == global::Core.Control.SourceKind.Int && Binding.IntValue != null) {
-				Binding.IntValue.A(isChecked ? 1 : 0);
+				Binding.IntValue.SetValue(isChecked ? 1 : 0);
 			}
 			// An event with WasSelected is raised only when notify is set and IsBusy(false) holds.
 			if (notify && IsBusy(false)) {
@@ -959,7 +959,7 @@ namespace Core {
 			if (!this.BindBool(holder)) {
 				return;
 			}
-			this.SetChecked2(holder.A(), notify);
+			this.SetChecked2(holder.GetValue(), notify);
 		}
 		private void BindValue(Engine.IntHolder holder, bool notify) {
 			if (Kind != global::Core.Control.ControlKind.CheckBox) {
@@ -968,7 +968,7 @@ namespace Core {
 			if (!this.BindInt(holder, 1)) {
 				return;
 			}
-			this.SetChecked2((holder.A() > 0), notify);
+			this.SetChecked2((holder.GetValue() > 0), notify);
 		}
 		private void BindValue(Engine.SByteHolder holder, bool notify) {
 			if (Kind != global::Core.Control.ControlKind.CheckBox) {
@@ -977,7 +977,7 @@ namespace Core {
 			if (!this.BindSByte(holder)) {
 				return;
 			}
-			this.SetChecked2((holder.A() > 0), notify);
+			this.SetChecked2((holder.GetValue() > 0), notify);
 		}
 		private void BindValue(Engine.ByteHolder holder, bool notify) {
 			if (Kind != global::Core.Control.ControlKind.CheckBox) {
@@ -986,7 +986,7 @@ namespace Core {
 			if (!this.BindByte(holder)) {
 				return;
 			}
-			this.SetChecked2((holder.A() > 0), notify);
+			this.SetChecked2((holder.GetValue() > 0), notify);
 		}
 		public bool GetIsChecked() {
 			return IsChecked3;
@@ -1000,15 +1000,15 @@ namespace Core {
 				return;
 			}
 			MessageWindowManager.WindowLayout layout = this.GetTextMetrics ();
-			float boxWidth = layout.BhG;
-			float margin = layout.Bhh;
-			float gap = layout.BhH;
+			float boxWidth = layout.CheckBoxWidth;
+			float margin = layout.CheckBoxMargin;
+			float gap = layout.CheckBoxGap;
 			float padding = Padding;
-			if (Controller != null && Controller.UsesScaling && Host.Desktop.tX != 1f) {
-				boxWidth *= Host.Desktop.tX;
-				margin *= Host.Desktop.tX;
-				gap *= Host.Desktop.tX;
-				padding *= Host.Desktop.tX;
+			if (Controller != null && Controller.UsesScaling && Host.Desktop.fitX != 1f) {
+				boxWidth *= Host.Desktop.fitX;
+				margin *= Host.Desktop.fitX;
+				gap *= Host.Desktop.fitX;
+				padding *= Host.Desktop.fitX;
 			}
 			// The text area is narrowed temporarily to leave room for the box, and every branch
 			// undoes exactly what it applied. Example: box 20, margin 4, gap 6 reserves 30. With
@@ -1062,18 +1062,18 @@ namespace Core {
 			if (HasBackground) {
 				colour = new System.Nullable<Engine.ColourRGBA>(Tint);
 			}
-			float boxWidth = layout.BhG;
-			float boxHeight = layout.Bhg;
-			float margin = layout.Bhh;
-			float gap = layout.BhH;
+			float boxWidth = layout.CheckBoxWidth;
+			float boxHeight = layout.CheckBoxHeight;
+			float margin = layout.CheckBoxMargin;
+			float gap = layout.CheckBoxGap;
 			if (Controller != null && Controller.UsesScaling) {
-				if (Host.Desktop.tX != 1f) {
-					boxWidth *= Host.Desktop.tX;
-					margin *= Host.Desktop.tX;
-					gap *= Host.Desktop.tX;
+				if (Host.Desktop.fitX != 1f) {
+					boxWidth *= Host.Desktop.fitX;
+					margin *= Host.Desktop.fitX;
+					gap *= Host.Desktop.fitX;
 				}
-				if (Host.Desktop.ty != 1f) {
-					boxHeight *= Host.Desktop.ty;
+				if (Host.Desktop.pointScaleY != 1f) {
+					boxHeight *= Host.Desktop.pointScaleY;
 				}
 			}
 			if (this.HasText(0)) {
@@ -1150,7 +1150,7 @@ namespace Core {
 			Check.MaxLength = -1;
 			initialized = true;
 		}
-		public void SetCheckValue(bool wrapped, bool refresh) {
+		public void SetCheckValue(bool wrapped, bool refresh = false) {
 			if (Check == null) {
 				global::App.Log2.ReportNotSetup(null);
 				return;

@@ -609,35 +609,35 @@ namespace Core
             {
                 if (Binding.BoolValue != null)
                 {
-                    Binding.BoolValue.A( index > 0 );
+                    Binding.BoolValue.SetValue( index > 0 );
                 }
             }
             else if (Binding.Kind == SourceKind.SByte)
             {
                 if (Binding.SByteValue != null)
                 {
-                    Binding.SByteValue.A( (sbyte)index );
+                    Binding.SByteValue.SetValue( (sbyte)index );
                 }
             }
             else if (Binding.Kind == SourceKind.Byte)
             {
                 if (Binding.ByteValue != null)
                 {
-                    Binding.ByteValue.A( (byte)index );
+                    Binding.ByteValue.SetValue( (byte)index );
                 }
             }
             else if (Binding.Kind == SourceKind.Int)
             {
                 if (Binding.IntValue != null)
                 {
-                    Binding.IntValue.A( index );
+                    Binding.IntValue.SetValue( index );
                 }
             }
             else if (Binding.Kind == SourceKind.Short)
             {
                 if (Binding.ShortValue != null)
                 {
-                    Binding.ShortValue.A( (short)index );
+                    Binding.ShortValue.SetValue( (short)index );
                 }
             }
 
@@ -703,7 +703,7 @@ namespace Core
             {
                 return;
             }
-            SelectEntry( holder.A() ? 1 : 0, notify ? (sbyte)1 : (sbyte)0 );
+            SelectEntry( holder.GetValue() ? 1 : 0, notify ? (sbyte)1 : (sbyte)0 );
         }
 
         public void BindSByte( SByteHolder holder, bool notify = false )
@@ -723,7 +723,7 @@ namespace Core
                 return;
             }
 
-            SelectEntry( holder.A(), notify ? (sbyte)1 : (sbyte)0 );
+            SelectEntry( holder.GetValue(), notify ? (sbyte)1 : (sbyte)0 );
         }
 
         public void BindByte( ByteHolder holder, bool notify = false )
@@ -743,7 +743,7 @@ namespace Core
                 return;
             }
 
-            SelectEntry( holder.A(), notify ? (sbyte)1 : (sbyte)0 );
+            SelectEntry( holder.GetValue(), notify ? (sbyte)1 : (sbyte)0 );
         }
 
         public void BindInt( IntHolder holder, bool notify = false )
@@ -758,7 +758,7 @@ namespace Core
                 return;
             }
 
-            SelectEntry( holder.A(), notify ? (sbyte)1 : (sbyte)0 );
+            SelectEntry( holder.GetValue(), notify ? (sbyte)1 : (sbyte)0 );
         }
 
         public void BindShort( ShortHolder holder, bool notify = false )
@@ -773,7 +773,7 @@ namespace Core
                 return;
             }
 
-            SelectEntry( holder.A(), notify ? (sbyte)1 : (sbyte)0 );
+            SelectEntry( holder.GetValue(), notify ? (sbyte)1 : (sbyte)0 );
         }
 
         /// <summary>
@@ -916,7 +916,7 @@ namespace Core
 
                 // When Settings.BId is 2, only IsActive4 affects the part state and IsActive3 is
                 // ignored.
-                if (Host.Settings.BId == 2)
+                if (Host.Settings.ChoiceHoverMode == 2)
                 {
                     if (!IsActive4)
                     {
@@ -937,7 +937,7 @@ namespace Core
                     {
                         partState = TextureButtonManager.ButtonState2.Pressed;
                     }
-                    else if (Host.Settings.BId == 0)
+                    else if (Host.Settings.ChoiceHoverMode == 0)
                     {
                         // For BId 0, a non-selected part shows hover only on phones and tablets,
                         // and only with the pointer inside that part. For other values, every
@@ -1024,11 +1024,11 @@ namespace Core
             {
                 // The left arrow sits BHZ in from the left edge and the right arrow ends BHZ in
                 // from the right edge; both are centred vertically.
-                Host.Textures.DrawButtonAt( Host.Textures.GetStandardButtonIndex( TextureButtonManager.StandardButton.StandardButton5 ), state, Bounds2.X + layout.BHZ, Bounds2.Y + (Bounds2.H / 2) - (layout.BHy / 2), layout.BHY, layout.BHy, null );
+                Host.Textures.DrawButtonAt( Host.Textures.GetStandardButtonIndex( TextureButtonManager.StandardButton.StandardButton5 ), state, Bounds2.X + layout.ChoiceArrowMargin, Bounds2.Y + (Bounds2.H / 2) - (layout.ChoiceArrowHeight / 2), layout.ChoiceArrowWidth, layout.ChoiceArrowHeight, null );
             }
             if (HasRightArrow)
             {
-                Host.Textures.DrawButtonAt( Host.Textures.GetStandardButtonIndex( TextureButtonManager.StandardButton.StandardButton6 ), state, Bounds2.X + Bounds2.W - layout.BHY - layout.BHZ, Bounds2.Y + (Bounds2.H / 2) - (layout.BHy / 2), layout.BHY, layout.BHy, null );
+                Host.Textures.DrawButtonAt( Host.Textures.GetStandardButtonIndex( TextureButtonManager.StandardButton.StandardButton6 ), state, Bounds2.X + Bounds2.W - layout.ChoiceArrowWidth - layout.ChoiceArrowMargin, Bounds2.Y + (Bounds2.H / 2) - (layout.ChoiceArrowHeight / 2), layout.ChoiceArrowWidth, layout.ChoiceArrowHeight, null );
             }
         }
 
@@ -1051,7 +1051,7 @@ namespace Core
                 return;
             }
 
-            TextRenderer renderer = Host.Fonts.A( FontId );
+            TextRenderer renderer = Host.Fonts.GetFontGraphics( FontId );
             if (renderer == null)
             {
                 return;
@@ -1130,11 +1130,11 @@ namespace Core
                 {
                     if (Check.HasBorder && Check.OverrideMargin != null)
                     {
-                        Host.A( FontId, TextRenderer.HorizontalAlignment.Center, layout.BhI, x + Check.OverrideMargin.Value.X1, Bounds2.Y + Check.OverrideMargin.Value.Y1, width - Check.OverrideMargin.Value.X1 - Check.OverrideMargin.Value.X2, Bounds2.H - Check.OverrideMargin.Value.Y1 - Check.OverrideMargin.Value.Y2, null, text, Controller.IsFocusedNow(), true, ClipText );
+                        Host.DrawText( FontId, TextRenderer.HorizontalAlignment.Center, layout.ChoiceTextPadding, x + Check.OverrideMargin.Value.X1, Bounds2.Y + Check.OverrideMargin.Value.Y1, width - Check.OverrideMargin.Value.X1 - Check.OverrideMargin.Value.X2, Bounds2.H - Check.OverrideMargin.Value.Y1 - Check.OverrideMargin.Value.Y2, null, text, Controller.IsFocusedNow(), true, ClipText );
                     }
                     else
                     {
-                        Host.A( FontId, TextRenderer.HorizontalAlignment.Center, layout.BhI, x, Bounds2.Y, width, Bounds2.H, null, text, Controller.IsFocusedNow(), true, ClipText );
+                        Host.DrawText( FontId, TextRenderer.HorizontalAlignment.Center, layout.ChoiceTextPadding, x, Bounds2.Y, width, Bounds2.H, null, text, Controller.IsFocusedNow(), true, ClipText );
                     }
                 }
 
@@ -1153,10 +1153,10 @@ namespace Core
 
             // Both sides lose the arrow width plus its margin. With Bounds2.W = 200, BHZ = 4 and
             // BHY = 16, text starts at X + 20 with width 160.
-            insetX += layout.BHZ + layout.BHY;
-            insetWidth -= layout.BHZ + layout.BHY;
+            insetX += layout.ChoiceArrowMargin + layout.ChoiceArrowWidth;
+            insetWidth -= layout.ChoiceArrowMargin + layout.ChoiceArrowWidth;
 
-            insetWidth -= layout.BHZ + layout.BHY;
+            insetWidth -= layout.ChoiceArrowMargin + layout.ChoiceArrowWidth;
 
             if (insetWidth <= 0f)
             {
@@ -1312,7 +1312,7 @@ namespace Core
                     {
                         if (Host.IsOpen())
                         {
-                            Host.A( MessageWindowManager.RedrawMode.Redraw );
+                            Host.SetRedraw( MessageWindowManager.RedrawMode.Redraw );
                         }
                     }
                 }
@@ -1331,8 +1331,8 @@ namespace Core
 
             MessageWindowManager.WindowLayout layout = GetTextMetrics();
 
-            arrowWidth = layout.BHY + layout.BHZ;
-            halfArrowHeight = layout.BHy / 2f;
+            arrowWidth = layout.ChoiceArrowWidth + layout.ChoiceArrowMargin;
+            halfArrowHeight = layout.ChoiceArrowHeight / 2f;
 
             if (Check.FirstLine <= 0)
             {
@@ -1368,7 +1368,7 @@ namespace Core
 
             if (Host != null)
             {
-                Host.A( MessageWindowManager.RedrawMode.Redraw );
+                Host.SetRedraw( MessageWindowManager.RedrawMode.Redraw );
             }
 
             return true;
@@ -1425,7 +1425,7 @@ namespace Core
             {
                 if (Check.LineCount != previous)
                 {
-                    Host.A( MessageWindowManager.RedrawMode.Redraw );
+                    Host.SetRedraw( MessageWindowManager.RedrawMode.Redraw );
                 }
             }
 
@@ -1438,13 +1438,13 @@ namespace Core
             // When Host.aA() returns this control, only None-kind events are taken. On release,
             // the index from Host.aa() is selected if it differs from the current one and lies in
             // 0..FirstLine-1.
-            if (Host.aA() == this)
+            if (Host.GetHighlightedControl() == this)
             {
                 if (inputEvent.Kind == MessageWindowManager.InputKind.None)
                 {
                     if (!inputEvent.Pressed)
                     {
-                        int? index = Host.aa();
+                        int? index = Host.GetHighlightedIndex();
 
                         if (index != null)
                         {
@@ -1453,7 +1453,7 @@ namespace Core
                                 if (index.Value >= 0 && index.Value <= Check.FirstLine - 1)
                                 {
                                     SelectEntry( index.Value, 2 );
-                                    Host.A( MessageWindowManager.RedrawMode.Redraw );
+                                    Host.SetRedraw( MessageWindowManager.RedrawMode.Redraw );
                                 }
                             }
                         }
@@ -1484,8 +1484,8 @@ namespace Core
                     return true;
                 case MessageWindowManager.InputKind.Wheel:
                 case MessageWindowManager.InputKind.Hover:
-                case MessageWindowManager.InputKind.BGN:
-                case MessageWindowManager.InputKind.BGn:
+                case MessageWindowManager.InputKind.PageUp:
+                case MessageWindowManager.InputKind.PageDown:
                     if (!inputEvent.Pressed)
                     {
                         if (inputEvent.Kind == MessageWindowManager.InputKind.Wheel)
@@ -1496,11 +1496,11 @@ namespace Core
                         {
                             HandleKey( VirtualKey.ArrowRight );
                         }
-                        if (inputEvent.Kind == MessageWindowManager.InputKind.BGN)
+                        if (inputEvent.Kind == MessageWindowManager.InputKind.PageUp)
                         {
                             HandleKey( VirtualKey.ArrowLeft );
                         }
-                        if (inputEvent.Kind == MessageWindowManager.InputKind.BGn)
+                        if (inputEvent.Kind == MessageWindowManager.InputKind.PageDown)
                         {
                             HandleKey( VirtualKey.ArrowRight );
                         }
@@ -1617,7 +1617,7 @@ namespace Core
                 return false;
             }
 
-            Host.Reset();
+            Host.RequestRedraw();
 
             switch (Kind)
             {
@@ -1773,7 +1773,7 @@ namespace Core
                     return IsListOpen();
                 case ControlKind.List:
                 case ControlKind.Text:
-                case ControlKind.Panel:
+                case ControlKind.Sixteen:
                     return DragState != 0;
                 default:
                     return false;

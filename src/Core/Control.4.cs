@@ -54,16 +54,16 @@ namespace Core
                 // The arrow is centred in the sprite area. For example, with W 100, Bhe 20, Zoom 0
                 // and OffsetX 30, it is drawn at (Origin.X + 40, 5).
                 DrawSprite(state, TextureButtonManager.StandardButton.StandardButton7, 
-                    Layout.Origin.X + Bounds2.W / 2f - metrics.Bhe / 2f, 
-                    Layout.Zoom + Layout.OffsetX / 2f - metrics.BhF / 2f,
-                    metrics.Bhe, metrics.BhF);
+                    Layout.Origin.X + Bounds2.W / 2f - metrics.SpinArrowWidth / 2f, 
+                    Layout.Zoom + Layout.OffsetX / 2f - metrics.SpinArrowHeight / 2f,
+                    metrics.SpinArrowWidth, metrics.SpinArrowHeight);
             }
 
             if (Layout.IsHovered) {
                 DrawSprite(state, TextureButtonManager.StandardButton.StandardButton8, 
-                    Layout.Origin.X + Bounds2.W / 2f - metrics.Bhe / 2f, 
-                    Layout.OffsetY + Layout.BlinkPhase / 2f - metrics.BhF / 2f,
-                    metrics.Bhe, metrics.BhF);
+                    Layout.Origin.X + Bounds2.W / 2f - metrics.SpinArrowWidth / 2f, 
+                    Layout.OffsetY + Layout.BlinkPhase / 2f - metrics.SpinArrowHeight / 2f,
+                    metrics.SpinArrowWidth, metrics.SpinArrowHeight);
             }
 
             PrepareFrame();
@@ -91,7 +91,7 @@ namespace Core
                 }
 
                 if (text != null) {
-                    Host.A(FontId, Alignment, metrics.BHW, 
+                    Host.DrawText(FontId, Alignment, metrics.TextPadding, 
                         Layout.Origin.X, y,
                         Bounds2.W, 0,
                         null, text,
@@ -211,7 +211,7 @@ namespace Core
             }
             LayoutVisibleItems();
             if (Host != null) {
-                Host.A(MessageWindowManager.RedrawMode.Refresh);
+                Host.SetRedraw(MessageWindowManager.RedrawMode.Refresh);
             }
             return true;
         }
@@ -363,8 +363,8 @@ namespace Core
                     break;
                 case MessageWindowManager.InputKind.Wheel:
                 case MessageWindowManager.InputKind.Hover:
-                case MessageWindowManager.InputKind.BGN:
-                case MessageWindowManager.InputKind.BGn:
+                case MessageWindowManager.InputKind.PageUp:
+                case MessageWindowManager.InputKind.PageDown:
                     if (input.Pressed) {
                         if (input.Kind == MessageWindowManager.InputKind.Wheel) {
                             HandleKey2(App.VirtualKey.ArrowUp);
@@ -372,10 +372,10 @@ namespace Core
                         if (input.Kind == MessageWindowManager.InputKind.Hover) {
                             HandleKey2(App.VirtualKey.ArrowDown);
                         }
-                        if (input.Kind == MessageWindowManager.InputKind.BGN) {
+                        if (input.Kind == MessageWindowManager.InputKind.PageUp) {
                             HandleKey2(App.VirtualKey.ArrowUp);
                         }
-                        if (input.Kind == MessageWindowManager.InputKind.BGn) {
+                        if (input.Kind == MessageWindowManager.InputKind.PageDown) {
                             HandleKey2(App.VirtualKey.ArrowDown);
                         }
                     }
@@ -598,7 +598,7 @@ namespace Core
             ClearChecks();
         }
 
-        public void Select(int index, sbyte notify, sbyte modifiers)
+        public void Select(int index, sbyte notify = 0, sbyte modifiers = 0)
         {
             if (Kind != ControlKind.List) {
                 App.Log2.Error("Button is not a panel");
@@ -943,7 +943,7 @@ namespace Core
             return null;
         }
 
-        public float GetItemHeight()
+        public float GetVisibleBottom()
         {
             // The result falls back to the control's bottom edge when there is a header or no
             // visible rows.
@@ -1258,7 +1258,7 @@ namespace Core
                 return;
             }
             // With no default height, MinHeight is left as it was.
-            if (metrics.BHS <= 0) {
+            if (metrics.ButtonHeight <= 0) {
                 App.Log2.Error("No default button height");
                 return;
             }
@@ -1269,24 +1269,24 @@ namespace Core
                 // 200 and BHS 40 the result is 5. Mode 2 uses rows 0.66 as tall, giving 7, and
                 // mode 3 uses rows 1/0.66 as tall, giving 3.
                 if (Items.MaxRows == 2) {
-                    Items.MinHeight = (int)(Bounds2.H / Host2.ViewportManager.ty / 
-                        (metrics.BHS * 0.66f));
+                    Items.MinHeight = (int)(Bounds2.H / Host2.ViewportManager.pointScaleY / 
+                        (metrics.ButtonHeight * 0.66f));
                 } else if (Items.MaxRows == 3) {
-                    Items.MinHeight = (int)(Bounds2.H / Host2.ViewportManager.ty /
-                        (metrics.BHS / 0.66f));
+                    Items.MinHeight = (int)(Bounds2.H / Host2.ViewportManager.pointScaleY /
+                        (metrics.ButtonHeight / 0.66f));
                 } else {
-                    Items.MinHeight = (int)(Bounds2.H / Host2.ViewportManager.ty / 
-                        metrics.BHS);
+                    Items.MinHeight = (int)(Bounds2.H / Host2.ViewportManager.pointScaleY / 
+                        metrics.ButtonHeight);
                 }
             } else {
                 if (Items.MaxRows == 2) {
                     Items.MinHeight = (int)(Bounds2.H / 
-                        (metrics.BHS * 0.66f));
+                        (metrics.ButtonHeight * 0.66f));
                 } else if (Items.MaxRows == 3) {
                     Items.MinHeight = (int)(Bounds2.H /
-                        (metrics.BHS / 0.66f));
+                        (metrics.ButtonHeight / 0.66f));
                 } else {
-                    Items.MinHeight = (int)(Bounds2.H / metrics.BHS);
+                    Items.MinHeight = (int)(Bounds2.H / metrics.ButtonHeight);
                 }
             }
             UpdateLayout2();

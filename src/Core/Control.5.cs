@@ -14,26 +14,26 @@ namespace Core
       // scrollbar is drawn.
       if (Items.MinHeight >= Items.MinWidth || Items.MinWidth <= 0) { Items.Padding.Left = Bounds2.W; Items.HasHeader = false; return false; }
       // Bar itself.
-      Items.Padding.Left = Bounds2.W - sd.Bhb;
-      Items.Padding.Top = Bounds2.X + Bounds2.W - sd.Bhb;
+      Items.Padding.Left = Bounds2.W - sd.ListScrollBarWidth;
+      Items.Padding.Top = Bounds2.X + Bounds2.W - sd.ListScrollBarWidth;
       Items.Padding.OuterTop = Bounds2.X + Bounds2.W;
-      Items.Padding.Right = sd.Bhb;
+      Items.Padding.Right = sd.ListScrollBarWidth;
       Items.Padding.Bottom = Bounds2.Y;
       Items.Padding.OuterLeft = Bounds2.H;
       Items.Padding.OuterRight = Bounds2.Y + Bounds2.H;
       // Bar thumb
       float tcenter = Items.Padding.Top + Items.Padding.Right / 2f;
-      Items.Padding.OuterBottom = tcenter - sd.Bha / 2f;
-      Items.Padding.InnerLeft = sd.Bha;
-      Items.Padding.ShadowTop = Items.Padding.Bottom + sd.BhD;
-      Items.Padding.ShadowRight = Items.Padding.OuterRight - sd.BhD;
+      Items.Padding.OuterBottom = tcenter - sd.ListThumbWidth / 2f;
+      Items.Padding.InnerLeft = sd.ListThumbWidth;
+      Items.Padding.ShadowTop = Items.Padding.Bottom + sd.ListTrackInset;
+      Items.Padding.ShadowRight = Items.Padding.OuterRight - sd.ListTrackInset;
       Items.Padding.ShadowBottom = Items.Padding.ShadowRight - Items.Padding.ShadowTop;
       Items.Padding.ShadowLeft = Items.Padding.ShadowBottom * Items.MinHeight / Items.MinWidth;
       Items.Padding.InnerBottom = Items.Padding.ShadowLeft;
       float addAtSide = 0.0f;
       // The thumb never gets shorter than BhC. addAtSide records the extra height so the travel
       // below can account for it.
-      if (Items.Padding.InnerBottom < sd.BhC) { addAtSide = sd.BhC - Items.Padding.InnerBottom; Items.Padding.InnerBottom = sd.BhC; }
+      if (Items.Padding.InnerBottom < sd.ListMinThumbHeight) { addAtSide = sd.ListMinThumbHeight - Items.Padding.InnerBottom; Items.Padding.InnerBottom = sd.ListMinThumbHeight; }
       // The position
       float npos = Items.Gap;
       if (npos < 0) npos = 0;
@@ -89,9 +89,9 @@ namespace Core
 
     private void DrawItems(TextureButtonManager.ButtonState2 minfo)
     {
-      if (Host.Settings.BIb) {
-        if (Host.Settings.BIB) DrawCurrentState(minfo);
-        else if (Host.Settings.BIC) DrawCurrentState(TextureButtonManager.ButtonState2.Hover);
+      if (Host.Settings.ListDrawsFrame) {
+        if (Host.Settings.ListShowsState) DrawCurrentState(minfo);
+        else if (Host.Settings.ListHoverWhenIdle) DrawCurrentState(TextureButtonManager.ButtonState2.Hover);
         else if (IsActive4) DrawCurrentState(TextureButtonManager.ButtonState2.Normal);
         else DrawCurrentState(TextureButtonManager.ButtonState2.Disabled);
       }
@@ -128,7 +128,7 @@ namespace Core
         // row 2 at 10 px above the top.
         y = (i - itemMin - tpixout) * Items.Spacing + Bounds2.Y;
 
-        if (IsActive3 && Host.Settings.BIB) {
+        if (IsActive3 && Host.Settings.ListShowsState) {
           if (Items.IsEnabled) {
             if (Items.IsVisible && Items.RowFlags != null && i >= 0 && i < Items.MinWidth) {
               if (Items.RowFlags[i]) ddt = TextureButtonManager.ButtonState2.Pressed;
@@ -150,7 +150,7 @@ namespace Core
           else if (Items.ColumnCount == i) ddt = TextureButtonManager.ButtonState2.Hover;
           else ddt = TextureButtonManager.ButtonState2.Normal;
           if (i >= itemMax) {
-            if (Host.Settings.BIb) ddt = TextureButtonManager.ButtonState2.None;
+            if (Host.Settings.ListDrawsFrame) ddt = TextureButtonManager.ButtonState2.None;
             else ddt = TextureButtonManager.ButtonState2.Disabled;
           }
           if (!IsActive4 && Items.ColumnCount != i) ddt = TextureButtonManager.ButtonState2.Disabled;
@@ -159,11 +159,11 @@ namespace Core
         }
         // Without BIb, rows past the last item are never drawn. With BIb, they stay Normal or
         // Disabled unless the branch above set None.
-        if (i >= itemMax && !Host.Settings.BIb) ddt = TextureButtonManager.ButtonState2.None;
+        if (i >= itemMax && !Host.Settings.ListDrawsFrame) ddt = TextureButtonManager.ButtonState2.None;
 
         if (ddt != TextureButtonManager.ButtonState2.None) {
           // With BIb set, an inactive control draws no row backgrounds.
-          if (IsActive4 || !Host.Settings.BIb) {
+          if (IsActive4 || !Host.Settings.ListDrawsFrame) {
             Dimension odim = new Dimension(Bounds2.X, y, x, Items.Spacing);
             Host.Textures.DrawButton(BaseLayer, ddt, odim, tcol);
             Items.DrawHandler?.Invoke(this, in odim, ddt, i);
@@ -188,7 +188,7 @@ namespace Core
         Log2.Error(Label + ": NUM PER PAGE <= 0");
         return;
       }
-      res1 = Items.Padding.Left - tSY.BHx * 2f;
+      res1 = Items.Padding.Left - tSY.ListPaddingX * 2f;
       res2 = Bounds2.H / Items.MinHeight;
       if (res2 <= 0) return;
 
@@ -199,16 +199,16 @@ namespace Core
       if (itemMin < 0) itemMin = 0;
       if (Items.MinWidth <= 0) return;
       float tpixout = Items.Gap - itemMin;
-      ComputeSpanOut(out startY, out tpadX, tSY.BHx);
-      if (Items.HasHeader) tpadX -= tSY.Bhb;
+      ComputeSpanOut(out startY, out tpadX, tSY.ListPaddingX);
+      if (Items.HasHeader) tpadX -= tSY.ListScrollBarWidth;
       bool cropped = Host.Renderer.IsCropActive();
       Dimension saved = default(Dimension);
       if (cropped) {
         // Narrows the clip to the text column, inside a BHx margin on each side. The saved clip is
         // restored after the loop.
         saved.CopyFrom(in ClipBounds);
-        ClipBounds.X = Bounds2.X + tSY.BHx;
-        ClipBounds.W = Items.Padding.Left - tSY.BHx - tSY.BHx;
+        ClipBounds.X = Bounds2.X + tSY.ListPaddingX;
+        ClipBounds.W = Items.Padding.Left - tSY.ListPaddingX - tSY.ListPaddingX;
         ApplyScissor();
       }
       TextRenderer frame = null;
@@ -234,7 +234,7 @@ namespace Core
           {
             tw = new LocalizedText(tw.GetKey().Substring(0, Items.Columns));
           }
-          Host.a(FontId, Alignment, tSY.BHx, startY, y, res1, res2, null, tw, Controller.IsFocused, true, ClipText);
+          Host.DrawTextTop(FontId, Alignment, tSY.ListPaddingX, startY, y, res1, res2, null, tw, Controller.IsFocused, true, ClipText);
         }
       }
       if (Items.Palette != null) ApplyFrameColour(frame, null);
@@ -261,7 +261,7 @@ namespace Core
       if (tulla && Items.HasHeader && Host.MouseLocal.X >= Items.Padding.Top) {
         if (type != 0 || !eWasInside) {
           DragState = 0;
-          if (Host != null & eWasInside) Host.A(MessageWindowManager.RedrawMode.Refresh);
+          if (Host != null & eWasInside) Host.SetRedraw(MessageWindowManager.RedrawMode.Refresh);
           return;
         }
         if (Host.MouseLocal.Y >= Items.Padding.InnerTop && Host.MouseLocal.Y <= Items.Padding.InnerRight) {
@@ -275,7 +275,7 @@ namespace Core
           // touch press, pending and list drag.
           DragState = PlatformDetector.IsPhoneOrTablet() ? (sbyte) 9 : (sbyte) 1;
 
-          if (Host != null & eWasInside) Host.A(MessageWindowManager.RedrawMode.Refresh);
+          if (Host != null & eWasInside) Host.SetRedraw(MessageWindowManager.RedrawMode.Refresh);
           return;
         }
 
@@ -290,7 +290,7 @@ namespace Core
           ClampScroll();
         }
 
-        if (Host != null & eWasInside) Host.A(MessageWindowManager.RedrawMode.Refresh);
+        if (Host != null & eWasInside) Host.SetRedraw(MessageWindowManager.RedrawMode.Refresh);
         UpdateLayout2();
         return;
       }
@@ -333,7 +333,7 @@ namespace Core
             int im2 = Items.ColumnCount;
             Select(t, 1, 1);
             if (Host != null) {
-              if (Items.ColumnCount != im2) Host.A(MessageWindowManager.RedrawMode.Redraw);
+              if (Items.ColumnCount != im2) Host.SetRedraw(MessageWindowManager.RedrawMode.Redraw);
             }
             return;
           }
@@ -350,7 +350,7 @@ namespace Core
       int before = Items.ColumnCount;
       Select(Items.ColumnCount, 2, 2);
       if (!ValidateState(1)) return true;
-      if (Host != null && Items.ColumnCount != before) Host.A(MessageWindowManager.RedrawMode.Redraw);
+      if (Host != null && Items.ColumnCount != before) Host.SetRedraw(MessageWindowManager.RedrawMode.Redraw);
       return true;
     }
 
@@ -551,7 +551,7 @@ namespace Core
           return false;
       }
       if (!ValidateState(1)) return false;
-      if (Host != null && Items.ColumnCount != bwy) Host.A(MessageWindowManager.RedrawMode.Redraw);
+      if (Host != null && Items.ColumnCount != bwy) Host.SetRedraw(MessageWindowManager.RedrawMode.Redraw);
       return true;
     }
 
@@ -561,15 +561,15 @@ namespace Core
       Items.Gap -= mv;
       ClampScroll();
       // Refreshes only when the first whole visible row changes.
-      if ((int) Items.Gap != ics) Host.A(MessageWindowManager.RedrawMode.Refresh);
+      if ((int) Items.Gap != ics) Host.SetRedraw(MessageWindowManager.RedrawMode.Refresh);
       UpdateLayout2();
       return true;
     }
 
     private bool HandleInput5(MessageWindowManager.InputEvent theE)
     {
-      if (Host.aA() == this) {
-        if (!Host.aB()) {
+      if (Host.GetHighlightedControl() == this) {
+        if (!Host.IsCaptureActive()) {
           if (theE.Kind == default(MessageWindowManager.InputKind)) {
             if (!theE.Pressed && Items.MinWidth > 0) Open(true);
             return true;
@@ -596,7 +596,7 @@ namespace Core
             case MessageWindowManager.InputKind.DragEnd:
               if (!theE.Pressed) {
                 // Releases capture on release. The event is passed on only when IsPressed is set.
-                Host.E(true);
+                Host.ReleaseCapture(true);
                 if (Items.IsPressed) Controller.HandleMessage(theE);
               }
               return true;
@@ -618,13 +618,13 @@ namespace Core
 
         case MessageWindowManager.InputKind.Wheel:
         case MessageWindowManager.InputKind.Hover:
-        case MessageWindowManager.InputKind.BGN:
-        case MessageWindowManager.InputKind.BGn:
+        case MessageWindowManager.InputKind.PageUp:
+        case MessageWindowManager.InputKind.PageDown:
           if (theE.Pressed) {
             if (theE.Kind == MessageWindowManager.InputKind.Wheel) HandleKey4(VirtualKey.ArrowUp);
             if (theE.Kind == MessageWindowManager.InputKind.Hover) HandleKey4(VirtualKey.ArrowDown);
-            if (theE.Kind == MessageWindowManager.InputKind.BGN) HandleKey4(VirtualKey.PageUp);
-            if (theE.Kind == MessageWindowManager.InputKind.BGn) HandleKey4(VirtualKey.PageDown);
+            if (theE.Kind == MessageWindowManager.InputKind.PageUp) HandleKey4(VirtualKey.PageUp);
+            if (theE.Kind == MessageWindowManager.InputKind.PageDown) HandleKey4(VirtualKey.PageDown);
           }
           return true;
         default:
@@ -645,7 +645,7 @@ namespace Core
 
     public void Open(bool setViewAtItem)
     {
-      Host.d(setViewAtItem);
+      Host.CaptureHighlighted(setViewAtItem);
 
       // The start row is chosen only once until Release(true) clears IsHighlighted. It is the
       // selected row, else the middle one if above 0, else 0.
@@ -683,17 +683,17 @@ namespace Core
       Dimension? dim = GetItemBounds(Host.ActiveButtonFrame);
       if (!dim.HasValue) return;
 
-      Host.Xy = dim.Value;
-      Host.A(ref Host.Xy, 3f, 1f);
+      Host.ActiveFrame = dim.Value;
+      Host.SetActiveFrame(ref Host.ActiveFrame, 3f, 1f);
     }
 
     public int? TryGetSelectedIndex()
     {
       // Null when no control holds capture, when another control holds it, or when the active row
       // is out of range.
-      if (!Host.aB()) return null;
+      if (!Host.IsCaptureActive()) return null;
 
-      if (Host.aA() != this) {
+      if (Host.GetHighlightedControl() != this) {
         Log2.Error("We are not captured.");
         return null;
       }
@@ -715,8 +715,8 @@ namespace Core
 
     public void Release(bool clearMyself)
     {
-      if (Host.aA() == this)
-        Host.E(false);
+      if (Host.GetHighlightedControl() == this)
+        Host.ReleaseCapture(false);
 
       if (clearMyself) Items.IsHighlighted = false;
     }
@@ -729,7 +729,7 @@ namespace Core
     private void Capture()
     {
       if (Items.IsPressed && Host.IsDragging2() && Items.MinWidth > 0) {
-        Host.A(this, default(int?));
+        Host.SetHighlightedControl(this, default(int?));
         Open(false);
       }
     }
@@ -753,7 +753,7 @@ namespace Core
       Picture = new CaretState();
     }
 
-    public void SetTexture(ManagedTexture texture, sbyte modN)
+    public void SetTexture(ManagedTexture texture, sbyte modN = 0)
     {
       if (texture == null) {
         Log2.Error("No texture");
@@ -966,9 +966,9 @@ namespace Core
     {
       Style.RightPadding = 1f;
       Style.LeftPadding = 0.5f;
-      Style.BorderColour = Host.Settings.BII;
-      Style.TextColour = Host.Settings.BIi;
-      Style.SelectionColour = Host.Settings.BIJ;
+      Style.BorderColour = Host.Settings.ListBorderColour;
+      Style.TextColour = Host.Settings.ListTextColour;
+      Style.SelectionColour = Host.Settings.ListSelectionColour;
     }
 
     // The colours may be null.

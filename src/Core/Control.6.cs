@@ -14,15 +14,15 @@ namespace Core
 			// directly, so DrawRings must have run first.
 			if (Style.NormalStyle == null)
 			{
-				Style.NormalStyle = new VertexBuffer(Host2, VertexBuffer.VertexKind.PositionColor, wc, null);
+				Style.NormalStyle = new VertexBuffer(Host2, VertexBuffer.VertexKind.PositionColor, RingSegmentCount, null);
 			}
 			if (Style.FocusStyle == null)
 			{
-				Style.FocusStyle = new VertexBuffer(Host2, VertexBuffer.VertexKind.PositionColor, wc, null);
+				Style.FocusStyle = new VertexBuffer(Host2, VertexBuffer.VertexKind.PositionColor, RingSegmentCount, null);
 			}
 			if (Style.DisabledStyle == null)
 			{
-				Style.DisabledStyle = new VertexBuffer(Host2, VertexBuffer.VertexKind.PositionColor, wc, null);
+				Style.DisabledStyle = new VertexBuffer(Host2, VertexBuffer.VertexKind.PositionColor, RingSegmentCount, null);
 			}
 			MessageWindowManager.WindowLayout layout = this.GetTextMetrics();
 			// Without text metrics, no triangles are written on this call.
@@ -39,15 +39,15 @@ namespace Core
 				// 0.05, radiusX is 40 for ring 0 and 35 for rings 1 and 2.
 				radiusX = (float)this.Bounds2.W / 2f;
 				radiusY = (float)this.Bounds2.H / 2f;
-				if (layout.Bhl > 0f)
+				if (layout.RingInset > 0f)
 				{
-					radiusX -= (float)this.Bounds2.W * layout.Bhl;
-					radiusY -= (float)this.Bounds2.H * layout.Bhl;
+					radiusX -= (float)this.Bounds2.W * layout.RingInset;
+					radiusY -= (float)this.Bounds2.H * layout.RingInset;
 				}
-				if (layout.BhM > 0f && ring > 0)
+				if (layout.RingInnerInset > 0f && ring > 0)
 				{
-					radiusX -= (float)this.Bounds2.W * layout.BhM;
-					radiusY -= (float)this.Bounds2.H * layout.BhM;
+					radiusX -= (float)this.Bounds2.W * layout.RingInnerInset;
+					radiusY -= (float)this.Bounds2.H * layout.RingInnerInset;
 				}
 				// Clamped to 1 so insets larger than half the size never give zero or negative
 				// radii.
@@ -59,7 +59,7 @@ namespace Core
 				{
 					radiusY = 1f;
 				}
-				for (int i = 0; i < wc; i++)
+				for (int i = 0; i < RingSegmentCount; i++)
 				{
 					float fraction;
 					if (ring == 0)
@@ -85,11 +85,11 @@ namespace Core
 						fraction = 1f;
 					}
 					float startOffset = 0.25f;
-					// Each triangle covers fraction/wc of a turn, offset by a quarter turn so all
-					// rings start at the same point. Triangle i spans fraction*i/wc to
-					// fraction*(i+1)/wc of a turn, plus 0.25.
-					float angleStart = 6.2831855f * fraction * ((float)i + 0f) / wc + 6.2831855f * startOffset;
-					float angleEnd = 6.2831855f * fraction * ((float)(i + 1) + 0f) / wc + 6.2831855f * startOffset;
+					// Each triangle covers fraction/RingSegmentCount of a turn, offset by a quarter turn so all
+					// rings start at the same point. Triangle i spans fraction*i/RingSegmentCount to
+					// fraction*(i+1)/RingSegmentCount of a turn, plus 0.25.
+					float angleStart = 6.2831855f * fraction * ((float)i + 0f) / RingSegmentCount + 6.2831855f * startOffset;
+					float angleEnd = 6.2831855f * fraction * ((float)(i + 1) + 0f) / RingSegmentCount + 6.2831855f * startOffset;
 					float endX = (float)System.Math.Sin((double)(-angleEnd)) * radiusX;
 					float endY = (float)System.Math.Cos((double)(-angleEnd)) * radiusY;
 					float startX = (float)System.Math.Sin((double)(-angleStart)) * radiusX;
@@ -121,7 +121,7 @@ namespace Core
 					// flags.
 					if (ring == 0)
 					{
-						if (this.Host.Settings.BIH)
+						if (this.Host.Settings.DrawRingBackground)
 						{
 							this.Style.DisabledStyle.AddTriangleCoordinates(i, x1, y1, 0f, x2, y2, 0f, x3, y3, 0f);
 							ColourRGBA colour = new ColourRGBA(this.Style.SelectionColour.R, this.Style.SelectionColour.G, this.Style.SelectionColour.B, this.Style.SelectionColour.A * alpha);
@@ -130,14 +130,14 @@ namespace Core
 					}
 					else if (ring == 1)
 					{
-						if (this.Host.Settings.BIG)
+						if (this.Host.Settings.DrawRingProgress)
 						{
 							this.Style.NormalStyle.AddTriangleCoordinates(i, x1, y1, 0f, x2, y2, 0f, x3, y3, 0f);
 							ColourRGBA colour2 = new ColourRGBA(this.Style.BorderColour.R, this.Style.BorderColour.G, this.Style.BorderColour.B, this.Style.BorderColour.A * alpha);
 							this.Style.NormalStyle.SetTriangleColour(i, in colour2);
 						}
 					}
-					else if (this.Host.Settings.BIg)
+					else if (this.Host.Settings.DrawRingHighlight)
 					{
 						this.Style.FocusStyle.AddTriangleCoordinates(i, x1, y1, 0f, x2, y2, 0f, x3, y3, 0f);
 						ColourRGBA colour3 = new ColourRGBA(this.Style.TextColour.R, this.Style.TextColour.G, this.Style.TextColour.B, this.Style.TextColour.A * alpha);
@@ -148,21 +148,21 @@ namespace Core
 		}
 		public void DrawRingMeshes(TextureButtonManager.ButtonState2 buttonState)
 		{
-			if (this.Host.Settings.BIh >= 0)
+			if (this.Host.Settings.RingStartAngle >= 0)
 			{
 				Log2.ReportNeedsUpdating(null);
 			}
 			// Draw order is ring 0, ring 2, then ring 1, so the partial arc of ring 1 is drawn
 			// last.
-			if (this.Host.Settings.BIH)
+			if (this.Host.Settings.DrawRingBackground)
 			{
 				this.Style.DisabledStyle.Draw();
 			}
-			if (this.Host.Settings.BIg)
+			if (this.Host.Settings.DrawRingHighlight)
 			{
 				this.Style.FocusStyle.Draw();
 			}
-			if (this.Host.Settings.BIG)
+			if (this.Host.Settings.DrawRingProgress)
 			{
 				this.Style.NormalStyle.Draw();
 			}
@@ -184,7 +184,7 @@ namespace Core
 				Log2.ReportInternalError(null);
 				return;
 			}
-			this.SetHeight(layout.BHS * this.Controller.GetScaleY());
+			this.SetHeight(layout.ButtonHeight * this.Controller.GetScaleY());
 		}
 		public void FitWidthAndHeight()
 		{
@@ -880,19 +880,19 @@ namespace Core
 			}
 			// Only this slot changes. The other slots keep their earlier data and are reloaded
 			// with it.
-			MessageWindowManager.ButtonLayout slot = this.Skin.BIX[(int)buttonState];
-			slot.BIr = fileName;
-			slot.BIQ = loadFlag;
-			slot.BIq = alphaMode;
-			slot.BIR = mode;
-			slot.BIS = left;
-			slot.BIs = top;
-			slot.BIT = right;
-			slot.BIt = bottom;
-			slot.BIu = red;
-			slot.BIV = green;
-			slot.BIv = blue;
-			slot.BIW = alpha;
+			MessageWindowManager.ButtonLayout slot = this.Skin.States[(int)buttonState];
+			slot.FileName = fileName;
+			slot.LoadFlag = loadFlag;
+			slot.AlphaMode = alphaMode;
+			slot.SliceMode = mode;
+			slot.U0 = left;
+			slot.V0 = top;
+			slot.U1 = right;
+			slot.V1 = bottom;
+			slot.Red = red;
+			slot.Green = green;
+			slot.Blue = blue;
+			slot.Alpha = alpha;
 			this.HasCustomSkin = true;
 			// On failure every custom slot is released and the custom skin is turned off.
 			if (!this.LoadPrimaryTextures())
@@ -918,19 +918,19 @@ namespace Core
 			{
 				buttonState = TextureButtonManager.ButtonState2.Normal;
 			}
-			MessageWindowManager.ButtonLayout slot = this.TextureSetB.BIX[(int)buttonState];
-			slot.BIr = fileName;
-			slot.BIQ = loadFlag;
-			slot.BIq = alphaMode;
-			slot.BIR = mode;
-			slot.BIS = left;
-			slot.BIs = top;
-			slot.BIT = right;
-			slot.BIt = bottom;
-			slot.BIu = red;
-			slot.BIV = green;
-			slot.BIv = blue;
-			slot.BIW = alpha;
+			MessageWindowManager.ButtonLayout slot = this.TextureSetB.States[(int)buttonState];
+			slot.FileName = fileName;
+			slot.LoadFlag = loadFlag;
+			slot.AlphaMode = alphaMode;
+			slot.SliceMode = mode;
+			slot.U0 = left;
+			slot.V0 = top;
+			slot.U1 = right;
+			slot.V1 = bottom;
+			slot.Red = red;
+			slot.Green = green;
+			slot.Blue = blue;
+			slot.Alpha = alpha;
 			this.hasSlotTextB = true;
 			if (!this.LoadSecondaryTextures())
 			{
@@ -977,23 +977,23 @@ namespace Core
 			{
 				buttonState = TextureButtonManager.ButtonState2.Normal;
 			}
-			MessageWindowManager.ButtonLayout slot = this.Skin.BIX[(int)buttonState];
+			MessageWindowManager.ButtonLayout slot = this.Skin.States[(int)buttonState];
 			// With no file name, LoadPrimaryTextures skips this slot and UnloadPrimaryTextures
 			// never releases the given texture.
-			slot.BIr = null;
-			slot.BIw = null;
-			slot.BIw = texture;
-			slot.BIQ = false;
-			slot.BIq = ManagedTexture.TextureAlphaMode.None;
-			slot.BIR = mode;
-			slot.BIS = left;
-			slot.BIs = top;
-			slot.BIT = right;
-			slot.BIt = bottom;
-			slot.BIu = red;
-			slot.BIV = green;
-			slot.BIv = blue;
-			slot.BIW = alpha;
+			slot.FileName = null;
+			slot.Texture = null;
+			slot.Texture = texture;
+			slot.LoadFlag = false;
+			slot.AlphaMode = ManagedTexture.TextureAlphaMode.None;
+			slot.SliceMode = mode;
+			slot.U0 = left;
+			slot.V0 = top;
+			slot.U1 = right;
+			slot.V1 = bottom;
+			slot.Red = red;
+			slot.Green = green;
+			slot.Blue = blue;
+			slot.Alpha = alpha;
 			this.HasCustomSkin = true;
 			if (!this.LoadPrimaryTextures())
 			{
@@ -1013,21 +1013,21 @@ namespace Core
 			{
 				buttonState = TextureButtonManager.ButtonState2.Normal;
 			}
-			MessageWindowManager.ButtonLayout slot = this.TextureSetB.BIX[(int)buttonState];
-			slot.BIr = null;
-			slot.BIw = null;
-			slot.BIw = texture;
-			slot.BIQ = false;
-			slot.BIq = ManagedTexture.TextureAlphaMode.None;
-			slot.BIR = mode;
-			slot.BIS = left;
-			slot.BIs = top;
-			slot.BIT = right;
-			slot.BIt = bottom;
-			slot.BIu = red;
-			slot.BIV = green;
-			slot.BIv = blue;
-			slot.BIW = alpha;
+			MessageWindowManager.ButtonLayout slot = this.TextureSetB.States[(int)buttonState];
+			slot.FileName = null;
+			slot.Texture = null;
+			slot.Texture = texture;
+			slot.LoadFlag = false;
+			slot.AlphaMode = ManagedTexture.TextureAlphaMode.None;
+			slot.SliceMode = mode;
+			slot.U0 = left;
+			slot.V0 = top;
+			slot.U1 = right;
+			slot.V1 = bottom;
+			slot.Red = red;
+			slot.Green = green;
+			slot.Blue = blue;
+			slot.Alpha = alpha;
 			this.hasSlotTextB = true;
 			if (!this.LoadSecondaryTextures())
 			{
@@ -1052,7 +1052,7 @@ namespace Core
 				return null;
 			}
 			// Reports only slot 0's file name.
-			return this.Skin.BIX[0].BIr;
+			return this.Skin.States[0].FileName;
 		}
 		internal string GetSecondaryTextureName()
 		{
@@ -1060,7 +1060,7 @@ namespace Core
 			{
 				return null;
 			}
-			return this.TextureSetB.BIX[0].BIr;
+			return this.TextureSetB.States[0].FileName;
 		}
 		private bool LoadPrimaryTextures()
 		{
@@ -1073,18 +1073,18 @@ namespace Core
 			// caller to release.
 			for (int i = 0; i < 4; i++)
 			{
-				MessageWindowManager.ButtonLayout slot = this.Skin.BIX[i];
-				if (!string.IsNullOrEmpty(slot.BIr))
+				MessageWindowManager.ButtonLayout slot = this.Skin.States[i];
+				if (!string.IsNullOrEmpty(slot.FileName))
 				{
-					if (slot.BIw == null)
+					if (slot.Texture == null)
 					{
-						slot.BIw = new ManagedTexture(this.Host.Host, "Button - Custom", false);
+						slot.Texture = new ManagedTexture(this.Host.Host, "Button - Custom", false);
 					}
-					if (!slot.BIw.LoadImage(slot.BIr, slot.BIQ, slot.BIq))
+					if (!slot.Texture.LoadImage(slot.FileName, slot.LoadFlag, slot.AlphaMode))
 					{
-						Log2.Error("Could not load custom texture state " + i.ToString() + " <" + slot.BIr + ">");
+						Log2.Error("Could not load custom texture state " + i.ToString() + " <" + slot.FileName + ">");
 						this.HasCustomSkin = false;
-						slot.BIw = null;
+						slot.Texture = null;
 						return false;
 					}
 				}
@@ -1099,18 +1099,18 @@ namespace Core
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				MessageWindowManager.ButtonLayout slot = this.TextureSetB.BIX[i];
-				if (!string.IsNullOrEmpty(slot.BIr))
+				MessageWindowManager.ButtonLayout slot = this.TextureSetB.States[i];
+				if (!string.IsNullOrEmpty(slot.FileName))
 				{
-					if (slot.BIw == null)
+					if (slot.Texture == null)
 					{
-						slot.BIw = new ManagedTexture(this.Host.Host, "Button - Custom", false);
+						slot.Texture = new ManagedTexture(this.Host.Host, "Button - Custom", false);
 					}
-					if (!slot.BIw.LoadImage(slot.BIr, slot.BIQ, slot.BIq))
+					if (!slot.Texture.LoadImage(slot.FileName, slot.LoadFlag, slot.AlphaMode))
 					{
-						Log2.Error("Could not load custom texture state " + i.ToString() + " <" + slot.BIr + ">");
+						Log2.Error("Could not load custom texture state " + i.ToString() + " <" + slot.FileName + ">");
 						this.hasSlotTextB = false;
-						slot.BIw = null;
+						slot.Texture = null;
 						return false;
 					}
 				}
@@ -1123,12 +1123,12 @@ namespace Core
 			{
 				// Only slots with a file name are released. Textures supplied through
 				// SetSlotHandler are left alone.
-				if (StringExtensions.IsNotNullOrEmpty(this.Skin.BIX[i].BIr))
+				if (StringExtensions.IsNotNullOrEmpty(this.Skin.States[i].FileName))
 				{
-					if (this.Skin.BIX[i].BIw != null)
+					if (this.Skin.States[i].Texture != null)
 					{
-						this.Skin.BIX[i].BIw.ReleaseTexture();
-						this.Skin.BIX[i].BIw = null;
+						this.Skin.States[i].Texture.ReleaseTexture();
+						this.Skin.States[i].Texture = null;
 					}
 				}
 			}
@@ -1137,12 +1137,12 @@ namespace Core
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				if (StringExtensions.IsNotNullOrEmpty(this.TextureSetB.BIX[i].BIr))
+				if (StringExtensions.IsNotNullOrEmpty(this.TextureSetB.States[i].FileName))
 				{
-					if (this.TextureSetB.BIX[i].BIw != null)
+					if (this.TextureSetB.States[i].Texture != null)
 					{
-						this.TextureSetB.BIX[i].BIw.ReleaseTexture();
-						this.TextureSetB.BIX[i].BIw = null;
+						this.TextureSetB.States[i].Texture.ReleaseTexture();
+						this.TextureSetB.States[i].Texture = null;
 					}
 				}
 			}
@@ -1218,7 +1218,7 @@ namespace Core
 			this.SetText(text, false);
 			this.state.FilterMode = Control.ControlKind2.Signed;
 		}
-		public bool IsShown()
+		public bool HasTextValue()
 		{
 			// Bound controls are shown when their current text is not blank. Others are shown when
 			// they have a first text.
@@ -1230,7 +1230,7 @@ namespace Core
 		}
 		public string GetText()
 		{
-			if (!this.IsShown())
+			if (!this.HasTextValue())
 			{
 				return "";
 			}
@@ -1276,7 +1276,7 @@ namespace Core
 				int length = LocalizedTextExtensions.GetKeyLength(this.state.CurrentText);
 				if (length > maxLength)
 				{
-					this.state.CurrentText.a(this.state.CurrentText.A().Substring(0, this.state.MaxLength.Value));
+					this.state.CurrentText.ChangeKey(this.state.CurrentText.GetKey().Substring(0, this.state.MaxLength.Value));
 				}
 			}
 		}
@@ -1298,7 +1298,7 @@ namespace Core
 			this.Binding.Kind = Control.SourceKind.String;
 			this.Binding.TextSink = holder;
 			this.SetMaxLength(maxLength);
-			this.SetText(holder.A(), false);
+			this.SetText(holder.GetValue(), false);
 		}
 		public void BindInt(IntHolder holder, int? maxLength = null)
 		{
@@ -1311,7 +1311,7 @@ namespace Core
 			// Max length is set before the text, so the initial value is already cut: 12345 with
 			// max 3 shows "123".
 			this.SetMaxLength(maxLength);
-			this.SetNumberText(holder.A());
+			this.SetNumberText(holder.GetValue());
 		}
 		public void BindShort(ShortHolder holder, int? maxLength = null)
 		{
@@ -1322,7 +1322,7 @@ namespace Core
 			this.Binding.Kind = Control.SourceKind.Short;
 			this.Binding.ShortValue = holder;
 			this.SetMaxLength(maxLength);
-			this.SetNumberText((int)holder.A());
+			this.SetNumberText((int)holder.GetValue());
 		}
 		public void BindUShort(UShortHolder holder, int? maxLength = null)
 		{
@@ -1333,7 +1333,7 @@ namespace Core
 			this.Binding.Kind = Control.SourceKind.UShort;
 			this.Binding.UShortValue = holder;
 			this.SetMaxLength(maxLength);
-			this.SetNumberText((int)holder.A());
+			this.SetNumberText((int)holder.GetValue());
 		}
 		public void SetTextWithCallback(string text, Control.IndexChangedCallback callback, int? maxLength = null)
 		{
@@ -1359,14 +1359,14 @@ namespace Core
 				if (this.state.IsReady)
 				{
 					this.state.IsReady = false;
-					this.Host.Reset();
+					this.Host.RequestRedraw();
 				}
 				return false;
 			}
 			if (!this.IsFocusable2)
 			{
 				this.IsFocusable2 = true;
-				this.Host.Reset();
+				this.Host.RequestRedraw();
 			}
 			double now = this.Host.Host.GameTime;
 			// The caret flips at most once every 0.3 units of game time, so one on-off cycle takes
@@ -1386,7 +1386,7 @@ namespace Core
 				return;
 			}
 			this.SetTextObject(this.state.CurrentText);
-			this.Host.Reset();
+			this.Host.RequestRedraw();
 		}
 		internal void CentreCursor()
 		{
@@ -1394,9 +1394,9 @@ namespace Core
 			// The centre is truncated to whole units: X 10 and W 25 give 22.
 			int x = (int)(bounds.X + bounds.W / 2f);
 			int y = (int)(bounds.Y + bounds.H / 2f);
-			this.Host.A(new Vector2((float)x, (float)y));
-			this.Host.Desktop.A((float)x, (float)y);
-			this.Host.A((Vector2?)null);
+			this.Host.SetPointerOverride(new Vector2((float)x, (float)y));
+			this.Host.Desktop.SetMouseCoords((float)x, (float)y);
+			this.Host.SetPointerOverride((Vector2?)null);
 			this.BeginEdit(1);
 		}
 	}

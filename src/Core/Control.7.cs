@@ -35,14 +35,14 @@ namespace Core
 			this.isDataBound = true;
 			if (this.Host != null)
 			{
-				this.Host.A(global::Core.MessageWindowManager.RedrawMode.Refresh);
+				this.Host.SetRedraw(global::Core.MessageWindowManager.RedrawMode.Refresh);
 			}
 			if (this.Controller != null)
 			{
 				global::Core.Window window = this.Controller;
 				if (window.Container != null)
 				{
-					window.Container.C();
+					window.Container.Activate();
 				}
 			}
 			if (this.Controller != null)
@@ -50,7 +50,7 @@ namespace Core
 				this.Controller.Focus();
 			}
 			this.Press();
-			this.Host.Reset();
+			this.Host.RequestRedraw();
 		}
 		private void SetText2(string text)
 		{
@@ -104,32 +104,32 @@ namespace Core
 			{
 				if (this.state.CurrentText != null)
 				{
-					this.Binding.TextSink.A(global::App.LocalizedTextExtensions.GetKeyOrNull(this.state.CurrentText));
+					this.Binding.TextSink.SetValue(global::App.LocalizedTextExtensions.GetKeyOrNull(this.state.CurrentText));
 				}
 				else
 				{
-					this.Binding.TextSink.A("");
+					this.Binding.TextSink.SetValue("");
 				}
 			}
 			else if (this.Binding.IntValue != null)
 			{
-				this.Binding.IntValue.A(this.GetIntValue());
+				this.Binding.IntValue.SetValue(this.GetIntValue());
 			}
 			else if (this.Binding.ShortValue != null)
 			{
 				// In the default unchecked context, the cast wraps values outside the short range.
 				// For example, 40000 becomes -25536.
-				this.Binding.ShortValue.A((short)this.GetIntValue());
+				this.Binding.ShortValue.SetValue((short)this.GetIntValue());
 			}
 			else if (this.Binding.UShortValue != null)
 			{
 				// In the default unchecked context, negative values wrap. For example, -1 becomes
 				// 65535.
-				this.Binding.UShortValue.A((ushort)this.GetIntValue());
+				this.Binding.UShortValue.SetValue((ushort)this.GetIntValue());
 			}
 			if (this.Host != null && result != 0)
 			{
-				this.Host.A(global::Core.MessageWindowManager.RedrawMode.Redraw);
+				this.Host.SetRedraw(global::Core.MessageWindowManager.RedrawMode.Redraw);
 			}
 			if (this.IsBusy(false) && this.IsShownNow())
 			{
@@ -141,7 +141,7 @@ namespace Core
 			{
 				return;
 			}
-			this.Host.Reset();
+			this.Host.RequestRedraw();
 			this.Host.Refresh();
 		}
 		public bool HasSelection()
@@ -158,7 +158,7 @@ namespace Core
 			MessageWindowManager.WindowLayout layout = this.GetTextMetrics();
 			if (this.isDataBound && this.state.IsReady)
 			{
-				App.TextRenderer renderer = this.Host.Fonts.A(this.FontId);
+				App.TextRenderer renderer = this.Host.Fonts.GetFontGraphics(this.FontId);
 				if (renderer == null)
 				{
 					return;
@@ -179,7 +179,7 @@ namespace Core
 				}
 				else
 				{
-					this.Host.A(this.FontId, this.Alignment, layout.BHW, this.Bounds2, default(Engine.Dimension?), this.state.SpaceSample, this.Controller.IsFocused, true, this.ClipText);
+					this.Host.DrawText(this.FontId, this.Alignment, layout.TextPadding, this.Bounds2, default(Engine.Dimension?), this.state.SpaceSample, this.Controller.IsFocused, true, this.ClipText);
 				}
 				drawX = renderer.MeasureCursorX(-1);
 				// A positive masked-caret position overrides the measured one. Zero means no
@@ -191,9 +191,9 @@ namespace Core
 				// The caret glyph is drawn at 40% of the base alpha and stretched to 1.5 times the
 				// vertical scale.
 				renderer.SetTint(this.BaseColour.R, this.BaseColour.G, this.BaseColour.B, this.BaseColour.A * 0.4f);
-				if (layout.BHv.X > 0f && layout.BHv.Y > 0f)
+				if (layout.FrameOffsetScale.X > 0f && layout.FrameOffsetScale.Y > 0f)
 				{
-					renderer.SetScale(this.OffsetX * layout.BHv.X * this.GetParentScaleX(), this.OffsetY * layout.BHv.Y * this.GetParentScaleY() * 1.5f);
+					renderer.SetScale(this.OffsetX * layout.FrameOffsetScale.X * this.GetParentScaleX(), this.OffsetY * layout.FrameOffsetScale.Y * this.GetParentScaleY() * 1.5f);
 				}
 				else
 				{
@@ -201,7 +201,7 @@ namespace Core
 				}
 				renderer.DrawTextAligned(drawX, this.Bounds2.Y + this.Bounds2.H / 2f, this.state.MeasureSample, true);
 				this.PrepareFrame();
-				this.Host.Host.X();
+				this.Host.Host.NoOp();
 				return;
 			}
 			if (!this.state.IsMouseDown)
@@ -222,7 +222,7 @@ namespace Core
 			{
 				return 0f;
 			}
-			App.TextRenderer renderer = this.Host.Fonts.A(this.FontId);
+			App.TextRenderer renderer = this.Host.Fonts.GetFontGraphics(this.FontId);
 			if (renderer == null)
 			{
 				return 0f;
@@ -235,7 +235,7 @@ namespace Core
 			{
 				// Each character is drawn as a '*' while Bounds2.X advances by one star width.
 				// Bounds2.X is put back afterwards because later drawing uses it.
-				this.Host.A(this.FontId, this.Alignment, layout.BHW, this.Bounds2, default(Engine.Dimension?), this.state.WildcardSample, this.Controller.IsFocused, true, this.ClipText);
+				this.Host.DrawText(this.FontId, this.Alignment, layout.TextPadding, this.Bounds2, default(Engine.Dimension?), this.state.WildcardSample, this.Controller.IsFocused, true, this.ClipText);
 				this.Bounds2.X += starWidth;
 			}
 			// The caret goes at the middle of the next star slot and is capped at the right edge.
@@ -261,8 +261,8 @@ namespace Core
 					// The popup edits this copy. CompleteEdit applies it only after EndEdit has
 					// run.
 					this.pressedText = new Engine.StringHolder(this.state.CurrentText.GetKey());
-					this.Host.A(this.state.FilterMode, this.state.IsMouseDown, this.state.KeepFocus);
-					this.Host.A(null, null, this.pressedText, new MessageWindowManager.PopupCallback(this.CompleteEdit), default(int?), default(MessageWindowManager.TextValidator), default(Control.ControlKind2?), default(int?));
+					this.Host.SetInputMode(this.state.FilterMode, this.state.IsMouseDown, this.state.KeepFocus);
+					this.Host.AskText(null, null, this.pressedText, new MessageWindowManager.PopupCallback(this.CompleteEdit), default(int?), default(MessageWindowManager.TextValidator), default(Control.ControlKind2?), default(int?));
 					return;
 				}
 				global::App.Log2.Error("Not handling mouse press.");
@@ -270,11 +270,11 @@ namespace Core
 			}
 			if (this.state.EditMode != 0)
 			{
-				if (this.Host.A(this.Bounds2, default(Engine.Dimension?)))
+				if (this.Host.IsMouseOver(this.Bounds2, default(Engine.Dimension?)))
 				{
 					if (this.state.CurrentText != null)
 					{
-						App.TextRenderer renderer = this.Host.Fonts.A(this.FontId);
+						App.TextRenderer renderer = this.Host.Fonts.GetFontGraphics(this.FontId);
 						MessageWindowManager.WindowLayout layout = this.GetTextMetrics();
 						if (renderer != null)
 						{
@@ -287,7 +287,7 @@ namespace Core
 							for (int i = 0; i < this.state.CurrentText.GetKey().Length; i++)
 							{
 								string prefix = this.state.CurrentText.GetKey().Substring(0, i);
-								float edge = this.Bounds2.X + layout.BHW + renderer.MeasureTextWidth(prefix, true);
+								float edge = this.Bounds2.X + layout.TextPadding + renderer.MeasureTextWidth(prefix, true);
 								if (this.Host.MousePosition.X <= edge)
 								{
 									caret = i;
@@ -338,7 +338,7 @@ namespace Core
 				global::App.Log2.ReportInternalError(null);
 				return;
 			}
-			this.SetText(this.pressedText.A(), false);
+			this.SetText(this.pressedText.GetValue(), false);
 			this.pressedText = null;
 		}
 		private bool HandleKey3(App.VirtualKey key)
@@ -701,8 +701,8 @@ namespace Core
 				return false;
 			case global::Core.MessageWindowManager.InputKind.Wheel:
 			case global::Core.MessageWindowManager.InputKind.Hover:
-			case global::Core.MessageWindowManager.InputKind.BGN:
-			case global::Core.MessageWindowManager.InputKind.BGn:
+			case global::Core.MessageWindowManager.InputKind.PageUp:
+			case global::Core.MessageWindowManager.InputKind.PageDown:
 				// These inputs are always consumed, even when no edit is in progress.
 				if (input.Pressed)
 				{
@@ -714,11 +714,11 @@ namespace Core
 					{
 						this.HandleKey3(global::App.VirtualKey.ArrowRight);
 					}
-					if (input.Kind == global::Core.MessageWindowManager.InputKind.BGN)
+					if (input.Kind == global::Core.MessageWindowManager.InputKind.PageUp)
 					{
 						this.HandleKey3(global::App.VirtualKey.Home);
 					}
-					if (input.Kind == global::Core.MessageWindowManager.InputKind.BGn)
+					if (input.Kind == global::Core.MessageWindowManager.InputKind.PageDown)
 					{
 						this.HandleKey3(global::App.VirtualKey.End);
 					}
@@ -775,7 +775,7 @@ namespace Core
 		{
 			if (this.Host != null)
 			{
-				this.Host.A(global::Core.MessageWindowManager.RedrawMode.Refresh);
+				this.Host.SetRedraw(global::Core.MessageWindowManager.RedrawMode.Refresh);
 			}
 		}
 
@@ -1116,7 +1116,7 @@ namespace Core
 			Graph,
 			Text,
 			Table,
-			Panel,
+			Sixteen,
 			ActionButton,
 			TextBox
 		}
@@ -1235,7 +1235,23 @@ namespace Core
 
 			public sbyte Modifiers;
 
-			public bool IsRepeat;
+			/// <summary>
+			/// The value is still changing (a slider or colour being dragged); a final event follows.
+			/// </summary>
+			public bool InProgress;
+
+			/// <summary>
+			/// The new value of a slider or scroll bar event.
+			/// </summary>
+			public double Value;
+
+			/// <summary>
+			/// True for the final event of a change, once the value is no longer in progress.
+			/// </summary>
+			public bool Finished
+			{
+				get { return !InProgress; }
+			}
 
 			public int ClickCount = -1;
 

@@ -199,6 +199,11 @@ namespace Core {
 		internal CaretState Picture;
 
 		private const int MaxTextLength = 64;
+
+		/// <summary>
+		/// Triangles in each ring of a pie chart (DrawRings), and the triangle capacity of each ring's vertex buffer.
+		/// </summary>
+		private const short RingSegmentCount = 64;
 		
 		internal bool HasCustomSkin;
 
@@ -266,16 +271,16 @@ namespace Core {
 			return this.IsActive3;
 		}
 
-		public void SetVisible(bool visible) {
-			if (visible) {
+		public void SetEnabled(bool enabled) {
+			if (enabled) {
 				this.Enable();
 				return;
 			}
 			this.Disable();
 		}
 
-		public void SetHidden(bool hidden) {
-			if (hidden) {
+		public void SetDisabled(bool disabled) {
+			if (disabled) {
 				this.Disable();
 				return;
 			}
@@ -288,6 +293,10 @@ namespace Core {
 
 		public bool IsAttached() {
 			return this.IsActive4;
+		}
+
+		public bool IsDisabled() {
+			return !this.IsActive4;
 		}
 
 		public void Show() {
@@ -459,7 +468,7 @@ namespace Core {
             this.primed = true;
             // currentStep starts one above requiredStep, so the two never start equal. Because
             // RandomBelow(32765) + 1 is at least 1, requiredStep never starts at 0.
-            this.requiredStep = ((short) (Hud.ObjectCopier.RandomBelow(32765) + 1));
+            this.requiredStep = ((short) (Hud.ObjectCopier.RandomInt(32765) + 1));
 			this.currentStep = ((short) (this.requiredStep + 1));
 		}
 		
@@ -921,7 +930,7 @@ namespace Core {
 		/// A null part, or a control that is not attached, returns the whole screen area. Only kind
 		/// Input2 supports sub-part areas; other kinds report the call and return the whole area.
 		/// </summary>
-		public Engine.Dimension ApplyScissor(int? part) {
+		public Engine.Dimension GetBoundsForIndex(int? part) {
 			if (!part.HasValue || !this.IsAttached()) {
 				return this.Bounds2;
 			}
@@ -1076,7 +1085,7 @@ namespace Core {
 			// desktop Y scale, and the box stays centred. For example, Y 100 and H 40 (centre 120)
 			// with default 30 and scale 2 become H 60 and Y 90.
 			if(this.usesStandardHeight) {
-				float height = layout.DefaultHeight * this.Host.Desktop.ScaleY;
+				float height = layout.DefaultHeight * this.Host.Desktop.pointScaleY;
 				if(this.Bounds2.H != height) {
 					float offset_centre = this.Bounds2.CenterY;
 					this.Bounds2.H = height;
@@ -1115,12 +1124,12 @@ namespace Core {
                 // inside that frame.
                 if (this.Controller.AutoRefresh && App.StringExtensions.IsNotNullOrEmpty(this.Controller.Options.BackgroundTexture))
                 {
-                    if (this.Controller.Bounds.W < this.Host2.ViewportManager.GetArea().W)
+                    if (this.Controller.Bounds.W < this.Host2.ViewportManager.CurrentSize().W)
                     {
                         rec_x1 += layout.MarginX;
                         rec_x2 -= layout.MarginX;
                     }
-                    if (this.Controller.Bounds.H < this.Host2.ViewportManager.GetArea().H)
+                    if (this.Controller.Bounds.H < this.Host2.ViewportManager.CurrentSize().H)
                     {
                         rec_y1 += layout.MarginY;
                         rec_y2 -= layout.MarginY;
@@ -1176,11 +1185,11 @@ namespace Core {
             // control that is only partly visible keeps IsAnimated true.
             if(this.Bounds2.Y + this.Bounds2.H < 0f) {
 				this.IsAnimated = false;
-			} else if(this.Bounds2.Y > this.Host2.ViewportManager.GetArea().H) {
+			} else if(this.Bounds2.Y > this.Host2.ViewportManager.CurrentSize().H) {
 				this.IsAnimated = false;
 			} else if(this.Bounds2.X + this.Bounds2.W < 0f) {
 				this.IsAnimated = false;
-			} else if(this.Bounds2.X > this.Host2.ViewportManager.GetArea().W) {
+			} else if(this.Bounds2.X > this.Host2.ViewportManager.CurrentSize().W) {
 				this.IsAnimated = false;
 			}
 			// Runs last so kind-specific layout sees the final Bounds2, ClipBounds and Padding.
@@ -1200,7 +1209,7 @@ namespace Core {
 					break;
 			}
 			this.ApplyPictureLayout();
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 
 		protected float GetParentScaleX() {
@@ -1227,7 +1236,7 @@ namespace Core {
 			}
 			if(this.IsShown2) {
 				this.IsShown2 = false;
-				this.Host.Reset();
+				this.Host.RequestRedraw();
 			}
 		}
 		
@@ -1244,6 +1253,31 @@ namespace Core {
             return true;
 		}
 		
+		/// <summary>
+		/// Moves the focus (and with it the pointer) onto this control, as the parent window does
+		/// for controller navigation. It logs and does nothing when there is no parent.
+		/// </summary>
+		public void Focus() {
+			if(this.Controller == null) {
+                App.Log2.Error("No parent");
+                return;
+			}
+			this.Controller.FocusButton(this);
+		}
+
+		/// <summary>
+		/// Moves this control to the end of its page's list, so it is drawn over the others.
+		/// </summary>
+		public void BringToFront() {
+			if(this.Canvas == null) {
+                App.Log2.ReportNotSetup(null);
+                return;
+			}
+			if(this.Canvas.RemoveButton(this)) {
+				this.Canvas.Add(this);
+			}
+		}
+
 		/// <summary>
 		/// Sets this as the parent's pressed button.
 		/// </summary>
@@ -1384,7 +1418,7 @@ namespace Core {
 			} else if (fontId.Equals("MWIN_FONT_NONE")) {
 				this.FontId = -2;
 			} else {
-				this.FontId = this.Host.Fonts.FindFont(fontId, false);
+				this.FontId = this.Host.Fonts.FindSlotIndex(fontId, false);
 				if (this.FontId < 0) {
 					if (App.StringExtensions.EqualsOrdinalIgnoreCase(fontId, "Main")) {
 						App.Log2.Warn("User font " + fontId + " not found. Using default.");
@@ -1457,7 +1491,7 @@ namespace Core {
 		private void AssignText(int i, string txt) {
             this.Frames[i] = new App.LocalizedText(txt);
             this.Frames[i].ResolveText(this.GetFrame(), true);
-			this.Host.Reset();
+			this.Host.RequestRedraw();
 		}
 		
 		/// <summary>
@@ -1466,7 +1500,7 @@ namespace Core {
 		private void AssignText(int ln, App.LocalizedText lstr) {
             this.Frames[ln] = lstr;
             this.Frames[ln]?.ResolveText(this.GetFrame(), true);
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 		
 		public void ClearText() {
@@ -1519,7 +1553,7 @@ namespace Core {
 		
 		public void SetShowText(bool q) {
             this.HasBorder = q;
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 
         /// <summary>
@@ -1562,13 +1596,13 @@ namespace Core {
             {
                 this.Frames[1] = null;
             }
-            this.Host.Reset();
+            this.Host.RequestRedraw();
             return true;
         }
 		
 		public void RefreshLookup() {
             this.LookupText(LookupKey);
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 
         /// <summary>
@@ -1581,7 +1615,7 @@ namespace Core {
             } else {
                 this.BaseColour.CopyFrom(col.Value);
                 this.HasTint = true;
-                this.Host.Reset();
+                this.Host.RequestRedraw();
 			}
 		}
 		
@@ -1591,7 +1625,7 @@ namespace Core {
             } else {
                 this.BaseColour.CopyFrom(col.Value);
                 this.HasTint = true;
-                this.Host.Reset();
+                this.Host.RequestRedraw();
 			}
 		}
 		
@@ -1618,7 +1652,7 @@ namespace Core {
                 this.BaseColour.A = a;
 			}
             this.HasTint = true;
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 		
 		public void SetTintRgbValues(float r, float g, float b) {
@@ -1632,7 +1666,7 @@ namespace Core {
                 this.BaseColour.B = b;
 			}
             this.HasTint = true;
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 		
 		/// <summary>
@@ -1641,7 +1675,7 @@ namespace Core {
 		public void SetTintAlpha(float a) {
             this.BaseColour.A = a;
             this.HasTint = true;
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 		
 		public void CopyTintTo(ref Engine.ColourRGBA col) {
@@ -1655,7 +1689,7 @@ namespace Core {
 		public void SetScale(float q, float r) {
             this.OffsetX = q;
             this.OffsetY = r;
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -1667,7 +1701,7 @@ namespace Core {
             } else {
                 this.SetScale(1f, 1f);
             }
-            this.Host.Reset();
+            this.Host.RequestRedraw();
 		}
 		
 		public void SetUniformScale(float s) {
@@ -1676,9 +1710,10 @@ namespace Core {
 		}
 		
 		/// <summary>
-		/// Passing true as the second argument logs an error, but the checked state is still set.
+		/// Turns on scaling the text offsets with the desktop scale (see PrepareFrame). Passing true as
+		/// the second argument logs an error, but the flag is still set.
 		/// </summary>
-		public void SetChecked(bool iiii = true, bool iii = false) {
+		public void SetAutoScale(bool iiii = true, bool iii = false) {
             if (iii) {
                 App.Log2.Error("Check call.");
             }
@@ -1724,7 +1759,7 @@ namespace Core {
                 this.HasBackground = true;
                 this.Tint.CopyFrom(col.Value);
                 this.UpdateBlendedColour();
-                this.Host.Reset();
+                this.Host.RequestRedraw();
 			}
 		}
 	}

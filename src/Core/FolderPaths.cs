@@ -19,7 +19,7 @@ namespace Core
             try
             {
                 // Uses Personal, not UserProfile, as the home folder.
-                home = PathUtil.NormalizePath(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+                home = PathUtil.NormalizeTrailingSlash(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 
                 if (StringExtensions.IsNullOrEmpty(home))
                 {
@@ -61,7 +61,7 @@ namespace Core
                 return null;
             }
 
-            return PathUtil.NormalizePath(home);
+            return PathUtil.NormalizeTrailingSlash(home);
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Core
                 return null;
             }
 
-            return PathUtil.NormalizePath(home);
+            return PathUtil.NormalizeTrailingSlash(home);
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Core
                 return null;
             }
 
-            return PathUtil.NormalizePath(user);
+            return PathUtil.NormalizeTrailingSlash(user);
         }
 
         public static string GetDownloadsPath(string fileName, bool createPath = false)
@@ -196,7 +196,7 @@ namespace Core
                 return null;
             }
 
-            return PathUtil.NormalizePath(home);
+            return PathUtil.NormalizeTrailingSlash(home);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Core
                 return null;
             }
 
-            return PathUtil.NormalizePath(home);
+            return PathUtil.NormalizeTrailingSlash(home);
         }
 
         /// <summary>

@@ -117,8 +117,8 @@ namespace Core
 			this.width = d;
 			// Quad width and height are scaled by panel scale and viewport factors, and centred on
 			// the letter origin.
-			float num = this.panel.scaleVector.X * this.game.ViewportManager.tx * this.width;
-			float num2 = this.panel.scaleVector.Y * this.game.ViewportManager.ty * this.panel.contentHeight;
+			float num = this.panel.scaleVector.X * this.game.ViewportManager.pointScaleX * this.width;
+			float num2 = this.panel.scaleVector.Y * this.game.ViewportManager.pointScaleY * this.panel.contentHeight;
 			this.rect = new Engine.Dimension(-num / 2f, -num2 / 2f, num, num2);
 		}
 
@@ -328,7 +328,7 @@ namespace Core
 
 		public void Draw()
 		{
-			this.game.SceneRenderer.B(ref this.worldMatrix);
+			this.game.SceneRenderer.SetWorld(ref this.worldMatrix);
 			if (this.panel.secondaryContent != null)
 			{
 				if (this.panel.hasShadow)
@@ -356,7 +356,7 @@ namespace Core
 			}
 			else if (this.panel.contentSource != null)
 			{
-				this.panel.contentSource.H();
+				this.panel.contentSource.RefreshWorldMatrix();
 				if (this.panel.hasShadow)
 				{
 					// Shadow alpha is scaled by the same alpha override and colour alpha as the
@@ -377,31 +377,31 @@ namespace Core
 					{
 						alpha *= this.colour.A;
 					}
-					this.panel.contentSource.A(this.panel.shadowColour.R, this.panel.shadowColour.G, this.panel.shadowColour.B, alpha);
-					this.panel.contentSource.A(0f + this.panel.shadowOffset.X, 0f + this.panel.shadowOffset.Y, this.text, false);
+					this.panel.contentSource.SetTint(this.panel.shadowColour.R, this.panel.shadowColour.G, this.panel.shadowColour.B, alpha);
+					this.panel.contentSource.DrawTextAligned(0f + this.panel.shadowOffset.X, 0f + this.panel.shadowOffset.Y, this.text, false);
 					// Without an override the main tint is reset after the shadow so the letter is
 					// not drawn in shadow colour.
 					if (!this.colourSet && this.alphaOverride == -99f)
 					{
-						this.panel.contentSource.A(in this.panel.tint);
+						this.panel.contentSource.SetTint(in this.panel.tint);
 					}
 				}
 				if (this.alphaOverride != -99f)
 				{
 					if (this.colourSet)
 					{
-						this.panel.contentSource.A(this.colour.R, this.colour.G, this.colour.B, this.colour.A * this.alphaOverride);
+						this.panel.contentSource.SetTint(this.colour.R, this.colour.G, this.colour.B, this.colour.A * this.alphaOverride);
 					}
 					else
 					{
-						this.panel.contentSource.A(this.panel.tint.R, this.panel.tint.G, this.panel.tint.B, this.panel.tint.A * this.alphaOverride);
+						this.panel.contentSource.SetTint(this.panel.tint.R, this.panel.tint.G, this.panel.tint.B, this.panel.tint.A * this.alphaOverride);
 					}
 				}
 				else if (this.colourSet)
 				{
-					this.panel.contentSource.A(in this.colour);
+					this.panel.contentSource.SetTint(in this.colour);
 				}
-				this.panel.contentSource.A(0f, 0f, this.text, false);
+				this.panel.contentSource.DrawTextAligned(0f, 0f, this.text, false);
 			}
 		}
 	}

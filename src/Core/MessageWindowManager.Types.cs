@@ -146,6 +146,7 @@ namespace Core
             public float GraphBarPadding = 2f;
             public float GraphLabelPadding = 4f;
             public float GraphMarkPadding = 2f;
+            public float GraphMarkerSize = 4f;
 
             public float PanelHeaderHeight = 24f;
             public float PanelCloseWidth = 20f;
@@ -316,6 +317,9 @@ namespace Core
             public bool ClipControls = true;
             public bool AnimateHover = true;
             public bool IsCursorVisible = true;
+            public bool ScaleWindows = true;
+            public float UiScale = 1f;
+            public float ButtonScale = 1f;
             public bool DrawUsingEffect;
             public float NightAlphaThreshold;
             public int LetterSpacing;
@@ -353,6 +357,18 @@ namespace Core
             public ColourRGB GraphSecondaryColour = new ColourRGB(1f, 0.6f, 0.2f);
             public ColourRGB GraphGridColour = new ColourRGB(0.4f, 0.4f, 0.4f);
             public ColourRGB GraphLineColour = new ColourRGB(1f, 1f, 1f);
+
+            /// <summary>Defaults SetButtonDefaults sets for the windows and buttons the manager builds.</summary>
+            public string DefaultWindowTexture = "MWIN_TEXBUT_DEFAULT";
+            public string DefaultButtonTexture = "MWIN_TEXBUT_DEFAULT";
+            public string DefaultButtonFont;
+            public string DefaultTitleTexture = "MWIN_TEXBUT_DEFAULT";
+            public string DefaultTitleFont;
+            public ColourRGBA ButtonColour = new ColourRGBA(1f, 1f, 1f, 1f);
+            public Vector2 ButtonTextScale = new Vector2(1f, 1f);
+            public ColourRGBA HighlightColour = new ColourRGBA(1f, 1f, 1f, 1f);
+            public Vector2 HighlightTextScale = new Vector2(1f, 1f);
+            public TextRenderer.HorizontalAlignment ButtonAlignment = TextRenderer.HorizontalAlignment.Center;
 
             public List<TextStyle> TextStyles = new List<TextStyle>() { new TextStyle() };
 
@@ -401,7 +417,7 @@ namespace Core
                 {
                     return;
                 }
-                ISize size = owner.Host.ViewportManager.GetScreenSize();
+                ISize size = owner.Host.ViewportManager.CurrentSize();
                 int index = owner.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton31);
                 owner.Textures.DrawButtonAt(index, TextureButtonManager.ButtonState2.Normal, 0f, 0f, size.W, size.H, new ColourRGBA(0f, 0f, 0f, Math.Min(amount, 1f)));
             }
@@ -412,7 +428,7 @@ namespace Core
             /// </summary>
             public void Highlight(Control control)
             {
-                if (control == null || owner.Textures == null || !control.IsShown())
+                if (control == null || owner.Textures == null || !control.IsShownNow())
                 {
                     return;
                 }
@@ -422,7 +438,7 @@ namespace Core
                     area = owner.ActiveFrame;
                 }
                 int index = owner.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton34);
-                owner.Textures.DrawButtonAt(index, TextureButtonManager.ButtonState2.Hover, area.X, area.Y, area.W, area.H, null);
+                owner.Textures.DrawButtonAt(index, TextureButtonManager.ButtonState2.Hover, area.X, area.Y, area.W, area.H, owner.Settings.HighlightColour);
             }
         }
 

@@ -71,9 +71,9 @@ namespace Core
         /// <returns>True on success, false on failure.</returns>
         public bool Load4(string fileName)
         {
-            if (StringExtensions.IsNotNullOrEmpty(PathUtil.GetContentDirectory(fileName, false)))
+            if (StringExtensions.IsNotNullOrEmpty(PathUtil.GetExtension(fileName, false)))
             {
-                return LoadMusicLevel(PathUtil.GetContentAssetPath(fileName, false), true);
+                return LoadMusicLevel(PathUtil.GetPathWithoutExtension(fileName, false), true);
             }
             return LoadMusicLevel(fileName, true);
         }
@@ -134,7 +134,7 @@ namespace Core
                         // The song is built from a relative URI; the open stream only proves the
                         // file can be read, and the song does not use it.
                         this.song = Microsoft.Xna.Framework.Media.Song.FromUri(
-                            PathUtil.GetFileTitle(fileName),
+                            PathUtil.GetFileNameWithoutExtension(fileName),
                             new System.Uri(fileName, UriKind.Relative));
                     }
                 }

@@ -136,7 +136,7 @@ namespace Core
             socket.SendTimeout = 2000;
             socket.Ttl = 42;
 
-            if (Diagnostics2.a())
+            if (Diagnostics2.Fail())
             {
                 Log2.DebugMessage("Tcp Socket configured:");
                 Log2.DebugMessage("  ExclusiveAddressUse " + socket.ExclusiveAddressUse);

@@ -68,7 +68,7 @@ namespace Core
             bool ready = true;
             foreach (Control button in Buttons)
             {
-                if (!button.a())
+                if (!button.IsValid())
                 {
                     ready = false;
                 }
@@ -82,7 +82,7 @@ namespace Core
         {
             foreach (Control button in Buttons)
             {
-                button.B();
+                button.Teardown();
             }
         }
 
@@ -115,7 +115,7 @@ namespace Core
         {
             foreach (Control button in Buttons)
             {
-                button.aO();
+                button.UpdateLayout();
             }
         }
 
@@ -126,7 +126,7 @@ namespace Core
         {
             foreach (Control button in Buttons)
             {
-                button.ax();
+                button.RefreshLookup();
             }
         }
         /// <summary>
@@ -150,7 +150,7 @@ namespace Core
                 // Every renderable button gets C() called, even after one has already reported a
                 // press, so all of them see the click. The result only records whether at least
                 // one returned true.
-                if (button.vH && button.C())
+                if (button.IsAnimated && button.ProcessInput())
                 {
                     if (!pressed)
                     {
@@ -177,9 +177,9 @@ namespace Core
             {
                 // Only buttons with vH set receive c(); the others are skipped without being
                 // touched.
-                if (button.vH)
+                if (button.IsAnimated)
                 {
-                    button.c();
+                    button.OnPress();
                 }
             }
         }
@@ -202,11 +202,11 @@ namespace Core
             // later button's D() happen after an earlier button's BH().
             foreach (Control button in Buttons)
             {
-                button.D();
+                button.Draw();
             }
             foreach (Control button in Buttons)
             {
-                button.BH();
+                button.TryActivate();
             }
             return true;
         }
@@ -235,8 +235,8 @@ namespace Core
         public Control AddButton(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height)
         {
             //Double safeguard (to anticipate newly added buttons):
-            if (kind == Control.ControlKind.Bdz || kind == Control.ControlKind.BEA || kind == Control.ControlKind.BEa
-                || kind == Control.ControlKind.BEF || kind == Control.ControlKind.BEg || kind == Control.ControlKind.BEE)
+            if (kind == Control.ControlKind.Slider || kind == Control.ControlKind.ScrollBar || kind == Control.ControlKind.ScrollBar2
+                || kind == Control.ControlKind.Table || kind == Control.ControlKind.TextBox || kind == Control.ControlKind.Graph)
             {
                 App.Log2.Error("Use individual class buttons instead");
             }
@@ -265,7 +265,7 @@ namespace Core
 
             // The handler and the two ints are forwarded with a fixed false as the fourth
             // argument.
-            button.A(handler, first, second, false);
+            button.SetIndexedCallback(handler, first, second, false);
             return button;
         }
         /// <summary>
@@ -280,8 +280,19 @@ namespace Core
                 return null;
             }
 
-            button.A(action);
+            button.SetSimpleCallback(action);
             return button;
+        }
+        /// <summary>
+        /// Same as the first AddButton overload.
+        /// </summary>
+        public Control Add(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height) { return AddButton(name, kind, label, texture, x, y, width, height); }
+        /// <summary>
+        /// Adds an existing button, for example one taken from another control, to this window's list.
+        /// </summary>
+        public void Add(Control button)
+        {
+            AddToList(button);
         }
 
         /// <summary>
@@ -289,7 +300,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.Slider AddLabelButton(String name, String label, String text, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.Bdz, ref y);
+            AddCaption(name, Control.ControlKind.Slider, ref y);
 
             DeckGenerator.Slider button = new DeckGenerator.Slider(manager, name, this, label, text, x, y, width, height);
             AddToList(button);
@@ -300,7 +311,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.ScrollBar AddIconButton(String name, String label, String text, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BEA, ref y);
+            AddCaption(name, Control.ControlKind.ScrollBar, ref y);
 
             DeckGenerator.ScrollBar button = new DeckGenerator.ScrollBar(manager, name, this, label, text, x, y, width, height);
             AddToList(button);
@@ -311,7 +322,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.ScrollBar2 AddGroupButton(String name, String label, String text, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BEa, ref y);
+            AddCaption(name, Control.ControlKind.ScrollBar2, ref y);
 
             DeckGenerator.ScrollBar2 button = new DeckGenerator.ScrollBar2(manager, name, this, label, text, x, y, width, height);
             AddToList(button);
@@ -322,7 +333,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.HsvColourPicker AddEdgeButton(String name, String label, String text, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BED, ref y);
+            AddCaption(name, Control.ControlKind.ColourPicker, ref y);
 
             DeckGenerator.HsvColourPicker button = new DeckGenerator.HsvColourPicker(manager, name, this, label, text, x, y, width, height);
             AddToList(button);
@@ -333,7 +344,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.TableView AddHeaderButton(String name, String label, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BEF, ref y);
+            AddCaption(name, Control.ControlKind.Table, ref y);
 
             DeckGenerator.TableView button = new DeckGenerator.TableView(manager, name, this, label, x, y, width, height);
             AddToList(button);
@@ -344,7 +355,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.GraphControl AddFooterButton(String name, String label, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BEE, ref y);
+            AddCaption(name, Control.ControlKind.Graph, ref y);
 
             DeckGenerator.GraphControl button = new DeckGenerator.GraphControl(manager, name, this, label, x, y, width, height);
             AddToList(button);
@@ -355,7 +366,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.DialogueBox AddTitleButton(String name, String label, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BEe, ref y);
+            AddCaption(name, Control.ControlKind.Text, ref y);
 
             DeckGenerator.DialogueBox button = new DeckGenerator.DialogueBox(manager, name, this, label, x, y, width, height);
             AddToList(button);
@@ -366,7 +377,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.ActionButton AddFrameButton(String name, String label, String text, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BEG, ref y);
+            AddCaption(name, Control.ControlKind.ActionButton, ref y);
 
             DeckGenerator.ActionButton button = new DeckGenerator.ActionButton(manager, name, this, label, text, x, y, width, height);
             AddToList(button);
@@ -377,7 +388,7 @@ namespace Core
         /// </summary>
         public DeckGenerator.MultiLineTextBox AddPanelButton(String name, String label, float x, float y, float width, float height)
         {
-            AddCaption(name, Control.ControlKind.BEg, ref y);
+            AddCaption(name, Control.ControlKind.TextBox, ref y);
 
             DeckGenerator.MultiLineTextBox button = new DeckGenerator.MultiLineTextBox(manager, name, this, label, x, y, width, height);
             AddToList(button);
@@ -410,7 +421,7 @@ namespace Core
             }
             foreach (Control button in Buttons)
             {
-                button.c(text);
+                button.SetTextNoLookup(text);
             }
         }
         /// <summary>
@@ -429,11 +440,11 @@ namespace Core
             {
                 // The container's J() value is cast to int and used as an index into Slots. It
                 // must be in range, or the indexer throws.
-                return manager.Slots[(int)Window.Container.J()];
+                return manager.Slots[(int)Window.Container.GetLayout()];
             }
             // This falls back to the manager's own current slot when the page has no Window or the
             // Window has no container.
-            return manager.Slots[(int)manager.B()];
+            return manager.Slots[(int)manager.GetLayout()];
         }
 
         /// <summary>

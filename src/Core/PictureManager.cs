@@ -2356,16 +2356,16 @@ namespace Core
 			else
 			{
 				// Transform the draw area into the current viewport.
-				float AreaX = mDrawArea.X * mApp.ViewportManager.tw.X;
-				float AreaY = mDrawArea.Y * mApp.ViewportManager.tw.Y;
-				float AreaW = mDrawArea.W * mApp.ViewportManager.tw.X;
-				float AreaH = mDrawArea.H * mApp.ViewportManager.tw.Y;
+				float AreaX = mDrawArea.X * mApp.ViewportManager.scaleRatio.X;
+				float AreaY = mDrawArea.Y * mApp.ViewportManager.scaleRatio.Y;
+				float AreaW = mDrawArea.W * mApp.ViewportManager.scaleRatio.X;
+				float AreaH = mDrawArea.H * mApp.ViewportManager.scaleRatio.Y;
 
 				Viewport PortTemp = OldViewport.Value;
 
 				// Maps units of the viewport manager's area into pixels of the current viewport.
-				float ScaleX = (float)PortTemp.Width / mApp.ViewportManager.A().W;
-				float ScaleY = (float)PortTemp.Height / mApp.ViewportManager.A().H;
+				float ScaleX = (float)PortTemp.Width / mApp.ViewportManager.BaseSize().W;
+				float ScaleY = (float)PortTemp.Height / mApp.ViewportManager.BaseSize().H;
 
 				Dimension DimTemp;
 				DimTemp.X = PortTemp.X + AreaX * ScaleX;

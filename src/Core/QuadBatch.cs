@@ -81,7 +81,7 @@ namespace Core
           break;
 
         case VertexKind.PositionNormalColor :
-          normalColorVerts = new NormalColorVertex [ max_quads * 4 ];
+          normalColorVerts = new VertexPositionNormalColor [ max_quads * 4 ];
           break;
 
         case VertexKind.PositionColorTextureNormal :
@@ -148,7 +148,7 @@ namespace Core
       {
         // Before a graphics device exists, a viewport is built from the viewport manager's size,
         // so bounds can be set before rendering starts.
-        viewport = ( app.GraphicsDevice != null ) ? app.GraphicsDevice.Viewport : new Viewport ( 0, 0, app.ViewportManager.A ().W, app.ViewportManager.A ().H, 0.0f, 1.0f );
+        viewport = ( app.GraphicsDevice != null ) ? app.GraphicsDevice.Viewport : new Viewport ( 0, 0, app.ViewportManager.BaseSize ().W, app.ViewportManager.BaseSize ().H, 0.0f, 1.0f );
         // With identity matrices, Unproject maps screen points straight into the quad's coordinate
         // space.
         var wv1 = viewport.Unproject ( v1, Matrix.Identity, Matrix.Identity, Matrix.Identity );
@@ -157,7 +157,7 @@ namespace Core
       }
       else
       {
-        viewport = ( app.GraphicsDevice != null ) ? app.GraphicsDevice.Viewport : new Viewport ( 0, 0, app.ViewportManager.A ().W, app.ViewportManager.A ().H, 0.0f, 1.0f );
+        viewport = ( app.GraphicsDevice != null ) ? app.GraphicsDevice.Viewport : new Viewport ( 0, 0, app.ViewportManager.BaseSize ().W, app.ViewportManager.BaseSize ().H, 0.0f, 1.0f );
         // For a non-default viewport, points are first projected by the renderer, then unprojected
         // through the same viewport.
         var src_vector = renderer.ProjectToViewport ( viewport, v1 );
@@ -221,19 +221,19 @@ namespace Core
 
         case VertexKind.PositionNormalColor :
           // In this custom vertex type, tT holds the position, tt the normal and tU the colour.
-          normalColorVerts [ qn4 + 0 ].tT = new Vector3 ( left, top, 0.0f );
-          normalColorVerts [ qn4 + 1 ].tT = new Vector3 ( right, top, 0.0f );
-          normalColorVerts [ qn4 + 2 ].tT = new Vector3 ( left, bottom, 0.0f );
-          normalColorVerts [ qn4 + 3 ].tT = new Vector3 ( right, bottom, 0.0f );
+          normalColorVerts [ qn4 + 0 ].Position = new Vector3 ( left, top, 0.0f );
+          normalColorVerts [ qn4 + 1 ].Position = new Vector3 ( right, top, 0.0f );
+          normalColorVerts [ qn4 + 2 ].Position = new Vector3 ( left, bottom, 0.0f );
+          normalColorVerts [ qn4 + 3 ].Position = new Vector3 ( right, bottom, 0.0f );
           break;
 
         case VertexKind.PositionColorTextureNormal :
           // In this custom vertex type, tq holds the position, tr the texture coordinate, tS the
           // colour and tR the normal.
-          colorTextureNormalVerts [ qn4 + 0 ].tq = new Vector3 ( left, top, 0.0f );
-          colorTextureNormalVerts [ qn4 + 1 ].tq = new Vector3 ( right, top, 0.0f );
-          colorTextureNormalVerts [ qn4 + 2 ].tq = new Vector3 ( left, bottom, 0.0f );
-          colorTextureNormalVerts [ qn4 + 3 ].tq = new Vector3 ( right, bottom, 0.0f );
+          colorTextureNormalVerts [ qn4 + 0 ].Position = new Vector3 ( left, top, 0.0f );
+          colorTextureNormalVerts [ qn4 + 1 ].Position = new Vector3 ( right, top, 0.0f );
+          colorTextureNormalVerts [ qn4 + 2 ].Position = new Vector3 ( left, bottom, 0.0f );
+          colorTextureNormalVerts [ qn4 + 3 ].Position = new Vector3 ( right, bottom, 0.0f );
           break;
 
         default :
@@ -286,11 +286,11 @@ namespace Core
           break;
 
         case VertexKind.PositionNormalColor :
-          normalColorVerts [ qn4v ].tT = pos;
+          normalColorVerts [ qn4v ].Position = pos;
           break;
 
         case VertexKind.PositionColorTextureNormal :
-          colorTextureNormalVerts [ qn4v ].tq = pos;
+          colorTextureNormalVerts [ qn4v ].Position = pos;
           break;
 
         default :
@@ -346,11 +346,11 @@ namespace Core
 
         case VertexKind.PositionNormalColor :
           valid = true;
-          return normalColorVerts [ qn4v ].tT;
+          return normalColorVerts [ qn4v ].Position;
 
         case VertexKind.PositionColorTextureNormal :
           valid = true;
-          return colorTextureNormalVerts [ qn4v ].tq;
+          return colorTextureNormalVerts [ qn4v ].Position;
 
         default :
           App.Log2.Error ( "Not supported for type: " + kind.ToString () );
@@ -406,17 +406,17 @@ namespace Core
             break;
 
           case VertexKind.PositionNormalColor :
-            normalColorVerts [ qn4 + 0 ].tT = new Vector3 ( ul.X, br.Y, ul.Z );
-            normalColorVerts [ qn4 + 1 ].tT = new Vector3 ( br.X, br.Y, ul.Z );
-            normalColorVerts [ qn4 + 2 ].tT = new Vector3 ( ul.X, ul.Y, ul.Z );
-            normalColorVerts [ qn4 + 3 ].tT = new Vector3 ( br.X, ul.Y, ul.Z );
+            normalColorVerts [ qn4 + 0 ].Position = new Vector3 ( ul.X, br.Y, ul.Z );
+            normalColorVerts [ qn4 + 1 ].Position = new Vector3 ( br.X, br.Y, ul.Z );
+            normalColorVerts [ qn4 + 2 ].Position = new Vector3 ( ul.X, ul.Y, ul.Z );
+            normalColorVerts [ qn4 + 3 ].Position = new Vector3 ( br.X, ul.Y, ul.Z );
             break;
 
           case VertexKind.PositionColorTextureNormal :
-            colorTextureNormalVerts [ qn4 + 0 ].tq = new Vector3 ( ul.X, br.Y, ul.Z );
-            colorTextureNormalVerts [ qn4 + 1 ].tq = new Vector3 ( br.X, br.Y, ul.Z );
-            colorTextureNormalVerts [ qn4 + 2 ].tq = new Vector3 ( ul.X, ul.Y, ul.Z );
-            colorTextureNormalVerts [ qn4 + 3 ].tq = new Vector3 ( br.X, ul.Y, ul.Z );
+            colorTextureNormalVerts [ qn4 + 0 ].Position = new Vector3 ( ul.X, br.Y, ul.Z );
+            colorTextureNormalVerts [ qn4 + 1 ].Position = new Vector3 ( br.X, br.Y, ul.Z );
+            colorTextureNormalVerts [ qn4 + 2 ].Position = new Vector3 ( ul.X, ul.Y, ul.Z );
+            colorTextureNormalVerts [ qn4 + 3 ].Position = new Vector3 ( br.X, ul.Y, ul.Z );
             break;
 
           default :
@@ -476,17 +476,17 @@ namespace Core
             break;
 
           case VertexKind.PositionNormalColor :
-            normalColorVerts [ qn4 + 0 ].tT = new Vector3 ( pos_x0, pos_y1, pos_z0 );
-            normalColorVerts [ qn4 + 1 ].tT = new Vector3 ( pos_x1, pos_y1, pos_z0 );
-            normalColorVerts [ qn4 + 2 ].tT = new Vector3 ( pos_x0, pos_y0, pos_z0 );
-            normalColorVerts [ qn4 + 3 ].tT = new Vector3 ( pos_x1, pos_y0, pos_z0 );
+            normalColorVerts [ qn4 + 0 ].Position = new Vector3 ( pos_x0, pos_y1, pos_z0 );
+            normalColorVerts [ qn4 + 1 ].Position = new Vector3 ( pos_x1, pos_y1, pos_z0 );
+            normalColorVerts [ qn4 + 2 ].Position = new Vector3 ( pos_x0, pos_y0, pos_z0 );
+            normalColorVerts [ qn4 + 3 ].Position = new Vector3 ( pos_x1, pos_y0, pos_z0 );
             break;
 
           case VertexKind.PositionColorTextureNormal :
-            colorTextureNormalVerts [ qn4 + 0 ].tq = new Vector3 ( pos_x0, pos_y1, pos_z0 );
-            colorTextureNormalVerts [ qn4 + 1 ].tq = new Vector3 ( pos_x1, pos_y1, pos_z0 );
-            colorTextureNormalVerts [ qn4 + 2 ].tq = new Vector3 ( pos_x0, pos_y0, pos_z0 );
-            colorTextureNormalVerts [ qn4 + 3 ].tq = new Vector3 ( pos_x1, pos_y0, pos_z0 );
+            colorTextureNormalVerts [ qn4 + 0 ].Position = new Vector3 ( pos_x0, pos_y1, pos_z0 );
+            colorTextureNormalVerts [ qn4 + 1 ].Position = new Vector3 ( pos_x1, pos_y1, pos_z0 );
+            colorTextureNormalVerts [ qn4 + 2 ].Position = new Vector3 ( pos_x0, pos_y0, pos_z0 );
+            colorTextureNormalVerts [ qn4 + 3 ].Position = new Vector3 ( pos_x1, pos_y0, pos_z0 );
             break;
 
           default :
@@ -553,13 +553,13 @@ namespace Core
         case VertexKind.PositionNormalColor :
           {
             success = true;
-            return ref normalColorVerts [ qn4 + vertex_num ].tT;
+            return ref normalColorVerts [ qn4 + vertex_num ].Position;
           }
 
         case VertexKind.PositionColorTextureNormal :
           {
             success = true;
-            return ref colorTextureNormalVerts [ qn4 + vertex_num ].tq;
+            return ref colorTextureNormalVerts [ qn4 + vertex_num ].Position;
           }
 
         default :
@@ -622,17 +622,17 @@ namespace Core
           break;
 
         case VertexKind.PositionNormalColor :
-          normalColorVerts [ qn4 + 0 ].tU = color;
-          normalColorVerts [ qn4 + 1 ].tU = color;
-          normalColorVerts [ qn4 + 2 ].tU = color;
-          normalColorVerts [ qn4 + 3 ].tU = color;
+          normalColorVerts [ qn4 + 0 ].Color = color;
+          normalColorVerts [ qn4 + 1 ].Color = color;
+          normalColorVerts [ qn4 + 2 ].Color = color;
+          normalColorVerts [ qn4 + 3 ].Color = color;
           break;
 
         case VertexKind.PositionColorTextureNormal :
-          colorTextureNormalVerts [ qn4 + 0 ].tS = color;
-          colorTextureNormalVerts [ qn4 + 1 ].tS = color;
-          colorTextureNormalVerts [ qn4 + 2 ].tS = color;
-          colorTextureNormalVerts [ qn4 + 3 ].tS = color;
+          colorTextureNormalVerts [ qn4 + 0 ].Color = color;
+          colorTextureNormalVerts [ qn4 + 1 ].Color = color;
+          colorTextureNormalVerts [ qn4 + 2 ].Color = color;
+          colorTextureNormalVerts [ qn4 + 3 ].Color = color;
           break;
 
         default :
@@ -677,11 +677,11 @@ namespace Core
           break;
 
         case VertexKind.PositionNormalColor :
-          normalColorVerts [ qn4v ].tU = color;
+          normalColorVerts [ qn4v ].Color = color;
           break;
 
         case VertexKind.PositionColorTextureNormal :
-          colorTextureNormalVerts [ qn4v ].tS = color;
+          colorTextureNormalVerts [ qn4v ].Color = color;
           break;
 
         default :
@@ -728,10 +728,10 @@ namespace Core
           break;
 
         case VertexKind.PositionColorTextureNormal :
-          colorTextureNormalVerts [ qn4 + 0 ].tr = new Vector2 ( tc.TU1, tc.TV2 );
-          colorTextureNormalVerts [ qn4 + 1 ].tr = new Vector2 ( tc.TU2, tc.TV2 );
-          colorTextureNormalVerts [ qn4 + 2 ].tr = new Vector2 ( tc.TU1, tc.TV1 );
-          colorTextureNormalVerts [ qn4 + 3 ].tr = new Vector2 ( tc.TU2, tc.TV1 );
+          colorTextureNormalVerts [ qn4 + 0 ].TextureCoordinate = new Vector2 ( tc.TU1, tc.TV2 );
+          colorTextureNormalVerts [ qn4 + 1 ].TextureCoordinate = new Vector2 ( tc.TU2, tc.TV2 );
+          colorTextureNormalVerts [ qn4 + 2 ].TextureCoordinate = new Vector2 ( tc.TU1, tc.TV1 );
+          colorTextureNormalVerts [ qn4 + 3 ].TextureCoordinate = new Vector2 ( tc.TU2, tc.TV1 );
           break;
 
         default :
@@ -776,7 +776,7 @@ namespace Core
           break;
 
         case VertexKind.PositionColorTextureNormal :
-          colorTextureNormalVerts [ qn4v ].tr = tc;
+          colorTextureNormalVerts [ qn4v ].TextureCoordinate = tc;
           break;
 
         default :
@@ -816,17 +816,17 @@ namespace Core
           break;
 
         case VertexKind.PositionNormalColor :
-          normalColorVerts [ qn4 + 0 ].tt = normal;
-          normalColorVerts [ qn4 + 1 ].tt = normal;
-          normalColorVerts [ qn4 + 2 ].tt = normal;
-          normalColorVerts [ qn4 + 3 ].tt = normal;
+          normalColorVerts [ qn4 + 0 ].Normal = normal;
+          normalColorVerts [ qn4 + 1 ].Normal = normal;
+          normalColorVerts [ qn4 + 2 ].Normal = normal;
+          normalColorVerts [ qn4 + 3 ].Normal = normal;
           break;
 
         case VertexKind.PositionColorTextureNormal :
-          colorTextureNormalVerts [ qn4 + 0 ].tR = normal;
-          colorTextureNormalVerts [ qn4 + 1 ].tR = normal;
-          colorTextureNormalVerts [ qn4 + 2 ].tR = normal;
-          colorTextureNormalVerts [ qn4 + 3 ].tR = normal;
+          colorTextureNormalVerts [ qn4 + 0 ].Normal = normal;
+          colorTextureNormalVerts [ qn4 + 1 ].Normal = normal;
+          colorTextureNormalVerts [ qn4 + 2 ].Normal = normal;
+          colorTextureNormalVerts [ qn4 + 3 ].Normal = normal;
           break;
 
         default :
@@ -1007,7 +1007,7 @@ namespace Core
     private VertexPositionColor [] colorVerts;
     private VertexPositionNormalTexture [] normalTextureVerts;
     private VertexPositionColorTexture [] colorTextureVerts;
-    private NormalColorVertex [] normalColorVerts;
+    private VertexPositionNormalColor [] normalColorVerts;
     private PositionColorTextureNormalVertex [] colorTextureNormalVerts;
 
     // Zero

@@ -1,7 +1,7 @@
 namespace Core
 {
   /// <summary>
-  /// Wraps RandomCore with ranges, signs and chances. All results come from NextUInt, so one seed
+  /// Wraps MersenneTwister with ranges, signs and chances. All results come from NextUInt, so one seed
   /// reproduces the whole sequence.
   /// </summary>
   public class RandomGenerator
@@ -24,7 +24,7 @@ namespace Core
         App.Log2.Info ( "Init with random seed." );
       }
 
-      this.core.A ();
+      this.core.SeedRandom ();
     }
 
     public void ReseedWith ( uint seed )
@@ -34,12 +34,12 @@ namespace Core
         App.Log2.Info ( "Init with seed: " + seed.ToString () );
       }
 
-      this.core.A ( seed );
+      this.core.Seed ( seed );
     }
 
     public uint NextUInt ()
     {
-      return this.core.a ();
+      return this.core.NextUInt ();
     }
 
     public int NextPositiveInt ()
@@ -236,6 +236,6 @@ namespace Core
     }
 
     private bool seeded;
-    private RandomCore core = new RandomCore ();
+    private MersenneTwister core = new MersenneTwister ();
   }
 }

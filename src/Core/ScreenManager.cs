@@ -7,9 +7,9 @@ using Plugin.DeviceInfo;
 namespace Core
 {
     /// <summary>
-    /// Screen system.
+    /// Screen system: the registered screens and the one shown, which ScreenHost moves between.
     /// </summary>
-    public class ScreenManager
+    public class ScreenFlow
     {
         /// <summary>
         /// One registered screen. ClearScreenStruct resets both links to NotSet and LastPosition to
@@ -65,7 +65,7 @@ namespace Core
         }
 
         //constructor
-        public ScreenManager(AppGame gameParam, MessageWindowManager mainWinParam)
+        public ScreenFlow(AppGame gameParam, MessageWindowManager mainWinParam)
         {
             gameP = gameParam;
             screenP = gameP.GetGameData();
@@ -85,9 +85,9 @@ namespace Core
         }
 
         //destructor
-        ~ScreenManager()
+        ~ScreenFlow()
         {
-            Shutdown();
+            Clear();
         }
 
         public void ShutdownEntries()
@@ -98,17 +98,17 @@ namespace Core
         public void SetOnUpdate(ScreenCallback aParam)
         { updateListener = aParam; }
 
-        public void SetOnBeforeSwitch(ScreenCallback aParam)
-        { beforeSwitchListener = aParam; }
+        public void AddLeaveHandler(ScreenCallback aParam)
+        { beforeSwitchListener += aParam; }
 
-        public void SetOnAfterSwitch(ScreenCallback aParam)
-        { afterSwitchListener = aParam; }
+        public void AddEnterHandler(ScreenCallback aParam)
+        { afterSwitchListener += aParam; }
 
         /// <summary>
         /// Screen ids must be unique. A duplicate is logged and rejected, and the first
         /// registration stays in place.
         /// </summary>
-        public bool RegisterScreen(ScreenId screenNameParam, ScreenElement controllerParam)
+        public bool Register(ScreenId screenNameParam, ScreenElement controllerParam)
         {
             for (int i = 0; i < screensP.Count; i++)
             {
@@ -186,7 +186,7 @@ namespace Core
                 {
                     // A failed start returns while onP is still false, so the manager stays
                     // stopped.
-                    if (!mWinP.C(true))
+                    if (!mWinP.Open(true))
                     {
                         Log2.Fatal("Could not start the user interface");
                         return;
@@ -212,7 +212,7 @@ namespace Core
         }
 
         /// <summary>
-        /// Requires an open mWinP and a screen chosen through ShowScreen or SwitchTo. Otherwise it
+        /// Requires an open mWinP and a screen chosen through MoveTo or Show. Otherwise it
         /// logs and returns without entering any screen.
         /// </summary>
         public void EnterCurrentScreen(object paramP = null)
@@ -256,9 +256,9 @@ namespace Core
 
         /// <summary>
         /// A negative cursorStatusParam closes mWinP only if Start opened it. A value of 2 also
-        /// forgets the current screen, so ShowScreen is needed before the next Start.
+        /// forgets the current screen, so MoveTo is needed before the next Start.
         /// </summary>
-        public void Stop(sbyte cursorStatusParam)
+        public void Pop(sbyte cursorStatusParam)
         {
             if (!onP)
                 return;
@@ -279,7 +279,7 @@ namespace Core
             if (cursorStatusParam != 0)
             {
                 if (mWinP != null)
-                    mWinP.n();
+                    mWinP.CloseManager();
                 else
                     Log2.Error("No mwin");
             }
@@ -293,6 +293,47 @@ namespace Core
             }
 
             onP = false;
+        }
+
+        /// <summary>
+        /// Builds the current screen again (after the layout or orientation changed).
+        /// </summary>
+        public void Flush()
+        {
+            Reset();
+        }
+
+        /// <summary>
+        /// Enters the screen chosen with MoveTo: starts the flow if it is stopped, otherwise enters
+        /// the current screen again.
+        /// </summary>
+        public void Replace(sbyte cursorStatusParam = -1)
+        {
+            if (onP)
+                Reset();
+            else
+                Start(cursorStatusParam);
+        }
+
+        public bool HasState()
+        { return firstScreenP != ScreenId.NotSet; }
+
+        /// <summary>
+        /// True when the current screen links back to another registered screen.
+        /// </summary>
+        public bool CanGoBack()
+        {
+            if (currentScreenIndexP < 0 || currentScreenIndexP >= screensP.Count || screensP[currentScreenIndexP] == null)
+                return false;
+            ScreenId prevScreen = screensP[currentScreenIndexP].PreviousScreen;
+            if (prevScreen == ScreenId.NotSet || prevScreen == firstScreenP)
+                return false;
+            for (int i = 0; i < screensP.Count; i++)
+            {
+                if ((screensP[i] != null) && (screensP[i].Screen == prevScreen))
+                    return true;
+            }
+            return false;
         }
 
         public void RefreshCurrent()
@@ -310,7 +351,7 @@ namespace Core
         /// Clears the current selection before the lookup, so a failed lookup leaves no current
         /// screen.
         /// </summary>
-        public bool ShowScreen(ScreenId screenNameParam)
+        public bool MoveTo(ScreenId screenNameParam)
         {
             firstScreenP = ScreenId.NotSet;
             currentScreenIndexP = -1;
@@ -331,7 +372,7 @@ namespace Core
             return true;
         }
 
-        public bool SetNextScreen(ScreenId screenNameParam)
+        public bool SetState(ScreenId screenNameParam)
         {
             var screen = screensP[currentScreenIndexP];
             if (screen == null)
@@ -348,7 +389,7 @@ namespace Core
             return true;
         }
 
-        public bool SetPreviousScreen(ScreenId screenNameParam)
+        public bool Queue(ScreenId screenNameParam)
         {
             var screen = screensP[currentScreenIndexP];
             if (screen == null)
@@ -369,9 +410,9 @@ namespace Core
         /// Unknown targets are ignored before any state changes. Otherwise the screen being left is
         /// reset through RefreshCurrent before the new one is selected and entered.
         /// </summary>
-        public void SwitchTo(ScreenId screenNameParam, object paramP = null)
+        public void Show(ScreenId screenNameParam, object paramP = null)
         {
-            // Captured before ShowScreen overwrites firstScreenP, so the new entry can link back
+            // Captured before MoveTo overwrites firstScreenP, so the new entry can link back
             // to the screen being left.
             ScreenId storedCurrentScreenName = firstScreenP;
             int index = 0;
@@ -382,9 +423,9 @@ namespace Core
 
             RefreshCurrent();
 
-            ShowScreen(screenNameParam);
-            SetNextScreen(storedCurrentScreenName);
-            SetPreviousScreen(storedCurrentScreenName);
+            MoveTo(screenNameParam);
+            SetState(storedCurrentScreenName);
+            Queue(storedCurrentScreenName);
 
             {
                 ScreenCallback temp = beforeSwitchListener;
@@ -419,8 +460,8 @@ namespace Core
 
             RefreshCurrent();
 
-            ShowScreen(prevScreen);
-            SetPreviousScreen(storedCurrentScreen);
+            MoveTo(prevScreen);
+            Queue(storedCurrentScreen);
 
             {
                 ScreenCallback temp = beforeSwitchListener;
@@ -435,7 +476,7 @@ namespace Core
             }
         }
 
-        public void RestartCurrent()
+        public void Reset()
         {
             RefreshCurrent();
 
@@ -455,7 +496,7 @@ namespace Core
                 mWinP.Refresh();
         }
 
-        public bool IsRunning()
+        public bool IsActive()
         { return onP; }
 
         /// <summary>
@@ -483,12 +524,12 @@ namespace Core
                 return true;
 
             if (mWinP != null)
-                mWinP.HandleUpdate();
+                mWinP.ProcessPopups();
 
             return true;
         }
 
-        public void ForwardInput(ScreenView touchMessageParam)
+        public void Handle(ScreenView touchMessageParam)
         {
             if (!onP)
                 return;
@@ -498,16 +539,16 @@ namespace Core
                 screen.Controller.HandleEvent(touchMessageParam);
         }
 
-        public ScreenId GetCurrentScreen()
+        public ScreenId Current()
         { return firstScreenP; }
-        public ScreenId GetNextScreen()
+        public ScreenId NextState()
         {
             var screen = screensP[currentScreenIndexP];
             if (screen == null)
                 return ScreenId.NotSet;
             return screen.PreviousScreen;
         }
-        public ScreenId GetPreviousScreen()
+        public ScreenId Peek()
         {
             var screen = screensP[currentScreenIndexP];
             if (screen == null)
@@ -536,9 +577,11 @@ namespace Core
         /// Leaves currentScreenIndexP at -1, so screens must be registered and shown again before
         /// the next Start.
         /// </summary>
-        public void Shutdown()
+        public void Clear()
         {
             RemoveAllEntries();
+            beforeSwitchListener = null;
+            afterSwitchListener = null;
 
             currentScreenIndexP = -1;
             onP = false;

@@ -59,7 +59,7 @@ namespace Core
 
 		private ScreenScaler.MouseMoveHandler mouseMoved = null;
 
-		private Vector2 scaleRatio = new Vector2(1f, 1f);
+		public Vector2 scaleRatio = new Vector2(1f, 1f);
 
 		public Engine.ISize BaseSize() { return this.baseSize; }
 		public Engine.ISize CurrentSize() { return this.currentSize; }
@@ -129,7 +129,7 @@ namespace Core
 			if (this.baseSize.W < 1) this.baseSize.W = 1;
 			if (this.baseSize.H < 1) this.baseSize.H = 1;
 			this.RecalculateScale();
-			if (this.game.SceneRenderer != null) this.game.SceneRenderer.aR();
+			if (this.game.SceneRenderer != null) this.game.SceneRenderer.UseDefaultViewport();
 		}
 
 		public void SetFitMode(bool fitWidth = true, bool fitHeight = true) { this.FitWidth = fitWidth; this.FitHeight = fitHeight; this.RecalculateScale(); }

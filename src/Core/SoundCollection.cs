@@ -62,9 +62,9 @@ namespace Core
         /// <returns>The number of the sound, or -1 on error.</returns>
         public int LoadAsset(string fileName, int loadCallNumber = MusicPlayer.DefaultPlayCount)
         {
-            if (StringExtensions.IsNotNullOrEmpty(PathUtil.GetContentDirectory(fileName, false)))
+            if (StringExtensions.IsNotNullOrEmpty(PathUtil.GetExtension(fileName, false)))
             {
-                return AddSoundSource(PathUtil.GetContentAssetPath(fileName, false), true, loadCallNumber);
+                return AddSoundSource(PathUtil.GetPathWithoutExtension(fileName, false), true, loadCallNumber);
             }
             return AddSoundSource(fileName, true, loadCallNumber);
         }

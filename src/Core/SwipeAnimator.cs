@@ -135,7 +135,7 @@ namespace Core
                        float axisXvalueParam, float axisXminValueParam,
                        float axisXmaxValueParam, float axisXinitialValueParam,
                        float axisXelasticStiffnessParam, bool axisXfreeFromMinMaxParam,
-                       bool axisYparam, bool axisYactivatedParam, float axisYvalueParam,
+                       bool axisYactivatedParam, float axisYvalueParam,
                        float axisYminValueParam, float axisYmaxValueParam,
                        float axisYinitialValueParam, float axisYelasticStiffnessParam,
                        bool axisYfreeFromMinMaxParam, float deviceGainFactorParam = 1.0f)

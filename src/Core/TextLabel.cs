@@ -62,10 +62,10 @@ namespace Core
 
             // Handlers are registered before the text is set and content is loaded. A later
             // content-load event then rebuilds the backdrop even if the device was not ready yet.
-            game.A(new global::App.AppGame.ResizeHandler(OnResize));
-            game.A(new global::App.AppGame.ContentLoadHandler(LoadContent));
-            game.A(new global::App.AppGame.UnloadHandler(UnloadContent));
-            game.A(new global::App.AppGame.DrawHandler(Draw));
+            game.AddResizeHandler(new global::App.AppGame.ResizeHandler(OnResize));
+            game.AddContentLoadHandler(new global::App.AppGame.ContentLoadHandler(LoadContent));
+            game.AddUnloadHandler(new global::App.AppGame.UnloadHandler(UnloadContent));
+            game.AddDrawHandler(new global::App.AppGame.DrawHandler(Draw));
 
             line1Text = firstLine;
             line2Text = secondLine;
@@ -89,10 +89,10 @@ namespace Core
             UnloadContent();
             if (game != null)
             {
-                game.a(new global::App.AppGame.ResizeHandler(OnResize));
-                game.a(new global::App.AppGame.ContentLoadHandler(LoadContent));
-                game.a(new global::App.AppGame.UnloadHandler(UnloadContent));
-                game.a(new global::App.AppGame.DrawHandler(Draw));
+                game.RemoveResizeHandler(new global::App.AppGame.ResizeHandler(OnResize));
+                game.RemoveContentLoadHandler(new global::App.AppGame.ContentLoadHandler(LoadContent));
+                game.RemoveUnloadHandler(new global::App.AppGame.UnloadHandler(UnloadContent));
+                game.RemoveDrawHandler(new global::App.AppGame.DrawHandler(Draw));
             }
             disposed = true;
         }
@@ -216,8 +216,8 @@ namespace Core
             }
             else
             {
-                line2Scale = baseScale * 0.3F * game.ViewportManager.tw;
-                if (scaleCorrection) { line2Scale.X *= game.ViewportManager.tx; line2Scale.Y *= game.ViewportManager.ty; }
+                line2Scale = baseScale * 0.3F * game.ViewportManager.scaleRatio;
+                if (scaleCorrection) { line2Scale.X *= game.ViewportManager.pointScaleX; line2Scale.Y *= game.ViewportManager.pointScaleY; }
                 // In portrait on phone or tablet, text is widened by 4/3 and the vertical margin
                 // drops from 10 to 5.
                 if (global::App.PlatformDetector.IsPhoneOrTablet() && game.IsPortraitNow()) { line2Scale.X *= 1.3333334f; outerSpace.Y = 5; }
@@ -227,11 +227,11 @@ namespace Core
 
             if (global::App.StringExtensions.IsNotNullOrEmpty(line1Text))
             {
-                measured1 = textFont.MeasureString(line1Text) * game.ViewportManager.tW * line1Scale; //Line 1 measure
+                measured1 = textFont.MeasureString(line1Text) * game.ViewportManager.mouseScale * line1Scale; //Line 1 measure
             }
             if (global::App.StringExtensions.IsNotNullOrEmpty(line2Text))
             {
-                measured2 = textFont.MeasureString(line2Text) * game.ViewportManager.tW * line2Scale; //Line 2 measure
+                measured2 = textFont.MeasureString(line2Text) * game.ViewportManager.mouseScale * line2Scale; //Line 2 measure
             }
 
             if (measured1 != null) { line1Size = new Engine.Size(measured1.Value.X, measured1.Value.Y); } else { line1Size = new Engine.Size(0, 0); }
@@ -241,7 +241,7 @@ namespace Core
 
             float maxWidth = Math.Max(line1Size.W, line2Size.W); //Max width
             // Line spacing is 0.6 of line 2's scaled line height, so it follows the smaller line.
-            float lineSpacing = textFont.GetLineHeight() * game.ViewportManager.tW.Y * line2Scale.Y * 0.6F; //y-axis space between lines
+            float lineSpacing = textFont.GetLineHeight() * game.ViewportManager.mouseScale.Y * line2Scale.Y * 0.6F; //y-axis space between lines
             float totalHeight; //Total height
             if (global::App.StringExtensions.IsNotNullOrEmpty(line1Text) && !global::App.StringExtensions.IsNotNullOrEmpty(line2Text))
             {
@@ -284,13 +284,13 @@ namespace Core
 
             //Position determination
 
-            line1Position.X = (320F - line1Size.W / 2F) * game.ViewportManager.tw.X;
+            line1Position.X = (320F - line1Size.W / 2F) * game.ViewportManager.scaleRatio.X;
             // Only the text positions are converted to screen pixels here. Bounds and the backdrop
             // quads stay in virtual units.
-            line1Position.Y = (line1Position.Y + top) * game.ViewportManager.tw.Y;
+            line1Position.Y = (line1Position.Y + top) * game.ViewportManager.scaleRatio.Y;
 
-            line2Position.X = (320F - line2Size.W / 2F) * game.ViewportManager.tw.X;
-            line2Position.Y = (line2Position.Y + top) * game.ViewportManager.tw.Y;
+            line2Position.X = (320F - line2Size.W / 2F) * game.ViewportManager.scaleRatio.X;
+            line2Position.Y = (line2Position.Y + top) * game.ViewportManager.scaleRatio.Y;
 
             Bounds = new Engine.Dimension(left, top, maxWidth, totalHeight);
 

@@ -142,7 +142,7 @@ namespace Core
 				this.averageWidth = 1f;
 				if (this.node.contentSource != null)
 				{
-					this.node.contentSource.A(1f, 1f);
+					this.node.contentSource.SetScale(1f, 1f);
 				}
 				float spaceExtra = 0f;
 				if (this.extraSpacing > 0f && spaceCount > 0)
@@ -156,7 +156,7 @@ namespace Core
 					float letterWidth;
 					if (this.node.contentSource != null)
 					{
-						letterWidth = this.node.contentSource.A(e[k]);
+						letterWidth = this.node.contentSource.GetCharWidth(e[k]);
 					}
 					else
 					{
@@ -184,7 +184,7 @@ namespace Core
 					float letterWidth;
 					if (this.node.contentSource != null)
 					{
-						letterWidth = this.node.contentSource.A(e[l]);
+						letterWidth = this.node.contentSource.GetCharWidth(e[l]);
 					}
 					else
 					{
@@ -232,7 +232,7 @@ namespace Core
 				GlyphLetter letter = this.letters[i];
 				// Fraction minus 0.5 centres the row on the panel origin; count times average
 				// width equals the total width.
-				letter.xPosition = (-0.5f + letter.xPos) * (float)this.letterCount * this.averageWidth * this.node.uniformScale * this.node.scaleVector.X * this.game.ViewportManager.tx;
+				letter.xPosition = (-0.5f + letter.xPos) * (float)this.letterCount * this.averageWidth * this.node.uniformScale * this.node.scaleVector.X * this.game.ViewportManager.pointScaleX;
 				letter.UpdateMatrix();
 			}
 		}

@@ -299,7 +299,7 @@ namespace Core
         public void SetShadow(float red, float green, float blue, float alpha, float offsetX, float offsetY)
         {
             hasShadow = true;
-            Hud.Vector2Extensions.Set(ref shadowOffset, offsetX * scaleVector.X, offsetY * scaleVector.Y / game.ViewportManager.tw.X);
+            Hud.Vector2Extensions.Set(ref shadowOffset, offsetX * scaleVector.X, offsetY * scaleVector.Y / game.ViewportManager.scaleRatio.X);
 
             shadowColour = new ColourRGBA(red, green, blue, alpha);
         }
@@ -371,7 +371,7 @@ namespace Core
             App.DesktopHelper.Animator.AnimatorMode mode;
             if (smooth == true)
             {
-                mode = App.DesktopHelper.Animator.AnimatorMode.Sine;
+                mode = App.DesktopHelper.Animator.AnimatorMode.SmoothRamp;
             }
             else
             {
@@ -391,7 +391,7 @@ namespace Core
             App.DesktopHelper.Animator.AnimatorMode mode;
             if (smooth == true)
             {
-                mode = App.DesktopHelper.Animator.AnimatorMode.Sine;
+                mode = App.DesktopHelper.Animator.AnimatorMode.SmoothRamp;
             }
             else
             {
@@ -430,7 +430,7 @@ namespace Core
             {
                 return null;
             }
-            App.DesktopHelper.Animator.AnimatorMode mode = App.DesktopHelper.Animator.AnimatorMode.EaseIn;
+            App.DesktopHelper.Animator.AnimatorMode mode = App.DesktopHelper.Animator.AnimatorMode.SmoothRamp;
             element.SetXCurve(mode, 1f * amount, 2f, -0.5f, 10f);
             element.SetShake(0.2f, 0.9f, 0.1f);
             element.SetTiltAxes(true, true, true, true, 0.4f * strength, 1f, false, false);
@@ -444,7 +444,7 @@ namespace Core
             {
                 return null;
             }
-            App.DesktopHelper.Animator.AnimatorMode mode = App.DesktopHelper.Animator.AnimatorMode.EaseOut;
+            App.DesktopHelper.Animator.AnimatorMode mode = App.DesktopHelper.Animator.AnimatorMode.SmoothRamp;
             element.SetXCurve(mode, -0.5f * amount, 1f, 0f, 0f);
             element.SetShake(0.2f, 1f, 0.1f);
             element.SetShakeAxes(false, true, false, true, 16f * strength, 8f * strength, false, true);
@@ -472,19 +472,19 @@ namespace Core
             }
             if (style == 0)
             {
-                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.EaseIn, amount, 2.6f, -0.8f, 3f);
+                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.SmoothRamp, amount, 2.6f, -0.8f, 3f);
             }
             else if (style == 1)
             {
-                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.EaseIn, amount, 3f, -1.0f, 1f);
+                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.SmoothRamp, amount, 3f, -1.0f, 1f);
             }
             else if (style == 2)
             {
-                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.EaseOut, amount, 2.6f, -0.8f, 3f);
+                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.SmoothRamp, amount, 2.6f, -0.8f, 3f);
             }
             else if (style == 3)
             {
-                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.EaseOut, amount, 3.02f, -1.01f, 1f);
+                element.SetXCurve(App.DesktopHelper.Animator.AnimatorMode.SmoothRamp, amount, 3.02f, -1.01f, 1f);
             }
             element.SetWave(wave, strength);
             return element;
@@ -569,7 +569,7 @@ namespace Core
                 return false;
             }
 
-            game.SceneRenderer.aO();
+            game.SceneRenderer.ResetWorldTransform();
 
             contentSource.BeginPureDrawing();
 
@@ -629,7 +629,7 @@ namespace Core
             }
 
             contentSource.EndDrawing();
-            game.SceneRenderer.aO();
+            game.SceneRenderer.ResetWorldTransform();
 
             motion.Restore();
 

@@ -178,7 +178,7 @@ namespace Core
 
                 if (StringExtensions.IsNotNullOrEmpty(buttonId))
                 {
-                    StandardSlot = MessageWindowManager.a(buttonId, false);
+                    StandardSlot = MessageWindowManager.FindStandardButton(buttonId, false);
                 }
                 else
                 {
@@ -1046,7 +1046,7 @@ namespace Core
                 {
                     if (buttonIndex == standardButtons[i])
                     {
-                        if (kind == null || i == (int)Control.a(kind.Value))
+                        if (kind == null || i == (int)Control.MapStyleToFont(kind.Value))
                         {
                             return "MWIN_TEXBUT_DEFAULT";
                         }

@@ -45,7 +45,7 @@ namespace Core
 
         public bool AddValue(DataPoint point)
         {
-            var date = RoundToStep(point.VK);
+            var date = RoundToStep(point.Timestamp);
             if (date == null)
             {
                 return false;
@@ -60,7 +60,7 @@ namespace Core
                 Log2.Info("Creating first entry at " + date.Value);
 
                 DataPoint first = new DataPoint(date.Value);
-                first.A(point, false);
+                first.CopyFrom(point, false);
                 Points.Add(first);
 
                 gapsFilled = false;
@@ -68,7 +68,7 @@ namespace Core
                 return true;
             }
 
-            offset = (date.Value - Points.First().VK).TotalSeconds / Step.TotalSeconds;
+            offset = (date.Value - Points.First().Timestamp).TotalSeconds / Step.TotalSeconds;
 
             if (offset != (int)offset)
             {
@@ -81,11 +81,11 @@ namespace Core
             {
                 if (!autoExtend)
                 {
-                    Log2.Error("Date " + date + " is before from date " + Points.First().VK + ".");
+                    Log2.Error("Date " + date + " is before from date " + Points.First().Timestamp + ".");
                     return false;
                 }
 
-                Log2.Error("Date " + date + " is before from date " + Points.First().VK + " (not supported yet).");
+                Log2.Error("Date " + date + " is before from date " + Points.First().Timestamp + " (not supported yet).");
                 return false;
             }
 
@@ -93,11 +93,11 @@ namespace Core
             {
                 if (!autoExtend)
                 {
-                    Log2.Error("Date " + date + " is after end date " + Points.Last().VK + ".");
+                    Log2.Error("Date " + date + " is after end date " + Points.Last().Timestamp + ".");
                     return false;
                 }
 
-                var next = Points.Last().VK;
+                var next = Points.Last().Timestamp;
 
                 while (Points.Count <= offset)
                 {
@@ -110,7 +110,7 @@ namespace Core
                 }
             }
 
-            target = Points.Where(p => p.VK == date).FirstOrDefault();
+            target = Points.Where(p => p.Timestamp == date).FirstOrDefault();
 
             if (target == null)
             {
@@ -119,7 +119,7 @@ namespace Core
                 return false;
             }
 
-            target.A(point, false);
+            target.CopyFrom(point, false);
             gapsFilled = false;
 
             return true;
@@ -191,21 +191,21 @@ namespace Core
 
             while (searching)
             {
-                if (Points.Count > 0 && Points.First().VN == false)
+                if (Points.Count > 0 && Points.First().HasData == false)
                 {
                     if (verbose)
                     {
-                        Log2.Info("Removing empty first entry at " + Points.First().VK + ".");
+                        Log2.Info("Removing empty first entry at " + Points.First().Timestamp + ".");
                     }
 
                     Points.RemoveAt(0);
                     removed = true;
                 }
-                else if (Points.Count > 0 && Points.Last().VN == false)
+                else if (Points.Count > 0 && Points.Last().HasData == false)
                 {
                     if (verbose)
                     {
-                        Log2.Info("Removed empty last entry at " + Points.Last().VK + ".");
+                        Log2.Info("Removed empty last entry at " + Points.Last().Timestamp + ".");
                     }
 
                     Points.RemoveAt(Points.Count - 1);
@@ -248,7 +248,7 @@ namespace Core
 
             for (int i = 0; i < Points.Count; i++)
             {
-                if (Points[i].VN)
+                if (Points[i].HasData)
                 {
                     if (firstIndex < 0)
                     {
@@ -273,12 +273,12 @@ namespace Core
                     continue;
                 }
 
-                if (Points[j].VN)
+                if (Points[j].HasData)
                 {
                     continue;
                 }
 
-                if (j == 0 || Points[j - 1].VN == false)
+                if (j == 0 || Points[j - 1].HasData == false)
                 {
                     Log2.ReportInternalError(null);
 
@@ -286,7 +286,7 @@ namespace Core
                 }
 
                 var previous = Points[j - 1];
-                Points[j].A(previous.VM, previous.VM, previous.VM, previous.VM);
+                Points[j].SetRates(previous.Close, previous.Close, previous.Close, previous.Close);
             }
 
             gapsFilled = true;
@@ -306,7 +306,7 @@ namespace Core
 
             foreach (var point in Points)
             {
-                if (point.VN)
+                if (point.HasData)
                 {
                     return true;
                 }
@@ -324,8 +324,8 @@ namespace Core
 
             this.FillGaps();
 
-            var min = Points.Min(p => p.Vl);
-            var range = Points.Max(p => p.VL) - min;
+            var min = Points.Min(p => p.Low);
+            var range = Points.Max(p => p.High) - min;
 
             if (range > 100)
             {
@@ -398,12 +398,12 @@ namespace Core
                 {
                     var window = this.GetWindow(stdDevRange, g, true);
 
-                    Points[g].Vn.VO = window.Average(p => p.VM);
-                    Points[g].Vn.Vo = Points[g].VM - Points[g].Vn.VO;
+                    Points[g].Metadata.Average = window.Average(p => p.Close);
+                    Points[g].Metadata.Median = Points[g].Close - Points[g].Metadata.Average;
 
                     if (g == 10)
                     {
-                        Log2.DebugMessage("StdDevAverage: " + Points[g].Vn.VO.ToString(numberFormat) + ", Dev: " + Points[g].Vn.Vo.ToString(numberFormat));
+                        Log2.DebugMessage("StdDevAverage: " + Points[g].Metadata.Average.ToString(numberFormat) + ", Dev: " + Points[g].Metadata.Median.ToString(numberFormat));
                     }
                 }
 
@@ -411,14 +411,14 @@ namespace Core
                 {
                     var window = GetWindow(stdDevRange, i, true);
 
-                    var squaresSum = window.Sum(p => p.Vn.Vo * p.Vn.Vo);
+                    var squaresSum = window.Sum(p => p.Metadata.Median * p.Metadata.Median);
 
                     var squaresSumAvg = (double)(squaresSum / window.Count);
-                    Points[i].Vn.VP = Math.Sqrt(squaresSumAvg);
+                    Points[i].Metadata.Deviation = Math.Sqrt(squaresSumAvg);
 
                     if (i == 10)
                     {
-                        Log2.DebugMessage("squaresSum: " + squaresSum.ToString(numberFormat) + ", squaresSumAvg: " + squaresSumAvg.ToString(numberFormat) + ", SD: " + Points[i].Vn.VP.ToString(numberFormat));
+                        Log2.DebugMessage("squaresSum: " + squaresSum.ToString(numberFormat) + ", squaresSumAvg: " + squaresSumAvg.ToString(numberFormat) + ", SD: " + Points[i].Metadata.Deviation.ToString(numberFormat));
                     }
                 }
             }
@@ -429,10 +429,10 @@ namespace Core
                 {
                     var window = GetWindow(smaRange, j, true);
 
-                    Points[j].Vn.Vp = window.Average(p => p.VM);
-                    Points[j].Vn.VQ = Points[j].Vn.Vp + (decimal)Math.Abs(Points[j].Vn.VP) * bandWidth;
+                    Points[j].Metadata.Variance = window.Average(p => p.Close);
+                    Points[j].Metadata.Spread = Points[j].Metadata.Variance + (decimal)Math.Abs(Points[j].Metadata.Deviation) * bandWidth;
 
-                    Points[j].Vn.Vq = Points[j].Vn.Vp - (decimal)Math.Abs(Points[j].Vn.VP) * bandWidth;
+                    Points[j].Metadata.Margin = Points[j].Metadata.Variance - (decimal)Math.Abs(Points[j].Metadata.Deviation) * bandWidth;
                 }
             }
 
@@ -444,7 +444,7 @@ namespace Core
                 {
                     var point = Points[h];
 
-                    Log2.Info(point.B(numberFormat) + " (Dev: " + point.Vn.Vo.ToString(numberFormat) + ", SMA: " + point.Vn.Vp.ToString(numberFormat) + ", SDEV: " + point.Vn.VP.ToString(numberFormat) + ")");
+                    Log2.Info(point.FormatWithVolume(numberFormat) + " (Dev: " + point.Metadata.Median.ToString(numberFormat) + ", SMA: " + point.Metadata.Variance.ToString(numberFormat) + ", SDEV: " + point.Metadata.Deviation.ToString(numberFormat) + ")");
                 }
             }
         }

@@ -212,7 +212,7 @@ namespace Core
                     return;
                 }
                 UpdateManager.downloadedFilePath = targetPath;
-                UpdateManager.downloadLink = "The application \"" + Hud.PathUtil.D(UpdateManager.downloadFileName) + "\" has been placed " + FolderDescription + ".\n\nYou should move it to your Applications folder.";
+                UpdateManager.downloadLink = "The application \"" + Hud.PathUtil.GetFileNameWithoutExtension(UpdateManager.downloadFileName) + "\" has been placed " + FolderDescription + ".\n\nYou should move it to your Applications folder.";
                 if (CompletedCallback != null)
                 {
                     CompletedCallback(true, UpdateManager.downloadLink);
@@ -329,10 +329,10 @@ namespace Core
             }
             if (info != null && info.IsOutOfDate == true)
             {
-                button.B("V" + App.DesktopHelper.FormatFloat(version) + " - New Version Available!");
+                button.SetTextNoLookup("V" + App.DesktopHelper.FormatFloat(version) + " - New Version Available!");
                 return;
             }
-            button.B (App.LanguageManager.FetchTextOrDefault ("Startup_Version", "Version", false) + " " + App.DesktopHelper.FormatFloat (version) + " (" + App.LanguageManager.FetchTextOrDefault ("Startup_VersionUpToDate", "up to date", false)?.A ()?.ToLower () + ")");
+            button.SetTextNoLookup (App.LanguageManager.FetchTextOrDefault ("Startup_Version", "Version", false) + " " + App.DesktopHelper.FormatFloat (version) + " (" + App.LanguageManager.FetchTextOrDefault ("Startup_VersionUpToDate", "up to date", false)?.A ()?.ToLower () + ")");
         }
 
         public static void AnimateUpdateButton(App.AppGame game, Button button, UpdateManager.UpdateInfo info)
@@ -347,7 +347,7 @@ namespace Core
                 return;
             }
             float pulse = App.DesktopHelper.SineOscillateSimple(ref PulsePhase, game.FixedStepSeconds * 2f);
-            button.j(0.7f + 0.3f * pulse);
+            button.SetTintAlpha2(0.7f + 0.3f * pulse);
         }
 
         public static void ShowUpdateDialog(App.AppGame game, MessageWindowManager windows, UpdateManager.UpdateInfo info)
@@ -379,26 +379,26 @@ namespace Core
             bool hasThreeButtons = false;
             if (App.StringExtensions.IsNotNullOrEmpty(info.CustLoginUrl) == true && App.StringExtensions.IsNotNullOrEmpty(info.DirectDownloadUrl) == true)
             {
-                windows.a("Go Online", "Download", "Ok");
+                windows.SetButtonCaptions("Go Online", "Download", "Ok");
                 hasButtons = true;
                 hasThreeButtons = true;
             }
             else if (App.StringExtensions.IsNotNullOrEmpty(info.CustLoginUrl) == true)
             {
-                windows.A("Go Online", "Ok");
+                windows.SetButtonCaptions("Go Online", "Ok");
                 hasButtons = true;
             }
             else if (App.StringExtensions.IsNotNullOrEmpty(info.DirectDownloadUrl) == true)
             {
-                windows.A("Download", "Ok");
+                windows.SetButtonCaptions("Download", "Ok");
                 hasButtons = true;
             }
 
-            windows.A("New Version Available", info.UpgradeMessage, text, "MWIN_TEXBUT_DEFAULT", 550f, 200f, (sbyte)1, (sbyte)(hasButtons == true ? 1 : 0), hasThreeButtons, new MessageWindowManager.PopupCallback(HandleDialogChoice));
-            var popup = windows.af();
+            windows.ShowTextPanel("New Version Available", info.UpgradeMessage, text, "MWIN_TEXBUT_DEFAULT", 550f, 200f, (sbyte)1, (sbyte)(hasButtons == true ? 1 : 0), hasThreeButtons, new MessageWindowManager.PopupCallback(HandleDialogChoice));
+            var popup = windows.GetPopupPanel();
             if (popup != null)
             {
-                popup.i(0.5f);
+                popup.SetUniformScale(0.5f);
             }
         }
 
@@ -478,7 +478,7 @@ namespace Core
                 hasExplicitLink = false;
             }
 
-            downloadFileName = Hud.PathUtil.c(downloadLink);
+            downloadFileName = Hud.PathUtil.GetFileName(downloadLink);
             if (App.StringExtensions.IsNullOrEmpty(downloadFileName) == true || downloadFileName.StartsWith("www") == true)
             {
                 if (interactive == true)
@@ -531,7 +531,7 @@ namespace Core
 
                     string folder = Path.GetDirectoryName(downloadedFilePath).TrimEnd('\\').TrimEnd('/');
 
-                    string baseName = Hud.PathUtil.D(downloadedFilePath);
+                    string baseName = Hud.PathUtil.GetFileNameWithoutExtension(downloadedFilePath);
                     installer.InstallPath = null;
                     installer.IsAppBundle = false;
                     if (downloadedFilePath.EndsWith(".zip", StringComparison.InvariantCultureIgnoreCase) == true)

@@ -144,7 +144,7 @@ namespace Core
 				} else {
 					// Without a device, a viewport the size of ViewportManager.A() stands in so
 					// unprojection can still run.
-					viewport = new Viewport(0, 0, game.ViewportManager.A().W, game.ViewportManager.A().H);
+					viewport = new Viewport(0, 0, game.ViewportManager.BaseSize().W, game.ViewportManager.BaseSize().H);
 				}
 				// With identity matrices, Unproject maps pixels to the -1..1 range with y flipped.
 				// On an 800x600 viewport, (400,300,0) becomes (0,0,0) and (0,0,0) becomes
@@ -159,7 +159,7 @@ namespace Core
 			if (game.GraphicsDevice != null) {
 				viewport2 = game.GraphicsDevice.Viewport;
 			} else {
-				viewport2 = new Viewport(0, 0, game.ViewportManager.A().W, game.ViewportManager.A().H);
+				viewport2 = new Viewport(0, 0, game.ViewportManager.BaseSize().W, game.ViewportManager.BaseSize().H);
 			}
 			// Projected first, so the unprojected result lines up with where the renderer places
 			// the point in this viewport.
@@ -228,9 +228,9 @@ namespace Core
 					break;
 				}
 				case VertexBuffer.VertexKind.PositionNormalColorTexture: {
-					normalColorTextureVertices[num].tq = a;
-					normalColorTextureVertices[num + 2].tq = b;
-					normalColorTextureVertices[num + 1].tq = c;
+					normalColorTextureVertices[num].Position = a;
+					normalColorTextureVertices[num + 2].Position = b;
+					normalColorTextureVertices[num + 1].Position = c;
 					break;
 				}
 				default: {
@@ -284,9 +284,9 @@ namespace Core
 					break;
 				}
 				case VertexBuffer.VertexKind.PositionNormalColorTexture: {
-					normalColorTextureVertices[num].tS = color;
-					normalColorTextureVertices[num + 1].tS = color;
-					normalColorTextureVertices[num + 2].tS = color;
+					normalColorTextureVertices[num].Color = color;
+					normalColorTextureVertices[num + 1].Color = color;
+					normalColorTextureVertices[num + 2].Color = color;
 					break;
 				}
 				default: {
@@ -335,7 +335,7 @@ namespace Core
 					break;
 				}
 				case VertexBuffer.VertexKind.PositionNormalColorTexture: {
-					normalColorTextureVertices[num].tS = color;
+					normalColorTextureVertices[num].Color = color;
 					break;
 				}
 				default: {
@@ -383,9 +383,9 @@ namespace Core
 					break;
 				}
 				case VertexBuffer.VertexKind.PositionNormalColorTexture: {
-					normalColorTextureVertices[num].tr = f;
-					normalColorTextureVertices[num + 2].tr = g;
-					normalColorTextureVertices[num + 1].tr = h;
+					normalColorTextureVertices[num].TextureCoordinate = f;
+					normalColorTextureVertices[num + 2].TextureCoordinate = g;
+					normalColorTextureVertices[num + 1].TextureCoordinate = h;
 					break;
 				}
 				default: {
@@ -427,9 +427,9 @@ namespace Core
 					break;
 				}
 				case VertexBuffer.VertexKind.PositionNormalColorTexture: {
-					normalColorTextureVertices[num].tR = a;
-					normalColorTextureVertices[num + 2].tR = b;
-					normalColorTextureVertices[num + 1].tR = c;
+					normalColorTextureVertices[num].Normal = a;
+					normalColorTextureVertices[num + 2].Normal = b;
+					normalColorTextureVertices[num + 1].Normal = c;
 					break;
 				}
 				default: {

@@ -47,8 +47,8 @@ namespace Core
         private KeyPressHandler keyHandler;
 
         private object tag;
-        private Control.ActionHandler primaryAction;
-        private Control.ActionHandler secondaryAction;
+        private Control.ControllerAction primaryAction;
+        private Control.ControllerAction secondaryAction;
         private ActivateCallback activateHandler;
         internal MessageFilter MessageHandler;
 
@@ -176,7 +176,7 @@ namespace Core
                 return false;
             }
 
-            return hideButton.Enabled;
+            return hideButton.IsActive4;
         }
 
         internal string GetHideButtonText()
@@ -201,7 +201,7 @@ namespace Core
                 return false;
             }
 
-            return extraButton.Enabled;
+            return extraButton.IsActive4;
         }
 
         internal string GetExtraButtonText()
@@ -415,10 +415,10 @@ namespace Core
 
                 if (!Index.HasValue)
                 {
-                    return Target.Id;
+                    return Target.Label;
                 }
 
-                return Target.Id + "_" + Index.ToString();
+                return Target.Label + "_" + Index.ToString();
             }
         }
 
@@ -735,7 +735,7 @@ namespace Core
 
             if (hideButton != null)
             {
-                hideButton.SetTextureName(Host.Textures.GetStandardButtonId(button));
+                hideButton.SetPrimaryTexture(Host.Textures.GetStandardButtonId(button));
             }
         }
 
@@ -746,7 +746,7 @@ namespace Core
 
             if (hideButton != null)
             {
-                hideButton.ClearTexture();
+                hideButton.SetNoneTexture();
             }
         }
 
@@ -778,7 +778,7 @@ namespace Core
 
                 if (hideButton != null)
                 {
-                    hideButton.SetTextureName(textureName);
+                    hideButton.SetPrimaryTexture(textureName);
                 }
             }
 
@@ -797,7 +797,7 @@ namespace Core
 
             if (extraButton != null)
             {
-                extraButton.SetTextureName(Host.Textures.GetStandardButtonId(TextureButtonManager.StandardButton.StandardButton27));
+                extraButton.SetPrimaryTexture(Host.Textures.GetStandardButtonId(TextureButtonManager.StandardButton.StandardButton27));
             }
         }
 
@@ -808,7 +808,7 @@ namespace Core
 
             if (extraButton != null)
             {
-                extraButton.ClearTexture();
+                extraButton.SetNoneTexture();
             }
         }
 
@@ -840,7 +840,7 @@ namespace Core
 
                 if (extraButton != null)
                 {
-                    extraButton.SetTextureName(textureName);
+                    extraButton.SetPrimaryTexture(textureName);
                 }
             }
 
@@ -1135,28 +1135,28 @@ namespace Core
         {
             // A button must belong to this window and the window to a container. Activation goes
             // through the host by container, window and button names.
-            if (button == null || button.Owner == null || (object)button.Owner != (object)this || Container == null)
+            if (button == null || button.Controller == null || (object)button.Controller != (object)this || Container == null)
             {
                 Log2.Error("Invalid button");
                 return false;
             }
 
-            if (button.IsShown() == false)
+            if (button.IsShownNow() == false)
             {
                 if (reportErrors == true)
                 {
-                    Log2.Error("Button is not shown: " + button.Id);
+                    Log2.Error("Button is not shown: " + button.Label);
                 }
                 return false;
             }
 
             // Disabled buttons fail silently, even when errors are reported.
-            if (button.IsEnabled() == false)
+            if (button.IsAttached() == false)
             {
                 return false;
             }
 
-            return Host.PressButton(button.Owner.Container.name, button.Owner.Name, button.Id, MessageWindowManager.ButtonIdKind.Ok);
+            return Host.PressButton(button.Controller.Container.name, button.Controller.Name, button.Label, MessageWindowManager.ButtonIdKind.Ok);
         }
 
         internal Control GetHoveredButton(bool focusableOnly = false)
@@ -1181,12 +1181,12 @@ namespace Core
 
                     foreach (Control button in page.Buttons)
                     {
-                        if (button.IsHovered() == false)
+                        if (button.IsActiveNow() == false)
                         {
                             continue;
                         }
 
-                        if (focusableOnly == true && button.CanFocus() == false)
+                        if (focusableOnly == true && button.CanActivate() == false)
                         {
                             continue;
                         }
@@ -1257,7 +1257,7 @@ namespace Core
             }
             else
             {
-                FontId = Host.Fonts.FindFontIndex(fontName, true);
+                FontId = Host.Fonts.FindSlotIndex(fontName, true);
             }
 
             if (store == true)
@@ -1360,7 +1360,7 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShown() == false)
+                    if (button.IsShownNow() == false)
                     {
                         continue;
                     }
@@ -1368,32 +1368,32 @@ namespace Core
                     // The first shown button seeds the bounding box. Later ones widen it.
                     if (found == false)
                     {
-                        minX = button.LocalBounds.X;
-                        maxX = button.LocalBounds.X + button.LocalBounds.W;
+                        minX = button.Bounds.X;
+                        maxX = button.Bounds.X + button.Bounds.W;
 
-                        minY = button.LocalBounds.Y;
-                        maxY = button.LocalBounds.Y + button.LocalBounds.H;
+                        minY = button.Bounds.Y;
+                        maxY = button.Bounds.Y + button.Bounds.H;
                     }
                     else
                     {
-                        if (button.LocalBounds.X < minX)
+                        if (button.Bounds.X < minX)
                         {
-                            minX = button.LocalBounds.X;
+                            minX = button.Bounds.X;
                         }
 
-                        if (button.LocalBounds.X + button.LocalBounds.W > maxX)
+                        if (button.Bounds.X + button.Bounds.W > maxX)
                         {
-                            maxX = button.LocalBounds.X + button.LocalBounds.W;
+                            maxX = button.Bounds.X + button.Bounds.W;
                         }
 
-                        if (button.LocalBounds.Y < minY)
+                        if (button.Bounds.Y < minY)
                         {
-                            minY = button.LocalBounds.Y;
+                            minY = button.Bounds.Y;
                         }
 
-                        if (button.LocalBounds.Y + button.LocalBounds.H > maxY)
+                        if (button.Bounds.Y + button.Bounds.H > maxY)
                         {
-                            maxY = button.LocalBounds.Y + button.LocalBounds.H;
+                            maxY = button.Bounds.Y + button.Bounds.H;
                         }
                     }
 
@@ -1450,22 +1450,22 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShown() == false)
+                    if (button.IsShownNow() == false)
                     {
                         continue;
                     }
 
                     if (horizontal == true)
                     {
-                        button.LocalBounds.X -= shiftX;
+                        button.Bounds.X -= shiftX;
                     }
 
                     if (vertical == true)
                     {
-                        button.LocalBounds.Y -= shiftY;
+                        button.Bounds.Y -= shiftY;
                     }
 
-                    button.SetBounds(button.LocalBounds);
+                    button.SetBoundsCopy(button.Bounds);
                 }
             }
         }
@@ -1487,39 +1487,39 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button == null || button.IsShown() == false)
+                if (button == null || button.IsShownNow() == false)
                 {
                     continue;
                 }
 
                 if (found == false)
                 {
-                    minX = button.LocalBounds.X;
-                    maxX = button.LocalBounds.X + button.LocalBounds.W;
+                    minX = button.Bounds.X;
+                    maxX = button.Bounds.X + button.Bounds.W;
 
-                    minY = button.LocalBounds.Y;
-                    maxY = button.LocalBounds.Y + button.LocalBounds.H;
+                    minY = button.Bounds.Y;
+                    maxY = button.Bounds.Y + button.Bounds.H;
                 }
                 else
                 {
-                    if (button.LocalBounds.X < minX)
+                    if (button.Bounds.X < minX)
                     {
-                        minX = button.LocalBounds.X;
+                        minX = button.Bounds.X;
                     }
 
-                    if (button.LocalBounds.X + button.LocalBounds.W > maxX)
+                    if (button.Bounds.X + button.Bounds.W > maxX)
                     {
-                        maxX = button.LocalBounds.X + button.LocalBounds.W;
+                        maxX = button.Bounds.X + button.Bounds.W;
                     }
 
-                    if (button.LocalBounds.Y < minY)
+                    if (button.Bounds.Y < minY)
                     {
-                        minY = button.LocalBounds.Y;
+                        minY = button.Bounds.Y;
                     }
 
-                    if (button.LocalBounds.Y + button.LocalBounds.H > maxY)
+                    if (button.Bounds.Y + button.Bounds.H > maxY)
                     {
-                        maxY = button.LocalBounds.Y + button.LocalBounds.H;
+                        maxY = button.Bounds.Y + button.Bounds.H;
                     }
                 }
 
@@ -1575,22 +1575,22 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button == null || button.IsShown() == false)
+                if (button == null || button.IsShownNow() == false)
                 {
                     continue;
                 }
 
                 if (horizontal == true)
                 {
-                    button.LocalBounds.X -= shiftX;
+                    button.Bounds.X -= shiftX;
                 }
 
                 if (vertical == true)
                 {
-                    button.LocalBounds.Y -= shiftY;
+                    button.Bounds.Y -= shiftY;
                 }
 
-                button.SetBounds(button.LocalBounds);
+                button.SetBoundsCopy(button.Bounds);
             }
         }
 
@@ -1629,7 +1629,7 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShown() == false || button.Owner == null)
+                    if (button.IsShownNow() == false || button.Controller == null)
                     {
                         continue;
                     }
@@ -1638,12 +1638,12 @@ namespace Core
                     {
                         // Gaps are summed between consecutive shown buttons in window order. The
                         // average is used, so a gap is found from the first and last positions.
-                        gapX += button.LocalBounds.X + button.Owner.Bounds.X - lastRight;
-                        gapY += button.LocalBounds.Y + button.Owner.Bounds.Y - lastBottom;
+                        gapX += button.Bounds.X + button.Controller.Bounds.X - lastRight;
+                        gapY += button.Bounds.Y + button.Controller.Bounds.Y - lastBottom;
                     }
 
-                    lastRight = button.LocalBounds.X + button.Owner.Bounds.X + button.LocalBounds.W;
-                    lastBottom = button.LocalBounds.Y + button.Owner.Bounds.Y + button.LocalBounds.H;
+                    lastRight = button.Bounds.X + button.Controller.Bounds.X + button.Bounds.W;
+                    lastBottom = button.Bounds.Y + button.Controller.Bounds.Y + button.Bounds.H;
 
                     count++;
                 }
@@ -1671,7 +1671,7 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShown() == false || button.Owner == null)
+                    if (button.IsShownNow() == false || button.Controller == null)
                     {
                         continue;
                     }
@@ -1680,19 +1680,19 @@ namespace Core
                     {
                         if (horizontal == true)
                         {
-                            button.LocalBounds.X = lastRight + gapX - button.Owner.Bounds.X;
+                            button.Bounds.X = lastRight + gapX - button.Controller.Bounds.X;
                         }
 
                         if (vertical == true)
                         {
-                            button.LocalBounds.Y = lastBottom + gapY - button.Owner.Bounds.Y;
+                            button.Bounds.Y = lastBottom + gapY - button.Controller.Bounds.Y;
                         }
 
-                        button.UpdatePosition();
+                        button.UpdateLayout();
                     }
 
-                    lastRight = button.LocalBounds.X + button.Owner.Bounds.X + button.LocalBounds.W;
-                    lastBottom = button.LocalBounds.Y + button.Owner.Bounds.Y + button.LocalBounds.H;
+                    lastRight = button.Bounds.X + button.Controller.Bounds.X + button.Bounds.W;
+                    lastBottom = button.Bounds.Y + button.Controller.Bounds.Y + button.Bounds.H;
                 }
             }
         }
@@ -1714,19 +1714,19 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button.IsShown() == false || button.Owner == null)
+                if (button.IsShownNow() == false || button.Controller == null)
                 {
                     continue;
                 }
 
                 if (lastRight >= 0)
                 {
-                    gapX += button.LocalBounds.X + button.Owner.Bounds.X - lastRight;
-                    gapY += button.LocalBounds.Y + button.Owner.Bounds.Y - lastBottom;
+                    gapX += button.Bounds.X + button.Controller.Bounds.X - lastRight;
+                    gapY += button.Bounds.Y + button.Controller.Bounds.Y - lastBottom;
                 }
 
-                lastRight = button.LocalBounds.X + button.Owner.Bounds.X + button.LocalBounds.W;
-                lastBottom = button.LocalBounds.Y + button.Owner.Bounds.Y + button.LocalBounds.H;
+                lastRight = button.Bounds.X + button.Controller.Bounds.X + button.Bounds.W;
+                lastBottom = button.Bounds.Y + button.Controller.Bounds.Y + button.Bounds.H;
 
                 count++;
             }
@@ -1743,7 +1743,7 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button.IsShown() == false || button.Owner == null)
+                if (button.IsShownNow() == false || button.Controller == null)
                 {
                     continue;
                 }
@@ -1752,19 +1752,19 @@ namespace Core
                 {
                     if (horizontal == true)
                     {
-                        button.LocalBounds.X = lastRight + gapX - button.Owner.Bounds.X;
+                        button.Bounds.X = lastRight + gapX - button.Controller.Bounds.X;
                     }
 
                     if (vertical == true)
                     {
-                        button.LocalBounds.Y = lastBottom + gapY - button.Owner.Bounds.Y;
+                        button.Bounds.Y = lastBottom + gapY - button.Controller.Bounds.Y;
                     }
 
-                    button.UpdatePosition();
+                    button.UpdateLayout();
                 }
 
-                lastRight = button.LocalBounds.X + button.Owner.Bounds.X + button.LocalBounds.W;
-                lastBottom = button.LocalBounds.Y + button.Owner.Bounds.Y + button.LocalBounds.H;
+                lastRight = button.Bounds.X + button.Controller.Bounds.X + button.Bounds.W;
+                lastBottom = button.Bounds.Y + button.Controller.Bounds.Y + button.Bounds.H;
             }
         }
 
@@ -1793,7 +1793,7 @@ namespace Core
             {
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShown() == false)
+                    if (button.IsShownNow() == false)
                     {
                         continue;
                     }
@@ -1860,15 +1860,15 @@ namespace Core
                 // Rows are laid out only with a shown label, a shown or absent main control, and
                 // IsEnabled. IsEnabled defaults to true only on phones.
                 bool isLaidOut = row.Label != null &&
-                                 row.Label.IsShown() == true &&
-                                 (row.Main == null || row.Main.IsShown() == true) &&
+                                 row.Label.IsShownNow() == true &&
+                                 (row.Main == null || row.Main.IsShownNow() == true) &&
                                  row.IsEnabled == true;
 
                 if (isLaidOut == false)
                 {
-                    if ((row.Label != null && row.Label.IsShown() == true) ||
-                        (row.Main != null && row.Main.IsShown() == true) ||
-                        (row.Extra != null && row.Extra.IsShown() == true))
+                    if ((row.Label != null && row.Label.IsShownNow() == true) ||
+                        (row.Main != null && row.Main.IsShownNow() == true) ||
+                        (row.Extra != null && row.Extra.IsShownNow() == true))
                     {
                         Log2.ReportNotImplemented(null);
                     }
@@ -1880,19 +1880,19 @@ namespace Core
                     continue;
                 }
 
-                row.Label.SetAutoLayout(false);
+                row.Label.FitWidth(false);
 
                 if (row.Main != null)
                 {
-                    row.Main.SetAutoLayout(false);
+                    row.Main.FitWidth(false);
                 }
 
                 if (row.Extra != null)
                 {
-                    row.Extra.SetAutoLayout(false);
+                    row.Extra.FitWidth(false);
                 }
 
-                Dimension labelBounds = row.Label.GetLocalBounds();
+                Dimension labelBounds = row.Label.GetBoundsCopy();
 
                 labelBounds.Y = y;
                 labelBounds.H = labelHeight;
@@ -1902,7 +1902,7 @@ namespace Core
                 // width.
                 labelBounds.W = Host.Desktop.CurrentSize().W - margin - margin - scrollWidth;
 
-                row.Label.SetBounds(labelBounds);
+                row.Label.SetBoundsCopy(labelBounds);
 
                 row.Label.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 
@@ -1912,7 +1912,7 @@ namespace Core
 
                 if (row.Main != null)
                 {
-                    Dimension mainBounds = row.Main.GetLayoutBounds();
+                    Dimension mainBounds = row.Main.GetBoundsCopy();
 
                     mainBounds.Y = y;
                     mainBounds.H = rowHeight;
@@ -1920,19 +1920,19 @@ namespace Core
                     mainBounds.X = margin;
                     mainBounds.W = Host.Desktop.CurrentSize().W - margin - margin;
 
-                    if (row.Extra != null && row.Extra.IsShown() == true)
+                    if (row.Extra != null && row.Extra.IsShownNow() == true)
                     {
                         mainBounds.W -= (sideGap + sideWidth);
                     }
 
-                    row.Main.SetBounds(mainBounds);
+                    row.Main.SetBoundsCopy(mainBounds);
 
                     right = mainBounds.Right;
                 }
 
-                if (row.Extra != null && row.Extra.IsShown() == true)
+                if (row.Extra != null && row.Extra.IsShownNow() == true)
                 {
-                    Dimension extraBounds = row.Extra.GetLayoutBounds();
+                    Dimension extraBounds = row.Extra.GetBoundsCopy();
 
                     extraBounds.Y = y;
                     extraBounds.H = rowHeight;
@@ -1940,7 +1940,7 @@ namespace Core
                     extraBounds.X = right + sideGap;
                     extraBounds.W = sideWidth;
 
-                    row.Extra.SetBounds(extraBounds);
+                    row.Extra.SetBoundsCopy(extraBounds);
                 }
 
                 y = y + rowHeight + rowGap;
@@ -1955,32 +1955,32 @@ namespace Core
 
             foreach (ButtonRow row in rows)
             {
-                if (row.Main == null || row.Main.IsShown() == false)
+                if (row.Main == null || row.Main.IsShownNow() == false)
                 {
                     continue;
                 }
 
-                if (row.Extra == null || row.Extra.IsShown() == false)
+                if (row.Extra == null || row.Extra.IsShownNow() == false)
                 {
-                    Dimension mainOnlyBounds = row.Main.GetLocalBounds();
+                    Dimension mainOnlyBounds = row.Main.GetBoundsCopy();
 
                     mainOnlyBounds.W -= scrollWidth;
 
-                    row.Main.SetBounds(mainOnlyBounds);
+                    row.Main.SetBoundsCopy(mainOnlyBounds);
 
                     continue;
                 }
 
-                Dimension mainBounds = row.Main.GetLocalBounds();
+                Dimension mainBounds = row.Main.GetBoundsCopy();
 
                 mainBounds.W -= scrollWidth;
-                row.Main.SetBounds(mainBounds);
+                row.Main.SetBoundsCopy(mainBounds);
 
-                Dimension extraBounds = row.Extra.GetLocalBounds();
+                Dimension extraBounds = row.Extra.GetBoundsCopy();
 
                 // The extra control is moved left by the bar width instead of being narrowed.
                 extraBounds.X -= scrollWidth;
-                row.Extra.SetBounds(extraBounds);
+                row.Extra.SetBoundsCopy(extraBounds);
             }
         }
 
@@ -2085,9 +2085,9 @@ namespace Core
 
             // An enabled Input2 control contributes one target per option, so focus can land on a
             // single option. Other kinds contribute one target with no index.
-            if (button.IsEnabled() == true && button.Kind == Control.ControlKind.Input2)
+            if (button.IsAttached() == true && button.Kind == Control.ControlKind.Input2)
             {
-                for (int i = 0; i < button.GetOptionCount(); ++i)
+                for (int i = 0; i < button.GetEntryCount(); ++i)
                 {
                     candidates.Add(new NavigationTarget(button,
                                                         i));
@@ -2112,9 +2112,9 @@ namespace Core
             if (origin == null)
             {
                 if (hideButton != null &&
-                    hideButton.IsShown() == true &&
-                    hideButton.IsHovered() == true &&
-                    hideButton.IsEnabled() == true)
+                    hideButton.IsShownNow() == true &&
+                    hideButton.IsActiveNow() == true &&
+                    hideButton.IsAttached() == true)
                 {
                     origin = hideButton;
                 }
@@ -2123,9 +2123,9 @@ namespace Core
             if (origin == null)
             {
                 if (extraButton != null &&
-                    extraButton.IsShown() == true &&
-                    extraButton.IsHovered() == true &&
-                    extraButton.IsEnabled() == true)
+                    extraButton.IsShownNow() == true &&
+                    extraButton.IsActiveNow() == true &&
+                    extraButton.IsAttached() == true)
                 {
                     origin = extraButton;
                 }
@@ -2143,7 +2143,7 @@ namespace Core
                 }
                 else
                 {
-                    originBounds = origin.GetLayoutBounds();
+                    originBounds = origin.GetBoundsCopy();
                 }
             }
             else
@@ -2155,13 +2155,13 @@ namespace Core
 
             List<NavigationTarget> candidates = new List<NavigationTarget>();
 
-            if (hideButton != null && hideButton.IsShown() == true && hideButton.IsEnabled() == true &&
+            if (hideButton != null && hideButton.IsShownNow() == true && hideButton.IsAttached() == true &&
                 (object)hideButton != (object)origin)
             {
                 candidates.Add(new NavigationTarget(hideButton));
             }
 
-            if (extraButton != null && extraButton.IsShown() == true && extraButton.IsEnabled() == true &&
+            if (extraButton != null && extraButton.IsShownNow() == true && extraButton.IsAttached() == true &&
                 (object)extraButton != (object)origin)
             {
                 candidates.Add(new NavigationTarget(extraButton));
@@ -2188,7 +2188,7 @@ namespace Core
                         continue;
                     }
 
-                    if (button.CanFocus() == false)
+                    if (button.CanActivate() == false)
                     {
                         continue;
                     }
@@ -2246,7 +2246,7 @@ namespace Core
             // nearest by straight-line distance.
             if (origin != null)
             {
-                Dimension originArea = origin.GetLayoutBounds();
+                Dimension originArea = origin.GetBoundsCopy();
 
                 foreach (NavigationTarget candidate in ahead)
                 {
@@ -2518,10 +2518,10 @@ namespace Core
             {
                 foreach (Control button in page.Buttons)
                 {
-                    button.SetBounds(button.LocalBounds.X,
-                                     button.LocalBounds.Y,
-                                     button.LocalBounds.W,
-                                     button.LocalBounds.H);
+                    button.SetBounds(button.Bounds.X,
+                                     button.Bounds.Y,
+                                     button.Bounds.W,
+                                     button.Bounds.H);
                 }
             }
         }
@@ -3067,8 +3067,8 @@ namespace Core
             {
                 hideButton.SetBounds(hideX, buttonY - ContentOffset.Y, buttonWidth, buttonHeight);
 
-                hideButton.SetFont(Options.FontName);
-                hideButton.SetColour(Tint);
+                hideButton.SetFontId(Options.FontName);
+                hideButton.SetBackground(Tint);
 
                 float hideScale;
 
@@ -3087,7 +3087,7 @@ namespace Core
                 // the text when there is none.
                 if (StringExtensions.IsNotNullOrEmpty(Options.HideButtonToken) == true)
                 {
-                    if (hideButton.SetTextToken(Options.HideButtonToken) == false)
+                    if (hideButton.LookupText(Options.HideButtonToken) == false)
                     {
                         if (StringExtensions.IsNotNullOrEmpty(Options.HideButtonText) == true)
                         {
@@ -3158,8 +3158,8 @@ namespace Core
                 extraButton.SetBounds(right - scaledWidth - windowLayout.TitleButtonMargin.X, middleY - (scaledHeight / 2), scaledWidth, scaledHeight);
             }
 
-            extraButton.SetFont(Options.FontName);
-            extraButton.SetColour(Tint);
+            extraButton.SetFontId(Options.FontName);
+            extraButton.SetBackground(Tint);
 
             extraButton.SetScale(Scale.X * extraScale, Scale.Y * extraScale);
 
@@ -3178,7 +3178,7 @@ namespace Core
             // clears the token so it shows.
             if (StringExtensions.IsNotNullOrEmpty(Options.ExtraButtonToken) == true)
             {
-                extraButton.SetTextToken(Options.ExtraButtonToken);
+                extraButton.LookupText(Options.ExtraButtonToken);
                 return;
             }
 
@@ -3191,12 +3191,12 @@ namespace Core
             extraButton.ClearText();
         }
 
-        internal void SetPrimaryAction(Control.ActionHandler action)
+        internal void SetPrimaryAction(Control.ControllerAction action)
         {
             primaryAction = action;
         }
 
-        internal void SetSecondaryAction(Control.ActionHandler action)
+        internal void SetSecondaryAction(Control.ControllerAction action)
         {
             secondaryAction = action;
         }
@@ -3293,12 +3293,12 @@ namespace Core
 
             if (hideButton != null)
             {
-                hideButton.Refresh();
+                hideButton.UpdateLayout();
             }
 
             if (extraButton != null)
             {
-                extraButton.Refresh();
+                extraButton.UpdateLayout();
             }
 
             foreach (Page page in Groups)
@@ -3316,7 +3316,7 @@ namespace Core
 
             // Only portrait phone and tablet layouts get aspect correction. Landscape and the
             // default orientation return early.
-            if (Host.Host.GetBaseOrientation() == default(AppGame.ScreenOrientation) || Host.Host.GetBaseOrientation() == AppGame.ScreenOrientation.Landscape)
+            if (Host.Host.GetBaseOrientation() == default(AppGame.ScreenOrientation) || Host.Host.GetBaseOrientation() == AppGame.ScreenOrientation.LandscapeLeft)
             {
                 return;
             }
@@ -3391,7 +3391,7 @@ namespace Core
                 // button shows animation at a time.
                 if (animatedButton != null)
                 {
-                    animatedButton.SetAnimationProgress(0);
+                    animatedButton.SetOpacity(0);
                 }
 
                 if (animatedButton == null)
@@ -3400,16 +3400,16 @@ namespace Core
                 }
                 else
                 {
-                    animatedButton = animatedButton.GetNext();
+                    animatedButton = animatedButton.GetNextButton();
                 }
 
                 // Buttons that cannot animate, are hidden, disabled or unfocusable are skipped.
                 // When none remain, the method returns true and the sweep is finished until
                 // ResetAnimation.
                 while (animatedButton != null &&
-                       (animatedButton.CanAnimate() == false || animatedButton.IsShown() == false || animatedButton.IsEnabled() == false || animatedButton.CanFocus() == false))
+                       (animatedButton.CanAnimate() == false || animatedButton.IsShownNow() == false || animatedButton.IsAttached() == false || animatedButton.CanActivate() == false))
                 {
-                    animatedButton = animatedButton.GetNext();
+                    animatedButton = animatedButton.GetNextButton();
                 }
 
                 if (animatedButton == null)
@@ -3422,7 +3422,7 @@ namespace Core
 
             if (animatedButton != null)
             {
-                animatedButton.SetAnimationProgress(animationProgress);
+                animatedButton.SetOpacity(animationProgress);
             }
 
             return false;
@@ -3435,10 +3435,10 @@ namespace Core
                 return false;
             }
 
-            hideButton?.Tick();
-            extraButton?.Tick();
+            hideButton?.ProcessInput();
+            extraButton?.ProcessInput();
 
-            if (swipeAnimator != null && swipeAnimator.IsActive() == true && PlatformDetector.IsPhoneOrTablet() == true)
+            if (swipeAnimator != null && swipeAnimator.IsEnabled() == true && PlatformDetector.IsPhoneOrTablet() == true)
             {
                 // While a touch swipe is active, each enabled axis whose animator offset differs
                 // from Position takes that offset and ends this tick. The animator is advanced
@@ -3454,11 +3454,11 @@ namespace Core
 
                     if (axis == 0)
                     {
-                        offset = swipeAnimator.GetOffsetX();
+                        offset = swipeAnimator.GetValueX();
                     }
                     else
                     {
-                        offset = swipeAnimator.GetOffsetY();
+                        offset = swipeAnimator.GetValueY();
                     }
 
                     // Position is compared first, so an unchanged offset does not force a page
@@ -3572,7 +3572,7 @@ namespace Core
                     }
                 }
 
-                if (hideButton != null && hideButton.IsShown() == true)
+                if (hideButton != null && hideButton.IsShownNow() == true)
                 {
                     // A title button held down is forced into the Pressed state for this draw
                     // only, then released. The next draw uses its own state again.
@@ -3588,7 +3588,7 @@ namespace Core
                     }
                 }
 
-                if (extraButton != null && extraButton.IsShown() == true)
+                if (extraButton != null && extraButton.IsShownNow() == true)
                 {
                     if (extraPressed == true)
                     {
@@ -3656,11 +3656,11 @@ namespace Core
 
             if (FontId == -1)
             {
-                font = Host.Fonts.GetDefaultFont(true);
+                font = Host.Fonts.GetStandardGraphics(true);
             }
             else
             {
-                font = Host.Fonts.GetFont(FontId);
+                font = Host.Fonts.GetFontGraphics(FontId);
             }
 
             if (font == null)
@@ -3959,17 +3959,17 @@ namespace Core
 
             // Title buttons and the focused button are checked before the pages, so their ids win
             // over a page button with the same id.
-            if (hideButton != null && id.Equals(hideButton.Id))
+            if (hideButton != null && id.Equals(hideButton.Label))
             {
                 return hideButton;
             }
 
-            if (extraButton != null && id.Equals(extraButton.Id))
+            if (extraButton != null && id.Equals(extraButton.Label))
             {
                 return extraButton;
             }
 
-            if (FocusedButton != null && id.Equals(FocusedButton.Id))
+            if (FocusedButton != null && id.Equals(FocusedButton.Label))
             {
                 return FocusedButton;
             }
@@ -3978,7 +3978,7 @@ namespace Core
             {
                 foreach (Control button in page.Buttons)
                 {
-                    if (StringExtensions.EqualsNullSafe(button.Id, id))
+                    if (StringExtensions.EqualsNullSafe(button.Label, id))
                     {
                         return button;
                     }
@@ -4018,7 +4018,7 @@ namespace Core
                 return null;
             }
 
-            button.SetHandler(handler, first, second, false);
+            button.SetIndexedCallback(handler, first, second, false);
 
             return button;
         }
@@ -4073,7 +4073,7 @@ namespace Core
             }
 
             // Despite the name, this reports whether the hovered button is being dragged.
-            return hovered.IsDragging();
+            return hovered.CanActivate2();
         }
 
         internal bool HandleInput()
@@ -4159,51 +4159,51 @@ namespace Core
 
             // A button that is being dragged gets all movement until the drag ends, before hover
             // is updated.
-            if (GetHoveredButton(false) != null && GetHoveredButton(false).IsDragging() == true)
+            if (GetHoveredButton(false) != null && GetHoveredButton(false).CanActivate2() == true)
             {
-                GetHoveredButton(false).UpdateDrag();
+                GetHoveredButton(false).TryMoveFocus();
 
                 return true;
             }
 
-            if (hideButton != null && hideButton.IsShown() == true && hideButton.IsEnabled() == true)
+            if (hideButton != null && hideButton.IsShownNow() == true && hideButton.IsAttached() == true)
             {
-                if (Host.IsMouseOver(hideButton.ScreenBounds, null))
+                if (Host.IsMouseOver(hideButton.Bounds2, null))
                 {
-                    if (hideButton.IsHovered() == false)
+                    if (hideButton.IsActiveNow() == false)
                     {
                         Host.SetRedraw(MessageWindowManager.RedrawMode.Invalidate);
                     }
 
-                    hideButton.OnMouseEnter();
+                    hideButton.Press();
                 }
                 else
                 {
-                    if (hideButton.IsHovered() == true)
+                    if (hideButton.IsActiveNow() == true)
                     {
-                        hideButton.OnMouseLeave();
+                        hideButton.Release();
                         hidePressed = false;
                     }
                 }
             }
 
-            if (extraButton != null && extraButton.IsShown() == true && extraButton.IsEnabled() == true)
+            if (extraButton != null && extraButton.IsShownNow() == true && extraButton.IsAttached() == true)
             {
-                if (Host.IsMouseOver(extraButton.ScreenBounds,
+                if (Host.IsMouseOver(extraButton.Bounds2,
                                      null))
                 {
-                    if (extraButton.IsHovered() == false)
+                    if (extraButton.IsActiveNow() == false)
                     {
                         Host.SetRedraw(MessageWindowManager.RedrawMode.Invalidate);
                     }
 
-                    extraButton.OnMouseEnter();
+                    extraButton.Press();
                 }
                 else
                 {
-                    if (extraButton.IsHovered() == true)
+                    if (extraButton.IsActiveNow() == true)
                     {
-                        extraButton.OnMouseLeave();
+                        extraButton.Release();
                         extraPressed = false;
                     }
                 }
@@ -4232,9 +4232,9 @@ namespace Core
 
                         bool isOver = false;
 
-                        if (foundUnderMouse == false && button.IsShown() == true)
+                        if (foundUnderMouse == false && button.IsShownNow() == true)
                         {
-                            isOver = Host.IsMouseOver(button.ScreenBounds, null);
+                            isOver = Host.IsMouseOver(button.Bounds2, null);
 
                             if (isOver == true)
                             {
@@ -4242,11 +4242,11 @@ namespace Core
                             }
                         }
 
-                        if (isOver == true && button.IsHovered() == false && button.IsShown() == true)
+                        if (isOver == true && button.IsActiveNow() == false && button.IsShownNow() == true)
                         {
-                            button.OnMouseEnter();
+                            button.Press();
 
-                            if (PlatformDetector.IsPhoneOrTablet() == false && button.IsEnabled() == true && button.CanFocus() == true &&
+                            if (PlatformDetector.IsPhoneOrTablet() == false && button.IsAttached() == true && button.CanActivate() == true &&
                                 Host != null)
                             {
                                 Host.SetRedraw(MessageWindowManager.RedrawMode.Invalidate);
@@ -4254,14 +4254,14 @@ namespace Core
 
                             enteredButton = true;
                         }
-                        else if (isOver == false && button.IsHovered() == true)
+                        else if (isOver == false && button.IsActiveNow() == true)
                         {
-                            button.OnMouseLeave();
+                            button.Release();
                         }
 
                         // HoverNotified is cleared once hover is lost, so the next entry notifies
                         // again.
-                        if (button.IsHovered() == false && button.HoverNotified == true)
+                        if (button.IsActiveNow() == false && button.HoverNotified == true)
                         {
                             button.HoverNotified = false;
                         }
@@ -4277,7 +4277,7 @@ namespace Core
 
                 if (hovered != null)
                 {
-                    hovered.UpdateDrag();
+                    hovered.TryMoveFocus();
                     return true;
                 }
             }
@@ -4348,18 +4348,18 @@ namespace Core
                     continue;
                 }
 
-                if (titleButton.IsShown() == false)
+                if (titleButton.IsShownNow() == false)
                 {
                     continue;
                 }
 
-                if (Host.IsMouseOver(titleButton.ScreenBounds, null))
+                if (Host.IsMouseOver(titleButton.Bounds2, null))
                 {
-                    if (titleButton.IsEnabled() == true && titleButton.IsHovered() == false)
+                    if (titleButton.IsAttached() == true && titleButton.IsActiveNow() == false)
                     {
                         if (GetHoveredButton(false) != null && GetHoveredButton(false).IsEditing() == true)
                         {
-                            GetHoveredButton(false).StopEditing(0);
+                            GetHoveredButton(false).EndEdit(0);
                         }
                     }
 
@@ -4387,7 +4387,7 @@ namespace Core
 
                     hidePressed = false;
                     extraPressed = false;
-                    if (titleButton.IsHovered() == true && titleButton.IsEnabled() == true && Host != null)
+                    if (titleButton.IsActiveNow() == true && titleButton.IsAttached() == true && Host != null)
                     {
                         string groupName = "";
                         if (Container != null)
@@ -4412,14 +4412,14 @@ namespace Core
                         // an action, the popup menu gets the event.
                         if (index == 0 && primaryAction != null)
                         {
-                            titleButton.SetAction(primaryAction);
+                            titleButton.SetControllerCallback(primaryAction);
                             this.ActivateButton(titleButton,
                                                 true);
                             handled = true;
                         }
                         else if (index == 1 && secondaryAction != null)
                         {
-                            titleButton.SetAction(secondaryAction);
+                            titleButton.SetControllerCallback(secondaryAction);
                             this.ActivateButton(titleButton,
                                                 true);
                             handled = true;
@@ -4428,7 +4428,7 @@ namespace Core
                         {
                             if (GetPopupMenu(false) != null)
                             {
-                                Control.ControlEvent controlEvent = titleButton.GetEvent();
+                                Control.ControlEvent controlEvent = titleButton.CreateEventArgs();
 
                                 if (GetPopupMenu(true).Dispatch(titleButton,
                                                                 controlEvent) == true)
@@ -4463,7 +4463,7 @@ namespace Core
 
                 if (hovered != null)
                 {
-                    if (hovered.HandleMouse(button,
+                    if (hovered.HandleAction(button,
                                             pressed,
                                             clicks,
                                             isTouch) == true)
@@ -4475,9 +4475,9 @@ namespace Core
                 }
             }
 
-            if (GetHoveredButton(false) != null && GetHoveredButton(false).IsDragging() == true)
+            if (GetHoveredButton(false) != null && GetHoveredButton(false).CanActivate2() == true)
             {
-                return (GetHoveredButton(false).HandleMouse(button,
+                return (GetHoveredButton(false).HandleAction(button,
                                                             pressed,
                                                             clicks,
                                                             isTouch));
@@ -4504,10 +4504,10 @@ namespace Core
                             return false;
                         }
 
-                        if (Host.IsMouseOver(control.ScreenBounds,
-                                             null) == true && control.IsShown() == true)
+                        if (Host.IsMouseOver(control.Bounds2,
+                                             null) == true && control.IsShownNow() == true)
                         {
-                            return control.HandleMouse(button,
+                            return control.HandleAction(button,
                                                        pressed,
                                                        clicks,
                                                        isTouch);
@@ -4517,7 +4517,7 @@ namespace Core
                         // clicking elsewhere ends text entry.
                         if (control.IsCapturing == true)
                         {
-                            control.StopEditing(0);
+                            control.EndEdit(0);
                         }
                     }
                 }
@@ -4576,7 +4576,7 @@ namespace Core
         {
             if (GetHoveredButton(false) != null)
             {
-                GetHoveredButton(false).EndDrag();
+                GetHoveredButton(false).CancelPress();
             }
 
             for (int axis = 0; axis < 2; ++axis)
@@ -4610,9 +4610,9 @@ namespace Core
                 for (int buttonIndex = page.Buttons.Count - 1; buttonIndex >= 0; --buttonIndex)
                 {
                     Control button = page.Buttons[buttonIndex];
-                    if (button.IsHovered() == true)
+                    if (button.IsActiveNow() == true)
                     {
-                        return (button.HandleMouseWheel(delta));
+                        return (button.HandleScroll(delta));
                     }
                 }
             }
@@ -4646,7 +4646,7 @@ namespace Core
 
                 if (hovered != null)
                 {
-                    page = hovered.GetPage();
+                    page = hovered.GetCanvas();
                 }
                 else
                 {
@@ -4685,7 +4685,7 @@ namespace Core
 
                     for (int index = currentIndex + 1; index < page.Buttons.Count; ++index)
                     {
-                        if (page.Buttons[index].CanFocus())
+                        if (page.Buttons[index].CanActivate())
                         {
                             next = page.Buttons[index];
                             break;
@@ -4696,7 +4696,7 @@ namespace Core
                     {
                         for (int index = 0; index < currentIndex; ++index)
                         {
-                            if (page.Buttons[index].CanFocus())
+                            if (page.Buttons[index].CanActivate())
                             {
                                 next = page.Buttons[index];
                                 break;
@@ -4714,7 +4714,7 @@ namespace Core
 
                     for (int index = currentIndex - 1; index >= 0; --index)
                     {
-                        if (page.Buttons[index].CanFocus())
+                        if (page.Buttons[index].CanActivate())
                         {
                             next = page.Buttons[index];
                             break;
@@ -4725,7 +4725,7 @@ namespace Core
                     {
                         for (int index = page.Buttons.Count - 1; index > currentIndex; --index)
                         {
-                            if (page.Buttons[index].CanFocus())
+                            if (page.Buttons[index].CanActivate())
                             {
                                 next = page.Buttons[index];
                                 break;
@@ -4758,7 +4758,7 @@ namespace Core
 
                     // Keys go to the hovered button only when it belongs to this window's manager
                     // and that manager is open. The window's key handler gets the key last.
-                    if (button != null && (object)button.Manager == (object)Host && Host != null && Host.IsOpen() == true && button.IsHovered() == true && button.HandleKey(key) == true)
+                    if (button != null && (object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsActiveNow() == true && button.HandleKeyInput(key) == true)
                     {
                         return true;
                     }
@@ -4778,9 +4778,9 @@ namespace Core
             // Escape activates the focused button first, otherwise the hide button. Both are
             // skipped while the host is busy or the hovered control is expanded, so Escape can
             // close the expansion instead.
-            if (FocusedButton != null && FocusedButton.IsShown() == true && FocusedButton.IsEnabled() == true && Host.IsBusy() == false)
+            if (FocusedButton != null && FocusedButton.IsShownNow() == true && FocusedButton.IsAttached() == true && Host.IsBusy() == false)
             {
-                if (GetHoveredButton(false) == null || GetHoveredButton(false).IsExpanded() == false)
+                if (GetHoveredButton(false) == null || GetHoveredButton(false).IsListOpen() == false)
                 {
                     if (checkOnly == false)
                     {
@@ -4791,9 +4791,9 @@ namespace Core
                 }
             }
 
-            if (hideButton != null && hideButton.IsShown() == true && hideButton.IsEnabled() == true && Host.IsBusy() == false)
+            if (hideButton != null && hideButton.IsShownNow() == true && hideButton.IsAttached() == true && Host.IsBusy() == false)
             {
-                if (GetHoveredButton(false) == null || GetHoveredButton(false).IsExpanded() == false)
+                if (GetHoveredButton(false) == null || GetHoveredButton(false).IsListOpen() == false)
                 {
                     if (checkOnly == false)
                     {
@@ -4811,9 +4811,9 @@ namespace Core
         {
             // Enter activates the pressed button only with no modifier held, so modified Enter is
             // left for other handlers.
-            if (PressedButton != null && PressedButton.IsShown() == true && PressedButton.IsEnabled() == true && Host.Host.IsAnyModifierHeld() == false && Host.IsBusy() == false)
+            if (PressedButton != null && PressedButton.IsShownNow() == true && PressedButton.IsAttached() == true && Host.Host.IsAnyModifierHeld() == false && Host.IsBusy() == false)
             {
-                if (GetHoveredButton(false) == null || GetHoveredButton(false).IsExpanded() == false)
+                if (GetHoveredButton(false) == null || GetHoveredButton(false).IsListOpen() == false)
                 {
                     this.ActivateButton(PressedButton, true);
                     return true;
@@ -4829,7 +4829,7 @@ namespace Core
             // edit.
             if (GetHoveredButton(false) != null && GetHoveredButton(false).IsEditing() == true)
             {
-                GetHoveredButton(false).StopEditing(0);
+                GetHoveredButton(false).EndEdit(0);
             }
 
             if (Host == null || Host.IsOpen() == false || Host.Desktop == null)
@@ -4843,10 +4843,10 @@ namespace Core
             {
                 if (button.Kind == Control.ControlKind.Input2)
                 {
-                    Dimension optionBounds = button.ScreenBounds;
+                    Dimension optionBounds = button.Bounds2;
                     float optionX, optionWidth;
 
-                    button.GetOptionExtent(index.Value, out optionX, out optionWidth);
+                    button.GetPartBounds(index.Value, out optionX, out optionWidth);
 
                     optionBounds.X = optionX;
                     optionBounds.W = optionWidth;
@@ -4857,7 +4857,7 @@ namespace Core
 
                 if (button.Kind == Control.ControlKind.List)
                 {
-                    button.SetSelectedIndex(index.Value);
+                    button.SelectIndex(index.Value);
 
                     Dimension? itemBounds = button.GetItemBounds(index.Value);
 
@@ -4867,7 +4867,7 @@ namespace Core
                         return;
                     }
 
-                    Host.Desktop.SetScaledMousePosition(button.ScreenBounds.Center);
+                    Host.Desktop.SetScaledMousePosition(button.Bounds2.Center);
                     return;
                 }
 
@@ -4890,11 +4890,11 @@ namespace Core
 
             if (visibleBottom.HasValue == false)
             {
-                Host.Desktop.SetScaledMousePosition(button.ScreenBounds.Center);
+                Host.Desktop.SetScaledMousePosition(button.Bounds2.Center);
                 return;
             }
 
-            Host.Desktop.SetMouseCoords(button.ScreenBounds.CenterX, button.ScreenBounds.Top + (visibleBottom.Value - button.ScreenBounds.Top) / 2);
+            Host.Desktop.SetMouseCoords(button.Bounds2.CenterX, button.Bounds2.Top + (visibleBottom.Value - button.Bounds2.Top) / 2);
         }
 
         internal bool ForwardKey(VirtualKey key)
@@ -4922,9 +4922,9 @@ namespace Core
                 {
                     Control button = page.Buttons[buttonIndex];
 
-                    if ((object)button.Manager == (object)Host && Host != null && Host.IsOpen() == true && button.IsHovered() == true)
+                    if ((object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsActiveNow() == true)
                     {
-                        return button.ForwardKey(key);
+                        return button.HandleOtherKey(key);
                     }
                 }
             }
@@ -4965,7 +4965,7 @@ namespace Core
 
             if (hovered != null)
             {
-                bool? handled = hovered.InputHandler?.Invoke(hovered, message);
+                bool? handled = hovered.Filter?.Invoke(hovered, message);
 
                 if (handled == true)
                 {
@@ -4990,10 +4990,10 @@ namespace Core
                     {
                         if (isVerticalMove == true)
                         {
-                            if (hovered.List.FocusRequested == true && message.Handled == false)
+                            if (hovered.Items.FocusRequested == true && message.Handled == false)
                             {
                                 if ((Host.ActiveButtonFrame > 0 || message.Kind != MessageWindowManager.InputKind.Escape) &&
-                                    (Host.ActiveButtonFrame < hovered.List.ItemCount - 1 || message.Kind != MessageWindowManager.InputKind.Back))
+                                    (Host.ActiveButtonFrame < hovered.Items.ItemCount - 1 || message.Kind != MessageWindowManager.InputKind.Back))
                                 {
                                     canNavigate = false;
                                 }
@@ -5030,7 +5030,7 @@ namespace Core
                     }
                 }
                 else if ((hovered.Kind == Control.ControlKind.Field && hovered.IsEditing() == true) ||
-                         (hovered.Kind == Control.ControlKind.Dropdown && hovered.IsExpanded() == true) ||
+                         (hovered.Kind == Control.ControlKind.Dropdown && hovered.IsListOpen() == true) ||
                          (hovered.Kind == Control.ControlKind.Slider && (message.Kind == MessageWindowManager.InputKind.Scroll || message.Kind == MessageWindowManager.InputKind.Zoom)))
                 {
                     canNavigate = false;
@@ -5044,11 +5044,11 @@ namespace Core
             switch (message.Kind)
             {
                 case MessageWindowManager.InputKind.None:
-                    if (hideButton != null && hideButton.IsHovered() == true)
+                    if (hideButton != null && hideButton.IsActiveNow() == true)
                     {
                         if (message.Pressed == false)
                         {
-                            hideButton.Click(null);
+                            hideButton.Activate(null);
                         }
 
                         return true;
@@ -5057,11 +5057,11 @@ namespace Core
                     break;
 
                 case MessageWindowManager.InputKind.Tap:
-                    if (extraButton != null && extraButton.IsHovered() == true)
+                    if (extraButton != null && extraButton.IsActiveNow() == true)
                     {
                         if (message.Pressed == false)
                         {
-                            extraButton.Click(null);
+                            extraButton.Activate(null);
                         }
 
                         return true;
@@ -5094,7 +5094,7 @@ namespace Core
                             // Scroll on the highlighted Input2 control steps to the previous
                             // option first. Only at option 0 does focus leave the control
                             // leftwards.
-                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsEnabled() == true && (object)Host.GetHighlightedControl() == (object)hovered)
+                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsAttached() == true && (object)Host.GetHighlightedControl() == (object)hovered)
                             {
                                 int? highlighted = Host.GetHighlightedIndex();
 
@@ -5126,11 +5126,11 @@ namespace Core
 
                             // Zoom mirrors Scroll: it steps to the next option until the last
                             // option, then moves focus right.
-                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsEnabled() == true && (object)Host.GetHighlightedControl() == (object)hovered)
+                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsAttached() == true && (object)Host.GetHighlightedControl() == (object)hovered)
                             {
                                 int? highlighted = Host.GetHighlightedIndex();
 
-                                if (highlighted.HasValue && highlighted.Value < hovered.GetOptionCount() - 1)
+                                if (highlighted.HasValue && highlighted.Value < hovered.GetEntryCount() - 1)
                                 {
                                     Host.SetHighlightedIndex(highlighted.Value + 1);
                                     Host.SetRedraw(MessageWindowManager.RedrawMode.Invalidate);
@@ -5201,9 +5201,9 @@ namespace Core
                 {
                     Control button = page.Buttons[buttonIndex];
 
-                    if ((object)button.Manager == (object)Host && Host != null && Host.IsOpen() == true && button.IsHovered() == true)
+                    if ((object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsActiveNow() == true)
                     {
-                        return button.HandleMessage(message);
+                        return button.HandleInput(message);
                     }
                 }
             }
@@ -5365,7 +5365,7 @@ namespace Core
                         canSwipe = false;
                     }
 
-                    if (canSwipe == true && swipeAnimator.HandleMouse(button,
+                    if (canSwipe == true && swipeAnimator.ProcessTouch(button,
                                                                       pressed,
                                                                       Host.MouseLocal,
                                                                       false,
@@ -5453,14 +5453,14 @@ namespace Core
 
             foreach (Control button in GetFirstGroup().Buttons)
             {
-                if (button.ScreenBounds.Right > maxRight)
+                if (button.Bounds2.Right > maxRight)
                 {
-                    maxRight = button.ScreenBounds.Right;
+                    maxRight = button.Bounds2.Right;
                 }
 
-                if (button.ScreenBounds.Bottom > maxBottom)
+                if (button.Bounds2.Bottom > maxBottom)
                 {
-                    maxBottom = button.ScreenBounds.Bottom;
+                    maxBottom = button.Bounds2.Bottom;
                 }
             }
 
@@ -5502,7 +5502,7 @@ namespace Core
 
                 if (swipeAnimator != null)
                 {
-                    swipeAnimator.Release();
+                    swipeAnimator.Disable();
                     swipeAnimator = null;
                 }
 
@@ -5609,7 +5609,7 @@ namespace Core
 
                 if (swipeAnimator != null)
                 {
-                    swipeAnimator.Release();
+                    swipeAnimator.Disable();
                     swipeAnimator = null;
                 }
 
@@ -5765,9 +5765,9 @@ namespace Core
                         {
                             if (PlatformDetector.IsPhoneOrTablet() == true)
                             {
-                                if (swipeAnimator.GetOffsetX() != ScrollStates[axis].Position)
+                                if (swipeAnimator.GetValueX() != ScrollStates[axis].Position)
                                 {
-                                    swipeAnimator.SetOffsetX(ScrollStates[axis].Position);
+                                    swipeAnimator.SetValueX(ScrollStates[axis].Position);
                                 }
                             }
                         }
@@ -5805,9 +5805,9 @@ namespace Core
                         {
                             if (PlatformDetector.IsPhoneOrTablet() == true)
                             {
-                                if (swipeAnimator.GetOffsetY() != ScrollStates[axis].Position)
+                                if (swipeAnimator.GetValueY() != ScrollStates[axis].Position)
                                 {
-                                    swipeAnimator.SetOffsetY(ScrollStates[axis].Position);
+                                    swipeAnimator.SetValueY(ScrollStates[axis].Position);
                                 }
                             }
                         }
@@ -5832,7 +5832,7 @@ namespace Core
             if (hideButton != null)
             {
                 Dimension
-                    hideBounds = hideButton.GetLocalBounds();
+                    hideBounds = hideButton.GetBoundsCopy();
 
                 MessageWindowManager.WindowLayout windowLayout = GetWindowLayout();
                 float
@@ -5845,7 +5845,7 @@ namespace Core
 
             if (extraButton != null)
             {
-                Dimension extraBounds = extraButton.GetLocalBounds();
+                Dimension extraBounds = extraButton.GetBoundsCopy();
 
                 MessageWindowManager.WindowLayout windowLayout = GetWindowLayout();
                 float
@@ -5864,7 +5864,7 @@ namespace Core
                 // A touch swipe takes a drag before any thumb drag, unless that axis's thumb is
                 // already being dragged.
                 if (ScrollStates[axis].IsDragging == false && swipeAnimator != null && swipeAnimator.IsAxisEnabled(axis) == true &&
-                    PlatformDetector.IsPhoneOrTablet() == true && swipeAnimator.HandleDrag(Host.MouseLocal, 0) == true)
+                    PlatformDetector.IsPhoneOrTablet() == true && swipeAnimator.ProcessDrag(Host.MouseLocal, 0) == true)
                 {
                     return true;
                 }

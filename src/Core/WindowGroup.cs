@@ -137,11 +137,11 @@ public class WindowGroup
     m_Active_layout = AppGame.Layout.Desktop;
     m_Is_custom_layout = false;
 
-    clipViewport = new Viewport(0, 0, host.Host.ViewportManager.GetScreenSize().W, host.Host.ViewportManager.GetScreenSize().H, 0f, 1f);
+    clipViewport = new Viewport(0, 0, host.Host.ViewportManager.CurrentSize().W, host.Host.ViewportManager.CurrentSize().H, 0f, 1f);
 
-    renderViewport = new Viewport(0, 0, host.Host.ViewportManager.GetScreenSize().W, host.Host.ViewportManager.GetScreenSize().H, 0f, 1f);
+    renderViewport = new Viewport(0, 0, host.Host.ViewportManager.CurrentSize().W, host.Host.ViewportManager.CurrentSize().H, 0f, 1f);
 
-    activeArea.Set(0f, 0f, host.Host.ViewportManager.GetScreenSize().W, host.Host.ViewportManager.GetScreenSize().H);
+    activeArea.Set(0f, 0f, host.Host.ViewportManager.CurrentSize().W, host.Host.ViewportManager.CurrentSize().H);
 
     isVisible = true;
 
@@ -232,9 +232,9 @@ public class WindowGroup
     {
       // The border height moves the top down and shrinks the height by the same amount, so the
       // bottom edge stays where it was.
-      if (host.Desktop.displayHandler != null && host.Desktop.displayHandler.HasTopBorder())
+      if (host.Desktop.displayHandler != null && host.Desktop.displayHandler.IsShowing())
       {
-        int top_border_width = host.Desktop.displayHandler.GetTopBorderHeight();
+        int top_border_width = host.Desktop.displayHandler.GetRowHeight();
         y = y + top_border_width;
         height = height - top_border_width;
       }
@@ -263,7 +263,7 @@ public class WindowGroup
     if (area.HasValue == false)
     {
       // No area means the whole screen, with the top border still taken into account.
-      SetArea(0, 0, host.Host.ViewportManager.GetScreenSize().W, host.Host.ViewportManager.GetScreenSize().H, reduceForTopBorder);
+      SetArea(0, 0, host.Host.ViewportManager.CurrentSize().W, host.Host.ViewportManager.CurrentSize().H, reduceForTopBorder);
       return;
     }
     SetArea((int)area.Value.X, (int)area.Value.Y, (int)area.Value.W, (int)area.Value.H, reduceForTopBorder);
@@ -671,7 +671,7 @@ public class WindowGroup
 
   public void ApplyOwnerLayout()
   {
-    SetLayout(host.GetCurrentLayout());
+    SetLayout(host.GetLayout());
   }
 
   /// <summary>
@@ -709,7 +709,7 @@ public class WindowGroup
 
     if (host != null)
     {
-      return host.GetCurrentLayout();
+      return host.GetLayout();
     }
 
     return AppGame.Layout.Desktop;
@@ -991,13 +991,13 @@ public class WindowGroup
       {
         foreach (Control someWidget in somePage.Buttons)
         {
-          if (someWidget.IsPressed == true)
+          if (someWidget.IsFocusable2 == true)
           {
-            someWidget.IsPressed = false;
+            someWidget.IsFocusable2 = false;
           }
-          if (someWidget.IsHeld())
+          if (someWidget.IsActiveNow())
           {
-            someWidget.ReleaseHold();
+            someWidget.Release();
           }
         }
       }
@@ -1064,7 +1064,7 @@ public class WindowGroup
     // A click outside the active area goes to the fallback action and never reaches a window.
     if (hasActiveArea)
     {
-      if (!host.IsPointerInArea(in activeArea, null))
+      if (!host.IsMouseOver(in activeArea, null))
       {
         if (m_Fallback_action != null)
         {
@@ -1098,13 +1098,13 @@ public class WindowGroup
       {
         foreach (Control someWidget in somePage.Buttons)
         {
-          if (someWidget.IsPressed == true)
+          if (someWidget.IsFocusable2 == true)
           {
-            someWidget.IsPressed = false;
+            someWidget.IsFocusable2 = false;
           }
-          if (someWidget.IsHeld())
+          if (someWidget.IsActiveNow())
           {
-            someWidget.ReleaseHold();
+            someWidget.Release();
           }
         }
       }
@@ -1203,11 +1203,11 @@ public class WindowGroup
       return true;
     }
 
-    if (pinnedWindow != null && key == VirtualKey.Escape && pinnedWindow.FocusedButton != null && pinnedWindow.FocusedButton.IsEnabled() && !host.IsBusy())
+    if (pinnedWindow != null && key == VirtualKey.Escape && pinnedWindow.FocusedButton != null && pinnedWindow.FocusedButton.IsAttached() && !host.IsBusy())
     {
       // Escape goes to the pinned window's focused button, unless the button hovered in the
       // focused window takes Escape itself.
-      if (FindFocusedWindow() == null || FindFocusedWindow().GetHoveredButton(false) == null || !FindFocusedWindow().GetHoveredButton(false).CapturesEscape())
+      if (FindFocusedWindow() == null || FindFocusedWindow().GetHoveredButton(false) == null || !FindFocusedWindow().GetHoveredButton(false).CanActivate2())
       {
         pinnedWindow.ActivateButton(pinnedWindow.FocusedButton, true);
         return true;
@@ -1524,7 +1524,7 @@ public class WindowGroup
   /// <summary>
   /// Convenience method for getting the widget-object with a known window-ID and widget-ID.
   /// </summary>
-  public Control FindWidget(string windowId, string widgetId, bool report = true)
+  public Control FindControl(string windowId, string widgetId, bool report = true)
   {
     Window parent_window = FindWindowById(windowId, report);
     if (parent_window == null)

@@ -168,31 +168,31 @@ namespace Core
 					// index is built without UVs, with whatever texture it holds.
 					if (part.TextureIndex >= 0 && part.texture != null && part.texCoords != null)
 					{
-						entry.mesh = new VertexBuffer(this.game, VertexBuffer.bkt.BDZ, (short)part.faceCount, part.texture);
+						entry.mesh = new VertexBuffer(this.game, VertexBuffer.VertexKind.PositionNormalColorTexture, (short)part.faceCount, part.texture);
 						for (face = 0; face < part.faceCount; face++)
 						{
 							// Each face has three vertices of xyz, so 9 floats per face. Face 2
 							// starts at positions[18].
 							int vertex = face * 9;
-							entry.mesh.a(face, new Vector3((float)part.positions[vertex + 0 + 0], part.positions[vertex + 0 + 1], part.positions[vertex + 0 + 2]), new Vector3((float)part.positions[vertex + 3 + 0], part.positions[vertex + 3 + 1], part.positions[vertex + 3 + 2]), new Vector3((float)part.positions[vertex + 6 + 0], part.positions[vertex + 6 + 1], part.positions[vertex + 6 + 2]));
-							entry.mesh.B(face, new Vector3((float)part.normals[vertex + 0 + 0], part.normals[vertex + 0 + 1], part.normals[vertex + 0 + 2]), new Vector3((float)part.normals[vertex + 3 + 0], part.normals[vertex + 3 + 1], part.normals[vertex + 3 + 2]), new Vector3((float)part.normals[vertex + 6 + 0], part.normals[vertex + 6 + 1], part.normals[vertex + 6 + 2]));
+							entry.mesh.SetTrianglePositions(face, new Vector3((float)part.positions[vertex + 0 + 0], part.positions[vertex + 0 + 1], part.positions[vertex + 0 + 2]), new Vector3((float)part.positions[vertex + 3 + 0], part.positions[vertex + 3 + 1], part.positions[vertex + 3 + 2]), new Vector3((float)part.positions[vertex + 6 + 0], part.positions[vertex + 6 + 1], part.positions[vertex + 6 + 2]));
+							entry.mesh.SetTriangleNormals(face, new Vector3((float)part.normals[vertex + 0 + 0], part.normals[vertex + 0 + 1], part.normals[vertex + 0 + 2]), new Vector3((float)part.normals[vertex + 3 + 0], part.normals[vertex + 3 + 1], part.normals[vertex + 3 + 2]), new Vector3((float)part.normals[vertex + 6 + 0], part.normals[vertex + 6 + 1], part.normals[vertex + 6 + 2]));
 							// Each face has three uv pairs, so 6 floats per face.
 							int uv = face * 6;
-							entry.mesh.A(face, new Vector2((float)part.texCoords[uv + 0 + 0], part.texCoords[uv + 0 + 1]), new Vector2((float)part.texCoords[uv + 2 + 0], part.texCoords[uv + 2 + 1]), new Vector2((float)part.texCoords[uv + 4 + 0], part.texCoords[uv + 4 + 1]));
+							entry.mesh.SetTriangleTextureCoordinates(face, new Vector2((float)part.texCoords[uv + 0 + 0], part.texCoords[uv + 0 + 1]), new Vector2((float)part.texCoords[uv + 2 + 0], part.texCoords[uv + 2 + 1]), new Vector2((float)part.texCoords[uv + 4 + 0], part.texCoords[uv + 4 + 1]));
 							// Vertex colour is the diffuse material colour. Other material terms
 							// are not used here.
-							entry.mesh.A(face, part.colour.diffuse);
+							entry.mesh.SetTriangleColour(face, part.colour.diffuse);
 						}
 					}
 					else if (part.TextureIndex >= 0)
 					{
-						entry.mesh = new VertexBuffer(this.game, VertexBuffer.bkt.BDy, (short)part.faceCount, part.texture);
+						entry.mesh = new VertexBuffer(this.game, VertexBuffer.VertexKind.PositionNormalColor, (short)part.faceCount, part.texture);
 						for (face = 0; face < part.faceCount; face++)
 						{
 							int vertex = face * 9;
-							entry.mesh.a(face, new Vector3((float)part.positions[vertex + 0 + 0], part.positions[vertex + 0 + 1], part.positions[vertex + 0 + 2]), new Vector3((float)part.positions[vertex + 3 + 0], part.positions[vertex + 3 + 1], part.positions[vertex + 3 + 2]), new Vector3((float)part.positions[vertex + 6 + 0], part.positions[vertex + 6 + 1], part.positions[vertex + 6 + 2]));
-							entry.mesh.B(face, new Vector3((float)part.normals[vertex + 0 + 0], part.normals[vertex + 0 + 1], part.normals[vertex + 0 + 2]), new Vector3((float)part.normals[vertex + 3 + 0], part.normals[vertex + 3 + 1], part.normals[vertex + 3 + 2]), new Vector3((float)part.normals[vertex + 6 + 0], part.normals[vertex + 6 + 1], part.normals[vertex + 6 + 2]));
-							entry.mesh.A(face, part.colour.diffuse);
+							entry.mesh.SetTrianglePositions(face, new Vector3((float)part.positions[vertex + 0 + 0], part.positions[vertex + 0 + 1], part.positions[vertex + 0 + 2]), new Vector3((float)part.positions[vertex + 3 + 0], part.positions[vertex + 3 + 1], part.positions[vertex + 3 + 2]), new Vector3((float)part.positions[vertex + 6 + 0], part.positions[vertex + 6 + 1], part.positions[vertex + 6 + 2]));
+							entry.mesh.SetTriangleNormals(face, new Vector3((float)part.normals[vertex + 0 + 0], part.normals[vertex + 0 + 1], part.normals[vertex + 0 + 2]), new Vector3((float)part.normals[vertex + 3 + 0], part.normals[vertex + 3 + 1], part.normals[vertex + 3 + 2]), new Vector3((float)part.normals[vertex + 6 + 0], part.normals[vertex + 6 + 1], part.normals[vertex + 6 + 2]));
+							entry.mesh.SetTriangleColour(face, part.colour.diffuse);
 						}
 					}
 					else Log2.ReportNotImplemented(null);
@@ -217,20 +217,20 @@ namespace Core
 			XModel.ModelPart part = this.parts[index];
 			ref XModel.PartMesh entry = ref this.meshes[index];
 			if (entry.mesh == null) { Log2.Error("No TL for part " + index.ToString() + "."); return false; }
-			ManagedTexture current = entry.mesh.B();
+			ManagedTexture current = entry.mesh.GetRenderState();
 			// The part and its buffer must point at the same texture object, or replacing one
 			// would leave the other holding a released texture.
 			if ((object)part.texture != (object)current) { Log2.Error("Textures not the same."); return false; }
 			if (skipUntextured && current == null) return true;
 			// The texture is detached from the buffer before it is released, so the buffer never
 			// holds a released texture.
-			if (part.texture != null) { entry.mesh.A((ManagedTexture)null); part.texture.ReleaseTexture(); part.texture = null; }
+			if (part.texture != null) { entry.mesh.SetRenderState((ManagedTexture)null); part.texture.ReleaseTexture(); part.texture = null; }
 			// An empty file name only clears the texture and still reports success.
 			if (StringExtensions.IsNullOrEmpty(fileName)) return true;
 			part.texture = new ManagedTexture(this.game, null, false);
 			// On failure the part has no texture and the buffer stays detached.
 			if (!part.texture.LoadImage(fileName, flag, alphaMode)) { Log2.Error("Could not load texture <" + fileName + "> for model."); part.texture = null; return false; }
-			entry.mesh.A(part.texture);
+			entry.mesh.SetRenderState(part.texture);
 			return true;
 		}
 
@@ -247,7 +247,7 @@ namespace Core
 		{
 			if (this.meshes == null) return false;
 			if (this.meshes[index].mesh == null) return false;
-			this.meshes[index].mesh.D();
+			this.meshes[index].mesh.Draw();
 			return true;
 		}
 
@@ -259,7 +259,7 @@ namespace Core
 			{
 				// Iterates parts.Length, so the meshes array must have been sized from the current
 				// parts.
-				for (int i = 0; i < this.parts.Length; i++) { if (this.meshes[i].mesh != null) { this.meshes[i].mesh.d(); this.meshes[i].mesh = null; } }
+				for (int i = 0; i < this.parts.Length; i++) { if (this.meshes[i].mesh != null) { this.meshes[i].mesh.Clear(); this.meshes[i].mesh = null; } }
 				this.meshes = null;
 			}
 			this.loader = null;

@@ -56,43 +56,43 @@ namespace DeckGenerator
 				// and reopens the about screen from there before anything is filled in.
 				if(game.GetGameState()!=GameSession2.GameState.Playing)
 				{
-					Screen.A(MainMenuScreen2.MainScreen,null);
-					Screen.A(MainMenuScreen2.AboutScreen,null);
+					Screen.OpenScreen(App.Friends.MainMenuScreen2.MainScreen,null);
+					Screen.OpenScreen(App.Friends.MainMenuScreen2.AboutScreen,null);
 					return;
 				}
 
-				VersionLabel.p().A(true,true);
+				VersionLabel.GetParent().AlignButtons(true,true);
 			}
 
 			// The version text is rebuilt on every fill, so the label resets to the plain number
 			// before the update state is applied to it below.
-			VersionLabel.B(LanguageManager.FetchText("Startup_Version")+" "+DesktopHelper.FormatFloat(7.84f));
+			VersionLabel.SetTextNoLookup(LanguageManager.FetchText("Startup_Version")+" "+DesktopHelper.FormatFloat(7.84f));
 
-			game.GetSettings(false).B();
+			game.GetSettings(false).EnsureVersionChecked();
 			// The same 7.84 value is passed here and above; both have to change together with the
 			// version check in ShowVersionHistory.
-			UpdateManager.ShowVersionLabel(VersionLabel,7.84f,game.GetSettings(false).aFK);
+			UpdateManager.ShowVersionLabel(VersionLabel,7.84f,game.GetSettings(false).VersionCheck);
 
 			if(CopyrightLabel!=null)
 			{
-				CopyrightLabel.B("(c) 2021 TelriLia.com");
+				CopyrightLabel.SetTextNoLookup("(c) 2021 TelriLia.com");
 			}
 
-			TitleLabel.B(GameInfo.LocalizedTitle());
+			TitleLabel.SetTextNoLookup(GameInfo.LocalizedTitle());
 
 			if(SendUserButton!=null)
 			{
-				SendUserButton.ap();
+				SendUserButton.HideIfVisible();
 			}
 
 			if(GetUserButton!=null)
 			{
-				GetUserButton.ap();
+				GetUserButton.HideIfVisible();
 			}
 
 			if(PlayPhoneButton!=null)
 			{
-				PlayPhoneButton.ap();
+				PlayPhoneButton.HideIfVisible();
 			}
 
 			// Styles 1 to 3 set here match the <1>, <2> and <3> tags used in the credits text, so
@@ -152,33 +152,33 @@ namespace DeckGenerator
 			{
 				if(InfoBox!=null)
 				{
-					InfoBox.ap();
+					InfoBox.HideIfVisible();
 				}
 
 				if(ExtraInfoLabel!=null)
 				{
-					ExtraInfoLabel.ap();
+					ExtraInfoLabel.HideIfVisible();
 				}
 
 				if(ExtraDetailsLabel!=null)
 				{
-					ExtraDetailsLabel.ap();
+					ExtraDetailsLabel.HideIfVisible();
 				}
 
 				if(ExtraActionButton!=null)
 				{
-					ExtraActionButton.ap();
+					ExtraActionButton.HideIfVisible();
 				}
 
 				// When the info box is hidden, the background is stretched down to the bottom edge
 				// of the info box. Example: box at Y 300 with H 50 and background at Y 100 gives a
 				// background height of 250.
-				if(!InfoBox.l() && DetailsBackground!=null && DetailsPanel!=null)
+				if(!InfoBox.IsShownNow() && DetailsBackground!=null && DetailsPanel!=null)
 				{
-					Dimension e=DetailsBackground.t();
-					Dimension w=InfoBox.t();
+					Dimension e=DetailsBackground.GetBoundsCopy();
+					Dimension w=InfoBox.GetBoundsCopy();
 					e.H=(w.Y+w.H)-e.Y;
-					DetailsBackground.a(in e);
+					DetailsBackground.SetBoundsCopy(in e);
 				}
 			}
 
@@ -186,21 +186,21 @@ namespace DeckGenerator
 			// pixel margin top and bottom, so width shrinks by 4 and height by 8.
 			if(DetailsBackground!=null && DetailsPanel!=null)
 			{
-				Dimension e=DetailsBackground.t();
+				Dimension e=DetailsBackground.GetBoundsCopy();
 				e.X+=2f;
 				e.W-=4f;
 				e.Y+=4f;
 				e.H-=8f;
-				DetailsPanel.a(in e);
+				DetailsPanel.SetBoundsCopy(in e);
 			}
 
 			if(UpdateManager.IsSupported())
 			{
 				// A missing update record counts as no update, so the button image and prompt
 				// apply only when one is known.
-				if(game.GetSettings(false).aFK?.BMR ?? false)
+				if(game.GetSettings(false).VersionCheck?.IsOutOfDate ?? false)
 				{
-					VersionLabel.E(Screen.GetTextures().GetStandardButtonId(TextureButtonManager.StandardButton.StandardButton27));
+					VersionLabel.SetPrimaryTexture(Screen.GetTextures().GetStandardButtonId(TextureButtonManager.StandardButton.StandardButton27));
 
 					// The update dialog opens on its own at most once per screen instance; later
 					// fills only change the label image.
@@ -221,7 +221,7 @@ namespace DeckGenerator
 		{
 			if(UpdateManager.IsSupported())
 			{
-				UpdateManager.AnimateUpdateButton(Display,VersionLabel,game.GetSettings(false).aFK);
+				UpdateManager.AnimateUpdateButton(Display,VersionLabel,game.GetSettings(false).VersionCheck);
 			}
 		}
 
@@ -234,11 +234,11 @@ namespace DeckGenerator
 				// the game's menu instead.
 				if(game.GetGameState()!=GameSession2.GameState.Playing)
 				{
-					Screen.A(MainMenuScreen2.MainScreen,null);
+					Screen.OpenScreen(App.Friends.MainMenuScreen2.MainScreen,null);
 					return true;
 				}
 
-				game.GetScreens(false).e().C();
+				game.GetScreens(false).ResetFlow().CloseHelp();
 				return true;
 			}
 
@@ -410,7 +410,7 @@ namespace DeckGenerator
 			historyText+="\n";
 			// The note is shown only when the popup is opened from somewhere other than the about
 			// screen itself.
-			if(game.GetScreens(false).CurrentState()!=MainMenuScreen2.AboutScreen)
+			if(game.GetScreens(false).CurrentState()!=App.Friends.MainMenuScreen2.AboutScreen)
 			{
 				historyText+="<4>Note: This message can also be viewed from the About screen.\n";
 			}
@@ -428,7 +428,7 @@ namespace DeckGenerator
 				h=300;
 			}
 
-			Screen.A
+			Screen.ShowTextPanel
 			(
 				null,null,
 				historyText,
@@ -440,7 +440,7 @@ namespace DeckGenerator
 
 			// The styles are applied to the dialog just opened; if none is returned the text keeps
 			// its default look.
-			DialogueBox his=Screen.af();
+			DialogueBox his=Screen.GetPopupPanel();
 			if(his!=null)
 			{
 				his.SetStyle(1,Colour.White,0.8f,0.72f);
@@ -470,12 +470,12 @@ namespace DeckGenerator
 			}
 
 			// The dialog opens only when an update record exists and its flag is set.
-			if(game.GetSettings(false).aFK==null || !game.GetSettings(false).aFK.BMR)
+			if(game.GetSettings(false).VersionCheck==null || !game.GetSettings(false).VersionCheck.IsOutOfDate)
 			{
 				return;
 			}
 
-			UpdateManager.ShowUpdateDialog(Display,Screen,game.GetSettings(false).aFK);
+			UpdateManager.ShowUpdateDialog(Display,Screen,game.GetSettings(false).VersionCheck);
 		}
 	}
 

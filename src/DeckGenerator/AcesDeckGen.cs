@@ -255,7 +255,7 @@ namespace DeckGenerator
                 mywmColl.SetLayout(mwinp.GetLayout());
                 // Both the PortraitThin branch and the fallback call CreateWindow, so every layout
                 // currently gets the same window.
-                if (AppGame.Layout.PortraitThin == mwinp.GetLayout())
+                if (AppGame.Layout.PhonePortrait == mwinp.GetLayout())
                 {
                     // A null result from CreateWindow is ignored; the collection is still stored
                     // and returned.
@@ -295,7 +295,7 @@ namespace DeckGenerator
             bool didLayout = false;
             // PortraitThin and every other layout add the same buttons, and the result is true
             // whenever a window is given.
-            if (AppGame.Layout.PortraitThin == lay)
+            if (AppGame.Layout.PhonePortrait == lay)
             {
                 // The false result of AddButtons is ignored, so ApplyLayout reports success even
                 // when buttons are missing.
@@ -408,13 +408,13 @@ namespace DeckGenerator
                 15f, 80f, 114f, 19f);
             if (null != AcesTextButton)
             {
-                AcesTextButton.SetDesiredAssetCollection("Main");
-                AcesTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesTextButton.SetTextSize(1f, 1f);
-                AcesTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Right);
+                AcesTextButton.SetFontId("Main");
+                AcesTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesTextButton.SetScale(1f, 1f);
+                AcesTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
                 // Only the text labels get unique names; the value controls and sliders are left
                 // without one.
-                AcesTextButton.SetUniqueName("DeckGen_AcesText");
+                AcesTextButton.LookupText("DeckGen_AcesText");
             }
             else
             {
@@ -426,10 +426,10 @@ namespace DeckGenerator
                 132f, 80f, 384f, 19f);
             if (null != AcesButton)
             {
-                AcesButton.SetDesiredAssetCollection("Main");
-                AcesButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesButton.SetTextSize(1f, 1f);
-                AcesButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                AcesButton.SetFontId("Main");
+                AcesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesButton.SetScale(1f, 1f);
+                AcesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -437,14 +437,14 @@ namespace DeckGenerator
             }
 
             // Sys
-            SysAcesButton = mwscout.GetFirstGroup().AddButton("SysAces", Control.ControlKind.Panel, "MWIN_TEXBUT_DEFAULT", "",
+            SysAcesButton = mwscout.GetFirstGroup().AddButton("SysAces", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
                 524f, 80f, 109f, 355f);
             if (null != SysAcesButton)
             {
-                SysAcesButton.SetDesiredAssetCollection("Main");
-                SysAcesButton.SetColour(1f, 1f, 1f, 0.7f);
-                SysAcesButton.SetTextSize(1f, 1f);
-                SysAcesButton.SetOrientation(TextRenderer.HorizontalAlignment.Left);
+                SysAcesButton.SetFontId("Main");
+                SysAcesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SysAcesButton.SetScale(1f, 1f);
+                SysAcesButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
             else
             {
@@ -456,11 +456,11 @@ namespace DeckGenerator
                 126f, 114f, 80.6f, 19f);
             if (null != AcesCenterPipTextButton)
             {
-                AcesCenterPipTextButton.SetDesiredAssetCollection("Main");
-                AcesCenterPipTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesCenterPipTextButton.SetTextSize(1f, 1f);
-                AcesCenterPipTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Right);
-                AcesCenterPipTextButton.SetUniqueName("DeckGen_AcesCenterPipText");
+                AcesCenterPipTextButton.SetFontId("Main");
+                AcesCenterPipTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesCenterPipTextButton.SetScale(1f, 1f);
+                AcesCenterPipTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                AcesCenterPipTextButton.LookupText("DeckGen_AcesCenterPipText");
             }
             else
             {
@@ -472,10 +472,10 @@ namespace DeckGenerator
                 210.6f, 114f, 125.6f, 19f);
             if (null != AcesCenterPipButton)
             {
-                AcesCenterPipButton.SetDesiredAssetCollection("Main");
-                AcesCenterPipButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesCenterPipButton.SetTextSize(1f, 1f);
-                AcesCenterPipButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                AcesCenterPipButton.SetFontId("Main");
+                AcesCenterPipButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesCenterPipButton.SetScale(1f, 1f);
+                AcesCenterPipButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -487,13 +487,13 @@ namespace DeckGenerator
                 126f, 140f, 80.6f, 19f);
             if (null != AcesHeartsYTextButton)
             {
-                AcesHeartsYTextButton.SetDesiredAssetCollection("Main");
-                AcesHeartsYTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesHeartsYTextButton.SetTextSize(1f, 1f);
-                AcesHeartsYTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Right);
+                AcesHeartsYTextButton.SetFontId("Main");
+                AcesHeartsYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesHeartsYTextButton.SetScale(1f, 1f);
+                AcesHeartsYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
                 // The suit label prefix is "DeckGenAces_", unlike "DeckGen_" on the first two
                 // labels, so any lookup by unique name has to use these exact strings.
-                AcesHeartsYTextButton.SetUniqueName("DeckGenAces_AcesHeartsYText");
+                AcesHeartsYTextButton.LookupText("DeckGenAces_AcesHeartsYText");
             }
             else
             {
@@ -501,14 +501,14 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesHeartsYButton = mwscout.GetFirstGroup().AddSlider("AcesHeartsY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesHeartsYButton = mwscout.GetFirstGroup().AddLabelButton("AcesHeartsY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 140f, 125.6f, 19f);
             if (null != AcesHeartsYButton)
             {
-                AcesHeartsYButton.SetDesiredAssetCollection("Main");
-                AcesHeartsYButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesHeartsYButton.SetTextSize(1f, 1f);
-                AcesHeartsYButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                AcesHeartsYButton.SetFontId("Main");
+                AcesHeartsYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesHeartsYButton.SetScale(1f, 1f);
+                AcesHeartsYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -520,11 +520,11 @@ namespace DeckGenerator
                 125.6f, 165f, 80.6f, 19f);
             if (null != AcesSpadesYTextButton)
             {
-                AcesSpadesYTextButton.SetDesiredAssetCollection("Main");
-                AcesSpadesYTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesSpadesYTextButton.SetTextSize(1f, 1f);
-                AcesSpadesYTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Right);
-                AcesSpadesYTextButton.SetUniqueName("DeckGenAces_AcesSpadesYText");
+                AcesSpadesYTextButton.SetFontId("Main");
+                AcesSpadesYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesSpadesYTextButton.SetScale(1f, 1f);
+                AcesSpadesYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                AcesSpadesYTextButton.LookupText("DeckGenAces_AcesSpadesYText");
             }
             else
             {
@@ -532,14 +532,14 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesSpadesYButton = mwscout.GetFirstGroup().AddSlider("AcesSpadesY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesSpadesYButton = mwscout.GetFirstGroup().AddLabelButton("AcesSpadesY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 165f, 125.6f, 19f);
             if (null != AcesSpadesYButton)
             {
-                AcesSpadesYButton.SetDesiredAssetCollection("Main");
-                AcesSpadesYButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesSpadesYButton.SetTextSize(1f, 1f);
-                AcesSpadesYButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                AcesSpadesYButton.SetFontId("Main");
+                AcesSpadesYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesSpadesYButton.SetScale(1f, 1f);
+                AcesSpadesYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -551,11 +551,11 @@ namespace DeckGenerator
                 126f, 190f, 80.6f, 19f);
             if (null != AcesClubsYTextButton)
             {
-                AcesClubsYTextButton.SetDesiredAssetCollection("Main");
-                AcesClubsYTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesClubsYTextButton.SetTextSize(1f, 1f);
-                AcesClubsYTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Right);
-                AcesClubsYTextButton.SetUniqueName("DeckGenAces_AcesClubsText");
+                AcesClubsYTextButton.SetFontId("Main");
+                AcesClubsYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesClubsYTextButton.SetScale(1f, 1f);
+                AcesClubsYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                AcesClubsYTextButton.LookupText("DeckGenAces_AcesClubsText");
             }
             else
             {
@@ -563,14 +563,14 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesClubsYButton = mwscout.GetFirstGroup().AddSlider("AcesClubsY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesClubsYButton = mwscout.GetFirstGroup().AddLabelButton("AcesClubsY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 190f, 125.6f, 19f);
             if (null != AcesClubsYButton)
             {
-                AcesClubsYButton.SetDesiredAssetCollection("Main");
-                AcesClubsYButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesClubsYButton.SetTextSize(1f, 1f);
-                AcesClubsYButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                AcesClubsYButton.SetFontId("Main");
+                AcesClubsYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesClubsYButton.SetScale(1f, 1f);
+                AcesClubsYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -582,11 +582,11 @@ namespace DeckGenerator
                 126f, 215f, 80.6f, 19f);
             if (null != AcesDiamondsYTextButton)
             {
-                AcesDiamondsYTextButton.SetDesiredAssetCollection("Main");
-                AcesDiamondsYTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesDiamondsYTextButton.SetTextSize(1f, 1f);
-                AcesDiamondsYTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Right);
-                AcesDiamondsYTextButton.SetUniqueName("DeckGenAces_AcesDiamondsYText");
+                AcesDiamondsYTextButton.SetFontId("Main");
+                AcesDiamondsYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesDiamondsYTextButton.SetScale(1f, 1f);
+                AcesDiamondsYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                AcesDiamondsYTextButton.LookupText("DeckGenAces_AcesDiamondsYText");
             }
             else
             {
@@ -594,14 +594,14 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesDiamondsYButton = mwscout.GetFirstGroup().AddSlider("AcesDiamondsY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesDiamondsYButton = mwscout.GetFirstGroup().AddLabelButton("AcesDiamondsY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 215f, 125.6f, 19f);
             if (null != AcesDiamondsYButton)
             {
-                AcesDiamondsYButton.SetDesiredAssetCollection("Main");
-                AcesDiamondsYButton.SetColour(1f, 1f, 1f, 0.7f);
-                AcesDiamondsYButton.SetTextSize(1f, 1f);
-                AcesDiamondsYButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                AcesDiamondsYButton.SetFontId("Main");
+                AcesDiamondsYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesDiamondsYButton.SetScale(1f, 1f);
+                AcesDiamondsYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {

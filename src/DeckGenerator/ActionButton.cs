@@ -16,7 +16,7 @@ namespace DeckGenerator {
         private bool hovered;
         private LocalizedText closeLabel;
 
-        public ActionButton(MessageWindowManager manager, string id, Page page, string title, string fontName, float x, float y, float width, float height) : base(manager, id, page, ControlKind.BEG, title, fontName, x, y, width, height) {
+        public ActionButton(MessageWindowManager manager, string id, Page page, string title, string fontName, float x, float y, float width, float height) : base(manager, id, page, ControlKind.ActionButton, title, fontName, x, y, width, height) {
             scaler = manager.Host.GetGameData();
             ResetState();
         }
@@ -65,7 +65,7 @@ namespace DeckGenerator {
                 return;
             }
             MessageWindowManager.WindowLayout layout = GetTextMetrics();
-            float headerHeight = layout.Bhu * scaler.pointScaleY;
+            float headerHeight = layout.PanelHeaderHeight * scaler.pointScaleY;
             if (!CanBeClicked()) {
                 return;
             }
@@ -98,11 +98,11 @@ namespace DeckGenerator {
             }
             if (hasCloseButton && Controller != null) {
                 // The button sits at the right edge of the header, inset by Bhv, and is BhV wide.
-                float buttonX = Bounds2.X + Bounds2.W - layout.BhV - layout.Bhv;
+                float buttonX = Bounds2.X + Bounds2.W - layout.PanelCloseWidth - layout.PanelCloseMargin;
                 float h;
                 // Uses the header height less a BhW margin above and below. The button is skipped
                 // when the margins take more than the header.
-                h = headerHeight - layout.BhW - layout.BhW;
+                h = headerHeight - layout.PanelCloseInset - layout.PanelCloseInset;
                 if (h >= 0f) {
                     TextureButtonManager.ButtonState2 ecode;
                     if (hovered) { 
@@ -111,12 +111,12 @@ namespace DeckGenerator {
                         ecode = TextureButtonManager.ButtonState2.Normal;
                     }
 
-                    Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton27), ecode, buttonX, Bounds2.Y + layout.BhW, layout.BhV, h, ColourRGBA);
+                    Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton27), ecode, buttonX, Bounds2.Y + layout.PanelCloseInset, layout.PanelCloseWidth, h, ColourRGBA);
                     if (!HasFirstText()) {
                         PrepareFrame();
                     }
 
-                    Host.a(FontId, TextRenderer.HorizontalAlignment.Center, 0f, buttonX, Bounds2.Y + layout.BhW, layout.BhV, h, Controller.Zr, closeLabel, true, true, false);
+                    Host.DrawTextTop(FontId, TextRenderer.HorizontalAlignment.Center, 0f, buttonX, Bounds2.Y + layout.PanelCloseInset, layout.PanelCloseWidth, h, Controller.ScreenBounds, closeLabel, true, true, false);
                 }
             }
             RefreshBounds();
@@ -159,10 +159,10 @@ namespace DeckGenerator {
                 return false;
             }
             MessageWindowManager.WindowLayout layout = GetTextMetrics();
-            float headerHeight = layout.Bhu * scaler.pointScaleY;
+            float headerHeight = layout.PanelHeaderHeight * scaler.pointScaleY;
             // The hit area spans the full header height, while the drawn button is inset by BhW.
-            Dimension rect = new Dimension(Bounds2.X + Bounds2.W - layout.BhV - layout.Bhv, Bounds2.Y, layout.BhV, headerHeight);
-            hovered = Host.A(rect, null);
+            Dimension rect = new Dimension(Bounds2.X + Bounds2.W - layout.PanelCloseWidth - layout.PanelCloseMargin, Bounds2.Y, layout.PanelCloseWidth, headerHeight);
+            hovered = Host.IsMouseOver(rect, null);
             // Always returns false, so updating the hover state never claims the event.
             return false;
         }

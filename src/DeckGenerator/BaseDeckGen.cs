@@ -222,7 +222,7 @@ namespace DeckGenerator
                 mywmColl.SetLayout(mwinp.GetLayout());
                 // Both branches call CreateWindow, so the layout does not change the window yet,
                 // and a null window is not checked.
-                if (AppGame.Layout.PortraitThin == mwinp.GetLayout())
+                if (AppGame.Layout.PhonePortrait == mwinp.GetLayout())
                 {
                     CreateWindow(mywmColl);
                     didLayout = true;
@@ -258,7 +258,7 @@ namespace DeckGenerator
             }
             bool didLayout = false;
             // Every layout adds the same buttons, and the false result of AddButtons is ignored.
-            if (AppGame.Layout.PortraitThin == lay)
+            if (AppGame.Layout.PhonePortrait == lay)
             {
                 AddButtons(mwm);
                 didLayout = true;
@@ -353,14 +353,14 @@ namespace DeckGenerator
             bool buts_ok = true;
 
             // Sys
-            SysBaseButton = mwscout.GetFirstGroup().AddButton("SysBase", Control.ControlKind.Panel, "MWIN_TEXBUT_DEFAULT", "",
+            SysBaseButton = mwscout.GetFirstGroup().AddButton("SysBase", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
                 524f, 80f, 109f, 355f);
             if (null != SysBaseButton)
             {
-                SysBaseButton.SetDesiredAssetCollection("Main");
-                SysBaseButton.SetColour(1f, 1f, 1f, 0.7f);
-                SysBaseButton.SetTextSize(1f, 1f);
-                SysBaseButton.SetOrientation(TextRenderer.HorizontalAlignment.Left);
+                SysBaseButton.SetFontId("Main");
+                SysBaseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SysBaseButton.SetScale(1f, 1f);
+                SysBaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
             else
             {
@@ -372,11 +372,11 @@ namespace DeckGenerator
                 14.87f, 79.8f, 114f, 19f);
             if (null != BaseTextButton)
             {
-                BaseTextButton.SetDesiredAssetCollection("Main");
-                BaseTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                BaseTextButton.SetTextSize(1f, 1f);
-                BaseTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Right);
-                BaseTextButton.SetUniqueName("DeckGen_BaseText");
+                BaseTextButton.SetFontId("Main");
+                BaseTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseTextButton.SetScale(1f, 1f);
+                BaseTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                BaseTextButton.LookupText("DeckGen_BaseText");
             }
             else
             {
@@ -388,10 +388,10 @@ namespace DeckGenerator
                 131.87f, 79.8f, 384f, 19f);
             if (null != BaseButton)
             {
-                BaseButton.SetDesiredAssetCollection("Main");
-                BaseButton.SetColour(1f, 1f, 1f, 0.7f);
-                BaseButton.SetTextSize(1f, 1f);
-                BaseButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                BaseButton.SetFontId("Main");
+                BaseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseButton.SetScale(1f, 1f);
+                BaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -403,11 +403,11 @@ namespace DeckGenerator
                 131.87f, 113f, 262.19f, 14f);
             if (null != BaseColTextButton)
             {
-                BaseColTextButton.SetDesiredAssetCollection("Main");
-                BaseColTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                BaseColTextButton.SetTextSize(1f, 1f);
-                BaseColTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
-                BaseColTextButton.SetUniqueName("DeckGen_BaseColText");
+                BaseColTextButton.SetFontId("Main");
+                BaseColTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseColTextButton.SetScale(1f, 1f);
+                BaseColTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                BaseColTextButton.LookupText("DeckGen_BaseColText");
             }
             else
             {
@@ -415,14 +415,14 @@ namespace DeckGenerator
             }
 
             // Colour picker
-            BaseColourSwatch = mwscout.GetFirstGroup().AddColourPicker("BaseCol", "MWIN_TEXBUT_DEFAULT", "",
+            BaseColourSwatch = mwscout.GetFirstGroup().AddEdgeButton("BaseCol", "MWIN_TEXBUT_DEFAULT", "",
                 131.87f, 130f, 262.19f, 45.64f);
             if (null != BaseColourSwatch)
             {
-                BaseColourSwatch.SetDesiredAssetCollection("Main");
-                BaseColourSwatch.SetColour(1f, 1f, 1f, 0.7f);
-                BaseColourSwatch.SetTextSize(1f, 1f);
-                BaseColourSwatch.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                BaseColourSwatch.SetFontId("Main");
+                BaseColourSwatch.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseColourSwatch.SetScale(1f, 1f);
+                BaseColourSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -434,11 +434,11 @@ namespace DeckGenerator
                 409.39f, 126.67f, 98.76f, 19f);
             if (null != UseBaseColTextButton)
             {
-                UseBaseColTextButton.SetDesiredAssetCollection("Main");
-                UseBaseColTextButton.SetColour(1f, 1f, 1f, 0.7f);
-                UseBaseColTextButton.SetTextSize(1f, 1f);
-                UseBaseColTextButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
-                UseBaseColTextButton.SetUniqueName("DeckGen_UseBaseColText");
+                UseBaseColTextButton.SetFontId("Main");
+                UseBaseColTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                UseBaseColTextButton.SetScale(1f, 1f);
+                UseBaseColTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                UseBaseColTextButton.LookupText("DeckGen_UseBaseColText");
             }
             else
             {
@@ -450,10 +450,10 @@ namespace DeckGenerator
                 409.39f, 151.33f, 98.76f, 19f);
             if (null != UseBaseColButton)
             {
-                UseBaseColButton.SetDesiredAssetCollection("Main");
-                UseBaseColButton.SetColour(1f, 1f, 1f, 0.7f);
-                UseBaseColButton.SetTextSize(1f, 1f);
-                UseBaseColButton.SetOrientation(TextRenderer.HorizontalAlignment.Center);
+                UseBaseColButton.SetFontId("Main");
+                UseBaseColButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                UseBaseColButton.SetScale(1f, 1f);
+                UseBaseColButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {

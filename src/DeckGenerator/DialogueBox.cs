@@ -84,7 +84,7 @@ namespace DeckGenerator
 			{
 				// The scroll bar width comes from the current window slot, and the bar sits flush
 				// with the right edge of the box.
-				MessageWindowManager.WindowLayout layout = manager.Slots[(int)manager.GetSlotKind()];
+				MessageWindowManager.WindowLayout layout = manager.Slots[(int)manager.GetLayout()];
 				scrollBar = new ScrollBar(manager, "Script_VS", page, "MWIN_TEXBUT_DEFAULT", null, x + width - layout.ScrollBarWidth, y, layout.ScrollBarWidth, height);
 				// This is a placeholder range until UpdateLayout sets the real one from the
 				// laid-out text.
@@ -348,7 +348,7 @@ namespace DeckGenerator
 			{
 				return;
 			}
-			TextRenderer font = Host.Fonts.GetFont(FontId);
+			TextRenderer font = Host.Fonts.GetFontGraphics(FontId);
 			if (font == null)
 			{
 				return;
@@ -572,10 +572,10 @@ namespace DeckGenerator
 			{
 				// While the scroll bar thumb is held, the swipe must not write to the shared
 				// scroll position, or the two would fight.
-				if (scrollBar == null || !scrollBar.IsHeld())
+				if (scrollBar == null || !scrollBar.CanActivate2())
 				{
-					swipe.Tick();
-					state.ScrollPosition.SetValue(swipe.GetPosition());
+					swipe.Update();
+					state.ScrollPosition.SetValue(swipe.GetValueY());
 					if (scrollBar != null)
 					{
 						scrollBar.ApplyBoundValue(false);
@@ -663,7 +663,7 @@ namespace DeckGenerator
 			{
 				return;
 			}
-			TextRenderer font = Host.Fonts.GetFont(FontId);
+			TextRenderer font = Host.Fonts.GetFontGraphics(FontId);
 			if (font == null)
 			{
 				return;
@@ -678,9 +678,9 @@ namespace DeckGenerator
 			bool wasClipping = false;
 			// The scissor state in force before this call is remembered, so a clip set by an
 			// enclosing control is restored instead of being switched off.
-			if (Host.UseClipping())
+			if (Host.IsClippingEnabled())
 			{
-				wasClipping = Host.Renderer.IsScissorEnabled();
+				wasClipping = Host.Renderer.IsCropActive();
 				ApplyScissor(left - layout.PaddingX, top, right - left + layout.PaddingX + layout.PaddingX, bottom - top);
 			}
 			font.BeginDrawingChecked2(1, out var startedDrawing);
@@ -775,7 +775,7 @@ namespace DeckGenerator
 					break;
 				}
 			}
-			if (Host.UseClipping())
+			if (Host.IsClippingEnabled())
 			{
 				if (wasClipping)
 				{
@@ -887,8 +887,8 @@ namespace DeckGenerator
 			if (scrollBar != null)
 			{
 				Engine.Dimension reldim = new Engine.Dimension(Bounds.X + Bounds.W - layout.ScrollBarWidth, Bounds.Y, layout.ScrollBarWidth, Bounds.H);
-				scrollBar.SetRelativeBounds(reldim);
-				scrollBar.RecalculateBounds();
+				scrollBar.SetBoundsFrom(reldim);
+				scrollBar.UpdateLayout();
 				// The lower bound sits just below 0, so a position of exactly 0 is inside the
 				// range.
 				scrollBar.SetRange(-0.1f, state.TotalHeight - state.ViewHeight, state.ViewHeight, 1f);
@@ -909,12 +909,12 @@ namespace DeckGenerator
 			{
 				// The scroll bar gets input first while it is pressed or hovered. The swipe
 				// position is then synced so a later swipe continues from where the bar left it.
-				if (scrollBar.PointerState != 0 || Host.IsMouseOver(scrollBar.Bounds2))
+				if (scrollBar.DragState != 0 || Host.IsMouseOver(scrollBar.Bounds2))
 				{
 					bool handled = scrollBar.HandleAction(pointerId, isDown, buttons, isMoving);
 					if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled())
 					{
-						swipe.SetPosition(state.ScrollPosition.GetValue());
+						swipe.SetValueY(state.ScrollPosition.GetValue());
 					}
 					return handled;
 				}
@@ -923,7 +923,7 @@ namespace DeckGenerator
 			{
 				return false;
 			}
-			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.HandlePointer(pointerId, isDown, Host.MousePosition, false, false, isMoving))
+			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.ProcessTouch(pointerId, isDown, Host.MousePosition, false, false, isMoving))
 			{
 				return true;
 			}
@@ -939,7 +939,7 @@ namespace DeckGenerator
 			}
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled())
 			{
-				swipe.HandlePointer(0, false, Host.MousePosition, true, false, false);
+				swipe.ProcessTouch(0, false, Host.MousePosition, true, false, false);
 			}
 		}
 
@@ -950,16 +950,16 @@ namespace DeckGenerator
 			{
 				return false;
 			}
-			if (scrollBar != null && scrollBar.PointerState != 0)
+			if (scrollBar != null && scrollBar.DragState != 0)
 			{
 				scrollBar.TryMoveFocus();
 				UpdateLayout();
 				return true;
 			}
-			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.EndPointer(Host.MousePosition, 0))
+			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.ProcessDrag(Host.MousePosition, 0))
 			{
 				// A completed swipe resets the shared pointer state in the manager.
-				Host.Reset();
+				Host.RequestRedraw();
 				return true;
 			}
 			return false;

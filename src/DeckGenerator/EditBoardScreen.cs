@@ -165,8 +165,8 @@ namespace DeckGenerator
 				bool flag = false;
 				// The Phone layout and every other layout build the same main window. The flag
 				// only ensures exactly one of the two calls runs.
-				collection.SetLayout(Manager.B());
-				if (Manager.B() == AppGame.Layout.Phone)
+				collection.SetLayout(Manager.GetLayout());
+				if (Manager.GetLayout() == AppGame.Layout.PhonePortrait)
 				{
 					this.CreateMainWindow(collection);
 					flag = true;
@@ -197,7 +197,7 @@ namespace DeckGenerator
 				return false;
 			}
 			bool flag = false;
-			if (Layout == AppGame.Layout.Phone)
+			if (Layout == AppGame.Layout.PhonePortrait)
 			{
 				this.CreateButtons(MW);
 				flag = true;
@@ -314,40 +314,40 @@ namespace DeckGenerator
 			// The left panel spans x 20 to 310 and y 105 to 425 (290 by 320). Every left-side
 			// control sits inside it. For example, the last row at y 400 with height 15 ends at
 			// 415, 10 short of the panel's bottom.
-			BackPanel = MW.GetFirstGroup().A("Bg", Control.ControlKind.Text2, "Back1", "", 20f, 105f, 290f, 320f);
+			BackPanel = MW.GetFirstGroup().AddButton("Bg", Control.ControlKind.Text2, "Back1", "", 20f, 105f, 290f, 320f);
 			if (BackPanel != null)
 			{
-				BackPanel.a("Main");
-				BackPanel.B(1f, 1f, 1f, 0.7f);
-				BackPanel.B(1f, 1f);
-				BackPanel.A(TextRenderer.HorizontalAlignment.Center);
+				BackPanel.SetFontId("Main");
+				BackPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+				BackPanel.SetScale(1f, 1f);
+				BackPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			WhichLabel = MW.GetFirstGroup().A("WhichText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Edit Part", 56.27f, 110f, 212.45f, 20f);
+			WhichLabel = MW.GetFirstGroup().AddButton("WhichText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Edit Part", 56.27f, 110f, 212.45f, 20f);
 			if (WhichLabel != null)
 			{
-				WhichLabel.E(true);
-				WhichLabel.a("Main");
-				WhichLabel.B(1f, 1f, 1f, 0.7f);
-				WhichLabel.B(1f, 1f);
-				WhichLabel.A(TextRenderer.HorizontalAlignment.Center);
-				WhichLabel.C("EditBoard_WhichText");
+				WhichLabel.SetAutoScale(true);
+				WhichLabel.SetFontId("Main");
+				WhichLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				WhichLabel.SetScale(1f, 1f);
+				WhichLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+				WhichLabel.LookupText("EditBoard_WhichText");
 			}
 			else
 			{
 				flag = false;
 			}
-			WhichValue = MW.GetFirstGroup().A("Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 25f, 135f, 275f, 20f);
+			WhichValue = MW.GetFirstGroup().AddButton("Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 25f, 135f, 275f, 20f);
 			if (WhichValue != null)
 			{
-				WhichValue.E(true);
-				WhichValue.a("Main");
-				WhichValue.B(1f, 1f, 1f, 0.7f);
-				WhichValue.B(1f, 1f);
-				WhichValue.A(TextRenderer.HorizontalAlignment.Center);
+				WhichValue.SetAutoScale(true);
+				WhichValue.SetFontId("Main");
+				WhichValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				WhichValue.SetScale(1f, 1f);
+				WhichValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -355,14 +355,14 @@ namespace DeckGenerator
 			}
 			// The close button runs from x 285 to 310 (285 + 25), so its right edge lines up with
 			// the panel's right edge at 310.
-			CloseButton = MW.GetFirstGroup().A("Close", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "X", 285f, 105f, 25f, 20f);
+			CloseButton = MW.GetFirstGroup().AddButton("Close", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "X", 285f, 105f, 25f, 20f);
 			if (CloseButton != null)
 			{
-				CloseButton.E(true);
-				CloseButton.a("Main");
-				CloseButton.B(1f, 1f, 1f, 0.7f);
-				CloseButton.B(1f, 1f);
-				CloseButton.A(TextRenderer.HorizontalAlignment.Center);
+				CloseButton.SetAutoScale(true);
+				CloseButton.SetFontId("Main");
+				CloseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				CloseButton.SetScale(1f, 1f);
+				CloseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -371,64 +371,64 @@ namespace DeckGenerator
 			// Label and field rows share one grid. Labels span x 25 to 95 (width 70) and align
 			// right, and fields span x 100 to 300 (width 200). Rows step down by 20 (170, 190,
 			// 210, ...), which leaves 5 between 15-high rows.
-			TypeLabel = MW.GetFirstGroup().A("TypeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Type", 25f, 170f, 70f, 15f);
+			TypeLabel = MW.GetFirstGroup().AddButton("TypeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Type", 25f, 170f, 70f, 15f);
 			if (TypeLabel != null)
 			{
-				TypeLabel.a("Main");
-				TypeLabel.B(1f, 1f, 1f, 0.7f);
-				TypeLabel.B(0.75f, 0.9f);
-				TypeLabel.A(TextRenderer.HorizontalAlignment.Right);
-				TypeLabel.C("EditBoard_TypeText");
+				TypeLabel.SetFontId("Main");
+				TypeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				TypeLabel.SetScale(0.75f, 0.9f);
+				TypeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				TypeLabel.LookupText("EditBoard_TypeText");
 			}
 			else
 			{
 				flag = false;
 			}
-			TypeValue = MW.GetFirstGroup().A("SeType", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 170f, 200f, 15f);
+			TypeValue = MW.GetFirstGroup().AddButton("SeType", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 170f, 200f, 15f);
 			if (TypeValue != null)
 			{
-				TypeValue.a("Main");
-				TypeValue.B(1f, 1f, 1f, 0.7f);
-				TypeValue.B(0.75f, 0.9f);
-				TypeValue.A(TextRenderer.HorizontalAlignment.Center);
+				TypeValue.SetFontId("Main");
+				TypeValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				TypeValue.SetScale(0.75f, 0.9f);
+				TypeValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			ShapeLabel = MW.GetFirstGroup().A("ShapeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape", 25f, 190f, 70f, 15f);
+			ShapeLabel = MW.GetFirstGroup().AddButton("ShapeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape", 25f, 190f, 70f, 15f);
 			if (ShapeLabel != null)
 			{
-				ShapeLabel.a("Main");
-				ShapeLabel.B(1f, 1f, 1f, 0.7f);
-				ShapeLabel.B(0.75f, 0.9f);
-				ShapeLabel.A(TextRenderer.HorizontalAlignment.Right);
-				ShapeLabel.C("EditBoard_ShapeText");
+				ShapeLabel.SetFontId("Main");
+				ShapeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				ShapeLabel.SetScale(0.75f, 0.9f);
+				ShapeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				ShapeLabel.LookupText("EditBoard_ShapeText");
 			}
 			else
 			{
 				flag = false;
 			}
-			ShapeValue = MW.GetFirstGroup().A("Shape", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 190f, 200f, 15f);
+			ShapeValue = MW.GetFirstGroup().AddButton("Shape", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 190f, 200f, 15f);
 			if (ShapeValue != null)
 			{
-				ShapeValue.a("Main");
-				ShapeValue.B(1f, 1f, 1f, 0.7f);
-				ShapeValue.B(0.75f, 0.9f);
-				ShapeValue.A(TextRenderer.HorizontalAlignment.Center);
+				ShapeValue.SetFontId("Main");
+				ShapeValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				ShapeValue.SetScale(0.75f, 0.9f);
+				ShapeValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			FileLabel = MW.GetFirstGroup().A("FileText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "File", 25f, 210f, 70f, 15f);
+			FileLabel = MW.GetFirstGroup().AddButton("FileText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "File", 25f, 210f, 70f, 15f);
 			if (FileLabel != null)
 			{
-				FileLabel.a("Main");
-				FileLabel.B(1f, 1f, 1f, 0.7f);
-				FileLabel.B(0.75f, 0.9f);
-				FileLabel.A(TextRenderer.HorizontalAlignment.Right);
-				FileLabel.C("EditBoard_FileText");
+				FileLabel.SetFontId("Main");
+				FileLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				FileLabel.SetScale(0.75f, 0.9f);
+				FileLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				FileLabel.LookupText("EditBoard_FileText");
 			}
 			else
 			{
@@ -437,88 +437,88 @@ namespace DeckGenerator
 			// The file name button spans x 100 to 235 and the Browse button x 245 to 300, both on
 			// row y 210. The Textures dropdown below covers the full 100 to 300 span on that same
 			// row, so these controls overlap.
-			FileName = MW.GetFirstGroup().A("Filename", Control.ControlKind.Button, "Black2", "", 100f, 210f, 135f, 15f);
+			FileName = MW.GetFirstGroup().AddButton("Filename", Control.ControlKind.Button, "Black2", "", 100f, 210f, 135f, 15f);
 			if (FileName != null)
 			{
-				FileName.a("Main");
-				FileName.B(1f, 1f, 1f, 0.7f);
-				FileName.B(0.75f, 0.9f);
-				FileName.A(TextRenderer.HorizontalAlignment.Center);
+				FileName.SetFontId("Main");
+				FileName.SetTintColour(1f, 1f, 1f, 0.7f);
+				FileName.SetScale(0.75f, 0.9f);
+				FileName.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			Textures = MW.GetFirstGroup().A("Textures", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 100f, 210f, 200f, 15f);
+			Textures = MW.GetFirstGroup().AddButton("Textures", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 100f, 210f, 200f, 15f);
 			if (Textures != null)
 			{
-				Textures.a("Main");
-				Textures.B(1f, 1f, 1f, 0.7f);
-				Textures.B(0.75f, 0.9f);
-				Textures.A(TextRenderer.HorizontalAlignment.Center);
+				Textures.SetFontId("Main");
+				Textures.SetTintColour(1f, 1f, 1f, 0.7f);
+				Textures.SetScale(0.75f, 0.9f);
+				Textures.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			LitLabel = MW.GetFirstGroup().A("LitText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lighting", 25f, 230f, 70f, 15f);
+			LitLabel = MW.GetFirstGroup().AddButton("LitText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lighting", 25f, 230f, 70f, 15f);
 			if (LitLabel != null)
 			{
-				LitLabel.a("Main");
-				LitLabel.B(1f, 1f, 1f, 0.7f);
-				LitLabel.B(0.75f, 0.9f);
-				LitLabel.A(TextRenderer.HorizontalAlignment.Right);
-				LitLabel.C("Lights_Title");
+				LitLabel.SetFontId("Main");
+				LitLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				LitLabel.SetScale(0.75f, 0.9f);
+				LitLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				LitLabel.LookupText("Lights_Title");
 			}
 			else
 			{
 				flag = false;
 			}
-			LitValue = MW.GetFirstGroup().A("Lit", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 230f, 200f, 15f);
+			LitValue = MW.GetFirstGroup().AddButton("Lit", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 230f, 200f, 15f);
 			if (LitValue != null)
 			{
-				LitValue.a("Main");
-				LitValue.B(1f, 1f, 1f, 0.7f);
-				LitValue.B(0.75f, 0.9f);
-				LitValue.A(TextRenderer.HorizontalAlignment.Center);
+				LitValue.SetFontId("Main");
+				LitValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				LitValue.SetScale(0.75f, 0.9f);
+				LitValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			GradientLabel = MW.GetFirstGroup().A("GradientText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Gradient", 25f, 250f, 70f, 15f);
+			GradientLabel = MW.GetFirstGroup().AddButton("GradientText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Gradient", 25f, 250f, 70f, 15f);
 			if (GradientLabel != null)
 			{
-				GradientLabel.a("Main");
-				GradientLabel.B(1f, 1f, 1f, 0.7f);
-				GradientLabel.B(0.75f, 0.9f);
-				GradientLabel.A(TextRenderer.HorizontalAlignment.Right);
-				GradientLabel.C("EditBoard_GradientText");
+				GradientLabel.SetFontId("Main");
+				GradientLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				GradientLabel.SetScale(0.75f, 0.9f);
+				GradientLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				GradientLabel.LookupText("EditBoard_GradientText");
 			}
 			else
 			{
 				flag = false;
 			}
-			GradientValue = MW.GetFirstGroup().A("Gradient", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 250f, 200f, 15f);
+			GradientValue = MW.GetFirstGroup().AddButton("Gradient", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 250f, 200f, 15f);
 			if (GradientValue != null)
 			{
-				GradientValue.a("Main");
-				GradientValue.B(1f, 1f, 1f, 0.7f);
-				GradientValue.B(0.75f, 0.9f);
-				GradientValue.A(TextRenderer.HorizontalAlignment.Center);
+				GradientValue.SetFontId("Main");
+				GradientValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				GradientValue.SetScale(0.75f, 0.9f);
+				GradientValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			BrowseButton = MW.GetFirstGroup().A("Browse", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Browse...", 245f, 210f, 55f, 15f);
+			BrowseButton = MW.GetFirstGroup().AddButton("Browse", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Browse...", 245f, 210f, 55f, 15f);
 			if (BrowseButton != null)
 			{
-				BrowseButton.a("Main");
-				BrowseButton.B(1f, 1f, 1f, 0.7f);
-				BrowseButton.B(0.75f, 0.9f);
-				BrowseButton.A(TextRenderer.HorizontalAlignment.Center);
-				BrowseButton.C("EditBoard_Browse");
+				BrowseButton.SetFontId("Main");
+				BrowseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				BrowseButton.SetScale(0.75f, 0.9f);
+				BrowseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+				BrowseButton.LookupText("EditBoard_Browse");
 			}
 			else
 			{
@@ -526,114 +526,114 @@ namespace DeckGenerator
 			}
 			// The colour rows are 30 high, so they step by 35 (270, then 305), and the tiling rows
 			// start at 340 = 305 + 30 + 5.
-			Colour1Label = MW.GetFirstGroup().A("Colour1Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 1", 25f, 270f, 70f, 30f);
+			Colour1Label = MW.GetFirstGroup().AddButton("Colour1Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 1", 25f, 270f, 70f, 30f);
 			if (Colour1Label != null)
 			{
-				Colour1Label.a("Main");
-				Colour1Label.B(1f, 1f, 1f, 0.7f);
-				Colour1Label.B(0.75f, 0.9f);
-				Colour1Label.A(TextRenderer.HorizontalAlignment.Right);
-				Colour1Label.C("EditBoard_Colour1Text");
+				Colour1Label.SetFontId("Main");
+				Colour1Label.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour1Label.SetScale(0.75f, 0.9f);
+				Colour1Label.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				Colour1Label.LookupText("EditBoard_Colour1Text");
 			}
 			else
 			{
 				flag = false;
 			}
-			Colour1Value = MW.GetFirstGroup().b("Colour1", "MWIN_TEXBUT_DEFAULT", " ", 100f, 270f, 200f, 30f);
+			Colour1Value = MW.GetFirstGroup().AddEdgeButton("Colour1", "MWIN_TEXBUT_DEFAULT", " ", 100f, 270f, 200f, 30f);
 			if (Colour1Value != null)
 			{
-				Colour1Value.a("Main");
-				Colour1Value.B(1f, 1f, 1f, 0.7f);
-				Colour1Value.B(0.75f, 0.9f);
-				Colour1Value.A(TextRenderer.HorizontalAlignment.Center);
+				Colour1Value.SetFontId("Main");
+				Colour1Value.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour1Value.SetScale(0.75f, 0.9f);
+				Colour1Value.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			Colour2Label = MW.GetFirstGroup().A("Colour2Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 2", 25f, 305f, 70f, 30f);
+			Colour2Label = MW.GetFirstGroup().AddButton("Colour2Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 2", 25f, 305f, 70f, 30f);
 			if (Colour2Label != null)
 			{
-				Colour2Label.a("Main");
-				Colour2Label.B(1f, 1f, 1f, 0.7f);
-				Colour2Label.B(0.75f, 0.9f);
-				Colour2Label.A(TextRenderer.HorizontalAlignment.Right);
-				Colour2Label.C("EditBoard_Colour2Text");
+				Colour2Label.SetFontId("Main");
+				Colour2Label.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour2Label.SetScale(0.75f, 0.9f);
+				Colour2Label.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				Colour2Label.LookupText("EditBoard_Colour2Text");
 			}
 			else
 			{
 				flag = false;
 			}
-			Colour2Value = MW.GetFirstGroup().b("Colour2", "MWIN_TEXBUT_DEFAULT", " ", 100f, 305f, 200f, 30f);
+			Colour2Value = MW.GetFirstGroup().AddEdgeButton("Colour2", "MWIN_TEXBUT_DEFAULT", " ", 100f, 305f, 200f, 30f);
 			if (Colour2Value != null)
 			{
-				Colour2Value.a("Main");
-				Colour2Value.B(1f, 1f, 1f, 0.7f);
-				Colour2Value.B(0.75f, 0.9f);
-				Colour2Value.A(TextRenderer.HorizontalAlignment.Center);
+				Colour2Value.SetFontId("Main");
+				Colour2Value.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour2Value.SetScale(0.75f, 0.9f);
+				Colour2Value.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			XTilingLabel = MW.GetFirstGroup().A("XTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Horz. Tiling", 25f, 340f, 70f, 15f);
+			XTilingLabel = MW.GetFirstGroup().AddButton("XTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Horz. Tiling", 25f, 340f, 70f, 15f);
 			if (XTilingLabel != null)
 			{
-				XTilingLabel.a("Main");
-				XTilingLabel.B(1f, 1f, 1f, 0.7f);
-				XTilingLabel.B(0.75f, 0.9f);
-				XTilingLabel.A(TextRenderer.HorizontalAlignment.Right);
-				XTilingLabel.C("EditBoard_XTilingText");
+				XTilingLabel.SetFontId("Main");
+				XTilingLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				XTilingLabel.SetScale(0.75f, 0.9f);
+				XTilingLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				XTilingLabel.LookupText("EditBoard_XTilingText");
 			}
 			else
 			{
 				flag = false;
 			}
-			XTilingValue = MW.GetFirstGroup().A("XTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 340f, 200f, 15f);
+			XTilingValue = MW.GetFirstGroup().AddButton("XTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 340f, 200f, 15f);
 			if (XTilingValue != null)
 			{
-				XTilingValue.a("Main");
-				XTilingValue.B(1f, 1f, 1f, 0.7f);
-				XTilingValue.B(0.75f, 0.9f);
-				XTilingValue.A(TextRenderer.HorizontalAlignment.Center);
+				XTilingValue.SetFontId("Main");
+				XTilingValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				XTilingValue.SetScale(0.75f, 0.9f);
+				XTilingValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			YTilingLabel = MW.GetFirstGroup().A("YTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Vert. Tiling", 25f, 360f, 70f, 15f);
+			YTilingLabel = MW.GetFirstGroup().AddButton("YTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Vert. Tiling", 25f, 360f, 70f, 15f);
 			if (YTilingLabel != null)
 			{
-				YTilingLabel.a("Main");
-				YTilingLabel.B(1f, 1f, 1f, 0.7f);
-				YTilingLabel.B(0.75f, 0.9f);
-				YTilingLabel.A(TextRenderer.HorizontalAlignment.Right);
-				YTilingLabel.C("EditBoard_YTilingText");
+				YTilingLabel.SetFontId("Main");
+				YTilingLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				YTilingLabel.SetScale(0.75f, 0.9f);
+				YTilingLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				YTilingLabel.LookupText("EditBoard_YTilingText");
 			}
 			else
 			{
 				flag = false;
 			}
-			YTilingValue = MW.GetFirstGroup().A("YTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 360f, 200f, 15f);
+			YTilingValue = MW.GetFirstGroup().AddButton("YTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 360f, 200f, 15f);
 			if (YTilingValue != null)
 			{
-				YTilingValue.a("Main");
-				YTilingValue.B(1f, 1f, 1f, 0.7f);
-				YTilingValue.B(0.75f, 0.9f);
-				YTilingValue.A(TextRenderer.HorizontalAlignment.Center);
+				YTilingValue.SetFontId("Main");
+				YTilingValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				YTilingValue.SetScale(0.75f, 0.9f);
+				YTilingValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			ExtraSizeLabel = MW.GetFirstGroup().A("ExtraSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Size", 25f, 380f, 70f, 15f);
+			ExtraSizeLabel = MW.GetFirstGroup().AddButton("ExtraSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Size", 25f, 380f, 70f, 15f);
 			if (ExtraSizeLabel != null)
 			{
-				ExtraSizeLabel.a("Main");
-				ExtraSizeLabel.B(1f, 1f, 1f, 0.7f);
-				ExtraSizeLabel.B(0.75f, 0.9f);
-				ExtraSizeLabel.A(TextRenderer.HorizontalAlignment.Right);
-				ExtraSizeLabel.C("EditBoard_ExtraSizeText");
+				ExtraSizeLabel.SetFontId("Main");
+				ExtraSizeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraSizeLabel.SetScale(0.75f, 0.9f);
+				ExtraSizeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				ExtraSizeLabel.LookupText("EditBoard_ExtraSizeText");
 			}
 			else
 			{
@@ -642,37 +642,37 @@ namespace DeckGenerator
 			// The size rows split the 200-wide field into two 85-wide sliders at x 100 and 190 (a
 			// 5 gap) and a 15-wide "?" button at 285. That button ends at 300, the same right edge
 			// as the full-width fields.
-			ExtraWidth = MW.GetFirstGroup().A("ExtraWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 380f, 85f, 15f);
+			ExtraWidth = MW.GetFirstGroup().AddLabelButton("ExtraWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 380f, 85f, 15f);
 			if (ExtraWidth != null)
 			{
-				ExtraWidth.a("Main");
-				ExtraWidth.B(1f, 1f, 1f, 0.7f);
-				ExtraWidth.B(0.75f, 0.9f);
-				ExtraWidth.A(TextRenderer.HorizontalAlignment.Center);
+				ExtraWidth.SetFontId("Main");
+				ExtraWidth.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraWidth.SetScale(0.75f, 0.9f);
+				ExtraWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			ExtraHeight = MW.GetFirstGroup().A("ExtraHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 380f, 85f, 15f);
+			ExtraHeight = MW.GetFirstGroup().AddLabelButton("ExtraHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 380f, 85f, 15f);
 			if (ExtraHeight != null)
 			{
-				ExtraHeight.a("Main");
-				ExtraHeight.B(1f, 1f, 1f, 0.7f);
-				ExtraHeight.B(0.75f, 0.9f);
-				ExtraHeight.A(TextRenderer.HorizontalAlignment.Center);
+				ExtraHeight.SetFontId("Main");
+				ExtraHeight.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraHeight.SetScale(0.75f, 0.9f);
+				ExtraHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			ExtraSizeInfo = MW.GetFirstGroup().A("ExtraSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 380f, 15f, 15f);
+			ExtraSizeInfo = MW.GetFirstGroup().AddButton("ExtraSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 380f, 15f, 15f);
 			if (ExtraSizeInfo != null)
 			{
-				ExtraSizeInfo.a("Main");
-				ExtraSizeInfo.B(1f, 1f, 1f, 0.7f);
-				ExtraSizeInfo.B(1f, 1f);
-				ExtraSizeInfo.A(TextRenderer.HorizontalAlignment.Center);
+				ExtraSizeInfo.SetFontId("Main");
+				ExtraSizeInfo.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraSizeInfo.SetScale(1f, 1f);
+				ExtraSizeInfo.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -680,62 +680,62 @@ namespace DeckGenerator
 			}
 			// The preview area sits to the right of the panel, from x 330 to 620 and y 105 to 375.
 			// This leaves 20 to the window's 640 width, matching the panel's 20 left margin.
-			RenderBackground = MW.GetFirstGroup().A("RenderBg", Control.ControlKind.Text2, "Back3", "", 330f, 105f, 290f, 270f);
+			RenderBackground = MW.GetFirstGroup().AddButton("RenderBg", Control.ControlKind.Text2, "Back3", "", 330f, 105f, 290f, 270f);
 			if (RenderBackground != null)
 			{
-				RenderBackground.a("Main");
-				RenderBackground.B(1f, 1f, 1f, 0.7f);
-				RenderBackground.B(1f, 1f);
-				RenderBackground.A(TextRenderer.HorizontalAlignment.Center);
+				RenderBackground.SetFontId("Main");
+				RenderBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+				RenderBackground.SetScale(1f, 1f);
+				RenderBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			PlayingAreaSizeLabel = MW.GetFirstGroup().A("PlayingAreaSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Playing Area", 25f, 400f, 70f, 15f);
+			PlayingAreaSizeLabel = MW.GetFirstGroup().AddButton("PlayingAreaSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Playing Area", 25f, 400f, 70f, 15f);
 			if (PlayingAreaSizeLabel != null)
 			{
-				PlayingAreaSizeLabel.a("Main");
-				PlayingAreaSizeLabel.B(1f, 1f, 1f, 0.7f);
-				PlayingAreaSizeLabel.B(0.75f, 0.9f);
-				PlayingAreaSizeLabel.A(TextRenderer.HorizontalAlignment.Right);
-				PlayingAreaSizeLabel.C("EditBoard_PlayingAreaSizeText");
+				PlayingAreaSizeLabel.SetFontId("Main");
+				PlayingAreaSizeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaSizeLabel.SetScale(0.75f, 0.9f);
+				PlayingAreaSizeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+				PlayingAreaSizeLabel.LookupText("EditBoard_PlayingAreaSizeText");
 			}
 			else
 			{
 				flag = false;
 			}
-			PlayingAreaWidth = MW.GetFirstGroup().A("PlayingAreaWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 400f, 85f, 15f);
+			PlayingAreaWidth = MW.GetFirstGroup().AddLabelButton("PlayingAreaWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 400f, 85f, 15f);
 			if (PlayingAreaWidth != null)
 			{
-				PlayingAreaWidth.a("Main");
-				PlayingAreaWidth.B(1f, 1f, 1f, 0.7f);
-				PlayingAreaWidth.B(0.75f, 0.9f);
-				PlayingAreaWidth.A(TextRenderer.HorizontalAlignment.Center);
+				PlayingAreaWidth.SetFontId("Main");
+				PlayingAreaWidth.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaWidth.SetScale(0.75f, 0.9f);
+				PlayingAreaWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			PlayingAreaHeight = MW.GetFirstGroup().A("PlayingAreaHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 400f, 85f, 15f);
+			PlayingAreaHeight = MW.GetFirstGroup().AddLabelButton("PlayingAreaHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 400f, 85f, 15f);
 			if (PlayingAreaHeight != null)
 			{
-				PlayingAreaHeight.a("Main");
-				PlayingAreaHeight.B(1f, 1f, 1f, 0.7f);
-				PlayingAreaHeight.B(0.75f, 0.9f);
-				PlayingAreaHeight.A(TextRenderer.HorizontalAlignment.Center);
+				PlayingAreaHeight.SetFontId("Main");
+				PlayingAreaHeight.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaHeight.SetScale(0.75f, 0.9f);
+				PlayingAreaHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				flag = false;
 			}
-			PlayingAreaSizeInfo = MW.GetFirstGroup().A("PlayingAreaSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 400f, 15f, 15f);
+			PlayingAreaSizeInfo = MW.GetFirstGroup().AddButton("PlayingAreaSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 400f, 15f, 15f);
 			if (PlayingAreaSizeInfo != null)
 			{
-				PlayingAreaSizeInfo.a("Main");
-				PlayingAreaSizeInfo.B(1f, 1f, 1f, 0.7f);
-				PlayingAreaSizeInfo.B(1f, 1f);
-				PlayingAreaSizeInfo.A(TextRenderer.HorizontalAlignment.Center);
+				PlayingAreaSizeInfo.SetFontId("Main");
+				PlayingAreaSizeInfo.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaSizeInfo.SetScale(1f, 1f);
+				PlayingAreaSizeInfo.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{

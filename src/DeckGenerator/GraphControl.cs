@@ -199,7 +199,7 @@ namespace DeckGenerator
 
 				if(Value.HasValue) return Value.Value.ToString("N2");
 
-				if(Datum != null) return Datum.a("N8");
+				if(Datum != null) return Datum.FormatRates("N8");
 
 				return "(empty)";
 			}
@@ -210,16 +210,16 @@ namespace DeckGenerator
 
 		#region Public Constructors
 
-		public GraphControl(MessageWindowManager manager, string name, Page page, string text, float x, float y, float width, float height) : base(manager, name, page, Control.ControlKind.BEE, text, null, x, y, width, height)
+		public GraphControl(MessageWindowManager manager, string name, Page page, string text, float x, float y, float width, float height) : base(manager, name, page, Control.ControlKind.Graph, text, null, x, y, width, height)
 		{
-			axisBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 4, null);
-			footerBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 2, null);
-			horzGridBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 2, null);
-			vertGridBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 2, null);
-			borderBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 4, null);
-			minorTickBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 2, null);
-			majorTickBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 2, null);
-			horzTickBuffer = new VertexBuffer(manager.Host, VertexBuffer.bkt.BDw, 2, null);
+			axisBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 4, null);
+			footerBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 2, null);
+			horzGridBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 2, null);
+			vertGridBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 2, null);
+			borderBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 4, null);
+			minorTickBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 2, null);
+			majorTickBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 2, null);
+			horzTickBuffer = new VertexBuffer(manager.Host, VertexBuffer.VertexKind.PositionColor, 2, null);
 
 			Reset();
 			LayoutChildren();
@@ -251,15 +251,15 @@ namespace DeckGenerator
 			MessageWindowManager.WindowLayout layout = GetTextMetrics();
 			options = new GraphOptions()
 			{
-				Kind = Host.Settings.BIl,
-				showBody = Host.Settings.BIm,
-				tickStyle = Host.Settings.BIN,
-				showGrid = Host.Settings.BIM,
-				horzPadding = layout.Bhm,
-				barPadding = layout.BhN,
-				labelPadding = layout.BhO,
-				vertPadding = layout.Bho,
-				markPadding = layout.BhP,
+				Kind = Host.Settings.GraphKind,
+				showBody = Host.Settings.GraphShowBody,
+				tickStyle = Host.Settings.GraphTickStyle,
+				showGrid = Host.Settings.GraphShowGrid,
+				horzPadding = layout.GraphHorzPadding,
+				barPadding = layout.GraphBarPadding,
+				labelPadding = layout.GraphLabelPadding,
+				vertPadding = layout.GraphVertPadding,
+				markPadding = layout.GraphMarkPadding,
 				outlineWidth = 0,
 			};
 
@@ -268,9 +268,9 @@ namespace DeckGenerator
 
 			colours = new ColourScheme()
 			{
-				primaryColour = new ColourRGBA(Host.Settings.BIj),
-				secondaryColour = new ColourRGBA(Host.Settings.BIK),
-				gridColour = new ColourRGBA(Host.Settings.BIL),
+				primaryColour = new ColourRGBA(Host.Settings.GraphPrimaryColour),
+				secondaryColour = new ColourRGBA(Host.Settings.GraphSecondaryColour),
+				gridColour = new ColourRGBA(Host.Settings.GraphGridColour),
 			};
 
 
@@ -316,12 +316,12 @@ namespace DeckGenerator
 
 		private float ScaleX(float value)
 		{
-			return value * Host.E();
+			return value * Host.GetScaleX();
 		}
 
 		private float ScaleY(float value)
 		{
-			return value * Host2.QD.tz;
+			return value * Host2.ViewportManager.aspectRatio;
 		}
 
 		public void SetHorzAxis(AxisOptions axis)
@@ -369,15 +369,15 @@ namespace DeckGenerator
 
 			// Stroke width
 			if(markerSize.HasValue) series.markerSize = markerSize.Value;
-			else series.markerSize = GetTextMetrics().Bhn;
+			else series.markerSize = GetTextMetrics().GraphMarkerSize;
 
 			if(lineColour.HasValue) series.lineColour = new ColourRGBA(lineColour.Value);
-			else series.lineColour = new ColourRGBA(Host.Settings.BIk);
+			else series.lineColour = new ColourRGBA(Host.Settings.GraphLineColour);
 
 			if(fillColour.HasValue) series.fillColour = new ColourRGBA(fillColour.Value);
 			else
 			{
-				ColourRGB faded = Host.Settings.BIk.B(0.2f);
+				ColourRGB faded = Host.Settings.GraphLineColour.Lighten(0.2f);
 				series.fillColour = new ColourRGBA(faded);
 			}
 
@@ -386,10 +386,10 @@ namespace DeckGenerator
 			series.isPointMode = false;
 			series.Data = null;
 			series.PointValues = new List<PointValue>();
-			series.shapeBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
-			series.horzShapeBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
-			series.outlineBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
-			series.fillBuffer = new VertexBuffer(Host.Host, VertexBuffer.bkt.BDw, 0, null);
+			series.shapeBuffer = new VertexBuffer(Host.Host, VertexBuffer.VertexKind.PositionColor, 0, null);
+			series.horzShapeBuffer = new VertexBuffer(Host.Host, VertexBuffer.VertexKind.PositionColor, 0, null);
+			series.outlineBuffer = new VertexBuffer(Host.Host, VertexBuffer.VertexKind.PositionColor, 0, null);
+			series.fillBuffer = new VertexBuffer(Host.Host, VertexBuffer.VertexKind.PositionColor, 0, null);
 
 			AllSeries.Add(series);
 
@@ -448,23 +448,23 @@ namespace DeckGenerator
 		{
 			// Update the vertex graphics for the axis
 			for(int j = 0; j < 4; j++)
-				axisBuffer.A(j, colours.primaryColour);
+				axisBuffer.SetTriangleColour(j, colours.primaryColour);
 
 			for(int i = 0; i < 2; i++)
-				footerBuffer.A(i, colours.primaryColour);
+				footerBuffer.SetTriangleColour(i, colours.primaryColour);
 
 			for(int i = 0; i < 2; i++)
 			{
-				minorTickBuffer.A(i, colours.secondaryColour);
-				majorTickBuffer.A(i, colours.secondaryColour);
-				horzTickBuffer.A(i, colours.secondaryColour);
+				minorTickBuffer.SetTriangleColour(i, colours.secondaryColour);
+				majorTickBuffer.SetTriangleColour(i, colours.secondaryColour);
+				horzTickBuffer.SetTriangleColour(i, colours.secondaryColour);
 			}
 
 			// Update the graphics for the grid lines.
-			for(int i = 0; i < 2; i++) horzGridBuffer.A(i, horzAxis.lineColour);
-			for(int i = 0; i < 2; i++) vertGridBuffer.A(i, vertAxis.lineColour);
+			for(int i = 0; i < 2; i++) horzGridBuffer.SetTriangleColour(i, horzAxis.lineColour);
+			for(int i = 0; i < 2; i++) vertGridBuffer.SetTriangleColour(i, vertAxis.lineColour);
 
-			for(int i = 0; i < borderBuffer.b(); i++) borderBuffer.A(i, colours.gridColour);
+			for(int i = 0; i < borderBuffer.GetTriangleCount(); i++) borderBuffer.SetTriangleColour(i, colours.gridColour);
 
 			// Update the vertex graphics for the lines
 			ApplySeriesColours();
@@ -476,24 +476,24 @@ namespace DeckGenerator
 			{
 				if(options.Kind == ChartKind.Combined)
 				{
-					if(series.shapeBuffer.C())
+					if(series.shapeBuffer.HasTriangles())
 					{
-						for(int j = 0; j < series.shapeBuffer.b(); j++)
-							series.shapeBuffer.A(j, series.fillColour);
+						for(int j = 0; j < series.shapeBuffer.GetTriangleCount(); j++)
+							series.shapeBuffer.SetTriangleColour(j, series.fillColour);
 					}
 
-					if(series.horzShapeBuffer.C())
+					if(series.horzShapeBuffer.HasTriangles())
 					{
-						for(int j = 0; j < series.horzShapeBuffer.b(); j++)
-							series.horzShapeBuffer.A(j, series.lineColour);
+						for(int j = 0; j < series.horzShapeBuffer.GetTriangleCount(); j++)
+							series.horzShapeBuffer.SetTriangleColour(j, series.lineColour);
 					}
 				}
 				else
 				{
-					if(series.shapeBuffer.C())
+					if(series.shapeBuffer.HasTriangles())
 					{
-						for(int j = 0; j < series.shapeBuffer.b(); j++)
-							series.shapeBuffer.A(j, series.lineColour);
+						for(int j = 0; j < series.shapeBuffer.GetTriangleCount(); j++)
+							series.shapeBuffer.SetTriangleColour(j, series.lineColour);
 					}
 				}
 			}
@@ -550,10 +550,10 @@ namespace DeckGenerator
 			series.Data = null;
 			series.PointValues.Clear();
 
-			series.shapeBuffer.A((short)0);
-			series.horzShapeBuffer.A((short)0);
-			series.outlineBuffer.A((short)0);
-			series.fillBuffer.A((short)0);
+			series.shapeBuffer.Build((short)0);
+			series.horzShapeBuffer.Build((short)0);
+			series.outlineBuffer.Build((short)0);
+			series.fillBuffer.Build((short)0);
 
 			// Only a single-series chart resets the shared axis state. With several series the
 			// marks stay as the others set them.
@@ -669,7 +669,7 @@ namespace DeckGenerator
 					for(int j = 0; j < data.Points.Count; j++)
 					{
 						DataPoint point = data.Points[j];
-						long x = DateTimeExtensions.ToUnixTimeSecondsLocal(point.VK);
+						long x = DateTimeExtensions.ToUnixTimeSecondsLocal(point.Timestamp);
 
 						if(j == 0)
 						{
@@ -690,29 +690,29 @@ namespace DeckGenerator
 							}
 						}
 
-						if(point.Vm > maxVolume)
+						if(point.Volume > maxVolume)
 						{
-							maxVolume = point.Vm;
+							maxVolume = point.Volume;
 						}
 
 						// Record min/max vert values
 						if(flagFirst == false)
 						{
-							vertMin = point.Vl;
-							vertMax = point.VL;
+							vertMin = point.Low;
+							vertMax = point.High;
 							flagFirst = true;
 						}
 
 						if(flagFirst == true)
 						{
-							if(point.Vl < vertMin)
+							if(point.Low < vertMin)
 							{
-								vertMin = point.Vl;
+								vertMin = point.Low;
 							}
 
-							if(point.VL > vertMax)
+							if(point.High > vertMax)
 							{
-								vertMax = point.VL;
+								vertMax = point.High;
 							}
 						}
 
@@ -720,7 +720,7 @@ namespace DeckGenerator
 						if(j > 0)
 						{
 							DataPoint previous = data.Points[j - 1];
-							decimal gap = x - DateTimeExtensions.ToUnixTimeSecondsLocal(previous.VK);
+							decimal gap = x - DateTimeExtensions.ToUnixTimeSecondsLocal(previous.Timestamp);
 
 							if(gap > 0)
 							{
@@ -940,7 +940,7 @@ namespace DeckGenerator
 							// having built at least bucketCount + 1 entries.
 							for(int i = 0; i < bucketCount; i++)
 							{
-								decimal distance = Math.Abs(marks[i].markValue - DateTimeExtensions.ToUnixTimeSecondsLocal(point.VK));
+								decimal distance = Math.Abs(marks[i].markValue - DateTimeExtensions.ToUnixTimeSecondsLocal(point.Timestamp));
 
 								if(bestMarkNum == -1 || distance < bestDistance)
 								{
@@ -955,7 +955,7 @@ namespace DeckGenerator
 							}
 							else
 							{
-								Log2.Error("Could not get horzMarkNum for point at " + DateTimeExtensions.ToUnixTimeSecondsLocal(point.VK).ToString() + ".");
+								Log2.Error("Could not get horzMarkNum for point at " + DateTimeExtensions.ToUnixTimeSecondsLocal(point.Timestamp).ToString() + ".");
 							}
 						}
 					}
@@ -1257,7 +1257,7 @@ namespace DeckGenerator
 
 		private void MeasureMark(int markIndex)
 		{
-			TextRenderer font = Host.Fonts.A(FontId);
+			TextRenderer font = Host.Fonts.GetFontGraphics(FontId);
 
 			if(font == null) return;
 
@@ -1325,15 +1325,15 @@ namespace DeckGenerator
 						vertexCount = segmentCount * 2;
 					}
 
-					if(series.shapeBuffer.b() != vertexCount)
+					if(series.shapeBuffer.GetTriangleCount() != vertexCount)
 					{
-						series.shapeBuffer.d();
+						series.shapeBuffer.Clear();
 
 						// The vertex count is passed as a short, so 32767 or more is rejected and
 						// the buffer is left at the size it was given before.
 						if(vertexCount < 32767)
 						{
-							series.shapeBuffer.A((short)vertexCount);
+							series.shapeBuffer.Build((short)vertexCount);
 
 							UpdateColours();
 
@@ -1346,13 +1346,13 @@ namespace DeckGenerator
 
 					if(options.Kind == ChartKind.Combined)
 					{
-						if(series.horzShapeBuffer.b() != vertexCount)
+						if(series.horzShapeBuffer.GetTriangleCount() != vertexCount)
 						{
-							series.horzShapeBuffer.d();
+							series.horzShapeBuffer.Clear();
 
 							if(vertexCount < 32767)
 							{
-								series.horzShapeBuffer.A((short)vertexCount);
+								series.horzShapeBuffer.Build((short)vertexCount);
 
 								UpdateColours();
 
@@ -1365,8 +1365,8 @@ namespace DeckGenerator
 					}
 					else
 					{
-						if(series.horzShapeBuffer.b() != 0)
-							series.horzShapeBuffer.A((short)0);
+						if(series.horzShapeBuffer.GetTriangleCount() != 0)
+							series.horzShapeBuffer.Build((short)0);
 					}
 
 
@@ -1374,13 +1374,13 @@ namespace DeckGenerator
 					{
 						vertexCount = segmentCount * 2;
 
-						if(series.outlineBuffer.b() != vertexCount)
+						if(series.outlineBuffer.GetTriangleCount() != vertexCount)
 						{
-							series.outlineBuffer.d();
+							series.outlineBuffer.Clear();
 
 							if(vertexCount < 32767)
 							{
-								series.outlineBuffer.A((short)vertexCount);
+								series.outlineBuffer.Build((short)vertexCount);
 								UpdateColours();
 
 							}
@@ -1389,13 +1389,13 @@ namespace DeckGenerator
 						// Each candle has 3 indicator bands of 4 triangles each.
 						vertexCount = segmentCount * 12;
 
-						if(series.fillBuffer.b() != vertexCount)
+						if(series.fillBuffer.GetTriangleCount() != vertexCount)
 						{
-							series.fillBuffer.d();
+							series.fillBuffer.Clear();
 
 							if(vertexCount < 32767)
 							{
-								series.fillBuffer.A((short)vertexCount);
+								series.fillBuffer.Build((short)vertexCount);
 								UpdateColours();
 
 							}
@@ -1406,10 +1406,10 @@ namespace DeckGenerator
 				}
 				else
 				{
-					series.shapeBuffer.d();
-					series.horzShapeBuffer.d();
-					series.outlineBuffer.d();
-					series.fillBuffer.d();
+					series.shapeBuffer.Clear();
+					series.horzShapeBuffer.Clear();
+					series.outlineBuffer.Clear();
+					series.fillBuffer.Clear();
 
 				}
 
@@ -1471,7 +1471,7 @@ namespace DeckGenerator
 			// Extra space before.
 			if(HasFirstText() == true)
 			{
-				TextRenderer font = Host.Fonts.A(FontId);
+				TextRenderer font = Host.Fonts.GetFontGraphics(FontId);
 
 				if(font != null)
 					plotTop += font.GetLineHeight() * OffsetY + horzPaddingY;
@@ -1512,55 +1512,55 @@ namespace DeckGenerator
 			float borderTop = plotTop - gridHalfY;
 			float borderBottom = axisBottom;
 
-			borderBuffer.A(0, borderLeft - gridHalfX, borderTop - gridHalfY, 0, borderRight, borderTop + gridHalfY, 0, borderLeft - gridHalfX, borderTop + gridHalfY, 0);
-			borderBuffer.A(1, borderLeft - gridHalfX, borderTop - gridHalfY, 0, borderRight, borderTop - gridHalfY, 0, borderRight, borderTop + gridHalfY, 0);
+			borderBuffer.AddTriangleCoordinates(0, borderLeft - gridHalfX, borderTop - gridHalfY, 0, borderRight, borderTop + gridHalfY, 0, borderLeft - gridHalfX, borderTop + gridHalfY, 0);
+			borderBuffer.AddTriangleCoordinates(1, borderLeft - gridHalfX, borderTop - gridHalfY, 0, borderRight, borderTop - gridHalfY, 0, borderRight, borderTop + gridHalfY, 0);
 
 			// Vertical
 			if(axisOnLeft == true)
 			{
-				borderBuffer.A(2, borderRight - gridHalfX, borderTop, 0, borderRight + gridHalfX, borderBottom, 0, borderRight - gridHalfX, borderBottom, 0);
-				borderBuffer.A(3, borderRight - gridHalfX, borderTop, 0, borderRight + gridHalfX, borderTop, 0, borderRight + gridHalfX, borderBottom, 0);
+				borderBuffer.AddTriangleCoordinates(2, borderRight - gridHalfX, borderTop, 0, borderRight + gridHalfX, borderBottom, 0, borderRight - gridHalfX, borderBottom, 0);
+				borderBuffer.AddTriangleCoordinates(3, borderRight - gridHalfX, borderTop, 0, borderRight + gridHalfX, borderTop, 0, borderRight + gridHalfX, borderBottom, 0);
 
 			}
 			else
 			{
-				borderBuffer.A(2, borderLeft - gridHalfX, borderTop, 0, borderLeft + gridHalfX, borderBottom, 0, borderLeft - gridHalfX, borderBottom, 0);
-				borderBuffer.A(3, borderLeft - gridHalfX, borderTop, 0, borderLeft + gridHalfX, borderTop, 0, borderLeft + gridHalfX, borderBottom, 0);
+				borderBuffer.AddTriangleCoordinates(2, borderLeft - gridHalfX, borderTop, 0, borderLeft + gridHalfX, borderBottom, 0, borderLeft - gridHalfX, borderBottom, 0);
+				borderBuffer.AddTriangleCoordinates(3, borderLeft - gridHalfX, borderTop, 0, borderLeft + gridHalfX, borderTop, 0, borderLeft + gridHalfX, borderBottom, 0);
 			}
 
 			// Vertices...
 			if(axisOnLeft == true)
 			{
 				// Left - Vertical
-				axisBuffer.A(0, plotLeft, plotTop, 0, plotLeft + labelPaddingX, axisBottom, 0, plotLeft, axisBottom, 0);
-				axisBuffer.A(1, plotLeft, plotTop, 0, plotLeft + labelPaddingX, plotTop, 0, plotLeft + labelPaddingX, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(0, plotLeft, plotTop, 0, plotLeft + labelPaddingX, axisBottom, 0, plotLeft, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(1, plotLeft, plotTop, 0, plotLeft + labelPaddingX, plotTop, 0, plotLeft + labelPaddingX, axisBottom, 0);
 
 				// Bottom - Horizontal
-				axisBuffer.A(2, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0);
-				axisBuffer.A(3, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0, plotLeft, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(2, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(3, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0, plotLeft, axisBottom, 0);
 
 				if(footerHeight > 0)
 				{
-					footerBuffer.A(0, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0);
-					footerBuffer.A(1, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0, plotLeft, plotBottom, 0);
+					footerBuffer.AddTriangleCoordinates(0, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0);
+					footerBuffer.AddTriangleCoordinates(1, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0, plotLeft, plotBottom, 0);
 				}
 
 			}
 			else
 			{
 				// Right - Vertical
-				axisBuffer.A(0, plotRight - labelPaddingX, plotTop, 0, plotRight, axisBottom, 0, plotRight - labelPaddingX, axisBottom, 0);
-				axisBuffer.A(1, plotRight - labelPaddingX, plotTop, 0, plotRight, plotTop, 0, plotRight, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(0, plotRight - labelPaddingX, plotTop, 0, plotRight, axisBottom, 0, plotRight - labelPaddingX, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(1, plotRight - labelPaddingX, plotTop, 0, plotRight, plotTop, 0, plotRight, axisBottom, 0);
 
 				// Bottom - Horizontal
-				axisBuffer.A(2, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0);
-				axisBuffer.A(3, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0, plotLeft, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(2, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0);
+				axisBuffer.AddTriangleCoordinates(3, plotLeft, axisBottom - labelPaddingY, 0, axisRight, axisBottom, 0, plotLeft, axisBottom, 0);
 
 
 				if(footerHeight > 0)
 				{
-					footerBuffer.A(0, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0);
-					footerBuffer.A(1, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0, plotLeft, plotBottom, 0);
+					footerBuffer.AddTriangleCoordinates(0, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0);
+					footerBuffer.AddTriangleCoordinates(1, plotLeft, plotBottom - labelPaddingY, 0, axisRight, plotBottom, 0, plotLeft, plotBottom, 0);
 				}
 
 			}
@@ -1569,24 +1569,24 @@ namespace DeckGenerator
 			// Horizontal and vertical mark vertices
 			if(axisOnLeft == true)
 			{
-				minorTickBuffer.A(0, plotLeft - halfMarkPaddingX, -halfVertPaddingY, 0, plotLeft, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0);
-				minorTickBuffer.A(1, plotLeft - halfMarkPaddingX, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0, plotLeft - halfMarkPaddingX, halfVertPaddingY, 0);
+				minorTickBuffer.AddTriangleCoordinates(0, plotLeft - halfMarkPaddingX, -halfVertPaddingY, 0, plotLeft, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0);
+				minorTickBuffer.AddTriangleCoordinates(1, plotLeft - halfMarkPaddingX, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0, plotLeft - halfMarkPaddingX, halfVertPaddingY, 0);
 
-				majorTickBuffer.A(0, plotLeft - markPaddingX, -halfVertPaddingY, 0, plotLeft, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0);
-				majorTickBuffer.A(1, plotLeft - markPaddingX, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0, plotLeft - markPaddingX, halfVertPaddingY, 0);
+				majorTickBuffer.AddTriangleCoordinates(0, plotLeft - markPaddingX, -halfVertPaddingY, 0, plotLeft, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0);
+				majorTickBuffer.AddTriangleCoordinates(1, plotLeft - markPaddingX, -halfVertPaddingY, 0, plotLeft, halfVertPaddingY, 0, plotLeft - markPaddingX, halfVertPaddingY, 0);
 			}
 			else
 			{
-				minorTickBuffer.A(0, plotRight, -halfVertPaddingY, 0, plotRight + halfMarkPaddingX, -halfVertPaddingY, 0, plotRight + halfMarkPaddingX, halfVertPaddingY, 0);
-				minorTickBuffer.A(1, plotRight, -halfVertPaddingY, 0, plotRight + halfMarkPaddingX, halfVertPaddingY, 0, plotRight, halfVertPaddingY, 0);
+				minorTickBuffer.AddTriangleCoordinates(0, plotRight, -halfVertPaddingY, 0, plotRight + halfMarkPaddingX, -halfVertPaddingY, 0, plotRight + halfMarkPaddingX, halfVertPaddingY, 0);
+				minorTickBuffer.AddTriangleCoordinates(1, plotRight, -halfVertPaddingY, 0, plotRight + halfMarkPaddingX, halfVertPaddingY, 0, plotRight, halfVertPaddingY, 0);
 
-				majorTickBuffer.A(0, plotRight, -halfVertPaddingY, 0, plotRight + markPaddingX, -halfVertPaddingY, 0, plotRight + markPaddingX, halfVertPaddingY, 0);
-				majorTickBuffer.A(1, plotRight, -halfVertPaddingY, 0, plotRight + markPaddingX, halfVertPaddingY, 0, plotRight, halfVertPaddingY, 0);
+				majorTickBuffer.AddTriangleCoordinates(0, plotRight, -halfVertPaddingY, 0, plotRight + markPaddingX, -halfVertPaddingY, 0, plotRight + markPaddingX, halfVertPaddingY, 0);
+				majorTickBuffer.AddTriangleCoordinates(1, plotRight, -halfVertPaddingY, 0, plotRight + markPaddingX, halfVertPaddingY, 0, plotRight, halfVertPaddingY, 0);
 			}
 
 			// Horizontal mark lines
-			horzTickBuffer.A(0, -halfVertPaddingX, axisBottom, 0, halfVertPaddingX, axisBottom + markPaddingY, 0, -halfVertPaddingX, axisBottom + markPaddingY, 0);
-			horzTickBuffer.A(1, -halfVertPaddingX, axisBottom, 0, halfVertPaddingX, axisBottom, 0, halfVertPaddingX, axisBottom + markPaddingY, 0);
+			horzTickBuffer.AddTriangleCoordinates(0, -halfVertPaddingX, axisBottom, 0, halfVertPaddingX, axisBottom + markPaddingY, 0, -halfVertPaddingX, axisBottom + markPaddingY, 0);
+			horzTickBuffer.AddTriangleCoordinates(1, -halfVertPaddingX, axisBottom, 0, halfVertPaddingX, axisBottom, 0, halfVertPaddingX, axisBottom + markPaddingY, 0);
 
 			if(marks != null && segmentCount >= minSegments)
 			{
@@ -1615,7 +1615,7 @@ namespace DeckGenerator
 					// markPosition is in half-desktop-width units, matching the renderer
 					// translations in DrawGraph. Date mode adds 0.5 so each mark sits at the
 					// centre of its candle slot instead of its left edge.
-					marks[k].markPosition = (decimal)(position * (availableSpace - labelPaddingX) / segmentCount + plotLeft + halfVertPaddingX + offset) / ((decimal)Host.Desktop.a().W / 2.0M);
+					marks[k].markPosition = (decimal)(position * (availableSpace - labelPaddingX) / segmentCount + plotLeft + halfVertPaddingX + offset) / ((decimal)Host.Desktop.CurrentSize().W / 2.0M);
 
 				}
 
@@ -1623,12 +1623,12 @@ namespace DeckGenerator
 
 				// Converts the spacing of the first two marks back to pixels. This reads marks[1],
 				// so it relies on marks holding at least two entries whenever segmentCount > 0.
-				if(segmentCount > 0) markSpacing = (float)(marks[1].markPosition - marks[0].markPosition) * (Host.Desktop.a().W / 2f);
+				if(segmentCount > 0) markSpacing = (float)(marks[1].markPosition - marks[0].markPosition) * (Host.Desktop.CurrentSize().W / 2f);
 			}
 
 			foreach(Series series in AllSeries)
 			{
-				if(series.shapeBuffer.C())
+				if(series.shapeBuffer.HasTriangles())
 				{
 					for(int i = 0; i < segmentCount; i++)
 					{
@@ -1641,8 +1641,8 @@ namespace DeckGenerator
 			{
 				float halfLine = horzAxis.lineWidth / 2;
 
-				horzGridBuffer.A(0, -halfLine, plotTop, 0, halfLine, plotTop, 0, halfLine, axisBottom, 0);
-				horzGridBuffer.A(1, -halfLine, plotTop, 0, halfLine, axisBottom, 0, -halfLine, axisBottom, 0);
+				horzGridBuffer.AddTriangleCoordinates(0, -halfLine, plotTop, 0, halfLine, plotTop, 0, halfLine, axisBottom, 0);
+				horzGridBuffer.AddTriangleCoordinates(1, -halfLine, plotTop, 0, halfLine, axisBottom, 0, -halfLine, axisBottom, 0);
 			}
 
 
@@ -1650,8 +1650,8 @@ namespace DeckGenerator
 			{
 				float halfLine = vertAxis.lineWidth / 2;
 
-				vertGridBuffer.A(0, plotLeft, -halfLine, 0, axisRight, -halfLine, 0, axisRight, halfLine, 0);
-				vertGridBuffer.A(1, plotLeft, -halfLine, 0, axisRight, halfLine, 0, plotLeft, halfLine, 0);
+				vertGridBuffer.AddTriangleCoordinates(0, plotLeft, -halfLine, 0, axisRight, -halfLine, 0, axisRight, halfLine, 0);
+				vertGridBuffer.AddTriangleCoordinates(1, plotLeft, -halfLine, 0, axisRight, halfLine, 0, plotLeft, halfLine, 0);
 
 				vertLabels = null;
 
@@ -1694,7 +1694,7 @@ namespace DeckGenerator
 							vertLabels = new AxisLabel[labelCount];
 
 							decimal height = (decimal)(topLabelY - vertTitleY);
-							TextRenderer font = Host.Fonts.A(FontId);
+							TextRenderer font = Host.Fonts.GetFontGraphics(FontId);
 
 							float widest = 0;
 
@@ -1727,7 +1727,7 @@ namespace DeckGenerator
 								// flipped, the space the renderer translations in DrawGraph use;
 								// yPixels keeps the raw pixel value for text and the plotTop
 								// clipping test.
-								vertLabels[i].yPosition = (plotBottom - halfVertPaddingY - (float)offset - labelPaddingY) / -(Host.Desktop.a().H / 2f);
+								vertLabels[i].yPosition = (plotBottom - halfVertPaddingY - (float)offset - labelPaddingY) / -(Host.Desktop.CurrentSize().H / 2f);
 								vertLabels[i].yPixels = plotBottom - halfVertPaddingY - (float)offset - labelPaddingY;
 							}
 
@@ -1973,7 +1973,7 @@ namespace DeckGenerator
 
 			foreach(Series series in AllSeries)
 			{
-				if(series.shapeBuffer.C() && index < series.PointValues.Count)
+				if(series.shapeBuffer.HasTriangles() && index < series.PointValues.Count)
 				{
 					float availableSpace = plotRight - plotLeft - ScaleX(options.vertPadding) - ScaleX(options.labelPadding);
 					float offset;
@@ -2026,13 +2026,13 @@ namespace DeckGenerator
 
 							if(options.Kind == ChartKind.None)
 							{
-								series.shapeBuffer.A(index * 2, x0 + sin, y0 + cos, 0, x0 - sin, y0 - cos, 0, x1 - sin, y1 - cos, 0);
-								series.shapeBuffer.A(index * 2 + 1, x0 + sin, y0 + cos, 0, x1 - sin, y1 - cos, 0, x1 + sin, y1 + cos, 0);
+								series.shapeBuffer.AddTriangleCoordinates(index * 2, x0 + sin, y0 + cos, 0, x0 - sin, y0 - cos, 0, x1 - sin, y1 - cos, 0);
+								series.shapeBuffer.AddTriangleCoordinates(index * 2 + 1, x0 + sin, y0 + cos, 0, x1 - sin, y1 - cos, 0, x1 + sin, y1 + cos, 0);
 							}
 							else
 							{
-								series.horzShapeBuffer.A(index * 2, x0 + sin, y0 + cos, 0, x0 - sin, y0 - cos, 0, x1 - sin, y1 - cos, 0);
-								series.horzShapeBuffer.A(index * 2 + 1, x0 + sin, y0 + cos, 0, x1 - sin, y1 - cos, 0, x1 + sin, y1 + cos, 0);
+								series.horzShapeBuffer.AddTriangleCoordinates(index * 2, x0 + sin, y0 + cos, 0, x0 - sin, y0 - cos, 0, x1 - sin, y1 - cos, 0);
+								series.horzShapeBuffer.AddTriangleCoordinates(index * 2 + 1, x0 + sin, y0 + cos, 0, x1 - sin, y1 - cos, 0, x1 + sin, y1 + cos, 0);
 							}
 						}
 					}
@@ -2059,8 +2059,8 @@ namespace DeckGenerator
 								y1 = baseY - (float)((series.PointValues[index + 1].Value - vertScaleMin) / range).Value * (baseY - plotTop);
 							}
 
-							series.shapeBuffer.A(index * 2, x0, y0, 0, x1, baseY, 0, x0, baseY, 0);
-							series.shapeBuffer.A(index * 2 + 1, x0, y0, 0, x1, y1, 0, x1, baseY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 2, x0, y0, 0, x1, baseY, 0, x0, baseY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 2 + 1, x0, y0, 0, x1, y1, 0, x1, baseY, 0);
 						}
 					}
 
@@ -2093,15 +2093,15 @@ namespace DeckGenerator
 							width *= zoomScale;
 
 							x1 = x0 + width;
-							series.shapeBuffer.A(index * 2, x0 + barInset, y0, 0, x1 - barInset, baseY, 0, x0 + barInset, baseY, 0);
-							series.shapeBuffer.A(index * 2 + 1, x0 + barInset, y0, 0, x1 - barInset, y1, 0, x1 - barInset, baseY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 2, x0 + barInset, y0, 0, x1 - barInset, baseY, 0, x0 + barInset, baseY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 2 + 1, x0 + barInset, y0, 0, x1 - barInset, y1, 0, x1 - barInset, baseY, 0);
 
 						}
 						else
 						{
 							// Normal mode
-							series.shapeBuffer.A(index * 2, x0 + barInset, y0, 0, x1 - barInset, baseY, 0, x0 + barInset, baseY, 0);
-							series.shapeBuffer.A(index * 2 + 1, x0 + barInset, y0, 0, x1 - barInset, y1, 0, x1 - barInset, baseY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 2, x0 + barInset, y0, 0, x1 - barInset, baseY, 0, x0 + barInset, baseY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 2 + 1, x0 + barInset, y0, 0, x1 - barInset, y1, 0, x1 - barInset, baseY, 0);
 						}
 					}
 
@@ -2122,7 +2122,7 @@ namespace DeckGenerator
 							float volumeLeft = x0 + 0.1f;
 							float volumeRight = x1 - 0.1f;
 
-							bool rising = datum.VM >= datum.Vk;
+							bool rising = datum.Close >= datum.Open;
 
 							float openY;
 							if(range <= 0)
@@ -2131,7 +2131,7 @@ namespace DeckGenerator
 							}
 							else
 							{
-								openY = baseY - (float)((datum.Vk - vertScaleMin) / range) * (baseY - plotTop);
+								openY = baseY - (float)((datum.Open - vertScaleMin) / range) * (baseY - plotTop);
 							}
 
 							float highY;
@@ -2141,7 +2141,7 @@ namespace DeckGenerator
 							}
 							else
 							{
-								highY = baseY - (float)((datum.VL - vertScaleMin) / range) * (baseY - plotTop);
+								highY = baseY - (float)((datum.High - vertScaleMin) / range) * (baseY - plotTop);
 							}
 
 							float lowY;
@@ -2151,7 +2151,7 @@ namespace DeckGenerator
 							}
 							else
 							{
-								lowY = baseY - (float)((datum.Vl - vertScaleMin) / range) * (baseY - plotTop);
+								lowY = baseY - (float)((datum.Low - vertScaleMin) / range) * (baseY - plotTop);
 							}
 
 							float closeY;
@@ -2161,7 +2161,7 @@ namespace DeckGenerator
 							}
 							else
 							{
-								closeY = baseY - (float)((datum.VM - vertScaleMin) / range) * (baseY - plotTop);
+								closeY = baseY - (float)((datum.Close - vertScaleMin) / range) * (baseY - plotTop);
 							}
 
 							float volumeY;
@@ -2170,7 +2170,7 @@ namespace DeckGenerator
 							if(maxVolume <= 0)
 								volumeY = baseY;
 							else
-								volumeY = baseY - (float)(datum.Vm * 0.5M / maxVolume) * (baseY - plotTop);
+								volumeY = baseY - (float)(datum.Volume * 0.5M / maxVolume) * (baseY - plotTop);
 
 							// A flat candle, where open equals close, is widened to 1 pixel so its
 							// body stays visible.
@@ -2184,18 +2184,18 @@ namespace DeckGenerator
 							if(x1 - x0 <= inset)
 								inset = 0;
 
-							series.shapeBuffer.A(index * 4, wickLeft + inset, highY, 0, wickRight - inset, lowY, 0, wickLeft + inset, lowY, 0);
-							series.shapeBuffer.A(index * 4 + 1, wickLeft + inset, highY, 0, wickRight - inset, highY, 0, wickRight - inset, lowY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 4, wickLeft + inset, highY, 0, wickRight - inset, lowY, 0, wickLeft + inset, lowY, 0);
+							series.shapeBuffer.AddTriangleCoordinates(index * 4 + 1, wickLeft + inset, highY, 0, wickRight - inset, highY, 0, wickRight - inset, lowY, 0);
 
 							if(rising == true)
 							{
-								series.shapeBuffer.A(index * 4 + 2, bodyLeft + inset, closeY, 0, bodyRight - inset, openY, 0, bodyLeft + inset, openY, 0);
-								series.shapeBuffer.A(index * 4 + 3, bodyLeft + inset, closeY, 0, bodyRight - inset, closeY, 0, bodyRight - inset, openY, 0);
+								series.shapeBuffer.AddTriangleCoordinates(index * 4 + 2, bodyLeft + inset, closeY, 0, bodyRight - inset, openY, 0, bodyLeft + inset, openY, 0);
+								series.shapeBuffer.AddTriangleCoordinates(index * 4 + 3, bodyLeft + inset, closeY, 0, bodyRight - inset, closeY, 0, bodyRight - inset, openY, 0);
 							}
 							else
 							{
-								series.shapeBuffer.A(index * 4 + 2, bodyLeft + inset, openY, 0, bodyRight - inset, closeY, 0, bodyLeft + inset, closeY, 0);
-								series.shapeBuffer.A(index * 4 + 3, bodyLeft + inset, openY, 0, bodyRight - inset, openY, 0, bodyRight - inset, closeY, 0);
+								series.shapeBuffer.AddTriangleCoordinates(index * 4 + 2, bodyLeft + inset, openY, 0, bodyRight - inset, closeY, 0, bodyLeft + inset, closeY, 0);
+								series.shapeBuffer.AddTriangleCoordinates(index * 4 + 3, bodyLeft + inset, openY, 0, bodyRight - inset, openY, 0, bodyRight - inset, closeY, 0);
 							}
 
 							float alpha = 1;
@@ -2206,7 +2206,7 @@ namespace DeckGenerator
 
 							for(int i = 0; i < 2; i++)
 							{
-								series.shapeBuffer.A(index * 4 + i, wickColour);
+								series.shapeBuffer.SetTriangleColour(index * 4 + i, wickColour);
 							}
 
 							for(int i = 2; i < 4; i++)
@@ -2215,25 +2215,25 @@ namespace DeckGenerator
 								if(rising == true)
 								{
 									colour = Colour.DarkGreen;
-									series.shapeBuffer.A(index * 4 + i, new ColourRGBA(colour, alpha));
+									series.shapeBuffer.SetTriangleColour(index * 4 + i, new ColourRGBA(colour, alpha));
 								}
 								else
 								{
 									colour = Colour.DarkRed;
-									series.shapeBuffer.A(index * 4 + i, new ColourRGBA(colour, alpha));
+									series.shapeBuffer.SetTriangleColour(index * 4 + i, new ColourRGBA(colour, alpha));
 								}
 							}
 
 							// Volume.
-							series.outlineBuffer.A(index * 2, volumeLeft + inset, volumeY, 0, volumeRight - inset, baseY, 0, volumeLeft + inset, baseY, 0);
-							series.outlineBuffer.A(index * 2 + 1, volumeLeft + inset, volumeY, 0, volumeRight - inset, volumeY, 0, volumeRight - inset, baseY, 0);
+							series.outlineBuffer.AddTriangleCoordinates(index * 2, volumeLeft + inset, volumeY, 0, volumeRight - inset, baseY, 0, volumeLeft + inset, baseY, 0);
+							series.outlineBuffer.AddTriangleCoordinates(index * 2 + 1, volumeLeft + inset, volumeY, 0, volumeRight - inset, volumeY, 0, volumeRight - inset, baseY, 0);
 
 							for(int i = 0; i < 2; i++)
 							{
 								colour = Colour.SlateGray;
 								colour = colour.Desaturate(0.3f);
 								colour = colour.Lighten(0.3f);
-								series.outlineBuffer.A(index * 2 + i, new ColourRGBA(colour, 1f));
+								series.outlineBuffer.SetTriangleColour(index * 2 + i, new ColourRGBA(colour, 1f));
 							}
 
 							DataPoint previousDatum = null;
@@ -2265,48 +2265,48 @@ namespace DeckGenerator
 							float bandHeight = 1;
 
 							float firstLow, firstHigh, firstPrevLow, firstPrevHigh, firstNextLow, firstNextHigh;
-							float firstY = GetIndicatorY(range, baseY, datum.Vn.Vp, bandHeight, out firstLow, out firstHigh);
-							GetIndicatorY(range, baseY, previousDatum.Vn.Vp, bandHeight, out firstPrevLow, out firstPrevHigh, firstY);
-							GetIndicatorY(range, baseY, nextDatum.Vn.Vp, bandHeight, out firstNextLow, out firstNextHigh, firstY);
+							float firstY = GetIndicatorY(range, baseY, datum.Metadata.Variance, bandHeight, out firstLow, out firstHigh);
+							GetIndicatorY(range, baseY, previousDatum.Metadata.Variance, bandHeight, out firstPrevLow, out firstPrevHigh, firstY);
+							GetIndicatorY(range, baseY, nextDatum.Metadata.Variance, bandHeight, out firstNextLow, out firstNextHigh, firstY);
 
-							series.fillBuffer.A(index * 12, x0, firstPrevLow, 0, centre, firstHigh, 0, x0, firstPrevHigh, 0);
-							series.fillBuffer.A(index * 12 + 1, x0, firstPrevLow, 0, centre, firstLow, 0, centre, firstHigh, 0);
-							series.fillBuffer.A(index * 12 + 2, centre, firstLow, 0, x1, firstNextHigh, 0, centre, firstHigh, 0);
-							series.fillBuffer.A(index * 12 + 3, centre, firstLow, 0, x1, firstNextLow, 0, x1, firstNextHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12, x0, firstPrevLow, 0, centre, firstHigh, 0, x0, firstPrevHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 1, x0, firstPrevLow, 0, centre, firstLow, 0, centre, firstHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 2, centre, firstLow, 0, x1, firstNextHigh, 0, centre, firstHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 3, centre, firstLow, 0, x1, firstNextLow, 0, x1, firstNextHigh, 0);
 
 							float secondLow, secondHigh, secondPrevLow, secondPrevHigh, secondNextLow, secondNextHigh;
-							float secondY = GetIndicatorY(range, baseY, datum.Vn.VQ, bandHeight, out secondLow, out secondHigh);
-							GetIndicatorY(range, baseY, previousDatum.Vn.VQ, bandHeight, out secondPrevLow, out secondPrevHigh, secondY);
-							GetIndicatorY(range, baseY, nextDatum.Vn.VQ, bandHeight, out secondNextLow, out secondNextHigh, secondY);
+							float secondY = GetIndicatorY(range, baseY, datum.Metadata.Spread, bandHeight, out secondLow, out secondHigh);
+							GetIndicatorY(range, baseY, previousDatum.Metadata.Spread, bandHeight, out secondPrevLow, out secondPrevHigh, secondY);
+							GetIndicatorY(range, baseY, nextDatum.Metadata.Spread, bandHeight, out secondNextLow, out secondNextHigh, secondY);
 
-							series.fillBuffer.A(index * 12 + 4, x0, secondPrevLow, 0, centre, secondHigh, 0, x0, secondPrevHigh, 0);
-							series.fillBuffer.A(index * 12 + 5, x0, secondPrevLow, 0, centre, secondLow, 0, centre, secondHigh, 0);
-							series.fillBuffer.A(index * 12 + 6, centre, secondLow, 0, x1, secondNextHigh, 0, centre, secondHigh, 0);
-							series.fillBuffer.A(index * 12 + 7, centre, secondLow, 0, x1, secondNextLow, 0, x1, secondNextHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 4, x0, secondPrevLow, 0, centre, secondHigh, 0, x0, secondPrevHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 5, x0, secondPrevLow, 0, centre, secondLow, 0, centre, secondHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 6, centre, secondLow, 0, x1, secondNextHigh, 0, centre, secondHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 7, centre, secondLow, 0, x1, secondNextLow, 0, x1, secondNextHigh, 0);
 
 							float thirdLow, thirdHigh, thirdPrevLow, thirdPrevHigh, thirdNextLow, thirdNextHigh;
-							float thirdY = GetIndicatorY(range, baseY, datum.Vn.Vq, bandHeight, out thirdLow, out thirdHigh);
-							GetIndicatorY(range, baseY, previousDatum.Vn.Vq, bandHeight, out thirdPrevLow, out thirdPrevHigh, thirdY);
-							GetIndicatorY(range, baseY, nextDatum.Vn.Vq, bandHeight, out thirdNextLow, out thirdNextHigh, thirdY);
+							float thirdY = GetIndicatorY(range, baseY, datum.Metadata.Margin, bandHeight, out thirdLow, out thirdHigh);
+							GetIndicatorY(range, baseY, previousDatum.Metadata.Margin, bandHeight, out thirdPrevLow, out thirdPrevHigh, thirdY);
+							GetIndicatorY(range, baseY, nextDatum.Metadata.Margin, bandHeight, out thirdNextLow, out thirdNextHigh, thirdY);
 
-							series.fillBuffer.A(index * 12 + 8, x0, thirdPrevLow, 0, centre, thirdHigh, 0, x0, thirdPrevHigh, 0);
-							series.fillBuffer.A(index * 12 + 9, x0, thirdPrevLow, 0, centre, thirdLow, 0, centre, thirdHigh, 0);
-							series.fillBuffer.A(index * 12 + 10, centre, thirdLow, 0, x1, thirdNextHigh, 0, centre, thirdHigh, 0);
-							series.fillBuffer.A(index * 12 + 11, centre, thirdLow, 0, x1, thirdNextLow, 0, x1, thirdNextHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 8, x0, thirdPrevLow, 0, centre, thirdHigh, 0, x0, thirdPrevHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 9, x0, thirdPrevLow, 0, centre, thirdLow, 0, centre, thirdHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 10, centre, thirdLow, 0, x1, thirdNextHigh, 0, centre, thirdHigh, 0);
+							series.fillBuffer.AddTriangleCoordinates(index * 12 + 11, centre, thirdLow, 0, x1, thirdNextLow, 0, x1, thirdNextHigh, 0);
 
 							for(int i = 0; i < 4; i++)
 							{
 								colour = Colour.SelectiveYellow;
 								colour = colour.Desaturate(0.5f);
 								colour = colour.Lighten(0.2f);
-								series.fillBuffer.A(index * 12 + i, new ColourRGBA(colour, 0.5f));
+								series.fillBuffer.SetTriangleColour(index * 12 + i, new ColourRGBA(colour, 0.5f));
 							}
 
 							for(int i = 4; i < 12; i++)
 							{
 								colour = Colour.Blue;
 								colour = colour.Darken(0.2f);
-								series.fillBuffer.A(index * 12 + i, new ColourRGBA(colour, 0.5f));
+								series.fillBuffer.SetTriangleColour(index * 12 + i, new ColourRGBA(colour, 0.5f));
 							}
 						}
 					}
@@ -2359,23 +2359,23 @@ namespace DeckGenerator
 		{
 			if(options.showGrid)
 			{
-				borderBuffer.D();
+				borderBuffer.Draw();
 			}
 
 			if(options.showBody)
 			{
-				axisBuffer.D();
+				axisBuffer.Draw();
 
 				if(footerHeight > 0)
 				{
-					footerBuffer.D();
+					footerBuffer.Draw();
 				}
 			}
 
 			if(options.tickStyle != TickStyle.NoTicks)
 			{
 
-				Host.Renderer.aN();
+				Host.Renderer.PushTransform();
 
 				if(options.tickStyle == TickStyle.InnerTicks)
 				{
@@ -2391,7 +2391,7 @@ namespace DeckGenerator
 							{
 								if(pixels > plotTop)
 								{
-									Host.Renderer.B(0, position, 0);
+									Host.Renderer.SetTranslation(0, position, 0);
 
 									if(j != 0)
 									{
@@ -2400,12 +2400,12 @@ namespace DeckGenerator
 										// major.
 										if(tickCount == 10 && j != 5 || tickCount == 4 && j != 2)
 										{
-											minorTickBuffer.D();
+											minorTickBuffer.Draw();
 											continue;
 										}
 									}
 
-									majorTickBuffer.D();
+									majorTickBuffer.Draw();
 
 								}
 							}
@@ -2416,8 +2416,8 @@ namespace DeckGenerator
 					{
 						for(int j = 0; j < markCount; j++)
 						{
-							Host.Renderer.B((float)marks[j].markPosition, 0, 0);
-							horzTickBuffer.D();
+							Host.Renderer.SetTranslation((float)marks[j].markPosition, 0, 0);
+							horzTickBuffer.Draw();
 						}
 					}
 				}
@@ -2429,53 +2429,53 @@ namespace DeckGenerator
 						// markCount - 1 jumps straight to the end, with a minimum of 1.
 						for(int j = 0; j < markCount; j += Math.Max(1, markCount - 1))
 						{
-							Host.Renderer.B((float)marks[j].markPosition, 0, 0);
-							horzTickBuffer.D();
+							Host.Renderer.SetTranslation((float)marks[j].markPosition, 0, 0);
+							horzTickBuffer.Draw();
 						}
 					}
 				}
 
-				Host.Renderer.an();
+				Host.Renderer.PopTransform();
 			}
 
 			if(horzAxis.showLine && marks != null)
 			{
-				Host.Renderer.aN();
+				Host.Renderer.PushTransform();
 				for(int j = 0; j < markCount; j++)
 				{
-					Host.Renderer.B((float)marks[j].markPosition, 0, 0);
-					horzGridBuffer.D();
+					Host.Renderer.SetTranslation((float)marks[j].markPosition, 0, 0);
+					horzGridBuffer.Draw();
 				}
 
-				Host.Renderer.an();
+				Host.Renderer.PopTransform();
 			}
 
 			if(vertAxis.showLine && vertLabels != null && vertLabels.Length > 1)
 			{
-				Host.Renderer.aN();
+				Host.Renderer.PushTransform();
 
 				for(int j = 1; j < vertLabels.Length; j++)
 				{
 					if(vertLabels[j].yPixels > plotTop)
 					{
-						Host.Renderer.B(0, vertLabels[j].yPosition, 0);
-						vertGridBuffer.D();
+						Host.Renderer.SetTranslation(0, vertLabels[j].yPosition, 0);
+						vertGridBuffer.Draw();
 					}
 				}
 
-				Host.Renderer.an();
+				Host.Renderer.PopTransform();
 			}
 
 			// Lines
 			foreach(Series series in AllSeries)
 			{
-				if(series.outlineBuffer.C()) series.outlineBuffer.D();
+				if(series.outlineBuffer.HasTriangles()) series.outlineBuffer.Draw();
 
-				if(series.shapeBuffer.C()) series.shapeBuffer.D();
+				if(series.shapeBuffer.HasTriangles()) series.shapeBuffer.Draw();
 
-				if(series.horzShapeBuffer.C()) series.horzShapeBuffer.D();
+				if(series.horzShapeBuffer.HasTriangles()) series.horzShapeBuffer.Draw();
 
-				if(series.fillBuffer.C()) series.fillBuffer.D();
+				if(series.fillBuffer.HasTriangles()) series.fillBuffer.Draw();
 			}
 		}
 
@@ -2498,7 +2498,7 @@ namespace DeckGenerator
 			if(labels == null)
 				return;
 
-			font = Host.Fonts.A(FontId);
+			font = Host.Fonts.GetFontGraphics(FontId);
 
 			if(font == null)
 				return;
@@ -2520,7 +2520,7 @@ namespace DeckGenerator
 					{
 						if(!LocalizedTextExtensions.IsNotBlank(labels.horzEndLabel) || j != 0)
 						{
-							float centre = (float)marks[j].markPosition * (Host.Desktop.a().W / 2);
+							float centre = (float)marks[j].markPosition * (Host.Desktop.CurrentSize().W / 2);
 							float halfWidth = maxMarkHeight / 2 * font.GetScaleX();
 
 							float left = centre - halfWidth;

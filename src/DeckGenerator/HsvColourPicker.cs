@@ -137,9 +137,9 @@ namespace DeckGenerator
                         }
                         // The owner link and handler index i let OnSliderChanged know which bar
                         // moved.
-                        sliders[i].Owner = this;
-                        sliders[i].SetHandler(OnSliderChanged, i, 0, false);
-                        sliders[i].SetThumbSize(0.6f);
+                        sliders[i].Parent = this;
+                        sliders[i].SetIndexedCallback(OnSliderChanged, i, 0, false);
+                        sliders[i].SetUniformScale(0.6f);
                     }
                 }
                 LayoutChildren();
@@ -173,8 +173,8 @@ namespace DeckGenerator
             if (gSend && IsBusy(false))
             {
                 Control.ControlEvent gMessage = CreateEventArgs();
-                gMessage.IsContinuous = false;
-                base.SendEvent(gMessage);
+                gMessage.InProgress = false;
+                base.Activate(gMessage);
                 return;
             }
             MarkDirty();
@@ -222,10 +222,10 @@ namespace DeckGenerator
         {
             if (col == null)
             {
-                base.BindHolder(null);
+                base.BindColour(null);
                 return;
             }
-            base.BindHolder(col);
+            base.BindColour(col);
             // After binding, the picker takes its colour from the holder, not the other way round.
             ColourRGB rgb = col.GetValue();
             SetColour(rgb);
@@ -306,7 +306,7 @@ namespace DeckGenerator
                 if (sliders[i] != null)
                 {
                     Dimension scrollbarDim = new Dimension(Bounds.X, curY, Bounds.W, heightPerScrollBar);
-                    sliders[i].SetBounds(scrollbarDim);
+                    sliders[i].SetBoundsFrom(scrollbarDim);
                     // The position advances only past sliders that exist, so a missing slider
                     // leaves no gap.
                     curY += spacingY + heightPerScrollBar;
@@ -328,7 +328,7 @@ namespace DeckGenerator
             {
                 return;
             }
-            base.DrawBackground(ResolveState());
+            base.DrawCurrentState(ResolveState());
             for (int i = 0; i < 3; i++)
             {
                 if (sliders[i] != null)
@@ -337,7 +337,7 @@ namespace DeckGenerator
                     {
                         // Each frame the texture is stretched to its slider's current screen
                         // bounds before the slider is drawn over it.
-                        textures[i].SetDimension(in sliders[i].GetScreenBounds());
+                        textures[i].SetDimension(sliders[i].GetScreenBounds());
                         textures[i].Flush();
                     }
                     sliders[i].DrawFrame();
@@ -414,7 +414,7 @@ namespace DeckGenerator
 
         internal override bool TryMoveFocus()
         {
-            if (Window == null)
+            if (Controller == null)
             {
                 return false;
             }
@@ -424,7 +424,7 @@ namespace DeckGenerator
             {
                 if (sliders[i] != null && Host != null)
                 {
-                    if (Host.IsMouseOver(sliders[i].ScreenBounds, null))
+                    if (Host.IsMouseOver(sliders[i].Bounds2, null))
                     {
                         rm = i;
                     }
@@ -435,7 +435,7 @@ namespace DeckGenerator
             int held = -1;
             for (int i = 0; i < 3; i++)
             {
-                if (sliders[i] != null && sliders[i].IsHeld())
+                if (sliders[i] != null && sliders[i].CanActivate2())
                 {
                     DragState = 1;
                     held = i;
@@ -447,7 +447,7 @@ namespace DeckGenerator
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    if (sliders[i] != null && i != rm && ((Core.Control)sliders[i]).IsActivated() && !IsHeld())
+                    if (sliders[i] != null && i != rm && ((Core.Control)sliders[i]).IsActiveNow() && !CanActivate2())
                     {
                         sliders[i].Release();
                     }
@@ -462,7 +462,7 @@ namespace DeckGenerator
             if (rm >= 0)
             {
                 // The hovered slider is activated if needed and then dragged.
-                if (!((Core.Control)sliders[rm]).IsActivated())
+                if (!((Core.Control)sliders[rm]).IsActiveNow())
                 {
                     sliders[rm].Press();
                 }
@@ -642,18 +642,18 @@ namespace DeckGenerator
             if (gSend && IsBusy(false))
             {
                 Control.ControlEvent gMessage = CreateEventArgs();
-                gMessage.IsContinuous = false;
+                gMessage.InProgress = false;
                 for (int i = 0; i < 3; i++)
                 {
                     // The event is marked continuous while any slider is still held, so a receiver
                     // can tell a drag in progress from a final value.
-                    if (sliders[i].IsHeld())
+                    if (sliders[i].CanActivate2())
                     {
-                        gMessage.IsContinuous = true;
+                        gMessage.InProgress = true;
                     }
                 }
                 // When an event is sent, the method returns without calling MarkDirty.
-                base.SendEvent(gMessage);
+                base.Activate(gMessage);
                 return;
             }
             MarkDirty();

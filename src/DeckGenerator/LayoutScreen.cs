@@ -338,8 +338,8 @@ namespace DeckGenerator
 
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontName("Main");
-                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFontId("Main");
+                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -347,13 +347,13 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 25f, 15f, 590f, 420f);
+            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 25f, 15f, 590f, 420f);
             if (this.tasksButton != null)
             {
                 // Only the desktop table has a scroll bar enabled.
-                this.tasksButton.EnableScrollBar();
-                ((Control)this.tasksButton).SetFontName("Main");
-                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
+                this.tasksButton.AttachAsFirst();
+                ((Control)this.tasksButton).SetFontId("Main");
+                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -428,22 +428,22 @@ namespace DeckGenerator
             this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", 20f, 60f, 600f, 350f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontName("Main");
-                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFontId("Main");
+                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.Hide();
+                this.backgroundButton.HideIfVisible();
             }
             else
             {
                 ok = false;
             }
             // Here the table is 620 wide at x=10, leaving 10 on each side of the 640-wide window.
-            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 5f, 620f, 420f);
+            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 5f, 620f, 420f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontName("Main");
-                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFontId("Main");
+                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -518,21 +518,21 @@ namespace DeckGenerator
             this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back2", "", 0f, 0f, 90f, 85f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontName("Main");
-                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFontId("Main");
+                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.Hide();
+                this.backgroundButton.HideIfVisible();
             }
             else
             {
                 ok = false;
             }
-            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 405f);
+            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 405f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontName("Main");
-                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFontId("Main");
+                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -605,22 +605,22 @@ namespace DeckGenerator
             this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", 425f, 375f, 175f, 40f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontName("Main");
-                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFontId("Main");
+                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.Hide();
+                this.backgroundButton.HideIfVisible();
             }
             else
             {
                 ok = false;
             }
             // The table starts at y=0 and is as tall as the 445-high window.
-            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 0f, 620f, 445f);
+            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 0f, 620f, 445f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontName("Main");
-                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFontId("Main");
+                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -693,21 +693,21 @@ namespace DeckGenerator
             this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", 20f, 60f, 75f, 45f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontName("Main");
-                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFontId("Main");
+                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.Hide();
+                this.backgroundButton.HideIfVisible();
             }
             else
             {
                 ok = false;
             }
-            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 420f);
+            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 420f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontName("Main");
-                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFontId("Main");
+                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }

@@ -196,39 +196,39 @@ namespace DeckGenerator
 				// desktop screen until it has its own branch.
 				bool doneLayout = false;
 
-				menu.SetLayout( winp.B() );
+				menu.SetLayout( winp.GetLayout() );
 
-				if( winp.B() == AppGame.Layout.Desktop )
+				if( winp.GetLayout() == AppGame.Layout.Desktop )
 				{
 					BuildDesktopWindow( menu );
 					doneLayout = true;
 				}
-				if( winp.B() == AppGame.Layout.PhonePortrait )
+				if( winp.GetLayout() == AppGame.Layout.PhonePortrait )
 				{
 					BuildPhonePortraitWindow( menu );
 					doneLayout = true;
 				}
-				if( winp.B() == AppGame.Layout.PhoneLandscape )
+				if( winp.GetLayout() == AppGame.Layout.PhoneLandscape )
 				{
 					BuildPhoneLandscapeWindow( menu );
 					doneLayout = true;
 				}
-				if( winp.B() == AppGame.Layout.TabletPortrait )
+				if( winp.GetLayout() == AppGame.Layout.TabletPortrait )
 				{
 					BuildTabletPortraitWindow( menu );
 					doneLayout = true;
 				}
-				if( winp.B() == AppGame.Layout.TabletLandscape )
+				if( winp.GetLayout() == AppGame.Layout.TabletLandscape )
 				{
 					BuildTabletLandscapeWindow( menu );
 					doneLayout = true;
 				}
-				if( doneLayout == false && winp.B() == AppGame.Layout.TabletPortrait )
+				if( doneLayout == false && winp.GetLayout() == AppGame.Layout.TabletPortrait )
 				{
 					BuildPhonePortraitWindow( menu );
 					doneLayout = true;
 				}
-				if( doneLayout == false && winp.B() == AppGame.Layout.TabletLandscape )
+				if( doneLayout == false && winp.GetLayout() == AppGame.Layout.TabletLandscape )
 				{
 					BuildPhoneLandscapeWindow( menu );
 					doneLayout = true;
@@ -406,25 +406,25 @@ namespace DeckGenerator
 
 			// Centred across the 640 width: 200 + 240 / 2 = 320. The title below is centred the
 			// same way: 170 + 300 / 2 = 320.
-			PanelControl = win.GetFirstGroup().A(
+			PanelControl = win.GetFirstGroup().AddButton(
 				"Panel", 
-				Control.ControlKind.BEc,
+				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
 				"",
 				200, 145, 240, 230 );
 			if( PanelControl != null )
 			{
-				PanelControl.a( "Main" );
-				PanelControl.SetColor( 1, 1, 1, 0.8f );
-				PanelControl.SetSize( 1, 1 );
-				PanelControl.A( TextRenderer.HorizontalAlignment.Center );
+				PanelControl.SetFontId( "Main" );
+				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetScale( 1, 1 );
+				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadButton = win.GetFirstGroup().A(
+			LoadButton = win.GetFirstGroup().AddButton(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -432,20 +432,20 @@ namespace DeckGenerator
 				455, 145, 100, 35 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.a( "Main" );
-				LoadButton.SetColor( 1, 1, 1, 0.8f );
-				LoadButton.SetSize( 1, 1 );
-				LoadButton.A( TextRenderer.HorizontalAlignment.Center );
+				LoadButton.SetFontId( "Main" );
+				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetScale( 1, 1 );
+				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 				// The string given to C differs per button. The screen tells the buttons apart by
 				// this string and by the control name, so keep both unique within the window.
-				LoadButton.C( "UserLoad_Load" );
+				LoadButton.LookupText( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().A( 
+			BackButton = win.GetFirstGroup().AddButton( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -453,20 +453,20 @@ namespace DeckGenerator
 				535, 430, 90, 35 );
 			if( BackButton != null )
 			{
-				BackButton.a( "Main" );
-				BackButton.SetColor( 1, 1, 1, 0.8f );
-				BackButton.SetSize( 1, 1 );
-				BackButton.A( TextRenderer.HorizontalAlignment.Center );
+				BackButton.SetFontId( "Main" );
+				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetScale( 1, 1 );
+				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 				// Back uses a shared "Common_" string in every layout, while the other buttons use
 				// screen-specific ones.
-				BackButton.C( "Common_ButtonGoBack" );
+				BackButton.LookupText( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			TitleImage = win.GetFirstGroup().A(
+			TitleImage = win.GetFirstGroup().AddButton(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -474,10 +474,10 @@ namespace DeckGenerator
 				170, 10, 300, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.a( "Main" );
-				TitleImage.SetColor( 1, 1, 1, 0.8f );
-				TitleImage.SetSize( 1, 1 );
-				TitleImage.A( TextRenderer.HorizontalAlignment.Center );
+				TitleImage.SetFontId( "Main" );
+				TitleImage.SetTintColour( 1, 1, 1, 0.8f );
+				TitleImage.SetScale( 1, 1 );
+				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
@@ -486,7 +486,7 @@ namespace DeckGenerator
 
 			// Starts with the text "Loading: 0%". It sits beside Back, spanning 200 to 440, which
 			// matches the panel above it.
-			LoadProgressText = win.GetFirstGroup().A( 
+			LoadProgressText = win.GetFirstGroup().AddButton( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -494,17 +494,17 @@ namespace DeckGenerator
 				200, 430, 240, 35 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.a( "Main" );
-				LoadProgressText.SetColor( 1, 1, 1, 0.8f );
-				LoadProgressText.SetSize( 1, 1 );
-				LoadProgressText.A( TextRenderer.HorizontalAlignment.Center );
+				LoadProgressText.SetFontId( "Main" );
+				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetScale( 1, 1 );
+				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().A( 
+			SettingsButton = win.GetFirstGroup().AddButton( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -512,11 +512,11 @@ namespace DeckGenerator
 				30, 340, 100, 35 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.a( "Main" );
-				SettingsButton.SetColor( 1, 1, 1, 0.7f );
-				SettingsButton.SetSize( 0.9f, 0.9f );
-				SettingsButton.A( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.C( "UserLoad_Settings" );
+				SettingsButton.SetFontId( "Main" );
+				SettingsButton.SetTintColour( 1, 1, 1, 0.7f );
+				SettingsButton.SetScale( 0.9f, 0.9f );
+				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				SettingsButton.LookupText( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -526,7 +526,7 @@ namespace DeckGenerator
 			// On desktop, Delete sits left of the panel, at 100 to 185 against the panel's 200. On
 			// the other layouts it sits in the bottom row and uses "Boards_Delete" instead of
 			// "UserLoad_Delete".
-			DeleteButton = win.GetFirstGroup().A(
+			DeleteButton = win.GetFirstGroup().AddButton(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -534,11 +534,11 @@ namespace DeckGenerator
 				100, 145, 85, 30 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.a( "Main" );
-				DeleteButton.SetColor( 1, 1, 1, 0.7f );
-				DeleteButton.SetSize( 0.9f, 0.9f );
-				DeleteButton.A( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.C( "UserLoad_Delete" );
+				DeleteButton.SetFontId( "Main" );
+				DeleteButton.SetTintColour( 1, 1, 1, 0.7f );
+				DeleteButton.SetScale( 0.9f, 0.9f );
+				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				DeleteButton.LookupText( "UserLoad_Delete" );
 			}
 			else
 			{
@@ -637,7 +637,7 @@ namespace DeckGenerator
 
 			// Spans almost the full width, 10 to 630. It is tinted black here, unlike the white
 			// desktop title.
-			TitleImage = win.GetFirstGroup().A(
+			TitleImage = win.GetFirstGroup().AddButton(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -645,10 +645,10 @@ namespace DeckGenerator
 				10, 10, 620, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.a( "Main" );
-				TitleImage.SetColor( 0, 0, 0, 0.7f );
-				TitleImage.SetSize( 0.7f, 1 );
-				TitleImage.A( TextRenderer.HorizontalAlignment.Center );
+				TitleImage.SetFontId( "Main" );
+				TitleImage.SetTintColour( 0, 0, 0, 0.7f );
+				TitleImage.SetScale( 0.7f, 1 );
+				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
@@ -656,25 +656,25 @@ namespace DeckGenerator
 			}
 
 			// Centred: 125 + 390 / 2 = 320.
-			PanelControl = win.GetFirstGroup().A(
+			PanelControl = win.GetFirstGroup().AddButton(
 				"Panel", 
-				Control.ControlKind.BEc,
+				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
 				"",
 				125, 145, 390, 215 );
 			if( PanelControl != null )
 			{
-				PanelControl.a( "Main" );
-				PanelControl.SetColor( 1, 1, 1, 0.8f );
-				PanelControl.SetSize( 1, 1 );
-				PanelControl.A( TextRenderer.HorizontalAlignment.Center );
+				PanelControl.SetFontId( "Main" );
+				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetScale( 1, 1 );
+				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().A(
+			DeleteButton = win.GetFirstGroup().AddButton(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -682,11 +682,11 @@ namespace DeckGenerator
 				15, 430, 120, 40 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.a( "Main" );
-				DeleteButton.SetColor( 1, 1, 1, 0.7f );
-				DeleteButton.SetSize( 0.9f, 0.9f );
-				DeleteButton.A( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.C( "Boards_Delete" );
+				DeleteButton.SetFontId( "Main" );
+				DeleteButton.SetTintColour( 1, 1, 1, 0.7f );
+				DeleteButton.SetScale( 0.9f, 0.9f );
+				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				DeleteButton.LookupText( "Boards_Delete" );
 			}
 			else 
 			{
@@ -695,7 +695,7 @@ namespace DeckGenerator
 
 			// Spans 200 to 440 inside the progress text's 120 to 520 on the same row, y 380. The
 			// two share space, so any change to one should be checked against the other.
-			LoadButton = win.GetFirstGroup().A(
+			LoadButton = win.GetFirstGroup().AddButton(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -703,18 +703,18 @@ namespace DeckGenerator
 				200, 380, 240, 40 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.a( "Main" );
-				LoadButton.SetColor( 1, 1, 1, 0.8f );
-				LoadButton.SetSize( 1, 1 );
-				LoadButton.A( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.C( "UserLoad_Load" );
+				LoadButton.SetFontId( "Main" );
+				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetScale( 1, 1 );
+				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				LoadButton.LookupText( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().A( 
+			BackButton = win.GetFirstGroup().AddButton( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -722,18 +722,18 @@ namespace DeckGenerator
 				505, 430, 120, 40 );
 			if( BackButton != null )
 			{
-				BackButton.a( "Main" );
-				BackButton.SetColor( 1, 1, 1, 0.8f );
-				BackButton.SetSize( 1, 1 );
-				BackButton.A( TextRenderer.HorizontalAlignment.Center );
-				BackButton.C( "Common_ButtonGoBack" );
+				BackButton.SetFontId( "Main" );
+				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetScale( 1, 1 );
+				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				BackButton.LookupText( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().A( 
+			LoadProgressText = win.GetFirstGroup().AddButton( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -741,17 +741,17 @@ namespace DeckGenerator
 				120, 380, 400, 44 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.a( "Main" );
-				LoadProgressText.SetColor( 1, 1, 1, 0.8f );
-				LoadProgressText.SetSize( 1, 1 );
-				LoadProgressText.A( TextRenderer.HorizontalAlignment.Center );
+				LoadProgressText.SetFontId( "Main" );
+				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetScale( 1, 1 );
+				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().A( 
+			SettingsButton = win.GetFirstGroup().AddButton( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -759,11 +759,11 @@ namespace DeckGenerator
 				245, 430, 150, 40 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.a( "Main" );
-				SettingsButton.SetColor( 1, 1, 1, 0.7f );
-				SettingsButton.SetSize( 0.9f, 0.9f );
-				SettingsButton.A( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.C( "UserLoad_Settings" );
+				SettingsButton.SetFontId( "Main" );
+				SettingsButton.SetTintColour( 1, 1, 1, 0.7f );
+				SettingsButton.SetScale( 0.9f, 0.9f );
+				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				SettingsButton.LookupText( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -858,25 +858,25 @@ namespace DeckGenerator
 
 
 			// Centred across the width: 158.58 + 322.83 / 2 = 320.
-			PanelControl = win.GetFirstGroup().A(
+			PanelControl = win.GetFirstGroup().AddButton(
 				"Panel", 
-				Control.ControlKind.BEc,
+				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
 				"",
 				158.58f, 120.61f, 322.83f, 282.61f );
 			if( PanelControl != null )
 			{
-				PanelControl.a( "Main" );
-				PanelControl.SetColor( 1, 1, 1, 0.8f );
-				PanelControl.SetSize( 1, 1 );
-				PanelControl.A( TextRenderer.HorizontalAlignment.Center );
+				PanelControl.SetFontId( "Main" );
+				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetScale( 1, 1 );
+				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().A(
+			DeleteButton = win.GetFirstGroup().AddButton(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -886,12 +886,12 @@ namespace DeckGenerator
 			{
 				// E(true) is called on the buttons and the progress text in this layout and in the
 				// tablet layouts, but not on the desktop or phone portrait controls.
-				DeleteButton.E( true );
-				DeleteButton.a( "Main" );
-				DeleteButton.SetColor( 1, 1, 1, 0.8f );
-				DeleteButton.SetSize( 1, 1 );
-				DeleteButton.A( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.C( "Boards_Delete" );
+				DeleteButton.SetAutoScale( true );
+				DeleteButton.SetFontId( "Main" );
+				DeleteButton.SetTintColour( 1, 1, 1, 0.8f );
+				DeleteButton.SetScale( 1, 1 );
+				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				DeleteButton.LookupText( "Boards_Delete" );
 			}
 			else 
 			{
@@ -900,7 +900,7 @@ namespace DeckGenerator
 
 			// Same rectangle as LoadProgressText below: 158.58, 420, 322.83, 50. The two fully
 			// overlap, so keep them in step if either is moved.
-			LoadButton = win.GetFirstGroup().A(
+			LoadButton = win.GetFirstGroup().AddButton(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -908,19 +908,19 @@ namespace DeckGenerator
 				158.58f, 420, 322.83f, 50 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.E( true );
-				LoadButton.a( "Main" );
-				LoadButton.SetColor( 1, 1, 1, 0.8f );
-				LoadButton.SetSize( 1, 1 );
-				LoadButton.A( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.C( "UserLoad_Load" );
+				LoadButton.SetAutoScale( true );
+				LoadButton.SetFontId( "Main" );
+				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetScale( 1, 1 );
+				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				LoadButton.LookupText( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().A( 
+			BackButton = win.GetFirstGroup().AddButton( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -928,19 +928,19 @@ namespace DeckGenerator
 				530, 420, 100, 50 );
 			if( BackButton != null )
 			{
-				BackButton.E( true );
-				BackButton.a( "Main" );
-				BackButton.SetColor( 1, 1, 1, 0.8f );
-				BackButton.SetSize( 1, 1 );
-				BackButton.A( TextRenderer.HorizontalAlignment.Center );
-				BackButton.C( "Common_ButtonGoBack" );
+				BackButton.SetAutoScale( true );
+				BackButton.SetFontId( "Main" );
+				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetScale( 1, 1 );
+				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				BackButton.LookupText( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().A( 
+			LoadProgressText = win.GetFirstGroup().AddButton( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -948,11 +948,11 @@ namespace DeckGenerator
 				158.58f, 420, 322.83f, 50 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.E( true );
-				LoadProgressText.a( "Main" );
-				LoadProgressText.SetColor( 1, 1, 1, 0.8f );
-				LoadProgressText.SetSize( 1, 1 );
-				LoadProgressText.A( TextRenderer.HorizontalAlignment.Center );
+				LoadProgressText.SetAutoScale( true );
+				LoadProgressText.SetFontId( "Main" );
+				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetScale( 1, 1 );
+				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
@@ -960,7 +960,7 @@ namespace DeckGenerator
 			}
 
 			// Starts at y 0, with no top margin, unlike the other layouts.
-			TitleImage = win.GetFirstGroup().A(
+			TitleImage = win.GetFirstGroup().AddButton(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -968,17 +968,17 @@ namespace DeckGenerator
 				120, 0, 400, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.a( "Main" );
-				TitleImage.SetColor( 0, 0, 0, 0.7f );
-				TitleImage.SetSize( 0.7f, 1 );
-				TitleImage.A( TextRenderer.HorizontalAlignment.Center );
+				TitleImage.SetFontId( "Main" );
+				TitleImage.SetTintColour( 0, 0, 0, 0.7f );
+				TitleImage.SetScale( 0.7f, 1 );
+				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().A( 
+			SettingsButton = win.GetFirstGroup().AddButton( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -986,12 +986,12 @@ namespace DeckGenerator
 				10, 360, 100, 50 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.E( true );
-				SettingsButton.a( "Main" );
-				SettingsButton.SetColor( 1, 1, 1, 0.8f );
-				SettingsButton.SetSize( 1, 1 );
-				SettingsButton.A( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.C( "UserLoad_Settings" );
+				SettingsButton.SetAutoScale( true );
+				SettingsButton.SetFontId( "Main" );
+				SettingsButton.SetTintColour( 1, 1, 1, 0.8f );
+				SettingsButton.SetScale( 1, 1 );
+				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				SettingsButton.LookupText( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -1086,7 +1086,7 @@ namespace DeckGenerator
 
 
 
-			TitleImage = win.GetFirstGroup().A(
+			TitleImage = win.GetFirstGroup().AddButton(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -1094,10 +1094,10 @@ namespace DeckGenerator
 				90, 10, 460, 70 );
 			if( TitleImage != null )
 			{
-				TitleImage.a( "Main" );
-				TitleImage.SetColor( 0, 0, 0, 0.8f );
-				TitleImage.SetSize( 1, 1.3f );
-				TitleImage.A( TextRenderer.HorizontalAlignment.Center );
+				TitleImage.SetFontId( "Main" );
+				TitleImage.SetTintColour( 0, 0, 0, 0.8f );
+				TitleImage.SetScale( 1, 1.3f );
+				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
@@ -1105,25 +1105,25 @@ namespace DeckGenerator
 			}
 
 			// Centred: 120 + 400 / 2 = 320.
-			PanelControl = win.GetFirstGroup().A(
+			PanelControl = win.GetFirstGroup().AddButton(
 				"Panel", 
-				Control.ControlKind.BEc,
+				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
 				"",
 				120, 145, 400, 215 );
 			if( PanelControl != null )
 			{
-				PanelControl.a( "Main" );
-				PanelControl.SetColor( 1, 1, 1, 0.8f );
-				PanelControl.SetSize( 1, 1 );
-				PanelControl.A( TextRenderer.HorizontalAlignment.Center );
+				PanelControl.SetFontId( "Main" );
+				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetScale( 1, 1 );
+				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().A(
+			DeleteButton = win.GetFirstGroup().AddButton(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -1131,12 +1131,12 @@ namespace DeckGenerator
 				10, 440, 120, 30 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.E( true );
-				DeleteButton.a( "Main" );
-				DeleteButton.SetColor( 1, 1, 1, 0.8f );
-				DeleteButton.SetSize( 1, 1 );
-				DeleteButton.A( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.C( "Boards_Delete" );
+				DeleteButton.SetAutoScale( true );
+				DeleteButton.SetFontId( "Main" );
+				DeleteButton.SetTintColour( 1, 1, 1, 0.8f );
+				DeleteButton.SetScale( 1, 1 );
+				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				DeleteButton.LookupText( "Boards_Delete" );
 			}
 			else 
 			{
@@ -1144,7 +1144,7 @@ namespace DeckGenerator
 			}
 
 			// Spans 240 to 400 inside the progress text's 120 to 520 on the same row.
-			LoadButton = win.GetFirstGroup().A(
+			LoadButton = win.GetFirstGroup().AddButton(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -1152,19 +1152,19 @@ namespace DeckGenerator
 				240, 380, 160, 30 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.E( true );
-				LoadButton.a( "Main" );
-				LoadButton.SetColor( 1, 1, 1, 0.8f );
-				LoadButton.SetSize( 1, 1 );
-				LoadButton.A( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.C( "UserLoad_Load" );
+				LoadButton.SetAutoScale( true );
+				LoadButton.SetFontId( "Main" );
+				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetScale( 1, 1 );
+				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				LoadButton.LookupText( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().A( 
+			BackButton = win.GetFirstGroup().AddButton( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -1172,19 +1172,19 @@ namespace DeckGenerator
 				510, 440, 120, 30 );
 			if( BackButton != null )
 			{
-				BackButton.E( true );
-				BackButton.a( "Main" );
-				BackButton.SetColor( 1, 1, 1, 0.8f );
-				BackButton.SetSize( 1, 1 );
-				BackButton.A( TextRenderer.HorizontalAlignment.Center );
-				BackButton.C( "Common_ButtonGoBack" );
+				BackButton.SetAutoScale( true );
+				BackButton.SetFontId( "Main" );
+				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetScale( 1, 1 );
+				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				BackButton.LookupText( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().A( 
+			LoadProgressText = win.GetFirstGroup().AddButton( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -1192,18 +1192,18 @@ namespace DeckGenerator
 				120, 380, 400, 30 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.E( true );
-				LoadProgressText.a( "Main" );
-				LoadProgressText.SetColor( 1, 1, 1, 0.8f );
-				LoadProgressText.SetSize( 1, 1 );
-				LoadProgressText.A( TextRenderer.HorizontalAlignment.Center );
+				LoadProgressText.SetAutoScale( true );
+				LoadProgressText.SetFontId( "Main" );
+				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetScale( 1, 1 );
+				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().A( 
+			SettingsButton = win.GetFirstGroup().AddButton( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1211,12 +1211,12 @@ namespace DeckGenerator
 				260, 440, 120, 30 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.E( true );
-				SettingsButton.a( "Main" );
-				SettingsButton.SetColor( 1, 1, 1, 0.8f );
-				SettingsButton.SetSize( 1, 1 );
-				SettingsButton.A( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.C( "UserLoad_Settings" );
+				SettingsButton.SetAutoScale( true );
+				SettingsButton.SetFontId( "Main" );
+				SettingsButton.SetTintColour( 1, 1, 1, 0.8f );
+				SettingsButton.SetScale( 1, 1 );
+				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				SettingsButton.LookupText( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -1306,7 +1306,7 @@ namespace DeckGenerator
 
 
 
-			TitleImage = win.GetFirstGroup().A(
+			TitleImage = win.GetFirstGroup().AddButton(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -1314,10 +1314,10 @@ namespace DeckGenerator
 				140, 10, 360, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.a( "Main" );
-				TitleImage.SetColor( 0, 0, 0, 0.8f );
-				TitleImage.SetSize( 1, 1.3f );
-				TitleImage.A( TextRenderer.HorizontalAlignment.Center );
+				TitleImage.SetFontId( "Main" );
+				TitleImage.SetTintColour( 0, 0, 0, 0.8f );
+				TitleImage.SetScale( 1, 1.3f );
+				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
@@ -1326,25 +1326,25 @@ namespace DeckGenerator
 
 			// Centred: 158.59 + 322.83 / 2 ≈ 320. The x here differs by 0.01 from the phone
 			// landscape panel.
-			PanelControl = win.GetFirstGroup().A(
+			PanelControl = win.GetFirstGroup().AddButton(
 				"Panel", 
-				Control.ControlKind.BEc,
+				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
 				"",
 				158.59f, 125, 322.83f, 282.61f );
 			if( PanelControl != null )
 			{
-				PanelControl.a( "Main" );
-				PanelControl.SetColor( 1, 1, 1, 0.8f );
-				PanelControl.SetSize( 1, 1 );
-				PanelControl.A( TextRenderer.HorizontalAlignment.Center );
+				PanelControl.SetFontId( "Main" );
+				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetScale( 1, 1 );
+				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().A(
+			DeleteButton = win.GetFirstGroup().AddButton(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -1352,12 +1352,12 @@ namespace DeckGenerator
 				15, 435, 100, 35 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.E( true );
-				DeleteButton.a( "Main" );
-				DeleteButton.SetColor( 1, 1, 1, 0.8f );
-				DeleteButton.SetSize( 1, 1 );
-				DeleteButton.A( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.C( "Boards_Delete" );
+				DeleteButton.SetAutoScale( true );
+				DeleteButton.SetFontId( "Main" );
+				DeleteButton.SetTintColour( 1, 1, 1, 0.8f );
+				DeleteButton.SetScale( 1, 1 );
+				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				DeleteButton.LookupText( "Boards_Delete" );
 			}
 			else 
 			{
@@ -1366,7 +1366,7 @@ namespace DeckGenerator
 
 			// Centred: 236.80 + 166.41 / 2 ≈ 320. It lies inside the progress text's rectangle on
 			// the same row, y 435.
-			LoadButton = win.GetFirstGroup().A(
+			LoadButton = win.GetFirstGroup().AddButton(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -1374,19 +1374,19 @@ namespace DeckGenerator
 				236.80f, 435, 166.41f, 35 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.E( true );
-				LoadButton.a( "Main" );
-				LoadButton.SetColor( 1, 1, 1, 0.8f );
-				LoadButton.SetSize( 1, 1 );
-				LoadButton.A( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.C( "UserLoad_Load" );
+				LoadButton.SetAutoScale( true );
+				LoadButton.SetFontId( "Main" );
+				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetScale( 1, 1 );
+				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				LoadButton.LookupText( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().A( 
+			BackButton = win.GetFirstGroup().AddButton( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1394,19 +1394,19 @@ namespace DeckGenerator
 				525, 435, 100, 35 );
 			if( BackButton != null )
 			{
-				BackButton.E( true );
-				BackButton.a( "Main" );
-				BackButton.SetColor( 1, 1, 1, 0.8f );
-				BackButton.SetSize( 1, 1 );
-				BackButton.A( TextRenderer.HorizontalAlignment.Center );
-				BackButton.C( "Common_ButtonGoBack" );
+				BackButton.SetAutoScale( true );
+				BackButton.SetFontId( "Main" );
+				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetScale( 1, 1 );
+				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				BackButton.LookupText( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().A( 
+			LoadProgressText = win.GetFirstGroup().AddButton( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -1414,18 +1414,18 @@ namespace DeckGenerator
 				158.59f, 435, 322.83f, 35 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.E( true );
-				LoadProgressText.a( "Main" );
-				LoadProgressText.SetColor( 1, 1, 1, 0.8f );
-				LoadProgressText.SetSize( 1, 1 );
-				LoadProgressText.A( TextRenderer.HorizontalAlignment.Center );
+				LoadProgressText.SetAutoScale( true );
+				LoadProgressText.SetFontId( "Main" );
+				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetScale( 1, 1 );
+				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
 			else
 			{
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().A( 
+			SettingsButton = win.GetFirstGroup().AddButton( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1433,12 +1433,12 @@ namespace DeckGenerator
 				15, 390, 100, 35 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.E( true );
-				SettingsButton.a( "Main" );
-				SettingsButton.SetColor( 1, 1, 1, 0.8f );
-				SettingsButton.SetSize( 1, 1 );
-				SettingsButton.A( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.C( "UserLoad_Settings" );
+				SettingsButton.SetAutoScale( true );
+				SettingsButton.SetFontId( "Main" );
+				SettingsButton.SetTintColour( 1, 1, 1, 0.8f );
+				SettingsButton.SetScale( 1, 1 );
+				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
+				SettingsButton.LookupText( "UserLoad_Settings" );
 			}
 			else 
 			{

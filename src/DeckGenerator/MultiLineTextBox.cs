@@ -179,14 +179,14 @@ namespace DeckGenerator
 			ResetState();
 
 			if (manager.Textures != null) {
-				MessageWindowManager.WindowLayout layout = manager.Slots[(int)manager.CurrentLayoutIndex()];
+				MessageWindowManager.WindowLayout layout = manager.Slots[(int)manager.GetLayout()];
 
 				verticalBar = new ScrollBar(manager, VerticalScrollBarId, page, "MWIN_TEXBUT_DEFAULT", null,
 					x + w - layout.ScrollBarWidth,
 					y, layout.ScrollBarWidth, h);
 				verticalBar.SetRange(0d, 1d, 0.1, 0.01);
 				verticalBar.SetValue(0, false);
-				verticalBar.PrecomputeSizes();
+				verticalBar.HideIfVisible();
 				textArea.W = Bounds.W - marginX - marginX;
 
 				horizontalBar = new Slider(manager, HorizontalScrollBarId, page, "MWIN_TEXBUT_DEFAULT", null,
@@ -238,8 +238,8 @@ namespace DeckGenerator
 			drawBackground = true;
 			showLineNumbers = false;
 
-			scrollPosition.Set(0f);
-			horizontalScroll.Set(0f);
+			scrollPosition.SetValue(0f);
+			horizontalScroll.SetValue(0f);
 
 			Kind = Control.ControlKind.TextBox;
 			PositionChanged = null;
@@ -263,7 +263,7 @@ namespace DeckGenerator
 		public void ClearText()
 		{
 			SetTextInternal(null, false, null, null);
-			Host.Reset();
+			Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -276,7 +276,7 @@ namespace DeckGenerator
 				return;
 			}
 			SetTextInternal(text, false, null, null);
-			Host.Reset();
+			Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -293,7 +293,7 @@ namespace DeckGenerator
 			}
 			SetTextInternal(text, true, prefix, colour);
 			ScrollToBottom();
-			Host.Reset();
+			Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -310,7 +310,7 @@ namespace DeckGenerator
 
 			string text = DataFile.ReadText(key);
 			SetTextInternal(text, false, null, null);
-			Host.Reset();
+			Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -409,10 +409,10 @@ namespace DeckGenerator
 					// ranges over 0..50 characters.
 					int pageSize = (int)(maxLength * textArea.W / maxWidth);
 					horizontalBar.SetRange(0, maxLength - pageSize, pageSize, 1);
-					horizontalBar.SetValueWithCallback(horizontalScroll, 1f, false);
+					horizontalBar.Bind(horizontalScroll, 1f, false);
 					// The horizontal bar takes space from the bottom of the text area.
 					textArea.H = Bounds.H - marginY - marginY - horizontalBar.Bounds.H;
-					if (base.IsFocused()) {
+					if (base.IsActiveNow()) {
 						horizontalBar.Press();
 					}
 
@@ -421,9 +421,9 @@ namespace DeckGenerator
 					horizontalBarOn = false;
 					textArea.H = Bounds.H - marginY - marginY;
 					if (horizontalBar != null) {
-						((Control)horizontalBar).Release(null, 0, 0, false);
+						((Control)horizontalBar).SetIndexedCallback(null, 0, 0, false);
 						horizontalBar = null;
-						horizontalScroll.Set(0f);
+						horizontalScroll.SetValue(0f);
 					}
 				}
 			}
@@ -456,7 +456,7 @@ namespace DeckGenerator
 					Bounds.Y + Bounds.H - marginY - layout.ScrollBarHeight,
 					Bounds.W - marginX - marginX - layout.ScrollBarWidth,
 					layout.ScrollBarHeight);
-				horizontalBar.SetBounds(in barDim);
+				horizontalBar.SetBoundsFrom(in barDim);
 				return;
 			}
 			barDim = new Dimension(
@@ -464,7 +464,7 @@ namespace DeckGenerator
 				Bounds.Y + Bounds.H - marginY - layout.ScrollBarHeight,
 				Bounds.W - marginX - marginX,
 				layout.ScrollBarHeight);
-			horizontalBar.SetBounds(in barDim);
+			horizontalBar.SetBoundsFrom(in barDim);
 		}
 
 		#region Computation
@@ -635,7 +635,7 @@ namespace DeckGenerator
 			if (line < 0 || line >= GetLineCount()) {
 				return;
 			}
-			scrollPosition.Set((float)line);
+			scrollPosition.SetValue((float)line);
 			UpdateLayout();
 		}
 
@@ -654,12 +654,12 @@ namespace DeckGenerator
 			if (lines.Length < visibleLineCount) {
 				return;
 			}
-			float oldVal = scrollPosition.Get();
-			scrollPosition.Set((float)(GetLineCount() - visibleLineCount));
+			float oldVal = scrollPosition.GetValue();
+			scrollPosition.SetValue((float)(GetLineCount() - visibleLineCount));
 			UpdateLayout();
 			// A redraw is requested only if the position actually moved.
-			if (scrollPosition.Get() != oldVal) {
-				Host.Reset();
+			if (scrollPosition.GetValue() != oldVal) {
+				Host.RequestRedraw();
 			}
 		}
 
@@ -669,10 +669,10 @@ namespace DeckGenerator
 		/// </summary>
 		public int GetFirstVisibleLine()
 		{
-			if (scrollPosition.Get() < 0f) {
+			if (scrollPosition.GetValue() < 0f) {
 				return 0;
 			}
-			return (int)scrollPosition.Get();
+			return (int)scrollPosition.GetValue();
 		}
 
 		/// <summary>
@@ -682,7 +682,7 @@ namespace DeckGenerator
 		{
 			// Clamped to the last line. With no lines this returns -1, which GetVisibleLineCount
 			// turns into a count of 0.
-			int last = (int)scrollPosition.Get() + visibleLineCount - 1;
+			int last = (int)scrollPosition.GetValue() + visibleLineCount - 1;
 			if (last >= GetLineCount()) {
 				return GetLineCount() - 1;
 			}
@@ -719,7 +719,7 @@ namespace DeckGenerator
 		/// </summary>
 		public void RequestRedraw()
 		{
-			Host.Reset();
+			Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -727,7 +727,7 @@ namespace DeckGenerator
 		/// </summary>
 		public void Invalidate()
 		{
-			Host.Reset();
+			Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -780,7 +780,7 @@ namespace DeckGenerator
 			}
 			ComputeVisibleLineCount();
 			// Every layout pass resets horizontal scrolling to the first character.
-			horizontalScroll.Set(0f);
+			horizontalScroll.SetValue(0f);
 
 			// On phones and tablets the swipe animator scrolls between 0 and the last line that
 			// can be at the top. It is disabled when there are no lines or none fit.
@@ -797,9 +797,9 @@ namespace DeckGenerator
 					swipeArea.W -= layout.ScrollBarWidth;
 				}
 				if (GetLineCount() > 0 && visibleLineCount > 0) {
-					swipe.Setup(in swipeArea, true, false,
+					swipe.Configure(in swipeArea, true, false,
 						0f, 0f, 0f, 0f, 0f, false, true,
-						scrollPosition.Get(), 0f, maxScroll,
+						scrollPosition.GetValue(), 0f, maxScroll,
 						visibleLineCount * Bounds.H / Bounds.H, 0f,
 						true, 1f);
 				} else {
@@ -814,9 +814,9 @@ namespace DeckGenerator
 			if (visibleLineCount >= GetLineCount()) {
 				verticalBarOn = false;
 				if (verticalBar != null) {
-					((Control)verticalBar).Release(null, 0, 0, false);
+					((Control)verticalBar).SetIndexedCallback(null, 0, 0, false);
 					verticalBar = null;
-					scrollPosition.Set(0f);
+					scrollPosition.SetValue(0f);
 				}
 				NotifyPositionChanged();
 				UpdateHorizontalBar();
@@ -834,14 +834,14 @@ namespace DeckGenerator
 				Bounds.Y + marginY,
 				layout.ScrollBarWidth,
 				Bounds.H - marginY - marginY);
-			verticalBar.SetBounds(in barDim);
+			verticalBar.SetBoundsFrom(in barDim);
 			verticalBar.Activate();
 			// The vertical bar counts whole lines. With 40 lines and 10 visible it ranges over
 			// 0..30 with a page size of 10.
 			verticalBar.SetRange(0, GetLineCount() - visibleLineCount, visibleLineCount, 1);
 			verticalBar.SetValueFromHolder(scrollPosition, 1f, false);
 			textArea.W = Bounds.W - marginX - marginX - verticalBar.Bounds.W;
-			if (base.IsFocused()) {
+			if (base.IsActiveNow()) {
 				verticalBar.Press();
 			}
 
@@ -894,7 +894,7 @@ namespace DeckGenerator
 		{
 			visibleLineCount = 0;
 			PrepareFrame();
-			TextRenderer font = Host.Fonts.Get(FontId);
+			TextRenderer font = Host.Fonts.GetFontGraphics(FontId);
 			if (font == null) {
 				return;
 			}
@@ -924,7 +924,7 @@ namespace DeckGenerator
 				return;
 			}
 			UpdateLayout();
-			Host.Reset();
+			Host.RequestRedraw();
 		}
 
 		/// <summary>
@@ -942,8 +942,8 @@ namespace DeckGenerator
 			// Swipe inertia settles only while the vertical bar is not held, and the bar is then
 			// moved to the swiped position.
 			if (swipe.IsEnabled()) {
-				if (verticalBar == null || !verticalBar.IsPressed()) {
-					swipe.Settle();
+				if (verticalBar == null || !verticalBar.CanActivate2()) {
+					swipe.Update();
 					if (verticalBar != null) {
 						verticalBar.ApplyBoundValue(false);
 					}
@@ -987,12 +987,12 @@ namespace DeckGenerator
 				return;
 			}
 			PrepareFrame();
-			TextRenderer font = Host.Fonts.Get(FontId);
+			TextRenderer font = Host.Fonts.GetFontGraphics(FontId);
 			if (font == null) {
 				return;
 			}
 			MessageWindowManager.WindowLayout layout = GetTextMetrics();
-			bool clipping = Host.Renderer.IsScissorEnabled();
+			bool clipping = Host.Renderer.IsCropActive();
 			TextRenderer.HorizontalAlignment alignment = Alignment;
 			float x = Bounds.X + marginX;
 			float width = Bounds.W - marginX - marginX;
@@ -1000,8 +1000,8 @@ namespace DeckGenerator
 			// Fractional part of the scroll position, as a negative line count. At scrollPosition
 			// 3.4 the first line is 3 and offset is -0.4, so line 3 starts 0.4 line heights above
 			// the text area top.
-			float offset = -(scrollPosition.Get() - (int)scrollPosition.Get());
-			int charOffset = (int)horizontalScroll.Get();
+			float offset = -(scrollPosition.GetValue() - (int)scrollPosition.GetValue());
+			int charOffset = (int)horizontalScroll.GetValue();
 			int firstLine = GetFirstVisibleLine();
 			// One extra line past the last fully visible one, so a partly shown bottom line is
 			// drawn while scrolling. Indices at or past the line count are skipped inside the
@@ -1016,7 +1016,7 @@ namespace DeckGenerator
 				// Row on screen of line num, in line heights, including the fractional offset. At
 				// scroll 3.4 with lineHeight 16, line 4 lands at (4 - 3 - 0.4) * 16 = 9.6 px below
 				// textArea.Y.
-				float y = (num - (int)scrollPosition.Get() + offset) * lineHeight + textArea.Y;
+				float y = (num - (int)scrollPosition.GetValue() + offset) * lineHeight + textArea.Y;
 				if (y < 0f || y >= Host2.ViewportManager.CurrentSize().H - lineHeight || num >= lines.Length) {
 					continue;
 				}
@@ -1132,7 +1132,7 @@ namespace DeckGenerator
 				if (verticalBar.DragState != 0 || Host.IsMouseOver(in verticalBar.Bounds, null)) {
 					bool handled = ((Control)verticalBar).HandleAction(button, pressed, clicks, touch);
 					if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()) {
-						swipe.SyncPosition(scrollPosition.Get());
+						swipe.SetValueY(scrollPosition.GetValue());
 					}
 					NotifyPositionChanged();
 					return handled;
@@ -1143,14 +1143,14 @@ namespace DeckGenerator
 					return ((Control)horizontalBar).HandleAction(button, pressed, clicks, touch);
 				}
 			}
-			if (!base.AcceptPress(button, pressed, clicks)) {
+			if (!base.CanHandle(button, pressed, clicks)) {
 				selection = null;
 				return false;
 			}
 
 			bool swiped = false;
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()
-				&& swipe.HandlePress(button, pressed, in Host.MousePosition, false, false, touch)) {
+				&& swipe.ProcessTouch(button, pressed, in Host.MousePosition, false, false, touch)) {
 				// The release of a swipe is consumed so it does not also change the selection.
 				if (!pressed) {
 					return true;
@@ -1196,7 +1196,7 @@ namespace DeckGenerator
 			if (DragState == 0 && selectionEnabled && lineHeight > 0f) {
 				// Line under the pointer: the scroll position plus whole rows from the top. At
 				// scroll 3 and mouseY 40 px below the area top with 16 px rows, this is line 5.
-				int line = (int)(scrollPosition.Get() + (mouseY - textArea.Y) / lineHeight);
+				int line = (int)(scrollPosition.GetValue() + (mouseY - textArea.Y) / lineHeight);
 				if (line < 0) {
 					return false;
 				}
@@ -1215,7 +1215,7 @@ namespace DeckGenerator
 					selection = new LineRange(line);
 				}
 				if (!pressed && swiped) {
-					swipe.CancelPress();
+					swipe.Reset();
 				}
 				// The press line becomes the anchor that drag selection grows from.
 				if (pressed) {
@@ -1241,7 +1241,7 @@ namespace DeckGenerator
 				horizontalBar.CancelPress();
 			}
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()) {
-				swipe.HandlePress(0, false, in Host.MousePosition, true, false, false);
+				swipe.ProcessTouch(0, false, in Host.MousePosition, true, false, false);
 			}
 			// A release after a press started in the text resets PressState and drops the
 			// selection.
@@ -1273,17 +1273,17 @@ namespace DeckGenerator
 
 			bool swiped = false;
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled()) {
-				if (swipe.HandleMove(in Host.MousePosition, 0)) {
+				if (swipe.ProcessDrag(in Host.MousePosition, 0)) {
 					swiped = true;
 				}
-				if (swipe.IsScrolling()) {
-					Host.Reset();
+				if (swipe.IsDragging()) {
+					Host.RequestRedraw();
 					NotifyPositionChanged();
 					return true;
 				}
 			}
 			if (swiped) {
-				Host.Reset();
+				Host.RequestRedraw();
 				NotifyPositionChanged();
 				return true;
 			}
@@ -1294,7 +1294,7 @@ namespace DeckGenerator
 			if (selection != null && DragState != 0 && visibleLineCount > 0) {
 				float lineHeight = textArea.H / visibleLineCount;
 				if (lineHeight > 0f) {
-					int line = (int)(scrollPosition.Get() + (Host.MouseLocal.Y - textArea.Y) / lineHeight);
+					int line = (int)(scrollPosition.GetValue() + (Host.MouseLocal.Y - textArea.Y) / lineHeight);
 					if (line >= 0 && line < GetLineCount()) {
 						if (line < selection.FirstLine) {
 							selection.FirstLine = line;
@@ -1372,7 +1372,7 @@ namespace DeckGenerator
 				}
 				break;
 			default:
-				return base.HandleCommand(key, false);
+				return base.FilterKey(key, false);
 			}
 			// Ctrl+A only requests a redraw. When selection is enabled the key is consumed;
 			// otherwise it goes to the base handler.
@@ -1381,7 +1381,7 @@ namespace DeckGenerator
 			} else if (selectionEnabled) {
 				return true;
 			}
-			return base.HandleCommand(key, true);
+			return base.FilterKey(key, true);
 		}
 
 		internal override bool HandleInput(MessageWindowManager.InputEvent inputEvent)

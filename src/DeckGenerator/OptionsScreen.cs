@@ -292,25 +292,25 @@ namespace DeckGenerator
 
 			// The background spans x 5..635 and y 4..447, inside the 640 x 450 window. It is added
 			// before the type field so the field sits over it.
-			TypeBackground = window.GetFirstGroup().AddTileLabel("TypeBg", Control.ControlKind.Text2, "Back3", "", 5.0f, 4.0f, 630.0f, 443.0f);
+			TypeBackground = window.GetFirstGroup().AddButton("TypeBg", Control.ControlKind.Text2, "Back3", "", 5.0f, 4.0f, 630.0f, 443.0f);
 			if (TypeBackground != null)
 			{
-				TypeBackground.ChangeCollection("Main");
-				TypeBackground.Tint(0f, 0f, 0f, 0.7f);
-				TypeBackground.Scale(0.9f, 1.8f);
-				TypeBackground.Depth(TextRenderer.HorizontalAlignment.Center);
+				TypeBackground.SetFontId("Main");
+				TypeBackground.SetTintColour(0f, 0f, 0f, 0.7f);
+				TypeBackground.SetScale(0.9f, 1.8f);
+				TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
 
 			// The field spans x 10..630, so it stays 5 units inside each side of the background.
-			TypeButton = window.GetFirstGroup().AddTileLabel("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10.0f, 8.0f, 620.0f, 30.0f);
+			TypeButton = window.GetFirstGroup().AddButton("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10.0f, 8.0f, 620.0f, 30.0f);
 			if (TypeButton != null)
 			{
-				TypeButton.ChangeCollection("Main");
-				TypeButton.Tint(1, 1, 1, 0.8f);
-				TypeButton.Scale(1.0f, 1.0f);
-				TypeButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				TypeButton.SetFontId("Main");
+				TypeButton.SetTintColour(1, 1, 1, 0.8f);
+				TypeButton.SetScale(1.0f, 1.0f);
+				TypeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
@@ -389,41 +389,41 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Spans x 30..610. The hybrid field and the info button below share those same edges.
-			FirstOptionButton = window.GetFirstGroup().AddTileLabel("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 30.0f, 10.0f, 580.0f, 45.0f);
+			FirstOptionButton = window.GetFirstGroup().AddButton("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 30.0f, 10.0f, 580.0f, 45.0f);
 			if (FirstOptionButton != null)
 			{
-				FirstOptionButton.DecalsReset(true);
-				FirstOptionButton.ChangeCollection("Main");
-				FirstOptionButton.Tint(1, 1, 1, 0.8f);
-				FirstOptionButton.Scale(1.0f, 1.0f);
-				FirstOptionButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				FirstOptionButton.SetAutoScale(true);
+				FirstOptionButton.SetFontId("Main");
+				FirstOptionButton.SetTintColour(1, 1, 1, 0.8f);
+				FirstOptionButton.SetScale(1.0f, 1.0f);
+				FirstOptionButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
 
 			// Spans x 30..530 and y 380..425, which ends 5 units above the 430 window height. The
 			// gap of 15 up to x 545 leaves room for the info button.
-			HybridModeButton = window.GetFirstGroup().AddTileLabel("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 30.0f, 380.0f, 500.0f, 45.0f);
+			HybridModeButton = window.GetFirstGroup().AddButton("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 30.0f, 380.0f, 500.0f, 45.0f);
 			if (HybridModeButton != null)
 			{
-				HybridModeButton.DecalsReset(true);
-				HybridModeButton.ChangeCollection("Main");
-				HybridModeButton.Tint(1, 1, 1, 0.7f);
-				HybridModeButton.Scale(0.75f, 0.9f);
-				HybridModeButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				HybridModeButton.SetAutoScale(true);
+				HybridModeButton.SetFontId("Main");
+				HybridModeButton.SetTintColour(1, 1, 1, 0.7f);
+				HybridModeButton.SetScale(0.75f, 0.9f);
+				HybridModeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
 
 			// Spans x 545..610 and ends on the same right edge as the option button above.
-			HybridModeInfoButton = window.GetFirstGroup().AddTileLabel("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545.0f, 380.0f, 65.0f, 45.0f);
+			HybridModeInfoButton = window.GetFirstGroup().AddButton("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545.0f, 380.0f, 65.0f, 45.0f);
 			if (HybridModeInfoButton != null)
 			{
-				HybridModeInfoButton.DecalsReset(true);
-				HybridModeInfoButton.ChangeCollection("Main");
-				HybridModeInfoButton.Tint(1, 1, 1, 0.8f);
-				HybridModeInfoButton.Scale(1.0f, 1.0f);
-				HybridModeInfoButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				HybridModeInfoButton.SetAutoScale(true);
+				HybridModeInfoButton.SetFontId("Main");
+				HybridModeInfoButton.SetTintColour(1, 1, 1, 0.8f);
+				HybridModeInfoButton.SetScale(1.0f, 1.0f);
+				HybridModeInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
@@ -498,38 +498,38 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Centred in the 640 width: 140 + 360 = 500, leaving 140 on each side.
-			FirstOptionButton = window.GetFirstGroup().AddTileLabel("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 140.0f, 10.0f, 360.0f, 45.0f);
+			FirstOptionButton = window.GetFirstGroup().AddButton("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 140.0f, 10.0f, 360.0f, 45.0f);
 			if (FirstOptionButton != null)
 			{
-				FirstOptionButton.ChangeCollection("Main");
-				FirstOptionButton.Tint(1, 1, 1, 0.8f);
-				FirstOptionButton.Scale(1.0f, 1.0f);
-				FirstOptionButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				FirstOptionButton.SetFontId("Main");
+				FirstOptionButton.SetTintColour(1, 1, 1, 0.8f);
+				FirstOptionButton.SetScale(1.0f, 1.0f);
+				FirstOptionButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
 
 			// Spans x 140..445 and y 370..415, inside the 425 window height. The info button
 			// follows after a gap of 10.
-			HybridModeButton = window.GetFirstGroup().AddTileLabel("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 140.0f, 370.0f, 305.0f, 45.0f);
+			HybridModeButton = window.GetFirstGroup().AddButton("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 140.0f, 370.0f, 305.0f, 45.0f);
 			if (HybridModeButton != null)
 			{
-				HybridModeButton.ChangeCollection("Main");
-				HybridModeButton.Tint(1, 1, 1, 0.7f);
-				HybridModeButton.Scale(0.75f, 0.9f);
-				HybridModeButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				HybridModeButton.SetFontId("Main");
+				HybridModeButton.SetTintColour(1, 1, 1, 0.7f);
+				HybridModeButton.SetScale(0.75f, 0.9f);
+				HybridModeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
 
 			// Spans x 455..500 and ends on the same right edge as the option button.
-			HybridModeInfoButton = window.GetFirstGroup().AddTileLabel("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 455.0f, 370.0f, 45.0f, 45.0f);
+			HybridModeInfoButton = window.GetFirstGroup().AddButton("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 455.0f, 370.0f, 45.0f, 45.0f);
 			if (HybridModeInfoButton != null)
 			{
-				HybridModeInfoButton.ChangeCollection("Main");
-				HybridModeInfoButton.Tint(1, 1, 1, 0.8f);
-				HybridModeInfoButton.Scale(1.0f, 1.0f);
-				HybridModeInfoButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				HybridModeInfoButton.SetFontId("Main");
+				HybridModeInfoButton.SetTintColour(1, 1, 1, 0.8f);
+				HybridModeInfoButton.SetScale(1.0f, 1.0f);
+				HybridModeInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
@@ -602,26 +602,26 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Spans y 5..440, inside the 445 window height.
-			TypeBackground = window.GetFirstGroup().AddTileLabel("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 435.0f);
+			TypeBackground = window.GetFirstGroup().AddButton("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 435.0f);
 			if (TypeBackground != null)
 			{
-				TypeBackground.ChangeCollection("Main");
-				TypeBackground.Tint(0f, 0f, 0f, 0.7f);
-				TypeBackground.Scale(0.9f, 1.8f);
-				TypeBackground.Depth(TextRenderer.HorizontalAlignment.Center);
+				TypeBackground.SetFontId("Main");
+				TypeBackground.SetTintColour(0f, 0f, 0f, 0.7f);
+				TypeBackground.SetScale(0.9f, 1.8f);
+				TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
 
 			// Spans x 20..620, 10 units inside the background on each side.
-			TypeButton = window.GetFirstGroup().AddTileLabel("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 10.0f, 600.0f, 30.0f);
+			TypeButton = window.GetFirstGroup().AddButton("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 10.0f, 600.0f, 30.0f);
 			if (TypeButton != null)
 			{
-				TypeButton.DecalsReset(true);
-				TypeButton.ChangeCollection("Main");
-				TypeButton.Tint(1, 1, 1, 0.7f);
-				TypeButton.Scale(0.75f, 0.9f);
-				TypeButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				TypeButton.SetAutoScale(true);
+				TypeButton.SetFontId("Main");
+				TypeButton.SetTintColour(1, 1, 1, 0.7f);
+				TypeButton.SetScale(0.75f, 0.9f);
+				TypeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
@@ -692,25 +692,25 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Spans y 5..435, inside the 440 window height.
-			TypeBackground = window.GetFirstGroup().AddTileLabel("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 430.0f);
+			TypeBackground = window.GetFirstGroup().AddButton("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 430.0f);
 			if (TypeBackground != null)
 			{
-				TypeBackground.ChangeCollection("Main");
-				TypeBackground.Tint(0f, 0f, 0f, 0.7f);
-				TypeBackground.Scale(0.9f, 1.8f);
-				TypeBackground.Depth(TextRenderer.HorizontalAlignment.Center);
+				TypeBackground.SetFontId("Main");
+				TypeBackground.SetTintColour(0f, 0f, 0f, 0.7f);
+				TypeBackground.SetScale(0.9f, 1.8f);
+				TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;
 
 			// Spans y 15..55. This field is 10 units taller than the one in tablet portrait.
-			TypeButton = window.GetFirstGroup().AddTileLabel("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 15.0f, 600.0f, 40.0f);
+			TypeButton = window.GetFirstGroup().AddButton("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 15.0f, 600.0f, 40.0f);
 			if (TypeButton != null)
 			{
-				TypeButton.ChangeCollection("Main");
-				TypeButton.Tint(1, 1, 1, 0.7f);
-				TypeButton.Scale(0.75f, 0.9f);
-				TypeButton.Depth(TextRenderer.HorizontalAlignment.Center);
+				TypeButton.SetFontId("Main");
+				TypeButton.SetTintColour(1, 1, 1, 0.7f);
+				TypeButton.SetScale(0.75f, 0.9f);
+				TypeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 				layout_flag = false;

@@ -135,17 +135,17 @@ namespace DeckGenerator
 			if (g != null)
 			{
 				bool h = false;
-				g.SetLayout(d.B());
+				g.SetLayout(d.GetLayout());
 				// The layout is read from the manager and stored on the group before any window is
 				// built. Exactly one Create method runs per call. Its return value is not checked,
 				// so the group is kept and returned even if the window itself could not be added.
-				if (d.B() == AppGame.Layout.Desktop) { CreateDesktopWindow(g); h = true; }
-				if (d.B() == AppGame.Layout.PhonePortrait) { CreatePhonePortraitWindow(g); h = true; }
-				if (d.B() == AppGame.Layout.PhoneLandscape) { CreatePhoneLandscapeWindow(g); h = true; }
-				if (d.B() == AppGame.Layout.TabletPortrait) { CreateTabletPortraitWindow(g); h = true; }
-				if (d.B() == AppGame.Layout.TabletLandscape) { CreateTabletLandscapeWindow(g); h = true; }
-				if (!h && d.B() == AppGame.Layout.TabletPortrait) { CreatePhonePortraitWindow(g); h = true; }
-				if (!h && d.B() == AppGame.Layout.TabletLandscape) { CreatePhoneLandscapeWindow(g); h = true; }
+				if (d.GetLayout() == AppGame.Layout.Desktop) { CreateDesktopWindow(g); h = true; }
+				if (d.GetLayout() == AppGame.Layout.PhonePortrait) { CreatePhonePortraitWindow(g); h = true; }
+				if (d.GetLayout() == AppGame.Layout.PhoneLandscape) { CreatePhoneLandscapeWindow(g); h = true; }
+				if (d.GetLayout() == AppGame.Layout.TabletPortrait) { CreateTabletPortraitWindow(g); h = true; }
+				if (d.GetLayout() == AppGame.Layout.TabletLandscape) { CreateTabletLandscapeWindow(g); h = true; }
+				if (!h && d.GetLayout() == AppGame.Layout.TabletPortrait) { CreatePhonePortraitWindow(g); h = true; }
+				if (!h && d.GetLayout() == AppGame.Layout.TabletLandscape) { CreatePhoneLandscapeWindow(g); h = true; }
 				if (!h) { CreateDesktopWindow(g); h = true; }
 			}
 			else
@@ -228,14 +228,14 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().A("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 567f, 379f, 55f, 20f);
+			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 567f, 379f, 55f, 20f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.E(true);
-				AddContactButton.a("Main");
-				AddContactButton.B(1f, 1f, 1f, 0.7f);
-				AddContactButton.B(1f, 1f);
-				AddContactButton.A(TextRenderer.HorizontalAlignment.Center);
+				AddContactButton.SetAutoScale(true);
+				AddContactButton.SetFontId("Main");
+				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetScale(1f, 1f);
+				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -243,13 +243,13 @@ namespace DeckGenerator
 			}
 			// The list spans x 80 to 560 (80 + 480) and y 10 to 400. The add button sits to its
 			// right at x 567 to 622.
-			ContactsList = d.GetFirstGroup().A("Contacts", "MWIN_TEXBUT_DEFAULT", 80f, 10f, 480f, 390f);
+			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 80f, 10f, 480f, 390f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).a("Main");
-				ContactsList.B(1f, 1f, 1f, 0.7f);
-				((Control)ContactsList).B(1f, 1f);
-				((Control)ContactsList).A(TextRenderer.HorizontalAlignment.Center);
+				((Control)ContactsList).SetFontId("Main");
+				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetScale(1f, 1f);
+				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -258,29 +258,29 @@ namespace DeckGenerator
 			// The label spans x 215 to 425 and the info button starts at 430, leaving a 5-unit
 			// gap. Only this layout scales the label to 0.9, and only here is E(true) not called
 			// on it.
-			VerifiedNumberLabel = d.GetFirstGroup().A("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 215f, 415f, 210f, 25f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 215f, 415f, 210f, 25f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.a("Main");
-				VerifiedNumberLabel.B(1f, 1f, 1f, 0.7f);
-				VerifiedNumberLabel.B(0.9f, 0.9f);
-				VerifiedNumberLabel.A(TextRenderer.HorizontalAlignment.Center);
+				VerifiedNumberLabel.SetFontId("Main");
+				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetScale(0.9f, 0.9f);
+				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 				// The label text is given as a fixed string and a localisation key. Every layout
 				// uses the same key, "Recommend_NumVerified".
-				VerifiedNumberLabel.C("Recommend_NumVerified");
+				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().A("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 430f, 417f, 25f, 20f);
+			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 430f, 417f, 25f, 20f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.E(true);
-				VerifyInfoButton.a("Main");
-				VerifyInfoButton.B(1f, 1f, 1f, 0.7f);
-				VerifyInfoButton.B(1f, 1f);
-				VerifyInfoButton.A(TextRenderer.HorizontalAlignment.Center);
+				VerifyInfoButton.SetAutoScale(true);
+				VerifyInfoButton.SetFontId("Main");
+				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetScale(1f, 1f);
+				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -333,14 +333,14 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().A("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 530f, 380f, 95f, 45f);
+			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 530f, 380f, 95f, 45f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.E(true);
-				AddContactButton.a("Main");
-				AddContactButton.B(1f, 1f, 1f, 0.7f);
-				AddContactButton.B(1f, 1f);
-				AddContactButton.A(TextRenderer.HorizontalAlignment.Center);
+				AddContactButton.SetAutoScale(true);
+				AddContactButton.SetFontId("Main");
+				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetScale(1f, 1f);
+				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -348,40 +348,40 @@ namespace DeckGenerator
 			}
 			// The list ends at y 375 (5 + 370). The bottom row at y 380 to 425 holds, left to
 			// right: label 10 to 355, info button 365 to 460 and add button 530 to 625.
-			ContactsList = d.GetFirstGroup().A("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 5f, 620f, 370f);
+			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 5f, 620f, 370f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).a("Main");
-				ContactsList.B(1f, 1f, 1f, 0.7f);
-				((Control)ContactsList).B(1f, 1f);
-				((Control)ContactsList).A(TextRenderer.HorizontalAlignment.Center);
+				((Control)ContactsList).SetFontId("Main");
+				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetScale(1f, 1f);
+				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().A("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 380f, 345f, 45f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 380f, 345f, 45f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.E(true);
-				VerifiedNumberLabel.a("Main");
-				VerifiedNumberLabel.B(1f, 1f, 1f, 0.7f);
-				VerifiedNumberLabel.B(1f, 1f);
-				VerifiedNumberLabel.A(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.C("Recommend_NumVerified");
+				VerifiedNumberLabel.SetAutoScale(true);
+				VerifiedNumberLabel.SetFontId("Main");
+				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetScale(1f, 1f);
+				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().A("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 365f, 380f, 95f, 45f);
+			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 365f, 380f, 95f, 45f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.E(true);
-				VerifyInfoButton.a("Main");
-				VerifyInfoButton.B(1f, 1f, 1f, 0.7f);
-				VerifyInfoButton.B(1f, 1f);
-				VerifyInfoButton.A(TextRenderer.HorizontalAlignment.Center);
+				VerifyInfoButton.SetAutoScale(true);
+				VerifyInfoButton.SetFontId("Main");
+				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetScale(1f, 1f);
+				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -433,15 +433,15 @@ namespace DeckGenerator
 			bool e = true;
 			// In the landscape and tablet layouts, both buttons also get d(true), which the
 			// desktop and phone portrait layouts do not call.
-			AddContactButton = d.GetFirstGroup().A("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 365f, 60f, 50f);
+			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 365f, 60f, 50f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.d(true);
-				AddContactButton.E(true);
-				AddContactButton.a("Main");
-				AddContactButton.B(1f, 1f, 1f, 0.7f);
-				AddContactButton.B(1f, 1f);
-				AddContactButton.A(TextRenderer.HorizontalAlignment.Center);
+				AddContactButton.SetDisabled(true);
+				AddContactButton.SetAutoScale(true);
+				AddContactButton.SetFontId("Main");
+				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetScale(1f, 1f);
+				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -449,41 +449,41 @@ namespace DeckGenerator
 			}
 			// The list ends at y 355 (10 + 345). The bottom row at y 365 to 415 holds: label 10 to
 			// 250, info button 260 to 320 and add button 570 to 630.
-			ContactsList = d.GetFirstGroup().A("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 345f);
+			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 345f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).a("Main");
-				ContactsList.B(1f, 1f, 1f, 0.7f);
-				((Control)ContactsList).B(1f, 1f);
-				((Control)ContactsList).A(TextRenderer.HorizontalAlignment.Center);
+				((Control)ContactsList).SetFontId("Main");
+				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetScale(1f, 1f);
+				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().A("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 365f, 240f, 50f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 365f, 240f, 50f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.E(true);
-				VerifiedNumberLabel.a("Main");
-				VerifiedNumberLabel.B(1f, 1f, 1f, 0.7f);
-				VerifiedNumberLabel.B(1f, 1f);
-				VerifiedNumberLabel.A(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.C("Recommend_NumVerified");
+				VerifiedNumberLabel.SetAutoScale(true);
+				VerifiedNumberLabel.SetFontId("Main");
+				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetScale(1f, 1f);
+				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().A("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 260f, 365f, 60f, 50f);
+			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 260f, 365f, 60f, 50f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.d(true);
-				VerifyInfoButton.E(true);
-				VerifyInfoButton.a("Main");
-				VerifyInfoButton.B(1f, 1f, 1f, 0.7f);
-				VerifyInfoButton.B(1f, 1f);
-				VerifyInfoButton.A(TextRenderer.HorizontalAlignment.Center);
+				VerifyInfoButton.SetDisabled(true);
+				VerifyInfoButton.SetAutoScale(true);
+				VerifyInfoButton.SetFontId("Main");
+				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetScale(1f, 1f);
+				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -533,15 +533,15 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().A("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 405f, 60f, 30f);
+			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 405f, 60f, 30f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.d(true);
-				AddContactButton.E(true);
-				AddContactButton.a("Main");
-				AddContactButton.B(1f, 1f, 1f, 0.7f);
-				AddContactButton.B(1f, 1f);
-				AddContactButton.A(TextRenderer.HorizontalAlignment.Center);
+				AddContactButton.SetDisabled(true);
+				AddContactButton.SetAutoScale(true);
+				AddContactButton.SetFontId("Main");
+				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetScale(1f, 1f);
+				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -549,41 +549,41 @@ namespace DeckGenerator
 			}
 			// The list spans x 5 to 635 and ends at y 395. The bottom row at y 405 to 435 holds:
 			// label 5 to 220, info button 225 to 285 and add button 570 to 630.
-			ContactsList = d.GetFirstGroup().A("Contacts", "MWIN_TEXBUT_DEFAULT", 5f, 10f, 630f, 385f);
+			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 5f, 10f, 630f, 385f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).a("Main");
-				ContactsList.B(1f, 1f, 1f, 0.7f);
-				((Control)ContactsList).B(1f, 1f);
-				((Control)ContactsList).A(TextRenderer.HorizontalAlignment.Center);
+				((Control)ContactsList).SetFontId("Main");
+				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetScale(1f, 1f);
+				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().A("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 5f, 405f, 215f, 30f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 5f, 405f, 215f, 30f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.E(true);
-				VerifiedNumberLabel.a("Main");
-				VerifiedNumberLabel.B(1f, 1f, 1f, 0.7f);
-				VerifiedNumberLabel.B(1f, 1f);
-				VerifiedNumberLabel.A(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.C("Recommend_NumVerified");
+				VerifiedNumberLabel.SetAutoScale(true);
+				VerifiedNumberLabel.SetFontId("Main");
+				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetScale(1f, 1f);
+				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().A("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 225f, 405f, 60f, 30f);
+			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 225f, 405f, 60f, 30f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.d(true);
-				VerifyInfoButton.E(true);
-				VerifyInfoButton.a("Main");
-				VerifyInfoButton.B(1f, 1f, 1f, 0.7f);
-				VerifyInfoButton.B(1f, 1f);
-				VerifyInfoButton.A(TextRenderer.HorizontalAlignment.Center);
+				VerifyInfoButton.SetDisabled(true);
+				VerifyInfoButton.SetAutoScale(true);
+				VerifyInfoButton.SetFontId("Main");
+				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetScale(1f, 1f);
+				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -633,15 +633,15 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().A("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 565f, 395f, 60f, 35f);
+			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 565f, 395f, 60f, 35f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.d(true);
-				AddContactButton.E(true);
-				AddContactButton.a("Main");
-				AddContactButton.B(1f, 1f, 1f, 0.7f);
-				AddContactButton.B(1f, 1f);
-				AddContactButton.A(TextRenderer.HorizontalAlignment.Center);
+				AddContactButton.SetDisabled(true);
+				AddContactButton.SetAutoScale(true);
+				AddContactButton.SetFontId("Main");
+				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetScale(1f, 1f);
+				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
@@ -649,41 +649,41 @@ namespace DeckGenerator
 			}
 			// The list ends at y 385. The bottom row at y 395 to 430 holds: label 10 to 200, info
 			// button 205 to 265 and add button 565 to 625.
-			ContactsList = d.GetFirstGroup().A("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 375f);
+			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 375f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).a("Main");
-				ContactsList.B(1f, 1f, 1f, 0.7f);
-				((Control)ContactsList).B(1f, 1f);
-				((Control)ContactsList).A(TextRenderer.HorizontalAlignment.Center);
+				((Control)ContactsList).SetFontId("Main");
+				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetScale(1f, 1f);
+				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().A("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 395f, 190f, 35f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 395f, 190f, 35f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.E(true);
-				VerifiedNumberLabel.a("Main");
-				VerifiedNumberLabel.B(1f, 1f, 1f, 0.7f);
-				VerifiedNumberLabel.B(1f, 1f);
-				VerifiedNumberLabel.A(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.C("Recommend_NumVerified");
+				VerifiedNumberLabel.SetAutoScale(true);
+				VerifiedNumberLabel.SetFontId("Main");
+				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetScale(1f, 1f);
+				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().A("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 205f, 395f, 60f, 35f);
+			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 205f, 395f, 60f, 35f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.d(true);
-				VerifyInfoButton.E(true);
-				VerifyInfoButton.a("Main");
-				VerifyInfoButton.B(1f, 1f, 1f, 0.7f);
-				VerifyInfoButton.B(1f, 1f);
-				VerifyInfoButton.A(TextRenderer.HorizontalAlignment.Center);
+				VerifyInfoButton.SetDisabled(true);
+				VerifyInfoButton.SetAutoScale(true);
+				VerifyInfoButton.SetFontId("Main");
+				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetScale(1f, 1f);
+				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
 			{

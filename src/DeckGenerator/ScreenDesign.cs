@@ -1,3 +1,5 @@
+// Button is the older name of Core.Control; the alias keeps that name meaning the same type.
+global using Button = global::Core.Control;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +8,7 @@ using App;
 
 namespace DeckGenerator
 {
-	public class ScrollBar2 : global::Core.Button
+	public class ScrollBar2 : global::Core.Control
 	{
 		public enum ScrollMode
 		{
@@ -37,8 +39,17 @@ namespace DeckGenerator
 		public ColourRGBA InactiveColour { get { return inactiveColour; } set { inactiveColour = value; } }
 		public ScrollMode Mode { get { return mode; } set { mode = value; } }
 		public bool Enabled { set { enabled = value; } } //使能
+		// Older names of Control members this widget still uses.
+		private global::Core.MessageWindowManager Manager { get { return Host; } }
+		private Engine.Dimension Area { get { return Bounds; } }
+		private LocalizedText[] Texts { get { return Frames; } }
+		private string Name { get { return Label; } }
+		private bool Capturing { get { return IsFocusable2; } set { IsFocusable2 = value; } }
+		private bool NeedsRedraw { set { if (value) { Host.RequestRedraw(); } } }
+		private global::Core.MessageWindowManager.WindowLayout GetLayout() { return GetTextMetrics(); }
+		private float ScaleX() { return GetParentScaleX(); }
 		public ScrollBar2(global::Core.MessageWindowManager manager, string name, global::Core.Page page, string text, string tip, float left, float top, float bottom, float right)
-			: base(manager, name, page, global::Core.Button.ControlKind.ScrollBar, text, tip, left, top, bottom, right)
+			: base(manager, name, page, global::Core.Control.ControlKind.ScrollBar, text, tip, left, top, bottom, right)
 		{
 			Reset();
 		}
@@ -190,7 +201,7 @@ namespace DeckGenerator
 			{
 				// The caption is cut to captionLength characters taken from the current text.
 				// Without that, earlier appended numbers would keep piling up.
-				text = Texts[0].GetText().Substring(0, captionLength);
+				text = Texts[0].GetKey().Substring(0, captionLength);
 			}
 			if (decimals == 100)
 			{
@@ -240,7 +251,7 @@ namespace DeckGenerator
 		//head 表示调用自外挂数据设置的函数；tail 表示是否发出通知
 		private void ApplyValue(double value, bool transmit, bool head, bool tail, bool logClamp = true)
 		{
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				Log2.Error("Not a scrollbar: " + Name);
 				return;
 			}
@@ -259,12 +270,12 @@ namespace DeckGenerator
 			//不是外挂数据变量更新，且滚动条的值没有变化
 			if (!head && currentValue == value)
 			{
-				if (tail && CanNotify(false))
+				if (tail && IsBusy(false))
 				{
-					global::Core.Button.ControlEvent t = CreateEvent();
-					t.FromInput = transmit;
+					global::Core.Control.ControlEvent t = CreateEventArgs();
+					t.InProgress = transmit;
 					t.Value = value;
-					Notify(t);
+					Activate(t);
 				}
 				return;
 			}
@@ -277,37 +288,37 @@ namespace DeckGenerator
 			UpdateText(); //更新显示的文字
 			
 			//写到外挂数据变量
-			if (Binding.Kind == global::Core.Button.SourceKind.SByte && Binding.SByteValue != null) {
+			if (Binding.Kind == global::Core.Control.SourceKind.SByte && Binding.SByteValue != null) {
 				int t = MathUtil.Round(value);
 				t = MathUtil.Clamp(t, -127, 127);
 				Binding.SByteValue.SetValue((sbyte)t);
-			} else if (Binding.Kind == global::Core.Button.SourceKind.Byte && Binding.ByteValue != null) {
+			} else if (Binding.Kind == global::Core.Control.SourceKind.Byte && Binding.ByteValue != null) {
 				int t = MathUtil.Round(value);
 				t = MathUtil.Clamp(t, 0, 255);
 				Binding.ByteValue.SetValue((byte)t);
-			} else if (Binding.Kind == global::Core.Button.SourceKind.Int && Binding.IntValue != null) {
+			} else if (Binding.Kind == global::Core.Control.SourceKind.Int && Binding.IntValue != null) {
 				Binding.IntValue.SetValue(MathUtil.Round(value));
-			} else if (Binding.Kind == global::Core.Button.SourceKind.Long && Binding.LongValue != null) {
+			} else if (Binding.Kind == global::Core.Control.SourceKind.Long && Binding.LongValue != null) {
 				Binding.LongValue.SetValue((long)MathUtil.Round(value));
-			} else if (Binding.Kind == global::Core.Button.SourceKind.ULong && Binding.ULongValue != null) {
+			} else if (Binding.Kind == global::Core.Control.SourceKind.ULong && Binding.ULongValue != null) {
 				// The value is rounded and cast to uint first, so negative values wrap instead of
 				// being stored as a negative.
 				Binding.ULongValue.SetValue((ulong)((uint)MathUtil.Round(value)));
-			} else if (Binding.Kind == global::Core.Button.SourceKind.Float && Binding.FloatValue != null)	{
+			} else if (Binding.Kind == global::Core.Control.SourceKind.Float && Binding.FloatValue != null)	{
 				if (Binding.FloatScale > 0.0f) {
 					Binding.FloatValue.SetValue((float)value / Binding.FloatScale);
 				} else {
 					Binding.FloatValue.SetValue((float)value);
 				}
 			}
-			if (tail && CanNotify(false))
+			if (tail && IsBusy(false))
 			{
-				global::Core.Button.ControlEvent t = CreateEvent();
-				t.FromInput = transmit;
+				global::Core.Control.ControlEvent t = CreateEventArgs();
+				t.InProgress = transmit;
 				t.Value = value;
-				Notify(t);
+				Activate(t);
 			}
-			else if (!IsTracking())
+			else if (!IsBusy())
 			{
 				return;
 			}
@@ -471,7 +482,7 @@ namespace DeckGenerator
 			changedHandler = cb;
 		}
 		//调用Scrollbar值改变后的回调函数
-		internal override void RaiseChanged()
+		internal override void RaiseOnClick()
 		{
 			if (changedHandler != null)
 			{
@@ -514,46 +525,46 @@ namespace DeckGenerator
 		}
 
 		public void SetFromSByte(SByteHolder h, bool d) {
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				return;
 			}
-			if (!BindSource(h)){
+			if (!BindSByte(h)){
 				return;
 			}
 			SetValue((double)h.GetValue(), d);
 		}
 		public void SetFromByte(ByteHolder h, bool d) {
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				return;
 			}
-			if (!BindSource(h)){
+			if (!BindByte(h)){
 				return;
 			}
 			SetValue((double)h.GetValue(), d);
 		}
 		public void SetFromInt(IntHolder h, int a, bool d) {
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				return;
 			}
-			if (!BindSource(h, a)){
+			if (!BindInt(h, a)){
 				return;
 			}
 			SetValue((double)(h.GetValue() * Binding.IntScale), d);
 		}
 		public void SetFromLong(LongHolder h, int f, bool d) {
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				return;
 			}
-			if (!BindSource(h, (long)f)){
+			if (!BindLong(h, (long)f)){
 				return;
 			}
 			SetValue((double)(h.GetValue() * Binding.LongScale), d);
 		}
 		public void SetFromULong(ULongHolder h, uint i, bool d) {
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				return;
 			}
-			if (!BindSource(h, (ulong)i)) {
+			if (!BindULong(h, (ulong)i)) {
 				return;
 			}
 			SetValue((double)(h.GetValue() * Binding.ULongScale), d);
@@ -561,10 +572,10 @@ namespace DeckGenerator
 		public void SetFromFloat(FloatHolder h, float scale, bool d) {
 			// The binding is applied before the kind check, so a control that is not a scrollbar
 			// is still rebound here.
-			if (!BindSource(h, scale)) {
+			if (!BindFloat(h, scale)) {
 				return;
 			}
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				return;
 			}
 			if (h == null){
@@ -576,27 +587,27 @@ namespace DeckGenerator
 		//从外挂数据变量显示值
 		internal void SyncFromSource(bool d)
 		{
-			if (Kind != global::Core.Button.ControlKind.ScrollBar) {
+			if (Kind != global::Core.Control.ControlKind.ScrollBar) {
 				return;
 			}
 			switch (Binding.Kind)
 			{
-			case global::Core.Button.SourceKind.SByte:
+			case global::Core.Control.SourceKind.SByte:
 				SetValue((double)Binding.SByteValue.GetValue(), d);
 				break;
-			case global::Core.Button.SourceKind.Byte:
+			case global::Core.Control.SourceKind.Byte:
 				SetValue((double)Binding.ByteValue.GetValue(), d);
 				break;
-			case global::Core.Button.SourceKind.Int:
+			case global::Core.Control.SourceKind.Int:
 				SetValue((double)(Binding.IntValue.GetValue() * Binding.IntScale), d);
 				break;
-			case global::Core.Button.SourceKind.Long:
+			case global::Core.Control.SourceKind.Long:
 				SetValue((double)(Binding.LongValue.GetValue() * Binding.LongScale), d);
 				break;
-			case global::Core.Button.SourceKind.ULong:
+			case global::Core.Control.SourceKind.ULong:
 				SetValue((double)(Binding.ULongValue.GetValue() * Binding.ULongScale), d);
 				break;
-			case global::Core.Button.SourceKind.Float:
+			case global::Core.Control.SourceKind.Float:
 				SetValue((double)(Binding.FloatValue.GetValue() * Binding.FloatScale), d);
 				break;
 			}
@@ -615,22 +626,22 @@ namespace DeckGenerator
 		}
 		
 		//显示
-		internal override void Refresh()
+		internal override void Draw()
 		{
-			if (!IsDrawable())
+			if (!CanBeClicked())
 			{
 				return;
 			}
-			Draw();
-			FinishDraw();
+			DrawFrame();
+			RefreshBounds();
 		}
 		//显示
-		internal override void Draw()
+		internal override void DrawFrame()
 		{
-			global::Core.TextureButtonManager.ButtonState2 state = GetDrawState();
-			DrawBackground(state);
+			global::Core.TextureButtonManager.ButtonState2 state = ResolveState();
+			base.ApplyState(state);
 			DrawFill(state);
-			DrawForeground(state);
+			RenderState(state);
 		}
 		//显示滚动条指针，左边的颜色与值有关
 		private void DrawFill(global::Core.TextureButtonManager.ButtonState2 a)
@@ -638,7 +649,7 @@ namespace DeckGenerator
 			global::Core.MessageWindowManager.WindowLayout t = GetLayout();
 			float num = GetPointerPosition();
 			float num2 = t.MarginX * ScaleX();
-			float num3 = t.MarginY * ScaleY();
+			float num3 = t.MarginY * GetParentScaleY();
 			float num4 = Area.Y + num3;
 			float num5 = Area.H - num3 - num3;
 			float num6 = Area.X + num2;
@@ -681,22 +692,22 @@ namespace DeckGenerator
 			{
 				return;
 			}
-			if (UseAlpha) {
+			if (HasBackground) {
 				Manager.Textures.DrawButtonAt(Manager.Textures.GetStandardButtonIndex(global::Core.TextureButtonManager.StandardButton.StandardButton33), global::Core.TextureButtonManager.ButtonState2.Normal, num6, num4, num8, num5,
-				        new ColourRGBA?(active ? activeColour * Alpha : inactiveColour * Alpha));
+				        new ColourRGBA?(active ? new ColourRGBA(activeColour.R, activeColour.G, activeColour.B, activeColour.A * Tint.A) : new ColourRGBA(inactiveColour.R, inactiveColour.G, inactiveColour.B, inactiveColour.A * Tint.A)));
 				return;
 			}
 			Manager.Textures.DrawButtonAt(Manager.Textures.GetStandardButtonIndex(global::Core.TextureButtonManager.StandardButton.StandardButton33), global::Core.TextureButtonManager.ButtonState2.Normal, num6, num4, num8, num5,
 			        new ColourRGBA?(active ? activeColour : inactiveColour));
 		}
 
-		internal override bool HandleInput(SByte a, bool b, byte c, bool d)
+		internal override bool HandleAction(SByte a, bool b, byte c, bool d)
 		{
 			if (!enabled) {
 				return false;
 			}
 			Capturing = false;
-			if (!BeginInput(a, b, c))
+			if (!CanHandle(a, b, c))
 			{
 				return false;
 			}
@@ -720,23 +731,23 @@ namespace DeckGenerator
 				return false;
 			}
 			DragState = 1;
-			HandleDrag();
+			TryMoveFocus();
 			return true;
 		}
-		internal override void Release()
+		internal override void CancelPress()
 		{
 			if (!enabled) {
 				return;
 			}
 			EndDrag();
-			base.Release();
+			base.CancelPress();
 		}
-		internal override bool HandleDrag()
+		internal override bool TryMoveFocus()
 		{
 			if (!enabled) {
 				return false;
 			}
-			if (!CanDrag())
+			if (!IsActive())
 			{
 				return false;
 			}
@@ -749,12 +760,12 @@ namespace DeckGenerator
 			return true;
 		}
 
-		internal override bool HandleWheel(float a)
+		internal override bool HandleScroll(float a)
 		{
 			if (!enabled) {
 				return false;
 			}
-			if (!CanScroll())
+			if (!IsFullyActive())
 			{
 				return false;
 			}
@@ -777,17 +788,17 @@ namespace DeckGenerator
 			}
 			if (currentValue != previous)
 			{
-				Manager.Redraw(global::Core.MessageWindowManager.RedrawMode.Refresh);
+				Manager.SetRedraw(global::Core.MessageWindowManager.RedrawMode.Refresh);
 			}
 			return true;
 		}
 
-		internal override bool CanFocus()
+		internal override bool CanActivate2()
 		{
 			if (!enabled) {
 				return false;
 			}
-			if (!CanGrab())
+			if (!IsActive())
 			{
 				return false;
 			}
@@ -807,12 +818,12 @@ namespace DeckGenerator
 				ApplyValue(currentValue, false, false, true, false);
 			}
 		}
-		internal override bool HandleKey(VirtualKey key)
+		internal override bool HandleKeyInput(VirtualKey key)
 		{
 			if (!enabled) {
 				return false;
 			}
-			if (!CanUseKeys())
+			if (!IsReady2())
 			{
 				return false;
 			}
@@ -841,10 +852,10 @@ namespace DeckGenerator
 				break;
 			default:
 				keyHandled = false;
-				return FinishKey(key, false);	
+				return FilterKey(key, false);	
 			}
 			keyHandled = true;
-			return FinishKey(key, true);
+			return FilterKey(key, true);
 		}
 		private void StepSmall(int a)
 		{
@@ -891,10 +902,10 @@ namespace DeckGenerator
 			}
 			ApplyValue(num, false, false, true, false);
 		}
-		internal override void Deactivate()
+		internal override void Release()
 		{
 			EndDrag();
-			base.Deactivate();
+			base.Release();
 		}
 	}
 }
@@ -944,7 +955,7 @@ namespace Core
 		public abstract void Update();
 		public abstract void HandleEvent(ScreenView l);
 		//执行函数
-		public abstract bool Dispatch(Button e, Button.ControlEvent k);
+		public abstract bool Dispatch(Control e, Control.ControlEvent k);
 	}
 	public class ScreenHost
 	{
@@ -1029,7 +1040,7 @@ namespace Core
 				return;
 			}
 			OnHide();
-			Screen.GetDesktop().Invalidate();
+			Screen.GetDesktop().RefreshCollections();
 		}
 
 		private void OnFlowEnter()
@@ -1091,7 +1102,7 @@ namespace Core
 			flow.Pop(m);
 			if (Screen.IsOpen())
 			{
-				Screen.GetDesktop().Invalidate();
+				Screen.GetDesktop().RefreshCollections();
 			}
 			OnExit();
 			Animate(1);
@@ -1197,6 +1208,32 @@ namespace Core
 		public void Handle(ScreenView E)
 		{
 			flow.Handle(E);
+		}
+		/// <summary>
+		/// Per-frame work of the current screen.
+		/// </summary>
+		public void Update()
+		{
+			if (flow == null)
+			{
+				Log2.ReportNotSetup(null);
+				return;
+			}
+			flow.Update();
+		}
+		/// <summary>
+		/// Returns to the screen the current one was opened from. False when there is none.
+		/// </summary>
+		public bool GoBack()
+		{
+			if (flow == null || !flow.CanGoBack())
+			{
+				return false;
+			}
+			Animate(-1);
+			flow.GoBack();
+			Animate(1);
+			return true;
 		}
 		public void Animate(SByte m)
 		{

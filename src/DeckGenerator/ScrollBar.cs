@@ -123,7 +123,7 @@ namespace DeckGenerator
             // prefix in UpdateText.
             if (showUnits && base.HasText(0)) // Copy units from scrollbar.
             {
-                unitLength = LocalizedTextExtensions.GetKeyLength(this._Text[0]);
+                unitLength = LocalizedTextExtensions.GetKeyLength(this.Frames[0]);
             }
             else
             {
@@ -171,7 +171,7 @@ namespace DeckGenerator
         {
             if (showUnits && base.HasText(0)) // Copy units from scrollbar.
             {
-                unitLength = LocalizedTextExtensions.GetKeyLength(this._Text[0]);
+                unitLength = LocalizedTextExtensions.GetKeyLength(this.Frames[0]);
             }
             else
             {
@@ -200,7 +200,7 @@ namespace DeckGenerator
 
             if (base.HasText(0))
             {
-                text = this._Text[0].GetText().Substring(0, unitLength);
+                text = this.Frames[0].GetKey().Substring(0, unitLength);
             }
             if (textStyle == 100) // Display whole number.
             {
@@ -239,7 +239,7 @@ namespace DeckGenerator
                     text = text + " " + shown.ToString("N" + (textStyle - 1).ToString());
                 }
             }
-            this.SetDisplayText(text);
+            this.SetTextNoLookup(text);
         }
 
         public void SetSnapInterval(float interval) // Snap interval: 1f, 0.1f, 0.01f or 0.001f, 0 to ignore.
@@ -270,7 +270,7 @@ namespace DeckGenerator
         {
             if (this.Kind != Control.ControlKind.ScrollBar) // Not a scrollbar!
             {
-                Log2.Error("Not a scrollbar: " + this.Id);
+                Log2.Error("Not a scrollbar: " + this.Label);
                 return;
             }
             if (value < minimumValue)
@@ -290,7 +290,7 @@ namespace DeckGenerator
                 if (notify && IsBusy(false))
                 {
                     Control.ControlEvent controlEvent = CreateEventArgs();
-                    controlEvent.FromDrag = fromDrag;
+                    controlEvent.InProgress = fromDrag;
                     controlEvent.Value = value;
                     this.Activate(controlEvent);
                 }
@@ -350,11 +350,11 @@ namespace DeckGenerator
             if (notify && IsBusy(false))
             {
                 Control.ControlEvent controlEvent = CreateEventArgs();
-                controlEvent.FromDrag = fromDrag;
+                controlEvent.InProgress = fromDrag;
                 controlEvent.Value = value;
                 Activate(controlEvent);
             }
-            else if (!this.IsTracking())
+            else if (!this.IsBusy())
             {
                 return;
             }
@@ -412,7 +412,7 @@ namespace DeckGenerator
             }
             // Bind must succeed before the value is read. On failure the control keeps its value
             // and binding untouched.
-            if (!base.Bind(holder))
+            if (!base.BindSByte(holder))
             {
                 return;
             }
@@ -425,7 +425,7 @@ namespace DeckGenerator
             {
                 return;
             }
-            if (!base.Bind(holder))
+            if (!base.BindByte(holder))
             {
                 return;
             }
@@ -438,7 +438,7 @@ namespace DeckGenerator
             {
                 return;
             }
-            if (!base.Bind(holder, scale))
+            if (!base.BindInt(holder, scale))
             {
                 return;
             }
@@ -451,7 +451,7 @@ namespace DeckGenerator
         {
             // This overload binds first and checks the kind afterwards, so a non-scrollbar still
             // gets bound.
-            if (base.Bind(holder, scale) == false)
+            if (base.BindFloat(holder, scale) == false)
             {
                 return;
             }
@@ -540,16 +540,16 @@ namespace DeckGenerator
         {
             ButtonState2 state = ResolveState();
 
-            base.DrawOutline(state); // Draw outline only.
+            base.DrawCurrentState(state); // Draw outline only.
             this.DrawBar(state);
-            base.DrawHighlight(state); // Draw mouse over only.
+            base.RenderState(state); // Draw mouse over only.
         }
 
         private void DrawBar(ButtonState2 state)
         {
             WindowLayout layout = GetTextMetrics();
 
-            float width = layout.ScrollBarWidth * Host.Desktop.Scale;
+            float width = layout.ScrollBarWidth * Host.Desktop.fitX;
             float thumbY = GetThumbPosition();
             // The bar is centred horizontally within the control bounds.
             float x = Bounds.X + Bounds.W / 2f - width / 2f;
@@ -573,8 +573,8 @@ namespace DeckGenerator
         }
         internal override bool HandleAction(sbyte button, bool pressed, byte clickCount, bool handled)
         {
-            this.IsPressed = false;
-            if (!base.OnPointerEvent(button, pressed, clickCount))
+            this.IsFocusable2 = false;
+            if (!base.CanHandle(button, pressed, clickCount))
             {
                 return false;
             }
@@ -591,7 +591,7 @@ namespace DeckGenerator
                 return wasDragging;
             }
 
-            this.IsPressed = true;
+            this.IsFocusable2 = true;
             float mouseY = this.Host.MouseLocal.Y;
             float top = this.Bounds.Y;
             if (mouseY < top || mouseY >= top + this.Bounds.H)
@@ -664,7 +664,7 @@ namespace DeckGenerator
             double newValue = this.PositionToValue(mouseY);
             this.SetValue(newValue, true, false, true);
             // Manager.Reset is called after every drag move, following the value update.
-            Host.Reset();
+            Host.RequestRedraw();
             return true;
         }
 
@@ -694,7 +694,7 @@ namespace DeckGenerator
             // A redraw is requested only when the steps actually changed the value.
             if (this.currentValue != previousValue)
             {
-                this.Host.Redraw(RedrawMode.Refresh);
+                this.Host.SetRedraw(RedrawMode.Refresh);
             }
             return true;
         }
@@ -718,13 +718,13 @@ namespace DeckGenerator
             this.changePending = false;
 
             this.DragState = 0;
-            this.IsPressed = false;
+            this.IsFocusable2 = false;
             this.SetValue(this.GetValue(), false, false, true);
         }
 
         internal override bool HandleKeyInput(VirtualKey key)
         {
-            if (!this.HasKeyFocus())
+            if (!this.IsReady2())
             {
                 return false;
             }
@@ -757,10 +757,10 @@ namespace DeckGenerator
             else
             {
                 // Unhandled keys are passed on as unhandled, and lastKeyHandled stays false.
-                return base.CompleteKey(key, false);
+                return base.FilterKey(key, false);
             }
             lastKeyHandled = true;
-            return base.CompleteKey(key, true);
+            return base.FilterKey(key, true);
         }
 
         internal override bool HandleInput(InputEvent inputEvent)

@@ -201,7 +201,7 @@ namespace DeckGenerator
         // Overridden to Desktop inside CreateWindow.
         g.SetLayout (d.GetLayout ());
         // Both layouts create the same single window.
-        if (d.GetLayout () == App.AppGame.Layout.Mobile)
+        if (d.GetLayout () == App.AppGame.Layout.PhonePortrait)
         {
           CreateWindow (g);
           h = true;
@@ -239,7 +239,7 @@ namespace DeckGenerator
       }
 
       bool f = false;
-      if (d == App.AppGame.Layout.Mobile)
+      if (d == App.AppGame.Layout.PhonePortrait)
       {
         AddShapesControls (e);
         f = true;
@@ -325,16 +325,16 @@ namespace DeckGenerator
       // single error at the end.
       bool e = true;
       // Label from x 15 to 129, with the field starting at 132 on the same row at y 80.
-      Core.Control f = d.GetFirstGroup ().AddControl ("ShapeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape",
+      Core.Control f = d.GetFirstGroup ().AddButton ("ShapeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape",
       15f, 80f,
       114f, 19f);
       if (f != null)
       {
-        f.SetGroup ("Main");
-        f.SetColour (1f, 1f, 1f, 0.7f);
+        f.SetFontId ("Main");
+        f.SetTintColour (1f, 1f, 1f, 0.7f);
         f.SetScale (1f, 1f);
         f.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        f.SetTextKey ("DeckGen_ShapeText");
+        f.LookupText ("DeckGen_ShapeText");
 
         ShapeTextLabel = f;
       }
@@ -343,13 +343,13 @@ namespace DeckGenerator
         e = false;
       }
 
-      Core.Control g = d.GetFirstGroup ().AddControl ("Shape", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control g = d.GetFirstGroup ().AddButton ("Shape", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       132f, 80f,
       384f, 19f);
       if (g != null)
       {
-        g.SetGroup ("Main");
-        g.SetColour (1f, 1f, 1f, 0.7f);
+        g.SetFontId ("Main");
+        g.SetTintColour (1f, 1f, 1f, 0.7f);
         g.SetScale (1f, 1f);
         g.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -362,13 +362,13 @@ namespace DeckGenerator
 
       // Side panel from x 524 to 633 and y 80 to 435, clear of the field, which ends at 132 + 384
       // = 516.
-      Core.Control h = d.GetFirstGroup ().AddControl ("SysShape", Core.Control.ControlKind.Panel, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control h = d.GetFirstGroup ().AddButton ("SysShape", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
       524f, 80f,
       109f, 355f);
       if (h != null)
       {
-        h.SetGroup ("Main");
-        h.SetColour (1f, 1f, 1f, 0.7f);
+        h.SetFontId ("Main");
+        h.SetTintColour (1f, 1f, 1f, 0.7f);
         h.SetScale (1f, 1f);
         h.SetAlignment (App.TextRenderer.HorizontalAlignment.Left);
 

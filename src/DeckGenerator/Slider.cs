@@ -21,7 +21,7 @@ namespace DeckGenerator
         /// </summary>
         public double GetDoubleValue()
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 Log2.Error("Bad type: " + Kind.ToString());
                 return -1.0;
@@ -73,7 +73,7 @@ namespace DeckGenerator
 
         public Slider(MessageWindowManager manager, string name, Page page, string caption, string tooltip,
             float x, float y, float width, float height)
-            : base(manager, name, page, ControlKind.Scrollbar, caption, tooltip, x, y, width, height)
+            : base(manager, name, page, ControlKind.Slider, caption, tooltip, x, y, width, height)
         {
             // The base constructor runs before Reset, so every field starts at the defaults below:
             // range 0..100, page 10, line 1.
@@ -237,9 +237,9 @@ namespace DeckGenerator
             string text = "";
             // If the caption has become shorter than captionLength, the prefix is dropped and only
             // the value is shown.
-            if (HasText(0) && Frames[0].GetText().Length >= captionLength)
+            if (HasText(0) && Frames[0].GetKey().Length >= captionLength)
             {
-                text = Frames[0].GetText().Substring(0, captionLength);
+                text = Frames[0].GetKey().Substring(0, captionLength);
             }
             // Cuts off a previously appended " [value]" so that repeated updates do not stack
             // brackets. This needs a prefix long enough to include the old bracket.
@@ -333,7 +333,7 @@ namespace DeckGenerator
         /// </summary>
         private void SetValueInternal(double newValue, bool fromDrag, bool force, bool raise)
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 Log2.Error("Not a scrollbar: " + Label);
                 return;
@@ -356,7 +356,7 @@ namespace DeckGenerator
                 if (raise && IsBusy(false))
                 {
                     ControlEvent evt = CreateEventArgs();
-                    evt.FromDrag = fromDrag;
+                    evt.InProgress = fromDrag;
                     evt.Value = newValue;
                     Activate(evt);
                 }
@@ -417,7 +417,7 @@ namespace DeckGenerator
             if (raise && IsBusy(false))
             {
                 ControlEvent evt = CreateEventArgs();
-                evt.FromDrag = fromDrag;
+                evt.InProgress = fromDrag;
                 evt.Value = newValue;
                 Activate(evt);
             }
@@ -544,7 +544,7 @@ namespace DeckGenerator
 
         public void Bind(SByteHolder holder, bool raise)
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 return;
             }
@@ -557,7 +557,7 @@ namespace DeckGenerator
 
         public void Bind(ByteHolder holder, bool raise)
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 return;
             }
@@ -570,7 +570,7 @@ namespace DeckGenerator
 
         public void Bind(IntHolder holder, int scale, bool raise)
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 return;
             }
@@ -593,7 +593,7 @@ namespace DeckGenerator
             {
                 return;
             }
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 return;
             }
@@ -610,7 +610,7 @@ namespace DeckGenerator
         /// </summary>
         internal void SyncFromSource(bool raise)
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 return;
             }
@@ -650,7 +650,7 @@ namespace DeckGenerator
 
         public int GetIntValue()
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 Log2.Error("Bad type: " + Kind.ToString());
                 return -1;
@@ -661,7 +661,7 @@ namespace DeckGenerator
 
         public float GetFloatValue()
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 Log2.Error("Bad type: " + Kind.ToString());
                 return -1f;
@@ -671,7 +671,7 @@ namespace DeckGenerator
 
         public sbyte GetSByteValue()
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 Log2.Error("Bad type: " + Kind.ToString());
                 return -1;
@@ -689,7 +689,7 @@ namespace DeckGenerator
 
         public byte GetByteValue()
         {
-            if (Kind != ControlKind.Scrollbar)
+            if (Kind != ControlKind.Slider)
             {
                 Log2.Error("Bad type: " + Kind.ToString());
                 return 0;
@@ -716,7 +716,7 @@ namespace DeckGenerator
         internal override void DrawFrame()
         {
             TextureButtonManager.ButtonState2 state = ResolveState();
-            base.DrawBackground(state);
+            base.DrawCurrentState(state);
             DrawTrack(state);
             RenderState(state);
         }
@@ -881,7 +881,7 @@ namespace DeckGenerator
             }
             if (currentValue != previous)
             {
-                Host.RequestRedraw(MessageWindowManager.RedrawMode.Refresh);
+                Host.SetRedraw(MessageWindowManager.RedrawMode.Refresh);
             }
             return true;
         }

@@ -283,7 +283,7 @@ namespace DeckGenerator
 			bool applied = true;
 
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
 				2.2f, 
 				1f, 
 				155f, 
@@ -291,9 +291,9 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFont("Main");
-				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameTimeLabel.SetTextScale(0.9f, 0.95f);
+				GameTimeLabel.SetFontId("Main");
+				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetScale(0.9f, 0.95f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
 			else
@@ -302,16 +302,16 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				160f,
 				1f, 
 				130f, 19.09f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFont("Main");
-				ClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				ClockLabel.SetTextScale(0.9f, 0.95f);
+				ClockLabel.SetFontId("Main");
+				ClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetScale(0.9f, 0.95f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -320,16 +320,16 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
+			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
 				350f, 
 				2f, 
 				130f, 18.09f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFont("Main");
-				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				BatteryLabel.SetTextScale(0.9f, 0.95f);
+				BatteryLabel.SetFontId("Main");
+				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -338,16 +338,16 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				483f, 
 				1f, 
 				155f, 19.09f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFont("Main");
-				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameScoreLabel.SetTextScale(0.9f, 0.95f);
+				GameScoreLabel.SetFontId("Main");
+				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetScale(0.9f, 0.95f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}
 			else
@@ -424,7 +424,7 @@ namespace DeckGenerator
 			bool applied = true;
 			
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
 				2.2f, 
 				1.71f, 
 				140f, 
@@ -432,9 +432,9 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFont("Main");
-				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameTimeLabel.SetTextScale(0.9f, 0.95f);
+				GameTimeLabel.SetFontId("Main");
+				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetScale(0.9f, 0.95f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
 			else
@@ -443,16 +443,16 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				150f,
 				1.71f, 
 				140f, 23.4f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFont("Main");
-				ClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				ClockLabel.SetTextScale(0.9f, 0.95f);
+				ClockLabel.SetFontId("Main");
+				ClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetScale(0.9f, 0.95f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -461,16 +461,16 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
+			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
 				350f, 
 				1.71f, 
 				140f, 24.4f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFont("Main");
-				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				BatteryLabel.SetTextScale(0.9f, 0.95f);
+				BatteryLabel.SetFontId("Main");
+				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -479,16 +479,16 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				498f, 
 				1.71f, 
 				140f, 23.4f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFont("Main");
-				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameScoreLabel.SetTextScale(0.9f, 0.95f);
+				GameScoreLabel.SetFontId("Main");
+				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetScale(0.9f, 0.95f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}
 			else
@@ -566,7 +566,7 @@ namespace DeckGenerator
 			bool applied = true;
 			
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
 				2.2f, 
 				0f, 
 				139.5f, 
@@ -574,9 +574,9 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFont("Main");
-				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameTimeLabel.SetTextScale(0.9f, 0.95f);
+				GameTimeLabel.SetFontId("Main");
+				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetScale(0.9f, 0.95f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
 			else
@@ -585,16 +585,16 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				151.75f,
 				0f, 
 				139.5f, 10.09f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFont("Main");
-				ClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				ClockLabel.SetTextScale(0.9f, 0.95f);
+				ClockLabel.SetFontId("Main");
+				ClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetScale(0.9f, 0.95f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -603,16 +603,16 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%",
+			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%",
 				356.75f, 
 				1f, 
 				139.5f, 8.09f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFont("Main");
-				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				BatteryLabel.SetTextScale(0.9f, 0.95f);
+				BatteryLabel.SetFontId("Main");
+				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -621,16 +621,16 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				498.5f, 
 				0f, 
 				139.5f, 10.09f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFont("Main");
-				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameScoreLabel.SetTextScale(0.9f, 0.95f);
+				GameScoreLabel.SetFontId("Main");
+				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetScale(0.9f, 0.95f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}
 			else
@@ -706,7 +706,7 @@ namespace DeckGenerator
 			bool applied = true;
 			
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
 				2.2f, 
 				0f, 
 				99.3f, 
@@ -714,9 +714,9 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFont("Main");
-				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameTimeLabel.SetTextScale(0.75f, 0.9f);
+				GameTimeLabel.SetFontId("Main");
+				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetScale(0.75f, 0.9f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
 			else
@@ -725,16 +725,16 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				165.35f,
 				0f, 
 				99.3f, 14.8f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFont("Main");
-				ClockLabel.SetColour(1f, 1.0f, 1.0f, 0.7f);
-				ClockLabel.SetTextScale(0.75f, 0.9f);
+				ClockLabel.SetFontId("Main");
+				ClockLabel.SetTintColour(1f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetScale(0.75f, 0.9f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -743,16 +743,16 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
+			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
 				375.35f,
 				0f,
 				99.3f, 15.8f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFont("Main");
-				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				BatteryLabel.SetTextScale(0.9f, 0.95f);
+				BatteryLabel.SetFontId("Main");
+				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
 			else
@@ -761,16 +761,16 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				538.7f,
 				0f, 
 				99.3f, 14.8f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFont("Main");
-				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
-				GameScoreLabel.SetTextScale(0.75f, 0.9f);
+				GameScoreLabel.SetFontId("Main");
+				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetScale(0.75f, 0.9f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}
 			else

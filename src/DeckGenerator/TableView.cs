@@ -155,7 +155,7 @@ namespace DeckGenerator
                 pmwin,
                 strID,
                 parent,
-                Control.ControlKind.BEF,
+                Control.ControlKind.Table,
                 strText,
                 "",
                 fx, fy, fw, fh )
@@ -168,7 +168,7 @@ namespace DeckGenerator
 			{
 				MessageWindowManager.WindowLayout sk = pmwin.Slots
 					[
-						( int ) pmwin.B( )
+						( int ) pmwin.GetLayout( )
 					];
 				
 				this.scrollBar
@@ -180,9 +180,9 @@ namespace DeckGenerator
 						parent,
                         "MWIN_TEXBUT_DEFAULT",
 						null,
-						fx + fw - sk.Bha,
+						fx + fw - sk.ListThumbWidth,
 						fy + headingHeight,
-                        sk.Bha,
+                        sk.ListThumbWidth,
 						fh - headingHeight
 						);
 
@@ -196,7 +196,7 @@ namespace DeckGenerator
 				
 				scrollBar.SetValue( 0, false );
 				
-				scrollBar.ap( );
+				scrollBar.HideIfVisible( );
 
                 contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding;
 
@@ -237,11 +237,11 @@ namespace DeckGenerator
 
 			this.rowHeight = 0;
 			this.showHeading = false;
-            this.selectionEnabled = this.Host.Settings.BIE;
+            this.selectionEnabled = this.Host.Settings.TableSelectionEnabled;
             this.selectionMode = 0;
             this.lastSelectedRow = -1;
             this.clickToSelect = true;
-            this.alternateRows = this.Host.Settings.BIf;
+            this.alternateRows = this.Host.Settings.TableAlternateRows;
             this.useFullRowBounds = true;
             this.drawOuterFrame = true;
             this.horizontalPadding = 2;
@@ -253,14 +253,14 @@ namespace DeckGenerator
             this.borderAlpha = 1;
             this.showRowBackground = true;
             this.showGridLines = true;
-            this.headingOffset = sk.Bhk;
-            this.headingSpacing = sk.BhL;
+            this.headingOffset = sk.TableHeadingOffset;
+            this.headingSpacing = sk.TableHeadingSpacing;
             this.rowAlpha = 0.75f;
-            this.scrollPosition.A( 0 );
-            this.autoWidth = this.Host.Settings.BIe;
+            this.scrollPosition.SetValue( 0 );
+            this.autoWidth = this.Host.Settings.TableAutoWidth;
 
 
-            this.drawColumnDividers = this.Host.Settings.BIF;
+            this.drawColumnDividers = this.Host.Settings.TableColumnDividers;
 
             this.hasHighlights = false;
 
@@ -268,7 +268,7 @@ namespace DeckGenerator
 
             this.childControls.Clear( );
 
-			this.headingHeight = sk.Bhj;
+			this.headingHeight = sk.TableHeadingHeight;
 
 			this.headingScale = new Vector2( 1, 1 );
             this.headingTint = new ColourRGBA( 1, 1, 1, 1 );
@@ -281,7 +281,7 @@ namespace DeckGenerator
 
             this.SetCursor( -1, 0, false );
 
-            Kind = Control.ControlKind.BEF;
+            Kind = Control.ControlKind.Table;
 
             this.LayoutColumns( );
 		}
@@ -551,16 +551,16 @@ namespace DeckGenerator
 					null;
 			}
 
-			base.C( ( string ) null );
+			base.LookupText( ( string ) null );
 
-            this.scrollPosition.A( 0 );
+            this.scrollPosition.SetValue( 0 );
 
             this.LayoutColumns( );
 
 			// This marks the table as set up.
 			this.initialized = true;
 
-            this.Host.Reset( );
+            this.Host.RequestRedraw( );
 
 			return true;
 		}
@@ -598,7 +598,7 @@ namespace DeckGenerator
                 this.UpdateRowsPerPage( );
             }
 
-            this.Host.Reset( );
+            this.Host.RequestRedraw( );
 
             return true;
         }
@@ -610,7 +610,7 @@ namespace DeckGenerator
 			this.hasHighlights = false;
 			this.hasChildControls = false;
 			this.childControls.Clear( );
-            this.Host.Reset( );
+            this.Host.RequestRedraw( );
 		}
 
         /// <summary>
@@ -643,7 +643,7 @@ namespace DeckGenerator
 
 			this.LayoutColumns( );
 
-            this.Host.Reset( );
+            this.Host.RequestRedraw( );
 
 			return this.rows.Count - 1;
 		}
@@ -1345,7 +1345,7 @@ namespace DeckGenerator
             sbyte t4 = 0
 			)
 		{
-            if ( Kind != Control.ControlKind.BEF )
+            if ( Kind != Control.ControlKind.Table )
             {
                 Log2.Error( "Button is not a panel" );
                 return false;
@@ -1398,13 +1398,13 @@ namespace DeckGenerator
             // This is the minimal scroll needed. A row above the page becomes the first row. A row
             // below the page becomes the last row: for example, row 15 with 10 per page scrolls to
             // 6.
-            if ( t1 < ( int ) scrollPosition.A( ) )
+            if ( t1 < ( int ) scrollPosition.GetValue( ) )
 			{
-				scrollPosition.A( (float) t1 );
+				scrollPosition.SetValue( (float) t1 );
 			}
-            else if ( t1 >= ( int ) scrollPosition.A( ) + rowsPerPage )
+            else if ( t1 >= ( int ) scrollPosition.GetValue( ) + rowsPerPage )
             {
-                scrollPosition.A( ( float ) ( t1 - rowsPerPage + 1 ) );
+                scrollPosition.SetValue( ( float ) ( t1 - rowsPerPage + 1 ) );
             }
 
             UpdateLayout( );
@@ -1412,20 +1412,20 @@ namespace DeckGenerator
 
             // The row index is narrowed to sbyte or byte for those holder kinds, so indices above
             // 127 or 255 wrap.
-            if ( Binding.Bem == Control.SourceKind.BEJ )
+            if ( Binding.Kind == Control.SourceKind.Int )
             {
-                if ( Binding.Beo != null )
-                    Binding.Beo.A( t1 );
+                if ( Binding.IntValue != null )
+                    Binding.IntValue.SetValue( t1 );
             }
-            else if ( Binding.Bem == Control.SourceKind.BEI )
+            else if ( Binding.Kind == Control.SourceKind.SByte )
             {
-                if ( Binding.Ben != null )
-                    Binding.Ben.A( ( sbyte ) t1 );
+                if ( Binding.SByteValue != null )
+                    Binding.SByteValue.SetValue( ( sbyte ) t1 );
             }
-            else if ( Binding.Bem == Control.SourceKind.BEi )
+            else if ( Binding.Kind == Control.SourceKind.Byte )
             {
-                if ( Binding.BeO != null )
-                    Binding.BeO.A( ( byte ) t1 );
+                if ( Binding.ByteValue != null )
+                    Binding.ByteValue.SetValue( ( byte ) t1 );
             }
 
 
@@ -1433,21 +1433,21 @@ namespace DeckGenerator
 			{
                 Control.ControlEvent sl = CreateEventArgs( );
 
-				sl.Bek = sz.IsSelected;
+				sl.WasSelected = sz.IsSelected;
 
-				sl.BeK = t1;
+				sl.CaretIndex = t1;
 
-                sl.Bel = t4;
+                sl.Modifiers = t4;
 
 				// After the event is dispatched, control falls through to the reset below.
-				base.A( sl );
+				base.Activate( sl );
 			}
 			else if ( !this.RunClickHandler( ) )
 			{
 				return true;
 			}
 				
-			Host.Reset( );
+			Host.RequestRedraw( );
 			return true;
 		}
 
@@ -1545,7 +1545,7 @@ namespace DeckGenerator
                 return;
             }
 
-            scrollPosition.A( ( float ) t1 );
+            scrollPosition.SetValue( ( float ) t1 );
 
             UpdateLayout( );
         }
@@ -1562,22 +1562,22 @@ namespace DeckGenerator
 			if ( rows.Count < rowsPerPage )
 				return;
 
-            float prevScroll = scrollPosition.A( );
-            scrollPosition.A( ( float ) ( rows.Count - rowsPerPage ) );
+            float prevScroll = scrollPosition.GetValue( );
+            scrollPosition.SetValue( ( float ) ( rows.Count - rowsPerPage ) );
             UpdateLayout( );
 
             // A redraw is requested only when the position actually moved.
-            if (this.scrollPosition.A() != prevScroll)
-				Host.Reset( );
+            if (this.scrollPosition.GetValue() != prevScroll)
+				Host.RequestRedraw( );
 		}
 
 		public int
 			GetFirstVisibleRow( )
 		{
-			if ( this.scrollPosition.A( ) < 0 )
+			if ( this.scrollPosition.GetValue( ) < 0 )
 				return 0;
 			else
-				return ( int ) this.scrollPosition.A( );
+				return ( int ) this.scrollPosition.GetValue( );
 		}
 
 		
@@ -1586,7 +1586,7 @@ namespace DeckGenerator
 		{
             // This can go past the row count and is clamped to the last row. With no rows it
             // returns -1.
-            int t = ( int ) this.scrollPosition.A() + rowsPerPage-1;
+            int t = ( int ) this.scrollPosition.GetValue() + rowsPerPage-1;
 
             if ( t >= rows.Count )
             {
@@ -1673,11 +1673,11 @@ namespace DeckGenerator
 
             // Only the fractional part of the scroll position offsets rows. It is negated so that
             // a position of 3.25 draws row 3 a quarter of a row above the top.
-            float scrollFp = -( scrollPosition.A() - ( int ) scrollPosition.A() );
+            float scrollFp = -( scrollPosition.GetValue() - ( int ) scrollPosition.GetValue() );
 
             // The first two terms cancel out, so y depends only on t1, the fraction and rowHeight.
             // t1 therefore acts as an absolute row index, not an offset within the page.
-            float y = ( ( GetFirstVisibleRow() + t1 - ( int ) scrollPosition.A() + scrollFp ) * this.rowHeight ) + this.contentBounds.Y;
+            float y = ( ( GetFirstVisibleRow() + t1 - ( int ) scrollPosition.GetValue() + scrollFp ) * this.rowHeight ) + this.contentBounds.Y;
 			float x = this.Bounds2.X + this.horizontalPadding;
 
 			for ( int i = 0; i < t2; i++ )
@@ -1702,7 +1702,7 @@ namespace DeckGenerator
             
             // Rows up to one row outside the visible page still count, so partly scrolled edge
             // rows have bounds.
-            if ( t1 < 0 || t1 < ( int ) ( scrollPosition.A() - 1 ) || t1 >= ( int ) ( scrollPosition.A() + 1 ) + rowsPerPage )
+            if ( t1 < 0 || t1 < ( int ) ( scrollPosition.GetValue() - 1 ) || t1 >= ( int ) ( scrollPosition.GetValue() + 1 ) + rowsPerPage )
             {
                 return false;
             }
@@ -1727,7 +1727,7 @@ namespace DeckGenerator
 
             pt2b1.Y
                 =
-                ( ( float ) t1 - this.scrollPosition.A( ) ) * lH
+                ( ( float ) t1 - this.scrollPosition.GetValue( ) ) * lH
                 +
                 this.contentBounds.Y;
 
@@ -1737,7 +1737,7 @@ namespace DeckGenerator
 
             if (this.scrollBarVisible)
             {
-                pt2b1.W -= this.GetTextMetrics().Bhb;
+                pt2b1.W -= this.GetTextMetrics().ListScrollBarWidth;
             }
 
 			return true;
@@ -1752,7 +1752,7 @@ namespace DeckGenerator
 		{
 			ptCol = default;
 
-			if ( t1 < 0 || t1 < ( int ) ( scrollPosition.A() - 1 ) || t1 >= ( int ) ( scrollPosition.A() + 1 ) + rowsPerPage)
+			if ( t1 < 0 || t1 < ( int ) ( scrollPosition.GetValue() - 1 ) || t1 >= ( int ) ( scrollPosition.GetValue() + 1 ) + rowsPerPage)
 			{
 				return false;
 			}
@@ -1783,7 +1783,7 @@ namespace DeckGenerator
 
 			ptCol.Y
 				=
-				( ( float ) t1 - this.scrollPosition.A( ) ) * lH
+				( ( float ) t1 - this.scrollPosition.GetValue( ) ) * lH
 				+
 				this.contentBounds.Y;
 			
@@ -1823,7 +1823,7 @@ namespace DeckGenerator
 
 			lastSelectedRow = -1;
 
-            Host.Reset();
+            Host.RequestRedraw();
 		}
 
         public void
@@ -1839,7 +1839,7 @@ namespace DeckGenerator
                 rows[i].IsSelected = true;
             }
 
-            Host.Reset();
+            Host.RequestRedraw();
         }
 
         public void
@@ -2087,7 +2087,7 @@ namespace DeckGenerator
 				t7,
 				t8
 				);
-			Host.Reset( );
+			Host.RequestRedraw( );
 		}
 		
 
@@ -2141,7 +2141,7 @@ namespace DeckGenerator
 				}
 			}
 
-			Host.Reset( );
+			Host.RequestRedraw( );
 		}
 		
 
@@ -2263,7 +2263,7 @@ namespace DeckGenerator
 			}
 
 
-			Host.Reset( );
+			Host.RequestRedraw( );
 		}
 
 		
@@ -2337,7 +2337,7 @@ namespace DeckGenerator
 				}
 			}
 
-			Host.Reset( );
+			Host.RequestRedraw( );
 		}
 
 		
@@ -2528,7 +2528,7 @@ namespace DeckGenerator
 					this.columns[ i - 1 ].Width;
 			}
 
-			Host.Reset( );
+			Host.RequestRedraw( );
 		}
 
 		
@@ -2589,7 +2589,7 @@ namespace DeckGenerator
 
             CenterRow(k1);
 
-            Host.Reset();
+            Host.RequestRedraw();
         }
 
 
@@ -2610,25 +2610,25 @@ namespace DeckGenerator
             // Puts the row in the middle of the page, then clamps to the scroll range. The second
             // clamp to 0 handles tables with fewer rows than a page, where Count minus rowsPerPage
             // is negative.
-            scrollPosition.A( ( float ) ( idx - rowsPerPage / 2 ) );
+            scrollPosition.SetValue( ( float ) ( idx - rowsPerPage / 2 ) );
 
-            if ( scrollPosition.A() < 0 )
+            if ( scrollPosition.GetValue() < 0 )
 			{
-                scrollPosition.A( 0 );
+                scrollPosition.SetValue( 0 );
 			}
 
-            if ( scrollPosition.A() > this.rows.Count - this.rowsPerPage )
+            if ( scrollPosition.GetValue() > this.rows.Count - this.rowsPerPage )
 			{
-                scrollPosition.A( this.rows.Count - this.rowsPerPage );
+                scrollPosition.SetValue( this.rows.Count - this.rowsPerPage );
 			}
 
-            if ( scrollPosition.A() < 0 )
+            if ( scrollPosition.GetValue() < 0 )
 			{
-                scrollPosition.A( 0 );
+                scrollPosition.SetValue( 0 );
             }
 			
 			UpdateLayout( );
-            Host.Reset( );
+            Host.RequestRedraw( );
 		}
 		
 
@@ -2643,7 +2643,7 @@ namespace DeckGenerator
 			// A selection on the first page just resets to the top instead of centring.
 			if ( sel < rowsPerPage )
 			{
-                scrollPosition.A( 0 );
+                scrollPosition.SetValue( 0 );
                 UpdateLayout();
                 return;
 			}
@@ -2652,7 +2652,7 @@ namespace DeckGenerator
 
         public bool SelectRowFromHolder( IntHolder t1, bool t2 )
         {
-            if ( Kind != Control.ControlKind.BEF )
+            if ( Kind != Control.ControlKind.Table )
             {
                 return false;
             }
@@ -2663,12 +2663,12 @@ namespace DeckGenerator
                 return false;
             }
 
-            if ( !base.A( t1, 1 ) )
+            if ( !base.BindInt( t1, 1 ) )
 			{
 				return false;
 			}
 
-			this.SelectRow( t1.A( ), 1, t2 );
+			this.SelectRow( t1.GetValue( ), 1, t2 );
 
 			return true;
 		}
@@ -2676,7 +2676,7 @@ namespace DeckGenerator
 
 		public bool SelectRowFromHolder( SByteHolder t1, bool t2 )
 		{
-			if ( Kind != Control.ControlKind.BEF )
+			if ( Kind != Control.ControlKind.Table )
 			{
 				return false;
 			}
@@ -2686,19 +2686,19 @@ namespace DeckGenerator
 				Log2.Error( "Selection not active" );
 				return false;
 			}
-			if ( !base.A( t1 ) )
+			if ( !base.BindSByte( t1 ) )
 			{
 				return false;
 			}
 
-			this.SelectRow( ( int ) t1.A( ), 1, t2 );
+			this.SelectRow( ( int ) t1.GetValue( ), 1, t2 );
 
 			return true;
 		}
 
 		public void ActivateSelectedRow( bool t1 )
 		{
-			if ( Kind != Control.ControlKind.BEF )
+			if ( Kind != Control.ControlKind.Table )
 			{
 				return;
 			}
@@ -2709,16 +2709,16 @@ namespace DeckGenerator
 				return;
 			}
 
-            switch (Binding.Bem)
+            switch (Binding.Kind)
             {
-                case Control.SourceKind.BEI:
-                    this.SelectRow((int)Binding.Ben.A(), 1, t1);
+                case Control.SourceKind.SByte:
+                    this.SelectRow((int)Binding.SByteValue.GetValue(), 1, t1);
                     break;
-                case Control.SourceKind.BEi:
-                    this.SelectRow((int)Binding.BeO.A(), 1, t1);
+                case Control.SourceKind.Byte:
+                    this.SelectRow((int)Binding.ByteValue.GetValue(), 1, t1);
                     break;
-                case Control.SourceKind.BEJ:
-                    this.SelectRow(Binding.Beo.A(), 1, t1);
+                case Control.SourceKind.Int:
+                    this.SelectRow(Binding.IntValue.GetValue(), 1, t1);
                     break;
                 default:
                     break;
@@ -2772,7 +2772,7 @@ namespace DeckGenerator
                 // Swipe bounds are narrowed by the scroll bar width only when all rows fit.
                 if (this.rowsPerPage >= this.rows.Count)
                 {
-                    dim.W -= sk.Bha;
+                    dim.W -= sk.ListThumbWidth;
                 }
 
 
@@ -2787,7 +2787,7 @@ namespace DeckGenerator
                     else
                         fBottomMax = rows.Count - rowsPerPage;
 
-                    this.swipeAnimator.A(
+                    this.swipeAnimator.Configure(
                         dim,
                         true,
                         false,
@@ -2798,7 +2798,7 @@ namespace DeckGenerator
                         0,
                         false,
                         true,
-                        this.scrollPosition.A( ),
+                        this.scrollPosition.GetValue( ),
                         0,
                         fBottomMax,
                         ( rowsPerPage * this.Bounds2.H ) / ( this.Bounds2.H - this.headingHeight ),
@@ -2809,7 +2809,7 @@ namespace DeckGenerator
                 }
                 else
                 {
-                    this.swipeAnimator.d( );
+                    this.swipeAnimator.Disable( );
                 }
             }
             
@@ -2822,14 +2822,14 @@ namespace DeckGenerator
 
 				if ( this.scrollBar != null )
 				{
-					this.scrollBar.A(
+					this.scrollBar.SetIndexedCallback(
 						( Control.ControlHandler ) null,
 						0,
 						0,
 						false
 						);
 					this.scrollBar = null;
-                    this.scrollPosition.A( 0 );
+                    this.scrollPosition.SetValue( 0 );
                 }
 
                 PositionChildren();
@@ -2873,13 +2873,13 @@ namespace DeckGenerator
 					=
 					new Dimension
 						{
-							X = this.Bounds.X + this.Bounds.W - this.horizontalPadding - sk.Bha,
-							W = sk.Bha,
+							X = this.Bounds.X + this.Bounds.W - this.horizontalPadding - sk.ListThumbWidth,
+							W = sk.ListThumbWidth,
 							Y = 0,
 							H = 0
 						};
 
-                this.scrollBar.L();
+                this.scrollBar.Show();
 
 				if ( this.showHeading )
 				{
@@ -2892,11 +2892,11 @@ namespace DeckGenerator
 					pt2b1.H = this.Bounds.H - this.bottomPadding - this.bottomPadding - this.headingHeight;
 				}
 
-				this.scrollBar.a(
+				this.scrollBar.SetBoundsCopy(
 					pt2b1
 					);
 
-				this.scrollBar.L();
+				this.scrollBar.Show();
 				
 				// The range runs from 0 to the last first-row index, with a page step of
 				// rowsPerPage. For example, 25 rows with 8 per page gives a range of 0 to 17.
@@ -2919,9 +2919,9 @@ namespace DeckGenerator
                 // bar.
                 this.contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding - this.scrollBar.Bounds.W;
 
-                if ( base.j( ) )
+                if ( base.IsActiveNow( ) )
                 {
-                    this.scrollBar.E();
+                    this.scrollBar.Press();
                 }
             }
 
@@ -2943,7 +2943,7 @@ namespace DeckGenerator
             this.UpdateRowsPerPage();
             this.LayoutColumns();
             this.UpdateLayout();
-            this.Host.Reset();
+            this.Host.RequestRedraw();
         }
         
         
@@ -2962,12 +2962,12 @@ namespace DeckGenerator
 				return false;
 			}
 
-			if ( this.swipeAnimator.A( ) )
+			if ( this.swipeAnimator.IsEnabled( ) )
 			{
-                if (scrollBar == null || !scrollBar.BV())
+                if (scrollBar == null || !scrollBar.CanActivate2())
                 {
-                    this.swipeAnimator.F();
-                    this.scrollPosition.A(this.swipeAnimator.C());
+                    this.swipeAnimator.Update();
+                    this.scrollPosition.SetValue(this.swipeAnimator.GetValueY());
                     this.PositionChildren();
                     if (scrollBar != null)
                     {
@@ -3027,7 +3027,7 @@ namespace DeckGenerator
 
             RefreshBounds();
 
-            this.Ca();
+            this.DrawFocus();
         }
 
 
@@ -3113,7 +3113,7 @@ namespace DeckGenerator
 
             // This is the same fractional offset used for text, so the backgrounds line up with
             // the rows.
-            scrollDelta = -( this.scrollPosition.A( ) - ( int ) this.scrollPosition.A( ) );
+            scrollDelta = -( this.scrollPosition.GetValue( ) - ( int ) this.scrollPosition.GetValue( ) );
 
             if ( this.rowHeight > 0 )
             {
@@ -3177,7 +3177,7 @@ namespace DeckGenerator
                                 continue;
                             }
 
-                            float ec = ( i - ( int ) this.scrollPosition.A( ) + scrollDelta ) * this.rowHeight + this.contentBounds.Y;
+                            float ec = ( i - ( int ) this.scrollPosition.GetValue( ) + scrollDelta ) * this.rowHeight + this.contentBounds.Y;
 
                             TextureButtonManager.StandardButton style;
 
@@ -3252,7 +3252,7 @@ namespace DeckGenerator
 
                                     if ( ch.HighlightColour.HasValue && ch.HighlightStyle.HasValue )
                                     {
-                                        float ec = ( i - ( int ) this.scrollPosition.A( ) + scrollDelta ) * this.rowHeight + this.contentBounds.Y;
+                                        float ec = ( i - ( int ) this.scrollPosition.GetValue( ) + scrollDelta ) * this.rowHeight + this.contentBounds.Y;
 
                                         textures.DrawButtonAt(
                                             textures.GetStandardButtonIndex( ch.HighlightStyle.Value ),
@@ -3276,7 +3276,7 @@ namespace DeckGenerator
             {
                 MessageWindowManager.WindowLayout sk = this.GetTextMetrics( );
 
-                if ( this.drawColumnDividers && this.columns.Length > 1 && sk.BhK > 0f )
+                if ( this.drawColumnDividers && this.columns.Length > 1 && sk.TableDividerWidth > 0f )
                 {
                     float fy = this.Bounds2.Y + this.headingOffset;
                     float fh;
@@ -3294,7 +3294,7 @@ namespace DeckGenerator
                     {
                         fh = this.rowHeight * this.rows.Count;
                         // This starts at the top of row 0, so the dividers scroll with the rows.
-                        fy = ( ( int ) ( -this.scrollPosition.A( ) ) + scrollDelta ) * this.rowHeight + this.Bounds2.Y + this.headingHeight;
+                        fy = ( ( int ) ( -this.scrollPosition.GetValue( ) ) + scrollDelta ) * this.rowHeight + this.Bounds2.Y + this.headingHeight;
                         fx = 2;
                     }
 
@@ -3346,7 +3346,7 @@ namespace DeckGenerator
                                         TextureButtonManager.ButtonState2.Normal,
                                         x1b + fw,
                                         fy2,
-                                        sk.BhK,
+                                        sk.TableDividerWidth,
                                         fh2,
                                         this.dividerColour
                                         );
@@ -3373,7 +3373,7 @@ namespace DeckGenerator
 		{
 			PrepareFrame( );
 
-			TextRenderer va = this.Host.Fonts.A( this.FontId );
+			TextRenderer va = this.Host.Fonts.GetFontGraphics( this.FontId );
 
 			if ( va == null )
 				return;
@@ -3407,7 +3407,7 @@ namespace DeckGenerator
 				return;
 
 
-			bool wasDrawing = this.Host.Renderer.O( );
+			bool wasDrawing = this.Host.Renderer.IsCropActive( );
 
 			float
 				x_pos,
@@ -3416,12 +3416,12 @@ namespace DeckGenerator
             this.ComputeSpanOut(
 				out x_pos,
 				out y_hmm,
-				sk.BHx
+				sk.ListPaddingX
 				);
 
             if (this.scrollBarVisible)
             {
-                y_hmm -= sk.Bhb;
+                y_hmm -= sk.ListScrollBarWidth;
             }
 
 			if ( this.showHeading )
@@ -3506,17 +3506,17 @@ namespace DeckGenerator
 								);
 							}
 
-							this.Host.a(
+							this.Host.DrawTextTop(
 								this.FontId,
 								eg,
-								sk.BHx,
+								sk.ListPaddingX,
                                 x1,
                                 this.Bounds2.Y + this.topPadding,
 								sw,
 								this.headingHeight,
 								null,
 								ch.Text,
-								Controller.c( ),
+								Controller.IsFocusedNow( ),
 								false,
 								this.ClipText
 							);
@@ -3535,7 +3535,7 @@ namespace DeckGenerator
 					+
 					this.horizontalPadding;
 
-				float scrollDelta = -( this.scrollPosition.A() - ( int ) this.scrollPosition.A());
+				float scrollDelta = -( this.scrollPosition.GetValue() - ( int ) this.scrollPosition.GetValue());
 
 				int nq
 					=
@@ -3580,13 +3580,13 @@ namespace DeckGenerator
 						{
 							float ec
 								=
-								( i - ( int ) this.scrollPosition.A() + scrollDelta ) * fr
+								( i - ( int ) this.scrollPosition.GetValue() + scrollDelta ) * fr
 								+
 								this.contentBounds.Y;
 
 							// Rows whose top would fall off the viewport are skipped. The partial
 							// rows drawn at the edges are clipped to contentBounds below.
-							if ( ec >= 0f && ec < this.Host2.ViewportManager.a().H - fr )
+							if ( ec >= 0f && ec < this.Host2.ViewportManager.CurrentSize().H - fr )
 							{
 								if (
 									i >= 0 &&
@@ -3769,17 +3769,17 @@ namespace DeckGenerator
 										}
 									}
 
-									this.Host.a(
+									this.Host.DrawTextTop(
 										this.FontId,
 										eg,
-										sk.BHx,
+										sk.ListPaddingX,
 										x1,
 										ec,
 										sw,
 										fr,
 										null,
 										ch.Text,
-										Controller.c( ),
+										Controller.IsFocusedNow( ),
 										false,
 										this.ClipText
 									);
@@ -3830,11 +3830,11 @@ namespace DeckGenerator
 
             foreach ( Control br in this.childControls )
             {
-                br.WR
+                br.Tag
 					= 0;
             }
 
-            float scrollDelta = -(scrollPosition.A() - (int) scrollPosition.A());
+            float scrollDelta = -(scrollPosition.GetValue() - (int) scrollPosition.GetValue());
 
 			if ( rowHeight > 0 )
 			{
@@ -3893,7 +3893,7 @@ namespace DeckGenerator
 								{
 									float ec
 										=
-										( i - ( int ) this.scrollPosition.A()
+										( i - ( int ) this.scrollPosition.GetValue()
 										  + scrollDelta ) * this.rowHeight
 										+
 										this.contentBounds.Y;
@@ -3904,7 +3904,7 @@ namespace DeckGenerator
 									// child fills the whole cell.
 									if ( ch.ChildBounds != null )
 									{
-										ch.ChildControl.a(
+										ch.ChildControl.SetBoundsCopy(
                                              pt2b1
 											=
 											DimensionExtensions.Inset(
@@ -3923,7 +3923,7 @@ namespace DeckGenerator
 									}
 									else
 									{
-										ch.ChildControl.a(
+										ch.ChildControl.SetBoundsCopy(
                                              pt2b1
                                                  =
 											new Dimension(
@@ -3935,7 +3935,7 @@ namespace DeckGenerator
 											);
 									}
 
-									ch.ChildControl.WR = 1;
+									ch.ChildControl.Tag = 1;
 								}
 							}
 						}
@@ -3954,9 +3954,9 @@ namespace DeckGenerator
 
             foreach ( Control br in this.childControls )
             {
-                br.B( br.WR != 0 );
+                br.SetShown( br.Tag != 0 );
 
-                br.WR
+                br.Tag
 					= 0;
             }
 
@@ -4039,7 +4039,7 @@ namespace DeckGenerator
                 return;
 			}
 
-			if ( !this.Host.D( ) )
+			if ( !this.Host.IsClippingEnabled( ) )
 			{
                 return;
 			}
@@ -4062,7 +4062,7 @@ namespace DeckGenerator
             }
 			else
             {
-				base.A(
+				base.ApplyScissor(
                     this.contentBounds
 					);
             }
@@ -4092,7 +4092,7 @@ namespace DeckGenerator
 			// even outside its bounds.
 			if ( this.scrollBar != null &&
                 (this.scrollBar.DragState != 0 ||
-				this.Host.A( this.scrollBar.Bounds2, null )
+				this.Host.IsMouseOver( this.scrollBar.Bounds2, null )
 				)
 				)
 			{
@@ -4105,9 +4105,9 @@ namespace DeckGenerator
 
                 if ( PlatformDetector.IsPhoneOrTablet( ) )
 				{
-					if ( this.swipeAnimator.A( ) )
+					if ( this.swipeAnimator.IsEnabled( ) )
 					{
-                        this.swipeAnimator.a( this.scrollPosition.A( ) );
+                        this.swipeAnimator.SetValueY( this.scrollPosition.GetValue( ) );
                         PositionChildren( );
 					}
 				}
@@ -4115,7 +4115,7 @@ namespace DeckGenerator
 				return r;
 			}
 
-            if ( !base.A(
+            if ( !base.CanHandle(
 				t1,
                 t2,
                 t3
@@ -4131,12 +4131,12 @@ namespace DeckGenerator
 			{
 				if ( !this.childCaptured )
 				{
-					if ( this.swipeAnimator.A( ) )
+					if ( this.swipeAnimator.IsEnabled( ) )
 					{
 						// A swipe that took the event repositions children. On release the event
 						// ends here. On press, th records that a swipe has started, so a later
 						// click can cancel it through E().
-						if ( this.swipeAnimator.A( t1, t2, this.Host.MousePosition, false, false, t4 ) )
+						if ( this.swipeAnimator.ProcessTouch( t1, t2, this.Host.MousePosition, false, false, t4 ) )
 						{
 							PositionChildren( );
 
@@ -4240,13 +4240,13 @@ namespace DeckGenerator
 										=
 										true;
 
-									base.A( vt );
+									base.Activate( vt );
 								}
 							}
 							
 							if ( th )
 							{
-								this.swipeAnimator.E( );
+								this.swipeAnimator.Reset( );
 							}
 
 							this.DragState
@@ -4298,7 +4298,7 @@ namespace DeckGenerator
 			{
                 foreach ( Control br in this.childControls )
 				{
-					if ( br.A( t1, t2, t3, t4 ) )
+					if ( br.HandleAction( t1, t2, t3, t4 ) )
 					{
 						if ( t2 )
 						{
@@ -4307,7 +4307,7 @@ namespace DeckGenerator
 
 						if ( th )
 						{
-							this.swipeAnimator.E( );
+							this.swipeAnimator.Reset( );
 						}
 
 						return true;
@@ -4334,7 +4334,7 @@ namespace DeckGenerator
 			{
                 // Maps the pointer to a row index, fraction included. For example, position 4.5
                 // with the pointer 2.2 rows down gives int(6.7)=6.
-                int num = ( int ) ( this.scrollPosition.A()
+                int num = ( int ) ( this.scrollPosition.GetValue()
 						  + ( ( my - this.contentBounds.Y ) / lH ) );
 
 
@@ -4457,7 +4457,7 @@ namespace DeckGenerator
 
 				if ( th )
 				{
-					this.swipeAnimator.E( );
+					this.swipeAnimator.Reset( );
 				}
 			}
 			else
@@ -4478,9 +4478,9 @@ namespace DeckGenerator
                 this.scrollBar.CancelPress();
 			}
 			if ( PlatformDetector.IsPhoneOrTablet() &&
-				 this.swipeAnimator.A() )
+				 this.swipeAnimator.IsEnabled() )
 			{
-                this.swipeAnimator.A((sbyte)0, false, this.Host.MousePosition, true, false, false);
+                this.swipeAnimator.ProcessTouch((sbyte)0, false, this.Host.MousePosition, true, false, false);
                 this.PositionChildren();
 			}
         }
@@ -4513,19 +4513,19 @@ namespace DeckGenerator
 
 			if ( PlatformDetector.IsPhoneOrTablet() &&
 				 !this.childCaptured &&
-				 this.swipeAnimator.A()
+				 this.swipeAnimator.IsEnabled()
 				)
 			{
-				if ( this.swipeAnimator.A( this.Host.MousePosition, 0 ) )
+				if ( this.swipeAnimator.ProcessDrag( this.Host.MousePosition, 0 ) )
 				{
 					th = true;
 				}
 
-				if ( this.swipeAnimator.e( ) )
+				if ( this.swipeAnimator.IsDragging( ) )
 				{
 					PositionChildren();
 
-					this.Host.Reset();
+					this.Host.RequestRedraw();
 
 					return true;
 				}
@@ -4542,34 +4542,34 @@ namespace DeckGenerator
 			{
 				foreach ( Control br in this.childControls )
 				{
-					if ( br.l( ) )
+					if ( br.IsShownNow( ) )
 					{
-						if ( this.Host.A( br.vw, null ) )
+						if ( this.Host.IsMouseOver( br.Bounds2, null ) )
 						{
-							if ( !br.j( ) )
+							if ( !br.IsActiveNow( ) )
 							{
 								if ( th )
 								{
-									this.swipeAnimator.E( );
+									this.swipeAnimator.Reset( );
 								}
                                 
-								br.E();
+								br.Press();
 
 								bgj = true;
 							}
 						}
 						else
 						{
-							if ( br.j( ) )
+							if ( br.IsActiveNow( ) )
 							{
 								if ( th )
 								{
-									this.swipeAnimator.E( );
+									this.swipeAnimator.Reset( );
 								}
 
 								if ( !br.G( ) )
 								{
-									br.e( );
+									br.Release( );
 								}
 
 								bgj = true;
@@ -4580,11 +4580,11 @@ namespace DeckGenerator
 
 				foreach ( Control br in this.childControls )
 				{
-					if ( br.f( ) )
+					if ( br.TryMoveFocus( ) )
 					{
 						if ( th )
 						{
-							this.swipeAnimator.E( );
+							this.swipeAnimator.Reset( );
 						}
 
 						bgj = true;
@@ -4595,7 +4595,7 @@ namespace DeckGenerator
 			if ( !bgj && th )
 			{
 				this.PositionChildren( );
-				this.Host.Reset( );
+				this.Host.RequestRedraw( );
 
 				return true;
 			}
@@ -4620,8 +4620,8 @@ namespace DeckGenerator
 			{
 				foreach ( Control br in this.childControls )
 				{
-					if ( br.l( ) &&
-						 br.j( ) && br.G()
+					if ( br.IsShownNow( ) &&
+						 br.IsActiveNow( ) && br.G()
 					   )
 					{
 						return true;
@@ -4744,7 +4744,7 @@ namespace DeckGenerator
                 break;
 
 			default:
-				return base.A(
+				return base.FilterKey(
 					t1,
 					false
 					);
@@ -4806,27 +4806,27 @@ namespace DeckGenerator
 			{
 				if ( scrollBarVisible )
 				{
-					float bloy = this.scrollPosition.A();
+					float bloy = this.scrollPosition.GetValue();
 
-					this.scrollPosition.A(this.scrollPosition.A() + h1);
+					this.scrollPosition.SetValue(this.scrollPosition.GetValue() + h1);
 
-					if ( this.scrollPosition.A() < 0 )
-						this.scrollPosition.A(0);
+					if ( this.scrollPosition.GetValue() < 0 )
+						this.scrollPosition.SetValue(0);
 					// Clamps to the last full page. This branch only runs while the scroll bar is
 					// visible, so the upper bound is positive.
-					if ( this.scrollPosition.A() > rows.Count - rowsPerPage )
-						this.scrollPosition.A(
+					if ( this.scrollPosition.GetValue() > rows.Count - rowsPerPage )
+						this.scrollPosition.SetValue(
 							rows.Count - rowsPerPage
 						);
 
-					if ( this.scrollPosition.A() != bloy )
+					if ( this.scrollPosition.GetValue() != bloy )
 						{
 							this.UpdateLayout( );
-							this.Host.Reset( );
+							this.Host.RequestRedraw( );
 						}
 				}
 			}
-			return base.A(
+			return base.FilterKey(
 				t1,
 				true
 				);
@@ -4843,9 +4843,9 @@ namespace DeckGenerator
 			MessageWindowManager.InputEvent t1
 			)
 		{
-			if ( this.Host.aA( ) == this )
+			if ( this.Host.GetHighlightedControl( ) == this )
 			{
-				if ( !this.Host.aB( ) )
+				if ( !this.Host.IsCaptureActive( ) )
 				{
 					if ( t1.Kind == MessageWindowManager.InputKind.None )
 					{
@@ -4915,11 +4915,11 @@ namespace DeckGenerator
 					case MessageWindowManager.InputKind.DragEnd:
 						if ( !t1.Pressed )
 						{
-							this.Host.E( true );
+							this.Host.ReleaseCapture( true );
 
 							if ( this.focusEnabled )
 							{
-								this.Controller.A( t1 );
+								this.Controller.HandleMessage( t1 );
 							}
 						}
 						return true;
@@ -4948,8 +4948,8 @@ namespace DeckGenerator
 
 			case MessageWindowManager.InputKind.Wheel:
 			case MessageWindowManager.InputKind.Hover:
-			case MessageWindowManager.InputKind.BGN:
-			case MessageWindowManager.InputKind.BGn:
+			case MessageWindowManager.InputKind.PageUp:
+			case MessageWindowManager.InputKind.PageDown:
 				if ( t1.Pressed )
 				{
 					if ( t1.Kind == MessageWindowManager.InputKind.Wheel )
@@ -4962,12 +4962,12 @@ namespace DeckGenerator
 						this.HandleKeyInput( VirtualKey.ArrowDown );
 					}
 
-					if ( t1.Kind == MessageWindowManager.InputKind.BGN )
+					if ( t1.Kind == MessageWindowManager.InputKind.PageUp )
 					{
 						this.HandleKeyInput( VirtualKey.PageUp );
 					}
 
-					if ( t1.Kind == MessageWindowManager.InputKind.BGn )
+					if ( t1.Kind == MessageWindowManager.InputKind.PageDown )
 					{
 						this.HandleKeyInput( VirtualKey.PageDown );
 					}
@@ -4999,7 +4999,7 @@ namespace DeckGenerator
 		/// </summary>
 		public void EnterScrollMode( bool t1 )
 		{
-			this.Host.d( t1 );
+			this.Host.CaptureHighlighted( t1 );
 
 			if ( !this.focusInitialised )
 			{
@@ -5061,11 +5061,11 @@ namespace DeckGenerator
 
 			this.GetRowBounds(
 				this.Host.ActiveButtonFrame,
-				out this.Host.Xy
+				out this.Host.ActiveFrame
 			);
 
-			this.Host.A(
-				ref this.Host.Xy,
+			this.Host.SetActiveFrame(
+				ref this.Host.ActiveFrame,
                 3, 1
 				);
 		}
@@ -5073,9 +5073,9 @@ namespace DeckGenerator
 		
 		public void ExitScrollMode( bool t1 )
 		{
-			if ( this.Host.aA( ) == this )
+			if ( this.Host.GetHighlightedControl( ) == this )
 			{
-				this.Host.E( false );
+				this.Host.ReleaseCapture( false );
 			}
 
 			if ( t1 )
@@ -5103,8 +5103,8 @@ namespace DeckGenerator
 					true
                 );
 
-                if ( this.Host.aA() == this &&
-					 this.Host.aB( )
+                if ( this.Host.GetHighlightedControl() == this &&
+					 this.Host.IsCaptureActive( )
 					
 				)
 				{
@@ -5147,7 +5147,7 @@ namespace DeckGenerator
 					 this.GetRowCount( ) > 0
 					)
 				{
-					this.Host.A( this, null );
+					this.Host.SetHighlightedControl( this, null );
                     this.EnterScrollMode( false );
 				}
 			}

@@ -158,7 +158,7 @@ namespace DeckGenerator
                 // The layout checks are separate ifs rather than else-ifs. The handled flag is
                 // what stops the later fallbacks from building a second window once one layout has
                 // matched.
-                if (manager.GetLayout() == global::App.AppGame.Layout.Universal)
+                if (manager.GetLayout() == global::App.AppGame.Layout.Desktop)
                 {
                     CreateDesktopWindow(group);
                     handled = true;
@@ -226,7 +226,7 @@ namespace DeckGenerator
                 return false;
             }
             bool handled = false;
-            if (layout == global::App.AppGame.Layout.Universal)
+            if (layout == global::App.AppGame.Layout.Desktop)
             {
                 AddDesktopButtons(window);
                 handled = true;
@@ -333,25 +333,25 @@ namespace DeckGenerator
             // Every control goes into the window's first group. Controls are added in a fixed
             // order, with the backgrounds first and the upgrade box background before its label
             // and picture.
-            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 90, 0, 460, 125);
+            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 90, 0, 460, 125);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFont("Main");
-                BackgroundOverlay.SetColour(1, 1, 1, 1);
-                BackgroundOverlay.SetTextScale(1, 1);
-                BackgroundOverlay.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundOverlay.SetFontId("Main");
+                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetScale(1, 1);
+                BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 130, 140, 380, 295);
+            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 130, 140, 380, 295);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFont("Main");
-                BackgroundPanel.SetColour(1, 1, 1, 1);
-                BackgroundPanel.SetTextScale(1, 1);
-                BackgroundPanel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundPanel.SetFontId("Main");
+                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetScale(1, 1);
+                BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -360,13 +360,13 @@ namespace DeckGenerator
             // The pack strip sits between the two pack arrows. Working left to right: PrevPack
             // covers 130 to 170, Packs covers 180 to 460, and NextPack covers 470 to 510. That
             // leaves a gap of 10 on each side, and the row is centred on x 320.
-            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 180, 10, 280, 30);
+            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 180, 10, 280, 30);
             if (PacksButton != null)
             {
-                PacksButton.SetFont("Main");
-                PacksButton.SetColour(1, 1, 1, 0.7f);
-                PacksButton.SetTextScale(1, 1);
-                PacksButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PacksButton.SetFontId("Main");
+                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetScale(1, 1);
+                PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -374,37 +374,37 @@ namespace DeckGenerator
             }
             // The three action buttons share y 85 and height 30. Games List covers 95 to 175,
             // Instant Upgrade covers 240 to 400, and Later covers 460 to 540.
-            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 95, 85, 80, 30);
+            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 95, 85, 80, 30);
             if (DetailsButton != null)
             {
-                DetailsButton.SetFont("Main");
-                DetailsButton.SetColour(1, 1, 1, 0.7f);
-                DetailsButton.SetTextScale(1, 1);
-                DetailsButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DetailsButton.SetFontId("Main");
+                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetScale(1, 1);
+                DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 240, 85, 160, 30);
+            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 240, 85, 160, 30);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetFont("Main");
-                PurchaseButton.SetColour(1, 1, 1, 0.7f);
-                PurchaseButton.SetTextScale(1, 1);
-                PurchaseButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetFontId("Main");
+                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetScale(1, 1);
+                PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 460, 85, 80, 30);
+            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 460, 85, 80, 30);
             if (DoneButton != null)
             {
-                DoneButton.SetFont("Main");
-                DoneButton.SetColour(1, 1, 1, 0.7f);
-                DoneButton.SetTextScale(1, 1);
-                DoneButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DoneButton.SetFontId("Main");
+                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetScale(1, 1);
+                DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -413,49 +413,49 @@ namespace DeckGenerator
             // Description and price share one row at y 50. The description is left-aligned from
             // 180 to 380, and the price is right-aligned from 385 to 460, so the price text ends
             // where the pack strip ends.
-            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 180, 50, 200, 30);
+            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 180, 50, 200, 30);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFont("Main");
-                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
-                DescriptionLabel.SetTextScale(0.9f, 0.9f);
-                DescriptionLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
+                DescriptionLabel.SetFontId("Main");
+                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetScale(0.9f, 0.9f);
+                DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
             else
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 385, 50, 75, 30);
+            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 385, 50, 75, 30);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFont("Main");
-                PriceLabel.SetColour(1, 1, 1, 0.7f);
-                PriceLabel.SetTextScale(0.9f, 0.9f);
-                PriceLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
+                PriceLabel.SetFontId("Main");
+                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetScale(0.9f, 0.9f);
+                PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
             }
             else
             {
                 success = false;
             }
-            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 10, 40, 30);
+            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 10, 40, 30);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetFont("Main");
-                PrevPackButton.SetColour(1, 1, 1, 0.7f);
-                PrevPackButton.SetTextScale(1, 1);
-                PrevPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevPackButton.SetFontId("Main");
+                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetScale(1, 1);
+                PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 10, 40, 30);
+            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 10, 40, 30);
             if (NextPackButton != null)
             {
-                NextPackButton.SetFont("Main");
-                NextPackButton.SetColour(1, 1, 1, 0.7f);
-                NextPackButton.SetTextScale(1, 1);
-                NextPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextPackButton.SetFontId("Main");
+                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetScale(1, 1);
+                NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -464,37 +464,37 @@ namespace DeckGenerator
             // The game selector row at y 440 mirrors the pack row. PrevGame covers 130 to 170, the
             // name covers 175 to 465, and NextGame covers 470 to 510. "Unset" is only the initial
             // text.
-            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 175, 440, 290, 30);
+            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 175, 440, 290, 30);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetFont("Main");
-                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
-                CurrentGameLabel.SetTextScale(0.9f, 0.9f);
-                CurrentGameLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                CurrentGameLabel.SetFontId("Main");
+                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetScale(0.9f, 0.9f);
+                CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 440, 40, 30);
+            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 440, 40, 30);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetFont("Main");
-                PrevGameButton.SetColour(1, 1, 1, 0.7f);
-                PrevGameButton.SetTextScale(1, 1);
-                PrevGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevGameButton.SetFontId("Main");
+                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetScale(1, 1);
+                PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 440, 40, 30);
+            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 440, 40, 30);
             if (NextGameButton != null)
             {
-                NextGameButton.SetFont("Main");
-                NextGameButton.SetColour(1, 1, 1, 0.7f);
-                NextGameButton.SetTextScale(1, 1);
-                NextGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextGameButton.SetFontId("Main");
+                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetScale(1, 1);
+                NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -503,39 +503,39 @@ namespace DeckGenerator
             // The upgrade box background covers 320 to 615 across and 135 to 215 down. The label
             // and picture are inset by 10 on each side (330 to 605, width 275), so they sit inside
             // the background.
-            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
+            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFont("Main");
-                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetFontId("Main");
+                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
                 // The upgrade box uses a larger, non-uniform text scale (1.3 wide, 1.42 tall) and
                 // alpha 0.75. The other controls use alpha 0.7, and the backgrounds use alpha 1.
-                UpgradeBoxBackground.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxBackground.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxBackground.SetScale(1.3f, 1.42f);
+                UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFont("Main");
-                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxLabel.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxLabel.SetFontId("Main");
+                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetScale(1.3f, 1.42f);
+                UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFont("Main");
-                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxPicture.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxPicture.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxPicture.SetFontId("Main");
+                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetScale(1.3f, 1.42f);
+                UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -605,38 +605,38 @@ namespace DeckGenerator
             bool success = true;
             // The top overlay spans the full window width, 0 to 640, and is 150 tall. It covers
             // the pack row, the description row and the action row.
-            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 150);
+            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 150);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFont("Main");
-                BackgroundOverlay.SetColour(1, 1, 1, 1);
-                BackgroundOverlay.SetTextScale(1.8f, 2.3f);
-                BackgroundOverlay.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundOverlay.SetFontId("Main");
+                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetScale(1.8f, 2.3f);
+                BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 80, 165, 480, 262);
+            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 80, 165, 480, 262);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFont("Main");
-                BackgroundPanel.SetColour(1, 1, 1, 1);
-                BackgroundPanel.SetTextScale(1.8f, 2.3f);
-                BackgroundPanel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundPanel.SetFontId("Main");
+                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetScale(1.8f, 2.3f);
+                BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 105, 10, 440, 45);
+            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 105, 10, 440, 45);
             if (PacksButton != null)
             {
-                PacksButton.SetAutoSize(true);
-                PacksButton.SetFont("Main");
-                PacksButton.SetColour(1, 1, 1, 0.7f);
-                PacksButton.SetTextScale(1, 1);
-                PacksButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PacksButton.SetAutoScale(true);
+                PacksButton.SetFontId("Main");
+                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetScale(1, 1);
+                PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -645,52 +645,52 @@ namespace DeckGenerator
             // The action row is centred on x 320. Games covers 15 to 150, Instant Upgrade covers
             // 180 to 460, and Later covers 490 to 625. The details button is labelled "Games"
             // here, not "Games List".
-            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games", 15, 97, 135, 45);
+            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games", 15, 97, 135, 45);
             if (DetailsButton != null)
             {
-                DetailsButton.SetAutoSize(true);
-                DetailsButton.SetFont("Main");
-                DetailsButton.SetColour(1, 1, 1, 0.7f);
-                DetailsButton.SetTextScale(1, 1);
-                DetailsButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DetailsButton.SetAutoScale(true);
+                DetailsButton.SetFontId("Main");
+                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetScale(1, 1);
+                DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 180, 97, 280, 45);
+            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 180, 97, 280, 45);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetAutoSize(true);
-                PurchaseButton.SetFont("Main");
-                PurchaseButton.SetColour(1, 1, 1, 0.7f);
-                PurchaseButton.SetTextScale(1, 1);
-                PurchaseButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetAutoScale(true);
+                PurchaseButton.SetFontId("Main");
+                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetScale(1, 1);
+                PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 490, 97, 135, 45);
+            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 490, 97, 135, 45);
             if (DoneButton != null)
             {
-                DoneButton.SetAutoSize(true);
-                DoneButton.SetFont("Main");
-                DoneButton.SetColour(1, 1, 1, 0.7f);
-                DoneButton.SetTextScale(1, 1);
-                DoneButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DoneButton.SetAutoScale(true);
+                DoneButton.SetFontId("Main");
+                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetScale(1, 1);
+                DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 15, 60, 470, 30);
+            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 15, 60, 470, 30);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFont("Main");
-                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
-                DescriptionLabel.SetTextScale(0.9f, 0.9f);
-                DescriptionLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
+                DescriptionLabel.SetFontId("Main");
+                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetScale(0.9f, 0.9f);
+                DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
             else
             {
@@ -698,13 +698,13 @@ namespace DeckGenerator
             }
             // The price label covers 490 to 625, the same columns as the Later button below it.
             // Its text is right-aligned, so it ends at the window edge less 15.
-            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 490, 60, 135, 30);
+            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 490, 60, 135, 30);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFont("Main");
-                PriceLabel.SetColour(1, 1, 1, 0.7f);
-                PriceLabel.SetTextScale(0.9f, 0.9f);
-                PriceLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
+                PriceLabel.SetFontId("Main");
+                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetScale(0.9f, 0.9f);
+                PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
             }
             else
             {
@@ -712,27 +712,27 @@ namespace DeckGenerator
             }
             // The pack arrows are 70 wide, at 20 to 90 and 555 to 625. The pack strip between them
             // covers 105 to 545.
-            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 70, 45);
+            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 70, 45);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetAutoSize(true);
-                PrevPackButton.SetFont("Main");
-                PrevPackButton.SetColour(1, 1, 1, 0.7f);
-                PrevPackButton.SetTextScale(1, 1);
-                PrevPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevPackButton.SetAutoScale(true);
+                PrevPackButton.SetFontId("Main");
+                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetScale(1, 1);
+                PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 555, 10, 70, 45);
+            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 555, 10, 70, 45);
             if (NextPackButton != null)
             {
-                NextPackButton.SetAutoSize(true);
-                NextPackButton.SetFont("Main");
-                NextPackButton.SetColour(1, 1, 1, 0.7f);
-                NextPackButton.SetTextScale(1, 1);
-                NextPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextPackButton.SetAutoScale(true);
+                NextPackButton.SetFontId("Main");
+                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetScale(1, 1);
+                NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -740,40 +740,40 @@ namespace DeckGenerator
             }
             // The game row at y 431 covers 80 to 560. PrevGame covers 80 to 150, the name covers
             // 150 to 490, and NextGame covers 490 to 560. The three controls touch with no gap.
-            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 150, 431, 340, 45);
+            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 150, 431, 340, 45);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetAutoSize(true);
-                CurrentGameLabel.SetFont("Main");
-                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
-                CurrentGameLabel.SetTextScale(0.9f, 0.9f);
-                CurrentGameLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                CurrentGameLabel.SetAutoScale(true);
+                CurrentGameLabel.SetFontId("Main");
+                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetScale(0.9f, 0.9f);
+                CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 80, 431, 70, 45);
+            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 80, 431, 70, 45);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetAutoSize(true);
-                PrevGameButton.SetFont("Main");
-                PrevGameButton.SetColour(1, 1, 1, 0.7f);
-                PrevGameButton.SetTextScale(1, 1);
-                PrevGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevGameButton.SetAutoScale(true);
+                PrevGameButton.SetFontId("Main");
+                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetScale(1, 1);
+                PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 490, 431, 70, 45);
+            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 490, 431, 70, 45);
             if (NextGameButton != null)
             {
-                NextGameButton.SetAutoSize(true);
-                NextGameButton.SetFont("Main");
-                NextGameButton.SetColour(1, 1, 1, 0.7f);
-                NextGameButton.SetTextScale(1, 1);
-                NextGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextGameButton.SetAutoScale(true);
+                NextGameButton.SetFontId("Main");
+                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetScale(1, 1);
+                NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -781,37 +781,37 @@ namespace DeckGenerator
             }
             // The upgrade box background covers 280 to 625 across and 195 to 280 down. The label
             // and picture are inset by 15 (295 to 610, width 315).
-            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 280, 195, 345, 85);
+            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 280, 195, 345, 85);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFont("Main");
-                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxBackground.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxBackground.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxBackground.SetFontId("Main");
+                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetScale(1.3f, 1.42f);
+                UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 295, 200, 315, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 295, 200, 315, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFont("Main");
-                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxLabel.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxLabel.SetFontId("Main");
+                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetScale(1.3f, 1.42f);
+                UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 295, 240, 315, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 295, 240, 315, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFont("Main");
-                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxPicture.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxPicture.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxPicture.SetFontId("Main");
+                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetScale(1.3f, 1.42f);
+                UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -879,25 +879,25 @@ namespace DeckGenerator
             }
             bool success = true;
             // The overlay is now a tall left column, 305 by 470, instead of a top band.
-            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 305, 470);
+            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 305, 470);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFont("Main");
-                BackgroundOverlay.SetColour(1, 1, 1, 1);
-                BackgroundOverlay.SetTextScale(1.8f, 2.3f);
-                BackgroundOverlay.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundOverlay.SetFontId("Main");
+                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetScale(1.8f, 2.3f);
+                BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 330, 120, 300, 245);
+            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 330, 120, 300, 245);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFont("Main");
-                BackgroundPanel.SetColour(1, 1, 1, 1);
-                BackgroundPanel.SetTextScale(1.8f, 2.3f);
-                BackgroundPanel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundPanel.SetFontId("Main");
+                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetScale(1.8f, 2.3f);
+                BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -906,49 +906,49 @@ namespace DeckGenerator
             // From the top down, the left column holds: packs 10 to 70, arrows 75 to 130,
             // description 145 to 200, price 205 to 260, Games List 280 to 335, Instant Upgrade 345
             // to 400 and Later 410 to 465. Each row is 285 wide starting at x 15.
-            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 285, 60);
+            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 285, 60);
             if (PacksButton != null)
             {
-                PacksButton.SetFont("Main");
-                PacksButton.SetColour(1, 1, 1, 0.7f);
-                PacksButton.SetTextScale(1, 1);
-                PacksButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PacksButton.SetFontId("Main");
+                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetScale(1, 1);
+                PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 280, 285, 55);
+            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 280, 285, 55);
             if (DetailsButton != null)
             {
-                DetailsButton.SetFont("Main");
-                DetailsButton.SetColour(1, 1, 1, 0.7f);
-                DetailsButton.SetTextScale(1, 1);
-                DetailsButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DetailsButton.SetFontId("Main");
+                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetScale(1, 1);
+                DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 15, 345, 285, 55);
+            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 15, 345, 285, 55);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetFont("Main");
-                PurchaseButton.SetColour(1, 1, 1, 0.7f);
-                PurchaseButton.SetTextScale(1, 1);
-                PurchaseButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetFontId("Main");
+                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetScale(1, 1);
+                PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 15, 410, 285, 55);
+            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 15, 410, 285, 55);
             if (DoneButton != null)
             {
-                DoneButton.SetFont("Main");
-                DoneButton.SetColour(1, 1, 1, 0.7f);
-                DoneButton.SetTextScale(1, 1);
-                DoneButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DoneButton.SetFontId("Main");
+                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetScale(1, 1);
+                DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -956,25 +956,25 @@ namespace DeckGenerator
             }
             // In this layout, the description and price use the "Back2" texture and centred text.
             // The portrait layouts use a "MWIN_TEXBUT_NONE" texture with left or right alignment.
-            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 285, 55);
+            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 285, 55);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFont("Main");
-                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
-                DescriptionLabel.SetTextScale(0.9f, 0.9f);
-                DescriptionLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DescriptionLabel.SetFontId("Main");
+                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetScale(0.9f, 0.9f);
+                DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 205, 285, 55);
+            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 205, 285, 55);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFont("Main");
-                PriceLabel.SetColour(1, 1, 1, 0.7f);
-                PriceLabel.SetTextScale(0.9f, 0.9f);
-                PriceLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PriceLabel.SetFontId("Main");
+                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetScale(0.9f, 0.9f);
+                PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -982,26 +982,26 @@ namespace DeckGenerator
             }
             // Only PrevPack enables autosize here. Its height is 50, while NextPack's height is
             // 55.
-            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 75, 50, 50);
+            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 75, 50, 50);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetAutoSize(true);
-                PrevPackButton.SetFont("Main");
-                PrevPackButton.SetColour(1, 1, 1, 0.7f);
-                PrevPackButton.SetTextScale(1, 1);
-                PrevPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevPackButton.SetAutoScale(true);
+                PrevPackButton.SetFontId("Main");
+                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetScale(1, 1);
+                PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 250, 75, 50, 55);
+            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 250, 75, 50, 55);
             if (NextPackButton != null)
             {
-                NextPackButton.SetFont("Main");
-                NextPackButton.SetColour(1, 1, 1, 0.7f);
-                NextPackButton.SetTextScale(1, 1);
-                NextPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextPackButton.SetFontId("Main");
+                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetScale(1, 1);
+                NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1009,37 +1009,37 @@ namespace DeckGenerator
             }
             // The game row at y 375 covers 330 to 630. PrevGame covers 330 to 380, the name covers
             // 385 to 575, and NextGame covers 580 to 630.
-            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 385, 375, 190, 55);
+            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 385, 375, 190, 55);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetFont("Main");
-                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
-                CurrentGameLabel.SetTextScale(0.9f, 0.9f);
-                CurrentGameLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                CurrentGameLabel.SetFontId("Main");
+                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetScale(0.9f, 0.9f);
+                CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 330, 375, 50, 55);
+            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 330, 375, 50, 55);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetFont("Main");
-                PrevGameButton.SetColour(1, 1, 1, 0.7f);
-                PrevGameButton.SetTextScale(1, 1);
-                PrevGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevGameButton.SetFontId("Main");
+                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetScale(1, 1);
+                PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 580, 375, 50, 55);
+            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 580, 375, 50, 55);
             if (NextGameButton != null)
             {
-                NextGameButton.SetFont("Main");
-                NextGameButton.SetColour(1, 1, 1, 0.7f);
-                NextGameButton.SetTextScale(1, 1);
-                NextGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextGameButton.SetFontId("Main");
+                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetScale(1, 1);
+                NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1047,37 +1047,37 @@ namespace DeckGenerator
             }
             // The upgrade box sits at the top of the right column, from 330 to 630 across and 10
             // to 110 down. The label and picture are inset by 10 (340 to 620).
-            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 330, 10, 300, 100);
+            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 330, 10, 300, 100);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFont("Main");
-                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxBackground.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxBackground.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxBackground.SetFontId("Main");
+                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetScale(1.3f, 1.42f);
+                UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 340, 20, 280, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 340, 20, 280, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFont("Main");
-                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxLabel.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxLabel.SetFontId("Main");
+                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetScale(1.3f, 1.42f);
+                UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 340, 65, 280, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 340, 65, 280, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFont("Main");
-                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxPicture.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxPicture.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxPicture.SetFontId("Main");
+                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetScale(1.3f, 1.42f);
+                UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1146,51 +1146,51 @@ namespace DeckGenerator
             }
             bool success = true;
             // Full-width top band, 640 by 125, the same height as the desktop overlay.
-            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 125);
+            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 125);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFont("Main");
-                BackgroundOverlay.SetColour(1, 1, 1, 1);
-                BackgroundOverlay.SetTextScale(1.8f, 2.3f);
-                BackgroundOverlay.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundOverlay.SetFontId("Main");
+                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetScale(1.8f, 2.3f);
+                BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 90, 140, 460, 295);
+            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 90, 140, 460, 295);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFont("Main");
-                BackgroundPanel.SetColour(1, 1, 1, 1);
-                BackgroundPanel.SetTextScale(1.8f, 2.3f);
-                BackgroundPanel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundPanel.SetFontId("Main");
+                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetScale(1.8f, 2.3f);
+                BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 95, 10, 450, 30);
+            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 95, 10, 450, 30);
             if (PacksButton != null)
             {
-                PacksButton.SetAutoSize(true);
-                PacksButton.SetFont("Main");
-                PacksButton.SetColour(1, 1, 1, 0.7f);
-                PacksButton.SetTextScale(1, 1);
-                PacksButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PacksButton.SetAutoScale(true);
+                PacksButton.SetFontId("Main");
+                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetScale(1, 1);
+                PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 85, 150, 30);
+            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 85, 150, 30);
             if (DetailsButton != null)
             {
-                DetailsButton.SetAutoSize(true);
-                DetailsButton.SetFont("Main");
-                DetailsButton.SetColour(1, 1, 1, 0.7f);
-                DetailsButton.SetTextScale(1, 1);
-                DetailsButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DetailsButton.SetAutoScale(true);
+                DetailsButton.SetFontId("Main");
+                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetScale(1, 1);
+                DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1198,27 +1198,27 @@ namespace DeckGenerator
             }
             // A fractional x is passed. Instant Upgrade covers 242.5 to 452.5, between Games List
             // (15 to 165) and Later (530 to 625).
-            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 242.5f, 85, 210, 30);
+            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 242.5f, 85, 210, 30);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetAutoSize(true);
-                PurchaseButton.SetFont("Main");
-                PurchaseButton.SetColour(1, 1, 1, 0.7f);
-                PurchaseButton.SetTextScale(1, 1);
-                PurchaseButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetAutoScale(true);
+                PurchaseButton.SetFontId("Main");
+                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetScale(1, 1);
+                PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 530, 85, 95, 30);
+            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 530, 85, 95, 30);
             if (DoneButton != null)
             {
-                DoneButton.SetAutoSize(true);
-                DoneButton.SetFont("Main");
-                DoneButton.SetColour(1, 1, 1, 0.7f);
-                DoneButton.SetTextScale(1, 1);
-                DoneButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DoneButton.SetAutoScale(true);
+                DoneButton.SetFontId("Main");
+                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetScale(1, 1);
+                DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1227,53 +1227,53 @@ namespace DeckGenerator
             // The description covers 95 to 455 and the price covers 455 to 545. The two meet at
             // 455, and the price text is right-aligned so it ends at the pack strip's right edge
             // of 545.
-            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 95, 50, 360, 30);
+            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 95, 50, 360, 30);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetAutoSize(true);
-                DescriptionLabel.SetFont("Main");
-                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
-                DescriptionLabel.SetTextScale(0.9f, 0.9f);
-                DescriptionLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
+                DescriptionLabel.SetAutoScale(true);
+                DescriptionLabel.SetFontId("Main");
+                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetScale(0.9f, 0.9f);
+                DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
             else
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 455, 50, 90, 30);
+            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 455, 50, 90, 30);
             if (PriceLabel != null)
             {
-                PriceLabel.SetAutoSize(true);
-                PriceLabel.SetFont("Main");
-                PriceLabel.SetColour(1, 1, 1, 0.7f);
-                PriceLabel.SetTextScale(0.9f, 0.9f);
-                PriceLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
+                PriceLabel.SetAutoScale(true);
+                PriceLabel.SetFontId("Main");
+                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetScale(0.9f, 0.9f);
+                PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
             }
             else
             {
                 success = false;
             }
-            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 65, 30);
+            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 65, 30);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetAutoSize(true);
-                PrevPackButton.SetFont("Main");
-                PrevPackButton.SetColour(1, 1, 1, 0.7f);
-                PrevPackButton.SetTextScale(1, 1);
-                PrevPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevPackButton.SetAutoScale(true);
+                PrevPackButton.SetFontId("Main");
+                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetScale(1, 1);
+                PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 560, 10, 65, 30);
+            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 560, 10, 65, 30);
             if (NextPackButton != null)
             {
-                NextPackButton.SetAutoSize(true);
-                NextPackButton.SetFont("Main");
-                NextPackButton.SetColour(1, 1, 1, 0.7f);
-                NextPackButton.SetTextScale(1, 1);
-                NextPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextPackButton.SetAutoScale(true);
+                NextPackButton.SetFontId("Main");
+                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetScale(1, 1);
+                NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1281,40 +1281,40 @@ namespace DeckGenerator
             }
             // The game row at y 440 covers 90 to 550. PrevGame covers 90 to 155, the name covers
             // 160 to 480, and NextGame covers 485 to 550.
-            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 160, 440, 320, 30);
+            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 160, 440, 320, 30);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetAutoSize(true);
-                CurrentGameLabel.SetFont("Main");
-                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
-                CurrentGameLabel.SetTextScale(0.9f, 0.9f);
-                CurrentGameLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                CurrentGameLabel.SetAutoScale(true);
+                CurrentGameLabel.SetFontId("Main");
+                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetScale(0.9f, 0.9f);
+                CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 90, 440, 65, 30);
+            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 90, 440, 65, 30);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetAutoSize(true);
-                PrevGameButton.SetFont("Main");
-                PrevGameButton.SetColour(1, 1, 1, 0.7f);
-                PrevGameButton.SetTextScale(1, 1);
-                PrevGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevGameButton.SetAutoScale(true);
+                PrevGameButton.SetFontId("Main");
+                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetScale(1, 1);
+                PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 485, 440, 65, 30);
+            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 485, 440, 65, 30);
             if (NextGameButton != null)
             {
-                NextGameButton.SetAutoSize(true);
-                NextGameButton.SetFont("Main");
-                NextGameButton.SetColour(1, 1, 1, 0.7f);
-                NextGameButton.SetTextScale(1, 1);
-                NextGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextGameButton.SetAutoScale(true);
+                NextGameButton.SetFontId("Main");
+                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetScale(1, 1);
+                NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1323,39 +1323,39 @@ namespace DeckGenerator
             // The upgrade box rectangle is the same as on the desktop: 320 to 615 across, with the
             // label and picture inset to 330 to 605. Here the label and picture also enable
             // autosize.
-            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
+            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFont("Main");
-                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxBackground.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxBackground.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxBackground.SetFontId("Main");
+                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetScale(1.3f, 1.42f);
+                UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetAutoSize(true);
-                UpgradeBoxLabel.SetFont("Main");
-                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxLabel.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxLabel.SetAutoScale(true);
+                UpgradeBoxLabel.SetFontId("Main");
+                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetScale(1.3f, 1.42f);
+                UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetAutoSize(true);
-                UpgradeBoxPicture.SetFont("Main");
-                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxPicture.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxPicture.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxPicture.SetAutoScale(true);
+                UpgradeBoxPicture.SetFontId("Main");
+                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetScale(1.3f, 1.42f);
+                UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1424,37 +1424,37 @@ namespace DeckGenerator
             bool success = true;
             // The left overlay is 250 by 470, so it stops at x 255, just before the right panel
             // starts at 275.
-            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 250, 470);
+            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 250, 470);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFont("Main");
-                BackgroundOverlay.SetColour(1, 1, 1, 1);
-                BackgroundOverlay.SetTextScale(1.8f, 2.3f);
-                BackgroundOverlay.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundOverlay.SetFontId("Main");
+                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetScale(1.8f, 2.3f);
+                BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 275, 125, 350, 240);
+            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 275, 125, 350, 240);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFont("Main");
-                BackgroundPanel.SetColour(1, 1, 1, 1);
-                BackgroundPanel.SetTextScale(1.8f, 2.3f);
-                BackgroundPanel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                BackgroundPanel.SetFontId("Main");
+                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetScale(1.8f, 2.3f);
+                BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 230, 50);
+            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 230, 50);
             if (PacksButton != null)
             {
-                PacksButton.SetFont("Main");
-                PacksButton.SetColour(1, 1, 1, 0.7f);
-                PacksButton.SetTextScale(1, 1);
-                PacksButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PacksButton.SetFontId("Main");
+                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetScale(1, 1);
+                PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1462,61 +1462,61 @@ namespace DeckGenerator
             }
             // The action buttons are 170 wide at x 45, which centres them in the 15 to 245 column
             // (30 spare on each side). They are stacked at y 300, 360 and 420.
-            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 45, 300, 170, 45);
+            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 45, 300, 170, 45);
             if (DetailsButton != null)
             {
-                DetailsButton.SetFont("Main");
-                DetailsButton.SetColour(1, 1, 1, 0.7f);
-                DetailsButton.SetTextScale(1, 1);
-                DetailsButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DetailsButton.SetFontId("Main");
+                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetScale(1, 1);
+                DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 45, 360, 170, 45);
+            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 45, 360, 170, 45);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetFont("Main");
-                PurchaseButton.SetColour(1, 1, 1, 0.7f);
-                PurchaseButton.SetTextScale(1, 1);
-                PurchaseButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetFontId("Main");
+                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetScale(1, 1);
+                PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 45, 420, 170, 45);
+            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 45, 420, 170, 45);
             if (DoneButton != null)
             {
-                DoneButton.SetFont("Main");
-                DoneButton.SetColour(1, 1, 1, 0.7f);
-                DoneButton.SetTextScale(1, 1);
-                DoneButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DoneButton.SetFontId("Main");
+                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetScale(1, 1);
+                DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 230, 45);
+            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 230, 45);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFont("Main");
-                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
-                DescriptionLabel.SetTextScale(0.9f, 0.9f);
-                DescriptionLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                DescriptionLabel.SetFontId("Main");
+                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetScale(0.9f, 0.9f);
+                DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 195, 230, 45);
+            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 195, 230, 45);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFont("Main");
-                PriceLabel.SetColour(1, 1, 1, 0.7f);
-                PriceLabel.SetTextScale(0.9f, 0.9f);
-                PriceLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PriceLabel.SetFontId("Main");
+                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetScale(0.9f, 0.9f);
+                PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1524,25 +1524,25 @@ namespace DeckGenerator
             }
             // The pack arrows sit at the column edges, 15 to 65 and 195 to 245, under the 230-wide
             // pack strip.
-            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 65, 50, 45);
+            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 65, 50, 45);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetFont("Main");
-                PrevPackButton.SetColour(1, 1, 1, 0.7f);
-                PrevPackButton.SetTextScale(1, 1);
-                PrevPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevPackButton.SetFontId("Main");
+                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetScale(1, 1);
+                PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 195, 65, 50, 45);
+            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 195, 65, 50, 45);
             if (NextPackButton != null)
             {
-                NextPackButton.SetFont("Main");
-                NextPackButton.SetColour(1, 1, 1, 0.7f);
-                NextPackButton.SetTextScale(1, 1);
-                NextPackButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextPackButton.SetFontId("Main");
+                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetScale(1, 1);
+                NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1550,37 +1550,37 @@ namespace DeckGenerator
             }
             // The game row at y 380 covers 275 to 625. PrevGame covers 275 to 325, the name covers
             // 330 to 570, and NextGame covers 575 to 625.
-            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 330, 380, 240, 45);
+            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 330, 380, 240, 45);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetFont("Main");
-                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
-                CurrentGameLabel.SetTextScale(0.9f, 0.9f);
-                CurrentGameLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                CurrentGameLabel.SetFontId("Main");
+                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetScale(0.9f, 0.9f);
+                CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 275, 380, 50, 45);
+            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 275, 380, 50, 45);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetFont("Main");
-                PrevGameButton.SetColour(1, 1, 1, 0.7f);
-                PrevGameButton.SetTextScale(1, 1);
-                PrevGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                PrevGameButton.SetFontId("Main");
+                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetScale(1, 1);
+                PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 575, 380, 50, 45);
+            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 575, 380, 50, 45);
             if (NextGameButton != null)
             {
-                NextGameButton.SetFont("Main");
-                NextGameButton.SetColour(1, 1, 1, 0.7f);
-                NextGameButton.SetTextScale(1, 1);
-                NextGameButton.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                NextGameButton.SetFontId("Main");
+                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetScale(1, 1);
+                NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1588,37 +1588,37 @@ namespace DeckGenerator
             }
             // The upgrade box covers 300 to 595 across and 15 to 95 down. The label and picture
             // are inset to 310 to 585.
-            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 300, 15, 295, 80);
+            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 300, 15, 295, 80);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFont("Main");
-                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxBackground.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxBackground.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxBackground.SetFontId("Main");
+                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetScale(1.3f, 1.42f);
+                UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 310, 20, 275, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 310, 20, 275, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFont("Main");
-                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxLabel.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxLabel.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxLabel.SetFontId("Main");
+                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetScale(1.3f, 1.42f);
+                UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 310, 55, 275, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 310, 55, 275, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFont("Main");
-                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
-                UpgradeBoxPicture.SetTextScale(1.3f, 1.42f);
-                UpgradeBoxPicture.SetTextAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
+                UpgradeBoxPicture.SetFontId("Main");
+                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetScale(1.3f, 1.42f);
+                UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {

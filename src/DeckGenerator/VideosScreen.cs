@@ -149,41 +149,41 @@ namespace DeckGenerator
                 // The group gets the manager's layout here. Each Create*Window call below sets it
                 // again to that builder's own layout, so the later call decides. For the Invariant
                 // case and the final fallback, that means Layout.Desktop.
-                group.SetLayout(manager.B());
+                group.SetLayout(manager.GetLayout());
                 // These are separate ifs, not an else-if chain, so the handled flag is what keeps
                 // a second window from being built for the same group. Keep every new branch both
                 // testing and setting handled.
-                if (manager.B() == App.AppGame.Layout.Invariant)
+                if (manager.GetLayout() == App.AppGame.Layout.Desktop)
                 {
                     this.CreateDesktopWindow(group);
                     handled = true;
                 }
-                if (manager.B() == App.AppGame.Layout.PhonePortrait)
+                if (manager.GetLayout() == App.AppGame.Layout.PhonePortrait)
                 {
                     this.CreatePhonePortraitWindow(group);
                     handled = true;
                 }
-                if (manager.B() == App.AppGame.Layout.PhoneLandscape)
+                if (manager.GetLayout() == App.AppGame.Layout.PhoneLandscape)
                 {
                     this.CreatePhoneLandscapeWindow(group);
                     handled = true;
                 }
-                if (manager.B() == App.AppGame.Layout.TabletPortrait)
+                if (manager.GetLayout() == App.AppGame.Layout.TabletPortrait)
                 {
                     this.CreateTabletPortraitWindow(group);
                     handled = true;
                 }
-                if (manager.B() == App.AppGame.Layout.TabletLandscape)
+                if (manager.GetLayout() == App.AppGame.Layout.TabletLandscape)
                 {
                     this.CreateTabletLandscapeWindow(group);
                     handled = true;
                 }
-                if ((!handled && manager.B() == App.AppGame.Layout.TabletPortrait))
+                if ((!handled && manager.GetLayout() == App.AppGame.Layout.TabletPortrait))
                 {
                     this.CreatePhonePortraitWindow(group);
                     handled = true;
                 }
-                if ((!handled && manager.B() == App.AppGame.Layout.TabletLandscape))
+                if ((!handled && manager.GetLayout() == App.AppGame.Layout.TabletLandscape))
                 {
                     this.CreatePhoneLandscapeWindow(group);
                     handled = true;
@@ -223,7 +223,7 @@ namespace DeckGenerator
             // As in CreateVideosCollection, the branches are independent ifs and the handled flag
             // stops a second set of controls being added.
             bool handled = false;
-            if (layout == App.AppGame.Layout.Invariant)
+            if (layout == App.AppGame.Layout.Desktop)
             {
                 this.AddDesktopButtons(window);
                 handled = true;
@@ -328,54 +328,54 @@ namespace DeckGenerator
             bool succeeded = true;
             // The list spans x 165 to 475 (165 + 310). The Watch button starts at 485, 10 to its
             // right.
-            this.VideosButton = window.GetFirstGroup().A("Videos","MWIN_TEXBUT_DEFAULT",165f,60f,310f,275f);
+            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",165f,60f,310f,275f);
             if (this.VideosButton != null)
             {
-                this.VideosButton.aR();
-                ((Core.Control)this.VideosButton).a("Main");
-                this.VideosButton.B(1f,1f,1f,0.7f);
-                ((Core.Control)this.VideosButton).B(1f,1f);
-                ((Core.Control)this.VideosButton).A(App.TextRenderer.HorizontalAlignment.Center);
+                this.VideosButton.AttachAsFirst();
+                ((Core.Control)this.VideosButton).SetFontId("Main");
+                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetScale(1f,1f);
+                ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().A("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",485f,60f,60f,30f);
+            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",485f,60f,60f,30f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.d(true);
-                this.ViewButton.a("Main");
-                this.ViewButton.B(1f,1f,1f,0.7f);
-                this.ViewButton.B(1f,1f);
-                this.ViewButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.ViewButton.C("Videos_View");
+                this.ViewButton.SetDisabled(true);
+                this.ViewButton.SetFontId("Main");
+                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetScale(1f,1f);
+                this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.ViewButton.LookupText("Videos_View");
             }
             else
             {
                 succeeded = false;
             }
-            this.DeleteButton = window.GetFirstGroup().A("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",100f,95f,60f,25f);
+            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",100f,95f,60f,25f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.d(true);
-                this.DeleteButton.a("Main");
-                this.DeleteButton.B(1f,1f,1f,0.7f);
-                this.DeleteButton.B(1f,1f);
-                this.DeleteButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.DeleteButton.SetDisabled(true);
+                this.DeleteButton.SetFontId("Main");
+                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetScale(1f,1f);
+                this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().A("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",100f,65f,60f,25f);
+            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",100f,65f,60f,25f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.d(true);
-                this.RenameButton.a("Main");
-                this.RenameButton.B(1f,1f,1f,0.7f);
-                this.RenameButton.B(1f,1f);
-                this.RenameButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.RenameButton.SetDisabled(true);
+                this.RenameButton.SetFontId("Main");
+                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetScale(1f,1f);
+                this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -383,13 +383,13 @@ namespace DeckGenerator
             }
             // The input field shares the list's left edge (x 165) and sits above it at y 20. With
             // a height of 30, it ends at y 50, 10 above the list's top at y 60.
-            this.TypeButton = window.GetFirstGroup().A("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",165f,20f,305f,30f);
+            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",165f,20f,305f,30f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.a("Main");
-                this.TypeButton.B(1f,1f,1f,0.7f);
-                this.TypeButton.B(1f,1f);
-                this.TypeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TypeButton.SetFontId("Main");
+                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetScale(1f,1f);
+                this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -397,25 +397,25 @@ namespace DeckGenerator
             }
             // Make Tut and Make Sample are stacked 30 apart (y 10 and 40, each 25 high), leaving a
             // 5 gap between them.
-            this.MakeTutButton = window.GetFirstGroup().A("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",6f,10f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",6f,10f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.a("Main");
-                this.MakeTutButton.B(1f,1f,1f,0.7f);
-                this.MakeTutButton.B(0.75f,0.9f);
-                this.MakeTutButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeTutButton.SetFontId("Main");
+                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetScale(0.75f,0.9f);
+                this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().A("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",6f,40f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",6f,40f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.a("Main");
-                this.MakeSampleButton.B(1f,1f,1f,0.7f);
-                this.MakeSampleButton.B(0.75f,0.9f);
-                this.MakeSampleButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeSampleButton.SetFontId("Main");
+                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetScale(0.75f,0.9f);
+                this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -423,13 +423,13 @@ namespace DeckGenerator
             }
             // The info strip spans x 105 to 535 (105 + 430), centred in the 640 width: 105 on each
             // side.
-            this.InfoButton = window.GetFirstGroup().A("Info",Core.Control.ControlKind.Text2,"Back2","Info.",105f,375f,430f,30f);
+            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",105f,375f,430f,30f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.a("Main");
-                this.InfoButton.B(1f,1f,1f,0.7f);
-                this.InfoButton.B(1f,1f);
-                this.InfoButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.InfoButton.SetFontId("Main");
+                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetScale(1f,1f);
+                this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -437,14 +437,14 @@ namespace DeckGenerator
             }
             // Upgrade spans x 240 to 400, centred in the 640 width. It sits below the info strip,
             // which ends at y 405 (375 + 30).
-            this.UpgradeButton = window.GetFirstGroup().A("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",240f,410f,160f,30f);
+            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",240f,410f,160f,30f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.a("Main");
-                this.UpgradeButton.B(1f,1f,1f,0.7f);
-                this.UpgradeButton.B(1f,1f);
-                this.UpgradeButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.UpgradeButton.C("Videos_UpgradeButton_Mobile");
+                this.UpgradeButton.SetFontId("Main");
+                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetScale(1f,1f);
+                this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.UpgradeButton.LookupText("Videos_UpgradeButton_Mobile");
             }
             else
             {
@@ -452,27 +452,27 @@ namespace DeckGenerator
             }
             // Rename, Delete, Test and Test All sit in one column at x 100, at y 65, 95, 125 and
             // 155, spaced 30 apart with 25-high buttons.
-            this.TestAllButton = window.GetFirstGroup().A("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",100f,155f,60f,25f);
+            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",100f,155f,60f,25f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.d(true);
-                this.TestAllButton.a("Main");
-                this.TestAllButton.B(1f,1f,1f,0.7f);
-                this.TestAllButton.B(0.9f,0.9f);
-                this.TestAllButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestAllButton.SetDisabled(true);
+                this.TestAllButton.SetFontId("Main");
+                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetScale(0.9f,0.9f);
+                this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().A("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",100f,125f,60f,25f);
+            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",100f,125f,60f,25f);
             if (this.TestButton != null)
             {
-                this.TestButton.d(true);
-                this.TestButton.a("Main");
-                this.TestButton.B(1f,1f,1f,0.7f);
-                this.TestButton.B(0.9f,0.9f);
-                this.TestButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestButton.SetDisabled(true);
+                this.TestButton.SetFontId("Main");
+                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetScale(0.9f,0.9f);
+                this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -536,13 +536,13 @@ namespace DeckGenerator
             bool succeeded = true;
             // The list spans x 15 to 450 (15 + 435). The right column starts at 465, where Watch
             // runs to 630 (465 + 165).
-            this.VideosButton = window.GetFirstGroup().A("Videos","MWIN_TEXBUT_DEFAULT",15f,55f,435f,335f);
+            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",15f,55f,435f,335f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).a("Main");
-                this.VideosButton.B(1f,1f,1f,0.7f);
-                ((Core.Control)this.VideosButton).B(1f,1f);
-                ((Core.Control)this.VideosButton).A(App.TextRenderer.HorizontalAlignment.Center);
+                ((Core.Control)this.VideosButton).SetFontId("Main");
+                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetScale(1f,1f);
+                ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -550,38 +550,38 @@ namespace DeckGenerator
             }
             // Watch and Upgrade share the column x 465 to 630 and the size 165 x 45. The other
             // buttons use a narrower 130-wide column at x 480.
-            this.ViewButton = window.GetFirstGroup().A("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",465f,55f,165f,45f);
+            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",465f,55f,165f,45f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.E(true);
-                this.ViewButton.a("Main");
-                this.ViewButton.B(1f,1f,1f,0.7f);
-                this.ViewButton.B(1f,1f);
-                this.ViewButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.ViewButton.SetAutoScale(true);
+                this.ViewButton.SetFontId("Main");
+                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetScale(1f,1f);
+                this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.DeleteButton = window.GetFirstGroup().A("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",480f,120f,130f,30f);
+            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",480f,120f,130f,30f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.a("Main");
-                this.DeleteButton.B(1f,1f,1f,0.7f);
-                this.DeleteButton.B(0.9f,0.9f);
-                this.DeleteButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.DeleteButton.SetFontId("Main");
+                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetScale(0.9f,0.9f);
+                this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().A("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",480f,160f,130f,30f);
+            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",480f,160f,130f,30f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.a("Main");
-                this.RenameButton.B(1f,1f,1f,0.7f);
-                this.RenameButton.B(0.9f,0.9f);
-                this.RenameButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.RenameButton.SetFontId("Main");
+                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetScale(0.9f,0.9f);
+                this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -589,14 +589,14 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (15, 435). It ends at y 50 (5 + 45),
             // 5 above the list's top at 55.
-            this.TypeButton = window.GetFirstGroup().A("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",15f,5f,435f,45f);
+            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",15f,5f,435f,45f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.E(true);
-                this.TypeButton.a("Main");
-                this.TypeButton.B(1f,1f,1f,0.7f);
-                this.TypeButton.B(1f,1f);
-                this.TypeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TypeButton.SetAutoScale(true);
+                this.TypeButton.SetFontId("Main");
+                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetScale(1f,1f);
+                this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -604,27 +604,27 @@ namespace DeckGenerator
             }
             // Make Tut and Make Sample sit at x 560 to 621 (560 + 61), at y 0 and 30, above the
             // Watch button at y 55.
-            this.MakeTutButton = window.GetFirstGroup().A("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",560f,0f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",560f,0f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.a("Main");
-                this.MakeTutButton.B(1f,1f,1f,0.7f);
-                this.MakeTutButton.B(0.75f,0.9f);
-                this.MakeTutButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.ap();
+                this.MakeTutButton.SetFontId("Main");
+                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetScale(0.75f,0.9f);
+                this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeTutButton.HideIfVisible();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().A("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",560f,30f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",560f,30f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.a("Main");
-                this.MakeSampleButton.B(1f,1f,1f,0.7f);
-                this.MakeSampleButton.B(0.75f,0.9f);
-                this.MakeSampleButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.ap();
+                this.MakeSampleButton.SetFontId("Main");
+                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetScale(0.75f,0.9f);
+                this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeSampleButton.HideIfVisible();
             }
             else
             {
@@ -632,50 +632,50 @@ namespace DeckGenerator
             }
             // The info strip runs almost the full width, from 0 to 635, below the list, which ends
             // at y 390 (55 + 335).
-            this.InfoButton = window.GetFirstGroup().A("Info",Core.Control.ControlKind.Text2,"Back2","Info.",0f,395f,635f,30f);
+            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",0f,395f,635f,30f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.a("Main");
-                this.InfoButton.B(1f,1f,1f,0.7f);
-                this.InfoButton.B(1f,1f);
-                this.InfoButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.InfoButton.SetFontId("Main");
+                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetScale(1f,1f);
+                this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.UpgradeButton = window.GetFirstGroup().A("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",465f,210f,165f,45f);
+            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",465f,210f,165f,45f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.E(true);
-                this.UpgradeButton.a("Main");
-                this.UpgradeButton.B(1f,1f,1f,0.7f);
-                this.UpgradeButton.B(1f,1f);
-                this.UpgradeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.UpgradeButton.SetAutoScale(true);
+                this.UpgradeButton.SetFontId("Main");
+                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetScale(1f,1f);
+                this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().A("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",480f,310f,130f,30f);
+            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",480f,310f,130f,30f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.a("Main");
-                this.TestAllButton.B(1f,1f,1f,0.7f);
-                this.TestAllButton.B(0.9f,0.9f);
-                this.TestAllButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestAllButton.SetFontId("Main");
+                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetScale(0.9f,0.9f);
+                this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().A("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",480f,275f,130f,30f);
+            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",480f,275f,130f,30f);
             if (this.TestButton != null)
             {
-                this.TestButton.a("Main");
-                this.TestButton.B(1f,1f,1f,0.7f);
-                this.TestButton.B(0.9f,0.9f);
-                this.TestButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestButton.SetFontId("Main");
+                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetScale(0.9f,0.9f);
+                this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -739,25 +739,25 @@ namespace DeckGenerator
             bool succeeded = true;
             // The list spans x 125 to 525 (125 + 400). Watch starts at 535, 10 to its right, and
             // ends at 630 (535 + 95).
-            this.VideosButton = window.GetFirstGroup().A("Videos","MWIN_TEXBUT_DEFAULT",125f,70f,400f,310f);
+            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",125f,70f,400f,310f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).a("Main");
-                this.VideosButton.B(1f,1f,1f,0.7f);
-                ((Core.Control)this.VideosButton).B(1f,1f);
-                ((Core.Control)this.VideosButton).A(App.TextRenderer.HorizontalAlignment.Center);
+                ((Core.Control)this.VideosButton).SetFontId("Main");
+                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetScale(1f,1f);
+                ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().A("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",535f,70f,95f,65f);
+            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",535f,70f,95f,65f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.a("Main");
-                this.ViewButton.B(1f,1f,1f,0.7f);
-                this.ViewButton.B(1f,1f);
-                this.ViewButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.ViewButton.SetFontId("Main");
+                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetScale(1f,1f);
+                this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -766,27 +766,27 @@ namespace DeckGenerator
             // The action buttons sit in a left column at x 10, 80 wide, ending at x 90, left of
             // the list's x 125. Each step is 60 on a 50-high button: Rename at 5, Delete at 65,
             // Test at 125, Test All at 185.
-            this.DeleteButton = window.GetFirstGroup().A("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,65f,80f,50f);
+            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,65f,80f,50f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.E(true);
-                this.DeleteButton.a("Main");
-                this.DeleteButton.B(1f,1f,1f,0.7f);
-                this.DeleteButton.B(0.9f,0.9f);
-                this.DeleteButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.DeleteButton.SetAutoScale(true);
+                this.DeleteButton.SetFontId("Main");
+                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetScale(0.9f,0.9f);
+                this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().A("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,5f,80f,50f);
+            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,5f,80f,50f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.E(true);
-                this.RenameButton.a("Main");
-                this.RenameButton.B(1f,1f,1f,0.7f);
-                this.RenameButton.B(0.9f,0.9f);
-                this.RenameButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.RenameButton.SetAutoScale(true);
+                this.RenameButton.SetFontId("Main");
+                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetScale(0.9f,0.9f);
+                this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -794,51 +794,51 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (125, 400). It ends at y 65 (0 + 65),
             // 5 above the list's top at y 70.
-            this.TypeButton = window.GetFirstGroup().A("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",125f,0f,400f,65f);
+            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",125f,0f,400f,65f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.a("Main");
-                this.TypeButton.B(1f,1f,1f,0.7f);
-                this.TypeButton.B(1f,1f);
-                this.TypeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TypeButton.SetFontId("Main");
+                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetScale(1f,1f);
+                this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeTutButton = window.GetFirstGroup().A("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",25f,255f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",25f,255f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.a("Main");
-                this.MakeTutButton.B(1f,1f,1f,0.7f);
-                this.MakeTutButton.B(0.75f,0.9f);
-                this.MakeTutButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.ap();
+                this.MakeTutButton.SetFontId("Main");
+                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetScale(0.75f,0.9f);
+                this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeTutButton.HideIfVisible();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().A("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",25f,285f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",25f,285f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.a("Main");
-                this.MakeSampleButton.B(1f,1f,1f,0.7f);
-                this.MakeSampleButton.B(0.75f,0.9f);
-                this.MakeSampleButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.ap();
+                this.MakeSampleButton.SetFontId("Main");
+                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetScale(0.75f,0.9f);
+                this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeSampleButton.HideIfVisible();
             }
             else
             {
                 succeeded = false;
             }
-            this.InfoButton = window.GetFirstGroup().A("Info",Core.Control.ControlKind.Text2,"Back2","Info.",5f,385f,630f,34f);
+            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",5f,385f,630f,34f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.a("Main");
-                this.InfoButton.B(1f,1f,1f,0.7f);
-                this.InfoButton.B(0.9f,0.9f);
-                this.InfoButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.InfoButton.SetFontId("Main");
+                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetScale(0.9f,0.9f);
+                this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -846,39 +846,39 @@ namespace DeckGenerator
             }
             // Upgrade spans y 325 to 390 in the left column, overlapping the info strip, which
             // starts at y 385.
-            this.UpgradeButton = window.GetFirstGroup().A("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",10f,325f,95f,65f);
+            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",10f,325f,95f,65f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.a("Main");
-                this.UpgradeButton.B(1f,1f,1f,0.7f);
-                this.UpgradeButton.B(1f,1f);
-                this.UpgradeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.UpgradeButton.SetFontId("Main");
+                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetScale(1f,1f);
+                this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().A("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,185f,80f,50f);
+            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,185f,80f,50f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.E(true);
-                this.TestAllButton.a("Main");
-                this.TestAllButton.B(1f,1f,1f,0.7f);
-                this.TestAllButton.B(0.9f,0.9f);
-                this.TestAllButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestAllButton.SetAutoScale(true);
+                this.TestAllButton.SetFontId("Main");
+                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetScale(0.9f,0.9f);
+                this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().A("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,125f,80f,50f);
+            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,125f,80f,50f);
             if (this.TestButton != null)
             {
-                this.TestButton.E(true);
-                this.TestButton.a("Main");
-                this.TestButton.B(1f,1f,1f,0.7f);
-                this.TestButton.B(0.9f,0.9f);
-                this.TestButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestButton.SetAutoScale(true);
+                this.TestButton.SetFontId("Main");
+                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetScale(0.9f,0.9f);
+                this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -941,26 +941,26 @@ namespace DeckGenerator
             }
             bool succeeded = true;
             // The list spans x 170 to 470 (170 + 300). Watch starts at 480 and is 120 wide.
-            this.VideosButton = window.GetFirstGroup().A("Videos","MWIN_TEXBUT_DEFAULT",170f,55f,300f,295f);
+            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",170f,55f,300f,295f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).a("Main");
-                this.VideosButton.B(1f,1f,1f,0.7f);
-                ((Core.Control)this.VideosButton).B(1f,1f);
-                ((Core.Control)this.VideosButton).A(App.TextRenderer.HorizontalAlignment.Center);
+                ((Core.Control)this.VideosButton).SetFontId("Main");
+                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetScale(1f,1f);
+                ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().A("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",480f,55f,120f,30f);
+            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",480f,55f,120f,30f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.E(true);
-                this.ViewButton.a("Main");
-                this.ViewButton.B(1f,1f,1f,0.7f);
-                this.ViewButton.B(1f,1f);
-                this.ViewButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.ViewButton.SetAutoScale(true);
+                this.ViewButton.SetFontId("Main");
+                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetScale(1f,1f);
+                this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -968,25 +968,25 @@ namespace DeckGenerator
             }
             // Delete, Rename, Test and Test All run down x 10 at y 10, 40, 70 and 100, 30 apart
             // with 20-high buttons. Make Tut and Make Sample follow at y 130 and 160.
-            this.DeleteButton = window.GetFirstGroup().A("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
+            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.a("Main");
-                this.DeleteButton.B(1f,1f,1f,0.7f);
-                this.DeleteButton.B(0.9f,0.9f);
-                this.DeleteButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.DeleteButton.SetFontId("Main");
+                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetScale(0.9f,0.9f);
+                this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().A("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
+            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.a("Main");
-                this.RenameButton.B(1f,1f,1f,0.7f);
-                this.RenameButton.B(0.9f,0.9f);
-                this.RenameButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.RenameButton.SetFontId("Main");
+                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetScale(0.9f,0.9f);
+                this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -994,90 +994,90 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (170, 300). It ends at y 40, 15 above
             // the list's top at y 55.
-            this.TypeButton = window.GetFirstGroup().A("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",170f,10f,300f,30f);
+            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",170f,10f,300f,30f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.E(true);
-                this.TypeButton.a("Main");
-                this.TypeButton.B(1f,1f,1f,0.7f);
-                this.TypeButton.B(1f,1f);
-                this.TypeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TypeButton.SetAutoScale(true);
+                this.TypeButton.SetFontId("Main");
+                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetScale(1f,1f);
+                this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeTutButton = window.GetFirstGroup().A("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",15f,130f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",15f,130f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.a("Main");
-                this.MakeTutButton.B(1f,1f,1f,0.7f);
-                this.MakeTutButton.B(0.75f,0.9f);
-                this.MakeTutButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.ap();
+                this.MakeTutButton.SetFontId("Main");
+                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetScale(0.75f,0.9f);
+                this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeTutButton.HideIfVisible();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().A("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",15f,160f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",15f,160f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.a("Main");
-                this.MakeSampleButton.B(1f,1f,1f,0.7f);
-                this.MakeSampleButton.B(0.75f,0.9f);
-                this.MakeSampleButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.ap();
+                this.MakeSampleButton.SetFontId("Main");
+                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetScale(0.75f,0.9f);
+                this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeSampleButton.HideIfVisible();
             }
             else
             {
                 succeeded = false;
             }
-            this.InfoButton = window.GetFirstGroup().A("Info",Core.Control.ControlKind.Text2,"Back2","Info.",10f,370f,620f,20f);
+            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",10f,370f,620f,20f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.a("Main");
-                this.InfoButton.B(1f,1f,1f,0.7f);
-                this.InfoButton.B(1f,1f);
-                this.InfoButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.InfoButton.SetFontId("Main");
+                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetScale(1f,1f);
+                this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
             // Upgrade spans x 260 to 380, centred in the 640 width.
-            this.UpgradeButton = window.GetFirstGroup().A("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",260f,400f,120f,30f);
+            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",260f,400f,120f,30f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.E(true);
-                this.UpgradeButton.a("Main");
-                this.UpgradeButton.B(1f,1f,1f,0.7f);
-                this.UpgradeButton.B(1f,1f);
-                this.UpgradeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.UpgradeButton.SetAutoScale(true);
+                this.UpgradeButton.SetFontId("Main");
+                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetScale(1f,1f);
+                this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().A("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
+            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.a("Main");
-                this.TestAllButton.B(1f,1f,1f,0.7f);
-                this.TestAllButton.B(0.9f,0.9f);
-                this.TestAllButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestAllButton.SetFontId("Main");
+                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetScale(0.9f,0.9f);
+                this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().A("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
+            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
             if (this.TestButton != null)
             {
-                this.TestButton.a("Main");
-                this.TestButton.B(1f,1f,1f,0.7f);
-                this.TestButton.B(0.9f,0.9f);
-                this.TestButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestButton.SetFontId("Main");
+                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetScale(0.9f,0.9f);
+                this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1141,50 +1141,50 @@ namespace DeckGenerator
             }
             bool succeeded = true;
             // The list spans x 190 to 450 (190 + 260). Watch starts at 460, 10 to its right.
-            this.VideosButton = window.GetFirstGroup().A("Videos","MWIN_TEXBUT_DEFAULT",190f,50f,260f,300f);
+            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",190f,50f,260f,300f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).a("Main");
-                this.VideosButton.B(1f,1f,1f,0.7f);
-                ((Core.Control)this.VideosButton).B(1f,1f);
-                ((Core.Control)this.VideosButton).A(App.TextRenderer.HorizontalAlignment.Center);
+                ((Core.Control)this.VideosButton).SetFontId("Main");
+                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetScale(1f,1f);
+                ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().A("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",460f,50f,100f,35f);
+            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",460f,50f,100f,35f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.E(true);
-                this.ViewButton.a("Main");
-                this.ViewButton.B(1f,1f,1f,0.7f);
-                this.ViewButton.B(1f,1f);
-                this.ViewButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.ViewButton.SetAutoScale(true);
+                this.ViewButton.SetFontId("Main");
+                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetScale(1f,1f);
+                this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.DeleteButton = window.GetFirstGroup().A("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
+            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.a("Main");
-                this.DeleteButton.B(1f,1f,1f,0.7f);
-                this.DeleteButton.B(0.9f,0.9f);
-                this.DeleteButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.DeleteButton.SetFontId("Main");
+                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetScale(0.9f,0.9f);
+                this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().A("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
+            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.a("Main");
-                this.RenameButton.B(1f,1f,1f,0.7f);
-                this.RenameButton.B(0.9f,0.9f);
-                this.RenameButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.RenameButton.SetFontId("Main");
+                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetScale(0.9f,0.9f);
+                this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -1192,90 +1192,90 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (190, 260). At 30.3 high, it ends at
             // about y 40.3, just under 10 above the list's top at y 50.
-            this.TypeButton = window.GetFirstGroup().A("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",190f,10f,260f,30.3f);
+            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",190f,10f,260f,30.3f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.a("Main");
-                this.TypeButton.B(1f,1f,1f,0.7f);
-                this.TypeButton.B(1f,1f);
-                this.TypeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TypeButton.SetFontId("Main");
+                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetScale(1f,1f);
+                this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeTutButton = window.GetFirstGroup().A("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",10f,130f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",10f,130f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.a("Main");
-                this.MakeTutButton.B(1f,1f,1f,0.7f);
-                this.MakeTutButton.B(0.75f,0.9f);
-                this.MakeTutButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.ap();
+                this.MakeTutButton.SetFontId("Main");
+                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetScale(0.75f,0.9f);
+                this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeTutButton.HideIfVisible();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().A("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",10f,160f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",10f,160f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.a("Main");
-                this.MakeSampleButton.B(1f,1f,1f,0.7f);
-                this.MakeSampleButton.B(0.75f,0.9f);
-                this.MakeSampleButton.A(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.ap();
+                this.MakeSampleButton.SetFontId("Main");
+                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetScale(0.75f,0.9f);
+                this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
+                this.MakeSampleButton.HideIfVisible();
             }
             else
             {
                 succeeded = false;
             }
             // The info strip spans x 40 to 600 (40 + 560), centred in the 640 width.
-            this.InfoButton = window.GetFirstGroup().A("Info",Core.Control.ControlKind.Text2,"Back2","Info.",40f,370f,560f,20f);
+            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",40f,370f,560f,20f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.a("Main");
-                this.InfoButton.B(1f,1f,1f,0.7f);
-                this.InfoButton.B(1f,1f);
-                this.InfoButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.InfoButton.SetFontId("Main");
+                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetScale(1f,1f);
+                this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
             // Upgrade spans x 270 to 370, centred in the 640 width.
-            this.UpgradeButton = window.GetFirstGroup().A("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",270f,395f,100f,35f);
+            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",270f,395f,100f,35f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.E(true);
-                this.UpgradeButton.a("Main");
-                this.UpgradeButton.B(1f,1f,1f,0.7f);
-                this.UpgradeButton.B(1f,1f);
-                this.UpgradeButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.UpgradeButton.SetAutoScale(true);
+                this.UpgradeButton.SetFontId("Main");
+                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetScale(1f,1f);
+                this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().A("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
+            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.a("Main");
-                this.TestAllButton.B(1f,1f,1f,0.7f);
-                this.TestAllButton.B(0.9f,0.9f);
-                this.TestAllButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestAllButton.SetFontId("Main");
+                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetScale(0.9f,0.9f);
+                this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().A("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
+            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
             if (this.TestButton != null)
             {
-                this.TestButton.a("Main");
-                this.TestButton.B(1f,1f,1f,0.7f);
-                this.TestButton.B(0.9f,0.9f);
-                this.TestButton.A(App.TextRenderer.HorizontalAlignment.Center);
+                this.TestButton.SetFontId("Main");
+                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetScale(0.9f,0.9f);
+                this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
             {

@@ -106,11 +106,11 @@ namespace Hud
         
         /// <param name="isTemp"></param>
         /// <returns></returns>
-        private string GetFilePath(bool isTemp)
+        public string GetFilePath(bool isTemp)
         {
             // The isTemp flag selects the temporary file name; SaveAsync writes with true and
             // LoadData reads with false, so promoting the temp file is left to the write call.
-            return session.GetUser(false).aGv.A(session.GetUser(false).B(), "awd", isTemp, false);
+            return session.GetUser(false).manager.GetUserFilePath(session.GetUser(false).GetName(), "awd", isTemp, false);
         }
         
         /// <summary>
@@ -126,7 +126,7 @@ namespace Hud
             // Get file data.
             if (DataFile.FileExists(null, path, false))
             {
-                fileData = launcher.Session.A<AwardsTracker.FileData>(null, path, out readOk);
+                fileData = launcher.Session.TryReadObjectFromNamedFile<AwardsTracker.FileData>(null, path, out readOk);
                 // A failed read or a null result both fall back to an empty record below, so
                 // progress restarts from zero rather than failing.
                 if (readOk && fileData != null)
@@ -211,7 +211,7 @@ namespace Hud
             isSaving = true;
             
             // Write.
-            bool retVal = await launcher.Session.B(null, this.GetFilePath(true), fileData);
+            bool retVal = await launcher.Session.SaveObjectWithNameAsync(null, this.GetFilePath(true), fileData);
             
             // Set flag.
             isSaving = false;
@@ -312,7 +312,7 @@ namespace Hud
             }
             
             // Skip saved games.
-            if (session.GetInteraction().b())
+            if (session.GetInteraction().IsTutorialActive())
             {
                 return;
             }
@@ -342,14 +342,14 @@ namespace Hud
             {
                 return;
             }
-            if (code == GameCode.None)
+            if (code == GameCode.UNSET)
             {
                 global::App.Log2.Error("No game code.");
                 return;
             }
             
             // Skip saved games.
-            if (session.GetInteraction().b())
+            if (session.GetInteraction().IsTutorialActive())
             {
                 return;
             }
@@ -381,14 +381,14 @@ namespace Hud
             {
                 return;
             }
-            if (code == GameCode.None)
+            if (code == GameCode.UNSET)
             {
                 global::App.Log2.Error("No game code.");
                 return;
             }
             
             // Skip saved games.
-            if (session.GetInteraction().b())
+            if (session.GetInteraction().IsTutorialActive())
             {
                 return;
             }
@@ -443,7 +443,7 @@ namespace Hud
             {
                 return;
             }
-            if (code == GameCode.None)
+            if (code == GameCode.UNSET)
             {
                 global::App.Log2.Error("No game code.");
                 return;
@@ -468,7 +468,7 @@ namespace Hud
             isNew = false;
             
             // Validate.
-            if (code == GameCode.None)
+            if (code == GameCode.UNSET)
             {
                 global::App.Log2.Error("No game code.");
                 return null;
@@ -554,23 +554,23 @@ namespace Hud
             numTasks = 0;
 
             // Update.
-            awardTracker.FindAward(PlayerAwardId, true).A(fileData.NumGamesPlayed);
+            awardTracker.FindAward(PlayerAwardId, true).SetProgressValue(fileData.NumGamesPlayed);
             numTasks++;
-            awardTracker.FindAward(WinnerAwardId, true).A(fileData.NumGamesWon);
+            awardTracker.FindAward(WinnerAwardId, true).SetProgressValue(fileData.NumGamesWon);
             numTasks++;
-            awardTracker.FindAward(ContenderAwardId, true).A(fileData.NumScoresSubmitted);
+            awardTracker.FindAward(ContenderAwardId, true).SetProgressValue(fileData.NumScoresSubmitted);
             numTasks++;
-            awardTracker.FindAward(RevealerAwardId, true).A(fileData.NumTableauCardsRevealed);
+            awardTracker.FindAward(RevealerAwardId, true).SetProgressValue(fileData.NumTableauCardsRevealed);
             numTasks++;
-            awardTracker.FindAward(PyramidAwardId, true).A(fileData.NumPyramidTypeWins);
+            awardTracker.FindAward(PyramidAwardId, true).SetProgressValue(fileData.NumPyramidTypeWins);
             numTasks++;
-            awardTracker.FindAward(ScorpionAwardId, true).A(fileData.NumScorpionTypeWins);
+            awardTracker.FindAward(ScorpionAwardId, true).SetProgressValue(fileData.NumScorpionTypeWins);
             numTasks++;
-            awardTracker.FindAward(MysticalAwardId, true).A(fileData.NumMysticalScores);
+            awardTracker.FindAward(MysticalAwardId, true).SetProgressValue(fileData.NumMysticalScores);
             numTasks++;
             if (!global::App.PlatformDetector.IsWebHosted())
             {
-                awardTracker.FindAward(ShareAwardId, true).A(fileData.NumSharesDone);
+                awardTracker.FindAward(ShareAwardId, true).SetProgressValue(fileData.NumSharesDone);
                 // numTasks counts the awards fed here and must match the number added in
                 // RegisterAwards.
                 numTasks++;

@@ -56,7 +56,7 @@ namespace Hud
       {
         // Only running effects get the new texture; idle ones pick up effectRenderer when they are
         // next configured in Spawn.
-        if (Images[i] != null && Images[i].IsPlaying()) { Images[i].GetDealSettings().Target = effectRenderer; }
+        if (Images[i] != null && Images[i].IsPlaying()) { Images[i].GetDealSettings().Texture = effectRenderer; }
       }
 
       return true;
@@ -68,7 +68,7 @@ namespace Hud
       {
         // Running effects are detached from the texture before it is released, so none is left
         // pointing at a released texture.
-        if (Images[i] != null && Images[i].IsPlaying()) { Images[i].GetDealSettings().Target = null; }
+        if (Images[i] != null && Images[i].IsPlaying()) { Images[i].GetDealSettings().Texture = null; }
       }
 
       effectRenderer.ReleaseTexture();
@@ -85,14 +85,14 @@ namespace Hud
 
       // Time runs three times the frame delta on phones and tablets and twice on other platforms.
       // For example, a 16 ms frame adds 48 ms or 32 ms.
-      if (PlatformDetector.IsPhoneOrTablet()) { ddtimemsecdelta = Game3D.GetGame().AnimationDeltaMSec * 3 * fTime; } else { ddtimemsecdelta = Game3D.GetGame().AnimationDeltaMSec * 2 * fTime; }
+      if (PlatformDetector.IsPhoneOrTablet()) { ddtimemsecdelta = Game3D.GetGame().FixedStepSeconds * 1000f * 3 * fTime; } else { ddtimemsecdelta = Game3D.GetGame().FixedStepSeconds * 1000f * 2 * fTime; }
       for (int s = 0; s < MaxEffects; s++)
       {
         if (Images[s] != null && Images[s].IsPlaying())
         {
           ImagesDisplayTimeMSec[s] += ddtimemsecdelta;
           // An effect is finished once its table's update returns 0.
-          if (Images[s].GetTable().Update(ImagesDisplayTimeMSec[s], 0) == 0) { Images[s].Finish(); }
+          if (Images[s].GetTable().Emit(ImagesDisplayTimeMSec[s], 0) == 0) { Images[s].Finish(); }
           // Returns true while any effect was running this frame, so callers know to keep
           // redrawing.
           bReturn = true;
@@ -114,11 +114,11 @@ namespace Hud
           bool bFirst = false;
           // Each effect gets its own begin and end sprite pair, because bFirst is reset on every
           // pass.
-          if (!bFirst) { Game3D.GetGame().Batch3D.BeginSprites(); bFirst = true; }
+          if (!bFirst) { Game3D.GetGame().SceneRenderer.PushTransform(); bFirst = true; }
           // Y is negated when drawing, and Spawn already stored the position with Y negated.
-          Game3D.GetGame().Batch3D.DrawSprite(ImagesPosWorld[s].X, -ImagesPosWorld[s].Y, 0.0f, ImagesPosScale[s].X, ImagesPosScale[s].Y, 1.0f);
+          Game3D.GetGame().SceneRenderer.SetScaledTranslation(ImagesPosWorld[s].X, -ImagesPosWorld[s].Y, 0.0f, ImagesPosScale[s].X, ImagesPosScale[s].Y, 1.0f);
           Images[s].Draw(false, false, false, false);
-          if (bFirst) { Game3D.GetGame().Batch3D.EndSprites(); }
+          if (bFirst) { Game3D.GetGame().SceneRenderer.PopTransform(); }
           SetVisible(false);
         }
       }
@@ -135,7 +135,7 @@ namespace Hud
     public void Spawn(in Vector3 pos, in Vector3? scale)
     {
       // No sparkles are spawned while the tutorial runs.
-      if (Game3D.GetTutorial().IsRunning()) { return; }
+      if (Game3D.GetTutorial().IsPlaying()) { return; }
 
       int ig = -1;
       for (int i = 0; i < MaxEffects; i++)
@@ -166,22 +166,22 @@ namespace Hud
       if (PlatformDetector.IsDesktopOrUnset())
       {
         float scale2 = 1;
-        Images[ig].GetDealSettings().SinAttribStart = 0;
-        Images[ig].GetDealSettings().SinAttribIncrement = 0.2145832f;
-        Images[ig].GetDealSettings().SinAttribMultiplier = 0.3437505f;
-        Images[ig].GetDealSettings().SinAttribDec = 0.3385415f;
-        Images[ig].GetDealSettings().DecMaxMinDiff = 3;
-        Images[ig].GetDealSettings().DecMax = 1.287117f;
-        Images[ig].GetDealSettings().DecMin = -0.5f;
-        Images[ig].GetDealSettings().DecMaxStop = 0.5f;
-        Images[ig].GetDealSettings().DecInc = 360.0f;
-        Images[ig].GetDealSettings().ZoomInc = 2.5625f;
+        Images[ig].GetDealSettings().StartAlpha = 0;
+        Images[ig].GetDealSettings().EndAlpha = 0.2145832f;
+        Images[ig].GetDealSettings().StartSize = 0.3437505f;
+        Images[ig].GetDealSettings().EndSize = 0.3385415f;
+        Images[ig].GetDealSettings().SpreadShape = 3;
+        Images[ig].GetDealSettings().SpreadFactor = 1.287117f;
+        Images[ig].GetDealSettings().SpreadMin = -0.5f;
+        Images[ig].GetDealSettings().SpreadMax = 0.5f;
+        Images[ig].GetDealSettings().LaunchAngle = 360.0f;
+        Images[ig].GetDealSettings().SpeedScale = 2.5625f;
         // Halves the sine movement offsets below.
         scale2 = 0.5f;
-        Images[ig].GetDealSettings().MoveOn1InSin = true;
-        Images[ig].GetDealSettings().MoveXInSin = -0.958549f*scale2;
-        Images[ig].GetDealSettings().MoveYInSin = -0.502591f*scale2;
-        Images[ig].GetDealSettings().SinAxis.Set(true, true, true);
+        Images[ig].GetDealSettings().UseAttractor = true;
+        Images[ig].GetDealSettings().AttractMin = -0.958549f*scale2;
+        Images[ig].GetDealSettings().AttractMax = -0.502591f*scale2;
+        Images[ig].GetDealSettings().AttractAxes.Set(true, true, true);
       }
 
       Images[ig].StartDeal(true, true);

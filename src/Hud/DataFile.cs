@@ -1693,7 +1693,7 @@ namespace Hud
 				return false;
 			}
 
-			string destination_file = destinationDir + @"/" + PathUtil.ExtractFileName(source);
+			string destination_file = destinationDir + @"/" + PathUtil.GetFileName(source);
 
 			if (keepExisting)
 			{

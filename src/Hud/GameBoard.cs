@@ -56,7 +56,7 @@ namespace Hud
             Log2.Assert(this.cardRenderer != null, "No loadCards.");
             // Seeds both margin inputs with 60, so TopMargin and LeftMargin would both work out to
             // 30 if they were derived before LayoutBoard overwrites Fm and FN.
-            this.gen.Fm = 60; this.gen.FN = 60;
+            this.gen.RightMargin = 60; this.gen.BottomMargin = 60;
             // -1 means no rank has been applied yet. ApplyRank treats any negative rank as "reuse
             // lastRank", so until a real rank arrives the spaces stay blank.
             this.lastRank = -1;
@@ -87,18 +87,18 @@ namespace Hud
         /// </summary>
         public void Relayout(AppGame.Layout layout = AppGame.Layout.Unset)
         {
-            if (this.game == null || this.game.GetUser(false) == null || !this.game.GetUser(false).aGz)
+            if (this.game == null || this.game.GetUser(false) == null || !this.game.GetUser(false).IsLoaded)
             {
                 Log2.ReportNotSetup(null);
                 return;
             }
-            this.cardRenderer.LoadContent(new CardRenderer.ContinueCheck(this.LoadSpaceStep), layout);
+            this.cardRenderer.LoadContent(new CardRenderer.ContinueCheck(this.CanLockFourColumns), layout);
             this.cards.SetCardFilter(new CardsCore.Cards.Animator(this.ApplyGroupSpace));
             // Mobile uses a slower default card speed, 2 against 2.5 on desktop.
             if (PlatformDetector.IsPhoneOrTablet()) this.cards.SetDefaultSpeed(2);
             else this.cards.SetDefaultSpeed(2.5f);
             LayoutBoard(0, 0, layout);
-            this.game.GetTrackerPanel()?.A(this.game.GetModules().aew.aFj.BoardTexQuality);
+            this.game.GetTrackerPanel()?.SetQuality(this.game.GetModules().Settings.Resolution.BoardTexQuality);
         }
 
         /// <summary>
@@ -122,13 +122,13 @@ namespace Hud
                 this.cards.PrepareTexture(this.reserveSpace, false, true);
             }
             this.cards.PrepareTexture(this.StockSpace, false, false);
-            this.game.GetModules().A(this.game.GetTrackerPanel(), this.game.GetEffects(), out this.gen.Fm, out this.gen.FN, out this.gen.Fn, AppGame.Layout.Unset, null, null);
+            this.game.GetModules().ComputeLayout(this.game.GetTrackerPanel(), this.game.GetEffects(), out this.gen.RightMargin, out this.gen.BottomMargin, out this.gen.CenterMargin, AppGame.Layout.Unset, null, null);
             // The margins are half of the computed values; for example Fm = 60 gives TopMargin =
             // 30.
-            this.gen.TopMargin = this.gen.Fm * 0.5F; this.gen.LeftMargin = this.gen.FN * 0.5F;
+            this.gen.TopMargin = this.gen.RightMargin * 0.5F; this.gen.LeftMargin = this.gen.BottomMargin * 0.5F;
             // The start delay is the height left below one card: for example Fn = 500 and
             // CardHeight = 120 gives 380.
-            this.cards.SetStartDelay(true, this.gen.Fn - this.cardRenderer.CardHeight);
+            this.cards.SetStartDelay(true, this.gen.CenterMargin - this.cardRenderer.CardHeight);
             // The draw callback is installed on every layout, so it is always ShowMovesForCard.
             this.cards.SetDrawCallback(new CardsCore.Cards.CardAction(this.ShowMovesForCard));
         }
@@ -137,7 +137,7 @@ namespace Hud
         {
             // All three must hold: deck settings are present, LockFourCols is set, and the current
             // game is ready.
-            if (this.game.GetDecksSettings() != null && this.game.GetDecksSettings().agu.LockFourCols && this.gen.IsCurrentGameReady()) return true;
+            if (this.game.GetDecksSettings() != null && this.game.GetDecksSettings().Options.LockFourCols && this.gen.IsCurrentGameReady()) return true;
             return false;
         }
 
@@ -151,8 +151,8 @@ namespace Hud
             this.LayoutBoard(0, 0);
             if (step == 0)
             {
-                if (PlatformDetector.IsDesktopOrUnset()) this.game.GetTrackerPanel()?.a();
-                this.game.GetTrackerPanel()?.G();
+                if (PlatformDetector.IsDesktopOrUnset()) this.game.GetTrackerPanel()?.RefreshBoards();
+                this.game.GetTrackerPanel()?.CreateBoardTexture();
             }
             else if (step == 1)
             {

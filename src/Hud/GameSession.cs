@@ -166,35 +166,35 @@ namespace Hud
 			settings.Origin = new Microsoft.Xna.Framework.Vector3( 0.0f, 0.0f, 0.0f );
 
 			// Velocity.
-			settings.VelocityRange.BAH.BAG = 0.0f;		settings.VelocityRange.BAH.BAg = 0.0f;
-			settings.VelocityRange.BAh.BAG = 0.0f;		settings.VelocityRange.BAh.BAg = 0.0f;
-			settings.VelocityRange.BAI.BAG = 0.0f;		settings.VelocityRange.BAI.BAg = 0.0f;
+			settings.VelocityRange.X.Min = 0.0f;		settings.VelocityRange.X.Max = 0.0f;
+			settings.VelocityRange.Y.Min = 0.0f;		settings.VelocityRange.Y.Max = 0.0f;
+			settings.VelocityRange.Z.Min = 0.0f;		settings.VelocityRange.Z.Max = 0.0f;
 			// Position.
-			settings.PositionRange.BAH.BAG = 0.0f;		settings.PositionRange.BAH.BAg = 0.0f;
-			settings.PositionRange.BAh.BAG = 0.0f;		settings.PositionRange.BAh.BAg = 0.0f;
-			settings.PositionRange.BAI.BAG = 0.0f;		settings.PositionRange.BAI.BAg = 0.0f;
+			settings.PositionRange.X.Min = 0.0f;		settings.PositionRange.X.Max = 0.0f;
+			settings.PositionRange.Y.Min = 0.0f;		settings.PositionRange.Y.Max = 0.0f;
+			settings.PositionRange.Z.Min = 0.0f;		settings.PositionRange.Z.Max = 0.0f;
 			// Rotation.
-			settings.RotationRange.BAH.BAG = 0.0f;		settings.RotationRange.BAH.BAg = 0.0f;
-			settings.RotationRange.BAh.BAG = 0.0f;		settings.RotationRange.BAh.BAg = 0.0f;
-			settings.RotationRange.BAI.BAG = 0.0f;		settings.RotationRange.BAI.BAg = 0.0f;
+			settings.RotationRange.X.Min = 0.0f;		settings.RotationRange.X.Max = 0.0f;
+			settings.RotationRange.Y.Min = 0.0f;		settings.RotationRange.Y.Max = 0.0f;
+			settings.RotationRange.Z.Min = 0.0f;		settings.RotationRange.Z.Max = 0.0f;
 			// Spin.
-			settings.SpinRange.BAH.BAG = 0.0f;		settings.SpinRange.BAH.BAg = 0.0f;
-			settings.SpinRange.BAh.BAG = 0.0f;		settings.SpinRange.BAh.BAg = 0.0f;
+			settings.SpinRange.X.Min = 0.0f;		settings.SpinRange.X.Max = 0.0f;
+			settings.SpinRange.Y.Min = 0.0f;		settings.SpinRange.Y.Max = 0.0f;
 			// Only the third axis gets spin and orbit, spread evenly over plus or minus one full
 			// turn in radians.
-			settings.SpinRange.BAI.BAG = -6.283185f; settings.SpinRange.BAI.BAg = 6.283185f;
+			settings.SpinRange.Z.Min = -6.283185f; settings.SpinRange.Z.Max = 6.283185f;
 			// Orbit.
-			settings.OrbitRange.BAH.BAG = 0.0f;		settings.OrbitRange.BAH.BAg = 0.0f;
-			settings.OrbitRange.BAh.BAG = 0.0f;		settings.OrbitRange.BAh.BAg = 0.0f;
-			settings.OrbitRange.BAI.BAG = -6.283185f; settings.OrbitRange.BAI.BAg = 6.283185f;
+			settings.OrbitRange.X.Min = 0.0f;		settings.OrbitRange.X.Max = 0.0f;
+			settings.OrbitRange.Y.Min = 0.0f;		settings.OrbitRange.Y.Max = 0.0f;
+			settings.OrbitRange.Z.Min = -6.283185f; settings.OrbitRange.Z.Max = 6.283185f;
 			// Wobble.
 			settings.WobbleModes = new sbyte[3];
-			settings.WobbleSpeedRange.BAH.BAG = 3.930636f;
-			settings.WobbleSpeedRange.BAh.BAG = 3.98844f;
-			settings.WobbleSpeedRange.BAI.BAG = 3.930636f;
-			settings.WobbleAmplitudeRange.BAH.BAG = 1.763006f;
-			settings.WobbleAmplitudeRange.BAh.BAG = 1.676301f;
-			settings.WobbleAmplitudeRange.BAI.BAG = 1.589595f;
+			settings.WobbleSpeedRange.X.Min = 3.930636f;
+			settings.WobbleSpeedRange.Y.Min = 3.98844f;
+			settings.WobbleSpeedRange.Z.Min = 3.930636f;
+			settings.WobbleAmplitudeRange.X.Min = 1.763006f;
+			settings.WobbleAmplitudeRange.Y.Min = 1.676301f;
+			settings.WobbleAmplitudeRange.Z.Min = 1.589595f;
 
 			return true;
 		}
@@ -267,15 +267,15 @@ namespace Hud
 			if( ( emitter == null ) || ( emitter.IsCreated() == false ) )				{ Log2.ReportNotSetup( null ); return; }
 
 			if( beginDraw == true )
-				launcher.SceneRenderer.F( true );
+				launcher.SceneRenderer.PrepareFrame( true );
 
 			if( allow3dDraw == true )
 			{
-				launcher.SceneRenderer.aN();
+				launcher.SceneRenderer.PushTransform();
 				if( is3dRequire == true )
-					launcher.SceneRenderer.C( tableCentre );
+					launcher.SceneRenderer.SetTranslationVector( tableCentre );
 				else
-					launcher.SceneRenderer.aO();
+					launcher.SceneRenderer.ResetWorldTransform();
 			}
 
 			// Draw system.
@@ -284,10 +284,10 @@ namespace Hud
 			// End calls mirror the begin calls above, keyed on the same flags, so renderer state
 			// is always restored after Render.
 			if( beginDraw == true )
-				launcher.SceneRenderer.ak();
+				launcher.SceneRenderer.FinishFrame();
 
 			if( allow3dDraw == true )
-				launcher.SceneRenderer.an();
+				launcher.SceneRenderer.PopTransform();
 		}
 
 		// Reset the system.

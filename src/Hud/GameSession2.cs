@@ -88,7 +88,7 @@ namespace Hud
             this.PreparePlatform();
             this.sparkles.LoadContent();
             this.tutorial.PrepareAssets();
-            this.awards.GetAwards().LoadTextures();
+            this.awards.GetAwards().LoadSprites();
             if (!this.ScoreBackground.LoadImage("Content/Solitaire/Misc/ScoreBg.jpg", false, ManagedTexture.TextureAlphaMode.Auto))
             {
                 Log2.Error("Could not load score bg texture");
@@ -98,7 +98,7 @@ namespace Hud
             {
                 this.LoadMenuBarTextures();
             }
-            this.celebration.Load();
+            this.celebration.SetupWhite();
             this.screens.UpdateScreen();
             this.battery?.LoadTexture();
             if (this.gameState == GameState.UserMenus || this.windows.GetScreen() == MainMenuScreen2.MainScreen)
@@ -351,7 +351,7 @@ namespace Hud
             this.screens.ResetPanels();
             this.battery?.UnloadTexture();
             this.tutorial.HideOverlay();
-            this.awards.GetAwards().UnloadTextures();
+            this.awards.GetAwards().UnloadSprites();
             if (this.MenuBar != null)
             {
                 this.MenuBar.ReleaseTexture();
@@ -366,7 +366,7 @@ namespace Hud
             this.windows.UnloadTextures();
             this.ReleaseGraphics();
             this.ReleaseBoards();
-            this.celebration.Release();
+            this.celebration.UnloadWhite();
             this.sparkles.UnloadContent();
             this.soundsReleased = true;
         }
@@ -727,10 +727,10 @@ namespace Hud
             this.screens.IsActive().Dispatch(this.windows, (Control.ControlEvent)null, -99, 0);
             this.windows.SetActive(true);
             SkinLoader.LoadWindowSkin(this.windows, PlatformDetector.AssetsFolder);
-            this.windows.Fonts.Clear();
-            this.windows.Fonts.Load("Main");
+            this.windows.Fonts.ClearAllFonts();
+            this.windows.Fonts.CreateStandardFont("Main");
             this.ApplySkin();
-            this.awards.GetAwards().SetSoundEngine(SoundManager.GetSoundEngine());
+            this.awards.GetAwards().SetSounds(SoundManager.GetSoundEngine());
             return true;
         }
 
@@ -821,9 +821,9 @@ namespace Hud
         {
             if (this.Game.SceneRenderer != null)
             {
-                this.Game.SceneRenderer.SetFogEnabled(false);
-                this.Game.SceneRenderer.ResetTransforms();
-                this.Game.SceneRenderer.SetLightingEnabled(false);
+                this.Game.SceneRenderer.SetDebugOverlay(false);
+                this.Game.SceneRenderer.ResetWorldTransform();
+                this.Game.SceneRenderer.DisableLighting();
             }
             if (this.board != null)
             {
@@ -835,9 +835,9 @@ namespace Hud
             }
             this.hudLayout.Refresh();
             this.statusOverlay.Layout();
-            if (this.celebration.IsActive())
+            if (this.celebration.IsWhiteReady())
             {
-                this.celebration.Stop();
+                this.celebration.Cleanup(0);
             }
             if (this.IsUserLoaded())
             {
@@ -868,7 +868,7 @@ namespace Hud
             this.modules.Settings.CaptureWindowState();
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                this.Game.SceneRenderer.BeginScene();
+                this.Game.SceneRenderer.EnableDepthState();
             }
             if (this.user != null)
             {
@@ -996,9 +996,9 @@ namespace Hud
         {
             if (PlatformDetector.IsDesktopOrUnset() && this.gameState == GameState.Playing && !useBlack)
             {
-                if (!PlatformDetector.IsPhoneOrTablet() && this.user != null && this.boards.currentBackground.Mode == 0)
+                if (!PlatformDetector.IsPhoneOrTablet() && this.user != null && this.boards.currentBackground.BackgroundType == 0)
                 {
-                    this.Game.SceneRenderer.SetClearColour(in this.boards.currentBackground.ClearColour);
+                    this.Game.SceneRenderer.SetClearColour(in this.boards.currentBackground.BackgroundColour1);
                     return;
                 }
                 this.Game.SceneRenderer.SetClearColour(0f, 0f, 0f);
@@ -1120,7 +1120,7 @@ namespace Hud
                 this.user.RunCounter++;
                 this.firstUserLoad = false;
             }
-            this.gameRules.PrepareForUser();
+            this.gameRules.ClearGameSet();
             this.userOptions = new UserOptionsManager(this, selectedUser);
             this.userOptions.LoadAll(isNew, cancelled);
             // The hybrid mode from the user's module options overrides the one in the global
@@ -1243,7 +1243,7 @@ namespace Hud
             // message is closed.
             if (this.modules.LoadingScreen.GetIndexByCode(this.user.CountryCode, true) < 0)
             {
-                this.GetScreens(false).GetCountryScores().GetSelectPanel().SetSelectionHandler(new CountrySelectPanel.CountrySelectedHandler(this.OnCountrySelected));
+                this.GetScreens(false).GetCountryScores().GetAccessPanel().SetSelectionHandler(new CountrySelectPanel.CountrySelectedHandler(this.OnCountrySelected));
                 this.windows.ShowMessage(null, "Your country needs to be updated - please select it again.", new MessageWindowManager.PopupCallback(this.OnCountryMessageClosed));
                 return true;
             }
@@ -1420,6 +1420,29 @@ namespace Hud
         }
 
         /// <summary>
+        /// Rebuilds the deck list, the boards and the user graphics, so decks added since start-up
+        /// are listed. This grants nothing: which decks may be used is still decided by
+        /// HasDecksDlc. keepView skips re-applying the camera and view.
+        /// </summary>
+        public void ReloadDecks(bool keepView = false)
+        {
+            if (!PlatformDetector.IsPhoneOrTablet())
+            {
+                this.DecksSettings.ResetCards();
+            }
+            this.ReleaseBoards();
+            if (this.board != null)
+            {
+                this.board.Relayout(AppGame.Layout.Unset);
+            }
+            this.LoadUserGraphics();
+            if (!keepView)
+            {
+                this.ApplyUserGraphics();
+            }
+        }
+
+        /// <summary>
         /// The user flag is checked first. If there is no loaded user, an internal error is
         /// reported, but the global marker can still grant ownership.
         /// </summary>
@@ -1545,7 +1568,7 @@ namespace Hud
             // Profiles older than 7 open the flow screen and never resume the saved state.
             if (this.userOptions.GetGameVersion() < 7f)
             {
-                this.screens.Flush().Open();
+                this.screens.Flush().ShowVersionHistory();
                 return;
             }
             if (this.windows.IsPopupOn())
@@ -1688,7 +1711,7 @@ namespace Hud
                     this.EnableCursorLock();
                 }
             }
-            if (!this.celebration.IsActive() && !this.recordingPlayer.IsPlaying())
+            if (!this.celebration.IsWhiteReady() && !this.recordingPlayer.IsPlaying())
             {
                 if (active && this.windows.IsOpen() && this.windows.GetScreen() == MainMenuScreen2.PauseScreen && this.pausedOnDeactivate)
                 {
@@ -1715,7 +1738,7 @@ namespace Hud
                 {
                     this.sounds.StopMusic(true);
                 }
-                if (this.Game.SceneRenderer.HasDevice())
+                if (this.Game.SceneRenderer.IsDeviceReady())
                 {
                     // On phones, tablets and web builds the game is saved on deactivation, because
                     // the process may not return.
@@ -1840,7 +1863,7 @@ namespace Hud
             }
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                this.gameRules.RelayoutForRotation(true);
+                this.gameRules.ReapplyLayout(true);
             }
         }
 
@@ -1978,7 +2001,7 @@ namespace Hud
             ((ScreenHost)this.screens).Shutdown();
             if (this.windows.IsOpen())
             {
-                this.windows.n();
+                this.windows.CloseManager();
             }
             LanguageManager.ClearAll();
             this.sounds.Dispose(true);
@@ -2004,9 +2027,9 @@ namespace Hud
                         // inside the menu, and either the game is not being played or no cards are
                         // being dragged. This stops a drag over the menu from being captured by
                         // it.
-                        if (!this.gameRules.Board.IsFinished & inMenu)
+                        if (!this.gameRules.Board.isPaused & inMenu)
                         {
-                            if (this.GetGameState() != GameState.Playing || this.GetGameRules().Board.DragPile.Group.State.NumCards < 1)
+                            if (this.GetGameState() != GameState.Playing || this.GetGameRules().Board.selection.cardGroup.State.NumCards < 1)
                             {
                                 if (this.windows.HandleInput(in e))
                                 {
@@ -2355,7 +2378,7 @@ namespace Hud
                     {
                         return true;
                     }
-                    if (!this.gameRules.Board.IsFinished)
+                    if (!this.gameRules.Board.isPaused)
                     {
                         this.controller.ClearState();
                         this.gameRules.TryPlayCard(button, pressed, false, dragging, false, null, false, false);
@@ -2481,7 +2504,7 @@ namespace Hud
                         return false;
                     }
                     // Any click on a finished desktop game abandons it and returns to the menu.
-                    if (this.gameRules.Board.IsFinished)
+                    if (this.gameRules.Board.isPaused)
                     {
                         this.menuController.ReturnToMenu(MenuController.ReturnReason.Abandoned);
                         return true;
@@ -2494,7 +2517,7 @@ namespace Hud
                 }
                 // While the win celebration runs, every desktop click is also forwarded to advance
                 // it. This happens whether or not a window was open.
-                if (this.celebration.IsActive())
+                if (this.celebration.IsWhiteReady())
                 {
                     this.screens.NextState().CheckGameOverAction();
                 }
@@ -2622,7 +2645,7 @@ namespace Hud
             }
             if (((ScreenHost)this.screens).IsVisible() && ((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.MainScreen && !this.windows.IsPopupOn() && key == VirtualKey.Escape)
             {
-                if (!this.Game.ViewportManager.IsWindowed && !PlatformDetector.IsLegacyDevice())
+                if (!this.Game.ViewportManager.needsRefresh && !PlatformDetector.IsLegacyDevice())
                 {
                     this.windows.DoubleScale();
                     this.windows.SetButtonCaptions(LanguageManager.FetchSubText("Main_ExitOrWindowedButtons", 0).ToString(), LanguageManager.FetchSubText("Main_ExitOrWindowedButtons", 1).ToString(), null);
@@ -2791,7 +2814,7 @@ namespace Hud
             {
                 this.UpdateMenuState();
             }
-            this.awards.GetAwards().Update();
+            this.awards.GetAwards().DrawToasts();
             // While playing, the cursor highlight refreshes only without a selection or while the
             // tutorial waits for a click. Outside play it pauses during a window drag.
             if (this.gameState == GameState.Playing)
@@ -2840,9 +2863,9 @@ namespace Hud
                     this.statusOverlay.CloseMenu(true);
                 }
             }
-            else if (this.gameRules.Board.IsFinished && (this.gameRules.variant == this.gameRules.StonewallIndex || this.gameRules.variant == this.gameRules.ClockIndex))
+            else if (this.gameRules.Board.isPaused && (this.gameRules.variant == this.gameRules.StonewallIndex || this.gameRules.variant == this.gameRules.ClockIndex))
             {
-                this.Game.SceneRenderer.ClearDepth();
+                this.Game.SceneRenderer.ClearDepthBuffer();
                 this.DrawBackground(false);
                 this.statusOverlay.CloseMenu(true);
             }
@@ -2875,22 +2898,22 @@ namespace Hud
         {
             if (!PlatformDetector.IsPhoneOrTablet())
             {
-                if (this.boards.currentBackground.Mode == 0 || this.boards.backgroundTexture == null || !this.boards.backgroundTexture.HasTexture())
+                if (this.boards.currentBackground.BackgroundType == 0 || this.boards.backgroundTexture == null || !this.boards.backgroundTexture.HasTexture())
                 {
                     if (!skipClear)
                     {
-                        this.Game.SceneRenderer.Clear();
+                        this.Game.SceneRenderer.ClearScreen();
                         return;
                     }
                 }
                 else
                 {
-                    this.Game.SceneRenderer.BeginBackground(true);
+                    this.Game.SceneRenderer.PrepareFrame(true);
                     if (this.user != null)
                     {
                         this.boards.backgroundTexture.Flush();
                     }
-                    this.Game.SceneRenderer.EndBackground();
+                    this.Game.SceneRenderer.FinishFrame();
                 }
             }
         }
@@ -2928,7 +2951,7 @@ namespace Hud
             }
             this.menuCards.SetSpreadParams(2f, 1.5f, true);
             this.GetEffects()?.ApplyCameraView(-1, default(float?));
-            this.Game.SceneRenderer.SetViewportArea(in area);
+            this.Game.SceneRenderer.SetViewportFromDimension(in area);
             if (withBackground)
             {
                 this.DrawBackground(true);
@@ -2940,7 +2963,7 @@ namespace Hud
             this.statusOverlay.OnClosed();
             // The depth buffer is cleared so the windows drawn next are not hidden behind the
             // cards.
-            this.Game.SceneRenderer.ClearDepth();
+            this.Game.SceneRenderer.ClearDepthBuffer();
         }
 
         /// <summary>
@@ -2949,9 +2972,9 @@ namespace Hud
         /// </summary>
         public void Draw()
         {
-            if (this.celebration.IsActive())
+            if (this.celebration.IsWhiteReady())
             {
-                this.celebration.Draw();
+                this.celebration.DrawWhite();
                 return;
             }
             switch (this.gameState)
@@ -2969,22 +2992,22 @@ namespace Hud
                 case GameState.Decks:
                     if (((ScreenHost)this.screens).IsVisible() && ((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.FinishScreen)
                     {
-                        this.Game.SceneRenderer.Clear();
+                        this.Game.SceneRenderer.ClearScreen();
                     }
                     this.UpdateMenuState();
                     break;
             }
-            this.screens.Handle(ScreenView.Background);
+            this.screens.Handle(ScreenView.Normal);
         }
 
         public void DrawUserMenus()
         {
-            this.screens.Handle(ScreenView.Middle);
+            this.screens.Handle(ScreenView.Covered);
         }
 
         public void DrawOverlay()
         {
-            this.screens.Handle(ScreenView.Foreground);
+            this.screens.Handle(ScreenView.Dimmed);
         }
 
         /// <summary>
@@ -2995,7 +3018,7 @@ namespace Hud
         {
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                this.Game.SceneRenderer.BeginScene();
+                this.Game.SceneRenderer.EnableDepthState();
             }
             switch (this.gameState)
             {
@@ -3013,15 +3036,15 @@ namespace Hud
                     break;
                 case GameState.Playing:
                 case GameState.Decks:
-                    if (this.celebration.IsActive())
+                    if (this.celebration.IsWhiteReady())
                     {
-                        this.celebration.Draw();
+                        this.celebration.DrawWhite();
                     }
                     else
                     {
                         if (((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.FinishScreen)
                         {
-                            this.Game.SceneRenderer.Clear();
+                            this.Game.SceneRenderer.ClearScreen();
                         }
                         this.UpdateMenuState();
                     }
@@ -3029,24 +3052,24 @@ namespace Hud
             }
             if (this.windows.IsOpen())
             {
-                this.screens.Handle(ScreenView.Background);
-                this.Game.SceneRenderer.BeginOverlay(true);
+                this.screens.Handle(ScreenView.Normal);
+                this.Game.SceneRenderer.PrepareFrame(true);
                 this.Game.SceneRenderer.ResetProjection();
                 if (((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.PopupScreen)
                 {
-                    this.Game.SceneRenderer.ClearDepth();
+                    this.Game.SceneRenderer.ClearDepthBuffer();
                 }
-                else if (!this.gameRules.Board.IsFinished)
+                else if (!this.gameRules.Board.isPaused)
                 {
                     this.hudLayout.DrawMenu();
                 }
-                this.Game.SceneRenderer.BeginSprites(false);
-                for (int i = 0; i < this.windows.DesktopRoot.Groups.Count; i++)
+                this.Game.SceneRenderer.BeginSpriteBatch(false);
+                for (int i = 0; i < this.windows.DesktopRoot.Collections.Count; i++)
                 {
-                    WindowGroup group = this.windows.DesktopRoot.Groups[i];
+                    WindowGroup group = this.windows.DesktopRoot.Collections[i];
                     // The popup, overlay and in-game groups are skipped in this loop because they
                     // are drawn separately in their own passes.
-                    if (group != null && group != this.windows.PopupCollection && (object)group != (object)this.screens.OverlayPanel.WindowGroup && (object)group != (object)this.GameBoard.InGameCollection)
+                    if (group != null && group != this.windows.PopupCollection && (object)group != (object)this.screens.StatBarPanel.StatusBarPanel && (object)group != (object)this.GameBoard.InGameCollection)
                     {
                         if (group.IsActive() && this.windows.GetDesktop().HasFocusHighlight)
                         {
@@ -3055,31 +3078,31 @@ namespace Hud
                         group.DrawWindows();
                     }
                 }
-                this.Game.SceneRenderer.EndSprites();
+                this.Game.SceneRenderer.EndSpriteBatch();
                 if (((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.PopupScreen)
                 {
                     this.hudLayout.DrawStatusBarLayer();
                 }
-                this.Game.SceneRenderer.FlushSprites();
-                this.screens.Handle(ScreenView.Middle);
-                this.Game.SceneRenderer.ResetScissor();
+                this.Game.SceneRenderer.TryEndSpriteBatch();
+                this.screens.Handle(ScreenView.Covered);
+                this.Game.SceneRenderer.DisableCrop();
                 if (this.windows.PopupCollection != null)
                 {
-                    this.Game.SceneRenderer.BeginSprites(false);
+                    this.Game.SceneRenderer.BeginSpriteBatch(false);
                     if (this.windows.PopupCollection.IsActive() && this.windows.GetDesktop().HasFocusHighlight)
                     {
                         this.windows.Hotkeys.Highlight(this.windows.GetDesktop().FocusedControl);
                     }
                     this.windows.PopupCollection.DrawWindows();
-                    this.Game.SceneRenderer.EndSprites();
+                    this.Game.SceneRenderer.EndSpriteBatch();
                 }
-                this.screens.Handle(ScreenView.Foreground);
+                this.screens.Handle(ScreenView.Dimmed);
                 this.windows.ProcessWindows();
-                this.Game.SceneRenderer.EndBackground();
+                this.Game.SceneRenderer.FinishFrame();
             }
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                this.Game.SceneRenderer.EndScene();
+                this.Game.SceneRenderer.DisableDepthState();
             }
         }
 
@@ -3089,11 +3112,11 @@ namespace Hud
         /// </summary>
         public void DrawDefault()
         {
-            bool wasInScene = this.Game.SceneRenderer.SuspendScene();
+            bool wasInScene = this.Game.SceneRenderer.TryDisableDepth();
             this.modules.Finish(this.windows);
             if (wasInScene)
             {
-                this.Game.SceneRenderer.BeginScene();
+                this.Game.SceneRenderer.EnableDepthState();
             }
         }
 
@@ -3104,7 +3127,7 @@ namespace Hud
         public void BeginFrame()
         {
             this.sounds.IsSoundDisabled();
-            this.awards.GetAwards().BeginFrame();
+            this.awards.GetAwards().UpdateToasts();
             if (this.windows.IsOpen())
             {
                 this.windows.UpdateGamePad(this.Game.inputHandler.PreviousState.ThumbSticks.Left, this.Game.inputHandler.PreviousState.ThumbSticks.Right, this.Game.inputHandler.GetStickSensitivity());
@@ -3137,7 +3160,7 @@ namespace Hud
                     this.hudLayout.UpdateAnimations();
                     // While any animation or tutorial is active, the timed step is restarted so
                     // the frame rate does not drop.
-                    if (sparklesActive || this.controller.IsBusy() || this.celebration.IsActive() || this.tutorial.IsTutorialActive())
+                    if (sparklesActive || this.controller.IsBusy() || this.celebration.IsWhiteReady() || this.tutorial.IsTutorialActive())
                     {
                         this.Game.RestartTimedStep();
                     }
@@ -3156,7 +3179,7 @@ namespace Hud
             {
                 return false;
             }
-            if (this.celebration.IsActive())
+            if (this.celebration.IsWhiteReady())
             {
                 this.gameRules.FinishMove();
             }
@@ -3190,7 +3213,7 @@ namespace Hud
 
         private void OnVersionPopupClosed(MessageWindowManager.PopupResult result)
         {
-            this.screens.Flush().Open();
+            this.screens.Flush().ShowVersionHistory();
         }
 
         public struct CardStack

@@ -68,10 +68,10 @@ namespace Hud
         {
             // Clears the stored time before the first refresh so the rules check and label start
             // from zero.
-            this.game.GetUserOptions(false).F().GameTimeDeciSecs = 0;
+            this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs = 0;
 
             // Set score time to current time.
-            this.startTime = this.game.GetGame().QM;
+            this.startTime = this.game.GetGame().GameTime;
             this.paused = false;
             this.timeText.ChangeKey("");
             this.inUse = true;
@@ -84,7 +84,7 @@ namespace Hud
             this.RefreshTime(false);
 
             // Redraw scene.
-            this.game.GetCards().ai();
+            this.game.GetCards().ResetOutlineMode();
 
             // Release the timer.
             if (!this.game.GetGestures().IsBusy())
@@ -103,10 +103,10 @@ namespace Hud
             // Thresholds are in deciseconds: more than 4 plays in under 0.1 s, more than 8 in
             // under 1 s, or more than 30 in under 3 s marks the score. Returns false when flagged.
             // The argument only tags the log line.
-            if (((this.game.GetGameRules().ex.aKp.NumPlays > 4) && (this.game.GetUserOptions(false).F().GameTimeDeciSecs < 1)) || ((this.game.GetGameRules().ex.aKp.NumPlays > 8) && (this.game.GetUserOptions(false).F().GameTimeDeciSecs < 10)) || ((this.game.GetGameRules().ex.aKp.NumPlays > 30) && (this.game.GetUserOptions(false).F().GameTimeDeciSecs < 30)))
+            if (((this.game.GetGameRules().Board.vars.NumPlays > 4) && (this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs < 1)) || ((this.game.GetGameRules().Board.vars.NumPlays > 8) && (this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs < 10)) || ((this.game.GetGameRules().Board.vars.NumPlays > 30) && (this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs < 30)))
             {
-                App.Log2.InfoRaw("GT> [" + aa + ", " + this.game.GetGameRules().ex.aKp.NumPlays.ToString() + ", " + this.game.GetUserOptions(false).F().GameTimeDeciSecs.ToString());
-                this.game.GetGameRules().ex.aKp.ScoreProblem = true;
+                App.Log2.InfoRaw("GT> [" + aa + ", " + this.game.GetGameRules().Board.vars.NumPlays.ToString() + ", " + this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs.ToString());
+                this.game.GetGameRules().Board.vars.ScoreProblem = true;
                 return false;
             }
             return true;
@@ -144,11 +144,11 @@ namespace Hud
             // Rebuilds the start so that now minus start equals the stored time, e.g. clock 500.0
             // s with 1234 deciseconds stored gives start 376.6 s. Pause time already spent is thus
             // carried in the start offset.
-            this.startTime = this.game.GetGame().QM - ((this.game.GetUserOptions(false).F().GameTimeDeciSecs / 10.0));
+            this.startTime = this.game.GetGame().GameTime - ((this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs / 10.0));
 
             // Update.
             this.RefreshTime(true);
-            this.game.GetCards().ai();
+            this.game.GetCards().ResetOutlineMode();
 
             // Check the game time.
             this.CheckGameTimeRules("GBC");
@@ -181,7 +181,7 @@ namespace Hud
             }
 
             // Save the pause startTime.
-            this.pauseStartTime = this.game.GetGame().QM;
+            this.pauseStartTime = this.game.GetGame().GameTime;
 
             this.paused = true;
 
@@ -192,7 +192,7 @@ namespace Hud
             if (aa)
             {
                 // Show pause view.
-                this.game.GetCards().aI();
+                this.game.GetCards().HideFaces();
             }
 
             // A game has been paused.
@@ -223,13 +223,13 @@ namespace Hud
 
             // Pause length on the game clock; it is added to the start so paused time never counts
             // toward the elapsed time.
-            double aa = (this.game.GetGame().QM - this.pauseStartTime);
+            double aa = (this.game.GetGame().GameTime - this.pauseStartTime);
             // A clock earlier than the pause start means time ran backwards, so the pause counts
             // as zero and the score is marked suspect.
             if (aa < 0)
             {
                 aa = 0;
-                this.game.GetGameRules().ex.aKp.ScoreProblem = true;
+                this.game.GetGameRules().Board.vars.ScoreProblem = true;
             }
 
             // Add the pause time to the start time.
@@ -241,7 +241,7 @@ namespace Hud
             this.RefreshTime(false);
 
             // Redraw scene.
-            this.game.GetCards().ai();
+            this.game.GetCards().ResetOutlineMode();
 
             // A game has been resumed from pause.
             this.CheckGameTimeRules("RG");
@@ -266,7 +266,7 @@ namespace Hud
                 return;
             }
 
-            this.finishTime = this.game.GetGame().QM;
+            this.finishTime = this.game.GetGame().GameTime;
             this.finished = true;
 
             this.RefreshTime(true);
@@ -305,7 +305,7 @@ namespace Hud
         public void Tick()
         {
             // Limits refreshes from ticks to about once per game-clock second.
-            if (this.game.GetGame().QM < this.nextTickTime)
+            if (this.game.GetGame().GameTime < this.nextTickTime)
             {
                 return;
             }
@@ -313,7 +313,7 @@ namespace Hud
             // Show new time (if changed).
             this.RefreshTime(false);
 
-            this.nextTickTime = (this.game.GetGame().QM + 1.0);
+            this.nextTickTime = (this.game.GetGame().GameTime + 1.0);
         }
 
         // Redraw.
@@ -331,7 +331,7 @@ namespace Hud
             {
                 // While held the start follows the clock, so the elapsed time stays at zero until
                 // the timer is released.
-                this.startTime = this.game.GetGame().QM;
+                this.startTime = this.game.GetGame().GameTime;
             }
 
             // Calculate the new time.
@@ -345,7 +345,7 @@ namespace Hud
             }
             else
             {
-                ab = (this.game.GetGame().QM - this.startTime);
+                ab = (this.game.GetGame().GameTime - this.startTime);
             }
 
             // Only redraw if time has changed.
@@ -359,25 +359,25 @@ namespace Hud
             if (ab < 0)
             {
                 App.Log2.Error("Time (" + ab.ToString() + ") < 0");
-                this.game.GetGameRules().ex.aKp.ScoreProblem = true;
+                this.game.GetGameRules().Board.vars.ScoreProblem = true;
                 ab = 0;
             }
 
             // Stored in whole deciseconds, truncated: 83.47 s becomes 834.
-            this.game.GetUserOptions(false).F().GameTimeDeciSecs = ((int)((ab * 10.0)));
+            this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs = ((int)((ab * 10.0)));
 
             // The short format (no tenths) is always used for the live label.
-            this.FormatTime(this.game.GetUserOptions(false).F().GameTimeDeciSecs, false);
+            this.FormatTime(this.game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs, false);
             this.lastTime = ab;
 
             // Only phones and tablets get the extra label update; the scoreboard is redrawn on
             // every platform.
             if (App.PlatformDetector.IsPhoneOrTablet())
             {
-                this.game.GetScreens(false).m().A(this.timeText);
+                this.game.GetScreens(false).GetDlcFriendsPanel().ShowGameTime(this.timeText);
             }
 
-            this.game.GetScoreboard().b();
+            this.game.GetScoreboard().RecalculateScore();
         }
 
         // Convert a time integer (deciseconds) into a string.

@@ -49,7 +49,7 @@ namespace Hud
 
 		int hintTextIndex;
 
-		Viewport gameViewport;
+		public Viewport gameViewport;
 
 		public Viewport MenuViewport;
 
@@ -90,9 +90,9 @@ namespace Hud
 			Log2.Assert(launcher != null, "No program.");
 			windowManager = session.GetWindows(false);
 			Log2.Assert(windowManager != null, "No mwin.");
-			gameMenu = session.GetScreens(false).GetGameMenu();
+			gameMenu = session.GetScreens(false).IsVisible();
 			Log2.Assert(gameMenu != null, "No inGameCC.");
-			statBar = session.GetScreens(false).GetStatBar();
+			statBar = session.GetScreens(false).GetDlcFriendsPanel();
 			Log2.Assert(statBar != null, "No statbarCC.");
 			// The 99x99 viewports are placeholders until LayoutHud runs on a phone or tablet with
 			// a ready session.
@@ -159,7 +159,7 @@ namespace Hud
 				{
 					menuAlpha = 0f;
 				}
-				if (session.GetSettings(false).Misc.HideStatsbarMobile)
+				if (session.GetOptions(false).Misc.HideStatsbarMobile)
 				{
 					statusBarAlpha = 0f;
 				}
@@ -172,12 +172,12 @@ namespace Hud
 		}
 		public bool HasLargeMenu()
 		{
-			return session.GetSettings(false).Misc.MenuSizeMobile != 0;
+			return session.GetOptions(false).Misc.MenuSizeMobile != 0;
 		}
 
 		float Scale(float value)
 		{
-			return value * launcher.ViewportManager.ScaleFactor;
+			return value * launcher.ViewportManager.pointScaleY;
 		}
 
 		/// <summary>
@@ -194,7 +194,7 @@ namespace Hud
 			if (!session.IsUserLoaded()) return;
 
 			// Get hide/show settings
-			bool hideStatusBar = session.GetSettings(false).Misc.HideStatsbarMobile;
+			bool hideStatusBar = session.GetOptions(false).Misc.HideStatsbarMobile;
 			bool hideMenu = session.ShouldHideMenu();
 
 			float statusBarHeight;
@@ -311,30 +311,30 @@ namespace Hud
 			// Layout heights are in units of a 480-high virtual screen; heightUnits converts them
 			// to pixels. For example, a 960-pixel-high screen gives 2, so a 43-unit menu reserves
 			// 86 pixels.
-			float heightUnits = launcher.ViewportManager.GetScreenSize().H / 480f;
-			float widthUnits = launcher.ViewportManager.GetScreenSize().W / 480f;
+			float heightUnits = launcher.ViewportManager.CurrentSize().H / 480f;
+			float widthUnits = launcher.ViewportManager.CurrentSize().W / 480f;
 
 			AppGame.ScreenOrientation orientation = launcher.GetBaseOrientation();
 
 			switch (orientation)
 			{
-				case AppGame.ScreenOrientation.Normal:
-				case AppGame.ScreenOrientation.Flipped:
-				case AppGame.ScreenOrientation.RotatedLeft:
-				case AppGame.ScreenOrientation.RotatedRight:
+				case AppGame.ScreenOrientation.Portrait:
+				case AppGame.ScreenOrientation.PortraitUpsideDown:
+				case AppGame.ScreenOrientation.LandscapeLeft:
+				case AppGame.ScreenOrientation.LandscapeRight:
 					if (IsMenuPositionTop())
 					{
 						MenuViewport.X = 0;
 						MenuViewport.Y = 0;
-						MenuViewport.Width = launcher.ViewportManager.GetScreenSize().W;
-						MenuViewport.Height = (int)(launcher.ViewportManager.GetScreenSize().H - MenuViewport.Y - (statusBarArea + menuArea) * heightUnits);
+						MenuViewport.Width = launcher.ViewportManager.CurrentSize().W;
+						MenuViewport.Height = (int)(launcher.ViewportManager.CurrentSize().H - MenuViewport.Y - (statusBarArea + menuArea) * heightUnits);
 					}
 					else
 					{
 						MenuViewport.X = 0;
 						MenuViewport.Y = (int)(menuArea * heightUnits);
-						MenuViewport.Width = launcher.ViewportManager.GetScreenSize().W;
-						MenuViewport.Height = (int)(launcher.ViewportManager.GetScreenSize().H - MenuViewport.Y - statusBarArea * heightUnits);
+						MenuViewport.Width = launcher.ViewportManager.CurrentSize().W;
+						MenuViewport.Height = (int)(launcher.ViewportManager.CurrentSize().H - MenuViewport.Y - statusBarArea * heightUnits);
 					}
 					break;
 			}
@@ -346,29 +346,29 @@ namespace Hud
 			{
 				switch (orientation)
 				{
-					case AppGame.ScreenOrientation.Normal:
+					case AppGame.ScreenOrientation.Portrait:
 						gameViewport.X = 0;
 						gameViewport.Y = 0;
-						gameViewport.Width = launcher.ViewportManager.GetScreenSize().W;
-						gameViewport.Height = (int)(launcher.ViewportManager.GetScreenSize().H - gameViewport.Y - (statusBarArea + menuArea) * heightUnits);
+						gameViewport.Width = launcher.ViewportManager.CurrentSize().W;
+						gameViewport.Height = (int)(launcher.ViewportManager.CurrentSize().H - gameViewport.Y - (statusBarArea + menuArea) * heightUnits);
 						break;
-					case AppGame.ScreenOrientation.Flipped:
+					case AppGame.ScreenOrientation.PortraitUpsideDown:
 						gameViewport.X = 0;
 						gameViewport.Y = (int)((statusBarArea + menuArea) * heightUnits);
-						gameViewport.Width = launcher.ViewportManager.GetScreenSize().W;
-						gameViewport.Height = launcher.ViewportManager.GetScreenSize().H - gameViewport.Y;
+						gameViewport.Width = launcher.ViewportManager.CurrentSize().W;
+						gameViewport.Height = launcher.ViewportManager.CurrentSize().H - gameViewport.Y;
 						break;
-					case AppGame.ScreenOrientation.RotatedLeft:
+					case AppGame.ScreenOrientation.LandscapeLeft:
 						gameViewport.X = (int)((statusBarArea + menuArea) * widthUnits);
 						gameViewport.Y = 0;
-						gameViewport.Width = launcher.ViewportManager.GetScreenSize().W - gameViewport.X;
-						gameViewport.Height = launcher.ViewportManager.GetScreenSize().H;
+						gameViewport.Width = launcher.ViewportManager.CurrentSize().W - gameViewport.X;
+						gameViewport.Height = launcher.ViewportManager.CurrentSize().H;
 						break;
-					case AppGame.ScreenOrientation.RotatedRight:
+					case AppGame.ScreenOrientation.LandscapeRight:
 						gameViewport.X = 0;
 						gameViewport.Y = 0;
-						gameViewport.Width = (int)(launcher.ViewportManager.GetScreenSize().W - gameViewport.X - (statusBarArea + menuArea) * widthUnits);
-						gameViewport.Height = launcher.ViewportManager.GetScreenSize().H;
+						gameViewport.Width = (int)(launcher.ViewportManager.CurrentSize().W - gameViewport.X - (statusBarArea + menuArea) * widthUnits);
+						gameViewport.Height = launcher.ViewportManager.CurrentSize().H;
 						break;
 				}
 			}
@@ -376,29 +376,29 @@ namespace Hud
 			{
 				switch (orientation)
 				{
-					case AppGame.ScreenOrientation.Normal:
+					case AppGame.ScreenOrientation.Portrait:
 						gameViewport.X = 0;
 						gameViewport.Y = (int)(menuArea * heightUnits);
-						gameViewport.Width = launcher.ViewportManager.GetScreenSize().W;
-						gameViewport.Height = (int)(launcher.ViewportManager.GetScreenSize().H - gameViewport.Y - statusBarArea * heightUnits);
+						gameViewport.Width = launcher.ViewportManager.CurrentSize().W;
+						gameViewport.Height = (int)(launcher.ViewportManager.CurrentSize().H - gameViewport.Y - statusBarArea * heightUnits);
 						break;
-					case AppGame.ScreenOrientation.Flipped:
+					case AppGame.ScreenOrientation.PortraitUpsideDown:
 						gameViewport.X = 0;
 						gameViewport.Y = (int)(statusBarArea * heightUnits);
-						gameViewport.Width = launcher.ViewportManager.GetScreenSize().W;
-						gameViewport.Height = (int)(launcher.ViewportManager.GetScreenSize().H - gameViewport.Y - menuArea * heightUnits);
+						gameViewport.Width = launcher.ViewportManager.CurrentSize().W;
+						gameViewport.Height = (int)(launcher.ViewportManager.CurrentSize().H - gameViewport.Y - menuArea * heightUnits);
 						break;
-					case AppGame.ScreenOrientation.RotatedLeft:
+					case AppGame.ScreenOrientation.LandscapeLeft:
 						gameViewport.X = (int)(statusBarArea * widthUnits);
 						gameViewport.Y = 0;
-						gameViewport.Width = (int)(launcher.ViewportManager.GetScreenSize().W - gameViewport.X - menuArea * widthUnits);
-						gameViewport.Height = launcher.ViewportManager.GetScreenSize().H;
+						gameViewport.Width = (int)(launcher.ViewportManager.CurrentSize().W - gameViewport.X - menuArea * widthUnits);
+						gameViewport.Height = launcher.ViewportManager.CurrentSize().H;
 						break;
-					case AppGame.ScreenOrientation.RotatedRight:
+					case AppGame.ScreenOrientation.LandscapeRight:
 						gameViewport.X = (int)(menuArea * widthUnits);
 						gameViewport.Y = 0;
-						gameViewport.Width = (int)(launcher.ViewportManager.GetScreenSize().W - gameViewport.X - statusBarArea * widthUnits);
-						gameViewport.Height = launcher.ViewportManager.GetScreenSize().H;
+						gameViewport.Width = (int)(launcher.ViewportManager.CurrentSize().W - gameViewport.X - statusBarArea * widthUnits);
+						gameViewport.Height = launcher.ViewportManager.CurrentSize().H;
 						break;
 				}
 			}
@@ -417,11 +417,11 @@ namespace Hud
 				// The bar scene stays on the 640x480 virtual canvas. When the status bar hides
 				// below a top menu that stays put, the viewport is cut short by the menu height so
 				// the bar draws in the space above the menu.
-				statusBarViewport = launcher.SceneRenderer.CreateViewport(0, 0, 640, 480 - (int)(menuExtent - 1f));
+				statusBarViewport = launcher.SceneRenderer.CreateScaledViewport(0, 0, 640, 480 - (int)(menuExtent - 1f));
 			}
 			else if ((hideStatusBar && ShowsStatusBar()) || (statusBarAlpha == 1f || statusBarAlpha == 0f))
 			{
-				statusBarViewport = launcher.SceneRenderer.CreateViewport(0, 0, 640, 480);
+				statusBarViewport = launcher.SceneRenderer.CreateScaledViewport(0, 0, 640, 480);
 			}
 			else
 			{
@@ -431,28 +431,28 @@ namespace Hud
 				// along the longer axis.
 				switch (orientation)
 				{
-					case AppGame.ScreenOrientation.Normal:
+					case AppGame.ScreenOrientation.Portrait:
 						{
 							int offset = (int)(statusBarPortrait * (1f - statusBarAlpha));
-							statusBarViewport = launcher.SceneRenderer.CreateViewport(0, offset, 640, 480);
+							statusBarViewport = launcher.SceneRenderer.CreateScaledViewport(0, offset, 640, 480);
 							break;
 						}
-					case AppGame.ScreenOrientation.Flipped:
+					case AppGame.ScreenOrientation.PortraitUpsideDown:
 						{
 							int offset = (int)(statusBarPortrait * (1f - statusBarAlpha));
-							statusBarViewport = launcher.SceneRenderer.CreateViewport(0, -offset, 640, 480);
+							statusBarViewport = launcher.SceneRenderer.CreateScaledViewport(0, -offset, 640, 480);
 							break;
 						}
-					case AppGame.ScreenOrientation.RotatedLeft:
+					case AppGame.ScreenOrientation.LandscapeLeft:
 						{
 							int offset = (int)(statusBarLandscape * 640f / 480f * (1f - statusBarAlpha));
-							statusBarViewport = launcher.SceneRenderer.CreateViewport(-offset, 0, 640, 480);
+							statusBarViewport = launcher.SceneRenderer.CreateScaledViewport(-offset, 0, 640, 480);
 							break;
 						}
-					case AppGame.ScreenOrientation.RotatedRight:
+					case AppGame.ScreenOrientation.LandscapeRight:
 						{
 							int offset = (int)(statusBarLandscape * 640f / 480f * (1f - statusBarAlpha));
-							statusBarViewport = launcher.SceneRenderer.CreateViewport(offset, 0, 640, 480);
+							statusBarViewport = launcher.SceneRenderer.CreateScaledViewport(offset, 0, 640, 480);
 							break;
 						}
 				}
@@ -494,12 +494,12 @@ namespace Hud
 
 		public bool IsMenuPositionTop()
 		{
-			return session.GetSettings(false).Misc.MenuPosMobile == 1;
+			return session.GetOptions(false).Misc.MenuPosMobile == 1;
 		}
 
 		public bool ShowsStatusBar()
 		{
-			return session.GetSettings(false).Misc.HideTypeMobile == 0;
+			return session.GetOptions(false).Misc.HideTypeMobile == 0;
 		}
 		/// <summary>
 		/// The position is mapped to the 480-unit screen. A hidden overlay menu is never hit;
@@ -588,7 +588,7 @@ namespace Hud
 				hideTime = session.Game.GameTime + 3.0;
 			}
 			sbyte direction = 0;
-			bool hideStatusBar = session.GetSettings(false).Misc.HideStatsbarMobile;
+			bool hideStatusBar = session.GetOptions(false).Misc.HideStatsbarMobile;
 			bool hideMenu = session.ShouldHideMenu();
 			// Fading out runs at 3 alpha per second and fading in at 6, so hiding takes about a
 			// third of a second and showing about a sixth.
@@ -652,13 +652,13 @@ namespace Hud
 			// each control is also scaled by the user's ScoreTimeBlend.
 			if (direction != 0 & hideStatusBar && ShowsStatusBar() && statBar.StatBarSettings != null)
 			{
-				Window window = statBar.StatBarSettings.GetWindow(windowManager.GetLayout());
+				Window window = statBar.StatBarSettings.GetFirstWindowIn(windowManager.GetLayout());
 				if (window != null)
 				{
 					window.SetOverrideAlpha(statusBarAlpha);
-					for (Control control = window.GetFirstGroup().GetFirstControl(); control != null; control = control.GetNext())
+					for (Control control = window.GetFirstGroup().FirstButton(); control != null; control = control.GetNextButton())
 					{
-						control.SetAlpha(statusBarAlpha * session.GetSettings(false).Misc.ScoreTimeBlend);
+						control.SetTintAlpha2(statusBarAlpha * session.GetOptions(false).Misc.ScoreTimeBlend);
 					}
 				}
 			}
@@ -701,22 +701,22 @@ namespace Hud
 			{
 				return;
 			}
-			launcher.SceneRenderer.ResetViewport();
+			launcher.SceneRenderer.ResetViewportToDefault();
 			float brightness = session.GetScreens(false).PeekState().GetOverallBrightness();
 			if (menuVisible && session.MenuBar != null)
 			{
 				if (session.ShouldHideMenu() && ShowsStatusBar() && menuAlpha < 1f)
 				{
-					launcher.SceneRenderer.BeginSprites(false);
+					launcher.SceneRenderer.BeginSpriteBatch(false);
 					session.MenuBar.DrawTinted(new ColourRGBA(brightness, brightness, brightness, menuAlpha));
-					launcher.SceneRenderer.EndSprites();
+					launcher.SceneRenderer.EndSpriteBatch();
 					gameMenu.UpdateTransition(menuAlpha);
 				}
 				else
 				{
-					launcher.SceneRenderer.BeginSprites(false);
+					launcher.SceneRenderer.BeginSpriteBatch(false);
 					session.MenuBar.DrawTinted(new ColourRGBA(brightness, brightness, brightness, 1f));
-					launcher.SceneRenderer.EndSprites();
+					launcher.SceneRenderer.EndSpriteBatch();
 					gameMenu.UpdateTransition(1f);
 				}
 			}
@@ -724,7 +724,7 @@ namespace Hud
 			{
 				// A stat bar bound to another window manager is treated as an internal error. It
 				// is detached so later frames skip drawing it.
-				if (statBar.StatBarSettings.WindowManager != windowManager)
+				if (statBar.StatBarSettings.host != windowManager)
 				{
 					Log2.ReportInternalError((Log2.ModuleName)null);
 					statBar.ActiveStatBar = null;
@@ -738,32 +738,32 @@ namespace Hud
 				{
 					statBar.ActiveStatBar.SetOverrideColour(brightness, brightness, brightness, 1f);
 				}
-				if (statusBarAlpha == 1f && !session.GetSettings(false).Misc.HideStatsbarMobile)
+				if (statusBarAlpha == 1f && !session.GetOptions(false).Misc.HideStatsbarMobile)
 				{
-					launcher.SceneRenderer.BeginSprites(false);
-					statBar.StatBarSettings.Draw();
+					launcher.SceneRenderer.BeginSpriteBatch(false);
+					statBar.StatBarSettings.DrawWindows();
 					statBar.HideBatteryIfMobile();
-					launcher.SceneRenderer.EndSprites();
+					launcher.SceneRenderer.EndSpriteBatch();
 				}
 				else if (statusBarAlpha > 0f)
 				{
-					if (session.GetSettings(false).Misc.HideStatsbarMobile && ShowsStatusBar())
+					if (session.GetOptions(false).Misc.HideStatsbarMobile && ShowsStatusBar())
 					{
 						launcher.SceneRenderer.SetViewport(statusBarViewport);
-						launcher.SceneRenderer.BeginSprites(false);
-						statBar.StatBarSettings.Draw();
+						launcher.SceneRenderer.BeginSpriteBatch(false);
+						statBar.StatBarSettings.DrawWindows();
 						statBar.HideBatteryIfMobile();
-						launcher.SceneRenderer.EndSprites();
-						launcher.SceneRenderer.ResetViewport();
+						launcher.SceneRenderer.EndSpriteBatch();
+						launcher.SceneRenderer.ResetViewportToDefault();
 					}
 					else
 					{
 						launcher.SceneRenderer.SetViewport(statusBarViewport);
-						launcher.SceneRenderer.BeginSprites(false);
-						statBar.StatBarSettings.Draw();
+						launcher.SceneRenderer.BeginSpriteBatch(false);
+						statBar.StatBarSettings.DrawWindows();
 						statBar.HideBatteryIfMobile();
-						launcher.SceneRenderer.EndSprites();
-						launcher.SceneRenderer.ResetViewport();
+						launcher.SceneRenderer.EndSpriteBatch();
+						launcher.SceneRenderer.ResetViewportToDefault();
 					}
 				}
 			}
@@ -773,7 +773,7 @@ namespace Hud
 			}
 			if (hintState > 0)
 			{
-				session.GetDisplay().SetFont(1);
+				session.GetDisplay().BeginDrawingDefault(1);
 				float shadowX;
 				float shadowY;
 				if (PlatformDetector.IsTabletActive())
@@ -805,7 +805,7 @@ namespace Hud
 				}
 				// The black shadow is drawn first at the shadow offset, and the tinted text is
 				// drawn over it at the same alpha, centred at x 320 on the 640-wide canvas.
-				session.GetDisplay().SetColour(0f, 0f, 0f, hintAlpha);
+				session.GetDisplay().SetTint(0f, 0f, 0f, hintAlpha);
 				float textY;
 				if (ShowsStatusBar())
 				{
@@ -819,10 +819,10 @@ namespace Hud
 				{
 					textY -= 30f;
 				}
-				session.GetDisplay().DrawText(320f + shadowX, textY + shadowY, LanguageManager.FetchTokenText(hintTextIndex), false);
-				session.GetDisplay().SetColour(brightness, brightness, brightness, hintAlpha);
-				session.GetDisplay().DrawText(320f, textY, LanguageManager.FetchTokenText(hintTextIndex), false);
-				session.GetDisplay().Flush();
+				session.GetDisplay().DrawTextAligned(320f + shadowX, textY + shadowY, LanguageManager.FetchTokenText(hintTextIndex), false);
+				session.GetDisplay().SetTint(brightness, brightness, brightness, hintAlpha);
+				session.GetDisplay().DrawTextAligned(320f, textY, LanguageManager.FetchTokenText(hintTextIndex), false);
+				session.GetDisplay().EndDrawing();
 			}
 		}
 		public void DrawStatusBarLayer()
@@ -830,9 +830,9 @@ namespace Hud
 			if (!PlatformDetector.IsPhoneOrTablet()) return;
 			// When both bars hide over the game, the game uses the full screen instead of the
 			// reduced viewport.
-			if (session.ShouldHideMenu() && session.GetSettings(false).Misc.HideStatsbarMobile && ShowsStatusBar())
+			if (session.ShouldHideMenu() && session.GetOptions(false).Misc.HideStatsbarMobile && ShowsStatusBar())
 			{
-				launcher.SceneRenderer.ResetViewport();
+				launcher.SceneRenderer.ResetViewportToDefault();
 				return;
 			}
 			launcher.SceneRenderer.SetViewport(gameViewport);
@@ -840,7 +840,7 @@ namespace Hud
 		public void ClearScreen()
 		{
 			if (!PlatformDetector.IsPhoneOrTablet()) return;
-			launcher.SceneRenderer.ResetViewport();
+			launcher.SceneRenderer.ResetViewportToDefault();
 		}
 		public void ReapplyLayout()
 		{

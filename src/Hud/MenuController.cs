@@ -88,10 +88,10 @@ namespace Hud
         {
             if (messageWindows.IsOpen())
             {
-                messageWindows.n();
+                messageWindows.CloseManager();
             }
 
-            messageWindows.A(screen, -1);
+            messageWindows.PushScreen(screen, -1);
         }
 
         /// <summary>
@@ -127,14 +127,14 @@ namespace Hud
             {
                 // With a window open, keys are refused unless the transition check on line 111
                 // passes.
-                if (!game.GetTransitions().c())
+                if (!game.GetTransitions().IsWhiteReady())
                 {
                     messageWindows.IsPopupOn();
                     return false;
                 }
             }
 
-            if (!game.GetInteraction().I())
+            if (!game.GetInteraction().IsInputAllowed())
             {
                 return false;
             }
@@ -142,7 +142,7 @@ namespace Hud
 
             // The four branches split on ac() and aa(); the same key can differ per branch, e.g.
             // Digit1 switches deck in the first and sets slot 0 in the last.
-            if (game.Game.ac() && !game.Game.aa())
+            if (game.Game.IsCtrlHeld() && !game.Game.IsShiftHeld())
             {
                 // Digits map to zero-based indexes with Digit0 as 9, so keys 1..0 give 0..9.
                 if (key == VirtualKey.KeyN) { StartNewGame(); return true; }
@@ -158,11 +158,11 @@ namespace Hud
                 else if (key == VirtualKey.Digit9) { SwitchDeck(8); return true; }
                 else if (key == VirtualKey.Digit0) { SwitchDeck(9); return true; }
             }
-            else if (game.Game.ac() && game.Game.aa())
+            else if (game.Game.IsCtrlHeld() && game.Game.IsShiftHeld())
             {
                 if (key == VirtualKey.KeyZ) { Redo(); return true; }
             }
-            else if (game.Game.aa())
+            else if (game.Game.IsShiftHeld())
             {
                 if (key == VirtualKey.KeyD) { ChooseDeck(); return true; }
                 else if (key == VirtualKey.KeyB) { ChooseSet(); return true; }
@@ -185,8 +185,8 @@ namespace Hud
                 else if (key == VirtualKey.KeyA) { ShowTextPopup(); return true; }
                 else if (key == VirtualKey.KeyS) { OpenStatistics(); return true; }
                 else if (key == VirtualKey.KeyW) { ToggleMouseButtons(); return true; }
-                else if (key == VirtualKey.Tab) { game.GetGameRules().bq(); return true; }
-                else if (key == VirtualKey.KeyF) { game.GetGameRules().bR(); return true; }
+                else if (key == VirtualKey.Tab) { game.GetGameRules().TryAutoMove2(); return true; }
+                else if (key == VirtualKey.KeyF) { game.GetGameRules().TryDrawStock(); return true; }
                 else if (key == VirtualKey.Escape) { ReturnToMenu(MenuController.ReturnReason.Exit); return true; }
             }
 
@@ -210,7 +210,7 @@ namespace Hud
             {
                 if (messageWindows.IsOpen())
                 {
-                    messageWindows.A(-1);
+                    messageWindows.PopScreen(-1);
                     wasOpen = true;
                 }
             }
@@ -219,31 +219,31 @@ namespace Hud
             // Skipped when a seed is given, so the supplied seed is not replaced.
             if (!seed.HasValue)
             {
-                game.GetUserOptions(false).E();
+                game.GetUserOptions(false).SaveAll();
             }
 
-            game.GetStatsConverter().A(false, true, 0);
+            game.GetStatsConverter().RecordPlay(false, true, 0);
 
-            game.GetTransitions().E(0);
-            game.GetScreens(false).G().A(true);
+            game.GetTransitions().Cleanup(0);
+            game.GetScreens(false).NextState().GetController(true);
 
-            game.GetInteraction().C();
+            game.GetInteraction().Stop();
             // Deals using the seed; must come after input is reset at line 200 and before the
             // state changes to Playing.
-            game.GetGameRules().a(true, seed);
+            game.GetGameRules().NewGame(true, seed);
 
             game.SetGameState(GameSession2.GameState.Playing);
 
-            game.GetTimeTracker().A();
+            game.GetTimeTracker().Start();
 
-            game.GetScoreboard().a();
+            game.GetScoreboard().ResetScore();
 
             // Input is re-enabled only after the deal, timer and scoreboard are ready.
-            game.GetInteraction().c();
+            game.GetInteraction().Resume();
 
             if (seed.HasValue)
             {
-                game.GetGameRules().ex.aKp.GameStartedWithSeed = true;
+                game.GetGameRules().Board.vars.GameStartedWithSeed = true;
             }
 
             game.GetGestures().ResetDelay();
@@ -252,7 +252,7 @@ namespace Hud
             {
                 if (wasOpen)
                 {
-                    game.GetCursorHandler().E();
+                    game.GetCursorHandler().HideMenu();
                 }
             }
         }
@@ -262,15 +262,15 @@ namespace Hud
         /// </summary>
         public void Undo()
         {
-            if (game.GetGameRules().ex.aKP) { return; }
-            if (game.GetGameRules().BS()) { return; }
+            if (game.GetGameRules().Board.isPaused) { return; }
+            if (game.GetGameRules().IsLocked()) { return; }
 
 
             {
                 // When undo fails because it was blocked, at undo level 1 with the popup option
                 // on, no window open and play running, a popup explains it instead; in every other
                 // case bg() runs.
-                if (!game.GetGameRules().A(out bool blocked))
+                if (!game.GetGameRules().CanUndo(out bool blocked))
                 {
                     if (blocked)
                     {
@@ -282,9 +282,9 @@ namespace Hud
                                 {
                                     if (game.GetGameState() == GameSession2.GameState.Playing)
                                     {
-                                        game.GetScreens(false).j().BvK = true;
+                                        game.GetScreens(false).GetPopupPanel().UndoCheatRequested = true;
 
-                                        messageWindows.A(MainMenuScreen2.PopupScreen, -1);
+                                        messageWindows.PushScreen(MainMenuScreen2.PopupScreen, -1);
 
                                         return;
                                     }
@@ -295,7 +295,7 @@ namespace Hud
                 }
             }
 
-            game.GetGameRules().bg();
+            game.GetGameRules().Undo();
         }
 
         /// <summary>
@@ -303,11 +303,11 @@ namespace Hud
         /// </summary>
         public void Redo()
         {
-            if (game.GetGameRules().ex.aKP) { return; }
-            if (game.GetGameRules().BS()) { return; }
+            if (game.GetGameRules().Board.isPaused) { return; }
+            if (game.GetGameRules().IsLocked()) { return; }
 
 
-            game.GetGameRules().bH();
+            game.GetGameRules().Redo();
         }
 
         public void OpenDialog()
@@ -324,7 +324,7 @@ namespace Hud
         {
             if (reason == MenuController.ReturnReason.NormalReturn || reason == MenuController.ReturnReason.RestartNormal)
             {
-                if (!game.GetGameRules().bP())
+                if (!game.GetGameRules().IsNotInFullSet())
                 {
                     Log2.NoteWarning("Not returning to menu as not a normal game.");
                     return false;
@@ -362,7 +362,7 @@ namespace Hud
             // A finished reason counts only when the rules confirm a normal game.
             if (finished)
             {
-                if (!game.GetGameRules().bP())
+                if (!game.GetGameRules().IsNotInFullSet())
                 {
                     finished = false; // As was not result of a game being finished.
                 }
@@ -386,16 +386,16 @@ namespace Hud
                 // true without the teardown below.
                 if (messageWindows.GetScreen() == MainMenuScreen2.FinishScreen)
                 {
-                    game.GetScreens(false).L().G();
+                    game.GetScreens(false).GetFinishPanel().Exit();
                     return true;
                 }
                 else if (messageWindows.GetScreen().IsSet())
                 {
-                    messageWindows.A(-1);
+                    messageWindows.PopScreen(-1);
                 }
                 else
                 {
-                    messageWindows.n();
+                    messageWindows.CloseManager();
                 }
             }
 
@@ -414,28 +414,28 @@ namespace Hud
 
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                game.GetScreens(false).h().A(true, null, false);
+                game.GetScreens(false).IsVisible().AnimateFocus(true, null, false);
             }
 
-            game.GetInteraction().C();
+            game.GetInteraction().Stop();
 
 
-            game.GetTimeTracker().a(true);
+            game.GetTimeTracker().RefreshTime(true);
 
 
             // Completion is recorded before the rules reset at lines 378-380 clear the game.
             if (finished)
             {
-                game.GetGameRules().bA();
+                game.GetGameRules().CommitGameFiles();
             }
 
-            game.GetGameRules().BZ();
+            game.GetGameRules().ResetGame();
 
-            game.GetGameRules().Bb();
+            game.GetGameRules().ClearDealHooks();
 
-            game.GetTransitions().E(0);
+            game.GetTransitions().Cleanup(0);
 
-            game.GetTimeTracker().d();
+            game.GetTimeTracker().Deactivate();
 
             game.SetGameState(GameSession2.GameState.MainMenu);
 
@@ -448,7 +448,7 @@ namespace Hud
 
 
 
-            messageWindows.A(MainMenuScreen2.MainScreen, -1);
+            messageWindows.PushScreen(MainMenuScreen2.MainScreen, -1);
 
             game.UpdateClearColour(false);
 
@@ -457,7 +457,7 @@ namespace Hud
             // screen.
             if (startFrom == RecordingPlayer.StartFrom.Menu)
             {
-                messageWindows.A(MainMenuScreen2.VideosScreen);
+                messageWindows.OpenScreen(MainMenuScreen2.VideosScreen);
             }
 
 
@@ -472,7 +472,7 @@ namespace Hud
         {
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                game.GetCursorHandler().a(true);
+                game.GetCursorHandler().OpenMenu(true);
             }
             else
             {
@@ -507,19 +507,19 @@ namespace Hud
 
             if (slot == 10)
             {
-                game.GetScreens(false).G().A(false);
-                game.GetTimeTracker().A();
+                game.GetScreens(false).NextState().GetController(false);
+                game.GetTimeTracker().Start();
 
                 ShowPanel(OptionsMenu.CameraKey);
 
-                game.GetEffects()?.A(-1);
+                game.GetEffects()?.ApplyCameraView(-1);
                 game.UpdateCamera(false);
             }
             else if (slot >= 0)
             {
-                game.GetEffects().aeF.Current = slot;
+                game.GetEffects().Options.Current = slot;
 
-                game.GetEffects()?.A(-1);
+                game.GetEffects()?.ApplyCameraView(-1);
                 game.UpdateCamera(false);
             }
         }
@@ -532,12 +532,12 @@ namespace Hud
         public void SwitchDeck(
             short index)
         {
-            game.GetScreens(false).G().A(false);
+            game.GetScreens(false).NextState().GetController(false);
 
 
             if (index == 99)
             {
-                game.GetTimeTracker().A();
+                game.GetTimeTracker().Start();
                 OpenProfile();
 
                 return;
@@ -558,13 +558,13 @@ namespace Hud
 
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                if (game.GetTrackerPanel().afR != null)
+                if (game.GetTrackerPanel().boardEntries != null)
                 {
-                    if (index >= 0 && index < game.GetTrackerPanel().afR.Count)
+                    if (index >= 0 && index < game.GetTrackerPanel().boardEntries.Count)
                     {
-                        game.GetTrackerPanel().A(index);
+                        game.GetTrackerPanel().SetSelectedBoard(index);
 
-                        game.GetScreens(false).n().c(false).j();
+                        game.GetScreens(false).GetOptionsMenu().GetBoardsPanel(false).RefreshBoards();
                     }
                 }
             }
@@ -581,11 +581,11 @@ namespace Hud
 
             else if (PlatformDetector.IsDesktopOrUnset())
             {
-                if (index >= 0 && index < game.GetTrackerPanel().afq)
+                if (index >= 0 && index < game.GetTrackerPanel().boardCount)
                 {
-                    game.GetTrackerPanel().a(index);
+                    game.GetTrackerPanel().SetDesktopSet(index);
 
-                    game.GetScreens(false).n().c(false).j();
+                    game.GetScreens(false).GetOptionsMenu().GetBoardsPanel(false).RefreshBoards();
                 }
             }
 
@@ -600,15 +600,15 @@ namespace Hud
         {
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                if (game.GetTransitions().c())
+                if (game.GetTransitions().IsWhiteReady())
                 {
                     return;
                 }
             }
 
 
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             if (!messageWindows.IsOpen())
@@ -617,7 +617,7 @@ namespace Hud
             }
             else
             {
-                messageWindows.A(MainMenuScreen2.HelpScreen);
+                messageWindows.OpenScreen(MainMenuScreen2.HelpScreen);
             }
         }
 
@@ -625,15 +625,15 @@ namespace Hud
         {
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                if (game.GetTransitions().c())
+                if (game.GetTransitions().IsWhiteReady())
                 {
                     return;
                 }
             }
 
 
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             if (!messageWindows.IsOpen())
@@ -642,14 +642,14 @@ namespace Hud
             }
             else
             {
-                messageWindows.A(MainMenuScreen2.ScoresScreen);
+                messageWindows.OpenScreen(MainMenuScreen2.ScoresScreen);
             }
         }
 
         public void OpenCredits()
         {
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             if (!messageWindows.IsOpen())
@@ -658,7 +658,7 @@ namespace Hud
             }
             else
             {
-                messageWindows.A(OptionsMenu.KeysKey);
+                messageWindows.OpenScreen(OptionsMenu.KeysKey);
             }
         }
 
@@ -667,8 +667,8 @@ namespace Hud
         /// </summary>
         public void OpenPreferences()
         {
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             if (!messageWindows.IsOpen())
@@ -679,7 +679,7 @@ namespace Hud
             {
                 if (PlatformDetector.IsPhoneOrTablet()) // Mobile.
                 {
-                    game.GetScreens(false).h().J();
+                    game.GetScreens(false).IsVisible().ShowQuit();
                 }
             }
         }
@@ -689,7 +689,7 @@ namespace Hud
         /// </summary>
         public void ChooseDeck()
         {
-            CardsCore.Cards.DeckEntry deck = game.GetCards().FindDeck(game.GetDecksSettings().agu.CurDeckNameDesktop);
+            CardsCore.Cards.DeckEntry deck = game.GetCards().FindDeck(game.GetDecksSettings().Options.CurDeckNameDesktop);
 
             if (deck != null)
             {
@@ -699,8 +699,8 @@ namespace Hud
                 if (messageWindows.IsOpen() || messageWindows.IsPopupOn() || game.GetGameState() != GameSession2.GameState.Playing) { return; }
 
 
-                game.GetScreens(false).G().A(false);
-                game.GetTimeTracker().A();
+                game.GetScreens(false).NextState().GetController(false);
+                game.GetTimeTracker().Start();
 
 
                 this.ShowPanel(DeckScreens.DeckGenTabId);
@@ -709,8 +709,8 @@ namespace Hud
 
         public void ChooseSet()
         {
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             #region Mobile.
@@ -730,7 +730,7 @@ namespace Hud
             }
 
             // Only card sets from 9 to below afq can be edited; lower ones are skipped.
-            if (game.GetTrackerPanel().afr.CurSetDesktop < 9 || game.GetTrackerPanel().afr.CurSetDesktop >= game.GetTrackerPanel().afq)
+            if (game.GetTrackerPanel().setOptions.CurSetDesktop < 9 || game.GetTrackerPanel().setOptions.CurSetDesktop >= game.GetTrackerPanel().boardCount)
             {
                 return;
             }
@@ -745,7 +745,7 @@ namespace Hud
         /// </summary>
         public void ShowTextPopup()
         {
-            if (game.GetTransitions().c())
+            if (game.GetTransitions().IsWhiteReady())
             {
                 return;
             }
@@ -754,7 +754,7 @@ namespace Hud
             if (messageWindows.IsPopupOn() || game.GetGameState() != GameSession2.GameState.Playing) { return; }
 
 
-            game.GetScreens(false).f().A(out string text);
+            game.GetScreens(false).CurrentState().TryChangeAutoplay(out string text);
 
 
             bool wasOpen = false;
@@ -764,18 +764,18 @@ namespace Hud
             }
             else
             {
-                messageWindows.C(true);
+                messageWindows.Open(true);
             }
 
 
-            messageWindows.A((string)null, text, 1.0, false);
+            messageWindows.ShowToast((string)null, text, 1.0, false);
             // Drops the reference once the message has been shown.
             text = null;
 
 
             if (!wasOpen)
             {
-                messageWindows.n();
+                messageWindows.CloseManager();
             }
         }
 
@@ -784,7 +784,7 @@ namespace Hud
         /// </summary>
         public void ToggleMouseButtons()
         {
-            if (game.GetTransitions().c())
+            if (game.GetTransitions().IsWhiteReady())
             {
                 return;
             }
@@ -795,20 +795,20 @@ namespace Hud
             game.GetOptions(false).Misc.SwapMouseButtons = !game.GetOptions(false).Misc.SwapMouseButtons;
 
 
-            messageWindows.C(true);
+            messageWindows.Open(true);
 
 
             if (game.GetOptions(false).Misc.SwapMouseButtons)
             {
-                messageWindows.A((LocalizedText)null, LanguageManager.FetchText("Game_MouseButtonsSwapped"), 1.0, false);
+                messageWindows.ShowToast((LocalizedText)null, LanguageManager.FetchText("Game_MouseButtonsSwapped"), 1.0, false);
             }
             else
             {
-                messageWindows.A((LocalizedText)null, LanguageManager.FetchText("Game_MouseButtonsNormal"), 1.0, false);
+                messageWindows.ShowToast((LocalizedText)null, LanguageManager.FetchText("Game_MouseButtonsNormal"), 1.0, false);
             }
 
 
-            messageWindows.n();
+            messageWindows.CloseManager();
         }
 
         public void OpenRules()
@@ -824,8 +824,8 @@ namespace Hud
 
 
 
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             #region MWin not on.
@@ -840,8 +840,8 @@ namespace Hud
 
         public void OpenShop()
         {
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             #region MWin not on.
@@ -859,7 +859,7 @@ namespace Hud
 
             else
             {
-                messageWindows.A(DeckScreens.CardsDeckTabId);
+                messageWindows.OpenScreen(DeckScreens.CardsDeckTabId);
             }
 
             #endregion
@@ -869,15 +869,15 @@ namespace Hud
         {
             if (PlatformDetector.IsPhoneOrTablet())
             {
-                if (game.GetTransitions().c())
+                if (game.GetTransitions().IsWhiteReady())
                 {
                     return;
                 }
             }
 
 
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             #region MWin not on.
@@ -895,7 +895,7 @@ namespace Hud
 
             else
             {
-                messageWindows.A(OptionsMenu.OptionsKey);
+                messageWindows.OpenScreen(OptionsMenu.OptionsKey);
             }
 
             #endregion
@@ -903,8 +903,8 @@ namespace Hud
 
         public void OpenProfile()
         {
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             #region MWin not on.
@@ -919,8 +919,8 @@ namespace Hud
 
         public void OpenLeaderboard()
         {
-            game.GetScreens(false).G().A(false);
-            game.GetTimeTracker().A();
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Start();
 
 
             #region MWin not on.

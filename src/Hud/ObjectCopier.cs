@@ -680,7 +680,7 @@ namespace Hud
         /// <summary>
         /// The result lies in 0 to max-1. A max of 0 gives 0.
         /// </summary>
-        public static int RandomBelow(int max)
+        public static int RandomInt(int max)
         {
 
             if (max < 0) {

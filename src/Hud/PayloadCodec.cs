@@ -75,7 +75,7 @@ namespace Hud
         {
             // Whether the bytes from GetBytes end in a null terminator decides if DecryptToText
             // can read the result, because it rejects payloads whose last byte is not zero.
-            byte[] b = ObjectCopier.GetBytes(data, true);
+            byte[] b = ObjectCopier.ToUtf8Bytes(data, true);
             if (b == null)
             {
                 return null;

@@ -33,7 +33,7 @@ namespace Hud
     public void RecordPlay(bool isWin, bool isLoose, int givenUp = 0)
     {
       // tutorial games do not count.
-      if (session.GetGameRules().ex.aKp.TutorialGame) {
+      if (session.GetGameRules().Board.vars.TutorialGame) {
         return;
       }
       
@@ -46,12 +46,12 @@ namespace Hud
 
       // AddedToStats marks the game as already recorded: 1 after a loss, 2 after a win. A loss
       // reported after a win only resets the marker to 0 and does not write a second record.
-      if (session.GetGameRules().ex.aKp.AddedToStats > 0)
+      if (session.GetGameRules().Board.vars.AddedToStats > 0)
       {
         // it's valid to add a loose to previous win result.
-        if (session.GetGameRules().ex.aKp.AddedToStats == 2 && isLoose)
+        if (session.GetGameRules().Board.vars.AddedToStats == 2 && isLoose)
         {
-          session.GetGameRules().ex.aKp.AddedToStats = 0;
+          session.GetGameRules().Board.vars.AddedToStats = 0;
           return;
         }
         Log2.Error("Game already added to stats (" + isWin + ", " + isLoose + ")");
@@ -59,10 +59,10 @@ namespace Hud
       }
 
       if (isWin) {
-        session.GetScoreboard().d();
+        session.GetScoreboard().RecordGameScore();
       }
       if (isLoose) {
-        session.GetScoreboard().D();
+        session.GetScoreboard().SaveScoresIfPlayed();
       }
       // A loss is written only when HasMaxPlays holds, which means at least 8 plays. A win is
       // always written. Both cases still set the marker, so the game cannot be recorded twice.
@@ -72,21 +72,21 @@ namespace Hud
         if (HasMaxPlays()) {
           anyWasTallied = true;
         }
-        session.GetGameRules().ex.aKp.AddedToStats = 1;
+        session.GetGameRules().Board.vars.AddedToStats = 1;
       }
       if (isWin) {
         anyWasTallied = true;
-        session.GetGameRules().ex.aKp.AddedToStats = 2;
+        session.GetGameRules().Board.vars.AddedToStats = 2;
       }
       if (!anyWasTallied) {
         return;
       }
 
-      session.GetUserOptions(false).F().GameOptions.NumPlays++;
+      session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.NumPlays++;
 
       CalendarDate today = CalendarDate.Today();
 
-      session.GetTimeTracker().a(true);
+      session.GetTimeTracker().RefreshTime(true);
 
       statsFile.AddPlay(today, isWin, givenUp);
     }
@@ -98,7 +98,7 @@ namespace Hud
 
     public bool HasMaxPlays()
     {
-      if (session.GetGameRules().ex.aKp.NumPlays >= 8)
+      if (session.GetGameRules().Board.vars.NumPlays >= 8)
       {
         return true;
       }
@@ -151,7 +151,7 @@ namespace Hud
       numPlays = 0;
       numWins = 0;
 
-      if ((p < 0) || p >= session.GetGameRules().FP) {
+      if ((p < 0) || p >= session.GetGameRules().GameCount) {
         return;
       }
 
@@ -192,7 +192,7 @@ namespace Hud
       numWins = 0;
       numSecs = 0;
 
-      if ((p < 0) || p >= session.GetGameRules().FP) {
+      if ((p < 0) || p >= session.GetGameRules().GameCount) {
         return;
       }
 

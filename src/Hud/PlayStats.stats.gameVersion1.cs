@@ -22,12 +22,12 @@ namespace Hud
 
     private string GetPath(bool ensureSession)
     {
-      if (!session.GetUser(false).aGz) {
+      if (!session.GetUser(false).IsLoaded) {
         Log2.Error("User not loaded");
         return null;
       }
 
-      return session.GetUser(false).aGv.A(session.GetUser(false).B(), FileName, ensureSession, false);
+      return session.GetUser(false).manager.GetUserFilePath(session.GetUser(false).GetName(), FileName, ensureSession, false);
     }
 
     internal void Flush()
@@ -74,7 +74,7 @@ namespace Hud
         return null;
       }
 
-      if (!session.Game.aLI.A<FileVersion>(strm, ref file_version))
+      if (!session.Game.Session.ReadStruct<FileVersion>(strm, ref file_version))
       {
         Log2.Error("Could not read version.");
         strm.Close();
@@ -93,7 +93,7 @@ namespace Hud
     private bool WriteVersion (DataFile strm) {
       FileVersion file_version = new FileVersion();
       file_version.Version = FileVersion_;
-      if (!session.Game.aLI.A<FileVersion>(strm, file_version)) {
+      if (!session.Game.Session.WriteStructToStream<FileVersion>(strm, file_version)) {
         return false;
       }
 
@@ -115,7 +115,7 @@ namespace Hud
         return null;
       }
 
-      if (!session.Game.aLI.A<StatsLine>(strm, ref line))
+      if (!session.Game.Session.ReadStruct<StatsLine>(strm, ref line))
       {
         Log2.Error("Could not read stats line.");
         strm.Close();
@@ -137,7 +137,7 @@ namespace Hud
         Log2.Error("Line is not valid.");
         return false;
       }
-      if (!session.Game.aLI.A<StatsLine>(strm, line)) {
+      if (!session.Game.Session.WriteStructToStream<StatsLine>(strm, line)) {
         return false;
       }
 
@@ -149,7 +149,7 @@ namespace Hud
       StatsLine line = new StatsLine {
         Date = dt,
         Won = (sbyte)(isWin ? 1 : 0),
-        Time = (session.GetUserOptions(false).F().GameTimeDeciSecs * 10),
+        Time = (session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs * 10),
         Game = GetGameId()
       };
       int? size_of_struct = ObjectCopier.TryGetStructSize((object)line);
@@ -433,7 +433,7 @@ namespace Hud
 
     private ScreenId GetGameId()
     {
-      return new ScreenId(session.GetGameRules().BM());
+      return new ScreenId(session.GetGameRules().GetCurrentGameCodeName());
     }
 
     /// <summary>
@@ -477,9 +477,9 @@ namespace Hud
             gameName[0] == '_' &&
             gameName[gameName.Length - 1] == '_') {
           gameName = gameName.Substring(1, gameName.Length - 2);
-          int pt = session.GetGameRules().f(gameName);
+          int pt = session.GetGameRules().FindGameIndex(gameName);
           if (pt >= 0) {
-            string gameSerialNumber = session.GetGameRules().J(pt);
+            string gameSerialNumber = session.GetGameRules().GetGameCodeName(pt);
             if (StringExtensions.IsNotNullOrEmpty(gameSerialNumber)) {
               StatsLine statsLine = new StatsLine {
                 Date = new CalendarDate(line.Year, line.Month, line.Day),

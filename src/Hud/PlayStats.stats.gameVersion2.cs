@@ -26,13 +26,13 @@ namespace Hud
 
     private string GetPath(bool ensureSession)
     {
-      if (!session.GetUser(false).aGz) {
+      if (!session.GetUser(false).IsLoaded) {
         Log2.Error("User not loaded");
         return null;
       }
 
       // Differs from StatsFile only in the last flag passed here and in the file name.
-      return session.GetUser(false).aGv.A(session.GetUser(false).B(), FileName, ensureSession, true);
+      return session.GetUser(false).manager.GetUserFilePath(session.GetUser(false).GetName(), FileName, ensureSession, true);
     }
   
     internal bool ValidateFile()
@@ -72,7 +72,7 @@ namespace Hud
         return null;
       }
 
-      if (!session.Game.aLI.A<NamedFileVersion>(strm, ref file_version))
+      if (!session.Game.Session.ReadStruct<NamedFileVersion>(strm, ref file_version))
       {
         Log2.Error("Could not read version.");
         strm.Close();
@@ -90,7 +90,7 @@ namespace Hud
     private bool WriteVersion (DataFile strm) {
       NamedFileVersion file_version = new NamedFileVersion();
       file_version.Version = FileVersion_;
-      if (!session.Game.aLI.A<NamedFileVersion>(strm, file_version)) {
+      if (!session.Game.Session.WriteStructToStream<NamedFileVersion>(strm, file_version)) {
         return false;
       }
 
@@ -112,7 +112,7 @@ namespace Hud
         return null;
       }
 
-      if (!session.Game.aLI.A<NamedStatsLine>(strm, ref line))
+      if (!session.Game.Session.ReadStruct<NamedStatsLine>(strm, ref line))
       {
         Log2.Error("Could not read stats line.");
         strm.Close();
@@ -134,7 +134,7 @@ namespace Hud
         Log2.Error("Line is not valid.");
         return false;
       }
-      if (!session.Game.aLI.A<NamedStatsLine> (strm, line)) {
+      if (!session.Game.Session.WriteStructToStream<NamedStatsLine> (strm, line)) {
         return false;
       }
 
@@ -148,7 +148,7 @@ namespace Hud
         Month = dt.Month,
         Day = dt.Day,
         Won = (sbyte)(isWin ? 1 : 0),
-        Time = (session.GetUserOptions(false).F().GameTimeDeciSecs * 10)
+        Time = (session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs * 10)
       };
       // The name is wrapped in underscores, or is "_?_" when unknown, and ImportLines depends on
       // that wrapping.
@@ -433,7 +433,7 @@ namespace Hud
     {
       // An empty game name gives "_?_". All such records share one name and so are counted
       // together.
-      string gameName = session.GetGameRules().O(session.GetGameRules().eX);
+      string gameName = session.GetGameRules().GetGameFileName2(session.GetGameRules().variant);
       if (StringExtensions.IsNullOrEmpty(gameName)) {
         Log2.Error("No game name.");
         return "_?_";

@@ -95,7 +95,7 @@ namespace Hud
 								// gameCodeText.
 								for (int i = 0; i < fileName_rs.Length; i ++)
 								{
-									if (TextTools.IsLetter(
+									if (TextTools.IsSafeChar(
 										fileName_rs[i],
 										false, false, false, false))
 									{
@@ -123,7 +123,7 @@ namespace Hud
 							// Ignore games not valid for this category.
 							if (cont)
 							{
-								if (location == RecordingPlayer.SaveLocation.Local || location == RecordingPlayer.SaveLocation.Tutorial || location == RecordingPlayer.SaveLocation.Shared)
+								if (location == RecordingPlayer.SaveLocation.Default || location == RecordingPlayer.SaveLocation.Tutorial || location == RecordingPlayer.SaveLocation.Shared)
 								{
 									// Convert the text into the game code via a lookup.
 									string gameCodeText2 = null;

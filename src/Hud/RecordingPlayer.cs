@@ -145,12 +145,12 @@ namespace Hud
         {
             if (area != null)
             {
-                Dimension dim = area.GetArea();
+                Dimension dim = area.GetBoundsCopy();
                 dim = DimensionExtensions.Inset(dim, offsetX, offsetY);
                 float centerX = dim.CenterX;
                 // The width is divided by the viewport scale, and X is recentred on the original
                 // centre, so scaling keeps the panel centred.
-                dim.W /= m_Launcher.ViewportManager.Scale;
+                dim.W /= m_Launcher.ViewportManager.fitX;
                 dim.X = centerX - dim.W / 2f;
                 m_ViewBounds = SpriteRenderer.CreateViewportFromDimension(dim);
             }
@@ -217,11 +217,11 @@ namespace Hud
                 go1.AutoplayLevel = m_FileData.AutoplayLevel;
             }
 
-            m_OldOptions.SavedLockFourCols = m_Game.GetDecksSettings().Settings.LockFourCols;
+            m_OldOptions.SavedLockFourCols = m_Game.GetDecksSettings().Options.LockFourCols;
             m_OldOptions.SavedCardAlign    = m_Game.GetOptions(false).Misc.CardAlign;
             m_OldOptions.SavedCardSpacing  = m_Game.GetOptions(false).Misc.CardSpacing;
 
-            m_Game.GetDecksSettings().Settings.LockFourCols = (bool)m_FileData.LockFourCols;
+            m_Game.GetDecksSettings().Options.LockFourCols = (bool)m_FileData.LockFourCols;
             m_Game.GetOptions(false).Misc.CardAlign = m_FileData.CardAlign;
             m_Game.GetOptions(false).Misc.CardSpacing = m_FileData.CardSpacing;
 
@@ -298,7 +298,7 @@ namespace Hud
                 go.AutoplayLevel = m_OldAutoplayLevel;
             }
 
-            m_Game.GetDecksSettings().Settings.LockFourCols = m_OldOptions.SavedLockFourCols;
+            m_Game.GetDecksSettings().Options.LockFourCols = m_OldOptions.SavedLockFourCols;
             m_Game.GetOptions(false).Misc.CardAlign = m_OldOptions.SavedCardAlign;
             m_Game.GetOptions(false).Misc.CardSpacing = m_OldOptions.SavedCardSpacing;
             
@@ -360,36 +360,36 @@ namespace Hud
             // tested in this order, so overlapping ranges resolve to the first match.
             if (pos.GroupId == EndOfGameGroupType)
             {
-                grp = m_Sol.Board.EndOfGameGroup;
+                grp = m_Sol.Board.ruleSet;
             }
             else if (pos.GroupId == EndOfGameGroup2Type)
             {
-                grp = m_Sol.Board.EndOfGameGroup2;
+                grp = m_Sol.Board.rules;
             }
             else if (pos.GroupId >= TableauGroupBase &&
-                pos.GroupId < TableauGroupBase + m_Sol.Board.Tableaus.GetCount())
+                pos.GroupId < TableauGroupBase + m_Sol.Board.tableaus.GetCount())
             {
-                grp = m_Sol.Board.Tableaus.GetGroup(pos.GroupId - TableauGroupBase);
+                grp = m_Sol.Board.tableaus.GetGroup(pos.GroupId - TableauGroupBase);
             }
             else if (pos.GroupId >= FreeCellGroupBase &&
-                pos.GroupId < FreeCellGroupBase + m_Sol.Board.FreeCells.GetCount())
+                pos.GroupId < FreeCellGroupBase + m_Sol.Board.cells.GetCount())
             {
-                grp = m_Sol.Board.FreeCells.GetGroup(pos.GroupId - FreeCellGroupBase);
+                grp = m_Sol.Board.cells.GetGroup(pos.GroupId - FreeCellGroupBase);
             }
             else if (pos.GroupId >= MovingGroupBase &&
-                pos.GroupId < MovingGroupBase + m_Sol.Board.MovingGroups.GetCount())
+                pos.GroupId < MovingGroupBase + m_Sol.Board.fans.GetCount())
             {
-                grp = m_Sol.Board.MovingGroups.GetGroup(pos.GroupId - MovingGroupBase);
+                grp = m_Sol.Board.fans.GetGroup(pos.GroupId - MovingGroupBase);
             }
             else if (pos.GroupId >= TrashGroupBase &&
-                pos.GroupId < TrashGroupBase + m_Sol.Board.TrashPiles.GetCount())
+                pos.GroupId < TrashGroupBase + m_Sol.Board.foundations.GetCount())
             {
-                grp = m_Sol.Board.TrashPiles.GetGroup(pos.GroupId - TrashGroupBase);
+                grp = m_Sol.Board.foundations.GetGroup(pos.GroupId - TrashGroupBase);
             }
             else if (pos.GroupId >= ReserveGroupBase &&
-                pos.GroupId < ReserveGroupBase + m_Sol.Board.Reserves.GetCount())
+                pos.GroupId < ReserveGroupBase + m_Sol.Board.reserves.GetCount())
             {
-                grp = m_Sol.Board.Reserves.GetGroup(pos.GroupId - ReserveGroupBase);
+                grp = m_Sol.Board.reserves.GetGroup(pos.GroupId - ReserveGroupBase);
             }
             else if (pos.GroupId >= OldReserveGroupBase && pos.GroupId < OldReserveGroupBase + 28)
             {
@@ -397,9 +397,9 @@ namespace Hud
                 //
                 Log2.NoteWarning("Got old reserve value: " + pos.GroupId + ", " + m_FileData.GetShortCode());
                 
-                if (pos.GroupId - OldReserveGroupBase < m_Sol.Board.Reserves.GetCount())
+                if (pos.GroupId - OldReserveGroupBase < m_Sol.Board.reserves.GetCount())
                 {
-                    grp = m_Sol.Board.Reserves.GetGroup(pos.GroupId - OldReserveGroupBase);
+                    grp = m_Sol.Board.reserves.GetGroup(pos.GroupId - OldReserveGroupBase);
                 }
             }
 
@@ -998,9 +998,9 @@ namespace Hud
 
             // Both the file and the current board must carry the given seed, or the replayed moves
             // would not match the deal.
-            if (m_FileData.ShuffleSeed != seed || m_Sol.Board.Options.ShuffleSeed != seed) 
+            if (m_FileData.ShuffleSeed != seed || m_Sol.Board.vars.ShuffleSeed != seed) 
             {
-                Log2.Error("Not correct seed [" + seed + ", " + m_FileData.ShuffleSeed + ", " + m_Sol.Board.Options.ShuffleSeed + "].");
+                Log2.Error("Not correct seed [" + seed + ", " + m_FileData.ShuffleSeed + ", " + m_Sol.Board.vars.ShuffleSeed + "].");
                 return false;
             }
             
@@ -1017,7 +1017,7 @@ namespace Hud
             m_StateTextLength = 0f;
             m_StateDestroy = false;
             
-            m_Game.GetInteraction().StopMusic();
+            m_Game.GetInteraction().HideOverlay();
             
             if (skipUpdateScreen)
             {
@@ -1050,7 +1050,7 @@ namespace Hud
         /// </summary>
         public void RestartPlayback()
         {
-            m_Sol.Board.GameOver = false;
+            m_Sol.Board.isPaused = false;
             uint seed = GetRecordingSeed();
             StopPlayback();
             StartPlayback(seed, false, true);
@@ -1117,7 +1117,7 @@ namespace Hud
                         {
                             // If engine is playing this would clear too soon.
                             //
-                            m_Game.GetInteraction().ClearBanner();
+                            m_Game.GetInteraction().ClearMessage();
                         }
                     }
                 }
@@ -1187,14 +1187,14 @@ namespace Hud
             int nextIdx = m_CurAnimIdx + 1;
             // End of data or a finished game ends playback, but only once running gestures are
             // done. Until then the call returns 1 so the last move can finish animating.
-            if (nextIdx < 0 || nextIdx >= m_FileData.StateCount || m_Sol.Board.GameOver)
+            if (nextIdx < 0 || nextIdx >= m_FileData.StateCount || m_Sol.Board.isPaused)
             {
                 if (m_Game.GetGestures().IsBusy())
                 {
                     return 1;
                 }
 
-                if (m_Sol.Board.GameOver)
+                if (m_Sol.Board.isPaused)
                 {
                     Log2.DebugRaw("AnimPlayer::DoTick: SolGame is over");
                 }
@@ -1206,7 +1206,7 @@ namespace Hud
 
                 if (LocalizedTextExtensions.IsBlank(m_StateText))
                 {
-                    m_Game.GetInteraction().ClearBanner();
+                    m_Game.GetInteraction().ClearMessage();
                 }
 
                 // The three-second delay is how long an endless loop waits before AdvancePlayback
@@ -1388,7 +1388,7 @@ namespace Hud
             if (m_LocType == SaveLocation.Default)
             {
                 string title = LanguageManager.FormatToken("Tutorials_TutorialForGame", m_Sol.GetGameName(gameIdx));
-                m_TitleControl.SetHeading(title);
+                m_TitleControl.SetTextNoLookup(title);
                 return;
             }
 
@@ -1408,7 +1408,7 @@ namespace Hud
                 // playing.
                 if (m_FileData.VariantCode == 87 || m_FileData.VariantCode == 77)
                 {
-                    if (m_Game.GetInteraction().PointerModel.IsLoaded())
+                    if (m_Game.GetInteraction().Renderer.HasTexture())
                     {
                         m_Launcher.SceneRenderer.ResetBlendMode();
                         float width = 2.5f;
@@ -1419,9 +1419,9 @@ namespace Hud
                             m_Launcher.SceneRenderer.DisableLighting();
                         }
                         m_Launcher.SceneRenderer.SetPositionRotationVectors(in m_Sol.PointerPosition, in rotation);
-                        m_Game.GetInteraction().PointerModel.SetColour(1f, 1f, 1f, 1f);
-                        m_Game.GetInteraction().PointerModel.SetRect(-width, -height / 2f, width, height);
-                        m_Game.GetInteraction().PointerModel.Draw(0f, 0.5f, 0.5f, 0.75f, true);
+                        m_Game.GetInteraction().Renderer.SetTintRgba(1f, 1f, 1f, 1f);
+                        m_Game.GetInteraction().Renderer.SetRect(-width, -height / 2f, width, height);
+                        m_Game.GetInteraction().Renderer.DrawRect(0f, 0.5f, 0.5f, 0.75f, true);
                         m_Launcher.SceneRenderer.ResetWorldTransform();
                         if (PlatformDetector.IsDesktopOrUnset())
                         {
@@ -1447,14 +1447,14 @@ namespace Hud
                 // the length of m_AnimSpeedMenuDimensions.
                 ref Dimension dim = ref m_AnimSpeedMenuDimensions[(int) m_Launcher.GetLayout(AppGame.Layout.Unset)];
                 m_Launcher.SceneRenderer.ResetBlendMode();
-                m_Game.GetInteraction().DrawBanner(in dim, m_StateTextLength);
+                m_Game.GetInteraction().DrawFrame(in dim, m_StateTextLength);
                 m_Launcher.SceneRenderer.DisableBlend();
-                m_Game.GetDisplay().SetFontIndex((sbyte) 1);
-                m_Game.GetDisplay().SetColour(1f, 1f, 1f, m_StateTextLength * 0.8f);
+                m_Game.GetDisplay().BeginDrawingDefault((sbyte) 1);
+                m_Game.GetDisplay().SetTint(1f, 1f, 1f, m_StateTextLength * 0.8f);
 
-                m_Game.GetInteraction().DrawBannerText(m_StateText, dim.W - 10f);
-                m_Game.GetDisplay().DrawText(320f, dim.Y + dim.H / 2f, m_StateText, false);
-                m_Game.GetDisplay().End();
+                m_Game.GetInteraction().PositionCursor(m_StateText, dim.W - 10f);
+                m_Game.GetDisplay().DrawTextAligned(320f, dim.Y + dim.H / 2f, m_StateText, false);
+                m_Game.GetDisplay().EndDrawing();
                 // The frame is finished only if this call began it, so a frame already open for
                 // the caller stays open.
                 if (flag)
@@ -1782,7 +1782,7 @@ namespace Hud
         public void ExitPlayer(bool force)
         {
             m_EndHandler = null;
-            m_Game.GetScreens(false).GetFinishPanel().Close();
+            m_Game.GetScreens(false).Cleanup().OnHidden();
             if (LogLevel >= 1)
             {
                 Log2.DebugRaw("Player > Exit(" + force + ").");

@@ -73,14 +73,14 @@ public class ScoreKeeper
 
     public void ResetScore()
     {
-        GS.GetUserOptions(false).GetFooter().GameScore = 0;
+        GS.GetUserOptions(false).GetCurrentGameOptions().GameScore = 0;
         UpdateScoreText();
         RecalculateScore();
     }
 
 	public void ResetGameScore()
 	{
-		GS.GetUserOptions(false).GetFooter().GameScore = 0;
+		GS.GetUserOptions(false).GetCurrentGameOptions().GameScore = 0;
 		UpdateScoreText();
 		RecalculateScore();
     }
@@ -90,7 +90,7 @@ public class ScoreKeeper
 		// Each early return leaves the footer score as it was, so the shown score is not rebuilt
 		// while the board is locked, while a drag is in progress, or while new scoring is switched
 		// off.
-		if(gen.Board.NoNewScore)
+		if(gen.Board.isPaused)
 			return;
 		
 		if(gen.ActionLock != 0)
@@ -108,21 +108,21 @@ public class ScoreKeeper
 		// Each stock card dealt beyond the original deal adds StockWastePenalty, while cards still
 		// sitting in the waste or in overlay0 take it away again. With the default penalty of 0,
 		// none of these three lines moves the score.
-		sc += (gen.Board.firstStock.TotalCards - gen.Board.firstStock.NumDealtOrig)*sd.StockWastePenalty;
+		sc += (gen.Board.vars.TotalCards - gen.Board.vars.NumDealtOrig)*sd.StockWastePenalty;
 
-		sc -= gen.Board.firstWaste.State.NumCards*sd.StockWastePenalty;
+		sc -= gen.Board.rules.State.NumCards*sd.StockWastePenalty;
 
-		sc -= gen.Board.overlay0.State.NumCards*sd.StockWastePenalty;
+		sc -= gen.Board.ruleSet.State.NumCards*sd.StockWastePenalty;
 
-		for(int i=0; i<gen.Board.foundations.Count(); i++)
+		for(int i=0; i<gen.Board.foundations.GetCount(); i++)
 			sc += sd.FoundationBonus * gen.Board.foundations.GetGroup(i).State.NumCards;
 
 		int st = 0, sg = 0;
 		if(sd.PrimaryRule >= 0 || sd.SecondaryRule >= 0)
 		{
-			for(int i=0; i<gen.Board.tabls.Count(); i++)
+			for(int i=0; i<gen.Board.tableaus.GetCount(); i++)
 			{
-				CardGroup tabl = gen.Board.tabls.At(i);
+				CardGroup tabl = gen.Board.tableaus.GetGroup(i);
 				
 				// Only pairs in which both cards are face up are scored. A tableau holding a
 				// single face-up card is passed to the rule with a null top card, and only rule 21
@@ -169,7 +169,7 @@ public class ScoreKeeper
 			// The counters are cleared so fans are tallied on their own. The same bonuses apply to
 			// them, but the rules are told these are not tableaus.
 			st = 0; sg = 0;
-			for(int i=0; i<gen.Board.fans.Count(); i++)
+			for(int i=0; i<gen.Board.fans.GetCount(); i++)
 			{
 				CardGroup fan = gen.Board.fans.GetGroup(i);
 
@@ -215,12 +215,12 @@ public class ScoreKeeper
 		// penalty off and also avoids dividing by zero.
 		int score_ds = 0;
 		if(sd.TimePenaltyInterval > 0)
-			score_ds = GS.GetUserOptions(false).GetFooter().GameTimeDeciSecs / 10 / sd.TimePenaltyInterval;
+			score_ds = GS.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs / 10 / sd.TimePenaltyInterval;
 		sc -= score_ds * sd.TimePenalty;
 
-		sc -= gen.Board.firstStock.UndoNumCheats * sd.CheatUndoPenalty;
-		sc -= gen.Board.firstStock.UndoNumNormals * sd.UndoPenalty;
-		sc -= gen.Board.firstStock.NumUnusedMoves * sd.NoMovePenalty;
+		sc -= gen.Board.vars.UndoNumCheats * sd.CheatUndoPenalty;
+		sc -= gen.Board.vars.UndoNumNormals * sd.UndoPenalty;
+		sc -= gen.Board.vars.NumUnusedMoves * sd.NoMovePenalty;
 
 		// The per-game callback adds its own points after all the fixed terms and before the clamp
 		// to zero.
@@ -230,7 +230,7 @@ public class ScoreKeeper
 		// The total is clamped so the stored score is never negative.
 		if(sc < 0) sc = 0;
 
-		GS.GetUserOptions(false).GetFooter().GameScore = sc;
+		GS.GetUserOptions(false).GetCurrentGameOptions().GameScore = sc;
 	
         UpdateScoreText();
     }
@@ -242,14 +242,14 @@ public class ScoreKeeper
 
     public void UpdateScoreText()
     {
-        varScore.ChangeKey(GS.GetUserOptions(false).GetFooter().GameScore.ToString());
+        varScore.ChangeKey(GS.GetUserOptions(false).GetCurrentGameOptions().GameScore.ToString());
         if(PlatformDetector.IsPhoneOrTablet())
             GS.GetWindows(false).GetMainWindow().UpdateVar(varScore);
     }
 
     public void SaveScoresIfPlayed()
     {
-        if(gen.Board.firstStock.NumPlays >= 2)
+        if(gen.Board.vars.NumPlays >= 2)
             AddGameScore(false);
     }
 
@@ -284,16 +284,16 @@ public class ScoreKeeper
             FlagAccessors.RefFlag4(localScores[i]) = 0;
         ssLastGame = new HighScores.ScoreEntry();
 
-        if(gen.Board.firstStock.TutorialGame)
+        if(gen.Board.vars.TutorialGame)
             return;
 
-        if(!GS.GetUser(false).isValid)
+        if(!GS.GetUser(false).IsLoaded)
         {
             Log2.Error("User not loaded");
             return;
         }
 
-        int newScore = GS.GetUserOptions(false).GetFooter().GameScore;
+        int newScore = GS.GetUserOptions(false).GetCurrentGameOptions().GameScore;
 
         // The following are never recorded: tutorial games, scores of zero, scores above 200000,
         // games with no recorded time, and boards flagged with a score problem.
@@ -306,22 +306,22 @@ public class ScoreKeeper
 			return;
 		}
 
-        if(GS.GetUserOptions(false).GetFooter().GameTimeDeciSecs == 0)
+        if(GS.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs == 0)
         {
 			Log2.NoteWarning("AddGameScore: AS_DS");
             return;
         }
 
-        GS.GetTimeTracker().Add("AS");
+        GS.GetTimeTracker().CheckGameTimeRules("AS");
 
-        if(gen.Board.firstStock.ScoreProblem)
+        if(gen.Board.vars.ScoreProblem)
         {
 			Log2.NoteWarning("AddGameScore: AS_SP");
             return;
         }
 
         if(addToMain)
-            GS.GetGraphics().AddScore(GS.GetGameRules().GetCurrentGameCode(), newScore);
+            GS.GetGraphics().RecordGameWon(GS.GetGameRules().GetCurrentGameCode(), newScore);
 
         LoadLocalScores();
 
@@ -348,8 +348,8 @@ public class ScoreKeeper
             {
                 HighScores.ScoreEntry ss = localScores[i];
 
-                if(FlagAccessors.RefFlag3(ss) == speed && ss.UserId == GS.GetUser(false).GetUserNumber()
-                && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true)))
+                if(FlagAccessors.RefFlag3(ss) == speed && ss.UserId == GS.GetUser(false).GetUserIdSmall()
+                && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetDisplayName(true)))
                 {
                     if(bestYear < 0)
                         bestYear = FlagAccessors.RefValue1(ss);
@@ -404,9 +404,9 @@ public class ScoreKeeper
         {
             SetNumber = GetSetNumber(false),
             Date = today,
-            UserId = GS.GetUser(false).GetUserNumber(),
-            UserName = GS.GetUser(false).GetName(true),
-            ClientCode = GS.GetUser(false).countryCode,
+            UserId = GS.GetUser(false).GetUserIdSmall(),
+            UserName = GS.GetUser(false).GetDisplayName(true),
+            ClientCode = GS.GetUser(false).CountryCode,
             Feedback = GetUserId()
         };
 
@@ -418,16 +418,16 @@ public class ScoreKeeper
         FlagAccessors.RefFlag4(ssNew) = 1;
         FlagAccessors.RefValue1(ssNew) = newScore;
         FlagAccessors.RefFlag1(ssNew) = (sbyte)(addToMain ? 1 : 0);
-        FlagAccessors.RefFlag2(ssNew) = (sbyte)(gen.Board.firstStock.GameStartedWithSeed ? 1 : 0);
+        FlagAccessors.RefFlag2(ssNew) = (sbyte)(gen.Board.vars.GameStartedWithSeed ? 1 : 0);
         // Speed is stored one higher than the setting, so a setting of 0 is saved as 1.
         // FillPeriodScores subtracts the 1 again.
-        FlagAccessors.RefFlag3(ssNew) = (sbyte)(GS.GetSettings(false).GameSpeed + 1);
-        FlagAccessors.RefValue2(ssNew) = GS.GetUserOptions(false).GetFooter().GameTimeDeciSecs;
-        FlagAccessors.RefValue3(ssNew) = gen.Board.firstStock.ShuffleSeed;
+        FlagAccessors.RefFlag3(ssNew) = (sbyte)(GS.GetOptions(false).GameSpeed + 1);
+        FlagAccessors.RefValue2(ssNew) = GS.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs;
+        FlagAccessors.RefValue3(ssNew) = gen.Board.vars.ShuffleSeed;
         ssNew.Rating = (char)(int)PlatformDetector.GetPlatformCode(false, false, false, false);
         localScores.Add(ssNew);
 
-        GS.GetTimeTracker().Save(true);
+        GS.GetTimeTracker().RefreshTime(true);
 
         // A copy of the new entry is kept as the last game. LoadLocalScores uses it to re-flag the
         // matching row after a reload.
@@ -554,7 +554,7 @@ public class ScoreKeeper
             lsfd.Lines[i].SetNum = ss.SetNumber;
         }
 
-        if(!GS.Game.JsonData.WriteJson<LocalScoresFileData>(lfdPath, lsfd))
+        if(!GS.Game.Session.SaveEncryptedObject<LocalScoresFileData>(lfdPath, lsfd))
         {
 			Log2.Error("Could not write local scores data.");
             return false;
@@ -582,7 +582,7 @@ public class ScoreKeeper
         }
 
 		bool success_1;
-		LocalScoresFileData lsfd = GS.Game.JsonData.ReadJson<LocalScoresFileData>(origLfd, out success_1);
+		LocalScoresFileData lsfd = GS.Game.Session.TryReadObjectFromFile<LocalScoresFileData>(origLfd, out success_1);
 		
 		// A file that cannot be read is deleted. A file that reads as null is left on disk, but no
 		// scores are loaded from it.
@@ -690,7 +690,7 @@ public class ScoreKeeper
             if(StringExtensions.IsNotNullOrEmpty(pcd) && DataFile.FileExists(pcd, false))
 			{
 				bool success_1;
-				LocalScoresFileData lsfd = GS.Game.JsonData.ReadJson<LocalScoresFileData>(pcd, out success_1);
+				LocalScoresFileData lsfd = GS.Game.Session.TryReadObjectFromFile<LocalScoresFileData>(pcd, out success_1);
 				
 				if(success_1 && lsfd != null)
 				{
@@ -714,7 +714,7 @@ public class ScoreKeeper
 
 						if(numChanged > 0)
 						{
-							GS.Game.JsonData.WriteJson<LocalScoresFileData>(pcd, lsfd);
+							GS.Game.Session.SaveEncryptedObject<LocalScoresFileData>(pcd, lsfd);
 						}
 					}
 					else
@@ -765,8 +765,8 @@ public class ScoreKeeper
         {
             HighScores.ScoreEntry ss = localScores[i];
 
-            if(i < first3Refresh && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true))
-            && StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).countryCode))
+            if(i < first3Refresh && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetDisplayName(true))
+            && StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).CountryCode))
             {
                 localScores.RemoveAt(i);
                 first3Refresh--;
@@ -819,8 +819,8 @@ public class ScoreKeeper
         {
             HighScores.ScoreEntry ss = localScores[i];
 
-            if(i < first3Refresh && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true))
-            && StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).countryCode) && FlagAccessors.RefFlag2(ss) != 0)
+            if(i < first3Refresh && StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetDisplayName(true))
+            && StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).CountryCode) && FlagAccessors.RefFlag2(ss) != 0)
             {
                 localScores.RemoveAt(i);
                 first3Refresh--;
@@ -865,7 +865,7 @@ public class ScoreKeeper
 				HighScores.GetDateFlags(in now, in ss.Date,
 				out rangeIsIn, out toDayIsSameWeek, out toDayIsSameMonth, out toDayIsSameYear);
 
-				if((range == HighScores.Range.WithDefaultValue
+				if((range == HighScores.Range.All
 				|| (range == HighScores.Range.Year && toDayIsSameYear)
 				|| (range == HighScores.Range.Month && toDayIsSameMonth)
 				|| (range == HighScores.Range.Week && toDayIsSameWeek)
@@ -1142,11 +1142,11 @@ public class ScoreKeeper
 		
 		string condEntry;
 		
-		if(gen.Board.tabls.Count() > 0 && gen.Board.fans.Count() > 0)
+		if(gen.Board.tableaus.GetCount() > 0 && gen.Board.fans.GetCount() > 0)
             condEntry = LanguageManager.FetchText("Score_SysTabOrFan")?.GetKey();
-		else if(gen.Board.tabls.Count() > 0)
+		else if(gen.Board.tableaus.GetCount() > 0)
             condEntry = LanguageManager.FetchText("Score_SysTab")?.GetKey();
-		else if(gen.Board.fans.Count() > 0)
+		else if(gen.Board.fans.GetCount() > 0)
             condEntry = LanguageManager.FetchText("Score_SysFan")?.GetKey();
 		else
             condEntry = LanguageManager.FetchText("Score_SysTabAndOrFan")?.GetKey();
@@ -1305,8 +1305,8 @@ public class ScoreKeeper
 						bool ok = true;
 						for(int seq = mySeq; seq <= sIndex; seq++)
 						{
-							Card crd = gen.Board.tabls.At(seq).GetCardChecked(0, true);
-							Card tj = gen.Board.tabls.At(mySeq).GetCardChecked(0, true);
+							Card crd = gen.Board.tableaus.GetGroup(seq).GetCardChecked(0, true);
+							Card tj = gen.Board.tableaus.GetGroup(mySeq).GetCardChecked(0, true);
 
 							if(crd == null || tj == null || crd.Suit2 != tj.Suit2 || (int)crd.Rank2 != seq - mySeq + 2)
 								ok = false;
@@ -1353,7 +1353,7 @@ public class ScoreKeeper
 	
 	public HighScores.ScoreEntry GetCurrentBestScore()
     {
-        if(!GS.GetUser(false).isValid)
+        if(!GS.GetUser(false).IsLoaded)
         {
             Log2.Error("User not loaded.");
             return null;
@@ -1380,8 +1380,8 @@ public class ScoreKeeper
 				continue;
 			}
 
-			if(StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true))
-			&& StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).countryCode)
+			if(StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetDisplayName(true))
+			&& StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).CountryCode)
 			&& FlagAccessors.RefValue1(ss) > bestScore)
 			{
 				bestIndex = i;
@@ -1398,7 +1398,7 @@ public class ScoreKeeper
 
     public HighScores.ScoreEntry GetLatestScore()
     {
-        if(!GS.GetUser(false).isValid)
+        if(!GS.GetUser(false).IsLoaded)
         {
             Log2.Error("User not loaded.");
             return null;
@@ -1430,8 +1430,8 @@ public class ScoreKeeper
 				continue;
 			}
 
-			if(!StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetName(true))
-			|| !StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).countryCode))
+			if(!StringExtensions.EqualsNullSafe(ss.UserName, GS.GetUser(false).GetDisplayName(true))
+			|| !StringExtensions.EqualsNullSafe(ss.ClientCode, GS.GetUser(false).CountryCode))
 				continue;
 
 			if(ss.Date > latestDate)
@@ -1453,7 +1453,7 @@ public class ScoreKeeper
 
     public HighScores.ScoreEntry GetBestPeriodScore(HighScores.Range range)
     {
-        if(!GS.GetUser(false).isValid)
+        if(!GS.GetUser(false).IsLoaded)
         {
             Log2.Error("User not loaded.");
             return null;
@@ -1465,7 +1465,7 @@ public class ScoreKeeper
             return null;
 
         // The period list is rebuilt for the current speed setting before it is searched.
-        if(!FillPeriodScores(range, true, GS.GetSettings(false).GameSpeed, false))
+        if(!FillPeriodScores(range, true, GS.GetOptions(false).GameSpeed, false))
             return null;
 
         int bestScore = 0;
@@ -1483,8 +1483,8 @@ public class ScoreKeeper
 				continue;
 			}
 
-			if(StringExtensions.EqualsNullSafe(ss1.UserName, GS.GetUser(false).GetName(true))
-			&& StringExtensions.EqualsNullSafe(ss1.ClientCode, GS.GetUser(false).countryCode)
+			if(StringExtensions.EqualsNullSafe(ss1.UserName, GS.GetUser(false).GetDisplayName(true))
+			&& StringExtensions.EqualsNullSafe(ss1.ClientCode, GS.GetUser(false).CountryCode)
 			&& FlagAccessors.RefValue1(ss1) > bestScore)
 			{
 				bestIndex = i;
@@ -1501,7 +1501,7 @@ public class ScoreKeeper
 
     public HighScores.ScoreEntry GetBestScoreInRange(HighScores.Range range)
     {
-        if(!GS.GetUser(false).isValid)
+        if(!GS.GetUser(false).IsLoaded)
         {
             Log2.Error("User not loaded.");
             return null;
@@ -1529,8 +1529,8 @@ public class ScoreKeeper
 				continue;
 			}
 
-			if(!StringExtensions.EqualsNullSafe(ss1.UserName, GS.GetUser(false).GetName(true))
-			|| !StringExtensions.EqualsNullSafe(ss1.ClientCode, GS.GetUser(false).countryCode))
+			if(!StringExtensions.EqualsNullSafe(ss1.UserName, GS.GetUser(false).GetDisplayName(true))
+			|| !StringExtensions.EqualsNullSafe(ss1.ClientCode, GS.GetUser(false).CountryCode))
 				continue;
 
 			if(FlagAccessors.RefValue1(ss1) > bestScore)
@@ -1550,7 +1550,7 @@ public class ScoreKeeper
 					HighScores.GetDateFlags(in now, in ss1.Date,
 					out rangeIsIn, out toDayIsSameWeek, out toDayIsSameMonth, out toDayIsSameYear);
 
-					if((range == HighScores.Range.WithDefaultValue
+					if((range == HighScores.Range.All
 					|| (range == HighScores.Range.Year && toDayIsSameYear)
 					|| (range == HighScores.Range.Month && toDayIsSameMonth)
 					|| (range == HighScores.Range.Week && toDayIsSameWeek)
@@ -1619,7 +1619,7 @@ public class ScoreKeeper
 		{
 			mwin.ShowProgress((string) null,
 			LanguageManager.FetchText("Score_InternetGameNumberMessage")?.GetKey(),
-			new MessageWindowManager.PopupCallback(OnSubmitProgress));
+			new MessageWindowManager.PopupCallback(OnGameEvent));
 			
 			return false;
 		}
@@ -1637,11 +1637,11 @@ public class ScoreKeeper
 				(uint)MaxSavedScores, GetSetNumber(false),
                 ss,
 				new HighScores.MessageCallback(OnSubmitProgress),
-                (object)mwin, out GS.GetUserOptions(false).GetFooter().MiscOptions.InternetMinHighScore);
+                (object)mwin, out GS.GetUserOptions(false).GetCurrentGameOptions().MiscOptions.InternetMinHighScore);
 
 		if(res == HighScores.SubmitResult.AddedNew)
 		{
-			GS.GetGraphics().AddSubmittedScore(GS.GetGameRules().GetCurrentGameCode(), FlagAccessors.RefValue1(ss));
+			GS.GetGraphics().RecordScoreSubmitted(GS.GetGameRules().GetCurrentGameCode(), FlagAccessors.RefValue1(ss));
 			
 			GS.GetWindows(false).GetScoresWindow().UpdateScores(true);
 		}
@@ -1760,7 +1760,7 @@ public class ScoreKeeper
         {
             setGameNum++;
 
-            setGameNum += (uint)(2000000 * GS.GetSettings(false).GameSpeed);
+            setGameNum += (uint)(2000000 * GS.GetOptions(false).GameSpeed);
         }
 
         if(setGameNum >= res)
@@ -1780,7 +1780,7 @@ public class ScoreKeeper
 
         if(!classScores.Setup(GetScoreCategory(), (ushort)710, (ushort)120,
             (ushort)710, MaxSavedScores, GetSetNumber(false),
-            GS.GetSettings(false).Scores.Range, (HighScores.ScoreFilter)null, GS.GetSettings(false).Scores.UpdateAutomatically,
+            GS.GetOptions(false).Scores.Range, (HighScores.ScoreFilter)null, GS.GetOptions(false).Scores.UpdateAutomatically,
             (uint)OnlineRefreshSeconds))
         {
             Log2.Error("Setup failed");
@@ -1886,10 +1886,10 @@ public class ScoreKeeper
             return;
         }
 
-        HighScores.Range origRange = GS.GetSettings(false).Scores.Range;
+        HighScores.Range origRange = GS.GetOptions(false).Scores.Range;
         for(int ri = 0; ri < classScores.RangeCount; ri++)
         {
-            GS.GetSettings(false).Scores.Range = (HighScores.Range)ri;
+            GS.GetOptions(false).Scores.Range = (HighScores.Range)ri;
             classScores.Reset();
             if(LoadLocalScoresFound())
             {
@@ -1897,7 +1897,7 @@ public class ScoreKeeper
 				classScores.Reset();
 			}
         }
-        GS.GetSettings(false).Scores.Range = origRange;
+        GS.GetOptions(false).Scores.Range = origRange;
     }
 
     public bool UpdateScore(HighScores.ScoreEntry ss)

@@ -97,7 +97,7 @@ namespace Hud
 			SetFoundationCallback(null);
 			gen.SetBusy(false);
 			this.hasPendingEffects = false;
-			session.GetScoreboard().Refresh();
+			session.GetScoreboard().RecalculateScore();
 			gen.BuildHitCandidates();
 		}
 
@@ -105,7 +105,7 @@ namespace Hud
 		{
 			gen.ValidateBoardState();
 			session.GetCards().StopFirstAnimation(!keepFirst);
-			session.GetScoreboard().Refresh();
+			session.GetScoreboard().RecalculateScore();
 			gen.BuildHitCandidates();
 		}
 
@@ -116,7 +116,7 @@ namespace Hud
 
 		public void Tick()
 		{
-			session.GetTutorial().Update(true);
+			session.GetTutorial().AdvancePlayback(true);
 			// A pause is active while either a wall-clock deadline is set or frames remain;
 			// animations and transitions do not advance during it.
 			bool flag = this.waitUntil.HasValue || this.waitFrames != 0;
@@ -147,17 +147,17 @@ namespace Hud
 
 		public void ProcessEffects()
 		{
-			session.GetTutorial().Draw();
+			session.GetTutorial().DrawFinalOverlay();
 			// Effects are pushed to depth 11 only for the duration of the second animation pass
 			// and then restored to -1.
 			if (hasPendingEffects)
 			{
-				session.GetEffects().SetDepth(11, null);
+				session.GetEffects().ApplyCameraView(11, null);
 			}
 			session.GetCards().UpdateAllAnimations2();
 			if (hasPendingEffects)
 			{
-				session.GetEffects().SetDepth(-1, null);
+				session.GetEffects().ApplyCameraView(-1, null);
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Hud
 
 		public void InvokeCompletionCallback(int animation)
 		{
-			session.GetScoreboard().Refresh();
+			session.GetScoreboard().RecalculateScore();
 			if (completionCallback == null)
 			{
 				return;
@@ -181,7 +181,7 @@ namespace Hud
 			// The scoreboard is refreshed both before and after the callback so score changes made
 			// inside it are shown.
 			completionCallback(0, 0, 0);
-			session.GetScoreboard().Refresh();
+			session.GetScoreboard().RecalculateScore();
 		}
 
 		/// <summary>
@@ -353,7 +353,7 @@ namespace Hud
 					bool flag5 = found >= 0;
 					if (flag5)
 					{
-						session.GetCards().Animations[0].Slots[found].HeldCard.ShowFace = true;
+						session.GetCards().Animations[0].Slots[found].HeldCard.FaceUp2 = true;
 						bool flag6 = deal.Type == GenClass.DealType.LastCardsFaceUp;
 						if (flag6)
 						{
@@ -1211,7 +1211,7 @@ namespace Hud
 
 		private void MarkEffectTime()
 		{
-			effectTimestamp = session.Game.ElapsedSeconds;
+			effectTimestamp = session.Game.GameTime;
 		}
 
 		public void ClearState()
@@ -1329,7 +1329,7 @@ namespace Hud
 						// FoundationEffects is read as flags: values 2 and 3 play the card's own
 						// sound, values 1 and 3 spawn the sparkle, so 3 does both and 0 does
 						// neither.
-						if (session.GetSettings(false).Misc.FoundationEffects == 2 || session.GetSettings(false).Misc.FoundationEffects == 3)
+						if (session.GetOptions(false).Misc.FoundationEffects == 2 || session.GetOptions(false).Misc.FoundationEffects == 3)
 						{
 							session.GetDisplayDriver().PlayRankSound(card.CardRef.Rank2);
 						}
@@ -1342,7 +1342,7 @@ namespace Hud
 					{
 						skipCount--;
 					}
-					if (session.GetSettings(false).Misc.FoundationEffects == 1 || session.GetSettings(false).Misc.FoundationEffects == 3)
+					if (session.GetOptions(false).Misc.FoundationEffects == 1 || session.GetOptions(false).Misc.FoundationEffects == 3)
 					{
 						// The sparkle covers 1.4 times the card size; a 100 by 140 card gets a 140
 						// by 196 effect.

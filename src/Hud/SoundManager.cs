@@ -136,7 +136,7 @@ namespace Hud
 
             // With sound off, nothing is loaded and loaded stays false. Every play method then
             // returns early.
-            if (!game.GetModules().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.Resolution.SoundOn)
             {
                 return true;
             }
@@ -248,15 +248,15 @@ namespace Hud
             {
                 if (game.GetOptions(false).Sounds.MenuSoundsOn)
                 {
-                    game.GetWindows(false).A(musicEngine,
+                    game.GetWindows(false).PlayMenuSound(musicEngine,
                         game.GetOptions(false).Sounds.MenuSoundsVol, true);
 
                     return;
                 }
                 else
-                if (game.GetWindows(false).G())
+                if (game.GetWindows(false).IsMenuSoundPlaying())
                 {
-                    game.GetWindows(false).g();
+                    game.GetWindows(false).StopMenuSound();
                     return;
                 }
             }
@@ -271,15 +271,15 @@ namespace Hud
 
                 if (game.GetResolution().MenuSoundsOn)
                 {
-                    game.GetWindows(false).A(musicEngine,
+                    game.GetWindows(false).PlayMenuSound(musicEngine,
                         /* Menu vol */ game.GetResolution().MenuSoundsVolume.Value, true);
 
                     return;
                 }
                 else
-                if (game.GetWindows(false).G())
+                if (game.GetWindows(false).IsMenuSoundPlaying())
                 {
-                    game.GetWindows(false).g();
+                    game.GetWindows(false).StopMenuSound();
                     return;
                 }
             }
@@ -300,9 +300,9 @@ namespace Hud
         {
             // Volumes are applied only when the session data flag, sound, loading and the
             // container are all present.
-            if (game.GetUser(true) == null || !game.GetUser(false).aGz) return;
+            if (game.GetUser(true) == null || !game.GetUser(false).IsLoaded) return;
 
-            if (!game.GetModules().Settings.aFj.SoundOn) return;
+            if (!game.GetModules().Settings.Resolution.SoundOn) return;
 
             // If not inited, do nothing.
 
@@ -355,7 +355,7 @@ namespace Hud
 
             // Not if sounds off.
 
-            if (!game.GetModules().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.Resolution.SoundOn)
                 return;
 
             // If not started, do nothing.
@@ -369,7 +369,7 @@ namespace Hud
 
             // Not in help.
 
-            if (game.GetTutorial().m())
+            if (game.GetTutorial().IsSeeking())
                 return;
 
             // If sound is fetched with move.
@@ -412,7 +412,7 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.GetModules().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.Resolution.SoundOn)
                 return;
 
             // Only when set up.
@@ -426,7 +426,7 @@ namespace Hud
 
             // Not in help.
 
-            if (game.GetTutorial().m())
+            if (game.GetTutorial().IsSeeking())
                 return;
 
             // Convert rank to sound num.
@@ -462,7 +462,7 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.GetModules().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.Resolution.SoundOn)
                 return;
 
             // Only when set up.
@@ -481,7 +481,7 @@ namespace Hud
 
             // Not in help.
 
-            if (game.GetTutorial().m())
+            if (game.GetTutorial().IsSeeking())
                 return;
 
             // Must have a sound.
@@ -507,7 +507,7 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.GetModules().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.Resolution.SoundOn)
                 return;
 
             // Not if no background music.
@@ -527,7 +527,7 @@ namespace Hud
 
             // Not in help.
 
-            if (game.GetTutorial().m())
+            if (game.GetTutorial().IsSeeking())
                 return;
 
             // A failed load returns without setting musicStarted, so a later call can try again.
@@ -589,7 +589,7 @@ namespace Hud
         {
             // Not if sounds off.
 
-            if (!game.GetModules().Settings.aFj.SoundOn)
+            if (!game.GetModules().Settings.Resolution.SoundOn)
                 return;
 
             // If not started, stop.
@@ -631,7 +631,7 @@ namespace Hud
             }
 
             if (stopMenuSound)
-                game.GetWindows(false).g();
+                game.GetWindows(false).StopMenuSound();
 
             // After this, LoadSounds can run again because loaded is false.
             loaded = false;

@@ -125,7 +125,7 @@ namespace Hud
 			if( PlatformDetector.IsPhoneOrTablet() == true )
 			{
 				// Device scale.
-				buttonWidth = MobileButtonWidth * game.ViewportManager.tX;
+				buttonWidth = MobileButtonWidth * game.ViewportManager.fitX;
 				buttonHeight = MobileButtonHeight;
 
 				// Left	TL.
@@ -133,15 +133,15 @@ namespace Hud
 				clockY = MobileTop;
 
 				// Text scale.
-				textScale.X = MobileTextScaleX * game.ViewportManager.tx;
-				textScale.Y = MobileTextScaleY * game.ViewportManager.ty;
+				textScale.X = MobileTextScaleX * game.ViewportManager.pointScaleX;
+				textScale.Y = MobileTextScaleY * game.ViewportManager.pointScaleY;
 
 				textColour = MobileTextColour;
 			}
 			else
 			{
 				// Device scale.
-				buttonWidth = DesktopButtonWidth * game.ViewportManager.tX;
+				buttonWidth = DesktopButtonWidth * game.ViewportManager.fitX;
 				buttonHeight = DesktopButtonHeight;
 
 				// Left	TL.
@@ -149,8 +149,8 @@ namespace Hud
 				clockY = DesktopTop;
 
 				// Text scale.
-				textScale.X = DesktopTextScaleX * game.ViewportManager.tx;
-				textScale.Y = DesktopTextScaleY * game.ViewportManager.ty;
+				textScale.X = DesktopTextScaleX * game.ViewportManager.pointScaleX;
+				textScale.Y = DesktopTextScaleY * game.ViewportManager.pointScaleY;
 
 				textColour = DesktopTextColour;
 			}
@@ -188,11 +188,11 @@ namespace Hud
 		// Close the menu.
 		public void CloseMenu( bool playsounds = true )
 		{
-			game.SceneRenderer.aO();
+			game.SceneRenderer.ResetWorldTransform();
 
 			if( playsounds == true )
 			{
-				session.GetTrackerPanel()?.h();
+				session.GetTrackerPanel()?.DrawBoard();
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace Hud
 			else
 			{
 				// Quit drawing if no new icons to show.
-				if( session.GetTutorial().I() )
+				if( session.GetTutorial().IsPlaying() )
 					return;
 
 				// Nothing is drawn when no item is enabled and the menu button has fully faded.
@@ -227,11 +227,11 @@ namespace Hud
 					show = 0;
 
 				// Start.
-				bool beginDraw = game.SceneRenderer.g( true );
+				bool beginDraw = game.SceneRenderer.TryBeginFrame( true );
 
 				// Draw popup boxes.
 				if( session.GetOptions( false ).Misc.ScoreTimeBlend < 1.0f )
-					game.SceneRenderer.k();
+					game.SceneRenderer.ResetBlendMode();
 
 				// Time clock.
 				if( session.GetOptions( false ).Misc.ShowTime == true )
@@ -303,7 +303,7 @@ namespace Hud
 				}
 
 				if( session.GetOptions( false ).Misc.ScoreTimeBlend < 1.0f )
-					game.SceneRenderer.L();
+					game.SceneRenderer.DisableBlend();
 
 				// Add text.
 				session.GetDisplay().SetScale( textScale );
@@ -314,16 +314,16 @@ namespace Hud
 
 				// Add time.
 				if( session.GetOptions( false ).Misc.ShowTime == true )
-					session.GetDisplay().DrawTextAligned( clockCentreX, scoreCentreY, session.GetTimeTracker().E(), false );
+					session.GetDisplay().DrawTextAligned( clockCentreX, scoreCentreY, session.GetTimeTracker().GetTimeLabel(), false );
 
 				// Add score.
 				if( session.GetOptions( false ).Misc.ShowScore == true )
 				{
-					if( session.GetInteraction().b() == false )
+					if( session.GetInteraction().IsTutorialActive() == false )
 					{
 						if( session.GetOptions( false ).Misc.ShowScore == true )
 						{
-							session.GetDisplay().DrawTextAligned( scoreCentreX, scoreCentreY, session.GetScoreboard().C(), false );
+							session.GetDisplay().DrawTextAligned( scoreCentreX, scoreCentreY, session.GetScoreboard().GetScoreText(), false );
 						}
 					}
 					else
@@ -333,7 +333,7 @@ namespace Hud
 					}
 				}
 				// Add current time.
-				if ((session.GetOptions(false).Misc.ShowClock == true) && (session.GetTutorial().I() == false))
+				if ((session.GetOptions(false).Misc.ShowClock == true) && (session.GetTutorial().IsPlaying() == false))
 				{
 					if (show == 0)
 						session.GetDisplay().DrawTextAligned (clockCentreX, scoreCentreY, GetClockLabel(), false);
@@ -349,7 +349,7 @@ namespace Hud
 
 				// Stop.
 				if( beginDraw == true )
-					game.SceneRenderer.ak();
+					game.SceneRenderer.FinishFrame();
 			}
 		}
 
@@ -363,14 +363,14 @@ namespace Hud
 					return;
 
 				// Quit drawing if no new icons to show.
-				if( session.GetTutorial().I() )
+				if( session.GetTutorial().IsPlaying() )
 					return;
 
 				// Start.
-				bool beginDraw = game.SceneRenderer.g( true );
+				bool beginDraw = game.SceneRenderer.TryBeginFrame( true );
 
 				// Draw popup boxes.
-				game.SceneRenderer.k();
+				game.SceneRenderer.ResetBlendMode();
 
 				session.ScoreBackground.SetRect( scoreX, 0, buttonWidth, buttonHeight );
 				// At full opacity the shared box colour is used, and its alpha already equals the
@@ -385,7 +385,7 @@ namespace Hud
 					session.ScoreBackground.DrawTinted (in boxColour);
 				}
 
-				game.SceneRenderer.L();
+				game.SceneRenderer.DisableBlend();
 
 				// Add text.
 				session.GetDisplay().BeginDrawingDefault((sbyte)1);
@@ -399,7 +399,7 @@ namespace Hud
 
 				// Stop.
 				if( beginDraw == true )
-					game.SceneRenderer.ak();
+					game.SceneRenderer.FinishFrame();
 			}
 		}
 
@@ -407,7 +407,7 @@ namespace Hud
 		public void DrawTitle( float text_height, float h_scale, sbyte show_type )
 		{
 			// Start.
-			bool beginDraw = game.SceneRenderer.g( true );
+			bool beginDraw = game.SceneRenderer.TryBeginFrame( true );
 
 			// Construct a new centred box.
 			float height = 480 - text_height;
@@ -416,7 +416,7 @@ namespace Hud
 			// and mid is 440.
 			float mid = text_height + ( height / 2.0f );
 
-			game.SceneRenderer.k();
+			game.SceneRenderer.ResetBlendMode();
 
 			if( show_type == 0 )
 				session.ScoreBackground.SetTintRgba( 1.0f, 1.0f, 1.0f, 0.2f );
@@ -425,7 +425,7 @@ namespace Hud
 
 			session.ScoreBackground.DrawThreeSlice( new Engine.Dimension( 0, text_height, 640, height ), 15.0f, 0.25f, true, true );
 
-			game.SceneRenderer.L();
+			game.SceneRenderer.DisableBlend();
 
 			// Add text.
 			session.GetDisplay().SetScale( textScale.X * h_scale, textScale.Y * h_scale );
@@ -436,11 +436,11 @@ namespace Hud
 				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, 0.35f );
 				// Time and score sit at the centres of the left and right halves of 640, and the
 				// rules text sits at the midpoint of 320.
-				session.GetDisplay().DrawTextAligned( 160, mid, session.GetTimeTracker().E(), false );
-				session.GetDisplay().DrawTextAligned( 480, mid, session.GetScoreboard().C(), false );
+				session.GetDisplay().DrawTextAligned( 160, mid, session.GetTimeTracker().GetTimeLabel(), false );
+				session.GetDisplay().DrawTextAligned( 480, mid, session.GetScoreboard().GetScoreText(), false );
 				session.GetDisplay().SetTint( textColour.R, textColour.G, textColour.B, 0.7f );
 				session.GetDisplay().DrawTextAligned( 10, mid, TextRenderer.HorizontalAlignment.Left, TextRenderer.VerticalAlignment.Middle, new LocalizedText( "Solitaire 3D" ), false );
-				session.GetDisplay().DrawTextAligned( 320, mid, new LocalizedText( session.GetGameRules().Bm() ), false );
+				session.GetDisplay().DrawTextAligned( 320, mid, new LocalizedText( session.GetGameRules().GetCurrentGameName() ), false );
 				session.GetDisplay().DrawTextAligned( 630, mid, TextRenderer.HorizontalAlignment.Right, TextRenderer.VerticalAlignment.Middle, new LocalizedText( "TelriLia.com" ), false );
 			}
 			else
@@ -454,7 +454,7 @@ namespace Hud
 
 			// Stop.
 			if( beginDraw == true )
-				game.SceneRenderer.ak();
+				game.SceneRenderer.FinishFrame();
 		}
 
 		// Get the current wall clock text.
@@ -492,7 +492,7 @@ namespace Hud
 			// On phones and tablets the text is also pushed into the session display, since
 			// DrawStatus only calls this method there.
 			if( PlatformDetector.IsPhoneOrTablet() == true )
-				session.GetScreens( false ).m().ChangeKey( clockText );
+				session.GetScreens( false ).GetDlcFriendsPanel().ShowClockLabel( clockText );
 
 			return clockText;
 		}
@@ -506,11 +506,11 @@ namespace Hud
 			}
 
 			// If menu button was pressed recently then do nothing.
-			if( session.GetScreens( false ).G().BVE != null )
+			if( session.GetScreens( false ).NextState().PausedAt != null )
 			{
 				// Ignores opening within half a second of the last menu press. This stops the
 				// press that closed the menu from reopening it.
-				double period = game.GameTime - session.GetScreens( false ).G().BVE.Value;
+				double period = game.GameTime - session.GetScreens( false ).NextState().PausedAt.Value;
 				if( period < 0.5 )
 				{
 					return;
@@ -587,7 +587,7 @@ namespace Hud
 			}
 
 			bool changed = false;
-			if( ( menuVisible == true ) && ( callingTap == false ) && ( session.GetGameState() == GameSession2.GameState.Playing ) && ( session.GetTutorial().I() == false ) )
+			if( ( menuVisible == true ) && ( callingTap == false ) && ( session.GetGameState() == GameSession2.GameState.Playing ) && ( session.GetTutorial().IsPlaying() == false ) )
 			{
 				// Fade in.
 				if( opacity < 1.0f )
@@ -613,7 +613,7 @@ namespace Hud
 						// Releases the menu button half a second after a request. fadeStart
 						// becomes 0, so the hide check below fires at once when HideMenuButton is
 						// enabled.
-						session.GetDialogs().b();
+						session.GetDialogs().ToggleMenuWindow();
 						fadeStart = 0.0;
 						fadeRequested = false;
 						changed = true;

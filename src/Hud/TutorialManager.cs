@@ -145,11 +145,11 @@ namespace Hud {
             if(!this.CanPrompt(false)) {
                 return false;
             }
-            if(this.pendingTrigger==(sbyte)0&&this.session.GetUserOptions(false).F().GameOptions.NumPlays!=0U) {
+            if(this.pendingTrigger==(sbyte)0&&this.session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.NumPlays!=0U) {
                 return false;
             }
-            if(this.session.GetUserOptions(false).F().GameOptions.NumPlays<=0U) {
-                this.session.GetUserOptions(false).F().GameOptions.NumPlays=1U;
+            if(this.session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.NumPlays<=0U) {
+                this.session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.NumPlays=1U;
             }
             // Trigger 1 skips the intro and waits for the start delay; trigger 0 shows the
             // first-game intro with two buttons.
@@ -178,10 +178,10 @@ namespace Hud {
             return;
         }
         public bool CanPrompt(bool checkInteraction) {
-            if(this.session.GetHud().a()) {
+            if(this.session.GetHud().HasTutorial()) {
                 return true;
             }
-            if(checkInteraction&&this.session.GetInteraction().K()>0) {
+            if(checkInteraction&&this.session.GetInteraction().GetTutorialKind()>0) {
                 return true;
             }
             return false;
@@ -208,7 +208,7 @@ namespace Hud {
                 return false;
             }
             if(this.CurrentState==TutorialState.Finished||this.CurrentState==TutorialState.ChoosingOption) {
-                this.session.GetHud().F();
+                this.session.GetHud().ShowWonMessage();
                 return true;
             }
             return false;
@@ -220,13 +220,13 @@ namespace Hud {
             if(!this.Renderer.HasTexture()&&!this.Renderer.LoadImage("Content/Solitaire/Misc/Tutorials.png",true,ManagedTexture.TextureAlphaMode.RequireAlpha)) {
                 return false;
             }
-            if(!this.session.GetHud().B()) {
+            if(!this.session.GetHud().IsAvailable()) {
                 return false;
             }
             return true;
         }
         public void HideOverlay() {
-            this.session.GetHud().b();
+            this.session.GetHud().DoNothing();
             this.Renderer.ReleaseTexture();
             return;
         }
@@ -257,20 +257,20 @@ namespace Hud {
                         // progress, before marking the board as a tutorial game.
                         if(this.launcher.GameTime>this.waitStart+(double)0.50f&&!this.session.GetGestures().IsBusy()) {
                             this.PrepareAssets();
-                            if(this.session.GetHud().a()) {
+                            if(this.session.GetHud().HasTutorial()) {
                                 this.CurrentState=TutorialState.Finished;
-                                this.session.GetHud().C();
+                                this.session.GetHud().BeginTutorial();
                             }
                             else {
                                 this.ReportMissingTutorial();
                                 this.CurrentState=TutorialState.Prompting;
                             }
-                            this.rules.Board.aKp.TutorialGame=true;
+                            this.rules.Board.vars.TutorialGame=true;
                         }
                         break;
                     }
                     case TutorialState.Finished: {
-                        this.session.GetHud().e();
+                        this.session.GetHud().UpdateAnimation();
                         break;
                     }
                 }
@@ -285,7 +285,7 @@ namespace Hud {
         public void OnButtonPressed(int button) {
             if(this.CurrentState==TutorialState.ChoosingOption) {
                 sbyte choice=(sbyte)2;
-                if(this.rules.Board.aKP) {
+                if(this.rules.Board.isPaused) {
                     if(button==0) {
                         choice=(sbyte)1;
                     }
@@ -307,7 +307,7 @@ namespace Hud {
                 // Both assisted and normal start a new game with the overlay closed. An assisted
                 // game then reactivates the tutorial with trigger 1, so TryStart skips the intro.
                 if(choice==(sbyte)0||choice==(sbyte)1) {
-                    this.session.GetScreens(false).c().A((sbyte)0);
+                    this.session.GetScreens(false).Start().ResetGame((sbyte)0);
                     this.CurrentState=TutorialState.Dismissed;
                     this.active=false;
                     this.ClearMessage();
@@ -324,11 +324,11 @@ namespace Hud {
                 if(choice==(sbyte)2) {
                     this.ClearMessage();
                     this.session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Forfeit);
-                    this.session.GetScreens(false).c().N();
+                    this.session.GetScreens(false).Start().N();
                     this.active=false;
                     this.ClearMessage();
                     this.HideOverlay();
-                    this.session.GetWindows(false).A(LanguageManager.FetchText("Tutorials_ReturnMenu"));
+                    this.session.GetWindows(false).ShowMessage(LanguageManager.FetchText("Tutorials_ReturnMenu"));
                 }
             }
             else {
@@ -408,7 +408,7 @@ namespace Hud {
             this.messageVisible=true;
             this.buttonCount=0;
             if(this.CurrentState==TutorialState.ChoosingOption) {
-                if(this.rules.Board.aKP) {
+                if(this.rules.Board.isPaused) {
                     this.buttonLabels[0]=LanguageManager.FetchText("Tutorials_ButtonNormalGame");
                     this.buttonLabels[1]=LanguageManager.FetchText("Tutorials_ButtonMenu");
                     this.buttonCount=2;
@@ -509,19 +509,19 @@ namespace Hud {
             // position of every pile in that group and is left at zero when the group is empty.
             // The computed focus is not used further in this method.
             if(highlightSource==500) {
-                focus=this.rules.Board.aKq.Ji.Pos;
+                focus=this.rules.Board.rules.State.Pos;
             }
             else if(highlightSource==400) {
-                focus=this.rules.Board.aKQ.Ji.Pos;
+                focus=this.rules.Board.ruleSet.State.Pos;
             }
             else if(highlightSource==600) {
-                if(this.rules.Board.aKR.A()>0) {
-                    for(int i=0; i<this.rules.Board.aKR.A(); ++i) {
-                        focus+=this.rules.Board.aKR.a(i).Ji.Pos;
+                if(this.rules.Board.reserves.GetCount()>0) {
+                    for(int i=0; i<this.rules.Board.reserves.GetCount(); ++i) {
+                        focus+=this.rules.Board.reserves.GetGroup(i).State.Pos;
                     }
-                    focus.X/=this.rules.Board.aKR.A();
-                    focus.Y/=this.rules.Board.aKR.A();
-                    focus.Z/=this.rules.Board.aKR.A();
+                    focus.X/=this.rules.Board.reserves.GetCount();
+                    focus.Y/=this.rules.Board.reserves.GetCount();
+                    focus.Z/=this.rules.Board.reserves.GetCount();
                 }
             }
             if(alignment==MessageAlignment.Center) {
@@ -636,20 +636,20 @@ namespace Hud {
                 return;
             }
             if(this.CurrentState==TutorialState.Finished) {
-                this.session.GetHud().f();
+                this.session.GetHud().DrawHighlight();
                 return;
             }
             // Frames are drawn first and text second; the earlier render state is restored only
             // when g(true) reports that it changed it.
-            bool restore=this.launcher.SceneRenderer.g(true);
-            this.launcher.SceneRenderer.k();
+            bool restore=this.launcher.SceneRenderer.TryBeginFrame(true);
+            this.launcher.SceneRenderer.ResetBlendMode();
             if(this.messageVisible) {
                 this.DrawFrame(in this.messageBounds,1.0f);
             }
             for(int i=0; i<this.buttonCount; ++i) {
                 this.DrawFrame(in this.buttonBounds[i],1.0f);
             }
-            this.launcher.SceneRenderer.L();
+            this.launcher.SceneRenderer.DisableBlend();
             this.session.GetDisplay().BeginDrawingDefault((sbyte)1);
             this.session.GetDisplay().SetTint(1.0f,1.0f,1.0f,1.0f);
             if(PlatformDetector.IsPhoneOrTablet()) {
@@ -681,7 +681,7 @@ namespace Hud {
             }
             this.session.GetDisplay().EndDrawing();
             if(restore) {
-                this.launcher.SceneRenderer.ak();
+                this.launcher.SceneRenderer.FinishFrame();
             }
             return;
         }
@@ -912,10 +912,10 @@ namespace Hud {
                 end=start+count;
             }
             else if(source==10) {
-                end=this.session.GetGameRules().Board.aKr.A();
+                end=this.session.GetGameRules().Board.foundations.GetCount();
             }
             else if(source==600) {
-                end=this.session.GetGameRules().Board.aKR.A();
+                end=this.session.GetGameRules().Board.reserves.GetCount();
             }
             else if(source==400) {
                 end=1;
@@ -938,16 +938,16 @@ namespace Hud {
                 System.Nullable<Vector3> pos;
                 pos=null;
                 if(source==10) {
-                    pos=this.session.GetGameRules().Board.aKr.a(i).Ji.Pos;
+                    pos=this.session.GetGameRules().Board.foundations.GetGroup(i).State.Pos;
                 }
                 else if(source==600) {
-                    pos=this.session.GetGameRules().Board.aKR.a(i).Ji.Pos;
+                    pos=this.session.GetGameRules().Board.reserves.GetGroup(i).State.Pos;
                 }
                 else if(source==400) {
-                    pos=this.session.GetGameRules().Board.aKQ.Ji.Pos;
+                    pos=this.session.GetGameRules().Board.ruleSet.State.Pos;
                 }
                 else if(source==500) {
-                    pos=this.session.GetGameRules().Board.aKq.Ji.Pos;
+                    pos=this.session.GetGameRules().Board.rules.State.Pos;
                 }
                 else {
                     return;
@@ -980,10 +980,10 @@ namespace Hud {
             marginY=1.5f;
             // Grows the box by the values read from H() plus a small fixed margin, so the
             // highlight surrounds the cards and not only their centre points.
-            minX-=this.session.GetDeckFactory().aHB+marginX;
-            maxX+=this.session.GetDeckFactory().aHB+marginX;
-            minY-=this.session.GetDeckFactory().aHb+marginY;
-            maxY+=this.session.GetDeckFactory().aHb+marginY;
+            minX-=this.session.GetDeckFactory().HalfCardWidth+marginX;
+            maxX+=this.session.GetDeckFactory().HalfCardWidth+marginX;
+            minY-=this.session.GetDeckFactory().HalfCardHeight+marginY;
+            maxY+=this.session.GetDeckFactory().HalfCardHeight+marginY;
             // Y is negated and the min and max are swapped, because board Y points up while screen
             // Y points down.
             this.SetHighlight(true,
@@ -998,7 +998,7 @@ namespace Hud {
         /// GetGameCodeName.
         /// </summary>
         public sbyte GetTutorialKind() {
-            if(this.rules.variant==this.rules.Cn) {
+            if(this.rules.variant==this.rules.AcesUpIndex) {
                 return 1;
             }
             if(this.rules.variant==this.rules.CanfieldIndex) {
@@ -1068,7 +1068,7 @@ namespace Hud {
             if(message==null) {
                 return;
             }
-            this.session.GetWindows(false).B(null,message,this.OnViewOtherResponse);
+            this.session.GetWindows(false).ShowQuestion(null,message,this.OnViewOtherResponse);
             return;
         }
         public void OnViewOtherResponse(MessageWindowManager.PopupResult result) {
@@ -1085,12 +1085,12 @@ namespace Hud {
             options.GameCode=code.HasValue?code.GetValueOrDefault().ToString():null;
             setup=options;
             if(!this.session.GetTutorial().Setup(setup,RecordingPlayer.StartFrom.Restart,this.NavigateToMenu)) {
-                this.session.GetWindows(false).a("Sorry","Could not show tutorials.");
+                this.session.GetWindows(false).ShowMessage("Sorry","Could not show tutorials.");
             }
             return;
         }
         public void NavigateToMenu() {
-            this.session.GetWindows(false).A(MainMenuScreen2.PlayerScreen,null);
+            this.session.GetWindows(false).OpenScreen(MainMenuScreen2.PlayerScreen,null);
             return;
         }
     }

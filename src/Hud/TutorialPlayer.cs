@@ -219,7 +219,7 @@ namespace Hud
             return true;
         }
 
-        if( Gen.b( -1 ) )
+        if( Gen.IsAllFaceUpVariant( -1 ) )
         {
             return true;
         }
@@ -254,7 +254,7 @@ namespace Hud
             return true;
         }
 
-        if( Gen.a( true ) )
+        if( Gen.IsBasicVariant( true ) )
         {
             return true;
         }
@@ -279,7 +279,7 @@ namespace Hud
             return true;
         }
 
-        if( Gen.variant == Gen.DT )
+        if( Gen.variant == Gen.AcesUpIndex )
         {
             return true;
         }
@@ -507,7 +507,7 @@ namespace Hud
             return;
         }
 
-        if( Gen.variant == Gen.DT )
+        if( Gen.variant == Gen.AcesUpIndex )
         {
             AddPlayPart( "Tutorials_FirstFourFoundationsUpInSuit", "Tutorials_SpacesFilledAutoFromStock", null, GenClass.GenPlace.Reserve, GenClass.GenPlace.Foundation, 4, OneSameSuitLowerOrSpaceType );
             AddPlayPart( "Tutorials_LastFourFoundationsDownInSuit", "Tutorials_SpacesFilledAutoFromStock", null, GenClass.GenPlace.Reserve, GenClass.GenPlace.Foundation, 3, OneSameSuitHigherOrSpaceType );
@@ -535,7 +535,7 @@ namespace Hud
             return;
         }
 
-        if( Gen.a( true ) )
+        if( Gen.IsBasicVariant( true ) )
         {
             AddPlayPart( "Tutorials_MoveToDiffColourHigher", null, null, GenClass.GenPlace.Tableau, GenClass.GenPlace.Tableau, 7, diffColourHigherType );
             AddPlayPart( "Tutorials_MoveToDiffColourHigher", null, null, GenClass.GenPlace.Waste, GenClass.GenPlace.Tableau, 6, diffColourHigherType );
@@ -561,7 +561,7 @@ namespace Hud
         }
 
 
-        if( Gen.b( -1 ) )
+        if( Gen.IsAllFaceUpVariant( -1 ) )
         {
             sameSuitHigherType.AnyCardInGroup = 1;
             AddPlayPart( "Tutorials_BuildDownSuit", null, null, GenClass.GenPlace.Tableau, GenClass.GenPlace.Tableau, 7, sameSuitHigherType );
@@ -780,14 +780,14 @@ namespace Hud
         Moves.Clear();
         MoveNum = 0;
         ApplyTextNum = 0;
-        TextChangePause = Game.GetGame().QM + 3d;
+        TextChangePause = Game.GetGame().GameTime + 3d;
 
         if( Gen.HitCandidates.Count == 0 )
         {
             return;
         }
 
-        if( GenData.selection.aKm.State.NumCards != 0 )
+        if( GenData.selection.cardGroup.State.NumCards != 0 )
         {
             return;
         }
@@ -795,7 +795,7 @@ namespace Hud
         CollectMoves();
 
         double speed = (53 - Moves.Count) / 53d;
-        FramePause = Game.GetGame().QM + 1d * speed;
+        FramePause = Game.GetGame().GameTime + 1d * speed;
         ArrowTransparent = 0f;
         ArrowTransparentDir = 1;
 
@@ -938,7 +938,7 @@ namespace Hud
                     }
                 }
 
-                if( Gen.IsVariantAllowed( true, false, true ) || Gen.b( -1 ) )
+                if( Gen.IsVariantAllowed( true, false, true ) || Gen.IsAllFaceUpVariant( -1 ) )
                 {
                     if( fromGroup.State.Align != CardGroup.AlignType.Stacked )
                     {
@@ -1111,11 +1111,11 @@ namespace Hud
                         if( toCard != null )
                         {
                             // Check that the game allows the pick up and drop
-                            if( board.selection.B() )
+                            if( board.selection.IsFull() )
                             {
                                 if( Gen.AutoplayContext.dropCallback != null )
                                 {
-                                    short savedSelection = board.selection.aKN;
+                                    short savedSelection = board.selection.fromWhere;
                                     short savedTarget = Gen.ClickTarget;
                                     short savedPlace = Gen.DragTargetPlace;
 
@@ -1123,8 +1123,8 @@ namespace Hud
                                     // cardIndex cards so the drop test sees the group without the
                                     // lifted cards; the count is restored before anything else
                                     // reads it.
-                                    board.selection.aKN = (short)( (int)part.FromWhere + stackIndex );
-                                    Gen.ClickTarget = board.selection.aKN;
+                                    board.selection.fromWhere = (short)( (int)part.FromWhere + stackIndex );
+                                    Gen.ClickTarget = board.selection.fromWhere;
                                     Gen.DragTargetPlace = (short)cardIndex;
                                     if( !Gen.AutoplayContext.dropCallback( 0, true, 2 ) )
                                     {
@@ -1150,7 +1150,7 @@ namespace Hud
 
                                     // All borrowed selection and target fields go back to their
                                     // saved values whether the checks passed or failed.
-                                    board.selection.aKN = savedSelection;
+                                    board.selection.fromWhere = savedSelection;
                                     Gen.ClickTarget = savedTarget;
                                     Gen.DragTargetPlace = savedPlace;
                                 }
@@ -1327,7 +1327,7 @@ namespace Hud
                 // A click on the empty deck is hidden when both deck and waste are empty in these
                 // variants, since turning over would do nothing.
                 bool show = true;
-                if( Gen.a( true ) || Gen.b( -1 ) || Gen.IsStandardVariant() )
+                if( Gen.IsBasicVariant( true ) || Gen.IsAllFaceUpVariant( -1 ) || Gen.IsStandardVariant() )
                 {
                     if( GenData.ruleSet.GetNumCards() <= 0 && GenData.rules.GetNumCards() <= 0 )
                     {
@@ -1424,8 +1424,8 @@ namespace Hud
         move.IsTopCard = true;
 
         Vector3 startPos = group.State.Pos;
-        startPos.X += Game.GetDeckFactory().agZ * 0.3f;
-        startPos.Y -= Game.GetDeckFactory().agz * 0.8f;
+        startPos.X += Game.GetDeckFactory().CardWidth * 0.3f;
+        startPos.Y -= Game.GetDeckFactory().CardHeight * 0.8f;
         BuildArrowPath( in startPos, in group.State.Pos, ref move );
         Moves.Add( move );
     }
@@ -1829,7 +1829,7 @@ namespace Hud
             }
             if( ok )
             {
-                if( Gen.variant == Gen.DT ||
+                if( Gen.variant == Gen.AcesUpIndex ||
                     Gen.IsStandardVariant() ||
                     Gen.IsSupportedVariant( -1 )    )
                 {
@@ -2039,9 +2039,9 @@ namespace Hud
             // out, and 0 holds.
             if( ArrowTransparentDir == 99 )
             {
-                if( Game.GetGame().QM >= FramePause )
+                if( Game.GetGame().GameTime >= FramePause )
                 {
-                    FramePause = Game.GetGame().QM + 1d * speed;
+                    FramePause = Game.GetGame().GameTime + 1d * speed;
                     ArrowTransparentDir = 1;
                 }
             }
@@ -2049,7 +2049,7 @@ namespace Hud
             {
                 if( ArrowTransparentDir > 0 )
                 {
-                    ArrowTransparent += (float)( 6d * Game.GetGame().QN / speed );
+                    ArrowTransparent += (float)( 6d * Game.GetGame().FixedStepSeconds / speed );
                     if( ArrowTransparent >= 1f )
                     {
                         ArrowTransparent = 1f;
@@ -2058,7 +2058,7 @@ namespace Hud
                 }
                 else
                 {
-                    ArrowTransparent -= (float)( 8d * Game.GetGame().QN / speed );
+                    ArrowTransparent -= (float)( 8d * Game.GetGame().FixedStepSeconds / speed );
                     if( ArrowTransparent <= 0f )
                     {
                         ArrowTransparent = 0f;
@@ -2066,7 +2066,7 @@ namespace Hud
                     }
                 }
             }
-            else if( !IsTutorialsWithArrowsTogether && Game.GetGame().QM >= FramePause && Moves.Count > 1 )
+            else if( !IsTutorialsWithArrowsTogether && Game.GetGame().GameTime >= FramePause && Moves.Count > 1 )
             {
                 if( ArrowTransparent > 0f )
                 {
@@ -2079,16 +2079,16 @@ namespace Hud
                     {
                         MoveNum = 0;
                     }
-                    FramePause = Game.GetGame().QM + MOVE_CHANGE_DELAY * speed;
+                    FramePause = Game.GetGame().GameTime + MOVE_CHANGE_DELAY * speed;
                     ApplyTextNum = 0;
-                    TextChangePause = Game.GetGame().QM + 3d;
+                    TextChangePause = Game.GetGame().GameTime + 3d;
                     ArrowTransparentDir = 99;
                 }
             }
 
             // Every 3 seconds the text steps through the part's three texts and goes back to the
             // first on a blank one.
-            if( Game.GetGame().QM >= TextChangePause && Moves[MoveNum].Part != null )
+            if( Game.GetGame().GameTime >= TextChangePause && Moves[MoveNum].Part != null )
             {
                 if( ApplyTextNum < 2 )
                 {
@@ -2102,14 +2102,14 @@ namespace Hud
                 {
                     ApplyTextNum = 0;
                 }
-                TextChangePause = Game.GetGame().QM + 3d;
+                TextChangePause = Game.GetGame().GameTime + 3d;
             }
         }
 
         // Once the tutorial has finished and no moves are left, with nothing held or dragged, it
         // switches to the options message.
         if( Game.GetInteraction().CurrentState == TutorialManager.TutorialState.Finished && !Game.GetGestures().IsBusy() &&
-            GenData.selection.aKm.State.NumCards == 0 && Moves.Count == 0 )
+            GenData.selection.cardGroup.State.NumCards == 0 && Moves.Count == 0 )
         {
             Game.GetInteraction().CurrentState = TutorialManager.TutorialState.ChoosingOption;
             Game.GetInteraction().ShowMessage( LanguageManager.FetchText( "Tutorials_PlayOver" ), 1, 1, TutorialManager.MessageAlignment.Center, -1 );
@@ -2125,8 +2125,8 @@ namespace Hud
     public void DrawHighlight()
     {
         // Draw the arrows and the hint text
-        if( !Game.GetInteraction().IsTutorialActive() || GenData.selection.aKm.State.NumCards != 0 || Game.GetGestures().IsBusy() ||
-            GenData.isPaused || Game.GetTimeTracker().a() || Game.GetTimeTracker().c() )
+        if( !Game.GetInteraction().IsTutorialActive() || GenData.selection.cardGroup.State.NumCards != 0 || Game.GetGestures().IsBusy() ||
+            GenData.isPaused || Game.GetTimeTracker().IsActive() || Game.GetTimeTracker().IsPaused() )
         {
             return;
         }
@@ -2137,7 +2137,7 @@ namespace Hud
         {
             box = new Dimension( 0f, 450f, 640f, 30f );
             textOffset = -2f;
-            if( PlatformDetector.IsPhoneActive() && Game.GetGame().al() )
+            if( PlatformDetector.IsPhoneActive() && Game.GetGame().IsLandscapeNow() )
             {
                 box.Y = 440f;
                 box.H = 40f;
@@ -2167,10 +2167,10 @@ namespace Hud
                 last = MoveNum;
             }
 
-            Game.GetGame().Qd.k();
+            Game.GetGame().SceneRenderer.ResetBlendMode();
             if( PlatformDetector.IsDesktopOrUnset() )
             {
-                Game.GetGame().Qd.u();
+                Game.GetGame().SceneRenderer.DisableLighting();
             }
             for( int i = first; i <= last; i++ )
             {
@@ -2178,9 +2178,9 @@ namespace Hud
             }
             if( PlatformDetector.IsDesktopOrUnset() )
             {
-                Game.GetGame().Qd.U();
+                Game.GetGame().SceneRenderer.EnableLighting();
             }
-            Game.GetGame().Qd.L();
+            Game.GetGame().SceneRenderer.DisableBlend();
 
             if( first < 0 || first >= Moves.Count )
             {
@@ -2193,41 +2193,41 @@ namespace Hud
             PendingMove move = Moves[first];
             if( move.Part != null )
             {
-                bool wasActive = Game.GetGame().Qd.g( true );
-                Game.GetGame().Qd.k();
+                bool wasActive = Game.GetGame().SceneRenderer.TryBeginFrame( true );
+                Game.GetGame().SceneRenderer.ResetBlendMode();
                 Game.GetInteraction().DrawFrame( in box, 1f );
-                Game.GetGame().Qd.L();
+                Game.GetGame().SceneRenderer.DisableBlend();
                 if( LocalizedTextExtensions.IsNotBlank( move.Part.Texts[ApplyTextNum] ) )
                 {
                     DrawHintText( move.Part.Texts[ApplyTextNum], box, textOffset );
                 }
                 if( wasActive )
                 {
-                    Game.GetGame().Qd.ak();
+                    Game.GetGame().SceneRenderer.FinishFrame();
                 }
             }
         }
         else
         {
-            bool wasActive = Game.GetGame().Qd.g( true );
-            Game.GetGame().Qd.k();
+            bool wasActive = Game.GetGame().SceneRenderer.TryBeginFrame( true );
+            Game.GetGame().SceneRenderer.ResetBlendMode();
             Game.GetInteraction().DrawFrame( in box, 1f );
-            Game.GetGame().Qd.L();
+            Game.GetGame().SceneRenderer.DisableBlend();
             DrawHintText( LanguageManager.FetchText( "Tutorials_NoMorePlaysAvailable" ), box, textOffset );
             if( wasActive )
             {
-                Game.GetGame().Qd.ak();
+                Game.GetGame().SceneRenderer.FinishFrame();
             }
         }
     }
 
     void DrawHintText( LocalizedText text, Dimension box, float textOffset )
     {
-        Game.GetDisplay().a( (sbyte)1 );
-        Game.GetDisplay().A( 1f, 1f, 1f, 0.8f );
+        Game.GetDisplay().BeginDrawingDefault( (sbyte)1 );
+        Game.GetDisplay().SetTint( 1f, 1f, 1f, 0.8f );
         Game.GetInteraction().PositionCursor( text, box.W - 10f );
-        Game.GetDisplay().A( 320f, box.Y + box.H / 2f + textOffset, text, false );
-        Game.GetDisplay().h();
+        Game.GetDisplay().DrawTextAligned( 320f, box.Y + box.H / 2f + textOffset, text, false );
+        Game.GetDisplay().EndDrawing();
     }
 
     public void BuildArrowPath( in Vector3 startPos, in Vector3 endPos, ref PendingMove move )
@@ -2247,7 +2247,7 @@ namespace Hud
         // they leave from the card's visible part.
         if( !move.IsTopCard )
         {
-            start.Y += Game.GetDeckFactory().agz / 4f;
+            start.Y += Game.GetDeckFactory().CardHeight / 4f;
         }
 
         Matrix rotation = Matrix.CreateRotationZ( MathUtil.AngleFromPoints( start.X, start.Y, endPos.X, endPos.Y ) );
@@ -2277,7 +2277,7 @@ namespace Hud
             move.SegmentCount = PathSegmentCount - 1;
         }
         // Short paths under 7 segments and nearly vertical ones use the straight arrow.
-        if( move.SegmentCount < 7 || MathUtil.Abs( endPos.X - start.X ) < Game.GetDeckFactory().agZ )
+        if( move.SegmentCount < 7 || MathUtil.Abs( endPos.X - start.X ) < Game.GetDeckFactory().CardWidth )
         {
             move.SegmentCount = 0;
         }
@@ -2322,9 +2322,9 @@ namespace Hud
         float width;
         if( PlatformDetector.IsPhoneActive() )
         {
-            width = Game.Game.aL() ? 2f : 3.4f;
+            width = Game.Game.IsPortraitNow() ? 2f : 3.4f;
         }
-        else if( PlatformDetector.IsTabletActive() && Game.Game.aL() )
+        else if( PlatformDetector.IsTabletActive() && Game.Game.IsPortraitNow() )
         {
             width = 1f;
         }
@@ -2369,7 +2369,7 @@ namespace Hud
         {
             // Curved arrow
             Microsoft.Xna.Framework.Color fill = ColourRGBAExtensions.ToXnaColor( colour );
-            Game.GetGame().Qd.aO();
+            Game.GetGame().SceneRenderer.ResetWorldTransform();
             for( int i = 0; i < move.SegmentCount - 1; i++ )
             {
                 global::Core.ManagedTexture.VertexData vertices = new global::Core.ManagedTexture.VertexData();
@@ -2425,7 +2425,7 @@ namespace Hud
         float middleX = startX + startPart;
         float tipX = middleX + middlePart;
 
-        Game.GetGame().Qd.B( ref move.Transform );
+        Game.GetGame().SceneRenderer.SetWorld( ref move.Transform );
         Game.GetInteraction().Renderer.SetTint( in colour );
         float height = GetLineWidth( 0.625f );
         float halfHeight = height / 2f;

@@ -94,7 +94,7 @@ namespace Hud
             this.step = UnlockStep.ShowingPopup;
             if (canShow)
             {
-                this.messages.a("Sorry", "This item cannot be purchased.\n\nCheck the logs for more details.");
+                this.messages.ShowMessage("Sorry", "This item cannot be purchased.\n\nCheck the logs for more details.");
             }
             // This always returns false and clears the kind, but it leaves the step at
             // ShowingPopup. The next call therefore logs a warning and resets the state.

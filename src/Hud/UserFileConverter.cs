@@ -129,7 +129,7 @@ namespace Hud
 			string storeName = null;
 			if (App.StringExtensions.IsNotNullOrEmpty(storeCode) && splash != null && splash.LoadingScreen != null)
 			{
-				storeName = splash.LoadingScreen.GetStoreName(storeCode);
+				storeName = splash.LoadingScreen.GetNameByCode(storeCode);
 				if (App.StringExtensions.IsNullOrEmpty(storeName))
 					 return false;
 			}
@@ -156,7 +156,7 @@ namespace Hud
 				return false;
 
 			// For sta files.
-			string fileHint = PathUtil.GetFileTitle(oldFilePath);
+			string fileHint = PathUtil.GetFileNameWithoutExtension(oldFilePath);
 
 			//*************************************************
 			// Options file.

@@ -888,7 +888,7 @@ namespace Hud
 			options.ModulesOptions = new SplashScreen2.Options(game.GetUser(true)?.CountryCode);
 			options.CameraOptionsStore = new CameraController.CameraOptions();
 			options.LightOptions = new LightingPresets.Options();
-			options.SetsOptionsStore = BoardManager.GetDefaultSetsOptions();
+			options.SetsOptionsStore = BoardManager.DefaultSetsOptions();
 			// The default deck options depend on the cards currently loaded by the session.
 			options.DeckOptionsStore = DeckManager.CreateOptions(game.GetCards());
 			options.Misc.GameAdNum = new IntHolder(0); // Only for the fire map games - spacer etc.
@@ -962,22 +962,22 @@ namespace Hud
 			{
 				if (options.GameSpeed == 0)
 				{
-					GameSpeedHolder.A(10f);
+					GameSpeedHolder.SetValue(10f);
 				}
 				else
 				{
-					GameSpeedHolder.A(16f);
+					GameSpeedHolder.SetValue(16f);
 				}
 			}
 			else
 			{
 				if (options.GameSpeed == 0)
 				{
-					GameSpeedHolder.A(7f);
+					GameSpeedHolder.SetValue(7f);
 				}
 				else
 				{
-					GameSpeedHolder.A(12f);
+					GameSpeedHolder.SetValue(12f);
 				}
 			}
 		}
@@ -1000,10 +1000,10 @@ namespace Hud
 			// at least that many. Entries with no code are logged and skipped.
 			for (int i = 0; i < 125; i++)
 			{
-				if (game.GetGameRules().fullGameList[i].gameCode != GameCode.NULL)
+				if (game.GetGameRules().fullGameList[i].Code != GameCode.UNSET)
 				{
 					//Add the game if not yet added:
-					AddUserSingleGameOptionsForGameCode(game.GetGameRules().fullGameList[i].gameCode);
+					AddUserSingleGameOptionsForGameCode(game.GetGameRules().fullGameList[i].Code);
 				}
 				else
 				{
@@ -1019,7 +1019,7 @@ namespace Hud
 		/// <param name="gameCode">Game code.</param>
 		private bool AddUserSingleGameOptionsForGameCode(GameCode gameCode)
 		{
-			if (gameCode == GameCode.NULL)
+			if (gameCode == GameCode.UNSET)
 			{
 				Log2.ReportIncorrectParameters(null);
 				return false;
@@ -1064,7 +1064,7 @@ namespace Hud
 		void SetupSpecialGameOptions(GameCode gameCode)
 		{
 			if (game == null) { Log2.Error("No game."); return; }
-			if (gameCode == GameCode.NULL) { Log2.ReportIncorrectParameters(null); return; }
+			if (gameCode == GameCode.UNSET) { Log2.ReportIncorrectParameters(null); return; }
 
 			// The lookup uses the same string form of the game code that was stored on the entry.
 			UserSingleGameOptions gameOptions = allGames.Games.Where(x => x.GameCode != null && StringExtensions.EqualsNullSafe(x.GameCode, gameCode.ToString())).FirstOrDefault();
@@ -1077,11 +1077,11 @@ namespace Hud
 			// The first special flag turns on the special handling. The next three flags pick
 			// autoplay once, autoplay full or level 3, checked in that order. With no flag set,
 			// autoplay is off.
-			if (game.GetGameRules().fullGameList[i].isSpecial[0])
+			if (game.GetGameRules().fullGameList[i].SuitFlags[0])
 			{
-				if (game.GetGameRules().fullGameList[i].isSpecial[1]) { gameOptions.GameOptions.AutoplayLevel = AutoplayOnce; }
-				else if (game.GetGameRules().fullGameList[i].isSpecial[2]) { gameOptions.GameOptions.AutoplayLevel = AutoplayFull; }
-				else if (game.GetGameRules().fullGameList[i].isSpecial[3]) { gameOptions.GameOptions.AutoplayLevel = 3; }
+				if (game.GetGameRules().fullGameList[i].SuitFlags[1]) { gameOptions.GameOptions.AutoplayLevel = AutoplayOnce; }
+				else if (game.GetGameRules().fullGameList[i].SuitFlags[2]) { gameOptions.GameOptions.AutoplayLevel = AutoplayFull; }
+				else if (game.GetGameRules().fullGameList[i].SuitFlags[3]) { gameOptions.GameOptions.AutoplayLevel = 3; }
 				else { gameOptions.GameOptions.AutoplayLevel = NoAutoplay; }
 
 				// These two game codes always end with autoplay off, whatever their flags say.
@@ -1145,7 +1145,7 @@ namespace Hud
 
 			// The cloud flag is passed through. Every caller shown here uses the default local
 			// file.
-			return user.manager.GetFullFilename(user.GetName(), ext, cloud, false);
+			return user.manager.GetUserFilePath(user.GetName(), ext, cloud, false);
 		}
 
 		/// <summary>
@@ -1228,7 +1228,7 @@ namespace Hud
 				options.LightOptions.Validate();
 				// This line has no null check, unlike the sections above it, so it relies on the
 				// sets options always being present in the file.
-				options.SetsOptionsStore.FinishSetup(); // Cannot be null 
+				options.SetsOptionsStore.EnsureSetup(); // Cannot be null 
 				if (options.DeckOptionsStore == null) { options.DeckOptionsStore = new DeckManager.DecksOptions(game.GetCards(), true); }
 
 				// Sounds fallback
@@ -1370,9 +1370,9 @@ namespace Hud
 		{
 			// The seed is only recorded when a board exists and its seed is greater than 0. A seed
 			// of 0 never replaces the stored value.
-			if (game.GetGameRules().Board != null && game.GetGameRules().Board.newSetting.ShuffleSeed > 0 && game.GetGameRules().Board.newSetting.ShuffleSeed != options.LastGameSeedNumber)
+			if (game.GetGameRules().Board != null && game.GetGameRules().Board.vars.ShuffleSeed > 0 && game.GetGameRules().Board.vars.ShuffleSeed != options.LastGameSeedNumber)
 			{
-				options.LastGameSeedNumber = game.GetGameRules().Board.newSetting.ShuffleSeed;
+				options.LastGameSeedNumber = game.GetGameRules().Board.vars.ShuffleSeed;
 			}
 		}
 
@@ -1527,7 +1527,7 @@ namespace Hud
 			if (DesktopHelper.NearlyEqual(allGames.FileVersion, 7f) == false) { RebuildAllGameOptions(); }
 
 			GameCode? gameCode = game.GetGameRules().GetGameCode(game.GetGameRules().variant);
-			if (gameCode == null || gameCode == GameCode.NULL) { Log2.Error("No game code for current game."); return gameOptions; }
+			if (gameCode == null || gameCode == GameCode.UNSET) { Log2.Error("No game code for current game."); return gameOptions; }
 
 			string gameCodeString = gameCode.ToString();
 

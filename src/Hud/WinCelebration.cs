@@ -234,7 +234,7 @@ namespace Hud
 			if( m_CongratsText.Length >= CharMaxV )
 			{
 				m_CongratsText = m_Gen.GetGameName( use );
-				m_CongratsText2 = LanguageManager.FetchText( "Game_GameCompleted2" ).GetValue();
+				m_CongratsText2 = LanguageManager.FetchText( "Game_GameCompleted2" ).GetKey();
 				
 				CharU = Math.Max( m_CongratsText.Length, m_CongratsText2.Length );
 			}
@@ -279,7 +279,7 @@ namespace Hud
 			
 			for( int i = 0; i < 2; i ++ )
 			{
-				m_TextTexture[ i ].SetDevice( m_Game.GetDisplay() );
+				m_TextTexture[ i ].SetContent( m_Game.GetDisplay() );
 
 				// The second banner is 10% larger and shrunk by the width scale so long game names
 				// fit.
@@ -289,7 +289,7 @@ namespace Hud
 				m_TextTexture[ i ].SetPosition( 0, 21, 0 );
 			}
 			
-			m_TextTexture[ 0 ].SetSingleLine( LanguageManager.FetchText( "Game_Congratulations" )?.GetValue() );
+			m_TextTexture[ 0 ].SetSingleLine( LanguageManager.FetchText( "Game_Congratulations" )?.GetKey() );
 
 			if( StringExtensions.IsNullOrEmpty( m_CongratsText2 ) )
 				m_TextTexture[ 1 ].SetSingleLine( m_CongratsText );
@@ -373,7 +373,7 @@ namespace Hud
 			if( CardS == 4 ) CardS = 0;
 			int CardV = 14 - ( ( num % 13 ) + 1 );
 
-			cd.TopCard.Set( CardS, CardV );
+			cd.TopCard.SetFaceFromIndex( CardS, CardV );
 
 			cd.TopCard.FaceUp2 = true;
 		}
@@ -626,7 +626,7 @@ namespace Hud
 			
 			// This scales stack depth when the deal holds more than one 52-card deck. It is
 			// clamped to at least 1 so depth never collapses to zero.
-			int NumLeadEls = m_Gen.Board.Deal.TotalCards / 52;
+			int NumLeadEls = m_Gen.Board.vars.TotalCards / 52;
 			if( NumLeadEls < 1 ) NumLeadEls = 1;
 
 			// Phase 0 stacks every card on the stock position and stamps the shared start time for
@@ -645,9 +645,9 @@ namespace Hud
 				{
 					CardsCore.Cards.AnimatedCard cde = d.Slots[ i ];
 					
-					cde.Anchor.X = m_Gen.Board.Stock.Space.Pos.X;
-					cde.Anchor.Y = m_Gen.Board.Stock.Space.Pos.Y;
-					cde.Anchor.Z = m_Gen.Board.Stock.Space.Pos.Z + m_Game.GetDeckFactory().CardDepth * m_Gen.Board.Deal.TotalCards;
+					cde.Anchor.X = m_Gen.Board.ruleSet.State.Pos.X;
+					cde.Anchor.Y = m_Gen.Board.ruleSet.State.Pos.Y;
+					cde.Anchor.Z = m_Gen.Board.ruleSet.State.Pos.Z + m_Game.GetDeckFactory().CardDepth * m_Gen.Board.vars.TotalCards;
 
 					cde.Timestamp = m_GraphicsManager.GameTime;
 				}
@@ -741,7 +741,7 @@ namespace Hud
 						// NumLeadEls, so the stock pile appears to shrink as cards leave.
 						for( int j = i - 1; j >= 0; j -- )
 						{
-							d.Slots[ j ].Anchor.Z = m_Gen.Board.Stock.Space.Pos.Z + m_Game.GetDeckFactory().CardDepth * i * NumLeadEls;
+							d.Slots[ j ].Anchor.Z = m_Gen.Board.ruleSet.State.Pos.Z + m_Game.GetDeckFactory().CardDepth * i * NumLeadEls;
 						}
 					}
 				}
@@ -842,8 +842,8 @@ namespace Hud
 				
 				if( cde.Status == 1 )
 				{
-					cde.Anchor.X = DesktopHelper.RandomRangeFloat( m_Gen.BoardWidth * 0.02f, m_Gen.BoardWidth * 0.03f, true );
-					cde.Anchor.Y = DesktopHelper.RandomRangeFloat( m_Gen.BoardHeight * 0.02f, m_Gen.BoardHeight * 0.03f, true );
+					cde.Anchor.X = DesktopHelper.RandomRangeFloat( m_Gen.RightMargin * 0.02f, m_Gen.RightMargin * 0.03f, true );
+					cde.Anchor.Y = DesktopHelper.RandomRangeFloat( m_Gen.BottomMargin * 0.02f, m_Gen.BottomMargin * 0.03f, true );
 					
 					cde.StartX = DesktopHelper.RandomRangeFloat( 0, 30, true ) * DegToRad;
 					cde.Pivot.Z = DesktopHelper.RandomFloat( 360, false ) * DegToRad;
@@ -959,7 +959,7 @@ namespace Hud
 						
 						int rank = 14 - ( ( i % 13 ) + 1 );
 
-						cde.TopCard.Set( suit, rank );
+						cde.TopCard.SetFaceFromIndex( suit, rank );
 					}
 					else
 					{
@@ -969,7 +969,7 @@ namespace Hud
 						if( suit >= 4 ) suit -= 4;
 						int rank = 13 - ( i / 4 );
 
-						cde.TopCard.Set( suit, rank );
+						cde.TopCard.SetFaceFromIndex( suit, rank );
 					}
 				}
 				
@@ -1626,7 +1626,7 @@ namespace Hud
 							
 							// Mode 0 bounces the leader within half the board width on both axes,
 							// and each bounce counts one swap.
-							if( ( cde.Layer > 0 && cde.Anchor.X > m_Gen.BoardWidth / 2 ) || ( cde.Layer < 0 && cde.Anchor.X < -m_Gen.BoardWidth / 2 ) )
+							if( ( cde.Layer > 0 && cde.Anchor.X > m_Gen.RightMargin / 2 ) || ( cde.Layer < 0 && cde.Anchor.X < -m_Gen.RightMargin / 2 ) )
 							{
 								cde.Layer = (sbyte)( -cde.Layer );
 								
@@ -1638,7 +1638,7 @@ namespace Hud
 							
 							cde.Tilt.Y += cde.StartY * cde.Depth * m_GraphicsManager.FixedStepSeconds;
 							
-							if( ( cde.Depth > 0 && cde.Anchor.Y > m_Gen.BoardWidth / 2 ) || ( cde.Depth < 0 && cde.Anchor.Y < -m_Gen.BoardWidth / 2 ) )
+							if( ( cde.Depth > 0 && cde.Anchor.Y > m_Gen.RightMargin / 2 ) || ( cde.Depth < 0 && cde.Anchor.Y < -m_Gen.RightMargin / 2 ) )
 							{
 								cde.Depth = (sbyte)( -cde.Depth );
 								
@@ -1650,11 +1650,11 @@ namespace Hud
 						}
 						else
 						{
-							cde.Tilt.X = DesktopHelper.SineOscillateSimple( ref m_WaveX, cde.EndX * m_GraphicsManager.FixedStepSeconds ) * m_Gen.BoardWidth - m_Gen.BoardWidth * 0.5f;
+							cde.Tilt.X = DesktopHelper.SineOscillateSimple( ref m_WaveX, cde.EndX * m_GraphicsManager.FixedStepSeconds ) * m_Gen.RightMargin - m_Gen.RightMargin * 0.5f;
 							
 							cde.Anchor.X = cde.Tilt.X;
 							
-							cde.Tilt.Y = DesktopHelper.SineOscillateSimple( ref m_WaveY, cde.EndY * m_GraphicsManager.FixedStepSeconds ) * m_Gen.BoardHeight - m_Gen.BoardHeight * 0.5f;
+							cde.Tilt.Y = DesktopHelper.SineOscillateSimple( ref m_WaveY, cde.EndY * m_GraphicsManager.FixedStepSeconds ) * m_Gen.BottomMargin - m_Gen.BottomMargin * 0.5f;
 							
 							cde.Anchor.Y = cde.Tilt.Y;
 							
@@ -1829,23 +1829,23 @@ namespace Hud
 			// The texture region is set explicitly so the UV values refer to the whole image.
 			m_SquareImage.SetRect( 0, 0, 640, 480 );
 			
-			m_Square = new VertexBuffer( m_GraphicsManager, VertexBuffer.Dimension.GameUI, 9, m_SquareImage );
-			m_Square.SetVertex( 0, -1, 0, 0, -1, 1, 0, 0, 1, 0 );
-			m_Square.SetVertex( 1, -1, 0, 0, 0, 1, 0, 0, 0, 0 );
-			m_Square.SetVertex( 2, 0, 0, 0, 0, 1, 0, 1, 1, 0 );
-			m_Square.SetVertex( 3, 0, 0, 0, 1, 1, 0, 1, 0, 0 );
-			m_Square.SetVertex( 4, -1, -1, 0, -1, 0, 0, 0, 0, 0 );
-			m_Square.SetVertex( 5, -1, -1, 0, 0, 0, 0, 0, -1, 0 );
-			m_Square.SetVertex( 6, 0, -1, 0, 0, 0, 0, 1, 0, 0 );
-			m_Square.SetVertex( 7, 0, -1, 0, 1, 0, 0, 1, -1, 0 );
-			m_Square.SetUV( 0, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetUV( 1, 0, 0, 1, 1, 1, 0 );
-			m_Square.SetUV( 2, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetUV( 3, 0, 0, 1, 1, 1, 0 );
-			m_Square.SetUV( 4, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetUV( 5, 0, 0, 1, 1, 1, 0 );
-			m_Square.SetUV( 6, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetUV( 7, 0, 0, 1, 1, 1, 0 );
+			m_Square = new VertexBuffer( m_GraphicsManager, VertexBuffer.VertexKind.PositionColorTexture, 9, m_SquareImage );
+			m_Square.SetTriangleCoordinates( 0, -1, 0, 0, -1, 1, 0, 0, 1, 0 );
+			m_Square.SetTriangleCoordinates( 1, -1, 0, 0, 0, 1, 0, 0, 0, 0 );
+			m_Square.SetTriangleCoordinates( 2, 0, 0, 0, 0, 1, 0, 1, 1, 0 );
+			m_Square.SetTriangleCoordinates( 3, 0, 0, 0, 1, 1, 0, 1, 0, 0 );
+			m_Square.SetTriangleCoordinates( 4, -1, -1, 0, -1, 0, 0, 0, 0, 0 );
+			m_Square.SetTriangleCoordinates( 5, -1, -1, 0, 0, 0, 0, 0, -1, 0 );
+			m_Square.SetTriangleCoordinates( 6, 0, -1, 0, 0, 0, 0, 1, 0, 0 );
+			m_Square.SetTriangleCoordinates( 7, 0, -1, 0, 1, 0, 0, 1, -1, 0 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 0, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 1, 0, 0, 1, 1, 1, 0 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 2, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 3, 0, 0, 1, 1, 1, 0 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 4, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 5, 0, 0, 1, 1, 1, 0 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 6, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetTriangleTextureCoordinatesFloat( 7, 0, 0, 1, 1, 1, 0 );
 			
 			SetupWhiteAssets( false );
 			
@@ -1885,11 +1885,11 @@ namespace Hud
 			{
 				if( m_FadePhase == 0 )
 				{
-					m_Game.GetPauseMenu().ShowDimmed();
+					m_Game.GetPauseMenu().DrawStatusBarLayer();
 				}
 				else
 				{
-					m_Game.GetPauseMenu().ShowNormal();
+					m_Game.GetPauseMenu().ClearScreen();
 				}
 			}
 
@@ -1936,78 +1936,78 @@ namespace Hud
 
 			if( m_FadePhase >= 1 )
 			{
-				m_GraphicsManager.SceneRenderer.Begin( true );
+				m_GraphicsManager.SceneRenderer.PrepareFrame( true );
 
-				this.m_Square.SetUV( 0, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 1, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetUV( 2, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 3, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetUV( 4, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 5, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetUV( 6, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 7, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 0, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 1, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 2, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 3, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 4, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 5, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 6, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetTriangleTextureCoordinatesFloat( 7, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
 				
 				// Neighbouring quads share colour slots at their common corners, so the nine
 				// slowly changing colours blend smoothly across the grid.
-				this.m_Square.SetRGB( 0, 0, in this.m_SquareColour[ 7 ] );
-				this.m_Square.SetRGB( 0, 2, in this.m_SquareColour[ 0 ] );
-				this.m_Square.SetRGB( 0, 1, in this.m_SquareColour[ 1 ] );
+				this.m_Square.SetVertexColour( 0, 0, in this.m_SquareColour[ 7 ] );
+				this.m_Square.SetVertexColour( 0, 2, in this.m_SquareColour[ 0 ] );
+				this.m_Square.SetVertexColour( 0, 1, in this.m_SquareColour[ 1 ] );
 
-				this.m_Square.SetRGB( 1, 0, in this.m_SquareColour[ 7 ] );
-				this.m_Square.SetRGB( 1, 2, in this.m_SquareColour[ 1 ] );
-				this.m_Square.SetRGB( 1, 1, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetVertexColour( 1, 0, in this.m_SquareColour[ 7 ] );
+				this.m_Square.SetVertexColour( 1, 2, in this.m_SquareColour[ 1 ] );
+				this.m_Square.SetVertexColour( 1, 1, in this.m_SquareColour[ 8 ] );
 
-				this.m_Square.SetRGB( 2, 0, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetRGB( 2, 2, in this.m_SquareColour[ 1 ] );
-				this.m_Square.SetRGB( 2, 1, in this.m_SquareColour[ 2 ] );
+				this.m_Square.SetVertexColour( 2, 0, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetVertexColour( 2, 2, in this.m_SquareColour[ 1 ] );
+				this.m_Square.SetVertexColour( 2, 1, in this.m_SquareColour[ 2 ] );
 
-				this.m_Square.SetRGB( 3, 0, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetRGB( 3, 2, in this.m_SquareColour[ 2 ] );
-				this.m_Square.SetRGB( 3, 1, in this.m_SquareColour[ 3 ] );
+				this.m_Square.SetVertexColour( 3, 0, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetVertexColour( 3, 2, in this.m_SquareColour[ 2 ] );
+				this.m_Square.SetVertexColour( 3, 1, in this.m_SquareColour[ 3 ] );
 
-				this.m_Square.SetRGB( 4, 0, in this.m_SquareColour[ 6 ] );
-				this.m_Square.SetRGB( 4, 2, in this.m_SquareColour[ 7 ] );
-				this.m_Square.SetRGB( 4, 1, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetVertexColour( 4, 0, in this.m_SquareColour[ 6 ] );
+				this.m_Square.SetVertexColour( 4, 2, in this.m_SquareColour[ 7 ] );
+				this.m_Square.SetVertexColour( 4, 1, in this.m_SquareColour[ 8 ] );
 
-				this.m_Square.SetRGB( 5, 0, in this.m_SquareColour[ 6 ] );
-				this.m_Square.SetRGB( 5, 2, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetRGB( 5, 1, in this.m_SquareColour[ 5 ] );
+				this.m_Square.SetVertexColour( 5, 0, in this.m_SquareColour[ 6 ] );
+				this.m_Square.SetVertexColour( 5, 2, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetVertexColour( 5, 1, in this.m_SquareColour[ 5 ] );
 
-				this.m_Square.SetRGB( 6, 0, in this.m_SquareColour[ 5 ] );
-				this.m_Square.SetRGB( 6, 2, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetRGB( 6, 1, in this.m_SquareColour[ 3 ] );
+				this.m_Square.SetVertexColour( 6, 0, in this.m_SquareColour[ 5 ] );
+				this.m_Square.SetVertexColour( 6, 2, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetVertexColour( 6, 1, in this.m_SquareColour[ 3 ] );
 
-				this.m_Square.SetRGB( 7, 0, in this.m_SquareColour[ 5 ] );
-				this.m_Square.SetRGB( 7, 2, in this.m_SquareColour[ 3 ] );
-				this.m_Square.SetRGB( 7, 1, in this.m_SquareColour[ 4 ] );
+				this.m_Square.SetVertexColour( 7, 0, in this.m_SquareColour[ 5 ] );
+				this.m_Square.SetVertexColour( 7, 2, in this.m_SquareColour[ 3 ] );
+				this.m_Square.SetVertexColour( 7, 1, in this.m_SquareColour[ 4 ] );
 
 				this.m_Square.Draw();
-				m_GraphicsManager.SceneRenderer.End();
+				m_GraphicsManager.SceneRenderer.FinishFrame();
 			}
 
 			// During phase 0 the normal board is still drawn under the dimming haze. Afterwards
 			// the celebrating cards are drawn instead.
 			if( m_FadePhase == 0 )
 			{
-				m_Game.GetCursorHandler().BeginScene( true );
+				m_Game.GetCursorHandler().CloseMenu( true );
 				m_Game.GetCards().BeginDraw();
 				m_Gen.RenderBoard();
 				m_Game.GetCards().EndDraw();
-				m_Game.GetCursorHandler().EndScene();
+				m_Game.GetCursorHandler().OnClosed();
 
 				if( PlatformDetector.IsPhoneOrTablet() )
 				{
-					bool br = m_GraphicsManager.SceneRenderer.BeginIfNeeded( true );
+					bool br = m_GraphicsManager.SceneRenderer.TryPrepare( true );
 
-					m_GraphicsManager.SceneRenderer.SetOrthographic();
+					m_GraphicsManager.SceneRenderer.ResetProjection();
 
-					m_Game.GetPauseMenu().DrawOverlay();
+					m_Game.GetPauseMenu().DrawMenu();
 					
-					m_GraphicsManager.SceneRenderer.SetPerspective();
+					m_GraphicsManager.SceneRenderer.ApplyPerspective();
 					
-					if( br ) m_GraphicsManager.SceneRenderer.End();
+					if( br ) m_GraphicsManager.SceneRenderer.FinishFrame();
 					
-					m_GraphicsManager.SceneRenderer.ResetState();
+					m_GraphicsManager.SceneRenderer.ResetBlendMode();
 				}
 			}
 			else
@@ -2028,7 +2028,7 @@ namespace Hud
 						this.m_TextTexture[ m_SquareImageDrawOrder ].Present();
 					}
 					
-					m_Game.SetGameOverTextShown( false );
+					m_Game.ApplyLighting( false );
 				}
 			}
 			
@@ -2036,7 +2036,7 @@ namespace Hud
 			// begins.
 			if( m_FadePhase <= 1 )
 			{
-				m_WhiteHaze.Draw( m_ProgressDraw );
+				m_WhiteHaze.DrawInvertedFade( m_ProgressDraw );
 			}
 		}
 
@@ -2062,7 +2062,7 @@ namespace Hud
 		/// </summary>
 		public bool GameOverAnimHasF()
 		{
-			if( !m_Gen.Board.AllowWinAnim )
+			if( !m_Gen.Board.isDealing )
 				return true;
 			
 			if( m_FadePhase == 0 )

@@ -135,7 +135,7 @@ namespace Screens
 				this.tasksButton.SetSizeMode(TableView.SizeMode.None, rowCount);
 				// Medals and bars are drawn by a handler rather than as cell text, so they can
 				// pulse every frame.
-				this.tasksButton.SetDrawHandler(new Control.DrawHandler(this.DrawRowMedals), 0);
+				this.tasksButton.SetDrawCallback(new Control.DrawHandler(this.DrawRowMedals), 0);
 				this.tasksButton.SetFocusState(true, true);
 
 				this.RebuildRows();
@@ -143,9 +143,9 @@ namespace Screens
 
 			// Reset only makes sense when something listens for award changes, so without a
 			// handler the button is turned off.
-			if (this.mainWindow != null && this.mainWindow.GetResetButton() != null && this.mainWindow.GetResetButton().IsEnabled() && !this.awards.HasChangedHandler())
+			if (this.mainWindow != null && this.mainWindow.GetExtraButton() != null && this.mainWindow.GetExtraButton().IsAttached() && !this.awards.HasChangedHandler())
 			{
-				this.mainWindow.GetResetButton().Disable();
+				this.mainWindow.GetExtraButton().Disable();
 			}
 		}
 
@@ -279,7 +279,7 @@ namespace Screens
 				return null;
 			}
 
-			if ((int)award.GetLevel() == (int)AwardTracker.Level.Unearned && !award.IsHidden())
+			if ((int)award.GetLevel() == (int)AwardTracker.Level.Locked && !award.IsHidden())
 			{
 				return null;
 			}
@@ -419,7 +419,7 @@ namespace Screens
 						}
 
 						// Draw the medal
-						if ((int)award.GetLevel() == (int)AwardTracker.Level.Unearned)
+						if ((int)award.GetLevel() == (int)AwardTracker.Level.Locked)
 						{
 							// Unearned badges go in the task column and only show for awards that
 							// are not hidden.
@@ -484,23 +484,23 @@ namespace Screens
 
 		public override bool Dispatch(Control ctl, Control.ControlEvent arguments)
 		{
-			if (this.mainWindow != null && this.mainWindow.IsResetButton(ctl))
+			if (this.mainWindow != null && this.mainWindow.IsExtraButton(ctl))
 			{
 				if (this.awards != null)
 				{
 					this.awards.NotifyChanged();
 				}
 			}
-			else if (this.mainWindow != null && this.mainWindow.IsCloseButton(ctl))
+			else if (this.mainWindow != null && this.mainWindow.IsHideButton(ctl))
 			{
 				CloseScreen();
 			}
 			else if (ctl == this.tasksButton)
 			{
 				// A negative index means no row was hit.
-				if (arguments.Index >= 0)
+				if (arguments.CaretIndex >= 0)
 				{
-					ShowAwardDetails(arguments.Index);
+					ShowAwardDetails(arguments.CaretIndex);
 				}
 			}
 			else
@@ -559,7 +559,7 @@ namespace Screens
 					// null.
 					if (award.GetLevel() == AwardTracker.Level.Gold)
 					{
-						Screen.Show(award.GetTitle(), completedMessage);
+						Screen.ShowMessage(award.GetTitle(), completedMessage);
 						return;
 					}
 
@@ -567,19 +567,19 @@ namespace Screens
 					// exists, no dialog opens.
 					if (StringExtensions.IsNotNullOrEmpty(completedMessage) && StringExtensions.IsNotNullOrEmpty(taskMessage))
 					{
-						Screen.Show(award.GetTitle(), taskMessage + "\n\n" + completedMessage);
+						Screen.ShowMessage(award.GetTitle(), taskMessage + "\n\n" + completedMessage);
 						return;
 					}
 
 					if (StringExtensions.IsNotNullOrEmpty(taskMessage))
 					{
-						Screen.Show(award.GetTitle(), taskMessage);
+						Screen.ShowMessage(award.GetTitle(), taskMessage);
 						return;
 					}
 
 					if (StringExtensions.IsNotNullOrEmpty(completedMessage))
 					{
-						Screen.Show(award.GetTitle(), completedMessage);
+						Screen.ShowMessage(award.GetTitle(), completedMessage);
 						return;
 					}
 				}
@@ -590,7 +590,7 @@ namespace Screens
 		{
 			this.OnHide();
 
-			Screen.Close();
+			Screen.GoBack();
 		}
 	}
 }

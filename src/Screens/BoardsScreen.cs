@@ -62,10 +62,10 @@ namespace Screens
 				return;
 
 			if (this.BackgroundButton != null)
-				this.MainWindow = this.BackgroundButton.GetWindow();
+				this.MainWindow = this.BackgroundButton.GetParent();
 
 			else if (this.SetButton != null)
-				this.MainWindow = this.SetButton.GetWindow();
+				this.MainWindow = this.SetButton.GetParent();
 
 			else
 				App.Log2.Error("Buttons do not exist.");
@@ -89,14 +89,14 @@ namespace Screens
 			{
 				if (this.modules.Settings != null)
 				{
-					this.TexQualButton.LoadItems(4, "Boards_TexQualList");
-					this.TexQualButton.BindSelection<sbyte>(this.modules.Settings.Graphics.BoardTexQuality, new Core.Control.IndexChangedCallback(this.OnTexQualityChanged), false);
+					this.TexQualButton.SetToken(4, "Boards_TexQualList");
+					this.TexQualButton.SetValue<sbyte>(this.modules.Settings.Resolution.BoardTexQuality, new Core.Control.IndexChangedCallback(this.OnTexQualityChanged), false);
 				}
 
 				else
 				{
-					this.TexQualLabel.Hide();
-					this.TexQualButton.Hide();
+					this.TexQualLabel.HideIfVisible();
+					this.TexQualButton.HideIfVisible();
 				}
 			}
 
@@ -105,7 +105,7 @@ namespace Screens
 				// On tablet the options page type background is hidden so it does not cover the
 				// board preview.
 				if (App.PlatformDetector.IsTabletActive() && this.IsInBoardsOptions() && this.optionsMenu.GetOptionsPage(false).TypeBackground != null)
-					this.optionsMenu.GetOptionsPage(false).TypeBackground.Hide();
+					this.optionsMenu.GetOptionsPage(false).TypeBackground.HideIfVisible();
 
 				this.GetController(true);
 
@@ -114,13 +114,13 @@ namespace Screens
 
 			else if (this.RenderBgButton != null && this.BackgroundButton != null)
 			{
-				Engine.Dimension size = this.BackgroundButton.GetBounds();
+				Engine.Dimension size = this.BackgroundButton.GetBoundsCopy();
 				this.RenderBgButton.SetBoundsCopy(size);
-				this.RenderBgButton.Hide();
+				this.RenderBgButton.HideIfVisible();
 			}
 
 			if (this.ViewButton != null)
-				this.ViewButton.SetToggle(true);
+				this.ViewButton.SetAutoScale(true);
 
 			// The preview always starts off, even though ViewButton is set to toggled.
 			this.viewActive = false;
@@ -142,13 +142,13 @@ namespace Screens
 			if (App.PlatformDetector.IsPhoneOrTablet() == false)
 				return;
 
-			if (this.CurrentProfile.HasMobileLayout() == false)
+			if (this.CurrentProfile.IsMobile() == false)
 				return;
 
 			if (App.PlatformDetector.IsPhoneActive() == false)
 				return;
 
-			Core.Window parentForm = this.SetButton?.ParentWindow;
+			Core.Window parentForm = this.SetButton?.Controller;
 			if (parentForm == null)
 			{
 				App.Log2.ReportInternalError(null);
@@ -159,8 +159,8 @@ namespace Screens
 
 			this.GetPhotoButton?.AutoSize();
 			this.ViewButton?.AutoSize();
-			this.GetPhotoButton?.SetMargin(5f);
-			this.ViewButton?.SetMargin(5f);
+			this.GetPhotoButton?.SetPaddingAll(5f);
+			this.ViewButton?.SetPaddingAll(5f);
 
 			if (this.GetPhotoButton != null)
 				this.SetButton?.SetBottom(this.GetPhotoButton.GetTop() - 20f);
@@ -218,14 +218,14 @@ namespace Screens
 			{
 				// Phone and tablet list board entries and bind to the selected board. Desktop
 				// lists board sets and binds to the desktop set.
-				this.SetButton.SetItems(row.boardManager.boardEntries.Count, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
-				this.SetButton.SetSelection<short>(row.boardManager.GetSelectedBoard(), new Core.Control.IndexChangedCallback(row.SetBoardIndex));
+				this.SetButton.SetStringProvider(row.boardManager.boardEntries.Count, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
+				this.SetButton.SetValue<short>(row.boardManager.GetSelectedBoard(), new Core.Control.IndexChangedCallback(row.SetBoardIndex));
 			}
 
 			else
 			{
-				this.SetButton.SetItems(row.boardManager.boardCount, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
-				this.SetButton.SetSelection<short>(row.boardManager.GetDesktopSet(), new Core.Control.IndexChangedCallback(row.SetBoardSetIndex));
+				this.SetButton.SetStringProvider(row.boardManager.boardCount, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
+				this.SetButton.SetValue<short>(row.boardManager.GetDesktopSet(), new Core.Control.IndexChangedCallback(row.SetBoardSetIndex));
 			}
 
 			this.SetButton.RefreshItems();
@@ -279,7 +279,7 @@ namespace Screens
 
 				// Only a plain colour background (ImageIndex 0) needs the grey 256x256 colour
 				// texture. The texture is built once and kept until DisposePreview.
-				if (curSetDesktop.GetCurrentBackground().ImageIndex != 0)
+				if (curSetDesktop.GetCurrentBackground().BackgroundType != 0)
 					return true;
 
 				if (this.colourTexture == null)
@@ -430,18 +430,18 @@ namespace Screens
 				// drawing. The preview stays on until ViewButton is unchecked.
 				if (this.viewActive == true)
 				{
-					if (p0 != Core.ScreenView.PostDraw)
+					if (p0 != Core.ScreenView.Dimmed)
 						return;
 
 					this.areaChangedHandler?.Invoke(new Engine.Dimension(0f, 0f, 640f, 480f), true);
 
-					if ((this.ViewButton == null) || !this.ViewButton.IsChecked())
+					if ((this.ViewButton == null) || !this.ViewButton.GetIsChecked())
 						this.viewActive = false;
 
 					return;
 				}
 
-				if (p0 != Core.ScreenView.PreDraw)
+				if (p0 != Core.ScreenView.Normal)
 					return;
 
 				if (this.MainWindow == null)
@@ -451,10 +451,10 @@ namespace Screens
 				return;
 			}
 
-			if (p0 != Core.ScreenView.PostDraw)
+			if (p0 != Core.ScreenView.Dimmed)
 				return;
 
-			if ((this.RenderBgButton == null) || this.RenderBgButton.IsHidden())
+			if ((this.RenderBgButton == null) || this.RenderBgButton.IsOutOfView())
 				return;
 
 			if ((this.overlayModeCheck != null) && (this.overlayModeCheck() == false))
@@ -481,7 +481,7 @@ namespace Screens
 					this.areaChangedHandler?.Invoke(new Engine.Dimension(0f, 0f, 640f, 480f), true);
 				}
 
-				if ((this.ViewButton == null) || !this.ViewButton.IsChecked())
+				if ((this.ViewButton == null) || !this.ViewButton.GetIsChecked())
 					this.viewActive = false;
 			}
 		}
@@ -562,14 +562,14 @@ namespace Screens
 			if (this.modules.Settings == null)
 				return;
 
-			curSetDesktop.SetQuality(this.modules.Settings.Graphics.BoardTexQuality);
+			curSetDesktop.SetQuality(this.modules.Settings.Resolution.BoardTexQuality);
 
 			this.RefreshBoards();
 		}
 
 		public void ShowTextureQualityInfo()
 		{
-			this.Screen.ShowMessage(App.LanguageManager.FetchText("Boards_TexQualText").GetText(), App.LanguageManager.FetchText("Boards_TexQualTextMessage").GetText());
+			this.Screen.ShowMessage(App.LanguageManager.FetchText("Boards_TexQualText").GetKey(), App.LanguageManager.FetchText("Boards_TexQualTextMessage").GetKey());
 		}
 
 		public void ShowCreateBoardDialog()
@@ -596,8 +596,8 @@ namespace Screens
 
 			this.newBoardName = new Engine.StringHolder("");
 
-			this.Screen.SetInputMode(Core.Control.ControlKind2.Text, false, true);
-			this.Screen.ShowTextInput(App.LanguageManager.FetchText("Boards_CreateNew")?.GetText(), App.LanguageManager.FetchText("Boards_EnterName")?.GetText(), this.newBoardName, this.OnCreateConfirmed, null, null, null, null);
+			this.Screen.SetInputMode(Core.Control.ControlKind2.None, false, true);
+			this.Screen.AskText(App.LanguageManager.FetchText("Boards_CreateNew")?.GetKey(), App.LanguageManager.FetchText("Boards_EnterName")?.GetKey(), this.newBoardName, this.OnCreateConfirmed, null, null, null, null);
 		}
 
 		public void OnCreateConfirmed(Core.MessageWindowManager.PopupResult p0)
@@ -618,14 +618,14 @@ namespace Screens
 			curSetDesktop.RefreshBoards();
 
 			if ((this.newBoardName == null) ||
-				(App.StringExtensions.IsNullOrEmpty(this.newBoardName.GetText())))
+				(App.StringExtensions.IsNullOrEmpty(this.newBoardName.GetValue())))
 			{
 				this.Screen.ShowMessage((string)null, "Invalid new board name");
 				return;
 			}
 
 			// Only spaces and tabs are trimmed, so a name made only of those counts as empty.
-			string trimmedText = this.newBoardName.GetText().Trim(new char[] { ' ', '\t' });
+			string trimmedText = this.newBoardName.GetValue().Trim(new char[] { ' ', '\t' });
 			if (App.StringExtensions.IsNullOrEmpty(trimmedText))
 			{
 				this.Screen.ShowMessage((string)null, "Empty board name");
@@ -645,7 +645,7 @@ namespace Screens
 
 			if (status < -1)
 			{
-				this.Screen.ShowMessage(App.LanguageManager.FetchTextOrDefault("Common_Error", "Error", false)?.GetText(), "Could not create new board file.\n\nSee log file for more details");
+				this.Screen.ShowMessage(App.LanguageManager.FetchTextOrDefault("Common_Error", "Error", false)?.GetKey(), "Could not create new board file.\n\nSee log file for more details");
 				return;
 			}
 
@@ -714,9 +714,9 @@ namespace Screens
 			}
 
 			Core.Control panel = this.optionsMenu.GetOptionsPage(false).TypeButton;
-			if ((panel != null) && (panel.GetWindow() != null))
+			if ((panel != null) && (panel.GetParent() != null))
 			{
-				Core.Window fromFrame = panel.GetWindow();
+				Core.Window fromFrame = panel.GetParent();
 				// The children of TypeButton are moved one by one into the first group of its
 				// window, and the edit panel then builds its buttons in that window.
 				Core.Control control = null;
@@ -752,7 +752,7 @@ namespace Screens
 				(curSetDesktop.setOptions.CurSetDesktop >= 50))
 				return;
 
-			this.Screen.ShowConfirm((string)null, App.LanguageManager.FetchText("Boards_DeleteThisBoardSet")?.GetText(), this.OnDeleteConfirmed);
+			this.Screen.ShowQuestion((string)null, App.LanguageManager.FetchText("Boards_DeleteThisBoardSet")?.GetKey(), this.OnDeleteConfirmed);
 		}
 
 		public void OnDeleteConfirmed(Core.MessageWindowManager.PopupResult p0)
@@ -785,7 +785,7 @@ namespace Screens
 			if (p0 == null)
 				return;
 
-			this.viewActive = p0.IsChecked();
+			this.viewActive = p0.GetIsChecked();
 		}
 
 		public void ClearCustomBackground()
@@ -937,7 +937,7 @@ namespace Screens
 			// A background photo is saved as SelectedBoard.tga in the profile data path.
 			// UsingCustomPhoto is set only after the save succeeds, so a failed save leaves the
 			// previous background in use.
-			if (p1.Save(this.CurrentProfile.GetDataPath(true) + "/SelectedBoard.tga") == false)
+			if (p1.Save(this.CurrentProfile.GetAppDataFolder(true) + "/SelectedBoard.tga") == false)
 			{
 				p1.Release();
 				return false;
@@ -968,7 +968,7 @@ namespace Screens
 				if ((this.closeGuard == null) ||
 				    (this.closeGuard() == false))
 				{
-					this.Screen.Close();
+					this.Screen.GoBack();
 				}
 			}
 		}
@@ -1006,11 +1006,11 @@ namespace Screens
 			if (curSetDesktop == null)
 				return;
 
-			this.CurrentProfile.ShowStatus("Please wait...", Core.TextLabel.VerticalAnchor.Bottom, 1f);
+			this.CurrentProfile.ShowMessage("Please wait...", Core.TextLabel.VerticalAnchor.Bottom, 1f);
 
 			// Only desktop resets the boards before the textures are rebuilt.
 			if (!App.PlatformDetector.IsPhoneOrTablet())
-				curSetDesktop.ResetBoards();
+				curSetDesktop.RefreshBoards();
 
 			this.busyChangedHandler?.Invoke(false);
 
@@ -1053,10 +1053,10 @@ namespace Screens
 			Core.Control background = this.RenderBgButton;
 			if (App.PlatformDetector.IsPhoneOrTablet())
 			{
-				if ((background == null) || (background.IsVisible() == false))
+				if ((background == null) || (background.IsShownNow() == false))
 					return;
 
-				background.SetImage(curSetDesktop.mobileTexture, 0);
+				background.SetTexture(curSetDesktop.mobileTexture, 0);
 				return;
 			}
 
@@ -1068,7 +1068,7 @@ namespace Screens
 
 			// ImageIndex 0 means a plain colour fill, and its colour is painted into the shared
 			// colour texture.
-			if (curSetDesktop.currentBackground.ImageIndex == 0)
+			if (curSetDesktop.currentBackground.BackgroundType == 0)
 			{
 				// Force the color texture to be created.
 				if (this.colourTexture == null)
@@ -1077,23 +1077,23 @@ namespace Screens
 				if (this.colourTexture != null)
 				{
 					this.colourTexture.SetTintRgba(1f, 1f, 1f, 1f);
-					this.colourTexture.DrawRectColored(0f, 0f, -1f, -1f, curSetDesktop.currentBackground.Colour);
+					this.colourTexture.DrawRectColored(0f, 0f, -1f, -1f, curSetDesktop.currentBackground.BackgroundColour1);
 
 					if (this.colourTexture.HasTexture() == true)
 					{
-						background.SetImage(this.colourTexture, 0);
+						background.SetTexture(this.colourTexture, 0);
 						return;
 					}
 
-					background.ClearImage();
+					background.ClearPicture();
 					return;
 				}
 
-				background.ClearImage();
+				background.ClearPicture();
 				return;
 			}
 
-			background.SetImage(curSetDesktop.backgroundTexture, 0);
+			background.SetTexture(curSetDesktop.backgroundTexture, 0);
 		}
 
 		public void ReloadBoardData()
@@ -1108,7 +1108,7 @@ namespace Screens
 
 		private void OnTexQualityChanged(Core.Control p0)
 		{
-			this.modules.Settings.Graphics.BoardTexQuality = (sbyte)p0.GetSelectedIndex();
+			this.modules.Settings.Resolution.BoardTexQuality = (sbyte)p0.GetSelectedIndex();
 		}
 
 		private sealed class BoardSetCommands
@@ -1119,11 +1119,11 @@ namespace Screens
 			}
 			internal void SetBoardIndex(Core.Control panel)
 			{
-				this.boardManager.SetSelectedBoard((short)panel.GetSelectedValue());
+				this.boardManager.SetSelectedBoard((short)panel.GetSelectedIndex());
 			}
 			internal void SetBoardSetIndex(Core.Control panel)
 			{
-				this.boardManager.SetDesktopSet((short)panel.GetSelectedValue());
+				this.boardManager.SetDesktopSet((short)panel.GetSelectedIndex());
 			}
 		}
 

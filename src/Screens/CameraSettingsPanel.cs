@@ -46,9 +46,9 @@ namespace Screens
     {
       // Original bounds are captured before Refresh can move the controls. The center button width
       // is reused for every button that Refresh places.
-      this.fromXBounds = this.FromXField.t();
-      this.centerButtonBounds = this.CenterFromXButton.t();
-      this.MainWindow = this.FromXField.p();
+      this.fromXBounds = this.FromXField.GetBoundsCopy();
+      this.centerButtonBounds = this.CenterFromXButton.GetBoundsCopy();
+      this.MainWindow = this.FromXField.GetParent();
       this.Refresh();
     }
 
@@ -76,12 +76,12 @@ namespace Screens
       CameraController.CameraSetting setting = this.cameras.GetCurrentCamera();
       if (setting == null)
         return;
-      this.CurrentText.A(10, new MessageWindowManager.AutoplayCallback(this.GetCameraItemText));
-      this.CurrentText.A((int) this.cameras.Options.Current, (sbyte) 0);
+      this.CurrentText.SetCallback(10, new MessageWindowManager.AutoplayCallback(this.GetCameraItemText));
+      this.CurrentText.SelectEntry((int) this.cameras.Options.Current, (sbyte) 0);
       if (this.showSide && this.SideField != null)
       {
-        ((Control) this.SideField).L();
-        this.CenterSideButton.L();
+        ((Control) this.SideField).Show();
+        this.CenterSideButton.Show();
         // Rows are 22 high with a gap of 3, and groups are split by an extra 9. Buttons are inset
         // by 1 on top and bottom, so they are 20 high. Example: the second row starts 25 below the
         // first.
@@ -89,97 +89,97 @@ namespace Screens
         float spacing = 3f;
         float groupGap = 9f;
         float inset = 1f;
-        Dimension labelBounds = this.FromYField.t();
+        Dimension labelBounds = this.FromYField.GetBoundsCopy();
         float buttonX = labelBounds.X + labelBounds.W + 5f;
-        Dimension listBounds = this.CurrentText.t();
+        Dimension listBounds = this.CurrentText.GetBoundsCopy();
         float y = listBounds.Y + listBounds.H + 10f;
-        Dimension bounds = this.FromXField.t();
+        Dimension bounds = this.FromXField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.FromXField.a(bounds);
+        this.FromXField.SetBoundsCopy(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.CenterFromXButton.a(bounds);
+        this.CenterFromXButton.SetBoundsCopy(bounds);
         y += rowHeight + spacing;
-        bounds = this.FromYField.t();
+        bounds = this.FromYField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.FromYField.a(bounds);
+        this.FromYField.SetBoundsCopy(bounds);
         y += rowHeight + spacing;
-        bounds = this.FromZField.t();
+        bounds = this.FromZField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.FromZField.a(bounds);
+        this.FromZField.SetBoundsCopy(bounds);
         y += rowHeight + spacing;
         y += groupGap;
-        bounds = this.DistanceField.t();
+        bounds = this.DistanceField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.DistanceField.a(bounds);
+        this.DistanceField.SetBoundsCopy(bounds);
         y += rowHeight + spacing;
-        bounds = this.HeightField.t();
+        bounds = this.HeightField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.HeightField.a(bounds);
+        this.HeightField.SetBoundsCopy(bounds);
         y += rowHeight + spacing;
-        bounds = this.SideField.t();
+        bounds = this.SideField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
         bounds.X = labelBounds.X;
         bounds.W = labelBounds.W;
-        this.SideField.a(bounds);
+        this.SideField.SetBoundsCopy(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.CenterSideButton.a(bounds);
+        this.CenterSideButton.SetBoundsCopy(bounds);
         y += rowHeight + spacing;
         y += groupGap;
-        bounds = this.FovField.t();
+        bounds = this.FovField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
         bounds.X = labelBounds.X;
         bounds.W = labelBounds.W;
-        this.FovField.a(bounds);
+        this.FovField.SetBoundsCopy(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.FovDefaultButton.a(bounds);
+        this.FovDefaultButton.SetBoundsCopy(bounds);
         y += rowHeight + spacing;
-        bounds = this.AspectField.t();
+        bounds = this.AspectField.GetBoundsCopy();
         bounds.Y = y;
         bounds.H = rowHeight;
         bounds.X = labelBounds.X;
         bounds.W = labelBounds.W;
-        this.AspectField.a(bounds);
+        this.AspectField.SetBoundsCopy(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.AspectDefaultButton.a(bounds);
+        this.AspectDefaultButton.SetBoundsCopy(bounds);
       }
       else
       {
         if (this.SideField != null)
-          this.SideField.ap();
+          this.SideField.HideIfVisible();
         if (this.CenterSideButton != null)
-          this.CenterSideButton.ap();
+          this.CenterSideButton.HideIfVisible();
       }
       // Default buttons are hidden in both layouts, even after being placed above.
       if (this.AspectDefaultButton != null)
-        this.AspectDefaultButton.ap();
+        this.AspectDefaultButton.HideIfVisible();
       if (this.FovDefaultButton != null)
-        this.FovDefaultButton.ap();
+        this.FovDefaultButton.HideIfVisible();
       this.BindCamera(setting);
       // In overlay mode the background is left unchanged.
       if (this.overlayCheck != null && this.overlayCheck())
         return;
-      Dimension backBounds = this.BackPanel.t();
-      this.RenderBackground.a(backBounds);
-      this.RenderBackground.ap();
+      Dimension backBounds = this.BackPanel.GetBoundsCopy();
+      this.RenderBackground.SetBoundsCopy(backBounds);
+      this.RenderBackground.HideIfVisible();
     }
 
     /// <summary>
@@ -221,7 +221,7 @@ namespace Screens
       if ((object) control == (object) this.CurrentText)
       {
         // Switching views rebinds all sliders before listeners are told.
-        this.cameras.Options.Current = (short) this.CurrentText.BQ();
+        this.cameras.Options.Current = (short) this.CurrentText.GetChoiceIndex();
         this.Refresh();
         if (this.changedHandler != null)
           this.changedHandler();
@@ -308,10 +308,10 @@ namespace Screens
       {
         // Any other control closes the panel only if it is its window's close control, and only
         // when the close guard does not veto.
-        if (control == null || control.p() == null || !control.p().A(control))
+        if (control == null || control.GetParent() == null || !control.GetParent().IsHideButton(control))
           return false;
         if (this.closeGuard == null || !this.closeGuard())
-          this.Screen.A();
+          this.Screen.GoBack();
       }
       return true;
     }
@@ -345,19 +345,19 @@ namespace Screens
         index = 9;
       if (index < 0 || this.CurrentText == null)
         return;
-      this.CurrentText.A(index, (sbyte) 1);
+      this.CurrentText.SelectEntry(index, (sbyte) 1);
     }
 
     public override void HandleEvent(ScreenView view)
     {
-      if (view != ScreenView.yj || this.RenderBackground == null || this.RenderBackground.M())
+      if (view != ScreenView.Dimmed || this.RenderBackground == null || this.RenderBackground.IsOutOfView())
         return;
       if (this.overlayCheck != null && !this.overlayCheck())
         return;
       OptionsMenu.AreaChangedHandler handler = this.areaChanged;
       if (handler == null)
         return;
-      Dimension area = DimensionExtensions.Inset(this.RenderBackground.ai(), 10f);
+      Dimension area = DimensionExtensions.Inset(this.RenderBackground.GetScreenBounds(), 10f);
       handler(area, true);
     }
 

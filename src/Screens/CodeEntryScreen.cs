@@ -51,7 +51,7 @@ namespace Screens
 				if ( m_Pack < 0 )
 				{
 					Log2.ReportInternalError(null);
-					Screen.Close();
+					Screen.GoBack();
 					return;
 				}
 			}
@@ -63,20 +63,20 @@ namespace Screens
 			string sPackName;
 			if ( 0 == m_Pack )
 			{
-				sPackName = LanguageManager.FetchTextOrDefault("DLC_CardDecksPackName", "Card Decks Pack", false)?.GetString();
+				sPackName = LanguageManager.FetchTextOrDefault("DLC_CardDecksPackName", "Card Decks Pack", false)?.GetKey();
 			}
 			else
 			{
 				Log2.Error("Unsupported pack: " + m_Pack);
-				Screen.Close();
+				Screen.GoBack();
 				return;
 			}
 
 			MainWindow.SetTitle( sPackName + " - " + LanguageManager.FetchTextOrDefault("Upgrades_EnterCode", "Enter Code", false)?.ToString() );
 
-			FirstNameBox.Bind(m_FName, MaxFNameLength );
-			LastNameBox.Bind(m_LName, MaxLNameLength );
-			CodeBox.Bind(m_Code, MaxCodeLength );
+			FirstNameBox.BindText(m_FName, MaxFNameLength );
+			LastNameBox.BindText(m_LName, MaxLNameLength );
+			CodeBox.BindText(m_Code, MaxCodeLength );
 		}
 
 		override public void Update()
@@ -86,7 +86,7 @@ namespace Screens
 
 		override public bool Dispatch(Control a_oSrc, Control.ControlEvent a_eEvent)
 		{
-			if ( MainWindow != null && MainWindow.IsCloseControl(a_oSrc) )
+			if ( MainWindow != null && MainWindow.IsHideButton(a_oSrc) )
 			{
 				this.ResetAndClose();
 			}
@@ -340,7 +340,7 @@ namespace Screens
 											{
 												// With all 26 slots in use, a random slot is
 												// overwritten.
-												iDataKey = ObjectCopier.RandomBelow( 26 );
+												iDataKey = ObjectCopier.RandomInt( 26 );
 											}
 
 											sKey = "Data" + ((char)(65 + iDataKey));
@@ -354,11 +354,11 @@ namespace Screens
 												// new decks are available when the popup appears.
 												m_Session.ReloadDecks(false);
 
-												Screen.Close();
+												Screen.GoBack();
 
 												if ( Screen.IsPopupOn() == false )
 												{
-													Screen.ShowPopup(LanguageManager.FetchText("Upgrades_YourPurchasedItemIsNowAvailable"));
+													Screen.ShowMessage(LanguageManager.FetchText("Upgrades_YourPurchasedItemIsNowAvailable"));
 												}
 											}
 											else
@@ -420,7 +420,7 @@ namespace Screens
 		public void ResetAndClose()
 		{
 			this.ClearFields();
-			Screen.Close();
+			Screen.GoBack();
 		}
 
 		public void ClearFields()

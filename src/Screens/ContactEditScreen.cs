@@ -83,13 +83,13 @@ public class ContactEditScreen : NewContactPage
 			Log2.ReportNotSetup(null);
 			return;
 		}
-		EmailField.SetInputKind(Control.ControlKind2.Email);
+		EmailField.SetTextMode(Control.ControlKind2.None);
 		// 254 is also the limit passed to the clipboard read in PastePressed.
 		EmailField.SetMaxLength(254);
-		FirstNameField.SetInputKind(Control.ControlKind2.Name);
+		FirstNameField.SetTextMode(Control.ControlKind2.None);
 		FirstNameField.EnableAutoCapitalise();
 		FirstNameField.SetMaxLength(40);
-		LastNameField.SetInputKind(Control.ControlKind2.Name);
+		LastNameField.SetTextMode(Control.ControlKind2.None);
 		LastNameField.EnableAutoCapitalise();
 		LastNameField.SetMaxLength(50);
 	} // ApplyData
@@ -124,7 +124,7 @@ public class ContactEditScreen : NewContactPage
 		{
 			SaveContact();
 		} 
-		else if (wint.IsBackButton()) // back or escape
+		else if (wint.IsParentsFirst()) // back or escape
 		{
 			Cancel();
 		} 
@@ -155,7 +155,7 @@ public class ContactEditScreen : NewContactPage
 		}
 		else
 		{
-			EmailField?.SetInputText(email, false);
+			EmailField?.SetText(email, false);
 		}
 	} // PastePressed
 
@@ -170,8 +170,8 @@ public class ContactEditScreen : NewContactPage
 			return;
 		}
 		String retmsg;
-		int ovr = m_contacts.AddContact(FirstNameField.GetValue(), LastNameField.GetValue()
-			, EmailField.GetValue(), false, true, out retmsg);
+		int ovr = m_contacts.AddContact(FirstNameField.GetText(), LastNameField.GetText()
+			, EmailField.GetText(), false, true, out retmsg);
 		// A negative result means the add was refused; the screen stays open with the returned
 		// message.
 		if (ovr < 0)

@@ -289,7 +289,7 @@ public class ContactsListScreen : ContactsScreenBase
 		{
 			FinishSelection();
 		} 
-		else if (wint.IsBackButton()) // back or escape
+		else if (wint.IsParentsFirst()) // back or escape
 		{
 			CancelSelection();
 		} 
@@ -351,7 +351,7 @@ public class ContactsListScreen : ContactsScreenBase
 		}
 		// Reversing puts the highest index first, in the order OnConfirmed needs.
 		mstate.SelectedIndices.Reverse();
-		Screen.ShowConfirmation(null
+		Screen.ShowQuestion(null
 			, "Delete contact"
 				+ (mstate.SelectedIndices.Count > 1 ? "s" : " \"" + m_contacts.GetContact(mstate.SelectedIndices[0]).GetDisplayText(false) + "\"")
 				+ "?"

@@ -39,8 +39,8 @@ namespace Screens
       else
       {
         GamePadController.Settings settings = this.gamePad.GetSettings();
-        this.UseControllersOption.a(2, "Common_NoYesList");
-        this.UseControllersOption.A(settings.ControllersEnabled, (sbyte) 0);
+        this.UseControllersOption.SetToken(2, "Common_NoYesList");
+        this.UseControllersOption.SelectEntry(settings.ControllersEnabled, (sbyte) 0);
         // On Xbox, controllers are forced on and saved back if they were off. The option is then
         // set to its second entry, which Refresh never lets the player leave.
         if (PlatformDetector.IsXbox())
@@ -50,21 +50,21 @@ namespace Screens
             settings.ControllersEnabled = true;
             this.gamePad.SetSettings(settings);
           }
-          this.UseControllersOption.A(1, (sbyte) 1);
-          this.UseControllersOption.Bj();
+          this.UseControllersOption.SelectEntry(1, (sbyte) 1);
+          this.UseControllersOption.Disable();
         }
-        this.SticksEnabledOption.a(2, "Common_NoYesList");
-        this.SticksEnabledOption.A(settings.SticksEnabled, (sbyte) 0);
+        this.SticksEnabledOption.SetToken(2, "Common_NoYesList");
+        this.SticksEnabledOption.SelectEntry(settings.SticksEnabled, (sbyte) 0);
         // Sensitivity runs from 1 to 25. The label shows two decimals, so a stored 7.5 reads
         // "7.50".
         this.StickSensitivityOption.SetRange(1f, 25f, 1f, 0.1f);
         this.StickSensitivityOption.SetValue(settings.StickSensitivity, false);
-        this.StickSensitivityOption.B(settings.StickSensitivity.ToString("N2"));
+        this.StickSensitivityOption.SetTextNoLookup(settings.StickSensitivity.ToString("N2"));
         this.RepeatSpeedOption.SetRange(0.5f, 1.5f, 0.1f, 0.01f);
         this.RepeatSpeedOption.SetValue(settings.ButtonRepeatSpeed, false);
-        this.RepeatSpeedOption.B(settings.ButtonRepeatSpeed.ToString("N2"));
+        this.RepeatSpeedOption.SetTextNoLookup(settings.ButtonRepeatSpeed.ToString("N2"));
         // Eight fixed size labels, "1" to "8". The stored CursorSize selects one of them by index.
-        this.CursorSizeOption.A(new string[8]
+        this.CursorSizeOption.SetStrings(new string[8]
         {
           "1",
           "2",
@@ -77,21 +77,21 @@ namespace Screens
         });
         this.CursorAlphaOption.SetRange(0.1f, 1f, 0.1f, 0.025f);
         this.CursorAlphaOption.SetValue(settings.CursorAlpha, false);
-        this.CursorShowOption.F(true);
-        this.CursorShowOption.a(2, "Controllers_CursorShowList");
-        this.CursorDirOption.a(2, "Controllers_CursorDirList");
+        this.CursorShowOption.SetCheckValue(true);
+        this.CursorShowOption.SetToken(2, "Controllers_CursorShowList");
+        this.CursorDirOption.SetToken(2, "Controllers_CursorDirList");
         // Without a custom cursor, the cursor lists stay unfilled and the type shows "System".
         // UpdateEnabledStates then disables the size, alpha, show and direction options.
         if (this.gamePad.HasCursor())
         {
-          this.CursorTypeOption.a(this.gamePad.GetCursorNames());
-          this.CursorTypeOption.c((int) settings.CursorType);
-          this.CursorSizeOption.b((int) settings.CursorSize);
-          this.CursorDirOption.b((int) settings.CursorDir);
-          this.CursorShowOption.b((int) settings.CursorShowType);
+          this.CursorTypeOption.SetStrings(this.gamePad.GetCursorNames());
+          this.CursorTypeOption.SelectIndex((int) settings.CursorType);
+          this.CursorSizeOption.SelectIndex((int) settings.CursorSize);
+          this.CursorDirOption.SelectIndex((int) settings.CursorDir);
+          this.CursorShowOption.SelectIndex((int) settings.CursorShowType);
         }
         else
-          this.CursorTypeOption.B("System");
+          this.CursorTypeOption.SetTextNoLookup("System");
         // Runs last so enabled states reflect any setting forced on above.
         this.UpdateEnabledStates();
       }
@@ -111,13 +111,13 @@ namespace Screens
       else
       {
         GamePadController.Settings settings = this.gamePad.GetSettings();
-        this.CursorSizeOption.A(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
-        ((Control) this.CursorAlphaOption).A(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
-        this.CursorShowOption.A(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
-        this.CursorDirOption.A(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
-        this.SticksEnabledOption.A(settings.ControllersEnabled);
-        ((Control) this.StickSensitivityOption).A(settings.ControllersEnabled && settings.SticksEnabled);
-        ((Control) this.RepeatSpeedOption).A(settings.ControllersEnabled);
+        this.CursorSizeOption.SetEnabled(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
+        ((Control) this.CursorAlphaOption).SetEnabled(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
+        this.CursorShowOption.SetEnabled(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
+        this.CursorDirOption.SetEnabled(this.gamePad.HasCursor() && ((int) settings.CursorType > 0));
+        this.SticksEnabledOption.SetEnabled(settings.ControllersEnabled);
+        ((Control) this.StickSensitivityOption).SetEnabled(settings.ControllersEnabled && settings.SticksEnabled);
+        ((Control) this.RepeatSpeedOption).SetEnabled(settings.ControllersEnabled);
       }
     }
 
@@ -134,11 +134,11 @@ namespace Screens
       else if (!this.gamePad.GetSettings().ControllersEnabled)
       {
         this.controllerCheckTime = new DateTime?();
-        this.UseControllersOption.A(0, (sbyte) 0);
+        this.UseControllersOption.SelectEntry(0, (sbyte) 0);
         this.UpdateEnabledStates();
         if (!this.Screen.IsOpen() || this.Screen.IsPopupOn())
           return;
-        this.Screen.B("Controller Problem", "Sorry, your controller cannot be used by the game.\n\n[Reason: The thumbsticks are not centered]");
+        this.Screen.ShowMessage("Controller Problem", "Sorry, your controller cannot be used by the game.\n\n[Reason: The thumbsticks are not centered]");
       }
       else
       {
@@ -174,7 +174,7 @@ namespace Screens
         this.OnCursorDirChanged();
       else if ((object) control == (object) this.CursorShowOption)
         this.OnCursorShowChanged();
-      else if (this.MainWindow != null && this.MainWindow.A(control))
+      else if (this.MainWindow != null && this.MainWindow.IsHideButton(control))
         this.Close();
       else
         return false;
@@ -191,7 +191,7 @@ namespace Screens
       else
       {
         GamePadController.Settings settings = this.gamePad.GetSettings();
-        settings.ControllersEnabled = this.UseControllersOption.Bq();
+        settings.ControllersEnabled = this.UseControllersOption.GetChoiceBool();
         this.gamePad.SetSettings(settings);
         // Enabling starts a two-second watch window, for example Now plus 2.0 s. Disabling cancels
         // any pending watch.
@@ -209,7 +209,7 @@ namespace Screens
       else
       {
         GamePadController.Settings settings = this.gamePad.GetSettings();
-        settings.SticksEnabled = this.SticksEnabledOption.Bq();
+        settings.SticksEnabled = this.SticksEnabledOption.GetChoiceBool();
         this.gamePad.SetSettings(settings);
         this.UpdateEnabledStates();
       }
@@ -226,7 +226,7 @@ namespace Screens
         GamePadController.Settings settings = this.gamePad.GetSettings();
         settings.StickSensitivity = this.StickSensitivityOption.GetFloatValue();
         this.gamePad.SetSettings(settings);
-        this.StickSensitivityOption.B(settings.StickSensitivity.ToString("N2"));
+        this.StickSensitivityOption.SetTextNoLookup(settings.StickSensitivity.ToString("N2"));
       }
     }
 
@@ -241,7 +241,7 @@ namespace Screens
         GamePadController.Settings settings = this.gamePad.GetSettings();
         settings.ButtonRepeatSpeed = this.RepeatSpeedOption.GetFloatValue();
         this.gamePad.SetSettings(settings);
-        this.RepeatSpeedOption.B(settings.ButtonRepeatSpeed.ToString("N2"));
+        this.RepeatSpeedOption.SetTextNoLookup(settings.ButtonRepeatSpeed.ToString("N2"));
       }
     }
 
@@ -254,7 +254,7 @@ namespace Screens
       if (this.gamePad == null)
         Log2.ReportNotSetup((Log2.ModuleName) null);
       else
-        this.gamePad.SetCursorType((sbyte) this.CursorTypeOption.bc());
+        this.gamePad.SetCursorType((sbyte) this.CursorTypeOption.GetChoiceIndex());
       this.UpdateEnabledStates();
     }
 
@@ -263,7 +263,7 @@ namespace Screens
       if (this.gamePad == null)
         Log2.ReportNotSetup((Log2.ModuleName) null);
       else
-        this.gamePad.SetCursorSize(this.CursorSizeOption.BR());
+        this.gamePad.SetCursorSize(this.CursorSizeOption.GetChoiceSByte());
       this.UpdateEnabledStates();
     }
 
@@ -281,7 +281,7 @@ namespace Screens
       if (this.gamePad == null)
         Log2.ReportNotSetup((Log2.ModuleName) null);
       else
-        this.gamePad.SetCursorDirection(this.CursorDirOption.BR());
+        this.gamePad.SetCursorDirection(this.CursorDirOption.GetChoiceSByte());
       this.UpdateEnabledStates();
     }
 
@@ -290,7 +290,7 @@ namespace Screens
       if (this.gamePad == null)
         Log2.ReportNotSetup((Log2.ModuleName) null);
       else
-        this.gamePad.SetCursorShowType(this.CursorShowOption.BR());
+        this.gamePad.SetCursorShowType(this.CursorShowOption.GetChoiceSByte());
       this.UpdateEnabledStates();
     }
 
@@ -304,7 +304,7 @@ namespace Screens
       // The close guard may veto closing by returning true.
       if (this.closeGuard != null && this.closeGuard())
         return;
-      this.Screen.A();
+      this.Screen.GoBack();
     }
   }
 }

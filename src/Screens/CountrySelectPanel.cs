@@ -47,11 +47,11 @@ namespace Screens
       else
       {
         // The list is filled lazily through GetCountryItemText rather than with copied strings.
-        this.CountryList.A(222, -1, new MessageWindowManager.AutoplayCallback(this.GetCountryItemText));
+        this.CountryList.SetStringProvider(222, -1, new MessageWindowManager.AutoplayCallback(this.GetCountryItemText));
         int localIndex = this.flags.FindLocalCountryIndex();
         if (localIndex >= 0)
         {
-          this.CountryList.A(localIndex, (sbyte) 0, (sbyte) 0);
+          this.CountryList.Select(localIndex, (sbyte) 0, (sbyte) 0);
           this.CountryList.bq();
         }
         // Bounds are captured only on the first ApplyData. Later calls reuse them even after
@@ -60,13 +60,13 @@ namespace Screens
         {
           this.originalBounds = new Dimension[4];
           if (this.TitleLabel != null)
-            this.originalBounds[0] = this.TitleLabel.t();
+            this.originalBounds[0] = this.TitleLabel.GetBoundsCopy();
           if (this.CountryList != null)
-            this.originalBounds[1] = this.CountryList.t();
+            this.originalBounds[1] = this.CountryList.GetBoundsCopy();
           if (this.NoteLabel != null)
-            this.originalBounds[2] = this.NoteLabel.t();
+            this.originalBounds[2] = this.NoteLabel.GetBoundsCopy();
           if (this.ContinueButton != null)
-            this.originalBounds[3] = this.ContinueButton.t();
+            this.originalBounds[3] = this.ContinueButton.GetBoundsCopy();
         }
         this.flags.CanShow();
         if (this.NoteLabel == null)
@@ -75,17 +75,17 @@ namespace Screens
         // other note is shown as given.
         if (this.note == null)
         {
-          this.NoteLabel.A(LanguageManager.FetchTextOrDefault("Country_Note", "Your country is used for the game's online features.", false)?.GetKey());
-          this.NoteLabel.L();
+          this.NoteLabel.SetTextNoLookup(LanguageManager.FetchTextOrDefault("Country_Note", "Your country is used for the game's online features.", false)?.GetKey());
+          this.NoteLabel.Show();
         }
         else if (StringExtensions.EqualsNullSafe(this.note, ""))
         {
-          this.NoteLabel.ap();
+          this.NoteLabel.HideIfVisible();
         }
         else
         {
-          this.NoteLabel.A(this.note);
-          this.NoteLabel.L();
+          this.NoteLabel.SetTextNoLookup(this.note);
+          this.NoteLabel.Show();
         }
       }
     }
@@ -99,21 +99,21 @@ namespace Screens
     /// </summary>
     private string GetCountryItemText(int index, Control control)
     {
-      return index < 0 || index >= 222 ? "" : this.flags.Countries[index].BOA;
+      return index < 0 || index >= 222 ? "" : this.flags.Countries[index].name;
     }
 
     public override bool Dispatch(Control control, Control.ControlEvent controlEvent)
     {
       // A list event counts as a confirmation only when its kind is 1. The Continue button always
       // confirms.
-      if ((object) controlEvent.Bed == (object) this.CountryList)
+      if ((object) controlEvent.Owner == (object) this.CountryList)
       {
-        if (controlEvent != null && controlEvent.BeI == 1)
+        if (controlEvent != null && controlEvent.EndIndex == 1)
           this.ConfirmSelection(this.Screen, this);
       }
       else
       {
-        if ((object) controlEvent.Bed != (object) this.ContinueButton)
+        if ((object) controlEvent.Owner != (object) this.ContinueButton)
           return false;
         this.ConfirmSelection(this.Screen, this);
       }
@@ -130,16 +130,16 @@ namespace Screens
       }
       else
       {
-        int index = panel.CountryList.bL();
+        int index = panel.CountryList.GetSelectedIndex();
         // Index 0 and below are treated as no selection, so the first list entry can never be
         // chosen.
         if (index <= 0)
         {
-          screen.A((LocalizedText) null, LanguageManager.FetchTextOrDefault("Country_PleaseSelectACountryFirst", "Please select a country first", false));
+          screen.ShowMessage((LocalizedText) null, LanguageManager.FetchTextOrDefault("Country_PleaseSelectACountryFirst", "Please select a country first", false));
         }
         else
         {
-          this.SelectedCountry = this.flags.Countries[index].BOa;
+          this.SelectedCountry = this.flags.Countries[index].code;
           // The flag texture is released unless the caller asked to keep it for later use.
           if (!this.keepFlagTexture)
             this.flags.ReleaseTexture();
@@ -147,7 +147,7 @@ namespace Screens
           if (this.selectionHandler != null)
             this.selectionHandler(this.SelectedCountry);
           else
-            screen.A();
+            screen.GoBack();
         }
       }
     }
@@ -157,32 +157,32 @@ namespace Screens
     /// </summary>
     public override void HandleEvent(ScreenView view)
     {
-      if (view != ScreenView.yj || this.CountryList == null)
+      if (view != ScreenView.Dimmed || this.CountryList == null)
         return;
       int first;
       int last;
-      if (!this.CountryList.A(out first, out last))
+      if (!this.CountryList.GetVisibleRange(out first, out last))
         return;
-      bool wasDrawing = this.Profile.SceneRenderer.g(true);
-      this.Profile.SceneRenderer.k();
+      bool wasDrawing = this.Profile.SceneRenderer.TryBeginFrame(true);
+      this.Profile.SceneRenderer.ResetBlendMode();
       float flagWidth = this.flagWidths[(int) this.Profile.GetLayout(AppGame.Layout.Unset)];
       float flagHeight = this.flagHeights[(int) this.Profile.GetLayout(AppGame.Layout.Unset)];
       // The list is widened left by 1.5 flag widths only for the Bh test, then restored. This
       // checks whether the flag column would still fit; with a 40-wide flag the margin is 60.
       float margin = flagWidth * 1.5f;
-      Dimension bounds = this.CountryList.t();
+      Dimension bounds = this.CountryList.GetBoundsCopy();
       bounds.X -= margin;
       bounds.W += margin;
-      this.CountryList.a(bounds);
+      this.CountryList.SetBoundsCopy(bounds);
       bool showFlags = false;
       if (this.CountryList.Bh())
         showFlags = true;
       bounds.X += margin;
       bounds.W -= margin;
-      this.CountryList.a(bounds);
+      this.CountryList.SetBoundsCopy(bounds);
       if (showFlags)
       {
-        Dimension? firstBounds = this.CountryList.F(first);
+        Dimension? firstBounds = this.CountryList.GetItemBounds(first);
         if (firstBounds.HasValue)
         {
           // Flags are shrunk to the row height so they never overlap neighbouring rows.
@@ -194,12 +194,12 @@ namespace Screens
       }
       if (showFlags)
       {
-        this.Profile.SceneRenderer.d(false);
+        this.Profile.SceneRenderer.BeginSpriteBatch(false);
         for (int index = first; index <= last; ++index)
         {
           if (index >= 0 && index < 222)
           {
-            Dimension? itemBounds = this.CountryList.F(index);
+            Dimension? itemBounds = this.CountryList.GetItemBounds(index);
             if (itemBounds.HasValue)
             {
               Dimension flagBounds;
@@ -212,14 +212,14 @@ namespace Screens
             }
           }
         }
-        this.Profile.SceneRenderer.P();
-        this.CountryList.Bi();
+        this.Profile.SceneRenderer.EndSpriteBatch();
+        this.CountryList.UpdateScrollBar();
       }
-      this.Profile.SceneRenderer.L();
+      this.Profile.SceneRenderer.DisableBlend();
       // The renderer state changes again only if drawing was active on entry.
       if (!wasDrawing)
         return;
-      this.Profile.SceneRenderer.ak();
+      this.Profile.SceneRenderer.FinishFrame();
     }
 
     public delegate void CountrySelectedHandler(string country);

@@ -85,8 +85,8 @@ namespace Screens
 			// use the mobile choices set below.
 			if(!PlatformDetector.IsPhoneOrTablet())
 			{
-				HideMenuValue.a(2,"Common_NoYesList");
-				HideMenuValue.A<bool>(game.GetOptions(false).Misc.HideMenuButton,SetHideMenuButton,false);
+				HideMenuValue.SetToken(2,"Common_NoYesList");
+				HideMenuValue.SetValue<bool>(game.GetOptions(false).Misc.HideMenuButton,SetHideMenuButton,false);
 			}
 
 			// Cache it.
@@ -99,69 +99,69 @@ namespace Screens
 			{
 				// When the system bar option is visible, the two rows are hidden and the layout is
 				// closed up around them.
-				if(HideSystemBarValue!=null && HideSystemBarValue.l())
+				if(HideSystemBarValue!=null && HideSystemBarValue.IsShownNow())
 				{
-					HideSystemBarLabel.ap();
-					HideSystemBarValue.ap();
+					HideSystemBarLabel.HideIfVisible();
+					HideSystemBarValue.HideIfVisible();
 					// In this tablet layout the menu bar row takes the status bar row's columns,
 					// and the type and position rows copy visibility from them.
-					if(PlatformDetector.IsTabletActive() && LayoutResources.al())
+					if(PlatformDetector.IsTabletActive() && LayoutResources.IsLandscapeNow())
 					{
-						Dimension bounds=HideMenuBarLabel.t();
-						bounds.X=HideStatusBarLabel.t().X;
-						bounds.W=HideStatusBarLabel.t().W;
-						HideMenuBarLabel.a(in bounds);
-						bounds=HideMenuValue.t();
-						bounds.X=HideStatusBarValue.t().X;
-						bounds.W=HideStatusBarValue.t().W;
-						HideMenuValue.a(in bounds);
-						HideTypeLabel?.A(HideMenuBarLabel?.V());
-						HideTypeValue?.A(HideMenuValue?.V());
-						MenuPosLabel?.A(HideStatusBarLabel?.V());
-						MenuPosValue?.A(HideStatusBarValue?.V());
+						Dimension bounds=HideMenuBarLabel.GetBoundsCopy();
+						bounds.X=HideStatusBarLabel.GetBoundsCopy().X;
+						bounds.W=HideStatusBarLabel.GetBoundsCopy().W;
+						HideMenuBarLabel.SetBoundsCopy(in bounds);
+						bounds=HideMenuValue.GetBoundsCopy();
+						bounds.X=HideStatusBarValue.GetBoundsCopy().X;
+						bounds.W=HideStatusBarValue.GetBoundsCopy().W;
+						HideMenuValue.SetBoundsCopy(in bounds);
+						HideTypeLabel?.ApplyScissor(HideMenuBarLabel?.GetTop());
+						HideTypeValue?.ApplyScissor(HideMenuValue?.GetTop());
+						MenuPosLabel?.ApplyScissor(HideStatusBarLabel?.GetTop());
+						MenuPosValue?.ApplyScissor(HideStatusBarValue?.GetTop());
 					}
 					else
 					{
 						// Every control after the system bar value moves up by the gap between it
 						// and the next control, and the background panel shrinks by the same
 						// amount, so no empty row is left.
-						float shift=HideSystemBarValue.BL().t().Y-HideSystemBarValue.t().Y;
-						for(Control control=HideSystemBarValue.BL();control!=null;control=control.BL())
+						float shift=HideSystemBarValue.GetNextButton().GetBoundsCopy().Y-HideSystemBarValue.GetBoundsCopy().Y;
+						for(Control control=HideSystemBarValue.GetNextButton();control!=null;control=control.GetNextButton())
 						{
-							Dimension bounds=control.t();
+							Dimension bounds=control.GetBoundsCopy();
 							bounds.Y-=shift;
-							control.a(in bounds);
+							control.SetBoundsCopy(in bounds);
 						}
 
 						if(BackgroundPanel!=null)
 						{
-							Dimension panel=BackgroundPanel.t();
+							Dimension panel=BackgroundPanel.GetBoundsCopy();
 							panel.H-=shift;
-							BackgroundPanel.a(in panel);
+							BackgroundPanel.SetBoundsCopy(in panel);
 						}
 					}
 				}
 
 				if(HideMenuValue!=null)
 				{
-					HideMenuValue.F(true);
-					HideMenuValue.a(3,"Display_HideMenu");
-					HideMenuValue.A<sbyte>(game.GetOptions(false).Misc.HideMenuMobile,SetHideMenuMobile,false);
+					HideMenuValue.SetCheckValue(true);
+					HideMenuValue.SetToken(3,"Display_HideMenu");
+					HideMenuValue.SetValue<sbyte>(game.GetOptions(false).Misc.HideMenuMobile,SetHideMenuMobile,false);
 				}
 
 				if(MenuSizeValue!=null)
 				{
-					MenuSizeValue.F(true);
+					MenuSizeValue.SetCheckValue(true);
 					if(PlatformDetector.IsTabletActive())
 					{
 						if(MenuSizeLabel!=null)
 						{
-							MenuSizeLabel.ap();
+							MenuSizeLabel.HideIfVisible();
 						}
 
 						if(MenuSizeValue!=null)
 						{
-							MenuSizeValue.ap();
+							MenuSizeValue.HideIfVisible();
 						}
 						// Tablets have no menu size choice, so the stored size is forced to 0 each
 						// time the page is filled.
@@ -169,31 +169,31 @@ namespace Screens
 					}
 					else
 					{
-						MenuSizeValue.a(2,"Display_MenuSizeList");
-						MenuSizeValue.A<sbyte>(game.GetOptions(false).Misc.MenuSizeMobile,SetMenuSizeMobile,false);
+						MenuSizeValue.SetToken(2,"Display_MenuSizeList");
+						MenuSizeValue.SetValue<sbyte>(game.GetOptions(false).Misc.MenuSizeMobile,SetMenuSizeMobile,false);
 					}
 				}
 
 				if(HideStatusBarValue!=null)
 				{
-					HideStatusBarValue.a(2,"Common_NoYesList");
-					HideStatusBarValue.A<bool>(game.GetOptions(false).Misc.HideStatsbarMobile,SetHideStatsbarMobile,false);
+					HideStatusBarValue.SetToken(2,"Common_NoYesList");
+					HideStatusBarValue.SetValue<bool>(game.GetOptions(false).Misc.HideStatsbarMobile,SetHideStatsbarMobile,false);
 				}
 
 				if(HideTypeValue!=null)
 				{
-					HideTypeValue.F(true);
-					HideTypeValue.a(2,"Display_HideTypeList");
-					HideTypeValue.A<sbyte>(game.GetOptions(false).Misc.HideTypeMobile,SetHideTypeMobile,false);
+					HideTypeValue.SetCheckValue(true);
+					HideTypeValue.SetToken(2,"Display_HideTypeList");
+					HideTypeValue.SetValue<sbyte>(game.GetOptions(false).Misc.HideTypeMobile,SetHideTypeMobile,false);
 				}
 
 				if(MenuPosValue!=null)
 				{
-					MenuPosValue.F(true);
+					MenuPosValue.SetCheckValue(true);
 					// Top is listed before Bottom here, reversing the order of the battery
 					// position list entries, so choice 0 shows "Top".
-					MenuPosValue.A(2,new string[]{LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",1,"Top",false)?.A(),LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",0,"Bottom",false)?.A()});
-					MenuPosValue.A<sbyte>(game.GetOptions(false).Misc.MenuPosMobile,SetMenuPosMobile,false);
+					MenuPosValue.SetStrings(2,new string[]{LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",1,"Top",false)?.GetKey(),LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",0,"Bottom",false)?.GetKey()});
+					MenuPosValue.SetValue<sbyte>(game.GetOptions(false).Misc.MenuPosMobile,SetMenuPosMobile,false);
 				}
 
 				if(BrightnessControl!=null)
@@ -224,107 +224,107 @@ namespace Screens
 				{
 					// The battery toggle is enabled only when the battery indicator reports
 					// support; otherwise the stored setting is turned off and the toggle disabled.
-					if(game.GetPromotions()!=null && game.GetPromotions().GetState().BnT)
+					if(game.GetPromotions()!=null && game.GetPromotions().GetState().IsPresent)
 					{
-						ShowBatteryToggle.BJ();
+						ShowBatteryToggle.Enable();
 						if(ShowBatteryLabel!=null)
 						{
-							ShowBatteryLabel.BJ();
+							ShowBatteryLabel.Enable();
 						}
 					}
 					else
 					{
 						game.GetOptions(false).Misc.ShowBatteryMobile=false;
-						ShowBatteryToggle.Bj();
+						ShowBatteryToggle.Disable();
 						if(ShowBatteryLabel!=null)
 						{
-							ShowBatteryLabel.Bj();
+							ShowBatteryLabel.Disable();
 						}
 					}
 
-					ShowBatteryToggle.a(2,"Common_NoYesList");
-					ShowBatteryToggle.A<bool>(game.GetOptions(false).Misc.ShowBatteryMobile,SetShowBatteryMobile,false);
+					ShowBatteryToggle.SetToken(2,"Common_NoYesList");
+					ShowBatteryToggle.SetValue<bool>(game.GetOptions(false).Misc.ShowBatteryMobile,SetShowBatteryMobile,false);
 				}
 			}
 
 			if(AlignValue!=null)
 			{
-				AlignValue.F(true);
+				AlignValue.SetCheckValue(true);
 			}
 
 			if(AlignValue!=null)
 			{
-				AlignValue.a(4,"Display_CardAlignList");
+				AlignValue.SetToken(4,"Display_CardAlignList");
 			}
 
 			if(AlignValue!=null)
 			{
-				AlignValue.A<sbyte>(game.GetOptions(false).Misc.CardAlign,SetCardAlign,false);
+				AlignValue.SetValue<sbyte>(game.GetOptions(false).Misc.CardAlign,SetCardAlign,false);
 			}
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.F(true);
+				SpacingValue.SetCheckValue(true);
 			}
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.a(4,"Display_CardAlignList");
+				SpacingValue.SetToken(4,"Display_CardAlignList");
 			}
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.A<sbyte>(game.GetOptions(false).Misc.CardSpacing,SetCardSpacing,false);
+				SpacingValue.SetValue<sbyte>(game.GetOptions(false).Misc.CardSpacing,SetCardSpacing,false);
 			}
 
 			if(DeckNumValue!=null)
 			{
-				DeckNumValue.a(2,"Common_OffOnList");
+				DeckNumValue.SetToken(2,"Common_OffOnList");
 			}
 
 			if(DeckNumValue!=null)
 			{
-				DeckNumValue.A<bool>(game.GetOptions(false).Misc.ShowDeckNumCards,SetShowDeckNumCards,false);
+				DeckNumValue.SetValue<bool>(game.GetOptions(false).Misc.ShowDeckNumCards,SetShowDeckNumCards,false);
 			}
 
 			if(ShowTimeValue!=null)
 			{
-				ShowTimeValue.a(2,"Common_NoYesList");
+				ShowTimeValue.SetToken(2,"Common_NoYesList");
 			}
 
 			if(ShowTimeValue!=null)
 			{
-				ShowTimeValue.A<bool>(game.GetOptions(false).Misc.ShowTime,SetShowTime,false);
+				ShowTimeValue.SetValue<bool>(game.GetOptions(false).Misc.ShowTime,SetShowTime,false);
 			}
 
 			if(TimeFormatValue!=null)
 			{
-				TimeFormatValue.a(2,"Display_TimeFormatList");
+				TimeFormatValue.SetToken(2,"Display_TimeFormatList");
 			}
 
 			if(TimeFormatValue!=null)
 			{
-				TimeFormatValue.A<sbyte>(game.GetOptions(false).Misc.ShowTimeFormat,SetShowTimeFormat,false);
+				TimeFormatValue.SetValue<sbyte>(game.GetOptions(false).Misc.ShowTimeFormat,SetShowTimeFormat,false);
 			}
 
 			if(ShowScoresValue!=null)
 			{
-				ShowScoresValue.a(2,"Common_NoYesList");
+				ShowScoresValue.SetToken(2,"Common_NoYesList");
 			}
 
 			if(ShowScoresValue!=null)
 			{
-				ShowScoresValue.A<bool>(game.GetOptions(false).Misc.ShowScore,SetShowScore,false);
+				ShowScoresValue.SetValue<bool>(game.GetOptions(false).Misc.ShowScore,SetShowScore,false);
 			}
 
 			if(ShowClockValue!=null)
 			{
-				ShowClockValue.a(2,"Common_NoYesList");
+				ShowClockValue.SetToken(2,"Common_NoYesList");
 			}
 
 			if(ShowClockValue!=null)
 			{
-				ShowClockValue.A<bool>(game.GetOptions(false).Misc.ShowClock,SetShowClock,false);
+				ShowClockValue.SetValue<bool>(game.GetOptions(false).Misc.ShowClock,SetShowClock,false);
 			}
 
 			if(!PlatformDetector.IsPhoneOrTablet())
@@ -334,11 +334,11 @@ namespace Screens
 					ScoresTimeBlendControl.SetRange(0.1f,1.0f,0.0f,0.0f);
 					ScoresTimeBlendControl.SetValueWithCallback<float>(game.GetOptions(false).Misc.ScoreTimeBlend,SetScoreTimeBlend,false);
 				}
-				ShowBatteryValue.B(6,"Display_ShowBatteryList");
-				ShowBatteryValue.a<sbyte>(game.GetOptions(false).Misc.BatteryShowType,SetBatteryShowType,false);
+				ShowBatteryValue.SetListToken(6,"Display_ShowBatteryList");
+				ShowBatteryValue.SetValue<sbyte>(game.GetOptions(false).Misc.BatteryShowType,SetBatteryShowType,false);
 
-				BatteryPosValue.a(4,"Display_BatteryPosList");
-				BatteryPosValue.A<sbyte>(game.GetOptions(false).Misc.BatteryPos,SetBatteryPos,false);
+				BatteryPosValue.SetToken(4,"Display_BatteryPosList");
+				BatteryPosValue.SetValue<sbyte>(game.GetOptions(false).Misc.BatteryPos,SetBatteryPos,false);
 
 				// The flash threshold runs from 1 to 95 percent and its label is updated right
 				// after the value is set.
@@ -354,11 +354,11 @@ namespace Screens
 				// loaded value.
 				if(game.GetPromotions()==null)
 				{
-					ShowBatteryValue.Bj();
-					BatteryPosValue.Bj();
-					FlashBatteryControl.Bj();
+					ShowBatteryValue.Disable();
+					BatteryPosValue.Disable();
+					FlashBatteryControl.Disable();
 					UpdateBatteryThrobLabel();
-					BatteryTransControl.Bj();
+					BatteryTransControl.Disable();
 				}
 			}
 
@@ -381,7 +381,7 @@ namespace Screens
 				return;
 			}
 
-			if(!LayoutResources.aL())
+			if(!LayoutResources.IsPortraitNow())
 			{
 				return;
 			}
@@ -395,37 +395,37 @@ namespace Screens
 
 			// The row list below has no place for these controls, so a visible one is logged
 			// instead of being laid out.
-			if(ScoresTimeBlendControl?.l() ?? false)
+			if(ScoresTimeBlendControl?.IsShownNow() ?? false)
 			{
 				Log2.Error("This function needs to be updated for ScoresTimeBlendHScrollbar.");
 			}
 
-			if(ShowBatteryValue?.l() ?? false)
+			if(ShowBatteryValue?.IsShownNow() ?? false)
 			{
 				Log2.Error("This function needs to be updated for ShowBatteryList.");
 			}
 
-			if(BatteryPosValue?.l() ?? false)
+			if(BatteryPosValue?.IsShownNow() ?? false)
 			{
 				Log2.Error("This function needs to be updated for BatteryPosChoice.");
 			}
 
-			if(FlashBatteryControl?.l() ?? false)
+			if(FlashBatteryControl?.IsShownNow() ?? false)
 			{
 				Log2.Error("This function needs to be updated for FlashBatteryHScrollbar.");
 			}
 
-			if(BatteryTransControl?.l() ?? false)
+			if(BatteryTransControl?.IsShownNow() ?? false)
 			{
 				Log2.Error("This function needs to be updated for BatteryTransHScrollbar.");
 			}
 
-			if(CardsBrightnessControl?.l() ?? false)
+			if(CardsBrightnessControl?.IsShownNow() ?? false)
 			{
 				Log2.Error("This function needs to be updated for CardsBrightnessHScrollbar.");
 			}
 
-			if(BgBrightnessControl?.l() ?? false)
+			if(BgBrightnessControl?.IsShownNow() ?? false)
 			{
 				Log2.Error("This function needs to be updated for BgBrightnessHScrollbar.");
 			}
@@ -434,7 +434,7 @@ namespace Screens
 			rows.Add(new Window.ButtonRow(BrightnessLabel,BrightnessControl,BrightnessInfoButton));
 			// An empty row leaves a gap between groups of settings.
 			rows.Add(new Window.ButtonRow());
-			if(HideSystemBarValue?.l() ?? false)
+			if(HideSystemBarValue?.IsShownNow() ?? false)
 			{
 				rows.Add(new Window.ButtonRow(HideSystemBarLabel,HideSystemBarValue));
 			}
@@ -455,7 +455,7 @@ namespace Screens
 			rows.Add(new Window.ButtonRow(DeckNumLabel,DeckNumValue));
 			// The rows are laid out in the window that owns the brightness label; without one
 			// nothing is arranged.
-			Window window=BrightnessLabel.vu;
+			Window window=BrightnessLabel.Controller;
 			if(window==null)
 			{
 				Log2.ReportInternalError(null);
@@ -481,7 +481,7 @@ namespace Screens
 			}
 
 			// Update brightness stuff
-			if(game.GetUser(false).aGz)
+			if(game.GetUser(false).IsLoaded)
 			{
 				overallBrightness=game.GetOptions(false).Misc.OverallBrightnessMobile/100f;
 				cardsBrightness=game.GetOptions(false).Misc.CardsBrightnessMobile/100f;
@@ -515,19 +515,19 @@ namespace Screens
 			float cards=overallBrightness*cardsBrightness;
 
 			// Adjust colours
-			if(game.GetTrackerPanel()!=null && game.GetTrackerPanel().aGQ!=null)
+			if(game.GetTrackerPanel()!=null && game.GetTrackerPanel().mobileTexture!=null)
 			{
-				game.GetTrackerPanel().aGQ.A(background,background,background,1f);
+				game.GetTrackerPanel().mobileTexture.SetTintRgba(background,background,background,1f);
 			}
-			game.GetCardLoader().StockSpace.A(cards,cards,cards,1f);
-			if(game.GetSoundManager().Fv!=null)
+			game.GetCardLoader().StockSpace.SetTintRgba(cards,cards,cards,1f);
+			if(game.GetSoundManager().effectRenderer!=null)
 			{
-				game.GetSoundManager().Fv.A(grey,grey,grey,1f);
+				game.GetSoundManager().effectRenderer.A(grey,grey,grey,1f);
 			}
-			game.GetCards().kf.A(cards,cards,cards,1f);
-			game.GetCards().kG.A(grey,grey,grey,1f);
-			game.GetCards().ke.A(cards,cards,cards,1f);
-			game.GetCards().kg.A(grey,grey,grey,1f);
+			game.GetCards().AtlasTexture.SetTintRgba(cards,cards,cards,1f);
+			game.GetCards().Highlight.SetTintRgba(grey,grey,grey,1f);
+			game.GetCards().BackCard.SetTintRgba(cards,cards,cards,1f);
+			game.GetCards().Frame.SetTintRgba(grey,grey,grey,1f);
 		}
 
 		/** <summary>Do OnChange processing</summary> */
@@ -549,7 +549,7 @@ namespace Screens
 			else if(op==HideSystemBarValue)
 			{
 				// The new toggle state is stored, and a restart notice is shown.
-				GetController(HideSystemBarValue.Bq());
+				GetController(HideSystemBarValue.GetChoiceBool());
 			}
 
 			// Hide status bar changed
@@ -622,7 +622,7 @@ namespace Screens
 			}
 
 			// Menu button
-			else if(op.p()!=null && op==op.p().F())
+			else if(op.GetParent()!=null && op==op.GetParent().GetHideButton())
 			{
 				OnOpenMenu();
 			}
@@ -630,7 +630,7 @@ namespace Screens
 			// Hide type changed
 			else if(op==HideTypeValue)
 			{
-				game.GetPauseMenu().C();
+				game.GetPauseMenu().LayoutHud();
 			}
 
 			// Overall dimming scrollbar changed
@@ -654,13 +654,13 @@ namespace Screens
 			// Hide Menu Bar size changed
 			else if(PlatformDetector.IsPhoneActive() && op==MenuSizeValue)
 			{
-				game.GetPauseMenu().g();
+				game.GetPauseMenu().ReapplyLayout();
 			}
 
 			// Hide Menu Bar position changed
 			else if(PlatformDetector.IsPhoneOrTablet() && op==MenuPosValue)
 			{
-				game.GetPauseMenu().g();
+				game.GetPauseMenu().ReapplyLayout();
 			}
 
 			// Not processed.
@@ -680,19 +680,19 @@ namespace Screens
 		/** <summary>Mobile brightness message</summary> */
 		public void ShowBrightnessMessage()
 		{
-			Screen.A(LanguageManager.FetchText("Display_BrightnessMsgMobile"));
+			Screen.ShowMessage(LanguageManager.FetchText("Display_BrightnessMsgMobile"));
 		}
 
 		/** <summary>Store the hide title bar setting and tell about the restart</summary> */
 		public void GetController(bool wo)
 		{
-			if(game.GetModules()==null || game.GetModules().aew==null)
+			if(game.GetModules()==null || game.GetModules().Settings==null)
 			{
 				Log2.ReportNotSetup(null);
 				return;
 			}
 
-			game.GetModules().aew.aFj.HideTitleBarMobile=wo;
+			game.GetModules().Settings.Resolution.HideTitleBarMobile=wo;
 
 			// The setting is always stored, but the restart notice appears at most once every 10
 			// seconds.
@@ -702,18 +702,18 @@ namespace Screens
 			}
 
 			nextRestartMessage=System.DateTime.Now.AddSeconds(10);
-			Screen.A(LanguageManager.FetchText("Display_SettingsAfterRestartMsgMobile"));
+			Screen.ShowMessage(LanguageManager.FetchText("Display_SettingsAfterRestartMsgMobile"));
 		}
 
 		/** <summary>Update stuff after hide menu changed</summary> */
 		public void OnHideMenuChanged()
 		{
-			game.GetPauseMenu().C();
+			game.GetPauseMenu().LayoutHud();
 			// The double tap hint is shown once per page instance, the first time a mobile menu
 			// hide mode other than 0 is chosen.
 			if(PlatformDetector.IsPhoneOrTablet() && game.GetOptions(false).Misc.HideMenuMobile>0 && !menuHintShown)
 			{
-				Screen.B("During play if the menu is hidden, double tap an empty area to show it.");
+				Screen.ShowMessage("During play if the menu is hidden, double tap an empty area to show it.");
 				menuHintShown=true;
 			}
 			CheckMobileLayout();
@@ -728,13 +728,13 @@ namespace Screens
 		/** <summary>Update stuff after card alignment changes</summary> */
 		public void OnCardAlignChanged()
 		{
-			game.GetGameRules().bS();
+			game.GetGameRules().ApplyCardAlignment();
 		}
 
 		/** <summary>Update stuff after card spacing changes</summary> */
 		public void OnCardSpacingChanged()
 		{
-			game.GetGameRules().j(false);
+			game.GetGameRules().ReapplyLayout(false);
 		}
 
 		/** <summary>Update time controls after setting changed</summary> */
@@ -743,20 +743,20 @@ namespace Screens
 			UpdateScoreVisibility();
 			if(TimeFormatLabel!=null)
 			{
-				TimeFormatLabel.A(game.GetOptions(false).Misc.ShowTime);
+				TimeFormatLabel.SetEnabled(game.GetOptions(false).Misc.ShowTime);
 			}
 			if(TimeFormatValue!=null)
 			{
-				TimeFormatValue.A(game.GetOptions(false).Misc.ShowTime);
+				TimeFormatValue.SetEnabled(game.GetOptions(false).Misc.ShowTime);
 			}
 		}
 
 		/** <summary>Update time display after format changed</summary> */
 		public void OnBatteryShowTypeChanged()
 		{
-			game.GetTimeTracker().bwh();
-			game.GetTimeTracker().a(true);
-			game.GetTimeTracker().A(true);
+			game.GetTimeTracker().Resume();
+			game.GetTimeTracker().RefreshTime(true);
+			game.GetTimeTracker().Pause(true);
 		}
 
 		/** <summary>Enable the blend controls when anything is shown</summary> */
@@ -771,11 +771,11 @@ namespace Screens
 
 			if(ScoresTimeBlendLabel!=null)
 			{
-				ScoresTimeBlendLabel.A(wo);
+				ScoresTimeBlendLabel.SetEnabled(wo);
 			}
 			if(ScoresTimeBlendControl!=null)
 			{
-				ScoresTimeBlendControl.A(wo);
+				ScoresTimeBlendControl.SetEnabled(wo);
 			}
 		}
 
@@ -815,7 +815,7 @@ namespace Screens
 			}
 
 			// Inform
-			game.GetCursorHandler().F();
+			game.GetCursorHandler().ResetBatteryTimer();
 		}
 
 		/** <summary>Update stuff after Battery Position setting changed</summary> */
@@ -830,7 +830,7 @@ namespace Screens
 			if(FlashBatteryControl!=null)
 			{
 				// The slider caption shows the stored percentage, such as "20 %".
-				FlashBatteryControl.B(game.GetOptions(false).Misc.BatteryThrobPerc+" %");
+				FlashBatteryControl.SetTextNoLookup(game.GetOptions(false).Misc.BatteryThrobPerc+" %");
 			}
 		}
 
@@ -850,43 +850,43 @@ namespace Screens
 		/** <summary>Open the menu</summary> */
 		public void OnOpenMenu()
 		{
-			game.GetScreens(false).e().C();
+			game.GetScreens(false).ResetFlow().CloseHelp();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideMenuButton(Control op)
 		{
-			game.GetOptions(false).Misc.HideMenuButton=op.Bq();
+			game.GetOptions(false).Misc.HideMenuButton=op.GetChoiceBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideMenuMobile(Control op)
 		{
-			game.GetOptions(false).Misc.HideMenuMobile=op.BR();
+			game.GetOptions(false).Misc.HideMenuMobile=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetMenuSizeMobile(Control op)
 		{
-			game.GetOptions(false).Misc.MenuSizeMobile=op.BR();
+			game.GetOptions(false).Misc.MenuSizeMobile=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideStatsbarMobile(Control op)
 		{
-			game.GetOptions(false).Misc.HideStatsbarMobile=op.Bq();
+			game.GetOptions(false).Misc.HideStatsbarMobile=op.GetChoiceBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetHideTypeMobile(Control op)
 		{
-			game.GetOptions(false).Misc.HideTypeMobile=op.BR();
+			game.GetOptions(false).Misc.HideTypeMobile=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetMenuPosMobile(Control op)
 		{
-			game.GetOptions(false).Misc.MenuPosMobile=op.BR();
+			game.GetOptions(false).Misc.MenuPosMobile=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
@@ -910,49 +910,49 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetShowBatteryMobile(Control op)
 		{
-			game.GetOptions(false).Misc.ShowBatteryMobile=op.Bq();
+			game.GetOptions(false).Misc.ShowBatteryMobile=op.GetChoiceBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetCardAlign(Control op)
 		{
-			game.GetOptions(false).Misc.CardAlign=op.BR();
+			game.GetOptions(false).Misc.CardAlign=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetCardSpacing(Control op)
 		{
-			game.GetOptions(false).Misc.CardSpacing=op.BR();
+			game.GetOptions(false).Misc.CardSpacing=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowDeckNumCards(Control op)
 		{
-			game.GetOptions(false).Misc.ShowDeckNumCards=op.Bq();
+			game.GetOptions(false).Misc.ShowDeckNumCards=op.GetChoiceBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowTime(Control op)
 		{
-			game.GetOptions(false).Misc.ShowTime=op.Bq();
+			game.GetOptions(false).Misc.ShowTime=op.GetChoiceBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowTimeFormat(Control op)
 		{
-			game.GetOptions(false).Misc.ShowTimeFormat=op.BR();
+			game.GetOptions(false).Misc.ShowTimeFormat=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowScore(Control op)
 		{
-			game.GetOptions(false).Misc.ShowScore=op.Bq();
+			game.GetOptions(false).Misc.ShowScore=op.GetChoiceBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowClock(Control op)
 		{
-			game.GetOptions(false).Misc.ShowClock=op.Bq();
+			game.GetOptions(false).Misc.ShowClock=op.GetChoiceBool();
 		}
 
 		/** <summary>Play settings change</summary> */
@@ -964,13 +964,13 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetBatteryShowType(Control op)
 		{
-			game.GetOptions(false).Misc.BatteryShowType=op.bD();
+			game.GetOptions(false).Misc.BatteryShowType=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetBatteryPos(Control op)
 		{
-			game.GetOptions(false).Misc.BatteryPos=op.BR();
+			game.GetOptions(false).Misc.BatteryPos=op.GetChoiceSByte();
 		}
 
 		/** <summary>Play settings change</summary> */

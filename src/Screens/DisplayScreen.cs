@@ -94,20 +94,20 @@ namespace Screens
 		public override void ApplyData(object data)
 		{
 			splashScreen.Settings.CaptureWindowState();
-			splashScreen.Settings.Validate(false);
+			splashScreen.Settings.SaveSettings(false);
 			wasFullScreen = ActiveProfile.Display.FullScreen;
-			ModeButton.SetItemTexts(2, GetWindowModeText);
+			ModeButton.SetCallback(2, GetWindowModeText);
 			ModeButton.SelectBool(ActiveProfile.Display.FullScreen, 0);
-			ResButton.SetItemCount(ActiveProfile.GetDisplayModes().Count(), GetModeLabel);
+			ResButton.SetListNameFactory(ActiveProfile.GetDisplayModes().Count(), GetModeLabel);
 			if (ActiveProfile.Display.FullScreen)
 			{
-				modeIndex = this.FindDisplayMode(splashScreen.Settings.Config.FSW, splashScreen.Settings.Config.FSH, splashScreen.Settings.Config.FSFormat, true);
+				modeIndex = this.FindDisplayMode(splashScreen.Settings.Resolution.FSW, splashScreen.Settings.Resolution.FSH, splashScreen.Settings.Resolution.FSFormat, true);
 			}
 			else
 			{
 				modeIndex = this.FindCurrentDisplayMode();
 			}
-			ResButton.SelectIndex(modeIndex, false);
+			ResButton.SelectItem(modeIndex, false);
 			dirty = false;
 			initialAntialias = this.FindAntialiasIndex();
 			antialiasIndex = initialAntialias;
@@ -138,7 +138,7 @@ namespace Screens
 		public void RefreshControls()
 		{
 			dirty = false;
-			bool modeSelected = ModeButton.GetBool();
+			bool modeSelected = ModeButton.GetChoiceBool();
 			if (modeSelected != this.wasFullScreen)
 			{
 				this.dirty = true;
@@ -148,10 +148,10 @@ namespace Screens
 			{
 				dirty = true;
 			}
-			FreqButton.SetLabel("");
+			FreqButton.SetTextNoLookup("");
 			FreqButton.Disable();
-			FreqButton.Hide();
-			FreqLabel.Hide();
+			FreqButton.HideIfVisible();
+			FreqLabel.HideIfVisible();
 			if (antialiasIndex < 0)
 			{
 				antialiasIndex = 0;
@@ -160,8 +160,8 @@ namespace Screens
 			{
 				antialiasIndex = antialiasLevels.Length - 1;
 			}
-			AaButton.SetItemCount(antialiasLevels.Length, GetAntialiasLabel);
-			AaButton.SelectIndex(antialiasIndex, false);
+			AaButton.SetListNameFactory(antialiasLevels.Length, GetAntialiasLabel);
+			AaButton.SelectItem(antialiasIndex, false);
 			AaButton.Enable();
 			if (antialiasIndex != initialAntialias)
 			{
@@ -227,7 +227,7 @@ namespace Screens
 			{
 				ApplyDisplayMode();
 			}
-			else if (control?.GetWindow() != null && control.GetWindow().IsHideButton(control))
+			else if (control?.GetParent() != null && control.GetParent().IsHideButton(control))
 			{
 				ClearDirty();
 			}
@@ -245,7 +245,7 @@ namespace Screens
 
 		public void OnAntialiasChanged(Control.ControlEvent e)
 		{
-			if (e.ChangeType == 0)
+			if (e.Source == 0)
 			{
 				return;
 			}
@@ -255,7 +255,7 @@ namespace Screens
 
 		public void ShowAntialiasingHelp()
 		{
-			Screen.ShowInfo(LanguageManager.FetchText("Startup_Antialiasing").GetKey(), LanguageManager.FetchText("Startup_AntialiasingMessage").GetKey());
+			Screen.ShowMessage(LanguageManager.FetchText("Startup_Antialiasing").GetKey(), LanguageManager.FetchText("Startup_AntialiasingMessage").GetKey());
 		}
 
 		public void ApplyDisplayMode()
@@ -269,15 +269,15 @@ namespace Screens
 				return;
 			}
 			this.splashScreen.Settings.CaptureWindowState();
-			if (ModeButton.GetBool())
+			if (ModeButton.GetChoiceBool())
 			{
 				if (ActiveProfile.Display.FullScreen)
 				{
-					ActiveProfile.ApplyAntialiasing(antialiasLevels[antialiasIndex], true);
+					ActiveProfile.SetMultiSampling(antialiasLevels[antialiasIndex], true);
 					RefreshApplyState();
 					return;
 				}
-				ActiveProfile.ApplyWindowMode(this.splashScreen.Settings.Config.WX, this.splashScreen.Settings.Config.WY, this.splashScreen.Settings.Config.WW, this.splashScreen.Settings.Config.WH, null, antialiasLevels[antialiasIndex]);
+				ActiveProfile.ExitFullScreen(this.splashScreen.Settings.Resolution.WX, this.splashScreen.Settings.Resolution.WY, this.splashScreen.Settings.Resolution.WW, this.splashScreen.Settings.Resolution.WH, null, antialiasLevels[antialiasIndex]);
 				RefreshApplyState();
 				return;
 			}
@@ -288,7 +288,7 @@ namespace Screens
 				return;
 			}
 			DisplayMode mode = ActiveProfile.GetDisplayModes().ElementAt(index);
-			ActiveProfile.ApplyFullScreenMode(new int?(mode.Width), new int?(mode.Height), new SurfaceFormat?(mode.Format), new int?(this.antialiasLevels[antialiasIndex]));
+			ActiveProfile.EnterFullScreen(new int?(mode.Width), new int?(mode.Height), new SurfaceFormat?(mode.Format), new int?(this.antialiasLevels[antialiasIndex]));
 			RefreshApplyState();
 		}
 

@@ -20,7 +20,7 @@ namespace Screens
 		override public void ApplyData(object param1)
 		{
 			Log2.ReportNotImplemented(null);
-			Screen.Close();
+			Screen.GoBack();
 		}
 
 		override public bool Dispatch(Control src, Control.ControlEvent eEvent)

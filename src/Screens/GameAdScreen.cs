@@ -60,7 +60,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
     if(global::App.PlatformDetector.IsPhoneOrTablet())
       {
-      var platformLabel = Screen.A("GameAds",
+      var platformLabel = Screen.FindButton("GameAds",
                                    "MainWin",
                                    "Platform",
                                    true);
@@ -68,35 +68,35 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         {
         if (mVal.IsIPhoneVersion())
           {
-          platformLabel.B("for iPhones");
+          platformLabel.SetTextNoLookup("for iPhones");
           }
         else if (mVal.IsIPadVersion())
           {
-          platformLabel.B("for the iPad");
+          platformLabel.SetTextNoLookup("for the iPad");
           }
         else if (mVal.IsAndroidVersion())
           {
-          platformLabel.B("for Android");
+          platformLabel.SetTextNoLookup("for Android");
           }
         else if (mVal.IsKindleVersion())
           {
           // The Kindle check is paired with Xbox wording everywhere in this class; keep the
           // labels, titles, store names and hints consistent with each other when changing one.
-          platformLabel.B("for the Xbox");
+          platformLabel.SetTextNoLookup("for the Xbox");
           }
         else if (mVal.IsAllPlatforms())
           {
-          platformLabel.B("at TelriLia.example & in App Stores");
+          platformLabel.SetTextNoLookup("at TelriLia.example & in App Stores");
           }
         else
           {
-          platformLabel.B("for Macs & PCs from TelriLia.example");
+          platformLabel.SetTextNoLookup("for Macs & PCs from TelriLia.example");
           }
 
         Engine.ColourRGB green = Engine.Colour.GreenC1;
         System.Nullable<Engine.ColourRGBA> platformColour =
                 new Engine.ColourRGBA(in green, 1.0f);
-        platformLabel.A(in platformColour);
+        platformLabel.SetBackground(in platformColour);
         }
       }
 
@@ -110,11 +110,11 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         (imageData   == null) |
         (currentGame == null))
       {
-      Screen.A();
+      Screen.GoBack();
       return;
       }
 
-    var appNameInfo = Screen.A("GameAds",
+    var appNameInfo = Screen.FindButton("GameAds",
                                "MainWin",
                                "Title",
                                true);
@@ -127,29 +127,29 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
           ||
           CurrentDisplay.IsPortraitNow()))
         {
-        appNameInfo.B(/*text:*/ adData.UpperTitle);
+        appNameInfo.SetTextNoLookup(/*text:*/ adData.UpperTitle);
         }
       else
         {
         if (mVal.IsIPhoneVersion())
           {
-          appNameInfo.A(/*text:*/ adData.UpperTitle + "  (iPhone)");
+          appNameInfo.SetTextNoLookup(/*text:*/ adData.UpperTitle + "  (iPhone)");
           }
         else if (mVal.IsIPadVersion())
           {
-          appNameInfo.A(/*text:*/ adData.UpperTitle + "  (iPad)");
+          appNameInfo.SetTextNoLookup(/*text:*/ adData.UpperTitle + "  (iPad)");
           }
         else if (mVal.IsAndroidVersion())
           {
-          appNameInfo.A(/*text:*/ adData.UpperTitle + "  (Android)");
+          appNameInfo.SetTextNoLookup(/*text:*/ adData.UpperTitle + "  (Android)");
           }
         else if (mVal.IsKindleVersion())
           {
-          appNameInfo.A(/*text:*/ adData.UpperTitle + "  (Xbox)");
+          appNameInfo.SetTextNoLookup(/*text:*/ adData.UpperTitle + "  (Xbox)");
           }
         else
           {
-          appNameInfo.A(/*text:*/ adData.UpperTitle);
+          appNameInfo.SetTextNoLookup(/*text:*/ adData.UpperTitle);
           }
         }
 
@@ -157,18 +157,18 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       if(global::App.PlatformDetector.IsPhoneActive() &&
          CurrentDisplay.IsLandscapeNow())
         {
-        var buttonBorderMod = appNameInfo.p();
+        var buttonBorderMod = appNameInfo.GetParent();
 
         if (buttonBorderMod != null)
           {
-          buttonBorderMod.SetIconName(appNameInfo.av());
+          buttonBorderMod.SetIconName(appNameInfo.GetFirstText());
           }
         }
       }
 
     if(global::App.PlatformDetector.IsPhoneOrTablet() && global::App.PlatformDetector.IsPhoneActive())
       {
-      mDescText = Screen.A("GameAds",
+      mDescText = Screen.FindButton("GameAds",
                            "MainWin",
                            "Desc",
                            true);
@@ -220,14 +220,14 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         // DrawDescription measure the new text again on its next call.
         mLongDescParamOffsetX   = 640;
         mLongDescParamSize      = 0;
-        mDescText.B( /*text:*/ "");
+        mDescText.SetTextNoLookup( /*text:*/ "");
         // The label's text is cleared and drawn by DrawDescription instead, so it can scroll
         // horizontally.
-        mDescText.A( new global::Core.Control.blm(DrawDescription), 0);
+        mDescText.SetDrawCallback( new global::Core.Control.DrawHandler(DrawDescription), 0);
         }
       }
     else if (DescriptionBox != null &&
-             ((global::Core.Control)DescriptionBox).l())
+             ((global::Core.Control)DescriptionBox).IsShownNow())
       {
       var text = adData.Description;
 
@@ -241,9 +241,9 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         text += /*separator:*/ "\n" + adData.ThirdLine;
         }
 
-      DescriptionBox.B( /*text:*/ "");
-      DescriptionBox.A( /*text:*/ text);
-      DescriptionBox.A( true);
+      DescriptionBox.SetTextNoLookup( /*text:*/ "");
+      DescriptionBox.SetTextNoLookup( /*text:*/ text);
+      DescriptionBox.SetEnabled( true);
       }
 
     // Drops the previous game's pictures and starts loading the current game's pictures before the
@@ -252,70 +252,70 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
     // -------------- load the pics ----------------
 
-    mPic1Bg   = Screen.A("GameAds",
+    mPic1Bg   = Screen.FindButton("GameAds",
                          "MainWin",
                          "Pic1Bg",
                          false);
-    mPic1     = Screen.A("GameAds",
+    mPic1     = Screen.FindButton("GameAds",
                          "MainWin",
                          "Pic1",
                          false);
-    mPic2Bg   = Screen.A("GameAds",
+    mPic2Bg   = Screen.FindButton("GameAds",
                          "MainWin",
                          "Pic2Bg",
                          false);
-    mPic2     = Screen.A("GameAds",
+    mPic2     = Screen.FindButton("GameAds",
                          "MainWin",
                          "Pic2",
                          false);
-    mPicCenBg = Screen.A("GameAds",
+    mPicCenBg = Screen.FindButton("GameAds",
                          "MainWin",
                          "PicCenBg",
                          false);
-    mPicCen   = Screen.A("GameAds",
+    mPicCen   = Screen.FindButton("GameAds",
                          "MainWin",
                          "PicCen",
                          false);
 
     // Default arrangement: two side pictures shown and the centre picture hidden. The single-image
     // case further down swaps this around.
-    mPic1Bg?.L();
-    mPic1?.L();
-    mPic2Bg?.L();
-    mPic2?.L();
-    mPicCen?.ap();
-    mPicCenBg?.ap();
+    mPic1Bg?.Show();
+    mPic1?.Show();
+    mPic2Bg?.Show();
+    mPic2?.Show();
+    mPicCen?.HideIfVisible();
+    mPicCenBg?.HideIfVisible();
 
-    mPic1?.Cg();
-    mPic2?.Cg();
-    mPicCen?.Cg();
+    mPic1?.ClearPicture();
+    mPic2?.ClearPicture();
+    mPicCen?.ClearPicture();
 
     // Only a picture that already has a texture is assigned; otherwise the control stays empty,
     // because ClearPictures cleared it.
     global::Core.ManagedTexture primaryPicture = mVal.GetPrimaryPicture();
     if (primaryPicture != null && primaryPicture.HasTexture() && mPic1 != null)
       {
-      mPic1.A(primaryPicture);
+      mPic1.SetTexture(primaryPicture);
       }
     global::Core.ManagedTexture secondaryPicture = mVal.GetSecondaryPicture();
     if (secondaryPicture != null && secondaryPicture.HasTexture() && mPic2 != null)
       {
-      mPic2.A(secondaryPicture);
+      mPic2.SetTexture(secondaryPicture);
       }
 
     // ---------------------------------------------
 
     if (mSelectionMode)
       {
-      mPrev = Screen.A("GameAds",
+      mPrev = Screen.FindButton("GameAds",
                        "MainWin",
                        "Prev",
                        true);
-      mNext = Screen.A("GameAds",
+      mNext = Screen.FindButton("GameAds",
                        "MainWin",
                        "Next",
                        true);
-      mBack = Screen.A("GameAds",
+      mBack = Screen.FindButton("GameAds",
                        "MainWin",
                        "Back",
                        false);
@@ -323,7 +323,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       // instead.
       if(mBack == null)
         {
-        global::Core.Window backControl = Screen.A("GameAds",
+        global::Core.Window backControl = Screen.FindWindow("GameAds",
                                                    "MainWin",
                                                    true);
         if(backControl != null)
@@ -341,14 +341,14 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         // window's extra button is used as the get-app button.
         if(global::App.PlatformDetector.IsPhoneActive() == false || CurrentDisplay.IsPortraitNow())
           {
-          mGetApp = Screen.A("GameAds",
+          mGetApp = Screen.FindButton("GameAds",
                              "MainWin",
                              "GetApp",
                              /*err:*/ true);
           }
         else
           {
-          global::Core.Window temp = Screen.A("GameAds",
+          global::Core.Window temp = Screen.FindWindow("GameAds",
                                               "MainWin",
                                               true);
           mGetApp = null;
@@ -361,12 +361,12 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
       if (mBack != null)
         {
-        mBack.aQ();
+        mBack.AttachToParent();
         }
       }
     else if(global::App.PlatformDetector.IsDesktopOrUnset())
       {
-      mExitButton = Screen.A("GameAds",
+      mExitButton = Screen.FindButton("GameAds",
                              "MainWin",
                              "Exit",
                              /*err:*/ true);
@@ -380,7 +380,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
         if (mExitButton != null)
           {
-          mExitButton.Bj();
+          mExitButton.Disable();
           }
         }
       else
@@ -394,12 +394,12 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     GetAppButtonSpinner = false;
     if(global::App.PlatformDetector.IsDesktopOrUnset())
       {
-      Tell_a_Friend = Screen.A("GameAds",
+      Tell_a_Friend = Screen.FindButton("GameAds",
                                "MainWin",
                                "TellAFriend",
                                /*err:*/ false);
 
-      Download      = Screen.A("GameAds",
+      Download      = Screen.FindButton("GameAds",
                                "MainWin",
                                "Download",
                                /*err:*/ false);
@@ -407,7 +407,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         {
         // "HomePage" is the fallback control name; this lookup reports an error if it is missing
         // too.
-        Download    = Screen.A("GameAds",
+        Download    = Screen.FindButton("GameAds",
                                "MainWin",
                                "HomePage",
                                /*err:*/ true);
@@ -419,7 +419,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         // overwrite it.
         if(mEntranceSetColor == false)
           {
-          mAnimateEntrance.CopyFrom(in Download.vZ);
+          mAnimateEntrance.CopyFrom(in Download.Bounds);
           mEntranceSetColor = true;
           }
 
@@ -427,11 +427,11 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         // label leads to the matching action.
         if(global::App.StringExtensions.IsNotNullOrEmpty(mVal.GetDownloadLink()))
           {
-          if((Download.av() != null) &&
-             !global::App.StringExtensions.EqualsNullSafe(Download.av(),
+          if((Download.GetFirstText() != null) &&
+             !global::App.StringExtensions.EqualsNullSafe(Download.GetFirstText(),
                     "Download"))
             {
-            Download.A(
+            Download.SetTextObject(
               global::App.LanguageManager.FetchTextOrDefault("GameAds_Download",
                                 "Instant Download",
                                 false));
@@ -440,35 +440,35 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
           }
         else if(mVal.IsLicensed())
           {
-          Download.A(
+          Download.SetTextObject(
             global::App.LanguageManager.FetchTextOrDefault("GameAds_AppStore",
                               "App Store",
                               false));
           }
         else if(mVal.IsAndroidVersion())
           {
-          Download.A(
+          Download.SetTextObject(
             global::App.LanguageManager.FetchTextOrDefault("GameAds_PlayStore",
                               "Play Store",
                               false));
           }
         else if(mVal.IsKindleVersion())
           {
-          Download.A(
+          Download.SetTextObject(
             global::App.LanguageManager.FetchTextOrDefault("GameAds_XboxStore",
                               "Xbox Store",
                               false));
           }
         else if (mVal.IsAllPlatforms())
           {
-          Download.A(
+          Download.SetTextObject(
             global::App.LanguageManager.FetchTextOrDefault("GameAds_GetApp",
                            "Get App!",
                               false));
           }
         else
           {
-          Download.A(
+          Download.SetTextObject(
             global::App.LanguageManager.FetchTextOrDefault("Startup_HomePage",
                               "Home Page",
                               false));
@@ -479,7 +479,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         {
         // Resets the alpha to fully opaque, so a button that pulsed on the previous game does not
         // stay dimmed.
-        Download.j(1.0f);
+        Download.SetTintAlpha2(1.0f);
         }
       }
 
@@ -494,32 +494,32 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         }
       if(mPic1Bg != null)
         {
-        mPic1Bg.ap();
+        mPic1Bg.HideIfVisible();
         }
       if(mPic1 != null)
         {
-        mPic1.ap();
+        mPic1.HideIfVisible();
         }
       if(mPic2Bg != null)
         {
-        mPic2Bg.ap();
+        mPic2Bg.HideIfVisible();
         }
       if(mPic2 != null)
         {
-        mPic2.ap();
+        mPic2.HideIfVisible();
         }
       if(mPicCen != null)
         {
-        mPicCen.L();
+        mPicCen.Show();
         }
       if(mPicCenBg != null)
         {
-        mPicCenBg.L();
+        mPicCenBg.Show();
         }
 
       if(primaryPicture != null && primaryPicture.HasTexture() && mPicCen != null)
         {
-        mPicCen.A(primaryPicture);
+        mPicCen.SetTexture(primaryPicture);
         }
       }
 
@@ -527,13 +527,13 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
     if(global::App.PlatformDetector.IsDesktopOrUnset() && (mNoteWriting == false))
       {
-      var note = Screen.A("GameAds",
+      var note = Screen.FindButton("GameAds",
                           "MainWin",
                           "NoteText",
                           false);
       if(note != null)
         {
-        note.ap();
+        note.HideIfVisible();
         }
       }
 
@@ -554,7 +554,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       {
       if(mPic1 != null && mVal.CountSelected() > 1)
         {
-        Dimension scrollBox = mPic1.ai();
+        Dimension scrollBox = mPic1.GetScreenBounds();
         // On tablets and phones in portrait, the swipe area covers the full 640-wide width rather
         // than the picture's own width.
         if(global::App.PlatformDetector.IsTabletActive() || CurrentDisplay.IsPortraitNow())
@@ -563,7 +563,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
           scrollBox.W = 640.0f;
           }
 
-        mGetAppLabelMovement.A(
+        mGetAppLabelMovement.Configure(
                                 in scrollBox,
                                 true,
                                 true,
@@ -585,7 +585,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       else
         {
         // With one game or no picture there is nothing to swipe, so the swiper is stopped.
-        mGetAppLabelMovement.d();
+        mGetAppLabelMovement.Disable();
         }
       }
 
@@ -600,10 +600,10 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     for(int ii = 0; ii < 6; ii++)
     {
       if(mTransitionLayoutAreas[(int)layout * 6 + ii].W == 0 &&
-         buttons[ii] != null && buttons[ii].l())
+         buttons[ii] != null && buttons[ii].IsShownNow())
       {
         mTransitionLayoutAreas[(int)layout * 6 + ii] =
-                                                       buttons[ii].t();
+                                                       buttons[ii].GetBoundsCopy();
       }
     }
 
@@ -626,9 +626,9 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
     for (int i = 0; i < 6; i++)
       {
-      if (buttons[i] != null && buttons[i].l())
+      if (buttons[i] != null && buttons[i].IsShownNow())
         {
-        Dimension dim = buttons[i].t();
+        Dimension dim = buttons[i].GetBoundsCopy();
 
         // Example: a button at X 100 with width 200 has its centre at 200; after scaling the width
         // to 300, X becomes 50, so the centre stays at 200.
@@ -644,7 +644,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         dim.X = currentCenterX - dim.W / 2;
         dim.Y = currentCenterY - dim.H / 2;
 
-        buttons[i].a(in dim);
+        buttons[i].SetBoundsCopy(in dim);
         }
       }
 
@@ -653,17 +653,17 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     if(currentGame.UsesRetina)
       {
       // For games flagged UsesRetina, the background frame behind each visible picture is hidden.
-      if(mPic1Bg != null && mPic1 != null && mPic1.l())
+      if(mPic1Bg != null && mPic1 != null && mPic1.IsShownNow())
         {
-        mPic1Bg.ap();
+        mPic1Bg.HideIfVisible();
         }
-      if(mPic2Bg != null && mPic2 != null && mPic2.l())
+      if(mPic2Bg != null && mPic2 != null && mPic2.IsShownNow())
         {
-        mPic2Bg.ap();
+        mPic2Bg.HideIfVisible();
         }
-      if(mPicCenBg != null && mPicCen != null && mPicCen.l())
+      if(mPicCenBg != null && mPicCen != null && mPicCen.IsShownNow())
         {
-        mPicCenBg.ap();
+        mPicCenBg.HideIfVisible();
         }
       }
 
@@ -672,18 +672,18 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       {
       if(mPrev != null)
         {
-        mPrev.ap();
+        mPrev.HideIfVisible();
         }
       if(mNext != null)
         {
-        mNext.ap();
+        mNext.HideIfVisible();
         }
 
       if(global::App.PlatformDetector.IsDesktopOrUnset())
         {
-        if(Download?.l() == true)
+        if(Download?.IsShownNow() == true)
             {
-            if(Tell_a_Friend?.l() == true)
+            if(Tell_a_Friend?.IsShownNow() == true)
               {
               MainWindow.ArrangeButtons(
                                      new global::Core.Control[]
@@ -737,17 +737,17 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       // k() to check whether it is already enabled.
       if(CurrentDisplay.GameTime - mStartTime >= ExitLightDelay)
         {
-        if(!mExitButton.k())
+        if(!mExitButton.IsShownNow())
           {
           if (global::App.LanguageManager.HasToken("Common_ButtonExit"))
             {
-            mExitButton.C("Common_ButtonExit");
+            mExitButton.LookupText("Common_ButtonExit");
             }
           else
             {
-            mExitButton.B( /*text:*/ "Exit");
+            mExitButton.SetTextNoLookup( /*text:*/ "Exit");
             }
-          mExitButton.BJ();
+          mExitButton.Enable();
           }
         return;
         }
@@ -757,13 +757,13 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       int countDown = (int)(CurrentDisplay.GameTime - mStartTime);
       if (global::App.LanguageManager.HasToken("Common_ButtonExit"))
         {
-        mExitButton.A(/*text:*/ global::App.LanguageManager.FetchText("Common_ButtonExit")?.GetKey() +
+        mExitButton.SetTextNoLookup(/*text:*/ global::App.LanguageManager.FetchText("Common_ButtonExit")?.GetKey() +
                                 " (" +
                                 (3 - countDown).ToString() + ")");
         }
       else
         {
-        mExitButton.A(/*text:*/ "Exit" + " (" +
+        mExitButton.SetTextNoLookup(/*text:*/ "Exit" + " (" +
                                 (3 - countDown).ToString() + ")");
         }
       }
@@ -797,30 +797,30 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
     if(global::App.PlatformDetector.IsPhoneOrTablet())
       {
-      if(mGetAppLabelMovement.A())
+      if(mGetAppLabelMovement.IsEnabled())
         {
-        mGetAppLabelMovement.F();
-        float w = mGetAppLabelMovement.a();
+        mGetAppLabelMovement.Update();
+        float w = mGetAppLabelMovement.GetValueX();
 
         // A swipe only counts once it passes ±0.05. Negative values page back and positive values
         // page forward. The swiper is stopped first, because ApplyData sets it up again.
         if(w < -0.05f)
           {
-          mGetAppLabelMovement.d();
+          mGetAppLabelMovement.Disable();
           GoPrevious();
           return;
           }
 
         if(w > 0.05f)
           {
-          mGetAppLabelMovement.d();
+          mGetAppLabelMovement.Disable();
           GoNext();
           return;
           }
         }
       }
 
-    if(Download != null && Download.l() && GetAppButtonSpinner)
+    if(Download != null && Download.IsShownNow() && GetAppButtonSpinner)
       {
         // Alpha pulses between 0.4 and 1.0: a sine value in -1..1 is multiplied by 0.3 and 0.7 is
         // added.
@@ -828,7 +828,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
               ( global::App.DesktopHelper.SineOscillateSimple(
                       ref m_DownloadButtonAlpha ,
                       CurrentDisplay.FixedStepSeconds * 4.0f) ) * 0.3f + 0.7f;
-        Download.j( delta_alpha );
+        Download.SetTintAlpha2( delta_alpha );
       }
     } // Update()
 
@@ -898,9 +898,9 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
 
     // The hide button of the window that holds Prev also closes the screen.
-    if (mPrev != null && mPrev.p() != null && input != null)
+    if (mPrev != null && mPrev.GetParent() != null && input != null)
       {
-      if (object.ReferenceEquals(input , mPrev.p().GetHideButton()))
+      if (object.ReferenceEquals(input , mPrev.GetParent().GetHideButton()))
         {
         Close();
         return true;
@@ -949,7 +949,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
 
     // The swipe hint is only drawn during this one screen-view event, and only on touch devices.
-    if(status != global::Core.ScreenView.yj)
+    if(status != global::Core.ScreenView.Dimmed)
       {
       return;
       }
@@ -957,7 +957,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     // The "swipe" hint for touch screens.
     if (mTransitionAlert > 0)
       {
-      global::App.TextRenderer mt2d = Screen.GetFonts().A("Main", true);
+      global::App.TextRenderer mt2d = Screen.GetFonts().GetNamedGraphics("Main", true);
       if(mt2d == null)
         {
         // Without the font the hint is cancelled; -1 also lets ApplyData decide again on the next
@@ -1022,7 +1022,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
           break;
           }
 
-      bool finalClip = CurrentDisplay.SceneRenderer.g(true);
+      bool finalClip = CurrentDisplay.SceneRenderer.TryBeginFrame(true);
 
       bool finalBlend;
       mt2d.BeginDrawingChecked2(1, out finalBlend);
@@ -1071,7 +1071,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         }
       if(finalClip)
         {
-        CurrentDisplay.SceneRenderer.ak();
+        CurrentDisplay.SceneRenderer.FinishFrame();
         }
       } // mTransitionAlert > 0
     }
@@ -1115,25 +1115,25 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
   // Clear out any pics that were downloaded previously.
   public void ClearPictures()
     {
-    var controlWithImage = Screen.A("GameAds",
+    var controlWithImage = Screen.FindButton("GameAds",
                                     "MainWin",
                                     "Pic1",
                                     /*err:*/ true);
     if (controlWithImage != null)
       {
-      controlWithImage.A( (global::Core.ManagedTexture) null);
+      controlWithImage.SetTexture( (global::Core.ManagedTexture) null);
       }
 
     // On phones and tablets only Pic1 is cleared here.
     if(global::App.PlatformDetector.IsPhoneOrTablet() == false)
       {
-      controlWithImage = Screen.A("GameAds",
+      controlWithImage = Screen.FindButton("GameAds",
                                   "MainWin",
                                   "Pic2",
                                   /*err:*/ true);
       if (controlWithImage != null)
         {
-        controlWithImage.A( (global::Core.ManagedTexture) null);
+        controlWithImage.SetTexture( (global::Core.ManagedTexture) null);
         }
       }
 
@@ -1249,7 +1249,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     // VS_and_Playstation_Menu uses them for its menu choices.
     if (mVal.IsIPhoneVersion() | bForceIphone)
       {
-      labelToBuild.B(/*text:*/ "Search the App Store" +
+      labelToBuild.ShowMessage(/*text:*/ "Search the App Store" +
                                " " +
                                "on your iPhone for \"TelriLia\"" +
                                " "+
@@ -1257,7 +1257,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
     else if (mVal.IsIPadVersion() | bForceIpad)
       {
-      labelToBuild.B(/*text:*/ "Search the App Store" +
+      labelToBuild.ShowMessage(/*text:*/ "Search the App Store" +
                                " " +
                                "on your iPad for \"TelriLia\"" +
                                " "+
@@ -1265,7 +1265,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
     else if (mVal.IsAndroidVersion() | bForceAndroid)
       {
-      labelToBuild.B(/*text:*/ "Search Google Play" +
+      labelToBuild.ShowMessage(/*text:*/ "Search Google Play" +
                                " "+
                                "on your Android phone" +
                                "\n"+
@@ -1275,7 +1275,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
     else if (mVal.IsKindleVersion())
         {
-        labelToBuild.B(/*text:*/ "Search the Xbox Store" +
+        labelToBuild.ShowMessage(/*text:*/ "Search the Xbox Store" +
                                  " " +
                                  "for \"TelriLia\"" +
                                  " "+
@@ -1312,7 +1312,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       xboxExtra = 0;
       }
 
-    float textHeight = label_to_build.GetSlot().BHS;
+    float textHeight = label_to_build.GetSlot().ButtonHeight;
 
     if (global::App.PlatformDetector.IsDesktopOrUnset())
       {
@@ -1329,7 +1329,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       langIndexHolder = new global::Engine.IntHolder(0);
       }
 
-    label_to_build.A
+    label_to_build.ShowList
            ((string)null,
             (string)null,
             5 + xboxExtra,
@@ -1370,7 +1370,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                    new global::Core.MessageWindowManager.ChoiceCallback(chosen =>
                      {
                      label_to_build.EndPopup();
-                     int choice = langIndexHolder.A();
+                     int choice = langIndexHolder.GetValue();
                      // The first rows are the computer platforms: on desktop they open the game
                      // page, elsewhere they show a hint. The indexes here must match the labels in
                      // the item-text callback above.
@@ -1381,7 +1381,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                          mVal.OpenGamePage();
                          return;
                          }
-                       label_to_build.B("Go online to  TelriLia.example  on your computer to download the app.");
+                       label_to_build.ShowMessage("Go online to  TelriLia.example  on your computer to download the app.");
                        return;
                        }
                      if (choice == 2 + xboxExtra)
@@ -1413,7 +1413,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
     if(mVal.IsIPhoneVersion())
       {
-      Screen.B( /*text:*/ "Search for \"telrilia\"" +
+      Screen.ShowMessage( /*text:*/ "Search for \"telrilia\"" +
                       " " +
                       "(one word)" +
                       " " +
@@ -1421,7 +1421,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
     else if(mVal.IsIPadVersion())
       {
-      Screen.B( /*text:*/ "Search for \"telrilia\"" +
+      Screen.ShowMessage( /*text:*/ "Search for \"telrilia\"" +
                       " " +
                       "(one word)" +
                       " " +
@@ -1429,7 +1429,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
     else if(mVal.IsAndroidVersion())
       {
-      Screen.B( /*text:*/ "Search for \"telrilia\"" +
+      Screen.ShowMessage( /*text:*/ "Search for \"telrilia\"" +
                       " " +
                       "(one word)" +
                       " "+
@@ -1437,7 +1437,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
     else if(mVal.IsKindleVersion())
       {
-      Screen.B( /*text:*/ "Search for \"telrilia\"" +
+      Screen.ShowMessage( /*text:*/ "Search for \"telrilia\"" +
                       " " +
                       "(one word)" +
                       " " +
@@ -1449,7 +1449,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
     else
       {
-      Screen.B( /*text:*/ "Go online to " +
+      Screen.ShowMessage( /*text:*/ "Go online to " +
                       " " +
                       "TelriLia.example " +
                       " " +
@@ -1462,11 +1462,11 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
   public bool TryHandleInput(global::App.UnitStatus.UnitState iRuler)
     {
     // Swipe input is only taken when the swiper is running and no popup is covering the screen.
-    if (mGetAppLabelMovement.A())
+    if (mGetAppLabelMovement.IsEnabled())
       {
       if (Screen == null || Screen.IsOpen() == false || Screen.IsPopupOn() == false)
         {
-        return mGetAppLabelMovement.A(in iRuler);
+        return mGetAppLabelMovement.HandleInputEvent(in iRuler);
         }
       }
 
@@ -1493,7 +1493,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     mDescText = null;
     mGetApp = null;
 
-    Screen.A();
+    Screen.GoBack();
 
     // The callback is cleared after the call, so it runs at most once even if Close is called
     // again.

@@ -53,17 +53,17 @@ namespace Screens
         public override void ApplyData(object sender = null)
         {
             //  Setup statbar
-            if ((global::App.PlatformDetector.IsPhoneOrTablet() && !(this.Screen.GetDesktop().HasWindow("Statbar"))))
+            if ((global::App.PlatformDetector.IsPhoneOrTablet() && !(this.Screen.GetDesktop().ContainsCollection("Statbar"))))
             {
-                this.main.GetScreens(false).GetStatusBar().Bind(this.Screen);
+                this.main.GetScreens(false).GetDlcFriendsPanel().Bind(this.Screen);
             }
 
-            this.activeBoard = this.MainButton.GetWindow().Container;
+            this.activeBoard = this.MainButton.GetParent().Container;
             this.activeBoard.SelectFirstWindow();
 
             this.RefreshToggles();
 
-            this.TutorialButton?.SetEnabled(this.main.GetInteraction().HasTutorials(true));
+            this.TutorialButton?.SetEnabled(this.main.GetInteraction().CanPrompt(true));
 
             // The original bounds are captured once. Later ApplyData calls reuse them, so
             // ArrangeButtons always scales from the first layout and never from an already resized
@@ -71,24 +71,24 @@ namespace Screens
             if (global::App.PlatformDetector.IsDesktopOrUnset() && (this.UndoButton != null) && (this.BackFrame != null) && growCores == Microsoft.Xna.Framework.Vector2.Zero)
             {
                 growCores = this.UndoButton.GetScaleVector();
-                origPosMenuButtons = this.UndoButton.GetBounds();
-                origPosSpacer = this.BackFrame.GetBounds();
+                origPosMenuButtons = this.UndoButton.GetBoundsCopy();
+                origPosSpacer = this.BackFrame.GetBoundsCopy();
             }
 
             //  Rt Side
             this.ArrangeButtons();
 
-            this.main.GetCursorHandler().SetActive(true);
+            this.main.GetCursorHandler().OpenMenu(true);
         }
         private void ArrangeButtons()
         {
             //  Rt Side
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
-                this.main.GetScreens(false).GetScoreBar().Refresh();
-                if (this.main.GetScreens(false).GetStatusBar().Data != null)
+                this.main.GetScreens(false).GetDlcFriendsPanel().Refresh();
+                if (this.main.GetScreens(false).GetDlcFriendsPanel().ActiveStatBar != null)
                 {
-                    ((Core.ScreenElement)this.main.GetScreens(false).GetStatusBar()).ApplyData(null);
+                    ((Core.ScreenElement)this.main.GetScreens(false).GetDlcFriendsPanel()).ApplyData(null);
                 }
             }
             else
@@ -98,12 +98,12 @@ namespace Screens
                     // The bar is right-aligned to the cursor handler width. Its left edge is
                     // origPosSpacer.Right minus the new width. For example, with a right edge of
                     // 1000 and a width of 300, the frame starts at 700.
-                    var newWi = this.main.GetCursorHandler().GetWidth();
+                    var newWi = this.main.GetCursorHandler().GetButtonWidth();
                     var deltaW = (origPosSpacer.Right - newWi);
                     var deltaXb = (origPosMenuButtons.Left - origPosSpacer.Left);
                     var deltaXe = (origPosSpacer.Right - origPosMenuButtons.Right);
 
-                    this.BackFrame.SetDimension(new Engine.Dimension(deltaW, this.BackFrame.GetY(), newWi, this.BackFrame.GetHeight()));
+                    this.BackFrame.SetBoundsCopy(new Engine.Dimension(deltaW, this.BackFrame.GetTop(), newWi, this.BackFrame.GetHeight()));
 
                     // Buttons keep the original left and right insets inside the frame. With
                     // insets of 10 and 12, buttons get 300 - 22 = 278 width and start at 710.
@@ -111,10 +111,10 @@ namespace Screens
                     deltaW = (deltaW + deltaXb);
                     // Every sibling after BackFrame is treated as a bar button and rescaled from
                     // the captured scale times the theme scale.
-                    for (var q = this.BackFrame.GetNext(); q != null; q = q.GetNext())
+                    for (var q = this.BackFrame.GetNextButton(); q != null; q = q.GetNextButton())
                     {
-                        q.SetScale((this.growCores.X * this.Theme.Scale.tx), (this.growCores.Y * this.Theme.Scale.ty));
-                        q.SetDimension(new Engine.Dimension(deltaW, q.GetY(), newWi, q.GetHeight()));
+                        q.SetScale((this.growCores.X * this.Theme.ViewportManager.pointScaleX), (this.growCores.Y * this.Theme.ViewportManager.pointScaleY));
+                        q.SetBoundsCopy(new Engine.Dimension(deltaW, q.GetTop(), newWi, q.GetHeight()));
                     }
                 }
             }
@@ -126,12 +126,12 @@ namespace Screens
                 // The frame shrinks so its bottom keeps the same gap below MainButton that it had
                 // below QuitButton, and then QuitButton is hidden. This runs only while QuitButton
                 // is visible, so repeated calls don't shrink it again.
-                if ((this.BackFrame != null) && this.ExitButton.IsVisible())
+                if ((this.BackFrame != null) && this.ExitButton.IsShownNow())
                 {
-                    var cvt = this.BackFrame.GetBounds();
+                    var cvt = this.BackFrame.GetBoundsCopy();
                     var ccvt = (cvt.Bottom - this.ExitButton.GetBottom());
                     this.BackFrame.StretchToBottom((this.MainButton.GetBottom() + ccvt));
-                    this.ExitButton.Hide();
+                    this.ExitButton.HideIfVisible();
                 }
             }
         }
@@ -227,16 +227,16 @@ namespace Screens
             var bounds = board.GetBounds();
             // The board window takes the pause menu's vertical span. Its child controls are placed
             // at Y 0 with that same height.
-            bounds.Y = this.main.GetPauseMenu().GetTop();
-            bounds.H = this.main.GetPauseMenu().GetHeight();
+            bounds.Y = this.main.GetPauseMenu().GetMenuTopY();
+            bounds.H = this.main.GetPauseMenu().GetMenuBarHeight();
             board.SetBounds(bounds);
-            for (Core.Control item = board.GetFirstGroup().GetFirstControl(); item != null; item = item.GetNext())
+            for (Core.Control item = board.GetFirstGroup().FirstButton(); item != null; item = item.GetNextButton())
             {
-                bounds = item.GetBounds();
+                bounds = item.GetBoundsCopy();
                 bounds.Y = 0f;
-                bounds.H = this.main.GetPauseMenu().GetHeight();
+                bounds.H = this.main.GetPauseMenu().GetMenuBarHeight();
                 item.SetColourName("Black");
-                item.SetDimension(bounds);
+                item.SetBoundsCopy(bounds);
             }
             this.activeBoard.SelectFirstWindow();
         }
@@ -250,7 +250,7 @@ namespace Screens
             canUndo = this.main.GetGameRules().CanUndo(out hasHistory);
             // With single-level undo and the undo popup enabled, Undo stays clickable while
             // history exists even though CanUndo says no, so that the popup can be shown.
-            if (!canUndo && hasHistory && this.main.GetSettings(false).Misc.UndoLevel == 1 && this.main.GetSettings(false).Misc.ShowUndoPopup)
+            if (!canUndo && hasHistory && this.main.GetOptions(false).Misc.UndoLevel == 1 && this.main.GetOptions(false).Misc.ShowUndoPopup)
             {
                 canUndo = true;
             }
@@ -266,13 +266,13 @@ namespace Screens
         }
         public void ReturnToMenus()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
             if (!this.Screen.IsPopupOn())
             {
-                this.Screen.ShowNotice(null, global::App.LanguageManager.FetchText("Misc_ReturningToMenus")?.GetValue());
+                this.Screen.ShowMessage(null, global::App.LanguageManager.FetchText("Misc_ReturningToMenus")?.GetKey());
             }
             this.AnimateFocus(true, this.MainButton, false);
             this.main.GetDialogs().ReturnToMenu(Hud.MenuController.ReturnReason.Finished);
@@ -280,7 +280,7 @@ namespace Screens
         }
         public void RestartGame()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -293,14 +293,14 @@ namespace Screens
             this.RefreshToggles();
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
-                this.main.GetPauseMenu().SetMode(-1);
+                this.main.GetPauseMenu().ExtendHideTimer(-1);
             }
 
             this.mtVeryBad = false;
         }
         public void UndoMove()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -313,14 +313,14 @@ namespace Screens
             this.RefreshToggles();
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
-                this.main.GetPauseMenu().SetMode(-1);
+                this.main.GetPauseMenu().ExtendHideTimer(-1);
             }
 
             this.mtVeryBad = false;
         }
         public void HintMove()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -336,7 +336,7 @@ namespace Screens
         }
         public void ConfirmNewGame()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -358,13 +358,13 @@ namespace Screens
                 global::App.Log2.ReportInternalError(null);
                 return;
             }
-            this.main.GetScreens(false).GetRestartPanel().RestartRequested = true;
+            this.main.GetScreens(false).GetPopupPanel().RestartRequested = true;
             if (!this.Screen.IsOpen())
             {
                 this.Screen.PushScreen(global::App.Friends.MainMenuScreen2.PopupScreen, -1);
                 return;
             }
-            this.Screen.ShowScreen(global::App.Friends.MainMenuScreen2.PopupScreen, null);
+            this.Screen.OpenScreen(global::App.Friends.MainMenuScreen2.PopupScreen, null);
         }
         /// <summary>
         /// replay reuses the current board's shuffle seed. Otherwise the profile's last seed is
@@ -374,17 +374,17 @@ namespace Screens
         {
             if (replay)
             {
-                this.newGameSeed = this.main.GetGameRules().Board.State.ShuffleSeed;
+                this.newGameSeed = this.main.GetGameRules().Board.vars.ShuffleSeed;
             }
             else
             {
-                this.newGameSeed = this.main.GetUserOptions(false).GetCurrent().LastGameSeedNumber;
+                this.newGameSeed = this.main.GetUserOptions(false).GetOptions().LastGameSeedNumber;
             }
             this.TryNewGame(true);
         }
         private void TryNewGame(bool skipConfirm = false)
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -413,7 +413,7 @@ namespace Screens
                 this.AnimateFocus(true, this.NewButton, true);
                 this.Screen.PushScreen(global::App.Friends.MainMenuScreen2.PauseScreen, -1);
                 this.mtVeryBad = false;
-                this.Screen.ShowConfirm(global::App.LanguageManager.FetchText("Misc_EndGame")?.GetValue(), global::App.LanguageManager.FetchText("Misc_EndGameMsg")?.GetValue(), this.OnNewGameConfirmed);
+                this.Screen.ShowQuestion(global::App.LanguageManager.FetchText("Misc_EndGame")?.GetKey(), global::App.LanguageManager.FetchText("Misc_EndGameMsg")?.GetKey(), this.OnNewGameConfirmed);
                 return;
             }
 
@@ -427,7 +427,7 @@ namespace Screens
         {
             if (this.Screen.GetScreen() == global::App.Friends.MainMenuScreen2.PauseScreen)
             {
-                this.main.GetScreens(false).GetPausePanel().Close();
+                this.main.GetScreens(false).GetDebugPanel().ResetGameState();
             }
 
             if (result != Core.MessageWindowManager.PopupResult.Confirmed)
@@ -446,11 +446,11 @@ namespace Screens
             // A null newGameSeed (set by ClearSeed) is passed through unchanged to StartNewGame.
             this.main.GetDialogs().StartNewGame(this.newGameSeed);
             this.mtVeryBad = false;
-            this.main.GetPauseMenu().ShowMode(1);
+            this.main.GetPauseMenu().ExtendHideTimer(1);
         }
         public void ShowOptions()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -461,7 +461,7 @@ namespace Screens
         }
         public void ShowStatistics()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -472,19 +472,19 @@ namespace Screens
         }
         public void ShowHelp()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
 
             this.AnimateFocus(true, this.TutorialButton, true);
             this.main.GetDialogs().OpenOptions();
-            this.main.GetScreens(false).GetInfoBar().Open();
+            this.main.GetScreens(false).GetInfoPanel().Open();
             this.mtVeryBad = false;
         }
         public void ShowAbout()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -495,7 +495,7 @@ namespace Screens
         }
         public void ShowQuit()
         {
-            if (!this.main.GetInteraction().CanInteract())
+            if (!this.main.GetInteraction().IsInputAllowed())
             {
                 return;
             }
@@ -526,9 +526,9 @@ namespace Screens
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
                 this.mtVeryBad = false;
-                if (!this.main.GetGameRules().Board.State.TutorialGame)
+                if (!this.main.GetGameRules().Board.vars.TutorialGame)
                 {
-                    this.main.GetInteraction().StopTutorial();
+                    this.main.GetInteraction().Stop();
                 }
                 if ((thing != null))
                 {
@@ -550,7 +550,7 @@ namespace Screens
                         for (int i = 0; i < 2; i++)
                         {
                             this.main.DrawFrame();
-                            this.Theme.PresentFrame();
+                            this.Theme.PresentBuffers();
                         }
 
                         global::App.DesktopHelper.BusyWait(0.06f);
@@ -563,24 +563,24 @@ namespace Screens
                 {
                     return;
                 }
-                this.main.GetScreens(false).GetStatusBar().Refresh();
+                this.main.GetScreens(false).GetDlcFriendsPanel().Refresh();
             }
 
             this.ClearPanelSelection();
-            this.main.GetScreens(false).GetInfoBar().Close();
+            this.main.GetScreens(false).GetInfoPanel().Close();
         }
 
         public void ClearPanelSelection()
         {
             this.activeBoard = null;
-            if ((this.Theme.Renderer != null))
+            if ((this.Theme.SceneRenderer != null))
             {
-                this.Theme.Renderer.ResetViewportToDefault();
+                this.Theme.SceneRenderer.ResetViewportToDefault();
             }
         }
         public void UpdateTransition(float tva)
         {
-            if (((this.main.GameHost == null) || (false == this.main.GameHost.IsReady())))
+            if (((this.main.GameHost == null) || (false == this.main.GameHost.HasTexture())))
             {
                 return;
             }
@@ -604,23 +604,23 @@ namespace Screens
             {
                 // Each highlight sets its own blend mode and sprite batch and resets them
                 // afterwards, so the render state outside these draws is left unchanged.
-                this.Theme.Renderer.SetBlendMode(global::App.SpriteRenderer.BlendMode.AlphaOpaqueSource);
-                this.main.GameHost.SetHighlight(this.mtOldSpacer);
-                this.Theme.Renderer.BeginSpriteBatch(false);
-                this.main.GameHost.DrawHighlight();
-                this.Theme.Renderer.EndSpriteBatch();
-                this.Theme.Renderer.ResetBlendMode();
+                this.Theme.SceneRenderer.SetBlendMode(global::App.SpriteRenderer.BlendMode.AlphaOpaqueSource);
+                this.main.GameHost.SetDimension(this.mtOldSpacer);
+                this.Theme.SceneRenderer.BeginSpriteBatch(false);
+                this.main.GameHost.Render();
+                this.Theme.SceneRenderer.EndSpriteBatch();
+                this.Theme.SceneRenderer.ResetBlendMode();
             }
         }
         private void DrawButtonHighlight(Core.Control wig)
         {
-            this.Theme.Renderer.SetBlendMode(global::App.SpriteRenderer.BlendMode.OneInverseBlend);
+            this.Theme.SceneRenderer.SetBlendMode(global::App.SpriteRenderer.BlendMode.OneInverseBlend);
             ref var refc = ref wig.GetHighlightBoundsRef();
-            this.main.GameHost.SetHighlight(refc);
-            this.Theme.Renderer.BeginSpriteBatch(false);
-            this.main.GameHost.DrawHighlight();
-            this.Theme.Renderer.EndSpriteBatch();
-            this.Theme.Renderer.ResetBlendMode();
+            this.main.GameHost.SetDimension(refc);
+            this.Theme.SceneRenderer.BeginSpriteBatch(false);
+            this.main.GameHost.Render();
+            this.Theme.SceneRenderer.EndSpriteBatch();
+            this.Theme.SceneRenderer.ResetBlendMode();
         }
     }
 }

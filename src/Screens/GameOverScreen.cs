@@ -88,56 +88,56 @@ namespace Screens
 
 			if( game.GetResolution().SoundOn == false )
 				{
-				Text1.Bj();
+				Text1.Disable();
 				}
 
-			ScoreText.A( App.LanguageManager.FetchText("Scores_ScoreTitle")?.A()+": "+game.GetUserOptions(false).F().GameScore+"   "+App.LanguageManager.FetchText("Scores_TimeTitle")?.A()+": "+game.GetTimeTracker().A( game.GetUserOptions(false).F().GameTimeDeciSecs, true ) );
+			ScoreText.SetTextNoLookup( App.LanguageManager.FetchText("Scores_ScoreTitle")?.GetKey()+": "+game.GetUserOptions(false).GetCurrentGameOptions().GameScore+"   "+App.LanguageManager.FetchText("Scores_TimeTitle")?.GetKey()+": "+game.GetTimeTracker().FormatTime( game.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs, true ) );
 
-			MainButton.aQ();
+			MainButton.AttachToParent();
 
 			// Calling with index -1 only refreshes the captions and does not toggle anything. Any
 			// index of 0 or more toggles.
-			HandleButton( new Core.Control.ControlEvent { Bed = Text1 }, -1, -1 );
-			HandleButton( new Core.Control.ControlEvent { Bed = Text2 }, -1, -1 );
+			HandleButton( new Core.Control.ControlEvent { Owner = Text1 }, -1, -1 );
+			HandleButton( new Core.Control.ControlEvent { Owner = Text2 }, -1, -1 );
 
 			panelShown = false;
 
-			panelShownAt = _unused.QM;
+			panelShownAt = _unused.GameTime;
 
 			panelOpacity = 0;
 
-			_unused.i();
+			_unused.HideMouse();
 
 			if( App.PlatformDetector.IsDesktopOrUnset() )
-				mouseStart = _unused.QD.c();
+				mouseStart = _unused.ViewportManager.GetMousePosition();
 
 			// Each control is set to the current opacity, which is 0 here, so the panel starts out
 			// invisible.
-			for( Core.Control control=Bg; control!=null; control=control.BL() )
-				control.j( panelOpacity );
+			for( Core.Control control=Bg; control!=null; control=control.GetNextButton() )
+				control.SetTintAlpha2( panelOpacity );
 
-			if( game.GetUserOptions(false).F().GameScore > 0 )
+			if( game.GetUserOptions(false).GetCurrentGameOptions().GameScore > 0 )
 				{
 				App.Friends.HighScores.ScoreEntry	// Score for last game played.
-				lastScore = game.GetScoreboard().a(true);
+				lastScore = game.GetScoreboard().GetLastScore(true);
 
 				// The high score is offered only if the newest scoreboard entry is this game's
 				// score. Otherwise the scoreboard and the game disagree and an internal error is
 				// reported.
-				if( lastScore != null && Hud.FlagAccessors.RefValue1( lastScore ) == game.GetUserOptions(false).F().GameScore )
+				if( lastScore != null && Hud.FlagAccessors.RefValue1( lastScore ) == game.GetUserOptions(false).GetCurrentGameOptions().GameScore )
 					{
 					submitHighScore = false;
 
 					highScoreRange = App.Friends.HighScores.Range.All;
-					for( int rangeIndex=0; rangeIndex<game.GetScoreboard().ScoreCount().RangeCount; rangeIndex++ )
+					for( int rangeIndex=0; rangeIndex<game.GetScoreboard().GetScoreTable().RangeCount; rangeIndex++ )
 						{
-						App.Friends.HighScores.ScoreEntry rangeScore = game.GetScoreboard().a( (App.Friends.HighScores.Range)rangeIndex );
+						App.Friends.HighScores.ScoreEntry rangeScore = game.GetScoreboard().GetBestScoreInRange( (App.Friends.HighScores.Range)rangeIndex );
 						// For each range where this score beats the existing entry, or where there
 						// is no entry, the first such range is chosen. For example, if the
 						// all-time best is higher but the weekly range is empty, the weekly range
 						// is offered.
 						if( rangeScore == null ||
-							!game.GetScoreboard().A( rangeScore, lastScore, true ) )
+							!game.GetScoreboard().AreScoresEqual( rangeScore, lastScore, true ) )
 							{
 							if( submitHighScore == false &&
 								( ( rangeScore == null ) ||
@@ -171,24 +171,24 @@ namespace Screens
 			// Respond to ticks by checking dialog and popup states.
 
 			// Submit high score if necessary.
-			if( submitHighScore && dialogState == 0 && game.GetTransitions().D() && Screen.IsPopupOn() == false )
+			if( submitHighScore && dialogState == 0 && game.GetTransitions().IsWhiteCanEnd() && Screen.IsPopupOn() == false )
 				{
 				App.Friends.HighScores.ScoreEntry	// Score for last game played.
-				lastScore = game.GetScoreboard().a(true);
+				lastScore = game.GetScoreboard().GetLastScore(true);
 
 				// The score is checked again because the scoreboard may have changed between
 				// ApplyData and the first tick that allows the dialog.
-				if( lastScore != null && Hud.FlagAccessors.RefValue1( lastScore ) == game.GetUserOptions(false).F().GameScore )
+				if( lastScore != null && Hud.FlagAccessors.RefValue1( lastScore ) == game.GetUserOptions(false).GetCurrentGameOptions().GameScore )
 					{
 					string	message;
 
-					message = App.LanguageManager.FormatTokenWithArgs( "GameOver_NewHighScoreSubmit", App.Friends.HighScores.PeriodNamesLower[(int)highScoreRange], Hud.FlagAccessors.RefValue1( lastScore ).ToString(), game.GetGameRules().Bm() );
+					message = App.LanguageManager.FormatTokenWithArgs( "GameOver_NewHighScoreSubmit", App.Friends.HighScores.PeriodNamesLower[(int)highScoreRange], Hud.FlagAccessors.RefValue1( lastScore ).ToString(), game.GetGameRules().GetCurrentGameName() );
 					if( App.StringExtensions.IsNotNullOrEmpty( message ) == true )
 						{
-						_unused.I();
+						_unused.ShowMouse();
 						Screen.SetPopupReady();
-						Screen.B( (string)null, message, new Core.MessageWindowManager.PopupCallback( OnConfirmResult ) );
-						Screen.GetDesktop().E();
+						Screen.ShowQuestion( (string)null, message, new Core.MessageWindowManager.PopupCallback( OnConfirmResult ) );
+						Screen.GetDesktop().StartFade();
 
 						dialogTimer = 0;
 						}
@@ -216,7 +216,7 @@ namespace Screens
 						// At a rate of 0.25 per second, the timer takes 3 s to reach the 0.75 hold
 						// level and 8 s to reach 2. At 2 it snaps back to 0.75 and then fades out
 						// at 1 per second, which takes about 0.75 s.
-						dialogTimer += DialogFadeRate * _unused.QN;
+						dialogTimer += DialogFadeRate * _unused.FixedStepSeconds;
 
 						if( dialogTimer >= holdLevel )
 							{
@@ -236,7 +236,7 @@ namespace Screens
 						}
 					else if( dialogState == 4 )
 						{
-						dialogTimer -= 1.0f * _unused.QN;
+						dialogTimer -= 1.0f * _unused.FixedStepSeconds;
 
 						if( dialogTimer <= 0 )
 							{
@@ -246,7 +246,7 @@ namespace Screens
 
 							if( panelShown == false )
 								{
-								_unused.i();
+								_unused.HideMouse();
 
 								Core.Window window = Window;
 								if( window == null )
@@ -262,11 +262,11 @@ namespace Screens
 					if( dialogTimer >= holdLevel )
 						{
 						// The dialog's fade level is capped at 0.75 while the timer runs past it.
-						Screen.C( holdLevel );
+						Screen.SetPopupDim( holdLevel );
 						}
 					else
 						{
-						Screen.C( dialogTimer );
+						Screen.SetPopupDim( dialogTimer );
 						}
 					}
 
@@ -275,14 +275,14 @@ namespace Screens
 				}
 
 			// Hide the panel once it has been shown long enough.
-			if( panelShown && _unused.QM >= panelShownAt + PanelShowTime )
+			if( panelShown && _unused.GameTime >= panelShownAt + PanelShowTime )
 				{
 				panelShown = false;
 
-				_unused.i();
+				_unused.HideMouse();
 
 				if( App.PlatformDetector.IsDesktopOrUnset() )
-					mouseStart = _unused.QD.c();
+					mouseStart = _unused.ViewportManager.GetMousePosition();
 
 				Window?.EnableInput();
 				}
@@ -293,7 +293,7 @@ namespace Screens
 			if( panelShown && panelOpacity < 1 )
 				{
 				// FadeSpeed is not used here. The literal 2 gives a full fade in about 0.5 s.
-				panelOpacity += _unused.QN * 2;
+				panelOpacity += _unused.FixedStepSeconds * 2;
 				if( panelOpacity > 1 )
 					panelOpacity = 1;
 				// Input is turned off once the panel is at least half visible.
@@ -306,7 +306,7 @@ namespace Screens
 			// Or fade it out.
 			if( panelShown == false && panelOpacity > 0 )
 				{
-				panelOpacity -= _unused.QN * 2;
+				panelOpacity -= _unused.FixedStepSeconds * 2;
 				if( panelOpacity < 0 )
 					panelOpacity = 0;
 
@@ -315,8 +315,8 @@ namespace Screens
 
 			if( bf )
 				{
-				for( Core.Control control=Bg; control!=null; control=control.BL() )
-					control.j( panelOpacity );
+				for( Core.Control control=Bg; control!=null; control=control.GetNextButton() )
+					control.SetTintAlpha2( panelOpacity );
 				}
 			}
 
@@ -341,7 +341,7 @@ namespace Screens
 			if( result != Core.MessageWindowManager.PopupResult.Confirmed )
 				return;
 
-			HandleButton( new Core.Control.ControlEvent { Bed = SubmitButton }, -1, -1 );
+			HandleButton( new Core.Control.ControlEvent { Owner = SubmitButton }, -1, -1 );
 			}
 
 		public void
@@ -357,7 +357,7 @@ namespace Screens
 
 			if( App.PlatformDetector.IsDesktopOrUnset() )
 				{
-				Microsoft.Xna.Framework.Vector2	mousePosition = _unused.QD.c();
+				Microsoft.Xna.Framework.Vector2	mousePosition = _unused.ViewportManager.GetMousePosition();
 
 				float	dx = mouseStart.X - mousePosition.X;
 				float	dy = mouseStart.Y - mousePosition.Y;
@@ -368,9 +368,9 @@ namespace Screens
 				}
 
 			panelShown = true;
-			panelShownAt = _unused.QM;
+			panelShownAt = _unused.GameTime;
 
-			_unused.I();
+			_unused.ShowMouse();
 			}
 
 		public void
@@ -387,7 +387,7 @@ namespace Screens
 			if( Bg == null )
 				return;
 
-			Engine.Dimension	bounds = Bg.ai();
+			Engine.Dimension	bounds = Bg.GetScreenBounds();
 
 			// Nothing happens when the pointer is within 5 units above the panel's top or anywhere
 			// below it.
@@ -399,11 +399,11 @@ namespace Screens
 			// Settings value 0 returns to the menu, 1 starts a new game, and 2 returns to the menu
 			// and calls A(3) on c(). Any other value does nothing.
 			if( game.GetOptions(false).Misc.GameOverWhatToDo == 0 )
-				HandleButton( new Core.Control.ControlEvent { Bed = MainButton }, -1, -1 );
+				HandleButton( new Core.Control.ControlEvent { Owner = MainButton }, -1, -1 );
 			else if( game.GetOptions(false).Misc.GameOverWhatToDo == 1 )
-				HandleButton( new Core.Control.ControlEvent { Bed = NewButton }, -1, -1 );
+				HandleButton( new Core.Control.ControlEvent { Owner = NewButton }, -1, -1 );
 			else if( game.GetOptions(false).Misc.GameOverWhatToDo == 2 )
-				HandleButton( new Core.Control.ControlEvent { Bed = ScoresButton }, -1, -1 );
+				HandleButton( new Core.Control.ControlEvent { Owner = ScoresButton }, -1, -1 );
 			}
 
 		public bool
@@ -414,11 +414,11 @@ namespace Screens
 		int extra
 		)
 			{
-			_unused.I();
+			_unused.ShowMouse();
 
 			// Process click.
 
-			if( controlEvent.Bed == Text1 )
+			if( controlEvent.Owner == Text1 )
 				{
 				if( index >= 0 )
 					{
@@ -429,17 +429,17 @@ namespace Screens
 					// Applies game music setting
 					if( game.GetOptions(false).Sounds.GameMusicOn == false )
 						{
-						game.GetDisplayDriver().B(false);
+						game.GetDisplayDriver().StopMusic(false);
 						}
 					else
 						{
-						game.GetDisplayDriver().D();
+						game.GetDisplayDriver().StartGameMusic();
 						}
 					}
 
-				Text1.A( App.LanguageManager.FetchText("GameOver_Music")?.A() + ": " + App.LanguageManager.GetSubText( "Common_OffOnList", game.GetOptions(false).Sounds.GameMusicOn ? 1 : 0 )?.A() );
+				Text1.SetTextNoLookup( App.LanguageManager.FetchText("GameOver_Music")?.GetKey() + ": " + App.LanguageManager.GetSubText( "Common_OffOnList", game.GetOptions(false).Sounds.GameMusicOn ? 1 : 0 )?.GetKey() );
 				}
-			else if( controlEvent.Bed == Text2 )
+			else if( controlEvent.Owner == Text2 )
 				{
 				if( index >= 0 )
 					{
@@ -450,9 +450,9 @@ namespace Screens
 						game.GetOptions(false).Misc.GameOverShowText = 0;
 					}
 
-				Text2.A( App.LanguageManager.FetchText("GameOver_Text")?.A() + ": " + App.LanguageManager.GetSubText("GameOver_TextList", game.GetOptions(false).Misc.GameOverShowText )?.A() );
+				Text2.SetTextNoLookup( App.LanguageManager.FetchText("GameOver_Text")?.GetKey() + ": " + App.LanguageManager.GetSubText("GameOver_TextList", game.GetOptions(false).Misc.GameOverShowText )?.GetKey() );
 				}
-			else if( controlEvent.Bed == SubmitButton )
+			else if( controlEvent.Owner == SubmitButton )
 				{
 				dialogState = 0;
 
@@ -460,29 +460,29 @@ namespace Screens
 				// then calls the scoreboard steps below in that order.
 				game.GetDialogs().ReturnToMenu( Hud.MenuController.ReturnReason.Abandoned );
 
-				game.GetScreens(false).c().A( 3 );
+				game.GetScreens(false).Start().SetTabIndex( 3 );
 
 				game.SaveAndClose( false, false );
 
-				game.GetScreens(false).d().E();
+				game.GetScreens(false).GetStatsPanel().ExitScores();
 				}
-			else if( controlEvent.Bed == NewButton )
+			else if( controlEvent.Owner == NewButton )
 				{
-				PausedAt = _unused.QM;
+				PausedAt = _unused.GameTime;
 
 				dialogState = 0;
 
 				game.GetDialogs().StartNewGame( null );
 				}
-			else if( controlEvent.Bed == ScoresButton )
+			else if( controlEvent.Owner == ScoresButton )
 				{
 				dialogState = 0;
 
 				game.GetDialogs().ReturnToMenu( Hud.MenuController.ReturnReason.Abandoned );
 
-				game.GetScreens(false).c().A( 3 );
+				game.GetScreens(false).Start().SetTabIndex( 3 );
 				}
-			else if( controlEvent.Bed == MainButton )
+			else if( controlEvent.Owner == MainButton )
 				{
 				dialogState = 0;
 
@@ -504,13 +504,13 @@ namespace Screens
 			{
 			if( setPausedAt )
 				{
-				PausedAt = _unused.QM;
+				PausedAt = _unused.GameTime;
 				}
 
 			dialogState = 0;
 
-			if( _unused.QD != null )
-				_unused.I();
+			if( _unused.ViewportManager != null )
+				_unused.ShowMouse();
 			}
 		}
 	}

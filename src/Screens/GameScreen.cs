@@ -111,8 +111,8 @@ namespace Screens
         /// </summary>
         public override void ApplyData(object data = null)
         {
-            if (tempBackground != null) tempBackground.ap();
-            if (PlatformDetector.IsPhoneOrTablet() && mainBackground != null) mainBackground.ap();
+            if (tempBackground != null) tempBackground.HideIfVisible();
+            if (PlatformDetector.IsPhoneOrTablet() && mainBackground != null) mainBackground.HideIfVisible();
             // baseWidth must be read before ApplyLayoutSizes, which scales both bars from it.
             baseWidth = skillButton.v();
             ApplyLayoutSizes();
@@ -120,7 +120,7 @@ namespace Screens
             generator.ConfigureLighting();
             //
             // Board
-            session.GetEffects().A(10, session.GetScreens(false).c().g());
+            session.GetEffects().ApplyCameraView(10, session.GetScreens(false).Start().GetOptionalOffset());
             session.UpdateCamera(false);
             if (!PlatformDetector.IsPhoneOrTablet()) SelectLayout();
             //
@@ -132,9 +132,9 @@ namespace Screens
             if (PlatformDetector.IsPhoneOrTablet()
                 && rulesButton != null && statsButton != null)
             {
-                rulesButtonArea = rulesButton.t();
-                statsButtonArea = statsButton.t();
-                if (session.GetInteraction().A(true) == true)
+                rulesButtonArea = rulesButton.GetBoundsCopy();
+                statsButtonArea = statsButton.GetBoundsCopy();
+                if (session.GetInteraction().CanPrompt(true) == true)
                 {
                     UpdateHelpPanels(0);
                 }
@@ -147,7 +147,7 @@ namespace Screens
             // NEW GAME.
             if (gameNumValue != null)
             {
-                GenClass.GenFilePath seedFile = generator.GetFilePath(GenClass.DealPhase.Seed, false);
+                GenClass.GenFilePath seedFile = generator.GetFilePath(GenClass.DealPhase.Progress, false);
                 if ((seedFile != null)
                     && (StringExtensions.IsNotNullOrEmpty(seedFile.Text))
                     && (DataFile.FileExists(seedFile.Tag, seedFile.Text, false) == true))
@@ -185,18 +185,18 @@ namespace Screens
                 // Set the text.
                 if (currentSeed.HasValue == true)
                 {
-                    gameNumValue.A(currentSeed.Value.ToString());
+                    gameNumValue.SetTextNoLookup(currentSeed.Value.ToString());
                 }
                 else //
                 {
-                    gameNumValue.B("");
+                    gameNumValue.SetTextNoLookup("");
                 }
             }
             //
             // RENDERING
-            session.GetScreens(false).c().b();
+            session.GetScreens(false).Start().b();
             //
-            if (session.GetScreens(false).c().t())
+            if (session.GetScreens(false).Start().t())
             {
                 Control target = renderBackground;
                 if (PlatformDetector.IsPhoneOrTablet())
@@ -214,14 +214,14 @@ namespace Screens
                     controls.Add(rulesButton);
                     controls.Add(statsButton);
                     controls.Add(scoresButton);
-                    Control.A(controls);
+                    Control.EqualiseWidths(controls);
                 }
                 else
                 {
                     List<Control> controls = new List<Control>();
                     controls.Add(statsButton);
                     controls.Add(rulesButton);
-                    Control.A(controls);
+                    Control.EqualiseWidths(controls);
                 }
             }
             //
@@ -242,38 +242,38 @@ namespace Screens
         {
             //
             // Check.
-            renderBackground.aB();
-            background.aC();
-            float height = (bottomBackground.aB() - renderBackground.aC());
+            renderBackground.GetTop();
+            background.GetBottom();
+            float height = (bottomBackground.GetTop() - renderBackground.GetBottom());
             // shiftUp moves every panel from background up to the anchor's top plus padding. The
             // chain stops at the panel after autoplayInfoButton.
-            float shiftUp = (background.aB() - (anchor.aB() + amount));
+            float shiftUp = (background.GetTop() - (anchor.GetTop() + amount));
             //
             // Shift panels.
             Control current = background;
             //
             while ((current != null)
-                    && (current != autoplayInfoButton.BL()))
+                    && (current != autoplayInfoButton.GetNextButton()))
             {
-                current.E(current.Z() - shiftUp);
-                current = current.BL();
+                current.SetTop(current.GetTop() - shiftUp);
+                current = current.GetNextButton();
             }
             //
             // Shift under panels.
-            float shiftDown = ((anchor.aC() - amount) - bottomBackground.aC());
+            float shiftDown = ((anchor.GetBottom() - amount) - bottomBackground.GetBottom());
             //
             // Shift panels.
             current = bottomBackground;
             //
             while ((current != null)
-                    && (current != autoplayInfoButton.BL()))
+                    && (current != autoplayInfoButton.GetNextButton()))
             {
-                current.E(current.Z() + shiftDown);
-                current = current.BL();
+                current.SetTop(current.GetTop() + shiftDown);
+                current = current.GetNextButton();
             }
             //
             // Adjust the size of the grand parent.
-            renderBackground.s(bottomBackground.aB() - height);
+            renderBackground.SetHeightValue2(bottomBackground.GetTop() - height);
             renderBackground.d(bottomBackground.y());
             renderBackground.e(bottomBackground.z());
         }
@@ -342,25 +342,25 @@ namespace Screens
             //
             // Deck buttons.
             GenClass.FullGameInfo info = generator.games[generator.variant];
-            deck1Button.B(info.FanCount >= 1);
-            deck2Button.B(info.FanCount >= 2);
-            deck3Button.B(info.FanCount >= 3);
+            deck1Button.SetShown(info.FanCount >= 1);
+            deck2Button.SetShown(info.FanCount >= 2);
+            deck3Button.SetShown(info.FanCount >= 3);
             //
             // Opacity.
-            Dimension dm = difficultyButton.t();
+            Dimension dm = difficultyButton.GetBoundsCopy();
             // The bar width is the percentage of baseWidth left after the foundations: 101 minus
             // FoundationCount. For example, 8 foundations and baseWidth 200 give 186. Widths of 1
             // or less are set to 1 so the bar stays visible.
             dm.W = (baseWidth * (101f - info.FoundationCount) / 100f);
             if (dm.W <= 1f)
                 dm.W = 1f;
-            difficultyButton.a(in dm);
-            dm = skillButton.t();
+            difficultyButton.SetBoundsCopy(in dm);
+            dm = skillButton.GetBoundsCopy();
             // For example, 5 reserves with baseWidth 200 give a width of 10.
             dm.W = (baseWidth * info.ReserveCount / 100f);
             if (dm.W <= 1f)
                 dm.W = 1f;
-            skillButton.a(in dm);
+            skillButton.SetBoundsCopy(in dm);
         }
 
         /// <summary>
@@ -387,7 +387,7 @@ namespace Screens
             //
             // Convert into data.
             generator.CopyState(layoutState, in generator.Board, true, true);
-            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, true);
+            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.Layout, true);
             generator.WriteGameFile(file, generator.Board, false);
         }
 
@@ -412,7 +412,7 @@ namespace Screens
             bool found = false;
             //
             // Get a fresh one.
-            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, false);
+            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
             // A layout is reread from disk only when nothing is held, when it came from another
             // source, or when the file name changed. Otherwise the cached state from this source
             // is reused without touching the file.
@@ -446,7 +446,7 @@ namespace Screens
             {
                 // The fallback order is before-game, then not-won, then snapshot. Each later
                 // source is tried only when the earlier ones gave no layout.
-                file = generator.GetFilePath(GenClass.DealPhase.NotWon, false);
+                file = generator.GetFilePath(GenClass.DealPhase.ContentLayout, false);
                 if ((layoutState == null) || (layoutSource != 2) || !StringExtensions.EqualsNullSafe(file.Text, layoutFileName))
                 {
                     if (DataFile.FileExists(file.Text, false) == true)
@@ -470,7 +470,7 @@ namespace Screens
             //
             if (found == false)
             {
-                file = generator.GetFilePath(GenClass.DealPhase.Snapshot, false);
+                file = generator.GetFilePath(GenClass.DealPhase.Motion, false);
                 if ((layoutState == null) || (layoutSource != 3) || !StringExtensions.EqualsNullSafe(file.Text, layoutFileName))
                 {
                     if (DataFile.FileExists(file.Text, false) == true)
@@ -500,12 +500,12 @@ namespace Screens
             {
                 found = false;
                 //
-                file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, false);
+                file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
                 if (DataFile.FileExists(file.Text, false) == true)
                 {
                     DataFile.DeleteFile(file.Text, true);
                 }
-                file = generator.GetFilePath(GenClass.DealPhase.Snapshot, false);
+                file = generator.GetFilePath(GenClass.DealPhase.Motion, false);
                 if (DataFile.FileExists(file.Text, false) == true)
                 {
                     DataFile.DeleteFile(file.Text, true);
@@ -675,9 +675,9 @@ namespace Screens
             // Draw or not.
             if (total > 0)
             {
-                autoplayButton.BJ();
-                autoplayButton.a(total, new MessageWindowManager.AutoplayCallback(GetAutoplayLabel));
-                UserOptionsManager.GameOptions options = session.GetUserOptions(false).F().GameOptions;
+                autoplayButton.Enable();
+                autoplayButton.SetListNameFactory(total, new MessageWindowManager.AutoplayCallback(GetAutoplayLabel));
+                UserOptionsManager.GameOptions options = session.GetUserOptions(false).GetCurrentGameOptions().GameOptions;
                 int position = 0;
                 // A button position is the count of offered levels below the chosen level. For
                 // example, with levels {1,0,1,1} and AutoplayLevel 2, the position is 1. When the
@@ -686,15 +686,15 @@ namespace Screens
                 {
                     if (options.AutoplayLevel == level)
                     {
-                        autoplayButton.A(position, false);
+                        autoplayButton.SelectItem(position, false);
                     }
                     position = position + autoplayLevels[level];
                 }
             }
             else //
             {
-                autoplayButton.Bj();
-                autoplayButton.A(LanguageManager.FetchText("Game_AutoplayNotAvailable"));
+                autoplayButton.Disable();
+                autoplayButton.SetTextObject(LanguageManager.FetchText("Game_AutoplayNotAvailable"));
             }
         }
 
@@ -724,19 +724,19 @@ namespace Screens
                 {
                     if (level == 0)
                     {
-                        return LanguageManager.FetchSubText("Game_AutoplayList", 0)?.A();
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 0)?.GetKey();
                     }
                     else if (level == 1)
                     {
-                        return LanguageManager.FetchSubText("Game_AutoplayList", 1)?.A();
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 1)?.GetKey();
                     }
                     else if (level == 2)
                     {
-                        return LanguageManager.FetchSubText("Game_AutoplayList", 2)?.A();
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 2)?.GetKey();
                     }
                     else if (level == 3)
                     {
-                        return LanguageManager.FetchSubText("Game_AutoplayList", 3)?.A();
+                        return LanguageManager.FetchSubText("Game_AutoplayList", 3)?.GetKey();
                     }
                 }
                 //
@@ -756,10 +756,10 @@ namespace Screens
                 return;
             }
             //
-            UserOptionsManager.GameOptions options = session.GetUserOptions(false).F().GameOptions;
+            UserOptionsManager.GameOptions options = session.GetUserOptions(false).GetCurrentGameOptions().GameOptions;
             //
             // Retrieve the new position from the button.
-            int selected = autoplayButton.bc();
+            int selected = autoplayButton.GetSelectedIndex3();
             //
             // Check if the level is matching the
             // button position.
@@ -784,8 +784,8 @@ namespace Screens
         /// </summary>
         public void ShowAutoplayMenu()
         {
-            Screen.A(LanguageManager.FetchText("Game_AutoplayLevels")?.A(),
-                LanguageManager.FetchText("GameAutoplayMessage1")?.A(),
+            Screen.ShowMessage(LanguageManager.FetchText("Game_AutoplayLevels")?.GetKey(),
+                LanguageManager.FetchText("GameAutoplayMessage1")?.GetKey(),
                 new MessageWindowManager.PopupCallback(this.AutoplayNew));
         }
 
@@ -797,7 +797,7 @@ namespace Screens
         /// </param>
         private void AutoplayNew(MessageWindowManager.PopupResult result)
         {
-            Screen.A((string)null, LanguageManager.FetchText("GameAutoplayMessage2")?.A(),
+            Screen.ShowMessage((string)null, LanguageManager.FetchText("GameAutoplayMessage2")?.GetKey(),
                 new MessageWindowManager.PopupCallback(this.AutoplayNew2));
         }
 
@@ -809,7 +809,7 @@ namespace Screens
         /// </param>
         private void AutoplayNew2(MessageWindowManager.PopupResult result)
         {
-            Screen.a((string)null, LanguageManager.FetchText("GameAutoplayMessage3")?.A());
+            Screen.ShowMessage((string)null, LanguageManager.FetchText("GameAutoplayMessage3")?.GetKey());
         }
 
         /// <summary>
@@ -887,11 +887,11 @@ namespace Screens
             if (total == 0)
             {
                 // Not good
-                msg = LanguageManager.FetchText("Game_AutoplayNotAvailable2")?.A();
+                msg = LanguageManager.FetchText("Game_AutoplayNotAvailable2")?.GetKey();
                 return false;
             }
             //
-            UserOptionsManager.GameOptions options = session.GetUserOptions(false).F().GameOptions;
+            UserOptionsManager.GameOptions options = session.GetUserOptions(false).GetCurrentGameOptions().GameOptions;
             //
             // Find the level after the current one.
             sbyte current = -1;
@@ -936,19 +936,19 @@ namespace Screens
             //
             if (next == 0)
             {
-                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 0)?.A();
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 0)?.GetKey();
             }
             if (next == 1)
             {
-                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 1)?.A();
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 1)?.GetKey();
             }
             if (next == 2)
             {
-                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 2)?.A();
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 2)?.GetKey();
             }
             if (next == 3)
             {
-                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 3)?.A();
+                msg = LanguageManager.FetchSubText("Game_Autoplay2List", 3)?.GetKey();
             }
             options.AutoplayLevel = next;
             return true;
@@ -970,11 +970,11 @@ namespace Screens
                 dealNumberText = new StringHolder("");
             }
             //
-            Screen.A((string)null, LanguageManager.FetchText("Game_EnterNewDealNumber")?.A(),
+            Screen.AskText((string)null, LanguageManager.FetchText("Game_EnterNewDealNumber")?.GetKey(),
                 dealNumberText,
                 new MessageWindowManager.PopupCallback(this.ConfirmDealNumber),
                 10, (MessageWindowManager.TextValidator)null,
-                Control.ControlKind2.Number, null);
+                Control.ControlKind2.Integer, null);
         }
 
         /// <summary>
@@ -992,7 +992,7 @@ namespace Screens
             // The deal number must be 1 to 10 digits with no sign or spaces. This matches the
             // 10-character limit of the dialog. TryParse still rejects values above uint.MaxValue,
             // such as 9999999999.
-            int length = dealNumberText.A().Length;
+            int length = dealNumberText.GetValue().Length;
             //
             if (length < 1 || length > 10)
             {
@@ -1002,8 +1002,8 @@ namespace Screens
             // Check each digit
             for (int i = 0; i < length; i++)
             {
-                if ((dealNumberText.A()[i] < '0')
-                    || (dealNumberText.A()[i] > '9'))
+                if ((dealNumberText.GetValue()[i] < '0')
+                    || (dealNumberText.GetValue()[i] > '9'))
                 {
                     return;
                 }
@@ -1011,7 +1011,7 @@ namespace Screens
             //
             // Check number
             uint number;
-            if (uint.TryParse(dealNumberText.A(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite,
+            if (uint.TryParse(dealNumberText.GetValue(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite,
                     CultureInfo.InvariantCulture, out number) == false)
             {
                 return;
@@ -1022,7 +1022,7 @@ namespace Screens
                 return;
             }
 
-            Screen.A((string)null, LanguageManager.FetchText("Game_GameNumberNote")?.A(),
+            Screen.ShowMessage((string)null, LanguageManager.FetchText("Game_GameNumberNote")?.GetKey(),
                 new MessageWindowManager.PopupCallback(this.ApplyDealNumber));
         }
 
@@ -1039,7 +1039,7 @@ namespace Screens
             uint number;
             // The text is parsed again because this runs as a later popup callback. The digit and
             // length checks from ConfirmDealNumber are not repeated here.
-            if (uint.TryParse(dealNumberText.A(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite,
+            if (uint.TryParse(dealNumberText.GetValue(), NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite,
                     CultureInfo.InvariantCulture, out number) == false)
             {
                 return;
@@ -1048,7 +1048,7 @@ namespace Screens
             {
                 return;
             }
-            session.GetScreens(false).c().A(number);
+            session.GetScreens(false).Start().StartGameWithSeed(number);
         }
 
         /// <summary>
@@ -1056,7 +1056,7 @@ namespace Screens
         /// </summary>
         public void ShowRules()
         {
-            Screen.A(MainMenuScreen2.HelpScreen, (object)null);
+            Screen.OpenScreen(MainMenuScreen2.HelpScreen, (object)null);
         }
 
         /// <summary>
@@ -1064,7 +1064,7 @@ namespace Screens
         /// </summary>
         public void ShowAutoplayInfo()
         {
-            Screen.A(MainMenuScreen2.ScoresScreen, (object)null);
+            Screen.OpenScreen(MainMenuScreen2.ScoresScreen, (object)null);
         }
 
         /// <summary>
@@ -1072,7 +1072,7 @@ namespace Screens
         /// </summary>
         public void ShowTutorial()
         {
-            Screen.A(MainMenuScreen2.StatsScreen, (object)null);
+            Screen.OpenScreen(MainMenuScreen2.StatsScreen, (object)null);
         }
 
         /// <summary>
@@ -1111,7 +1111,7 @@ namespace Screens
                 return;
             }
             GameLauncher launcher = game.GetGame();
-            Dimension area = target.ai();
+            Dimension area = target.GetScreenBounds();
             int left = (int)area.X;
             int top = (int)area.Y;
             int right = (int)area.Right;
@@ -1127,10 +1127,10 @@ namespace Screens
             // The X and Width values are scaled by the device width and the Y and Height values by
             // the device height, so non-uniform aspect ratios stretch the viewport independently
             // on each axis.
-            result.X *= launcher.ViewportManager.A().W;
-            result.Y *= launcher.ViewportManager.A().H;
-            result.Width *= launcher.ViewportManager.A().W;
-            result.Height *= launcher.ViewportManager.A().H;
+            result.X *= launcher.ViewportManager.BaseSize().W;
+            result.Y *= launcher.ViewportManager.BaseSize().H;
+            result.Width *= launcher.ViewportManager.BaseSize().W;
+            result.Height *= launcher.ViewportManager.BaseSize().H;
             // The layout units are converted to device pixels by multiplying first and then
             // dividing by 640 and 480. Multiplying first keeps the integer division from
             // truncating to 0. For example, X = 104 at a width of 1280 gives 104 * 1280 / 640 =
@@ -1163,13 +1163,13 @@ namespace Screens
             // In game
             if (k.HasValue == false)
             {
-                rulesButton.C("InGame_Rules");
+                rulesButton.LookupText("InGame_Rules");
             }
             //
             // Help mode/tutorial.
             else //
             {
-                rulesButton.C("Help_Tutorial");
+                rulesButton.LookupText("Help_Tutorial");
             }
             //
             if (PlatformDetector.IsPhoneActive() && device.IsPortraitNow()
@@ -1179,9 +1179,9 @@ namespace Screens
                 if (k.HasValue == false)
                 {
                     Dimension area = rulesButtonArea.Value;
-                    rulesButton.a(in area);
+                    rulesButton.SetBoundsCopy(in area);
                     area = statsButtonArea.Value;
-                    statsButton.a(in area);
+                    statsButton.SetBoundsCopy(in area);
                 }
                 else //
                 {
@@ -1200,7 +1200,7 @@ namespace Screens
         /// </summary>
         public override void HandleEvent(ScreenView view)
         {
-            if (view != ScreenView.Render)
+            if (view != ScreenView.Covered)
             {
                 return;
             }
@@ -1210,24 +1210,24 @@ namespace Screens
                 return;
             }
             //
-            device.SceneRenderer.A(in viewport);
-            session.GetGraphics().A(true);
+            device.SceneRenderer.SetViewport(in viewport);
+            session.GetGraphics().GetFilePath(true);
             DrawX();
-            session.GetGraphics().C();
-            device.SceneRenderer.ar();
+            session.GetGraphics().Save();
+            device.SceneRenderer.ResetViewportToDefault();
             if (autoplayButton != null
                 && Screen.IsOpen() == true && Screen.IsPopupOn() == false
-                && autoplayButton.be() == true)
+                && autoplayButton.CanActivate2() == true)
             {
                 // The scissor or renderer state is saved and restored around drawing the button on
                 // top of the board, but only when the button is open and no popup is showing.
-                bool restore = device.SceneRenderer.G(true);
-                device.SceneRenderer.k();
-                autoplayButton.BH();
-                device.SceneRenderer.L();
+                bool restore = device.SceneRenderer.TryPrepare(true);
+                device.SceneRenderer.ResetBlendMode();
+                autoplayButton.TryActivate();
+                device.SceneRenderer.DisableBlend();
                 if (restore == true)
                 {
-                    device.SceneRenderer.ak();
+                    device.SceneRenderer.FinishFrame();
                 }
             }
         }
@@ -1257,38 +1257,38 @@ namespace Screens
             }
             // The calls to aI and ai bracket the drawing only when aSG exists and k() holds. Both
             // checks use the same condition, so they stay paired.
-            if (session.GetScreens(false).c().aSG != null && session.GetScreens(false).c().aSG.k())
+            if (session.GetScreens(false).Start().aSG != null && session.GetScreens(false).Start().aSG.k())
             {
-                session.GetCards().aI();
+                session.GetCards().HideFaces();
             }
-            session.GetCards().aj();
+            session.GetCards().BeginDraw();
             if (layoutState.vars.ShowDeck)
             {
-                session.GetCards().A((CardGroup)layoutState.ruleSet);
+                session.GetCards().DrawPile((CardGroup)layoutState.ruleSet);
             }
             if (layoutState.vars.ShowWaste)
             {
-                session.GetCards().A((CardGroup)layoutState.rules);
+                session.GetCards().DrawPile((CardGroup)layoutState.rules);
             }
             int i = 0;
             for (; i < layoutState.cells.GetCount(); i++)
             {
-                session.GetCards().A(layoutState.cells.GetGroup(i));
+                session.GetCards().DrawPile(layoutState.cells.GetGroup(i));
             }
             i = 0;
             for (; i < layoutState.foundations.GetCount(); i++)
             {
-                session.GetCards().A(layoutState.foundations.GetGroup(i));
+                session.GetCards().DrawPile(layoutState.foundations.GetGroup(i));
             }
             i = 0;
             for (; i < layoutState.fans.GetCount(); i++)
             {
-                session.GetCards().A(layoutState.fans.GetGroup(i));
+                session.GetCards().DrawPile(layoutState.fans.GetGroup(i));
             }
             i = 0;
             for (; i < layoutState.tableaus.GetCount(); i++)
             {
-                session.GetCards().A(layoutState.tableaus.GetGroup(i));
+                session.GetCards().DrawPile(layoutState.tableaus.GetGroup(i));
             }
             // Reserves are drawn only when ShowReserve is positive. The deck and the waste follow
             // their own flags.
@@ -1297,13 +1297,13 @@ namespace Screens
                 i = 0;
                 for (; i < layoutState.reserves.GetCount(); i++)
                 {
-                    session.GetCards().A(layoutState.reserves.GetGroup(i));
+                    session.GetCards().DrawPile(layoutState.reserves.GetGroup(i));
                 }
             }
-            session.GetCards().aK();
-            if (session.GetScreens(false).c().aSG != null && session.GetScreens(false).c().aSG.k())
+            session.GetCards().EndDraw();
+            if (session.GetScreens(false).Start().aSG != null && session.GetScreens(false).Start().aSG.k())
             {
-                session.GetCards().ai();
+                session.GetCards().ResetOutlineMode();
             }
         }
 
@@ -1325,7 +1325,7 @@ namespace Screens
             RefreshInProgress = true;
             //
             GenClass.GenFilePath file = generator.GetFilePath
-                (GenClass.DealPhase.NotWon, false);
+                (GenClass.DealPhase.ContentLayout, false);
             // A valid not-won file, or an existing valid snapshot, means nothing needs rebuilding.
             // Each early return clears the in-progress flag.
             if (generator.ValidateSaveFile(file.Text) == true)
@@ -1335,7 +1335,7 @@ namespace Screens
             }
             Log2.Error("Content file not ok: " + file);
             file = generator.GetFilePath
-                (GenClass.DealPhase.Snapshot, false);
+                (GenClass.DealPhase.Motion, false);
             if (DataFile.FileExists(file.Text, false) == true)
             {
                 if (generator.ValidateSaveFile(file.Text) == true)
@@ -1350,7 +1350,7 @@ namespace Screens
             // For first people.
             if (Screen.IsOpen() == true && Screen.IsPopupOn() == false)
             {
-                Screen.b((string)null, LanguageManager.FetchText("Game_PreparingSnapshot")?.A());
+                Screen.ShowBusy((string)null, LanguageManager.FetchText("Game_PreparingSnapshot")?.GetKey());
                 // Draw passes run while the popup is shown so the message is actually displayed
                 // before the blocking work below.
                 device.RunDrawPasses();
@@ -1358,9 +1358,9 @@ namespace Screens
             }
             //
             // Preparations
-            int firstCard = session.GetScreens(false).c().aru.bL();
-            int scrollShift = (int)session.GetScreens(false).c().aru.bn();
-            session.GetScreens(false).c().A(generator.variant, false, 1u);
+            int firstCard = session.GetScreens(false).Start().GamesButton.bL();
+            int scrollShift = (int)session.GetScreens(false).Start().GamesButton.GetScroll();
+            session.GetScreens(false).Start().ApplyGameState(generator.variant, false, 1u);
 
             // Pending moves are finished for at most 2 seconds. If animations are still running
             // after that, they are stopped so the screen does not hang.
@@ -1379,19 +1379,19 @@ namespace Screens
                 session.GetGestures().Finish();
             }
             session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Reset);
-            session.GetScreens(false).c().aru.A(firstCard, 1, 0);
-            session.GetScreens(false).c().aru.m(scrollShift);
+            session.GetScreens(false).Start().GamesButton.A(firstCard, 1, 0);
+            session.GetScreens(false).Start().GamesButton.m(scrollShift);
             //
             // Store the snapshot.
-            GenClass.GenFilePath snapshot = generator.GetFilePath(GenClass.DealPhase.Snapshot, true);
-            file = generator.GetFilePath(GenClass.DealPhase.BeforeGame, false);
+            GenClass.GenFilePath snapshot = generator.GetFilePath(GenClass.DealPhase.Motion, true);
+            file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
             // The snapshot is copied from the before-game file only when that file exists.
             // Otherwise no snapshot is written.
             if (DataFile.FileExists(file.Text, false) == true)
             {
                 DataFile.CopyFile(file.Text, snapshot.Text, false);
             }
-            session.GetScreens(false).c().N();
+            session.GetScreens(false).Start().N();
             //
             // Ok
             RefreshInProgress = false;

@@ -58,24 +58,24 @@ namespace Screens
 			m_SampleIdx = -1;
 
 			// m_SampleIdx is reset so that PlayVideo looks the requested game up again.
-			Screen.ShowScreen( MainMenuScreen2.FinishScreen, null );
+			Screen.OpenScreen( MainMenuScreen2.FinishScreen, null );
 		}
 
 		override public void ApplyData(object param1)
 		{
-			GetButton.SetTextKey("Common_GetIt");
-			DoneButton.SetTextKey("Common_DoLater");
+			GetButton.LookupText("Common_GetIt");
+			DoneButton.LookupText("Common_DoLater");
 
 			if ( m_ErrorMode )
 			{
 				if ( PrevGameButton != null )
 				{
-					PrevGameButton.Hide();
+					PrevGameButton.HideIfVisible();
 				}
 
 				if ( NextGameButton != null )
 				{
-					NextGameButton.Hide();
+					NextGameButton.HideIfVisible();
 				}
 			}
 
@@ -138,9 +138,9 @@ namespace Screens
 
 			// Reloads the tutorial recordings every time; an empty set ends with a log entry and
 			// no playback.
-			m_Session.GetScreenMode().LoadRecordings(RecordingPlayer.SaveLocation.Tutorial, true);
+			m_Session.GetScreenMode().LoadRecords(RecordingPlayer.SaveLocation.Tutorial, true);
 
-			if ( m_Session.GetScreenMode().GetCount() <= 0 )
+			if ( m_Session.GetScreenMode().RecordCount() <= 0 )
 			{
 				Log2.Error("No videos");
 				return;
@@ -150,14 +150,14 @@ namespace Screens
 			{
 				m_SampleIdx = -1;
 
-				for ( int i = 0; i < m_Session.GetScreenMode().GetCount(); i++ )
+				for ( int i = 0; i < m_Session.GetScreenMode().RecordCount(); i++ )
 				{
-					RecordingPlayer.SetupOptions oSampleInfo = m_Session.GetScreenMode().GetItem(i);
+					RecordingPlayer.SetupOptions oSampleInfo = m_Session.GetScreenMode().GetRecord(i);
 					if ( oSampleInfo != null && StringExtensions.EqualsNullSafe( oSampleInfo.GameCode, m_SampleGame) )
 					{
 						m_SampleIdx = i;
 						// Stops the loop at the first matching game code.
-						i = m_Session.GetScreenMode().GetCount();
+						i = m_Session.GetScreenMode().RecordCount();
 					}
 				}
 
@@ -167,13 +167,13 @@ namespace Screens
 				}
 			}
 
-			if ( m_SampleIdx < 0 || m_SampleIdx >= m_Session.GetScreenMode().GetCount() )
+			if ( m_SampleIdx < 0 || m_SampleIdx >= m_Session.GetScreenMode().RecordCount() )
 			{
 				// An unknown or out-of-range index falls back to a random recording.
-				m_SampleIdx = ObjectCopier.RandomBelow( m_Session.GetScreenMode().GetCount() );
+				m_SampleIdx = ObjectCopier.RandomInt( m_Session.GetScreenMode().RecordCount() );
 			}
 
-			RecordingPlayer.SetupOptions oSample = m_Session.GetScreenMode().GetItem( m_SampleIdx );
+			RecordingPlayer.SetupOptions oSample = m_Session.GetScreenMode().GetRecord( m_SampleIdx );
 
 			if ( oSample == null ) return;
 
@@ -185,8 +185,8 @@ namespace Screens
 			{
 				Log2.Error("Could not load video");
 				m_PlayingFile = null;
-			    m_Session.GetScreenMode().Clear();
-			    Screen.Close();
+			    m_Session.GetScreenMode().ClearRecords();
+			    Screen.GoBack();
 				return;
 			}
 
@@ -206,13 +206,13 @@ namespace Screens
 		{
 			if ( Background == null ) return;
 			m_Session.GetTutorial().SetDisplayTarget( null, Background, 0.0f, 0.0f );
-			Background.Hide();
+			Background.HideIfVisible();
 
 			if ( CurrentGameLabel != null )
 			{
 				CurrentGameLabel.BeginUpdate();
-		    	CurrentGameLabel.SetCaption( m_Session.GetGameRules().GetTitleForCode(m_PlayingFile) );
-		    	CurrentGameLabel.EndUpdate();
+		    	CurrentGameLabel.SetCaption( m_Session.GetGameRules().GetGameTitleByCodeName(m_PlayingFile) );
+		    	CurrentGameLabel.UpdateLayout();
 			}
 
 		}
@@ -248,7 +248,7 @@ namespace Screens
 					this.UpdateHint();
 				}
 
-				TitleLabel.SetAlpha( m_VideoTimer.Level * VideoScale );
+				TitleLabel.SetTintAlpha2( m_VideoTimer.Level * VideoScale );
 			}
 		}
 
@@ -261,11 +261,11 @@ namespace Screens
 
 			if ( m_ErrorMode == false || m_MessageStatus == 0 )
 			{
-				TitleLabel.SetTextKey( "Upgrade_GetGame" );
+				TitleLabel.LookupText( "Upgrade_GetGame" );
 			}
 			else
 			{
-				TitleLabel.SetTextKey( "Upgrade_ManySolitaires" );
+				TitleLabel.LookupText( "Upgrade_ManySolitaires" );
 			}
 		}
 
@@ -273,14 +273,14 @@ namespace Screens
 		{
 			// Does nothing unless a recording is playing and the index is valid; the index wraps
 			// around at the ends.
-			if ( m_Session.GetTutorial().IsPlaying() == false || m_SampleIdx < 0 || m_SampleIdx >= m_Session.GetScreenMode().GetCount() ) return;
+			if ( m_Session.GetTutorial().IsPlaying() == false || m_SampleIdx < 0 || m_SampleIdx >= m_Session.GetScreenMode().RecordCount() ) return;
 
 			this.StopPlayback();
 
 			m_SampleIdx -= 1;
 			if ( m_SampleIdx < 0 )
 			{
-				m_SampleIdx = m_Session.GetScreenMode().GetCount() - 1;
+				m_SampleIdx = m_Session.GetScreenMode().RecordCount() - 1;
 			}
 
 			this.PlayVideo();
@@ -288,12 +288,12 @@ namespace Screens
 
 		public void NextVideo()
 		{
-			if ( m_Session.GetTutorial().IsPlaying() == false || m_SampleIdx < 0 || m_SampleIdx >= m_Session.GetScreenMode().GetCount() ) return;
+			if ( m_Session.GetTutorial().IsPlaying() == false || m_SampleIdx < 0 || m_SampleIdx >= m_Session.GetScreenMode().RecordCount() ) return;
 
 			this.StopPlayback();
 
 			m_SampleIdx += 1;
-			if ( m_SampleIdx >= m_Session.GetScreenMode().GetCount() )
+			if ( m_SampleIdx >= m_Session.GetScreenMode().RecordCount() )
 			{
 				m_SampleIdx = 0;
 			}
@@ -303,14 +303,14 @@ namespace Screens
 
 		public void ShowList()
 		{
-			Screen.SetButtonTexts(LanguageManager.FetchText("Common_ButtonOk")?.GetString(), LanguageManager.FetchText("Common_ButtonOk")?.GetString());
-			string sYoutubeListTitleKey = LanguageManager.FetchText("Upgrade_SolitairesListTitle")?.GetString();
+			Screen.SetButtonCaptions(LanguageManager.FetchText("Common_ButtonOk")?.GetKey(), LanguageManager.FetchText("Common_ButtonOk")?.GetKey());
+			string sYoutubeListTitleKey = LanguageManager.FetchText("Upgrade_SolitairesListTitle")?.GetKey();
 			if (PlatformDetector.IsPhoneActive()) sYoutubeListTitleKey = null;
 			float[] vWidths = { 300f, 500f, 400f, 400f, 300f };
 			float[] vHeights = { 250f, 350f, 400f, 300f, 350f };
 			// Size comes from tables indexed by the layout index, which must stay in the range 0
 			// to 4.
-			Screen.ShowList( null, sYoutubeListTitleKey, 125, -1, vWidths[((int)Screen.GetLayoutIndex())], vHeights[((int)Screen.GetLayoutIndex())], new MessageWindowManager.AutoplayCallback(this.ShowListItemText), false, true, m_YoutubeListScrollY, null, null, null );
+			Screen.ShowList( null, sYoutubeListTitleKey, 125, -1, vWidths[((int)Screen.GetLayout())], vHeights[((int)Screen.GetLayout())], new MessageWindowManager.AutoplayCallback(this.ShowListItemText), false, true, m_YoutubeListScrollY, null, null, null );
 			if ( Screen.GetListWindow() != null )
 			{
 				Screen.GetListWindow().SetAutoClose( false );
@@ -332,8 +332,8 @@ namespace Screens
 		    m_SampleGame = null;
 		    m_PlayingFile = null;
 
-			m_Session.GetScreenMode().Clear();
-		    Screen.Close();
+			m_Session.GetScreenMode().ClearRecords();
+		    Screen.GoBack();
 
 		}
 

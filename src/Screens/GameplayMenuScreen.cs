@@ -31,28 +31,28 @@ namespace Screens
 
 		public override void ApplyData(object context)
 		{
-			DisplayManager.a(GameInfo.LocalizedTitle());
+			DisplayManager.SetWindowTitle(GameInfo.LocalizedTitle());
 			ShowOverlay();
 			MainMenuScreen.LayoutButtonStrip(_game, LogoPicture, true, ref _logoBounds);
 			if (PlayerChangeButton != null)
 			{
 				// On these layouts the player button shows the bare name; otherwise the name goes
 				// through the "Main_PlayerName" localized format.
-				if (PlatformDetector.IsTabletActive() && DisplayManager.aL() && DlcButton != null || (PlatformDetector.IsPhoneActive() && DisplayManager.aL()) || PlatformDetector.IsWebHosted())
+				if (PlatformDetector.IsTabletActive() && DisplayManager.IsPortraitNow() && DlcButton != null || (PlatformDetector.IsPhoneActive() && DisplayManager.IsPortraitNow()) || PlatformDetector.IsWebHosted())
 				{
-					PlayerChangeButton.A(_game.GetUser(false).A(true));
-					PlayerChangeButton.b((string)null);
+					PlayerChangeButton.SetTextNoLookup(_game.GetUser(false).GetDisplayName(true));
+					PlayerChangeButton.SetTextSecond((string)null);
 				}
 				else
 				{
-					string s = LanguageManager.FormatToken("Main_PlayerName", _game.GetUser(false).A(true));
-					PlayerChangeButton.A(s);
-					PlayerChangeButton.b((string)null);
+					string s = LanguageManager.FormatToken("Main_PlayerName", _game.GetUser(false).GetDisplayName(true));
+					PlayerChangeButton.SetTextNoLookup(s);
+					PlayerChangeButton.SetTextSecond((string)null);
 				}
 			}
 			if (PlatformDetector.IsWebHosted())
 			{
-				OtherGamesButton?.ap();
+				OtherGamesButton?.HideIfVisible();
 				if (!PlatformDetector.IsDesktopOrUnset())
 				{
 					Log2.Error("Buttons not updated for hiding other games button.");
@@ -60,7 +60,7 @@ namespace Screens
 			}
 			if (!_game.CanPlay())
 			{
-				ShareButton?.ap();
+				ShareButton?.HideIfVisible();
 			}
 			// Walks the chain of buttons from PlayButton up to ExitButton, collecting only those
 			// for which l() holds, so hidden buttons leave no gaps.
@@ -68,7 +68,7 @@ namespace Screens
 			List<Control> list = new List<Control>();
 			while (button != null)
 			{
-				if (button.l())
+				if (button.IsShownNow())
 				{
 					list.Add(button);
 				}
@@ -80,46 +80,46 @@ namespace Screens
 				}
 				else
 				{
-					button = button.BL();
+					button = button.GetNextButton();
 				}
 			}
-			if (list.Count > 0 && OptionsButton != null && OptionsButton.p() != null)
+			if (list.Count > 0 && OptionsButton != null && OptionsButton.GetParent() != null)
 			{
-				OptionsButton.p().SpaceButtons(list, true, false);
+				OptionsButton.GetParent().SpaceButtons(list, true, false);
 			}
-			DisplayManager.Qd.ar();
-			StatsBackground.ap();
+			DisplayManager.SceneRenderer.ResetViewportToDefault();
+			StatsBackground.HideIfVisible();
 			Update();
 			// Colours the play button red when ObjectCopier.A(true) fails.
 			if (!ObjectCopier.UseByteArrays(true))
 			{
 				ColourRGB? colour = Colour.Red;
-				PlayButton?.a(in colour);
+				PlayButton?.SetBackground(in colour);
 			}
 			GameScreen.ComputeViewport(_game, CardsBackground, ref _viewport);
-			_game.GetEffects().A(10, null);
+			_game.GetEffects().ApplyCameraView(10, null);
 			_game.UpdateCamera(false);
 			if (!PlatformDetector.IsPhoneOrTablet())
 			{
-				_game.GetScreens(false).f().C();
+				_game.GetScreens(false).CurrentState().SelectLayout();
 			}
 			// DisplayManager.u() runs only on the first time the menu is shown, not on later
 			// returns.
 			if (_firstShow)
 			{
-				DisplayManager.u();
+				DisplayManager.PresentSceneFrames();
 				_firstShow = false;
 			}
 		}
 
 		public void ShowOverlay()
 		{
-			_game.GetScreens(false).N().B().D();
+			_game.GetScreens(false).GetCountryScores().GetUserPanel().RefreshBackdrops();
 		}
 
 		public void HideOverlay()
 		{
-			_game.GetScreens(false).N().B().e();
+			_game.GetScreens(false).GetCountryScores().GetUserPanel().ResetBackdrops();
 		}
 
 		/// <summary>
@@ -213,10 +213,10 @@ namespace Screens
 			MainMenuScreen.AnimateBanner(_game, LogoPicture);
 			// On desktop the O key opens options unless the hovered control is of kind BEc or a
 			// Field, so typing into a field does not leave the menu.
-			if (PlatformDetector.IsDesktopOrUnset() && DisplayManager.A(VirtualKey.KeyO))
+			if (PlatformDetector.IsDesktopOrUnset() && DisplayManager.IsKeyDown2(VirtualKey.KeyO))
 			{
-				Control control = LogoPicture.p().GetHoveredButton(false);
-				if (control == null || (control.vx != Control.ControlKind.BEc && control.vx != Control.ControlKind.Field))
+				Control control = LogoPicture.GetParent().GetHoveredButton(false);
+				if (control == null || (control.Kind != Control.ControlKind.List && control.Kind != Control.ControlKind.Field))
 				{
 					OpenHelp();
 					return;
@@ -227,19 +227,19 @@ namespace Screens
 		public override void HandleEvent(ScreenView direction)
 		{
 			// On yj the saved card viewport and the cursor state are restored.
-			if (direction == ScreenView.yj)
+			if (direction == ScreenView.Dimmed)
 			{
-				DisplayManager.Qd.A(in _viewport);
-				_game.GetCursorHandler().A(true);
-				_game.GetScreens(false).f().A(true);
-				_game.GetCursorHandler().C();
-				DisplayManager.Qd.ar();
+				DisplayManager.SceneRenderer.SetViewport(in _viewport);
+				_game.GetCursorHandler().CloseMenu(true);
+				_game.GetScreens(false).CurrentState().GetController(true);
+				_game.GetCursorHandler().OnClosed();
+				DisplayManager.SceneRenderer.ResetViewportToDefault();
 			}
 		}
 
 		public void OpenStatistics()
 		{
-			Screen.A(MainMenuScreen2.VideosScreen, null);
+			Screen.OpenScreen(MainMenuScreen2.VideosScreen, null);
 		}
 
 		public void OpenProfile()
@@ -249,12 +249,12 @@ namespace Screens
 
 		public void OpenHelp()
 		{
-			Screen.A(OptionsMenu.OptionsKey, null);
+			Screen.OpenScreen(OptionsMenu.OptionsKey, null);
 		}
 
 		public void OpenOptions()
 		{
-			Screen.A(MainMenuScreen2.AboutScreen, null);
+			Screen.OpenScreen(MainMenuScreen2.AboutScreen, null);
 		}
 
 		public void ShowComingSoon()

@@ -57,11 +57,11 @@ namespace Screens
         public override void ApplyData(object sender = null)
         {
             //  Backdrop
-            this.scriptWidget.SetTextColour(Engine.Colour.White1, 1f);
+            this.scriptWidget.SetColour(Engine.Colour.White1, 1f);
             // Tag 1 colours the "<1<" headings that BuildHelpText writes. Tag 2 is set up as well,
             // although BuildHelpText never emits it.
-            this.scriptWidget.SetTagColour(1, Engine.Colour.YellowA1, 1f, 0f);
-            this.scriptWidget.SetTagColour(2, Engine.Colour.CobaltB1, 1f, 0f);
+            this.scriptWidget.SetStyle(1, Engine.Colour.YellowA1, 1f, 0f);
+            this.scriptWidget.SetStyle(2, Engine.Colour.CobaltB1, 1f, 0f);
 
             //  set this.text
             this.BuildHelpText();
@@ -73,10 +73,10 @@ namespace Screens
             // carries the enabled state instead of tutorialButton.
             if (this.tutorialButton != null)
             {
-                var hasTutorials = this.main.GetInteraction().HasTutorials(true);
-                if (this.tutorialButton.GetWindow().GetExtraButton() != null)
+                var hasTutorials = this.main.GetInteraction().CanPrompt(true);
+                if (this.tutorialButton.GetParent().GetExtraButton() != null)
                 {
-                    this.tutorialButton.GetWindow().GetExtraButton().SetEnabled(tutIndex < 0 && hasTutorials);
+                    this.tutorialButton.GetParent().GetExtraButton().SetEnabled(tutIndex < 0 && hasTutorials);
                 }
                 else
                 {
@@ -88,32 +88,32 @@ namespace Screens
             // backdrop, title and Done button are hidden.
             if ((!global::App.PlatformDetector.IsPhoneOrTablet() && (this.main.GetGameState() == Hud.GameSession2.GameState.MainMenu)))
             {
-                this.backgroundWidget.Hide();
-                this.titleWidget.Hide();
-                this.doneButton.Hide();
+                this.backgroundWidget.HideIfVisible();
+                this.titleWidget.HideIfVisible();
+                this.doneButton.HideIfVisible();
             }
             else
             {
-                this.doneButton.GetWindow().SetFocusedButton(this.doneButton);
+                this.doneButton.GetParent().SetFocusedButton(this.doneButton);
                 // The title names the variant that BuildHelpText describes, so both methods must
                 // agree on how tutIndex is read.
                 var game = this.tutIndex < 0 ? this.gen.GetCurrentGameName() : this.gen.GetFullGameName(tutIndex);
                 // Phones with short titles show only the game name. Everything else uses the
                 // localised "rules for" format.
-                var text = global::App.PlatformDetector.IsPhoneActive() && this.Profile.UseShortTitles() ? game : global::App.LanguageManager.FormatToken("Help_RulesForGame", game);
-                this.titleWidget.SetCaption(text);
-                if (this.titleWidget.GetWindow() != null)
+                var text = global::App.PlatformDetector.IsPhoneActive() && this.Profile.IsPortraitNow() ? game : global::App.LanguageManager.FormatToken("Help_RulesForGame", game);
+                this.titleWidget.LookupText(text);
+                if (this.titleWidget.GetParent() != null)
                 {
-                    this.titleWidget.GetWindow().SetIconName(text);
+                    this.titleWidget.GetParent().SetIconName(text);
                 }
-                if (this.titleWidget.GetWindow() != null)
+                if (this.titleWidget.GetParent() != null)
                 {
-                    this.titleWidget.GetWindow().AlignButtons(true, true);
+                    this.titleWidget.GetParent().AlignButtons(true, true);
                 }
             }
 
             // The launcher is refreshed after the tutorial button state changes.
-            this.main.GetScreens(false).GetLauncher().Refresh();
+            this.main.GetScreens(false).Start().Refresh();
 
             // Hooks the R key (see FilterKey) so it closes the help while this screen is showing.
             this.helpGroup?.SetInputFilter(this.FilterKey, true);
@@ -125,16 +125,16 @@ namespace Screens
         /// </summary>
         internal void LayoutPanels(Core.Control widgetContent, float goDownY)
         {
-            var ct = widgetContent.GetBounds();
+            var ct = widgetContent.GetBoundsCopy();
             this.scriptBackgroundWidget.SetTopEdge(ct.Y + goDownY);
             this.scriptWidget.SetTopEdge(ct.Y + goDownY + 4);
             Core.Control tbtn = null;
             // This walks sibling controls from GlossaryButton1 until it passes GlossaryButton16.
             // That only works if the sixteen buttons are consecutive siblings in order. It stops
             // at the first hidden one, so tbtn ends up as the last visible button in the run.
-            for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNext()) == false; c = c.GetNext())
+            for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNextButton()) == false; c = c.GetNextButton())
             {
-                if (c.IsVisible() == false)
+                if (c.IsShownNow() == false)
                 {
                     break;
                 }
@@ -148,25 +148,25 @@ namespace Screens
             {
                 //  Move the glossary buttons and the tutorial button down to the bottom.
                 var offRight = ct.Bottom - goDownY - tbtn.GetBottom();
-                for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNext()) == false; c = c.GetNext())
+                for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNextButton()) == false; c = c.GetNextButton())
                 {
-                    c.MoveToY(c.GetY() + offRight);
+                    c.SetTop(c.GetTop() + offRight);
                 }
-                this.tutorialButton?.MoveToY(this.tutorialButton.GetY() + offRight);
+                this.tutorialButton?.SetTop(this.tutorialButton.GetTop() + offRight);
             }
 
             // The text ends just above the first visible button row. If no buttons are visible, it
             // runs to the content bottom. In both cases the script widget sits 4 units inside the
             // backdrop.
             Core.Control firstTutorial = this.GlossaryButton1;
-            if (firstTutorial?.IsVisible() != true)
+            if (firstTutorial?.IsShownNow() != true)
             {
                 firstTutorial = this.tutorialButton;
             }
-            if (firstTutorial?.IsVisible() == true)
+            if (firstTutorial?.IsShownNow() == true)
             {
-                this.scriptBackgroundWidget.SetBottomEdge(firstTutorial.GetY() - goDownY);
-                this.scriptWidget.SetBottomEdge(firstTutorial.GetY() - goDownY - 4);
+                this.scriptBackgroundWidget.SetBottomEdge(firstTutorial.GetTop() - goDownY);
+                this.scriptWidget.SetBottomEdge(firstTutorial.GetTop() - goDownY - 4);
             }
             else
             {
@@ -191,7 +191,7 @@ namespace Screens
             {
                 this.CloseHelp();
             }
-            else if (((sender != null) && sender.IsCancelAction()))
+            else if (((sender != null) && sender.IsParentsFirst()))
             {
                 this.CloseHelp();
             }
@@ -263,7 +263,7 @@ namespace Screens
             {
                 this.OpenTutorial();
             }
-            else if (((sender != null) && sender.IsAlternateAction()))
+            else if (((sender != null) && sender.IsParentsSecondary()))
             {
                 this.OpenTutorial();
             }
@@ -300,25 +300,25 @@ namespace Screens
             {
                 // The current variant reads its objective by variant index. A list entry is
                 // formatted from fullGameList by tutIndex instead.
-                this.text += this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.Objective, this.gen.variant, 0);
+                this.text += this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.GameString, this.gen.variant, 0);
             }
             else
             {
-                this.text += this.gen.FormatGameString(Solitaire.Core.GenClass.PlaceKind.Objective, this.tutIndex, -1, false);
+                this.text += this.gen.FormatGameString(Solitaire.Core.GenClass.PlaceKind.GameString, this.tutIndex, -1, false);
             }
 
             // Up to eight rule sections. The variant argument is -1 here for both cases, and a
             // title that is null or empty skips the whole section.
             for (int i = 0; i < 8; i++)
             {
-                var head = this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.RuleTitle, -1, i);
+                var head = this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.GameCardTypes, -1, i);
                 if ((((head != null)) && (head.Length > 0)))
                 {
                     this.text += "\n\n";
                     this.text += "<1<";
                     this.text += head;
                     this.text += "\n";
-                    this.text += this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.RuleText, -1, i);
+                    this.text += this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.CardPointTypes, -1, i);
                 }
             }
 
@@ -337,19 +337,19 @@ namespace Screens
                         this.tutListCellCount = (i + 1);
                     }
                 }
-                var tsw = this.scriptWidget.GetX();
+                var tsw = this.scriptWidget.GetLeft();
                 var tsh = this.scriptWidget.GetWidth();
                 var startRx = (int)tsw;
                 var endRx = (int)(tsw + tsh);
                 var leftX = startRx;
                 // The row's right edge is cut back to 5 units left of the tutorial button, so that
                 // glossary buttons never run under it.
-                if (this.tutorialButton != null && this.tutorialButton.GetX() - 5f < endRx)
+                if (this.tutorialButton != null && this.tutorialButton.GetLeft() - 5f < endRx)
                 {
-                    endRx = (int)this.tutorialButton.GetX() - 5;
+                    endRx = (int)this.tutorialButton.GetLeft() - 5;
                 }
                 //
-                var tlwr = this.GlossaryButton1.GetY();
+                var tlwr = this.GlossaryButton1.GetTop();
                 var tlwh = this.GlossaryButton1.GetHeight();
                 int tlwstt = (int)tlwr;
                 var tlwed = tlwr + tlwh;
@@ -376,7 +376,7 @@ namespace Screens
                     {
                         var li = choice.Rules[i];
                         bawPB.SetText(global::App.LanguageManager.FetchSubText("Help_GlossaryTitleList", li)?.GetKey());
-                        var rx = (int)bawPB.GetTextWidth();
+                        var rx = (int)bawPB.MeasureWidth();
                         //  Wrap to the next line
                         if ((leftX + rx + (8)) > endRx)
                         {
@@ -395,10 +395,10 @@ namespace Screens
                     }
                     else
                     {
-                        bawPB.SetVisible(false);
+                        bawPB.SetShown(false);
                     }
                     //
-                    bawPB = bawPB.GetNext();
+                    bawPB = bawPB.GetNextButton();
                     if (bawPB == null)
                     {
                         return;
@@ -410,17 +410,17 @@ namespace Screens
                 if (Cols < 2)
                 {
                     //  Get refs as comparative start values
-                    var oldOw = this.scriptBackgroundWidget.GetBounds();
-                    var oldWfo = this.scriptWidget.GetBounds();
+                    var oldOw = this.scriptBackgroundWidget.GetBoundsCopy();
+                    var oldWfo = this.scriptWidget.GetBoundsCopy();
                     var deltaX = oldWfo.X - oldOw.X;
                     var deltaY = oldWfo.Y - oldOw.Y;
                     var deltaW = oldWfo.W - oldOw.W;
                     var deltaH = oldWfo.H - oldOw.H;
                     oldWfo.H += sepY;
                     //  Apply increase
-                    this.scriptWidget.SetDimension(oldWfo);
+                    this.scriptWidget.SetBoundsCopy(oldWfo);
                     //  Change position to maintain position with original ref
-                    this.scriptBackgroundWidget.SetDimension(new Engine.Dimension(oldWfo.X - deltaX, oldWfo.Y - deltaY, oldWfo.W - deltaW, oldWfo.H - deltaH));
+                    this.scriptBackgroundWidget.SetBoundsCopy(new Engine.Dimension(oldWfo.X - deltaX, oldWfo.Y - deltaY, oldWfo.W - deltaW, oldWfo.H - deltaH));
                     var leftmostArgh = this.GlossaryButton1;
                     if (leftmostArgh == null)
                     {
@@ -429,7 +429,7 @@ namespace Screens
                     //
                     for (int i = 0; i < this.tutListCellCount; i++)
                     {
-                        var holdy = leftmostArgh.GetBounds();
+                        var holdy = leftmostArgh.GetBoundsCopy();
                         holdy.Y += sepY;
                         // When there are no rules, tutListCellCount is 0, so this loop does not
                         // run and the double shift never applies.
@@ -437,10 +437,10 @@ namespace Screens
                         {
                             holdy.Y += sepY;
                         }
-                        leftmostArgh.SetDimension(holdy);
-                        leftmostArgh.AlignWith(this.tutorialButton, 0f);
+                        leftmostArgh.SetBoundsCopy(holdy);
+                        leftmostArgh.PlaceAbove(this.tutorialButton, 0f);
                         //
-                        leftmostArgh = leftmostArgh.GetNext();
+                        leftmostArgh = leftmostArgh.GetNextButton();
                         if (leftmostArgh == null)
                         {
                             return;
@@ -491,7 +491,7 @@ namespace Screens
             {
                 global::App.Log2.Error("Not going to tutorials as not normal game (state: " + this.main.GetGameState().ToString() + ").");
             }
-            else if (((this.main.GetHud().IsActive() == false) && (this.main.GetInteraction().GetTutorialCount() != 0)))
+            else if (((this.main.GetHud().HasTutorial() == false) && (this.main.GetInteraction().GetTutorialKind() != 0)))
             {
                 // When the hud is inactive and tutorials exist, help closes first. Outside the
                 // main menu, the player must then agree to return to the menu; declining aborts
@@ -502,7 +502,7 @@ namespace Screens
                     return;
                 }
                 //  Tutorials
-                this.main.GetInteraction().StartTutorials();
+                this.main.GetInteraction().TryStart();
             }
             else
             {
@@ -513,20 +513,20 @@ namespace Screens
                     // board is now loaded.
                     if (this.gen.SaveGame(true, true))
                     {
-                        this.main.GetScreens(false).GetLauncher().Resume();
+                        this.main.GetScreens(false).Start().ResumeGame();
                     }
                     else
                     {
-                        this.main.GetScreens(false).GetLauncher().StartNew(true);
+                        this.main.GetScreens(false).Start().StartGame(true);
                     }
-                    this.gen.Board.State.TutorialGame = true;
-                    this.main.GetInteraction().StartTutorial(2);
+                    this.gen.Board.vars.TutorialGame = true;
+                    this.main.GetInteraction().SetPendingTrigger(2);
                 }
                 else
                 {
                     this.CloseHelp();
-                    this.gen.Board.State.TutorialGame = true;
-                    this.main.GetInteraction().StartTutorial(2);
+                    this.gen.Board.vars.TutorialGame = true;
+                    this.main.GetInteraction().SetPendingTrigger(2);
                 }
             }
         }
@@ -544,7 +544,7 @@ namespace Screens
             }
             if ((global::App.PlatformDetector.IsPhoneOrTablet() && this.main.GetWindows(false).GetScreen() == global::App.Friends.MainMenuScreen2.HelpScreen && this.main.GetGameState() == Hud.GameSession2.GameState.MainMenu))
             {
-                this.main.GetWindows(false).CloseScreen();
+                this.main.GetWindows(false).GoBack();
                 return;
             }
             // From the main menu, these source screens opened help over themselves, so closing the
@@ -554,7 +554,7 @@ namespace Screens
                 var src = ((Core.ScreenHost)this.main.GetScreens(false)).CurrentState();
                 if (src == global::App.Friends.MainMenuScreen2.AboutScreen || src == global::App.Friends.OptionsMenu.OptionsKey || src == global::App.Friends.MainMenuScreen2.PauseScreen || src == global::App.Friends.MainMenuScreen2.HelpScreen || src == global::App.Friends.OptionsMenu.StartupKey || src == global::App.Friends.OptionsMenu.KeysKey || src == global::App.Friends.MainMenuScreen2.FinishScreen || src == global::App.Friends.MainMenuScreen2.VideosScreen || src == global::App.Friends.DeckScreens.CardsDeckTabId || src == global::App.Friends.DeckScreens.DeckGenTabId || src == global::App.Friends.DeckScreens.PrintTabId || src == global::App.Friends.DeckScreens.PublishTabId || src == global::App.Friends.OptionsMenu.SettingsKey)
                 {
-                    this.main.GetWindows(false).CloseScreen();
+                    this.main.GetWindows(false).GoBack();
                     return;
                 }
             }
@@ -563,7 +563,7 @@ namespace Screens
                 var src = ((Core.ScreenHost)this.main.GetScreens(false)).CurrentState();
                 if (src == global::App.Friends.OptionsMenu.StartupKey || src == global::App.Friends.OptionsMenu.SettingsKey || src == global::App.Friends.DeckScreens.CardsDeckTabId)
                 {
-                    this.main.GetWindows(false).CloseScreen();
+                    this.main.GetWindows(false).GoBack();
                     return;
                 }
             }
@@ -576,11 +576,11 @@ namespace Screens
                 {
                     if (this.main.GetWindows(false).GetScreen() == global::App.Friends.MainMenuScreen2.InGameMenuScreen)
                     {
-                        this.main.GetWindows(false).CloseScreens(-1);
+                        this.main.GetWindows(false).PopScreen(-1);
                     }
                     else
                     {
-                        this.main.GetWindows(false).ShowScreen(global::App.Friends.MainMenuScreen2.InGameMenuScreen, null);
+                        this.main.GetWindows(false).OpenScreen(global::App.Friends.MainMenuScreen2.InGameMenuScreen, null);
                     }
                 }
             }
@@ -590,13 +590,13 @@ namespace Screens
             }
             if ((global::App.PlatformDetector.IsPhoneOrTablet()))
             {
-                this.main.GetScreens(false).GetToolbar().Refresh();
+                this.main.GetScreens(false).IsVisible().RefreshToggles();
             }
             // These steps run on every path that reaches here and always set the state to Playing,
             // even if help was opened from a paused game.
             this.main.ClearPointer();
             this.main.GetTimeTracker().Resume();
-            this.main.GetPauseMenu().SetMode(0);
+            this.main.GetPauseMenu().ExtendHideTimer(0);
             this.main.SetGameState(Hud.GameSession2.GameState.Playing);
         }
 
@@ -606,7 +606,7 @@ namespace Screens
         /// </summary>
         private bool FilterKey(global::App.VirtualKey value)
         {
-            if ((global::App.VirtualKey.KeyR == (value) && this.Screen.IsShowing(global::App.Friends.MainMenuScreen2.HelpScreen, false)))
+            if ((global::App.VirtualKey.KeyR == (value) && this.Screen.IsScreenShown(global::App.Friends.MainMenuScreen2.HelpScreen, false)))
             {
                 this.CloseHelp();
                 return true;

@@ -34,14 +34,14 @@ public class KeyHelpScreen : KeyMappingScreen
 		// to the button's bottom edge, reclaiming its space.
 		if (this.backAction == null && this.MouseControlsButton != null)
 		{
-			Dimension dimension = this.MouseControlsButton.t();
-			this.MouseControlsButton.ap();
-			Dimension dimension2 = ((Control)this.Mappings).t();
-			this.Mappings.a(new Dimension(dimension2.X, dimension2.Y, dimension2.W, dimension.Bottom - dimension2.Top));
+			Dimension dimension = this.MouseControlsButton.GetBoundsCopy();
+			this.MouseControlsButton.HideIfVisible();
+			Dimension dimension2 = ((Control)this.Mappings).GetBoundsCopy();
+			this.Mappings.SetBoundsCopy(new Dimension(dimension2.X, dimension2.Y, dimension2.W, dimension.Bottom - dimension2.Top));
 		}
 		if (this.backAction == null)
 		{
-			this.MouseControlsButton?.ap();
+			this.MouseControlsButton?.HideIfVisible();
 		}
 		// Columns are description, an empty 2% spacer and keys; the percentages 65, 2 and 33 add
 		// up to 100.
@@ -59,13 +59,13 @@ public class KeyHelpScreen : KeyMappingScreen
 		// Twelve or more rows switch the table to compact sizing; fewer rows use fit sizing.
 		if (this.entries.Count >= 12)
 		{
-			this.Mappings.A(TableView.SizeMode.Compact, null);
+			this.Mappings.SetSizeMode(TableView.SizeMode.Compact, null);
 		}
 		else
 		{
-			this.Mappings.A(TableView.SizeMode.Fit, null);
+			this.Mappings.SetSizeMode(TableView.SizeMode.Fit, null);
 		}
-		this.Mappings.h();
+		this.Mappings.RemoveAllRows();
 		// Rows missing either a description or keys are skipped, so an entry never shows a
 		// half-empty line.
 		foreach (KeyHelpScreen.KeyEntry entry in this.entries)
@@ -84,7 +84,7 @@ public class KeyHelpScreen : KeyMappingScreen
 		// enabled, because OnSelectionChanged dereferences inputController without a null check.
 		if (this.inputController != null && this.showScrollWheelTip)
 		{
-			Screen.A(new MessageWindowManager.SelectionChangedHandler(this.OnSelectionChanged));
+			Screen.SetSelectionChangedHandler(new MessageWindowManager.SelectionChangedHandler(this.OnSelectionChanged));
 		}
 	}
 
@@ -117,27 +117,27 @@ public class KeyHelpScreen : KeyMappingScreen
 		{
 			if (StringExtensions.IsNotNullOrEmpty(entry.Keys))
 			{
-				string text = TextTools.A(entry.Keys, "control", commandKey, false, true);
+				string text = TextTools.ReplaceMatch(entry.Keys, "control", commandKey, false, true);
 				if (StringExtensions.IsNotNullOrEmpty(text))
 				{
 					entry.Keys = text;
 				}
-				text = TextTools.A(entry.Keys, "shift", shiftKey, false, true);
+				text = TextTools.ReplaceMatch(entry.Keys, "shift", shiftKey, false, true);
 				if (StringExtensions.IsNotNullOrEmpty(text))
 				{
 					entry.Keys = text;
 				}
-				text = TextTools.A(entry.Keys, "number keys", numberKeys, false, true);
+				text = TextTools.ReplaceMatch(entry.Keys, "number keys", numberKeys, false, true);
 				if (StringExtensions.IsNotNullOrEmpty(text))
 				{
 					entry.Keys = text;
 				}
-				text = TextTools.A(entry.Keys, "tab", tabKey, false, true);
+				text = TextTools.ReplaceMatch(entry.Keys, "tab", tabKey, false, true);
 				if (StringExtensions.IsNotNullOrEmpty(text))
 				{
 					entry.Keys = text;
 				}
-				text = TextTools.A(entry.Keys, "escape", escapeKey, false, true);
+				text = TextTools.ReplaceMatch(entry.Keys, "escape", escapeKey, false, true);
 				if (StringExtensions.IsNotNullOrEmpty(text))
 				{
 					entry.Keys = text;
@@ -206,7 +206,7 @@ public class KeyHelpScreen : KeyMappingScreen
 	/// </summary>
 	public override bool Dispatch(Control pSource, Control.ControlEvent pEvent)
 	{
-		if (this.MainWindow != null && this.MainWindow.A(pSource))
+		if (this.MainWindow != null && this.MainWindow.IsHideButton(pSource))
 		{
 			this.Close();
 		}
@@ -234,7 +234,7 @@ public class KeyHelpScreen : KeyMappingScreen
 	{
 		if (this.closeGuard == null || !this.closeGuard())
 		{
-			Screen.A();
+			Screen.GoBack();
 		}
 	}
 

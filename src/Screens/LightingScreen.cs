@@ -55,7 +55,7 @@ public class LightingScreen : LightsPanel
 			Log2.Error("No light options.");
 			return;
 		}
-		this.MainWindow = this.AmbientLevelValue.p();
+		this.MainWindow = this.AmbientLevelValue.GetParent();
 		this.AmbientLevelValue.SetRange(0f, 1f, 0f, 0f);
 		// Directional and point lighting keep separate ambient levels; the slider is bound to the
 		// one matching the current system.
@@ -68,8 +68,8 @@ public class LightingScreen : LightsPanel
 			this.AmbientLevelValue.SetValueWithCallback(this.options.PointAmbientLevel, this.OnPointAmbientChanged, false);
 		}
 		// Two systems, indices 0 and 1, must match GetSystemLabel.
-		this.SystemValue.A(2, this.GetSystemLabel);
-		this.SystemValue.A((sbyte)this.options.System, this.OnSystemSelected, false);
+		this.SystemValue.SetCallback(2, this.GetSystemLabel);
+		this.SystemValue.SetValue((sbyte)this.options.System, this.OnSystemSelected, false);
 		this.IntensityValue.SetRange(0.1f, 2f, -1f, -1f);
 		this.IntensityValue.SetValueWithCallback(this.options.PointIntensity, this.OnIntensityChanged, false);
 		// Y position spans -50 to 50 and height 5 to 50.
@@ -77,18 +77,18 @@ public class LightingScreen : LightsPanel
 		this.YPosValue.SetValueWithCallback(this.options.PointYPos, this.OnYPosChanged, false);
 		this.HeightValue.SetRange(5f, 50f, 0f, 0f);
 		this.HeightValue.SetValueWithCallback(this.options.PointHeight, this.OnHeightChanged, false);
-		this.ColourSetValue.F(true);
+		this.ColourSetValue.SetCheckValue(true);
 		// Five colour sets, indices 0 to 4, must match GetColourLabel; index 4 is "Custom".
-		this.ColourSetValue.A(5, this.GetColourLabel);
-		this.ColourSetValue.A((sbyte)this.options.ColourSet, this.OnColourSetSelected, false);
+		this.ColourSetValue.SetCallback(5, this.GetColourLabel);
+		this.ColourSetValue.SetValue((sbyte)this.options.ColourSet, this.OnColourSetSelected, false);
 		this.CustomColourPicker.SetValue(this.options.MainColour, this.OnColourChanged);
 		// The render back panel is sized and shown only when there is no overlay check or the
 		// check returns false.
 		if (this.enterDialogCallback == null || !this.enterDialogCallback())
 		{
-			Dimension dimension = this.BackPanel.t();
-			this.RenderBackPanel.a(dimension);
-			this.RenderBackPanel.ap();
+			Dimension dimension = this.BackPanel.GetBoundsCopy();
+			this.RenderBackPanel.SetBoundsCopy(dimension);
+			this.RenderBackPanel.HideIfVisible();
 		}
 		this.UpdateControls(false);
 	}
@@ -148,16 +148,16 @@ public class LightingScreen : LightsPanel
 	{
 		if (pUpdateColour)
 		{
-			LightingPresets.ApplyColourSet((LightingPresets.ColourSet)this.ColourSetValue.BQ(), ref this.options.MainColour);
+			LightingPresets.ApplyColourSet((LightingPresets.ColourSet)this.ColourSetValue.GetChoiceIndex(), ref this.options.MainColour);
 			this.CustomColourPicker.SetColour(this.options.MainColour, false);
 		}
-		bool flag = (this.SystemValue.BQ() != 0);
-		this.IntensityLabel.A(flag);
-		((Control)this.IntensityValue).A(flag);
-		this.YPosLabel.A(flag);
-		((Control)this.YPosValue).A(flag);
-		this.HeightLabel.A(flag);
-		((Control)this.HeightValue).A(flag);
+		bool flag = (this.SystemValue.GetChoiceIndex() != 0);
+		this.IntensityLabel.SetEnabled(flag);
+		((Control)this.IntensityValue).SetEnabled(flag);
+		this.YPosLabel.SetEnabled(flag);
+		((Control)this.YPosValue).SetEnabled(flag);
+		this.HeightLabel.SetEnabled(flag);
+		((Control)this.HeightValue).SetEnabled(flag);
 		// Every change path ends here, so listeners hear of any edit.
 		this.NotifyChanged();
 	}
@@ -173,7 +173,7 @@ public class LightingScreen : LightsPanel
 
 	public override void HandleEvent(ScreenView pWhat)
 	{
-		if (pWhat != ScreenView.yj)
+		if (pWhat != ScreenView.Dimmed)
 		{
 			return;
 		}
@@ -181,7 +181,7 @@ public class LightingScreen : LightsPanel
 		{
 			return;
 		}
-		if (this.RenderBackPanel.M())
+		if (this.RenderBackPanel.IsOutOfView())
 		{
 			return;
 		}
@@ -196,7 +196,7 @@ public class LightingScreen : LightsPanel
 		{
 			return;
 		}
-		Dimension dimension = DimensionExtensions.Inset(this.RenderBackPanel.ai(), 10f);
+		Dimension dimension = DimensionExtensions.Inset(this.RenderBackPanel.GetScreenBounds(), 10f);
 		handler(dimension, true);
 	}
 
@@ -232,7 +232,7 @@ public class LightingScreen : LightsPanel
 		}
 		else
 		{
-			if (pSource == null || pSource.p() == null || !pSource.p().A(pSource))
+			if (pSource == null || pSource.GetParent() == null || !pSource.GetParent().IsHideButton(pSource))
 			{
 				return false;
 			}
@@ -271,7 +271,7 @@ public class LightingScreen : LightsPanel
 	/// </summary>
 	public void ResetColour()
 	{
-		this.ColourSetValue.A(4, (sbyte)0);
+		this.ColourSetValue.SelectEntry(4, (sbyte)0);
 		this.NotifyChanged();
 		this.UpdateControls(false);
 	}
@@ -291,7 +291,7 @@ public class LightingScreen : LightsPanel
 	{
 		if (this.leaveDialogCallback == null || !this.leaveDialogCallback())
 		{
-			Screen.A();
+			Screen.GoBack();
 		}
 	}
 
@@ -309,7 +309,7 @@ public class LightingScreen : LightsPanel
 
 	private void OnSystemSelected(Control pSender)
 	{
-		this.options.System = (LightingPresets.System)pSender.BQ();
+		this.options.System = (LightingPresets.System)pSender.GetChoiceIndex();
 		this.UpdateControls(false);
 	}
 
@@ -333,7 +333,7 @@ public class LightingScreen : LightsPanel
 
 	private void OnColourSetSelected(Control pSender)
 	{
-		this.options.ColourSet = (LightingPresets.ColourSet)pSender.BQ();
+		this.options.ColourSet = (LightingPresets.ColourSet)pSender.GetChoiceIndex();
 		this.UpdateControls(false);
 	}
 

@@ -42,29 +42,29 @@ public class LogScreen : LogWindowBuilder
 		{
 			num = this.CountEntries();
 		}
-		this.LogTextBox.j(0.6f);
+		this.LogTextBox.SetTintAlpha2(0.6f);
 		this.LogTextBox.bj();
-		this.LogTextBox.C(true, true);
-		this.LogTextBox.A(num, -2, new MessageWindowManager.AutoplayCallback(this.GetEntryLabel));
-		this.LogTextBox.m((float)(num - 1));
+		this.LogTextBox.SetFlags(true, true);
+		this.LogTextBox.SetStringProvider(num, -2, new MessageWindowManager.AutoplayCallback(this.GetEntryLabel));
+		this.LogTextBox.SetScroll((float)(num - 1));
 		if (this.ClearButton != null)
 		{
-			this.ClearButton.ap();
+			this.ClearButton.HideIfVisible();
 		}
 		// Without clipboard support the copy buttons, and help text about them, are hidden.
 		if (!Clipboard.IsSupported())
 		{
 			if (this.CopyAllButton != null)
 			{
-				this.CopyAllButton.ap();
+				this.CopyAllButton.HideIfVisible();
 			}
 			if (this.CopySelectedButton != null)
 			{
-				this.CopySelectedButton.ap();
+				this.CopySelectedButton.HideIfVisible();
 			}
 			if (this.HelpButton != null)
 			{
-				this.HelpButton.ap();
+				this.HelpButton.HideIfVisible();
 			}
 		}
 	}
@@ -86,7 +86,7 @@ public class LogScreen : LogWindowBuilder
 				string text;
 				while ((text = file.ReadLine2()) != null)
 				{
-					text = TextTools.A(text);
+					text = TextTools.TrimNewlines(text);
 					if (StringExtensions.IsNotNullOrEmpty(text))
 					{
 						this.entries.Add(text);
@@ -96,11 +96,11 @@ public class LogScreen : LogWindowBuilder
 				file.Close();
 			}
 		}
-		if (!flag && this.Theme.Qh != null)
+		if (!flag && this.Theme.Overlay != null)
 		{
-			for (int i = 0; i < this.Theme.Qh.GetLineCount(); i++)
+			for (int i = 0; i < this.Theme.Overlay.GetLineCount(); i++)
 			{
-				LogPanel.LogLine line = this.Theme.Qh.GetLine(i);
+				LogPanel.LogLine line = this.Theme.Overlay.GetLine(i);
 				if (line != null && StringExtensions.IsNotNullOrEmpty(line.Text))
 				{
 					this.entries.Add(line.Text);
@@ -171,45 +171,45 @@ public class LogScreen : LogWindowBuilder
 
 	public override bool Dispatch(Control pSource, Control.ControlEvent pEvent)
 	{
-		if (pEvent.Bed == this.LogTextBox)
+		if (pEvent.Owner == this.LogTextBox)
 		{
 			return true;
 		}
-		if (pEvent.Bed == this.CopySelectedButton)
+		if (pEvent.Owner == this.CopySelectedButton)
 		{
 			if (this.CountEntries() <= 0)
 			{
-				Screen.B("There are no log entries to copy.");
+				Screen.ShowMessage("There are no log entries to copy.");
 				return true;
 			}
 			if (this.LogTextBox.bM() <= 0)
 			{
-				Screen.B("You have not selected any lines.");
+				Screen.ShowMessage("You have not selected any lines.");
 				return true;
 			}
 			this.GetController(true);
 		}
-		else if (pEvent.Bed == this.CopyAllButton)
+		else if (pEvent.Owner == this.CopyAllButton)
 		{
 			if (this.CountEntries() <= 0)
 			{
-				Screen.B("There are no log entries to copy.");
+				Screen.ShowMessage("There are no log entries to copy.");
 				return true;
 			}
 			this.GetController(false);
 		}
-		else if (pEvent.Bed == this.HelpButton)
+		else if (pEvent.Owner == this.HelpButton)
 		{
-			Screen.B("Use the copy buttons to copy the log entries to the system clipboard.\n\nYou can then use an external app's \"Paste\" command to paste the entries into an e-Mail or forum posting.");
+			Screen.ShowMessage("Use the copy buttons to copy the log entries to the system clipboard.\n\nYou can then use an external app's \"Paste\" command to paste the entries into an e-Mail or forum posting.");
 		}
 		else
 		{
-			if (this.MainWindow == null || !this.MainWindow.A(pEvent.Bed))
+			if (this.MainWindow == null || !this.MainWindow.IsHideButton(pEvent.Owner))
 			{
 				return false;
 			}
 			this.ClearEntries();
-			Screen.A();
+			Screen.GoBack();
 		}
 		return true;
 	}
@@ -252,11 +252,11 @@ public class LogScreen : LogWindowBuilder
 		}
 		if (!Clipboard.CopyText(text))
 		{
-			Screen.b("A problem occurred copying the logs to the clipboard.");
+			Screen.ShowError("A problem occurred copying the logs to the clipboard.");
 			text = null;
 			return;
 		}
-		Screen.B("Copy successful.\n\nYou can now use an external app's \"Paste\" command to paste the log entries into an e-Mail or forum posting.");
+		Screen.ShowMessage("Copy successful.\n\nYou can now use an external app's \"Paste\" command to paste the log entries into an e-Mail or forum posting.");
 	}
 
 	public void ClearEntries()

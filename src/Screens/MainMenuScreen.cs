@@ -127,7 +127,7 @@ namespace Screens
 			// The bonus game unlocks only after a recommend was sent from this menu and at least
 			// two contacts are verified. The game list is then rebuilt so the new game appears.
 			if (this.recommendSent && !(bool)this.session.GetExtraData (false).AlgerianPatienceUnlocked) {
-				if (new ContactManager (this.LayoutInfo, this.session.GetGame ().aLI).CountVerified () >= 2) {
+				if (new ContactManager (this.LayoutInfo, this.session.GetGame ().Session).CountVerified () >= 2) {
 					unlocked = true;
 					this.session.GetExtraData (false).AlgerianPatienceUnlocked = (BoolOneByte)true;
 					this.rules.BuildGameList2 ();
@@ -141,7 +141,7 @@ namespace Screens
 				if (this.Screen.IsPopupOn ()) {
 					this.Screen.EndPopup ();
 				}
-				this.Screen.B ("Algerian patience has been unlocked!");
+				this.Screen.ShowMessage ("Algerian patience has been unlocked!");
 			}
 			// The flag is set before the popup is shown, so the native-or-English question is
 			// asked only once, even if it is dismissed.
@@ -154,58 +154,58 @@ namespace Screens
 					if (text.EndsWith (".")) {
 						text = text.Substring (0, text.Length - 1) + ":";
 					}
-					this.Screen.A (LanguageManager.GetCurrentLanguageDisplayName (), LanguageManager.FetchTextOrDefault ("General_EnglishLanguage", "English", false)?.GetKey ());
-					this.Screen.b ((string)null, text, new MessageWindowManager.PopupCallback (this.OnGameNamesChoice));
+					this.Screen.SetButtonCaptions (LanguageManager.GetCurrentLanguageDisplayName (), LanguageManager.FetchTextOrDefault ("General_EnglishLanguage", "English", false)?.GetKey ());
+					this.Screen.ShowQuestion ((string)null, text, new MessageWindowManager.PopupCallback (this.OnGameNamesChoice));
 				}
 			}
 			if (this.DemoTimeLabel != null) {
-				this.DemoTimeLabel.ap ();
+				this.DemoTimeLabel.HideIfVisible ();
 			}
 			// When this check holds, initial focus goes to Continue if it is showing, otherwise to
 			// New Game.
-			if (this.Screen.Clear ()) {
-				if (this.ContinueGameButton.k ()) {
-					this.ContinueGameButton.aR ();
+			if (this.Screen.IsUsingGamePad ()) {
+				if (this.ContinueGameButton.IsShownNow ()) {
+					this.ContinueGameButton.AttachAsFirst ();
 					return;
 				}
-				this.NewGameButton.aR ();
+				this.NewGameButton.AttachAsFirst ();
 			}
 		}
 		public void GetController (bool reload)
 		{
 			this.pendingCommand = MainMenuScreen.ButtonCommand.None;
-			this.session.GetCards ().ai ();
+			this.session.GetCards ().ResetOutlineMode ();
 			if (this.BonusNoteLabel != null && this.BonusInfoButton != null && this.BonusMarker != null) {
-				this.BonusNoteLabel.ap ();
-				this.BonusInfoButton.ap ();
-				this.BonusMarker.ap ();
+				this.BonusNoteLabel.HideIfVisible ();
+				this.BonusInfoButton.HideIfVisible ();
+				this.BonusMarker.HideIfVisible ();
 				if (this.BonusBackground != null) {
-					this.BonusBackground.ap ();
+					this.BonusBackground.HideIfVisible ();
 				}
 			}
 			if (this.ChallengeButton != null) {
-				this.ChallengeButton.ap ();
+				this.ChallengeButton.HideIfVisible ();
 			}
 			if (this.CompeteButton != null) {
-				this.CompeteButton.ap ();
+				this.CompeteButton.HideIfVisible ();
 			}
 			if (this.OcmButton != null) {
-				this.OcmButton.ap ();
-				this.OtherGamesButton.C ("Main_OtherGames");
+				this.OcmButton.HideIfVisible ();
+				this.OtherGamesButton.LookupText ("Main_OtherGames");
 			}
 			this.LayoutInfo.SetWindowTitle (GameInfo.LocalizedTitle ());
 			if (this.TabButton != null) {
 				if (this.TabButton != null) {
-					this.TabButton.ap ();
+					this.TabButton.HideIfVisible ();
 				}
 				if (this.GamesFavsButton != null) {
-					this.GamesFavsButton.ap ();
+					this.GamesFavsButton.HideIfVisible ();
 				}
 				if (this.FavsAddRemoveButton != null) {
-					this.FavsAddRemoveButton.ap ();
+					this.FavsAddRemoveButton.HideIfVisible ();
 				}
 			}
-			this.DebugButton?.ap ();
+			this.DebugButton?.HideIfVisible ();
 			this.RefreshGamesPanel ();
 			if (!this.IsOffline (true)) {
 				this.RefreshGameNames (reload);
@@ -213,24 +213,24 @@ namespace Screens
 			this.RefreshNewBadge ();
 			MainMenuScreen.LayoutButtonStrip (this.session, this.TextPicture, reload, ref this.stripBounds);
 			if (this.GamesFavsButton != null && this.GamesButton != null) {
-				Dimension gamesBounds = this.GamesButton.t ();
-				this.GamesFavsButton.a (in gamesBounds);
+				Dimension gamesBounds = this.GamesButton.GetBoundsCopy ();
+				this.GamesFavsButton.SetBoundsCopy (in gamesBounds);
 				this.GamesFavsButton.CG ();
 			}
 			if (this.TypeButton != null) {
-				this.TypeButton.a (4, "Main_TypeList");
-				this.TypeButton.A<sbyte> (this.session.GetOptions (false).Menus.McType, new Control.IndexChangedCallback (this.OnTypeChanged), false);
+				this.TypeButton.SetToken (4, "Main_TypeList");
+				this.TypeButton.SetValue<sbyte> (this.session.GetOptions (false).Menus.McType, new Control.IndexChangedCallback (this.OnTypeChanged), false);
 			}
 			if (this.PlayerChangeButton != null) {
 				// On narrow layouts and web builds the button shows only the player name, without
 				// the label text.
 				if ((PlatformDetector.IsTabletActive () && this.LayoutInfo.IsPortraitNow () && this.DlcButton != null) || (PlatformDetector.IsPhoneActive () && this.LayoutInfo.IsPortraitNow ()) || PlatformDetector.IsWebHosted ()) {
-					this.PlayerChangeButton.A (this.session.GetUser (false).A (true));
-					this.PlayerChangeButton.b ((string)null);
+					this.PlayerChangeButton.SetTextNoLookup (this.session.GetUser (false).GetDisplayName (true));
+					this.PlayerChangeButton.SetTextSecond ((string)null);
 				} else {
-					string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.GetUser (false).A (true));
-					this.PlayerChangeButton.A (text);
-					this.PlayerChangeButton.b ((string)null);
+					string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.GetUser (false).GetDisplayName (true));
+					this.PlayerChangeButton.SetTextNoLookup (text);
+					this.PlayerChangeButton.SetTextSecond ((string)null);
 				}
 			}
 			this.dlcEntryShown = true;
@@ -238,7 +238,7 @@ namespace Screens
 			if (PlatformDetector.IsWebHosted ()) {
 				this.otherGamesShown = false;
 				if (this.OtherGamesButton != null) {
-					this.OtherGamesButton.ap ();
+					this.OtherGamesButton.HideIfVisible ();
 				}
 				if (!PlatformDetector.IsDesktopOrUnset ()) {
 					Log2.Error ("Buttons not updated for hiding other games button.");
@@ -248,7 +248,7 @@ namespace Screens
 			}
 			if (!this.session.CanPlay ()) {
 				if (this.ShareButton != null) {
-					this.ShareButton.ap ();
+					this.ShareButton.HideIfVisible ();
 				}
 			}
 			if (reload && !this.consoleMode) {
@@ -258,26 +258,26 @@ namespace Screens
 					// This walks the sibling chain from Options through Exit inclusive, collecting
 					// only the controls that pass l(). Exit ends the walk.
 					while (button != null) {
-						if (button.l ()) {
+						if (button.IsShownNow ()) {
 							list.Add (button);
 						}
 						if (button == this.ExitButton) {
 							button = null;
 						} else {
-							button = button.BL ();
+							button = button.GetNextButton ();
 						}
 					}
-					if (list.Count > 0 && this.OptionsButton != null && this.OptionsButton.p () != null) {
-						Control.A (list);
-						this.OptionsButton.p ().SpaceButtons (list, true, false);
-						Control.A (list, StepFactor);
-						this.OptionsButton.p ().ArrangeButtons (list, true, false, 0f);
+					if (list.Count > 0 && this.OptionsButton != null && this.OptionsButton.GetParent () != null) {
+						Control.EqualiseWidths (list);
+						this.OptionsButton.GetParent ().SpaceButtons (list, true, false);
+						Control.CapGapsToWidth (list, StepFactor);
+						this.OptionsButton.GetParent ().ArrangeButtons (list, true, false, 0f);
 					}
 					List<Control> list2 = new List<Control> ();
 					list2.Add (this.NewGameButton);
 					list2.Add (this.ContinueGameButton);
 					list2.Add (this.QuitGameButton);
-					Control.A (list2);
+					Control.EqualiseWidths (list2);
 				} else if (!PlatformDetector.IsPhoneActive () && PlatformDetector.IsTabletActive ()) {
 					if (!this.session.CanPlay ()) {
 						Log2.ReportNeedsUpdating ((Log2.ModuleName)null);
@@ -286,22 +286,22 @@ namespace Screens
 					list3.Add (this.VideosButton);
 					list3.Add (this.AwardsButton);
 					list3.Add (this.OptionsButton);
-					Control.A (list3);
+					Control.EqualiseWidths (list3);
 					List<Control> list4 = new List<Control> ();
 					list4.Add (this.ShareButton);
 					list4.Add (this.TipsButton);
 					list4.Add (this.DlcButton);
 					list4.Add (this.AboutButton);
-					Control.A (list4);
+					Control.EqualiseWidths (list4);
 				}
 			}
-			this.LayoutInfo.SceneRenderer.ar ();
+			this.LayoutInfo.SceneRenderer.ResetViewportToDefault ();
 			// Only the first build starts the phase at pi, clears the history and picks a random
 			// side. Later builds keep the animation running and only force the current side to be
 			// redrawn.
 			if (MainMenuScreen.bannerFirstTime) {
 				MainMenuScreen.bannerPhase = 3.14159274f;
-				MainMenuScreen.bannerSide = ObjectCopier.RandomBelow (2);
+				MainMenuScreen.bannerSide = ObjectCopier.RandomInt (2);
 				MainMenuScreen.bannerSamples [0] = 0f;
 				MainMenuScreen.bannerSamples [1] = 0f;
 				MainMenuScreen.bannerFirstTime = false;
@@ -315,7 +315,7 @@ namespace Screens
 					return;
 				}
 				Nullable<ColourRGB> tint = new Nullable<ColourRGB> (Colour.Red);
-				newGameButton.a (in tint);
+				newGameButton.SetBackground (in tint);
 			}
 		}
 		internal static void LayoutButtonStrip (GameSession2 session, Control strip, bool reload, ref Nullable<Dimension> bounds)
@@ -331,23 +331,23 @@ namespace Screens
 				} else {
 					width = 320f;
 				}
-				Dimension dimension = strip.t ();
+				Dimension dimension = strip.GetBoundsCopy ();
 				float centerX = dimension.CenterX;
-				dimension.W = width * session.GetGame ().ViewportManager.tx;
+				dimension.W = width * session.GetGame ().ViewportManager.pointScaleX;
 				dimension.X = centerX - dimension.W / 2f;
-				strip.a (in dimension);
+				strip.SetBoundsCopy (in dimension);
 			}
 			if (PlatformDetector.IsDesktopOrUnset ()) {
-				Dimension dimension2 = strip.t ();
+				Dimension dimension2 = strip.GetBoundsCopy ();
 				float centerY = dimension2.CenterY;
 				dimension2.H = 35f;
 				dimension2.Y = centerY - dimension2.H / 2f;
-				strip.a (in dimension2);
+				strip.SetBoundsCopy (in dimension2);
 			}
-			strip.Cg ();
+			strip.ClearPicture ();
 			texture = session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop ();
 			if (texture != null && texture.HasTexture ()) {
-				strip.A (texture, (sbyte)0);
+				strip.SetTexture (texture, (sbyte)0);
 			}
 		}
 		internal static void AnimateBanner (GameSession2 session, Control banner)
@@ -376,15 +376,15 @@ namespace Screens
 			// bannerShownSide to -1 forces a reapply.
 			if (MainMenuScreen.bannerSide != MainMenuScreen.bannerShownSide) {
 				if (MainMenuScreen.bannerSide == 0) {
-					banner.A (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop (), (sbyte)0);
-					banner.D (0f, 0f, 0f, 0f);
+					banner.SetTexture (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop (), (sbyte)0);
+					banner.SetPadding (0f, 0f, 0f, 0f);
 				} else {
-					banner.A (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetSecondaryBackdrop (), true, 0.5f);
-					banner.D (10f, 0f, 10f, 0f);
+					banner.SetSprite (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetSecondaryBackdrop (), true, 0.5f);
+					banner.SetPadding (10f, 0f, 10f, 0f);
 				}
 				MainMenuScreen.bannerShownSide = MainMenuScreen.bannerSide;
 			}
-			banner.j (alpha);
+			banner.SetTintAlpha2 (alpha);
 			// Shift the history so the next call can compare the newest sample with the one before
 			// it to spot the trough.
 			MainMenuScreen.bannerSamples [1] = MainMenuScreen.bannerSamples [0];
@@ -400,11 +400,11 @@ namespace Screens
 			}
 			// At a vertical scale of 1 or more the rows already fit, so only the info rows are
 			// realigned.
-			if (this.LayoutInfo.ViewportManager.ty >= 1f) {
+			if (this.LayoutInfo.ViewportManager.pointScaleY >= 1f) {
 				this.AlignGameInfoRows ();
 				return;
 			}
-			float rowHeight = this.Screen.GetSlot ().BHS * this.LayoutInfo.ViewportManager.ty;
+			float rowHeight = this.Screen.GetSlot ().ButtonHeight * this.LayoutInfo.ViewportManager.pointScaleY;
 			GameScreen gameScreen = this.session.GetScreens (false).CurrentState ();
 			if (gameScreen == null || gameScreen.scoresButton == null) {
 				Log2.ReportInternalError ((Log2.ModuleName)null);
@@ -535,7 +535,7 @@ namespace Screens
 				// including unset, keeps the plain row height. Top keeps the top edge, Middle
 				// keeps the centre, and Bottom keeps the bottom edge.
 				if (button != null && button.W () > rowHeight) {
-					Dimension dimension = button.t ();
+					Dimension dimension = button.GetBoundsCopy ();
 					if (alignment == TextRenderer.VerticalAlignment.Top) {
 						dimension.H = height;
 					} else if (alignment == TextRenderer.VerticalAlignment.Middle) {
@@ -547,33 +547,33 @@ namespace Screens
 						dimension.H = height;
 						dimension.Y = bottom - height;
 					}
-					button.a (in dimension);
+					button.SetBoundsCopy (in dimension);
 				}
 			}
 			if (PlatformDetector.IsPhoneActive ()) {
-				this.ButtonsBackground.s (this.MobileMenuButton.t ().Bottom + 8f);
-				this.GameBackground.S (this.ButtonsBackground.t ().Bottom + 4f);
-				float top = this.GameBackground.t ().Top + 7f;
-				this.TabButton.V (top);
-				this.FavsAddRemoveButton.F (this.TabButton.aA () - 5f);
-				this.FavsAddRemoveButton.d (this.TabButton, 0f);
-				this.GameTitleLabel.V (top);
-				this.TypeBackground.S (this.GameTitleLabel.X ());
-				this.TypeBackground.s (this.GameBackground.X () - 7f);
-				this.TextPicture.d (this.ButtonsBackground, 0f);
-				this.GamesButton.V (top + 3f);
-				gameScreen.scoresButton.V (this.GameTitleLabel.X () + 5f);
-				float rowTop = gameScreen.scoresButton.t ().Bottom + 6f;
-				gameScreen.statsButton.V (rowTop);
-				gameScreen.rulesButton.V (rowTop);
-				this.ContinueGameButton.v (this.QuitGameButton.V () - 5f);
-				this.NewGameButton.v (this.ContinueGameButton.V () - 5f);
+				this.ButtonsBackground.SetHeightValue2 (this.MobileMenuButton.GetBoundsCopy ().Bottom + 8f);
+				this.GameBackground.S (this.ButtonsBackground.GetBoundsCopy ().Bottom + 4f);
+				float top = this.GameBackground.GetBoundsCopy ().Top + 7f;
+				this.TabButton.SetTop (top);
+				this.FavsAddRemoveButton.SetLeftFromRight (this.TabButton.GetLeft () - 5f);
+				this.FavsAddRemoveButton.PlaceAbove (this.TabButton, 0f);
+				this.GameTitleLabel.SetTop (top);
+				this.TypeBackground.S (this.GameTitleLabel.GetBottom ());
+				this.TypeBackground.SetHeightValue2 (this.GameBackground.GetBottom () - 7f);
+				this.TextPicture.PlaceAbove (this.ButtonsBackground, 0f);
+				this.GamesButton.SetTop (top + 3f);
+				gameScreen.scoresButton.SetTop (this.GameTitleLabel.GetBottom () + 5f);
+				float rowTop = gameScreen.scoresButton.GetBoundsCopy ().Bottom + 6f;
+				gameScreen.statsButton.SetTop (rowTop);
+				gameScreen.rulesButton.SetTop (rowTop);
+				this.ContinueGameButton.SetTopFromBottom (this.QuitGameButton.GetTop () - 5f);
+				this.NewGameButton.SetTopFromBottom (this.ContinueGameButton.GetTop () - 5f);
 			} else if (PlatformDetector.IsTabletActive ()) {
-				this.NewGameButton.v (this.ContinueGameButton.V () - 7f);
-				this.QuitGameButton.V (this.ContinueGameButton.X () + 7f);
-				this.FavsAddRemoveButton.F (this.TabButton.aA () - 5f);
-				this.FavsAddRemoveButton.d (this.TabButton, 0f);
-				this.TextPicture.d (this.OtherGamesButton, 0f);
+				this.NewGameButton.SetTopFromBottom (this.ContinueGameButton.GetTop () - 7f);
+				this.QuitGameButton.SetTop (this.ContinueGameButton.GetBottom () + 7f);
+				this.FavsAddRemoveButton.SetLeftFromRight (this.TabButton.GetLeft () - 5f);
+				this.FavsAddRemoveButton.PlaceAbove (this.TabButton, 0f);
+				this.TextPicture.PlaceAbove (this.OtherGamesButton, 0f);
 			}
 			this.AlignGameInfoRows ();
 		}
@@ -600,27 +600,27 @@ namespace Screens
 				skillRow = gameScreen.skillLabel;
 				gameNumRow = gameScreen.gameNumLabel;
 			}
-			float gap = gameScreen.rulesButton.a (decksRow);
-			float gap2 = skillRow.a (gameNumRow);
-			float gap3 = gameNumRow.a (this.NewGameButton);
+			float gap = gameScreen.rulesButton.GapToButton (decksRow);
+			float gap2 = skillRow.GapToButton (gameNumRow);
+			float gap3 = gameNumRow.GapToButton (this.NewGameButton);
 			// The three gaps are averaged so the decks row and the game-number row share one
 			// spacing. For example, gaps of 10, 14 and 12 give 12.
 			float spacing = (gap + gap2 + gap3) / 3f;
-			float shift = gameScreen.rulesButton.X () + spacing - decksRow.V ();
+			float shift = gameScreen.rulesButton.GetBottom () + spacing - decksRow.GetTop ();
 			if (shift != 0f) {
 				// Every control from the decks row up to, but not including, the control after the
 				// skill button moves by the same shift, so the group stays together.
-				for (Control row = decksRow; row != gameScreen.skillButton.BL (); row = row.BL ()) {
-					row.C (row.V () + shift);
+				for (Control row = decksRow; row != gameScreen.skillButton.GetNextButton (); row = row.GetNextButton ()) {
+					row.SetTop (row.GetTop () + shift);
 				}
 			}
-			float shift2 = skillRow.X () + spacing - gameNumRow.V ();
+			float shift2 = skillRow.GetBottom () + spacing - gameNumRow.GetTop ();
 			if (shift2 != 0f) {
 				if (gameScreen.gameNumBackground != null) {
-					gameScreen.gameNumBackground.C (gameScreen.gameNumBackground.V () + shift2);
+					gameScreen.gameNumBackground.SetTop (gameScreen.gameNumBackground.GetTop () + shift2);
 				}
-				gameScreen.gameNumValue.C (gameScreen.gameNumValue.V () + shift2);
-				gameScreen.gameNumLabel.C (gameScreen.gameNumLabel.V () + shift2);
+				gameScreen.gameNumValue.SetTop (gameScreen.gameNumValue.GetTop () + shift2);
+				gameScreen.gameNumLabel.SetTop (gameScreen.gameNumLabel.GetTop () + shift2);
 			}
 		}
 		public override bool Dispatch (Control control, Control.ControlEvent controlEvent)
@@ -685,7 +685,7 @@ namespace Screens
 			this.session.GetScreens (false).GetCountryScores ().GetUserPanel ().RefreshBackdrops ();
 			// The badge is loaded only when the player exists, the aGz flag holds, and at least
 			// one unseen item exists. The checks match the ones HandleEvent uses to place it.
-			if (this.session.GetUser (true) != null && this.session.GetUser (false).aGz && ((this.session.GetSettings (false).aFK != null && this.session.GetSettings (false).aFK.BMR) || this.session.GetOptions (false).ClickedVideoButton < 0 || this.session.GetOptions (false).ClickedTipsButton < 0 || this.session.GetOptions (false).ClickedGamesButton < 0 || (this.DlcButton != null && this.DlcButton.l () && this.session.GetUser (false).aGY >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) || this.ShouldOfferShare ())) {
+			if (this.session.GetUser (true) != null && this.session.GetUser (false).IsLoaded && ((this.session.GetSettings (false).VersionCheck != null && this.session.GetSettings (false).VersionCheck.IsOutOfDate) || this.session.GetOptions (false).ClickedVideoButton < 0 || this.session.GetOptions (false).ClickedTipsButton < 0 || this.session.GetOptions (false).ClickedGamesButton < 0 || (this.DlcButton != null && this.DlcButton.IsShownNow () && this.session.GetUser (false).RunCounter >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) || this.ShouldOfferShare ())) {
 				this.newBadge = new PictureManager (this.LayoutInfo);
 				this.newBadge.LoadFromFile (null, "Content/Common/Misc/New.ttx", false);
 				this.newBadge.CreateGraphics ();
@@ -703,7 +703,7 @@ namespace Screens
 			// Once that date has passed, the value becomes 2, which ends the share offer because
 			// ShouldOfferShare needs 1 or less.
 			if (this.session.GetOptions (false).ClickedShareButton <= 1) {
-				if (this.session.GetUser (false).aGY < 20u) {
+				if (this.session.GetUser (false).RunCounter < 20u) {
 					this.session.GetOptions (false).ClickedShareButtonDate = default(Nullable<DateTime>);
 					return;
 				}
@@ -720,7 +720,7 @@ namespace Screens
 		{
 			// All four conditions must hold. Once the offer has been opened in this menu instance
 			// it is not offered again, even if later refused.
-			return this.session.GetOptions (false).ClickedShareButton <= 1 && this.session.GetUser (false).aGY >= 20u && !(bool)this.session.GetExtraData (false).AlgerianPatienceUnlocked && !this.shareOfferShown;
+			return this.session.GetOptions (false).ClickedShareButton <= 1 && this.session.GetUser (false).RunCounter >= 20u && !(bool)this.session.GetExtraData (false).AlgerianPatienceUnlocked && !this.shareOfferShown;
 		}
 		public void RefreshGamesPanel ()
 		{
@@ -800,16 +800,16 @@ namespace Screens
 			}
 			MainMenuScreen.AnimateBanner (this.session, this.TextPicture);
 			if (PlatformDetector.IsDesktopOrUnset () && this.LayoutInfo.IsKeyDown2 (VirtualKey.KeyO)) {
-				Control hovered = this.TextPicture.p ().GetHoveredButton (false);
-				if (hovered == null || (hovered.vx != Control.ControlKind.BEc && hovered.vx != Control.ControlKind.Field)) {
+				Control hovered = this.TextPicture.GetParent ().GetHoveredButton (false);
+				if (hovered == null || (hovered.Kind != Control.ControlKind.List && hovered.Kind != Control.ControlKind.Field)) {
 					this.ShowOptions ();
 				}
 			}
-			if (!this.session.GetOptions (false).Misc.StartedAGame && this.NewGameButton != null && this.NewGameButton.l () && this.NewGameButton.k ()) {
+			if (!this.session.GetOptions (false).Misc.StartedAGame && this.NewGameButton != null && this.NewGameButton.IsShownNow () && this.NewGameButton.IsShownNow ()) {
 				if (this.startPulse == null) {
 					this.startPulse = new DesktopHelper.SineWave (this.LayoutInfo, 10f, 0.6f, 0.4f, 0f);
 				}
-				this.NewGameButton.j (this.startPulse.Sample ());
+				this.NewGameButton.SetTintAlpha2 (this.startPulse.Sample ());
 			}
 		}
 		public void SetTabIndex (int index)
@@ -817,7 +817,7 @@ namespace Screens
 			if (this.TypeButton == null) {
 				return;
 			}
-			this.TypeButton.b (index);
+			this.TypeButton.SelectIndex (index);
 			this.RebuildMenuTree ();
 		}
 		public void RebuildMenuTree ()
@@ -834,7 +834,7 @@ namespace Screens
 			if (lastButton == null) {
 				return;
 			}
-			Window window = lastButton.p ();
+			Window window = lastButton.GetParent ();
 			if (window == null) {
 				return;
 			}
@@ -842,13 +842,13 @@ namespace Screens
 			if (this.Screen.IsDragging2 ()) {
 				focused = window.GetHoveredButton (false);
 			}
-			Control button = window.GetFirstGroup ().I ();
+			Control button = window.GetFirstGroup ().LastButton ();
 			if (button == null) {
 				return;
 			}
 			while (button.Bk () != null && button != lastButton) {
 				button = button.Bk ();
-				window.GetFirstGroup ().a (button.BL ());
+				window.GetFirstGroup ().RemoveButton (button.GetNextButton ());
 			}
 			if (PlatformDetector.IsPhoneOrTablet ()) {
 				this.session.GetOptions (false).Menus.McType = 0;
@@ -903,9 +903,9 @@ namespace Screens
 			if (window == null || button == null) {
 				return;
 			}
-			Control found = window.FindButton (button.vT, false);
-			if (found == button && found.l ()) {
-				found.aR ();
+			Control found = window.FindButton (button.Label, false);
+			if (found == button && found.IsShownNow ()) {
+				found.AttachAsFirst ();
 				if (autoFocus) {
 					this.Screen.AutoFocus ();
 				}
@@ -932,15 +932,15 @@ namespace Screens
 		}
 		internal static void InitializeUserMenus (GameSession2 session)
 		{
-			session.GetSettings (false).aFj.AlwaysLoadLastUser = false;
+			session.GetSettings (false).Resolution.AlwaysLoadLastUser = false;
 			session.SaveEndGameState ();
 			session.UnloadUser ();
 			session.SetGameState (GameSession2.GameState.UserMenus);
 			if (PlatformDetector.IsPhoneOrTablet ()) {
-				session.GetWindows (false).A (UserMenu.UserSelectKey, (object)"");
+				session.GetWindows (false).OpenScreen (UserMenu.UserSelectKey, (object)"");
 				return;
 			}
-			session.GetWindows (false).A (UserMenu.UserKey, (object)null);
+			session.GetWindows (false).OpenScreen (UserMenu.UserKey, (object)null);
 		}
 		/// <summary>
 		/// The saved game code is tried first, then the current game's code. If both fail, index 0
@@ -970,17 +970,17 @@ namespace Screens
 		{
 			string text = this.rules.GetDisplayGameName (this.rules.variant, false, true);
 			if (this.GameTitleLabel != null) {
-				this.GameTitleLabel.B (text);
+				this.GameTitleLabel.SetTextNoLookup (text);
 			}
 			if (rebuild) {
 				this.RebuildMenuTree ();
 			}
 			bool flag = this.rules.SaveGame (false, true);
 			if (this.ContinueGameButton != null) {
-				this.ContinueGameButton.A (flag);
+				this.ContinueGameButton.SetEnabled (flag);
 			}
 			if (this.QuitGameButton != null) {
-				this.QuitGameButton.A (flag);
+				this.QuitGameButton.SetEnabled (flag);
 			}
 		}
 		public string GetGameTitle (int index, Control control = null)
@@ -1004,10 +1004,10 @@ namespace Screens
 		public void SelectCurrentTab ()
 		{
 			if (this.session.GetOptions (false).MainMenuTabPos == 0) {
-				this.OnGameSelected (this.GamesButton.bW ());
+				this.OnGameSelected (this.GamesButton.GetSelectedIndex2 ());
 				return;
 			}
-			this.OnFavouriteSelected (new Nullable<int>(this.GamesFavsButton.bW ()));
+			this.OnFavouriteSelected (new Nullable<int>(this.GamesFavsButton.GetSelectedIndex2 ()));
 		}
 		private void OnGameSelected (int index)
 		{
@@ -1032,10 +1032,10 @@ namespace Screens
 			if (this.GamesButton == null) {
 				return;
 			}
-			this.session.GetOptions (false).Misc.GamesPanelGameCode = this.session.GetGameRules ().GetGameCode (this.GamesButton.bL ());
+			this.session.GetOptions (false).Misc.GamesPanelGameCode = this.session.GetGameRules ().GetGameCode (this.GamesButton.GetSelectedIndex ());
 			// The scroll position is saved so LayoutGamesList can restore it after the list is
 			// rebuilt.
-			this.gamesPanelScroll = (int)this.GamesButton.bn ();
+			this.gamesPanelScroll = (int)this.GamesButton.GetScroll ();
 			this.rules.SelectCode (this.GetGamesPanelPos ());
 			this.RefreshAfterAction ();
 		}
@@ -1043,12 +1043,12 @@ namespace Screens
 		{
 			this.RefreshGameNames (true);
 			if (PlatformDetector.IsDesktopOrUnset () && this.session.GetCards ().N () != this.session.GetCardLoader ().A () && !this.session.GetCardLoader ().A ()) {
-				this.session.GetDeckFactory ().A (false, (sbyte)0, true);
-				this.session.GetDeckFactory ().A (-1);
+				this.session.GetDeckFactory ().GenerateDeck (false, (sbyte)0, true);
+				this.session.GetDeckFactory ().LoadCardFaces2 (-1);
 			}
 			if (this.Screen.GetScreen () == MainMenuScreen2.HelpScreen) {
-				this.Screen.A (MainMenuScreen2.MainScreen, (object)null);
-				this.Screen.A (MainMenuScreen2.HelpScreen, (object)null);
+				this.Screen.OpenScreen (MainMenuScreen2.MainScreen, (object)null);
+				this.Screen.OpenScreen (MainMenuScreen2.HelpScreen, (object)null);
 			}
 			this.UpdateControllerPrompts (false);
 		}
@@ -1072,55 +1072,55 @@ namespace Screens
 						rowHeight = 60f;
 					}
 				}
-				Dimension dimension = this.GamesButton.t ();
+				Dimension dimension = this.GamesButton.GetBoundsCopy ();
 				// Full list height is one row per game, for example 25 games × 40 = 1000. It is
 				// cut below so the list ends 10 units above the bonus note, or above the More
 				// Solitaires button if no bonus control is showing.
 				dimension.H = this.rules.GameCount * rowHeight;
 				if (this.TabButton != null) {
-					dimension.Y = this.TabButton.t ().Y;
+					dimension.Y = this.TabButton.GetBoundsCopy ().Y;
 				}
-				float limit = this.MoreSolitairesButton.t ().Y;
-				if (this.BonusBackground != null && this.BonusBackground.l ()) {
-					limit = this.BonusBackground.t ().Y;
-				} else if (this.BonusNoteLabel != null && this.BonusNoteLabel.l ()) {
-					limit = this.BonusNoteLabel.t ().Y;
+				float limit = this.MoreSolitairesButton.GetBoundsCopy ().Y;
+				if (this.BonusBackground != null && this.BonusBackground.IsShownNow ()) {
+					limit = this.BonusBackground.GetBoundsCopy ().Y;
+				} else if (this.BonusNoteLabel != null && this.BonusNoteLabel.IsShownNow ()) {
+					limit = this.BonusNoteLabel.GetBoundsCopy ().Y;
 				}
 				limit -= 10f;
 				if (dimension.Y + dimension.H >= limit) {
 					dimension.H = limit - dimension.Y;
 				}
-				this.GamesButton.a (in dimension);
-				if (this.GamesBackground != null && this.GamesBackground.l ()) {
+				this.GamesButton.SetBoundsCopy (in dimension);
+				if (this.GamesBackground != null && this.GamesBackground.IsShownNow ()) {
 					// The background is 4 units taller above the list and 5 below it.
 					float topMargin = 4f;
 					float bottomMargin = 5f;
-					Dimension dimension2 = this.GamesBackground.t ();
+					Dimension dimension2 = this.GamesBackground.GetBoundsCopy ();
 					dimension2.Y = dimension.Y - topMargin;
 					dimension2.H = dimension.H + topMargin + bottomMargin;
-					this.GamesBackground.a (in dimension2);
+					this.GamesBackground.SetBoundsCopy (in dimension2);
 					if (this.GameTitleLabel != null) {
-						dimension2 = this.GamesBackground.t ();
-						dimension2.Y = this.GameTitleLabel.t ().Y;
-						this.GamesBackground.a (in dimension2);
-						dimension = this.GamesButton.t ();
-						dimension.Y = this.GameTitleLabel.t ().Y + topMargin;
-						this.GamesButton.a (in dimension);
+						dimension2 = this.GamesBackground.GetBoundsCopy ();
+						dimension2.Y = this.GameTitleLabel.GetBoundsCopy ().Y;
+						this.GamesBackground.SetBoundsCopy (in dimension2);
+						dimension = this.GamesButton.GetBoundsCopy ();
+						dimension.Y = this.GameTitleLabel.GetBoundsCopy ().Y + topMargin;
+						this.GamesButton.SetBoundsCopy (in dimension);
 					}
 				}
 				// Lists of 10 games or fewer show every row. Longer lists use the platform row
 				// setting: -3 on desktop, -1 on phone and tablet.
 				if (this.rules.GameCount <= 10) {
-					this.GamesButton.A (this.rules.GameCount, this.rules.GameCount, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
+					this.GamesButton.SetStringProvider (this.rules.GameCount, this.rules.GameCount, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
 				} else {
-					this.GamesButton.A (this.rules.GameCount, visibleRows, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
+					this.GamesButton.SetStringProvider (this.rules.GameCount, visibleRows, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
 				}
-				this.GamesButton.A (this.rules.variant, (sbyte)0, (sbyte)0);
+				this.GamesButton.Select (this.rules.variant, (sbyte)0, (sbyte)0);
 			}
 			// A negative saved scroll means none was stored, so the list keeps its default
 			// position.
 			if (this.gamesPanelScroll >= 0) {
-				this.GamesButton.m ((float)this.gamesPanelScroll);
+				this.GamesButton.SetScroll ((float)this.gamesPanelScroll);
 			}
 		}
 		public void StartGame (bool showScreen = true)
@@ -1129,14 +1129,14 @@ namespace Screens
 			if (!ObjectCopier.UseByteArrays (false)) {
 				// The release check can be bypassed only while both Shift and Ctrl are held.
 				if (!this.LayoutInfo.IsShiftHeld () || !this.LayoutInfo.IsCtrlHeld ()) {
-					this.Screen.B ("This game is not configured for release.\n\nPlease contact the developer.");
+					this.Screen.ShowMessage ("This game is not configured for release.\n\nPlease contact the developer.");
 					return;
 				}
 			}
 			// On the first play of a game that has a lesson, the player is asked first. Launching
 			// waits for the answer.
-			if (this.session.GetUserOptions (false).F ().GameOptions.NumPlays == 0u && !this.session.GetHud ().a () && this.session.GetInteraction ().K () != 0) {
-				this.Screen.b ((string)null, LanguageManager.FetchText ("Main_LearnGamePrompt")?.GetKey (), new MessageWindowManager.PopupCallback (this.OnStartGameConfirmed));
+			if (this.session.GetUserOptions (false).GetCurrentGameOptions ().GameOptions.NumPlays == 0u && !this.session.GetHud ().HasTutorial () && this.session.GetInteraction ().GetTutorialKind () != 0) {
+				this.Screen.ShowQuestion ((string)null, LanguageManager.FetchText ("Main_LearnGamePrompt")?.GetKey (), new MessageWindowManager.PopupCallback (this.OnStartGameConfirmed));
 				return;
 			}
 			this.LaunchGame ();
@@ -1145,35 +1145,35 @@ namespace Screens
 		{
 			// NumPlays is raised to 1 before acting, so the lesson prompt is never shown twice.
 			// Confirming starts the lesson. Any other answer starts a normal deal.
-			if (this.session.GetUserOptions (false).F ().GameOptions.NumPlays == 0u) {
-				this.session.GetUserOptions (false).F ().GameOptions.NumPlays = 1u;
+			if (this.session.GetUserOptions (false).GetCurrentGameOptions ().GameOptions.NumPlays == 0u) {
+				this.session.GetUserOptions (false).GetCurrentGameOptions ().GameOptions.NumPlays = 1u;
 			}
 			if (result != MessageWindowManager.PopupResult.Confirmed) {
 				this.LaunchGame ();
 				return;
 			}
-			this.session.GetInteraction ().L ();
+			this.session.GetInteraction ().ShowViewOtherPrompt ();
 		}
 		public void LaunchGame ()
 		{
-			this.session.GetScreens (false).GetCountryScores ().userManager.E ();
-			this.session.GetTutorial ().d (false);
+			this.session.GetScreens (false).GetCountryScores ().userManager.Abort ();
+			this.session.GetTutorial ().ExitPlayer (false);
 			this.ResetGameState ();
 			this.BeginGame (false, 0u, true, -1);
-			this.session.GetTimeTracker ().A ();
-			this.session.GetScoreboard ().a ();
-			this.session.GetInteraction ().c ();
-			this.rules.Board.aKp.GameStartedWithSeed = false;
+			this.session.GetTimeTracker ().Start ();
+			this.session.GetScoreboard ().ResetScore ();
+			this.session.GetInteraction ().Resume ();
+			this.rules.Board.vars.GameStartedWithSeed = false;
 		}
 		public void ResetGameState ()
 		{
-			this.session.GetTutorial ().d (false);
+			this.session.GetTutorial ().ExitPlayer (false);
 			// The unfinished saved deal is counted in stats only when it could be resumed and the
 			// board's aKP flag is clear.
-			if (this.rules.SaveGame (false, false) && this.rules.ResumeGame (true) && !this.rules.Board.aKP) {
-				this.session.GetStatsConverter ().A (false, true, 0);
+			if (this.rules.SaveGame (false, false) && this.rules.ResumeGame (true) && !this.rules.Board.isPaused) {
+				this.session.GetStatsConverter ().RecordPlay (false, true, 0);
 			}
-			this.session.GetUserOptions (false).E ();
+			this.session.GetUserOptions (false).SaveAll ();
 		}
 		public void StartGameWithSeed (uint seed)
 		{
@@ -1181,22 +1181,22 @@ namespace Screens
 			if (seed == 0u) {
 				return;
 			}
-			if (this.rules.ShouldAutoPlay () && this.rules.SaveGame (false, true) && this.rules.ResumeGame (true) && !this.rules.Board.aKP) {
-				this.session.GetStatsConverter ().A (false, true, 0);
+			if (this.rules.ShouldAutoPlay () && this.rules.SaveGame (false, true) && this.rules.ResumeGame (true) && !this.rules.Board.isPaused) {
+				this.session.GetStatsConverter ().RecordPlay (false, true, 0);
 			}
-			this.session.GetUserOptions (false).E ();
+			this.session.GetUserOptions (false).SaveAll ();
 			this.BeginGame (false, seed, true, -1);
-			this.session.GetTimeTracker ().A ();
-			this.session.GetScoreboard ().a ();
-			this.session.GetInteraction ().c ();
-			this.rules.Board.aKp.GameStartedWithSeed = true;
+			this.session.GetTimeTracker ().Start ();
+			this.session.GetScoreboard ().ResetScore ();
+			this.session.GetInteraction ().Resume ();
+			this.rules.Board.vars.GameStartedWithSeed = true;
 		}
 		public void ResumeGame ()
 		{
-			this.session.GetScreens (false).GetCountryScores ().userManager.E ();
+			this.session.GetScreens (false).GetCountryScores ().userManager.Abort ();
 			this.BeginGame (true, 0u, true, -1);
-			this.session.GetTimeTracker ().b ();
-			this.session.GetScoreboard ().B ();
+			this.session.GetTimeTracker ().Restore ();
+			this.session.GetScoreboard ().ResetGameScore ();
 		}
 		public void StartNewGame ()
 		{
@@ -1207,16 +1207,16 @@ namespace Screens
 			// Stats are recorded before the board is reset, so the deal being thrown away still
 			// counts unless an interaction is active.
 			this.rules.ResumeGame (true);
-			this.session.GetTimeTracker ().b ();
-			this.session.GetScoreboard ().B ();
-			if (!this.session.GetInteraction ().b ()) {
-				this.session.GetStatsConverter ().A (false, true, 0);
+			this.session.GetTimeTracker ().Restore ();
+			this.session.GetScoreboard ().ResetGameScore ();
+			if (!this.session.GetInteraction ().IsTutorialActive ()) {
+				this.session.GetStatsConverter ().RecordPlay (false, true, 0);
 			}
-			this.session.GetUserOptions (false).E ();
-			this.rules.Board.aKp.NumPlays = 0;
-			this.session.GetTimeTracker ().A ();
-			this.session.GetScoreboard ().a ();
-			this.session.GetInteraction ().c ();
+			this.session.GetUserOptions (false).SaveAll ();
+			this.rules.Board.vars.NumPlays = 0;
+			this.session.GetTimeTracker ().Start ();
+			this.session.GetScoreboard ().ResetScore ();
+			this.session.GetInteraction ().Resume ();
 			this.rules.CommitGameFiles ();
 			this.rules.InitializeGames (true);
 			// Mode 1 always refreshes the names. A negative mode refreshes only when the main
@@ -1227,7 +1227,7 @@ namespace Screens
 					this.session.GetScreens (false).GetScorePanel ().ApplyData (null);
 				}
 			}
-			this.session.GetScoreboard ().Hh = -1;
+			this.session.GetScoreboard ().ScoreIndex = -1;
 		}
 		public void BeginGame (bool resume, uint seed, bool showScreen = true, int gameIndex = -1)
 		{
@@ -1244,9 +1244,9 @@ namespace Screens
 			}
 			if (showScreen) {
 				if (PlatformDetector.IsPhoneOrTablet ()) {
-					this.Screen.A (MainMenuScreen2.InGameMenuScreen, (object)null);
+					this.Screen.OpenScreen (MainMenuScreen2.InGameMenuScreen, (object)null);
 				} else {
-					this.Screen.A ((sbyte)(-1));
+					this.Screen.PopScreen ((sbyte)(-1));
 				}
 			}
 			// For rules without autoplay, the chosen index is replaced by the currently selected
@@ -1255,37 +1255,37 @@ namespace Screens
 				index = this.rules.variant;
 			}
 			this.ApplyGameState (index, resume, seed);
-			this.session.GetCursorHandler ().a (true);
+			this.session.GetCursorHandler ().OpenMenu (true);
 			if (this.session.GetGameRules ().ShouldAutoPlay () && !this.Screen.HasScreen () && !this.firstGameNoted) {
 				this.firstGameNoted = true;
 			}
-			this.session.GetPauseMenu ().A ((sbyte)0);
+			this.session.GetPauseMenu ().ExtendHideTimer ((sbyte)0);
 			this.session.GetScreens (false).CurrentState ().ComputeAutoplayAvailability ();
-			this.session.GetDecksSettings ().d ();
+			this.session.GetDecksSettings ().HasGeneratedDecks ();
 			if (PlatformDetector.IsPhoneOrTablet ()) {
 				this.session.GetScreens (false).IsVisible ().RefreshToggles ();
 				this.session.GetScreens (false).PeekState ().CheckMobileLayout ();
 			}
 			this.session.GetGestures ().ResetDelay ();
-			if (resume && this.rules.Board.aKp.TutorialGame && !this.session.GetInteraction ().b ()) {
-				this.session.GetInteraction ().A ((sbyte)2);
+			if (resume && this.rules.Board.vars.TutorialGame && !this.session.GetInteraction ().IsTutorialActive ()) {
+				this.session.GetInteraction ().SetPendingTrigger ((sbyte)2);
 			}
-			this.session.GetScoreboard ().Hh = -1;
+			this.session.GetScoreboard ().ScoreIndex = -1;
 			this.session.GetScreens (false).CurrentState ().ResetGameState ();
 		}
 		public void ApplyGameState (int index, bool resume, uint seed)
 		{
 			this.session.SetGameState (GameSession2.GameState.Playing);
-			this.session.GetEffects ()?.A (-1, default(Nullable<float>));
+			this.session.GetEffects ()?.ApplyCameraView (-1, default(Nullable<float>));
 			this.session.UpdateCamera (false);
-			this.session.GetSoundManager ().E ();
+			this.session.GetSoundManager ().ClearEffects ();
 			if (PlatformDetector.SupportsFullscreen ()) {
 				this.session.EnableCursorLock ();
 			}
 			this.rules.SelectCode (index);
-			if (PlatformDetector.IsPhoneOrTablet () && this.LayoutInfo.SceneRenderer != null && this.LayoutInfo.SceneRenderer.t ()) {
+			if (PlatformDetector.IsPhoneOrTablet () && this.LayoutInfo.SceneRenderer != null && this.LayoutInfo.SceneRenderer.IsLightingEnabled ()) {
 				Log2.Error ("Lighting was on.");
-				this.LayoutInfo.SceneRenderer.u ();
+				this.LayoutInfo.SceneRenderer.DisableLighting ();
 			}
 			bool resumed = false;
 			// Resume first loads a fresh board, then tries the save. If resuming fails, it falls
@@ -1302,7 +1302,7 @@ namespace Screens
 				}
 			}
 			// The new deal is saved straight away, except during an interaction or tutorial.
-			if (this.rules.ShouldAutoPlay () && !this.session.GetInteraction ().b () && !this.session.GetTutorial ().I ()) {
+			if (this.rules.ShouldAutoPlay () && !this.session.GetInteraction ().IsTutorialActive () && !this.session.GetTutorial ().IsPlaying ()) {
 				this.rules.SaveOngoingGame ();
 			}
 			if (PlatformDetector.IsPhoneOrTablet ()) {
@@ -1312,7 +1312,7 @@ namespace Screens
 		}
 		public void ShowProfileMenu ()
 		{
-			this.Screen.A (MainMenuScreen2.AboutScreen, (object)null);
+			this.Screen.OpenScreen (MainMenuScreen2.AboutScreen, (object)null);
 		}
 		public void HandleBackPressed ()
 		{
@@ -1323,11 +1323,11 @@ namespace Screens
 				this.ShowOptions ();
 				return;
 			}
-			if (this.ConsoleMenuButton.l ()) {
+			if (this.ConsoleMenuButton.IsShownNow ()) {
 				this.ShowMoreMenu ();
 				return;
 			}
-			if (this.MobileMenuButton.l ()) {
+			if (this.MobileMenuButton.IsShownNow ()) {
 				this.ShowMobileMenu ();
 				return;
 			}
@@ -1335,12 +1335,12 @@ namespace Screens
 		}
 		internal void ShowOptions ()
 		{
-			this.Screen.A (OptionsMenu.OptionsKey, (object)null);
+			this.Screen.OpenScreen (OptionsMenu.OptionsKey, (object)null);
 		}
 		private void ShowMobileMenu ()
 		{
 			List<MessageWindowManager.ChoiceEntry> list = new List<MessageWindowManager.ChoiceEntry> ();
-			string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.GetUser (false).A (true));
+			string text = LanguageManager.FormatToken ("Main_PlayerName", this.session.GetUser (false).GetDisplayName (true));
 			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Awards_Title")?.GetKey (), new Control.SimpleHandler (this.OnMobileAwards), false));
 			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Videos")?.GetKey (), new Control.SimpleHandler (this.OnMobileVideos), false));
 			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Tips")?.GetKey (), new Control.SimpleHandler (this.OnMobileTips), false));
@@ -1355,31 +1355,31 @@ namespace Screens
 				list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Main_Exit")?.GetKey (), new Control.SimpleHandler (this.OnMobileExit), false));
 			}
 			Control[] buttons;
-			this.Screen.A (list, true, out buttons);
+			this.Screen.ShowMenu (list, true, out buttons);
 			if (this.Screen.GetPopupWindow () != null) {
-				Microsoft.Xna.Framework.Vector2 position = this.MobileMenuButton.aj ();
+				Microsoft.Xna.Framework.Vector2 position = this.MobileMenuButton.GetScreenPosition ();
 				// The popup opens at the button only if its bottom stays above 480. Otherwise only
 				// its X follows the button, and its Y is kept.
 				if (this.Screen.GetPopupWindow ().GetBounds ().H + position.Y < 480f) {
-					this.Screen.GetPopupWindow ().SetPosition (this.MobileMenuButton.aj ());
+					this.Screen.GetPopupWindow ().SetPosition (this.MobileMenuButton.GetScreenPosition ());
 					return;
 				}
-				this.Screen.GetPopupWindow ().SetPosition (this.MobileMenuButton.aj ().X, this.Screen.GetPopupWindow ().GetBounds ().Y);
+				this.Screen.GetPopupWindow ().SetPosition (this.MobileMenuButton.GetScreenPosition ().X, this.Screen.GetPopupWindow ().GetBounds ().Y);
 			}
 		}
 		public void ShowHelp ()
 		{
-			this.Screen.A (DeckScreens.CardsDeckTabId, (object)null);
+			this.Screen.OpenScreen (DeckScreens.CardsDeckTabId, (object)null);
 		}
 		public static void DismissDlcButton (GameSession2 session)
 		{
 			// A value of 2 ends the DLC badge, which shows only while the count is below 2.
 			session.GetOptions (false).ClickedDlcButton = 2;
-			session.GetWindows (false).A (MainMenuScreen2.DlcOffersScreen, (object)null);
+			session.GetWindows (false).OpenScreen (MainMenuScreen2.DlcOffersScreen, (object)null);
 		}
 		public void ShowVideos ()
 		{
-			this.Screen.A (MainMenuScreen2.VideosScreen, (object)null);
+			this.Screen.OpenScreen (MainMenuScreen2.VideosScreen, (object)null);
 		}
 		public void ShowCredits ()
 		{
@@ -1394,14 +1394,14 @@ namespace Screens
 			this.shareOfferShown = true;
 			string message;
 			string gameName = "'" + LanguageManager.FetchText ("GN_AlgerianPatience")?.GetKey () + "'";
-			ContactManager contacts = new ContactManager (this.LayoutInfo, this.session.GetGame ().aLI);
+			ContactManager contacts = new ContactManager (this.LayoutInfo, this.session.GetGame ().Session);
 			// With no contacts the player is asked to recommend, otherwise to verify.
 			if (contacts.Count () == 0) {
 				message = LanguageManager.FormatTokenWithTwoArgs ("Recommend_ShareUnlockRecommend", gameName, GameInfo.LocalizedTitle ());
 			} else {
 				message = LanguageManager.FormatToken ("Recommend_ShareUnlockVerify", gameName);
 			}
-			this.Screen.B ((string)null, message, new MessageWindowManager.PopupCallback (this.OnShareUnlockConfirmed));
+			this.Screen.ShowQuestion ((string)null, message, new MessageWindowManager.PopupCallback (this.OnShareUnlockConfirmed));
 		}
 		private void OnShareUnlockConfirmed (MessageWindowManager.PopupResult result)
 		{
@@ -1427,7 +1427,7 @@ namespace Screens
 		}
 		public override void HandleEvent (ScreenView view)
 		{
-			if (view != ScreenView.yj) {
+			if (view != ScreenView.Dimmed) {
 				return;
 			}
 			if (this.session.GetGameState () != GameSession2.GameState.MainMenu) {
@@ -1446,7 +1446,7 @@ namespace Screens
 			// About, Share, Videos, Tips, Other Games, DLC.
 			if (this.newBadge != null && this.newBadge.IsGraphicsCreated ()) {
 				bool placed = false;
-				if (this.session.GetSettings (false).aFK != null && this.session.GetSettings (false).aFK.BMR) {
+				if (this.session.GetSettings (false).VersionCheck != null && this.session.GetSettings (false).VersionCheck.IsOutOfDate) {
 					this.PositionPopup (this.AboutButton);
 					placed = true;
 				}
@@ -1475,7 +1475,7 @@ namespace Screens
 					}
 				}
 				if (!placed) {
-					if (this.session.GetUser (false).aGY >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) {
+					if (this.session.GetUser (false).RunCounter >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) {
 						this.PositionPopup (this.DlcButton);
 						placed = true;
 					}
@@ -1487,14 +1487,14 @@ namespace Screens
 			if (this.newBadge == null) {
 				return;
 			}
-			if (button == null || !button.l ()) {
+			if (button == null || !button.IsShownNow ()) {
 				return;
 			}
 			if (!PlatformDetector.IsPhoneOrTablet ()) {
-				this.LayoutInfo.SceneRenderer.f (true);
+				this.LayoutInfo.SceneRenderer.BeginFrame (true);
 			}
-			int size = (int)this.Screen.B ();
-			Dimension area = button.ai ();
+			int size = (int)this.Screen.GetLayout ();
+			Dimension area = button.GetScreenBounds ();
 			// The badge is pushed right so that part of it hangs past the button's right edge. For
 			// size 1: x = right − 90/1.2 = right − 75, so 15 units of the 90-wide badge stick out,
 			// and it is raised by 50/2.5 = 20. The size index must be 0–4, matching the five-entry
@@ -1505,12 +1505,12 @@ namespace Screens
 			area.H = this.badgeHeights [size];
 			// Only the width is scaled by the viewport factor. X is then recomputed so the badge
 			// keeps the centre worked out above.
-			area.W *= this.LayoutInfo.ViewportManager.tX;
+			area.W *= this.LayoutInfo.ViewportManager.fitX;
 			area.X = area.CenterX - area.W / 2f;
 			this.newBadge.SetDrawArea (in area);
 			this.newBadge.DrawAllSets ();
 			if (!PlatformDetector.IsPhoneOrTablet ()) {
-				this.LayoutInfo.SceneRenderer.ak ();
+				this.LayoutInfo.SceneRenderer.FinishFrame ();
 			}
 		}
 		public void ShowGameAds ()
@@ -1522,7 +1522,7 @@ namespace Screens
 			adScreen.SetGameState (this.gameAds);
 			adScreen.EnablePaging ();
 			adScreen.SetNoteTextShown (new Nullable<bool>(false));
-			this.gameAds.SetLinkInfo ("https://games.example/solitaire/iga/", "Solitaire_Mac", this.session.GetUser (false).A (true));
+			this.gameAds.SetLinkInfo ("https://games.example/solitaire/iga/", "Solitaire_Mac", this.session.GetUser (false).GetDisplayName (true));
 			// A negative click count means the games badge was never cleared. Opening the ads
 			// clears it.
 			if (this.session.GetOptions (false).ClickedGamesButton < 0) {
@@ -1535,7 +1535,7 @@ namespace Screens
 				this.session.GetOptions (false).Misc.GameAdNum = new IntHolder (0);
 			}
 			this.gameAds.BindIntHolder (this.session.GetOptions (false).Misc.GameAdNum);
-			this.Screen.A (MainMenuScreen2.GameAdsScreen, (object)null);
+			this.Screen.OpenScreen (MainMenuScreen2.GameAdsScreen, (object)null);
 		}
 		private void EnsureGameAds ()
 		{
@@ -1557,8 +1557,8 @@ namespace Screens
 		}
 		public void ConfirmExit ()
 		{
-			this.Screen.A (LanguageManager.FetchSubText ("Main_ExitOrWindowedButtons", 0).ToString (), (string)null);
-			this.Screen.B ((string)null, LanguageManager.FetchText ("Main_ExitMsg").ToString (), new MessageWindowManager.PopupCallback (this.OnExitConfirmed));
+			this.Screen.SetButtonCaptions (LanguageManager.FetchSubText ("Main_ExitOrWindowedButtons", 0).ToString (), (string)null);
+			this.Screen.ShowQuestion ((string)null, LanguageManager.FetchText ("Main_ExitMsg").ToString (), new MessageWindowManager.PopupCallback (this.OnExitConfirmed));
 		}
 		private void OnExitConfirmed (MessageWindowManager.PopupResult result)
 		{
@@ -1569,18 +1569,18 @@ namespace Screens
 		}
 		public static void OpenSettingsMenu (GameSession2 session)
 		{
-			session.GetWindows (false).A (MainMenuScreen2.FinishScreen, (object)null);
+			session.GetWindows (false).OpenScreen (MainMenuScreen2.FinishScreen, (object)null);
 		}
 		internal bool InitializeMainMenu ()
 		{
 			if (((ScreenHost)this.session.GetScreens (false)).CurrentState () != MainMenuScreen2.MainScreen) {
 				return false;
 			}
-			this.ConsoleMenuBackground?.ap ();
-			this.ConsoleMenuButton?.ap ();
-			this.TypeButtonsBackground?.ap ();
+			this.ConsoleMenuBackground?.HideIfVisible ();
+			this.ConsoleMenuButton?.HideIfVisible ();
+			this.TypeButtonsBackground?.HideIfVisible ();
 			this.MainWindow.SetMessageHandler ((Window.MessageFilter)null);
-			this.Screen.A ((MessageWindowManager.SelectionChangedHandler)null);
+			this.Screen.SetSelectionChangedHandler ((MessageWindowManager.SelectionChangedHandler)null);
 			// Without console mode the console controls stay hidden, and no handlers are attached.
 			if (!this.consoleMode) {
 				return false;
@@ -1588,36 +1588,36 @@ namespace Screens
 			float favsOffset;
 			Control button = this.BottomDivider;
 			while (button != null) {
-				button.ap ();
+				button.HideIfVisible ();
 				if (button == this.ExitButton) {
 					button = null;
 				} else {
-					button = button.BL ();
+					button = button.GetNextButton ();
 				}
 			}
 			this.TextPicture?.b (false);
 			// The panel top is taken from the picture only once, the first time, and then reused.
 			if (this.gamesPanelTop == 0f) {
-				this.gamesPanelTop = this.TextPicture.aC ();
+				this.gamesPanelTop = this.TextPicture.GetBottom ();
 			}
 			// The gap between the tab and favourites buttons is measured before the tab moves, so
 			// the favourites button keeps its offset.
-			favsOffset = this.FavsAddRemoveButton.aB () - this.TabButton.aB ();
+			favsOffset = this.FavsAddRemoveButton.GetTop () - this.TabButton.GetTop ();
 			this.TabButton.G (this.gamesPanelTop + 0f);
-			this.FavsAddRemoveButton.G (this.TabButton.aB () + favsOffset);
-			this.GamesButton.E (this.gamesPanelTop + 0f);
-			this.MoreSolitairesButton.v (470f);
-			Log2.DebugMessage ("_mainWinGamesPanel.Y: " + this.GamesButton.Z ().ToString ());
-			this.TabButton.A (new Control.bly (this.HandleZoom));
-			this.GamesButton.A (new Control.bly (this.HandleZoom));
-			this.GamesFavsButton.A (new Control.bly (this.HandleZoom));
-			this.FavsAddRemoveButton.A (new Control.bly (this.HandleZoom));
+			this.FavsAddRemoveButton.SetTop (this.TabButton.GetTop () + favsOffset);
+			this.GamesButton.SetTop (this.gamesPanelTop + 0f);
+			this.MoreSolitairesButton.SetTopFromBottom (470f);
+			Log2.DebugMessage ("_mainWinGamesPanel.Y: " + this.GamesButton.GetTop ().ToString ());
+			this.TabButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
+			this.GamesButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
+			this.GamesFavsButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
+			this.FavsAddRemoveButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
 			this.AttachListHandlers ();
 			this.TabButton.b (false);
 			this.FavsAddRemoveButton.b (false);
 			this.LayoutConsoleButtons ();
 			this.UpdateControllerPrompts (true);
-			this.Screen.A (new MessageWindowManager.SelectionChangedHandler (this.OnSelectionChanged));
+			this.Screen.SetSelectionChangedHandler (new MessageWindowManager.SelectionChangedHandler (this.OnSelectionChanged));
 			return true;
 		}
 		private void LayoutConsoleButtons ()
@@ -1626,29 +1626,29 @@ namespace Screens
 				Log2.ReportInternalError ((Log2.ModuleName)null);
 				return;
 			}
-			Dimension dividerBounds = this.GameDivider.t ();
-			this.GameTitleLabel.B (in dividerBounds);
-			this.GameTitleLabel.A (TextRenderer.HorizontalAlignment.Center);
-			this.GameDivider.ap ();
+			Dimension dividerBounds = this.GameDivider.GetBoundsCopy ();
+			this.GameTitleLabel.SetBoundsFrom (in dividerBounds);
+			this.GameTitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
+			this.GameDivider.HideIfVisible ();
 			this.GameTitleLabel.I (this.TextPicture.aD () - 1f);
-			this.ConsoleMenuBackground.L ();
+			this.ConsoleMenuBackground.Show ();
 			this.ConsoleMenuBackground.f (this.TypeBackground.aa ());
 			this.ConsoleMenuBackground.e (this.TypeBackground.z ());
-			this.ConsoleMenuBackground.G (this.TabButton.aB ());
-			this.ConsoleMenuBackground.G (this.ConsoleMenuBackground.aB () - 3f);
-			this.ConsoleMenuBackground.F (37f);
-			Dimension buttonArea = new Dimension (0f, this.ConsoleMenuBackground.aB () + 6f, 0f, this.ConsoleMenuBackground.aA () - 11f);
-			this.ConsoleMenuButton.L ();
-			this.NewGameButton.b (in buttonArea);
-			this.ContinueGameButton.b (in buttonArea);
-			this.QuitGameButton.b (in buttonArea);
-			this.ConsoleMenuButton.b (in buttonArea);
-			Dimension menuBounds = this.ConsoleMenuButton.t ();
-			this.NewGameButton.B (in menuBounds);
-			menuBounds = this.ConsoleMenuButton.t ();
-			this.ContinueGameButton.B (in menuBounds);
-			menuBounds = this.ConsoleMenuButton.t ();
-			this.QuitGameButton.B (in menuBounds);
+			this.ConsoleMenuBackground.SetTop (this.TabButton.GetTop ());
+			this.ConsoleMenuBackground.SetTop (this.ConsoleMenuBackground.GetTop () - 3f);
+			this.ConsoleMenuBackground.SetLeftFromRight (37f);
+			Dimension buttonArea = new Dimension (0f, this.ConsoleMenuBackground.GetTop () + 6f, 0f, this.ConsoleMenuBackground.GetLeft () - 11f);
+			this.ConsoleMenuButton.Show ();
+			this.NewGameButton.SetHorizontalFrom (in buttonArea);
+			this.ContinueGameButton.SetHorizontalFrom (in buttonArea);
+			this.QuitGameButton.SetHorizontalFrom (in buttonArea);
+			this.ConsoleMenuButton.SetHorizontalFrom (in buttonArea);
+			Dimension menuBounds = this.ConsoleMenuButton.GetBoundsCopy ();
+			this.NewGameButton.SetBoundsFrom (in menuBounds);
+			menuBounds = this.ConsoleMenuButton.GetBoundsCopy ();
+			this.ContinueGameButton.SetBoundsFrom (in menuBounds);
+			menuBounds = this.ConsoleMenuButton.GetBoundsCopy ();
+			this.QuitGameButton.SetBoundsFrom (in menuBounds);
 			float indent = this.ConsoleMenuBackground.ab () - this.ConsoleMenuButton.ab ();
 			this.NewGameButton.f (this.ConsoleMenuBackground.aa () + indent);
 			this.MainWindow.SpaceButtons (new Control[] {
@@ -1657,16 +1657,16 @@ namespace Screens
 				this.QuitGameButton,
 				this.ConsoleMenuButton
 			}, true, false);
-			this.TypeButtonsBackground.L ();
-			menuBounds = this.ConsoleMenuBackground.t ();
-			this.TypeButtonsBackground.B (in menuBounds);
-			this.TypeButtonsBackground.G (this.ConsoleMenuBackground.aC () + 10f);
-			this.TypeButtonsBackground.F (27f);
-			buttonArea.Y = this.TypeButtonsBackground.aB () + 0f;
-			buttonArea.H = this.TypeButtonsBackground.aA () - 0f;
-			this.TypeButton.b (in buttonArea);
-			this.TypeBackground.G (this.TypeButtonsBackground.aC () + 2f);
-			this.TypeBackground.s (470f);
+			this.TypeButtonsBackground.Show ();
+			menuBounds = this.ConsoleMenuBackground.GetBoundsCopy ();
+			this.TypeButtonsBackground.SetBoundsFrom (in menuBounds);
+			this.TypeButtonsBackground.SetTop (this.ConsoleMenuBackground.GetBottom () + 10f);
+			this.TypeButtonsBackground.SetLeftFromRight (27f);
+			buttonArea.Y = this.TypeButtonsBackground.GetTop () + 0f;
+			buttonArea.H = this.TypeButtonsBackground.GetLeft () - 0f;
+			this.TypeButton.SetHorizontalFrom (in buttonArea);
+			this.TypeBackground.SetTop (this.TypeButtonsBackground.GetBottom () + 2f);
+			this.TypeBackground.SetHeightValue2 (470f);
 			switch (this.session.GetOptions (false).Menus.McType) {
 			case 0:
 				this.session.GetScreens (false).CurrentState ().ResizeWidgets (this.TypeBackground, 8f);
@@ -1681,34 +1681,34 @@ namespace Screens
 				this.session.GetScreens (false).ResetFlow ().LayoutPanels (this.TypeBackground, 8f);
 				break;
 			}
-			this.NewGameButton.A (new Control.bly (MessageWindowManager.A));
-			this.ContinueGameButton.A (new Control.bly (MessageWindowManager.A));
-			this.QuitGameButton.A (new Control.bly (MessageWindowManager.A));
-			this.ConsoleMenuButton.A (new Control.bly (MessageWindowManager.A));
-			if (this.TypeButton.BQ () == 0) {
+			this.NewGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
+			this.ContinueGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
+			this.QuitGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
+			this.ConsoleMenuButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
+			if (this.TypeButton.GetChoiceIndex () == 0) {
 				GameScreen gameScreen = this.session.GetScreens (false).CurrentState ();
-				gameScreen.gameNumValue?.A (new Control.bly (MessageWindowManager.a));
-				gameScreen.autoplayButton?.A (new Control.bly (MessageWindowManager.a));
-				gameScreen.autoplayInfoButton?.A (new Control.bly (MessageWindowManager.a));
+				gameScreen.gameNumValue?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				gameScreen.autoplayButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				gameScreen.autoplayInfoButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
 				return;
 			}
-			if (this.TypeButton.BQ () == 3) {
+			if (this.TypeButton.GetChoiceIndex () == 3) {
 				ScoresMenu scores = this.session.GetScreens (false).GetStatsPanel ();
-				scores.SubmitButton?.A (new Control.bly (MessageWindowManager.a));
-				scores.UpdateButton?.A (new Control.bly (MessageWindowManager.a));
-				scores.SpeedButton?.A (new Control.bly (MessageWindowManager.a));
-				scores.SystemButton?.A (new Control.bly (MessageWindowManager.a));
-				scores.ResetButton?.A (new Control.bly (MessageWindowManager.a));
+				scores.SubmitButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				scores.UpdateButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				scores.SpeedButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				scores.SystemButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				scores.ResetButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
 				return;
 			}
-			if (this.TypeButton.BQ () == 2) {
-				this.session.GetScreens (false).GetScorePanel ().ResetButton?.A (new Control.bly (MessageWindowManager.a));
+			if (this.TypeButton.GetChoiceIndex () == 2) {
+				this.session.GetScreens (false).GetScorePanel ().ResetButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
 			}
 		}
 		private void UpdateControllerPrompts (bool force)
 		{
 			bool show = false;
-			if (PlatformDetector.IsLegacyDevice () || this.Screen.Clear ()) {
+			if (PlatformDetector.IsLegacyDevice () || this.Screen.IsUsingGamePad ()) {
 				show = true;
 			}
 			if (!this.consoleMode) {
@@ -1717,7 +1717,7 @@ namespace Screens
 			if (this.ContinueGameButton == null) {
 				return;
 			}
-			if (show && this.ContinueGameButton.k () != this.continueWasVisible) {
+			if (show && this.ContinueGameButton.IsShownNow () != this.continueWasVisible) {
 				force = true;
 			}
 			// Prompts are redrawn only when shown or hidden changes, when forced, or when
@@ -1736,14 +1736,14 @@ namespace Screens
 			}
 			// Start is shown on Continue when a saved deal exists, otherwise on New Game. Only one
 			// of the two ever carries the cue.
-			if (this.ContinueGameButton.k ()) {
+			if (this.ContinueGameButton.IsShownNow ()) {
 				this.session.GetInputDevices ().QueueActorCue (this.ContinueGameButton, GamePadController.GamePadAction.StartPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 				this.session.GetInputDevices ().ClearActorCue (this.NewGameButton);
 			} else {
 				this.session.GetInputDevices ().QueueActorCue (this.NewGameButton, GamePadController.GamePadAction.StartPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 				this.session.GetInputDevices ().ClearActorCue (this.ContinueGameButton);
 			}
-			this.continueWasVisible = this.ContinueGameButton.k ();
+			this.continueWasVisible = this.ContinueGameButton.IsShownNow ();
 			this.session.GetInputDevices ().QueueActorCue (this.ConsoleMenuButton, GamePadController.GamePadAction.BackPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 			this.UpdateListPrompts ();
 		}
@@ -1757,12 +1757,12 @@ namespace Screens
 				return;
 			}
 			bool cued = false;
-			if (this.GamesButton.l () && this.Screen.aA () == this.GamesButton) {
+			if (this.GamesButton.IsShownNow () && this.Screen.GetHighlightedControl () == this.GamesButton) {
 				this.session.GetInputDevices ().QueueActorCue (this.TabButton, GamePadController.GamePadAction.ButtonYPressed, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
 				this.session.GetInputDevices ().QueueActorCue (this.FavsAddRemoveButton, GamePadController.GamePadAction.ButtonBReleased, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
 				cued = true;
 			}
-			if (this.GamesFavsButton.l () && this.Screen.aA () == this.GamesFavsButton) {
+			if (this.GamesFavsButton.IsShownNow () && this.Screen.GetHighlightedControl () == this.GamesFavsButton) {
 				this.session.GetInputDevices ().QueueActorCue (this.TabButton, GamePadController.GamePadAction.ButtonXPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 				this.session.GetInputDevices ().QueueActorCue (this.FavsAddRemoveButton, GamePadController.GamePadAction.ButtonBReleased, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
 				cued = true;
@@ -1775,18 +1775,18 @@ namespace Screens
 		private void OnSelectionChanged (Control selected, Control previous, bool flag)
 		{
 			if (((ScreenHost)this.session.GetScreens (false)).CurrentState () != MainMenuScreen2.MainScreen || this.TypeButton == null) {
-				this.Screen.A ((MessageWindowManager.SelectionChangedHandler)null);
+				this.Screen.SetSelectionChangedHandler ((MessageWindowManager.SelectionChangedHandler)null);
 				this.lastRightButtonName = null;
 				return;
 			}
 			if (selected == this.GamesButton || selected == this.GamesFavsButton) {
 				if (previous != null) {
-					this.lastRightButtonName = previous.vT;
+					this.lastRightButtonName = previous.Label;
 					// The remembered button is dropped if it matches the name of a control between
 					// the picture and Exit. Type, New Game and Continue are the exceptions and are
 					// still remembered.
-					for (Control button = this.TextPicture; button != this.ExitButton; button = button.BL ()) {
-						if (button != this.TypeButton && button != this.NewGameButton && button != this.ContinueGameButton && StringExtensions.EqualsNullSafe (button.vT, this.lastRightButtonName)) {
+					for (Control button = this.TextPicture; button != this.ExitButton; button = button.GetNextButton ()) {
+						if (button != this.TypeButton && button != this.NewGameButton && button != this.ContinueGameButton && StringExtensions.EqualsNullSafe (button.Label, this.lastRightButtonName)) {
 							this.lastRightButtonName = null;
 						}
 					}
@@ -1810,7 +1810,7 @@ namespace Screens
 							bool found = false;
 							// The target is accepted only if it comes after Exit in the sibling
 							// chain. Otherwise focus falls back to New Game.
-							for (Control button = this.ExitButton.BL (); button != null; button = button.BL ()) {
+							for (Control button = this.ExitButton.GetNextButton (); button != null; button = button.GetNextButton ()) {
 								if (button == target) {
 									found = true;
 									break;
@@ -1832,12 +1832,12 @@ namespace Screens
 		private void AttachListHandlers ()
 		{
 			if (this.GamesButton != null) {
-				this.GamesButton.c (true, false);
-				this.GamesButton.A (new Control.bly (this.HandleListInput));
+				this.GamesButton.SetFlags (true, false);
+				this.GamesButton.SetFilter (new Control.ClickHandler (this.HandleListInput));
 			}
 			if (this.GamesFavsButton != null) {
-				this.GamesFavsButton.c (true, false);
-				this.GamesFavsButton.A (new Control.bly (this.HandleListInput));
+				this.GamesFavsButton.SetFlags (true, false);
+				this.GamesFavsButton.SetFilter (new Control.ClickHandler (this.HandleListInput));
 			}
 		}
 		private bool HandleListInput (Control control, MessageWindowManager.InputEvent input)
@@ -1855,15 +1855,15 @@ namespace Screens
 			case MessageWindowManager.InputKind.Zoom:
 				return this.HandleZoom (control, input);
 			case MessageWindowManager.InputKind.DragStart:
-				if (this.GamesButton.l ()) {
+				if (this.GamesButton.IsShownNow ()) {
 					if (!input.Pressed) {
-						this.OnGameSelected (this.GamesButton.bW ());
+						this.OnGameSelected (this.GamesButton.GetSelectedIndex2 ());
 					}
 					return true;
 				}
-				if (this.GamesFavsButton.l ()) {
+				if (this.GamesFavsButton.IsShownNow ()) {
 					if (!input.Pressed) {
-						this.OnFavouriteSelected (new Nullable<int>(this.GamesFavsButton.bW ()));
+						this.OnFavouriteSelected (new Nullable<int>(this.GamesFavsButton.GetSelectedIndex2 ()));
 					}
 					return true;
 				}
@@ -1876,12 +1876,12 @@ namespace Screens
 			if (input.Pressed) {
 				return true;
 			}
-			if (this.TabButton.BQ () == tab) {
+			if (this.TabButton.GetChoiceIndex () == tab) {
 				return true;
 			}
 			this.GamesButton.K (true);
 			this.GamesFavsButton.K (true);
-			this.TabButton.A ((int)tab, (sbyte)1);
+			this.TabButton.SelectEntry ((int)tab, (sbyte)1);
 			return true;
 		}
 		private bool DispatchConsole (Control control, Control.ControlEvent controlEvent)
@@ -1899,26 +1899,26 @@ namespace Screens
 				Log2.ReportAlreadyExists ((Log2.ModuleName)null);
 			}
 			List<MessageWindowManager.ChoiceEntry> list = new List<MessageWindowManager.ChoiceEntry> ();
-			list.Add (new MessageWindowManager.ChoiceEntry (this.OptionsButton?.q (), new Control.SimpleHandler (this.OnMoreOptions), true));
-			list.Add (new MessageWindowManager.ChoiceEntry (this.VideosButton?.q (), new Control.SimpleHandler (this.OnMoreVideos), false));
-			list.Add (new MessageWindowManager.ChoiceEntry (this.AwardsButton?.q (), new Control.SimpleHandler (this.OnMoreAwards), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.OptionsButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreOptions), true));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.VideosButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreVideos), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.AwardsButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreAwards), false));
 			if (this.dlcEntryShown) {
-				list.Add (new MessageWindowManager.ChoiceEntry (this.DlcButton?.q (), new Control.SimpleHandler (this.OnMoreDlc), false));
+				list.Add (new MessageWindowManager.ChoiceEntry (this.DlcButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreDlc), false));
 			}
-			list.Add (new MessageWindowManager.ChoiceEntry (this.TipsButton?.q (), new Control.SimpleHandler (this.OnMoreTips), false));
-			list.Add (new MessageWindowManager.ChoiceEntry (this.AboutButton?.q (), new Control.SimpleHandler (this.OnMoreAbout), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.TipsButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreTips), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.AboutButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreAbout), false));
 			if (this.otherGamesShown) {
-				list.Add (new MessageWindowManager.ChoiceEntry (this.OtherGamesButton?.q (), new Control.SimpleHandler (this.OnMoreOtherGames), false));
+				list.Add (new MessageWindowManager.ChoiceEntry (this.OtherGamesButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreOtherGames), false));
 			}
 			if (this.session.CanPlay ()) {
-				list.Add (new MessageWindowManager.ChoiceEntry (this.ShareButton?.q (), new Control.SimpleHandler (this.OnMoreShare), false));
+				list.Add (new MessageWindowManager.ChoiceEntry (this.ShareButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreShare), false));
 			}
-			list.Add (new MessageWindowManager.ChoiceEntry (this.PlayerChangeButton?.q (), new Control.SimpleHandler (this.OnMorePlayer), false));
-			list.Add (new MessageWindowManager.ChoiceEntry (this.ExitButton?.q (), new Control.SimpleHandler (this.OnMoreExit), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.PlayerChangeButton?.GetFirstText (), new Control.SimpleHandler (this.OnMorePlayer), false));
+			list.Add (new MessageWindowManager.ChoiceEntry (this.ExitButton?.GetFirstText (), new Control.SimpleHandler (this.OnMoreExit), false));
 			list.Add (new MessageWindowManager.ChoiceEntry (LanguageManager.FetchText ("Common_ButtonGoBack")?.GetKey (), new Control.SimpleHandler (this.OnMoreBack), false));
 			Control[] buttons;
 			// If the popup could not be opened, the menu is not marked open.
-			if (!this.Screen.A ((string)null, (string)null, list, default(Nullable<float>), true, false, false, new MessageWindowManager.PopupCallback (this.OnMoreMenuClosed), out buttons)) {
+			if (!this.Screen.ShowMenu ((string)null, (string)null, list, default(Nullable<float>), true, false, false, new MessageWindowManager.PopupCallback (this.OnMoreMenuClosed), out buttons)) {
 				return;
 			}
 			this.moreMenuOpen = true;
@@ -1930,7 +1930,7 @@ namespace Screens
 				this.Screen.AutoFocus ();
 				popup.SetMessageHandler (new Window.MessageFilter (this.FilterMoreMenuInput));
 			}
-			if (this.Screen.Clear ()) {
+			if (this.Screen.IsUsingGamePad ()) {
 				// Back is cued on the first entry and A on the last, the Go Back entry.
 				this.session.GetInputDevices ().QueueActorCue (buttons [0], GamePadController.GamePadAction.BackPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 				this.session.GetInputDevices ().QueueActorCue (buttons [buttons.Length - 1], GamePadController.GamePadAction.ButtonAReleased, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
@@ -1963,7 +1963,7 @@ namespace Screens
 				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Backgrounds", "Tips_Backgrounds_Desktop"));
 				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_CardBacks", "Tips_CardBacks_Desktop"));
 				this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_Cameras_Desktop", "Tips_Cameras_Desktop"));
-				if (!this.session.GetCards ().E () && PlatformDetector.SupportsNetwork ()) {
+				if (!this.session.GetCards ().IsSupported () && PlatformDetector.SupportsNetwork ()) {
 					this.tips.Add (new MainMenuScreen.TipEntry ("Tips_Title_CreateDecks_Desktop", "Tips_CreateDecks_Desktop"));
 				}
 				if (!PlatformDetector.IsLegacyDevice ()) {
@@ -2018,25 +2018,25 @@ namespace Screens
 				this.session.GetOptions (false).CurrentTipNum = this.tips.Count - 1;
 			}
 			MainMenuScreen.TipEntry tip = this.tips [this.session.GetOptions (false).CurrentTipNum];
-			this.Screen.a (LanguageManager.FetchText ("Common_PreviousShort")?.GetKey (), LanguageManager.FetchText ("Common_NextShort")?.GetKey (), LanguageManager.FetchText ("Common_ButtonDone")?.GetKey ());
+			this.Screen.SetButtonCaptions (LanguageManager.FetchText ("Common_PreviousShort")?.GetKey (), LanguageManager.FetchText ("Common_NextShort")?.GetKey (), LanguageManager.FetchText ("Common_ButtonDone")?.GetKey ());
 			if (PlatformDetector.IsPhoneActive ()) {
-				this.Screen.C (640f, 430f);
+				this.Screen.SetNextPopupSize (640f, 430f);
 			} else if (PlatformDetector.IsTabletActive () && this.LayoutInfo.IsPortraitNow ()) {
-				this.Screen.C (520f, 220f);
+				this.Screen.SetNextPopupSize (520f, 220f);
 			} else if (PlatformDetector.IsTabletActive () && this.LayoutInfo.IsLandscapeNow ()) {
-				this.Screen.C (420f, 350f);
+				this.Screen.SetNextPopupSize (420f, 350f);
 			} else {
-				this.Screen.C (480f, 240f);
+				this.Screen.SetNextPopupSize (480f, 240f);
 			}
-			this.Screen.C (tip.Title?.GetKey (), tip.Body?.GetKey (), new MessageWindowManager.PopupCallback (this.OnTipChanged));
+			this.Screen.ShowChoice (tip.Title?.GetKey (), tip.Body?.GetKey (), new MessageWindowManager.PopupCallback (this.OnTipChanged));
 			if (previous) {
-				this.Screen.ac ().aR ();
+				this.Screen.GetFirstPopupButton ().AttachAsFirst ();
 			} else {
-				this.Screen.ad ().aR ();
+				this.Screen.GetSecondPopupButton ().AttachAsFirst ();
 			}
 			// Previous is enabled only after the first tip, and Next only before the last.
-			this.Screen.ac ().A ((this.session.GetOptions (false).CurrentTipNum > 0));
-			this.Screen.ad ().A ((this.session.GetOptions (false).CurrentTipNum < this.tips.Count - 1));
+			this.Screen.GetFirstPopupButton ().SetEnabled ((this.session.GetOptions (false).CurrentTipNum > 0));
+			this.Screen.GetSecondPopupButton ().SetEnabled ((this.session.GetOptions (false).CurrentTipNum < this.tips.Count - 1));
 			this.Screen.AutoFocus ();
 			this.Screen.Refresh ();
 		}
@@ -2056,7 +2056,7 @@ namespace Screens
 		}
 		private void OnTypeChanged (Control control)
 		{
-			this.session.GetOptions (false).Menus.McType = (sbyte)control.BQ ();
+			this.session.GetOptions (false).Menus.McType = (sbyte)control.GetChoiceIndex ();
 		}
 		private void OnMobileAwards ()
 		{
@@ -2106,7 +2106,7 @@ namespace Screens
 		}
 		private void OnRecommendClosed (bool sent)
 		{
-			this.session.GetGraphics ().a (true);
+			this.session.GetGraphics ().UpdateShares (true);
 		}
 		private void OnMoreOptions ()
 		{
@@ -2172,7 +2172,7 @@ namespace Screens
 			// DragEnd only closes the menu. BGo closes it and opens options. Both are consumed on
 			// press and on release, but act only on release.
 			if (kind != MessageWindowManager.InputKind.DragEnd) {
-				if (kind == MessageWindowManager.InputKind.BGo) {
+				if (kind == MessageWindowManager.InputKind.Options) {
 					if (!input.Pressed) {
 						this.CloseMoreMenu ();
 						this.ShowOptions ();

@@ -30,15 +30,15 @@ namespace Screens
 
         public override void ApplyData(object data)
         {
-            LoopButton.a(session.GetTutorial().K(), false);
-            SpeedLabel.Cg();
+            LoopButton.SetChecked2(session.GetTutorial().IsRepeating(), false);
+            SpeedLabel.ClearPicture();
             this.TogglePlayPause((Core.Control.ControlEvent) null, 0, 0);
             this.ChangeTrack((Core.Control.ControlEvent) null, 0, 0);
             if ((object)Controls2Background != null)
             {
-                for (Core.Control control = Controls2Background; control != null; control = control.BL())
+                for (Core.Control control = Controls2Background; control != null; control = control.GetNextButton())
                 {
-                    control.ap();
+                    control.HideIfVisible();
                 }
             }
             // Idle countdown starts over on every open: controls begin fading six seconds after
@@ -46,28 +46,28 @@ namespace Screens
             fadeStartTime = new DateTime?(DateTime.Now.AddSeconds(6));
             fadeLevel = DefaultVolume;
             this.ApplyVolume();
-            if (global::App.PlatformDetector.IsPhoneOrTablet() && Theme.IsPortraitNow() && Theme.ViewportManager.ty != 1f)
+            if (global::App.PlatformDetector.IsPhoneOrTablet() && Theme.IsPortraitNow() && Theme.ViewportManager.pointScaleY != 1f)
             {
-                Dimension titleArea = TitleLabel.ai();
-                DoneButton.C(titleArea.Y + 6f*Theme.ViewportManager.ty);
-                DoneButton.D(titleArea.H - 10f*Theme.ViewportManager.ty);
+                Dimension titleArea = TitleLabel.GetScreenBounds();
+                DoneButton.SetTop(titleArea.Y + 6f*Theme.ViewportManager.pointScaleY);
+                DoneButton.D(titleArea.H - 10f*Theme.ViewportManager.pointScaleY);
             }
-            session.GetTutorial().A(TitleLabel, ViewArea, 0f, 0f);
-            ViewArea.ap();
-            DoneButton.aQ();
+            session.GetTutorial().SetDisplayTarget(TitleLabel, ViewArea, 0f, 0f);
+            ViewArea.HideIfVisible();
+            DoneButton.AttachToParent();
             return;
         }
 
         public override void Update()
         {
             // Fade-out runs only once the deadline has passed and fadeLevel is still above zero.
-            if (fadeLevel > 0f && fadeStartTime.HasValue && DateTime.Now >= fadeStartTime && !Screen.ah())
+            if (fadeLevel > 0f && fadeStartTime.HasValue && DateTime.Now >= fadeStartTime && !Screen.IsPointerActive())
             {
                 if (ControlsBackground != null)
                 {
                     // On phones and tablets the fade always proceeds; elsewhere it is skipped
                     // while the controls area passes the Screen.a check.
-                    if (global::App.PlatformDetector.IsPhoneOrTablet() || !Screen.a(in ControlsBackground.vw, default(Dimension?)))
+                    if (global::App.PlatformDetector.IsPhoneOrTablet() || !Screen.IsMouseOver(in ControlsBackground.Bounds2, default(Dimension?)))
                     {
                         // Linear fade from 0.75 at 0.333 per second, about 2.25 seconds to reach
                         // zero, clamped so it never goes negative.
@@ -84,7 +84,7 @@ namespace Screens
                     }
                 }
             }
-            else if (!fadeStartTime.HasValue || Screen.ah())
+            else if (!fadeStartTime.HasValue || Screen.IsPointerActive())
             {
                 if (fadeLevel < 0.75f)
                 {
@@ -165,13 +165,13 @@ namespace Screens
             {
                 return;
             }
-            for (Core.Control control = ControlsBackground; control != null; control = control.BL())
+            for (Core.Control control = ControlsBackground; control != null; control = control.GetNextButton())
             {
-                if (!control.l())
+                if (!control.IsShownNow())
                 {
                     continue;
                 }
-                control.j(fadeLevel);
+                control.SetTintAlpha2(fadeLevel);
             }
             return;
         }
@@ -197,17 +197,17 @@ namespace Screens
         {
             if (evt != null)
             {
-                session.GetTutorial().J();
+                session.GetTutorial().TogglePause();
             }
             if (PlayButton != null)
             {
-                if (session.GetTutorial().j())
+                if (session.GetTutorial().IsPaused())
                 {
-                    PlayButton.C("Misc_MediaPlay");
+                    PlayButton.LookupText("Misc_MediaPlay");
                 }
                 else
                 {
-                    PlayButton.C("Misc_MediaPause");
+                    PlayButton.LookupText("Misc_MediaPause");
                 }
             }
             return;
@@ -215,7 +215,7 @@ namespace Screens
 
         public void StopPlayback()
         {
-            session.GetTutorial().E();
+            session.GetTutorial().RestartPlayback();
             this.TogglePlayPause((Core.Control.ControlEvent) null, 0, 0);
             this.ChangeTrack((Core.Control.ControlEvent) null, 0, 0);
             return;
@@ -229,15 +229,15 @@ namespace Screens
         {
             if (evt != null)
             {
-                session.GetTutorial().A((sbyte) step);
+                session.GetTutorial().ChangeSpeedBy((sbyte) step);
             }
             if (SlowerButton != null)
             {
-                SlowerButton.A(session.GetTutorial().k() > 1);
+                SlowerButton.SetEnabled(session.GetTutorial().GetSpeedLevel() > 1);
             }
             if (FasterButton != null)
             {
-                FasterButton.A(session.GetTutorial().k() < session.GetTutorial().L());
+                FasterButton.SetEnabled(session.GetTutorial().GetSpeedLevel() < session.GetTutorial().GetMaxSpeedLevel());
             }
             return;
         }
@@ -248,7 +248,7 @@ namespace Screens
             {
                 return;
             }
-            session.GetTutorial().D(LoopButton.Bm());
+            session.GetTutorial().SetRepeat(LoopButton.GetIsChecked());
             return;
         }
 

@@ -20,7 +20,7 @@ namespace Screens
 		override public void ApplyData(object a_oParam1)
 		{
 			Log2.ReportNotImplemented(null);
-			Screen.Close();
+			Screen.GoBack();
 		}
 
 		override public bool Dispatch(Control a_oSrc, Control.ControlEvent a_eEvent)

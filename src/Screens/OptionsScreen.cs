@@ -61,21 +61,21 @@ namespace Screens
 			// User interface
 			if( InterfaceValue != null )
 				{
-				InterfaceValue.a( 3, "General_InterfaceList" );
-				InterfaceValue.F( true );
+				InterfaceValue.SetToken( 3, "General_InterfaceList" );
+				InterfaceValue.SetCheckValue( true );
 				// Three interface choices map onto two flags: index 0 is the legacy interface, 1
 				// the new one with icons, 2 the new one with icons hidden.
 				// OnLegacyInterfaceChanged reverses this mapping, so the two must change together.
 				if(game.GetOptions(false).Misc.UseLegacyInterface == true)
 					{
-					InterfaceValue.A( 0, (sbyte)0 );
+					InterfaceValue.SelectEntry( 0, (sbyte)0 );
 					}
 				else
 					{
 					if(game.GetOptions(false).Misc.HideInterfaceIcons == true)
-						InterfaceValue.A( 2, (sbyte)0 );
+						InterfaceValue.SelectEntry( 2, (sbyte)0 );
 					else
-						InterfaceValue.A( 1, (sbyte)0 );
+						InterfaceValue.SelectEntry( 1, (sbyte)0 );
 					}
 				}
 
@@ -86,49 +86,49 @@ namespace Screens
 					{
 					// With English as the current language there is only one choice, so the row
 					// and its label and info button are acted on with Bj rather than offered.
-					GameNamesValue.A( 1, new string[] { "English" } );
-					GameNamesValue.b( 0 );
+					GameNamesValue.SetStrings( 1, new string[] { "English" } );
+					GameNamesValue.SelectIndex( 0 );
 					if( GameNamesLabel != null )
-						GameNamesLabel.Bj();
-					GameNamesValue.Bj();
+						GameNamesLabel.Disable();
+					GameNamesValue.Disable();
 					if( GameNamesInfo != null )
-						GameNamesInfo.Bj();
+						GameNamesInfo.Disable();
 					}
 				else
 					{
 					// English is always offered as an option.
-					GameNamesValue.A( 2, new string[] { App.LanguageManager.GetCurrentLanguageDisplayName(), App.LanguageManager.FetchTextOrDefault( "General_EnglishLanguage", "English", false )?.A() } );
+					GameNamesValue.SetStrings( 2, new string[] { App.LanguageManager.GetCurrentLanguageDisplayName(), App.LanguageManager.FetchTextOrDefault( "General_EnglishLanguage", "English", false )?.GetKey() } );
 					// Index 0 is the current language and index 1 is English, so the saved flag
 					// selects English when it is true.
-					GameNamesValue.f( game.GetOptions(false).Misc.ShowGameNamesInEnglish );
+					GameNamesValue.SelectBool( game.GetOptions(false).Misc.ShowGameNamesInEnglish );
 					}
 				}
 
 			// Game speed
 			if( GameSpeedValue != null )
 				{
-				GameSpeedValue.a( 2, "General_GameSpeedList" );
-				GameSpeedValue.A( (int)game.GetOptions(false).GameSpeed, (sbyte)0 );
+				GameSpeedValue.SetToken( 2, "General_GameSpeedList" );
+				GameSpeedValue.SelectEntry( (int)game.GetOptions(false).GameSpeed, (sbyte)0 );
 				// The speed row is acted on with Bj whenever the rules object reports false from
 				// bP.
-				if(!game.GetGameRules().bP())
-					GameSpeedValue.Bj();
+				if(!game.GetGameRules().IsNotInFullSet())
+					GameSpeedValue.Disable();
 				}
 
 			// Undo level
 			if( UndoValue != null )
 				{
-				UndoValue.a( 3, "General_UndoLevelList" );
+				UndoValue.SetToken( 3, "General_UndoLevelList" );
 				// The trailing false is passed to every row set up with a callback. Each callback
 				// writes its value straight into the settings, so there is no separate save step.
-				UndoValue.A<sbyte>( game.GetOptions(false).Misc.UndoLevel, new Core.Control.IndexChangedCallback( OnUndoLevelSelected ), false );
+				UndoValue.SetValue<sbyte>( game.GetOptions(false).Misc.UndoLevel, new Core.Control.IndexChangedCallback( OnUndoLevelSelected ), false );
 				}
 
 			// Show score reduction warning
 			if( ScoresReductionValue != null )
 				{
-				ScoresReductionValue.a( 2, "Common_OffOnList" );
-				ScoresReductionValue.A<bool>( game.GetOptions(false).Misc.ShowScoreReductionWarning, new Core.Control.IndexChangedCallback( OnScoreReductionSelected ), false );
+				ScoresReductionValue.SetToken( 2, "Common_OffOnList" );
+				ScoresReductionValue.SetValue<bool>( game.GetOptions(false).Misc.ShowScoreReductionWarning, new Core.Control.IndexChangedCallback( OnScoreReductionSelected ), false );
 				}
 
 			if(App.PlatformDetector.IsPhoneOrTablet())
@@ -136,8 +136,8 @@ namespace Screens
 				// Rotation
 				if( RotationValue != null )
 					{
-					RotationValue.a( 3, "General_RotationList" );
-					RotationValue.A<App.Friends.SettingsManager.MobileRotationMode>( game.GetOptions(false).Misc.RotationSettingMobile, new Core.Control.IndexChangedCallback( OnRotationSelected ), false );
+					RotationValue.SetToken( 3, "General_RotationList" );
+					RotationValue.SetValue<App.Friends.SettingsManager.MobileRotationMode>( game.GetOptions(false).Misc.RotationSettingMobile, new Core.Control.IndexChangedCallback( OnRotationSelected ), false );
 					}
 				}
 			else if( App.PlatformDetector.IsDesktopOrUnset() )
@@ -145,8 +145,8 @@ namespace Screens
 				// Show playable moves
 				if( ShowPlayMovesValue != null )
 					{
-					ShowPlayMovesValue.a( 2, "Common_NoYesList" );
-					ShowPlayMovesValue.A<bool>( game.GetOptions(false).Misc.ShowPlayableMoves, new Core.Control.IndexChangedCallback( OnShowPlayMovesSelected ), false );
+					ShowPlayMovesValue.SetToken( 2, "Common_NoYesList" );
+					ShowPlayMovesValue.SetValue<bool>( game.GetOptions(false).Misc.ShowPlayableMoves, new Core.Control.IndexChangedCallback( OnShowPlayMovesSelected ), false );
 					}
 				}
 
@@ -155,8 +155,8 @@ namespace Screens
 				{
 				// Desktop foundation effects use B/a and its callback reads bD, while the mobile
 				// row below uses a/A and BR. Keep each row paired with its own reader.
-				FndEffectsValue.B( 4, "General_FndEffectsList" );
-				FndEffectsValue.a<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
+				FndEffectsValue.SetListToken( 4, "General_FndEffectsList" );
+				FndEffectsValue.SetValue<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
 				}
 
 			if(App.PlatformDetector.IsPhoneOrTablet())
@@ -164,9 +164,9 @@ namespace Screens
 				// Foundation effects
 				if( FirstPanelEntry != null )
 					{
-					FirstPanelEntry.a( 4, "General_FndEffectsList" );
-					FirstPanelEntry.F( true );
-					FirstPanelEntry.A<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnMobileFoundationEffectsSelected ), false );
+					FirstPanelEntry.SetToken( 4, "General_FndEffectsList" );
+					FirstPanelEntry.SetCheckValue( true );
+					FirstPanelEntry.SetValue<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnMobileFoundationEffectsSelected ), false );
 					}
 				}
 			else
@@ -174,24 +174,24 @@ namespace Screens
 				// Swap mouse buttons
 				if( SwapButtonsValue != null )
 					{
-					SwapButtonsValue.a( 2, "Common_OffOnList" );
-					SwapButtonsValue.A<bool>( game.GetOptions(false).Misc.SwapMouseButtons, new Core.Control.IndexChangedCallback( OnSwapButtonsSelected ), false );
+					SwapButtonsValue.SetToken( 2, "Common_OffOnList" );
+					SwapButtonsValue.SetValue<bool>( game.GetOptions(false).Misc.SwapMouseButtons, new Core.Control.IndexChangedCallback( OnSwapButtonsSelected ), false );
 					}
 
 				// Cursor speed
 				if( CursorSpeedValue != null )
 					{
-					CursorSpeedValue.F( true );
-					CursorSpeedValue.a( 6, "General_CursorSpeedList" );
-					CursorSpeedValue.A<sbyte>( game.GetOptions(false).Misc.CursorSpeed, new Core.Control.IndexChangedCallback( OnCursorSpeedSelected ), false );
+					CursorSpeedValue.SetCheckValue( true );
+					CursorSpeedValue.SetToken( 6, "General_CursorSpeedList" );
+					CursorSpeedValue.SetValue<sbyte>( game.GetOptions(false).Misc.CursorSpeed, new Core.Control.IndexChangedCallback( OnCursorSpeedSelected ), false );
 					// Without fullscreen support the cursor speed row and its info button are
 					// acted on with Bj. OnCursorSpeedChanged also forces the value back to 0 in
 					// that case.
 					if(!App.PlatformDetector.SupportsFullscreen())
 						{
-						CursorSpeedValue.Bj();
+						CursorSpeedValue.Disable();
 						if(CursorSpeedInfo != null)
-							CursorSpeedInfo.Bj();
+							CursorSpeedInfo.Disable();
 						}
 					}
 				}
@@ -199,24 +199,24 @@ namespace Screens
 			// Date format
 			if( DateFormatValue != null )
 				{
-				DateFormatValue.a( 2, "General_DateFormatList" );
+				DateFormatValue.SetToken( 2, "General_DateFormatList" );
 				// The date format lives in the module options, not in the bwg settings, and is
 				// stored as a cast of the row index.
-				DateFormatValue.A<sbyte>( (sbyte)game.GetModuleOptions().DateFormat, new Core.Control.IndexChangedCallback( OnDateFormatSelected ), false );
+				DateFormatValue.SetValue<sbyte>( (sbyte)game.GetModuleOptions().DateFormat, new Core.Control.IndexChangedCallback( OnDateFormatSelected ), false );
 				}
 
 			// Update scores automatically
 			if( UpdateScoresValue != null )
 				{
-				UpdateScoresValue.a( 2, "General_UpdateScoresList" );
-				UpdateScoresValue.A<bool>( game.GetOptions(false).Scores.UpdateAutomatically, new Core.Control.IndexChangedCallback( OnUpdateScoresSelected ), false );
+				UpdateScoresValue.SetToken( 2, "General_UpdateScoresList" );
+				UpdateScoresValue.SetValue<bool>( game.GetOptions(false).Scores.UpdateAutomatically, new Core.Control.IndexChangedCallback( OnUpdateScoresSelected ), false );
 				}
 
 			// Awards popups
 			if( AwardsPopupsValue != null )
 				{
-				AwardsPopupsValue.a( 2, "Common_OffOnList" );
-				AwardsPopupsValue.A<bool>( game.GetOptions(false).Misc.ShowAwardsPopups, new Core.Control.IndexChangedCallback( OnAwardsPopupsSelected ), false );
+				AwardsPopupsValue.SetToken( 2, "Common_OffOnList" );
+				AwardsPopupsValue.SetValue<bool>( game.GetOptions(false).Misc.ShowAwardsPopups, new Core.Control.IndexChangedCallback( OnAwardsPopupsSelected ), false );
 				}
 
 			this.CanLeave();
@@ -224,37 +224,37 @@ namespace Screens
 			// End game - move cards
 			if( EndGameCardsValue != null )
 				{
-				EndGameCardsValue.a( 2, "Common_OffOnList" );
-				EndGameCardsValue.A<bool>( game.GetOptions(false).Misc.GameOverMoveCards, new Core.Control.IndexChangedCallback( OnEndGameCardsSelected ), false );
+				EndGameCardsValue.SetToken( 2, "Common_OffOnList" );
+				EndGameCardsValue.SetValue<bool>( game.GetOptions(false).Misc.GameOverMoveCards, new Core.Control.IndexChangedCallback( OnEndGameCardsSelected ), false );
 				}
 
 			// End game - what to do next
 			if( EndGameAfterValue != null )
 				{
-				EndGameAfterValue.B( 3, "GameOver_AfterEngGameList" );
-				EndGameAfterValue.a<sbyte>( game.GetOptions(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
+				EndGameAfterValue.SetListToken( 3, "GameOver_AfterEngGameList" );
+				EndGameAfterValue.SetValue<sbyte>( game.GetOptions(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
 				}
 
 			if( HybridModeValue != null )
 				{
 				// The hybrid mode row is removed with ap, and the background loses the same height
 				// so no empty gap is left.
-				if( HybridModeValue.l() )
+				if( HybridModeValue.IsShownNow() )
 					{
-					HybridModeValue.ap();
+					HybridModeValue.HideIfVisible();
 
 					if( HybridModeLabel != null )
-						HybridModeLabel.ap();
+						HybridModeLabel.HideIfVisible();
 
 					if( HybridModeInfo != null )
-						HybridModeInfo.ap();
+						HybridModeInfo.HideIfVisible();
 
 					// Shrink the background by the height of the hybrid mode row.
 					if( Background != null )
 						{
-						Engine.Dimension z = Background.t();
-						z.H -= HybridModeValue.t().H;
-						Background.a( z );
+						Engine.Dimension z = Background.GetBoundsCopy();
+						z.H -= HybridModeValue.GetBoundsCopy().H;
+						Background.SetBoundsCopy( z );
 						}
 					}
 				}
@@ -264,23 +264,23 @@ namespace Screens
 			// Device
 			if( DeviceLabel != null )
 				{
-				DeviceLabel.B( App.PlatformDetector.IsNotLegacyDevice() );
+				DeviceLabel.SetShown( App.PlatformDetector.IsNotLegacyDevice() );
 				if( App.PlatformDetector.IsTabletActive() )
 					{
 					if( Background != null )
 						{
 						// Move the device button to the bottom of the background.
-						Engine.Dimension w = DeviceLabel.t();
-						Engine.Dimension x = Background.t();
+						Engine.Dimension w = DeviceLabel.GetBoundsCopy();
+						Engine.Dimension x = Background.GetBoundsCopy();
 						w.X = x.X + 5;
 						// The device button is pinned 5 units in from the left and 7 up from the
 						// bottom edge. For example, a background at Y=100 with H=400 and a button
 						// with H=30 gives Y=463.
 						w.Y = x.Y + x.H - w.H - 7;
-						DeviceLabel.a( w );
+						DeviceLabel.SetBoundsCopy( w );
 						}
 					}
-				DeviceLabel.ap();
+				DeviceLabel.HideIfVisible();
 				}
 
 			// Layout for the mobile interface
@@ -301,26 +301,26 @@ namespace Screens
 			if(!App.PlatformDetector.IsPhoneOrTablet())
 				return;
 
-			if( ! Preferences.aL() )
+			if( ! Preferences.IsPortraitNow() )
 				return;
 
 			if( App.PlatformDetector.IsTabletActive() )
 				return;
 
 			// Check for some unlikely scenarios
-			if( ShowPlayMovesValue?.l() ?? false )
+			if( ShowPlayMovesValue?.IsShownNow() ?? false )
 				App.Log2.Error( "This function needs to be updated for ShowPlayMovesChoice." );
-			if( SwapButtonsValue?.l() ?? false )
+			if( SwapButtonsValue?.IsShownNow() ?? false )
 				App.Log2.Error( "This function needs to be updated for SwapButtonsChoice." );
-			if( CursorSpeedValue?.l() ?? false )
+			if( CursorSpeedValue?.IsShownNow() ?? false )
 				App.Log2.Error( "This function needs to be updated for CursorSpeedChoice." );
-			if( DeviceLabel?.l() ?? false )
+			if( DeviceLabel?.IsShownNow() ?? false )
 				App.Log2.Error( "This function needs to be updated for DeviceButton." );
-			if( EndGameCardsValue?.l() ?? false )
+			if( EndGameCardsValue?.IsShownNow() ?? false )
 				App.Log2.Error( "This function needs to be updated for EndGameCardsChoice." );
-			if( EndGameAfterValue?.l() ?? false )
+			if( EndGameAfterValue?.IsShownNow() ?? false )
 				App.Log2.Error( "This function needs to be updated for EndGameAfterList." );
-			if( HybridModeValue?.l() ?? false )
+			if( HybridModeValue?.IsShownNow() ?? false )
 				App.Log2.Error( "This function needs to be updated for HybridModeChoice." );
 
 			// The order of this list is the top-to-bottom order of the rows on screen.
@@ -340,7 +340,7 @@ namespace Screens
 			// All rows are assumed to share the window that owns the rotation label. If there is
 			// none, nothing is laid out.
 			Core.Window
-			rowWindow = RotationLabel.vu;
+			rowWindow = RotationLabel.Controller;
 			if( rowWindow == null )
 				{
 				App.Log2.ReportInternalError( (App.Log2.ModuleName)null );
@@ -443,7 +443,7 @@ namespace Screens
 		(
 		)
 			{
-			int	cy = InterfaceValue.BQ();
+			int	cy = InterfaceValue.GetChoiceIndex();
 			if( cy == 0 )
 				{
 				game.GetOptions(false).Misc.UseLegacyInterface = true;
@@ -460,9 +460,9 @@ namespace Screens
 		(
 		)
 			{
-			game.GetOptions(false).Misc.ShowGameNamesInEnglish = GameNamesValue.Bq();
+			game.GetOptions(false).Misc.ShowGameNamesInEnglish = GameNamesValue.GetChoiceBool();
 
-			game.GetGameRules()?.Bk();
+			game.GetGameRules()?.ApplyCurrentLayout();
 			}
 
 		public void
@@ -470,7 +470,7 @@ namespace Screens
 		(
 		)
 			{
-			Screen.B( App.LanguageManager.FormatToken( "General_GameNamesMsg", App.LanguageManager.GetCurrentLanguageDisplayName() ) );
+			Screen.ShowMessage( App.LanguageManager.FormatToken( "General_GameNamesMsg", App.LanguageManager.GetCurrentLanguageDisplayName() ) );
 			}
 
 		public void
@@ -481,8 +481,8 @@ namespace Screens
 			// This is the same condition that OnGameSpeedConfirmed tests again. When it holds, the
 			// change needs a confirmation that the game will end. Otherwise the change is applied
 			// at once as if confirmed.
-			if( game.GetInteraction().b() == false && game.GetStatsConverter().a() && game.GetGameRules().ex.aKP == false )
-				Screen.B( (string)null, App.LanguageManager.FetchText( "General_EndGameMsg" )?.A(), new Core.MessageWindowManager.PopupCallback( OnGameSpeedConfirmed ) );
+			if( game.GetInteraction().IsTutorialActive() == false && game.GetStatsConverter().HasMaxPlays() && game.GetGameRules().Board.isPaused == false )
+				Screen.ShowQuestion( (string)null, App.LanguageManager.FetchText( "General_EndGameMsg" )?.GetKey(), new Core.MessageWindowManager.PopupCallback( OnGameSpeedConfirmed ) );
 			else
 				OnGameSpeedConfirmed( Core.MessageWindowManager.PopupResult.Confirmed );
 			}
@@ -497,13 +497,13 @@ namespace Screens
 				{
 				// On cancel the row is reset to the stored speed, so the screen never shows a
 				// speed that was not saved.
-				GameSpeedValue.A( (int)game.GetOptions(false).GameSpeed, (sbyte)0 );
+				GameSpeedValue.SelectEntry( (int)game.GetOptions(false).GameSpeed, (sbyte)0 );
 				return;
 				}
 
-			sbyte	cy = GameSpeedValue.BR();
+			sbyte	cy = GameSpeedValue.GetChoiceSByte();
 
-			if( game.GetInteraction().b() == false && game.GetStatsConverter().a() && game.GetGameRules().ex.aKP == false )
+			if( game.GetInteraction().IsTutorialActive() == false && game.GetStatsConverter().HasMaxPlays() && game.GetGameRules().Board.isPaused == false )
 				{
 				// The speed is saved only after the game has got back to the main menu, so a
 				// failed return leaves the old speed in force.
@@ -513,7 +513,7 @@ namespace Screens
 					return;
 					}
 
-				game.GetScreens(false).c().A( (sbyte)(-1) );
+				game.GetScreens(false).Start().ResetGame( (sbyte)(-1) );
 
 				game.GetOptions(false).GameSpeed = cy;
 
@@ -539,7 +539,7 @@ namespace Screens
 		(
 		)
 			{
-			Screen.A( App.LanguageManager.FetchText("General_GameSpeedMsg") );
+			Screen.ShowMessage( App.LanguageManager.FetchText("General_GameSpeedMsg") );
 			gameSpeedMessageShown = true;
 			}
 
@@ -555,7 +555,7 @@ namespace Screens
 		(
 		)
 			{
-			Screen.A( App.LanguageManager.FetchText("General_UndoMessageHeading"), App.LanguageManager.FetchText("General_UndoMessage") );
+			Screen.ShowMessage( App.LanguageManager.FetchText("General_UndoMessageHeading"), App.LanguageManager.FetchText("General_UndoMessage") );
 			}
 
 		public void
@@ -574,8 +574,8 @@ namespace Screens
 				// Without fullscreen support the cursor speed is forced to 0 both in the settings
 				// and in the row.
 				game.GetOptions(false).Misc.CursorSpeed = 0;
-				CursorSpeedValue.A( 0, (sbyte)0 );
-				Screen.A( App.LanguageManager.FetchText("Common_Sorry"), App.LanguageManager.FetchText("Misc_FeatureUnavailableAppleSandbox") );
+				CursorSpeedValue.SelectEntry( 0, (sbyte)0 );
+				Screen.ShowMessage( App.LanguageManager.FetchText("Common_Sorry"), App.LanguageManager.FetchText("Misc_FeatureUnavailableAppleSandbox") );
 				}
 			}
 
@@ -584,7 +584,7 @@ namespace Screens
 		(
 		)
 			{
-			Screen.A( App.LanguageManager.FetchText("General_CursorSpeedInfo") );
+			Screen.ShowMessage( App.LanguageManager.FetchText("General_CursorSpeedInfo") );
 			}
 
 		public void
@@ -604,7 +604,7 @@ namespace Screens
 		(
 		)
 			{
-			Screen.A( App.LanguageManager.FetchText("General_PowerTypeMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
+			Screen.ShowMessage( App.LanguageManager.FetchText("General_PowerTypeMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
 			}
 
 		public void
@@ -619,7 +619,7 @@ namespace Screens
 		(
 		)
 			{
-			Screen.A( App.LanguageManager.FetchText("General_PowerMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
+			Screen.ShowMessage( App.LanguageManager.FetchText("General_PowerMessageHeading"), App.LanguageManager.FetchText("General_PowerTypeMessage") );
 			}
 
 		public void
@@ -657,7 +657,7 @@ namespace Screens
 			if( App.LanguageManager.GetLanguageCount() > 1 && !App.StringExtensions.EqualsNullSafe( game.GetOptions(false).Misc.Language, App.LanguageManager.GetCurrentLanguageId() ) )
 				{
 				game.GetOptions(false).Misc.Language = App.LanguageManager.GetCurrentLanguageId();
-				game.GetCursorHandler().a();
+				game.GetCursorHandler().LoadCaptions();
 				}
 
 			if( apply == false )
@@ -665,7 +665,7 @@ namespace Screens
 
 			this.OnBack();
 
-			game.GetScreens(false).e().C();
+			game.GetScreens(false).ResetFlow().CloseHelp();
 			}
 
 		private void
@@ -674,7 +674,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.UndoLevel = control.BR();
+			game.GetOptions(false).Misc.UndoLevel = control.GetChoiceSByte();
 			}
 
 		private void
@@ -683,7 +683,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.ShowScoreReductionWarning = control.Bq();
+			game.GetOptions(false).Misc.ShowScoreReductionWarning = control.GetChoiceBool();
 			}
 
 		private void
@@ -692,7 +692,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.RotationSettingMobile = (App.Friends.SettingsManager.MobileRotationMode)control.BR();
+			game.GetOptions(false).Misc.RotationSettingMobile = (App.Friends.SettingsManager.MobileRotationMode)control.GetChoiceSByte();
 			}
 
 		private void
@@ -701,7 +701,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.ShowPlayableMoves = control.Bq();
+			game.GetOptions(false).Misc.ShowPlayableMoves = control.GetChoiceBool();
 			}
 
 		private void
@@ -710,7 +710,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.FoundationEffects = control.bD();
+			game.GetOptions(false).Misc.FoundationEffects = control.GetChoiceSByte();
 			}
 
 		private void
@@ -719,7 +719,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.FoundationEffects = control.BR();
+			game.GetOptions(false).Misc.FoundationEffects = control.GetChoiceSByte();
 			}
 
 		private void
@@ -728,7 +728,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.SwapMouseButtons = control.Bq();
+			game.GetOptions(false).Misc.SwapMouseButtons = control.GetChoiceBool();
 			}
 
 		private void
@@ -737,7 +737,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.CursorSpeed = control.BR();
+			game.GetOptions(false).Misc.CursorSpeed = control.GetChoiceSByte();
 			}
 
 		private void
@@ -746,7 +746,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetModuleOptions().DateFormat = (App.Friends.SplashScreen2.DateFormat)control.BR();
+			game.GetModuleOptions().DateFormat = (App.Friends.SplashScreen2.DateFormat)control.GetChoiceSByte();
 			}
 
 		private void
@@ -755,7 +755,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Scores.UpdateAutomatically = control.Bq();
+			game.GetOptions(false).Scores.UpdateAutomatically = control.GetChoiceBool();
 			}
 
 		private void
@@ -764,7 +764,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.ShowAwardsPopups = control.Bq();
+			game.GetOptions(false).Misc.ShowAwardsPopups = control.GetChoiceBool();
 			}
 
 		private void
@@ -773,7 +773,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.GameOverMoveCards = control.Bq();
+			game.GetOptions(false).Misc.GameOverMoveCards = control.GetChoiceBool();
 			}
 
 		private void
@@ -782,7 +782,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.GameOverWhatToDo = (sbyte)control.bc();
+			game.GetOptions(false).Misc.GameOverWhatToDo = (sbyte)control.GetChoiceIndex();
 			}
 		}
 	}

@@ -39,7 +39,7 @@ namespace Screens
             {
                 if (StringExtensions.IsNotNullOrEmpty(Table))
                 {
-                    return LanguageManager.FetchTextOrDefault(Table, Text, false)?.GetString();
+                    return LanguageManager.FetchTextOrDefault(Table, Text, false)?.GetKey();
                 }
                 return Text;
             }
@@ -312,7 +312,7 @@ namespace Screens
                 return false;
             }
 
-            TypeButton.SelectIndex(ind, 1);
+            TypeButton.SelectEntry(ind, 1);
 
             return true;
         }
@@ -370,9 +370,9 @@ namespace Screens
                 // The item texts are rebuilt on every ApplyData. GetSubScreenText is called per
                 // index, so a LocalizedText label picks up the current language each time.
                 TypeButton.ClearItems(true);
-                TypeButton.SetItems(SubScreens.Count, new MessageWindowManager.AutoplayCallback(GetSubScreenText));
+                TypeButton.SetCallback(SubScreens.Count, new MessageWindowManager.AutoplayCallback(GetSubScreenText));
 
-                TypeButton.SelectIndex(f, 0);
+                TypeButton.SelectEntry(f, 0);
 
                 ApplySelectedType(null);
             }
@@ -385,7 +385,7 @@ namespace Screens
             IsAlertOn = false;
 
             if (MainWindow != null &&
-                MainWindow.GetExtraButton()?.IsVisible() == true)
+                MainWindow.GetExtraButton()?.IsShownNow() == true)
             {
                 Control opt = MainWindow.GetExtraButton();
                 // The extra button is taken over only while its text is empty or the "LANG"
@@ -394,7 +394,7 @@ namespace Screens
                 if ((StringExtensions.IsNullOrEmpty(opt.GetText()) || StringExtensions.EqualsNullSafe(opt.GetText(), "LANG")) &&
                     OptionsUsage != null)
                 {
-                    if (Options.ModuleConfig.ShowLanguageFlag && LanguageManager.GetLanguageCount() > 1)
+                    if (Options.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1)
                     {
                         // The text is blanked so that only the flag image set just below shows on
                         // the button.
@@ -404,7 +404,7 @@ namespace Screens
                     }
                     else
                     {
-                        opt.Refresh();
+                        opt.UpdateLayout();
                     }
                 }
                 else
@@ -418,21 +418,21 @@ namespace Screens
             {
                 if (TypeBackground != null)
                 {
-                    TypeBackground.Refresh();
+                    TypeBackground.UpdateLayout();
                 }
                 if (TypeButton != null)
                 {
-                    Dimension dim = TypeButton.GetArea();
+                    Dimension dim = TypeButton.GetBoundsCopy();
                     if (PlatformDetector.IsPhoneOrTablet())
                     {
                         // Phone and tablet widen the selector to 620 and lift it by 10 while
                         // growing its height by 10, so its bottom edge stays where it was. Desktop
                         // uses a fixed x of 60 and width of 520.
-                        TypeButton.SetArea(10f, dim.Y - 10f, 620f, dim.H + 10f);
+                        TypeButton.SetBounds(10f, dim.Y - 10f, 620f, dim.H + 10f);
                     }
                     else
                     {
-                        TypeButton.SetArea(60f, dim.Y, 520f, dim.H);
+                        TypeButton.SetBounds(60f, dim.Y, 520f, dim.H);
                     }
                 }
                 if (PlatformDetector.IsPhoneOrTablet() &&
@@ -445,8 +445,8 @@ namespace Screens
 
             // Drag filtering is hooked only when the selector sits in the main window.
             // CanDragButton then blocks drags on the selector's non-zero sub-parts.
-            if (TypeButton?.IsVisible() == true &&
-                TypeButton.ParentWindow == MainWindow)
+            if (TypeButton?.IsShownNow() == true &&
+                TypeButton.Controller == MainWindow)
             {
                 MainWindow.SetDragHandler(new Window.ButtonDragFilter(CanDragButton));
             }
@@ -466,11 +466,11 @@ namespace Screens
             MainWindow.SetTitle("Options_OptionsTitle");
             MainWindow.MaximiseWindow();
 
-            Page tmp = FirstOptionButton.Page;
+            Page tmp = FirstOptionButton.Canvas;
 
             for (int ll = 0; ll < tmp.ButtonCount(); ++ll)
             {
-                if (tmp.Buttons[ll].Name.StartsWith(SubScreenPrefix))
+                if (tmp.Buttons[ll].Label.StartsWith(SubScreenPrefix))
                 {
                     // Restarting the scan at -1 makes the loop begin again at index 0 after every
                     // removal, because removing shifts the remaining buttons down and a plain
@@ -480,7 +480,7 @@ namespace Screens
                 }
             }
 
-            Dimension dim = FirstOptionButton.GetArea();
+            Dimension dim = FirstOptionButton.GetBoundsCopy();
             float gap = 5f;
             float y = dim.Top;
 
@@ -489,13 +489,13 @@ namespace Screens
                 // Each list button is named with SubScreenPrefix plus the id. Dispatch strips the
                 // prefix to recover the ScreenId, and the removal loop above finds these buttons
                 // by the same prefix.
-                Control button = tmp.AddButton(SubScreenPrefix + pers.Id.ToString(), Control.ControlKind.Button, FirstOptionButton.TextureName, pers.GetSecondaryLabel(),
+                Control button = tmp.AddButton(SubScreenPrefix + pers.Id.ToString(), Control.ControlKind.Button, FirstOptionButton.textureNameA, pers.GetSecondaryLabel(),
                     dim.X, y, dim.W, dim.H);
-                button.CopyStyleFrom(FirstOptionButton);
+                button.CopyFrom(FirstOptionButton);
                 if (PlatformDetector.IsPhoneOrTablet() &&
                     Config.IsLargeButtons())
                 {
-                    button.SetCompact(true);
+                    button.SetDisabled(true);
                 }
                 // Buttons are stacked from the top of the template button. For example, a height
                 // of 40 with the 5 gap places them at Top, Top+45, Top+90.
@@ -504,7 +504,7 @@ namespace Screens
 
             HybridModeButton?.SetSpacing(10f);
             HybridModeInfoButton?.SetSpacing(10f);
-            FirstOptionButton.Refresh();
+            FirstOptionButton.UpdateLayout();
             MainWindow.UpdateScrollRange();
             return true;
         }
@@ -565,7 +565,7 @@ namespace Screens
                 isHybridModeOn() &&
                 PlatformDetector.IsPhoneOrTablet())
             {
-                modeButton.SetOptions(3, "Options_ViewModeList");
+                modeButton.SetToken(3, "Options_ViewModeList");
 
                 if (options.HybridMode == PlatformDetector.HybridMode.Detect)
                 {
@@ -604,12 +604,12 @@ namespace Screens
 
             // The condition reduces to: window is null, or the mode button is visible.
             if ((window != null &&
-                modeButton.IsVisible()) ||
+                modeButton.IsShownNow()) ||
                 window == null)
             {
-                modeButton.Refresh();
-                infoButton?.Refresh();
-                extraButton?.Refresh();
+                modeButton.UpdateLayout();
+                infoButton?.UpdateLayout();
+                extraButton?.UpdateLayout();
 
                 if (window != null)
                 {
@@ -642,7 +642,7 @@ namespace Screens
 
             // Any id other than 1 or 2 falls back to Phone, matching the Phone = 0 position used
             // in LayoutOptionsPanel.
-            sbyte id = button.GetSelectedId();
+            sbyte id = button.GetChoiceSByte();
 
             PlatformDetector.HybridMode newmode;
             if (id == 2)
@@ -671,30 +671,30 @@ namespace Screens
             }
             if (doReset)
             {
-                button.ResetTexture();
+                button.SetDefaultTexture();
             }
 
             // When no flag matches the current language, the image is cleared instead of leaving
             // the previous flag showing.
-            int id = splash.LoadingScreen.FindFlag(LanguageManager.GetCurrentFlagCode(), false);
+            int id = splash.LoadingScreen.GetIndexByCode(LanguageManager.GetCurrentFlagCode(), false);
             if (id < 0)
             {
-                button.ClearImage();
+                button.ClearPicture();
                 return;
             }
 
-            Size size = button.GetArea().Extent;
+            Size size = button.GetBoundsCopy().Extent;
 
             TexCoords texCoords;
-            splash.LoadingScreen.GetTexCoords(id, out texCoords);
+            splash.LoadingScreen.GetFlagTexCoords(id, out texCoords);
 
             Size size2;
             float num;
-            splash.LoadingScreen.FitSize(size, true, out size2, out num);
-            button.SetTexture(splash.LoadingScreen.GetTextureName(), 0);
+            splash.LoadingScreen.ComputeFlagSize(size, true, out size2, out num);
+            button.SetTexture(splash.LoadingScreen.GetFlagTexture(), 0);
             button.SetTexCoords(texCoords);
             // The flag is fitted to the button's extent and placed at 50, 50 at the fitted size.
-            button.SetImageArea(50.0f, 50f, size2.W, size2.H);
+            button.SetPictureBounds(50.0f, 50f, size2.W, size2.H);
         }
 
         public string GetSubScreenText(int index, Control button)
@@ -733,7 +733,7 @@ namespace Screens
             Control bg =
                 MainWindow.FindButton("Bg", false);
             if (bg != null &&
-                bg.IsVisible())
+                bg.IsShownNow())
             {
                 localFromScrap = bg;
                 BgName = "Bg";
@@ -746,7 +746,7 @@ namespace Screens
 
             if (localFromScrap != null)
             {
-                BgName = localFromScrap.Name;
+                BgName = localFromScrap.Label;
             }
 
             if (localFromScrap == null)
@@ -777,7 +777,7 @@ namespace Screens
             if (IsOverlayMode != null &&
                IsOverlayMode())
             {
-                Dimension dim = TypeButton.GetArea();
+                Dimension dim = TypeButton.GetBoundsCopy();
 
                 // In overlay mode the controls after the selector are shifted down by the gap
                 // between the selector's bottom and the background's top, plus 10 in total as
@@ -787,60 +787,60 @@ namespace Screens
 
                 targetY += 8;
 
-                for (Control temp = TypeButton.GetNext(); temp != null; temp = temp.GetNext())
+                for (Control temp = TypeButton.GetNextButton(); temp != null; temp = temp.GetNextButton())
                 {
-                    Dimension tmp = temp.GetArea();
+                    Dimension tmp = temp.GetBoundsCopy();
                     tmp.Y += targetY;
                     temp.SetPositionXY(tmp.X, tmp.Y);
                 }
 
                 if (TypeBackground != null)
                 {
-                    TypeBackground.Refresh();
+                    TypeBackground.UpdateLayout();
                 }
             }
             else
             {
-                TypeButton.Refresh();
+                TypeButton.UpdateLayout();
                 if (TypeBackground != null)
                 {
-                    TypeBackground.Refresh();
+                    TypeBackground.UpdateLayout();
                 }
-                if (TypeButton.GetGroup() != null)
+                if (TypeButton.GetCanvas() != null)
                 {
-                    TypeButton.GetGroup().ResetScroll(true, false);
+                    TypeButton.GetCanvas().ResetScroll(true, false);
                 }
 
-                TypeButton.FitToContent();
-                Dimension popBg = TypeButton.GetArea();
+                TypeButton.FitWidthAndHeight();
+                Dimension popBg = TypeButton.GetBoundsCopy();
                 // The fitted selector is pinned at y=3. The following controls are then moved by
                 // the distance from the background's top to the selector's bottom, plus 5.
                 popBg.Y = 3f;
-                TypeButton.SetArea(popBg);
-                Dimension typeArea = TypeButton.GetArea();
-                Dimension backgroundArea = background.GetArea();
+                TypeButton.SetBoundsCopy(popBg);
+                Dimension typeArea = TypeButton.GetBoundsCopy();
+                Dimension backgroundArea = background.GetBoundsCopy();
                 float targetW = typeArea.Y + typeArea.H - backgroundArea.Y;
 
                 targetW += 5;
 
-                for (Control temp = TypeButton.GetNext(); temp != null; temp = temp.GetNext())
+                for (Control temp = TypeButton.GetNextButton(); temp != null; temp = temp.GetNextButton())
                 {
-                    Dimension tmp = temp.GetArea();
+                    Dimension tmp = temp.GetBoundsCopy();
                     tmp.Y += targetW;
                     temp.SetPositionXY(tmp.X, tmp.Y);
                 }
             }
 
-            if (background != null && background.IsVisible() && background.GetNext() != null)
+            if (background != null && background.IsShownNow() && background.GetNextButton() != null)
             {
                 // 480 acts as a sentinel for "no visible control found". Visible controls below
                 // the background's top are then pulled up so the first sits 15 below it.
                 float minBV = 480f;
-                for (Control temp = background.GetNext(); temp != null; temp = temp.GetNext())
+                for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
                 {
-                    if (temp.IsVisible())
+                    if (temp.IsShownNow())
                     {
-                        Dimension tmp = temp.GetArea();
+                        Dimension tmp = temp.GetBoundsCopy();
                         if (tmp.Y < minBV)
                         {
                             minBV = tmp.Y;
@@ -855,24 +855,24 @@ namespace Screens
                     {
                         top -= 15;
 
-                        for (Control temp = background.GetNext(); temp != null; temp = temp.GetNext())
+                        for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
                         {
-                            Dimension tmp = temp.GetArea();
+                            Dimension tmp = temp.GetBoundsCopy();
                             tmp.Y -= top;
-                            temp.SetArea(tmp);
+                            temp.SetBoundsCopy(tmp);
                         }
                     }
                 }
             }
 
-            if (background != null && background.IsVisible() && background.GetNext() != null)
+            if (background != null && background.IsShownNow() && background.GetNextButton() != null)
             {
                 float maxBV = 0f;
-                for (Control temp = background.GetNext(); temp != null; temp = temp.GetNext())
+                for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
                 {
-                    if (temp.IsVisible())
+                    if (temp.IsShownNow())
                     {
-                        Dimension tmp = temp.GetArea();
+                        Dimension tmp = temp.GetBoundsCopy();
                         float fff = tmp.Y + tmp.H;
                         if (fff > maxBV)
                         {
@@ -887,19 +887,19 @@ namespace Screens
                 if (maxBV > 0f &&
                     maxBV < 465f)
                 {
-                    Dimension tmp = background.GetArea();
+                    Dimension tmp = background.GetBoundsCopy();
                     tmp.H = maxBV - tmp.Y + 15f;
-                    background.SetArea(tmp);
+                    background.SetBoundsCopy(tmp);
                 }
             }
 
             if (background != null &&
-                background.IsVisible())
+                background.IsShownNow())
             {
                 bool ontb = false;
-                for (Control temp = background.GetNext(); temp != null; temp = temp.GetNext())
+                for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
                 {
-                    if (temp.IsVisible())
+                    if (temp.IsShownNow())
                     {
                         ontb = true;
                     }
@@ -909,11 +909,11 @@ namespace Screens
                 // placeholder.
                 if (!ontb)
                 {
-                    Dimension emptyArea = background.GetArea();
+                    Dimension emptyArea = background.GetBoundsCopy();
                     emptyArea.H = 40f;
-                    background.SetArea(emptyArea);
+                    background.SetBoundsCopy(emptyArea);
                     background.SetText("No Options Available");
-                    background.SetAlpha(0.5f);
+                    background.SetTintAlpha2(0.5f);
                 }
             }
         }
@@ -940,7 +940,7 @@ namespace Screens
 
             float panelLeft = background.GetLeft();
 
-            Dimension vn = TypeButton.GetArea();
+            Dimension vn = TypeButton.GetBoundsCopy();
             background.SetPositionXY(panelLeft, vn.Y + vn.H + 8f);
 
             // This pass tracks the highest top and the lowest bottom among visible controls.
@@ -952,11 +952,11 @@ namespace Screens
 
             Control optionsButton = null;
 
-            for (Control temp = background.GetNext(); temp != null; temp = temp.GetNext())
+            for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
             {
-                if (temp.IsVisible())
+                if (temp.IsShownNow())
                 {
-                    Dimension tmp = temp.GetArea();
+                    Dimension tmp = temp.GetBoundsCopy();
                     float mmm = tmp.Y + tmp.H;
                     if (!firstV)
                     {
@@ -989,18 +989,18 @@ namespace Screens
             // The visible controls are shifted so the top one sits 10 below the background's top.
             float targetY = background.GetTop() + 10 - minY;
 
-            for (Control temp = background.GetNext(); temp != null; temp = temp.GetNext())
+            for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
             {
-                if (temp.IsVisible())
+                if (temp.IsShownNow())
                 {
-                    Dimension tmp = temp.GetArea();
+                    Dimension tmp = temp.GetBoundsCopy();
                     temp.SetPositionXY(tmp.X, tmp.Y + targetY);
                 }
             }
 
             if (optionsButton != null)
             {
-                Dimension tmp = background.GetArea();
+                Dimension tmp = background.GetBoundsCopy();
                 float bottom = optionsButton.GetBottom() + 10f;
                 // Both the panel and the outer background end 10 below their content, but never
                 // below y=480.
@@ -1009,17 +1009,17 @@ namespace Screens
                     bottom = 480f;
                 }
                 tmp.H = bottom - tmp.Y;
-                background.SetArea(tmp);
+                background.SetBoundsCopy(tmp);
             }
 
-            Dimension tmp2 = TypeBackground.GetArea();
+            Dimension tmp2 = TypeBackground.GetBoundsCopy();
             float bottom2 = background.GetBottom() + 10f;
             if (bottom2 > 480f)
             {
                 bottom2 = 480f;
             }
             tmp2.H = bottom2 - tmp2.Y;
-            TypeBackground.SetArea(tmp2);
+            TypeBackground.SetBoundsCopy(tmp2);
         }
 
         public override void Update()
@@ -1046,8 +1046,8 @@ namespace Screens
                 return true;
             }
 
-            if (button.GetGroup() != null &&
-                button.GetGroup().IsCloseButton(button))
+            if (button.GetCanvas() != null &&
+                button.GetCanvas().IsCloseButton(button))
             {
                 NavigateBack(true, true);
                 return true;
@@ -1101,23 +1101,23 @@ namespace Screens
             }
             else if (pers == null &&
                 PlatformDetector.IsPhoneActive() &&
-                button.Name.StartsWith(SubScreenPrefix))
+                button.Label.StartsWith(SubScreenPrefix))
             {
                 if (IsAlertOn)
                 {
-                    MainWindow?.GetExtraButton()?.Refresh();
+                    MainWindow?.GetExtraButton()?.UpdateLayout();
                 }
 
                 // The list button's name is the prefix plus the id, so removing the prefix yields
                 // the id text that was written in ShowSubScreenList.
-                string idText = button.Name.Substring(SubScreenPrefix.Length);
+                string idText = button.Label.Substring(SubScreenPrefix.Length);
                 ScreenId screen = new ScreenId(idText);
                 OpenSubScreen(screen);
             }
 
             if (!handled &&
-                button.GetGroup() != null &&
-                button.GetGroup().IsBackButton(button))
+                button.GetCanvas() != null &&
+                button.GetCanvas().IsBackButton(button))
             {
                 NavigateBack(true, true);
                 return true;
@@ -1136,12 +1136,12 @@ namespace Screens
                 Control tryB =
                     window.FindButton(BgName, false);
                 if (tryB != null &&
-                    tryB.IsVisible())
+                    tryB.IsShownNow())
                 {
                     // On phone or tablet, a touch below the top of the visible background closes
                     // the options, as tracked by that background's screen area.
-                    if (!Screen.AreaMatches(tryB.ScreenArea, null) &&
-                    Screen.MouseLocal.Y > tryB.ScreenArea.Y)
+                    if (!Screen.IsMouseOver(tryB.Bounds2, null) &&
+                    Screen.MouseLocal.Y > tryB.Bounds2.Y)
                     {
                         NavigateBack(true, true);
                         return true;
@@ -1193,7 +1193,7 @@ namespace Screens
             }
 
             // Flush buttons.
-            Window moddy = TypeButton.ParentWindow;
+            Window moddy = TypeButton.Controller;
             if (moddy == null)
             {
                 return;
@@ -1205,7 +1205,7 @@ namespace Screens
             // first group, GetNext keeps returning the same control and the loop never ends.
             do
             {
-                temp = TypeButton.GetNext();
+                temp = TypeButton.GetNextButton();
 
                 if (temp != null && moddy.GetFirstGroup() != null)
                 {
@@ -1260,7 +1260,7 @@ namespace Screens
                 return;
             }
 
-            Screen.ShowBusyMessage(null, "Changing mode...");
+            Screen.ShowBusy(null, "Changing mode...");
 
             SplashScreen2.Options options = OptionsOptions?.Invoke();
             if (options != null)
@@ -1273,8 +1273,8 @@ namespace Screens
 
             PlatformDetector.SetHybridMode(newMode);
 
-            Config.ReloadLayout();
-            Config.ReloadTextures();
+            Config.ReapplyOrientation();
+            Config.ReloadCanvas();
 
             // Switching to a tablet mode leaves the options screen outright. Switching to Phone
             // goes back through NavigateBack without letting the sub-screen veto.
@@ -1356,8 +1356,8 @@ namespace Screens
             if (Options != null &&
                     Options.Settings != null)
             {
-                Options.Settings.Save();
-                Options.Settings.SetModified(false);
+                Options.Settings.CaptureWindowState();
+                Options.Settings.SaveSettings(false);
             }
 
             if (!lerp)
@@ -1370,7 +1370,7 @@ namespace Screens
             if (ExitGuard == null ||
                 !ExitGuard())
             {
-                Screen.CloseTopScreen();
+                Screen.GoBack();
             }
         }
 
@@ -1390,14 +1390,14 @@ namespace Screens
             if (Options != null &&
                 Options.Settings != null)
             {
-                Options.Settings.Save();
-                Options.Settings.SetModified(false);
+                Options.Settings.CaptureWindowState();
+                Options.Settings.SaveSettings(false);
             }
 
             if (ExitGuard == null ||
                 !ExitGuard())
             {
-                Screen.CloseTopScreen();
+                Screen.GoBack();
             }
         }
 

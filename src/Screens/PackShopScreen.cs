@@ -52,10 +52,10 @@ namespace Screens
 			// Only pack 0 is filled in, whatever m_CurPack is.
 			PackData oPackInfo = m_Packs[0];
 
-			oPackInfo.title = LanguageManager.FetchText("DLC_CardDecksPackName")?.GetString();
+			oPackInfo.title = LanguageManager.FetchText("DLC_CardDecksPackName")?.GetKey();
 
 			oPackInfo.description = LanguageManager.FormatToken( "DLC_CardDecksPackDetails1", 8.ToString() );
-			oPackInfo.description += "\n\n" + LanguageManager.FetchText("DLC_CardDecksPackDetails2_Desktop")?.GetString();
+			oPackInfo.description += "\n\n" + LanguageManager.FetchText("DLC_CardDecksPackDetails2_Desktop")?.GetKey();
 
 			// Must match the eight names assigned below; entries past imageCount keep their old
 			// value.
@@ -137,7 +137,7 @@ namespace Screens
 		{
 			if ( PictureView != null )
 			{
-				PictureView.ClearImage();
+				PictureView.ClearPicture();
 			}
 
 			if ( m_CardProviderBack != null )
@@ -178,8 +178,8 @@ namespace Screens
 				m_CurPack = 0;
 			}
 
-			PrevDlcButton.SetVisible( m_Packs.Length > 1 );
-			NextDlcButton.SetVisible( m_Packs.Length > 1 );
+			PrevDlcButton.SetShown( m_Packs.Length > 1 );
+			NextDlcButton.SetShown( m_Packs.Length > 1 );
 
 			PrevDlcButton.SetEnabled( (m_CurPack > 0) );
 			NextDlcButton.SetEnabled( (m_CurPack < (m_Packs.Length - 1)) );
@@ -196,13 +196,13 @@ namespace Screens
 			// On platforms without touch the code-entry button is hidden.
 			if ( EnterCodeButton != null && !PlatformDetector.SupportsTouch() )
 			{
-				EnterCodeButton.Hide();
+				EnterCodeButton.HideIfVisible();
 			}
 
-			if ( MainWindow != null && MainWindow.GetEffect() != null && MainWindow.GetEffect().IsActive() )
+			if ( MainWindow != null && MainWindow.GetExtraButton() != null && MainWindow.GetExtraButton().IsActiveNow() )
 			{
-				MainWindow.Settings.Enabled = false;
-				MainWindow.Restart( true, true, false );
+				MainWindow.Options.HasExtraButton = false;
+				MainWindow.LayoutButtons( true, true, false );
 			}
 
 		}
@@ -228,7 +228,7 @@ namespace Screens
 
 		override public bool Dispatch(Control a_oSrc, Control.ControlEvent a_eEvent)
 		{
-			if ( MainWindow != null && MainWindow.IsCloseControl(a_oSrc) )
+			if ( MainWindow != null && MainWindow.IsHideButton(a_oSrc) )
 			{
 				this.Close();
 			}
@@ -272,7 +272,7 @@ namespace Screens
 		{
 			if ( PictureView != null )
 			{
-				PictureView.ClearImage();
+				PictureView.ClearPicture();
 			}
 
 			PackData oPackInfo = m_Packs[m_CurPack];
@@ -294,18 +294,18 @@ namespace Screens
 
 			if ( PictureView != null && m_CardProviderBack != null )
 			{
-			    PictureView.SetImage(m_CardProviderBack, 0);
+			    PictureView.SetTexture(m_CardProviderBack, 0);
 			}
 			else
 			{
 				// Reached when PictureView is null as well, so that case calls through a null
 				// reference.
-				PictureView.ClearImage();
+				PictureView.ClearPicture();
 			}
 
 			if ( TitleLabel != null )
 			{
-				TitleLabel.SetCaption( oPackInfo.title );
+				TitleLabel.LookupText( oPackInfo.title );
 			}
 
 			PrevPicButton?.SetEnabled( (oPackInfo.imageIndex > 0) );
@@ -344,8 +344,8 @@ namespace Screens
 				// shows the prompt.
 				if ( ((int)a_eTryAgain) < 0 )
 				{
-					Screen.SetButtonTexts(LanguageManager.FetchText("Common_ButtonContinue")?.GetString(), null);
-					Screen.ShowConfirm(null, LanguageManager.FetchText("Upgrades_YourAlreadyOwnThisItem")?.GetString(), new MessageWindowManager.PopupCallback(this.Purchase));
+					Screen.SetButtonCaptions(LanguageManager.FetchText("Common_ButtonContinue")?.GetKey(), null);
+					Screen.ShowQuestion(null, LanguageManager.FetchText("Upgrades_YourAlreadyOwnThisItem")?.GetKey(), new MessageWindowManager.PopupCallback(this.Purchase));
 					return;
 				}
 				else if ( ((int)a_eTryAgain) == 0 )
@@ -383,20 +383,20 @@ namespace Screens
 
 			if ( m_CurPack == 0 && m_Session.HasDecksDlc() )
 			{
-				Screen.ShowPopup(LanguageManager.FetchText("Upgrades_YourAlreadyOwnThisItem"));
+				Screen.ShowMessage(LanguageManager.FetchText("Upgrades_YourAlreadyOwnThisItem"));
 				return;
 			}
 
 			this.StopVideo();
 			// Frees the preview texture before moving to the code screen, which reads the pack
 			// index as an sbyte.
-			Screen.ShowScreen( MainMenuScreen2.DlcCodeScreen, m_CurPack );
+			Screen.OpenScreen( MainMenuScreen2.DlcCodeScreen, m_CurPack );
 		}
 
 		public void Close()
 		{
 			this.StopVideo();
-			Screen.Close();
+			Screen.GoBack();
 		}
 
 		private class PackData

@@ -32,7 +32,7 @@ namespace Screens
 
     public override void ApplyData(object data)
     {
-      this.AltMainWindow = this.XPosField.p();
+      this.AltMainWindow = this.XPosField.GetParent();
       this.Refresh();
     }
 
@@ -57,30 +57,30 @@ namespace Screens
         return;
       // The background is resized to the screen's preferred size for its current area and kept
       // horizontally centered.
-      if (this.AltRenderBackground != null && this.AltRenderBackground.l())
+      if (this.AltRenderBackground != null && this.AltRenderBackground.IsShownNow())
       {
-        Dimension bounds = this.AltRenderBackground.t();
+        Dimension bounds = this.AltRenderBackground.GetBoundsCopy();
         Engine.Size size = this.AltScreen.ComputeSizeWithPreference(new float?(bounds.W), new float?(bounds.H), new float?(), new float?(), true);
         bounds.X = bounds.CenterX - size.W / 2f;
         bounds.W = size.W;
         bounds.H = size.H;
-        this.AltRenderBackground.a(bounds);
+        this.AltRenderBackground.SetBoundsCopy(bounds);
       }
       CameraController.CameraSetting setting = this.cameras.GetCurrentCamera();
       // The setting is rebuilt from the live look-from and look-at vectors, so the sliders match
       // the view in play.
       setting.UpdateFromLookFromAndLookAtVectors(this.cameras.LookFrom, this.cameras.LookAt);
-      this.AltAspectField?.ap();
-      this.AltFovField?.ap();
+      this.AltAspectField?.HideIfVisible();
+      this.AltFovField?.HideIfVisible();
       if (this.AltAspectDefaultButton != null)
-        this.AltAspectDefaultButton.ap();
-      this.AltFovDefaultButton?.ap();
+        this.AltAspectDefaultButton.HideIfVisible();
+      this.AltFovDefaultButton?.HideIfVisible();
       this.ApplySetting(setting);
       if (this.overlayCheck != null && this.overlayCheck())
         return;
-      Dimension backBounds = this.AltBackPanel.t();
-      this.AltRenderBackground.a(backBounds);
-      this.AltRenderBackground.ap();
+      Dimension backBounds = this.AltBackPanel.GetBoundsCopy();
+      this.AltRenderBackground.SetBoundsCopy(backBounds);
+      this.AltRenderBackground.HideIfVisible();
     }
 
     public void ApplySetting(CameraController.CameraSetting setting)
@@ -137,14 +137,14 @@ namespace Screens
       }
       else if ((object) control == (object) this.ControlsButton)
       {
-        this.Screen.a("Controls During Play", "Drag Left Mouse Button: Pan\nDrag Right Mouse Button: Zoom & Angle\nMouse Wheel: Zoom");
+        this.Screen.ShowMessage("Controls During Play", "Drag Left Mouse Button: Pan\nDrag Right Mouse Button: Zoom & Angle\nMouse Wheel: Zoom");
       }
       else
       {
-        if (control == null || control.p() == null || !control.p().A(control))
+        if (control == null || control.GetParent() == null || !control.GetParent().IsHideButton(control))
           return false;
         if (this.closeGuard == null || !this.closeGuard())
-          this.Screen.A();
+          this.Screen.GoBack();
       }
       return true;
     }
@@ -167,16 +167,16 @@ namespace Screens
 
     public override void HandleEvent(ScreenView view)
     {
-      if (view != ScreenView.yj)
+      if (view != ScreenView.Dimmed)
         return;
-      if (this.AltRenderBackground == null || this.AltRenderBackground.M())
+      if (this.AltRenderBackground == null || this.AltRenderBackground.IsOutOfView())
         return;
       if (this.overlayCheck != null && !this.overlayCheck())
         return;
       OptionsMenu.AreaChangedHandler handler = this.areaChanged;
       if (handler == null)
         return;
-      Dimension area = DimensionExtensions.Inset(this.AltRenderBackground.ai(), 10f);
+      Dimension area = DimensionExtensions.Inset(this.AltRenderBackground.GetScreenBounds(), 10f);
       handler(area, true);
     }
 

@@ -132,7 +132,7 @@ namespace Screens
             if (contactsNavigator == null)
             {
                 Log2.ReportNotSetup(null);
-                this.Screen.CloseScreen();
+                this.Screen.GoBack();
                 return;
             }
             if (data != null)
@@ -293,13 +293,13 @@ namespace Screens
                         // so the name column fits; other devices show the full text.
                         if (PlatformDetector.IsPhoneActive() && this.Screen5.IsPortraitNow())
                         {
-                            TextTools.ShortenText(ref displayText, 20, true);
+                            TextTools.Truncate(ref displayText, 20, true);
                         }
                         else
                         {
                             if (PlatformDetector.IsPhoneActive() && this.Screen5.IsLandscapeNow())
                             {
-                                TextTools.ShortenText(ref displayText, 28, true);
+                                TextTools.Truncate(ref displayText, 28, true);
                             }
                         }
                     }
@@ -369,11 +369,11 @@ namespace Screens
                         if (slot == verifySlot && contacts.GetContact(row).Verified)
                         {
                             string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_Verified", "Verified!", false)?.GetKey();
-                            button.SetCaption(verifiedText);
+                            button.LookupText(verifiedText);
                             button.Disable();
                             System.Nullable<Engine.ColourRGBA> tint = new System.Nullable<Engine.ColourRGBA>(ColourPresets.GreenTranslucent);
-                            button.SetTint(in tint);
-                            button.LockColour();
+                            button.SetBackground(in tint);
+                            button.MarkDirty();
                         }
                     }
                 }
@@ -399,7 +399,7 @@ namespace Screens
                 recommendButtons = null;
                 verifyButtons = null;
             }
-            ((Control)this.ContactsList).SetSelectable(contacts != null && contacts.Count() > 0);
+            ((Control)this.ContactsList).SetMultiSelect(contacts != null && contacts.Count() > 0);
             this.ContactsList.SetSelectionEnabled(false);
         }
 
@@ -442,12 +442,12 @@ namespace Screens
                 var helpButton = this.VerifyInfoButton;
                 if (helpButton != null)
                 {
-                    helpButton.Hide();
+                    helpButton.HideIfVisible();
                 }
                 var label = this.VerifiedNumberLabel;
                 if (label != null)
                 {
-                    label.Hide();
+                    label.HideIfVisible();
                 }
             }
         }
@@ -462,7 +462,7 @@ namespace Screens
         /// </summary>
         public override bool Dispatch(Control control, Control.ControlEvent evt)
         {
-            if (control.IsBackButton())
+            if (control.IsParentsFirst())
             {
                 this.Close();
             }
@@ -587,7 +587,7 @@ namespace Screens
             {
                 thanksText = thanksText.ToDisplayText();
             }
-            this.Screen.ShowInfo(thanksText, sentText);
+            this.Screen.ShowMessage(thanksText, sentText);
             lastSendTime = new DateTime?(DateTime.Now);
             sendCount++;
         }
@@ -606,7 +606,7 @@ namespace Screens
             // A new holder each time, so text from an earlier prompt is not carried into this one.
             codeInput = new StringHolder(null);
             verifyIndex = index;
-            this.Screen.SetKeyboardMode(Control.ControlKind2.Numeric, false, false);
+            this.Screen.SetInputMode(Control.ControlKind2.Integer, false, false);
             string prompt = LanguageManager.FetchTextOrDefault("Recommend_EnterCode", "Enter the code in the email your friend received from your recommendation", false)?.GetKey();
             if (prompt != null)
             {
@@ -614,7 +614,7 @@ namespace Screens
             }
             // Input is limited to 4 characters, and IsValidCode applies the same limit plus digits
             // only.
-            this.Screen.ShowInput(null, prompt + ":", codeInput, new MessageWindowManager.PopupCallback(this.OnCodeEntered), new int?(4), new MessageWindowManager.TextValidator(this.IsValidCode), null, null);
+            this.Screen.AskText(null, prompt + ":", codeInput, new MessageWindowManager.PopupCallback(this.OnCodeEntered), new int?(4), new MessageWindowManager.TextValidator(this.IsValidCode), null, null);
         }
 
         /// <summary>
@@ -638,7 +638,7 @@ namespace Screens
             {
                 string sorryText = LanguageManager.FetchTextOrDefault("Common_Sorry", "Sorry", false)?.GetKey();
                 string badCodeText = LanguageManager.FetchTextOrDefault("Recommend_BadCode", "The verification code is not correct.", false)?.GetKey();
-                this.Screen.ShowNotice(sorryText, badCodeText);
+                this.Screen.ShowMessage(sorryText, badCodeText);
                 return;
             }
             // The flag is saved straight away, then the screen redraws so the verify button shows
@@ -647,7 +647,7 @@ namespace Screens
             contacts.SaveContacts();
             this.ApplyData(null);
             string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_VerifiedOk", "Verification successful!", false)?.GetKey();
-            this.Screen.ShowNotice(verifiedText);
+            this.Screen.ShowMessage(verifiedText);
         }
 
         /// <summary>
@@ -694,7 +694,7 @@ namespace Screens
         private void ConfirmRemove(MessageWindowManager manager, Control.ControlEvent evt, int index, int extra)
         {
             removeIndex = index;
-            this.Screen.AskConfirm(null, "Do you want to remove this contact?", new MessageWindowManager.PopupCallback(this.OnRemoveConfirmed));
+            this.Screen.ShowQuestion(null, "Do you want to remove this contact?", new MessageWindowManager.PopupCallback(this.OnRemoveConfirmed));
         }
 
         private void OnRemoveConfirmed(MessageWindowManager.PopupResult result)
@@ -730,7 +730,7 @@ namespace Screens
                 contacts = null;
                 ownsContacts = false;
             }
-            this.Screen.CloseScreen();
+            this.Screen.GoBack();
             // The callback is cleared after use so it fires once per SetCloseCallback.
             if (closeCallback != null)
             {

@@ -83,18 +83,18 @@ namespace Screens {
 			_highScores = _scoreKeeper.GetScoreTable();
 			_scoreKeeper.LoadLocalScores();
 			if (WhichSelector != null) {
-				WhichSelector.LoadOptions(2, "Scores_WhichList");
-				WhichSelector.Bind<sbyte>((sbyte)(int)_session.GetUserOptions(false).Scores.Which, new Control.IndexChangedCallback(OnWhichChanged), false);
+				WhichSelector.SetToken(2, "Scores_WhichList");
+				WhichSelector.SetValue<sbyte>((sbyte)(int)_session.GetUserOptions(false).Scores.Which, new Control.IndexChangedCallback(OnWhichChanged), false);
 			}
 			if (RangeSelector != null) {
-				RangeSelector.SetOptions(_highScores.RangeCount - 1, new MessageWindowManager.AutoplayCallback(GetRangeLabel));
+				RangeSelector.SetCallback(_highScores.RangeCount - 1, new MessageWindowManager.AutoplayCallback(GetRangeLabel));
 				// Range is stored one-based while the selector is zero-based, so a stored 0 or a
 				// value past RangeCount falls back to Year before the index is set.
 				if ((int)_session.GetUserOptions(false).Scores.Range < 1 || (int)_session.GetUserOptions(false).Scores.Range >= _highScores.RangeCount) {
 					_session.GetUserOptions(false).Scores.Range = HighScores.Range.Year;
 				}
 				// Selector index is Range - 1, e.g. a stored Range of 2 selects item 1.
-				RangeSelector.SetSelectedIndex((int)_session.GetUserOptions(false).Scores.Range - 1, 0);
+				RangeSelector.SelectEntry((int)_session.GetUserOptions(false).Scores.Range - 1, 0);
 				if (_highScores.RangeCount > 4 && PlatformDetector.IsDesktopOrUnset()) {
 					RangeSelector.SetPaddingAll(2f);
 				}
@@ -105,23 +105,23 @@ namespace Screens {
 				_session.GetUserOptions(false).Scores.Devices = 0;
 			}
 			if (DevicesButton != null) {
-				DevicesButton.SetOptions(GetDeviceOptionCount(), new MessageWindowManager.AutoplayCallback(GetDeviceLabel));
-				DevicesButton.SetSelectedIndex((int)_session.GetUserOptions(false).Scores.Devices, 0);
+				DevicesButton.SetCallback(GetDeviceOptionCount(), new MessageWindowManager.AutoplayCallback(GetDeviceLabel));
+				DevicesButton.SelectEntry((int)_session.GetUserOptions(false).Scores.Devices, 0);
 			}
 			if (SocialFriendsButton != null) {
-				SocialFriendsButton.Hide();
+				SocialFriendsButton.HideIfVisible();
 				if (PlatformDetector.IsPhoneActive() && DeviceInfo.IsPortrait() && WhichSelector != null && RangeSelector != null && FindMeButton != null && ScoresList != null) {
-					Dimension bounds = WhichSelector.GetBounds();
+					Dimension bounds = WhichSelector.GetBoundsCopy();
 					// Portrait phone narrows Which to three quarters and gives the rest of the
 					// row, up to the Find Me button less a 10 unit gap, to the range selector; the
 					// list then starts 10 units below that row and keeps its bottom edge.
 					bounds.W = bounds.W * 3f / 4f;
 					WhichSelector.SetBoundsCopy(in bounds);
-					Dimension findBounds = FindMeButton.GetBounds();
+					Dimension findBounds = FindMeButton.GetBoundsCopy();
 					bounds.X += bounds.W + 10f;
 					bounds.W = findBounds.X - bounds.X - 10f;
 					RangeSelector.SetBoundsCopy(in bounds);
-					Dimension listBounds = ((Control)ScoresList).GetBounds();
+					Dimension listBounds = ((Control)ScoresList).GetBoundsCopy();
 					float listTop = bounds.Y + bounds.H + 10f;
 					// New height is old bottom minus new top, so the list's bottom stays fixed
 					// while its top moves.
@@ -131,12 +131,12 @@ namespace Screens {
 				}
 				if (PlatformDetector.IsTabletActive() || PlatformDetector.IsPhoneActive() && DeviceInfo.IsLandscape()) {
 					if (WhichSelector != null && RangeSelector != null && FindMeButton != null) {
-						Dimension bounds = WhichSelector.GetBounds();
+						Dimension bounds = WhichSelector.GetBoundsCopy();
 						// The wider layouts instead widen Which by a third, the inverse of the
 						// portrait scale, with 30 unit gaps.
 						bounds.W = bounds.W * 4f / 3f;
 						WhichSelector.SetBoundsCopy(in bounds);
-						Dimension findBounds = FindMeButton.GetBounds();
+						Dimension findBounds = FindMeButton.GetBoundsCopy();
 						bounds.X += bounds.W + 30f;
 						bounds.W = findBounds.X - bounds.X - 30f;
 						RangeSelector.SetBoundsCopy(in bounds);
@@ -151,37 +151,37 @@ namespace Screens {
 					WhichSelector.SetWidth(WhichSelector.GetWidth() + gap);
 					RangeSelector.SetWidth(RangeSelector.GetWidth() + gap);
 					DevicesButton.SetWidth(DevicesButton.GetWidth() + gap);
-					DevicesButton.SetX(DevicesButton.GetX() - gap);
+					DevicesButton.SetX(DevicesButton.GetLeft() - gap);
 					List<Control> selectors = new List<Control>();
 					selectors.Add(WhichSelector);
 					selectors.Add(RangeSelector);
 					selectors.Add(DevicesButton);
-					WhichSelector.GetWindow().DistributeControls(selectors, true, false);
+					WhichSelector.GetParent().SpaceButtons(selectors, true, false);
 				}
 			}
 			if (InfoLabel != null) {
 				InfoLabel.SetText("");
-				InfoLabel.Hide();
+				InfoLabel.HideIfVisible();
 			}
 			if (!PlatformDetector.IsPhoneOrTablet()) {
-				NewGameButton.Hide();
+				NewGameButton.HideIfVisible();
 			}
 			if (PlatformDetector.IsDesktopOrUnset() && _session.GetGameState() == GameSession2.GameState.MainMenu) {
-				Background.Hide();
-				TitleBackground.Hide();
-				TitleLabel.Hide();
-				DoneButton.Hide();
+				Background.HideIfVisible();
+				TitleBackground.HideIfVisible();
+				TitleLabel.HideIfVisible();
+				DoneButton.HideIfVisible();
 			} else {
 				string title = LanguageManager.FormatToken("Scores_GamesScores", _gen.GetCurrentGameName());
 				TitleLabel.SetText(title);
-				if (TitleLabel.GetWindow() != null) {
-					TitleLabel.GetWindow().SetTitle(title);
+				if (TitleLabel.GetParent() != null) {
+					TitleLabel.GetParent().SetTitle(title);
 				}
-				if (TitleLabel.GetWindow() != null) {
-					TitleLabel.GetWindow().UpdateTitle(true, true);
+				if (TitleLabel.GetParent() != null) {
+					TitleLabel.GetParent().AlignButtons(true, true);
 				}
 				if (PlatformDetector.IsPhoneOrTablet() && _session.GetGameState() == GameSession2.GameState.MainMenu && Background != null) {
-					Background.Hide();
+					Background.HideIfVisible();
 				}
 			}
 			if (SpeedButton != null) {
@@ -192,9 +192,9 @@ namespace Screens {
 				}
 				SpeedButton.SetText(LanguageManager.FetchSubText("General_GameSpeedList", (int)_session.GetUserOptions(false).GameSpeed));
 			}
-			if (PlatformDetector.IsPhoneOrTablet() && SpeedButton.GetWindow().GetFooter() != null) {
-				SpeedButton.GetWindow().SetLayoutMode(2);
-				SpeedButton.GetWindow().GetFooter().SetScale(0.75f);
+			if (PlatformDetector.IsPhoneOrTablet() && SpeedButton.GetParent().GetExtraButton() != null) {
+				SpeedButton.GetParent().SetScaleLevel(2);
+				SpeedButton.GetParent().GetExtraButton().SetScale(0.75f);
 			}
 			if (PlatformDetector.IsDesktopOrUnset()) {
 				List<Control> buttons = new List<Control>();
@@ -204,8 +204,8 @@ namespace Screens {
 				buttons.Add(SpeedButton);
 				buttons.Add(SystemButton);
 				buttons.Add(ResetButton);
-				Control.EqualizeWidths(buttons);
-				SpeedButton.GetWindow().DistributeControls(buttons, true, false);
+				Control.EqualiseWidths(buttons);
+				SpeedButton.GetParent().SpaceButtons(buttons, true, false);
 			} else if (PlatformDetector.IsPhoneActive()) {
 				List<Control> buttons = new List<Control>();
 				buttons.Add(SubmitButton);
@@ -213,15 +213,15 @@ namespace Screens {
 				buttons.Add(SpeedButton);
 				buttons.Add(SystemButton);
 				buttons.Add(NewGameButton);
-				Control.EqualizeWidths(buttons);
-				SpeedButton.GetWindow().DistributeControls(buttons, true, false);
+				Control.EqualiseWidths(buttons);
+				SpeedButton.GetParent().SpaceButtons(buttons, true, false);
 			}
 			ResetSelection();
 			// Called after ResetSelection so Range is read back from the selector and the list is
 			// rebuilt with the final layout.
 			OnRangeChanged(null, null, 0, 0);
 			ResetRefreshState();
-			_session.GetUiManager(false).GetPlayController().RefreshState();
+			_session.GetScreens(false).Start().RefreshState();
 			// On phone and tablet, automatic updating is switched on the first time only;
 			// AskedForAutoUpdate stops it being forced again after the user turns it off.
 			if (PlatformDetector.IsPhoneOrTablet() && !Screen.IsPopupOn() && !_session.GetUserOptions(false).Scores.UpdateAutomatically && !_session.GetUserOptions(false).Scores.AskedForAutoUpdate) {
@@ -242,20 +242,20 @@ namespace Screens {
 			float submitGap = SubmitButton.GetTop() - ScoresList.GetBottom();
 			float infoGap = InfoLabel.GetBottom() - ScoresList.GetBottom();
 			float shift = WhichSelector.GetTop() - (anchor.GetTop() + offset);
-			for (Control control = ScoresList; control != null && !ReferenceEquals(control, DoneButton); control = control.GetNext()) {
-				control.SetY(control.GetY() - shift);
+			for (Control control = ScoresList; control != null && !ReferenceEquals(control, DoneButton); control = control.GetNextButton()) {
+				control.SetTop(control.GetTop() - shift);
 			}
 			float bottom = anchor.GetBottom() - offset;
-			SubmitButton.MoveToBottom(bottom);
-			UpdateButton.MoveToBottom(bottom);
-			SpeedButton.MoveToBottom(bottom);
-			SystemButton.MoveToBottom(bottom);
-			ResetButton.MoveToBottom(bottom);
+			SubmitButton.SetTopFromBottom(bottom);
+			UpdateButton.SetTopFromBottom(bottom);
+			SpeedButton.SetTopFromBottom(bottom);
+			SystemButton.SetTopFromBottom(bottom);
+			ResetButton.SetTopFromBottom(bottom);
 			if (PlatformDetector.IsDesktopOrUnset()) {
-				FindMeButton.MoveToBottom(bottom);
+				FindMeButton.SetTopFromBottom(bottom);
 			}
-			ScoresList.StretchToBottom(SubmitButton.GetTop() - submitGap);
-			InfoLabel.MoveToBottom(ScoresList.GetBottom() + infoGap);
+			ScoresList.SetHeightValue2(SubmitButton.GetTop() - submitGap);
+			InfoLabel.SetTopFromBottom(ScoresList.GetBottom() + infoGap);
 		}
 
 		public string GetRangeLabel(int index, Control control) {
@@ -263,12 +263,12 @@ namespace Screens {
 			// ranges; otherwise only the selected range gets the short label and the rest get very
 			// short ones, to fit more items.
 			if (PlatformDetector.IsPhoneOrTablet() || _highScores.RangeCount == 4) {
-				return LanguageManager.FetchSubText("Scores_RangeListShort", index + 1)?.GetText();
+				return LanguageManager.FetchSubText("Scores_RangeListShort", index + 1)?.GetKey();
 			}
 			if (index == (int)_session.GetUserOptions(false).Scores.Range - 1) {
-				return LanguageManager.FetchSubText("Scores_RangeListShort", index + 1)?.GetText();
+				return LanguageManager.FetchSubText("Scores_RangeListShort", index + 1)?.GetKey();
 			}
-			return LanguageManager.FetchSubText("Scores_RangeListVeryShort", index + 1)?.GetText();
+			return LanguageManager.FetchSubText("Scores_RangeListVeryShort", index + 1)?.GetKey();
 		}
 
 		/// <summary>
@@ -354,7 +354,7 @@ namespace Screens {
 			// Item 0 reuses sub-text 0 of the range list as its label. Other items return null and
 			// rely on the icons drawn in HandleEvent.
 			if (index == 0) {
-				return LanguageManager.FetchSubText("Scores_RangeListShort", 0)?.GetText();
+				return LanguageManager.FetchSubText("Scores_RangeListShort", 0)?.GetKey();
 			}
 			if (index == 1 && PlatformDetector.IsXbox()) {
 				return "Xbox";
@@ -431,10 +431,10 @@ namespace Screens {
 				if (_maxNameLength > 4 && name.Length > _maxNameLength) {
 					name = name.Substring(0, _maxNameLength - 4) + "...";
 				}
-				return _session.GetDisplay().FilterText(name);
+				return _session.GetDisplay().ReplaceMissingCharacters(name);
 			}
 			if (column == _colTime) {
-				return _session.GetTimeTracker().FormatTime(FlagAccessors.RefValue2(entry), true).GetText();
+				return _session.GetTimeTracker().FormatTime(FlagAccessors.RefValue2(entry), true).GetKey();
 			}
 			if (column == _colScore) {
 				return FlagAccessors.RefValue1(entry).ToString();
@@ -505,7 +505,7 @@ namespace Screens {
 					CalendarDate since = CalendarDate.UtcToday().AddDays(-2);
 					for (int index = 0; index < _scoreKeeper.periodScores.Count; index++) {
 						HighScores.ScoreEntry entry = _scoreKeeper.periodScores[index];
-						if (entry.UserId == _session.GetUser(false).GetUserId() && StringExtensions.EqualsNullSafe(entry.UserName, _session.GetUser(false).GetUserName(true)) && StringExtensions.EqualsNullSafe(entry.ClientCode, _session.GetUser(false).ClientCode) && entry.Date >= since) {
+						if (entry.UserId == _session.GetUser(false).GetUserIdSmall() && StringExtensions.EqualsNullSafe(entry.UserName, _session.GetUser(false).GetDisplayName(true)) && StringExtensions.EqualsNullSafe(entry.ClientCode, _session.GetUser(false).CountryCode) && entry.Date >= since) {
 							_myLocalRow = index;
 							break;
 						}
@@ -536,7 +536,7 @@ namespace Screens {
 				if ((int)_session.GetUserOptions(false).Scores.Which != 0) {
 					for (int row = 0; row < _rowCount; row++) {
 						HighScores.ScoreEntry entry = _scores[_rowMap[row]];
-						if (entry.UserId == _session.GetUser(false).GetUserId() && StringExtensions.EqualsNullSafe(entry.UserName, _session.GetUser(false).GetUserName(true)) && StringExtensions.EqualsNullSafe(entry.ClientCode, _session.GetUser(false).ClientCode)) {
+						if (entry.UserId == _session.GetUser(false).GetUserIdSmall() && StringExtensions.EqualsNullSafe(entry.UserName, _session.GetUser(false).GetDisplayName(true)) && StringExtensions.EqualsNullSafe(entry.ClientCode, _session.GetUser(false).CountryCode)) {
 							_myWorldRow = row;
 							break;
 						}
@@ -673,7 +673,7 @@ namespace Screens {
 			if (_colPos >= 0 && _colPos < _colCount) {
 				ScoresList.SetCellText(_colPos, LanguageManager.FetchText("Scores_PosTitle"));
 			}
-			ScoresList.ClearContent();
+			ScoresList.RemoveAllRows();
 			for (int row = 0; row < _rowCount; row++) {
 				ScoresList.AddRow();
 				for (int column = 0; column < _colCount; column++) {
@@ -728,10 +728,10 @@ namespace Screens {
 				ScoresList.SetStyleFlags(true, false, true, false, (sbyte)0, false, margin);
 			}
 			if (DebugDeleteButton != null) {
-				DebugDeleteButton.Hide();
+				DebugDeleteButton.HideIfVisible();
 			}
 			if (DebugStartButton != null) {
-				DebugStartButton.Hide();
+				DebugStartButton.HideIfVisible();
 			}
 			ScoresList.ScrollToRow(_firstRow);
 			ScoresList.ClearSelection();
@@ -770,7 +770,7 @@ namespace Screens {
 			} else {
 				colour = Colour.White;
 			}
-			InfoLabel.SetColour(in colour);
+			InfoLabel.SetBackground(in colour);
 			InfoLabel.Show();
 		}
 
@@ -798,16 +798,16 @@ namespace Screens {
 			// only if the caption is still "Failed".
 			if (_failedTime.HasValue && DateTime.Now > _failedTime.Value.AddSeconds(3d)) {
 				if (UpdateButton != null) {
-					if (StringExtensions.EqualsNullSafe(UpdateButton.GetText(), LanguageManager.FetchTextOrDefault("Scores_Failed", "Failed", false)?.GetText())) {
-						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Update", "Update", false)?.GetText());
+					if (StringExtensions.EqualsNullSafe(UpdateButton.GetText(), LanguageManager.FetchTextOrDefault("Scores_Failed", "Failed", false)?.GetKey())) {
+						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Update", "Update", false)?.GetKey());
 					}
-					UpdateButton.SetTextColour(1f, 1f, 1f, 0.69803923f);
+					UpdateButton.SetTintRgba(1f, 1f, 1f, 0.69803923f);
 				}
 				_failedTime = null;
 			}
 			if (_session.GetUserOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
 				if (_scoreKeeper.IsScoreTableReady()) {
-					if (UpdateButton.IsEnabled()) {
+					if (UpdateButton.IsAttached()) {
 						ShowUpdating();
 					}
 					sbyte result = _scoreKeeper.ReadScoresFromServer();
@@ -819,13 +819,13 @@ namespace Screens {
 					}
 					if (result < 0 && result != -2) {
 						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Failed", "Failed", false)?.GetKey());
-						UpdateButton.SetTextColour(1f, 0f, 0f, 1f);
+						UpdateButton.SetTintRgba(1f, 0f, 0f, 1f);
 						_failedTime = DateTime.Now;
 					}
 				} else {
 					bool canRefresh = true;
 					// A visible status message blocks refreshes so it is not overwritten.
-					if (InfoLabel != null && InfoLabel.IsVisible()) {
+					if (InfoLabel != null && InfoLabel.IsShownNow()) {
 						canRefresh = false;
 					}
 					if (canRefresh && (_refreshState != 0 || _session.GetUserOptions(false).Scores.UpdateAutomatically)) {
@@ -844,7 +844,7 @@ namespace Screens {
 							}
 						}
 					}
-					if (!_failedTime.HasValue && !_scoreKeeper.IsScoreTableReady() && !UpdateButton.IsEnabled()) {
+					if (!_failedTime.HasValue && !_scoreKeeper.IsScoreTableReady() && !UpdateButton.IsAttached()) {
 						UpdateButton.Enable();
 						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Update", "Update", false)?.GetKey());
 					}
@@ -864,7 +864,7 @@ namespace Screens {
 		public override bool Dispatch(Control control, Control.ControlEvent controlEvent) {
 			if (ReferenceEquals(control, ResetButton)) {
 				ShowResetMenu();
-			} else if (control != null && control.IsResetAction()) {
+			} else if (control != null && control.IsParentsLastChild()) {
 				ShowResetMenu();
 			} else if (ReferenceEquals(control, SubmitButton)) {
 				ExitScores();
@@ -883,10 +883,10 @@ namespace Screens {
 			} else if (ReferenceEquals(control, SpeedButton)) {
 				ShowSpeedOptions();
 			} else if (ReferenceEquals(control, NewGameButton)) {
-				_session.GetUiManager(false).GetPlayController().StartNewGame(true);
+				_session.GetScreens(false).Start().StartGame(true);
 			} else if (ReferenceEquals(control, DoneButton)) {
 				CloseScores();
-			} else if (control != null && control.IsBackAction()) {
+			} else if (control != null && control.IsParentsFirst()) {
 				CloseScores();
 			} else {
 				return false;
@@ -895,7 +895,7 @@ namespace Screens {
 		}
 
 		public override void HandleEvent(ScreenView view) {
-			if (view != ScreenView.Render) {
+			if (view != ScreenView.Covered) {
 				return;
 			}
 			if (ScoresList == null) {
@@ -905,26 +905,26 @@ namespace Screens {
 				return;
 			}
 			if (PlatformDetector.IsDesktopOrUnset()) {
-				DeviceInfo.Renderer.PushScissor(true);
+				DeviceInfo.SceneRenderer.PrepareFrame(true);
 			}
-			DeviceInfo.Renderer.BeginSprites();
+			DeviceInfo.SceneRenderer.BeginSpriteBatch();
 			// Legacy devices get text labels and no icons; each other filter item gets the icon of
 			// its platform, centred, 1.2 times the button height wide in display scale.
-			if ((DevicesButton?.IsVisible() ?? false) && !PlatformDetector.IsLegacyDevice()) {
+			if ((DevicesButton?.IsShownNow() ?? false) && !PlatformDetector.IsLegacyDevice()) {
 				float iconWidth = DevicesButton.GetHeight() * DeviceInfo.Display.Scale * 1.2f;
-				bool wasBatching = DeviceInfo.Renderer.EndBatch();
+				bool wasBatching = DeviceInfo.SceneRenderer.TryEndSpriteBatch();
 				for (int option = 1; option < GetDeviceOptionCount(); option++) {
 					float itemX, itemWidth;
-					DevicesButton.GetItemBounds(option, out itemX, out itemWidth);
+					DevicesButton.GetPartBounds(option, out itemX, out itemWidth);
 					Dimension iconBounds = DimensionExtensions.Inset(new Dimension(itemX + itemWidth / 2f - iconWidth / 2f, DevicesButton.GetTop(), iconWidth, DevicesButton.GetHeight()), 3f, 4f, 3f, 3f);
-					NinePatchRenderer.DrawDeviceIcon(GetDevicePlatform(option), in iconBounds, 0.8f);
+					NinePatchRenderer.DrawPlatformIcon(GetDevicePlatform(option), in iconBounds, 0.8f);
 				}
 				if (wasBatching) {
-					DeviceInfo.Renderer.ResumeBatch();
+					DeviceInfo.SceneRenderer.BeginSpriteBatch();
 				}
 			}
 			ScoresList.UpdateScrollBounds(false);
-			bool batching = DeviceInfo.Renderer.EndBatch();
+			bool batching = DeviceInfo.SceneRenderer.TryEndSpriteBatch();
 			// Runs one row past the last visible one so a partly shown row at the bottom still
 			// gets its flag and icon; rows past _rowCount are skipped.
 			for (int row = ScoresList.GetFirstVisibleRow(); row <= ScoresList.GetLastVisibleRow() + 1; row++) {
@@ -935,7 +935,7 @@ namespace Screens {
 				Dimension cell;
 				if (_colCountry >= 0 && ScoresList.GetCellBounds2(row, _colCountry, out cell)) {
 					float centre = cell.X + cell.W / 2f;
-					int flag = _session.GetModules().LoadingScreen.FindFlag(entry.ClientCode, true);
+					int flag = _session.GetModules().LoadingScreen.GetIndexByCode(entry.ClientCode, true);
 					// A negative flag index means no flag is known for the client code, so the
 					// cell stays empty.
 					if (flag >= 0) {
@@ -974,32 +974,32 @@ namespace Screens {
 						cell.W = halfWidth + halfWidth;
 						cell.Y++;
 						cell.H -= 2f;
-						NinePatchRenderer.DrawDeviceIcon(entry.Rating, in cell, 1f);
+						NinePatchRenderer.DrawPlatformIcon(entry.Rating, in cell, 1f);
 					}
 				}
 			}
 			ScoresList.Repaint();
 			if (batching) {
-				DeviceInfo.Renderer.ResumeBatch();
+				DeviceInfo.SceneRenderer.BeginSpriteBatch();
 			}
-			DeviceInfo.Renderer.EndSprites();
+			DeviceInfo.SceneRenderer.EndSpriteBatch();
 			if (PlatformDetector.IsDesktopOrUnset()) {
-				DeviceInfo.Renderer.PopScissor();
+				DeviceInfo.SceneRenderer.FinishFrame();
 			}
 		}
 
 		public void ShowScoringSystem() {
 			string title = LanguageManager.FormatToken("Scores_GameScoringSystem", _gen.GetCurrentGameName());
 			if (PlatformDetector.IsPhoneActive()) {
-				Screen.SetTextScale(0.7f);
+				Screen.SetMessageScale(0.7f);
 			}
-			Screen.ShowInfo(title, _scoreKeeper.BuildScoreBreakdown());
+			Screen.ShowMessage(title, _scoreKeeper.BuildScoreBreakdown());
 		}
 
 		public void ShowResetMenu() {
 			Screen.SetButtonWidths(90f, 140f, 180f);
-			Screen.SetButtonTexts(LanguageManager.FetchText("Stats_ThisGame")?.GetText(), LanguageManager.FetchText("Stats_AllGames")?.GetText(), null);
-			Screen.ShowChoice(LanguageManager.FetchText("Scores_ResetScores")?.GetText(), LanguageManager.FetchText("Scores_ResetScoresQuestion")?.GetText(), new MessageWindowManager.PopupCallback(OnResetConfirmed));
+			Screen.SetButtonCaptions(LanguageManager.FetchText("Stats_ThisGame")?.GetKey(), LanguageManager.FetchText("Stats_AllGames")?.GetKey(), null);
+			Screen.ShowChoice(LanguageManager.FetchText("Scores_ResetScores")?.GetKey(), LanguageManager.FetchText("Scores_ResetScoresQuestion")?.GetKey(), new MessageWindowManager.PopupCallback(OnResetConfirmed));
 			Screen.ResetScale();
 		}
 
@@ -1014,7 +1014,7 @@ namespace Screens {
 				return;
 			}
 			if (result == MessageWindowManager.PopupResult.No) {
-				Screen.ShowQuestion(LanguageManager.FetchText("Scores_ResetAllScores")?.GetText(), LanguageManager.FetchText("Scores_ResetAllScoresQuestion")?.GetText(), new MessageWindowManager.PopupCallback(OnResetAllConfirmed));
+				Screen.ShowQuestion(LanguageManager.FetchText("Scores_ResetAllScores")?.GetKey(), LanguageManager.FetchText("Scores_ResetAllScoresQuestion")?.GetKey(), new MessageWindowManager.PopupCallback(OnResetAllConfirmed));
 			}
 		}
 
@@ -1027,7 +1027,7 @@ namespace Screens {
 		}
 
 		public void ExitScores() {
-			_session.SubmitPendingScores(false, false);
+			_session.SaveAndClose(false, false);
 			ReloadScores();
 		}
 
@@ -1064,17 +1064,17 @@ namespace Screens {
 			_myWorldRow = -1;
 			_myLocalRow = -1;
 			if (ScoresList != null) {
-				ScoresList.ClearContent();
+				ScoresList.RemoveAllRows();
 			}
 			_scoreCount = 0;
 			_scores = null;
 			_rowCount = 0;
 			// Index 0 is the local list: Update only applies to world scores and Reset only to
 			// local scores; the footer shows only for local.
-			UpdateButton.SetEnabled(WhichSelector.GetIndex() != 0);
-			ResetButton.SetEnabled(WhichSelector.GetIndex() == 0);
-			if (MainWindow != null && MainWindow.GetFooter() != null) {
-				MainWindow.GetFooter().SetVisible(WhichSelector.GetIndex() == 0);
+			UpdateButton.SetEnabled(WhichSelector.GetChoiceIndex() != 0);
+			ResetButton.SetEnabled(WhichSelector.GetChoiceIndex() == 0);
+			if (MainWindow != null && MainWindow.GetExtraButton() != null) {
+				MainWindow.GetExtraButton().SetShown(WhichSelector.GetChoiceIndex() == 0);
 			}
 			ResetRefreshState();
 			if ((int)_session.GetUserOptions(false).Scores.Which != 0) {
@@ -1085,20 +1085,20 @@ namespace Screens {
 		public void OnRangeChanged(MessageWindowManager manager, Control.ControlEvent controlEvent, int arg1, int arg2) {
 			// Pending events only log their reason; the change is applied when the final event
 			// arrives.
-			if (controlEvent != null && controlEvent.IsPending) {
-				Log2.Info("CH: " + controlEvent.Reason.ToString());
+			if (controlEvent != null && controlEvent.IsHandled) {
+				Log2.Info("CH: " + controlEvent.StartIndex.ToString());
 				return;
 			}
 			if (RangeSelector == null) {
 				return;
 			}
 			// Selector index is zero-based and Range is one-based.
-			_session.GetUserOptions(false).Scores.Range = (HighScores.Range)(RangeSelector.GetIndex() + 1);
+			_session.GetUserOptions(false).Scores.Range = (HighScores.Range)(RangeSelector.GetChoiceIndex() + 1);
 			_selectedRow = -1;
 			_myWorldRow = -1;
 			_myLocalRow = -1;
 			if (ScoresList != null) {
-				ScoresList.ClearContent();
+				ScoresList.RemoveAllRows();
 			}
 			_scoreCount = 0;
 			_scores = null;
@@ -1110,14 +1110,14 @@ namespace Screens {
 		}
 
 		private void OnDevicesChanged(Control.ControlEvent controlEvent) {
-			if (controlEvent != null && controlEvent.IsPending) {
-				Log2.Info("CH: " + controlEvent.Reason.ToString());
+			if (controlEvent != null && controlEvent.IsHandled) {
+				Log2.Info("CH: " + controlEvent.StartIndex.ToString());
 				return;
 			}
 			if (DevicesButton == null) {
 				return;
 			}
-			_session.GetUserOptions(false).Scores.Devices = DevicesButton.GetValue();
+			_session.GetUserOptions(false).Scores.Devices = DevicesButton.GetChoiceIndex();
 			RebuildList(-1);
 		}
 
@@ -1137,7 +1137,7 @@ namespace Screens {
 			}
 			UpdateButton.Disable();
 			UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Updating", "Updating...", false)?.GetKey());
-			UpdateButton.SetTextColour(1f, 1f, 1f, 0.69803923f);
+			UpdateButton.SetTintRgba(1f, 1f, 1f, 0.69803923f);
 		}
 
 		public void ScrollToSelected() {
@@ -1171,14 +1171,14 @@ namespace Screens {
 
 		public void ShowSpeedOptions() {
 			if (_session.GetGameState() == GameSession2.GameState.MainMenu || _session.GetGameState() == GameSession2.GameState.Playing) {
-				Screen.SetChoiceTexts(LanguageManager.FetchText("Scores_Change")?.GetText(), null);
+				Screen.SetButtonCaptions(LanguageManager.FetchText("Scores_Change")?.GetKey(), null);
 				// While playing, or when the game could be saved, the speed message is followed by
 				// an end-game prompt; otherwise it goes straight to the speed choice.
 				if (_session.GetGameState() == GameSession2.GameState.Playing || _session.GetGameRules().SaveGame(true, true)) {
-					Screen.ShowQuestion(null, LanguageManager.FetchText("Scores_SpeedMsg")?.GetText(), new MessageWindowManager.PopupCallback(OnSpeedConfirmed));
+					Screen.ShowQuestion(null, LanguageManager.FetchText("Scores_SpeedMsg")?.GetKey(), new MessageWindowManager.PopupCallback(OnSpeedConfirmed));
 					return;
 				}
-				Screen.ShowQuestion(null, LanguageManager.FetchText("Scores_SpeedMsg")?.GetText(), new MessageWindowManager.PopupCallback(OnSpeedPrompt));
+				Screen.ShowQuestion(null, LanguageManager.FetchText("Scores_SpeedMsg")?.GetKey(), new MessageWindowManager.PopupCallback(OnSpeedPrompt));
 				return;
 			}
 			Screen.ShowMessage(LanguageManager.FetchText("Scores_SpeedMsg"));
@@ -1188,7 +1188,7 @@ namespace Screens {
 			if (result != MessageWindowManager.PopupResult.Confirmed) {
 				return;
 			}
-			Screen.ShowQuestion(null, LanguageManager.FetchText("General_EndGameMsg")?.GetText(), new MessageWindowManager.PopupCallback(OnSpeedPrompt));
+			Screen.ShowQuestion(null, LanguageManager.FetchText("General_EndGameMsg")?.GetKey(), new MessageWindowManager.PopupCallback(OnSpeedPrompt));
 		}
 
 		public void OnSpeedPrompt(MessageWindowManager.PopupResult result) {
@@ -1197,10 +1197,10 @@ namespace Screens {
 			}
 			// Changing speed abandons the current game; _speedChanged makes CloseScores resume
 			// play afterwards.
-			_session.GetUiManager(false).GetPlayController().AbandonGame(-1);
+			_session.GetScreens(false).Start().ResetGame(-1);
 			_speedChanged = true;
-			Screen.SetChoiceTexts(LanguageManager.FetchSubText("General_GameSpeedList", 0)?.GetText(), LanguageManager.FetchSubText("General_GameSpeedList", 1)?.GetText());
-			Screen.ShowQuestion(null, LanguageManager.FetchText("Scores_SelectSpeed")?.GetText(), new MessageWindowManager.PopupCallback(OnSpeedSelected));
+			Screen.SetButtonCaptions(LanguageManager.FetchSubText("General_GameSpeedList", 0)?.GetKey(), LanguageManager.FetchSubText("General_GameSpeedList", 1)?.GetKey());
+			Screen.ShowQuestion(null, LanguageManager.FetchText("Scores_SelectSpeed")?.GetKey(), new MessageWindowManager.PopupCallback(OnSpeedSelected));
 		}
 
 		public void OnSpeedSelected(MessageWindowManager.PopupResult result) {
@@ -1237,15 +1237,15 @@ namespace Screens {
 				_session.GetWindows(false).GoBack();
 				return;
 			}
-			_session.GetUiManager(false).GetMenuController().Close();
+			_session.GetScreens(false).ResetFlow().CloseHelp();
 			if (_speedChanged && _session.GetGameState() == GameSession2.GameState.Playing) {
 				_speedChanged = false;
-				_session.GetDialogs().Resume(null);
+				_session.GetDialogs().StartNewGame(null);
 			}
 		}
 
 		private void OnWhichChanged(Control control) {
-			_session.GetUserOptions(false).Scores.Which = (UserOptionsManager.ScoresWhich)control.GetValue();
+			_session.GetUserOptions(false).Scores.Which = (UserOptionsManager.ScoresWhich)control.GetChoiceIndex();
 		}
 
 		private bool HandleKey(VirtualKey key) {

@@ -24,16 +24,16 @@ namespace Screens
         {
             // Called before focus is placed, so the session's time tracker is switched over as
             // soon as the overlay opens.
-            session.GetTimeTracker().A(true);
+            session.GetTimeTracker().Pause(true);
             // Android gives initial focus to the pause box; other platforms give it to the done
             // button, and nothing gets focus if the chosen control is null.
             if (global::App.PlatformDetector.IsAndroid() && PauseBox != null)
             {
-                PauseBox.aQ();
+                PauseBox.AttachToParent();
             }
             else if (DoneButton != null)
             {
-                DoneButton.aQ();
+                DoneButton.AttachToParent();
             }
             // Routes key presses through HandleKey so P can close the overlay.
             PauseCollection.SetInputFilter(new Core.WindowGroup.InputFilterHandler(this.HandleKey), true);
@@ -62,10 +62,10 @@ namespace Screens
 
         public void ResetGameState()
         {
-            session.GetScreens(false).e().C();
+            session.GetScreens(false).ResetFlow().CloseHelp();
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
-                session.GetPauseMenu().a((sbyte) 2);
+                session.GetPauseMenu().BeginMenuTransition((sbyte) 2);
             }
         }
 
@@ -73,7 +73,7 @@ namespace Screens
         {
             // P only closes this screen while the pause screen is the active one; otherwise the
             // key is left unhandled.
-            if (key == global::App.VirtualKey.KeyP && Screen.A(global::App.Friends.MainMenuScreen2.PauseScreen, false))
+            if (key == global::App.VirtualKey.KeyP && Screen.IsScreenShown(global::App.Friends.MainMenuScreen2.PauseScreen, false))
             {
                 this.ResetGameState();
                 return true;

@@ -53,7 +53,7 @@ namespace Screens
 		{
 			// Bails out before touching settings if the session, its aew data or the sound
 			// settings object is missing.
-			if (_game.GetModules() == null || _game.GetModules().aew == null || _game.GetOptions(true) == null)
+			if (_game.GetModules() == null || _game.GetModules().Settings == null || _game.GetOptions(true) == null)
 			{
 				Log2.ReportNotSetup(null);
 				return;
@@ -134,7 +134,7 @@ namespace Screens
 			{
 				return;
 			}
-			if (!Config.aL())
+			if (!Config.IsPortraitNow())
 			{
 				return;
 			}
@@ -257,13 +257,13 @@ namespace Screens
 			_game.GetOptions(false).Sounds.CardSoundsOn = _game.GetOptions(false).Sounds.CardSoundsVol > 0f;
 			// Raising any effect volume while master sound is off turns master sound back on,
 			// otherwise the preview would be silent.
-			if (_game.GetOptions(false).Sounds.CardSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
+			if (_game.GetOptions(false).Sounds.CardSoundsOn && !_game.GetModules().Settings.Resolution.SoundOn)
 			{
 				_game.GetResolution().SoundOn = true;
-				_game.GetSettings(false).a(false);
+				_game.GetSettings(false).SaveSettings(false);
 				_game.UpdateCardSounds();
 			}
-			CardSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.CardSoundsVol));
+			CardSoundsVolume.SetTextNoLookup(FormatVolume(_game.GetOptions(false).Sounds.CardSoundsVol));
 			if (controlEvent != null)
 			{
 				if (_nextSoundTime == DateTime.MinValue)
@@ -291,13 +291,13 @@ namespace Screens
 		public void ToggleControllerSounds(Control.ControlEvent controlEvent)
 		{
 			_game.GetOptions(false).Sounds.ControllerSoundsOn = _game.GetOptions(false).Sounds.ControllerSoundsVol > 0f;
-			if (_game.GetOptions(false).Sounds.ControllerSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
+			if (_game.GetOptions(false).Sounds.ControllerSoundsOn && !_game.GetModules().Settings.Resolution.SoundOn)
 			{
 				_game.GetResolution().SoundOn = true;
-				_game.GetSettings(false).a(false);
+				_game.GetSettings(false).SaveSettings(false);
 				_game.UpdateCardSounds();
 			}
-			ControllerSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.ControllerSoundsVol));
+			ControllerSoundsVolume.SetTextNoLookup(FormatVolume(_game.GetOptions(false).Sounds.ControllerSoundsVol));
 			if (controlEvent != null)
 			{
 				if (_nextSoundTime == DateTime.MinValue)
@@ -317,19 +317,19 @@ namespace Screens
 		private void ToggleMenuSounds(Control.ControlEvent controlEvent)
 		{
 			_game.GetOptions(false).Sounds.MenuSoundsOn = _game.GetOptions(false).Sounds.MenuSoundsVol > 0f;
-			if (_game.GetOptions(false).Sounds.MenuSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
+			if (_game.GetOptions(false).Sounds.MenuSoundsOn && !_game.GetModules().Settings.Resolution.SoundOn)
 			{
 				_game.GetResolution().SoundOn = true;
 				// Menu sound settings are also copied into f(), and this happens before the
 				// refresh calls below run.
 				_game.GetResolution().MenuSoundsOn = true;
 				_game.GetResolution().MenuSoundsVolume = _game.GetOptions(false).Sounds.MenuSoundsVol;
-				_game.GetSettings(false).a(false);
+				_game.GetSettings(false).SaveSettings(false);
 				_game.UpdateCardSounds();
 			}
 			_game.GetResolution().MenuSoundsOn = _game.GetOptions(false).Sounds.MenuSoundsOn;
 			_game.GetResolution().MenuSoundsVolume = _game.GetOptions(false).Sounds.MenuSoundsVol;
-			MenuSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.MenuSoundsVol));
+			MenuSoundsVolume.SetTextNoLookup(FormatVolume(_game.GetOptions(false).Sounds.MenuSoundsVol));
 			if (controlEvent == null)
 			{
 				return;
@@ -338,32 +338,32 @@ namespace Screens
 			// volume; dropping to zero stops it.
 			if (_game.GetOptions(false).Sounds.MenuSoundsOn)
 			{
-				if (!_game.GetWindows(false).G())
+				if (!_game.GetWindows(false).IsMenuSoundPlaying())
 				{
 					_game.GetDisplayDriver().PlayMenuSound();
 				}
-				_game.GetWindows(false).a(_game.GetOptions(false).Sounds.MenuSoundsVol);
+				_game.GetWindows(false).SetMenuSoundVolume(_game.GetOptions(false).Sounds.MenuSoundsVol);
 			}
-			else if (_game.GetWindows(false).G())
+			else if (_game.GetWindows(false).IsMenuSoundPlaying())
 			{
-				_game.GetWindows(false).g();
+				_game.GetWindows(false).StopMenuSound();
 			}
 		}
 
 		private void ToggleAwardsSounds(Control.ControlEvent controlEvent)
 		{
 			_game.GetOptions(false).Sounds.AwardsSoundsOn = _game.GetOptions(false).Sounds.AwardsSoundsVol > 0f;
-			if (_game.GetOptions(false).Sounds.AwardsSoundsOn && !_game.GetModules().aew.aFj.SoundOn)
+			if (_game.GetOptions(false).Sounds.AwardsSoundsOn && !_game.GetModules().Settings.Resolution.SoundOn)
 			{
 				_game.GetResolution().SoundOn = true;
-				_game.GetSettings(false).a(false);
+				_game.GetSettings(false).SaveSettings(false);
 				_game.UpdateCardSounds();
 			}
-			AwardsSoundsVolume.B(FormatVolume(_game.GetOptions(false).Sounds.AwardsSoundsVol));
+			AwardsSoundsVolume.SetTextNoLookup(FormatVolume(_game.GetOptions(false).Sounds.AwardsSoundsVol));
 			// The awards preview is skipped when the event's Bee flag is set.
-			if (controlEvent != null && !controlEvent.Bee)
+			if (controlEvent != null && !controlEvent.InProgress)
 			{
-				_game.GetGraphics().a();
+				_game.GetGraphics().LoadData();
 			}
 		}
 
@@ -392,7 +392,7 @@ namespace Screens
 		private void ToggleGameMusic(Control.ControlEvent controlEvent)
 		{
 			_game.GetOptions(false).Sounds.GameMusicOn = _game.GetOptions(false).Sounds.GameMusicVol100 > 0;
-			EndGameMusicVolume.B((!_game.GetOptions(false).Sounds.GameMusicOn) ? "Off" : _game.GetOptions(false).Sounds.GameMusicVol100.ToString());
+			EndGameMusicVolume.SetTextNoLookup((!_game.GetOptions(false).Sounds.GameMusicOn) ? "Off" : _game.GetOptions(false).Sounds.GameMusicVol100.ToString());
 			if (controlEvent != null)
 			{
 				_game.GetDisplayDriver().UpdateMusicVolume(false);
@@ -417,7 +417,7 @@ namespace Screens
 			_musicStopTime = null;
 			if (back)
 			{
-				_game.GetScreens(false).e().C();
+				_game.GetScreens(false).ResetFlow().CloseHelp();
 			}
 		}
 

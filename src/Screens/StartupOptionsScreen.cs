@@ -31,10 +31,10 @@ namespace Screens
 
 		public override void ApplyData(object data)
 		{
-			AlwaysStartButton?.SetItemsFromText(2, "Common_NoYesList");
+			AlwaysStartButton?.SetToken(2, "Common_NoYesList");
 			if (splashScreen.Settings != null)
 			{
-				AlwaysStartButton?.BindValue(splashScreen.Settings.Config.AlwaysLoadLastUser, OnAlwaysStartChanged, false);
+				AlwaysStartButton?.SetValue(splashScreen.Settings.Resolution.AlwaysLoadLastUser, OnAlwaysStartChanged, false);
 			}
 			else
 			{
@@ -64,7 +64,7 @@ namespace Screens
 			}
 			List<Window.ButtonRow> rows = new List<Window.ButtonRow>();
 			rows.Add(new Window.ButtonRow(AlwaysStartText, AlwaysStartButton, AlwaysStartInfo));
-			Window window = AlwaysStartButton.ParentWindow;
+			Window window = AlwaysStartButton.Controller;
 			if (window == null)
 			{
 				Log2.ReportInternalError(null);
@@ -93,7 +93,7 @@ namespace Screens
 
 		public void ShowAlwaysStartMessage()
 		{
-			Screen.ShowInfo(LanguageManager.FetchText("Startup_AlwaysStartWithCurrentPlayer").GetKey(), LanguageManager.FetchText("Startup_AlwaysStartWithCurrentPlayerMessage").GetKey());
+			Screen.ShowMessage(LanguageManager.FetchText("Startup_AlwaysStartWithCurrentPlayer").GetKey(), LanguageManager.FetchText("Startup_AlwaysStartWithCurrentPlayerMessage").GetKey());
 		}
 
 		public void AcceptDialog(bool confirmed, out bool accepted)
@@ -105,13 +105,13 @@ namespace Screens
 		{
 			if (closeGuard == null || !closeGuard.Invoke())
 			{
-				Screen.Close();
+				Screen.GoBack();
 			}
 		}
 
 		private void OnAlwaysStartChanged(Control control)
 		{
-			splashScreen.Settings.SetAlwaysLoadLastUser(control.GetBool(), false);
+			splashScreen.Settings.SetAutoLoad(control.GetChoiceBool(), false);
 		}
 	}
 }

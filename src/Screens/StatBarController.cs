@@ -55,7 +55,7 @@ namespace Screens
 			{
 				return;
 			}
-			ActiveStatBar = GameTimeLabel.p();
+			ActiveStatBar = GameTimeLabel.GetParent();
 			if (!Log2.Require(ActiveStatBar != null, "Internal Error 2"))
 			{
 				return;
@@ -70,7 +70,7 @@ namespace Screens
 			StatBarSettings.Disable();
 			ActiveStatBar = StatusWindow;
 			ActiveStatBar.SetLayoutReady(false);
-			if (DisplayManager.aL())
+			if (DisplayManager.IsPortraitNow())
 			{
 				float num;
 				float num2;
@@ -102,7 +102,7 @@ namespace Screens
 					num7 = 0.9f;
 					num8 = 0.95f;
 				}
-				float ty = DisplayManager.QD.ty;
+				float ty = DisplayManager.ViewportManager.pointScaleY;
 				// Only the bar height is scaled by ty, and the label heights grow by the same
 				// extra pixels. With ty 2 on a phone, height goes 23 to 46 and the label height 19
 				// to 42; the bar is placed at 480 minus the scaled height.
@@ -113,75 +113,75 @@ namespace Screens
 				num8 *= ty;
 				Dimension dimension = ActiveStatBar.GetBounds();
 				ActiveStatBar.SetBounds(dimension.X, num2 - num, dimension.W, num);
-				dimension = GameTimeLabel.t();
-				GameTimeLabel.A(dimension.X, num3, dimension.W, num4);
-				GameTimeLabel.B(num7, num8);
-				dimension = ClockLabel.t();
-				ClockLabel.A(dimension.X, num3, dimension.W, num4);
-				ClockLabel.B(num7, num8);
-				dimension = GameScoreLabel.t();
-				GameScoreLabel.A(dimension.X, num3, dimension.W, num4);
-				GameScoreLabel.B(num7, num8);
-				dimension = BatteryLabel.t();
-				BatteryLabel.A(dimension.X, num5, dimension.W, num6);
-				BatteryLabel.B(num7, num8);
+				dimension = GameTimeLabel.GetBoundsCopy();
+				GameTimeLabel.SetBounds(dimension.X, num3, dimension.W, num4);
+				GameTimeLabel.SetScale(num7, num8);
+				dimension = ClockLabel.GetBoundsCopy();
+				ClockLabel.SetBounds(dimension.X, num3, dimension.W, num4);
+				ClockLabel.SetScale(num7, num8);
+				dimension = GameScoreLabel.GetBoundsCopy();
+				GameScoreLabel.SetBounds(dimension.X, num3, dimension.W, num4);
+				GameScoreLabel.SetScale(num7, num8);
+				dimension = BatteryLabel.GetBoundsCopy();
+				BatteryLabel.SetBounds(dimension.X, num5, dimension.W, num6);
+				BatteryLabel.SetScale(num7, num8);
 			}
 			ShowGameTime(null);
-			ShowBatteryLabel(_game.GetCursorHandler().bwj());
-			ShowTutorialText(_game.GetScoreboard().C());
-			BatteryLabel.B((string)null);
+			ShowBatteryLabel(_game.GetCursorHandler().IsMenuVisible());
+			ShowTutorialText(_game.GetScoreboard().GetScoreText());
+			BatteryLabel.SetTextNoLookup((string)null);
 			_game.GetPromotions()?.Refresh();
 			ApplyVisibility();
-			_game.GetPauseMenu().C();
+			_game.GetPauseMenu().LayoutHud();
 		}
 
 		public void ApplyVisibility()
 		{
 			// When time, clock and score are all hidden, the whole "Statbar" group is removed and
 			// the references reset, leaving no empty bar.
-			if (StatBarSettings != null && Screen.O() && !_game.GetOptions(false).Misc.ShowTime && !_game.GetOptions(false).Misc.ShowClock && !_game.GetOptions(false).Misc.ShowScore)
+			if (StatBarSettings != null && Screen.IsActive() && !_game.GetOptions(false).Misc.ShowTime && !_game.GetOptions(false).Misc.ShowClock && !_game.GetOptions(false).Misc.ShowScore)
 			{
-				Screen.l().a("Statbar");
+				Screen.GetDesktop().RemoveCollection("Statbar");
 				ResetStatBar();
 				return;
 			}
-			float num = _game.GetScreens(false).g().B();
-			GameTimeLabel?.p();
-			GameTimeLabel?.B(_game.GetOptions(false).Misc.ShowTime);
-			GameTimeLabel?.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
-			GameTimeLabel?.B(num, num, num, 1f);
+			float num = _game.GetScreens(false).PeekState().GetOverallBrightness();
+			GameTimeLabel?.GetParent();
+			GameTimeLabel?.SetShown(_game.GetOptions(false).Misc.ShowTime);
+			GameTimeLabel?.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
+			GameTimeLabel?.SetTintColour(num, num, num, 1f);
 			if (ClockLabel != null)
 			{
-				Dimension bounds = ClockLabel.t();
+				Dimension bounds = ClockLabel.GetBoundsCopy();
 				if (_game.GetOptions(false).Misc.ShowBatteryMobile)
 				{
 					// The 320 is the centre the layout uses. With the battery shown, the clock
 					// sits mirrored against the battery label across it; otherwise the clock is
 					// centred on it (width 60 gives X 290).
-					bounds.X = 320f - bounds.W - (BatteryLabel.t().X - 320f);
+					bounds.X = 320f - bounds.W - (BatteryLabel.GetBoundsCopy().X - 320f);
 				}
 				else
 				{
 					bounds.X = 320f - bounds.W / 2f;
 				}
-				ClockLabel.a(bounds);
-				ClockLabel.B(_game.GetOptions(false).Misc.ShowClock);
-				ClockLabel.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
-				ClockLabel.B(num, num, num, 1f);
+				ClockLabel.SetBoundsCopy(bounds);
+				ClockLabel.SetShown(_game.GetOptions(false).Misc.ShowClock);
+				ClockLabel.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
+				ClockLabel.SetTintColour(num, num, num, 1f);
 			}
 			if (BatteryLabel != null)
 			{
-				BatteryLabel.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
-				BatteryLabel.B(num, num, num, 1f);
+				BatteryLabel.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
+				BatteryLabel.SetTintColour(num, num, num, 1f);
 				LayoutScoreLabel();
 			}
 			if (GameScoreLabel != null)
 			{
-				GameScoreLabel.B(_game.GetOptions(false).Misc.ShowScore);
-				GameScoreLabel.j(_game.GetOptions(false).Misc.ScoreTimeBlend);
-				GameScoreLabel.B(num, num, num, 1f);
+				GameScoreLabel.SetShown(_game.GetOptions(false).Misc.ShowScore);
+				GameScoreLabel.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
+				GameScoreLabel.SetTintColour(num, num, num, 1f);
 			}
-			GameTimeLabel?.p();
+			GameTimeLabel?.GetParent();
 		}
 
 		public void ShowGameTime(LocalizedText textData)
@@ -190,14 +190,14 @@ namespace Screens
 			{
 				// Labels are reused across layouts; if the time label is not the "GameTime"
 				// control, the bar is rebuilt rather than writing text into the wrong control.
-				if (!StringExtensions.EqualsNullSafe(GameTimeLabel.vT, "GameTime"))
+				if (!StringExtensions.EqualsNullSafe(GameTimeLabel.Label, "GameTime"))
 				{
 					Log2.Error("Problem with button");
 					ResetStatBar();
 				}
 				else
 				{
-					GameTimeLabel.A(textData);
+					GameTimeLabel.SetTextObject(textData);
 				}
 			}
 		}
@@ -206,16 +206,16 @@ namespace Screens
 		{
 			if (GameTimeLabel != null)
 			{
-				if (!StringExtensions.EqualsNullSafe(GameTimeLabel.vT, "GameTime"))
+				if (!StringExtensions.EqualsNullSafe(GameTimeLabel.Label, "GameTime"))
 				{
 					Log2.Error("Problem with button");
 					ResetStatBar();
 					return;
 				}
-				GameTimeLabel.A(textData);
+				GameTimeLabel.SetTextObject(textData);
 				if (col.HasValue)
 				{
-					GameTimeLabel.A(in col);
+					GameTimeLabel.SetBackground(in col);
 				}
 			}
 		}
@@ -225,7 +225,7 @@ namespace Screens
 			// The text goes to the clock label, not the battery label.
 			if (ClockLabel != null)
 			{
-				ClockLabel.A(textData);
+				ClockLabel.SetTextObject(textData);
 			}
 		}
 
@@ -233,7 +233,7 @@ namespace Screens
 		{
 			if (ClockLabel != null)
 			{
-				ClockLabel.A(textData);
+				ClockLabel.SetTextObject(textData);
 			}
 		}
 
@@ -243,13 +243,13 @@ namespace Screens
 			{
 				// During a tutorial the score slot shows the short tutorial title in place of the
 				// score.
-				if (!_game.GetInteraction().b() && !_game.GetGameRules().ex.aKp.TutorialGame)
+				if (!_game.GetInteraction().IsTutorialActive() && !_game.GetGameRules().Board.vars.TutorialGame)
 				{
-					GameScoreLabel.A(textData);
+					GameScoreLabel.SetTextObject(textData);
 				}
 				else
 				{
-					GameScoreLabel.C("Tutorial_ButtonTitleShortCaps");
+					GameScoreLabel.LookupText("Tutorial_ButtonTitleShortCaps");
 				}
 			}
 		}
@@ -258,10 +258,10 @@ namespace Screens
 		{
 			if (GameScoreLabel != null)
 			{
-				GameScoreLabel.A(textData);
+				GameScoreLabel.SetTextObject(textData);
 				if (col.HasValue)
 				{
-					GameScoreLabel.A(in col);
+					GameScoreLabel.SetBackground(in col);
 				}
 			}
 		}
@@ -275,19 +275,19 @@ namespace Screens
 			BatteryIndicator battery = _game.GetPromotions();
 			if (battery != null)
 			{
-				float num = _game.GetScreens(false).g().B();
+				float num = _game.GetScreens(false).PeekState().GetOverallBrightness();
 				battery.SetColor(num, num, num);
-				battery.SetAlpha(BatteryLabel.BA());
+				battery.SetAlpha(BatteryLabel.GetTintAlphaValue());
 				// Battery icon width and height per Screen.B() size class; index 0 is zero-sized.
 				// The icon is centred in the battery label: for class 1 the 52 by 15 icon sits 26
 				// and 7.5 left and up of the label centre.
 				float[] array = new float[5] { 0f, 52f, 40f, 35f, 28f };
 				float[] array2 = new float[5] { 0f, 15f, 19f, 9f, 13f };
-				float num2 = array[(int)Screen.B()];
+				float num2 = array[(int)Screen.GetLayout()];
 				float num3 = num2 / 2f;
-				float num4 = array2[(int)Screen.B()];
+				float num4 = array2[(int)Screen.GetLayout()];
 				float num5 = num4 / 2f;
-				Dimension dimension = BatteryLabel.ai();
+				Dimension dimension = BatteryLabel.GetScreenBounds();
 				// With the clock hidden the icon is placed in a fixed 40-wide slot at X 300,
 				// centred on 320.
 				if (!_game.GetOptions(false).Misc.ShowClock)
@@ -311,13 +311,13 @@ namespace Screens
 		/// Keeps the cached references only if the time label still lives in the "Statbar" group;
 		/// otherwise both stay null.
 		/// </summary>
-		public void RefreshStatBar()
+		public void Refresh()
 		{
 			StatBarSettings = null;
 			ActiveStatBar = null;
-			if (GameTimeLabel != null && GameTimeLabel.p() != null && GameTimeLabel.p().Container != null && StringExtensions.EqualsNullSafe(GameTimeLabel.p().Container.name, "Statbar"))
+			if (GameTimeLabel != null && GameTimeLabel.GetParent() != null && GameTimeLabel.GetParent().Container != null && StringExtensions.EqualsNullSafe(GameTimeLabel.GetParent().Container.name, "Statbar"))
 			{
-				ActiveStatBar = GameTimeLabel.p();
+				ActiveStatBar = GameTimeLabel.GetParent();
 				StatBarSettings = ActiveStatBar.Container;
 			}
 		}
@@ -326,7 +326,7 @@ namespace Screens
 		{
 			StatBarSettings = null;
 			ActiveStatBar = null;
-			((ScreenElement)_game.GetScreens(false).m()).Initialize();
+			((ScreenElement)_game.GetScreens(false).GetDlcFriendsPanel()).Initialize();
 		}
 	}
 }

@@ -78,54 +78,54 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         }
 
         if (BackgroundPanel != null) {
-            BackgroundPanel.ap();
+            BackgroundPanel.HideIfVisible();
         }
 
         GraphControl.GraphOptions options;
         if (PlatformDetector.IsPhoneOrTablet()) {
-            DoneButton.aQ();
+            DoneButton.AttachToParent();
             string title = LanguageManager.FormatToken("Stats_GamesStatistics", game.GetGameRules().GetCurrentGameName());
-            TitleLabel.B(title);
-            TitleLabel.p().d(title);
+            TitleLabel.SetTextNoLookup(title);
+            TitleLabel.GetParent().SetIconName(title);
 
-            if (TitleLabel.p().g() != null) {
-                TitleLabel.p().A(2);
-                TitleLabel.p().g().j(0.75F);
+            if (TitleLabel.GetParent().GetExtraButton() != null) {
+                TitleLabel.GetParent().SetScaleLevel(2);
+                TitleLabel.GetParent().GetExtraButton().SetTintAlpha2(0.75F);
             }
         }
         else {
             if (TitleLabel != null) {
-                TitleLabel.ap();
+                TitleLabel.HideIfVisible();
             }
         }
 
         if (PlatformDetector.IsDesktopOrUnset()) {
-            GraphWidget.J(0.7F);
-            GraphWidget.i(0.5F);
+            GraphWidget.SetTintAlpha(0.7F);
+            GraphWidget.SetUniformScale(0.5F);
 
-            Dimension bounds = GraphBackground.t();
+            Dimension bounds = GraphBackground.GetBoundsCopy();
             GraphControl graph = GraphWidget;
             Dimension inset = DimensionExtensions.Inset(bounds, 40.0F, 10.0F, 40.0F, 5.0F);
-            graph.a(inset);
+            graph.SetBoundsCopy(inset);
         }
 
         // Stats must be refreshed before dayCount is read, or the graph would use a stale day
         // count.
-        game.GetStatsConverter().A();
-        dayCount = game.GetStatsConverter().C();
+        game.GetStatsConverter().Flush();
+        dayCount = game.GetStatsConverter().LoadDayStats();
 
-        PieSetBox.F(true);
-        PieSetBox.a(5, "Stats_Times1List");
+        PieSetBox.SetCheckValue(true);
+        PieSetBox.SetToken(5, "Stats_Times1List");
         // The final false is passed to the selection call, so the selection is set from the stored
         // ScPieSet. OnPieSetChanged only writes the new index back into the menu settings.
-        PieSetBox.A<sbyte>(game.GetOptions(false).Menus.ScPieSet, new Control.IndexChangedCallback(OnPieSetChanged), false);
+        PieSetBox.SetValue<sbyte>(game.GetOptions(false).Menus.ScPieSet, new Control.IndexChangedCallback(OnPieSetChanged), false);
 
         // Drawn after the pie selector is restored, so the first chart matches the stored period.
         UpdatePieChart();
 
-        GraphSetBox.F(true);
-        GraphSetBox.a(4, "Stats_Times2List");
-        GraphSetBox.A<sbyte>(game.GetOptions(false).Menus.ScGraphSet, new Control.IndexChangedCallback(OnGraphSetChanged), false);
+        GraphSetBox.SetCheckValue(true);
+        GraphSetBox.SetToken(4, "Stats_Times2List");
+        GraphSetBox.SetValue<sbyte>(game.GetOptions(false).Menus.ScGraphSet, new Control.IndexChangedCallback(OnGraphSetChanged), false);
 
         options = new GraphControl.GraphOptions {
             Kind = GraphControl.ChartKind.Combined,
@@ -159,7 +159,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             ShowTimesGraph();
         }
 
-        game.GetScreens(false).c().t();
+        game.GetScreens(false).Start().t();
     }
 
     /// <summary>
@@ -169,26 +169,26 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
     /// </summary>
     internal void ShiftGraphLayout(Control anchor, float gap)
     {
-        float shift = WonLostLabel.aB() - (anchor.aB() + gap);
+        float shift = WonLostLabel.GetTop() - (anchor.GetTop() + gap);
 
 
         // The walk stops at null as well, so a chain that never reaches GraphTimesButton still
         // ends.
-        for (Control control = WonLostLabel; control != null && control != GraphTimesButton.BL(); control = control.BL()) {
-            control.E(control.Z() - shift);
+        for (Control control = WonLostLabel; control != null && control != GraphTimesButton.GetNextButton(); control = control.GetNextButton()) {
+            control.SetTop(control.GetTop() - shift);
         }
 
         // These offsets are taken before GraphSetBox moves so the background and graph keep their
         // relative spacing afterwards.
-        float setBoxOffset = GraphSetBox.aB() - GraphBackground.aC();
-        float heightDifference = GraphBackground.aC() - GraphWidget.aC();
-        float topOffset = GraphWidget.aB() - GraphBackground.aB();
+        float setBoxOffset = GraphSetBox.GetTop() - GraphBackground.GetBottom();
+        float heightDifference = GraphBackground.GetBottom() - GraphWidget.GetBottom();
+        float topOffset = GraphWidget.GetTop() - GraphBackground.GetTop();
 
-        GraphSetBox.H(anchor.aC() - gap);
+        GraphSetBox.SetTopFromBottom(anchor.GetBottom() - gap);
 
-        GraphBackground.s(GraphSetBox.aB() - setBoxOffset);
-        GraphWidget.E(GraphBackground.Z() + topOffset);
-        GraphWidget.s(GraphBackground.aC() - heightDifference);
+        GraphBackground.SetHeightValue2(GraphSetBox.GetTop() - setBoxOffset);
+        GraphWidget.SetTop(GraphBackground.GetTop() + topOffset);
+        GraphWidget.SetHeightValue2(GraphBackground.GetBottom() - heightDifference);
     }
 
     public override bool Dispatch(Control control, Control.ControlEvent controlEvent)
@@ -232,23 +232,23 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
         // Every control from the pie chart up to the one after TotalCount gets L(). The loop
         // assumes TotalCount follows WonLostPieChart in the chain, or it would run off the end.
-        while (control != TotalCount.BL()) {
-            control.L();
-            control = control.BL();
+        while (control != TotalCount.GetNextButton()) {
+            control.Show();
+            control = control.GetNextButton();
         }
 
-        PieNoDataLabel.ap();
+        PieNoDataLabel.HideIfVisible();
 
         if (game.GetOptions(false).Menus.ScPieSet == 0) {
-            game.GetStatsConverter().A(rules.variant, -1, out played, out won);
+            game.GetStatsConverter().GetPlayTotals(rules.variant, -1, out played, out won);
         } else if (game.GetOptions(false).Menus.ScPieSet == 1) {
-            game.GetStatsConverter().A(rules.variant, 0, out played, out won);
+            game.GetStatsConverter().GetPlayTotals(rules.variant, 0, out played, out won);
         } else if (game.GetOptions(false).Menus.ScPieSet == 2) {
-            game.GetStatsConverter().A(rules.variant, 7, out played, out won);
+            game.GetStatsConverter().GetPlayTotals(rules.variant, 7, out played, out won);
         } else if (game.GetOptions(false).Menus.ScPieSet == 3) {
-            game.GetStatsConverter().A(rules.variant, PeriodDays, out played, out won);
+            game.GetStatsConverter().GetPlayTotals(rules.variant, PeriodDays, out played, out won);
         } else {
-            game.GetStatsConverter().A(rules.variant, 365, out played, out won);
+            game.GetStatsConverter().GetPlayTotals(rules.variant, 365, out played, out won);
         }
 
         UpdatePieSlice(WonLostPieChart,
@@ -264,43 +264,43 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
     public void UpdatePieSlice(Control pieChart, Control pieBackground, Control wonCount, Control wonPercent, Control lostCount, Control lostPercent, Control totalCount, int played, int won)
     {
-        if (PlatformDetector.IsPhoneOrTablet() && CurrentLayout.aL()) {
+        if (PlatformDetector.IsPhoneOrTablet() && CurrentLayout.IsPortraitNow()) {
             float size = pieBackground.W() - 10.0F;
-            size *= CurrentLayout.QD.ty;
+            size *= CurrentLayout.ViewportManager.pointScaleY;
             pieChart.p(size);
         }
 
         // With no games played, a full placeholder disc in the empty colours is drawn instead of a
         // won/lost split.
         if (played <= 0) {
-            pieChart.j(1.0F);
-            pieChart.C(0.5F, 1F);
+            pieChart.SetTintAlpha2(1.0F);
+            pieChart.SetStyleLimits(0.5F, 1F);
 
-            pieChart.A(emptyPieColour,
+            pieChart.SetStyleColours(emptyPieColour,
                 emptyPieColour,
                 emptyPieOutlineColour);
         } else {
-            pieChart.j(0.7F);
+            pieChart.SetTintAlpha2(0.7F);
             pieChart.CC();
-            pieChart.C((float) won, (float) played);
+            pieChart.SetStyleLimits((float) won, (float) played);
 
-            pieChart.A(wonColour,
+            pieChart.SetStyleColours(wonColour,
                 lostColour,
                 pieOutlineColour);
         }
 
-        wonCount.B(won.ToString());
-        lostCount.B((played - won).ToString());
-        totalCount.B(played.ToString());
+        wonCount.SetTextNoLookup(won.ToString());
+        lostCount.SetTextNoLookup((played - won).ToString());
+        totalCount.SetTextNoLookup(played.ToString());
 
         if (played > 0) {
             // Each percentage is rounded on its own, so the two can add up to 99 or 101. For
             // example, 1 won of 3 gives "(33%)" and "(67%)", while 1 won of 8 gives 12.5 and 87.5.
-            wonPercent.B("(" + MathUtil.Round((float) won * 100.0F / played).ToString() + "%)");
-            lostPercent.B("(" + MathUtil.Round((float) (played - won) * 100.0F / played).ToString() + "%)");
+            wonPercent.SetTextNoLookup("(" + MathUtil.Round((float) won * 100.0F / played).ToString() + "%)");
+            lostPercent.SetTextNoLookup("(" + MathUtil.Round((float) (played - won) * 100.0F / played).ToString() + "%)");
         } else {
-            wonPercent.B("");
-            lostPercent.B("");
+            wonPercent.SetTextNoLookup("");
+            lostPercent.SetTextNoLookup("");
         }
     }
 
@@ -320,7 +320,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
         if (dayCount < 1) {
             ClearGraph();
-            GraphSetBox.Bj();
+            GraphSetBox.Disable();
             return;
         }
 
@@ -328,8 +328,8 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         string todayLabel = today.Day.ToString() + " " + LanguageManager.FetchSubText("Misc_MonthsShortList", (int) today.Month);
         string todayLabelWithYear = today.Day.ToString() + " " + LanguageManager.FetchSubText("Misc_MonthsShortList", (int) today.Month) + " " + today.Year.ToString();
         string todayLabelShortYear = today.Day.ToString() + " " + LanguageManager.FetchSubText("Misc_MonthsShortList", (int) today.Month) + " '" + CalendarDate.GetYearInCentury(today.Year).ToString();
-        ((Control) GraphWidget).L();
-        GraphNoDataLabel.ap();
+        ((Control) GraphWidget).Show();
+        GraphNoDataLabel.HideIfVisible();
 
         int days = 0;
 
@@ -631,7 +631,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         if (graphType > 0) {
             // maxTime is multiplied by 10 before formatting, so the time tracker is handed ten
             // times the stored average.
-            maxLabel = game.GetTimeTracker().A(maxTime * 10, false).A();
+            maxLabel = game.GetTimeTracker().FormatTime(maxTime * 10, false).GetKey();
         } else {
             int roundedPercent = MathUtil.Round(maxPercent);
             maxLabel = roundedPercent + "%";
@@ -679,7 +679,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
     /// </summary>
     public float GetWinRate(int day, out int games)
     {
-        game.GetStatsConverter().A(rules.variant, day, out games, out int won, out int totalTime);
+        game.GetStatsConverter().GetDayStats(rules.variant, day, out games, out int won, out int totalTime);
 
         if (games <= 0) {
             return 0.0F;
@@ -690,7 +690,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
     public int GetAverageTime(int day, out int games)
     {
-        game.GetStatsConverter().A(rules.variant, day, out games, out int won, out int totalTime);
+        game.GetStatsConverter().GetDayStats(rules.variant, day, out games, out int won, out int totalTime);
 
         if (games <= 0) {
             return 0;
@@ -715,8 +715,8 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             decimal.One,
             true);
 
-        GraphWidget.ap();
-        GraphNoDataLabel.L();
+        GraphWidget.HideIfVisible();
+        GraphNoDataLabel.Show();
     }
 
     public void OnPieSetSelected()
@@ -732,26 +732,26 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
     public void ShowWinPercentGraph()
     {
         game.GetOptions(false).Menus.ScGraphType = 0;
-        WonLostHistoryLabel.C("Stats_PercGamesWonHistory");
+        WonLostHistoryLabel.LookupText("Stats_PercGamesWonHistory");
         UpdateGraph();
     }
 
     public void ShowTimesGraph()
     {
         game.GetOptions(false).Menus.ScGraphType = 1;
-        WonLostHistoryLabel.C("Stats_GamesWonTimesHistory");
+        WonLostHistoryLabel.LookupText("Stats_GamesWonTimesHistory");
         UpdateGraph();
     }
 
     public void ShowResetDialog()
     {
-        Screen.aI();
-        Screen.a(LanguageManager.FetchText("Stats_ThisGame")?.A(), LanguageManager.FetchText("Stats_AllGames")?.A(), null);
-        Screen.C(LanguageManager.FetchText("Stats_ResetStatistics")?.A(),
-            LanguageManager.FetchText("Stats_ResetStatisticsQuestion")?.A(),
+        Screen.DoubleScale();
+        Screen.SetButtonCaptions(LanguageManager.FetchText("Stats_ThisGame")?.GetKey(), LanguageManager.FetchText("Stats_AllGames")?.GetKey(), null);
+        Screen.ShowChoice(LanguageManager.FetchText("Stats_ResetStatistics")?.GetKey(),
+            LanguageManager.FetchText("Stats_ResetStatisticsQuestion")?.GetKey(),
             new MessageWindowManager.PopupCallback(OnResetConfirmed));
 
-        Screen.aJ();
+        Screen.ResetScale();
     }
 
     /// <summary>
@@ -762,15 +762,15 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
     {
         if (result == MessageWindowManager.PopupResult.Confirmed)
         {
-            game.GetStatsConverter().b();
+            game.GetStatsConverter().CompactStatsFile();
             ApplyData(null);
             return;
         }
 
         if (result == MessageWindowManager.PopupResult.No)
         {
-            Screen.B(LanguageManager.FetchText("Stats_ResetAllStatistics")?.A(),
-                LanguageManager.FetchText("Stats_ResetAllStatisticsQuestion")?.A(),
+            Screen.ShowQuestion(LanguageManager.FetchText("Stats_ResetAllStatistics")?.GetKey(),
+                LanguageManager.FetchText("Stats_ResetAllStatisticsQuestion")?.GetKey(),
                 new MessageWindowManager.PopupCallback(OnResetAllConfirmed));
         }
     }
@@ -781,23 +781,23 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             return;
         }
 
-        game.GetStatsConverter().B();
+        game.GetStatsConverter().DeleteStatsFile();
         ApplyData(null);
     }
 
     public void CloseDialog()
     {
-        Screen.A();
+        Screen.GoBack();
     }
 
     private void OnPieSetChanged(Control control)
     {
-        game.GetOptions(false).Menus.ScPieSet = control.BR();
+        game.GetOptions(false).Menus.ScPieSet = control.GetChoiceSByte();
     }
 
     private void OnGraphSetChanged(Control control)
     {
-        game.GetOptions(false).Menus.ScGraphSet = control.BR();
+        game.GetOptions(false).Menus.ScGraphSet = control.GetChoiceSByte();
     }
 }
 

@@ -84,7 +84,7 @@ namespace Screens
 			{
 				return;
 			}
-			MainWindow = WhichValue.GetWindow();
+			MainWindow = WhichValue.GetParent();
 			populating = true;
 			boards.RefreshBoards();
 			this.PopulateControls();
@@ -96,9 +96,9 @@ namespace Screens
 			}
 			else
 			{
-				Dimension bounds = BackPanel.GetBounds();
+				Dimension bounds = BackPanel.GetBoundsCopy();
 				RenderBackground.SetScreenBounds(in bounds);
-				RenderBackground.Hide();
+				RenderBackground.HideIfVisible();
 				if (busyChangedHandler != null)
 				{
 					busyChangedHandler.Invoke(false);
@@ -123,68 +123,68 @@ namespace Screens
 			{
 				binder.Settings.setOptions.CurSetDesktop = 0;
 			}
-			WhichValue.SetItemsFromText(2, "EditBoard_WhichList");
-			WhichValue.BindValue<sbyte>((sbyte)binder.Settings.setOptions.WhichDesktop, binder.BindDesktopIndex, false);
+			WhichValue.SetToken(2, "EditBoard_WhichList");
+			WhichValue.SetValue<sbyte>((sbyte)binder.Settings.setOptions.WhichDesktop, binder.BindDesktopIndex, false);
 			binder.Board = binder.Settings.GetCurrentBackground();
 			if (binder.Settings.setOptions.CurSetDesktop >= 0 && binder.Settings.setOptions.CurSetDesktop < binder.Settings.boardNames.Length)
 			{
 				WhichLabel.SetText("\"" + binder.Settings.boardNames[binder.Settings.setOptions.CurSetDesktop] + "\" Board");
 			}
-			ShapeValue.SetItems(12, shapeNames);
-			ShapeValue.BindValue<short>(binder.Board.TableShape, binder.BindBoardIndex, false);
-			GradientValue.SetItemsFromText(8, "EditBoard_GradientList");
-			Textures.SetItemCount(31, GetItemLabel);
+			ShapeValue.SetStrings(12, shapeNames);
+			ShapeValue.SetValue<short>(binder.Board.TableShape, binder.BindBoardIndex, false);
+			GradientValue.SetToken(8, "EditBoard_GradientList");
+			Textures.SetListNameFactory(31, GetItemLabel);
 			Textures.Enable();
 			GradientValue.Enable();
 			Colour1Value.Enable();
 			Colour2Value.Enable();
-			Dimension fileBounds = FileName.GetBounds();
-			Dimension shapeBounds = ShapeValue.GetBounds();
+			Dimension fileBounds = FileName.GetBoundsCopy();
+			Dimension shapeBounds = ShapeValue.GetBoundsCopy();
 			Textures.SetBounds(shapeBounds.X, fileBounds.Y, shapeBounds.W, fileBounds.H);
-			XTilingValue.SetItemsFromText(5, "EditBoard_TilingList");
-			YTilingValue.SetItemsFromText(5, "EditBoard_TilingList");
+			XTilingValue.SetToken(5, "EditBoard_TilingList");
+			YTilingValue.SetToken(5, "EditBoard_TilingList");
 			if (!showPlayAreaSize)
 			{
-				PlayingAreaSizeLabel.Hide();
-				PlayingAreaWidth.Hide();
-				PlayingAreaHeight.Hide();
-				PlayingAreaSizeInfo.Hide();
+				PlayingAreaSizeLabel.HideIfVisible();
+				PlayingAreaWidth.HideIfVisible();
+				PlayingAreaHeight.HideIfVisible();
+				PlayingAreaSizeInfo.HideIfVisible();
 			}
 			if (binder.Settings.setOptions.WhichDesktop == 0)
 			{
 				ShapeValue.Disable();
-				TypeValue.SetItemsFromText(3, "EditBoard_BgTypeList");
-				TypeValue.BindValue<short>(binder.Board.BackgroundType, binder.BindBackgroundType, false);
+				TypeValue.SetToken(3, "EditBoard_BgTypeList");
+				TypeValue.SetValue<short>(binder.Board.BackgroundType, binder.BindBackgroundType, false);
 				LitValue.Disable();
-				LitValue.SetItemsFromText(2, "Common_NoYesList");
-				LitValue.SetIndex(0);
-				Textures.SelectIndex(binder.Settings.GetBackgroundIndex(binder.Board.BackgroundTextureName), false);
+				LitValue.SetToken(2, "Common_NoYesList");
+				LitValue.SelectIndex(0);
+				Textures.SelectItem(binder.Settings.GetBackgroundIndex(binder.Board.BackgroundTextureName), false);
 				SetPathLabel(FileName, binder.Board.BackgroundFileName);
 				Colour1Value.SetValue(binder.Board.BackgroundColour1, binder.BindBackgroundColour);
 				Colour2Value.SetValue(binder.Board.BackgroundColour2, binder.BindGradientColour);
-				GradientValue.BindValue<short>(binder.Board.BackgroundGradientType, binder.BindGradientMode, false);
+				GradientValue.SetValue<short>(binder.Board.BackgroundGradientType, binder.BindGradientMode, false);
 				if (binder.Board.BackgroundType == 0)
 				{
 					Textures.Disable();
 					GradientValue.Disable();
 					Colour2Value.Disable();
-					BrowseButton.Hide();
-					FileName.Hide();
+					BrowseButton.HideIfVisible();
+					FileName.HideIfVisible();
 					Textures.Show();
 				}
 				else if (binder.Board.BackgroundType == 1)
 				{
-					FileLabel.SetTextKey("EditBoard_File");
-					BrowseButton.Hide();
-					FileName.Hide();
+					FileLabel.LookupText("EditBoard_File");
+					BrowseButton.HideIfVisible();
+					FileName.HideIfVisible();
 					Textures.Show();
 				}
 				else
 				{
-					FileLabel.SetTextKey("EditBoard_File");
+					FileLabel.LookupText("EditBoard_File");
 					BrowseButton.Show();
 					FileName.Show();
-					Textures.Hide();
+					Textures.HideIfVisible();
 				}
 				if (binder.Board.BackgroundType > 0)
 				{
@@ -193,8 +193,8 @@ namespace Screens
 				}
 				if (binder.Board.BackgroundType > 0)
 				{
-					XTilingValue.BindValue<short>(binder.Board.BackgroundTilingX, binder.BindTileCountX, false);
-					YTilingValue.BindValue<short>(binder.Board.BackgroundTilingY, binder.BindTileCountY, false);
+					XTilingValue.SetValue<short>(binder.Board.BackgroundTilingX, binder.BindTileCountX, false);
+					YTilingValue.SetValue<short>(binder.Board.BackgroundTilingY, binder.BindTileCountY, false);
 				}
 				XTilingValue.SetEnabled(binder.Board.BackgroundType > 0);
 				YTilingValue.SetEnabled(binder.Board.BackgroundType > 0);
@@ -209,16 +209,16 @@ namespace Screens
 				}
 				return;
 			}
-			TypeValue.SetItemsFromText(3, "EditBoard_TableTypeList");
-			TypeValue.BindValue<short>(binder.Board.TableType, binder.BindTableType, false);
+			TypeValue.SetToken(3, "EditBoard_TableTypeList");
+			TypeValue.SetValue<short>(binder.Board.TableType, binder.BindTableType, false);
 			LitValue.Enable();
-			LitValue.SetItemsFromText(2, "Common_NoYesList");
-			LitValue.BindValue(binder.Board.TableLit, binder.BindTiling, false);
-			Textures.SelectIndex(binder.Settings.GetBackgroundIndex(binder.Board.TableTextureName), false);
+			LitValue.SetToken(2, "Common_NoYesList");
+			LitValue.SetValue(binder.Board.TableLit, binder.BindTiling, false);
+			Textures.SelectItem(binder.Settings.GetBackgroundIndex(binder.Board.TableTextureName), false);
 			SetPathLabel(FileName, binder.Board.TableFileName);
 			Colour1Value.SetValue(binder.Board.TableColour1, binder.BindTableColour);
 			Colour2Value.SetValue(binder.Board.TableColour2, binder.BindTableSecondColour);
-			GradientValue.BindValue<short>(binder.Board.TableGradientType, binder.BindTableMode, false);
+			GradientValue.SetValue<short>(binder.Board.TableGradientType, binder.BindTableMode, false);
 			if (binder.Board.TableGradientType == 0)
 			{
 				Colour1Value.Disable();
@@ -231,24 +231,24 @@ namespace Screens
 			if (binder.Board.TableType == 2)
 			{
 				ShapeValue.Enable();
-				FileLabel.SetTextKey("EditBoard_File");
+				FileLabel.LookupText("EditBoard_File");
 				BrowseButton.Show();
 				FileName.Show();
-				Textures.Hide();
+				Textures.HideIfVisible();
 			}
 			else if (binder.Board.TableType == 1)
 			{
 				ShapeValue.Enable();
-				FileLabel.SetTextKey("EditBoard_Texture");
-				BrowseButton.Hide();
-				FileName.Hide();
+				FileLabel.LookupText("EditBoard_Texture");
+				BrowseButton.HideIfVisible();
+				FileName.HideIfVisible();
 				Textures.Show();
 			}
 			else
 			{
 				ShapeValue.Disable();
-				BrowseButton.Hide();
-				FileName.Hide();
+				BrowseButton.HideIfVisible();
+				FileName.HideIfVisible();
 				Textures.Show();
 				Textures.Disable();
 				GradientValue.Disable();
@@ -257,8 +257,8 @@ namespace Screens
 			}
 			if (binder.Board.HasTable())
 			{
-				XTilingValue.BindValue<short>(binder.Board.TableTilingX, binder.BindTileScaleX, false);
-				YTilingValue.BindValue<short>(binder.Board.TableTilingY, binder.BindTileScaleY, false);
+				XTilingValue.SetValue<short>(binder.Board.TableTilingX, binder.BindTileScaleX, false);
+				YTilingValue.SetValue<short>(binder.Board.TableTilingY, binder.BindTileScaleY, false);
 			}
 			XTilingValue.SetEnabled(binder.Board.HasTable());
 			YTilingValue.SetEnabled(binder.Board.HasTable());
@@ -319,7 +319,7 @@ namespace Screens
 			{
 				return null;
 			}
-			return boards.backgroundOptions[index].Name;
+			return boards.backgroundOptions[index].DisplayName;
 		}
 
 		public override void Update()
@@ -328,11 +328,11 @@ namespace Screens
 
 		public override void HandleEvent(ScreenView view)
 		{
-			if (view != ScreenView.Resized)
+			if (view != ScreenView.Dimmed)
 			{
 				return;
 			}
-			if (RenderBackground == null || RenderBackground.IsHidden())
+			if (RenderBackground == null || RenderBackground.IsOutOfView())
 			{
 				return;
 			}
@@ -493,18 +493,18 @@ namespace Screens
 			{
 				return;
 			}
-			if (e.ChangeType == 0)
+			if (e.Source == 0)
 			{
 				return;
 			}
 			var background = boards.GetCurrentBackground();
 			if (boards.setOptions.WhichDesktop == 0)
 			{
-				background.BackgroundTextureName = Textures.GetSelectedText();
+				background.BackgroundTextureName = Textures.GetSelectedText2();
 			}
 			else
 			{
-				background.TableTextureName = Textures.GetSelectedText();
+				background.TableTextureName = Textures.GetSelectedText2();
 			}
 			RedrawPreview();
 		}
@@ -529,7 +529,7 @@ namespace Screens
 			{
 				busyChangedHandler.Invoke(false);
 			}
-			if (e.IsDragging)
+			if (e.InProgress)
 			{
 				return;
 			}
@@ -633,7 +633,7 @@ namespace Screens
 			{
 				if (closeGuard == null || !closeGuard.Invoke())
 				{
-					Screen.Close();
+					Screen.GoBack();
 				}
 			}
 		}
@@ -714,7 +714,7 @@ namespace Screens
 			}
 			if (StringExtensions.IsNullOrEmpty(path))
 			{
-				label.ClearLabel();
+				label.ClearText();
 				return;
 			}
 			string text = "";
@@ -743,7 +743,7 @@ namespace Screens
 					text = "..." + path.Substring(length - 14);
 				}
 			}
-			label.SetLabel(text);
+			label.SetTextNoLookup(text);
 		}
 
 		private sealed class SettingsBinder
@@ -755,15 +755,15 @@ namespace Screens
 			}
 			internal void BindDesktopIndex(Control control)
 			{
-				this.Settings.setOptions.WhichDesktop = (sbyte)control.GetValue();
+				this.Settings.setOptions.WhichDesktop = (sbyte)control.GetChoiceIndex();
 			}
 			internal void BindBoardIndex(Control control)
 			{
-				this.Board.TableShape = (short)control.GetValue();
+				this.Board.TableShape = (short)control.GetChoiceIndex();
 			}
 			internal void BindBackgroundType(Control control)
 			{
-				this.Board.BackgroundType = (short)control.GetValue();
+				this.Board.BackgroundType = (short)control.GetChoiceIndex();
 			}
 			internal void BindBackgroundColour(HsvColourPicker picker)
 			{
@@ -775,23 +775,23 @@ namespace Screens
 			}
 			internal void BindGradientMode(Control control)
 			{
-				this.Board.BackgroundGradientType = (short)control.GetValue();
+				this.Board.BackgroundGradientType = (short)control.GetChoiceIndex();
 			}
 			internal void BindTileCountX(Control control)
 			{
-				this.Board.BackgroundTilingX = (short)control.GetValue();
+				this.Board.BackgroundTilingX = (short)control.GetChoiceIndex();
 			}
 			internal void BindTileCountY(Control control)
 			{
-				this.Board.BackgroundTilingY = (short)control.GetValue();
+				this.Board.BackgroundTilingY = (short)control.GetChoiceIndex();
 			}
 			internal void BindTableType(Control control)
 			{
-				this.Board.TableType = (short)control.GetValue();
+				this.Board.TableType = (short)control.GetChoiceIndex();
 			}
 			internal void BindTiling(Control control)
 			{
-				this.Board.TableLit = control.GetBool();
+				this.Board.TableLit = control.GetChoiceBool();
 			}
 			internal void BindTableColour(HsvColourPicker picker)
 			{
@@ -803,15 +803,15 @@ namespace Screens
 			}
 			internal void BindTableMode(Control control)
 			{
-				this.Board.TableGradientType = (short)control.GetValue();
+				this.Board.TableGradientType = (short)control.GetChoiceIndex();
 			}
 			internal void BindTileScaleX(Control control)
 			{
-				this.Board.TableTilingX = (short)control.GetValue();
+				this.Board.TableTilingX = (short)control.GetChoiceIndex();
 			}
 			internal void BindTileScaleY(Control control)
 			{
-				this.Board.TableTilingY = (short)control.GetValue();
+				this.Board.TableTilingY = (short)control.GetChoiceIndex();
 			}
 			internal void BindOpacity(Slider slider)
 			{

@@ -28,17 +28,17 @@ namespace Screens
 
         public override void ApplyData(object data = null)
         {
-            RestartCurrentButton?.ap();
-            RestartPreviousButton?.ap();
-            CancelButton?.ap();
+            RestartCurrentButton?.HideIfVisible();
+            RestartPreviousButton?.HideIfVisible();
+            CancelButton?.HideIfVisible();
             if (UndoCheatRequested)
             {
-                TitleText.C("Popup_UndoCheatLevel");
-                BodyText.A(global::App.LanguageManager.FetchText("Popup_UndoCheatLevelMessage"));
+                TitleText.LookupText("Popup_UndoCheatLevel");
+                BodyText.SetTextObject(global::App.LanguageManager.FetchText("Popup_UndoCheatLevelMessage"));
                 BodyText.e(true);
                 // The checkbox is bound to the saved ShowUndoPopup setting and writes changes back
                 // through OnShowAgainChanged.
-                ShowAgainButton.A<bool>(session.GetOptions(false).Misc.ShowUndoPopup, new Core.Control.IndexChangedCallback(this.OnShowAgainChanged));
+                ShowAgainButton.BindValue<bool>(session.GetOptions(false).Misc.ShowUndoPopup, new Core.Control.IndexChangedCallback(this.OnShowAgainChanged));
             }
             else
             {
@@ -53,32 +53,32 @@ namespace Screens
                     }
                     // The three restart buttons are aligned with OkButton's position, and then OK
                     // and the checkbox are hidden.
-                    RestartCurrentButton.C(OkButton.V());
-                    RestartPreviousButton.C(OkButton.V());
-                    CancelButton.C(OkButton.V());
-                    RestartCurrentButton.L();
-                    RestartPreviousButton.L();
-                    CancelButton.L();
-                    OkButton.ap();
-                    ShowAgainButton.ap();
-                    Dimension area = BodyText.t();
+                    RestartCurrentButton.SetTop(OkButton.GetTop());
+                    RestartPreviousButton.SetTop(OkButton.GetTop());
+                    CancelButton.SetTop(OkButton.GetTop());
+                    RestartCurrentButton.Show();
+                    RestartPreviousButton.Show();
+                    CancelButton.Show();
+                    OkButton.HideIfVisible();
+                    ShowAgainButton.HideIfVisible();
+                    Dimension area = BodyText.GetBoundsCopy();
                     // Body text is centred vertically between title and buttons. Example: title at
                     // 100, body from 140 to 300, OK at 360 gives offset (140-100)+(360-300)=100,
                     // so the body Y becomes 150.
-                    float offset = (area.Top - TitleText.X()) + (OkButton.V() - area.Bottom);
-                    area.Y = TitleText.X() + offset/2f;
-                    BodyText.a(in area);
-                    TitleText.A(global::App.LanguageManager.FetchText("RestartGame_Title"));
-                    BodyText.B(global::App.LanguageManager.FetchText("RestartGame_Msg1")?.ToString() + "\n\n" + global::App.LanguageManager.FetchText("RestartGame_Msg2")?.ToString() + " " + global::App.LanguageManager.FetchText("Game_GameNumberNote")?.ToString());
+                    float offset = (area.Top - TitleText.GetBottom()) + (OkButton.GetTop() - area.Bottom);
+                    area.Y = TitleText.GetBottom() + offset/2f;
+                    BodyText.SetBoundsCopy(in area);
+                    TitleText.SetTextObject(global::App.LanguageManager.FetchText("RestartGame_Title"));
+                    BodyText.SetTextNoLookup(global::App.LanguageManager.FetchText("RestartGame_Msg1")?.ToString() + "\n\n" + global::App.LanguageManager.FetchText("RestartGame_Msg2")?.ToString() + " " + global::App.LanguageManager.FetchText("Game_GameNumberNote")?.ToString());
                     BodyText.e(true);
-                    CancelButton.aR();
+                    CancelButton.AttachAsFirst();
                 }
                 else
                 {
                     // With neither flag set there is nothing to show, so the popup closes straight
                     // away.
-                    Screen.ReplaceState((sbyte) - 1);
-                    session.GetCursorHandler().a(true);
+                    Screen.PopScreen((sbyte) - 1);
+                    session.GetCursorHandler().OpenMenu(true);
                 }
             }
         }
@@ -118,13 +118,13 @@ namespace Screens
             UndoCheatRequested = false;
             if (global::App.PlatformDetector.IsPhoneOrTablet())
             {
-                Screen.Show(global::App.Friends.MainMenuScreen2.InGameMenuScreen, (object) null);
+                Screen.OpenScreen(global::App.Friends.MainMenuScreen2.InGameMenuScreen, (object) null);
             }
             else
             {
-                Screen.ReplaceState((sbyte) - 1);
+                Screen.PopScreen((sbyte) - 1);
             }
-            session.GetCursorHandler().a(true);
+            session.GetCursorHandler().OpenMenu(true);
         }
 
         private void RestartGame(bool current)
@@ -132,12 +132,12 @@ namespace Screens
             // The popup is closed first, then the current deal (true) or the previous deal (false)
             // is restarted.
             this.ClearCheatFlags();
-            session.GetScreens(false).h().A(current);
+            session.GetScreens(false).IsVisible().GetController(current);
         }
 
         private void OnShowAgainChanged(Core.Control control)
         {
-            session.GetOptions(false).Misc.ShowUndoPopup = control.Bm();
+            session.GetOptions(false).Misc.ShowUndoPopup = control.GetIsChecked();
         }
     }
 }

@@ -47,27 +47,27 @@ namespace Screens {
 		}
 
 		public override void ApplyData(object data) {
-			BackButton.aQ();
+			BackButton.AttachToParent();
 			m_countryCode = m_userMenu.GetAccessPanel().SelectedCountry;
-			NameButton.B(m_userName);
+			NameButton.SetTextNoLookup(m_userName);
 			if (StringExtensions.IsNullOrEmpty(m_countryCode)) {
 				// With no chosen country, the local country code is used as the default.
 				m_countryCode = m_modules.LoadingScreen.GetLocalCountryCode();
 			}
-			CountryButton.B(m_modules.LoadingScreen.GetNameByCode(m_countryCode));
+			CountryButton.SetTextNoLookup(m_modules.LoadingScreen.GetNameByCode(m_countryCode));
 			m_flagIndex = m_modules.LoadingScreen.GetIndexByCode(m_countryCode, true);
-			CountryButton.A(new Control.blm(this.DrawItem), 0);
+			CountryButton.SetDrawCallback(new Control.DrawHandler(this.DrawItem), 0);
 			m_userMenu.GetUserPanel().RefreshBackdrops();
 			m_userMenu.GetUserPanel().ApplyScreenLayout(TitlePicture, false);
-			if (m_modules.ModuleConfig.BOr) {
+			if (m_modules.ModuleConfig.ShowSecondary) {
 				m_modules.LoadingScreen.CanShow();
 			}
-			if (!m_modules.ModuleConfig.BOr) {
+			if (!m_modules.ModuleConfig.ShowSecondary) {
 				if (CountryButton != null) {
-					CountryButton.ap();
+					CountryButton.HideIfVisible();
 				}
 				if (CountryTextLabel != null) {
-					CountryTextLabel.ap();
+					CountryTextLabel.HideIfVisible();
 				}
 			}
 			// Setup runs only once. Returning from the country picker does not bring the name
@@ -79,7 +79,7 @@ namespace Screens {
 					// yet.
 					if (StringExtensions.IsNotNullOrEmpty(text) && !m_modules.GameModule.UserFileExists(text)) {
 						m_userName = text;
-						NameButton.B(m_userName);
+						NameButton.SetTextNoLookup(m_userName);
 					}
 					m_firstEnter = false;
 				}
@@ -116,44 +116,44 @@ namespace Screens {
 			// validate player name
 			if (!UserManager.IsValidUserName(m_userName, 20, Screen6.Canvas, out bool flag, false)) {
 				if (flag) {
-					Screen.A((LocalizedText)null, LanguageManager.FetchTextOrDefault("UserNew_NameTooLong", "Invalid user name", false), duration, false);
+					Screen.ShowToast((LocalizedText)null, LanguageManager.FetchTextOrDefault("UserNew_NameTooLong", "Invalid user name", false), duration, false);
 				}
 				else {
-					Screen.A((LocalizedText)null, LanguageManager.FetchTextOrDefault("UserNew_InvalidPlayerName", "Invalid user name", false), duration, false);
+					Screen.ShowToast((LocalizedText)null, LanguageManager.FetchTextOrDefault("UserNew_InvalidPlayerName", "Invalid user name", false), duration, false);
 				}
 				// A rejected name is cleared from the button, so Continue cannot reuse it.
 				m_userName = "";
-				NameButton.B(m_userName);
+				NameButton.SetTextNoLookup(m_userName);
 				return;
 			}
 
 			// check for players of same name stuff
 			if (m_modules.GameModule.UserFileExists(m_userName)) {
 				// AlreadyExists
-				Screen.A((LocalizedText)null, LanguageManager.FetchTextOrDefault("UserNew_ThatPlayerAlreadyExists", "That user already exists", false), duration, false);
+				Screen.ShowToast((LocalizedText)null, LanguageManager.FetchTextOrDefault("UserNew_ThatPlayerAlreadyExists", "That user already exists", false), duration, false);
 				m_userName = "";
-				NameButton.B(m_userName);
+				NameButton.SetTextNoLookup(m_userName);
 				return;
 			}
 
 			// otherwise it's valid
-			NameButton.B(m_userName);
+			NameButton.SetTextNoLookup(m_userName);
 		}
 
 		public override void HandleEvent(ScreenView view) {
 		}
 
 		public override bool Dispatch(Control control, Control.ControlEvent e) {
-			if (e.Bed == NameButton) {
+			if (e.Owner == NameButton) {
 				this.ShowNameInput();
 			}
-			else if (e.Bed == CountryButton) {
+			else if (e.Owner == CountryButton) {
 				this.OnCancel();
 			}
-			else if (e.Bed == ContinueButton) {
+			else if (e.Owner == ContinueButton) {
 				this.GetController(false);
 			}
-			else if (e.Bed == BackButton) {
+			else if (e.Owner == BackButton) {
 				this.CloseDialog();
 			}
 			else {
@@ -165,7 +165,7 @@ namespace Screens {
 		public void DrawItem(Control control, in Dimension area, TextureButtonManager.ButtonState2 state, int index) {
 			if (PlatformDetector.IsPhoneOrTablet())
 			{
-				control.Bi();
+				control.UpdateScrollBar();
 				m_modules.LoadingScreen.DrawFlagAfterLabel(m_flagIndex, in area, false);
 			}
 			else
@@ -175,9 +175,9 @@ namespace Screens {
 		}
 
 		public void ShowNameInput() {
-			m_nameInUse.A(m_userName);
-			Screen.A(Control.ControlKind2.BEo, false, true);
-			Screen.A((string)null, LanguageManager.FetchTextOrDefault("UserNew_EnterAPlayerName", "Enter name:", false).ToString(), m_nameInUse, new MessageWindowManager.PopupCallback(this.OnNameInputClosed), null, new MessageWindowManager.TextValidator(this.IsNameValid), null, null);
+			m_nameInUse.SetValue(m_userName);
+			Screen.SetInputMode(Control.ControlKind2.None, false, true);
+			Screen.AskText((string)null, LanguageManager.FetchTextOrDefault("UserNew_EnterAPlayerName", "Enter name:", false).ToString(), m_nameInUse, new MessageWindowManager.PopupCallback(this.OnNameInputClosed), null, new MessageWindowManager.TextValidator(this.IsNameValid), null, null);
 		}
 
 		private bool IsNameValid(string name) {
@@ -190,12 +190,12 @@ namespace Screens {
 		public void OnNameInputClosed(MessageWindowManager.PopupResult result) {
 			// if name is valid, update stored text
 			if (result == MessageWindowManager.PopupResult.Confirmed) {
-				m_userName = (m_nameInUse.A() as string);
+				m_userName = (m_nameInUse.GetValue() as string);
 				waitingToCreate = 5;
 			}
 			else {
 				if (NameButton != null) {
-					NameButton.B(m_userName);
+					NameButton.SetTextNoLookup(m_userName);
 				}
 			}
 		}
@@ -207,7 +207,7 @@ namespace Screens {
 			}
 			m_userName = name;
 			if (NameButton != null) {
-				NameButton.B(m_userName);
+				NameButton.SetTextNoLookup(m_userName);
 			}
 			if (Screen.IsPopupOn()) {
 				Screen.EndPopup();
@@ -223,7 +223,7 @@ namespace Screens {
 			}
 			// Clearing the selection handler before opening the country screen stops an earlier
 			// handler from getting the choice.
-			Screen.A(CountryFlagMap.CountryTag, null);
+			Screen.OpenScreen(CountryFlagMap.CountryTag, null);
 		}
 
 		public void GetController(bool confirmed) {
@@ -235,10 +235,10 @@ namespace Screens {
 			// check.
 			if (!UserManager.IsValidUserName(m_userName, 20, Screen6.Canvas, out bool flag, false)) {
 				if (flag) {
-					Screen.a(null, LanguageManager.FetchTextOrDefault("UserNew_NameTooLong", "Invalid Player Name", false).ToString());
+					Screen.ShowMessage(null, LanguageManager.FetchTextOrDefault("UserNew_NameTooLong", "Invalid Player Name", false).ToString());
 				}
 				else {
-					Screen.a(null, LanguageManager.FetchTextOrDefault("UserNew_InvalidPlayerName", "Invalid Player Name", false).ToString());
+					Screen.ShowMessage(null, LanguageManager.FetchTextOrDefault("UserNew_InvalidPlayerName", "Invalid Player Name", false).ToString());
 				}
 				return;
 			}
@@ -258,7 +258,7 @@ namespace Screens {
 
 			// The new name is stored in settings before loading, so it becomes the last profile
 			// used.
-			m_modules.Settings.A(user.GetName(), false, false);
+			m_modules.Settings.SetLastUser(user.GetName(), false, false);
 
 			// load the data for new user
 			if (!m_userMenu.InvokeCallback(user, true, confirmed)) {
@@ -267,7 +267,7 @@ namespace Screens {
 
 			// immediately inform that we've created a new user
 			if (m_userMenu.userManager != null) {
-				m_userMenu.userManager.d();
+				m_userMenu.userManager.Finish();
 			}
 		}
 
@@ -276,38 +276,38 @@ namespace Screens {
 		/// then puts them all back. Only controls that were visible are shown again.
 		/// </summary>
 		public static void RefreshControls(AppGame menuParams, Control back2, Control profanity, Control name, string prompt) {
-			string key = back2.av();
-			string key2 = back2.Ci();
+			string key = back2.GetFirstText();
+			string key2 = back2.GetSecondText();
 
 			if (prompt != null) {
 				UserSelectionScreen.SetLoadingLabel(back2, prompt);
 			}
-			back2.E("Back2");
+			back2.SetPrimaryTexture("Back2");
 			bool flag = false;
 			bool flag2 = false;
-			if (profanity != null && profanity.l()) {
-				profanity.ap();
+			if (profanity != null && profanity.IsShownNow()) {
+				profanity.HideIfVisible();
 				flag = true;
 			}
-			if (name != null && name.l()) {
-				name.ap();
+			if (name != null && name.IsShownNow()) {
+				name.HideIfVisible();
 				flag2 = true;
 			}
 			menuParams.RunDrawPasses();
 			if (prompt != null) {
-				back2.B(key);
+				back2.SetTextNoLookup(key);
 			}
-			back2.E(key2);
+			back2.SetPrimaryTexture(key2);
 			if (flag) {
-				profanity.L();
+				profanity.Show();
 			}
 			if (flag2) {
-				name.L();
+				name.Show();
 			}
 		}
 
 		public void CloseDialog() {
-			Screen.A();
+			Screen.GoBack();
 		}
 	}
 }

@@ -65,14 +65,14 @@ public override void ApplyData( object data )
 
     // Set up the list.
     rList.RefreshUsers();
-    PlayerPanel.A(rList.GetUserCount(), -1, new MessageWindowManager.AutoplayCallback(GetUserItemName));
-    PlayerPanel.A(new Control.bmd(DrawUserItem));
-    PlayerPanel.A(rList.GetUserCount() >= 1);
-    NewButton.BJ();
-    DeleteButton.A(rList.GetUserCount() >= 1);
+    PlayerPanel.SetStringProvider(rList.GetUserCount(), -1, new MessageWindowManager.AutoplayCallback(GetUserItemName));
+    PlayerPanel.SetRenderer(new Control.DrawCallback(DrawUserItem));
+    PlayerPanel.SetEnabled(rList.GetUserCount() >= 1);
+    NewButton.Enable();
+    DeleteButton.SetEnabled(rList.GetUserCount() >= 1);
     if (AlwaysLoadButton != null)
     {
-        AlwaysLoadButton.B(rList.GetUserCount() >= 1);
+        AlwaysLoadButton.SetShown(rList.GetUserCount() >= 1);
     }
 
     // Set the backdrop.
@@ -86,7 +86,7 @@ public override void ApplyData( object data )
     {
         if (modules.ModuleConfig != null)
         {
-            if (modules.ModuleConfig.BOr || (m_Modules.ModuleConfig.BOt && LanguageManager.GetLanguageCount() > 1))
+            if (modules.ModuleConfig.ShowSecondary || (m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1))
             {
                 // Show background image.
                 modules.LoadingScreen?.CanShow();
@@ -94,7 +94,7 @@ public override void ApplyData( object data )
         }
         if (modules.Settings != null)
         {
-            userTable = modules.Settings.aFj.LastUserLoaded;
+            userTable = modules.Settings.Resolution.LastUserLoaded;
         }
     }
 
@@ -119,12 +119,12 @@ public override void ApplyData( object data )
             {
                 // Selects and scrolls to the last loaded player. If names repeat, the last match
                 // wins.
-                PlayerPanel.A(toTable, (sbyte)0, (sbyte)0);
+                PlayerPanel.Select(toTable, (sbyte)0, (sbyte)0);
                 PlayerPanel.bq();
             }
         }
     }
-    if (m_Modules.ModuleConfig.BOt && StringExtensions.IsNullOrEmpty(m_Modules.Settings.aFj.LanguageName))
+    if (m_Modules.ModuleConfig.SecondaryCentered && StringExtensions.IsNullOrEmpty(m_Modules.Settings.Resolution.LanguageName))
     {
         loadUser = false;
         m_ResetLanguage = true;
@@ -132,10 +132,10 @@ public override void ApplyData( object data )
 
     if (DeviceButton != null)
     {
-        DeviceButton.ap();
+        DeviceButton.HideIfVisible();
     }
 
-    ImportButton.B(m_ResList.userCreate != null);
+    ImportButton.SetShown(m_ResList.userCreate != null);
 
     // Load the last user automatically if requested.
     if (newUser & loadUser && LoadState != 3)
@@ -148,7 +148,7 @@ public override void ApplyData( object data )
 
     if ( NewButton != null )
     {
-        NewButton.A( LanguageManager.FetchTextOrDefault("Users_New", "New Player", false) );
+        NewButton.SetTextObject( LanguageManager.FetchTextOrDefault("Users_New", "New Player", false) );
     }
 }
 
@@ -174,10 +174,10 @@ public override void Update()
     // runs on the next Update.
     if (LoadState == 1 && ReloadAt.HasValue && DateTime.Now >= ReloadAt.Value
         && m_Modules != null && m_Modules.Settings != null
-        && StringExtensions.IsNotNullOrEmpty(m_Modules.Settings.aFj.LastUserLoaded))
+        && StringExtensions.IsNotNullOrEmpty(m_Modules.Settings.Resolution.LastUserLoaded))
     {
         LoadState = 2;
-        UserToLoad = m_Modules.Settings.aFj.LastUserLoaded;
+        UserToLoad = m_Modules.Settings.Resolution.LastUserLoaded;
         return;
     }
     // The name is cleared before loading, so a failure does not retry the same load every frame.
@@ -197,7 +197,7 @@ public override void Update()
             ApplyData(null);
             if (!Screen.IsPopupOn())
             {
-                Screen.b("Could not load user.");
+                Screen.ShowError("Could not load user.");
             }
         }
     }
@@ -209,19 +209,19 @@ public override void Update()
 private bool LoadUser(string name)
 {
     bool isLoaded = false;
-    if (AlwaysLoadButton != null && AlwaysLoadButton.Bm())
+    if (AlwaysLoadButton != null && AlwaysLoadButton.GetIsChecked())
     {
         isLoaded = true;
     }
 
-    Screen.C(null, LanguageManager.FetchText("Common_Loading")?.A());
+    Screen.ShowBusy(null, LanguageManager.FetchText("Common_Loading")?.GetKey());
     string userTable;
     bool loadUser, newUser;
     User resultUser;
     if (!m_ResList.LoadUser(name, null, false, out userTable, out loadUser, out newUser,
             out resultUser))
     {
-        Screen.a("Error", "Unable to load user.");
+        Screen.ShowMessage("Error", "Unable to load user.");
         return false;
     }
 
@@ -229,9 +229,9 @@ private bool LoadUser(string name)
     if (m_Modules != null && m_Modules.Settings != null)
     {
         // The settings are updated only when the player changed or always-load is checked.
-        if (m_Modules.Settings.aFj.LastUserLoaded != name || isLoaded)
+        if (m_Modules.Settings.Resolution.LastUserLoaded != name || isLoaded)
         {
-            m_Modules.Settings.A(resultUser.GetName(), isLoaded, false);
+            m_Modules.Settings.SetLastUser(resultUser.GetName(), isLoaded, false);
         }
     }
 
@@ -251,12 +251,12 @@ public override void HandleEvent( ScreenView view )
 /// </summary>
 private void SetBusy( bool busy )
 {
-    NewButton?.A(!busy);
-    DeleteButton?.A(!busy);
-    PlayerPanel?.A(!busy);
-    AlwaysLoadButton?.B(!busy);
-    LangFlagButton?.B(!busy && m_Modules.ModuleConfig.BOt && LanguageManager.GetLanguageCount() > 1);
-    SelectText?.A(LanguageManager.FetchTextOrDefault("Users_SelectPlayer", "Select Player", false));
+    NewButton?.SetEnabled(!busy);
+    DeleteButton?.SetEnabled(!busy);
+    PlayerPanel?.SetEnabled(!busy);
+    AlwaysLoadButton?.SetShown(!busy);
+    LangFlagButton?.SetShown(!busy && m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1);
+    SelectText?.SetTextObject(LanguageManager.FetchTextOrDefault("Users_SelectPlayer", "Select Player", false));
 
     if (busy)
     {
@@ -264,7 +264,7 @@ private void SetBusy( bool busy )
         string lastUser = null;
         if (modules != null && modules.Settings != null)
         {
-            lastUser = modules.Settings.aFj.LastUserLoaded;
+            lastUser = modules.Settings.Resolution.LastUserLoaded;
         }
         if (StringExtensions.IsNotNullOrEmpty(lastUser))
         {
@@ -277,11 +277,11 @@ private void SetBusy( bool busy )
             {
                 s = "Loading player " + lastUser + "...";
             }
-            SelectText?.B(s);
+            SelectText?.SetTextNoLookup(s);
         }
         else
         {
-            SelectText?.B("Loading...");
+            SelectText?.SetTextNoLookup("Loading...");
         }
     }
 
@@ -300,7 +300,7 @@ private void SetBusy( bool busy )
 
     if (AlwaysLoadButton != null)
     {
-        AlwaysLoadButton.a(busy, false);
+        AlwaysLoadButton.SetChecked2(busy, false);
     }
 }
 
@@ -353,7 +353,7 @@ public override bool Dispatch( Control control, Control.ControlEvent controlEven
 private void OnNewUser()
 {
     LoadState = 0;
-    Screen.A(UserMenu.NewKey, null);
+    Screen.OpenScreen(UserMenu.NewKey, null);
 }
 
 /// <summary>
@@ -395,7 +395,7 @@ private void OnUserSelected()
     UserSelectScreen rList = GetScreens().GetLoadPanel();
     // A manual selection resets the state, so a pending auto-load in state 1 no longer fires.
     LoadState = 0;
-    int index = PlayerPanel.bL();
+    int index = PlayerPanel.GetSelectedIndex();
     if (index < 0 || index >= rList.GetUserCount())
     {
         return;
@@ -425,7 +425,7 @@ private void OnDeleteUser()
     }
 
     UserSelectScreen rList = GetScreens().GetLoadPanel();
-    Screen.A(LanguageManager.FetchTextOrDefault("Users_DeleteSelect", "Select User to Delete", false)?.A(),
+    Screen.ShowList(LanguageManager.FetchTextOrDefault("Users_DeleteSelect", "Select User to Delete", false)?.GetKey(),
         null, rList.GetUserCount(), -1, sizeWidth, sizeHeight,
         new MessageWindowManager.AutoplayCallback(GetUserItemName), false, true, m_DeleteUsers,
         new MessageWindowManager.ChoiceCallback(OnDeleteSelected), null,
@@ -451,13 +451,13 @@ private void OnDeleteSelected( int index )
     UserSelectScreen rList = GetScreens().GetLoadPanel();
     // The index is checked again, because the player list may have changed while the popup was
     // open.
-    if (m_DeleteUsers == null || m_DeleteUsers.A() < 0 || m_DeleteUsers.A() >= rList.GetUserCount())
+    if (m_DeleteUsers == null || m_DeleteUsers.GetValue() < 0 || m_DeleteUsers.GetValue() >= rList.GetUserCount())
     {
         return;
     }
 
-    Screen.b(LanguageManager.FetchTextOrDefault("UserLoad_Delete", "Delete User", false)?.A(),
-        LanguageManager.FetchTextOrDefault("UserLoad_Confirm", "Are you sure you want to delete this user?", false)?.A(),
+    Screen.ShowQuestion(LanguageManager.FetchTextOrDefault("UserLoad_Delete", "Delete User", false)?.GetKey(),
+        LanguageManager.FetchTextOrDefault("UserLoad_Confirm", "Are you sure you want to delete this user?", false)?.GetKey(),
         new MessageWindowManager.PopupCallback(OnDeleteConfirmed));
 }
 
@@ -480,12 +480,12 @@ private void OnDeleteConfirmed( MessageWindowManager.PopupResult result )
     }
 
     UserSelectScreen rList = GetScreens().GetLoadPanel();
-    if (m_DeleteUsers == null || m_DeleteUsers.A() < 0 || m_DeleteUsers.A() >= rList.GetUserCount())
+    if (m_DeleteUsers == null || m_DeleteUsers.GetValue() < 0 || m_DeleteUsers.GetValue() >= rList.GetUserCount())
     {
         return;
     }
 
-    string name = rList.GetUserName(m_DeleteUsers.A());
+    string name = rList.GetUserName(m_DeleteUsers.GetValue());
     // The index is checked against the refreshed list, and the name is read from it just before
     // deleting.
     m_ResList.DeleteUser(name, false);

@@ -80,27 +80,27 @@ public override void ApplyData( object data )
 {
     if (PlatformDetector.IsPhoneOrTablet())
     {
-        Screen.A(UserMenu.UserSelectKey, null);
+        Screen.OpenScreen(UserMenu.UserSelectKey, null);
         return;
     }
 
     m_LoadCountdown = null;
-    AlwaysLoadLabel?.a(false, false);
+    AlwaysLoadLabel?.SetChecked2(false, false);
 
     // The load progress label surrounds the continue button.
     if (ContinueButton != null)
     {
         // Draws the last player's flag on the continue button, and only when a country code was
         // found.
-        ContinueButton.A(new Control.blm(DrawContinueFlag), 0);
-        Dimension buttonArea = ContinueButton.t();
+        ContinueButton.SetDrawCallback(new Control.DrawHandler(DrawContinueFlag), 0);
+        Dimension buttonArea = ContinueButton.GetBoundsCopy();
         if (LoadProgressLabel != null)
         {
             // Makes the progress label one unit larger than the button on each side, so it frames
             // the button. For a button at (100,200) sized 200x40, the label is (99,199) sized
             // 202x42.
             float m = 1f;
-            LoadProgressLabel.A(buttonArea.X - m, buttonArea.Y - m,
+            LoadProgressLabel.SetBounds(buttonArea.X - m, buttonArea.Y - m,
                     buttonArea.W + m + m, buttonArea.H + m + m);
         }
         else
@@ -127,8 +127,8 @@ public override void ApplyData( object data )
     }
     if (LoadButton != null)
     {
-        LoadButton.B(!PlatformDetector.IsWebHosted());
-        LoadButton.A(users != null && users.GetUserCount() > 0);
+        LoadButton.SetShown(!PlatformDetector.IsWebHosted());
+        LoadButton.SetEnabled(users != null && users.GetUserCount() > 0);
     }
     else
     {
@@ -140,17 +140,17 @@ public override void ApplyData( object data )
         // reads.
         if (users.TryGetLastUser(out alwaysLoad, out m_LastUserCountryCode))
         {
-            lastUser = m_Modules.Settings.aFj.LastUserLoaded;
+            lastUser = m_Modules.Settings.Resolution.LastUserLoaded;
 
             if (ContinueButton != null)
             {
-                ContinueButton.B(LanguageManager.FetchTextOrDefault("Users_ContinuePlayer", "Continue Player", false)?.ToString() + ": " + lastUser);
-                ContinueButton.L();
+                ContinueButton.SetTextNoLookup(LanguageManager.FetchTextOrDefault("Users_ContinuePlayer", "Continue Player", false)?.ToString() + ": " + lastUser);
+                ContinueButton.Show();
             }
             // Always load button - shown together with the continue button if there is a last user.
             if (AlwaysLoadLabel != null)
             {
-                AlwaysLoadLabel.L();
+                AlwaysLoadLabel.Show();
             }
             else
             {
@@ -161,17 +161,17 @@ public override void ApplyData( object data )
         {
             if (ContinueButton != null)
             {
-                ContinueButton.A(LanguageManager.FetchTextOrDefault("Users_ContinuePlayer", "Continue User", false));
-                ContinueButton.ap();
+                ContinueButton.SetTextObject(LanguageManager.FetchTextOrDefault("Users_ContinuePlayer", "Continue User", false));
+                ContinueButton.HideIfVisible();
                 if (ContinueButton.@as())
                 {
                     // Focus on the "new user" button.
-                    NewButton?.aR();
+                    NewButton?.AttachAsFirst();
                 }
             }
             if (AlwaysLoadLabel != null)
             {
-                AlwaysLoadLabel.ap();
+                AlwaysLoadLabel.HideIfVisible();
             }
             else
             {
@@ -183,18 +183,18 @@ public override void ApplyData( object data )
         if (PlatformDetector.IsPhoneOrTablet() && users.GetUserCount() == 0)
         {
             // Push the button down a bit if it is the only one, for easier tapping with the thumb.
-            NewButton.A(120f, 400f, 400f, 40f);
+            NewButton.SetBounds(120f, 400f, 400f, 40f);
         }
     }
     // New user label.
     if (NewButton != null)
     {
-        NewButton.A(LanguageManager.FetchTextOrDefault("Users_New", "New Player", false));
+        NewButton.SetTextObject(LanguageManager.FetchTextOrDefault("Users_New", "New Player", false));
     }
 
     StartSplash();
 
-    if (m_Modules.ModuleConfig.BOr || m_Modules.ModuleConfig.BOt && LanguageManager.GetLanguageCount() > 1)
+    if (m_Modules.ModuleConfig.ShowSecondary || m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1)
     {
         m_Modules.LoadingScreen?.CanShow();
     }
@@ -205,11 +205,11 @@ public override void ApplyData( object data )
 
     if (LoadProgressLabel != null)
     {
-        LoadProgressLabel.ap();
+        LoadProgressLabel.HideIfVisible();
     }
     if (DeviceButton != null)
     {
-        DeviceButton.ap();
+        DeviceButton.HideIfVisible();
     }
 
     // Import player button.
@@ -219,15 +219,15 @@ public override void ApplyData( object data )
         // button's place when that button is not hidden.
         if (StringExtensions.IsNotNullOrEmpty(m_UserManager.rootPath))
         {
-            if (DeviceButton != null && !DeviceButton.l())
+            if (DeviceButton != null && !DeviceButton.IsShownNow())
             {
-                Dimension deviceArea = DeviceButton.t();
-                ImportButton.a(in deviceArea);
+                Dimension deviceArea = DeviceButton.GetBoundsCopy();
+                ImportButton.SetBoundsCopy(in deviceArea);
             }
         }
         else
         {
-            ImportButton.ap();
+            ImportButton.HideIfVisible();
         }
     }
     else
@@ -237,13 +237,13 @@ public override void ApplyData( object data )
 
     // When this settings check is true, auto-loading is turned off for this pass, and the settings
     // are given the screen at the end of ApplyData.
-    if (m_Modules.Settings.d())
+    if (m_Modules.Settings.NeedsLicense())
     {
         alwaysLoad = false;
     }
     // If no language has been chosen yet, auto-loading is held back. Update shows the language
     // selector first.
-    if (m_Modules.ModuleConfig.BOt && StringExtensions.IsNullOrEmpty(m_Modules.Settings.aFj.LanguageName))
+    if (m_Modules.ModuleConfig.SecondaryCentered && StringExtensions.IsNullOrEmpty(m_Modules.Settings.Resolution.LanguageName))
     {
         alwaysLoad = false;
         m_LanguagePending = true;
@@ -257,12 +257,12 @@ public override void ApplyData( object data )
     else
     {
         // If the last player is not loaded straight away, the always-load box stays unchecked.
-        AlwaysLoadLabel?.a(false, false);
+        AlwaysLoadLabel?.SetChecked2(false, false);
     }
 
-    if (m_Modules.Settings.d())
+    if (m_Modules.Settings.NeedsLicense())
     {
-        m_Modules.Settings.A(Screen);
+        m_Modules.Settings.ShowLicenseDialog(Screen);
     }
 }
 
@@ -273,25 +273,25 @@ public override void ApplyData( object data )
 /// </summary>
 private void StartSplash()
 {
-    if (m_UserScreens.userManager.IsRunning() || !m_Modules.ModuleConfig.BOS)
+    if (m_UserScreens.userManager.IsRunning() || !m_Modules.ModuleConfig.SecondaryAnimated)
     {
         return;
     }
 
-    m_UserScreens.userManager.ShowTransition(null, SplashScreen2.SplashPaths.BOX, null, null,
+    m_UserScreens.userManager.ShowTransition(null, SplashScreen2.SplashPaths.SplashTtxPath, null, null,
         0f, 0f, null, null, null, this);
 
-    float w = 240f * ScreenLayouts.ViewportManager.tX;
+    float w = 240f * ScreenLayouts.ViewportManager.fitX;
     float h = 240f;
     float y1 = 0f;
     float y2 = 480f;
     if (TitlePicture != null)
     {
-        y1 = TitlePicture.vW.Y + TitlePicture.vW.H;
+        y1 = TitlePicture.Bounds.Y + TitlePicture.Bounds.H;
     }
     if (AlwaysLoadLabel != null)
     {
-        y2 = AlwaysLoadLabel.vW.Y;
+        y2 = AlwaysLoadLabel.Bounds.Y;
     }
     // The vertical midpoint between the bottom of the title and the top of the always-load label.
     // For a title ending at 100 and a label at 400, the midpoint is 250.
@@ -320,15 +320,15 @@ private void SelectUser(string userName)
     // Update and LoadSelectedUser read this name after the countdown.
     m_SelectUser = userName;
 
-    LoadButton?.ap();
-    ExitButton?.ap();
-    DeviceButton?.ap();
-    NewButton?.ap();
-    ContinueButton?.ap();
-    AlwaysLoadLabel?.a(true, false);
-    AlwaysLoadLabel?.ap();
-    LanguageFlagButton?.ap();
-    ImportButton?.ap();
+    LoadButton?.HideIfVisible();
+    ExitButton?.HideIfVisible();
+    DeviceButton?.HideIfVisible();
+    NewButton?.HideIfVisible();
+    ContinueButton?.HideIfVisible();
+    AlwaysLoadLabel?.SetChecked2(true, false);
+    AlwaysLoadLabel?.HideIfVisible();
+    LanguageFlagButton?.HideIfVisible();
+    ImportButton?.HideIfVisible();
 
     if (!PlatformDetector.IsPhoneOrTablet())
     {
@@ -340,7 +340,7 @@ private void SelectUser(string userName)
 
     if (LoadProgressLabel != null)
     {
-        LoadProgressLabel.L();
+        LoadProgressLabel.Show();
         SetLoadingLabel(LoadProgressLabel, m_SelectUser);
     }
 }
@@ -367,14 +367,14 @@ private void LoadSelectedUser()
             out loadUser, out newUser, out resultUser))
     {
         // Couldn't load the user, restore the screen.
-        m_Modules.Settings.A(null, false, false);
-        LoadProgressLabel?.ap();
-        ExitButton?.L();
-        NewButton?.L();
-        ContinueButton?.ap();
-        LoadButton?.B(!PlatformDetector.IsWebHosted());
-        LoadButton?.A((m_UserScreens.GetLoadPanel()?.GetUserCount() > 0));
-        LanguageFlagButton?.B(m_Modules.ModuleConfig.BOt && LanguageManager.GetLanguageCount() > 1);
+        m_Modules.Settings.SetLastUser(null, false, false);
+        LoadProgressLabel?.HideIfVisible();
+        ExitButton?.Show();
+        NewButton?.Show();
+        ContinueButton?.HideIfVisible();
+        LoadButton?.SetShown(!PlatformDetector.IsWebHosted());
+        LoadButton?.SetEnabled((m_UserScreens.GetLoadPanel()?.GetUserCount() > 0));
+        LanguageFlagButton?.SetShown(m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1);
         return;
     }
 
@@ -408,12 +408,12 @@ public static void SetLoadingLabel(Control label, string userName)
         {
             s = "Loading player " + userName + "...";
         }
-        label.B(s);
+        label.SetTextNoLookup(s);
         return;
     }
 
     Log2.Warn("No user name.");
-    label.B("Loading...");
+    label.SetTextNoLookup("Loading...");
 }
 
 // -------------------------------------------------------------------------------------------------
@@ -426,7 +426,7 @@ public void BeginImport(ImportCallback callback)
     m_PlayerRoot = GetSharedFolder();
     if (StringExtensions.IsNullOrEmpty(m_PlayerRoot))
     {
-        Screen.B("Cannot find any player to import.");
+        Screen.ShowMessage("Cannot find any player to import.");
         return;
     }
 
@@ -437,19 +437,19 @@ public void BeginImport(ImportCallback callback)
     m_ImportUsers = DirectoryLister.ListEntries(m_PlayerRoot, new string[] { "usr" }, out outError);
     if (m_ImportUsers == null)
     {
-        Screen.b("Could not import player (" + outError + ")");
+        Screen.ShowError("Could not import player (" + outError + ")");
         return;
     }
     if (m_ImportUsers.Count == 0)
     {
-        Screen.B("No players found to import.");
+        Screen.ShowMessage("No players found to import.");
         m_ImportUsers = null;
         return;
     }
 
     // The choice starts at the first entry. CompleteImport checks its range again before using it.
     m_ImportUsersResponse = new IntHolder(0);
-    Screen.A("Select a Player to Import", null, m_ImportUsers.Count, -1, 300f, 300f,
+    Screen.ShowList("Select a Player to Import", null, m_ImportUsers.Count, -1, 300f, 300f,
         new MessageWindowManager.AutoplayCallback(GetImportName), true, true, m_ImportUsersResponse,
         null, null, new MessageWindowManager.PopupCallback(OnImportSelected));
 }
@@ -470,7 +470,7 @@ private void OnImportSelected( MessageWindowManager.PopupResult result )
     // notice is confirmed.
     if (StringExtensions.IsNotNullOrEmpty(m_UserManager.backupPath))
     {
-        Screen.B(null, m_UserManager.backupPath, new MessageWindowManager.PopupCallback(OnImportNoticeClosed));
+        Screen.ShowQuestion(null, m_UserManager.backupPath, new MessageWindowManager.PopupCallback(OnImportNoticeClosed));
         return;
     }
 
@@ -485,13 +485,13 @@ private void OnImportSelected( MessageWindowManager.PopupResult result )
 private void CompleteImport()
 {
     // The list is cleared on every path, so the same selection cannot be imported twice.
-    if (m_ImportUsersResponse.A() < 0 || m_ImportUsers == null || m_ImportUsersResponse.A() >= m_ImportUsers.Count)
+    if (m_ImportUsersResponse.GetValue() < 0 || m_ImportUsers == null || m_ImportUsersResponse.GetValue() >= m_ImportUsers.Count)
     {
         Log2.ReportInternalError(null);
         m_ImportUsers = null;
         return;
     }
-    string name = m_ImportUsers[m_ImportUsersResponse.A()];
+    string name = m_ImportUsers[m_ImportUsersResponse.GetValue()];
     m_ImportUsers = null;
 
     // Only names ending in .usr are accepted. That is what makes it valid below to strip the last
@@ -510,7 +510,7 @@ private void CompleteImport()
     // first.
     if (DataFile.FileExists(localFile, false))
     {
-        Screen.B("A player of that name already exists.\n\nTo import the player, you need to delete the local player first.\nYou can do this in the \"Load Player\" screen.");
+        Screen.ShowMessage("A player of that name already exists.\n\nTo import the player, you need to delete the local player first.\nYou can do this in the \"Load Player\" screen.");
         return;
     }
     // Else, the player does not exist locally, we can import it.
@@ -518,20 +518,20 @@ private void CompleteImport()
     // Optionally we can convert it.
     if (m_UserManager.userCreate != null)
     {
-        if (!m_UserManager.userCreate.Invoke(ScreenLayouts, m_Modules, m_UserManager, m_UserManager.age, fileFrom, localFile))
+        if (!m_UserManager.userCreate.Invoke(ScreenLayouts, m_Modules, m_UserManager, m_UserManager.encryptor, fileFrom, localFile))
         {
-            Screen.b("The conversion of the player file failed.");
+            Screen.ShowError("The conversion of the player file failed.");
             return;
         }
     }
     else if (!DataFile.CopyFile( fileFrom, localFile, true ))
     {
-        Screen.b( "The player file could not be copied." );
+        Screen.ShowError( "The player file could not be copied." );
         return;
     }
 
     m_ImportUserFilesCallback?.Invoke(null);
-    Screen.B( "The player '" + playerName + "' was imported sucessfully." );
+    Screen.ShowMessage( "The player '" + playerName + "' was imported sucessfully." );
 }
 
 // -------------------------------------------------------------------------------------------------
@@ -609,9 +609,9 @@ public void PlaceLanguageFlag( MessageWindowManager windows, Control button )
         return;
     }
 
-    if (m_Modules.ModuleConfig.BOt && LanguageManager.GetLanguageCount() > 1)
+    if (m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1)
     {
-        button.L();
+        button.Show();
         // A negative index means there is no flag for the current language. The button is then
         // kept visible but handled by bZ instead of showing a flag.
         int index = m_Modules.LoadingScreen.GetIndexByCode(LanguageManager.GetCurrentFlagCode(), false);
@@ -621,21 +621,21 @@ public void PlaceLanguageFlag( MessageWindowManager windows, Control button )
             m_Modules.LoadingScreen.GetFlagTexCoords(index, out coords);
             Size flagSize;
             float scale;
-            m_Modules.LoadingScreen.ComputeFlagSize(button.t().Extent, true, out flagSize, out scale);
-            button.A(m_Modules.LoadingScreen.GetFlagTexture(), (sbyte)0);
-            button.A(in coords);
+            m_Modules.LoadingScreen.ComputeFlagSize(button.GetBoundsCopy().Extent, true, out flagSize, out scale);
+            button.SetTexture(m_Modules.LoadingScreen.GetFlagTexture(), (sbyte)0);
+            button.SetTexCoords(in coords);
             // Centres the flag with equal margins. For an 80x60 button and a 60x40 flag, the
             // margins are 10 on each side.
-            float marginX = (button.t().W - flagSize.W) / 2f;
-            float marginY = (button.t().H - flagSize.H) / 2f;
-            button.D(marginX, marginY, marginX, marginY);
+            float marginX = (button.GetBoundsCopy().W - flagSize.W) / 2f;
+            float marginY = (button.GetBoundsCopy().H - flagSize.H) / 2f;
+            button.SetPadding(marginX, marginY, marginX, marginY);
             return;
         }
         button.bZ();
         return;
     }
 
-    button.ap();
+    button.HideIfVisible();
 }
 
 // -------------------------------------------------------------------------------------------------
@@ -654,13 +654,13 @@ private void DrawContinueFlag( Control control, in Dimension area, TextureButton
     {
         if (control != null)
         {
-            control.Bi();
+            control.UpdateScrollBar();
         }
         m_Modules.LoadingScreen.DrawFlagAfterLabel(m_Modules.LoadingScreen.GetIndexByCode(m_LastUserCountryCode, true), in area, false);
         return;
     }
 
-    control.Bi();
+    control.UpdateScrollBar();
     m_Modules.LoadingScreen.DrawFlagAfterLabel(m_Modules.LoadingScreen.GetIndexByCode(m_LastUserCountryCode, true), in area, false);
     control.Bh();
 }
@@ -676,24 +676,24 @@ public bool RefreshBackdrops()
 
     // Each backdrop is loaded only when the anchor mode matches and the item exists. It is loaded
     // once, until ResetBackdrops releases it.
-    if (m_Modules.ModuleConfig.BOn == SplashScreen2.SplashAnchor.Center
+    if (m_Modules.ModuleConfig.PrimaryAnchor == SplashScreen2.SplashAnchor.Center
         && m_Modules.ResolveItemPath(SplashScreen2.SplashItem.None) != null
         && !m_MainBackdrop.HasTexture())
     {
-        if (m_Modules.ModuleConfig.BOO)
+        if (m_Modules.ModuleConfig.TextureFiltered)
         {
             string path = m_Modules.ResolveItemPath(SplashScreen2.SplashItem.None);
             if (path != null)
             {
                 ManagedTexture.TextureAlphaMode alphaMode;
-                if (m_Modules.ModuleConfig.BOt)
+                if (m_Modules.ModuleConfig.SecondaryCentered)
                 {
                     // Use a language specific image if there is one.
                     string flag = LanguageManager.GetCurrentFlagCode();
                     if (StringExtensions.IsNotNullOrEmpty(flag))
                     {
-                        string extension = PathUtil.A(path, true);
-                        string stem = PathUtil.a(path, false);
+                        string extension = PathUtil.GetExtension(path, true);
+                        string stem = PathUtil.GetPathWithoutExtension(path, false);
                         // A language-specific version is named stem_flag.extension next to the
                         // default image. It is used only if that file exists.
                         string localised = stem + "_" + flag + "." + extension;
@@ -719,27 +719,27 @@ public bool RefreshBackdrops()
             m_MainBackdrop.LoadImage(m_Modules.ResolveItemPath(SplashScreen2.SplashItem.None), false, ManagedTexture.TextureAlphaMode.None);
         }
     }
-    if (m_Modules.ModuleConfig.BOn == SplashScreen2.SplashAnchor.End
+    if (m_Modules.ModuleConfig.PrimaryAnchor == SplashScreen2.SplashAnchor.End
         && m_Modules.ResolveItemPath(SplashScreen2.SplashItem.Background) != null
         && m_MainBackdropSet.GetSetCount() <= 0
         && m_MainBackdropSet.LoadFromFile(null, m_Modules.ResolveItemPath(SplashScreen2.SplashItem.Background), false))
     {
         m_MainBackdropSet.CreateGraphics();
     }
-    if (m_Modules.ModuleConfig.BOR == SplashScreen2.SplashAnchor.Center
+    if (m_Modules.ModuleConfig.SecondaryAnchor == SplashScreen2.SplashAnchor.Center
         && m_Modules.ResolveItemPath(SplashScreen2.SplashItem.GgTextPng) != null
         && !m_TextBackdrop.HasTexture())
     {
         m_TextBackdrop.LoadImage(m_Modules.ResolveItemPath(SplashScreen2.SplashItem.GgTextPng), false, ManagedTexture.TextureAlphaMode.None);
     }
-    if (m_Modules.ModuleConfig.BOR == SplashScreen2.SplashAnchor.End
+    if (m_Modules.ModuleConfig.SecondaryAnchor == SplashScreen2.SplashAnchor.End
         && m_Modules.ResolveItemPath(SplashScreen2.SplashItem.GgTextTtx) != null
         && m_TextBackdropSet.GetSetCount() <= 0
         && m_TextBackdropSet.LoadFromFile(null, m_Modules.ResolveItemPath(SplashScreen2.SplashItem.GgTextTtx), false))
     {
         m_TextBackdropSet.CreateGraphics();
     }
-    if (m_Modules.ModuleConfig.BOS && !PlatformDetector.IsPhoneOrTablet())
+    if (m_Modules.ModuleConfig.SecondaryAnimated && !PlatformDetector.IsPhoneOrTablet())
     {
         m_UserScreens.userManager.LoadTextures();
     }
@@ -774,71 +774,71 @@ public void ApplyScreenLayout( Control control, bool keepArea )
         return;
     }
 
-    control.Cg();
+    control.ClearPicture();
     if (m_MainBackdrop.HasTexture())
     {
-        control.A(m_MainBackdrop, (sbyte)0);
+        control.SetTexture(m_MainBackdrop, (sbyte)0);
     }
     else if (m_MainBackdropSet.GetSetCount() > 0)
     {
-        control.A(m_MainBackdropSet, true, 1f);
+        control.SetSprite(m_MainBackdropSet, true, 1f);
     }
 
     // A configured title area is used when both of its sides are positive. Otherwise the title is
     // sized from tables indexed by the current layout.
-    if (m_Modules.ModuleConfig.BOw.W > 0f && m_Modules.ModuleConfig.BOw.H > 0f)
+    if (m_Modules.ModuleConfig.PrimarySize.W > 0f && m_Modules.ModuleConfig.PrimarySize.H > 0f)
     {
-        control.a(in m_Modules.ModuleConfig.BOw);
+        control.SetBoundsCopy(in m_Modules.ModuleConfig.PrimarySize);
     }
     else
     {
         if (!keepArea)
         {
             Dimension area = new Dimension(110f, 0f, 420f, 80f);
-            control.a(in area);
+            control.SetBoundsCopy(in area);
         }
         // Both arrays need one entry for each layout value, because the layout cast to int is used
         // as the index.
         float[] widths = new float[] { 400f, 620f, 400f, 460f, 360f };
         float[] heights = new float[] { 90f, 65f, 90f, 60f, 75f };
-        Dimension title = control.t();
+        Dimension title = control.GetBoundsCopy();
         title.W = widths[(int)ScreenLayouts.GetLayout(AppGame.Layout.Unset)];
         title.H = heights[(int)ScreenLayouts.GetLayout(AppGame.Layout.Unset)];
-        if (m_Modules.ModuleConfig.BOv > 0d)
+        if (m_Modules.ModuleConfig.TitleWidthScale > 0d)
         {
-            title.W *= (float)m_Modules.ModuleConfig.BOv;
+            title.W *= (float)m_Modules.ModuleConfig.TitleWidthScale;
         }
-        if (m_Modules.ModuleConfig.BOW > 0d)
+        if (m_Modules.ModuleConfig.TitleHeightScale > 0d)
         {
             // Scales the height around the current centre. A title at Y 0 with height 80, scaled
             // by 1.5, becomes height 120 at Y -20.
             float centreY = title.Y + title.H / 2f;
-            title.H *= (float)m_Modules.ModuleConfig.BOW;
+            title.H *= (float)m_Modules.ModuleConfig.TitleHeightScale;
             title.Y = centreY - title.H / 2f;
         }
         // Centres the title horizontally on a 640-wide layout.
         title.X = 320f - title.W / 2f;
-        control.a(in title);
+        control.SetBoundsCopy(in title);
     }
 
-    if (m_Modules.ModuleConfig.BOP)
+    if (m_Modules.ModuleConfig.ShowPrimary)
     {
-        if (StringExtensions.IsNotNullOrEmpty(m_Modules.ModuleConfig.BOp))
+        if (StringExtensions.IsNotNullOrEmpty(m_Modules.ModuleConfig.PrimaryText))
         {
-            control.E(m_Modules.ModuleConfig.BOp);
+            control.SetPrimaryTexture(m_Modules.ModuleConfig.PrimaryText);
         }
         if (m_Modules.ResolveItemPath(SplashScreen2.SplashItem.Logo) != null)
         {
-            control.B(m_Modules.ResolveItemPath(SplashScreen2.SplashItem.Logo));
+            control.SetTextNoLookup(m_Modules.ResolveItemPath(SplashScreen2.SplashItem.Logo));
         }
-        if (m_Modules.ModuleConfig.BOQ.X != 0f)
+        if (m_Modules.ModuleConfig.PrimaryOffset.X != 0f)
         {
-            control.B(m_Modules.ModuleConfig.BOQ.X, m_Modules.ModuleConfig.BOQ.Y);
+            control.SetScale(m_Modules.ModuleConfig.PrimaryOffset.X, m_Modules.ModuleConfig.PrimaryOffset.Y);
         }
-        if (m_Modules.ModuleConfig.BOq.bxc > 0f)
+        if (m_Modules.ModuleConfig.PrimaryColour.bxc > 0f)
         {
-            ColourRGBA? tint = m_Modules.ModuleConfig.BOq;
-            control.A(in tint);
+            ColourRGBA? tint = m_Modules.ModuleConfig.PrimaryColour;
+            control.SetBackground(in tint);
         }
     }
 }
@@ -949,11 +949,11 @@ public override void HandleEvent( ScreenView view )
     {
         if (PlatformDetector.IsPhoneOrTablet())
         {
-            ScreenLayouts.SceneRenderer.H();
+            ScreenLayouts.SceneRenderer.ClearColourBuffer();
             return;
         }
     }
-    else if (view == ScreenView.yj)
+    else if (view == ScreenView.Dimmed)
     {
         if (!PlatformDetector.IsPhoneOrTablet() && Screen.GetScreen() == UserMenu.UserKey)
         {
@@ -977,7 +977,7 @@ public void OpenManageScreen()
     {
         m_UserScreens.userManager.Stop();
     }
-    Screen.A(UserMenu.NewKey, null);
+    Screen.OpenScreen(UserMenu.NewKey, null);
 }
 
 /// <summary>
@@ -985,10 +985,10 @@ public void OpenManageScreen()
 /// </summary>
 public void OnContinueClicked()
 {
-    string name = m_Modules.Settings.aFj.LastUserLoaded;
-    if (AlwaysLoadLabel != null && AlwaysLoadLabel.Bm())
+    string name = m_Modules.Settings.Resolution.LastUserLoaded;
+    if (AlwaysLoadLabel != null && AlwaysLoadLabel.GetIsChecked())
     {
-        m_Modules.Settings.A(name, true, false);
+        m_Modules.Settings.SetLastUser(name, true, false);
     }
     SelectUser(name);
 }
@@ -1001,7 +1001,7 @@ public void OpenLoadScreen()
     if (!PlatformDetector.IsPhoneOrTablet())
     {
         m_UserScreens.userManager.Stop();
-        Screen.A(UserMenu.LoadKey, null);
+        Screen.OpenScreen(UserMenu.LoadKey, null);
     }
 }
 
@@ -1029,7 +1029,7 @@ public void ShowLanguageSelector(bool canCancel = true, bool useLocalCountry = f
                 {
                     if (StringExtensions.EqualsNullSafe(LanguageManager.GetLanguageId(i), language))
                     {
-                        m_LanguageChoice.A(i);
+                        m_LanguageChoice.SetValue(i);
                     }
                 }
             }
@@ -1042,35 +1042,35 @@ public void ShowLanguageSelector(bool canCancel = true, bool useLocalCountry = f
     {
         // The popup is tall enough for one row per language plus 10. For example, 5 languages with
         // 30-unit rows give 160.
-        height = slot.BHS * LanguageManager.GetLanguageCount() + 10f;
+        height = slot.ButtonHeight * LanguageManager.GetLanguageCount() + 10f;
     }
     int[] widths = new int[] { 200, 350, 250, 250, 200 };
-    Screen.A(LanguageManager.FetchTextOrDefault("Users_SelectALanguage", "Select a language", false)?.A(), null,
+    Screen.ShowList(LanguageManager.FetchTextOrDefault("Users_SelectALanguage", "Select a language", false)?.GetKey(), null,
         LanguageManager.GetLanguageCount(), -1, widths[(int)ScreenLayouts.GetLayout(AppGame.Layout.Unset)], height,
         new MessageWindowManager.AutoplayCallback(GetLanguageName), true, canCancel, m_LanguageChoice,
         new MessageWindowManager.ChoiceCallback(OnLanguageChosen), null,
         new MessageWindowManager.PopupCallback(OnLanguageConfirmed));
 
-    Control list = Screen.aF();
+    Control list = Screen.GetPopupList();
     if (list == null)
     {
         return;
     }
-    list.A(TextRenderer.HorizontalAlignment.Left);
-    list.A(new Control.bmd(DrawLanguageFlag));
+    list.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+    list.SetRenderer(new Control.DrawCallback(DrawLanguageFlag));
     if (PlatformDetector.IsDesktopOrUnset())
     {
         if (Screen.GetScreens()?.CurrentState() == UserMenu.UserKey)
         {
-            list.p()?.B(0.7f);
-            list.p()?.h(0f);
+            list.GetParent()?.SetOverrideAlpha(0.7f);
+            list.GetParent()?.AlignToBottom(0f);
             Screen.AutoFocus();
         }
     }
     if (PlatformDetector.IsLegacyDevice() || Screen.IsDragging2())
     {
-        list.c(true, true);
-        list.vu.A(list, default(int?));
+        list.SetFlags(true, true);
+        list.Controller.A(list, default(int?));
     }
 }
 
@@ -1093,7 +1093,7 @@ private string GetLanguageName( int index, Control list )
 /// </summary>
 private void OnLanguageChosen( int index )
 {
-    m_LanguageChoice.A(index);
+    m_LanguageChoice.SetValue(index);
     if (PlatformDetector.IsLegacyDevice() || Screen.IsDragging2() || PlatformDetector.IsPhoneOrTablet())
     {
         Screen.ConfirmPopup();
@@ -1116,7 +1116,7 @@ private void DrawLanguageFlag( Control control, in Dimension area, TextureButton
 
     if (index >= 0)
     {
-        Dimension? rowArea = control.F(index);
+        Dimension? rowArea = control.GetItemBounds(index);
         if (rowArea.HasValue)
         {
             CountryFlagMap flags = m_Modules.LoadingScreen;
@@ -1146,7 +1146,7 @@ private void OnLanguageConfirmed( MessageWindowManager.PopupResult result )
     // The font and canvas are reloaded only when the change crosses between Latin and non-Latin
     // alphabets.
     bool wasLatin = LanguageManager.CurrentUsesLatinAlphabet();
-    LanguageManager.SelectLanguageByIndex(m_LanguageChoice.A());
+    LanguageManager.SelectLanguageByIndex(m_LanguageChoice.GetValue());
     // Releases the backdrops and loads them again, so that a localised backdrop for the new
     // language is picked up.
     ResetBackdrops();
@@ -1167,9 +1167,9 @@ private void OnLanguageConfirmed( MessageWindowManager.PopupResult result )
 
     if (m_Modules?.Settings != null)
     {
-        m_Modules.Settings.aFj.LanguageName = LanguageManager.GetCurrentLanguageId();
-        m_Modules.Settings.aFj.LanguageWasSet = true;
-        m_Modules.Settings.a(false);
+        m_Modules.Settings.Resolution.LanguageName = LanguageManager.GetCurrentLanguageId();
+        m_Modules.Settings.Resolution.LanguageWasSet = true;
+        m_Modules.Settings.SaveSettings(false);
     }
 
     if (PlatformDetector.IsDesktopOrUnset()

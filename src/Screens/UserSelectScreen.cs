@@ -33,29 +33,29 @@ namespace Screens {
 		}		
 
 		public override void ApplyData(object data) {
-			BackButton.aQ();
+			BackButton.AttachToParent();
 
 			this.RefreshUsers();
 			// The list control reads its labels through GetUserLabel, so the list must be
 			// refreshed before this call.
-			PanelControl.A(GetUserCount(), 7, new MessageWindowManager.AutoplayCallback(this.GetUserLabel));				
-			PanelControl.A(new Control.bmd(this.DrawUserItem));
+			PanelControl.SetStringProvider(GetUserCount(), 7, new MessageWindowManager.AutoplayCallback(this.GetUserLabel));				
+			PanelControl.SetRenderer(new Control.DrawCallback(this.DrawUserItem));
 			// With no profiles left, the list and the load, settings and delete buttons are all
 			// turned off together.
-			PanelControl.A((GetUserCount() >= 1));
-			LoadButton.A((GetUserCount() >= 1));
-			SettingsButton.A((GetUserCount() >= 1));
-			DeleteButton.A((GetUserCount() >= 1));							
-			SettingsButton.ap();
+			PanelControl.SetEnabled((GetUserCount() >= 1));
+			LoadButton.SetEnabled((GetUserCount() >= 1));
+			SettingsButton.SetEnabled((GetUserCount() >= 1));
+			DeleteButton.SetEnabled((GetUserCount() >= 1));							
+			SettingsButton.HideIfVisible();
 
 			userMenu.GetUserPanel().RefreshBackdrops();
 			userMenu.GetUserPanel().ApplyScreenLayout(TitleImage, false);			
 
-			if (modules.ModuleConfig.BOr) {
+			if (modules.ModuleConfig.ShowSecondary) {
 				modules.LoadingScreen.CanShow();
 			}
 
-			LoadProgressText.ap();
+			LoadProgressText.HideIfVisible();
 		}
 
 		public override void Update() {
@@ -65,19 +65,19 @@ namespace Screens {
 		}
 
 		public override bool Dispatch(Control control, Control.ControlEvent e) {
-			if (e.Bed == PanelControl) {
+			if (e.Owner == PanelControl) {
 				this.OnBackPressed();
 			}
-			else if (e.Bed == SettingsButton) {
+			else if (e.Owner == SettingsButton) {
 				this.OnCancel();
 			}
-			else if (e.Bed == DeleteButton) {
+			else if (e.Owner == DeleteButton) {
 				this.DeleteSelectedUser();
 			}
-			else if (e.Bed == LoadButton) {
+			else if (e.Owner == LoadButton) {
 				this.LoadSelectedUser();
 			}
-			else if (e.Bed == BackButton) {
+			else if (e.Owner == BackButton) {
 				this.ShowHelp();
 			}
 			else {
@@ -116,7 +116,7 @@ namespace Screens {
 								// When the converter succeeds, the directory contents have
 								// changed. The listing is closed and started again, so the new
 								// ".usn" file shows up in the list.
-								if (!DataFile.FileExists(source, false) && userManager.userCreate != null && userManager.userCreate(Config, modules, userManager, userManager.age, (path + "/") + filename, source)) {
+								if (!DataFile.FileExists(source, false) && userManager.userCreate != null && userManager.userCreate(Config, modules, userManager, userManager.encryptor, (path + "/") + filename, source)) {
 									fileEnumerator.EndGetFilenames();
 									fileEnumerator.CloseDir();
 									this.RefreshUsers();
@@ -217,7 +217,7 @@ namespace Screens {
 		}
 
 		public void DeleteSelectedUser() {
-			int num = PanelControl.bL();
+			int num = PanelControl.GetSelectedIndex();
 			if (num < 0 || num >= this.GetUserCount()) {
 				return;
 			}
@@ -225,7 +225,7 @@ namespace Screens {
 			if (StringExtensions.IsNullOrEmpty(name)) {
 				return;
 			}
-			Screen.b(LanguageManager.FetchTextOrDefault("UserLoad_Delete", "Delete Player", false).ToString() + " '" + name + "'", LanguageManager.FetchTextOrDefault("UserLoad_Confirm", "Are you sure you want to delete this player?", false).ToString(), new MessageWindowManager.PopupCallback(this.OnDeleteConfirmed));
+			Screen.ShowQuestion(LanguageManager.FetchTextOrDefault("UserLoad_Delete", "Delete Player", false).ToString() + " '" + name + "'", LanguageManager.FetchTextOrDefault("UserLoad_Confirm", "Are you sure you want to delete this player?", false).ToString(), new MessageWindowManager.PopupCallback(this.OnDeleteConfirmed));
 		}
 
 		public void OnDeleteConfirmed(MessageWindowManager.PopupResult result) {
@@ -247,7 +247,7 @@ namespace Screens {
 
 		/// <returns>Gets the name of the currently selected player, or null if none.</returns>
 		public string GetSelectedUserName() {
-			return this.GetUserName(PanelControl.bL());
+			return this.GetUserName(PanelControl.GetSelectedIndex());
 		}
 
 		public void LoadSelectedUser() {
@@ -256,19 +256,19 @@ namespace Screens {
 			}
 			// On phones and tablets, the progress text is handled here before the blocking load.
 			if (PlatformDetector.IsPhoneOrTablet() && LoadProgressText != null) {
-				LoadProgressText.ap();
+				LoadProgressText.HideIfVisible();
 			}
 			UserCreateScreen.RefreshControls(Config, LoadButton, BackButton, DeleteButton, null);
 			if (!userManager.LoadUser(this.GetSelectedUserName(), null, false, out string text, out bool flag, out bool flag2, out User user)) {
 				// The first flag marks a profile that exists but could not load. Confirmed means
 				// reset and No means delete.
 				if (flag) {
-					Screen.a("Reset", "Delete", "Cancel");
-					Screen.C("Unable to load player.", "It is possible that this player file is not compatible with the version of the program.\n\nDo you want to reset this player (all settings will be reset, but statistics etc. may be recoverable), or completely delete this player?", new MessageWindowManager.PopupCallback(this.OnLoadConfirmed));
+					Screen.SetButtonCaptions("Reset", "Delete", "Cancel");
+					Screen.ShowChoice("Unable to load player.", "It is possible that this player file is not compatible with the version of the program.\n\nDo you want to reset this player (all settings will be reset, but statistics etc. may be recoverable), or completely delete this player?", new MessageWindowManager.PopupCallback(this.OnLoadConfirmed));
 				}
 				return;
 			}
-			modules.Settings.A(this.GetSelectedUserName(), false, false);
+			modules.Settings.SetLastUser(this.GetSelectedUserName(), false, false);
 			userMenu.InvokeCallback(user, false, false);
 		}
 
@@ -282,7 +282,7 @@ namespace Screens {
 				// the selection may no longer point at this profile.
 				string text = this.GetSelectedUserName();
 				this.GetController(true);
-				Screen.A(UserMenu.NewKey, null);
+				Screen.OpenScreen(UserMenu.NewKey, null);
 				// After a reset, the create screen opens with the old name filled in, so the
 				// profile is remade under the same name.
 				userMenu.GetNewPanel().TryCreateUser(text);
@@ -304,7 +304,7 @@ namespace Screens {
 		}
 
 		public void ShowHelp() {
-			Screen.A();
+			Screen.GoBack();
 		}
 
 		public bool TryGetLastUser(out bool autoLoad, out string fileName) {
@@ -314,14 +314,14 @@ namespace Screens {
 			// is loaded.
 			this.RefreshUsers();
 			this.GetUserCount();
-			if (StringExtensions.IsNullOrEmpty(modules.Settings.aFj.LastUserLoaded)) {
+			if (StringExtensions.IsNullOrEmpty(modules.Settings.Resolution.LastUserLoaded)) {
 				return false;
 			}
-			if (!userManager.LoadUser(modules.Settings.aFj.LastUserLoaded, null, true, out fileName, out bool flag, out bool flag2, out User user)) {
+			if (!userManager.LoadUser(modules.Settings.Resolution.LastUserLoaded, null, true, out fileName, out bool flag, out bool flag2, out User user)) {
 				return false;
 			}
 			// Auto-load is reported only when the last profile actually loads.
-			autoLoad = modules.Settings.aFj.AlwaysLoadLastUser;
+			autoLoad = modules.Settings.Resolution.AlwaysLoadLastUser;
 			return true;
 		}
 

@@ -39,30 +39,30 @@ public class VideosScreen : DeckGenerator.VideosScreen
         game.GetOptions(false).ClickedVideoButton = 0;
 
         if (RenameButton != null) {
-            RenameButton.ap();
+            RenameButton.HideIfVisible();
         }
 
         if (DeleteButton != null) {
-            DeleteButton.ap();
+            DeleteButton.HideIfVisible();
         }
 
         if (TestButton != null) {
-            TestButton.ap();
+            TestButton.HideIfVisible();
         }
 
         if (TestAllButton != null) {
-            TestAllButton.ap();
+            TestAllButton.HideIfVisible();
         }
 
         if (MakeTutButton != null) {
-            MakeTutButton.ap();
+            MakeTutButton.HideIfVisible();
         }
 
         if (MakeSampleButton != null) {
-            MakeSampleButton.ap();
+            MakeSampleButton.HideIfVisible();
         }
 
-        TypeButton.a(2, "Videos_TypeList");
+        TypeButton.SetToken(2, "Videos_TypeList");
 
         int typeCount = 2;
 
@@ -76,7 +76,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
             game.GetOptions(false).VideosType = 0;
         }
 
-        TypeButton.A<sbyte>(game.GetOptions(false).VideosType, new Control.IndexChangedCallback(OnVideoTypeChanged), false);
+        TypeButton.SetValue<sbyte>(game.GetOptions(false).VideosType, new Control.IndexChangedCallback(OnVideoTypeChanged), false);
 
         RefreshVideoPanel();
 
@@ -94,7 +94,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
     {
         // The list is loaded for the current type first. The row loop below reads its count and
         // entries.
-        game.GetScreenMode().A((RecordingPlayer.SaveLocation) (int) game.GetOptions(false).VideosType, false);
+        game.GetScreenMode().LoadRecords((RecordingPlayer.SaveLocation) (int) game.GetOptions(false).VideosType, false);
 
         if (VideosButton == null) {
             return;
@@ -121,12 +121,12 @@ public class VideosScreen : DeckGenerator.VideosScreen
 
         VideosButton.SetColumnCount(1);
         VideosButton.SetHeadingVisible(true);
-        VideosButton.A(TableView.SizeMode.Roomy, null);
+        VideosButton.SetSizeMode(TableView.SizeMode.Roomy, null);
 
-        for (int row = 0; row < game.GetScreenMode().A(); row++) {
+        for (int row = 0; row < game.GetScreenMode().RecordCount(); row++) {
             VideosButton.AddRow();
 
-            RecordingPlayer.SetupOptions option = game.GetScreenMode().A(row);
+            RecordingPlayer.SetupOptions option = game.GetScreenMode().GetRecord(row);
 
             if (option != null) {
                 VideosButton.SetCellText(row, 0, option.Description);
@@ -136,16 +136,16 @@ public class VideosScreen : DeckGenerator.VideosScreen
         VideosButton.SetColumnAlignment(0, TextRenderer.HorizontalAlignment.Left);
 
         if (InfoButton != null) {
-            InfoButton.ap();
+            InfoButton.HideIfVisible();
         }
         if (UpgradeButton != null) {
-            UpgradeButton.ap();
+            UpgradeButton.HideIfVisible();
         }
     }
 
     public override bool Dispatch(Control control, Control.ControlEvent controlEvent)
     {
-        if (MainWindow != null && MainWindow.A(control)) {
+        if (MainWindow != null && MainWindow.IsHideButton(control)) {
             CloseVideos();
         } else if (control == ViewButton) {
             PlaySelectedVideo();
@@ -177,16 +177,16 @@ public class VideosScreen : DeckGenerator.VideosScreen
         int row = VideosButton.GetFirstSelectedRow();
 
         // With a single video it is selected implicitly even if no row is highlighted.
-        if (game.GetScreenMode().A() == 1) {
+        if (game.GetScreenMode().RecordCount() == 1) {
             row = 0;
         }
 
-        if (row < 0 || row >= game.GetScreenMode().A()) {
+        if (row < 0 || row >= game.GetScreenMode().RecordCount()) {
             return null;
         }
 
         index = row;
-        return game.GetScreenMode().A(row);
+        return game.GetScreenMode().GetRecord(row);
     }
 
     private RecordingPlayer.SetupOptions GetSelectedVideo()
@@ -200,12 +200,12 @@ public class VideosScreen : DeckGenerator.VideosScreen
 
         if (game.GetOptions(false).VideosType == 0) {
             if (InfoButton != null) {
-                InfoButton.A(LanguageManager.FetchText("Videos_MoreTutorialsAvailable"));
-                InfoButton.L();
+                InfoButton.SetTextObject(LanguageManager.FetchText("Videos_MoreTutorialsAvailable"));
+                InfoButton.Show();
             }
 
             if (UpgradeButton != null) {
-                UpgradeButton.ap();
+                UpgradeButton.HideIfVisible();
             }
         }
     }
@@ -216,8 +216,8 @@ public class VideosScreen : DeckGenerator.VideosScreen
             return;
         }
 
-        InfoButton.ap();
-        UpgradeButton.ap();
+        InfoButton.HideIfVisible();
+        UpgradeButton.HideIfVisible();
 
         RecordingPlayer.SetupOptions option = GetSelectedVideo();
 
@@ -227,21 +227,21 @@ public class VideosScreen : DeckGenerator.VideosScreen
 
         // Videos with this game code only show the share message, never the upgrade prompt.
         if (StringExtensions.EqualsNullSafe(option.GameCode, "ALGP")) {
-            InfoButton.A(LanguageManager.FetchText("Tutorials_Share"));
-            InfoButton.L();
+            InfoButton.SetTextObject(LanguageManager.FetchText("Tutorials_Share"));
+            InfoButton.Show();
         }
         else if (!game.GetGameRules().HasGameCodeName(option.GameCode) && game.GetOptions(false).VideosViewedUpgradeVideo) {
             if (PlatformDetector.IsPhoneOrTablet()) {
-                InfoButton.A(LanguageManager.FetchText("Videos_NeedToUpgradeGame_Mobile"));
-                InfoButton.L();
-                UpgradeButton.A(LanguageManager.FetchText("Videos_UpgradeButton_Mobile"));
+                InfoButton.SetTextObject(LanguageManager.FetchText("Videos_NeedToUpgradeGame_Mobile"));
+                InfoButton.Show();
+                UpgradeButton.SetTextObject(LanguageManager.FetchText("Videos_UpgradeButton_Mobile"));
             } else {
-                InfoButton.A(LanguageManager.FetchText("Videos_NeedToUpgradeGame_Normal"));
-                InfoButton.L();
-                UpgradeButton.A(LanguageManager.FetchText("Videos_UpgradeButton_Normal"));
+                InfoButton.SetTextObject(LanguageManager.FetchText("Videos_NeedToUpgradeGame_Normal"));
+                InfoButton.Show();
+                UpgradeButton.SetTextObject(LanguageManager.FetchText("Videos_UpgradeButton_Normal"));
             }
 
-            UpgradeButton.L();
+            UpgradeButton.Show();
         }
 
         int typeCount = 2;
@@ -261,8 +261,8 @@ public class VideosScreen : DeckGenerator.VideosScreen
         RecordingPlayer.SetupOptions option = GetSelectedVideo();
 
         if (option == null) {
-            Screen.A(null,
-                LanguageManager.FetchText("Videos_SelectAVideoFirst")?.A(), 1.5, false);
+            Screen.ShowToast((string)null,
+                LanguageManager.FetchText("Videos_SelectAVideoFirst")?.GetKey(), 1.5, false);
 
             return;
         }
@@ -277,31 +277,31 @@ public class VideosScreen : DeckGenerator.VideosScreen
         game.GetTutorial().ExitPlayer(false);
 
         if (!game.GetTutorial().Setup(option, RecordingPlayer.StartFrom.Menu, new RecordingPlayer.SetupCompleted(OnVideoFinished))) {
-            Screen.B("Could not load video");
+            Screen.ShowMessage("Could not load video");
             return;
         }
     }
 
     public void OnVideoFinished()
     {
-        game.GetScreenMode().a();
-        Screen.A(App.Friends.MainMenuScreen2.PlayerScreen, null);
+        game.GetScreenMode().ClearRecords();
+        Screen.OpenScreen(App.Friends.MainMenuScreen2.PlayerScreen, null);
     }
 
     public void OpenTutorials()
     {
-        game.GetScreens(false).L().f();
+        game.GetScreens(false).GetFinishPanel().Open();
     }
 
     public void CloseVideos()
     {
-        Screen.A(game.GetDefaultScreen(), null);
-        game.GetScreenMode().a();
+        Screen.OpenScreen(game.GetDefaultScreen(), null);
+        game.GetScreenMode().ClearRecords();
     }
 
     private void OnVideoTypeChanged(Control control)
     {
-        game.GetOptions(false).VideosType = control.BR();
+        game.GetOptions(false).VideosType = control.GetChoiceSByte();
     }
 }
 

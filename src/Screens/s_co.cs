@@ -130,34 +130,34 @@ namespace Screens
       // bound.
       if (decks.GetActiveDeckIndex() < 0 || decks.GetActiveDeckIndex() >= cards.GetDeckCount())
       {
-        Screen.Close();
+        Screen.GoBack();
         return;
       }
       #endregion /Validate deck index
 
       InfoLabel.SetText(LanguageManager.FetchText("Print_MainMessage")?.GetKey());
       InfoLabel.SetWrap(true);
-      CardShapeInput.SetListItems(3, "Print_ShapeList");
+      CardShapeInput.SetToken(3, "Print_ShapeList");
       // Each control writes its choice straight into decks.Options when changed, so it persists
       // without a separate save.
-      CardShapeInput.SelectValue<sbyte>(decks.Options.PrintCardsCardsShape,
+      CardShapeInput.SetValue<sbyte>(decks.Options.PrintCardsCardsShape,
        delegate(Control val)
       {
         decks.Options.PrintCardsCardsShape = val.GetSelectedSByte();
       },
       false);
-      ImagesSizeInput.SetItems(2, "Print_ImagesSizeList");
+      ImagesSizeInput.SetToken(2, "Print_ImagesSizeList");
       ImagesSizeInput.SetValue<sbyte>(decks.Options.PrintCardsImagesSize,
        delegate(Control val)
       {
-        decks.Options.PrintCardsImagesSize = val.GetValueSByte();
+        decks.Options.PrintCardsImagesSize = val.GetChoiceSByte();
       },
       false);
-      BlurCardsInput.SetItems(2, "Common_NoYesList");
+      BlurCardsInput.SetToken(2, "Common_NoYesList");
       BlurCardsInput.SetValue<bool>(decks.Options.PrintCardsBlurCards,
        delegate(Control val)
       {
-        decks.Options.PrintCardsBlurCards = val.GetValueBool();
+        decks.Options.PrintCardsBlurCards = val.GetChoiceBool();
       },
       false);
     }
@@ -200,7 +200,7 @@ namespace Screens
       {
         // Any control not matched above is handled only if it is its window's close button;
         // otherwise returning false leaves it to other handlers.
-        if (br != null && br.GetParentWindow() != null && br.GetParentWindow().IsCloseButton(br))
+        if (br != null && br.GetParent() != null && br.GetParent().IsHideButton(br))
           CloseScreen();
         else
           return false;
@@ -212,7 +212,7 @@ namespace Screens
     public void ShowCardsBgHelp()
     {
       #region normal
-      Screen.ShowInfo(LanguageManager.FetchText("Print_CardsBg"),
+      Screen.ShowMessage(LanguageManager.FetchText("Print_CardsBg"),
         LanguageManager.FetchText("Print_ShapeInfoMessage"));
       #endregion /normal
     }
@@ -220,7 +220,7 @@ namespace Screens
     public void ShowImagesSizeHelp()
     {
       #region normal
-      Screen.ShowInfo(LanguageManager.FetchText("Print_ImagesSizeText"),
+      Screen.ShowMessage(LanguageManager.FetchText("Print_ImagesSizeText"),
         LanguageManager.FetchText("Print_ImagesSizeMessage"));
       #endregion /normal
     }
@@ -228,7 +228,7 @@ namespace Screens
     public void ShowBlurHelp()
     {
       #region normal
-      Screen.ShowInfo(LanguageManager.FetchText("Print_Blur"),
+      Screen.ShowMessage(LanguageManager.FetchText("Print_Blur"),
         LanguageManager.FetchText("Print_BlurMessage"));
       #endregion /normal
     }
@@ -244,7 +244,7 @@ namespace Screens
       {
         if (!bOk)
         {
-          Screen.Dismiss();
+          Screen.EndPopup();
           Screen.ShowError("There was a problem accessing the folder.");
         }
         return;
@@ -271,7 +271,7 @@ namespace Screens
       var dir = m_NextStrFullDir;
       if (StringExtensions.IsNullOrEmpty(dir))
       {
-        Screen.Dismiss();
+        Screen.EndPopup();
         Screen.ShowError("Problem getting a location to store the files.");
         return;
       }
@@ -283,7 +283,7 @@ namespace Screens
       // decides whether "Open Folder" is offered.
       if (!GenerateDeckImages(dir, out m_NextStrFinalReport))
       {
-        Screen.Dismiss();
+        Screen.EndPopup();
         CleanUpTempFiles();
         cards.SetFourColumns(bAnimate);
         RestoreDeckState();
@@ -291,7 +291,7 @@ namespace Screens
         return;
       }
 
-      Screen.Dismiss();
+      Screen.EndPopup();
       Screen.ShowProgress(null, LanguageManager.FetchText("Print_CleaningUp")?.GetKey());
       CleanUpTempFiles();
       cards.SetFourColumns(bAnimate);
@@ -301,7 +301,7 @@ namespace Screens
       {
         if (StringExtensions.IsNotNullOrEmpty(m_NextStrFinalReport))
         {
-          Screen.SetButtons("Ok",
+          Screen.SetButtonCaptions("Ok",
              "Open Folder");
           Screen.ShowQuestion(null,
             strSuccessMessage,
@@ -381,7 +381,7 @@ namespace Screens
       #region delete and create temp folder
       // The temporary folder is separate from the user's folder. SetDeckFolder's flags appear to
       // empty and recreate it, and CleanUpTempFiles removes it afterwards.
-      var strDirPrintDeckGen = Display.GetStorageDir("PrintDeckGen", true);
+      var strDirPrintDeckGen = Display.GetAppDataSubFolder("PrintDeckGen", true);
       if (StringExtensions.IsNullOrEmpty(strDirPrintDeckGen))
         return false;
       var strDir = strDirPrintDeckGen;
@@ -586,7 +586,7 @@ namespace Screens
 
     public void CloseScreen()
     {
-      Screen.Close();
+      Screen.GoBack();
     }
 
   }
@@ -726,7 +726,7 @@ namespace Screens
       if (PlatformDetector.IsPhoneOrTablet())
       {
         Log2.Error("Should not be called.");
-        Screen.Close();
+        Screen.GoBack();
         return;
       }
 
@@ -745,7 +745,7 @@ namespace Screens
       // The dialog closes if the desktop's current deck name is not found.
       if (!cards.HasDeck(decks.Options.CurDeckNameDesktop, true))
       {
-        Screen.Close();
+        Screen.GoBack();
         return;
       }
       ClearState();
@@ -760,35 +760,35 @@ namespace Screens
         decks.Options.PublishCountryCode = strUserCountryCode();
 
       // The publisher name is capped at iSetNameMaxLen (64) characters.
-      NameInput.BindText(decks.Options.PublishName,
+      NameInput.SetTextWithCallback(decks.Options.PublishName,
         delegate(Control val)
         {
           decks.Options.PublishName = val.GetText();
         },
           iSetNameMaxLen
       );
-      var szSelectionIndex = m_Decks.LoadingScreen.FindCountryIndex(decks.Options.PublishCountryCode,
+      var szSelectionIndex = m_Decks.LoadingScreen.GetIndexByCode(decks.Options.PublishCountryCode,
        true
      );
-      CountryInput.SetItems(m_Decks.LoadingScreen.GetCountryCount(),
+      CountryInput.SetCallback(m_Decks.LoadingScreen.GetCountryCount(),
            new MessageWindowManager.AutoplayCallback(delegate(int index, Control val)
             {
               return m_Decks.LoadingScreen.GetCountryName(index, null, null);
             })
           );
-      CountryInput.SelectValue<int>(szSelectionIndex,
+      CountryInput.SetValue<int>(szSelectionIndex,
         delegate(Control val)
         {
           decks.Options.PublishCountryCode = m_Decks.LoadingScreen.GetCountryCode(val.GetSelectedIndex());
         },
         false);
-      CopyInput.SetItems(2, "Common_NoYesList");
-      AllowInput.SetItems(2, "Common_NoYesList");
+      CopyInput.SetToken(2, "Common_NoYesList");
+      AllowInput.SetToken(2, "Common_NoYesList");
       // Both agreements start at index 0 ("No"). ConfirmAndPublish requires index 1 for each.
-      CopyInput.SetSelectedIndex(0);
-      AllowInput.SetSelectedIndex(0);
+      CopyInput.SelectIndex(0);
+      AllowInput.SelectIndex(0);
       StatusLabel.SetText("");
-      StatusLabel.Refresh();
+      StatusLabel.UpdateLayout();
       #endregion /do stuff
     }
 
@@ -804,7 +804,7 @@ namespace Screens
                             Control.ControlEvent mode)
     {
       #region HandleMessage
-      if (br != null && br.GetParentWindow() != null && br.GetParentWindow().IsCloseButton(br))
+      if (br != null && br.GetParent() != null && br.GetParent().IsHideButton(br))
         ShowDone();
       else if (br == SendButton)
         ConfirmAndPublish();
@@ -820,28 +820,28 @@ namespace Screens
 
     public void ConfirmAndPublish()
     {
-      if (CopyInput.GetSelection() != 1)
+      if (CopyInput.GetChoiceIndex() != 1)
       {
-        Screen.ShowInfo(null, LanguageManager.FetchText("Publish_MustAcceptCopyright"));
+        Screen.ShowMessage(null, LanguageManager.FetchText("Publish_MustAcceptCopyright"));
         return;
       }
-      if (AllowInput.GetSelection() != 1)
+      if (AllowInput.GetChoiceIndex() != 1)
       {
-        Screen.ShowInfo(null, LanguageManager.FetchText("Publish_MustAlllow"));
+        Screen.ShowMessage(null, LanguageManager.FetchText("Publish_MustAlllow"));
         return;
       }
       // Send and the default button stay disabled while PublishDeck runs synchronously, then are
       // re-enabled whatever the result.
       SendButton.Disable();
-      if (Window != null && Window.GetDefaultButton() != null)
+      if (Window != null && Window.GetHideButton() != null)
       {
-        Window.GetDefaultButton().Disable();
+        Window.GetHideButton().Disable();
       }
       PublishDeck();
       SendButton.Enable();
-      if (Window != null && Window.GetDefaultButton() != null)
+      if (Window != null && Window.GetHideButton() != null)
       {
-        Window.GetDefaultButton().Enable();
+        Window.GetHideButton().Enable();
       }
     }
 
@@ -893,7 +893,7 @@ namespace Screens
       }
       gData = null;
 
-      StatusLabel.Refresh();
+      StatusLabel.UpdateLayout();
       if (!bOk)
       {
         ClearState();
@@ -946,13 +946,13 @@ namespace Screens
                       )
                 + "&check=1";
 
-      StatusLabel.Invalidate();
+      StatusLabel.UpdateLayout();
       // The label is set and the screen redrawn before the blocking request, so the status shows
       // while it waits.
-      StatusLabel.SetTextKey("Misc_ConnectingToTelriLia");
-      StatusLabel.Invalidate();
-      Screen4.Redraw();
-      StatusLabel.Refresh();
+      StatusLabel.LookupText("Misc_ConnectingToTelriLia");
+      StatusLabel.UpdateLayout();
+      Screen4.RunDrawPasses();
+      StatusLabel.UpdateLayout();
       // This blocks the caller with a 10-second timeout. A null or empty reply counts as a
       // connection failure.
       string str = AsyncRunner.RunSync<string>(() => WebHelper.DownloadStringAsync(strURL, 10d));
@@ -1040,11 +1040,11 @@ namespace Screens
 
     private bool TransferData(PublishPayload infoCards)
     {
-      StatusLabel.Invalidate();
+      StatusLabel.UpdateLayout();
       StatusLabel.SetText(LanguageManager.FetchText("Publish_SettingUpTransfer")?.GetKey());
-      StatusLabel.Invalidate();
-      Screen4.Redraw();
-      StatusLabel.Refresh();
+      StatusLabel.UpdateLayout();
+      Screen4.RunDrawPasses();
+      StatusLabel.UpdateLayout();
 
       #region Get deck JSON
       string szJSON = null;
@@ -1121,11 +1121,11 @@ namespace Screens
                       )
                 ;
 
-      StatusLabel.Invalidate();
+      StatusLabel.UpdateLayout();
       StatusLabel.SetText(LanguageManager.FetchText("Publish_FinalisingTransfer")?.GetKey());
-      StatusLabel.Invalidate();
-      Screen4.Redraw();
-      StatusLabel.Refresh();
+      StatusLabel.UpdateLayout();
+      Screen4.RunDrawPasses();
+      StatusLabel.UpdateLayout();
 
       string str = AsyncRunner.RunSync<string>(() => WebHelper.DownloadStringAsync(strURL, 10d));
       if (StringExtensions.IsNullOrEmpty(str))
@@ -1163,12 +1163,12 @@ namespace Screens
 
     public void ShowDone()
     {
-      Screen.Close();
+      Screen.GoBack();
     }
 
     private void OnSentOkClosed(MessageWindowManager.PopupResult _buttons)
     {
-      Screen.Close();
+      Screen.GoBack();
     }
 
     /// <summary>

@@ -525,7 +525,7 @@ namespace Solitaire
 			public void RestartGame3()
 			{
 				PushUndoState(0, 0, 0);
-				gameHost.GetStatsManager(false).GetCurrentStats().Update();
+				gameHost.GetScreens(false).GetDlcFriendsPanel().Update();
 			}
 
 			/// <summary>
@@ -696,12 +696,12 @@ namespace Solitaire
 							if (nsdc > uscc && usfc + uscc == nsfc + nsdc)
 								extraUncover = nsdc - uscc;
 							if (extraUncover > 0)
-								gameHost.GetGraphics().AddRevealedCards(extraUncover);
+								gameHost.GetGraphics().AddCardsRevealed(extraUncover);
 						}
 					}
 				}
 				if (blank == 0 && currentUndoIndex == undoHistory.Count - 1 && Board.vars.NumPlays == FoundationBase)
-					gameHost.GetGraphics().RecordFirstMove(GetCurrentGameCode());
+					gameHost.GetGraphics().RecordGameStarted(GetCurrentGameCode());
 				// A new move after undoing drops every redo entry beyond the current index.
 				while (undoHistory.Count > currentUndoIndex + 1)
 				{
@@ -774,8 +774,8 @@ namespace Solitaire
 				// A stats flag restored from an old snapshot must not undo the recording of this
 				// game, so the value from before the swap is put back.
 				Board.vars.AddedToStats = oldPlayed;
-				gameHost.GetScoreboard().Refresh();
-				gameHost.GetStatsManager(false).GetCurrentStats().Update();
+				gameHost.GetScoreboard().RecalculateScore();
+				gameHost.GetScreens(false).GetDlcFriendsPanel().Update();
 				TryClearSelection(false);
 				BuildHitCandidates();
 			}
@@ -790,7 +790,7 @@ namespace Solitaire
 
 				if (gameHost.GetGestures().IsBusy())
 					return false;
-				if (gameHost.GetTransitions().IsRunning() || Board.isPaused)
+				if (gameHost.GetTransitions().IsWhiteReady() || Board.isPaused)
 					return false;
 				if (variant == CanfieldIndex)
 					return false;
@@ -801,9 +801,9 @@ namespace Solitaire
 						App.Log2.Error("Bad cur undo value: " + currentUndoIndex.ToString());
 						return false;
 					}
-					if (gameHost.GetSettings(false).Misc.UndoLevel == 0) // no undo allowed
+					if (gameHost.GetOptions(false).Misc.UndoLevel == 0) // no undo allowed
 						return false;
-					if (gameHost.GetSettings(false).Misc.UndoLevel == 2)
+					if (gameHost.GetOptions(false).Misc.UndoLevel == 2)
 					{
 						if (undoHistory[currentUndoIndex].ThisUndoHasNewFaceUp)
 							newFaceDown = true;
@@ -824,7 +824,7 @@ namespace Solitaire
 			{
 				if (gameHost.GetGestures().IsBusy())
 					return false;
-				if (gameHost.GetTransitions().IsRunning() || Board.isPaused)
+				if (gameHost.GetTransitions().IsWhiteReady() || Board.isPaused)
 					return false;
 				if (currentUndoIndex < undoHistory.Count - 1)
 					return true;

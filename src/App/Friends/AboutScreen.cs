@@ -283,9 +283,9 @@ bool e = true;
 // The frame is centred: x 160 and width 320 in a 640-wide window leave 160 on each side.
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 160f, 5f, 320f, 392.1f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontName("Main");
-FrameBackground.SetTint(1f, 1f, 1f, 0.7f);
-FrameBackground.SetTextScale(1f, 1f);
+FrameBackground.SetFontId("Main");
+FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -293,9 +293,9 @@ e = false;
 // The title spans x 165 to 475, inside the frame's 160 to 480, so it stays within the frame.
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 165f, 10f, 310f, 25f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontName("Main");
-TitleLabel.SetTint(1f, 1f, 1f, 0.8f);
-TitleLabel.SetTextScale(1.6f, 1.74f);
+TitleLabel.SetFontId("Main");
+TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -304,13 +304,13 @@ e = false;
 // below follow the same rule, x = 320 - width / 2.
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 231.25f, 45f, 177.5f, 17f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontName("Main");
-VersionLabel.SetTint(1f, 1f, 1f, 0.7f);
-VersionLabel.SetTextScale(0.9f, 0.9f);
+VersionLabel.SetFontId("Main");
+VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 // The text key is set after the fixed text, so the shown text comes from the key when it resolves;
 // "Version" is only the starting text.
-VersionLabel.SetTextKey("Startup_Version");
+VersionLabel.LookupText("Startup_Version");
 } else {
 e = false;
 }
@@ -318,9 +318,9 @@ e = false;
 // background.
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 177.5f, 375f, 285f, 15f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontName("Main");
-CopyrightLabel.SetTint(1f, 1f, 1f, 0.7f);
-CopyrightLabel.SetTextScale(0.9f, 0.9f);
+CopyrightLabel.SetFontId("Main");
+CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -329,31 +329,31 @@ e = false;
 // are placed inside it.
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 177.5f, 300f, 285f, 60f);
 if (InfoBox!=null) {
-InfoBox.SetFontName("Main");
-InfoBox.SetTint(1f, 1f, 1f, 0.7f);
-InfoBox.SetTextScale(1f, 1f);
+InfoBox.SetFontId("Main");
+InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 233.75f, 310f, 172.5f, 18f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontName("Main");
-ExtraInfoLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraInfoLabel.SetTextScale(0.9f, 0.9f);
+ExtraInfoLabel.SetFontId("Main");
+ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.SetTextKey("About_Extra1");
+ExtraInfoLabel.LookupText("About_Extra1");
 // The text colour alpha differs slightly between layouts; it only dims the "extra info" caption
 // against its tint.
-ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.546521f);
+ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.546521f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 233.75f, 330f, 172.5f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontName("Main");
-ExtraDetailsLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraDetailsLabel.SetTextScale(1f, 1f);
+ExtraDetailsLabel.SetFontId("Main");
+ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -362,18 +362,18 @@ e = false;
 // width, and are stacked 30 apart at y 5, 35 and 65.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 580f, 5f, 55f, 25f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontName("Main");
-SendUserButton.SetTint(1f, 1f, 1f, 0.7f);
-SendUserButton.SetTextScale(0.75f, 0.9f);
+SendUserButton.SetFontId("Main");
+SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 580f, 35f, 55f, 25f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontName("Main");
-GetUserButton.SetTint(1f, 1f, 1f, 0.7f);
-GetUserButton.SetTextScale(0.75f, 0.9f);
+GetUserButton.SetFontId("Main");
+GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -382,41 +382,41 @@ e = false;
 // Forums (325) is placed before Logs (425) on screen even though it is created after it.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 125f, 415f, 90f, 25f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetFontName("Main");
-WhatsNewButton.SetTint(1f, 1f, 1f, 0.7f);
-WhatsNewButton.SetTextScale(1f, 1f);
+WhatsNewButton.SetFontId("Main");
+WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetScale(1f, 1f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.SetTextKey("About_WhatsNew");
+WhatsNewButton.LookupText("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 225f, 415f, 90f, 25f);
 if (HomePageButton!=null) {
-HomePageButton.SetFontName("Main");
-HomePageButton.SetTint(1f, 1f, 1f, 0.7f);
-HomePageButton.SetTextScale(1f, 1f);
+HomePageButton.SetFontId("Main");
+HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetScale(1f, 1f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.SetTextKey("Startup_HomePage");
+HomePageButton.LookupText("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 425f, 415f, 90f, 25f);
 if (LogButton!=null) {
-LogButton.SetFontName("Main");
-LogButton.SetTint(1f, 1f, 1f, 0.7f);
-LogButton.SetTextScale(1f, 1f);
+LogButton.SetFontId("Main");
+LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetScale(1f, 1f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.SetTextKey("About_Log");
+LogButton.LookupText("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 325f, 415f, 90f, 25f);
 if (ForumsButton!=null) {
-ForumsButton.SetFontName("Main");
-ForumsButton.SetTint(1f, 1f, 1f, 0.7f);
-ForumsButton.SetTextScale(1f, 1f);
+ForumsButton.SetFontId("Main");
+ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetScale(1f, 1f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.SetTextKey("About_Forums");
+ForumsButton.LookupText("About_Forums");
 } else {
 e = false;
 }
@@ -424,11 +424,11 @@ e = false;
 // here; the phone layouts are the only ones that leave it visible.
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 580f, 65f, 55f, 25f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontName("Main");
-PlayPhoneButton.SetTint(1f, 1f, 1f, 0.7f);
-PlayPhoneButton.SetTextScale(0.75f, 0.9f);
+PlayPhoneButton.SetFontId("Main");
+PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-PlayPhoneButton.Hide();
+PlayPhoneButton.HideIfVisible();
 } else {
 e = false;
 }
@@ -436,12 +436,12 @@ e = false;
 // info label, which ends at 233.75 + 172.5 = 406.25.
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 408f, 310f, 50f, 20f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoFit(true);
-ExtraActionButton.SetFontName("Main");
-ExtraActionButton.SetTint(1f, 1f, 1f, 0.7f);
-ExtraActionButton.SetTextScale(1f, 1f);
+ExtraActionButton.SetAutoScale(true);
+ExtraActionButton.SetFontId("Main");
+ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.SetTextKey("Common_InfoShort");
+ExtraActionButton.LookupText("Common_InfoShort");
 } else {
 e = false;
 }
@@ -450,9 +450,9 @@ e = false;
 // 211.89 to 207.89).
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 177.5f, 75.97f, 285f, 211.89f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontName("Main");
-DetailsBackground.SetTint(1f, 1f, 1f, 0.7f);
-DetailsBackground.SetTextScale(1f, 1f);
+DetailsBackground.SetFontId("Main");
+DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -460,8 +460,8 @@ e = false;
 // The details panel is added after its background, so it is created on top of it.
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 179.5f, 77.97f, 281f, 207.89f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontName("Main");
-DetailsPanel.SetTint(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFontId("Main");
+DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -526,21 +526,21 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 20f, 25f, 70f, 35f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontName("Main");
-FrameBackground.SetTint(1f, 1f, 1f, 1f);
+FrameBackground.SetFontId("Main");
+FrameBackground.SetTintColour(1f, 1f, 1f, 1f);
 // The frame's text scale is larger here than in other layouts, but it has no effect while the
 // frame is hidden.
-FrameBackground.SetTextScale(2.2f, 1.5f);
+FrameBackground.SetScale(2.2f, 1.5f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.Hide();
+FrameBackground.HideIfVisible();
 } else {
 e = false;
 }
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 55f, 10f, 530f, 35f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontName("Main");
-TitleLabel.SetTint(1f, 1f, 1f, 0.8f);
-TitleLabel.SetTextScale(1.6f, 1.74f);
+TitleLabel.SetFontId("Main");
+TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -548,20 +548,20 @@ e = false;
 // Centred: 190.01 + 259.99 / 2 = 320.
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 190.01f, 55f, 259.99f, 28.91f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontName("Main");
-VersionLabel.SetTint(1f, 1f, 1f, 0.7f);
-VersionLabel.SetTextScale(0.9f, 0.9f);
+VersionLabel.SetFontId("Main");
+VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.SetTextKey("Startup_Version");
+VersionLabel.LookupText("Startup_Version");
 } else {
 e = false;
 }
 // Centred: 110.75 + 418.5 / 2 = 320.
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 110.75f, 335f, 418.5f, 25f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontName("Main");
-CopyrightLabel.SetTint(1f, 1f, 1f, 0.7f);
-CopyrightLabel.SetTextScale(0.9f, 0.9f);
+CopyrightLabel.SetFontId("Main");
+CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -570,29 +570,29 @@ e = false;
 // info button.
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 25f, 190f, 595f, 90f);
 if (InfoBox!=null) {
-InfoBox.SetFontName("Main");
-InfoBox.SetTint(1f, 1f, 1f, 0.7f);
-InfoBox.SetTextScale(1f, 1f);
+InfoBox.SetFontId("Main");
+InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 182.5f, 195f, 275f, 18f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontName("Main");
-ExtraInfoLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraInfoLabel.SetTextScale(0.9f, 0.9f);
+ExtraInfoLabel.SetFontId("Main");
+ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.SetTextKey("About_Extra1");
-ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.5008106f);
+ExtraInfoLabel.LookupText("About_Extra1");
+ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.5008106f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 30f, 245f, 585f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontName("Main");
-ExtraDetailsLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraDetailsLabel.SetTextScale(1f, 1f);
+ExtraDetailsLabel.SetFontId("Main");
+ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -601,18 +601,18 @@ e = false;
 // the desktop and tablet layouts, the play button stays visible here.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 250f, 295f, 140f, 25f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontName("Main");
-SendUserButton.SetTint(1f, 1f, 1f, 0.7f);
-SendUserButton.SetTextScale(0.75f, 0.9f);
+SendUserButton.SetFontId("Main");
+SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 397.5f, 295f, 140f, 25f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontName("Main");
-GetUserButton.SetTint(1f, 1f, 1f, 0.7f);
-GetUserButton.SetTextScale(0.75f, 0.9f);
+GetUserButton.SetFontId("Main");
+GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -621,65 +621,65 @@ e = false;
 // 340, Logs 510. Widths differ (160, 145, 160, 120), and Logs ends at 630, inside the window.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 340f, 375f, 160f, 45f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetAutoFit(true);
-WhatsNewButton.SetFontName("Main");
-WhatsNewButton.SetTint(1f, 1f, 1f, 0.7f);
-WhatsNewButton.SetTextScale(0.75f, 0.9f);
+WhatsNewButton.SetAutoScale(true);
+WhatsNewButton.SetFontId("Main");
+WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.SetTextKey("About_WhatsNew");
+WhatsNewButton.LookupText("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 10f, 375f, 160f, 45f);
 if (HomePageButton!=null) {
-HomePageButton.SetAutoFit(true);
-HomePageButton.SetFontName("Main");
-HomePageButton.SetTint(1f, 1f, 1f, 0.7f);
-HomePageButton.SetTextScale(0.75f, 0.9f);
+HomePageButton.SetAutoScale(true);
+HomePageButton.SetFontId("Main");
+HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.SetTextKey("Startup_HomePage");
+HomePageButton.LookupText("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 510f, 375f, 120f, 45f);
 if (LogButton!=null) {
-LogButton.SetAutoFit(true);
-LogButton.SetFontName("Main");
-LogButton.SetTint(1f, 1f, 1f, 0.7f);
-LogButton.SetTextScale(0.75f, 0.9f);
+LogButton.SetAutoScale(true);
+LogButton.SetFontId("Main");
+LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.SetTextKey("About_Log");
+LogButton.LookupText("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 180f, 375f, 145f, 45f);
 if (ForumsButton!=null) {
-ForumsButton.SetAutoFit(true);
-ForumsButton.SetFontName("Main");
-ForumsButton.SetTint(1f, 1f, 1f, 0.7f);
-ForumsButton.SetTextScale(0.75f, 0.9f);
+ForumsButton.SetAutoScale(true);
+ForumsButton.SetFontId("Main");
+ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.SetTextKey("About_Forums");
+ForumsButton.LookupText("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 100f, 295f, 140f, 25f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontName("Main");
-PlayPhoneButton.SetTint(1f, 1f, 1f, 0.7f);
-PlayPhoneButton.SetTextScale(0.75f, 0.9f);
+PlayPhoneButton.SetFontId("Main");
+PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 470f, 195f, 145f, 45f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoFit(true);
-ExtraActionButton.SetFontName("Main");
-ExtraActionButton.SetTint(1f, 1f, 1f, 0.7f);
-ExtraActionButton.SetTextScale(1f, 1f);
+ExtraActionButton.SetAutoScale(true);
+ExtraActionButton.SetFontId("Main");
+ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.SetTextKey("Common_InfoShort");
+ExtraActionButton.LookupText("Common_InfoShort");
 } else {
 e = false;
 }
@@ -687,17 +687,17 @@ e = false;
 // desktop layout.
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 25f, 95.97f, 595f, 87.67f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontName("Main");
-DetailsBackground.SetTint(1f, 1f, 1f, 0.7f);
-DetailsBackground.SetTextScale(1f, 1f);
+DetailsBackground.SetFontId("Main");
+DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 25f, 95.97f, 595f, 87.67f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontName("Main");
-DetailsPanel.SetTint(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFontId("Main");
+DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -760,68 +760,68 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 10f, 35f, 68.35f, 55f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontName("Main");
-FrameBackground.SetTint(1f, 1f, 1f, 0.7f);
-FrameBackground.SetTextScale(1f, 1f);
+FrameBackground.SetFontId("Main");
+FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.Hide();
+FrameBackground.HideIfVisible();
 } else {
 e = false;
 }
 // The title is centred: 112.5 + 415 / 2 = 320.
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 112.5f, 10f, 415f, 45f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontName("Main");
-TitleLabel.SetTint(1f, 1f, 1f, 0.8f);
-TitleLabel.SetTextScale(1.6f, 1.74f);
+TitleLabel.SetFontId("Main");
+TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 247.5f, 60f, 145f, 28.91f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontName("Main");
-VersionLabel.SetTint(1f, 1f, 1f, 0.7f);
-VersionLabel.SetTextScale(0.9f, 0.9f);
+VersionLabel.SetFontId("Main");
+VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.SetTextKey("Startup_Version");
+VersionLabel.LookupText("Startup_Version");
 } else {
 e = false;
 }
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 135f, 325f, 370f, 34.79f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontName("Main");
-CopyrightLabel.SetTint(1f, 1f, 1f, 0.7f);
-CopyrightLabel.SetTextScale(0.9f, 0.9f);
+CopyrightLabel.SetFontId("Main");
+CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 100f, 200f, 440f, 110f);
 if (InfoBox!=null) {
-InfoBox.SetFontName("Main");
-InfoBox.SetTint(1f, 1f, 1f, 0.7f);
-InfoBox.SetTextScale(1f, 1f);
+InfoBox.SetFontId("Main");
+InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 250f, 205f, 140f, 26.55f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontName("Main");
-ExtraInfoLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraInfoLabel.SetTextScale(0.9f, 0.9f);
+ExtraInfoLabel.SetFontId("Main");
+ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.SetTextKey("About_Extra1");
-ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.5922363f);
+ExtraInfoLabel.LookupText("About_Extra1");
+ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.5922363f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 100f, 265f, 440f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontName("Main");
-ExtraDetailsLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraDetailsLabel.SetTextScale(1f, 1f);
+ExtraDetailsLabel.SetFontId("Main");
+ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -830,18 +830,18 @@ e = false;
 // step for 35-tall buttons.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 540f, 10f, 90f, 35f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontName("Main");
-SendUserButton.SetTint(1f, 1f, 1f, 0.7f);
-SendUserButton.SetTextScale(0.75f, 0.9f);
+SendUserButton.SetFontId("Main");
+SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 540f, 50f, 90f, 35f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontName("Main");
-GetUserButton.SetTint(1f, 1f, 1f, 0.7f);
-GetUserButton.SetTextScale(0.75f, 0.9f);
+GetUserButton.SetFontId("Main");
+GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -850,61 +850,61 @@ e = false;
 // 4 * 120) / 3 is about 46.67 between buttons. In this layout none of them auto-fit.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 10f, 370f, 120f, 45f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetFontName("Main");
-WhatsNewButton.SetTint(1f, 1f, 1f, 0.7f);
-WhatsNewButton.SetTextScale(0.75f, 0.9f);
+WhatsNewButton.SetFontId("Main");
+WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.SetTextKey("About_WhatsNew");
+WhatsNewButton.LookupText("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 176.67f, 370f, 120f, 45f);
 if (HomePageButton!=null) {
-HomePageButton.SetFontName("Main");
-HomePageButton.SetTint(1f, 1f, 1f, 0.7f);
-HomePageButton.SetTextScale(0.75f, 0.9f);
+HomePageButton.SetFontId("Main");
+HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.SetTextKey("Startup_HomePage");
+HomePageButton.LookupText("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 510f, 370f, 120f, 45f);
 if (LogButton!=null) {
-LogButton.SetFontName("Main");
-LogButton.SetTint(1f, 1f, 1f, 0.7f);
-LogButton.SetTextScale(0.75f, 0.9f);
+LogButton.SetFontId("Main");
+LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.SetTextKey("About_Log");
+LogButton.LookupText("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 343.33f, 370f, 120f, 45f);
 if (ForumsButton!=null) {
-ForumsButton.SetFontName("Main");
-ForumsButton.SetTint(1f, 1f, 1f, 0.7f);
-ForumsButton.SetTextScale(0.75f, 0.9f);
+ForumsButton.SetFontId("Main");
+ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.SetTextKey("About_Forums");
+ForumsButton.LookupText("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 540f, 90f, 90f, 35f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontName("Main");
-PlayPhoneButton.SetTint(1f, 1f, 1f, 0.7f);
-PlayPhoneButton.SetTextScale(0.75f, 0.9f);
+PlayPhoneButton.SetFontId("Main");
+PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 400f, 205f, 138f, 50f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoFit(true);
-ExtraActionButton.SetFontName("Main");
-ExtraActionButton.SetTint(1f, 1f, 1f, 0.7f);
-ExtraActionButton.SetTextScale(1f, 1f);
+ExtraActionButton.SetAutoScale(true);
+ExtraActionButton.SetFontId("Main");
+ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.SetTextKey("Common_InfoShort");
+ExtraActionButton.LookupText("Common_InfoShort");
 } else {
 e = false;
 }
@@ -912,17 +912,17 @@ e = false;
 // 320, so both are centred.
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 113.7f, 95.97f, 412.61f, 100f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontName("Main");
-DetailsBackground.SetTint(1f, 1f, 1f, 0.7f);
-DetailsBackground.SetTextScale(1f, 1f);
+DetailsBackground.SetFontId("Main");
+DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 113.7f, 95.97f, 412.61f, 100f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontName("Main");
-DetailsPanel.SetTint(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFontId("Main");
+DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -984,19 +984,19 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 15f, 10f, 70f, 31.25f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontName("Main");
-FrameBackground.SetTint(1f, 1f, 1f, 0.7f);
-FrameBackground.SetTextScale(1f, 1f);
+FrameBackground.SetFontId("Main");
+FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.Hide();
+FrameBackground.HideIfVisible();
 } else {
 e = false;
 }
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 133.75f, 5f, 372.5f, 25f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontName("Main");
-TitleLabel.SetTint(1f, 1f, 1f, 0.8f);
-TitleLabel.SetTextScale(1.6f, 1.74f);
+TitleLabel.SetFontId("Main");
+TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -1004,48 +1004,48 @@ e = false;
 // Centred: 248 + 145 / 2 = 320.5, about the midpoint.
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 248f, 45f, 145f, 11f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontName("Main");
-VersionLabel.SetTint(1f, 1f, 1f, 0.7f);
-VersionLabel.SetTextScale(0.9f, 0.9f);
+VersionLabel.SetFontId("Main");
+VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.SetTextKey("Startup_Version");
+VersionLabel.LookupText("Startup_Version");
 } else {
 e = false;
 }
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 130.65f, 375f, 375f, 20f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontName("Main");
-CopyrightLabel.SetTint(1f, 1f, 1f, 0.7f);
-CopyrightLabel.SetTextScale(0.9f, 0.9f);
+CopyrightLabel.SetFontId("Main");
+CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 60f, 270f, 520f, 60f);
 if (InfoBox!=null) {
-InfoBox.SetFontName("Main");
-InfoBox.SetTint(1f, 1f, 1f, 0.7f);
-InfoBox.SetTextScale(1f, 1f);
+InfoBox.SetFontId("Main");
+InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 198.75f, 275f, 242.5f, 15f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontName("Main");
-ExtraInfoLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraInfoLabel.SetTextScale(0.9f, 0.9f);
+ExtraInfoLabel.SetFontId("Main");
+ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.SetTextKey("About_Extra1");
-ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.5580932f);
+ExtraInfoLabel.LookupText("About_Extra1");
+ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.5580932f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 95f, 305f, 450f, 20f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontName("Main");
-ExtraDetailsLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraDetailsLabel.SetTextScale(1f, 1f);
+ExtraDetailsLabel.SetFontId("Main");
+ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -1054,18 +1054,18 @@ e = false;
 // overlap both if it were shown.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 520f, 10f, 105f, 20f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontName("Main");
-SendUserButton.SetTint(1f, 1f, 1f, 0.7f);
-SendUserButton.SetTextScale(0.75f, 0.9f);
+SendUserButton.SetFontId("Main");
+SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 520f, 35f, 105f, 20f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontName("Main");
-GetUserButton.SetTint(1f, 1f, 1f, 0.7f);
-GetUserButton.SetTextScale(0.75f, 0.9f);
+GetUserButton.SetFontId("Main");
+GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -1074,66 +1074,66 @@ e = false;
 // with auto-fit on.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 15f, 410f, 120f, 30f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetAutoFit(true);
-WhatsNewButton.SetFontName("Main");
-WhatsNewButton.SetTint(1f, 1f, 1f, 0.7f);
-WhatsNewButton.SetTextScale(0.75f, 0.9f);
+WhatsNewButton.SetAutoScale(true);
+WhatsNewButton.SetFontId("Main");
+WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.SetTextKey("About_WhatsNew");
+WhatsNewButton.LookupText("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 176.67f, 410f, 120f, 30f);
 if (HomePageButton!=null) {
-HomePageButton.SetAutoFit(true);
-HomePageButton.SetFontName("Main");
-HomePageButton.SetTint(1f, 1f, 1f, 0.7f);
-HomePageButton.SetTextScale(0.75f, 0.9f);
+HomePageButton.SetAutoScale(true);
+HomePageButton.SetFontId("Main");
+HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.SetTextKey("Startup_HomePage");
+HomePageButton.LookupText("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 505f, 410f, 120f, 30f);
 if (LogButton!=null) {
-LogButton.SetAutoFit(true);
-LogButton.SetFontName("Main");
-LogButton.SetTint(1f, 1f, 1f, 0.7f);
-LogButton.SetTextScale(0.75f, 0.9f);
+LogButton.SetAutoScale(true);
+LogButton.SetFontId("Main");
+LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.SetTextKey("About_Log");
+LogButton.LookupText("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 343.33f, 410f, 120f, 30f);
 if (ForumsButton!=null) {
-ForumsButton.SetAutoFit(true);
-ForumsButton.SetFontName("Main");
-ForumsButton.SetTint(1f, 1f, 1f, 0.7f);
-ForumsButton.SetTextScale(0.75f, 0.9f);
+ForumsButton.SetAutoScale(true);
+ForumsButton.SetFontId("Main");
+ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.SetTextKey("About_Forums");
+ForumsButton.LookupText("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 520f, 25f, 105f, 20f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontName("Main");
-PlayPhoneButton.SetTint(1f, 1f, 1f, 0.7f);
-PlayPhoneButton.SetTextScale(0.75f, 0.9f);
+PlayPhoneButton.SetFontId("Main");
+PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-PlayPhoneButton.Hide();
+PlayPhoneButton.HideIfVisible();
 } else {
 e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 465f, 275f, 107.5f, 30f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoFit(true);
-ExtraActionButton.SetFontName("Main");
-ExtraActionButton.SetTint(1f, 1f, 1f, 0.7f);
-ExtraActionButton.SetTextScale(1f, 1f);
+ExtraActionButton.SetAutoScale(true);
+ExtraActionButton.SetFontId("Main");
+ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.SetTextKey("Common_InfoShort");
+ExtraActionButton.LookupText("Common_InfoShort");
 } else {
 e = false;
 }
@@ -1141,17 +1141,17 @@ e = false;
 // horizontal extent.
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 60f, 65.97f, 520f, 200f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontName("Main");
-DetailsBackground.SetTint(1f, 1f, 1f, 0.7f);
-DetailsBackground.SetTextScale(1f, 1f);
+DetailsBackground.SetFontId("Main");
+DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 60f, 65.97f, 520f, 200f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontName("Main");
-DetailsPanel.SetTint(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFontId("Main");
+DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1214,40 +1214,40 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 15f, 15f, 50f, 50f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontName("Main");
-FrameBackground.SetTint(1f, 1f, 1f, 0.7f);
-FrameBackground.SetTextScale(1f, 1f);
+FrameBackground.SetFontId("Main");
+FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.Hide();
+FrameBackground.HideIfVisible();
 } else {
 e = false;
 }
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 145f, 10f, 350f, 30f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontName("Main");
-TitleLabel.SetTint(1f, 1f, 1f, 0.8f);
-TitleLabel.SetTextScale(1.6f, 1.74f);
+TitleLabel.SetFontId("Main");
+TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 207.5f, 55f, 225f, 20f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontName("Main");
-VersionLabel.SetTint(1f, 1f, 1f, 0.7f);
-VersionLabel.SetTextScale(0.9f, 0.9f);
+VersionLabel.SetFontId("Main");
+VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.SetTextKey("Startup_Version");
+VersionLabel.LookupText("Startup_Version");
 // Only in this layout is the version text dimmed, with the same alpha as the extra info caption.
-VersionLabel.SetTextColour(1f, 1f, 1f, 0.503999f);
+VersionLabel.SetTintRgba(1f, 1f, 1f, 0.503999f);
 } else {
 e = false;
 }
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 125.5f, 360f, 385f, 20f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontName("Main");
-CopyrightLabel.SetTint(1f, 1f, 1f, 0.7f);
-CopyrightLabel.SetTextScale(0.9f, 0.9f);
+CopyrightLabel.SetFontId("Main");
+CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -1255,29 +1255,29 @@ e = false;
 // Centred: 107.35 + 425 / 2 is about 320. The details background and panel share this x and width.
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 107.35f, 270f, 425f, 70f);
 if (InfoBox!=null) {
-InfoBox.SetFontName("Main");
-InfoBox.SetTint(1f, 1f, 1f, 0.7f);
-InfoBox.SetTextScale(1f, 1f);
+InfoBox.SetFontId("Main");
+InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 179.64f, 275f, 280f, 14.13f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontName("Main");
-ExtraInfoLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraInfoLabel.SetTextScale(0.9f, 0.9f);
+ExtraInfoLabel.SetFontId("Main");
+ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.SetTextKey("About_Extra1");
-ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.503999f);
+ExtraInfoLabel.LookupText("About_Extra1");
+ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.503999f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 120f, 310f, 400f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontName("Main");
-ExtraDetailsLabel.SetTint(1f, 1f, 1f, 0.7f);
-ExtraDetailsLabel.SetTextScale(1f, 1f);
+ExtraDetailsLabel.SetFontId("Main");
+ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -1286,99 +1286,99 @@ e = false;
 // get button.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 550f, 10f, 80f, 30f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontName("Main");
-SendUserButton.SetTint(1f, 1f, 1f, 0.7f);
-SendUserButton.SetTextScale(0.75f, 0.9f);
+SendUserButton.SetFontId("Main");
+SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 550f, 45f, 80f, 30f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontName("Main");
-GetUserButton.SetTint(1f, 1f, 1f, 0.7f);
-GetUserButton.SetTextScale(0.75f, 0.9f);
+GetUserButton.SetFontId("Main");
+GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 10f, 395f, 120f, 35f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetAutoFit(true);
-WhatsNewButton.SetFontName("Main");
-WhatsNewButton.SetTint(1f, 1f, 1f, 0.7f);
-WhatsNewButton.SetTextScale(0.75f, 0.9f);
+WhatsNewButton.SetAutoScale(true);
+WhatsNewButton.SetFontId("Main");
+WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.SetTextKey("About_WhatsNew");
+WhatsNewButton.LookupText("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 175f, 395f, 120f, 35f);
 if (HomePageButton!=null) {
-HomePageButton.SetAutoFit(true);
-HomePageButton.SetFontName("Main");
-HomePageButton.SetTint(1f, 1f, 1f, 0.7f);
-HomePageButton.SetTextScale(0.75f, 0.9f);
+HomePageButton.SetAutoScale(true);
+HomePageButton.SetFontId("Main");
+HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.SetTextKey("Startup_HomePage");
+HomePageButton.LookupText("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 510f, 395f, 120f, 35f);
 if (LogButton!=null) {
-LogButton.SetAutoFit(true);
-LogButton.SetFontName("Main");
-LogButton.SetTint(1f, 1f, 1f, 0.7f);
-LogButton.SetTextScale(0.75f, 0.9f);
+LogButton.SetAutoScale(true);
+LogButton.SetFontId("Main");
+LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.SetTextKey("About_Log");
+LogButton.LookupText("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 345f, 395f, 120f, 35f);
 if (ForumsButton!=null) {
-ForumsButton.SetAutoFit(true);
-ForumsButton.SetFontName("Main");
-ForumsButton.SetTint(1f, 1f, 1f, 0.7f);
-ForumsButton.SetTextScale(0.75f, 0.9f);
+ForumsButton.SetAutoScale(true);
+ForumsButton.SetFontId("Main");
+ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.SetTextKey("About_Forums");
+ForumsButton.LookupText("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 555f, 45f, 80f, 30f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontName("Main");
-PlayPhoneButton.SetTint(1f, 1f, 1f, 0.7f);
-PlayPhoneButton.SetTextScale(0.75f, 0.9f);
+PlayPhoneButton.SetFontId("Main");
+PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-PlayPhoneButton.Hide();
+PlayPhoneButton.HideIfVisible();
 } else {
 e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 445f, 275f, 84f, 33f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetFontName("Main");
-ExtraActionButton.SetTint(1f, 1f, 1f, 0.7f);
-ExtraActionButton.SetTextScale(1f, 1f);
+ExtraActionButton.SetFontId("Main");
+ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.SetTextKey("Common_InfoShort");
+ExtraActionButton.LookupText("Common_InfoShort");
 } else {
 e = false;
 }
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 107.35f, 85.97f, 425f, 180f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontName("Main");
-DetailsBackground.SetTint(1f, 1f, 1f, 0.7f);
-DetailsBackground.SetTextScale(1f, 1f);
+DetailsBackground.SetFontId("Main");
+DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 107.35f, 85.97f, 425f, 180f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontName("Main");
-DetailsPanel.SetTint(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFontId("Main");
+DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {

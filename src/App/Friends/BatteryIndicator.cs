@@ -150,7 +150,7 @@ namespace App.Friends
       }
 
       BatteryHandle                        = new ManagedTexture(App, null, false);
-      if (BatteryHandle.LoadImage(ButtonFilename, true, ManagedTexture.TextureAlphaMode.Premultiplied) == false)
+      if (BatteryHandle.LoadImage(ButtonFilename, true, ManagedTexture.TextureAlphaMode.RequireAlpha) == false)
       {
         Log2.Error("Could not load battery texture");
 
@@ -201,11 +201,11 @@ namespace App.Friends
       if (Show == true)
       {
         // Notes whether 2D drawing was active so it can be switched back on afterward.
-        hasDraw2d = App.SceneRenderer.Is2dDraw(true);
+        hasDraw2d = App.SceneRenderer.TryPrepare(true);
       }
 
       App.SceneRenderer.Set2dOrtho(true);
-      App.SceneRenderer.SetSpriteMode();
+      App.SceneRenderer.ResetWorldTransform();
 
       if (bar.IsHorizontal)
       {
@@ -292,7 +292,7 @@ namespace App.Friends
 
       if (hasDraw2d == true)
       {
-        App.SceneRenderer.SwitchTo2dDraw();
+        App.SceneRenderer.FinishFrame();
       }
 
       App.SceneRenderer.Set2dOrtho(false);

@@ -51,7 +51,7 @@ namespace App.Friends
 
             if (programName != null)
             {
-                Log2.Assert(TextTools.A(programName, false, false, false, false), "Program name is not alpha-numeric.");
+                Log2.Assert(TextTools.IsSafeText(programName, false, false, false, false), "Program name is not alpha-numeric.");
                 this.ProgramName = programName;
             }
             else
@@ -309,23 +309,23 @@ namespace App.Friends
             {
                 if (this.menuBackgroundTexture == null)
                 {
-                    this.game.SceneRenderer.H();
+                    this.game.SceneRenderer.ClearColourBuffer();
                 }
                 else
                 {
                     // The value returned here decides whether the matching call runs after
                     // drawing.
-                    bool restore = this.game.SceneRenderer.G(true);
+                    bool restore = this.game.SceneRenderer.TryPrepare(true);
 
-                    this.game.SceneRenderer.d(false);
+                    this.game.SceneRenderer.BeginSpriteBatch(false);
 
                     this.menuBackgroundTexture.Flush();
 
-                    this.game.SceneRenderer.P();
+                    this.game.SceneRenderer.EndSpriteBatch();
 
                     if (restore)
                     {
-                        this.game.SceneRenderer.ak();
+                        this.game.SceneRenderer.FinishFrame();
                     }
                 }
             }
@@ -333,17 +333,17 @@ namespace App.Friends
             {
                 if (this.menuBackgroundPictures == null)
                 {
-                    this.game.SceneRenderer.H();
+                    this.game.SceneRenderer.ClearColourBuffer();
                 }
                 else
                 {
-                    bool restore = this.game.SceneRenderer.G(true);
+                    bool restore = this.game.SceneRenderer.TryPrepare(true);
 
                     this.menuBackgroundPictures.DrawAllSets();
 
                     if (restore)
                     {
-                        this.game.SceneRenderer.ak();
+                        this.game.SceneRenderer.FinishFrame();
                     }
                 }
             }
@@ -474,8 +474,8 @@ namespace App.Friends
                 {
                     float scale = this.GetScale (layout);
 
-                    if (this.game.IsPhone (layout) && this.game.ViewportManager.tz < PhonePortraitAspect ||
-                        this.game.IsTablet (layout) && this.game.ViewportManager.tz < TabletPortraitAspect)
+                    if (this.game.IsPhone (layout) && this.game.ViewportManager.aspectRatio < PhonePortraitAspect ||
+                        this.game.IsTablet (layout) && this.game.ViewportManager.aspectRatio < TabletPortraitAspect)
                     {
                         x *= scale;
                         y *= scale;
@@ -487,8 +487,8 @@ namespace App.Friends
 
                     // For example, a phone in landscape with a value of 1.4, which is below 1.61,
                     // gets both factors 1.4 / 1.61, about 0.87.
-                    if (this.game.IsPhone (layout) && this.game.ViewportManager.tz < PhoneLandscapeAspect ||
-                        this.game.IsTablet (layout) && this.game.ViewportManager.tz < TabletLandscapeAspect)
+                    if (this.game.IsPhone (layout) && this.game.ViewportManager.aspectRatio < PhoneLandscapeAspect ||
+                        this.game.IsTablet (layout) && this.game.ViewportManager.aspectRatio < TabletLandscapeAspect)
                     {
                         x *= scale;
                         y *= scale;
@@ -517,22 +517,22 @@ namespace App.Friends
             {
                 if (this.game.IsPortrait (layout))
                 {
-                    return (this.game.ViewportManager.tz / PhonePortraitAspect);
+                    return (this.game.ViewportManager.aspectRatio / PhonePortraitAspect);
                 }
                 else
                 {
-                    return (this.game.ViewportManager.tz / PhoneLandscapeAspect);
+                    return (this.game.ViewportManager.aspectRatio / PhoneLandscapeAspect);
                 }
             }
             else
             {
                 if (this.game.IsPortrait (layout))
                 {
-                    return (this.game.ViewportManager.tz / TabletPortraitAspect);
+                    return (this.game.ViewportManager.aspectRatio / TabletPortraitAspect);
                 }
                 else
                 {
-                    return (this.game.ViewportManager.tz / TabletLandscapeAspect);
+                    return (this.game.ViewportManager.aspectRatio / TabletLandscapeAspect);
                 }
             }
         }
@@ -1043,7 +1043,7 @@ namespace App.Friends
             // once and is not read again by CheckForUpdates.
             this.settingsLoaded = true;
 
-            ResolutionSettings? settings = ReadSettingsFile(this.game.C(false), this.encryptor, this.moduleInfo.SetupVersion);
+            ResolutionSettings? settings = ReadSettingsFile(this.game.GetAppDataFolder(false), this.encryptor, this.moduleInfo.SetupVersion);
 
             if (settings == null)
             {
@@ -1130,7 +1130,7 @@ namespace App.Friends
 
         private string GetSettingsFilePath()
         {
-            return SettingsManager.BuildSettingsFilePath(this.game.C(false));
+            return SettingsManager.BuildSettingsFilePath(this.game.GetAppDataFolder(false));
         }
 
         private static string BuildSettingsFilePath(string folder)
@@ -1220,7 +1220,7 @@ namespace App.Friends
         {
             if (exitedOk && this.moduleInfo.RequiresLicense)
             {
-                if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Free && !this.Resolution.TrialLicenseWasAccepted)
+                if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Trial && !this.Resolution.TrialLicenseWasAccepted)
                 {
                     Log2.Error("Free license was not accepted.");
                 }
@@ -1338,7 +1338,7 @@ namespace App.Friends
                 return false;
             }
 
-            if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Free)
+            if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Trial)
             {
                 if (this.Resolution.TrialLicenseWasAccepted)
                 {
@@ -1416,7 +1416,7 @@ namespace App.Friends
 
             // The Free, Extra1 and Extra2 editions share the redistribution text. Full gets the
             // no-copying text. Any other edition yields null.
-            if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Free || this.moduleInfo.LicenseKind == UpdateManager.EditionType.Extra1 || this.moduleInfo.LicenseKind == UpdateManager.EditionType.Extra2)
+            if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Trial || this.moduleInfo.LicenseKind == UpdateManager.EditionType.Extra1 || this.moduleInfo.LicenseKind == UpdateManager.EditionType.Extra2)
             {
                 text += "Distribution\n";
                 text += "\n";
@@ -1464,11 +1464,11 @@ namespace App.Friends
                 messageWindows.EndPopup();
             }
 
-            messageWindows.A(0.8f);
-            messageWindows.A("I Accept", "I Do Not Accept");
-            messageWindows.B(this.GetLicenseTitle(), this.GetLicenseText(), new MessageWindowManager.PopupCallback(this.OnLicenseDialogClosed));
+            messageWindows.SetMessageScale(0.8f);
+            messageWindows.SetButtonCaptions("I Accept", "I Do Not Accept");
+            messageWindows.ShowQuestion(this.GetLicenseTitle(), this.GetLicenseText(), new MessageWindowManager.PopupCallback(this.OnLicenseDialogClosed));
 
-            messageWindows.aC()?.A(TextRenderer.HorizontalAlignment.Left);
+            messageWindows.GetPopupText()?.SetAlignment(TextRenderer.HorizontalAlignment.Left);
         }
 
         /// <summary>
@@ -1491,7 +1491,7 @@ namespace App.Friends
         /// </summary>
         private void AcceptLicense()
         {
-            if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Free)
+            if (this.moduleInfo.LicenseKind == UpdateManager.EditionType.Trial)
             {
                 this.Resolution.TrialLicenseWasAccepted = true;
                 this.SaveSettings(false);
@@ -1531,24 +1531,24 @@ namespace App.Friends
 
             this.SyncWindowSize();
 
-            this.Resolution.Windowed = this.game.ViewportManager.tv;
+            this.Resolution.Windowed = this.game.ViewportManager.needsRefresh;
 
-            if (this.game.ViewportManager.tv)
+            if (this.game.ViewportManager.needsRefresh)
             {
                 if (this.game.ViewportManager != null)
                 {
-                    this.game.ViewportManager.A(ref this.Resolution.WX, ref this.Resolution.WY);
+                    this.game.ViewportManager.GetWindowPosition(ref this.Resolution.WX, ref this.Resolution.WY);
                 }
 
-                this.Resolution.WW = this.game.ViewportManager.A().W;
-                this.Resolution.WH = this.game.ViewportManager.A().H;
+                this.Resolution.WW = this.game.ViewportManager.BaseSize().W;
+                this.Resolution.WH = this.game.ViewportManager.BaseSize().H;
 
                 this.Resolution.AA = (int)this.game.GetMultiSampleCount();
             }
             else
             {
-                this.Resolution.FSW = this.game.ViewportManager.A().W;
-                this.Resolution.FSH = this.game.ViewportManager.A().H;
+                this.Resolution.FSW = this.game.ViewportManager.BaseSize().W;
+                this.Resolution.FSH = this.game.ViewportManager.BaseSize().H;
 
                 this.Resolution.AA = (int)this.game.GetMultiSampleCount();
             }
@@ -1561,7 +1561,7 @@ namespace App.Friends
         public void SyncWindowSize()
         {
             if (this.game.ViewportManager == null ||
-                !this.game.ViewportManager.tv)
+                !this.game.ViewportManager.needsRefresh)
             {
                 return;
             }
@@ -1573,7 +1573,7 @@ namespace App.Friends
                 return;
             }
 
-            this.game.ViewportManager.A(new Engine.ISize(area.W, area.H));
+            this.game.ViewportManager.KeepWindowInBounds(new Engine.ISize(area.W, area.H));
         }
 
         /// <summary>
@@ -1589,22 +1589,22 @@ namespace App.Friends
 
             this.CaptureWindowState();
 
-            if (this.game.ViewportManager.tv)
+            if (this.game.ViewportManager.needsRefresh)
             {
                 if (this.Resolution.FSW > 0 && this.Resolution.FSH > 0)
                 {
-                    this.game.A(this.Resolution.FSW, this.Resolution.FSH, this.Resolution.FSFormat, null);
+                    this.game.EnterFullScreen(this.Resolution.FSW, this.Resolution.FSH, this.Resolution.FSFormat, null);
                 }
                 else
                 {
-                    this.game.A(null, null, (SurfaceFormat?)null, null);
+                    this.game.EnterFullScreen(null, null, (SurfaceFormat?)null, null);
                 }
             }
             else
             {
                 if (this.Resolution.WW > 0 && this.Resolution.WH > 0)
                 {
-                    this.game.A(this.Resolution.WX,
+                    this.game.ExitFullScreen(this.Resolution.WX,
                         this.Resolution.WY,
                         this.Resolution.WW,
                         this.Resolution.WH,
@@ -1613,7 +1613,7 @@ namespace App.Friends
                 }
                 else
                 {
-                    this.game.A(null, null, null, null, null, null);
+                    this.game.ExitFullScreen(null, null, null, null, null, null);
                 }
             }
         }

@@ -1119,7 +1119,7 @@ namespace App.Friends
 
 				if (setOptions.UsingCustomPhoto)
 				{
-					s = game.C(true) + "/SelectedBoard.tga";
+					s = game.GetAppDataFolder(true) + "/SelectedBoard.tga";
 
 					if (!DataFile.FileExists(s, true))
 					{
@@ -1249,11 +1249,11 @@ namespace App.Friends
 
 				if (boardMesh != null)
 				{
-					boardMesh.d();
+					boardMesh.Clear();
 					boardMesh = null;
 				}
 
-				boardMesh = new VertexBuffer(game, VertexBuffer.bkt.BDx, 40, desktopTexture);
+				boardMesh = new VertexBuffer(game, VertexBuffer.VertexKind.PositionNormalTexture, 40, desktopTexture);
 
 				UpdateBoardGeometry();
 			}
@@ -1357,14 +1357,14 @@ namespace App.Friends
 						float y1 = y + h2 * j;
 						float y2 = y1 + h2;
 
-						boardMesh.a(index, new Vector3(x1, y1, 0f), new Vector3(x1, y2, 0f), new Vector3(x2, y2, 0f));
-						boardMesh.a(index + 1, new Vector3(x1, y1, 0f), new Vector3(x2, y2, 0f), new Vector3(x2, y1, 0f));
+						boardMesh.SetTrianglePositions(index, new Vector3(x1, y1, 0f), new Vector3(x1, y2, 0f), new Vector3(x2, y2, 0f));
+						boardMesh.SetTrianglePositions(index + 1, new Vector3(x1, y1, 0f), new Vector3(x2, y2, 0f), new Vector3(x2, y1, 0f));
 
-						boardMesh.A(index, new Vector2(tx, ty), new Vector2(tx, ty2), new Vector2(tx2, ty2));
-						boardMesh.A(index + 1, new Vector2(tx, ty), new Vector2(tx2, ty2), new Vector2(tx2, ty));
+						boardMesh.SetTriangleTextureCoordinates(index, new Vector2(tx, ty), new Vector2(tx, ty2), new Vector2(tx2, ty2));
+						boardMesh.SetTriangleTextureCoordinates(index + 1, new Vector2(tx, ty), new Vector2(tx2, ty2), new Vector2(tx2, ty));
 
-						boardMesh.B(index, in boardNormal, in boardNormal, in boardNormal);
-						boardMesh.B(index + 1, in boardNormal, in boardNormal, in boardNormal);
+						boardMesh.SetTriangleNormals(index, in boardNormal, in boardNormal, in boardNormal);
+						boardMesh.SetTriangleNormals(index + 1, in boardNormal, in boardNormal, in boardNormal);
 					}
 				}
 			}
@@ -1912,28 +1912,28 @@ namespace App.Friends
 				{
 					if (mobileFullScreen)
 					{
-						bool afa = game.SceneRenderer.G(true);
-						bool aea = game.SceneRenderer.p();
+						bool afa = game.SceneRenderer.TryPrepare(true);
+						bool aea = game.SceneRenderer.TryBeginSpriteBatch();
 
 						mobileTexture.Flush();
 
 						if (aea)
 						{
-							game.SceneRenderer.P();
+							game.SceneRenderer.EndSpriteBatch();
 						}
 
 						if (afa)
 						{
-							game.SceneRenderer.ak();
+							game.SceneRenderer.FinishFrame();
 						}
 					}
 					else
 					{
-						bool aea = game.SceneRenderer.p();
+						bool aea = game.SceneRenderer.TryBeginSpriteBatch();
 						mobileTexture.Render();
 						if (aea)
 						{
-							game.SceneRenderer.P();
+							game.SceneRenderer.EndSpriteBatch();
 						}
 					}
 				}
@@ -1947,29 +1947,29 @@ namespace App.Friends
 						errorCount ++;
 					}
 
-					game.SceneRenderer.H();
+					game.SceneRenderer.ClearColourBuffer();
 				}
 			}
 			else
 			{
                 BackgroundSettings bh = GetCurrentBackground();
 
-				if (bh.TableType != 0 && boardMesh != null && boardMesh.A())
+				if (bh.TableType != 0 && boardMesh != null && boardMesh.IsBuilt())
 				{
-					game.SceneRenderer.k();
+					game.SceneRenderer.ResetBlendMode();
 					// Unlit tables have lighting disabled around the draw and restored after it.
 					if (!bh.TableLit)
 					{
-						game.SceneRenderer.u();
+						game.SceneRenderer.DisableLighting();
 					}
-					game.SceneRenderer.d(false);
-					boardMesh.D();
-					game.SceneRenderer.P();
+					game.SceneRenderer.BeginSpriteBatch(false);
+					boardMesh.Draw();
+					game.SceneRenderer.EndSpriteBatch();
 					if (!bh.TableLit)
 					{
-						game.SceneRenderer.U();
+						game.SceneRenderer.EnableLighting();
 					}
-					game.SceneRenderer.L();
+					game.SceneRenderer.DisableBlend();
 				}
 			}
 		}
@@ -1988,7 +1988,7 @@ namespace App.Friends
 
 			if (boardMesh != null)
 			{
-				boardMesh.d();
+				boardMesh.Clear();
 			}
 
 			if (backgroundTexture != null)

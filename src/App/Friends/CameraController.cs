@@ -91,11 +91,11 @@ namespace App.Friends {
                 Log2.ReportInternalError (null);
                 return null;
             }
-            if (game.SceneRenderer == null  ||  !game.SceneRenderer.q())
+            if (game.SceneRenderer == null  ||  !game.SceneRenderer.IsDeviceReady())
                 return null;
             // The limit is kept at 90% of the renderer's value, and it is cached in
             // MaxZoomDistance for SetZoomDistance.
-            MaxZoomDistance = game.SceneRenderer.aK() * 0.9f;
+            MaxZoomDistance = game.SceneRenderer.GetFarPlane() * 0.9f;
             return MaxZoomDistance;
         }
 
@@ -269,13 +269,13 @@ namespace App.Friends {
             }
             cam.UpdateLookFromAndAtVectors (ref LookFrom,
                                               ref LookAt);
-            game.SceneRenderer.A (cam.FOV, false);
+            game.SceneRenderer.SetFieldOfView (cam.FOV, false);
             // aspectScale multiplies the stored aspect, for example 1.31037 times 1.2 gives about
             // 1.572.
             if (aspectScale != null)
-                game.SceneRenderer.B (cam.Aspect * aspectScale.Value, true);
+                game.SceneRenderer.SetFieldOfViewAdjusted (cam.Aspect * aspectScale.Value, true);
             else
-                game.SceneRenderer.B (cam.Aspect, true);
+                game.SceneRenderer.SetFieldOfViewAdjusted (cam.Aspect, true);
 
             UpdateView();
         }
@@ -309,9 +309,9 @@ namespace App.Friends {
             LookAt = new Vector3 (cam.From.X,
                                -cam.From.Y,
                                 cam.From.Z);
-            game.SceneRenderer.A (cam.FOV, false);
+            game.SceneRenderer.SetFieldOfView (cam.FOV, false);
             // The aspect comes from the viewport, not from cam.Aspect.
-            game.SceneRenderer.a (game.ViewportManager.tz, true);
+            game.SceneRenderer.SetAspectRatio (game.ViewportManager.aspectRatio, true);
 
             UpdateView();
         }
@@ -330,7 +330,7 @@ namespace App.Friends {
         public void UpdateView() {
             if (game.SceneRenderer == null)
                 return;
-            game.SceneRenderer.E (LookFrom, LookAt);
+            game.SceneRenderer.LookAtFromTo (LookFrom, LookAt);
         }
 
         public static float GetMinimumZoom() {

@@ -260,7 +260,7 @@ namespace App.Friends {
                 Log2.Error("No resoultion.");
                 return (sbyte) -1;
             }
-            if (!this.CardsClass.ApplyDisplayMode(_modules.Settings.Preferences.CardTexQuality, controlled_desk_res_generation)) {
+            if (!this.CardsClass.ApplyDisplayMode(_modules.Settings.Resolution.CardTexQuality, controlled_desk_res_generation)) {
                 if (test_it)
                     return (sbyte) 1;
                 else
@@ -326,7 +326,7 @@ namespace App.Friends {
                 Log2.Error("No resolution.");
                 return false;
             }
-            return this.CardsClass.ApplyDisplayMode(_modules.Settings.Preferences.CardTexQuality, controlled_desk_res_generation);
+            return this.CardsClass.ApplyDisplayMode(_modules.Settings.Resolution.CardTexQuality, controlled_desk_res_generation);
         }
         public bool LoadDeckAssets(DeckManager decks) {
             if ((object) _program == null) {

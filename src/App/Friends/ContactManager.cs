@@ -73,10 +73,10 @@ namespace App.Friends
 
       // Reading the address book is done out of full screen; the pause and display change are
       // undone below only when this branch ran.
-      if (LeaveFullScreen && (App.ViewportManager != null) && !App.ViewportManager.IsWindowed)
+      if (LeaveFullScreen && (App.ViewportManager != null) && !App.ViewportManager.needsRefresh)
       {
         App.IsPaused = true;
-        App.ChangeDisplayMode(null, null, null, null, null, null);
+        App.ExitFullScreen(null, null, null, null, null, null);
         IsChanged = true;
       }
 
@@ -105,13 +105,13 @@ namespace App.Friends
 
       if (IsChanged)
       {
-        App.RestoreDisplayMode(null, null, null, null);
+        App.EnterFullScreen(null, null, null, null);
         App.IsPaused = false;
       }
 
       // Nothing added while still full screen is only logged as a likely cause; the import is
       // still marked as done below.
-      if (!HasAdded && !IsChanged && (App.ViewportManager != null) && !App.ViewportManager.IsWindowed)
+      if (!HasAdded && !IsChanged && (App.ViewportManager != null) && !App.ViewportManager.needsRefresh)
       {
         Log2.Warn("Contacts probably did not work due to fullscreen mode.");
       }
@@ -169,7 +169,7 @@ namespace App.Friends
 
       if (StringExtensions.IsNullOrEmpty(Email))
       {
-        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailMissing", "You must provide an email address.", false)?.GetText();
+        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailMissing", "You must provide an email address.", false)?.GetKey();
         return -1;
       }
 
@@ -178,13 +178,13 @@ namespace App.Friends
       Email = Email.Trim();
       if (Email.Length > MaxEmailLength)
       {
-        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailTooLong", "The email address is too long.", false)?.GetText();
+        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailTooLong", "The email address is too long.", false)?.GetKey();
         return -1;
       }
 
       if (!DesktopHelper.IsValidEmail(Email, -1))
       {
-        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailNotValid", "The email address is not valid.", false)?.GetText();
+        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailNotValid", "The email address is not valid.", false)?.GetKey();
         return -1;
       }
 
@@ -193,7 +193,7 @@ namespace App.Friends
       FirstName = FirstName.Trim();
       if (StringExtensions.IsNullOrEmpty(FirstName))
       {
-        Error = LanguageManager.FetchTextOrDefault("Contacts_FirstNameMissing", "You must provide a first name.", false)?.GetText();
+        Error = LanguageManager.FetchTextOrDefault("Contacts_FirstNameMissing", "You must provide a first name.", false)?.GetKey();
         return -1;
       }
 
@@ -206,7 +206,7 @@ namespace App.Friends
       // EqualsCultureIgnoreCase.
       if (Contacts.Where(Item => StringExtensions.EqualsNullSafe(Item.Email, Email)).FirstOrDefault() != null)
       {
-        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailAlreadyExists", "A contact with that email address already exists.", false)?.GetText();
+        Error = LanguageManager.FetchTextOrDefault("Contacts_EmailAlreadyExists", "A contact with that email address already exists.", false)?.GetKey();
         return -1;
       }
 

@@ -348,7 +348,7 @@ namespace App.Friends
                 return true;
             }
 
-            if (manager == null || !manager.GetScreens().HasScreen() || manager.GetScreen() != CountryTag)
+            if (manager == null || !manager.GetScreens().HasState() || manager.GetScreen() != CountryTag)
             {
                 return true;
             }
@@ -404,7 +404,7 @@ namespace App.Friends
 
             // On failure the instance is dropped, so the next call starts over with a fresh
             // object.
-            if (!m_CountryFlagsGraphic.LoadImage(this.GetTexturePath(), true, ManagedTexture.TextureAlphaMode.Premultiplied))
+            if (!m_CountryFlagsGraphic.LoadImage(this.GetTexturePath(), true, ManagedTexture.TextureAlphaMode.RequireAlpha))
             {
                 m_CountryFlagsGraphic = null;
                 isLoading = false;
@@ -783,15 +783,15 @@ namespace App.Friends
 
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                size = new Size(fSize * m_Main.ViewportManager.tX, fSize * LargeScale);
+                size = new Size(fSize * m_Main.ViewportManager.fitX, fSize * LargeScale);
             }
             else if (m_Main.IsPortraitNow())
             {
-                size = new Size(fSize * m_Main.ViewportManager.tX, fSize * 0.5f);
+                size = new Size(fSize * m_Main.ViewportManager.fitX, fSize * 0.5f);
             }
             else
             {
-                size = new Size(fSize * m_Main.ViewportManager.tX, fSize * 1.0f);
+                size = new Size(fSize * m_Main.ViewportManager.fitX, fSize * 1.0f);
             }
 
             // Removes one gap from each side of the width. A button narrower than two gaps leaves

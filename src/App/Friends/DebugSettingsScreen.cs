@@ -441,10 +441,10 @@ namespace App.Friends
             // other controls.
             if (this.TitleLabel != null)
             {
-                this.TitleLabel.Config("Main");
-                this.TitleLabel.Set_Color(1f, 1f, 1f, 0.75f);
-                this.TitleLabel.Set_Scale(1.3f, 1.42f);
-                this.TitleLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.TitleLabel.SetFontId("Main");
+                this.TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f);
+                this.TitleLabel.SetScale(1.3f, 1.42f);
+                this.TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -456,10 +456,10 @@ namespace App.Friends
             // row at y 385 lies inside it.
             if (this.TypeBackground != null)
             {
-                this.TypeBackground.Config("Main");
-                this.TypeBackground.Set_Color(1f, 1f, 1f, 0.7f);
-                this.TypeBackground.Set_Scale(1, 1);
-                this.TypeBackground.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.TypeBackground.SetFontId("Main");
+                this.TypeBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.TypeBackground.SetScale(1, 1);
+                this.TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -470,11 +470,11 @@ namespace App.Friends
             // roughly 0.7 used by the row labels.
             if (this.GeneralSettingsLabel != null)
             {
-                this.GeneralSettingsLabel.Config("Main");
-                this.GeneralSettingsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.GeneralSettingsLabel.Set_Scale(1, 1);
-                this.GeneralSettingsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Left);
-                this.GeneralSettingsLabel.Set_ColorFocus(1f, 1f, 1f, 0.2033862f);
+                this.GeneralSettingsLabel.SetFontId("Main");
+                this.GeneralSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GeneralSettingsLabel.SetScale(1, 1);
+                this.GeneralSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                this.GeneralSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -485,11 +485,11 @@ namespace App.Friends
             // input at x 120 to 315, in rows 35 apart starting at y 90.
             if (this.LayoutsLabel != null)
             {
-                this.LayoutsLabel.Config("Main");
-                this.LayoutsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.LayoutsLabel.Set_Scale(1, 1);
-                this.LayoutsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.LayoutsLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.LayoutsLabel.SetFontId("Main");
+                this.LayoutsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LayoutsLabel.SetScale(1, 1);
+                this.LayoutsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.LayoutsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -499,10 +499,10 @@ namespace App.Friends
             // Input boxes start with a single space, or with no text at all, as their content.
             if (this.LayoutsBox != null)
             {
-                this.LayoutsBox.Config("Main");
-                this.LayoutsBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.LayoutsBox.Set_Scale(1, 1);
-                this.LayoutsBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.LayoutsBox.SetFontId("Main");
+                this.LayoutsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LayoutsBox.SetScale(1, 1);
+                this.LayoutsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -511,11 +511,11 @@ namespace App.Friends
             this.Exp1DlcLabel = win.GetFirstGroup().AddControl("Exp1DlcText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Exp 1 DLC", 30, 125, 80, 30);
             if (this.Exp1DlcLabel != null)
             {
-                this.Exp1DlcLabel.Config("Main");
-                this.Exp1DlcLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.Exp1DlcLabel.Set_Scale(1, 1);
-                this.Exp1DlcLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.Exp1DlcLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.Exp1DlcLabel.SetFontId("Main");
+                this.Exp1DlcLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.Exp1DlcLabel.SetScale(1, 1);
+                this.Exp1DlcLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.Exp1DlcLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -524,10 +524,10 @@ namespace App.Friends
             this.Exp1DlcBox = win.GetFirstGroup().AddControl("Exp1DLC", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 120, 125, 195, 30);
             if (this.Exp1DlcBox != null)
             {
-                this.Exp1DlcBox.Config("Main");
-                this.Exp1DlcBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.Exp1DlcBox.Set_Scale(1, 1);
-                this.Exp1DlcBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.Exp1DlcBox.SetFontId("Main");
+                this.Exp1DlcBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.Exp1DlcBox.SetScale(1, 1);
+                this.Exp1DlcBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -536,11 +536,11 @@ namespace App.Friends
             this.DecksDlcLabel = win.GetFirstGroup().AddControl("DecksDLCText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Decks DLC", 30, 160, 80, 30);
             if (this.DecksDlcLabel != null)
             {
-                this.DecksDlcLabel.Config("Main");
-                this.DecksDlcLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.DecksDlcLabel.Set_Scale(1, 1);
-                this.DecksDlcLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.DecksDlcLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.DecksDlcLabel.SetFontId("Main");
+                this.DecksDlcLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DecksDlcLabel.SetScale(1, 1);
+                this.DecksDlcLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.DecksDlcLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -549,10 +549,10 @@ namespace App.Friends
             this.DecksDlcBox = win.GetFirstGroup().AddControl("DecksDLC", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 120, 160, 195, 30);
             if (this.DecksDlcBox != null)
             {
-                this.DecksDlcBox.Config("Main");
-                this.DecksDlcBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.DecksDlcBox.Set_Scale(1, 1);
-                this.DecksDlcBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.DecksDlcBox.SetFontId("Main");
+                this.DecksDlcBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DecksDlcBox.SetScale(1, 1);
+                this.DecksDlcBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -561,11 +561,11 @@ namespace App.Friends
             this.AwardsLabel = win.GetFirstGroup().AddControl("AwardsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Awards", 30, 195, 80, 30);
             if (this.AwardsLabel != null)
             {
-                this.AwardsLabel.Config("Main");
-                this.AwardsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.AwardsLabel.Set_Scale(1, 1);
-                this.AwardsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.AwardsLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.AwardsLabel.SetFontId("Main");
+                this.AwardsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.AwardsLabel.SetScale(1, 1);
+                this.AwardsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.AwardsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -574,10 +574,10 @@ namespace App.Friends
             this.AwardsBox = win.GetFirstGroup().AddControl("Awards", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 120, 195, 195, 30);
             if (this.AwardsBox != null)
             {
-                this.AwardsBox.Config("Main");
-                this.AwardsBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.AwardsBox.Set_Scale(1, 1);
-                this.AwardsBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.AwardsBox.SetFontId("Main");
+                this.AwardsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.AwardsBox.SetScale(1, 1);
+                this.AwardsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -588,11 +588,11 @@ namespace App.Friends
             // to 610, staying inside the panel's right edge at 615.
             if (this.StartupSettingsLabel != null)
             {
-                this.StartupSettingsLabel.Config("Main");
-                this.StartupSettingsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.StartupSettingsLabel.Set_Scale(1, 1);
-                this.StartupSettingsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Left);
-                this.StartupSettingsLabel.Set_ColorFocus(1f, 1f, 1f, 0.2033862f);
+                this.StartupSettingsLabel.SetFontId("Main");
+                this.StartupSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.StartupSettingsLabel.SetScale(1, 1);
+                this.StartupSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                this.StartupSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -601,11 +601,11 @@ namespace App.Friends
             this.StartupLabel = win.GetFirstGroup().AddControl("StartupText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Startup", 325, 90, 80, 30);
             if (this.StartupLabel != null)
             {
-                this.StartupLabel.Config("Main");
-                this.StartupLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.StartupLabel.Set_Scale(1, 1);
-                this.StartupLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.StartupLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.StartupLabel.SetFontId("Main");
+                this.StartupLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.StartupLabel.SetScale(1, 1);
+                this.StartupLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.StartupLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -614,10 +614,10 @@ namespace App.Friends
             this.StartupBox = win.GetFirstGroup().AddControl("Startup", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 415, 90, 195, 30);
             if (this.StartupBox != null)
             {
-                this.StartupBox.Config("Main");
-                this.StartupBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.StartupBox.Set_Scale(1, 1);
-                this.StartupBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.StartupBox.SetFontId("Main");
+                this.StartupBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.StartupBox.SetScale(1, 1);
+                this.StartupBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -626,11 +626,11 @@ namespace App.Friends
             this.PlayingSettingsLabel = win.GetFirstGroup().AddControl("PlayingSettingsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "PLAYING SETTINGS", 325, 170, 140, 15);
             if (this.PlayingSettingsLabel != null)
             {
-                this.PlayingSettingsLabel.Config("Main");
-                this.PlayingSettingsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.PlayingSettingsLabel.Set_Scale(1, 1);
-                this.PlayingSettingsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Left);
-                this.PlayingSettingsLabel.Set_ColorFocus(1f, 1f, 1f, 0.2033862f);
+                this.PlayingSettingsLabel.SetFontId("Main");
+                this.PlayingSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.PlayingSettingsLabel.SetScale(1, 1);
+                this.PlayingSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                this.PlayingSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -639,11 +639,11 @@ namespace App.Friends
             this.InstantAnimsLabel = win.GetFirstGroup().AddControl("InstantAnimsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Anims", 325, 190, 80, 30);
             if (this.InstantAnimsLabel != null)
             {
-                this.InstantAnimsLabel.Config("Main");
-                this.InstantAnimsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.InstantAnimsLabel.Set_Scale(1, 1);
-                this.InstantAnimsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.InstantAnimsLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.InstantAnimsLabel.SetFontId("Main");
+                this.InstantAnimsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.InstantAnimsLabel.SetScale(1, 1);
+                this.InstantAnimsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.InstantAnimsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -652,10 +652,10 @@ namespace App.Friends
             this.InstantAnimsBox = win.GetFirstGroup().AddControl("InstantAnims", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 415, 190, 195, 30);
             if (this.InstantAnimsBox != null)
             {
-                this.InstantAnimsBox.Config("Main");
-                this.InstantAnimsBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.InstantAnimsBox.Set_Scale(1, 1);
-                this.InstantAnimsBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.InstantAnimsBox.SetFontId("Main");
+                this.InstantAnimsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.InstantAnimsBox.SetScale(1, 1);
+                this.InstantAnimsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -664,11 +664,11 @@ namespace App.Friends
             this.CardsFaceUpLabel = win.GetFirstGroup().AddControl("CardsFaceUpText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Cards Face Up", 30, 385, 80, 30);
             if (this.CardsFaceUpLabel != null)
             {
-                this.CardsFaceUpLabel.Config("Main");
-                this.CardsFaceUpLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.CardsFaceUpLabel.Set_Scale(1, 1);
-                this.CardsFaceUpLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.CardsFaceUpLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.CardsFaceUpLabel.SetFontId("Main");
+                this.CardsFaceUpLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CardsFaceUpLabel.SetScale(1, 1);
+                this.CardsFaceUpLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.CardsFaceUpLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -677,10 +677,10 @@ namespace App.Friends
             this.CardsFaceUpBox = win.GetFirstGroup().AddControl("CardsFaceUp", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 120, 385, 195, 30);
             if (this.CardsFaceUpBox != null)
             {
-                this.CardsFaceUpBox.Config("Main");
-                this.CardsFaceUpBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.CardsFaceUpBox.Set_Scale(1, 1);
-                this.CardsFaceUpBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.CardsFaceUpBox.SetFontId("Main");
+                this.CardsFaceUpBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CardsFaceUpBox.SetScale(1, 1);
+                this.CardsFaceUpBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -689,11 +689,11 @@ namespace App.Friends
             this.QuickMovesLabel = win.GetFirstGroup().AddControl("TestQuickMovesText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Quick Moves", 325, 225, 80, 30);
             if (this.QuickMovesLabel != null)
             {
-                this.QuickMovesLabel.Config("Main");
-                this.QuickMovesLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.QuickMovesLabel.Set_Scale(1, 1);
-                this.QuickMovesLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.QuickMovesLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.QuickMovesLabel.SetFontId("Main");
+                this.QuickMovesLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.QuickMovesLabel.SetScale(1, 1);
+                this.QuickMovesLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.QuickMovesLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -702,10 +702,10 @@ namespace App.Friends
             this.QuickMovesBox = win.GetFirstGroup().AddControl("TestQuickMoves", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 415, 225, 195, 30);
             if (this.QuickMovesBox != null)
             {
-                this.QuickMovesBox.Config("Main");
-                this.QuickMovesBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.QuickMovesBox.Set_Scale(1, 1);
-                this.QuickMovesBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.QuickMovesBox.SetFontId("Main");
+                this.QuickMovesBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.QuickMovesBox.SetScale(1, 1);
+                this.QuickMovesBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -714,11 +714,11 @@ namespace App.Friends
             this.GameOverLabel = win.GetFirstGroup().AddControl("TestGameOverText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Game Over", 325, 260, 80, 30);
             if (this.GameOverLabel != null)
             {
-                this.GameOverLabel.Config("Main");
-                this.GameOverLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.GameOverLabel.Set_Scale(1, 1);
-                this.GameOverLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.GameOverLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.GameOverLabel.SetFontId("Main");
+                this.GameOverLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GameOverLabel.SetScale(1, 1);
+                this.GameOverLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.GameOverLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -727,10 +727,10 @@ namespace App.Friends
             this.GameOverBox = win.GetFirstGroup().AddControl("TestGameOver", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 415, 260, 195, 30);
             if (this.GameOverBox != null)
             {
-                this.GameOverBox.Config("Main");
-                this.GameOverBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.GameOverBox.Set_Scale(1, 1);
-                this.GameOverBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.GameOverBox.SetFontId("Main");
+                this.GameOverBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GameOverBox.SetScale(1, 1);
+                this.GameOverBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -739,11 +739,11 @@ namespace App.Friends
             this.RunTestLabel = win.GetFirstGroup().AddControl("RunTestText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Run Test", 325, 295, 80, 30);
             if (this.RunTestLabel != null)
             {
-                this.RunTestLabel.Config("Main");
-                this.RunTestLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.RunTestLabel.Set_Scale(1, 1);
-                this.RunTestLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.RunTestLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.RunTestLabel.SetFontId("Main");
+                this.RunTestLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.RunTestLabel.SetScale(1, 1);
+                this.RunTestLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.RunTestLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -752,10 +752,10 @@ namespace App.Friends
             this.RunTestBox = win.GetFirstGroup().AddControl("RunTest", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 415, 295, 195, 30);
             if (this.RunTestBox != null)
             {
-                this.RunTestBox.Config("Main");
-                this.RunTestBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.RunTestBox.Set_Scale(1, 1);
-                this.RunTestBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.RunTestBox.SetFontId("Main");
+                this.RunTestBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.RunTestBox.SetScale(1, 1);
+                this.RunTestBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -764,11 +764,11 @@ namespace App.Friends
             this.GraphicsSettingsLabel = win.GetFirstGroup().AddControl("GraphicsSettingsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "GRAPHICS SETTINGS", 25, 260, 140, 15);
             if (this.GraphicsSettingsLabel != null)
             {
-                this.GraphicsSettingsLabel.Config("Main");
-                this.GraphicsSettingsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.GraphicsSettingsLabel.Set_Scale(1, 1);
-                this.GraphicsSettingsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Left);
-                this.GraphicsSettingsLabel.Set_ColorFocus(1f, 1f, 1f, 0.2033862f);
+                this.GraphicsSettingsLabel.SetFontId("Main");
+                this.GraphicsSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GraphicsSettingsLabel.SetScale(1, 1);
+                this.GraphicsSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                this.GraphicsSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -777,11 +777,11 @@ namespace App.Friends
             this.BackgroundsLabel = win.GetFirstGroup().AddControl("BackgroundsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Hide Bg", 30, 280, 80, 30);
             if (this.BackgroundsLabel != null)
             {
-                this.BackgroundsLabel.Config("Main");
-                this.BackgroundsLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.BackgroundsLabel.Set_Scale(1, 1);
-                this.BackgroundsLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.BackgroundsLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.BackgroundsLabel.SetFontId("Main");
+                this.BackgroundsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.BackgroundsLabel.SetScale(1, 1);
+                this.BackgroundsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.BackgroundsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -790,10 +790,10 @@ namespace App.Friends
             this.BackgroundsBox = win.GetFirstGroup().AddControl("Backgrounds", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 120, 280, 195, 30);
             if (this.BackgroundsBox != null)
             {
-                this.BackgroundsBox.Config("Main");
-                this.BackgroundsBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.BackgroundsBox.Set_Scale(1, 1);
-                this.BackgroundsBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.BackgroundsBox.SetFontId("Main");
+                this.BackgroundsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.BackgroundsBox.SetScale(1, 1);
+                this.BackgroundsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -802,11 +802,11 @@ namespace App.Friends
             this.FrameRateLabel = win.GetFirstGroup().AddControl("FrameRateText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Frame Rate", 30, 315, 80, 30);
             if (this.FrameRateLabel != null)
             {
-                this.FrameRateLabel.Config("Main");
-                this.FrameRateLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.FrameRateLabel.Set_Scale(1, 1);
-                this.FrameRateLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.FrameRateLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.FrameRateLabel.SetFontId("Main");
+                this.FrameRateLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.FrameRateLabel.SetScale(1, 1);
+                this.FrameRateLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.FrameRateLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -815,10 +815,10 @@ namespace App.Friends
             this.FrameRateBox = win.GetFirstGroup().AddControl("FrameRate", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 120, 315, 195, 30);
             if (this.FrameRateBox != null)
             {
-                this.FrameRateBox.Config("Main");
-                this.FrameRateBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.FrameRateBox.Set_Scale(1, 1);
-                this.FrameRateBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.FrameRateBox.SetFontId("Main");
+                this.FrameRateBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.FrameRateBox.SetScale(1, 1);
+                this.FrameRateBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -827,11 +827,11 @@ namespace App.Friends
             this.CursorLabel = win.GetFirstGroup().AddControl("CursorText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Show Cursor", 30, 350, 80, 30);
             if (this.CursorLabel != null)
             {
-                this.CursorLabel.Config("Main");
-                this.CursorLabel.Set_Color(1f, 1f, 1f, 0.7f);
-                this.CursorLabel.Set_Scale(1, 1);
-                this.CursorLabel.Set_Anchor(TextRenderer.HorizontalAlignment.Right);
-                this.CursorLabel.Set_ColorFocus(1f, 1f, 1f, 0.7045313f);
+                this.CursorLabel.SetFontId("Main");
+                this.CursorLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CursorLabel.SetScale(1, 1);
+                this.CursorLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                this.CursorLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -840,10 +840,10 @@ namespace App.Friends
             this.CursorBox = win.GetFirstGroup().AddControl("Cursor", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 120, 350, 195, 30);
             if (this.CursorBox != null)
             {
-                this.CursorBox.Config("Main");
-                this.CursorBox.Set_Color(1f, 1f, 1f, 0.7f);
-                this.CursorBox.Set_Scale(1, 1);
-                this.CursorBox.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.CursorBox.SetFontId("Main");
+                this.CursorBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CursorBox.SetScale(1, 1);
+                this.CursorBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -852,10 +852,10 @@ namespace App.Friends
             this.ExportButton = win.GetFirstGroup().AddControl("Export", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Export", 25, 435, 65, 35);
             if (this.ExportButton != null)
             {
-                this.ExportButton.Config("Main");
-                this.ExportButton.Set_Color(1f, 1f, 1f, 0.7f);
-                this.ExportButton.Set_Scale(1, 1);
-                this.ExportButton.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.ExportButton.SetFontId("Main");
+                this.ExportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ExportButton.SetScale(1, 1);
+                this.ExportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -864,10 +864,10 @@ namespace App.Friends
             this.ImportButton = win.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 100, 435, 65, 35);
             if (this.ImportButton != null)
             {
-                this.ImportButton.Config("Main");
-                this.ImportButton.Set_Color(1f, 1f, 1f, 0.7f);
-                this.ImportButton.Set_Scale(1, 1);
-                this.ImportButton.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.ImportButton.SetFontId("Main");
+                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ImportButton.SetScale(1, 1);
+                this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -876,10 +876,10 @@ namespace App.Friends
             this.LogsButton = win.GetFirstGroup().AddControl("LogsUI", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "LogsUI", 505, 435, 110, 35);
             if (this.LogsButton != null)
             {
-                this.LogsButton.Config("Main");
-                this.LogsButton.Set_Color(1f, 1f, 1f, 0.7f);
-                this.LogsButton.Set_Scale(1, 1);
-                this.LogsButton.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.LogsButton.SetFontId("Main");
+                this.LogsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LogsButton.SetScale(1, 1);
+                this.LogsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }
@@ -888,10 +888,10 @@ namespace App.Friends
             this.DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 265, 435, 110, 35);
             if (this.DoneButton != null)
             {
-                this.DoneButton.Config("Main");
-                this.DoneButton.Set_Color(1f, 1f, 1f, 0.7f);
-                this.DoneButton.Set_Scale(1, 1);
-                this.DoneButton.Set_Anchor(TextRenderer.HorizontalAlignment.Center);
+                this.DoneButton.SetFontId("Main");
+                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DoneButton.SetScale(1, 1);
+                this.DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
                 ok = false;
             }

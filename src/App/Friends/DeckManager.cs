@@ -406,15 +406,15 @@ namespace App.Friends {
                 // 2 means a card back change and 1 a new deck; any other value shows the generic
                 // text. Without a translation the fixed English text is used.
                 if (generate_deck == (sbyte) 2)
-                    please_str = LanguageManager.FetchText("Decks_ChangingCardBack")?.A();
+                    please_str = LanguageManager.FetchText("Decks_ChangingCardBack")?.GetKey();
                 else if (generate_deck == (sbyte) 1)
-                    please_str = LanguageManager.FetchText("Decks_ApplyingNewDeck")?.A();
+                    please_str = LanguageManager.FetchText("Decks_ApplyingNewDeck")?.GetKey();
                 else
-                    please_str = LanguageManager.FetchText("Decks_PleaseWait")?.A();
+                    please_str = LanguageManager.FetchText("Decks_PleaseWait")?.GetKey();
                 if (please_str == null)
                     please_str = "Please Wait...";
 
-                pleaseWait.Show(null, please_str);
+                pleaseWait.ShowBusy(null, please_str);
                 do_render_dummy_frame = true;
                 this._program.RunDrawPasses();
             }
@@ -428,7 +428,7 @@ namespace App.Friends {
             this._modDecksGen.CheckCardLayout();
 
             if (this.CardsClass.GetDeckSide() != null) {
-                this.CardsClass.GetDeckSide().SetAnimTo(0, this._modDecksGen.GetTexturePath(this._program, this.CardsClass, Cards.TextureFilenameType.DeckSide, false), false, ManagedTexture.TextureAlphaMode.None, true);
+                this.CardsClass.GetDeckSide().LoadTexture(0, this._modDecksGen.GetTexturePath(this._program, this.CardsClass, Cards.TextureFilenameType.DeckSide, false), false, ManagedTexture.TextureAlphaMode.None, true);
             }
 
             if (show_please_wait && pleaseWait != null && pleaseWait.IsOpen() && do_render_dummy_frame)

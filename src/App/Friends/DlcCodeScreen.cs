@@ -45,9 +45,9 @@ namespace App.Friends
 
             // The host is copied only when Dialog is already set, for example by SetController
             // above; otherwise ScreenLayout stays null.
-            if (Dialog != null)
+            if (Screen != null)
             {
-                ScreenLayout = Dialog.Host;
+                ScreenLayout = Screen.Host;
             }
         }
         public DlcCodeScreen(ScreenHost player)
@@ -61,9 +61,9 @@ namespace App.Friends
                 SetController(player); 
             } 
 
-            if (Dialog != null)
+            if (Screen != null)
             {
-                ScreenLayout = Dialog.Host;
+                ScreenLayout = Screen.Host;
             }
         }
         /// <summary>
@@ -75,9 +75,9 @@ namespace App.Friends
             Log2.Assert(((player != null) && (player.GetScreen() != null)), ""); // The player should exist
 
             base.SetController(player);
-            Dialog = player.GetScreen();
+            Screen = player.GetScreen();
 
-            ScreenLayout = Dialog.Host;
+            ScreenLayout = Screen.Host;
         }
         /// <summary>
         /// Binds to the player first so the screen has its controller before TryEnter runs. The
@@ -183,12 +183,12 @@ namespace App.Friends
             if (col != null)
             {
                 bool didSomething = false;
-                col.SetLayout(mwinp.B());
+                col.SetLayout(mwinp.GetLayout());
 
                 // Phone and every other layout build the same main window.
-                switch(mwinp.B())
+                switch(mwinp.GetLayout())
                 {
-                    case AppGame.Layout.Phone:
+                    case AppGame.Layout.PhonePortrait:
                         {
                             this.CreateMainWindow(col);
                             didSomething = true;
@@ -235,7 +235,7 @@ namespace App.Friends
 
             switch (l)
             {
-                case AppGame.Layout.Phone:
+                case AppGame.Layout.PhonePortrait:
                     {
                         this.AddControls(win);
                         didSomething = true;
@@ -349,29 +349,29 @@ namespace App.Friends
             /// Background(s)
             /// 
 
-            Background = window.GetFirstGroup().A("Bg",
+            Background = window.GetFirstGroup().AddControl("Bg",
                 Control.ControlKind.Text2, "Back1", "", 80f, 10f, 480f, 295f);   
             if (Background != null)
             { 
-                Background.a("Main");
-                Background.B(1f, 1f, 1f, (float)0.7);
-                Background.B(1f, 1f);
-                Background.A(TextRenderer.HorizontalAlignment.Center);
+                Background.SetFontId("Main");
+                Background.SetTintColour(1f, 1f, 1f, (float)0.7);
+                Background.SetScale(1f, 1f);
+                Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
                 addedAll = false;
             }
             // Centred the same way: (640 - 410) / 2 = 115.
-            Heading = window.GetFirstGroup().A("Heading",
+            Heading = window.GetFirstGroup().AddControl("Heading",
                Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Enter the code you received when you purchased:", 115f, 15f, 410f, 35f);
             if (Heading != null)
             {
-                Heading.a("Main");
-                Heading.B(1f, 1f, 1f, (float)0.7);
-                Heading.B(1f, 1f);
-                Heading.A(TextRenderer.HorizontalAlignment.Center);
-                Heading.C("Upgrades_EnterCodeDetails");
+                Heading.SetFontId("Main");
+                Heading.SetTintColour(1f, 1f, 1f, (float)0.7);
+                Heading.SetScale(1f, 1f);
+                Heading.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                Heading.LookupText("Upgrades_EnterCodeDetails");
             }
             else
             {
@@ -380,14 +380,14 @@ namespace App.Friends
 
             // The inner panel spans x 95 to 555 and y 60 to 220, framing the three input rows and
             // the paste button.
-            InnerBackground = window.GetFirstGroup().A("Bg2",
+            InnerBackground = window.GetFirstGroup().AddControl("Bg2",
                Control.ControlKind.Text2, "Back3", "", 95f, 60f, 460f, 160f);
             if (InnerBackground != null)
             {
-                InnerBackground.a("Main");
-                InnerBackground.B(1f, 1f, 1f, (float)0.7);
-                InnerBackground.B(1f, 1f);
-                InnerBackground.A(TextRenderer.HorizontalAlignment.Center);
+                InnerBackground.SetFontId("Main");
+                InnerBackground.SetTintColour(1f, 1f, 1f, (float)0.7);
+                InnerBackground.SetScale(1f, 1f);
+                InnerBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else
             {
@@ -396,48 +396,48 @@ namespace App.Friends
 
             // Labels span x 105 to 185 and are right-aligned, ending 5 px before the fields that
             // start at x 190. Rows are 45 apart: y 80, 125 and 170.
-            FirstNameLabel = window.GetFirstGroup().A("FirstNameText",
+            FirstNameLabel = window.GetFirstGroup().AddControl("FirstNameText",
                 Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "First Name:", 105, 80, 80f, 30f);
             if (FirstNameLabel != null)
             {
-                FirstNameLabel.a("Main");
-                FirstNameLabel.B(1f, 1f, 1f, (float)0.7);
-                FirstNameLabel.B(1f, 1f);
-                FirstNameLabel.A(TextRenderer.HorizontalAlignment.Right);
-                FirstNameLabel.C("Reg_EnterKeyFirstName");
-                FirstNameLabel.b(1f, 1f, 1f, 0.7846167f);
+                FirstNameLabel.SetFontId("Main");
+                FirstNameLabel.SetTintColour(1f, 1f, 1f, (float)0.7);
+                FirstNameLabel.SetScale(1f, 1f);
+                FirstNameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                FirstNameLabel.LookupText("Reg_EnterKeyFirstName");
+                FirstNameLabel.SetTintRgba(1f, 1f, 1f, 0.7846167f);
             }
             else
             {
                 addedAll = false;
             }
 
-            LastNameLabel = window.GetFirstGroup().A("LastNameText",
+            LastNameLabel = window.GetFirstGroup().AddControl("LastNameText",
                 Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Last Name:", 105f, 125f, 80f, 30f);
             if (LastNameLabel != null)
             {
-                LastNameLabel.a("Main");
-                LastNameLabel.B(1f, 1f, 1f, (float)0.7);
-                LastNameLabel.B(1f, 1f);
-                LastNameLabel.A(TextRenderer.HorizontalAlignment.Right);
-                LastNameLabel.C("Reg_EnterKeyLastName");
-                LastNameLabel.b(1f, 1f, 1f, 0.7846167f);
+                LastNameLabel.SetFontId("Main");
+                LastNameLabel.SetTintColour(1f, 1f, 1f, (float)0.7);
+                LastNameLabel.SetScale(1f, 1f);
+                LastNameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                LastNameLabel.LookupText("Reg_EnterKeyLastName");
+                LastNameLabel.SetTintRgba(1f, 1f, 1f, 0.7846167f);
             }
             else
             {
                 addedAll = false;
             }
 
-            CodeLabel = window.GetFirstGroup().A("CodeText",
+            CodeLabel = window.GetFirstGroup().AddControl("CodeText",
                 Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Code:", 105f, 170f, 80f, 30f);
             if (CodeLabel != null)
             {
-                CodeLabel.a("Main");
-                CodeLabel.B(1f, 1f, 1f, (float)0.7);
-                CodeLabel.B(1f, 1f);
-                CodeLabel.A(TextRenderer.HorizontalAlignment.Right);
-                CodeLabel.C("DlcCode_Code");
-                CodeLabel.b(1f, 1f, 1f, 0.7846167f);
+                CodeLabel.SetFontId("Main");
+                CodeLabel.SetTintColour(1f, 1f, 1f, (float)0.7);
+                CodeLabel.SetScale(1f, 1f);
+                CodeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                CodeLabel.LookupText("DlcCode_Code");
+                CodeLabel.SetTintRgba(1f, 1f, 1f, 0.7846167f);
             }
             else
             {
@@ -446,18 +446,18 @@ namespace App.Friends
 
             // Centred: (640 - 465) / 2 = 87.5. At y 225 it sits just below the inner panel, which
             // ends at y 220.
-            FullVersionNote = window.GetFirstGroup().A("FullVersionName",
+            FullVersionNote = window.GetFirstGroup().AddControl("FullVersionName",
                 Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Note: If you copy the code in your email you can paste it here using the paste button.",
                 87.5f, 225f, 465, 20f);
             if (FullVersionNote != null)
             {
-                FullVersionNote.E(true);
-                FullVersionNote.a("Main");
-                FullVersionNote.B(1f, 1f, 1f, (float)0.7);
-                FullVersionNote.B(0.75f, 0.9f);
-                FullVersionNote.A(TextRenderer.HorizontalAlignment.Center);
-                FullVersionNote.C("DlcCode_FullVersionName");
-                FullVersionNote.b(1f, 1f, 1f, 0.6307715f);
+                FullVersionNote.SetAutoScale(true);
+                FullVersionNote.SetFontId("Main");
+                FullVersionNote.SetTintColour(1f, 1f, 1f, (float)0.7);
+                FullVersionNote.SetScale(0.75f, 0.9f);
+                FullVersionNote.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                FullVersionNote.LookupText("DlcCode_FullVersionName");
+                FullVersionNote.SetTintRgba(1f, 1f, 1f, 0.6307715f);
             }
             else
             {
@@ -468,29 +468,29 @@ namespace App.Friends
             // Allows the user to edit the fields described above
             // 
            
-            FirstNameBox = window.GetFirstGroup().A("FirstName",
+            FirstNameBox = window.GetFirstGroup().AddControl("FirstName",
                 Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 190f, 80f, 160f, 30f);
             if (FirstNameBox != null)
             {    
-                FirstNameBox.aR();
-                FirstNameBox.a("Main");
-                FirstNameBox.B(1f, 1f, 1f, (float)0.7);
-                FirstNameBox.B(0.9f, 0.9f);
-                FirstNameBox.A(TextRenderer.HorizontalAlignment.Left);
+                FirstNameBox.AttachAsFirst();
+                FirstNameBox.SetFontId("Main");
+                FirstNameBox.SetTintColour(1f, 1f, 1f, (float)0.7);
+                FirstNameBox.SetScale(0.9f, 0.9f);
+                FirstNameBox.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
             else
             {
                 addedAll = false;
             }
      
-            LastNameBox = window.GetFirstGroup().A("LastName",
+            LastNameBox = window.GetFirstGroup().AddControl("LastName",
                 Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 190f, 125f, 160f, 30f);
             if (LastNameBox != null)
             {   
-                LastNameBox.a("Main");
-                LastNameBox.B(1f, 1f, 1f, (float)0.7);
-                LastNameBox.B(0.9f, 0.9f);
-                LastNameBox.A(TextRenderer.HorizontalAlignment.Left); 
+                LastNameBox.SetFontId("Main");
+                LastNameBox.SetTintColour(1f, 1f, 1f, (float)0.7);
+                LastNameBox.SetScale(0.9f, 0.9f);
+                LastNameBox.SetAlignment(TextRenderer.HorizontalAlignment.Left); 
             }
             else
             {
@@ -499,14 +499,14 @@ namespace App.Friends
 
             // The code field is wider, spanning x 190 to 545, which keeps it inside the inner
             // panel's right edge at 555.
-            CodeBox = window.GetFirstGroup().A("Code",
+            CodeBox = window.GetFirstGroup().AddControl("Code",
                 Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 190f, 170f, 355f, 30f);
             if (CodeBox != null)
             {   
-                CodeBox.a("Main");
-                CodeBox.B(1f, 1f, 1f, (float)0.7);
-                CodeBox.B(0.9f, 0.9f);
-                CodeBox.A(TextRenderer.HorizontalAlignment.Left); 
+                CodeBox.SetFontId("Main");
+                CodeBox.SetTintColour(1f, 1f, 1f, (float)0.7);
+                CodeBox.SetScale(0.9f, 0.9f);
+                CodeBox.SetAlignment(TextRenderer.HorizontalAlignment.Left); 
             }
             else
             {
@@ -517,15 +517,15 @@ namespace App.Friends
             // Buttons to trigger event handling 
             //
             
-            RedeemButton = window.GetFirstGroup().A("Redeem",
+            RedeemButton = window.GetFirstGroup().AddControl("Redeem",
                 Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Activate", 260f, 260f, 120f, 30f);
             if (RedeemButton != null)
             {
-                RedeemButton.a("Main");
-                RedeemButton.B(1f, 1f, 1f, (float)0.7);
-                RedeemButton.B(1f, 1f);
-                RedeemButton.A(TextRenderer.HorizontalAlignment.Center);
-                RedeemButton.C("DlcCode_Redeem");
+                RedeemButton.SetFontId("Main");
+                RedeemButton.SetTintColour(1f, 1f, 1f, (float)0.7);
+                RedeemButton.SetScale(1f, 1f);
+                RedeemButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                RedeemButton.LookupText("DlcCode_Redeem");
             }
             else
             {
@@ -534,16 +534,16 @@ namespace App.Friends
 
             // The button spans x 495 to 540 and y 145 to 165, placing it above the right end of
             // the code field (y 170) and to the right of the last-name field, which ends at x 350.
-            PasteButton = window.GetFirstGroup().A("Paste",
+            PasteButton = window.GetFirstGroup().AddControl("Paste",
                 Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Paste", 495, 145, 45, 20f);
             if (PasteButton != null)
             {
-                PasteButton.E(true);
-                PasteButton.a("Main");
-                PasteButton.B(1f, 1f, 1f, (float)0.7);
-                PasteButton.B(0.9f, 0.9f);
-                PasteButton.A(TextRenderer.HorizontalAlignment.Center);
-                PasteButton.C("DlcCode_Paste");     
+                PasteButton.SetAutoScale(true);
+                PasteButton.SetFontId("Main");
+                PasteButton.SetTintColour(1f, 1f, 1f, (float)0.7);
+                PasteButton.SetScale(0.9f, 0.9f);
+                PasteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PasteButton.LookupText("DlcCode_Paste");     
             } 
             else
             {

@@ -66,7 +66,7 @@ namespace App.Friends
             if (i != null) SetController(i);
             // Repeats what SetController does when a host was given; it matters only when the host
             // is null and Dialog came from the base class.
-            if (Dialog != null) Context = Dialog.Host;
+            if (Screen != null) Context = Screen.Host;
         } // func
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace App.Friends
             Context = null;
             Initialize();
             if (i != null) SetController(i);
-            if (Dialog != null) Context = Dialog.Host;
+            if (Screen != null) Context = Screen.Host;
         } // func
 
         /// <summary>
@@ -90,8 +90,8 @@ namespace App.Friends
             // after without a null check.
             Log2.Assert(i != null && i.GetScreen() != null, "");
             base.SetController(i);
-            Dialog = i.GetScreen();
-            Context = Dialog.Host;
+            Screen = i.GetScreen();
+            Context = Screen.Host;
         } // func
 
         /// <summary>
@@ -323,76 +323,76 @@ namespace App.Friends
             bool on = true;
 
             //Title button
-            TitleLabel = w.GetFirstGroup().AddBaseBut("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 164.45f, 10f, 310.55f, 35f);
+            TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 164.45f, 10f, 310.55f, 35f);
             if (TitleLabel != null)
-            { TitleLabel.SetLayout("Main"); TitleLabel.SetColor(1f, 1f, 1f, 0.75f); TitleLabel.SetSize(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
-            DetailsPanel = w.GetFirstGroup().AddRectBut("Details", "Black", 80.25f, 61.12f, 479.38f, 108.74f);
+            DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 80.25f, 61.12f, 479.38f, 108.74f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetLayout("Main"); DetailsPanel.SetColor(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // The Purchase button sits on the title row at x 485 to 555, between the title label
             // (164.45 to 475) and the right edge of the 640 wide window.
-            PurchaseButton = w.GetFirstGroup().AddBaseBut("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 485f, 10f, 70f, 35f);
+            PurchaseButton = w.GetFirstGroup().AddControl("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 485f, 10f, 70f, 35f);
             if (PurchaseButton != null)
             {
                 {
-                    PurchaseButton.SetLayout("Main");
-                    PurchaseButton.SetColor(1f, 1f, 1f, 0.7f);
-                    PurchaseButton.SetSize(1f, 1f);
+                    PurchaseButton.SetFontId("Main");
+                    PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                    PurchaseButton.SetScale(1f, 1f);
                     PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                    PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
+                    PurchaseButton.LookupText("Upgrades_PurchaseButton");
                 }
             }
             else on = false;
 
-            PictureFrame = w.GetFirstGroup().AddBaseBut("PicFrame", Control.ControlKind.Text2, "Back3", "", 104.75f, 180f, 430f, 265f);
+            PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 104.75f, 180f, 430f, 265f);
             if (PictureFrame != null)
             {
-                { PictureFrame.SetLayout("Main"); PictureFrame.SetColor(1f, 1f, 1f, 0.7f); PictureFrame.SetSize(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
             // The previous-add-on button uses the same x and y as the title label, so it is drawn
             // over the title's left end, from 164.45 to 199.45.
-            PrevDlcButton = w.GetFirstGroup().AddBaseBut("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 164.45f, 10f, 35f, 35f);
+            PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 164.45f, 10f, 35f, 35f);
             if (PrevDlcButton != null)
             {
-                { PrevDlcButton.SetLayout("Main"); PrevDlcButton.SetColor(1f, 1f, 1f, 0.7f); PrevDlcButton.SetSize(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
             // The next-add-on button spans x 445 to 475, which is the right end of the title label
             // (164.45 + 310.55 = 475).
-            NextDlcButton = w.GetFirstGroup().AddBaseBut("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 445f, 10f, 30f, 35f);
+            NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 445f, 10f, 30f, 35f);
             if (NextDlcButton != null)
             {
-                { NextDlcButton.SetLayout("Main"); NextDlcButton.SetColor(1f, 1f, 1f, 0.7f); NextDlcButton.SetSize(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
             // The picture sits inside its frame with a small margin: frame 104.75,180 size
             // 430x265, picture 105.25,183 size 428x258.
-            PictureView = w.GetFirstGroup().AddBaseBut("Pic", Control.ControlKind.Text2, "HorzLine", "", 105.25f, 183f, 428f, 258f);
+            PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 105.25f, 183f, 428f, 258f);
             if (PictureView != null)
-            { PictureView.SetLayout("Main"); PictureView.SetColor(1f, 1f, 1f, 0.7f); PictureView.SetSize(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // The picture browse buttons sit either side of the frame at the same height, left at
             // x 40 and right at 565.
-            PrevPicButton = w.GetFirstGroup().AddBaseBut("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 40f, 297f, 35f, 30f);
+            PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 40f, 297f, 35f, 30f);
             if (PrevPicButton != null)
             {
-                { PrevPicButton.SetLayout("Main"); PrevPicButton.SetColor(1f, 1f, 1f, 0.7f); PrevPicButton.SetSize(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
-            NextPicButton = w.GetFirstGroup().AddBaseBut("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 565f, 297f, 35f, 30f);
+            NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 565f, 297f, 35f, 30f);
             if (NextPicButton != null)
             {
-                { NextPicButton.SetAlternateStyle(); NextPicButton.SetLayout("Main"); NextPicButton.SetColor(1f, 1f, 1f, 0.7f); NextPicButton.SetSize(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { NextPicButton.SetAlternateStyle(); NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
@@ -400,13 +400,13 @@ namespace App.Friends
 
             // Enter Code sits on the title row at x 79.63 to 149.63, left of the title; it is the
             // only desktop control drawn at 0.9 scale.
-            EnterCodeButton = w.GetFirstGroup().AddBaseBut("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 79.63f, 10f, 70f, 35f);
+            EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 79.63f, 10f, 70f, 35f);
             if (EnterCodeButton != null)
             {
                 {
-                    EnterCodeButton.SetLayout("Main"); EnterCodeButton.SetColor(1f, 1f, 1f, 0.7f); EnterCodeButton.SetSize(0.9f, 0.9f);
+                    EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(0.9f, 0.9f);
                     EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                    EnterCodeButton.SetTextKey("Upgrades_EnterCode");
+                    EnterCodeButton.LookupText("Upgrades_EnterCode");
                 }
             }
             else on = false;
@@ -493,91 +493,91 @@ namespace App.Friends
             bool on = true;
 
             //Title button
-            TitleLabel = w.GetFirstGroup().AddBaseBut("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 100f, 8f, 440f, 45f);
+            TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 100f, 8f, 440f, 45f);
             if (TitleLabel != null)
             {
                 // The title and the buttons in this layout opt into position-vector placement; the
                 // frame, picture and details panel do not.
-                TitleLabel.SetUsePosVect(true);
-                TitleLabel.SetLayout("Main"); TitleLabel.SetColor(1f, 1f, 1f, 0.75f); TitleLabel.SetSize(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                TitleLabel.SetAutoScale(true);
+                TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            DetailsPanel = w.GetFirstGroup().AddRectBut("Details", "Black", 10f, 65f, 620f, 135f);
+            DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 10f, 65f, 620f, 135f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetLayout("Main"); DetailsPanel.SetColor(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
             // Centred at the bottom: 205 + 230 / 2 = 320, the middle of the 640 wide window.
-            PurchaseButton = w.GetFirstGroup().AddBaseBut("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 205f, 375f, 230f, 45f);
+            PurchaseButton = w.GetFirstGroup().AddControl("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 205f, 375f, 230f, 45f);
 
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetUsePosVect(true);
-                PurchaseButton.SetLayout("Main"); PurchaseButton.SetColor(1f, 1f, 1f, 0.7f); PurchaseButton.SetSize(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
+                PurchaseButton.SetAutoScale(true);
+                PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.LookupText("Upgrades_PurchaseButton");
             }
             else on = false;
 
-            PictureFrame = w.GetFirstGroup().AddBaseBut("PicFrame", Control.ControlKind.Text2, "Back3", "", 100f, 205f, 440f, 165f);
+            PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 100f, 205f, 440f, 165f);
             if (PictureFrame != null)
             {
-                PictureFrame.SetLayout("Main"); PictureFrame.SetColor(1f, 1f, 1f, 0.7f); PictureFrame.SetSize(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            PrevDlcButton = w.GetFirstGroup().AddBaseBut("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 10f, 8f, 80f, 45f);
+            PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 10f, 8f, 80f, 45f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetUsePosVect(true);
-                PrevDlcButton.SetLayout("Main"); PrevDlcButton.SetColor(1f, 1f, 1f, 0.7f); PrevDlcButton.SetSize(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoScale(true);
+                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextDlcButton = w.GetFirstGroup().AddBaseBut("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 550f, 8f, 80f, 45f);
+            NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 550f, 8f, 80f, 45f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetUsePosVect(true);
-                NextDlcButton.SetLayout("Main"); NextDlcButton.SetColor(1f, 1f, 1f, 0.7f); NextDlcButton.SetSize(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextDlcButton.SetAutoScale(true);
+                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             // The picture is inset from its frame by 5 px on the left and 3 px on top: frame
             // 100,205 size 440x165, picture 105,208 size 430x160.
-            PictureView = w.GetFirstGroup().AddBaseBut("Pic", Control.ControlKind.Text2, "HorzLine", "", 105f, 208f, 430f, 160f);
+            PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 105f, 208f, 430f, 160f);
             if (PictureView != null)
             {
-                PictureView.SetLayout("Main"); PictureView.SetColor(1f, 1f, 1f, 0.7f); PictureView.SetSize(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            PrevPicButton = w.GetFirstGroup().AddBaseBut("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15f, 266f, 80f, 45f);
+            PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15f, 266f, 80f, 45f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetUsePosVect(true);
-                PrevPicButton.SetLayout("Main"); PrevPicButton.SetColor(1f, 1f, 1f, 0.7f); PrevPicButton.SetSize(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevPicButton.SetAutoScale(true);
+                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextPicButton = w.GetFirstGroup().AddBaseBut("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 545f, 266f, 80f, 45f);
+            NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 545f, 266f, 80f, 45f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetUsePosVect(true);
-                NextPicButton.SetLayout("Main"); NextPicButton.SetColor(1f, 1f, 1f, 0.7f); NextPicButton.SetSize(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextPicButton.SetAutoScale(true);
+                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
 
 
             // Enter Code shares the bottom row with the Purchase button, at the left edge.
-            EnterCodeButton = w.GetFirstGroup().AddBaseBut("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 15f, 375f, 70f, 45f);
+            EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 15f, 375f, 70f, 45f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetUsePosVect(true);
-                EnterCodeButton.SetLayout("Main"); EnterCodeButton.SetColor(1f, 1f, 1f, 0.7f); EnterCodeButton.SetSize(1f, 1f);
+                EnterCodeButton.SetAutoScale(true);
+                EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
+                EnterCodeButton.LookupText("Upgrades_EnterCode");
             }
             else on = false;
 
@@ -658,88 +658,88 @@ namespace App.Friends
             bool on = true;
 
             //Title button
-            TitleLabel = w.GetFirstGroup().AddBaseBut("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 75f, 5f, 490f, 55f);
+            TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 75f, 5f, 490f, 55f);
             if (TitleLabel != null)
-            { TitleLabel.SetLayout("Main"); TitleLabel.SetColor(1f, 1f, 1f, 0.75f); TitleLabel.SetSize(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
-            DetailsPanel = w.GetFirstGroup().AddRectBut("Details", "Black", 10f, 70f, 620f, 135f);
+            DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 10f, 70f, 620f, 135f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetLayout("Main"); DetailsPanel.SetColor(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
             // Purchase sits right of the picture frame (frame ends at 165 + 310 = 475), mirrored
             // by Enter Code at the left, both at y 215.
-            PurchaseButton = w.GetFirstGroup().AddBaseBut("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 505f, 215f, 120f, 65f);
+            PurchaseButton = w.GetFirstGroup().AddControl("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 505f, 215f, 120f, 65f);
 
             if (PurchaseButton != null)
             {
-                { PurchaseButton.SetLayout("Main"); PurchaseButton.SetColor(1f, 1f, 1f, 0.7f); PurchaseButton.SetSize(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
-                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
+                { PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                PurchaseButton.LookupText("Upgrades_PurchaseButton");
             }
             else on = false;
 
 
 
             //x 165.0 y 215.0 w 310 h 200
-            PictureFrame = w.GetFirstGroup().AddBaseBut("PicFrame", Control.ControlKind.Text2, "Back3", "", 165f, 215f, 310f, 200f);
+            PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 165f, 215f, 310f, 200f);
             if (PictureFrame != null)
-            { PictureFrame.SetLayout("Main"); PictureFrame.SetColor(1f, 1f, 1f, 0.7f); PictureFrame.SetSize(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // In this layout the browse buttons are pinned rather than using position-vector
             // placement as the other phone and tablet layouts do.
-            PrevDlcButton = w.GetFirstGroup().AddBaseBut("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 10f, 5f, 60f, 55f);
+            PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 10f, 5f, 60f, 55f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetPinned(true);
-                PrevDlcButton.SetLayout("Main"); PrevDlcButton.SetColor(1f, 1f, 1f, 0.7f); PrevDlcButton.SetSize(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoScale(true);
+                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextDlcButton = w.GetFirstGroup().AddBaseBut("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 570f, 5f, 60f, 55f);
+            NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 570f, 5f, 60f, 55f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetPinned(true);
-                NextDlcButton.SetLayout("Main"); NextDlcButton.SetColor(1f, 1f, 1f, 0.7f); NextDlcButton.SetSize(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextDlcButton.SetAutoScale(true);
+                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             // The picture is inset 4 px on each side of its frame: 165 + 4 = 169 and 310 - 8 =
             // 302.
-            PictureView = w.GetFirstGroup().AddBaseBut("Pic", Control.ControlKind.Text2, "HorzLine", "", 169f, 219f, 302f, 192f);
+            PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 169f, 219f, 302f, 192f);
             if (PictureView != null)
-            { PictureView.SetLayout("Main"); PictureView.SetColor(1f, 1f, 1f, 0.7f); PictureView.SetSize(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // Both picture buttons sit at y 360, beside the lower part of the frame, at 95 to 155
             // and 485 to 545.
-            PrevPicButton = w.GetFirstGroup().AddBaseBut("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 95f, 360f, 60f, 55f);
+            PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 95f, 360f, 60f, 55f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetPinned(true);
-                PrevPicButton.SetLayout("Main"); PrevPicButton.SetColor(1f, 1f, 1f, 0.7f); PrevPicButton.SetSize(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevPicButton.SetAutoScale(true);
+                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextPicButton = w.GetFirstGroup().AddBaseBut("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 485f, 360f, 60f, 55f);
+            NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 485f, 360f, 60f, 55f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetPinned(true);
-                NextPicButton.SetLayout("Main"); NextPicButton.SetColor(1f, 1f, 1f, 0.7f); NextPicButton.SetSize(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextPicButton.SetAutoScale(true);
+                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
 
 
             // Enter Code sits at the left, level with Purchase on the right.
-            EnterCodeButton = w.GetFirstGroup().AddBaseBut("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 15f, 215f, 120f, 65f);
+            EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 15f, 215f, 120f, 65f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetLayout("Main"); EnterCodeButton.SetColor(1f, 1f, 1f, 0.7f); EnterCodeButton.SetSize(1f, 1f);
+                EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
+                EnterCodeButton.LookupText("Upgrades_EnterCode");
             }
             else on = false;
 
@@ -822,85 +822,85 @@ namespace App.Friends
             bool on = true;
 
             //Title button
-            TitleLabel = w.GetFirstGroup().AddBaseBut("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 115f, 10f, 410f, 30f);
+            TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 115f, 10f, 410f, 30f);
             if (TitleLabel != null)
-            { TitleLabel.SetUsePosVect(true); TitleLabel.SetLayout("Main"); TitleLabel.SetColor(1f, 1f, 1f, 0.75f); TitleLabel.SetSize(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetAutoScale(true); TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
-            DetailsPanel = w.GetFirstGroup().AddRectBut("Details", "Black", 20f, 45f, 600f, 125f);
+            DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 20f, 45f, 600f, 125f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetLayout("Main"); DetailsPanel.SetColor(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
             // Centred at the bottom: 230 + 180 / 2 = 320.
-            PurchaseButton = w.GetFirstGroup().AddBaseBut("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 230f, 400f, 180f, 30f);
+            PurchaseButton = w.GetFirstGroup().AddControl("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 230f, 400f, 180f, 30f);
 
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetUsePosVect(true);
-                PurchaseButton.SetLayout("Main"); PurchaseButton.SetColor(1f, 1f, 1f, 0.7f); PurchaseButton.SetSize(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
+                PurchaseButton.SetAutoScale(true);
+                PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.LookupText("Upgrades_PurchaseButton");
             }
             else on = false;
 
 
 
-            PictureFrame = w.GetFirstGroup().AddBaseBut("PicFrame", Control.ControlKind.Text2, "Back3", "", 145f, 180f, 350f, 210f);
+            PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 145f, 180f, 350f, 210f);
             if (PictureFrame != null)
             {
-                PictureFrame.SetLayout("Main"); PictureFrame.SetColor(1f, 1f, 1f, 0.7f); PictureFrame.SetSize(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            PrevDlcButton = w.GetFirstGroup().AddBaseBut("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20f, 10f, 85f, 30f);
+            PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20f, 10f, 85f, 30f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetUsePosVect(true);
-                PrevDlcButton.SetLayout("Main"); PrevDlcButton.SetColor(1f, 1f, 1f, 0.7f); PrevDlcButton.SetSize(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoScale(true);
+                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextDlcButton = w.GetFirstGroup().AddBaseBut("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 535f, 10f, 85f, 30f);
+            NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 535f, 10f, 85f, 30f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetUsePosVect(true);
-                NextDlcButton.SetLayout("Main"); NextDlcButton.SetColor(1f, 1f, 1f, 0.7f); NextDlcButton.SetSize(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextDlcButton.SetAutoScale(true);
+                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             // In tablet layouts the picture uses exactly the frame's rectangle, with no inset.
-            PictureView = w.GetFirstGroup().AddBaseBut("Pic", Control.ControlKind.Text2, "HorzLine", "", 145f, 180f, 350f, 210f);
+            PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 145f, 180f, 350f, 210f);
             if (PictureView != null)
-            { PictureView.SetLayout("Main"); PictureView.SetColor(1f, 1f, 1f, 0.7f); PictureView.SetSize(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
-            PrevPicButton = w.GetFirstGroup().AddBaseBut("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 25f, 270f, 85f, 30f);
+            PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 25f, 270f, 85f, 30f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetUsePosVect(true);
-                PrevPicButton.SetLayout("Main"); PrevPicButton.SetColor(1f, 1f, 1f, 0.7f); PrevPicButton.SetSize(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevPicButton.SetAutoScale(true);
+                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextPicButton = w.GetFirstGroup().AddBaseBut("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 530f, 270f, 85f, 30f);
+            NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 530f, 270f, 85f, 30f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetUsePosVect(true);
-                NextPicButton.SetLayout("Main"); NextPicButton.SetColor(1f, 1f, 1f, 0.7f); NextPicButton.SetSize(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextPicButton.SetAutoScale(true);
+                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
 
 
             // Enter Code sits at the left edge, level with the top of the picture frame.
-            EnterCodeButton = w.GetFirstGroup().AddBaseBut("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 10f, 195f, 120f, 30f);
+            EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 10f, 195f, 120f, 30f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetUsePosVect(true);
-                EnterCodeButton.SetLayout("Main"); EnterCodeButton.SetColor(1f, 1f, 1f, 0.7f); EnterCodeButton.SetSize(1f, 1f);
+                EnterCodeButton.SetAutoScale(true);
+                EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
+                EnterCodeButton.LookupText("Upgrades_EnterCode");
             }
             else on = false;
 
@@ -984,85 +984,85 @@ namespace App.Friends
             bool on = true;
 
             //Title button
-            TitleLabel = w.GetFirstGroup().AddBaseBut("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 75f, 10f, 380f, 35f);
+            TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 75f, 10f, 380f, 35f);
             if (TitleLabel != null)
-            { TitleLabel.SetUsePosVect(true); TitleLabel.SetLayout("Main"); TitleLabel.SetColor(1f, 1f, 1f, 0.75f); TitleLabel.SetSize(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetAutoScale(true); TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // In tablet landscape the details run as a tall column on the left (15 to 265) with
             // the picture on the right (280 to 625).
-            DetailsPanel = w.GetFirstGroup().AddRectBut("Details", "Black", 15f, 60f, 250f, 370f);
+            DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 15f, 60f, 250f, 370f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetLayout("Main"); DetailsPanel.SetColor(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
             // Purchase sits on the title row at the right, x 530 to 625.
-            PurchaseButton = w.GetFirstGroup().AddBaseBut("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 530f, 10f, 95f, 35f);
+            PurchaseButton = w.GetFirstGroup().AddControl("Buy", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Purchase!", 530f, 10f, 95f, 35f);
 
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetUsePosVect(true);
-                PurchaseButton.SetLayout("Main"); PurchaseButton.SetColor(1f, 1f, 1f, 0.7f); PurchaseButton.SetSize(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
+                PurchaseButton.SetAutoScale(true);
+                PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.LookupText("Upgrades_PurchaseButton");
             }
             else on = false;
 
 
 
-            PictureFrame = w.GetFirstGroup().AddBaseBut("PicFrame", Control.ControlKind.Text2, "Back3", "", 280f, 60f, 345f, 330f);
+            PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 280f, 60f, 345f, 330f);
             if (PictureFrame != null)
             {
-                PictureFrame.SetLayout("Main"); PictureFrame.SetColor(1f, 1f, 1f, 0.7f);
-                PictureFrame.SetSize(1f, 1f);
+                PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f);
+                PictureFrame.SetScale(1f, 1f);
                 PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            PrevDlcButton = w.GetFirstGroup().AddBaseBut("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20f, 10f, 50f, 35f);
+            PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20f, 10f, 50f, 35f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetUsePosVect(true);
-                PrevDlcButton.SetLayout("Main"); PrevDlcButton.SetColor(1f, 1f, 1f, 0.7f); PrevDlcButton.SetSize(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoScale(true);
+                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextDlcButton = w.GetFirstGroup().AddBaseBut("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 460f, 10f, 50f, 35f);
+            NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 460f, 10f, 50f, 35f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetUsePosVect(true);
-                NextDlcButton.SetLayout("Main"); NextDlcButton.SetColor(1f, 1f, 1f, 0.7f);
-                NextDlcButton.SetSize(1f, 1f);
+                NextDlcButton.SetAutoScale(true);
+                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                NextDlcButton.SetScale(1f, 1f);
                 NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             // The picture uses exactly the frame's rectangle, with no inset.
-            PictureView = w.GetFirstGroup().AddBaseBut("Pic", Control.ControlKind.Text2, "HorzLine", "", 280f, 60f, 345f, 330f);
+            PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 280f, 60f, 345f, 330f);
             if (PictureView != null)
             {
-                PictureView.SetLayout("Main"); PictureView.SetColor(1f, 1f, 1f, 0.7f); PictureView.SetSize(1f, 1f);
+                PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f);
                 PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             // The picture buttons sit under the frame at its left and right edges: 280 and 575 +
             // 50 = 625.
-            PrevPicButton = w.GetFirstGroup().AddBaseBut("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 280f, 395f, 50f, 35f);
+            PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 280f, 395f, 50f, 35f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetUsePosVect(true);
-                PrevPicButton.SetLayout("Main"); PrevPicButton.SetColor(1f, 1f, 1f, 0.7f); PrevPicButton.SetSize(1f, 1f);
+                PrevPicButton.SetAutoScale(true);
+                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f);
                 PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
-            NextPicButton = w.GetFirstGroup().AddBaseBut("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 575f, 395f, 50f, 35f);
+            NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 575f, 395f, 50f, 35f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetUsePosVect(true);
-                NextPicButton.SetLayout("Main"); NextPicButton.SetColor(1f, 1f, 1f, 0.7f);
-                NextPicButton.SetSize(1f, 1f);
+                NextPicButton.SetAutoScale(true);
+                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                NextPicButton.SetScale(1f, 1f);
                 NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
@@ -1071,15 +1071,15 @@ namespace App.Friends
 
             // Enter Code is placed at x 305, y 265, which falls inside the picture frame's area
             // (280 to 625, 60 to 390).
-            EnterCodeButton = w.GetFirstGroup().AddBaseBut("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 305f, 265f, 70f, 35f);
+            EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 305f, 265f, 70f, 35f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetUsePosVect(true);
-                EnterCodeButton.SetLayout("Main");
-                EnterCodeButton.SetColor(1f, 1f, 1f, 0.7f);
-                EnterCodeButton.SetSize(1f, 1f);
+                EnterCodeButton.SetAutoScale(true);
+                EnterCodeButton.SetFontId("Main");
+                EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
+                EnterCodeButton.LookupText("Upgrades_EnterCode");
             }
             else on = false;
 

@@ -162,15 +162,15 @@ namespace App.Friends
                 Log2.Error("Must at least have a files button");
                 return false;
             }
-            Window filesWindow = filesButton.GetWindow();
+            Window filesWindow = filesButton.GetParent();
             // The files control's window must belong to a group whose desktop is run by the same
             // manager as the control. That manager is kept for every later prompt and toast.
-            if (filesWindow == null || filesWindow.Container == null || filesWindow.Container.desktop == null || filesWindow.Container.desktop.Manager == null || filesWindow.Container.desktop.Manager != filesButton.Owner)
+            if (filesWindow == null || filesWindow.Container == null || filesWindow.Container.desktop == null || filesWindow.Container.desktop.Owner == null || filesWindow.Container.desktop.Owner != filesButton.Host)
             {
                 Log2.ReportInternalError(null);
                 return false;
             }
-            this.messageManager = filesButton.Owner;
+            this.messageManager = filesButton.Host;
             this.windowGroup = filesWindow.Container;
             this.window = filesWindow;
             this.titleButton = titleButton;
@@ -349,7 +349,7 @@ namespace App.Friends
                     this.SetStartDir(null);
                     return;
                 }
-                this.currentDir = PathUtil.NormalizePath(dir);
+                this.currentDir = PathUtil.NormalizeTrailingSlash(dir);
             }
             else
             {
@@ -387,7 +387,7 @@ namespace App.Friends
                 }
                 if (StringExtensions.IsNotNullOrEmpty(this.currentDir))
                 {
-                    this.currentDir = PathUtil.NormalizePath(this.currentDir);
+                    this.currentDir = PathUtil.NormalizeTrailingSlash(this.currentDir);
                 }
             }
             if (StringExtensions.IsNullOrEmpty(this.currentDir))
@@ -571,7 +571,7 @@ namespace App.Friends
             {
                 return;
             }
-            this.OnRootSelected(-1, controlEvent.Source);
+            this.OnRootSelected(-1, controlEvent.Owner);
         }
 
         public void OnEntryClicked(MessageWindowManager originator, Control.ControlEvent controlEvent, int buttonNum, int option)
@@ -580,7 +580,7 @@ namespace App.Friends
             {
                 return;
             }
-            this.OnEntrySelected(controlEvent.Index, controlEvent.ClickType, controlEvent.Source);
+            this.OnEntrySelected(controlEvent.CaretIndex, controlEvent.EndIndex, controlEvent.Owner);
         }
 
         public void OnCancelClicked(MessageWindowManager originator, Control.ControlEvent controlEvent, int buttonNum, int option)
@@ -618,7 +618,7 @@ namespace App.Friends
                 return false;
             }
             this.historyDepth = 0;
-            this.filesButton.GetWindow().ClosePopupMenu();
+            this.filesButton.GetParent().ClosePopupMenu();
             if (this.keyHandlerEnabled)
             {
                 this.window.SetKeyHandler(new Window.KeyPressHandler(this.OnWindowKey));
@@ -626,28 +626,28 @@ namespace App.Friends
             this.filesButton.SetSelectHandler(new Control.ControlSelectHandler(this.OnEntrySelected));
             if (this.rootsButton != null)
             {
-                this.rootsButton.SetClickHandler(new Control.ControlHandler(this.OnRootClicked), 0, 0, false);
+                this.rootsButton.SetIndexedCallback(new Control.ControlHandler(this.OnRootClicked), 0, 0, false);
             }
-            this.filesButton.SetClickHandler(new Control.ControlHandler(this.OnEntryClicked), 0, 0, false);
-            this.filesButton.SetScrollOffset(this.initialScroll);
-            this.filesButton.SetSelectable(this.allowSelect);
-            this.filesButton.ClearSelection();
+            this.filesButton.SetIndexedCallback(new Control.ControlHandler(this.OnEntryClicked), 0, 0, false);
+            this.filesButton.SetScroll(this.initialScroll);
+            this.filesButton.SetMultiSelect(this.allowSelect);
+            this.filesButton.ClearChecks();
             if (this.okButton != null)
             {
-                this.okButton.SetClickHandler(new Control.ControlHandler(this.OnOkClicked), 0, 0, false);
+                this.okButton.SetIndexedCallback(new Control.ControlHandler(this.OnOkClicked), 0, 0, false);
             }
             if (this.cancelButton != null)
             {
-                this.cancelButton.SetClickHandler(new Control.ControlHandler(this.OnCancelClicked), 0, 0, false);
+                this.cancelButton.SetIndexedCallback(new Control.ControlHandler(this.OnCancelClicked), 0, 0, false);
             }
             if (this.editEnabled && this.editButton != null)
             {
-                this.editButton.SetClickHandler(new Control.ControlHandler(this.OnEditClicked), 0, 0, false);
+                this.editButton.SetIndexedCallback(new Control.ControlHandler(this.OnEditClicked), 0, 0, false);
             }
             // Row height is recomputed on every show, so a height set by SetRowHeight before Show
             // is replaced by the automatic value.
             this.SetRowHeight(0f);
-            Dimension listBounds = this.filesButton.GetBounds();
+            Dimension listBounds = this.filesButton.GetBoundsCopy();
             if (this.rowHeight < 1f)
             {
                 this.rowHeight = 1f;
@@ -671,7 +671,7 @@ namespace App.Friends
             this.filesButton.SetMultiSelect(this.multiSelect, false);
             if (this.rootsButton != null)
             {
-                Dimension rootsBounds = this.rootsButton.GetBounds();
+                Dimension rootsBounds = this.rootsButton.GetBoundsCopy();
                 if (this.rowHeight < 1f)
                 {
                     this.rowHeight = 1f;
@@ -702,11 +702,11 @@ namespace App.Friends
                 float right = listBounds.X + listBounds.W;
                 listBounds.X = rootsBounds.X + rootsBounds.W + gap;
                 listBounds.W = right - listBounds.X;
-                this.rootsButton.SetBounds(rootsBounds);
-                this.filesButton.SetBounds(listBounds);
+                this.rootsButton.SetBoundsCopy(rootsBounds);
+                this.filesButton.SetBoundsCopy(listBounds);
                 if (!this.showDirectories)
                 {
-                    this.rootsButton.Hide();
+                    this.rootsButton.HideIfVisible();
                 }
             }
             this.ApplyScaling();
@@ -803,8 +803,8 @@ namespace App.Friends
             }
             if (this.rootsButton != null)
             {
-                this.rootsButton.SetRect(this.rootsButton.Bounds.X, this.rootsTop, this.rootsButton.Bounds.W, this.rootsRowHeight * shownRoots);
-                this.rootsButton.SetItems(this.rootCount, shownRoots, new MessageWindowManager.ButtonFactory(this.GetRootButtonLabel));
+                this.rootsButton.SetBoundsXY(this.rootsButton.Bounds.X, this.rootsTop, this.rootsButton.Bounds.W, this.rootsRowHeight * shownRoots);
+                this.rootsButton.SetTextProvider(this.rootCount, shownRoots, new MessageWindowManager.ButtonFactory(this.GetRootButtonLabel));
             }
             // isOn must be set before ListDirectory so UpdatePreview works for the first listing.
             this.isOn = true;
@@ -833,38 +833,38 @@ namespace App.Friends
                 Vector2? scale = vector;
                 if (this.titleButton != null)
                 {
-                    this.titleButton.SetScale(in scale);
+                    this.titleButton.SetScaleOrDefault(in scale);
                 }
                 if (this.pathButton != null)
                 {
-                    this.pathButton.SetScale(in scale);
+                    this.pathButton.SetScaleOrDefault(in scale);
                 }
                 if (this.rootsButton != null)
                 {
-                    this.rootsButton.SetScale(in scale);
+                    this.rootsButton.SetScaleOrDefault(in scale);
                 }
                 if (this.filesButton != null)
                 {
-                    this.filesButton.SetScale(in scale);
+                    this.filesButton.SetScaleOrDefault(in scale);
                 }
                 if (this.okButton != null)
                 {
-                    this.okButton.SetScale(in scale);
+                    this.okButton.SetScaleOrDefault(in scale);
                 }
                 if (this.cancelButton != null)
                 {
-                    this.cancelButton.SetScale(in scale);
+                    this.cancelButton.SetScaleOrDefault(in scale);
                 }
                 if (this.editButton != null)
                 {
-                    this.editButton.SetScale(in scale);
+                    this.editButton.SetScaleOrDefault(in scale);
                 }
                 // Action buttons exist only in edit mode. Empty slots are skipped.
                 for (int i = 0; i < 6; i++)
                 {
                     if (this.actionButtons[i] != null)
                     {
-                        this.actionButtons[i].SetScale(in scale);
+                        this.actionButtons[i].SetScaleOrDefault(in scale);
                     }
                 }
                 return;
@@ -1014,7 +1014,7 @@ namespace App.Friends
                     }
                     if (StringExtensions.IsNotNullOrEmpty(rootPath) && this.currentDir.StartsWith(rootPath))
                     {
-                        this.rootsButton.SelectItem(root, 0, 0);
+                        this.rootsButton.Select(root, 0, 0);
                         matchedRoot = root;
                         // Setting i to rootCount ends the search at the first root whose path is a
                         // prefix of currentDir.
@@ -1025,7 +1025,7 @@ namespace App.Friends
                 // shows a selection.
                 if (matchedRoot < 0)
                 {
-                    this.rootsButton.SelectItem(0, 0, 0);
+                    this.rootsButton.Select(0, 0, 0);
                 }
             }
             if (this.pathButton != null)
@@ -1215,8 +1215,8 @@ namespace App.Friends
             }
             // entryCount must already hold the number of included entries here, because the list
             // control asks GetEntryButtonLabel for that many rows.
-            this.filesButton.SetItems(this.entryCount, this.visibleRows, new MessageWindowManager.ButtonFactory(this.GetEntryButtonLabel));
-            this.filesButton.SelectItem(-1, 0, 0);
+            this.filesButton.SetTextProvider(this.entryCount, this.visibleRows, new MessageWindowManager.ButtonFactory(this.GetEntryButtonLabel));
+            this.filesButton.Select(-1, 0, 0);
             this.RefreshColours();
             this.UpdateButtonStates();
         }
@@ -1246,11 +1246,11 @@ namespace App.Friends
                     }
                     if (this.inEditMode)
                     {
-                        this.filesButton.SetItemColour(i, editColours[colourIndex]);
+                        this.filesButton.SetColour(i, editColours[colourIndex]);
                     }
                     else
                     {
-                        this.filesButton.SetItemColour(i, plainColours[colourIndex]);
+                        this.filesButton.SetColour(i, plainColours[colourIndex]);
                     }
                 }
             }
@@ -1285,10 +1285,10 @@ namespace App.Friends
             int directories = 0;
             int files = 0;
             bool hasUp = false;
-            int selectionCount = this.filesButton.GetSelectionCount();
+            int selectionCount = this.filesButton.CountChecked();
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetSelectedItem(i);
+                int index = this.filesButton.GetCheckedIndex(i);
                 if (index >= 0 && index < this.entryCount)
                 {
                     FileEntry entry = this.entries[index];
@@ -1462,7 +1462,7 @@ namespace App.Friends
             {
                 this.filesButton.Focus();
             }
-            return this.filesButton.HandleKey(key);
+            return this.filesButton.HandleKeyInput(key);
         }
 
         private void OnRootSelected(int num, Control button)
@@ -1583,7 +1583,7 @@ namespace App.Friends
                 }
                 // Selecting -1 first leaves no item selected, so ActivateSelection returns before
                 // reaching the link.
-                this.filesButton.SelectItem(-1, 0, 0);
+                this.filesButton.Select(-1, 0, 0);
                 this.ActivateSelection(true, 0);
                 return true;
             }
@@ -1783,8 +1783,8 @@ namespace App.Friends
             // The contents may have changed since it was recorded.
             if (previous >= 0 && previous < this.entryCount && this.entries[previous].Kind != 0 && this.filesButton != null)
             {
-                this.filesButton.SelectItem(previous, 0, 0);
-                this.filesButton.ScrollToSelection();
+                this.filesButton.Select(previous, 0, 0);
+                this.filesButton.ScrollIntoView();
                 // Activating with select false on a directory raises ItemActivated instead of
                 // entering it again.
                 this.ActivateSelection(false, 0);
@@ -2063,11 +2063,11 @@ namespace App.Friends
             this.inEditMode = !this.inEditMode;
             if (this.okButton != null)
             {
-                this.okButton.SetVisible(!this.inEditMode);
+                this.okButton.SetShown(!this.inEditMode);
             }
             if (this.cancelButton != null)
             {
-                this.cancelButton.SetVisible(!this.inEditMode);
+                this.cancelButton.SetShown(!this.inEditMode);
             }
             if (this.inEditMode)
             {
@@ -2079,7 +2079,7 @@ namespace App.Friends
                 // Switching to multi-select clears the selection, so the single item selected
                 // before is selected again afterwards.
                 this.filesButton.SetMultiSelect(true, true);
-                this.filesButton.SelectItem(selected, 0, 0);
+                this.filesButton.Select(selected, 0, 0);
                 this.RefreshColours();
             }
             else
@@ -2087,13 +2087,13 @@ namespace App.Friends
                 // W is 0 when nothing was saved, so this restores only real bounds.
                 if (this.editButtonBounds.W > 0f)
                 {
-                    this.editButton.SetBounds(this.editButtonBounds);
+                    this.editButton.SetBoundsCopy(this.editButtonBounds);
                 }
                 this.editButtonBounds = new Dimension(0f, 0f, 0f, 0f);
                 this.editButton.SetText("Edit");
                 this.filesButton.SetMultiSelect(false, false);
-                this.filesButton.ClearSelection();
-                this.filesButton.SelectItem(-1, 0, 0);
+                this.filesButton.ClearChecks();
+                this.filesButton.Select(-1, 0, 0);
                 this.RefreshColours();
             }
             // Runs one extra pass (i == 6). The first six passes remove old action buttons and, in
@@ -2105,7 +2105,7 @@ namespace App.Friends
                 {
                     if (this.window != null)
                     {
-                        this.window.GetFirstGroup().RemoveControl(this.actionButtons[i]);
+                        this.window.GetFirstGroup().RemoveButton(this.actionButtons[i]);
                     }
                     this.actionButtons[i] = null;
                 }
@@ -2150,11 +2150,11 @@ namespace App.Friends
                         if (i < 4)
                         {
                             width *= 0.75f;
-                            x = this.messageManager.Desktop.GetArea().W / 2f + (i - 2f) * (width + gap) + gap;
+                            x = this.messageManager.Desktop.CurrentSize().W / 2f + (i - 2f) * (width + gap) + gap;
                         }
                         else
                         {
-                            x = this.messageManager.Desktop.GetArea().W / 2f + (i - 4 - 1.5f) * (this.editButtonBounds.W + gap) + gap;
+                            x = this.messageManager.Desktop.CurrentSize().W / 2f + (i - 4 - 1.5f) * (this.editButtonBounds.W + gap) + gap;
                             y += this.editButtonBounds.H + rowGap;
                         }
                     }
@@ -2164,21 +2164,21 @@ namespace App.Friends
                         // Landscape column centred on half the desktop height. For example, with
                         // height 600 and button height 40, i = 0 gives 300 - 3.5 * 50 + 10 = 135
                         // and i = 6 gives 435.
-                        y = this.messageManager.Desktop.GetArea().H / 2f + (i - 3.5f) * (this.editButtonBounds.H + gap) + gap;
+                        y = this.messageManager.Desktop.CurrentSize().H / 2f + (i - 3.5f) * (this.editButtonBounds.H + gap) + gap;
                     }
                     if (i < 6 && this.window != null)
                     {
-                        this.actionButtons[i] = this.window.GetFirstGroup().AddControl(this.actionButtonIds[i], Control.ControlKind.Button, this.editButton.Style, this.actionButtonLabels[i], x, y, width, height);
+                        this.actionButtons[i] = this.window.GetFirstGroup().AddControl(this.actionButtonIds[i], Control.ControlKind.Button, this.editButton.PrimaryTextureName(), this.actionButtonLabels[i], x, y, width, height);
                         // The button index is passed as buttonNum, and RunAction maps it to the
                         // operation. The order must match actionButtonIds and actionButtonLabels.
-                        this.actionButtons[i].SetClickHandler(new Control.ControlHandler(this.OnActionClicked), i, 0, false);
-                        this.actionButtons[i].SetFont(this.editButton.Font);
-                        ColourRGBA? colour = this.editButton.Colour;
-                        this.actionButtons[i].SetColour(in colour);
+                        this.actionButtons[i].SetIndexedCallback(new Control.ControlHandler(this.OnActionClicked), i, 0, false);
+                        this.actionButtons[i].SetFontId(this.editButton.FontId2);
+                        ColourRGBA? colour = this.editButton.Tint;
+                        this.actionButtons[i].SetBackground(in colour);
                     }
                     else
                     {
-                        this.editButton.SetRect(x, y, width, height);
+                        this.editButton.SetBoundsXY(x, y, width, height);
                     }
                 }
             }
@@ -2245,7 +2245,7 @@ namespace App.Friends
             {
                 return;
             }
-            int selectionCount = this.filesButton.GetSelectionCount();
+            int selectionCount = this.filesButton.CountChecked();
             if (selectionCount < 1)
             {
                 return;
@@ -2257,7 +2257,7 @@ namespace App.Friends
             this.transferList.Add(source);
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetSelectedItem(i);
+                int index = this.filesButton.GetCheckedIndex(i);
                 if (index >= 0 && index < this.entryCount)
                 {
                     this.transferList.Add(this.entries[index]);
@@ -2355,7 +2355,7 @@ namespace App.Friends
                         {
                             if (pass == 0)
                             {
-                                this.messageManager.ShowAlert(LocalizedTextExtensions.GetKeyOrNull(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false)), "Cannot copy or move directories", 2.0, false);
+                                this.messageManager.ShowToast(LocalizedTextExtensions.GetKeyOrNull(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false)), "Cannot copy or move directories", 2.0, false);
                                 return;
                             }
                         }
@@ -2368,12 +2368,12 @@ namespace App.Friends
                             {
                                 if (!DataFile.FileExists(fromPath, false))
                                 {
-                                    this.messageManager.ShowAlert(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false), "Files do not exist anymore", 2.0, false);
+                                    this.messageManager.ShowToast(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false), "Files do not exist anymore", 2.0, false);
                                     return;
                                 }
                                 if (DataFile.FileExists(toPath, false))
                                 {
-                                    this.messageManager.ShowAlert(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false), "A file with the same name already exists.", 2.0, false);
+                                    this.messageManager.ShowToast(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false), "A file with the same name already exists.", 2.0, false);
                                     return;
                                 }
                             }
@@ -2417,7 +2417,7 @@ namespace App.Friends
             this.ListDirectory();
             if (failures != 0)
             {
-                this.messageManager.ShowAlert(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false), "Some problems occurred during the paste.", 2.0, false);
+                this.messageManager.ShowToast(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false), "Some problems occurred during the paste.", 2.0, false);
             }
         }
 
@@ -2433,7 +2433,7 @@ namespace App.Friends
             sbyte isDir;
             // Deletes the first selected item, which DeleteSelected required to be the only
             // directory selected.
-            if (!DataFile.DeleteDirectory(this.GetEntryPath(this.filesButton.GetSelectedItem(0), out isDir)))
+            if (!DataFile.DeleteDirectory(this.GetEntryPath(this.filesButton.GetCheckedIndex(0), out isDir)))
             {
                 this.ListDirectory();
                 this.messageManager.ShowToast("Deletion Failed", 2.0, false);
@@ -2453,7 +2453,7 @@ namespace App.Friends
             {
                 return;
             }
-            int selectionCount = this.filesButton.GetSelectionCount();
+            int selectionCount = this.filesButton.CountChecked();
             if (selectionCount < 1)
             {
                 return;
@@ -2461,7 +2461,7 @@ namespace App.Friends
             int failures = 0;
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetSelectedItem(i);
+                int index = this.filesButton.GetCheckedIndex(i);
                 sbyte isDir;
                 string path = this.GetEntryPath(index, out isDir);
                 // Reached only after a confirmed file prompt, so any directory in the selection
@@ -2499,7 +2499,7 @@ namespace App.Friends
             {
                 return;
             }
-            int selectionCount = this.filesButton.GetSelectionCount();
+            int selectionCount = this.filesButton.CountChecked();
             if (selectionCount < 1)
             {
                 return;
@@ -2508,7 +2508,7 @@ namespace App.Friends
             // confirmation covers every selected file through OnDeleteMultipleAnswer.
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetSelectedItem(i);
+                int index = this.filesButton.GetCheckedIndex(i);
                 sbyte isDir;
                 string path = this.GetEntryPath(index, out isDir);
                 // Only kinds 0 and 1 can be deleted. The parent link (2) is refused.
@@ -2526,7 +2526,7 @@ namespace App.Friends
                         this.messageManager.ShowToast("Internal Error (B)", 2.0, false);
                         return;
                     }
-                    this.messageManager.Confirm("DELETE FOLDER", "Are you sure you want to delete this folder?\n\nIt must be empty first.", new MessageWindowManager.PopupCallback(this.OnDeleteAnswer));
+                    this.messageManager.ShowQuestion("DELETE FOLDER", "Are you sure you want to delete this folder?\n\nIt must be empty first.", new MessageWindowManager.PopupCallback(this.OnDeleteAnswer));
                 }
                 else
                 {
@@ -2537,10 +2537,10 @@ namespace App.Friends
                     }
                     if (selectionCount > 1)
                     {
-                        this.messageManager.Confirm("DELETE FILES", "Are you sure you want to delete these file?\n\nThis cannot be undone!", new MessageWindowManager.PopupCallback(this.OnDeleteMultipleAnswer));
+                        this.messageManager.ShowQuestion("DELETE FILES", "Are you sure you want to delete these file?\n\nThis cannot be undone!", new MessageWindowManager.PopupCallback(this.OnDeleteMultipleAnswer));
                         return;
                     }
-                    this.messageManager.Confirm("DELETE FILE", "Are you sure you want to delete this file?\n\nThis cannot be undone!", new MessageWindowManager.PopupCallback(this.OnDeleteMultipleAnswer));
+                    this.messageManager.ShowQuestion("DELETE FILE", "Are you sure you want to delete this file?\n\nThis cannot be undone!", new MessageWindowManager.PopupCallback(this.OnDeleteMultipleAnswer));
                     return;
                 }
             }
@@ -2575,7 +2575,7 @@ namespace App.Friends
                 }
             }
             sbyte isDir;
-            string oldPath = this.GetEntryPath(this.filesButton.GetSelectedItem(0), out isDir);
+            string oldPath = this.GetEntryPath(this.filesButton.GetCheckedIndex(0), out isDir);
             // The selection is read again when the answer arrives, and only a file or a real
             // directory is renamed.
             if (oldPath == null || StringExtensions.IsNullOrEmpty(oldPath) || isDir < 0 || isDir >= 2)
@@ -2613,14 +2613,14 @@ namespace App.Friends
             // this one.
             this.newName = new StringHolder(null);
             sbyte isDir = -1;
-            string name = this.GetEntryName(this.filesButton.GetSelectedItem(0), out isDir);
+            string name = this.GetEntryName(this.filesButton.GetCheckedIndex(0), out isDir);
             if (name == null || StringExtensions.IsNullOrEmpty(name) || isDir < 0 || isDir >= 2)
             {
                 return;
             }
             // Pre-fills the prompt with the current name.
             this.newName.SetValue(name);
-            this.messageManager.SetInputMode(Control.ControlKind2.Text, false, false);
+            this.messageManager.SetInputMode(Control.ControlKind2.None, false, false);
             this.messageManager.AskText(null, "Enter name:", this.newName, new MessageWindowManager.PopupCallback(this.OnRenameAnswer), null, null, null, null);
         }
 
@@ -2677,7 +2677,7 @@ namespace App.Friends
             }
             // Starts with an empty holder so the prompt opens blank.
             this.newName = new StringHolder(null);
-            this.messageManager.SetInputMode(Control.ControlKind2.Text, false, false);
+            this.messageManager.SetInputMode(Control.ControlKind2.None, false, false);
             this.messageManager.AskText(null, "Enter name:", this.newName, new MessageWindowManager.PopupCallback(this.OnCreateFolderAnswer), null, null, null, null);
         }
 
@@ -2703,7 +2703,7 @@ namespace App.Friends
                 {
                     if (this.previewButton != null)
                     {
-                        this.previewButton.ClearImage();
+                        this.previewButton.ClearPicture();
                     }
                     this.previewTexture = null;
                     // Folder mode has no image file to preview, so a request just clears the old
@@ -2720,7 +2720,7 @@ namespace App.Friends
                         // Anything else returns to idle with the preview blank.
                         if (extension != null && (extension.Equals("jpg", StringComparison.OrdinalIgnoreCase) || extension.Equals("gif", StringComparison.OrdinalIgnoreCase) || extension.Equals("bmp", StringComparison.OrdinalIgnoreCase) || extension.Equals("tga", StringComparison.OrdinalIgnoreCase) || extension.Equals("png", StringComparison.OrdinalIgnoreCase)))
                         {
-                            this.previewButton.ClearImage();
+                            this.previewButton.ClearPicture();
                             this.previewButton.SetText("Loading");
                             if (this.filesButton != null)
                             {
@@ -2762,14 +2762,14 @@ namespace App.Friends
                     // preview is cleared.
                     if (this.previewButton != null && this.previewTexture != null && this.previewTexture.HasTexture())
                     {
-                        this.previewButton.SetImage(this.previewTexture, 0);
-                        this.previewButton.SetImagePadding(5f, 5f, 5f, 5f);
+                        this.previewButton.SetTexture(this.previewTexture, 0);
+                        this.previewButton.SetPadding(5f, 5f, 5f, 5f);
                     }
                     else
                     {
                         if (this.previewButton != null)
                         {
-                            this.previewButton.ClearImage();
+                            this.previewButton.ClearPicture();
                         }
                         this.previewTexture = null;
                     }
@@ -2800,9 +2800,9 @@ namespace App.Friends
             this.SetNavigationHandler(null);
             this.SetDialogActionHandler(null);
             // The image is cleared only while the owning manager is still open.
-            if (this.previewButton != null && this.messageManager != null && this.previewButton.Owner == this.messageManager && this.messageManager.IsOpen())
+            if (this.previewButton != null && this.messageManager != null && this.previewButton.Host == this.messageManager && this.messageManager.IsOpen())
             {
-                this.previewButton.ClearImage();
+                this.previewButton.ClearPicture();
             }
             this.previewTexture = null;
             this.windowGroup = null;

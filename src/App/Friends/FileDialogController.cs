@@ -72,7 +72,7 @@ namespace App.Friends
 			// undoes that opening; a manager that was already open is left open.
 			if (!(inpRef.IsOpen()))
 			{
-				inpRef.C(true);
+				inpRef.Open(true);
 				inpClean = true;
 			}
 			else
@@ -115,12 +115,12 @@ namespace App.Friends
 			// Records whether the input state was on (1) or off (0) before input is turned off
 			// below, so Close can restore it; -1 means nothing is saved and Close leaves the state
 			// alone.
-			oldAskSId = (sbyte)((inpRef.b())?1:0);
-			inpRef.D(false);
+			oldAskSId = (sbyte)((inpRef.IsInputEnabled())?1:0);
+			inpRef.SetInputEnabled(false);
 			var firstWindow = fileCol.GetFirstWindow();
 			if (firstWindow != null)
 			{
-				firstWindow.Ba();
+				firstWindow.Focus();
 			}
 			return true;
 		}
@@ -143,7 +143,7 @@ namespace App.Friends
 			this.ReleaseWindows();
 			if (inpRef != null && oldAskSId >= 0)
 			{
-				inpRef.D((oldAskSId == 0)?(false):(true));
+				inpRef.SetInputEnabled((oldAskSId == 0)?(false):(true));
 			}
 			oldAskSId = -1;
 			this.DestroyDialog();
@@ -158,12 +158,12 @@ namespace App.Friends
 				{
 					if (fileCol != null)
 					{
-						inpRef.GetDesktop().a("GetFileWin");
+						inpRef.GetDesktop().RemoveCollection("GetFileWin");
 						fileCol = null;
 					}
 					if (inpClean)
 					{
-						inpRef.n();
+						inpRef.CloseManager();
 					}
 					inpRef.Refresh();
 				}

@@ -511,9 +511,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFont ( "Main" ) ;
+            FacebookBackground . SetFontId ( "Main" ) ;
 
-            FacebookBackground . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookBackground . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 1f , 1f ) ;
 
@@ -533,9 +533,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFont ( "Main" ) ;
+            FacebookLogo . SetFontId ( "Main" ) ;
 
-            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -557,15 +557,15 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFont ( "Main" ) ;
+            FacebookAccountText . SetFontId ( "Main" ) ;
 
-            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
             FacebookAccountText . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Right ) ;
 
-            FacebookAccountText . SetTextKey ( "Friends_FbAccountText" ) ;
+            FacebookAccountText . LookupText ( "Friends_FbAccountText" ) ;
 
          }else {
 
@@ -581,9 +581,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFont ( "Main" ) ;
+            FacebookAccount . SetFontId ( "Main" ) ;
 
-            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -603,15 +603,15 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetFont ( "Main" ) ;
+            FacebookConnectButton . SetFontId ( "Main" ) ;
 
-            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -630,15 +630,15 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFont ( "Main" ) ;
+            FriendsCountLabel . SetFontId ( "Main" ) ;
 
-            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
             FriendsCountLabel . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Right ) ;
 
-            FriendsCountLabel . SetTextKey ( "Friends_FbNumFriendsLabel" ) ;
+            FriendsCountLabel . LookupText ( "Friends_FbNumFriendsLabel" ) ;
 
          }else {
 
@@ -654,9 +654,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFont ( "Main" ) ;
+            FriendsCountValue . SetFontId ( "Main" ) ;
 
-            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -676,15 +676,15 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetFont ( "Main" ) ;
+            ShowFriendsButton . SetFontId ( "Main" ) ;
 
-            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
             ShowFriendsButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            ShowFriendsButton . SetTextKey ( "Friends_FbFriendsShow" ) ;
+            ShowFriendsButton . LookupText ( "Friends_FbFriendsShow" ) ;
 
          }else {
 
@@ -700,15 +700,15 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetFont ( "Main" ) ;
+            InviteFriendsButton . SetFontId ( "Main" ) ;
 
-            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
             InviteFriendsButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            InviteFriendsButton . SetTextKey ( "Friends_FbInvite" ) ;
+            InviteFriendsButton . LookupText ( "Friends_FbInvite" ) ;
 
          }else {
 
@@ -726,15 +726,15 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetFont ( "Main" ) ;
+            UnlockButton . SetFontId ( "Main" ) ;
 
-            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
             UnlockButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            UnlockButton . SetTextKey ( "Friends_UnlockItem" ) ;
+            UnlockButton . LookupText ( "Friends_UnlockItem" ) ;
 
          }else {
 
@@ -754,17 +754,17 @@ namespace App.Friends {
 
             // A fixed scale keeps the 0.9 scale below from being overridden. Info keeps a scale of
             // 1.
-            PrivacyButton . SetFixedScale ( true ) ;
+            PrivacyButton . SetAutoScale ( true ) ;
 
-            PrivacyButton . SetFont ( "Main" ) ;
+            PrivacyButton . SetFontId ( "Main" ) ;
 
-            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
             PrivacyButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            PrivacyButton . SetTextKey ( "Friends_Privacy" ) ;
+            PrivacyButton . LookupText ( "Friends_Privacy" ) ;
 
          }else {
 
@@ -780,17 +780,17 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetFixedScale ( true ) ;
+            InfoButton . SetAutoScale ( true ) ;
 
-            InfoButton . SetFont ( "Main" ) ;
+            InfoButton . SetFontId ( "Main" ) ;
 
-            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
             InfoButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            InfoButton . SetTextKey ( "Common_InfoShort" ) ;
+            InfoButton . LookupText ( "Common_InfoShort" ) ;
 
          }else {
 
@@ -808,9 +808,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFont ( "Main" ) ;
+            FriendsInfoButton . SetFontId ( "Main" ) ;
 
-            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -932,9 +932,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFont ( "Main" ) ;
+            FacebookBackground . SetFontId ( "Main" ) ;
 
-            FacebookBackground . SetColour ( 0f , 0f , 0f , 0.7f ) ;
+            FacebookBackground . SetTintColour ( 0f , 0f , 0f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 0.9f , 1.8f ) ;
 
@@ -954,9 +954,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFont ( "Main" ) ;
+            FacebookLogo . SetFontId ( "Main" ) ;
 
-            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -976,9 +976,9 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFont ( "Main" ) ;
+            FacebookAccountText . SetFontId ( "Main" ) ;
 
-            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -998,9 +998,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFont ( "Main" ) ;
+            FacebookAccount . SetFontId ( "Main" ) ;
 
-            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -1022,17 +1022,17 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetAutoSize ( true ) ;
+            FacebookConnectButton . SetAutoScale ( true ) ;
 
-            FacebookConnectButton . SetFont ( "Main" ) ;
+            FacebookConnectButton . SetFontId ( "Main" ) ;
 
-            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -1048,9 +1048,9 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFont ( "Main" ) ;
+            FriendsCountLabel . SetFontId ( "Main" ) ;
 
-            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -1070,9 +1070,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFont ( "Main" ) ;
+            FriendsCountValue . SetFontId ( "Main" ) ;
 
-            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -1094,9 +1094,9 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetFont ( "Main" ) ;
+            ShowFriendsButton . SetFontId ( "Main" ) ;
 
-            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1116,11 +1116,11 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetAutoSize ( true ) ;
+            InviteFriendsButton . SetAutoScale ( true ) ;
 
-            InviteFriendsButton . SetFont ( "Main" ) ;
+            InviteFriendsButton . SetFontId ( "Main" ) ;
 
-            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1142,11 +1142,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoSize ( true ) ;
+            UnlockButton . SetAutoScale ( true ) ;
 
-            UnlockButton . SetFont ( "Main" ) ;
+            UnlockButton . SetFontId ( "Main" ) ;
 
-            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -1166,11 +1166,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoSize ( true ) ;
+            PrivacyButton . SetAutoScale ( true ) ;
 
-            PrivacyButton . SetFont ( "Main" ) ;
+            PrivacyButton . SetFontId ( "Main" ) ;
 
-            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
@@ -1190,11 +1190,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoSize ( true ) ;
+            InfoButton . SetAutoScale ( true ) ;
 
-            InfoButton . SetFont ( "Main" ) ;
+            InfoButton . SetFontId ( "Main" ) ;
 
-            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1214,9 +1214,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFont ( "Main" ) ;
+            FriendsInfoButton . SetFontId ( "Main" ) ;
 
-            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1333,9 +1333,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFont ( "Main" ) ;
+            FacebookBackground . SetFontId ( "Main" ) ;
 
-            FacebookBackground . SetColour ( 0f , 0f , 0f , 0.7f ) ;
+            FacebookBackground . SetTintColour ( 0f , 0f , 0f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 0.9f , 1.8f ) ;
 
@@ -1355,9 +1355,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFont ( "Main" ) ;
+            FacebookLogo . SetFontId ( "Main" ) ;
 
-            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -1377,9 +1377,9 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFont ( "Main" ) ;
+            FacebookAccountText . SetFontId ( "Main" ) ;
 
-            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -1399,9 +1399,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFont ( "Main" ) ;
+            FacebookAccount . SetFontId ( "Main" ) ;
 
-            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -1421,15 +1421,15 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetFont ( "Main" ) ;
+            FacebookConnectButton . SetFontId ( "Main" ) ;
 
-            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -1445,9 +1445,9 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFont ( "Main" ) ;
+            FriendsCountLabel . SetFontId ( "Main" ) ;
 
-            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -1467,9 +1467,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFont ( "Main" ) ;
+            FriendsCountValue . SetFontId ( "Main" ) ;
 
-            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -1491,9 +1491,9 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetFont ( "Main" ) ;
+            ShowFriendsButton . SetFontId ( "Main" ) ;
 
-            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1513,9 +1513,9 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetFont ( "Main" ) ;
+            InviteFriendsButton . SetFontId ( "Main" ) ;
 
-            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1537,11 +1537,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoSize ( true ) ;
+            UnlockButton . SetAutoScale ( true ) ;
 
-            UnlockButton . SetFont ( "Main" ) ;
+            UnlockButton . SetFontId ( "Main" ) ;
 
-            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -1561,11 +1561,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoSize ( true ) ;
+            PrivacyButton . SetAutoScale ( true ) ;
 
-            PrivacyButton . SetFont ( "Main" ) ;
+            PrivacyButton . SetFontId ( "Main" ) ;
 
-            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
@@ -1585,11 +1585,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoSize ( true ) ;
+            InfoButton . SetAutoScale ( true ) ;
 
-            InfoButton . SetFont ( "Main" ) ;
+            InfoButton . SetFontId ( "Main" ) ;
 
-            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1609,9 +1609,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFont ( "Main" ) ;
+            FriendsInfoButton . SetFontId ( "Main" ) ;
 
-            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1727,9 +1727,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFont ( "Main" ) ;
+            FacebookBackground . SetFontId ( "Main" ) ;
 
-            FacebookBackground . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookBackground . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 1f , 1f ) ;
 
@@ -1751,11 +1751,11 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFixedScale ( true ) ;
+            FacebookLogo . SetAutoScale ( true ) ;
 
-            FacebookLogo . SetFont ( "Main" ) ;
+            FacebookLogo . SetFontId ( "Main" ) ;
 
-            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -1775,11 +1775,11 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetAutoSize ( true ) ;
+            FacebookAccountText . SetAutoScale ( true ) ;
 
-            FacebookAccountText . SetFont ( "Main" ) ;
+            FacebookAccountText . SetFontId ( "Main" ) ;
 
-            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -1799,11 +1799,11 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetAutoSize ( true ) ;
+            FacebookAccount . SetAutoScale ( true ) ;
 
-            FacebookAccount . SetFont ( "Main" ) ;
+            FacebookAccount . SetFontId ( "Main" ) ;
 
-            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -1823,17 +1823,17 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetAutoSize ( true ) ;
+            FacebookConnectButton . SetAutoScale ( true ) ;
 
-            FacebookConnectButton . SetFont ( "Main" ) ;
+            FacebookConnectButton . SetFontId ( "Main" ) ;
 
-            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -1849,11 +1849,11 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetAutoSize ( true ) ;
+            FriendsCountLabel . SetAutoScale ( true ) ;
 
-            FriendsCountLabel . SetFont ( "Main" ) ;
+            FriendsCountLabel . SetFontId ( "Main" ) ;
 
-            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -1873,11 +1873,11 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetAutoSize ( true ) ;
+            FriendsCountValue . SetAutoScale ( true ) ;
 
-            FriendsCountValue . SetFont ( "Main" ) ;
+            FriendsCountValue . SetFontId ( "Main" ) ;
 
-            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -1897,11 +1897,11 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetAutoSize ( true ) ;
+            ShowFriendsButton . SetAutoScale ( true ) ;
 
-            ShowFriendsButton . SetFont ( "Main" ) ;
+            ShowFriendsButton . SetFontId ( "Main" ) ;
 
-            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1921,11 +1921,11 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetAutoSize ( true ) ;
+            InviteFriendsButton . SetAutoScale ( true ) ;
 
-            InviteFriendsButton . SetFont ( "Main" ) ;
+            InviteFriendsButton . SetFontId ( "Main" ) ;
 
-            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1946,11 +1946,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoSize ( true ) ;
+            UnlockButton . SetAutoScale ( true ) ;
 
-            UnlockButton . SetFont ( "Main" ) ;
+            UnlockButton . SetFontId ( "Main" ) ;
 
-            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -1972,11 +1972,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoSize ( true ) ;
+            PrivacyButton . SetAutoScale ( true ) ;
 
-            PrivacyButton . SetFont ( "Main" ) ;
+            PrivacyButton . SetFontId ( "Main" ) ;
 
-            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.75f , 0.9f ) ;
 
@@ -1996,11 +1996,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoSize ( true ) ;
+            InfoButton . SetAutoScale ( true ) ;
 
-            InfoButton . SetFont ( "Main" ) ;
+            InfoButton . SetFontId ( "Main" ) ;
 
-            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 0.75f , 0.9f ) ;
 
@@ -2022,11 +2022,11 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetAutoSize ( true ) ;
+            FriendsInfoButton . SetAutoScale ( true ) ;
 
-            FriendsInfoButton . SetFont ( "Main" ) ;
+            FriendsInfoButton . SetFontId ( "Main" ) ;
 
-            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -2142,9 +2142,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFont ( "Main" ) ;
+            FacebookBackground . SetFontId ( "Main" ) ;
 
-            FacebookBackground . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookBackground . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 1f , 1f ) ;
 
@@ -2164,9 +2164,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFont ( "Main" ) ;
+            FacebookLogo . SetFontId ( "Main" ) ;
 
-            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -2186,9 +2186,9 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFont ( "Main" ) ;
+            FacebookAccountText . SetFontId ( "Main" ) ;
 
-            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -2208,9 +2208,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFont ( "Main" ) ;
+            FacebookAccount . SetFontId ( "Main" ) ;
 
-            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -2230,15 +2230,15 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetFont ( "Main" ) ;
+            FacebookConnectButton . SetFontId ( "Main" ) ;
 
-            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -2254,9 +2254,9 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFont ( "Main" ) ;
+            FriendsCountLabel . SetFontId ( "Main" ) ;
 
-            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -2276,9 +2276,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFont ( "Main" ) ;
+            FriendsCountValue . SetFontId ( "Main" ) ;
 
-            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -2299,11 +2299,11 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetFixedScale ( true ) ;
+            ShowFriendsButton . SetAutoScale ( true ) ;
 
-            ShowFriendsButton . SetFont ( "Main" ) ;
+            ShowFriendsButton . SetFontId ( "Main" ) ;
 
-            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -2323,9 +2323,9 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetFont ( "Main" ) ;
+            InviteFriendsButton . SetFontId ( "Main" ) ;
 
-            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -2346,11 +2346,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoSize ( true ) ;
+            UnlockButton . SetAutoScale ( true ) ;
 
-            UnlockButton . SetFont ( "Main" ) ;
+            UnlockButton . SetFontId ( "Main" ) ;
 
-            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -2372,11 +2372,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoSize ( true ) ;
+            PrivacyButton . SetAutoScale ( true ) ;
 
-            PrivacyButton . SetFont ( "Main" ) ;
+            PrivacyButton . SetFontId ( "Main" ) ;
 
-            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
@@ -2396,11 +2396,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoSize ( true ) ;
+            InfoButton . SetAutoScale ( true ) ;
 
-            InfoButton . SetFont ( "Main" ) ;
+            InfoButton . SetFontId ( "Main" ) ;
 
-            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
@@ -2420,9 +2420,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFont ( "Main" ) ;
+            FriendsInfoButton . SetFontId ( "Main" ) ;
 
-            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 

@@ -150,32 +150,32 @@ namespace App.Friends
 				bool fail = false;
 				// Each Create...Window call sets the layout on the collection again, to the same
 				// value for the branch it serves.
-				_ls.SetLayout (p.GetActiveLayout ());
-				if (p.GetActiveLayout () == AppGame.Layout.Desktop) {
+				_ls.SetLayout (p.GetLayout ());
+				if (p.GetLayout () == AppGame.Layout.Desktop) {
 					CreateDesktopWindow (_ls);
 					fail = true;
 				}
-				if (p.GetActiveLayout () == AppGame.Layout.PhonePortrait) {
+				if (p.GetLayout () == AppGame.Layout.PhonePortrait) {
 					CreatePhonePortraitWindow (_ls);
 					fail = true;
 				}
-				if (p.GetActiveLayout () == AppGame.Layout.PhoneLandscape) {
+				if (p.GetLayout () == AppGame.Layout.PhoneLandscape) {
 					CreatePhoneLandscapeWindow (_ls);
 					fail = true;
 				}
-				if (p.GetActiveLayout () == AppGame.Layout.TabletPortrait) {
+				if (p.GetLayout () == AppGame.Layout.TabletPortrait) {
 					CreateTabletPortraitWindow (_ls);
 					fail = true;
 				}
-				if (p.GetActiveLayout () == AppGame.Layout.TabletLandscape) {
+				if (p.GetLayout () == AppGame.Layout.TabletLandscape) {
 					CreateTabletLandscapeWindow (_ls);
 					fail = true;
 				}
-				if (!fail && p.GetActiveLayout () == AppGame.Layout.TabletPortrait) {
+				if (!fail && p.GetLayout () == AppGame.Layout.TabletPortrait) {
 					CreatePhonePortraitWindow (_ls);
 					fail = true;
 				}
-				if (!fail && p.GetActiveLayout () == AppGame.Layout.TabletLandscape) {
+				if (!fail && p.GetLayout () == AppGame.Layout.TabletLandscape) {
 					CreatePhoneLandscapeWindow (_ls);
 					fail = true;
 				}
@@ -322,13 +322,13 @@ namespace App.Friends
 			// wide window. Most controls below are centred the same way.
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetGroup ("Main");
-				TitleLabel.SetColorOut (1, 1, 1, 0.75f);
-				TitleLabel.SetScaleOut (1.3f, 1.42f);
-				TitleLabel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				TitleLabel.SetFontId ("Main");
+				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetScale (1.3f, 1.42f);
+				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 				// Only the desktop layout sets language keys on the title and back button; the
 				// other layouts show the literal text passed to Add.
-				TitleLabel.SetLanguageKey ("FriendsList_FriendsTitle");
+				TitleLabel.LookupText ("FriendsList_FriendsTitle");
 			} else {
 				fail = false;
 			}
@@ -336,21 +336,21 @@ namespace App.Friends
 			// Spans y 45 to 430, between the title and the back button at 435.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 125, 45, 390, 385);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetGroup ("Main");
-				BackgroundPanel.SetColorOut (0, 0, 0, 0.7f);
-				BackgroundPanel.SetScaleOut (0.9f, 1.8f);
-				BackgroundPanel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackgroundPanel.SetFontId ("Main");
+				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetScale (0.9f, 1.8f);
+				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
 			
 			// 140 + 360 / 2 = 320, centred inside the background panel.
-			FriendsView = w.GetFirstGroup ().Add ("Friends", "MWIN_TEXBUT_NONE", 140, 90, 360, 270);
+			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 140, 90, 360, 270);
 			if (FriendsView != null) {
-				FriendsView.SetGroup ("Main");
-				FriendsView.SetColorOut (1, 1, 1, 0.7f);
-				FriendsView.SetScaleOut (1.0f, 1.0f);
-				FriendsView.SetAnchor (TextRenderer.HorizontalAlignment.Left);
+				FriendsView.SetFontId ("Main");
+				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetScale (1.0f, 1.0f);
+				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
 				fail = false;
 			}
@@ -358,10 +358,10 @@ namespace App.Friends
 			// 217.5 + 205 / 2 = 320; the half pixel keeps the input centred.
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 217.5f, 55, 205, 30);
 			if (SetButton != null) {
-				SetButton.SetGroup ("Main");
-				SetButton.SetColorOut (1, 1, 1, 0.7f);
-				SetButton.SetScaleOut (1.0f, 1.0f);
-				SetButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetButton.SetFontId ("Main");
+				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetScale (1.0f, 1.0f);
+				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -369,11 +369,11 @@ namespace App.Friends
 			// 264 + 112 / 2 = 320, so the back button sits centred below the panel.
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 264, 435, 112, 41);
 			if (BackButton != null) {
-				BackButton.SetGroup ("Main");
-				BackButton.SetColorOut (1, 1, 1, 0.7f);
-				BackButton.SetScaleOut (1.0f, 1.0f);
-				BackButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
-				BackButton.SetLanguageKey ("Common_ButtonGoBack");
+				BackButton.SetFontId ("Main");
+				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetScale (1.0f, 1.0f);
+				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
+				BackButton.LookupText ("Common_ButtonGoBack");
 			} else {
 				fail = false;
 			}
@@ -381,10 +381,10 @@ namespace App.Friends
 			// Placed from x 480 to 500, the same right edge as the friends table.
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 480, 55, 20, 30);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetGroup ("Main");
-				SetInfoButton.SetColorOut (1, 1, 1, 0.7f);
-				SetInfoButton.SetScaleOut (1.0f, 1.0f);
-				SetInfoButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetInfoButton.SetFontId ("Main");
+				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetScale (1.0f, 1.0f);
+				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -471,10 +471,10 @@ namespace App.Friends
 			
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetGroup ("Main");
-				TitleLabel.SetColorOut (1, 1, 1, 0.75f);
-				TitleLabel.SetScaleOut (1.3f, 1.42f);
-				TitleLabel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				TitleLabel.SetFontId ("Main");
+				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetScale (1.3f, 1.42f);
+				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -482,20 +482,20 @@ namespace App.Friends
 			// A 5 pixel margin on each side: 5 + 630 = 635.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 5, 5, 630, 425);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetGroup ("Main");
-				BackgroundPanel.SetColorOut (0, 0, 0, 0.7f);
-				BackgroundPanel.SetScaleOut (0.9f, 1.8f);
-				BackgroundPanel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackgroundPanel.SetFontId ("Main");
+				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetScale (0.9f, 1.8f);
+				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
 			
-			FriendsView = w.GetFirstGroup ().Add ("Friends", "MWIN_TEXBUT_NONE", 15, 60, 610, 360);
+			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 15, 60, 610, 360);
 			if (FriendsView != null) {
-				FriendsView.SetGroup ("Main");
-				FriendsView.SetColorOut (1, 1, 1, 0.7f);
-				FriendsView.SetScaleOut (0.9f, 0.9f);
-				FriendsView.SetAnchor (TextRenderer.HorizontalAlignment.Left);
+				FriendsView.SetFontId ("Main");
+				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetScale (0.9f, 0.9f);
+				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
 				fail = false;
 			}
@@ -504,11 +504,11 @@ namespace App.Friends
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 15
 			                           , 10, 610, 45);
 			if (SetButton != null) {
-				SetButton.SetCenterTextVertical (true);
-				SetButton.SetGroup ("Main");
-				SetButton.SetColorOut (1, 1, 1, 0.7f);
-				SetButton.SetScaleOut (0.9f, 0.9f);
-				SetButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetButton.SetAutoScale (true);
+				SetButton.SetFontId ("Main");
+				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetScale (0.9f, 0.9f);
+				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -517,11 +517,11 @@ namespace App.Friends
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 240
 			                            , 430, 160, 45);
 			if (BackButton != null) {
-				BackButton.SetCenterTextVertical (true);
-				BackButton.SetGroup ("Main");
-				BackButton.SetColorOut (1, 1, 1, 0.7f);
-				BackButton.SetScaleOut (1.0f, 1.0f);
-				BackButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackButton.SetAutoScale (true);
+				BackButton.SetFontId ("Main");
+				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetScale (1.0f, 1.0f);
+				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -530,11 +530,11 @@ namespace App.Friends
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?",
                                        570, 430, 55, 45);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetCenterTextVertical (true);
-				SetInfoButton.SetGroup ("Main");
-				SetInfoButton.SetColorOut (1, 1, 1, 0.7f);
-				SetInfoButton.SetScaleOut (1.0f, 1.0f);
-				SetInfoButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetInfoButton.SetAutoScale (true);
+				SetInfoButton.SetFontId ("Main");
+				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetScale (1.0f, 1.0f);
+				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -618,10 +618,10 @@ namespace App.Friends
 			
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetGroup ("Main");
-				TitleLabel.SetColorOut (1, 1, 1, 0.75f);
-				TitleLabel.SetScaleOut (1.3f, 1.42f);
-				TitleLabel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				TitleLabel.SetFontId ("Main");
+				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetScale (1.3f, 1.42f);
+				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -629,21 +629,21 @@ namespace App.Friends
 			// 70 + 500 / 2 = 320.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 70, 5, 500, 415);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetGroup ("Main");
-				BackgroundPanel.SetColorOut (0, 0, 0, 0.7f);
-				BackgroundPanel.SetScaleOut (0.9f, 1.8f);
-				BackgroundPanel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackgroundPanel.SetFontId ("Main");
+				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetScale (0.9f, 1.8f);
+				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
 			
 			// 82.5 + 475 / 2 = 320.
-			FriendsView = w.GetFirstGroup ().Add ("Friends", "MWIN_TEXBUT_NONE", 82.5f, 80, 475, 335);
+			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 82.5f, 80, 475, 335);
 			if (FriendsView != null) {
-				FriendsView.SetGroup ("Main");
-				FriendsView.SetColorOut (1, 1, 1, 0.7f);
-				FriendsView.SetScaleOut (0.9f, 0.9f);
-				FriendsView.SetAnchor (TextRenderer.HorizontalAlignment.Left);
+				FriendsView.SetFontId ("Main");
+				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetScale (0.9f, 0.9f);
+				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
 				fail = false;
 			}
@@ -652,11 +652,11 @@ namespace App.Friends
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 155
 			                           , 10, 330, 45);
 			if (SetButton != null) {
-				SetButton.SetCenterTextVertical (true);
-				SetButton.SetGroup ("Main");
-				SetButton.SetColorOut (1, 1, 1, 0.7f);
-				SetButton.SetScaleOut (0.9f, 0.9f);
-				SetButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetButton.SetAutoScale (true);
+				SetButton.SetFontId ("Main");
+				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetScale (0.9f, 0.9f);
+				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -665,11 +665,11 @@ namespace App.Friends
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 245
 			                            , 430, 150, 45);
 			if (BackButton != null) {
-				BackButton.SetCenterTextVertical (true);
-				BackButton.SetGroup ("Main");
-				BackButton.SetColorOut (1, 1, 1, 0.7f);
-				BackButton.SetScaleOut (1.0f, 1.0f);
-				BackButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackButton.SetAutoScale (true);
+				BackButton.SetFontId ("Main");
+				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetScale (1.0f, 1.0f);
+				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -678,11 +678,11 @@ namespace App.Friends
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?",
 			                            515, 10, 40, 45);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetCenterTextVertical (true);
-				SetInfoButton.SetGroup ("Main");
-				SetInfoButton.SetColorOut (1, 1, 1, 0.7f);
-				SetInfoButton.SetScaleOut (1.0f, 1.0f);
-				SetInfoButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetInfoButton.SetAutoScale (true);
+				SetInfoButton.SetFontId ("Main");
+				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetScale (1.0f, 1.0f);
+				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -766,10 +766,10 @@ namespace App.Friends
 			
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetGroup ("Main");
-				TitleLabel.SetColorOut (1, 1, 1, 0.75f);
-				TitleLabel.SetScaleOut (1.3f, 1.42f);
-				TitleLabel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				TitleLabel.SetFontId ("Main");
+				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetScale (1.3f, 1.42f);
+				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -777,42 +777,42 @@ namespace App.Friends
 			// Spans y 45 to 385, ending above the back button at 435.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 125, 45, 390, 340);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetGroup ("Main");
-				BackgroundPanel.SetColorOut (0, 0, 0, 0.7f);
-				BackgroundPanel.SetScaleOut (0.9f, 1.8f);
-				BackgroundPanel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackgroundPanel.SetFontId ("Main");
+				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetScale (0.9f, 1.8f);
+				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
 			
-			FriendsView = w.GetFirstGroup ().Add ("Friends", "MWIN_TEXBUT_NONE", 140, 85, 360, 290);
+			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 140, 85, 360, 290);
 			if (FriendsView != null) {
-				FriendsView.SetGroup ("Main");
-				FriendsView.SetColorOut (1, 1, 1, 0.7f);
-				FriendsView.SetScaleOut (0.9f, 0.9f);
-				FriendsView.SetAnchor (TextRenderer.HorizontalAlignment.Left);
+				FriendsView.SetFontId ("Main");
+				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetScale (0.9f, 0.9f);
+				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
 				fail = false;
 			}
 			
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 217.5f, 55, 205, 30);
 			if (SetButton != null) {
-				SetButton.SetCenterTextVertical (true);
-				SetButton.SetGroup ("Main");
-				SetButton.SetColorOut (1, 1, 1, 0.7f);
-				SetButton.SetScaleOut (0.9f, 0.9f);
-				SetButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetButton.SetAutoScale (true);
+				SetButton.SetFontId ("Main");
+				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetScale (0.9f, 0.9f);
+				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
 			
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 264, 435, 112, 30);
 			if (BackButton != null) {
-				BackButton.SetCenterTextVertical (true);
-				BackButton.SetGroup ("Main");
-				BackButton.SetColorOut (1, 1, 1, 0.7f);
-				BackButton.SetScaleOut (1.0f, 1.0f);
-				BackButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackButton.SetAutoScale (true);
+				BackButton.SetFontId ("Main");
+				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetScale (1.0f, 1.0f);
+				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -820,11 +820,11 @@ namespace App.Friends
 			// Ends at 460 + 40 = 500, the table's right edge.
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 460, 55, 40, 30);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetCenterTextVertical (true);
-				SetInfoButton.SetGroup ("Main");
-				SetInfoButton.SetColorOut (1, 1, 1, 0.7f);
-				SetInfoButton.SetScaleOut (1.0f, 1.0f);
-				SetInfoButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetInfoButton.SetAutoScale (true);
+				SetInfoButton.SetFontId ("Main");
+				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetScale (1.0f, 1.0f);
+				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -910,30 +910,30 @@ namespace App.Friends
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS"
 			                                   , 120, 4, 400, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetGroup ("Main");
-				TitleLabel.SetColorOut (1, 1, 1, 0.75f);
-				TitleLabel.SetScaleOut (1.3f, 1.42f);
-				TitleLabel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				TitleLabel.SetFontId ("Main");
+				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetScale (1.3f, 1.42f);
+				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
 			
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 120, 45, 400, 345);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetGroup ("Main");
-				BackgroundPanel.SetColorOut (0, 0, 0, 0.7f);
-				BackgroundPanel.SetScaleOut (0.9f, 1.8f);
-				BackgroundPanel.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackgroundPanel.SetFontId ("Main");
+				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetScale (0.9f, 1.8f);
+				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
 			
-			FriendsView = w.GetFirstGroup ().Add ("Friends", "MWIN_TEXBUT_NONE", 140, 95, 360, 285);
+			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 140, 95, 360, 285);
 			if (FriendsView != null) {
-				FriendsView.SetGroup ("Main");
-				FriendsView.SetColorOut (1, 1, 1, 0.7f);
-				FriendsView.SetScaleOut (0.9f, 0.9f);
-				FriendsView.SetAnchor (TextRenderer.HorizontalAlignment.Left);
+				FriendsView.SetFontId ("Main");
+				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetScale (0.9f, 0.9f);
+				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
 				fail = false;
 			}
@@ -941,11 +941,11 @@ namespace App.Friends
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", ""
 			                           , 217.5f, 55, 205, 45);
 			if (SetButton != null) {
-				SetButton.SetCenterTextVertical (true);
-				SetButton.SetGroup ("Main");
-				SetButton.SetColorOut (1, 1, 1, 0.7f);
-				SetButton.SetScaleOut (0.9f, 0.9f);
-				SetButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetButton.SetAutoScale (true);
+				SetButton.SetFontId ("Main");
+				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetScale (0.9f, 0.9f);
+				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -953,11 +953,11 @@ namespace App.Friends
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 264
 			                            , 435, 112, 45);
 			if (BackButton != null) {
-				BackButton.SetCenterTextVertical (true);
-				BackButton.SetGroup ("Main");
-				BackButton.SetColorOut (1, 1, 1, 0.7f);
-				BackButton.SetScaleOut (1.0f, 1.0f);
-				BackButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				BackButton.SetAutoScale (true);
+				BackButton.SetFontId ("Main");
+				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetScale (1.0f, 1.0f);
+				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}
@@ -966,11 +966,11 @@ namespace App.Friends
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?",
 			                            475, 55, 25, 45);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetCenterTextVertical (true);
-				SetInfoButton.SetGroup ("Main");
-				SetInfoButton.SetColorOut (1, 1, 1, 0.7f);
-				SetInfoButton.SetScaleOut (1.0f, 1.0f);
-				SetInfoButton.SetAnchor (TextRenderer.HorizontalAlignment.Center);
+				SetInfoButton.SetAutoScale (true);
+				SetInfoButton.SetFontId ("Main");
+				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetScale (1.0f, 1.0f);
+				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				fail = false;
 			}

@@ -714,12 +714,12 @@ namespace App.Friends
 
             if (intHolder != null)
             {
-                intHolder.A(currentIndex);
+                intHolder.SetValue(currentIndex);
             }
 
             if (shortHolder != null)
             {
-                shortHolder.A((short)currentIndex);
+                shortHolder.SetValue((short)currentIndex);
             }
         }
 
@@ -733,7 +733,7 @@ namespace App.Friends
 
             if (intHolder != null)
             {
-                SetCurrentIndex(intHolder.A());
+                SetCurrentIndex(intHolder.GetValue());
             }
         }
 
@@ -746,7 +746,7 @@ namespace App.Friends
 
             if (shortHolder != null)
             {
-                SetCurrentIndex(shortHolder.A());
+                SetCurrentIndex(shortHolder.GetValue());
             }
         }
 
@@ -773,12 +773,12 @@ namespace App.Friends
 
             if (intHolder != null)
             {
-                intHolder.A(currentIndex);
+                intHolder.SetValue(currentIndex);
             }
 
             if (shortHolder != null)
             {
-                shortHolder.A((short)currentIndex);
+                shortHolder.SetValue((short)currentIndex);
             }
         }
 
@@ -803,12 +803,12 @@ namespace App.Friends
 
             if (intHolder != null)
             {
-                intHolder.A(currentIndex);
+                intHolder.SetValue(currentIndex);
             }
 
             if (shortHolder != null)
             {
-                shortHolder.A((short)currentIndex);
+                shortHolder.SetValue((short)currentIndex);
             }
         }
 
@@ -850,12 +850,12 @@ namespace App.Friends
 
             if (intHolder != null)
             {
-                intHolder.A(currentIndex);
+                intHolder.SetValue(currentIndex);
             }
 
             if (shortHolder != null)
             {
-                shortHolder.A((short)currentIndex);
+                shortHolder.SetValue((short)currentIndex);
             }
 
             return currentIndex;
@@ -898,12 +898,12 @@ namespace App.Friends
 
             if (intHolder != null)
             {
-                intHolder.A(currentIndex);
+                intHolder.SetValue(currentIndex);
             }
 
             if (shortHolder != null)
             {
-                shortHolder.A((short)currentIndex);
+                shortHolder.SetValue((short)currentIndex);
             }
 
             return (short)currentIndex;
@@ -1082,11 +1082,11 @@ namespace App.Friends
 
             if (IsIPadVersion())
             {
-                messages.B("Search the App Store on your iPad for \"TelriLia\" (one word) to get this game.");
+                messages.ShowMessage("Search the App Store on your iPad for \"TelriLia\" (one word) to get this game.");
                 return;
             }
 
-            messages.B("Search the App Store on your iPhone for \"TelriLia\" (one word) to get this game.");
+            messages.ShowMessage("Search the App Store on your iPhone for \"TelriLia\" (one word) to get this game.");
         }
 
         /// <summary>
@@ -1139,7 +1139,7 @@ namespace App.Friends
 
             // On a TV viewport without store links the link opens in place. Every other case quits
             // the game first and opens the link from the quit callback.
-            if (appGame.ViewportManager.tv && (!useStoreLinks))
+            if (appGame.ViewportManager.needsRefresh && (!useStoreLinks))
             {
                 LaunchLink(url);
 
@@ -1298,7 +1298,7 @@ namespace App.Friends
                         args.ReferrerName = GetGameSlug();
                         args.ReferrerEmail = GetTexts().Title;
                         args.SendNow = false;
-                        messages.A(recommendScreen, args);
+                        messages.OpenScreen(recommendScreen, args);
                         return;
                     }
                 }

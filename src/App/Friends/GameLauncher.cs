@@ -198,7 +198,7 @@ namespace App.Friends
                     (SplashScreen2.SplashItem item) =>
                     {
                         // Only the default splash item has an image; every other item gets null.
-                        if (item == SplashScreen2.SplashItem.NONE)
+                        if (item == SplashScreen2.SplashItem.None)
                         {
                             return
                                 "Content/Solitaire/MainSolText.png";
@@ -371,7 +371,7 @@ namespace App.Friends
             bool result = true;
 
 
-            SoundManager.A(this);
+            SoundManager.CreateSoundEngine(this);
 
 
             if (game == null)
@@ -429,7 +429,7 @@ namespace App.Friends
             splash.Initialize();
 
 
-            splash.LoadingScreen.a();
+            splash.LoadingScreen.CanShow();
 
 
             NinePatchRenderer.Load(this);
@@ -463,7 +463,7 @@ namespace App.Friends
             NinePatchRenderer.Unload();
 
 
-            splash.LoadingScreen.B();
+            splash.LoadingScreen.ReleaseTexture();
 
 
             inputHandler.ResetSubsystems();
@@ -710,7 +710,7 @@ namespace App.Friends
             // Drawn last so it sits above the game.
             if (Overlay != null)
             {
-                Overlay.J();
+                Overlay.Draw();
             }
 
             #endregion
@@ -736,7 +736,7 @@ namespace App.Friends
             #region Trigger touch down state.
 
             // Touch down also moves the gamepad cursor, before the event reaches the session.
-            if (e.Mode == UnitStatus.InputMode.TouchDown)
+            if (e.Mode == UnitStatus.UnitStateKind.Firing)
             {
                 inputHandler.SetCursorPosition(
                     e.Position);

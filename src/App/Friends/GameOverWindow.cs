@@ -146,7 +146,7 @@ namespace App.Friends
 				gameOverData.SetLayout(inp.GetLayout());
 				
 				//Different Desktops For Different Layouts
-				if(inp.GetLayout() == AppGame.Layout.Mobile) {
+				if(inp.GetLayout() == AppGame.Layout.PhonePortrait) {
 					InitializeDataWin(gameOverData);
 					didIt = true;
 				}
@@ -178,7 +178,7 @@ namespace App.Friends
 			}
 
 			bool didIt = false;
-			if (layout == AppGame.Layout.Mobile) {
+			if (layout == AppGame.Layout.PhonePortrait) {
 				InitializeButtons(win);
 				didIt = true;
 			}
@@ -270,10 +270,10 @@ namespace App.Friends
 		
 			// The bar sits on the 480-high window from y 445 with height 35, so it reaches exactly
 			// the bottom edge (445 + 35 = 480).
-			Bg = mainWin.GetFirstGroup().AddPolyItem("Bg", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "", 0f, 445f, 640f, 35f);
+			Bg = mainWin.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "", 0f, 445f, 640f, 35f);
 			if (Bg != null) {
-				Bg.SetAct ("Main");
-				Bg.SetColor (1f, 1f, 1f, 0.7f);
+				Bg.SetFontId ("Main");
+				Bg.SetTintColour (1f, 1f, 1f, 0.7f);
 				Bg.SetScale (1f, 1f); //1 is full size
 				Bg.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -282,33 +282,33 @@ namespace App.Friends
 
 			// The buttons sit at y 450 with height 25, giving a 5-unit margin inside the bar and
 			// ending at 475.
-			Text1 = mainWin.GetFirstGroup().AddPolyItem("Music", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Music", 6f, 450f, 78f, 25f);
+			Text1 = mainWin.GetFirstGroup().AddControl("Music", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Music", 6f, 450f, 78f, 25f);
 			if (Text1 != null) {
-				Text1.SetAct ("Main");
-				Text1.SetColor (1, 1f, 1f, 0.7f);
+				Text1.SetFontId ("Main");
+				Text1.SetTintColour (1, 1f, 1f, 0.7f);
 				Text1.SetScale (0.9f, 0.9f); //1 is full size
 				Text1.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				Text1.SetDataAttachment("GameOver_Music");
+				Text1.LookupText("GameOver_Music");
 			} else {
 				isOk = false;
 			}
 
-			Text2 = mainWin.GetFirstGroup().AddPolyItem("Text", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Text", 91f, 450f, 78f, 25f);
+			Text2 = mainWin.GetFirstGroup().AddControl("Text", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Text", 91f, 450f, 78f, 25f);
 			if (Text2 != null) {
-				Text2.SetAct ("Main");
-				Text2.SetColor (1f, 1f, 1f, 0.7f);
+				Text2.SetFontId ("Main");
+				Text2.SetTintColour (1f, 1f, 1f, 0.7f);
 				Text2.SetScale (0.9f, 0.9f);
 				Text2.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				Text2.SetDataAttachment("GameOver_Text");
+				Text2.LookupText("GameOver_Text");
 			} else {
 				isOk = false;
 			}
 
 			// This display shows "Score: UNSET" until other code changes its text.
-			ScoreText = mainWin.GetFirstGroup().AddPolyItem("ScoreText", Control.ControlKind.Button, "Box", "Score: UNSET", 205f, 450f, 160f, 25f);
+			ScoreText = mainWin.GetFirstGroup().AddControl("ScoreText", Control.ControlKind.Button, "Box", "Score: UNSET", 205f, 450f, 160f, 25f);
 			if (ScoreText != null) {
-				ScoreText.SetAct ("Main");
-				ScoreText.SetColor (1f, 1f, 1f, 0.7f);
+				ScoreText.SetFontId ("Main");
+				ScoreText.SetTintColour (1f, 1f, 1f, 0.7f);
 				ScoreText.SetScale (0.9f, 0.9f);
 				ScoreText.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -317,49 +317,49 @@ namespace App.Friends
 
 			// Submit is 53 wide at x 370, so it ends at 423. It is disabled as soon as it is
 			// created and stays disabled until other code enables it.
-			SubmitButton = mainWin.GetFirstGroup().AddPolyItem("Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 370f, 450f, 53f, 25f);
+			SubmitButton = mainWin.GetFirstGroup().AddControl("Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 370f, 450f, 53f, 25f);
 			if (SubmitButton != null) {
 				SubmitButton.Disable ();
-				SubmitButton.SetAct ("Main");
-				SubmitButton.SetColor (1f, 1f, 1f, 0.7f);
+				SubmitButton.SetFontId ("Main");
+				SubmitButton.SetTintColour (1f, 1f, 1f, 0.7f);
 				SubmitButton.SetScale (0.9f, 0.9f);
 				SubmitButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				SubmitButton.SetDataAttachment("Scores_Submit");
+				SubmitButton.LookupText("Scores_Submit");
 			} else {
 				isOk = false;
 			}
 
-			NewButton = mainWin.GetFirstGroup().AddPolyItem("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 460f, 450f, 53f, 25f);
+			NewButton = mainWin.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 460f, 450f, 53f, 25f);
 			if (NewButton != null) {
-				NewButton.SetAct ("Main");
-				NewButton.SetColor (1f, 1f, 1f, 0.7f);
+				NewButton.SetFontId ("Main");
+				NewButton.SetTintColour (1f, 1f, 1f, 0.7f);
 				NewButton.SetScale (0.9f, 0.9f);
 				NewButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				NewButton.SetDataAttachment("InGame_New");
+				NewButton.LookupText("InGame_New");
 			} else {
 				isOk = false;
 			}
 
-			ScoresButton = mainWin.GetFirstGroup().AddPolyItem("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 520f, 450f, 53f, 25f);
+			ScoresButton = mainWin.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 520f, 450f, 53f, 25f);
 			if (ScoresButton != null) {
-				ScoresButton.SetAct ("Main");
-				ScoresButton.SetColor (1f, 1f, 1f, 0.7f);
+				ScoresButton.SetFontId ("Main");
+				ScoresButton.SetTintColour (1f, 1f, 1f, 0.7f);
 				ScoresButton.SetScale (0.9f, 0.9f);
 				ScoresButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				ScoresButton.SetDataAttachment("Scores_GameText");
+				ScoresButton.LookupText("Scores_GameText");
 			} else {
 				isOk = false;
 			}
 
 			// Main ends at 580 + 53 = 633, which leaves 7 units before the 640-wide edge. The
 			// buttons before it begin at 6, 91, 205, 370, 460 and 520.
-			MainButton = mainWin.GetFirstGroup().AddPolyItem("Main", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Main", 580f, 450f, 53f, 25f);
+			MainButton = mainWin.GetFirstGroup().AddControl("Main", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Main", 580f, 450f, 53f, 25f);
 			if (MainButton != null) {
-				MainButton.SetAct ("Main");
-				MainButton.SetColor (1f, 1f, 1f, 0.7f);
+				MainButton.SetFontId ("Main");
+				MainButton.SetTintColour (1f, 1f, 1f, 0.7f);
 				MainButton.SetScale (0.9f, 0.9f);
 				MainButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				MainButton.SetDataAttachment("InGame_Main");
+				MainButton.LookupText("InGame_Main");
 			} else {
 				isOk = false;
 			}

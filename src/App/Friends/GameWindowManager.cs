@@ -337,10 +337,10 @@ namespace App.Friends
             tempBackground = window.GetFirstGroup().AddControl("TempBg", Control.ControlKind.Text2, "Back2", "", 215.00f, 105.00f, 410.00f, 320.00f);
             if (tempBackground != null)
             {
-                tempBackground.SetFont("Main");
-                tempBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                tempBackground.SetTextScale(1.00f, 1.00f);
-                tempBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                tempBackground.SetFontId("Main");
+                tempBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                tempBackground.SetScale(1.00f, 1.00f);
+                tempBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Top bar at y 114.67, height 35, from x 225 to 615. The decks, difficulty and skill
@@ -348,10 +348,10 @@ namespace App.Friends
             background = window.GetFirstGroup().AddControl("Bg", Control.ControlKind.Text2, "Back3", "", 225.00f, 114.67f, 390.00f, 35.00f);
             if (background != null)
             {
-                background.SetFont("Main");
-                background.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                background.SetTextScale(1.00f, 1.00f);
-                background.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                background.SetFontId("Main");
+                background.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                background.SetScale(1.00f, 1.00f);
+                background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Area from x 250 to 590 and y 155 to 375, between the top bar (ending near 149.67)
@@ -359,10 +359,10 @@ namespace App.Friends
             renderBackground = window.GetFirstGroup().AddControl("RenderBg", Control.ControlKind.Text2, "Black", "", 250.00f, 155.00f, 340.00f, 220.00f);
             if (renderBackground != null)
             {
-                renderBackground.SetFont("Main");
-                renderBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                renderBackground.SetTextScale(1.00f, 1.00f);
-                renderBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                renderBackground.SetFontId("Main");
+                renderBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                renderBackground.SetScale(1.00f, 1.00f);
+                renderBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Box for the three deck selectors, x 275 to 317. The buttons at 278, 290.5 and 303
@@ -370,13 +370,13 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 275.00f, 120.67f, 42.00f, 22.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFont("Main");
-                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksBackground.SetTextScale(1.00f, 1.00f);
-                decksBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                decksBackground.SetFontId("Main");
+                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetScale(1.00f, 1.00f);
+                decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
                 // The same translucent grey is used for the difficulty and skill boxes, so all
                 // three selector boxes match.
-                decksBackground.SetBackColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
+                decksBackground.SetTintColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
             }
             else { ok = false; }
             // The deck buttons step by 12.5 with width 11, leaving a 1.5-unit gap: 278, 290.5,
@@ -384,28 +384,28 @@ namespace App.Friends
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 278.00f, 123.67f, 11.00f, 16.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFont("Main");
-                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck1Button.SetTextScale(1.00f, 1.00f);
-                deck1Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck1Button.SetFontId("Main");
+                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetScale(1.00f, 1.00f);
+                deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 290.50f, 123.67f, 11.00f, 16.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFont("Main");
-                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck2Button.SetTextScale(1.00f, 1.00f);
-                deck2Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck2Button.SetFontId("Main");
+                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetScale(1.00f, 1.00f);
+                deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 303.00f, 123.67f, 11.00f, 16.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFont("Main");
-                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck3Button.SetTextScale(1.00f, 1.00f);
-                deck3Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck3Button.SetFontId("Main");
+                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetScale(1.00f, 1.00f);
+                deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Right-aligned and ending at x 274 (227 + 47), so the label text sits against the
@@ -413,33 +413,33 @@ namespace App.Friends
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 227.00f, 122.67f, 47.00f, 19.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFont("Main");
-                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksLabel.SetTextScale(1.00f, 1.00f);
-                decksLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
+                decksLabel.SetFontId("Main");
+                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetScale(1.00f, 1.00f);
+                decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
                 // The text id replaces the literal "Decks" with its localised string, as for the
                 // other labels with text ids.
-                decksLabel.SetTextId("Game_DecksText");
+                decksLabel.LookupText("Game_DecksText");
             }
             else { ok = false; }
             // Difficulty box, x 395 to 465. The selector inside runs from 397 to 462.
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 395.00f, 120.67f, 70.00f, 22.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFont("Main");
-                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyBackground.SetTextScale(1.00f, 1.00f);
-                difficultyBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                difficultyBackground.SetBackColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
+                difficultyBackground.SetFontId("Main");
+                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetScale(1.00f, 1.00f);
+                difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyBackground.SetTintColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
             }
             else { ok = false; }
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 397.00f, 123.67f, 65.00f, 16.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFont("Main");
-                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyButton.SetTextScale(1.00f, 1.00f);
-                difficultyButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyButton.SetFontId("Main");
+                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetScale(1.00f, 1.00f);
+                difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Ends at x 393 (328 + 65), just left of the difficulty box at 395, and is
@@ -447,42 +447,42 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 328.00f, 122.67f, 65.00f, 19.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFont("Main");
-                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyLabel.SetTextScale(1.00f, 1.00f);
-                difficultyLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.SetTextId("Game_DifficultyText");
+                difficultyLabel.SetFontId("Main");
+                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetScale(1.00f, 1.00f);
+                difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                difficultyLabel.LookupText("Game_DifficultyText");
             }
             else { ok = false; }
             // Skill box, x 532 to 603. The selector inside runs from 535 to 601.
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 532.00f, 120.67f, 71.00f, 22.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFont("Main");
-                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillBackground.SetTextScale(1.00f, 1.00f);
-                skillBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                skillBackground.SetBackColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
+                skillBackground.SetFontId("Main");
+                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetScale(1.00f, 1.00f);
+                skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillBackground.SetTintColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
             }
             else { ok = false; }
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 535.00f, 123.67f, 66.00f, 16.00f);
             if (skillButton != null)
             {
-                skillButton.SetFont("Main");
-                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillButton.SetTextScale(1.00f, 1.00f);
-                skillButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillButton.SetFontId("Main");
+                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetScale(1.00f, 1.00f);
+                skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Ends at x 533 (468 + 65), one unit into the skill box starting at 532.
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 468.00f, 122.67f, 65.00f, 19.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFont("Main");
-                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillLabel.SetTextScale(1.00f, 1.00f);
-                skillLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.SetTextId("Game_SkillText");
+                skillLabel.SetFontId("Main");
+                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetScale(1.00f, 1.00f);
+                skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                skillLabel.LookupText("Game_SkillText");
             }
             else { ok = false; }
             // Bottom bar from x 220 to 620 and y 379.87 to 415.87. Game number and autoplay
@@ -490,22 +490,22 @@ namespace App.Friends
             bottomBackground = window.GetFirstGroup().AddControl("BotBg", Control.ControlKind.Text2, "Back3", "", 220.00f, 379.87f, 400.00f, 36.00f);
             if (bottomBackground != null)
             {
-                bottomBackground.SetFont("Main");
-                bottomBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                bottomBackground.SetTextScale(1.00f, 1.00f);
-                bottomBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                bottomBackground.SetFontId("Main");
+                bottomBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                bottomBackground.SetScale(1.00f, 1.00f);
+                bottomBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Ends at x 272.66, and the game number button starts at 276.66, leaving a 4-unit gap.
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 225.66f, 387.87f, 47.00f, 21.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFont("Main");
-                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetFontId("Main");
+                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
                 // The bottom-row controls use 0.9 text scale, against 1.0 in the top row.
-                gameNumLabel.SetTextScale(0.90f, 0.90f);
-                gameNumLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.SetTextId("Game_GameNumText");
+                gameNumLabel.SetScale(0.90f, 0.90f);
+                gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                gameNumLabel.LookupText("Game_GameNumText");
             }
             else { ok = false; }
             // A button, unlike the Text2 labels, so the game number can be acted on. Auto-fit is
@@ -513,22 +513,22 @@ namespace App.Friends
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 276.66f, 387.87f, 80.61f, 20.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetAutoFit(true);
-                gameNumValue.SetFont("Main");
-                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumValue.SetTextScale(0.90f, 0.90f);
-                gameNumValue.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                gameNumValue.SetAutoScale(true);
+                gameNumValue.SetFontId("Main");
+                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetScale(0.90f, 0.90f);
+                gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Right-aligned and ending at x 455, just before the autoplay dropdown at 458.22.
             autoplayLabel = window.GetFirstGroup().AddControl("AutoplayText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Autoplay", 365.00f, 387.87f, 90.00f, 21.00f);
             if (autoplayLabel != null)
             {
-                autoplayLabel.SetFont("Main");
-                autoplayLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                autoplayLabel.SetTextScale(0.90f, 0.90f);
-                autoplayLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                autoplayLabel.SetTextId("Game_AutoplayText");
+                autoplayLabel.SetFontId("Main");
+                autoplayLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                autoplayLabel.SetScale(0.90f, 0.90f);
+                autoplayLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                autoplayLabel.LookupText("Game_AutoplayText");
             }
             else { ok = false; }
             // Dropdown spanning x 458.22 to 577.22. The "?" button at 583.66 follows it with about
@@ -536,11 +536,11 @@ namespace App.Friends
             autoplayButton = window.GetFirstGroup().AddControl("Autoplay", Control.ControlKind.Dropdown, "Main", "Row 1", 458.22f, 387.87f, 119.00f, 20.00f);
             if (autoplayButton != null)
             {
-                autoplayButton.SetAutoFit(true);
-                autoplayButton.SetFont("Main");
-                autoplayButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                autoplayButton.SetTextScale(0.90f, 0.90f);
-                autoplayButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                autoplayButton.SetAutoScale(true);
+                autoplayButton.SetFontId("Main");
+                autoplayButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                autoplayButton.SetScale(0.90f, 0.90f);
+                autoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Placed one unit lower and two units shorter than its neighbours (y 388.87, height
@@ -548,10 +548,10 @@ namespace App.Friends
             autoplayInfoButton = window.GetFirstGroup().AddControl("AutoplayInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 583.66f, 388.87f, 23.00f, 18.00f);
             if (autoplayInfoButton != null)
             {
-                autoplayInfoButton.SetFont("Main");
-                autoplayInfoButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                autoplayInfoButton.SetTextScale(0.90f, 0.90f);
-                autoplayInfoButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                autoplayInfoButton.SetFontId("Main");
+                autoplayInfoButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                autoplayInfoButton.SetScale(0.90f, 0.90f);
+                autoplayInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // One error for any number of failed controls. The controls that were created stay in
@@ -609,10 +609,10 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back3", "", 381.00f, 110.00f, 243.00f, 363.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFont("Main");
-                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                mainBackground.SetTextScale(1.00f, 1.00f);
-                mainBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                mainBackground.SetFontId("Main");
+                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetScale(1.00f, 1.00f);
+                mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Width 215 spans the same x 395 to 610 as Stats (395 to 500) and Rules (510 to 610)
@@ -620,31 +620,31 @@ namespace App.Friends
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 395.00f, 122.00f, 215.00f, 35.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetFont("Main");
-                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                scoresButton.SetTextScale(1.00f, 1.00f);
-                scoresButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.SetTextId("Scores_GameText");
+                scoresButton.SetFontId("Main");
+                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetScale(1.00f, 1.00f);
+                scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                scoresButton.LookupText("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 395.00f, 164.00f, 105.00f, 35.00f);
             if (statsButton != null)
             {
-                statsButton.SetFont("Main");
-                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                statsButton.SetTextScale(1.00f, 1.00f);
-                statsButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.SetTextId("Game_Stats");
+                statsButton.SetFontId("Main");
+                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetScale(1.00f, 1.00f);
+                statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                statsButton.LookupText("Game_Stats");
             }
             else { ok = false; }
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 510.00f, 164.00f, 100.00f, 35.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetFont("Main");
-                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                rulesButton.SetTextScale(1.00f, 1.00f);
-                rulesButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.SetTextId("InGame_Rules");
+                rulesButton.SetFontId("Main");
+                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetScale(1.00f, 1.00f);
+                rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                rulesButton.LookupText("InGame_Rules");
             }
             else { ok = false; }
             // Boxes step down by 31 (205, 236, 267) while each is 32 high, so neighbouring boxes
@@ -652,10 +652,10 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Box", "", 398.00f, 205.00f, 212.00f, 32.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFont("Main");
-                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksBackground.SetTextScale(1.00f, 1.00f);
-                decksBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                decksBackground.SetFontId("Main");
+                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetScale(1.00f, 1.00f);
+                decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Left-aligned here, unlike desktop. The label sits on top of its box and the selector
@@ -663,11 +663,11 @@ namespace App.Friends
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 397.00f, 210.00f, 178.00f, 15.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFont("Main");
-                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksLabel.SetTextScale(1.00f, 1.00f);
-                decksLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Left);
-                decksLabel.SetTextId("Game_DecksText");
+                decksLabel.SetFontId("Main");
+                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetScale(1.00f, 1.00f);
+                decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                decksLabel.LookupText("Game_DecksText");
             }
             else { ok = false; }
             // Thin 6-high bars rather than labelled buttons. The three are 61 wide and step by 66:
@@ -675,47 +675,47 @@ namespace App.Friends
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 406.00f, 226.00f, 61.00f, 6.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFont("Main");
-                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck1Button.SetTextScale(1.00f, 1.00f);
-                deck1Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck1Button.SetFontId("Main");
+                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetScale(1.00f, 1.00f);
+                deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 472.00f, 226.00f, 61.00f, 6.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFont("Main");
-                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck2Button.SetTextScale(1.00f, 1.00f);
-                deck2Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck2Button.SetFontId("Main");
+                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetScale(1.00f, 1.00f);
+                deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 538.00f, 226.00f, 61.00f, 6.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFont("Main");
-                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck3Button.SetTextScale(1.00f, 1.00f);
-                deck3Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck3Button.SetFontId("Main");
+                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetScale(1.00f, 1.00f);
+                deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Box", "", 398.00f, 236.00f, 212.00f, 32.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFont("Main");
-                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyBackground.SetTextScale(1.00f, 1.00f);
-                difficultyBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyBackground.SetFontId("Main");
+                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetScale(1.00f, 1.00f);
+                difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 397.00f, 241.00f, 178.00f, 15.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFont("Main");
-                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyLabel.SetTextScale(1.00f, 1.00f);
-                difficultyLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Left);
-                difficultyLabel.SetTextId("Game_DifficultyText");
+                difficultyLabel.SetFontId("Main");
+                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetScale(1.00f, 1.00f);
+                difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                difficultyLabel.LookupText("Game_DifficultyText");
             }
             else { ok = false; }
             // 193 wide, from 406 to 599, the same span as the three deck bars together, so the
@@ -723,38 +723,38 @@ namespace App.Friends
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 406.00f, 257.00f, 193.00f, 6.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFont("Main");
-                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyButton.SetTextScale(1.00f, 1.00f);
-                difficultyButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyButton.SetFontId("Main");
+                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetScale(1.00f, 1.00f);
+                difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Box", "", 398.00f, 267.00f, 212.00f, 32.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFont("Main");
-                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillBackground.SetTextScale(1.00f, 1.00f);
-                skillBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillBackground.SetFontId("Main");
+                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetScale(1.00f, 1.00f);
+                skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 397.00f, 272.00f, 178.00f, 15.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFont("Main");
-                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillLabel.SetTextScale(1.00f, 1.00f);
-                skillLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Left);
-                skillLabel.SetTextId("Game_SkillText");
+                skillLabel.SetFontId("Main");
+                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetScale(1.00f, 1.00f);
+                skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                skillLabel.LookupText("Game_SkillText");
             }
             else { ok = false; }
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 406.00f, 288.00f, 193.00f, 6.00f);
             if (skillButton != null)
             {
-                skillButton.SetFont("Main");
-                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillButton.SetTextScale(1.00f, 1.00f);
-                skillButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillButton.SetFontId("Main");
+                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetScale(1.00f, 1.00f);
+                skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Taller (51) than the other boxes because it holds both the label at y 305 and the
@@ -762,30 +762,30 @@ namespace App.Friends
             gameNumBackground = window.GetFirstGroup().AddControl("GameNumBack", Control.ControlKind.Text2, "Box", "", 398.00f, 301.00f, 212.00f, 51.00f);
             if (gameNumBackground != null)
             {
-                gameNumBackground.SetFont("Main");
-                gameNumBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumBackground.SetTextScale(1.00f, 1.00f);
-                gameNumBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                gameNumBackground.SetFontId("Main");
+                gameNumBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumBackground.SetScale(1.00f, 1.00f);
+                gameNumBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 397.00f, 305.00f, 178.00f, 15.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFont("Main");
-                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumLabel.SetTextScale(1.00f, 1.00f);
-                gameNumLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Left);
-                gameNumLabel.SetTextId("Game_GameNumText");
+                gameNumLabel.SetFontId("Main");
+                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetScale(1.00f, 1.00f);
+                gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
+                gameNumLabel.LookupText("Game_GameNumText");
             }
             else { ok = false; }
             // Unlike desktop, no auto-fit is set. The value keeps the fixed 185 by 23 size.
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 410.00f, 323.00f, 185.00f, 23.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFont("Main");
-                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumValue.SetTextScale(0.90f, 0.90f);
-                gameNumValue.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                gameNumValue.SetFontId("Main");
+                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetScale(0.90f, 0.90f);
+                gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             if (!ok) { Log2.Error("Could not add button(s) to window"); return false; }
@@ -839,10 +839,10 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back3", "", 330.00f, 145.00f, 295.00f, 255.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFont("Main");
-                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                mainBackground.SetTextScale(1.00f, 1.00f);
-                mainBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                mainBackground.SetFontId("Main");
+                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetScale(1.00f, 1.00f);
+                mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Rules, Stats and Scores are each 85 wide at x 340, 435 and 530, with 10-unit gaps.
@@ -851,45 +851,45 @@ namespace App.Friends
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 340.00f, 155.00f, 85.00f, 50.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetAutoFit(true);
-                rulesButton.SetFont("Main");
-                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                rulesButton.SetTextScale(1.00f, 1.00f);
-                rulesButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.SetTextId("InGame_Rules");
+                rulesButton.SetAutoScale(true);
+                rulesButton.SetFontId("Main");
+                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetScale(1.00f, 1.00f);
+                rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                rulesButton.LookupText("InGame_Rules");
             }
             else { ok = false; }
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 530.00f, 155.00f, 85.00f, 50.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetAutoFit(true);
-                scoresButton.SetFont("Main");
-                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                scoresButton.SetTextScale(1.00f, 1.00f);
-                scoresButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.SetTextId("Scores_GameText");
+                scoresButton.SetAutoScale(true);
+                scoresButton.SetFontId("Main");
+                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetScale(1.00f, 1.00f);
+                scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                scoresButton.LookupText("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 435.00f, 155.00f, 85.00f, 50.00f);
             if (statsButton != null)
             {
-                statsButton.SetAutoFit(true);
-                statsButton.SetFont("Main");
-                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                statsButton.SetTextScale(1.00f, 1.00f);
-                statsButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.SetTextId("Game_Stats");
+                statsButton.SetAutoScale(true);
+                statsButton.SetFontId("Main");
+                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetScale(1.00f, 1.00f);
+                statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                statsButton.LookupText("Game_Stats");
             }
             else { ok = false; }
             // Ends at x 465, 5 units left of the decks box at 470, and is right-aligned toward it.
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 340.00f, 235.00f, 125.00f, 28.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFont("Main");
-                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksLabel.SetTextScale(0.90f, 0.90f);
-                decksLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                decksLabel.SetTextId("Game_DecksText");
+                decksLabel.SetFontId("Main");
+                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetScale(0.90f, 0.90f);
+                decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                decksLabel.LookupText("Game_DecksText");
             }
             else { ok = false; }
             // Box from x 470 to 538.34. The deck buttons at 475, 495 and 515 (each 19 wide) end at
@@ -897,95 +897,95 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Back2", "", 470.00f, 235.00f, 68.34f, 28.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFont("Main");
-                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksBackground.SetTextScale(1.00f, 1.00f);
-                decksBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                decksBackground.SetFontId("Main");
+                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetScale(1.00f, 1.00f);
+                decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 475.00f, 240.00f, 19.00f, 18.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFont("Main");
-                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck1Button.SetTextScale(1.00f, 1.00f);
-                deck1Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck1Button.SetFontId("Main");
+                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetScale(1.00f, 1.00f);
+                deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 495.00f, 240.00f, 19.00f, 18.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFont("Main");
-                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck2Button.SetTextScale(1.00f, 1.00f);
-                deck2Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck2Button.SetFontId("Main");
+                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetScale(1.00f, 1.00f);
+                deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 515.00f, 240.00f, 19.00f, 18.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFont("Main");
-                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck3Button.SetTextScale(1.00f, 1.00f);
-                deck3Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck3Button.SetFontId("Main");
+                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetScale(1.00f, 1.00f);
+                deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Rows step by 35 (235, 270, 305), each 28 high, leaving a 7-unit gap.
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 340.00f, 270.00f, 125.00f, 28.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFont("Main");
-                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyLabel.SetTextScale(0.90f, 0.90f);
-                difficultyLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.SetTextId("Game_DifficultyText");
+                difficultyLabel.SetFontId("Main");
+                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetScale(0.90f, 0.90f);
+                difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                difficultyLabel.LookupText("Game_DifficultyText");
             }
             else { ok = false; }
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Back2", "", 470.00f, 270.00f, 141.00f, 28.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFont("Main");
-                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyBackground.SetTextScale(1.00f, 1.00f);
-                difficultyBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyBackground.SetFontId("Main");
+                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetScale(1.00f, 1.00f);
+                difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Inset 5 units inside its box on each side: 475 to 607 inside 470 to 611.
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 475.00f, 275.00f, 132.00f, 18.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFont("Main");
-                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyButton.SetTextScale(1.00f, 1.00f);
-                difficultyButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyButton.SetFontId("Main");
+                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetScale(1.00f, 1.00f);
+                difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 340.00f, 305.00f, 125.00f, 28.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFont("Main");
-                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillLabel.SetTextScale(0.90f, 0.90f);
-                skillLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.SetTextId("Game_SkillText");
+                skillLabel.SetFontId("Main");
+                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetScale(0.90f, 0.90f);
+                skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                skillLabel.LookupText("Game_SkillText");
             }
             else { ok = false; }
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Back2", "", 470.00f, 305.00f, 141.00f, 28.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFont("Main");
-                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillBackground.SetTextScale(1.00f, 1.00f);
-                skillBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillBackground.SetFontId("Main");
+                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetScale(1.00f, 1.00f);
+                skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 475.00f, 310.00f, 132.00f, 18.00f);
             if (skillButton != null)
             {
-                skillButton.SetFont("Main");
-                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillButton.SetTextScale(1.00f, 1.00f);
-                skillButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillButton.SetFontId("Main");
+                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetScale(1.00f, 1.00f);
+                skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Starts at y 355, a larger step (50) than between the other rows, so the game number
@@ -993,11 +993,11 @@ namespace App.Friends
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 340.00f, 355.00f, 125.00f, 30.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFont("Main");
-                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumLabel.SetTextScale(0.90f, 0.90f);
-                gameNumLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.SetTextId("Game_GameNumText");
+                gameNumLabel.SetFontId("Main");
+                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetScale(0.90f, 0.90f);
+                gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                gameNumLabel.LookupText("Game_GameNumText");
             }
             else { ok = false; }
             // Aligns with the selectors above (x 475, width 132) but has no box behind it in this
@@ -1005,10 +1005,10 @@ namespace App.Friends
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 475.00f, 355.00f, 132.00f, 30.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFont("Main");
-                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumValue.SetTextScale(0.90f, 0.90f);
-                gameNumValue.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                gameNumValue.SetFontId("Main");
+                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetScale(0.90f, 0.90f);
+                gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             if (!ok) { Log2.Error("Could not add button(s) to window"); return false; }
@@ -1061,51 +1061,51 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back1", "", 330.00f, 95.00f, 305.00f, 200.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFont("Main");
-                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                mainBackground.SetTextScale(1.00f, 1.00f);
-                mainBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                mainBackground.SetFontId("Main");
+                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetScale(1.00f, 1.00f);
+                mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Buttons are 85 wide at x 345, 440 and 535, with 10-unit gaps, ending at 620.
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 345.00f, 105.00f, 85.00f, 25.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetFont("Main");
-                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                rulesButton.SetTextScale(1.00f, 1.00f);
-                rulesButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.SetTextId("InGame_Rules");
+                rulesButton.SetFontId("Main");
+                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetScale(1.00f, 1.00f);
+                rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                rulesButton.LookupText("InGame_Rules");
             }
             else { ok = false; }
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 440.00f, 105.00f, 85.00f, 25.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetFont("Main");
-                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                scoresButton.SetTextScale(1.00f, 1.00f);
-                scoresButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.SetTextId("Scores_GameText");
+                scoresButton.SetFontId("Main");
+                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetScale(1.00f, 1.00f);
+                scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                scoresButton.LookupText("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 535.00f, 105.00f, 85.00f, 25.00f);
             if (statsButton != null)
             {
-                statsButton.SetFont("Main");
-                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                statsButton.SetTextScale(1.00f, 1.00f);
-                statsButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.SetTextId("Game_Stats");
+                statsButton.SetFontId("Main");
+                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetScale(1.00f, 1.00f);
+                statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                statsButton.LookupText("Game_Stats");
             }
             else { ok = false; }
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 344.43f, 155.00f, 105.00f, 23.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFont("Main");
-                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksLabel.SetTextScale(1.00f, 1.00f);
-                decksLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                decksLabel.SetTextId("Game_DecksText");
+                decksLabel.SetFontId("Main");
+                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetScale(1.00f, 1.00f);
+                decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                decksLabel.LookupText("Game_DecksText");
             }
             else { ok = false; }
             // Box from x 455 to 540. The deck buttons at 460, 485 and 510 (each 25 wide, no gap)
@@ -1113,37 +1113,37 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Black", "", 455.00f, 155.00f, 85.00f, 23.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFont("Main");
-                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksBackground.SetTextScale(1.00f, 1.00f);
-                decksBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                decksBackground.SetFontId("Main");
+                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetScale(1.00f, 1.00f);
+                decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 460.00f, 160.00f, 25.00f, 15.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFont("Main");
-                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck1Button.SetTextScale(1.00f, 1.00f);
-                deck1Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck1Button.SetFontId("Main");
+                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetScale(1.00f, 1.00f);
+                deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 485.00f, 160.00f, 25.00f, 15.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFont("Main");
-                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck2Button.SetTextScale(1.00f, 1.00f);
-                deck2Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck2Button.SetFontId("Main");
+                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetScale(1.00f, 1.00f);
+                deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 510.00f, 160.00f, 25.00f, 15.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFont("Main");
-                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck3Button.SetTextScale(1.00f, 1.00f);
-                deck3Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck3Button.SetFontId("Main");
+                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetScale(1.00f, 1.00f);
+                deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Rows for decks and difficulty step by 25 (155, 180), but skill steps by 30 (to 210),
@@ -1151,68 +1151,68 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 344.43f, 180.00f, 105.00f, 23.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFont("Main");
-                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyLabel.SetTextScale(1.00f, 1.00f);
-                difficultyLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.SetTextId("Game_DifficultyText");
+                difficultyLabel.SetFontId("Main");
+                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetScale(1.00f, 1.00f);
+                difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                difficultyLabel.LookupText("Game_DifficultyText");
             }
             else { ok = false; }
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Black", "", 455.00f, 180.00f, 160.00f, 23.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFont("Main");
-                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyBackground.SetTextScale(1.00f, 1.00f);
-                difficultyBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyBackground.SetFontId("Main");
+                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetScale(1.00f, 1.00f);
+                difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Inset 5 units inside its box: 460 to 610 inside 455 to 615.
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 460.00f, 185.00f, 150.00f, 15.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFont("Main");
-                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyButton.SetTextScale(1.00f, 1.00f);
-                difficultyButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyButton.SetFontId("Main");
+                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetScale(1.00f, 1.00f);
+                difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 344.43f, 210.00f, 105.00f, 23.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFont("Main");
-                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillLabel.SetTextScale(1.00f, 1.00f);
-                skillLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.SetTextId("Game_SkillText");
+                skillLabel.SetFontId("Main");
+                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetScale(1.00f, 1.00f);
+                skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                skillLabel.LookupText("Game_SkillText");
             }
             else { ok = false; }
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Black", "", 455.00f, 210.00f, 160.00f, 23.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFont("Main");
-                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillBackground.SetTextScale(1.00f, 1.00f);
-                skillBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillBackground.SetFontId("Main");
+                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetScale(1.00f, 1.00f);
+                skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 460.00f, 215.00f, 150.00f, 15.00f);
             if (skillButton != null)
             {
-                skillButton.SetFont("Main");
-                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillButton.SetTextScale(1.00f, 1.00f);
-                skillButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillButton.SetFontId("Main");
+                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetScale(1.00f, 1.00f);
+                skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 344.43f, 260.00f, 105.00f, 23.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFont("Main");
-                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumLabel.SetTextScale(1.00f, 1.00f);
-                gameNumLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.SetTextId("Game_GameNumText");
+                gameNumLabel.SetFontId("Main");
+                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetScale(1.00f, 1.00f);
+                gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                gameNumLabel.LookupText("Game_GameNumText");
             }
             else { ok = false; }
             // Sits at the selectors' x (460) and width (150), directly on the panel background,
@@ -1220,10 +1220,10 @@ namespace App.Friends
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 460.00f, 260.00f, 150.00f, 23.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFont("Main");
-                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumValue.SetTextScale(0.90f, 0.90f);
-                gameNumValue.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                gameNumValue.SetFontId("Main");
+                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetScale(0.90f, 0.90f);
+                gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             if (!ok) { Log2.Error("Could not add button(s) to window"); return false; }
@@ -1278,10 +1278,10 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back1", "", 313.55f, 125.00f, 306.45f, 190.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFont("Main");
-                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                mainBackground.SetTextScale(1.00f, 1.00f);
-                mainBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                mainBackground.SetFontId("Main");
+                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetScale(1.00f, 1.00f);
+                mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Buttons are 90 wide at x 322, 422 and 522, spaced by 100, ending at 612. They are
@@ -1290,41 +1290,41 @@ namespace App.Friends
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 322.00f, 135.00f, 90.00f, 40.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetFont("Main");
-                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                rulesButton.SetTextScale(1.00f, 1.00f);
-                rulesButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.SetTextId("InGame_Rules");
+                rulesButton.SetFontId("Main");
+                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetScale(1.00f, 1.00f);
+                rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                rulesButton.LookupText("InGame_Rules");
             }
             else { ok = false; }
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 522.00f, 135.00f, 90.00f, 40.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetFont("Main");
-                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                scoresButton.SetTextScale(1.00f, 1.00f);
-                scoresButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.SetTextId("Scores_GameText");
+                scoresButton.SetFontId("Main");
+                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetScale(1.00f, 1.00f);
+                scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                scoresButton.LookupText("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 422.00f, 135.00f, 90.00f, 40.00f);
             if (statsButton != null)
             {
-                statsButton.SetFont("Main");
-                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                statsButton.SetTextScale(1.00f, 1.00f);
-                statsButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.SetTextId("Game_Stats");
+                statsButton.SetFontId("Main");
+                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetScale(1.00f, 1.00f);
+                statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                statsButton.LookupText("Game_Stats");
             }
             else { ok = false; }
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 327.00f, 185.00f, 115.00f, 30.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFont("Main");
-                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksLabel.SetTextScale(1.00f, 1.00f);
-                decksLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                decksLabel.SetTextId("Game_DecksText");
+                decksLabel.SetFontId("Main");
+                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetScale(1.00f, 1.00f);
+                decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                decksLabel.LookupText("Game_DecksText");
             }
             else { ok = false; }
             // Box from x 446 to 514.34. The deck buttons at 451, 471 and 491 (each 19 wide) end at
@@ -1332,37 +1332,37 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Black", "", 446.00f, 185.00f, 68.34f, 30.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFont("Main");
-                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                decksBackground.SetTextScale(1.00f, 1.00f);
-                decksBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                decksBackground.SetFontId("Main");
+                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetScale(1.00f, 1.00f);
+                decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 451.00f, 190.00f, 19.00f, 20.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFont("Main");
-                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck1Button.SetTextScale(1.00f, 1.00f);
-                deck1Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck1Button.SetFontId("Main");
+                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetScale(1.00f, 1.00f);
+                deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 471.00f, 190.00f, 19.00f, 20.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFont("Main");
-                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck2Button.SetTextScale(1.00f, 1.00f);
-                deck2Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck2Button.SetFontId("Main");
+                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetScale(1.00f, 1.00f);
+                deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 491.00f, 190.00f, 19.00f, 20.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFont("Main");
-                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                deck3Button.SetTextScale(1.00f, 1.00f);
-                deck3Button.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                deck3Button.SetFontId("Main");
+                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetScale(1.00f, 1.00f);
+                deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Rows step by 30 with height 30, so the boxes touch without a gap. The game number
@@ -1370,77 +1370,77 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 327.00f, 215.00f, 115.00f, 30.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFont("Main");
-                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyLabel.SetTextScale(1.00f, 1.00f);
-                difficultyLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.SetTextId("Game_DifficultyText");
+                difficultyLabel.SetFontId("Main");
+                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetScale(1.00f, 1.00f);
+                difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                difficultyLabel.LookupText("Game_DifficultyText");
             }
             else { ok = false; }
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Black", "", 446.00f, 215.00f, 139.00f, 30.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFont("Main");
-                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyBackground.SetTextScale(1.00f, 1.00f);
-                difficultyBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyBackground.SetFontId("Main");
+                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetScale(1.00f, 1.00f);
+                difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             // Inset 5 units inside its box: 451 to 583 inside 446 to 585.
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 451.00f, 220.00f, 132.00f, 20.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFont("Main");
-                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                difficultyButton.SetTextScale(1.00f, 1.00f);
-                difficultyButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                difficultyButton.SetFontId("Main");
+                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetScale(1.00f, 1.00f);
+                difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 327.00f, 245.00f, 115.00f, 30.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFont("Main");
-                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillLabel.SetTextScale(1.00f, 1.00f);
-                skillLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.SetTextId("Game_SkillText");
+                skillLabel.SetFontId("Main");
+                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetScale(1.00f, 1.00f);
+                skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                skillLabel.LookupText("Game_SkillText");
             }
             else { ok = false; }
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Black", "", 446.00f, 245.00f, 139.00f, 30.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFont("Main");
-                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillBackground.SetTextScale(1.00f, 1.00f);
-                skillBackground.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillBackground.SetFontId("Main");
+                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetScale(1.00f, 1.00f);
+                skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 451.00f, 250.00f, 132.00f, 20.00f);
             if (skillButton != null)
             {
-                skillButton.SetFont("Main");
-                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                skillButton.SetTextScale(1.00f, 1.00f);
-                skillButton.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                skillButton.SetFontId("Main");
+                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetScale(1.00f, 1.00f);
+                skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 327.00f, 277.00f, 115.00f, 30.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFont("Main");
-                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumLabel.SetTextScale(1.00f, 1.00f);
-                gameNumLabel.SetTextAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.SetTextId("Game_GameNumText");
+                gameNumLabel.SetFontId("Main");
+                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetScale(1.00f, 1.00f);
+                gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
+                gameNumLabel.LookupText("Game_GameNumText");
             }
             else { ok = false; }
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 451.00f, 277.00f, 132.00f, 30.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFont("Main");
-                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
-                gameNumValue.SetTextScale(0.90f, 0.90f);
-                gameNumValue.SetTextAlignment(TextRenderer.HorizontalAlignment.Center);
+                gameNumValue.SetFontId("Main");
+                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetScale(0.90f, 0.90f);
+                gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else { ok = false; }
             if (!ok) { Log2.Error("Could not add button(s) to window"); return false; }

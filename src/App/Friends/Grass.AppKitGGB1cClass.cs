@@ -76,7 +76,7 @@ namespace App.Friends
             var viewingDemo = false;
             if (p != null)
             {
-                viewingDemo = p.ViewportManager.tv;
+                viewingDemo = p.ViewportManager.needsRefresh;
             }
             switch (autoBrowserBehavior)
             {
@@ -134,15 +134,15 @@ namespace App.Friends
 
                     if (exitPromptOrNull != null)
                     {
-                        OnlineLauncher.window.B(null, exitPromptOrNull, OnlineLauncher.OnExitPromptResult);
+                        OnlineLauncher.window.ShowQuestion(null, exitPromptOrNull, OnlineLauncher.OnExitPromptResult);
                     }
                     else if (LanguageManager.HasToken("Misc_ExitProgramAndGoOnline"))
                     {
-                        OnlineLauncher.window.B(null, LanguageManager.FetchText("Misc_ExitProgramAndGoOnline")?.A(), OnlineLauncher.OnExitPromptResult);
+                        OnlineLauncher.window.ShowQuestion(null, LanguageManager.FetchText("Misc_ExitProgramAndGoOnline")?.GetKey(), OnlineLauncher.OnExitPromptResult);
                     }
                     else
                     {
-                        OnlineLauncher.window.B(null, "Exit Program and Go Online ?", OnlineLauncher.OnExitPromptResult);
+                        OnlineLauncher.window.ShowQuestion(null, "Exit Program and Go Online ?", OnlineLauncher.OnExitPromptResult);
                     }
                     return;
                 }
@@ -150,15 +150,15 @@ namespace App.Friends
                 {
                     if (exitPromptOrNull != null)
                     {
-                        OnlineLauncher.window.B(null, exitPromptOrNull, OnlineLauncher.OnGoOnlinePromptResult);
+                        OnlineLauncher.window.ShowQuestion(null, exitPromptOrNull, OnlineLauncher.OnGoOnlinePromptResult);
                     }
                     else if (LanguageManager.HasToken("Misc_GoOnline"))
                     {
-                        OnlineLauncher.window.B(null, LanguageManager.FetchText("Misc_GoOnline")?.A(), OnlineLauncher.OnGoOnlinePromptResult);
+                        OnlineLauncher.window.ShowQuestion(null, LanguageManager.FetchText("Misc_GoOnline")?.GetKey(), OnlineLauncher.OnGoOnlinePromptResult);
                     }
                     else
                     {
-                        OnlineLauncher.window.B(null, "Go Online ?", OnlineLauncher.OnGoOnlinePromptResult);
+                        OnlineLauncher.window.ShowQuestion(null, "Go Online ?", OnlineLauncher.OnGoOnlinePromptResult);
                     }
                     return;
                 }
@@ -214,7 +214,7 @@ namespace App.Friends
             }
             // Leaves full screen before opening the browser so the browser window can be seen;
             // skipped when the tv flag is set.
-            if (OnlineLauncher.program != null && OnlineLauncher.program.ViewportManager != null && OnlineLauncher.program.ViewportManager.tv == false)
+            if (OnlineLauncher.program != null && OnlineLauncher.program.ViewportManager != null && OnlineLauncher.program.ViewportManager.needsRefresh == false)
             {
                 OnlineLauncher.program.ToggleFullScreen();
             }
@@ -226,7 +226,7 @@ namespace App.Friends
             // The status text is only shown when the window is open and no popup covers it.
             if (window != null && window.IsOpen() && !window.IsPopupOn())
             {
-                window.C(null, "Opening browser...");
+                window.ShowBusy(null, "Opening browser...");
             }
             OpenUrl(OnlineLauncher.targetUrl);
         }

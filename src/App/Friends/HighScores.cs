@@ -1966,12 +1966,12 @@ namespace App.Friends
                 }
             }
 
-            string titleError = LanguageManager.FetchTextOrDefault("Common_Error", "Error", false)?.A();
+            string titleError = LanguageManager.FetchTextOrDefault("Common_Error", "Error", false)?.GetKey();
 
             if (score == null)
             {
                 Log2.Error("Parameters error");
-                if (hasFn) showMessageDlgFn(false, false, titleError, LanguageManager.FetchTextOrDefault("Common_InternalError", "Internal Error", false)?.A());
+                if (hasFn) showMessageDlgFn(false, false, titleError, LanguageManager.FetchTextOrDefault("Common_InternalError", "Internal Error", false)?.GetKey());
                 return SubmitResult.Error;
             }
 
@@ -1981,10 +1981,10 @@ namespace App.Friends
                 return SubmitResult.Error;
             }
 
-            string msgProblemCommunicating = LanguageManager.FetchTextOrDefault("Score_InternetProblemCommunicating", "Problem encountered communicating with TelriLia", false)?.A();
+            string msgProblemCommunicating = LanguageManager.FetchTextOrDefault("Score_InternetProblemCommunicating", "Problem encountered communicating with TelriLia", false)?.GetKey();
 
             /* Show the "Submitting..." dlg */
-            if (hasFn) showMessageDlgFn(false, true, null, LanguageManager.FetchTextOrDefault("Score_SubmittingScore", "Submitting your score...", false)?.A());
+            if (hasFn) showMessageDlgFn(false, true, null, LanguageManager.FetchTextOrDefault("Score_SubmittingScore", "Submitting your score...", false)?.GetKey());
 
             /* Do it */
             SubmitResult result = SubmitResult.Error;
@@ -2009,31 +2009,31 @@ namespace App.Friends
                         showMessageDlgFn(false, false, titleError, msgProblemCommunicating);
                         break;
                     case SubmitResult.AddedNew:
-                        showMessageDlgFn(false, false, LanguageManager.FetchTextOrDefault("Scores_Congratulations", "Congratulations!", false)?.A(),
-                            LanguageManager.FetchTextOrDefault("Score_SubmittedScore", "Your score was submitted successfully!", false)?.A(), 3);
+                        showMessageDlgFn(false, false, LanguageManager.FetchTextOrDefault("Scores_Congratulations", "Congratulations!", false)?.GetKey(),
+                            LanguageManager.FetchTextOrDefault("Score_SubmittedScore", "Your score was submitted successfully!", false)?.GetKey(), 3);
                         break;
                     case SubmitResult.TooLow:
-                        string tokenMsg = LanguageManager.FetchTextOrDefault("Score_InternetScoreTooLow", "Your score is too low for the internet high scores list.", false)?.A();
+                        string tokenMsg = LanguageManager.FetchTextOrDefault("Score_InternetScoreTooLow", "Your score is too low for the internet high scores list.", false)?.GetKey();
                         if (minScoreForInternetHighScoresList > 0)
                         {
                             tokenMsg = tokenMsg +
-                                       "\n\n" + LanguageManager.FetchTextOrDefault("Score_InternetCurrrentMinimumIs", "The current minimum score needed is:", false)?.A() + " " +
+                                       "\n\n" + LanguageManager.FetchTextOrDefault("Score_InternetCurrrentMinimumIs", "The current minimum score needed is:", false)?.GetKey() + " " +
                                        minScoreForInternetHighScoresList.ToString();
                         }
 
-                        showMessageDlgFn(false, false, LanguageManager.FetchTextOrDefault("Common_Sorry", "Sorry", false)?.A(), tokenMsg);
+                        showMessageDlgFn(false, false, LanguageManager.FetchTextOrDefault("Common_Sorry", "Sorry", false)?.GetKey(), tokenMsg);
                         break;
                     case SubmitResult.BetterExists:
                         showMessageDlgFn(false, false, null,
-                            LanguageManager.FetchTextOrDefault("Score_BetterScoreExists", "You have already submitted as good a score or better.", false)?.A(), 3);
+                            LanguageManager.FetchTextOrDefault("Score_BetterScoreExists", "You have already submitted as good a score or better.", false)?.GetKey(), 3);
                         break;
                     case SubmitResult.SubmittedAlready:
                         showMessageDlgFn(false, false, null,
-                            LanguageManager.FetchTextOrDefault("Score_SubmittedAlready", "You have already submitted your best score.", false)?.A(), 3);
+                            LanguageManager.FetchTextOrDefault("Score_SubmittedAlready", "You have already submitted your best score.", false)?.GetKey(), 3);
                         break;
                     case SubmitResult.OldVersion:
                         showMessageDlgFn(false, false, null,
-                            LanguageManager.FetchTextOrDefault("Scores_OldVersionNormal", "This game is out of date - you need to download the latest version.", false)?.A());
+                            LanguageManager.FetchTextOrDefault("Scores_OldVersionNormal", "This game is out of date - you need to download the latest version.", false)?.GetKey());
                         break;
                 } /* switch */
             } /* if hasFn */

@@ -322,166 +322,166 @@ public class InGameMenu : ScreenElement
 		bool res = true;
 
 		// frame
-		BackFrame = aWin.GetFirstGroup().AddButton("Frame1", Control.ControlKind.Text2, "Back3", "", 564, 0, 76, 366);
+		BackFrame = aWin.GetFirstGroup().AddControl("Frame1", Control.ControlKind.Text2, "Back3", "", 564, 0, 76, 366);
 
 		if (BackFrame != null)
 		{
-		  BackFrame.TexGroup("Main");
-		  BackFrame.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  BackFrame.Scale(0.75f, 0.9f);
-		  BackFrame.Align(TextRenderer.HorizontalAlignment.Center);
+		  BackFrame.SetFontId("Main");
+		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetScale(0.75f, 0.9f);
+		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
 
 
 		// The rows are about 29.64 apart: 7.0, 36.64, 66.27 and so on, rounded to two places. Each
 		// button is 25 high, which leaves a gap of about 4.6 between rows.
-		UndoButton = aWin.GetFirstGroup().AddButton("Undo", Control.ControlKind.Button, "Main", "Undo", 571.0f, 7.0f, 62, 25);
+		UndoButton = aWin.GetFirstGroup().AddControl("Undo", Control.ControlKind.Button, "Main", "Undo", 571.0f, 7.0f, 62, 25);
 
 		if (UndoButton != null)
 		{
-		  UndoButton.TexGroup("Main");
-		  UndoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  UndoButton.Scale(0.75f, 0.9f);
-		  UndoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.TextString("InGame_Undo");
+		  UndoButton.SetFontId("Main");
+		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetScale(0.75f, 0.9f);
+		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  UndoButton.LookupText("InGame_Undo");
 		} else res = false;
 
 
-		RedoButton = aWin.GetFirstGroup().AddButton("Redo", Control.ControlKind.Button, "Main", "Redo", 571.0f, 36.64f, 62, 25);
+		RedoButton = aWin.GetFirstGroup().AddControl("Redo", Control.ControlKind.Button, "Main", "Redo", 571.0f, 36.64f, 62, 25);
 
 		if (RedoButton != null)
 		{
-            RedoButton.TexGroup("Main");
-		  RedoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RedoButton.Scale(0.75f, 0.9f);
-		  RedoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.TextString("InGame_Redo");
+            RedoButton.SetFontId("Main");
+		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RedoButton.SetScale(0.75f, 0.9f);
+		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RedoButton.LookupText("InGame_Redo");
 		} else res = false;
 
 
-		PauseButton = aWin.GetFirstGroup().AddButton("Pause", Control.ControlKind.Button, "Main", "Pause", 571.0f, 66.27f, 62, 25);
+		PauseButton = aWin.GetFirstGroup().AddControl("Pause", Control.ControlKind.Button, "Main", "Pause", 571.0f, 66.27f, 62, 25);
 
 		if (PauseButton != null)
 		{
-            PauseButton.TexGroup("Main");
-		  PauseButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  PauseButton.Scale(0.75f, 0.9f);
-		  PauseButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.TextString("Misc_MediaPause");
+            PauseButton.SetFontId("Main");
+		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  PauseButton.SetScale(0.75f, 0.9f);
+		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  PauseButton.LookupText("Misc_MediaPause");
 		} else res = false;
 
 
-		AutoplayButton = aWin.GetFirstGroup().AddButton("Autoplay", Control.ControlKind.Button, "Main", "Autoplay", 571.0f, 95.91f, 62, 25);
+		AutoplayButton = aWin.GetFirstGroup().AddControl("Autoplay", Control.ControlKind.Button, "Main", "Autoplay", 571.0f, 95.91f, 62, 25);
 
 		if (AutoplayButton != null)
 		{
-            AutoplayButton.TexGroup("Main");
-		  AutoplayButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  AutoplayButton.Scale(0.75f, 0.9f);
-		  AutoplayButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.TextString("InGame_Autoplay");
+            AutoplayButton.SetFontId("Main");
+		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  AutoplayButton.SetScale(0.75f, 0.9f);
+		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  AutoplayButton.LookupText("InGame_Autoplay");
 		} else res = false;
 
 
 
-		NewButton = aWin.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "Main", "New", 571.0f, 125.55f, 62, 25);
+		NewButton = aWin.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "Main", "New", 571.0f, 125.55f, 62, 25);
 
 		if (NewButton != null)
 		{
-            NewButton.TexGroup("Main");
-		  NewButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  NewButton.Scale(0.75f, 0.9f);
-		  NewButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.TextString("InGame_New");
+            NewButton.SetFontId("Main");
+		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  NewButton.SetScale(0.75f, 0.9f);
+		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  NewButton.LookupText("InGame_New");
 		} else res = false;
 
 
-		RestartButton = aWin.GetFirstGroup().AddButton("Restart", Control.ControlKind.Button, "Main", "Restart", 571.0f, 155.18f, 62, 25);
+		RestartButton = aWin.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "Main", "Restart", 571.0f, 155.18f, 62, 25);
 
 		if (RestartButton != null)
 		{
-            RestartButton.TexGroup("Main");
-		  RestartButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RestartButton.Scale(0.75f, 0.9f);
-		  RestartButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.TextString("Misc_MediaRestart");
+            RestartButton.SetFontId("Main");
+		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RestartButton.SetScale(0.75f, 0.9f);
+		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RestartButton.LookupText("Misc_MediaRestart");
 		} else res = false;
 
 
 		// Tutorial sits at 214.45, the slot below Rules at 184.82, even though it is added before
 		// Rules. The add order does not set the vertical order.
-		TutorialButton = aWin.GetFirstGroup().AddButton("Tutorial", Control.ControlKind.Button, "Main", "Tutorial", 571.0f, 214.45f, 62, 25);
+		TutorialButton = aWin.GetFirstGroup().AddControl("Tutorial", Control.ControlKind.Button, "Main", "Tutorial", 571.0f, 214.45f, 62, 25);
 
 		if (TutorialButton != null)
 		{
-            TutorialButton.TexGroup("Main");
-		  TutorialButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  TutorialButton.Scale(0.75f, 0.9f);
-		  TutorialButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  TutorialButton.TextString("Help_Tutorial");
+            TutorialButton.SetFontId("Main");
+		  TutorialButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  TutorialButton.SetScale(0.75f, 0.9f);
+		  TutorialButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  TutorialButton.LookupText("Help_Tutorial");
 
 		} else res = false;
 
 
-		RulesButton = aWin.GetFirstGroup().AddButton("Rules", Control.ControlKind.Button, "Main", "Rules", 571.0f, 184.82f, 62, 25);
+		RulesButton = aWin.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "Main", "Rules", 571.0f, 184.82f, 62, 25);
 
 		if (RulesButton != null)
 		{
-            RulesButton.TexGroup("Main");
-		  RulesButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RulesButton.Scale(0.75f, 0.9f);
-		  RulesButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.TextString("InGame_Rules");
+            RulesButton.SetFontId("Main");
+		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RulesButton.SetScale(0.75f, 0.9f);
+		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RulesButton.LookupText("InGame_Rules");
 		} else res = false;
 
 
-		ScoresButton = aWin.GetFirstGroup().AddButton("Scores", Control.ControlKind.Button, "Main", "Scores", 571.0f, 244.09f, 62, 25);
+		ScoresButton = aWin.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "Main", "Scores", 571.0f, 244.09f, 62, 25);
 
 		if (ScoresButton != null)
 		{
-            ScoresButton.TexGroup("Main");
-		  ScoresButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  ScoresButton.Scale(0.75f, 0.9f);
-		  ScoresButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.TextString("Scores_GameText");
+            ScoresButton.SetFontId("Main");
+		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  ScoresButton.SetScale(0.75f, 0.9f);
+		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  ScoresButton.LookupText("Scores_GameText");
 		} else res = false;
 
 
-		OptionsButton = aWin.GetFirstGroup().AddButton("Options", Control.ControlKind.Button, "Main", "Options", 571.0f, 273.73f, 62, 25);
+		OptionsButton = aWin.GetFirstGroup().AddControl("Options", Control.ControlKind.Button, "Main", "Options", 571.0f, 273.73f, 62, 25);
 
 		if (OptionsButton != null)
 		{
-		 OptionsButton.TexGroup("Main");
-		  OptionsButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  OptionsButton.Scale(0.75f, 0.9f);
-		  OptionsButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.TextString("InGame_Options");
+		 OptionsButton.SetFontId("Main");
+		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  OptionsButton.SetScale(0.75f, 0.9f);
+		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  OptionsButton.LookupText("InGame_Options");
 		} else res = false;
 
 
-		MainButton = aWin.GetFirstGroup().AddButton("Main", Control.ControlKind.Button, "Main", "Main", 571.0f, 303.36f, 62, 25);
+		MainButton = aWin.GetFirstGroup().AddControl("Main", Control.ControlKind.Button, "Main", "Main", 571.0f, 303.36f, 62, 25);
 
 		if (MainButton != null)
 		{
-            MainButton.TexGroup("Main");
-		  MainButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  MainButton.Scale(0.75f, 0.9f);
-		  MainButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.TextString("InGame_Main");
+            MainButton.SetFontId("Main");
+		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  MainButton.SetScale(0.75f, 0.9f);
+		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  MainButton.LookupText("InGame_Main");
 		} else res = false;
 
 
 		// Exit at 333 is the twelfth row: 7 + 11 × 29.64 ≈ 333. Its bottom edge at 358 falls
 		// inside the frame, which is 366 high.
-		ExitButton = aWin.GetFirstGroup().AddButton("Exit", Control.ControlKind.Button, "Main", "Exit", 571.0f, 333, 62, 25);
+		ExitButton = aWin.GetFirstGroup().AddControl("Exit", Control.ControlKind.Button, "Main", "Exit", 571.0f, 333, 62, 25);
 
 		if (ExitButton != null)
 		{
-            ExitButton.TexGroup("Main");
-		  ExitButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  ExitButton.Scale(0.75f, 0.9f);
-		  ExitButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  ExitButton.TextString("InGame_Exit");
+            ExitButton.SetFontId("Main");
+		  ExitButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  ExitButton.SetScale(0.75f, 0.9f);
+		  ExitButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  ExitButton.LookupText("InGame_Exit");
 		} else res = false;
 
 
@@ -573,151 +573,151 @@ public class InGameMenu : ScreenElement
 		bool res = true;
 
 		// frame
-		BackFrame = aWin.GetFirstGroup().AddButton("Frame1", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 0.0f, 0.0f, 630, 39.71f);
+		BackFrame = aWin.GetFirstGroup().AddControl("Frame1", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 0.0f, 0.0f, 630, 39.71f);
 
 		if (BackFrame != null)
 		{
-		  BackFrame.TexGroup("Main");
-		  BackFrame.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  BackFrame.Scale(0.75f, 0.9f);
-		  BackFrame.Align(TextRenderer.HorizontalAlignment.Center);
+		  BackFrame.SetFontId("Main");
+		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetScale(0.75f, 0.9f);
+		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
 
 
 		// The buttons are 31.59 high at y = 4.33. They end at about 35.92, inside the 39.71-high
 		// frame.
-		UndoButton = aWin.GetFirstGroup().AddButton("Undo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Undo", 0.0f, 4.33f, 60, 31.59f);
+		UndoButton = aWin.GetFirstGroup().AddControl("Undo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Undo", 0.0f, 4.33f, 60, 31.59f);
 
 		if (UndoButton != null)
 		{
 		  // Only the phone portrait buttons use dynamic sizing. Their actual width may therefore
 		  // differ from the 60 given here.
-		  UndoButton.DynamicSize(true);
-		  UndoButton.TexGroup("Main");
-		  UndoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  UndoButton.Scale(0.75f, 0.9f);
-		  UndoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.TextString("InGame_Undo");
+		  UndoButton.SetAutoScale(true);
+		  UndoButton.SetFontId("Main");
+		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetScale(0.75f, 0.9f);
+		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  UndoButton.LookupText("InGame_Undo");
 		} else res = false;
 
 
-		RedoButton = aWin.GetFirstGroup().AddButton("Redo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Redo", 64.44f, 4.33f, 60, 31.59f);
+		RedoButton = aWin.GetFirstGroup().AddControl("Redo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Redo", 64.44f, 4.33f, 60, 31.59f);
 
         if (RedoButton != null)
 		{
-		  RedoButton.DynamicSize(true);
-          RedoButton.TexGroup("Main");
-		  RedoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RedoButton.Scale(0.75f, 0.9f);
-		  RedoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.TextString("InGame_Redo");
+		  RedoButton.SetAutoScale(true);
+          RedoButton.SetFontId("Main");
+		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RedoButton.SetScale(0.75f, 0.9f);
+		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RedoButton.LookupText("InGame_Redo");
 		} else res = false;
 
-		PauseButton = aWin.GetFirstGroup().AddButton("Pause", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 128.89f, 4.33f, 60, 31.59f);
+		PauseButton = aWin.GetFirstGroup().AddControl("Pause", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 128.89f, 4.33f, 60, 31.59f);
 
 		if (PauseButton != null)
 		{
-		  PauseButton.DynamicSize(true);
-          PauseButton.TexGroup("Main");
-		  PauseButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  PauseButton.Scale(0.75f, 0.9f);
-		  PauseButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.TextString("Misc_MediaPause");
+		  PauseButton.SetAutoScale(true);
+          PauseButton.SetFontId("Main");
+		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  PauseButton.SetScale(0.75f, 0.9f);
+		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  PauseButton.LookupText("Misc_MediaPause");
 		} else res = false;
 
 
-		AutoplayButton = aWin.GetFirstGroup().AddButton("Autoplay", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Autoplay", 193.33f, 4.33f, 60, 31.59f);
+		AutoplayButton = aWin.GetFirstGroup().AddControl("Autoplay", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Autoplay", 193.33f, 4.33f, 60, 31.59f);
 
 		if (AutoplayButton != null)
 		{
-		  AutoplayButton.DynamicSize(true);
-          AutoplayButton.TexGroup("Main");
-		  AutoplayButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  AutoplayButton.Scale(0.75f, 0.9f);
-		  AutoplayButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.TextString("Game_AutoplayText");
+		  AutoplayButton.SetAutoScale(true);
+          AutoplayButton.SetFontId("Main");
+		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  AutoplayButton.SetScale(0.75f, 0.9f);
+		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  AutoplayButton.LookupText("Game_AutoplayText");
 		} else res = false;
 
 
 
-		RulesButton = aWin.GetFirstGroup().AddButton("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 257.78f, 4.33f, 60, 31.59f);
+		RulesButton = aWin.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 257.78f, 4.33f, 60, 31.59f);
 
 		if (RulesButton != null)
 		{
-		 RulesButton.DynamicSize(true);
-          RulesButton.TexGroup("Main");
-		  RulesButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RulesButton.Scale(0.75f, 0.9f);
-		  RulesButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.TextString("InGame_Rules");
+		 RulesButton.SetAutoScale(true);
+          RulesButton.SetFontId("Main");
+		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RulesButton.SetScale(0.75f, 0.9f);
+		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RulesButton.LookupText("InGame_Rules");
  		} else res = false;
 
 
-		ScoresButton = aWin.GetFirstGroup().AddButton("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 322.22f, 4.33f, 60, 31.59f);
+		ScoresButton = aWin.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 322.22f, 4.33f, 60, 31.59f);
 
 		if (ScoresButton != null)
 		{
-		  ScoresButton.DynamicSize(true);
-          ScoresButton.TexGroup("Main");
-		  ScoresButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  ScoresButton.Scale(0.75f, 0.9f);
-		  ScoresButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.TextString("Scores_GameText");
+		  ScoresButton.SetAutoScale(true);
+          ScoresButton.SetFontId("Main");
+		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  ScoresButton.SetScale(0.75f, 0.9f);
+		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  ScoresButton.LookupText("Scores_GameText");
 		} else res = false;
 
 
-		OptionsButton = aWin.GetFirstGroup().AddButton("Options", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Options", 386.67f, 4.33f, 60, 31.59f);
+		OptionsButton = aWin.GetFirstGroup().AddControl("Options", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Options", 386.67f, 4.33f, 60, 31.59f);
 
 		if (OptionsButton != null)
 		{
-		  OptionsButton.DynamicSize(true);
-          OptionsButton.TexGroup("Main");
-		  OptionsButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  OptionsButton.Scale(0.75f, 0.9f);
-		  OptionsButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.TextString("Main_Options");
+		  OptionsButton.SetAutoScale(true);
+          OptionsButton.SetFontId("Main");
+		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  OptionsButton.SetScale(0.75f, 0.9f);
+		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  OptionsButton.LookupText("Main_Options");
  		} else res = false;
 
 
-		RestartButton = aWin.GetFirstGroup().AddButton("Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 451.11f, 4.33f, 60, 31.59f);
+		RestartButton = aWin.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 451.11f, 4.33f, 60, 31.59f);
 
 		if (RestartButton != null)
 		{
-		  RestartButton.DynamicSize(true);
-          RestartButton.TexGroup("Main");
-		  RestartButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RestartButton.Scale(0.75f, 0.9f);
-		  RestartButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.TextString("Misc_MediaRestart");
+		  RestartButton.SetAutoScale(true);
+          RestartButton.SetFontId("Main");
+		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RestartButton.SetScale(0.75f, 0.9f);
+		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RestartButton.LookupText("Misc_MediaRestart");
 		} else res = false;
 
 
 
-		NewButton = aWin.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 515.56f, 4.33f, 60, 31.59f);
+		NewButton = aWin.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 515.56f, 4.33f, 60, 31.59f);
 
 		if (NewButton != null)
 		{
-		  NewButton.DynamicSize(true);
-          NewButton.TexGroup("Main");
-		  NewButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  NewButton.Scale(0.75f, 0.9f);
-		  NewButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.TextString("Main_NewGame");
+		  NewButton.SetAutoScale(true);
+          NewButton.SetFontId("Main");
+		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  NewButton.SetScale(0.75f, 0.9f);
+		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  NewButton.LookupText("Main_NewGame");
 		} else res = false;
 
 
 		// Only the control's name is "Main". Its label is "Menu" and it uses the shared menu text
 		// string.
-		MainButton = aWin.GetFirstGroup().AddButton("Main", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Menu", 580, 4.33f, 60, 31.59f);
+		MainButton = aWin.GetFirstGroup().AddControl("Main", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Menu", 580, 4.33f, 60, 31.59f);
 
 		if (MainButton != null)
 		{
-		  MainButton.DynamicSize(true);
-          MainButton.TexGroup("Main");
-		  MainButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  MainButton.Scale(0.75f, 0.9f);
-		  MainButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.TextString("Common_ButtonMenu");
+		  MainButton.SetAutoScale(true);
+          MainButton.SetFontId("Main");
+		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  MainButton.SetScale(0.75f, 0.9f);
+		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  MainButton.LookupText("Common_ButtonMenu");
 		} else res = false;
 
 
@@ -807,124 +807,124 @@ public class InGameMenu : ScreenElement
 
 		bool res = true;
 
-		UndoButton = aWin.GetFirstGroup().AddButton("Undo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Undo", 0.0f, 3.33f, 58, 36.7f);
+		UndoButton = aWin.GetFirstGroup().AddControl("Undo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Undo", 0.0f, 3.33f, 58, 36.7f);
 
 		if (UndoButton != null)
 		{
-		  UndoButton.TexGroup("Main");
-		  UndoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  UndoButton.Scale(0.75f, 0.9f);
-		  UndoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.TextString("InGame_Undo");
+		  UndoButton.SetFontId("Main");
+		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetScale(0.75f, 0.9f);
+		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  UndoButton.LookupText("InGame_Undo");
 		} else res = false;
 
 
-		RedoButton = aWin.GetFirstGroup().AddButton("Redo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Redo", 64.67f, 3.33f, 58, 36.7f);
+		RedoButton = aWin.GetFirstGroup().AddControl("Redo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Redo", 64.67f, 3.33f, 58, 36.7f);
 
         if (RedoButton != null)
 		{
-          RedoButton.TexGroup("Main");
-		  RedoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RedoButton.Scale(0.75f, 0.9f);
-		  RedoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.TextString("InGame_Redo");
+          RedoButton.SetFontId("Main");
+		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RedoButton.SetScale(0.75f, 0.9f);
+		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RedoButton.LookupText("InGame_Redo");
 		} else res = false;
 
-		PauseButton = aWin.GetFirstGroup().AddButton("Pause", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 129.33f, 3.33f, 58, 36.7f);
+		PauseButton = aWin.GetFirstGroup().AddControl("Pause", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 129.33f, 3.33f, 58, 36.7f);
 
 		if (PauseButton != null)
 		{
-          PauseButton.TexGroup("Main");
-		  PauseButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  PauseButton.Scale(0.75f, 0.9f);
-		  PauseButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.TextString("Misc_MediaPause");
+          PauseButton.SetFontId("Main");
+		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  PauseButton.SetScale(0.75f, 0.9f);
+		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  PauseButton.LookupText("Misc_MediaPause");
 		} else res = false;
 
 
-		AutoplayButton = aWin.GetFirstGroup().AddButton("Autoplay", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Autoplay", 194.0f, 3.33f, 58, 36.7f);
+		AutoplayButton = aWin.GetFirstGroup().AddControl("Autoplay", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Autoplay", 194.0f, 3.33f, 58, 36.7f);
 
 		if (AutoplayButton != null)
 		{
-          AutoplayButton.TexGroup("Main");
-		  AutoplayButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  AutoplayButton.Scale(0.75f, 0.9f);
-		  AutoplayButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.TextString("Game_AutoplayText");
+          AutoplayButton.SetFontId("Main");
+		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  AutoplayButton.SetScale(0.75f, 0.9f);
+		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  AutoplayButton.LookupText("Game_AutoplayText");
 		} else res = false;
 
 
 
-		RulesButton = aWin.GetFirstGroup().AddButton("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 258.67f, 3.33f, 58, 36.7f);
+		RulesButton = aWin.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 258.67f, 3.33f, 58, 36.7f);
 
 		if (RulesButton != null)
 		{
-          RulesButton.TexGroup("Main");
-		  RulesButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RulesButton.Scale(0.75f, 0.9f);
-		  RulesButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.TextString("InGame_Rules");
+          RulesButton.SetFontId("Main");
+		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RulesButton.SetScale(0.75f, 0.9f);
+		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RulesButton.LookupText("InGame_Rules");
  		} else res = false;
 
 
-		ScoresButton = aWin.GetFirstGroup().AddButton("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 323.33f, 3.33f, 58, 36.7f);
+		ScoresButton = aWin.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 323.33f, 3.33f, 58, 36.7f);
 
 		if (ScoresButton != null)
 		{
-          ScoresButton.TexGroup("Main");
-		  ScoresButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  ScoresButton.Scale(0.75f, 0.9f);
-		  ScoresButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.TextString("Scores_GameText");
+          ScoresButton.SetFontId("Main");
+		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  ScoresButton.SetScale(0.75f, 0.9f);
+		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  ScoresButton.LookupText("Scores_GameText");
 		} else res = false;
 
 
-		OptionsButton = aWin.GetFirstGroup().AddButton("Options", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Options", 388, 3.33f, 58, 36.7f);
+		OptionsButton = aWin.GetFirstGroup().AddControl("Options", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Options", 388, 3.33f, 58, 36.7f);
 
 		if (OptionsButton != null)
 		{
-          OptionsButton.TexGroup("Main");
-		  OptionsButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  OptionsButton.Scale(0.75f, 0.9f);
-		  OptionsButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.TextString("Main_Options");
+          OptionsButton.SetFontId("Main");
+		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  OptionsButton.SetScale(0.75f, 0.9f);
+		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  OptionsButton.LookupText("Main_Options");
  		} else res = false;
 
 
-		RestartButton = aWin.GetFirstGroup().AddButton("Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 452.67f, 3.33f, 58, 36.7f);
+		RestartButton = aWin.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 452.67f, 3.33f, 58, 36.7f);
 
 		if (RestartButton != null)
 		{
-          RestartButton.TexGroup("Main");
-		  RestartButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RestartButton.Scale(0.75f, 0.9f);
-		  RestartButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.TextString("Misc_MediaRestart");
+          RestartButton.SetFontId("Main");
+		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RestartButton.SetScale(0.75f, 0.9f);
+		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RestartButton.LookupText("Misc_MediaRestart");
 		} else res = false;
 
 
 
-		NewButton = aWin.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 517.33f, 3.33f, 58, 36.7f);
+		NewButton = aWin.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 517.33f, 3.33f, 58, 36.7f);
 
 		if (NewButton != null)
 		{
-          NewButton.TexGroup("Main");
-		  NewButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  NewButton.Scale(0.75f, 0.9f);
-		  NewButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.TextString("Main_NewGame");
+          NewButton.SetFontId("Main");
+		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  NewButton.SetScale(0.75f, 0.9f);
+		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  NewButton.LookupText("Main_NewGame");
 		} else res = false;
 
 
-		MainButton = aWin.GetFirstGroup().AddButton("Main", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Menu", 582, 3.33f, 58, 36.7f);
+		MainButton = aWin.GetFirstGroup().AddControl("Main", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Menu", 582, 3.33f, 58, 36.7f);
 
 		if (MainButton != null)
 		{
-          MainButton.TexGroup("Main");
-		  MainButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  MainButton.Scale(0.75f, 0.9f);
-		  MainButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.TextString("Common_ButtonMenu");
+          MainButton.SetFontId("Main");
+		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  MainButton.SetScale(0.75f, 0.9f);
+		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  MainButton.LookupText("Common_ButtonMenu");
 		} else res = false;
 
 		if (!res)
@@ -1014,136 +1014,136 @@ public class InGameMenu : ScreenElement
 		bool res = true;
 
 		// frame
-		BackFrame = aWin.GetFirstGroup().AddButton("Frame1", Control.ControlKind.Text2, "Black2", "", 0.0f, 0.0f, 639.76f, 39.71f);
+		BackFrame = aWin.GetFirstGroup().AddControl("Frame1", Control.ControlKind.Text2, "Black2", "", 0.0f, 0.0f, 639.76f, 39.71f);
 
 		if (BackFrame != null)
 		{
-		  BackFrame.TexGroup("Main");
-		  BackFrame.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  BackFrame.Scale(0.9f, 0.9f);
-		  BackFrame.Align(TextRenderer.HorizontalAlignment.Center);
+		  BackFrame.SetFontId("Main");
+		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetScale(0.9f, 0.9f);
+		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
 
 
-		UndoButton = aWin.GetFirstGroup().AddButton("Undo", Control.ControlKind.Button, "Main", "Undo", 0.0f, 5.0f, 60, 31.59f);
+		UndoButton = aWin.GetFirstGroup().AddControl("Undo", Control.ControlKind.Button, "Main", "Undo", 0.0f, 5.0f, 60, 31.59f);
 
 		if (UndoButton != null)
 		{
-		  UndoButton.TexGroup("Main");
-		  UndoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  UndoButton.Scale(0.9f, 0.9f);
-		  UndoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.TextString("InGame_Undo");
+		  UndoButton.SetFontId("Main");
+		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetScale(0.9f, 0.9f);
+		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  UndoButton.LookupText("InGame_Undo");
 		} else res = false;
 
 
-		RedoButton = aWin.GetFirstGroup().AddButton("Redo", Control.ControlKind.Button, "Main", "Redo", 65.22f, 5.0f, 60, 31.59f);
+		RedoButton = aWin.GetFirstGroup().AddControl("Redo", Control.ControlKind.Button, "Main", "Redo", 65.22f, 5.0f, 60, 31.59f);
 
 		if (RedoButton != null)
 		{
-            RedoButton.TexGroup("Main");
-		  RedoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RedoButton.Scale(0.9f, 0.9f);
-		  RedoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.TextString("InGame_Redo");
+            RedoButton.SetFontId("Main");
+		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RedoButton.SetScale(0.9f, 0.9f);
+		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RedoButton.LookupText("InGame_Redo");
 		} else res = false;
 
 
 
-		PauseButton = aWin.GetFirstGroup().AddButton("Pause", Control.ControlKind.Button, "Main", "Pause", 130.44f, 5.0f, 53, 31.59f);
+		PauseButton = aWin.GetFirstGroup().AddControl("Pause", Control.ControlKind.Button, "Main", "Pause", 130.44f, 5.0f, 53, 31.59f);
 
 		if (PauseButton != null)
 		{
-            PauseButton.TexGroup("Main");
- 		  PauseButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  PauseButton.Scale(0.9f, 0.9f);
-		  PauseButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.TextString("Misc_MediaPause");
+            PauseButton.SetFontId("Main");
+ 		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  PauseButton.SetScale(0.9f, 0.9f);
+		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  PauseButton.LookupText("Misc_MediaPause");
 		} else res = false;
 
 
-		AutoplayButton = aWin.GetFirstGroup().AddButton("Autoplay", Control.ControlKind.Button, "Main", "Autoplay", 188.67f, 5.0f, 60, 31.59f);
+		AutoplayButton = aWin.GetFirstGroup().AddControl("Autoplay", Control.ControlKind.Button, "Main", "Autoplay", 188.67f, 5.0f, 60, 31.59f);
 
 		if (AutoplayButton != null)
 		{
-            AutoplayButton.TexGroup("Main");
-		  AutoplayButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  AutoplayButton.Scale(0.9f, 0.9f);
-		  AutoplayButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.TextString("Game_AutoplayText");
+            AutoplayButton.SetFontId("Main");
+		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  AutoplayButton.SetScale(0.9f, 0.9f);
+		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  AutoplayButton.LookupText("Game_AutoplayText");
 		} else res = false;
 
 
 
-		RulesButton = aWin.GetFirstGroup().AddButton("Rules", Control.ControlKind.Button, "Main", "Rules", 253.89f, 5.0f, 60, 31.59f);
+		RulesButton = aWin.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "Main", "Rules", 253.89f, 5.0f, 60, 31.59f);
 
 		if (RulesButton != null)
 		{
-            RulesButton.TexGroup("Main");
-		  RulesButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RulesButton.Scale(0.9f, 0.9f);
-		  RulesButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.TextString("InGame_Rules");
+            RulesButton.SetFontId("Main");
+		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RulesButton.SetScale(0.9f, 0.9f);
+		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RulesButton.LookupText("InGame_Rules");
  		} else res = false;
 
 
-		ScoresButton = aWin.GetFirstGroup().AddButton("Scores", Control.ControlKind.Button, "Main", "Scores", 319.11f, 5.0f, 60, 31.59f);
+		ScoresButton = aWin.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "Main", "Scores", 319.11f, 5.0f, 60, 31.59f);
 
 		if (ScoresButton != null)
 		{
-            ScoresButton.TexGroup("Main");
-		  ScoresButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  ScoresButton.Scale(0.9f, 0.9f);
-		  ScoresButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.TextString("Scores_GameText");
+            ScoresButton.SetFontId("Main");
+		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  ScoresButton.SetScale(0.9f, 0.9f);
+		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  ScoresButton.LookupText("Scores_GameText");
 		} else res = false;
 
 
-		OptionsButton = aWin.GetFirstGroup().AddButton("Options", Control.ControlKind.Button, "Main", "Options", 384.33f, 5.0f, 60, 31.59f);
+		OptionsButton = aWin.GetFirstGroup().AddControl("Options", Control.ControlKind.Button, "Main", "Options", 384.33f, 5.0f, 60, 31.59f);
 
 		if (OptionsButton != null)
 		{
-            OptionsButton.TexGroup("Main");
-		  OptionsButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  OptionsButton.Scale(0.9f, 0.9f);
-		  OptionsButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.TextString("Main_Options");
+            OptionsButton.SetFontId("Main");
+		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  OptionsButton.SetScale(0.9f, 0.9f);
+		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  OptionsButton.LookupText("Main_Options");
  		} else res = false;
 
 
-		RestartButton = aWin.GetFirstGroup().AddButton("Restart", Control.ControlKind.Button, "Main", "Restart", 449.56f, 5.0f, 60, 31.59f);
+		RestartButton = aWin.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "Main", "Restart", 449.56f, 5.0f, 60, 31.59f);
 
 		if (RestartButton != null)
 		{
-            RestartButton.TexGroup("Main");
-		  RestartButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RestartButton.Scale(0.9f, 0.9f);
-		  RestartButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.TextString("Misc_MediaRestart");
+            RestartButton.SetFontId("Main");
+		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RestartButton.SetScale(0.9f, 0.9f);
+		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RestartButton.LookupText("Misc_MediaRestart");
 		} else res = false;
 
 
-		NewButton = aWin.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "Main", "New", 514.78f, 5.0f, 60, 31.59f);
+		NewButton = aWin.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "Main", "New", 514.78f, 5.0f, 60, 31.59f);
 
 		if (NewButton != null)
 		{
-            NewButton.TexGroup("Main");
-		  NewButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  NewButton.Scale(0.9f, 0.9f);
-		  NewButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.TextString("Main_NewGame");
+            NewButton.SetFontId("Main");
+		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  NewButton.SetScale(0.9f, 0.9f);
+		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  NewButton.LookupText("Main_NewGame");
 		} else res = false;
 
 
-		MainButton = aWin.GetFirstGroup().AddButton("Main", Control.ControlKind.Button, "Main", "Menu", 580, 5.0f, 60, 31.59f);
+		MainButton = aWin.GetFirstGroup().AddControl("Main", Control.ControlKind.Button, "Main", "Menu", 580, 5.0f, 60, 31.59f);
 
 		if (MainButton != null)
 		{
-            MainButton.TexGroup("Main");
-		  MainButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  MainButton.Scale(0.9f, 0.9f);
-		  MainButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.TextString("Common_ButtonMenu");
+            MainButton.SetFontId("Main");
+		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  MainButton.SetScale(0.9f, 0.9f);
+		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  MainButton.LookupText("Common_ButtonMenu");
 		} else res = false;
 
 
@@ -1235,136 +1235,136 @@ public class InGameMenu : ScreenElement
 		bool res = true;
 
 		// frame
-		BackFrame = aWin.GetFirstGroup().AddButton("Frame1", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 0.24f, 0.0f, 639.76f, 25.18f);
+		BackFrame = aWin.GetFirstGroup().AddControl("Frame1", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 0.24f, 0.0f, 639.76f, 25.18f);
 
 		if (BackFrame != null)
 		{
-		  BackFrame.TexGroup("Main");
-		  BackFrame.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  BackFrame.Scale(0.9f, 0.9f);
-		  BackFrame.Align(TextRenderer.HorizontalAlignment.Center);
+		  BackFrame.SetFontId("Main");
+		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetScale(0.9f, 0.9f);
+		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
 
 
-		UndoButton = aWin.GetFirstGroup().AddButton("Undo", Control.ControlKind.Button, "Main", "Undo", 2.0f, 2.0f, 58, 21.18f);
+		UndoButton = aWin.GetFirstGroup().AddControl("Undo", Control.ControlKind.Button, "Main", "Undo", 2.0f, 2.0f, 58, 21.18f);
 
 		if (UndoButton != null)
 		{
-		  UndoButton.TexGroup("Main");
-		  UndoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  UndoButton.Scale(0.9f, 0.9f);
-		  UndoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.TextString("InGame_Undo");
+		  UndoButton.SetFontId("Main");
+		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetScale(0.9f, 0.9f);
+		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  UndoButton.LookupText("InGame_Undo");
 		} else res = false;
 
 
-		RedoButton = aWin.GetFirstGroup().AddButton("Redo", Control.ControlKind.Button, "Main", "Redo", 66.44f, 2.0f, 58, 21.18f);
+		RedoButton = aWin.GetFirstGroup().AddControl("Redo", Control.ControlKind.Button, "Main", "Redo", 66.44f, 2.0f, 58, 21.18f);
 
 		if (RedoButton != null)
 		{
-            RedoButton.TexGroup("Main");
-		  RedoButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RedoButton.Scale(0.9f, 0.9f);
-		  RedoButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.TextString("InGame_Redo");
+            RedoButton.SetFontId("Main");
+		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RedoButton.SetScale(0.9f, 0.9f);
+		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RedoButton.LookupText("InGame_Redo");
 		} else res = false;
 
 
 
-		PauseButton = aWin.GetFirstGroup().AddButton("Pause", Control.ControlKind.Button, "Main", "Pause", 130.89f, 2.0f, 58, 21.18f);
+		PauseButton = aWin.GetFirstGroup().AddControl("Pause", Control.ControlKind.Button, "Main", "Pause", 130.89f, 2.0f, 58, 21.18f);
 
 		if (PauseButton != null)
 		{
-            PauseButton.TexGroup("Main");
- 		  PauseButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  PauseButton.Scale(0.9f, 0.9f);
-		  PauseButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.TextString("Misc_MediaPause");
+            PauseButton.SetFontId("Main");
+ 		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  PauseButton.SetScale(0.9f, 0.9f);
+		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  PauseButton.LookupText("Misc_MediaPause");
 		} else res = false;
 
 
-		AutoplayButton = aWin.GetFirstGroup().AddButton("Autoplay", Control.ControlKind.Button, "Main", "Autoplay", 195.33f, 2.0f, 58, 21.18f);
+		AutoplayButton = aWin.GetFirstGroup().AddControl("Autoplay", Control.ControlKind.Button, "Main", "Autoplay", 195.33f, 2.0f, 58, 21.18f);
 
 		if (AutoplayButton != null)
 		{
-            AutoplayButton.TexGroup("Main");
-		  AutoplayButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  AutoplayButton.Scale(0.9f, 0.9f);
-		  AutoplayButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.TextString("Game_AutoplayText");
+            AutoplayButton.SetFontId("Main");
+		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  AutoplayButton.SetScale(0.9f, 0.9f);
+		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  AutoplayButton.LookupText("Game_AutoplayText");
 		} else res = false;
 
 
 
-		RulesButton = aWin.GetFirstGroup().AddButton("Rules", Control.ControlKind.Button, "Main", "Rules", 259.78f, 2.0f, 58, 21.18f);
+		RulesButton = aWin.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "Main", "Rules", 259.78f, 2.0f, 58, 21.18f);
 
 		if (RulesButton != null)
 		{
-            RulesButton.TexGroup("Main");
-		  RulesButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RulesButton.Scale(0.9f, 0.9f);
-		  RulesButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.TextString("InGame_Rules");
+            RulesButton.SetFontId("Main");
+		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RulesButton.SetScale(0.9f, 0.9f);
+		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RulesButton.LookupText("InGame_Rules");
  		} else res = false;
 
 
-		ScoresButton = aWin.GetFirstGroup().AddButton("Scores", Control.ControlKind.Button, "Main", "Scores", 324.22f, 2.0f, 58, 21.18f);
+		ScoresButton = aWin.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "Main", "Scores", 324.22f, 2.0f, 58, 21.18f);
 
 		if (ScoresButton != null)
 		{
-            ScoresButton.TexGroup("Main");
-		  ScoresButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  ScoresButton.Scale(0.9f, 0.9f);
-		  ScoresButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.TextString("Scores_GameText");
+            ScoresButton.SetFontId("Main");
+		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  ScoresButton.SetScale(0.9f, 0.9f);
+		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  ScoresButton.LookupText("Scores_GameText");
 		} else res = false;
 
 
-		OptionsButton = aWin.GetFirstGroup().AddButton("Options", Control.ControlKind.Button, "Main", "Options", 388.67f, 2.0f, 58, 21.18f);
+		OptionsButton = aWin.GetFirstGroup().AddControl("Options", Control.ControlKind.Button, "Main", "Options", 388.67f, 2.0f, 58, 21.18f);
 
 		if (OptionsButton != null)
 		{
-            OptionsButton.TexGroup("Main");
-		  OptionsButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  OptionsButton.Scale(0.9f, 0.9f);
-		  OptionsButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.TextString("Main_Options");
+            OptionsButton.SetFontId("Main");
+		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  OptionsButton.SetScale(0.9f, 0.9f);
+		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  OptionsButton.LookupText("Main_Options");
  		} else res = false;
 
 
-		RestartButton = aWin.GetFirstGroup().AddButton("Restart", Control.ControlKind.Button, "Main", "Restart", 453.11f, 2.0f, 58, 21.18f);
+		RestartButton = aWin.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "Main", "Restart", 453.11f, 2.0f, 58, 21.18f);
 
 		if (RestartButton != null)
 		{
-            RestartButton.TexGroup("Main");
-		  RestartButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  RestartButton.Scale(0.9f, 0.9f);
-		  RestartButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.TextString("Misc_MediaRestart");
+            RestartButton.SetFontId("Main");
+		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RestartButton.SetScale(0.9f, 0.9f);
+		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  RestartButton.LookupText("Misc_MediaRestart");
 		} else res = false;
 
 
-		NewButton = aWin.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "Main", "New", 517.56f, 2.0f, 58, 21.18f);
+		NewButton = aWin.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "Main", "New", 517.56f, 2.0f, 58, 21.18f);
 
 		if (NewButton != null)
 		{
-            NewButton.TexGroup("Main");
-		  NewButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  NewButton.Scale(0.9f, 0.9f);
-		  NewButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.TextString("Main_NewGame");
+            NewButton.SetFontId("Main");
+		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  NewButton.SetScale(0.9f, 0.9f);
+		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  NewButton.LookupText("Main_NewGame");
 		} else res = false;
 
 
-		MainButton = aWin.GetFirstGroup().AddButton("Main", Control.ControlKind.Button, "Main", "Menu", 582, 2.0f, 58, 21.18f);
+		MainButton = aWin.GetFirstGroup().AddControl("Main", Control.ControlKind.Button, "Main", "Menu", 582, 2.0f, 58, 21.18f);
 
 		if (MainButton != null)
 		{
-            MainButton.TexGroup("Main");
-		  MainButton.Col(1.0f, 1.0f, 1.0f, 0.7f);
-		  MainButton.Scale(0.9f, 0.9f);
-		  MainButton.Align(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.TextString("Common_ButtonMenu");
+            MainButton.SetFontId("Main");
+		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  MainButton.SetScale(0.9f, 0.9f);
+		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+		  MainButton.LookupText("Common_ButtonMenu");
 		} else res = false;
 
 

@@ -221,7 +221,7 @@ namespace App.Friends
 
                 // The desktop window is built for AppGame.Layout.Default. AppGame.Layout.Desktop
                 // is not tested here and reaches the same window through the final fallback.
-                if(d.GetLayout() == AppGame.Layout.Default)
+                if(d.GetLayout() == AppGame.Layout.Desktop)
                 {
                     CreateDesktopWindow(g);
                     h = true;
@@ -303,7 +303,7 @@ namespace App.Friends
             // Only AppGame.Layout.Default is tested for the desktop set. AppGame.Layout.Desktop,
             // which the Create* methods store on the group, reaches AddDesktopButtons through the
             // final fallback.
-            if(d == AppGame.Layout.Default)
+            if(d == AppGame.Layout.Desktop)
             {
                 AddDesktopButtons(e);
                 h = true;
@@ -495,9 +495,9 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetGroup("Main");
-                TextPicture.SetColour(1f,1f,1f,0.8f);
-                TextPicture.SetTextScale(1f,1f);
+                TextPicture.SetFontId("Main");
+                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -511,9 +511,9 @@ namespace App.Friends
             
             if(GameSelBackground != null)
             {
-                GameSelBackground.SetGroup("Main");
-                GameSelBackground.SetColour(1f,1f,1f,0.8f);
-                GameSelBackground.SetTextScale(1f,1f);
+                GameSelBackground.SetFontId("Main");
+                GameSelBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameSelBackground.SetScale(1f,1f);
                 GameSelBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -528,9 +528,9 @@ namespace App.Friends
             if(GamesButton != null)
             {
                 GamesButton.EnableScrolling();
-                GamesButton.SetGroup("Main");
-                GamesButton.SetColour(1f,1f,1f,0.8f);
-                GamesButton.SetTextScale(1f,1f);
+                GamesButton.SetFontId("Main");
+                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -544,9 +544,9 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetGroup("Main");
-                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
-                GamesFavsButton.SetTextScale(1f,1f);
+                GamesFavsButton.SetFontId("Main");
+                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -560,11 +560,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetGroup("Main");
-                MoreSolitairesButton.SetColour(1f,1f,1f,0.8f);
-                MoreSolitairesButton.SetTextScale(1f,1f);
+                MoreSolitairesButton.SetFontId("Main");
+                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.8f);
+                MoreSolitairesButton.SetScale(1f,1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.SetTextId("Main_Reg1");
+                MoreSolitairesButton.LookupText("Main_Reg1");
             }
             else
             {
@@ -577,9 +577,9 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetGroup("Main");
-                BonusBackground.SetColour(1f,1f,1f,0.8f);
-                BonusBackground.SetTextScale(1f,1f);
+                BonusBackground.SetFontId("Main");
+                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -593,9 +593,9 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetGroup("Main");
-                BonusNoteLabel.SetColour(1f,1f,1f,0.7f);
-                BonusNoteLabel.SetTextScale(0.9f,0.9f);
+                BonusNoteLabel.SetFontId("Main");
+                BonusNoteLabel.SetTintColour(1f,1f,1f,0.7f);
+                BonusNoteLabel.SetScale(0.9f,0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -609,9 +609,9 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetGroup("Main");
-                BonusMarker.SetColour(1f,1f,1f,0.8f);
-                BonusMarker.SetTextScale(1.6f,1.6f);
+                BonusMarker.SetFontId("Main");
+                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetScale(1.6f,1.6f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -623,9 +623,9 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetGroup("Main");
-                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
-                BonusInfoButton.SetTextScale(0.9f,0.9f);
+                BonusInfoButton.SetFontId("Main");
+                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -639,9 +639,9 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetGroup("Main");
-                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
-                FavsAddRemoveButton.SetTextScale(0.9f,0.9f);
+                FavsAddRemoveButton.SetFontId("Main");
+                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -654,9 +654,9 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetGroup("Main");
-                TabButton.SetColour(1f,1f,1f,0.8f);
-                TabButton.SetTextScale(1f,1f);
+                TabButton.SetFontId("Main");
+                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -670,9 +670,9 @@ namespace App.Friends
             
             if(GameBackground != null)
             {
-                GameBackground.SetGroup("Main");
-                GameBackground.SetColour(1f,1f,1f,0.8f);
-                GameBackground.SetTextScale(1f,1f);
+                GameBackground.SetFontId("Main");
+                GameBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameBackground.SetScale(1f,1f);
                 GameBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -686,9 +686,9 @@ namespace App.Friends
             
             if(DemoTimeLabel != null)
             {
-                DemoTimeLabel.SetGroup("Main");
-                DemoTimeLabel.SetColour(1f,1f,1f,0.7f);
-                DemoTimeLabel.SetTextScale(0.8f,0.8f);
+                DemoTimeLabel.SetFontId("Main");
+                DemoTimeLabel.SetTintColour(1f,1f,1f,0.7f);
+                DemoTimeLabel.SetScale(0.8f,0.8f);
                 DemoTimeLabel.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -702,9 +702,9 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetGroup("Main");
-                GameTitleLabel.SetColour(1f,1f,1f,0.8f);
-                GameTitleLabel.SetTextScale(1.6f,1.6f);
+                GameTitleLabel.SetFontId("Main");
+                GameTitleLabel.SetTintColour(1f,1f,1f,0.8f);
+                GameTitleLabel.SetScale(1.6f,1.6f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -718,9 +718,9 @@ namespace App.Friends
             
             if(GameDivider != null)
             {
-                GameDivider.SetGroup("Main");
-                GameDivider.SetColour(1f,1f,1f,0.8f);
-                GameDivider.SetTextScale(1f,1f);
+                GameDivider.SetFontId("Main");
+                GameDivider.SetTintColour(1f,1f,1f,0.8f);
+                GameDivider.SetScale(1f,1f);
                 GameDivider.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -735,9 +735,9 @@ namespace App.Friends
 
             if(CompeteButton != null)
             {
-                CompeteButton.SetGroup("Main");
-                CompeteButton.SetColour(1f,1f,1f,0.8f);
-                CompeteButton.SetTextScale(1f,1f);
+                CompeteButton.SetFontId("Main");
+                CompeteButton.SetTintColour(1f,1f,1f,0.8f);
+                CompeteButton.SetScale(1f,1f);
                 CompeteButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -751,12 +751,12 @@ namespace App.Friends
             
             if(ChallengeButton != null)
             {
-                ChallengeButton.SetAutoSize(true);
-                ChallengeButton.SetGroup("Main");
-                ChallengeButton.SetColour(1f,1f,1f,0.7f);
-                ChallengeButton.SetTextScale(0.9f,0.9f);
+                ChallengeButton.SetAutoScale(true);
+                ChallengeButton.SetFontId("Main");
+                ChallengeButton.SetTintColour(1f,1f,1f,0.7f);
+                ChallengeButton.SetScale(0.9f,0.9f);
                 ChallengeButton.SetAlignment(HorizontalAlignment.Center);
-                ChallengeButton.SetDisabledColour(1f,1f,1f,0.2990479f);
+                ChallengeButton.SetTintRgba(1f,1f,1f,0.2990479f);
             }
             else
             {
@@ -769,12 +769,12 @@ namespace App.Friends
             
             if(OcmButton != null)
             {
-                OcmButton.SetAutoSize(true);
-                OcmButton.SetGroup("Main");
-                OcmButton.SetColour(1f,1f,1f,0.7f);
-                OcmButton.SetTextScale(0.9f,0.9f);
+                OcmButton.SetAutoScale(true);
+                OcmButton.SetFontId("Main");
+                OcmButton.SetTintColour(1f,1f,1f,0.7f);
+                OcmButton.SetScale(0.9f,0.9f);
                 OcmButton.SetAlignment(HorizontalAlignment.Center);
-                OcmButton.SetDisabledColour(1f,1f,1f,0.2990479f);
+                OcmButton.SetTintRgba(1f,1f,1f,0.2990479f);
             }
             else
             {
@@ -786,11 +786,11 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetGroup("Main");
-                DebugButton.SetColour(1f,1f,1f,0.7f);
-                DebugButton.SetTextScale(0.9f,0.9f);
+                DebugButton.SetFontId("Main");
+                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetScale(0.9f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
-                DebugButton.SetDisabledColour(1f,1f,1f,0.2972412f);
+                DebugButton.SetTintRgba(1f,1f,1f,0.2972412f);
             }
             else
             {
@@ -803,9 +803,9 @@ namespace App.Friends
             
             if(TypeButtonsBackground != null)
             {
-                TypeButtonsBackground.SetGroup("Main");
-                TypeButtonsBackground.SetColour(1f,1f,1f,0.8f);
-                TypeButtonsBackground.SetTextScale(1f,1f);
+                TypeButtonsBackground.SetFontId("Main");
+                TypeButtonsBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeButtonsBackground.SetScale(1f,1f);
                 TypeButtonsBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -818,9 +818,9 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetGroup("Main");
-                TypeBackground.SetColour(1f,1f,1f,0.8f);
-                TypeBackground.SetTextScale(1f,1f);
+                TypeBackground.SetFontId("Main");
+                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -832,9 +832,9 @@ namespace App.Friends
             
             if(TypeButton != null)
             {
-                TypeButton.SetGroup("Main");
-                TypeButton.SetColour(1f,1f,1f,0.8f);
-                TypeButton.SetTextScale(1f,1f);
+                TypeButton.SetFontId("Main");
+                TypeButton.SetTintColour(1f,1f,1f,0.8f);
+                TypeButton.SetScale(1f,1f);
                 TypeButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -848,9 +848,9 @@ namespace App.Friends
             
             if(ConsoleMenuBackground != null)
             {
-                ConsoleMenuBackground.SetGroup("Main");
-                ConsoleMenuBackground.SetColour(1f,1f,1f,0.8f);
-                ConsoleMenuBackground.SetTextScale(1f,1f);
+                ConsoleMenuBackground.SetFontId("Main");
+                ConsoleMenuBackground.SetTintColour(1f,1f,1f,0.8f);
+                ConsoleMenuBackground.SetScale(1f,1f);
                 ConsoleMenuBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -862,11 +862,11 @@ namespace App.Friends
                     
             if(ConsoleMenuButton != null)
             {
-                ConsoleMenuButton.SetGroup("Main");
-                ConsoleMenuButton.SetColour(1f,1f,1f,0.8f);
-                ConsoleMenuButton.SetTextScale(1f,1f);
+                ConsoleMenuButton.SetFontId("Main");
+                ConsoleMenuButton.SetTintColour(1f,1f,1f,0.8f);
+                ConsoleMenuButton.SetScale(1f,1f);
                 ConsoleMenuButton.SetAlignment(HorizontalAlignment.Center);
-                ConsoleMenuButton.SetTextId("Common_ButtonMenu");
+                ConsoleMenuButton.LookupText("Common_ButtonMenu");
             }
             else
             {
@@ -879,11 +879,11 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetGroup("Main");
-                NewGameButton.SetColour(1f,1f,1f,0.8f);
-                NewGameButton.SetTextScale(1f,1f);
+                NewGameButton.SetFontId("Main");
+                NewGameButton.SetTintColour(1f,1f,1f,0.8f);
+                NewGameButton.SetScale(1f,1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.SetTextId("Main_NewGame");
+                NewGameButton.LookupText("Main_NewGame");
             }
             else
             {
@@ -894,11 +894,11 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetGroup("Main");
-                ContinueGameButton.SetColour(1f,1f,1f,0.8f);
-                ContinueGameButton.SetTextScale(1f,1f);
+                ContinueGameButton.SetFontId("Main");
+                ContinueGameButton.SetTintColour(1f,1f,1f,0.8f);
+                ContinueGameButton.SetScale(1f,1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.SetTextId("Main_ContinueGame");
+                ContinueGameButton.LookupText("Main_ContinueGame");
             }
             else
             {
@@ -909,11 +909,11 @@ namespace App.Friends
                         
             if(QuitGameButton != null)
             {
-                QuitGameButton.SetGroup("Main");
-                QuitGameButton.SetColour(1f,1f,1f,0.8f);
-                QuitGameButton.SetTextScale(1f,1f);
+                QuitGameButton.SetFontId("Main");
+                QuitGameButton.SetTintColour(1f,1f,1f,0.8f);
+                QuitGameButton.SetScale(1f,1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.SetTextId("Main_EndGame");
+                QuitGameButton.LookupText("Main_EndGame");
             }
             else
             {
@@ -926,9 +926,9 @@ namespace App.Friends
                     
             if(BottomDivider != null)
             {
-                BottomDivider.SetGroup("Main");
-                BottomDivider.SetColour(1f,1f,1f,0.8f);
-                BottomDivider.SetTextScale(1f,1f);
+                BottomDivider.SetFontId("Main");
+                BottomDivider.SetTintColour(1f,1f,1f,0.8f);
+                BottomDivider.SetScale(1f,1f);
                 BottomDivider.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -945,11 +945,11 @@ namespace App.Friends
 
             if(OptionsButton != null)
             {
-                OptionsButton.SetGroup("Main");
-                OptionsButton.SetColour(1f,1f,1f,0.7f);
-                OptionsButton.SetTextScale(0.9f,0.9f);
+                OptionsButton.SetFontId("Main");
+                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
-                OptionsButton.SetTextId("Main_Options");
+                OptionsButton.LookupText("Main_Options");
             }
             else
             {
@@ -961,11 +961,11 @@ namespace App.Friends
 
             if(VideosButton != null)
             {
-                VideosButton.SetGroup("Main");
-                VideosButton.SetColour(1f,1f,1f,0.7f);
-                VideosButton.SetTextScale(0.9f,0.9f);
+                VideosButton.SetFontId("Main");
+                VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                VideosButton.SetScale(0.9f,0.9f);
                 VideosButton.SetAlignment(HorizontalAlignment.Center);
-                VideosButton.SetTextId("Main_Videos");
+                VideosButton.LookupText("Main_Videos");
             }
             else
             {
@@ -977,11 +977,11 @@ namespace App.Friends
 
             if(AwardsButton != null)
             {
-                AwardsButton.SetGroup("Main");
-                AwardsButton.SetColour(1f,1f,1f,0.7f);
-                AwardsButton.SetTextScale(0.9f,0.9f);
+                AwardsButton.SetFontId("Main");
+                AwardsButton.SetTintColour(1f,1f,1f,0.7f);
+                AwardsButton.SetScale(0.9f,0.9f);
                 AwardsButton.SetAlignment(HorizontalAlignment.Center);
-                AwardsButton.SetTextId("Awards_Title");
+                AwardsButton.LookupText("Awards_Title");
             }
             else
             {
@@ -993,11 +993,11 @@ namespace App.Friends
 
             if(ShareButton != null)
             {
-                ShareButton.SetGroup("Main");
-                ShareButton.SetColour(1f,1f,1f,0.7f);
-                ShareButton.SetTextScale(0.9f,0.9f);
+                ShareButton.SetFontId("Main");
+                ShareButton.SetTintColour(1f,1f,1f,0.7f);
+                ShareButton.SetScale(0.9f,0.9f);
                 ShareButton.SetAlignment(HorizontalAlignment.Center);
-                ShareButton.SetTextId("Main_Share");
+                ShareButton.LookupText("Main_Share");
             }
             else
             {
@@ -1009,11 +1009,11 @@ namespace App.Friends
 
             if(TipsButton != null)
             {
-                TipsButton.SetGroup("Main");
-                TipsButton.SetColour(1f,1f,1f,0.7f);
-                TipsButton.SetTextScale(0.9f,0.9f);
+                TipsButton.SetFontId("Main");
+                TipsButton.SetTintColour(1f,1f,1f,0.7f);
+                TipsButton.SetScale(0.9f,0.9f);
                 TipsButton.SetAlignment(HorizontalAlignment.Center);
-                TipsButton.SetTextId("Main_Tips");
+                TipsButton.LookupText("Main_Tips");
             }
             else
             {
@@ -1025,11 +1025,11 @@ namespace App.Friends
 
             if(DlcButton != null)
             {
-                DlcButton.SetGroup("Main");
-                DlcButton.SetColour(1f,1f,1f,0.7f);
-                DlcButton.SetTextScale(0.9f,0.9f);
+                DlcButton.SetFontId("Main");
+                DlcButton.SetTintColour(1f,1f,1f,0.7f);
+                DlcButton.SetScale(0.9f,0.9f);
                 DlcButton.SetAlignment(HorizontalAlignment.Center);
-                DlcButton.SetTextId("Main_DLC");
+                DlcButton.LookupText("Main_DLC");
             }
             else
             {
@@ -1041,11 +1041,11 @@ namespace App.Friends
 
             if(OtherGamesButton != null)
             {
-                OtherGamesButton.SetGroup("Main");
-                OtherGamesButton.SetColour(1f,1f,1f,0.7f);
-                OtherGamesButton.SetTextScale(0.9f,0.9f);
+                OtherGamesButton.SetFontId("Main");
+                OtherGamesButton.SetTintColour(1f,1f,1f,0.7f);
+                OtherGamesButton.SetScale(0.9f,0.9f);
                 OtherGamesButton.SetAlignment(HorizontalAlignment.Center);
-                OtherGamesButton.SetTextId("Main_OtherGames");
+                OtherGamesButton.LookupText("Main_OtherGames");
             }
             else
             {
@@ -1057,9 +1057,9 @@ namespace App.Friends
 
             if(PlayerChangeButton != null)
             {
-                PlayerChangeButton.SetGroup("Main");
-                PlayerChangeButton.SetColour(1f,1f,1f,0.7f);
-                PlayerChangeButton.SetTextScale(0.9f,0.9f);
+                PlayerChangeButton.SetFontId("Main");
+                PlayerChangeButton.SetTintColour(1f,1f,1f,0.7f);
+                PlayerChangeButton.SetScale(0.9f,0.9f);
                 PlayerChangeButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1072,11 +1072,11 @@ namespace App.Friends
 
             if(AboutButton != null)
             {
-                AboutButton.SetGroup("Main");
-                AboutButton.SetColour(1f,1f,1f,0.7f);
-                AboutButton.SetTextScale(0.9f,0.9f);
+                AboutButton.SetFontId("Main");
+                AboutButton.SetTintColour(1f,1f,1f,0.7f);
+                AboutButton.SetScale(0.9f,0.9f);
                 AboutButton.SetAlignment(HorizontalAlignment.Center);
-                AboutButton.SetTextId("About_Title");
+                AboutButton.LookupText("About_Title");
             }
             else
             {
@@ -1089,11 +1089,11 @@ namespace App.Friends
 
             if(ExitButton != null)
             {
-                ExitButton.SetGroup("Main");
-                ExitButton.SetColour(1f,1f,1f,0.7f);
-                ExitButton.SetTextScale(0.9f,0.9f);
+                ExitButton.SetFontId("Main");
+                ExitButton.SetTintColour(1f,1f,1f,0.7f);
+                ExitButton.SetScale(0.9f,0.9f);
                 ExitButton.SetAlignment(HorizontalAlignment.Center);
-                ExitButton.SetTextId("Main_Exit");
+                ExitButton.LookupText("Main_Exit");
             }
             else
             {
@@ -1219,9 +1219,9 @@ namespace App.Friends
             
             if(ButtonsBackground != null)
             {
-                ButtonsBackground.SetGroup("Main");
-                ButtonsBackground.SetColour(1f,1f,1f,0.8f);
-                ButtonsBackground.SetTextScale(1f,1f);
+                ButtonsBackground.SetFontId("Main");
+                ButtonsBackground.SetTintColour(1f,1f,1f,0.8f);
+                ButtonsBackground.SetScale(1f,1f);
                 ButtonsBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1234,9 +1234,9 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetGroup("Main");
-                TextPicture.SetColour(1f,1f,1f,0.8f);
-                TextPicture.SetTextScale(1f,1f);
+                TextPicture.SetFontId("Main");
+                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1248,9 +1248,9 @@ namespace App.Friends
             
             if(GameBackground != null)
             {
-                GameBackground.SetGroup("Main");
-                GameBackground.SetColour(1f,1f,1f,0.8f);
-                GameBackground.SetTextScale(1f,1f);
+                GameBackground.SetFontId("Main");
+                GameBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameBackground.SetScale(1f,1f);
                 GameBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1264,9 +1264,9 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetGroup("Main");
-                GameTitleLabel.SetColour(1f,1f,1f,0.7f);
-                GameTitleLabel.SetTextScale(0.9f,0.9f);
+                GameTitleLabel.SetFontId("Main");
+                GameTitleLabel.SetTintColour(1f,1f,1f,0.7f);
+                GameTitleLabel.SetScale(0.9f,0.9f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1280,11 +1280,11 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetGroup("Main");
-                DebugButton.SetColour(1f,1f,1f,0.7f);
-                DebugButton.SetTextScale(0.75f,0.9f);
+                DebugButton.SetFontId("Main");
+                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetScale(0.75f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
-                DebugButton.SetDisabledColour(1f,1f,1f,0.3047925f);
+                DebugButton.SetTintRgba(1f,1f,1f,0.3047925f);
             }
             else
             {
@@ -1297,9 +1297,9 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetGroup("Main");
-                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
-                FavsAddRemoveButton.SetTextScale(0.9f,0.9f);
+                FavsAddRemoveButton.SetFontId("Main");
+                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1311,9 +1311,9 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetGroup("Main");
-                TabButton.SetColour(1f,1f,1f,0.8f);
-                TabButton.SetTextScale(1f,1f);
+                TabButton.SetFontId("Main");
+                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1327,9 +1327,9 @@ namespace App.Friends
             
             if(GamesButton != null)
             {
-                GamesButton.SetGroup("Main");
-                GamesButton.SetColour(1f,1f,1f,0.8f);
-                GamesButton.SetTextScale(1f,1f);
+                GamesButton.SetFontId("Main");
+                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -1341,9 +1341,9 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetGroup("Main");
-                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
-                GamesFavsButton.SetTextScale(1f,1f);
+                GamesFavsButton.SetFontId("Main");
+                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -1357,9 +1357,9 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetGroup("Main");
-                TypeBackground.SetColour(1f,1f,1f,0.8f);
-                TypeBackground.SetTextScale(1f,1f);
+                TypeBackground.SetFontId("Main");
+                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1373,9 +1373,9 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetGroup("Main");
-                BonusBackground.SetColour(1f,1f,1f,0.8f);
-                BonusBackground.SetTextScale(1f,1f);
+                BonusBackground.SetFontId("Main");
+                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1387,9 +1387,9 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetGroup("Main");
-                BonusNoteLabel.SetColour(1f,1f,1f,0.8f);
-                BonusNoteLabel.SetTextScale(1f,1f);
+                BonusNoteLabel.SetFontId("Main");
+                BonusNoteLabel.SetTintColour(1f,1f,1f,0.8f);
+                BonusNoteLabel.SetScale(1f,1f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -1401,9 +1401,9 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetGroup("Main");
-                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
-                BonusInfoButton.SetTextScale(0.9f,0.9f);
+                BonusInfoButton.SetFontId("Main");
+                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1417,9 +1417,9 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetGroup("Main");
-                BonusMarker.SetColour(1f,1f,1f,0.8f);
-                BonusMarker.SetTextScale(1f,1f);
+                BonusMarker.SetFontId("Main");
+                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetScale(1f,1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1434,11 +1434,11 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetGroup("Main");
-                NewGameButton.SetColour(1f,1f,1f,0.7f);
-                NewGameButton.SetTextScale(0.9f,0.9f);
+                NewGameButton.SetFontId("Main");
+                NewGameButton.SetTintColour(1f,1f,1f,0.7f);
+                NewGameButton.SetScale(0.9f,0.9f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.SetTextId("Main_NewGame");
+                NewGameButton.LookupText("Main_NewGame");
             }
             else
             {
@@ -1449,11 +1449,11 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetGroup("Main");
-                ContinueGameButton.SetColour(1f,1f,1f,0.7f);
-                ContinueGameButton.SetTextScale(0.9f,0.9f);
+                ContinueGameButton.SetFontId("Main");
+                ContinueGameButton.SetTintColour(1f,1f,1f,0.7f);
+                ContinueGameButton.SetScale(0.9f,0.9f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.SetTextId("Main_ContinueGame");
+                ContinueGameButton.LookupText("Main_ContinueGame");
             }
             else
             {
@@ -1464,11 +1464,11 @@ namespace App.Friends
                         
             if(QuitGameButton != null)
             {
-                QuitGameButton.SetGroup("Main");
-                QuitGameButton.SetColour(1f,1f,1f,0.7f);
-                QuitGameButton.SetTextScale(0.9f,0.9f);
+                QuitGameButton.SetFontId("Main");
+                QuitGameButton.SetTintColour(1f,1f,1f,0.7f);
+                QuitGameButton.SetScale(0.9f,0.9f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.SetTextId("Main_EndGame");
+                QuitGameButton.LookupText("Main_EndGame");
             }
             else
             {
@@ -1480,10 +1480,10 @@ namespace App.Friends
                                     
             if(MobileMenuButton != null)
             {
-                MobileMenuButton.SetOverlay(TextureButtonManager.Overlay.Overlay0);
-                MobileMenuButton.SetGroup("Main");
-                MobileMenuButton.SetColour(1f,1f,1f,0.7f);
-                MobileMenuButton.SetTextScale(0.9f,0.9f);
+                MobileMenuButton.SetTextureKind(TextureButtonManager.Overlay.Overlay0);
+                MobileMenuButton.SetFontId("Main");
+                MobileMenuButton.SetTintColour(1f,1f,1f,0.7f);
+                MobileMenuButton.SetScale(0.9f,0.9f);
                 MobileMenuButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1498,10 +1498,10 @@ namespace App.Friends
                                                 
             if(OptionsButton != null)
             {
-                OptionsButton.SetOverlay(TextureButtonManager.Overlay.Overlay1);
-                OptionsButton.SetGroup("Main");
-                OptionsButton.SetColour(1f,1f,1f,0.7f);
-                OptionsButton.SetTextScale(0.9f,0.9f);
+                OptionsButton.SetTextureKind(TextureButtonManager.Overlay.Overlay1);
+                OptionsButton.SetFontId("Main");
+                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1514,11 +1514,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetGroup("Main");
-                MoreSolitairesButton.SetColour(1f,1f,1f,0.7f);
-                MoreSolitairesButton.SetTextScale(0.9f,0.9f);
+                MoreSolitairesButton.SetFontId("Main");
+                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.7f);
+                MoreSolitairesButton.SetScale(0.9f,0.9f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.SetTextId("Main_Reg1");
+                MoreSolitairesButton.LookupText("Main_Reg1");
             }
             else
             {
@@ -1639,9 +1639,9 @@ namespace App.Friends
             
             if(ButtonsBackground != null)
             {
-                ButtonsBackground.SetGroup("Main");
-                ButtonsBackground.SetColour(1f,1f,1f,0.8f);
-                ButtonsBackground.SetTextScale(1f,1f);
+                ButtonsBackground.SetFontId("Main");
+                ButtonsBackground.SetTintColour(1f,1f,1f,0.8f);
+                ButtonsBackground.SetScale(1f,1f);
                 ButtonsBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1654,9 +1654,9 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetGroup("Main");
-                TextPicture.SetColour(1f,1f,1f,0.8f);
-                TextPicture.SetTextScale(1f,1f);
+                TextPicture.SetFontId("Main");
+                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1668,9 +1668,9 @@ namespace App.Friends
             
             if(GameBackground != null)
             {
-                GameBackground.SetGroup("Main");
-                GameBackground.SetColour(1f,1f,1f,0.8f);
-                GameBackground.SetTextScale(1f,1f);
+                GameBackground.SetFontId("Main");
+                GameBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameBackground.SetScale(1f,1f);
                 GameBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1683,9 +1683,9 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetGroup("Main");
-                GameTitleLabel.SetColour(1f,1f,1f,0.8f);
-                GameTitleLabel.SetTextScale(1f,1f);
+                GameTitleLabel.SetFontId("Main");
+                GameTitleLabel.SetTintColour(1f,1f,1f,0.8f);
+                GameTitleLabel.SetScale(1f,1f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1697,11 +1697,11 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetGroup("Main");
-                DebugButton.SetColour(1f,1f,1f,0.7f);
-                DebugButton.SetTextScale(0.75f,0.9f);
+                DebugButton.SetFontId("Main");
+                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetScale(0.75f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
-                DebugButton.SetDisabledColour(1f,1f,1f,0.301875f);
+                DebugButton.SetTintRgba(1f,1f,1f,0.301875f);
             }
             else
             {
@@ -1714,9 +1714,9 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetGroup("Main");
-                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
-                FavsAddRemoveButton.SetTextScale(0.9f,0.9f);
+                FavsAddRemoveButton.SetFontId("Main");
+                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1729,9 +1729,9 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetGroup("Main");
-                TabButton.SetColour(1f,1f,1f,0.8f);
-                TabButton.SetTextScale(1f,1f);
+                TabButton.SetFontId("Main");
+                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1743,9 +1743,9 @@ namespace App.Friends
             
             if(GamesButton != null)
             {
-                GamesButton.SetGroup("Main");
-                GamesButton.SetColour(1f,1f,1f,0.8f);
-                GamesButton.SetTextScale(1f,1f);
+                GamesButton.SetFontId("Main");
+                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -1757,9 +1757,9 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetGroup("Main");
-                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
-                GamesFavsButton.SetTextScale(1f,1f);
+                GamesFavsButton.SetFontId("Main");
+                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -1772,9 +1772,9 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetGroup("Main");
-                BonusBackground.SetColour(1f,1f,1f,0.8f);
-                BonusBackground.SetTextScale(1f,1f);
+                BonusBackground.SetFontId("Main");
+                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1786,9 +1786,9 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetGroup("Main");
-                BonusNoteLabel.SetColour(1f,1f,1f,0.7f);
-                BonusNoteLabel.SetTextScale(0.9f,0.9f);
+                BonusNoteLabel.SetFontId("Main");
+                BonusNoteLabel.SetTintColour(1f,1f,1f,0.7f);
+                BonusNoteLabel.SetScale(0.9f,0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -1800,9 +1800,9 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetGroup("Main");
-                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
-                BonusInfoButton.SetTextScale(0.9f,0.9f);
+                BonusInfoButton.SetFontId("Main");
+                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1814,9 +1814,9 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetGroup("Main");
-                BonusMarker.SetColour(1f,1f,1f,0.8f);
-                BonusMarker.SetTextScale(1f,1f);
+                BonusMarker.SetFontId("Main");
+                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetScale(1f,1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1829,9 +1829,9 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetGroup("Main");
-                TypeBackground.SetColour(1f,1f,1f,0.8f);
-                TypeBackground.SetTextScale(1f,1f);
+                TypeBackground.SetFontId("Main");
+                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1846,12 +1846,12 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetAutoSize(true);
-                NewGameButton.SetGroup("Main");
-                NewGameButton.SetColour(1f,1f,1f,0.8f);
-                NewGameButton.SetTextScale(1f,1f);
+                NewGameButton.SetAutoScale(true);
+                NewGameButton.SetFontId("Main");
+                NewGameButton.SetTintColour(1f,1f,1f,0.8f);
+                NewGameButton.SetScale(1f,1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.SetTextId("Main_NewGame");
+                NewGameButton.LookupText("Main_NewGame");
             }
             else
             {
@@ -1862,12 +1862,12 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetAutoSize(true);
-                ContinueGameButton.SetGroup("Main");
-                ContinueGameButton.SetColour(1f,1f,1f,0.8f);
-                ContinueGameButton.SetTextScale(1f,1f);
+                ContinueGameButton.SetAutoScale(true);
+                ContinueGameButton.SetFontId("Main");
+                ContinueGameButton.SetTintColour(1f,1f,1f,0.8f);
+                ContinueGameButton.SetScale(1f,1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.SetTextId("Main_ContinueGame");
+                ContinueGameButton.LookupText("Main_ContinueGame");
             }
             else
             {
@@ -1879,13 +1879,13 @@ namespace App.Friends
             if(QuitGameButton != null)
             {
                 // Only this layout marks the End button as highlighted.
-                QuitGameButton.SetHighlighted(true);
-                QuitGameButton.SetAutoSize(true);
-                QuitGameButton.SetGroup("Main");
-                QuitGameButton.SetColour(1f,1f,1f,0.8f);
-                QuitGameButton.SetTextScale(1f,1f);
+                QuitGameButton.SetDisabled(true);
+                QuitGameButton.SetAutoScale(true);
+                QuitGameButton.SetFontId("Main");
+                QuitGameButton.SetTintColour(1f,1f,1f,0.8f);
+                QuitGameButton.SetScale(1f,1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.SetTextId("Main_EndGame");
+                QuitGameButton.LookupText("Main_EndGame");
             }
             else
             {
@@ -1898,10 +1898,10 @@ namespace App.Friends
                                     
             if(MobileMenuButton != null)
             {
-                MobileMenuButton.SetOverlay(TextureButtonManager.Overlay.Overlay0);
-                MobileMenuButton.SetGroup("Main");
-                MobileMenuButton.SetColour(1f,1f,1f,0.7f);
-                MobileMenuButton.SetTextScale(0.9f,0.9f);
+                MobileMenuButton.SetTextureKind(TextureButtonManager.Overlay.Overlay0);
+                MobileMenuButton.SetFontId("Main");
+                MobileMenuButton.SetTintColour(1f,1f,1f,0.7f);
+                MobileMenuButton.SetScale(0.9f,0.9f);
                 MobileMenuButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1913,10 +1913,10 @@ namespace App.Friends
                                                 
             if(OptionsButton != null)
             {
-                OptionsButton.SetOverlay(TextureButtonManager.Overlay.Overlay1);
-                OptionsButton.SetGroup("Main");
-                OptionsButton.SetColour(1f,1f,1f,0.7f);
-                OptionsButton.SetTextScale(0.9f,0.9f);
+                OptionsButton.SetTextureKind(TextureButtonManager.Overlay.Overlay1);
+                OptionsButton.SetFontId("Main");
+                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -1928,11 +1928,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetGroup("Main");
-                MoreSolitairesButton.SetColour(1f,1f,1f,0.8f);
-                MoreSolitairesButton.SetTextScale(1f,1f);
+                MoreSolitairesButton.SetFontId("Main");
+                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.8f);
+                MoreSolitairesButton.SetScale(1f,1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.SetTextId("Main_Reg1");
+                MoreSolitairesButton.LookupText("Main_Reg1");
             }
             else
             {
@@ -2060,9 +2060,9 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetGroup("Main");
-                TextPicture.SetColour(1f,1f,1f,0.8f);
-                TextPicture.SetTextScale(1f,1f);
+                TextPicture.SetFontId("Main");
+                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2074,9 +2074,9 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetGroup("Main");
-                GameTitleLabel.SetColour(1f,1f,1f,0.8f);
-                GameTitleLabel.SetTextScale(1f,1f);
+                GameTitleLabel.SetFontId("Main");
+                GameTitleLabel.SetTintColour(1f,1f,1f,0.8f);
+                GameTitleLabel.SetScale(1f,1f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2088,9 +2088,9 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetGroup("Main");
-                DebugButton.SetColour(1f,1f,1f,0.7f);
-                DebugButton.SetTextScale(0.75f,0.9f);
+                DebugButton.SetFontId("Main");
+                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetScale(0.75f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2104,9 +2104,9 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetGroup("Main");
-                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
-                FavsAddRemoveButton.SetTextScale(0.9f,0.9f);
+                FavsAddRemoveButton.SetFontId("Main");
+                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2118,9 +2118,9 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetGroup("Main");
-                TabButton.SetColour(1f,1f,1f,0.8f);
-                TabButton.SetTextScale(1f,1f);
+                TabButton.SetFontId("Main");
+                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2135,9 +2135,9 @@ namespace App.Friends
             
             if(GamesBackground != null)
             {
-                GamesBackground.SetGroup("Main");
-                GamesBackground.SetColour(1f,1f,1f,0.8f);
-                GamesBackground.SetTextScale(1f,1f);
+                GamesBackground.SetFontId("Main");
+                GamesBackground.SetTintColour(1f,1f,1f,0.8f);
+                GamesBackground.SetScale(1f,1f);
                 GamesBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2149,9 +2149,9 @@ namespace App.Friends
             
             if(GamesButton != null)
             {
-                GamesButton.SetGroup("Main");
-                GamesButton.SetColour(1f,1f,1f,0.8f);
-                GamesButton.SetTextScale(1f,1f);
+                GamesButton.SetFontId("Main");
+                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -2163,9 +2163,9 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetGroup("Main");
-                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
-                GamesFavsButton.SetTextScale(1f,1f);
+                GamesFavsButton.SetFontId("Main");
+                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -2179,9 +2179,9 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetGroup("Main");
-                BonusBackground.SetColour(1f,1f,1f,0.8f);
-                BonusBackground.SetTextScale(1f,1f);
+                BonusBackground.SetFontId("Main");
+                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2193,9 +2193,9 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetGroup("Main");
-                BonusNoteLabel.SetColour(1f,1f,1f,0.7f);
-                BonusNoteLabel.SetTextScale(0.9f,0.9f);
+                BonusNoteLabel.SetFontId("Main");
+                BonusNoteLabel.SetTintColour(1f,1f,1f,0.7f);
+                BonusNoteLabel.SetScale(0.9f,0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -2207,9 +2207,9 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetGroup("Main");
-                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
-                BonusInfoButton.SetTextScale(0.9f,0.9f);
+                BonusInfoButton.SetFontId("Main");
+                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2221,9 +2221,9 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetGroup("Main");
-                BonusMarker.SetColour(1f,1f,1f,0.8f);
-                BonusMarker.SetTextScale(1f,1f);
+                BonusMarker.SetFontId("Main");
+                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetScale(1f,1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2237,9 +2237,9 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetGroup("Main");
-                TypeBackground.SetColour(1f,1f,1f,0.8f);
-                TypeBackground.SetTextScale(1f,1f);
+                TypeBackground.SetFontId("Main");
+                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2251,11 +2251,11 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetGroup("Main");
-                NewGameButton.SetColour(1f,1f,1f,0.8f);
-                NewGameButton.SetTextScale(1f,1f);
+                NewGameButton.SetFontId("Main");
+                NewGameButton.SetTintColour(1f,1f,1f,0.8f);
+                NewGameButton.SetScale(1f,1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.SetTextId("Main_NewGame");
+                NewGameButton.LookupText("Main_NewGame");
             }
             else
             {
@@ -2266,11 +2266,11 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetGroup("Main");
-                ContinueGameButton.SetColour(1f,1f,1f,0.8f);
-                ContinueGameButton.SetTextScale(1f,1f);
+                ContinueGameButton.SetFontId("Main");
+                ContinueGameButton.SetTintColour(1f,1f,1f,0.8f);
+                ContinueGameButton.SetScale(1f,1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.SetTextId("Main_ContinueGame");
+                ContinueGameButton.LookupText("Main_ContinueGame");
             }
             else
             {
@@ -2281,11 +2281,11 @@ namespace App.Friends
                         
             if(QuitGameButton != null)
             {
-                QuitGameButton.SetGroup("Main");
-                QuitGameButton.SetColour(1f,1f,1f,0.8f);
-                QuitGameButton.SetTextScale(1f,1f);
+                QuitGameButton.SetFontId("Main");
+                QuitGameButton.SetTintColour(1f,1f,1f,0.8f);
+                QuitGameButton.SetScale(1f,1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.SetTextId("Main_EndGame");
+                QuitGameButton.LookupText("Main_EndGame");
             }
             else
             {
@@ -2296,11 +2296,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetGroup("Main");
-                MoreSolitairesButton.SetColour(1f,1f,1f,0.8f);
-                MoreSolitairesButton.SetTextScale(1f,1f);
+                MoreSolitairesButton.SetFontId("Main");
+                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.8f);
+                MoreSolitairesButton.SetScale(1f,1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.SetTextId("Main_Reg1");
+                MoreSolitairesButton.LookupText("Main_Reg1");
             }
             else
             {
@@ -2314,11 +2314,11 @@ namespace App.Friends
 
             if(ShareButton != null)
             {
-                ShareButton.SetGroup("Main");
-                ShareButton.SetColour(1f,1f,1f,0.7f);
-                ShareButton.SetTextScale(0.9f,0.9f);
+                ShareButton.SetFontId("Main");
+                ShareButton.SetTintColour(1f,1f,1f,0.7f);
+                ShareButton.SetScale(0.9f,0.9f);
                 ShareButton.SetAlignment(HorizontalAlignment.Center);
-                ShareButton.SetTextId("Main_Share");
+                ShareButton.LookupText("Main_Share");
             }
             else
             {
@@ -2331,11 +2331,11 @@ namespace App.Friends
                                                 
             if(OptionsButton != null)
             {
-                OptionsButton.SetGroup("Main");
-                OptionsButton.SetColour(1f,1f,1f,0.7f);
-                OptionsButton.SetTextScale(0.9f,0.9f);
+                OptionsButton.SetFontId("Main");
+                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
-                OptionsButton.SetTextId("Main_Options");
+                OptionsButton.LookupText("Main_Options");
             }
             else
             {
@@ -2346,9 +2346,9 @@ namespace App.Friends
             
             if(ChallengeButton != null)
             {
-                ChallengeButton.SetGroup("Main");
-                ChallengeButton.SetColour(1f,1f,1f,0.7f);
-                ChallengeButton.SetTextScale(0.9f,0.9f);
+                ChallengeButton.SetFontId("Main");
+                ChallengeButton.SetTintColour(1f,1f,1f,0.7f);
+                ChallengeButton.SetScale(0.9f,0.9f);
                 ChallengeButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2362,11 +2362,11 @@ namespace App.Friends
 
             if(OtherGamesButton != null)
             {
-                OtherGamesButton.SetGroup("Main");
-                OtherGamesButton.SetColour(1f,1f,1f,0.8f);
-                OtherGamesButton.SetTextScale(1f,1f);
+                OtherGamesButton.SetFontId("Main");
+                OtherGamesButton.SetTintColour(1f,1f,1f,0.8f);
+                OtherGamesButton.SetScale(1f,1f);
                 OtherGamesButton.SetAlignment(HorizontalAlignment.Center);
-                OtherGamesButton.SetTextId("Main_OtherGames");
+                OtherGamesButton.LookupText("Main_OtherGames");
             }
             else
             {
@@ -2377,11 +2377,11 @@ namespace App.Friends
 
             if(VideosButton != null)
             {
-                VideosButton.SetGroup("Main");
-                VideosButton.SetColour(1f,1f,1f,0.7f);
-                VideosButton.SetTextScale(0.9f,0.9f);
+                VideosButton.SetFontId("Main");
+                VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                VideosButton.SetScale(0.9f,0.9f);
                 VideosButton.SetAlignment(HorizontalAlignment.Center);
-                VideosButton.SetTextId("Main_Videos");
+                VideosButton.LookupText("Main_Videos");
             }
             else
             {
@@ -2392,11 +2392,11 @@ namespace App.Friends
 
             if(AwardsButton != null)
             {
-                AwardsButton.SetGroup("Main");
-                AwardsButton.SetColour(1f,1f,1f,0.7f);
-                AwardsButton.SetTextScale(0.9f,0.9f);
+                AwardsButton.SetFontId("Main");
+                AwardsButton.SetTintColour(1f,1f,1f,0.7f);
+                AwardsButton.SetScale(0.9f,0.9f);
                 AwardsButton.SetAlignment(HorizontalAlignment.Center);
-                AwardsButton.SetTextId("Awards_Title");
+                AwardsButton.LookupText("Awards_Title");
             }
             else
             {
@@ -2407,11 +2407,11 @@ namespace App.Friends
 
             if(TipsButton != null)
             {
-                TipsButton.SetGroup("Main");
-                TipsButton.SetColour(1f,1f,1f,0.7f);
-                TipsButton.SetTextScale(0.9f,0.9f);
+                TipsButton.SetFontId("Main");
+                TipsButton.SetTintColour(1f,1f,1f,0.7f);
+                TipsButton.SetScale(0.9f,0.9f);
                 TipsButton.SetAlignment(HorizontalAlignment.Center);
-                TipsButton.SetTextId("Main_Tips");
+                TipsButton.LookupText("Main_Tips");
             }
             else
             {
@@ -2423,11 +2423,11 @@ namespace App.Friends
 
             if(DlcButton != null)
             {
-                DlcButton.SetGroup("Main");
-                DlcButton.SetColour(1f,1f,1f,0.7f);
-                DlcButton.SetTextScale(0.9f,0.9f);
+                DlcButton.SetFontId("Main");
+                DlcButton.SetTintColour(1f,1f,1f,0.7f);
+                DlcButton.SetScale(0.9f,0.9f);
                 DlcButton.SetAlignment(HorizontalAlignment.Center);
-                DlcButton.SetTextId("Main_DLC");
+                DlcButton.LookupText("Main_DLC");
             }
             else
             {
@@ -2438,9 +2438,9 @@ namespace App.Friends
 
             if(PlayerChangeButton != null)
             {
-                PlayerChangeButton.SetGroup("Main");
-                PlayerChangeButton.SetColour(1f,1f,1f,0.8f);
-                PlayerChangeButton.SetTextScale(1f,1f);
+                PlayerChangeButton.SetFontId("Main");
+                PlayerChangeButton.SetTintColour(1f,1f,1f,0.8f);
+                PlayerChangeButton.SetScale(1f,1f);
                 PlayerChangeButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2453,11 +2453,11 @@ namespace App.Friends
 
             if(AboutButton != null)
             {
-                AboutButton.SetGroup("Main");
-                AboutButton.SetColour(1f,1f,1f,0.7f);
-                AboutButton.SetTextScale(0.9f,0.9f);
+                AboutButton.SetFontId("Main");
+                AboutButton.SetTintColour(1f,1f,1f,0.7f);
+                AboutButton.SetScale(0.9f,0.9f);
                 AboutButton.SetAlignment(HorizontalAlignment.Center);
-                AboutButton.SetTextId("About_Title");
+                AboutButton.LookupText("About_Title");
             }
             else
             {
@@ -2586,9 +2586,9 @@ namespace App.Friends
 
             if (TextPicture != null)
             {
-                TextPicture.SetGroup("Main");
-                TextPicture.SetColour(1f, 1f, 1f, 0.8f);
-                TextPicture.SetTextScale(1f, 1f);
+                TextPicture.SetFontId("Main");
+                TextPicture.SetTintColour(1f, 1f, 1f, 0.8f);
+                TextPicture.SetScale(1f, 1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2600,9 +2600,9 @@ namespace App.Friends
 
             if (GameTitleLabel != null)
             {
-                GameTitleLabel.SetGroup("Main");
-                GameTitleLabel.SetColour(1f, 1f, 1f, 0.8f);
-                GameTitleLabel.SetTextScale(1f, 1f);
+                GameTitleLabel.SetFontId("Main");
+                GameTitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+                GameTitleLabel.SetScale(1f, 1f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2615,10 +2615,10 @@ namespace App.Friends
             if (DebugButton != null)
             {
                 // Of the three Debug buttons, only this one has AutoSize enabled.
-                DebugButton.SetAutoSize(true);
-                DebugButton.SetGroup("Main");
-                DebugButton.SetColour(1f, 1f, 1f, 0.7f);
-                DebugButton.SetTextScale(0.75f, 0.9f);                
+                DebugButton.SetAutoScale(true);
+                DebugButton.SetFontId("Main");
+                DebugButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                DebugButton.SetScale(0.75f, 0.9f);                
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2632,9 +2632,9 @@ namespace App.Friends
 
             if (FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetGroup("Main");
-                FavsAddRemoveButton.SetColour(1f, 1f, 1f, 0.7f);
-                FavsAddRemoveButton.SetTextScale(0.9f, 0.9f);
+                FavsAddRemoveButton.SetFontId("Main");
+                FavsAddRemoveButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                FavsAddRemoveButton.SetScale(0.9f, 0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2646,9 +2646,9 @@ namespace App.Friends
 
             if (TabButton != null)
             {
-                TabButton.SetGroup("Main");
-                TabButton.SetColour(1f, 1f, 1f, 0.8f);
-                TabButton.SetTextScale(1f, 1f);
+                TabButton.SetFontId("Main");
+                TabButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                TabButton.SetScale(1f, 1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2662,9 +2662,9 @@ namespace App.Friends
 
             if (GamesBackground != null)
             {
-                GamesBackground.SetGroup("Main");
-                GamesBackground.SetColour(1f, 1f, 1f, 0.8f);
-                GamesBackground.SetTextScale(1f, 1f);
+                GamesBackground.SetFontId("Main");
+                GamesBackground.SetTintColour(1f, 1f, 1f, 0.8f);
+                GamesBackground.SetScale(1f, 1f);
                 GamesBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2676,9 +2676,9 @@ namespace App.Friends
 
             if (GamesButton != null)
             {
-                GamesButton.SetGroup("Main");
-                GamesButton.SetColour(1f, 1f, 1f, 0.8f);
-                GamesButton.SetTextScale(1f, 1f);
+                GamesButton.SetFontId("Main");
+                GamesButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                GamesButton.SetScale(1f, 1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -2690,9 +2690,9 @@ namespace App.Friends
 
             if (GamesFavsButton != null)
             {
-                GamesFavsButton.SetGroup("Main");
-                GamesFavsButton.SetColour(1f, 1f, 1f, 0.8f);
-                GamesFavsButton.SetTextScale(1f, 1f);
+                GamesFavsButton.SetFontId("Main");
+                GamesFavsButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                GamesFavsButton.SetScale(1f, 1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -2704,9 +2704,9 @@ namespace App.Friends
 
             if (BonusBackground != null)
             {
-                BonusBackground.SetGroup("Main");
-                BonusBackground.SetColour(1f, 1f, 1f, 0.8f);
-                BonusBackground.SetTextScale(1f, 1f);
+                BonusBackground.SetFontId("Main");
+                BonusBackground.SetTintColour(1f, 1f, 1f, 0.8f);
+                BonusBackground.SetScale(1f, 1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2718,9 +2718,9 @@ namespace App.Friends
 
             if (BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetGroup("Main");
-                BonusNoteLabel.SetColour(1f, 1f, 1f, 0.7f);
-                BonusNoteLabel.SetTextScale(0.9f, 0.9f);
+                BonusNoteLabel.SetFontId("Main");
+                BonusNoteLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                BonusNoteLabel.SetScale(0.9f, 0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
             else
@@ -2732,9 +2732,9 @@ namespace App.Friends
 
             if (BonusInfoButton != null)
             {
-                BonusInfoButton.SetGroup("Main");
-                BonusInfoButton.SetColour(1f, 1f, 1f, 0.7f);
-                BonusInfoButton.SetTextScale(0.9f, 0.9f);
+                BonusInfoButton.SetFontId("Main");
+                BonusInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BonusInfoButton.SetScale(0.9f, 0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2746,9 +2746,9 @@ namespace App.Friends
 
             if (BonusMarker != null)
             {
-                BonusMarker.SetGroup("Main");
-                BonusMarker.SetColour(1f, 1f, 1f, 0.8f);
-                BonusMarker.SetTextScale(1f, 1f);
+                BonusMarker.SetFontId("Main");
+                BonusMarker.SetTintColour(1f, 1f, 1f, 0.8f);
+                BonusMarker.SetScale(1f, 1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2762,9 +2762,9 @@ namespace App.Friends
 
             if (TypeBackground != null)
             {
-                TypeBackground.SetGroup("Main");
-                TypeBackground.SetColour(1f, 1f, 1f, 0.8f);
-                TypeBackground.SetTextScale(1f, 1f);
+                TypeBackground.SetFontId("Main");
+                TypeBackground.SetTintColour(1f, 1f, 1f, 0.8f);
+                TypeBackground.SetScale(1f, 1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2779,11 +2779,11 @@ namespace App.Friends
 
             if (NewGameButton != null)
             {
-                NewGameButton.SetGroup("Main");
-                NewGameButton.SetColour(1f, 1f, 1f, 0.8f);
-                NewGameButton.SetTextScale(1f, 1f);
+                NewGameButton.SetFontId("Main");
+                NewGameButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                NewGameButton.SetScale(1f, 1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.SetTextId("Main_NewGame");
+                NewGameButton.LookupText("Main_NewGame");
             }
             else
             {
@@ -2794,11 +2794,11 @@ namespace App.Friends
 
             if (ContinueGameButton != null)
             {
-                ContinueGameButton.SetGroup("Main");
-                ContinueGameButton.SetColour(1f, 1f, 1f, 0.8f);
-                ContinueGameButton.SetTextScale(1f, 1f);
+                ContinueGameButton.SetFontId("Main");
+                ContinueGameButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                ContinueGameButton.SetScale(1f, 1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.SetTextId("Main_ContinueGame");
+                ContinueGameButton.LookupText("Main_ContinueGame");
             }
             else
             {
@@ -2809,11 +2809,11 @@ namespace App.Friends
 
             if (QuitGameButton != null)
             {
-                QuitGameButton.SetGroup("Main");
-                QuitGameButton.SetColour(1f, 1f, 1f, 0.8f);
-                QuitGameButton.SetTextScale(1f, 1f);
+                QuitGameButton.SetFontId("Main");
+                QuitGameButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                QuitGameButton.SetScale(1f, 1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.SetTextId("Main_EndGame");
+                QuitGameButton.LookupText("Main_EndGame");
             }
             else
             {
@@ -2827,11 +2827,11 @@ namespace App.Friends
 
             if(ShareButton != null)
             {
-                ShareButton.SetGroup("Main");
-                ShareButton.SetColour(1f,1f,1f,0.7f);
-                ShareButton.SetTextScale(0.9f,0.9f);
+                ShareButton.SetFontId("Main");
+                ShareButton.SetTintColour(1f,1f,1f,0.7f);
+                ShareButton.SetScale(0.9f,0.9f);
                 ShareButton.SetAlignment(HorizontalAlignment.Center);
-                ShareButton.SetTextId("Main_Share");
+                ShareButton.LookupText("Main_Share");
             }
             else
             {
@@ -2843,11 +2843,11 @@ namespace App.Friends
 
             if (DlcButton != null)
             {
-                DlcButton.SetGroup("Main");
-                DlcButton.SetColour(1f, 1f, 1f, 0.7f);
-                DlcButton.SetTextScale(0.9f, 0.9f);
+                DlcButton.SetFontId("Main");
+                DlcButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                DlcButton.SetScale(0.9f, 0.9f);
                 DlcButton.SetAlignment(HorizontalAlignment.Center);
-                DlcButton.SetTextId("Main_DLC");
+                DlcButton.LookupText("Main_DLC");
             }
             else
             {
@@ -2858,11 +2858,11 @@ namespace App.Friends
 
             if (OptionsButton != null)
             {
-                OptionsButton.SetGroup("Main");
-                OptionsButton.SetColour(1f, 1f, 1f, 0.7f);
-                OptionsButton.SetTextScale(0.9f, 0.9f);
+                OptionsButton.SetFontId("Main");
+                OptionsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                OptionsButton.SetScale(0.9f, 0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
-                OptionsButton.SetTextId("Main_Options");
+                OptionsButton.LookupText("Main_Options");
             }
             else
             {
@@ -2873,10 +2873,10 @@ namespace App.Friends
 
             if (ChallengeButton != null)
             {
-                ChallengeButton.SetAutoSize(true);
-                ChallengeButton.SetGroup("Main");
-                ChallengeButton.SetColour(1f, 1f, 1f, 0.7f);
-                ChallengeButton.SetTextScale(0.9f, 0.9f);
+                ChallengeButton.SetAutoScale(true);
+                ChallengeButton.SetFontId("Main");
+                ChallengeButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ChallengeButton.SetScale(0.9f, 0.9f);
                 ChallengeButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2890,12 +2890,12 @@ namespace App.Friends
 
             if (OtherGamesButton != null)
             {
-                OtherGamesButton.SetAutoSize(true);
-                OtherGamesButton.SetGroup("Main");
-                OtherGamesButton.SetColour(1f, 1f, 1f, 0.7f);
-                OtherGamesButton.SetTextScale(0.9f, 0.9f);
+                OtherGamesButton.SetAutoScale(true);
+                OtherGamesButton.SetFontId("Main");
+                OtherGamesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                OtherGamesButton.SetScale(0.9f, 0.9f);
                 OtherGamesButton.SetAlignment(HorizontalAlignment.Center);
-                OtherGamesButton.SetTextId("Main_OtherGames");
+                OtherGamesButton.LookupText("Main_OtherGames");
             }
             else
             {
@@ -2906,11 +2906,11 @@ namespace App.Friends
 
             if (VideosButton != null)
             {
-                VideosButton.SetGroup("Main");
-                VideosButton.SetColour(1f, 1f, 1f, 0.7f);
-                VideosButton.SetTextScale(0.9f, 0.9f);
+                VideosButton.SetFontId("Main");
+                VideosButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                VideosButton.SetScale(0.9f, 0.9f);
                 VideosButton.SetAlignment(HorizontalAlignment.Center);
-                VideosButton.SetTextId("Main_Videos");
+                VideosButton.LookupText("Main_Videos");
             }
             else
             {
@@ -2921,11 +2921,11 @@ namespace App.Friends
 
             if (AwardsButton != null)
             {
-                AwardsButton.SetGroup("Main");
-                AwardsButton.SetColour(1f, 1f, 1f, 0.7f);
-                AwardsButton.SetTextScale(0.9f, 0.9f);
+                AwardsButton.SetFontId("Main");
+                AwardsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AwardsButton.SetScale(0.9f, 0.9f);
                 AwardsButton.SetAlignment(HorizontalAlignment.Center);
-                AwardsButton.SetTextId("Awards_Title");
+                AwardsButton.LookupText("Awards_Title");
             }
             else
             {
@@ -2936,11 +2936,11 @@ namespace App.Friends
 
             if (TipsButton != null)
             {
-                TipsButton.SetGroup("Main");
-                TipsButton.SetColour(1f, 1f, 1f, 0.7f);
-                TipsButton.SetTextScale(0.9f, 0.9f);
+                TipsButton.SetFontId("Main");
+                TipsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                TipsButton.SetScale(0.9f, 0.9f);
                 TipsButton.SetAlignment(HorizontalAlignment.Center);
-                TipsButton.SetTextId("Main_Tips");
+                TipsButton.LookupText("Main_Tips");
             }
             else
             {
@@ -2951,10 +2951,10 @@ namespace App.Friends
 
             if (PlayerChangeButton != null)
             {
-                PlayerChangeButton.SetAutoSize(true);
-                PlayerChangeButton.SetGroup("Main");
-                PlayerChangeButton.SetColour(1f, 1f, 1f, 0.7f);
-                PlayerChangeButton.SetTextScale(0.9f, 0.9f);
+                PlayerChangeButton.SetAutoScale(true);
+                PlayerChangeButton.SetFontId("Main");
+                PlayerChangeButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                PlayerChangeButton.SetScale(0.9f, 0.9f);
                 PlayerChangeButton.SetAlignment(HorizontalAlignment.Center);
             }
             else
@@ -2966,11 +2966,11 @@ namespace App.Friends
 
             if (MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetGroup("Main");
-                MoreSolitairesButton.SetColour(1f, 1f, 1f, 0.8f);
-                MoreSolitairesButton.SetTextScale(1f, 1f);
+                MoreSolitairesButton.SetFontId("Main");
+                MoreSolitairesButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                MoreSolitairesButton.SetScale(1f, 1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.SetTextId("Main_Reg1");
+                MoreSolitairesButton.LookupText("Main_Reg1");
             }
             else
             {
@@ -2982,11 +2982,11 @@ namespace App.Friends
 
             if (AboutButton != null)
             {
-                AboutButton.SetGroup("Main");
-                AboutButton.SetColour(1f, 1f, 1f, 0.7f);
-                AboutButton.SetTextScale(0.9f, 0.9f);
+                AboutButton.SetFontId("Main");
+                AboutButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AboutButton.SetScale(0.9f, 0.9f);
                 AboutButton.SetAlignment(HorizontalAlignment.Center);
-                AboutButton.SetTextId("About_Title");
+                AboutButton.LookupText("About_Title");
             }
             else
             {

@@ -36,7 +36,7 @@ namespace App.Friends
             GamePanel = new Screens.MainMenuScreen(session, windows, this);
             ScorePanel = new Screens.StatisticsScreen(session, this);
             StatsPanel = new Screens.ScoresMenu(session, this);
-            AwardsPanel = new Screens.AwardsScreen(this, session.GetGraphics().A());
+            AwardsPanel = new Screens.AwardsScreen(this, session.GetGraphics().ApplySoundSettings());
             AboutPanel = new DeckGenerator.MainScreen(session, this);
             HelpPanel = new Screens.HelpScreen(session, windows, this);
             PausePanel = new Screens.GameScreen(session, windows, this);
@@ -69,7 +69,7 @@ namespace App.Friends
                 windows,
                 userCallback,
                 messageHandler,
-                LanguageManager.FetchText("Country_Note_Scores")?.A(),
+                LanguageManager.FetchText("Country_Note_Scores")?.GetKey(),
                 true
                 );
 
@@ -112,7 +112,7 @@ namespace App.Friends
 
                 new Screens.OptionsScreen2.HybridModeCheck(() => { return PlatformDetector.IsHybridModeSupported(); }),
 
-                new Screens.OptionsScreen2.CloseAction(() => { game?.GetGameRules()?.Bk(); }),
+                new Screens.OptionsScreen2.CloseAction(() => { game?.GetGameRules()?.ApplyCurrentLayout(); }),
 
                 new Screens.OptionsScreen2.CloseGuard(() =>
                 {
@@ -188,9 +188,9 @@ namespace App.Friends
                 OptionsMenu,
                 game.GetInputDevices(),
                 true,
-                new DeckScreens.CardsProvider(() => { return session?.g(); }),
+                new DeckScreens.CardsProvider(() => { return session?.GetCards(); }),
                 new DeckScreens.DeckProvider(() => { return session?.GetDecksSettings(); }),
-                new DeckScreens.LoadCardsProvider(() => { return session?.H(); }),
+                new DeckScreens.LoadCardsProvider(() => { return session?.GetDeckFactory(); }),
 
                 new Screens.DeckGenScreen.ScreenFallback(()=>
                 {
@@ -207,7 +207,7 @@ namespace App.Friends
                 new Screens.PublishDeckScreen.CountryCodeProvider(() => { return session?.a(true)?.aGx; }),
                 true,
                 true,
-                LanguageManager.FetchText("Decks_Lock4ColsMessageSol")?.A(),
+                LanguageManager.FetchText("Decks_Lock4ColsMessageSol")?.GetKey(),
 
                 new Screens.DeckEditorScreen.DeckChangedHandler((name, kind) =>
                 {
@@ -717,11 +717,11 @@ namespace App.Friends
         {
             // The mouse help text swaps the button roles when SwapMouseButtons is set, so the
             // listed buttons always match the current mapping.
-            var left = LanguageManager.FetchText("Misc_LeftMouseButton").A();
-            var right = LanguageManager.FetchText("Misc_RightMouseButton").A();
-            var quickMoves = LanguageManager.FetchText("Keys_MouseControlsQuickMoves").A();
-            var dragCards = LanguageManager.FetchText("Keys_MouseControlsDragCrards").A();
-            var swap = LanguageManager.FetchText("Keys_MouseControlsSwap").A();
+            var left = LanguageManager.FetchText("Misc_LeftMouseButton").GetKey();
+            var right = LanguageManager.FetchText("Misc_RightMouseButton").GetKey();
+            var quickMoves = LanguageManager.FetchText("Keys_MouseControlsQuickMoves").GetKey();
+            var dragCards = LanguageManager.FetchText("Keys_MouseControlsDragCrards").GetKey();
+            var swap = LanguageManager.FetchText("Keys_MouseControlsSwap").GetKey();
 
             var text = "";
 
@@ -739,8 +739,8 @@ namespace App.Friends
             }
 
             // The text is shown as a message with a localized title.
-            game.GetWindows(false).a(
-                LanguageManager.FetchText("Keys_MouseControlsMessageTitle").A(),
+            game.GetWindows(false).ShowMessage(
+                LanguageManager.FetchText("Keys_MouseControlsMessageTitle").GetKey(),
                 text
                 );
         }
@@ -758,7 +758,7 @@ namespace App.Friends
         public override void OnHide()
         {
             // Hiding this host calls a desktop-level method on the screen.
-            Screen.GetDesktop().c();
+            Screen.GetDesktop().RefreshCollections();
         }
 
         /// <summary> Closing check. </summary>

@@ -66,12 +66,12 @@ namespace App.Friends
 			{
 				// Remembers whether a batch was active so that state is restored afterwards,
 				// ending any batch begun here and resuming one that was running.
-				bool batchActive = this.game.SceneRenderer.g(true);
+				bool batchActive = this.game.SceneRenderer.TryBeginFrame(true);
 				if (!batchActive)
 				{
-					this.game.SceneRenderer.aO();
+					this.game.SceneRenderer.ResetWorldTransform();
 				}
-				bool stateChanged = this.game.SceneRenderer.p();
+				bool stateChanged = this.game.SceneRenderer.TryBeginSpriteBatch();
 				this.texture.SetDimension(in d);
 				if (e != null)
 				{
@@ -86,11 +86,11 @@ namespace App.Friends
 				}
 				if (stateChanged)
 				{
-					this.game.SceneRenderer.P();
+					this.game.SceneRenderer.EndSpriteBatch();
 				}
 				if (batchActive)
 				{
-					this.game.SceneRenderer.ak();
+					this.game.SceneRenderer.FinishFrame();
 				}
 			}
 		}

@@ -193,34 +193,34 @@ namespace App.Friends
 				bool created = false;
 				// The group's layout is set before the window is built. Each Create*Window then
 				// sets the layout again to its own value before adding "MainWin".
-				group.SetLayout (manager.B ());
+				group.SetLayout (manager.GetLayout ());
 				// The layout checks are separate ifs, not else-ifs. Each sets created, and the
 				// flag decides whether the later fallbacks run.
-				if (manager.B () == global::App.AppGame.Layout.Desktop) {
+				if (manager.GetLayout () == global::App.AppGame.Layout.Desktop) {
 					this.CreateDesktopWindow (group);
 					created = true;
 				}
-				if (manager.B () == global::App.AppGame.Layout.PhonePortrait) {
+				if (manager.GetLayout () == global::App.AppGame.Layout.PhonePortrait) {
 					this.CreatePhonePortraitWindow (group);
 					created = true;
 				}
-				if (manager.B () == global::App.AppGame.Layout.PhoneLandscape) {
+				if (manager.GetLayout () == global::App.AppGame.Layout.PhoneLandscape) {
 					this.CreatePhoneLandscapeWindow (group);
 					created = true;
 				}
-				if (manager.B () == global::App.AppGame.Layout.TabletPortrait) {
+				if (manager.GetLayout () == global::App.AppGame.Layout.TabletPortrait) {
 					this.CreateTabletPortraitWindow (group);
 					created = true;
 				}
-				if (manager.B () == global::App.AppGame.Layout.TabletLandscape) {
+				if (manager.GetLayout () == global::App.AppGame.Layout.TabletLandscape) {
 					this.CreateTabletLandscapeWindow (group);
 					created = true;
 				}
-				if (!created && manager.B () == global::App.AppGame.Layout.TabletPortrait) {
+				if (!created && manager.GetLayout () == global::App.AppGame.Layout.TabletPortrait) {
 					this.CreatePhonePortraitWindow (group);
 					created = true;
 				}
-				if (!created && manager.B () == global::App.AppGame.Layout.TabletLandscape) {
+				if (!created && manager.GetLayout () == global::App.AppGame.Layout.TabletLandscape) {
 					this.CreatePhoneLandscapeWindow (group);
 					created = true;
 				}
@@ -399,385 +399,385 @@ namespace App.Friends
 			bool ok = true;
 			// The background is 540 by 380 at x 50 in a 640-wide window: 50 + 540 = 590, which
 			// leaves 50 on each side. It spans y 47.5 to 427.5, behind the rows from 55 down.
-			this.Background = window.GetFirstGroup ().A ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 50f, 47.5f, 540f, 380f);
+			this.Background = window.GetFirstGroup ().AddControl ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 50f, 47.5f, 540f, 380f);
 			if (this.Background != null) {
-				this.Background.a ("Main");
-				this.Background.B (1f, 1f, 1f, 0.8f);
-				this.Background.B (1f, 1f);
-				this.Background.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.Background.SetFontId ("Main");
+				this.Background.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.Background.SetScale (1f, 1f);
+				this.Background.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.InterfaceLabel = window.GetFirstGroup ().A ("InterfaceText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Interface", 105f, 55f, 180f, 20f);
+			this.InterfaceLabel = window.GetFirstGroup ().AddControl ("InterfaceText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Interface", 105f, 55f, 180f, 20f);
 			if (this.InterfaceLabel != null) {
-				this.InterfaceLabel.E (true);
-				this.InterfaceLabel.a ("Main");
-				this.InterfaceLabel.B (1f, 1f, 1f, 0.8f);
-				this.InterfaceLabel.B (1f, 1f);
-				this.InterfaceLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.InterfaceLabel.C ("General_Interface");
+				this.InterfaceLabel.SetAutoScale (true);
+				this.InterfaceLabel.SetFontId ("Main");
+				this.InterfaceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.InterfaceLabel.SetScale (1f, 1f);
+				this.InterfaceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.InterfaceLabel.LookupText ("General_Interface");
 			} else {
 				ok = false;
 			}
 			// The value sits at 290 and is 260 wide, ending at 550. This row has no "?" button, so
 			// the value takes the space the other rows give to one.
-			this.InterfaceValue = window.GetFirstGroup ().A ("Interface", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 290f, 55f, 260f, 20f);
+			this.InterfaceValue = window.GetFirstGroup ().AddControl ("Interface", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 290f, 55f, 260f, 20f);
 			if (this.InterfaceValue != null) {
-				this.InterfaceValue.E (true);
-				this.InterfaceValue.a ("Main");
-				this.InterfaceValue.B (1f, 1f, 1f, 0.8f);
-				this.InterfaceValue.B (1f, 1f);
-				this.InterfaceValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.InterfaceValue.SetAutoScale (true);
+				this.InterfaceValue.SetFontId ("Main");
+				this.InterfaceValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.InterfaceValue.SetScale (1f, 1f);
+				this.InterfaceValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameNamesLabel = window.GetFirstGroup ().A ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 105f, 80f, 180f, 20f);
+			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 105f, 80f, 180f, 20f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.E (true);
-				this.GameNamesLabel.a ("Main");
-				this.GameNamesLabel.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesLabel.B (1f, 1f);
-				this.GameNamesLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.C ("General_GameNames");
+				this.GameNamesLabel.SetAutoScale (true);
+				this.GameNamesLabel.SetFontId ("Main");
+				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesLabel.SetScale (1f, 1f);
+				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameNamesLabel.LookupText ("General_GameNames");
 			} else {
 				ok = false;
 			}
-			this.GameNamesValue = window.GetFirstGroup ().A ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 290f, 80f, 230f, 20f);
+			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 290f, 80f, 230f, 20f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.E (true);
-				this.GameNamesValue.a ("Main");
-				this.GameNamesValue.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesValue.B (1f, 1f);
-				this.GameNamesValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.C ("General_GameSpeed");
+				this.GameNamesValue.SetAutoScale (true);
+				this.GameNamesValue.SetFontId ("Main");
+				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetScale (1f, 1f);
+				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesValue.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			// The "?" help buttons sit at x 530 and are 21 wide, ending at 551. The values beside
 			// them are 230 wide and end at 520, which leaves a 10-unit gap.
-			this.GameNamesInfo = window.GetFirstGroup ().A ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 80f, 21f, 20f);
+			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 80f, 21f, 20f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.E (true);
-				this.GameNamesInfo.a ("Main");
-				this.GameNamesInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesInfo.B (1f, 1f);
-				this.GameNamesInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesInfo.SetAutoScale (true);
+				this.GameNamesInfo.SetFontId ("Main");
+				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetScale (1f, 1f);
+				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedLabel = window.GetFirstGroup ().A ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 105f, 105f, 180f, 20f);
+			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 105f, 105f, 180f, 20f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.E (true);
-				this.GameSpeedLabel.a ("Main");
-				this.GameSpeedLabel.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedLabel.B (1f, 1f);
-				this.GameSpeedLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.C ("General_GameSpeed");
+				this.GameSpeedLabel.SetAutoScale (true);
+				this.GameSpeedLabel.SetFontId ("Main");
+				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedLabel.SetScale (1f, 1f);
+				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameSpeedLabel.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameSpeedValue = window.GetFirstGroup ().A ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 290f, 105f, 230f, 20f);
+			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 290f, 105f, 230f, 20f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.E (true);
-				this.GameSpeedValue.a ("Main");
-				this.GameSpeedValue.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedValue.B (1f, 1f);
-				this.GameSpeedValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameSpeedValue.C ("General_GameSpeed");
+				this.GameSpeedValue.SetAutoScale (true);
+				this.GameSpeedValue.SetFontId ("Main");
+				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetScale (1f, 1f);
+				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedValue.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameSpeedInfo = window.GetFirstGroup ().A ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 105f, 21f, 20f);
+			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 105f, 21f, 20f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.E (true);
-				this.GameSpeedInfo.a ("Main");
-				this.GameSpeedInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedInfo.B (1f, 1f);
-				this.GameSpeedInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedInfo.SetAutoScale (true);
+				this.GameSpeedInfo.SetFontId ("Main");
+				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetScale (1f, 1f);
+				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// From this row down the labels start at 60 and are 225 wide, still ending at 285, so
 			// the values keep the same left edge of 290.
-			this.UndoLabel = window.GetFirstGroup ().A ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 60f, 130f, 225f, 20f);
+			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 60f, 130f, 225f, 20f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.E (true);
-				this.UndoLabel.a ("Main");
-				this.UndoLabel.B (1f, 1f, 1f, 0.8f);
-				this.UndoLabel.B (1f, 1f);
-				this.UndoLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.C ("General_UndoText");
+				this.UndoLabel.SetAutoScale (true);
+				this.UndoLabel.SetFontId ("Main");
+				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoLabel.SetScale (1f, 1f);
+				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UndoLabel.LookupText ("General_UndoText");
 			} else {
 				ok = false;
 			}
-			this.UndoValue = window.GetFirstGroup ().A ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 130f, 230f, 20f);
+			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 130f, 230f, 20f);
 			if (this.UndoValue != null) {
-				this.UndoValue.E (true);
-				this.UndoValue.a ("Main");
-				this.UndoValue.B (1f, 1f, 1f, 0.8f);
-				this.UndoValue.B (1f, 1f);
-				this.UndoValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoValue.SetAutoScale (true);
+				this.UndoValue.SetFontId ("Main");
+				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoValue.SetScale (1f, 1f);
+				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoInfo = window.GetFirstGroup ().A ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 130f, 21f, 20f);
+			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 130f, 21f, 20f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.E (true);
-				this.UndoInfo.a ("Main");
-				this.UndoInfo.B (1f, 1f, 1f, 0.8f);
-				this.UndoInfo.B (1f, 1f);
-				this.UndoInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoInfo.SetAutoScale (true);
+				this.UndoInfo.SetFontId ("Main");
+				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoInfo.SetScale (1f, 1f);
+				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.ScoresReductionLabel = window.GetFirstGroup ().A ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 60f, 155f, 225f, 20f);
+			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 60f, 155f, 225f, 20f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.E (true);
-				this.ScoresReductionLabel.a ("Main");
-				this.ScoresReductionLabel.B (1f, 1f, 1f, 0.8f);
-				this.ScoresReductionLabel.B (1f, 1f);
-				this.ScoresReductionLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.C ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetAutoScale (true);
+				this.ScoresReductionLabel.SetFontId ("Main");
+				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ScoresReductionLabel.SetScale (1f, 1f);
+				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
 			// Rows without a help button stretch the value to 259 wide (290 to 549), so their
 			// right edge lines up with the "?" buttons.
-			this.ScoresReductionValue = window.GetFirstGroup ().A ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 155f, 259f, 20f);
+			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 155f, 259f, 20f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.E (true);
-				this.ScoresReductionValue.a ("Main");
-				this.ScoresReductionValue.B (1f, 1f, 1f, 0.8f);
-				this.ScoresReductionValue.B (1f, 1f);
-				this.ScoresReductionValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.ScoresReductionValue.SetAutoScale (true);
+				this.ScoresReductionValue.SetFontId ("Main");
+				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ScoresReductionValue.SetScale (1f, 1f);
+				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.FndEffectsLabel = window.GetFirstGroup ().A ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 60f, 180f, 225f, 20f);
+			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 60f, 180f, 225f, 20f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.E (true);
-				this.FndEffectsLabel.a ("Main");
-				this.FndEffectsLabel.B (1f, 1f, 1f, 0.8f);
-				this.FndEffectsLabel.B (1f, 1f);
-				this.FndEffectsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.C ("General_FndEffectsText");
+				this.FndEffectsLabel.SetAutoScale (true);
+				this.FndEffectsLabel.SetFontId ("Main");
+				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsLabel.SetScale (1f, 1f);
+				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
-			this.FndEffectsValue = window.GetFirstGroup ().A ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290f, 180f, 259f, 20f);
+			this.FndEffectsValue = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290f, 180f, 259f, 20f);
 			if (this.FndEffectsValue != null) {
-				this.FndEffectsValue.E (true);
-				this.FndEffectsValue.a ("Main");
-				this.FndEffectsValue.B (1f, 1f, 1f, 0.8f);
-				this.FndEffectsValue.B (1f, 1f);
-				this.FndEffectsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.FndEffectsValue.SetAutoScale (true);
+				this.FndEffectsValue.SetFontId ("Main");
+				this.FndEffectsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsValue.SetScale (1f, 1f);
+				this.FndEffectsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.ShowPlayMovesLabel = window.GetFirstGroup ().A ("ShowPlayMovesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Highlight Playable Moves", 60f, 205f, 225f, 20f);
+			this.ShowPlayMovesLabel = window.GetFirstGroup ().AddControl ("ShowPlayMovesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Highlight Playable Moves", 60f, 205f, 225f, 20f);
 			if (this.ShowPlayMovesLabel != null) {
-				this.ShowPlayMovesLabel.E (true);
-				this.ShowPlayMovesLabel.a ("Main");
-				this.ShowPlayMovesLabel.B (1f, 1f, 1f, 0.8f);
-				this.ShowPlayMovesLabel.B (1f, 1f);
-				this.ShowPlayMovesLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ShowPlayMovesLabel.C ("General_ShowPlayMovesText");
+				this.ShowPlayMovesLabel.SetAutoScale (true);
+				this.ShowPlayMovesLabel.SetFontId ("Main");
+				this.ShowPlayMovesLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ShowPlayMovesLabel.SetScale (1f, 1f);
+				this.ShowPlayMovesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.ShowPlayMovesLabel.LookupText ("General_ShowPlayMovesText");
 			} else {
 				ok = false;
 			}
-			this.ShowPlayMovesValue = window.GetFirstGroup ().A ("ShowPlayMoves", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 205f, 259f, 20f);
+			this.ShowPlayMovesValue = window.GetFirstGroup ().AddControl ("ShowPlayMoves", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 205f, 259f, 20f);
 			if (this.ShowPlayMovesValue != null) {
-				this.ShowPlayMovesValue.E (true);
-				this.ShowPlayMovesValue.a ("Main");
-				this.ShowPlayMovesValue.B (1f, 1f, 1f, 0.8f);
-				this.ShowPlayMovesValue.B (1f, 1f);
-				this.ShowPlayMovesValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.ShowPlayMovesValue.SetAutoScale (true);
+				this.ShowPlayMovesValue.SetFontId ("Main");
+				this.ShowPlayMovesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ShowPlayMovesValue.SetScale (1f, 1f);
+				this.ShowPlayMovesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.SwapButtonsLabel = window.GetFirstGroup ().A ("SwapButtonsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Swap mouse buttons", 60f, 230f, 225f, 20f);
+			this.SwapButtonsLabel = window.GetFirstGroup ().AddControl ("SwapButtonsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Swap mouse buttons", 60f, 230f, 225f, 20f);
 			if (this.SwapButtonsLabel != null) {
-				this.SwapButtonsLabel.E (true);
-				this.SwapButtonsLabel.a ("Main");
-				this.SwapButtonsLabel.B (1f, 1f, 1f, 0.8f);
-				this.SwapButtonsLabel.B (1f, 1f);
-				this.SwapButtonsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.SwapButtonsLabel.C ("General_SwapButtonsText");
+				this.SwapButtonsLabel.SetAutoScale (true);
+				this.SwapButtonsLabel.SetFontId ("Main");
+				this.SwapButtonsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.SwapButtonsLabel.SetScale (1f, 1f);
+				this.SwapButtonsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.SwapButtonsLabel.LookupText ("General_SwapButtonsText");
 			} else {
 				ok = false;
 			}
-			this.SwapButtonsValue = window.GetFirstGroup ().A ("SwapButtons", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 230f, 259f, 20f);
+			this.SwapButtonsValue = window.GetFirstGroup ().AddControl ("SwapButtons", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 230f, 259f, 20f);
 			if (this.SwapButtonsValue != null) {
-				this.SwapButtonsValue.E (true);
-				this.SwapButtonsValue.a ("Main");
-				this.SwapButtonsValue.B (1f, 1f, 1f, 0.8f);
-				this.SwapButtonsValue.B (1f, 1f);
-				this.SwapButtonsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.SwapButtonsValue.SetAutoScale (true);
+				this.SwapButtonsValue.SetFontId ("Main");
+				this.SwapButtonsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.SwapButtonsValue.SetScale (1f, 1f);
+				this.SwapButtonsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.CursorSpeedLabel = window.GetFirstGroup ().A ("CursorSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Speed", 60f, 255f, 225f, 20f);
+			this.CursorSpeedLabel = window.GetFirstGroup ().AddControl ("CursorSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Speed", 60f, 255f, 225f, 20f);
 			if (this.CursorSpeedLabel != null) {
-				this.CursorSpeedLabel.E (true);
-				this.CursorSpeedLabel.a ("Main");
-				this.CursorSpeedLabel.B (1f, 1f, 1f, 0.8f);
-				this.CursorSpeedLabel.B (1f, 1f);
-				this.CursorSpeedLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.CursorSpeedLabel.C ("General_CursorSpeedText");
+				this.CursorSpeedLabel.SetAutoScale (true);
+				this.CursorSpeedLabel.SetFontId ("Main");
+				this.CursorSpeedLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.CursorSpeedLabel.SetScale (1f, 1f);
+				this.CursorSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.CursorSpeedLabel.LookupText ("General_CursorSpeedText");
 			} else {
 				ok = false;
 			}
-			this.CursorSpeedValue = window.GetFirstGroup ().A ("CursorSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 255f, 230f, 20f);
+			this.CursorSpeedValue = window.GetFirstGroup ().AddControl ("CursorSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 255f, 230f, 20f);
 			if (this.CursorSpeedValue != null) {
-				this.CursorSpeedValue.E (true);
-				this.CursorSpeedValue.a ("Main");
-				this.CursorSpeedValue.B (1f, 1f, 1f, 0.8f);
-				this.CursorSpeedValue.B (1f, 1f);
-				this.CursorSpeedValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.CursorSpeedValue.SetAutoScale (true);
+				this.CursorSpeedValue.SetFontId ("Main");
+				this.CursorSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.CursorSpeedValue.SetScale (1f, 1f);
+				this.CursorSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.CursorSpeedInfo = window.GetFirstGroup ().A ("CursorSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 255f, 21f, 20f);
+			this.CursorSpeedInfo = window.GetFirstGroup ().AddControl ("CursorSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 255f, 21f, 20f);
 			if (this.CursorSpeedInfo != null) {
-				this.CursorSpeedInfo.E (true);
-				this.CursorSpeedInfo.a ("Main");
-				this.CursorSpeedInfo.B (1f, 1f, 1f, 0.8f);
-				this.CursorSpeedInfo.B (1f, 1f);
-				this.CursorSpeedInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.CursorSpeedInfo.SetAutoScale (true);
+				this.CursorSpeedInfo.SetFontId ("Main");
+				this.CursorSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.CursorSpeedInfo.SetScale (1f, 1f);
+				this.CursorSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.DateFormatLabel = window.GetFirstGroup ().A ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 60f, 280f, 225f, 20f);
+			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 60f, 280f, 225f, 20f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.E (true);
-				this.DateFormatLabel.a ("Main");
-				this.DateFormatLabel.B (1f, 1f, 1f, 0.8f);
-				this.DateFormatLabel.B (1f, 1f);
-				this.DateFormatLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.C ("General_DateFormatText");
+				this.DateFormatLabel.SetAutoScale (true);
+				this.DateFormatLabel.SetFontId ("Main");
+				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatLabel.SetScale (1f, 1f);
+				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.DateFormatLabel.LookupText ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
-			this.DateFormatValue = window.GetFirstGroup ().A ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 280f, 259f, 20f);
+			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 280f, 259f, 20f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.E (true);
-				this.DateFormatValue.a ("Main");
-				this.DateFormatValue.B (1f, 1f, 1f, 0.8f);
-				this.DateFormatValue.B (1f, 1f);
-				this.DateFormatValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DateFormatValue.SetAutoScale (true);
+				this.DateFormatValue.SetFontId ("Main");
+				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatValue.SetScale (1f, 1f);
+				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresLabel = window.GetFirstGroup ().A ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 60f, 305f, 225f, 20f);
+			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 60f, 305f, 225f, 20f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.E (true);
-				this.UpdateScoresLabel.a ("Main");
-				this.UpdateScoresLabel.B (1f, 1f, 1f, 0.8f);
-				this.UpdateScoresLabel.B (1f, 1f);
-				this.UpdateScoresLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.C ("General_UpdateScores");
+				this.UpdateScoresLabel.SetAutoScale (true);
+				this.UpdateScoresLabel.SetFontId ("Main");
+				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresLabel.SetScale (1f, 1f);
+				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresValue = window.GetFirstGroup ().A ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 305f, 259f, 20f);
+			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 305f, 259f, 20f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.E (true);
-				this.UpdateScoresValue.a ("Main");
-				this.UpdateScoresValue.B (1f, 1f, 1f, 0.8f);
-				this.UpdateScoresValue.B (1f, 1f);
-				this.UpdateScoresValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UpdateScoresValue.SetAutoScale (true);
+				this.UpdateScoresValue.SetFontId ("Main");
+				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresValue.SetScale (1f, 1f);
+				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsLabel = window.GetFirstGroup ().A ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 60f, 330f, 225f, 20f);
+			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 60f, 330f, 225f, 20f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.E (true);
-				this.AwardsPopupsLabel.a ("Main");
-				this.AwardsPopupsLabel.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsLabel.B (1f, 1f);
-				this.AwardsPopupsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.C ("Awards_Popups");
+				this.AwardsPopupsLabel.SetAutoScale (true);
+				this.AwardsPopupsLabel.SetFontId ("Main");
+				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetScale (1f, 1f);
+				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsValue = window.GetFirstGroup ().A ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 330f, 259f, 20f);
+			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 330f, 259f, 20f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.E (true);
-				this.AwardsPopupsValue.a ("Main");
-				this.AwardsPopupsValue.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsValue.B (1f, 1f);
-				this.AwardsPopupsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.AwardsPopupsValue.SetAutoScale (true);
+				this.AwardsPopupsValue.SetFontId ("Main");
+				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetScale (1f, 1f);
+				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// The Device button is 60 by 30 at y 390, so it spans y 390 to 420. That is beside the
 			// end-game rows, which reach y 420.
-			this.DeviceLabel = window.GetFirstGroup ().A ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 58f, 390f, 60f, 30f);
+			this.DeviceLabel = window.GetFirstGroup ().AddControl ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 58f, 390f, 60f, 30f);
 			if (this.DeviceLabel != null) {
-				this.DeviceLabel.d (true);
-				this.DeviceLabel.a ("Main");
-				this.DeviceLabel.B (1f, 1f, 1f, 0.8f);
-				this.DeviceLabel.B (1f, 1f);
-				this.DeviceLabel.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.DeviceLabel.C ("Users_Device");
+				this.DeviceLabel.SetDisabled (true);
+				this.DeviceLabel.SetFontId ("Main");
+				this.DeviceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DeviceLabel.SetScale (1f, 1f);
+				this.DeviceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DeviceLabel.LookupText ("Users_Device");
 			} else {
 				ok = false;
 			}
 			// The end-game heading spans x 125 to 539 and y 355 to 374, which leaves 1 unit before
 			// the first end-game row at 375.
-			this.EndGameTitle = window.GetFirstGroup ().A ("EndGameText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "END GAME OPTIONS", 125f, 355f, 414f, 19f);
+			this.EndGameTitle = window.GetFirstGroup ().AddControl ("EndGameText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "END GAME OPTIONS", 125f, 355f, 414f, 19f);
 			if (this.EndGameTitle != null) {
-				this.EndGameTitle.a ("Main");
-				this.EndGameTitle.B (1f, 1f, 1f, 0.8f);
-				this.EndGameTitle.B (1f, 1f);
-				this.EndGameTitle.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.EndGameTitle.C ("General_EndGameText");
+				this.EndGameTitle.SetFontId ("Main");
+				this.EndGameTitle.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameTitle.SetScale (1f, 1f);
+				this.EndGameTitle.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.EndGameTitle.LookupText ("General_EndGameText");
 			} else {
 				ok = false;
 			}
 			// End-game rows use their own columns. Labels run 125 to 310 and values start at 315
 			// (233 wide, ending at 548).
-			this.EndGameCardsLabel = window.GetFirstGroup ().A ("EndGameCardsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Move Cards Sequence", 125f, 375f, 185f, 20f);
+			this.EndGameCardsLabel = window.GetFirstGroup ().AddControl ("EndGameCardsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Move Cards Sequence", 125f, 375f, 185f, 20f);
 			if (this.EndGameCardsLabel != null) {
-				this.EndGameCardsLabel.E (true);
-				this.EndGameCardsLabel.a ("Main");
-				this.EndGameCardsLabel.B (1f, 1f, 1f, 0.8f);
-				this.EndGameCardsLabel.B (1f, 1f);
-				this.EndGameCardsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.EndGameCardsLabel.C ("General_EndGameCardsText");
+				this.EndGameCardsLabel.SetAutoScale (true);
+				this.EndGameCardsLabel.SetFontId ("Main");
+				this.EndGameCardsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameCardsLabel.SetScale (1f, 1f);
+				this.EndGameCardsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.EndGameCardsLabel.LookupText ("General_EndGameCardsText");
 			} else {
 				ok = false;
 			}
-			this.EndGameCardsValue = window.GetFirstGroup ().A ("EndGameCards", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315f, 375f, 233f, 20f);
+			this.EndGameCardsValue = window.GetFirstGroup ().AddControl ("EndGameCards", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315f, 375f, 233f, 20f);
 			if (this.EndGameCardsValue != null) {
-				this.EndGameCardsValue.E (true);
-				this.EndGameCardsValue.a ("Main");
-				this.EndGameCardsValue.B (1f, 1f, 1f, 0.8f);
-				this.EndGameCardsValue.B (1f, 1f);
-				this.EndGameCardsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.EndGameCardsValue.SetAutoScale (true);
+				this.EndGameCardsValue.SetFontId ("Main");
+				this.EndGameCardsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameCardsValue.SetScale (1f, 1f);
+				this.EndGameCardsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.EndGameAfterLabel = window.GetFirstGroup ().A ("EndGameAfterText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "After End Game", 125f, 400f, 185f, 20f);
+			this.EndGameAfterLabel = window.GetFirstGroup ().AddControl ("EndGameAfterText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "After End Game", 125f, 400f, 185f, 20f);
 			if (this.EndGameAfterLabel != null) {
-				this.EndGameAfterLabel.E (true);
-				this.EndGameAfterLabel.a ("Main");
-				this.EndGameAfterLabel.B (1f, 1f, 1f, 0.8f);
-				this.EndGameAfterLabel.B (1f, 1f);
-				this.EndGameAfterLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.EndGameAfterLabel.C ("General_EndGameAfterText");
+				this.EndGameAfterLabel.SetAutoScale (true);
+				this.EndGameAfterLabel.SetFontId ("Main");
+				this.EndGameAfterLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameAfterLabel.SetScale (1f, 1f);
+				this.EndGameAfterLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.EndGameAfterLabel.LookupText ("General_EndGameAfterText");
 			} else {
 				ok = false;
 			}
 			// Like the foundation-effects value, this is a Dropdown rather than an Input2 control.
 			// Its initial text is "Row 1".
-			this.EndGameAfterValue = window.GetFirstGroup ().A ("EndGameAfter", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 315f, 400f, 233f, 20f);
+			this.EndGameAfterValue = window.GetFirstGroup ().AddControl ("EndGameAfter", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 315f, 400f, 233f, 20f);
 			if (this.EndGameAfterValue != null) {
-				this.EndGameAfterValue.E (true);
-				this.EndGameAfterValue.a ("Main");
-				this.EndGameAfterValue.B (1f, 1f, 1f, 0.8f);
-				this.EndGameAfterValue.B (1f, 1f);
-				this.EndGameAfterValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.EndGameAfterValue.SetAutoScale (true);
+				this.EndGameAfterValue.SetFontId ("Main");
+				this.EndGameAfterValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameAfterValue.SetScale (1f, 1f);
+				this.EndGameAfterValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
@@ -876,228 +876,228 @@ namespace App.Friends
 			bool ok = true;
 			// The rotation row leaves x 15 to 105 free. The label runs 105 to 230 and the value
 			// 240 to 615.
-			this.RotationLabel = window.GetFirstGroup ().A ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 105f, 15f, 125f, 45f);
+			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 105f, 15f, 125f, 45f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.E (true);
-				this.RotationLabel.a ("Main");
-				this.RotationLabel.B (1f, 1f, 1f, 0.7f);
-				this.RotationLabel.B (0.9f, 0.9f);
-				this.RotationLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.C ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetAutoScale (true);
+				this.RotationLabel.SetFontId ("Main");
+				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationLabel.SetScale (0.9f, 0.9f);
+				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
-			this.RotationValue = window.GetFirstGroup ().A ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 15f, 375f, 45f);
+			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 15f, 375f, 45f);
 			if (this.RotationValue != null) {
-				this.RotationValue.E (true);
-				this.RotationValue.a ("Main");
-				this.RotationValue.B (1f, 1f, 1f, 0.7f);
-				this.RotationValue.B (0.9f, 0.9f);
-				this.RotationValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.RotationValue.SetAutoScale (true);
+				this.RotationValue.SetFontId ("Main");
+				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationValue.SetScale (0.9f, 0.9f);
+				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameNamesLabel = window.GetFirstGroup ().A ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 15f, 70f, 215f, 45f);
+			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 15f, 70f, 215f, 45f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.E (true);
-				this.GameNamesLabel.a ("Main");
-				this.GameNamesLabel.B (1f, 1f, 1f, 0.7f);
-				this.GameNamesLabel.B (0.9f, 0.9f);
-				this.GameNamesLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.C ("General_GameNames");
+				this.GameNamesLabel.SetAutoScale (true);
+				this.GameNamesLabel.SetFontId ("Main");
+				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameNamesLabel.SetScale (0.9f, 0.9f);
+				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameNamesLabel.LookupText ("General_GameNames");
 			} else {
 				ok = false;
 			}
-			this.GameNamesValue = window.GetFirstGroup ().A ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 240f, 70f, 300f, 45f);
+			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 240f, 70f, 300f, 45f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.E (true);
-				this.GameNamesValue.a ("Main");
-				this.GameNamesValue.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesValue.B (1f, 1f);
-				this.GameNamesValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.C ("General_GameSpeed");
+				this.GameNamesValue.SetAutoScale (true);
+				this.GameNamesValue.SetFontId ("Main");
+				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetScale (1f, 1f);
+				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesValue.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			// The "?" buttons here are 65 by 45 at x 550, ending at 615, which is the same right
 			// edge as the full-width values.
-			this.GameNamesInfo = window.GetFirstGroup ().A ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 70f, 65f, 45f);
+			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 70f, 65f, 45f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.E (true);
-				this.GameNamesInfo.a ("Main");
-				this.GameNamesInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesInfo.B (1f, 1f);
-				this.GameNamesInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesInfo.SetAutoScale (true);
+				this.GameNamesInfo.SetFontId ("Main");
+				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetScale (1f, 1f);
+				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedLabel = window.GetFirstGroup ().A ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 15f, 125f, 215f, 45f);
+			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 15f, 125f, 215f, 45f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.E (true);
-				this.GameSpeedLabel.a ("Main");
-				this.GameSpeedLabel.B (1f, 1f, 1f, 0.7f);
-				this.GameSpeedLabel.B (0.9f, 0.9f);
-				this.GameSpeedLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.C ("General_GameSpeed");
+				this.GameSpeedLabel.SetAutoScale (true);
+				this.GameSpeedLabel.SetFontId ("Main");
+				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameSpeedLabel.SetScale (0.9f, 0.9f);
+				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameSpeedLabel.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameSpeedValue = window.GetFirstGroup ().A ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 125f, 300f, 45f);
+			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 125f, 300f, 45f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.E (true);
-				this.GameSpeedValue.a ("Main");
-				this.GameSpeedValue.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedValue.B (1f, 1f);
-				this.GameSpeedValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedValue.SetAutoScale (true);
+				this.GameSpeedValue.SetFontId ("Main");
+				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetScale (1f, 1f);
+				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedInfo = window.GetFirstGroup ().A ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 125f, 65f, 45f);
+			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 125f, 65f, 45f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.E (true);
-				this.GameSpeedInfo.a ("Main");
-				this.GameSpeedInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedInfo.B (1f, 1f);
-				this.GameSpeedInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedInfo.SetAutoScale (true);
+				this.GameSpeedInfo.SetFontId ("Main");
+				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetScale (1f, 1f);
+				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoLabel = window.GetFirstGroup ().A ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 15f, 185f, 215f, 45f);
+			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 15f, 185f, 215f, 45f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.E (true);
-				this.UndoLabel.a ("Main");
-				this.UndoLabel.B (1f, 1f, 1f, 0.7f);
-				this.UndoLabel.B (0.9f, 0.9f);
-				this.UndoLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.C ("General_UndoText");
+				this.UndoLabel.SetAutoScale (true);
+				this.UndoLabel.SetFontId ("Main");
+				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoLabel.SetScale (0.9f, 0.9f);
+				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UndoLabel.LookupText ("General_UndoText");
 			} else {
 				ok = false;
 			}
-			this.UndoValue = window.GetFirstGroup ().A ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 185f, 300f, 45f);
+			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 185f, 300f, 45f);
 			if (this.UndoValue != null) {
-				this.UndoValue.E (true);
-				this.UndoValue.a ("Main");
-				this.UndoValue.B (1f, 1f, 1f, 0.7f);
-				this.UndoValue.B (0.9f, 0.9f);
-				this.UndoValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoValue.SetAutoScale (true);
+				this.UndoValue.SetFontId ("Main");
+				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoValue.SetScale (0.9f, 0.9f);
+				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoInfo = window.GetFirstGroup ().A ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 185f, 65f, 45f);
+			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 185f, 65f, 45f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.E (true);
-				this.UndoInfo.a ("Main");
-				this.UndoInfo.B (1f, 1f, 1f, 0.7f);
-				this.UndoInfo.B (0.9f, 0.9f);
-				this.UndoInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoInfo.SetAutoScale (true);
+				this.UndoInfo.SetFontId ("Main");
+				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoInfo.SetScale (0.9f, 0.9f);
+				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// The foundation-effects choice in this layout is an Input2 control named
 			// "FndEffects", stored in FirstPanelEntry rather than FndEffectsValue. FndEffectsValue
 			// is left null on phone layouts.
-			this.FndEffectsLabel = window.GetFirstGroup ().A ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 20f, 320f, 395f, 19f);
+			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 20f, 320f, 395f, 19f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.a ("Main");
-				this.FndEffectsLabel.B (1f, 1f, 1f, 0.7f);
-				this.FndEffectsLabel.B (0.9f, 0.9f);
-				this.FndEffectsLabel.A (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.FndEffectsLabel.C ("General_FndEffectsText");
+				this.FndEffectsLabel.SetFontId ("Main");
+				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FndEffectsLabel.SetScale (0.9f, 0.9f);
+				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
+				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
-			this.FirstPanelEntry = window.GetFirstGroup ().A ("FndEffects", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "First Panel Entry 1", 20f, 340f, 595f, 45f);
+			this.FirstPanelEntry = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "First Panel Entry 1", 20f, 340f, 595f, 45f);
 			if (this.FirstPanelEntry != null) {
-				this.FirstPanelEntry.E (true);
-				this.FirstPanelEntry.a ("Main");
-				this.FirstPanelEntry.B (1f, 1f, 1f, 0.7f);
-				this.FirstPanelEntry.B (0.9f, 0.9f);
-				this.FirstPanelEntry.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.FirstPanelEntry.SetAutoScale (true);
+				this.FirstPanelEntry.SetFontId ("Main");
+				this.FirstPanelEntry.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FirstPanelEntry.SetScale (0.9f, 0.9f);
+				this.FirstPanelEntry.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.DateFormatLabel = window.GetFirstGroup ().A ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 20f, 395f, 395f, 19f);
+			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 20f, 395f, 395f, 19f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.a ("Main");
-				this.DateFormatLabel.B (1f, 1f, 1f, 0.7f);
-				this.DateFormatLabel.B (0.9f, 0.9f);
-				this.DateFormatLabel.A (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.DateFormatLabel.C ("General_DateFormatText");
+				this.DateFormatLabel.SetFontId ("Main");
+				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatLabel.SetScale (0.9f, 0.9f);
+				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
+				this.DateFormatLabel.LookupText ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
-			this.DateFormatValue = window.GetFirstGroup ().A ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 415f, 595f, 45f);
+			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 415f, 595f, 45f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.E (true);
-				this.DateFormatValue.a ("Main");
-				this.DateFormatValue.B (1f, 1f, 1f, 0.7f);
-				this.DateFormatValue.B (0.9f, 0.9f);
-				this.DateFormatValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DateFormatValue.SetAutoScale (true);
+				this.DateFormatValue.SetFontId ("Main");
+				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatValue.SetScale (0.9f, 0.9f);
+				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsLabel = window.GetFirstGroup ().A ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 20f, 470f, 395f, 19f);
+			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 20f, 470f, 395f, 19f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.a ("Main");
-				this.AwardsPopupsLabel.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsLabel.B (1f, 1f);
-				this.AwardsPopupsLabel.A (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.AwardsPopupsLabel.C ("Awards_Popups");
+				this.AwardsPopupsLabel.SetFontId ("Main");
+				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetScale (1f, 1f);
+				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
+				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsValue = window.GetFirstGroup ().A ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 490f, 595f, 45f);
+			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 490f, 595f, 45f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.E (true);
-				this.AwardsPopupsValue.a ("Main");
-				this.AwardsPopupsValue.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsValue.B (1f, 1f);
-				this.AwardsPopupsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.AwardsPopupsValue.SetAutoScale (true);
+				this.AwardsPopupsValue.SetFontId ("Main");
+				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetScale (1f, 1f);
+				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresLabel = window.GetFirstGroup ().A ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 20f, 545f, 395f, 19f);
+			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 20f, 545f, 395f, 19f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.a ("Main");
-				this.UpdateScoresLabel.B (1f, 1f, 1f, 0.7f);
-				this.UpdateScoresLabel.B (0.9f, 0.9f);
-				this.UpdateScoresLabel.A (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.UpdateScoresLabel.C ("General_UpdateScores");
+				this.UpdateScoresLabel.SetFontId ("Main");
+				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresLabel.SetScale (0.9f, 0.9f);
+				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
+				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresValue = window.GetFirstGroup ().A ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 565f, 595f, 45f);
+			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 565f, 595f, 45f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.E (true);
-				this.UpdateScoresValue.a ("Main");
-				this.UpdateScoresValue.B (1f, 1f, 1f, 0.7f);
-				this.UpdateScoresValue.B (0.9f, 0.9f);
-				this.UpdateScoresValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UpdateScoresValue.SetAutoScale (true);
+				this.UpdateScoresValue.SetFontId ("Main");
+				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresValue.SetScale (0.9f, 0.9f);
+				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// This label is created last but placed at y 245.02, so the scores-reduction pair
 			// appears between the undo row (ending at 230) and the foundation-effects label at
 			// 320. Screen order follows y, not creation order.
-			this.ScoresReductionLabel = window.GetFirstGroup ().A ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 20f, 245.02f, 395f, 19f);
+			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 20f, 245.02f, 395f, 19f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.a ("Main");
-				this.ScoresReductionLabel.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionLabel.B (0.9f, 0.9f);
-				this.ScoresReductionLabel.A (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.ScoresReductionLabel.C ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetFontId ("Main");
+				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
+				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
+				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
 			// Its value spans y 265 to 310, which leaves 10 units before the foundation-effects
 			// label at 320.
-			this.ScoresReductionValue = window.GetFirstGroup ().A ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 265f, 595f, 45f);
+			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 265f, 595f, 45f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.E (true);
-				this.ScoresReductionValue.a ("Main");
-				this.ScoresReductionValue.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionValue.B (0.9f, 0.9f);
-				this.ScoresReductionValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.ScoresReductionValue.SetAutoScale (true);
+				this.ScoresReductionValue.SetFontId ("Main");
+				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
+				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
@@ -1189,212 +1189,212 @@ namespace App.Friends
 			}
 			bool ok = true;
 			// The rotation row uses 65-high controls like every other row here.
-			this.RotationLabel = window.GetFirstGroup ().A ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 5f, 10f, 255f, 65f);
+			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 5f, 10f, 255f, 65f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.a ("Main");
-				this.RotationLabel.B (1f, 1f, 1f, 0.7f);
-				this.RotationLabel.B (0.9f, 0.9f);
-				this.RotationLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.C ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetFontId ("Main");
+				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationLabel.SetScale (0.9f, 0.9f);
+				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
-			this.RotationValue = window.GetFirstGroup ().A ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 10f, 350f, 65f);
+			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 10f, 350f, 65f);
 			if (this.RotationValue != null) {
-				this.RotationValue.a ("Main");
-				this.RotationValue.B (1f, 1f, 1f, 0.7f);
-				this.RotationValue.B (0.9f, 0.9f);
-				this.RotationValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.RotationValue.SetFontId ("Main");
+				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationValue.SetScale (0.9f, 0.9f);
+				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameNamesLabel = window.GetFirstGroup ().A ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 5f, 85f, 255f, 65f);
+			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 5f, 85f, 255f, 65f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.a ("Main");
-				this.GameNamesLabel.B (1f, 1f, 1f, 0.7f);
-				this.GameNamesLabel.B (0.9f, 0.9f);
-				this.GameNamesLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.C ("General_GameNames");
+				this.GameNamesLabel.SetFontId ("Main");
+				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameNamesLabel.SetScale (0.9f, 0.9f);
+				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameNamesLabel.LookupText ("General_GameNames");
 			} else {
 				ok = false;
 			}
-			this.GameNamesValue = window.GetFirstGroup ().A ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 265f, 85f, 275f, 65f);
+			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 265f, 85f, 275f, 65f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.a ("Main");
-				this.GameNamesValue.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesValue.B (1f, 1f);
-				this.GameNamesValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.C ("General_GameSpeed");
+				this.GameNamesValue.SetFontId ("Main");
+				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetScale (1f, 1f);
+				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesValue.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			// The "?" buttons are 60 wide at x 550, ending at 610. Values in rows with a "?" are
 			// 275 wide and end at 540.
-			this.GameNamesInfo = window.GetFirstGroup ().A ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 85f, 60f, 65f);
+			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 85f, 60f, 65f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.d (true);
-				this.GameNamesInfo.a ("Main");
-				this.GameNamesInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesInfo.B (1f, 1f);
-				this.GameNamesInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesInfo.SetDisabled (true);
+				this.GameNamesInfo.SetFontId ("Main");
+				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetScale (1f, 1f);
+				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedLabel = window.GetFirstGroup ().A ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 5f, 160f, 255f, 65f);
+			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 5f, 160f, 255f, 65f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.a ("Main");
-				this.GameSpeedLabel.B (1f, 1f, 1f, 0.7f);
-				this.GameSpeedLabel.B (0.9f, 0.9f);
-				this.GameSpeedLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.C ("General_GameSpeed");
+				this.GameSpeedLabel.SetFontId ("Main");
+				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameSpeedLabel.SetScale (0.9f, 0.9f);
+				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameSpeedLabel.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameSpeedValue = window.GetFirstGroup ().A ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 160f, 275f, 65f);
+			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 160f, 275f, 65f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.a ("Main");
-				this.GameSpeedValue.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedValue.B (1f, 1f);
-				this.GameSpeedValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedValue.SetFontId ("Main");
+				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetScale (1f, 1f);
+				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedInfo = window.GetFirstGroup ().A ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 160f, 60f, 65f);
+			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 160f, 60f, 65f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.d (true);
-				this.GameSpeedInfo.a ("Main");
-				this.GameSpeedInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedInfo.B (1f, 1f);
-				this.GameSpeedInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedInfo.SetDisabled (true);
+				this.GameSpeedInfo.SetFontId ("Main");
+				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetScale (1f, 1f);
+				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoLabel = window.GetFirstGroup ().A ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 5f, 235f, 255f, 65f);
+			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 5f, 235f, 255f, 65f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.a ("Main");
-				this.UndoLabel.B (1f, 1f, 1f, 0.7f);
-				this.UndoLabel.B (0.9f, 0.9f);
-				this.UndoLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.C ("General_UndoText");
+				this.UndoLabel.SetFontId ("Main");
+				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoLabel.SetScale (0.9f, 0.9f);
+				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UndoLabel.LookupText ("General_UndoText");
 			} else {
 				ok = false;
 			}
-			this.UndoValue = window.GetFirstGroup ().A ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 235f, 275f, 65f);
+			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 235f, 275f, 65f);
 			if (this.UndoValue != null) {
-				this.UndoValue.a ("Main");
-				this.UndoValue.B (1f, 1f, 1f, 0.7f);
-				this.UndoValue.B (0.9f, 0.9f);
-				this.UndoValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoValue.SetFontId ("Main");
+				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoValue.SetScale (0.9f, 0.9f);
+				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoInfo = window.GetFirstGroup ().A ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 235f, 60f, 65f);
+			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 235f, 60f, 65f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.d (true);
-				this.UndoInfo.a ("Main");
-				this.UndoInfo.B (1f, 1f, 1f, 0.7f);
-				this.UndoInfo.B (0.9f, 0.9f);
-				this.UndoInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoInfo.SetDisabled (true);
+				this.UndoInfo.SetFontId ("Main");
+				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoInfo.SetScale (0.9f, 0.9f);
+				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.ScoresReductionLabel = window.GetFirstGroup ().A ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 5f, 310f, 255f, 65f);
+			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 5f, 310f, 255f, 65f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.a ("Main");
-				this.ScoresReductionLabel.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionLabel.B (0.9f, 0.9f);
-				this.ScoresReductionLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.C ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetFontId ("Main");
+				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
+				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
-			this.ScoresReductionValue = window.GetFirstGroup ().A ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 310f, 350f, 65f);
+			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 310f, 350f, 65f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.a ("Main");
-				this.ScoresReductionValue.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionValue.B (0.9f, 0.9f);
-				this.ScoresReductionValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.ScoresReductionValue.SetFontId ("Main");
+				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
+				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// Foundation effects is created before date format but placed lower: y 460 against
 			// 385. From top to bottom the rows are scores reduction 310, date 385, effects 460,
 			// awards 535 and update scores 610.
-			this.FndEffectsLabel = window.GetFirstGroup ().A ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 5f, 460f, 255f, 65f);
+			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 5f, 460f, 255f, 65f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.a ("Main");
-				this.FndEffectsLabel.B (1f, 1f, 1f, 0.7f);
-				this.FndEffectsLabel.B (0.9f, 0.9f);
-				this.FndEffectsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.C ("General_FndEffectsText");
+				this.FndEffectsLabel.SetFontId ("Main");
+				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FndEffectsLabel.SetScale (0.9f, 0.9f);
+				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
 			// As in portrait, this foundation-effects control is stored in FirstPanelEntry and
 			// FndEffectsValue stays null.
-			this.FirstPanelEntry = window.GetFirstGroup ().A ("FndEffects", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "First Panel Entry 1", 265f, 460f, 350f, 65f);
+			this.FirstPanelEntry = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "First Panel Entry 1", 265f, 460f, 350f, 65f);
 			if (this.FirstPanelEntry != null) {
-				this.FirstPanelEntry.a ("Main");
-				this.FirstPanelEntry.B (1f, 1f, 1f, 0.7f);
-				this.FirstPanelEntry.B (0.9f, 0.9f);
-				this.FirstPanelEntry.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.FirstPanelEntry.SetFontId ("Main");
+				this.FirstPanelEntry.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FirstPanelEntry.SetScale (0.9f, 0.9f);
+				this.FirstPanelEntry.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.DateFormatLabel = window.GetFirstGroup ().A ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 5f, 385f, 255f, 65f);
+			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 5f, 385f, 255f, 65f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.a ("Main");
-				this.DateFormatLabel.B (1f, 1f, 1f, 0.7f);
-				this.DateFormatLabel.B (0.9f, 0.9f);
-				this.DateFormatLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.C ("General_DateFormatText");
+				this.DateFormatLabel.SetFontId ("Main");
+				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatLabel.SetScale (0.9f, 0.9f);
+				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.DateFormatLabel.LookupText ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
-			this.DateFormatValue = window.GetFirstGroup ().A ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 385f, 350f, 65f);
+			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 385f, 350f, 65f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.a ("Main");
-				this.DateFormatValue.B (1f, 1f, 1f, 0.7f);
-				this.DateFormatValue.B (0.9f, 0.9f);
-				this.DateFormatValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DateFormatValue.SetFontId ("Main");
+				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatValue.SetScale (0.9f, 0.9f);
+				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsLabel = window.GetFirstGroup ().A ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 5f, 535f, 255f, 65f);
+			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 5f, 535f, 255f, 65f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.a ("Main");
-				this.AwardsPopupsLabel.B (1f, 1f, 1f, 0.7f);
-				this.AwardsPopupsLabel.B (0.9f, 0.9f);
-				this.AwardsPopupsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.C ("Awards_Popups");
+				this.AwardsPopupsLabel.SetFontId ("Main");
+				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.AwardsPopupsLabel.SetScale (0.9f, 0.9f);
+				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsValue = window.GetFirstGroup ().A ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 535f, 350f, 65f);
+			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 535f, 350f, 65f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.a ("Main");
-				this.AwardsPopupsValue.B (1f, 1f, 1f, 0.7f);
-				this.AwardsPopupsValue.B (0.9f, 0.9f);
-				this.AwardsPopupsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.AwardsPopupsValue.SetFontId ("Main");
+				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.AwardsPopupsValue.SetScale (0.9f, 0.9f);
+				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresLabel = window.GetFirstGroup ().A ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 5f, 610f, 255f, 65f);
+			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 5f, 610f, 255f, 65f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.a ("Main");
-				this.UpdateScoresLabel.B (1f, 1f, 1f, 0.7f);
-				this.UpdateScoresLabel.B (0.9f, 0.9f);
-				this.UpdateScoresLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.C ("General_UpdateScores");
+				this.UpdateScoresLabel.SetFontId ("Main");
+				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresLabel.SetScale (0.9f, 0.9f);
+				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresValue = window.GetFirstGroup ().A ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 610f, 350f, 65f);
+			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 610f, 350f, 65f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.a ("Main");
-				this.UpdateScoresValue.B (1f, 1f, 1f, 0.7f);
-				this.UpdateScoresValue.B (0.9f, 0.9f);
-				this.UpdateScoresValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UpdateScoresValue.SetFontId ("Main");
+				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresValue.SetScale (0.9f, 0.9f);
+				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
@@ -1491,279 +1491,279 @@ namespace App.Friends
 			bool ok = true;
 			// The background runs x 35 to 605 (570 wide), leaving 35 on each side of 640. It also
 			// runs y 40 to 450, which covers the last row at 410 to 440.
-			this.Background = window.GetFirstGroup ().A ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 35f, 40f, 570f, 410f);
+			this.Background = window.GetFirstGroup ().AddControl ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 35f, 40f, 570f, 410f);
 			if (this.Background != null) {
-				this.Background.a ("Main");
-				this.Background.B (1f, 1f, 1f, 0.8f);
-				this.Background.B (1f, 1f);
-				this.Background.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.Background.SetFontId ("Main");
+				this.Background.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.Background.SetScale (1f, 1f);
+				this.Background.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.RotationLabel = window.GetFirstGroup ().A ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 120f, 50f, 85f, 30f);
+			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 120f, 50f, 85f, 30f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.E (true);
-				this.RotationLabel.a ("Main");
-				this.RotationLabel.B (1f, 1f, 1f, 0.8f);
-				this.RotationLabel.B (1f, 1f);
-				this.RotationLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.C ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetAutoScale (true);
+				this.RotationLabel.SetFontId ("Main");
+				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.RotationLabel.SetScale (1f, 1f);
+				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
-			this.RotationValue = window.GetFirstGroup ().A ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 50f, 380f, 30f);
+			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 50f, 380f, 30f);
 			if (this.RotationValue != null) {
-				this.RotationValue.E (true);
-				this.RotationValue.a ("Main");
-				this.RotationValue.B (1f, 1f, 1f, 0.8f);
-				this.RotationValue.B (1f, 1f);
-				this.RotationValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.RotationValue.SetAutoScale (true);
+				this.RotationValue.SetFontId ("Main");
+				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.RotationValue.SetScale (1f, 1f);
+				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameNamesLabel = window.GetFirstGroup ().A ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 50f, 90f, 155f, 30f);
+			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 50f, 90f, 155f, 30f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.E (true);
-				this.GameNamesLabel.a ("Main");
-				this.GameNamesLabel.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesLabel.B (1f, 1f);
-				this.GameNamesLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.C ("General_GameNames");
+				this.GameNamesLabel.SetAutoScale (true);
+				this.GameNamesLabel.SetFontId ("Main");
+				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesLabel.SetScale (1f, 1f);
+				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameNamesLabel.LookupText ("General_GameNames");
 			} else {
 				ok = false;
 			}
-			this.GameNamesValue = window.GetFirstGroup ().A ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 215f, 90f, 320f, 30f);
+			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 215f, 90f, 320f, 30f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.E (true);
-				this.GameNamesValue.a ("Main");
-				this.GameNamesValue.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesValue.B (1f, 1f);
-				this.GameNamesValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.C ("General_GameSpeed");
+				this.GameNamesValue.SetAutoScale (true);
+				this.GameNamesValue.SetFontId ("Main");
+				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetScale (1f, 1f);
+				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesValue.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameNamesInfo = window.GetFirstGroup ().A ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 90f, 50f, 30f);
+			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 90f, 50f, 30f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.E (true);
-				this.GameNamesInfo.a ("Main");
-				this.GameNamesInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesInfo.B (1f, 1f);
-				this.GameNamesInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesInfo.SetAutoScale (true);
+				this.GameNamesInfo.SetFontId ("Main");
+				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetScale (1f, 1f);
+				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedLabel = window.GetFirstGroup ().A ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 50f, 130f, 155f, 30f);
+			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 50f, 130f, 155f, 30f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.E (true);
-				this.GameSpeedLabel.a ("Main");
-				this.GameSpeedLabel.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedLabel.B (1f, 1f);
-				this.GameSpeedLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.C ("General_GameSpeed");
+				this.GameSpeedLabel.SetAutoScale (true);
+				this.GameSpeedLabel.SetFontId ("Main");
+				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedLabel.SetScale (1f, 1f);
+				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameSpeedLabel.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameSpeedValue = window.GetFirstGroup ().A ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 130f, 320f, 30f);
+			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 130f, 320f, 30f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.E (true);
-				this.GameSpeedValue.a ("Main");
-				this.GameSpeedValue.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedValue.B (1f, 1f);
-				this.GameSpeedValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedValue.SetAutoScale (true);
+				this.GameSpeedValue.SetFontId ("Main");
+				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetScale (1f, 1f);
+				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedInfo = window.GetFirstGroup ().A ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 130f, 50f, 30f);
+			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 130f, 50f, 30f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.E (true);
-				this.GameSpeedInfo.a ("Main");
-				this.GameSpeedInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedInfo.B (1f, 1f);
-				this.GameSpeedInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedInfo.SetAutoScale (true);
+				this.GameSpeedInfo.SetFontId ("Main");
+				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetScale (1f, 1f);
+				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoLabel = window.GetFirstGroup ().A ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 50f, 170f, 155f, 30f);
+			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 50f, 170f, 155f, 30f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.E (true);
-				this.UndoLabel.a ("Main");
-				this.UndoLabel.B (1f, 1f, 1f, 0.8f);
-				this.UndoLabel.B (1f, 1f);
-				this.UndoLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.C ("General_UndoText");
+				this.UndoLabel.SetAutoScale (true);
+				this.UndoLabel.SetFontId ("Main");
+				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoLabel.SetScale (1f, 1f);
+				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UndoLabel.LookupText ("General_UndoText");
 			} else {
 				ok = false;
 			}
-			this.UndoValue = window.GetFirstGroup ().A ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 170f, 320f, 30f);
+			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 170f, 320f, 30f);
 			if (this.UndoValue != null) {
-				this.UndoValue.E (true);
-				this.UndoValue.a ("Main");
-				this.UndoValue.B (1f, 1f, 1f, 0.8f);
-				this.UndoValue.B (1f, 1f);
-				this.UndoValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoValue.SetAutoScale (true);
+				this.UndoValue.SetFontId ("Main");
+				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoValue.SetScale (1f, 1f);
+				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoInfo = window.GetFirstGroup ().A ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 170f, 50f, 30f);
+			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 170f, 50f, 30f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.E (true);
-				this.UndoInfo.a ("Main");
-				this.UndoInfo.B (1f, 1f, 1f, 0.8f);
-				this.UndoInfo.B (1f, 1f);
-				this.UndoInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoInfo.SetAutoScale (true);
+				this.UndoInfo.SetFontId ("Main");
+				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoInfo.SetScale (1f, 1f);
+				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// The scores-reduction row is offset: its label runs 40 to 285 and its value 295 to
 			// 595. The value runs to 595 with no "?" button.
-			this.ScoresReductionLabel = window.GetFirstGroup ().A ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 40f, 210f, 245f, 30f);
+			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 40f, 210f, 245f, 30f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.a ("Main");
-				this.ScoresReductionLabel.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionLabel.B (0.9f, 0.9f);
-				this.ScoresReductionLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.C ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetFontId ("Main");
+				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
+				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
-			this.ScoresReductionValue = window.GetFirstGroup ().A ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 210f, 300f, 30f);
+			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 210f, 300f, 30f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.a ("Main");
-				this.ScoresReductionValue.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionValue.B (0.9f, 0.9f);
-				this.ScoresReductionValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.ScoresReductionValue.SetFontId ("Main");
+				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
+				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.FndEffectsLabel = window.GetFirstGroup ().A ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 50f, 250f, 235f, 30f);
+			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 50f, 250f, 235f, 30f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.E (true);
-				this.FndEffectsLabel.a ("Main");
-				this.FndEffectsLabel.B (1f, 1f, 1f, 0.8f);
-				this.FndEffectsLabel.B (1f, 1f);
-				this.FndEffectsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.C ("General_FndEffectsText");
+				this.FndEffectsLabel.SetAutoScale (true);
+				this.FndEffectsLabel.SetFontId ("Main");
+				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsLabel.SetScale (1f, 1f);
+				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
-			this.FndEffectsValue = window.GetFirstGroup ().A ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 295f, 250f, 300f, 30f);
+			this.FndEffectsValue = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 295f, 250f, 300f, 30f);
 			if (this.FndEffectsValue != null) {
-				this.FndEffectsValue.E (true);
-				this.FndEffectsValue.a ("Main");
-				this.FndEffectsValue.B (1f, 1f, 1f, 0.8f);
-				this.FndEffectsValue.B (1f, 1f);
-				this.FndEffectsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.FndEffectsValue.SetAutoScale (true);
+				this.FndEffectsValue.SetFontId ("Main");
+				this.FndEffectsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsValue.SetScale (1f, 1f);
+				this.FndEffectsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// Date format is created before update scores and awards but sits at y 370, below both
 			// (290 and 330). On screen the order is effects 250, update scores 290, awards 330,
 			// date 370, then the bottom row at 410.
-			this.DateFormatLabel = window.GetFirstGroup ().A ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 50f, 370f, 235f, 30f);
+			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 50f, 370f, 235f, 30f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.E (true);
-				this.DateFormatLabel.a ("Main");
-				this.DateFormatLabel.B (1f, 1f, 1f, 0.8f);
-				this.DateFormatLabel.B (1f, 1f);
-				this.DateFormatLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.C ("General_DateFormatText");
+				this.DateFormatLabel.SetAutoScale (true);
+				this.DateFormatLabel.SetFontId ("Main");
+				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatLabel.SetScale (1f, 1f);
+				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.DateFormatLabel.LookupText ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
-			this.DateFormatValue = window.GetFirstGroup ().A ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 370f, 300f, 30f);
+			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 370f, 300f, 30f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.E (true);
-				this.DateFormatValue.a ("Main");
-				this.DateFormatValue.B (1f, 1f, 1f, 0.8f);
-				this.DateFormatValue.B (1f, 1f);
-				this.DateFormatValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DateFormatValue.SetAutoScale (true);
+				this.DateFormatValue.SetFontId ("Main");
+				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatValue.SetScale (1f, 1f);
+				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresLabel = window.GetFirstGroup ().A ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 50f, 290f, 235f, 30f);
+			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 50f, 290f, 235f, 30f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.E (true);
-				this.UpdateScoresLabel.a ("Main");
-				this.UpdateScoresLabel.B (1f, 1f, 1f, 0.8f);
-				this.UpdateScoresLabel.B (1f, 1f);
-				this.UpdateScoresLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.C ("General_UpdateScores");
+				this.UpdateScoresLabel.SetAutoScale (true);
+				this.UpdateScoresLabel.SetFontId ("Main");
+				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresLabel.SetScale (1f, 1f);
+				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresValue = window.GetFirstGroup ().A ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 290f, 300f, 30f);
+			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 290f, 300f, 30f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.E (true);
-				this.UpdateScoresValue.a ("Main");
-				this.UpdateScoresValue.B (1f, 1f, 1f, 0.8f);
-				this.UpdateScoresValue.B (1f, 1f);
-				this.UpdateScoresValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UpdateScoresValue.SetAutoScale (true);
+				this.UpdateScoresValue.SetFontId ("Main");
+				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresValue.SetScale (1f, 1f);
+				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsLabel = window.GetFirstGroup ().A ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 50f, 330f, 235f, 30f);
+			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 50f, 330f, 235f, 30f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.E (true);
-				this.AwardsPopupsLabel.a ("Main");
-				this.AwardsPopupsLabel.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsLabel.B (1f, 1f);
-				this.AwardsPopupsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.C ("Awards_Popups");
+				this.AwardsPopupsLabel.SetAutoScale (true);
+				this.AwardsPopupsLabel.SetFontId ("Main");
+				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetScale (1f, 1f);
+				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsValue = window.GetFirstGroup ().A ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 330f, 300f, 30f);
+			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 330f, 300f, 30f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.E (true);
-				this.AwardsPopupsValue.a ("Main");
-				this.AwardsPopupsValue.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsValue.B (1f, 1f);
-				this.AwardsPopupsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.AwardsPopupsValue.SetAutoScale (true);
+				this.AwardsPopupsValue.SetFontId ("Main");
+				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetScale (1f, 1f);
+				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// The bottom row at y 410 shares its line. Device runs 45 to 140, the mode label 155
 			// to 285, the mode value 295 to 535 and the "?" button 545 to 595.
-			this.HybridModeLabel = window.GetFirstGroup ().A ("HybridModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Mode", 155f, 410f, 130f, 30f);
+			this.HybridModeLabel = window.GetFirstGroup ().AddControl ("HybridModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Mode", 155f, 410f, 130f, 30f);
 			if (this.HybridModeLabel != null) {
-				this.HybridModeLabel.E (true);
-				this.HybridModeLabel.a ("Main");
-				this.HybridModeLabel.B (1f, 1f, 1f, 0.8f);
-				this.HybridModeLabel.B (1f, 1f);
-				this.HybridModeLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.HybridModeLabel.C ("General_HybridMode");
+				this.HybridModeLabel.SetAutoScale (true);
+				this.HybridModeLabel.SetFontId ("Main");
+				this.HybridModeLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeLabel.SetScale (1f, 1f);
+				this.HybridModeLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.HybridModeLabel.LookupText ("General_HybridMode");
 			} else {
 				ok = false;
 			}
-			this.HybridModeValue = window.GetFirstGroup ().A ("HybridMode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 410f, 240f, 30f);
+			this.HybridModeValue = window.GetFirstGroup ().AddControl ("HybridMode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 410f, 240f, 30f);
 			if (this.HybridModeValue != null) {
-				this.HybridModeValue.E (true);
-				this.HybridModeValue.a ("Main");
-				this.HybridModeValue.B (1f, 1f, 1f, 0.8f);
-				this.HybridModeValue.B (1f, 1f);
-				this.HybridModeValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.HybridModeValue.SetAutoScale (true);
+				this.HybridModeValue.SetFontId ("Main");
+				this.HybridModeValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeValue.SetScale (1f, 1f);
+				this.HybridModeValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.HybridModeInfo = window.GetFirstGroup ().A ("HybridModeInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 410f, 50f, 30f);
+			this.HybridModeInfo = window.GetFirstGroup ().AddControl ("HybridModeInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 410f, 50f, 30f);
 			if (this.HybridModeInfo != null) {
-				this.HybridModeInfo.E (true);
-				this.HybridModeInfo.a ("Main");
-				this.HybridModeInfo.B (1f, 1f, 1f, 0.8f);
-				this.HybridModeInfo.B (1f, 1f);
-				this.HybridModeInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.HybridModeInfo.SetAutoScale (true);
+				this.HybridModeInfo.SetFontId ("Main");
+				this.HybridModeInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeInfo.SetScale (1f, 1f);
+				this.HybridModeInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.DeviceLabel = window.GetFirstGroup ().A ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 45f, 410f, 95f, 30f);
+			this.DeviceLabel = window.GetFirstGroup ().AddControl ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 45f, 410f, 95f, 30f);
 			if (this.DeviceLabel != null) {
-				this.DeviceLabel.E (true);
-				this.DeviceLabel.a ("Main");
-				this.DeviceLabel.B (1f, 1f, 1f, 0.8f);
-				this.DeviceLabel.B (1f, 1f);
-				this.DeviceLabel.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.DeviceLabel.C ("Users_Device");
+				this.DeviceLabel.SetAutoScale (true);
+				this.DeviceLabel.SetFontId ("Main");
+				this.DeviceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DeviceLabel.SetScale (1f, 1f);
+				this.DeviceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DeviceLabel.LookupText ("Users_Device");
 			} else {
 				ok = false;
 			}
@@ -1861,278 +1861,278 @@ namespace App.Friends
 			bool ok = true;
 			// The background runs x 40 to 600 (560 wide), leaving 40 on each side. It also runs y
 			// 35 to 450, which covers the bottom row at 405 to 440.
-			this.Background = window.GetFirstGroup ().A ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 40f, 35f, 560f, 415f);
+			this.Background = window.GetFirstGroup ().AddControl ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 40f, 35f, 560f, 415f);
 			if (this.Background != null) {
-				this.Background.a ("Main");
-				this.Background.B (1f, 1f, 1f, 0.8f);
-				this.Background.B (1f, 1f);
-				this.Background.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.Background.SetFontId ("Main");
+				this.Background.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.Background.SetScale (1f, 1f);
+				this.Background.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.RotationLabel = window.GetFirstGroup ().A ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 95f, 45f, 105f, 35f);
+			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 95f, 45f, 105f, 35f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.E (true);
-				this.RotationLabel.a ("Main");
-				this.RotationLabel.B (1f, 1f, 1f, 0.7f);
-				this.RotationLabel.B (0.9f, 0.9f);
-				this.RotationLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.C ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetAutoScale (true);
+				this.RotationLabel.SetFontId ("Main");
+				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationLabel.SetScale (0.9f, 0.9f);
+				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
-			this.RotationValue = window.GetFirstGroup ().A ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 45f, 380f, 35f);
+			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 45f, 380f, 35f);
 			if (this.RotationValue != null) {
-				this.RotationValue.E (true);
-				this.RotationValue.a ("Main");
-				this.RotationValue.B (1f, 1f, 1f, 0.8f);
-				this.RotationValue.B (1f, 1f);
-				this.RotationValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.RotationValue.SetAutoScale (true);
+				this.RotationValue.SetFontId ("Main");
+				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.RotationValue.SetScale (1f, 1f);
+				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// Game speed is created before game names but placed below it: y 125 against 85. Only
 			// the y values decide the on-screen order.
-			this.GameSpeedLabel = window.GetFirstGroup ().A ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 45f, 125f, 155f, 35f);
+			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 45f, 125f, 155f, 35f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.E (true);
-				this.GameSpeedLabel.a ("Main");
-				this.GameSpeedLabel.B (1f, 1f, 1f, 0.7f);
-				this.GameSpeedLabel.B (0.9f, 0.9f);
-				this.GameSpeedLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.C ("General_GameSpeed");
+				this.GameSpeedLabel.SetAutoScale (true);
+				this.GameSpeedLabel.SetFontId ("Main");
+				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameSpeedLabel.SetScale (0.9f, 0.9f);
+				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameSpeedLabel.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameSpeedValue = window.GetFirstGroup ().A ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 125f, 320f, 35f);
+			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 125f, 320f, 35f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.E (true);
-				this.GameSpeedValue.a ("Main");
-				this.GameSpeedValue.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedValue.B (1f, 1f);
-				this.GameSpeedValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedValue.SetAutoScale (true);
+				this.GameSpeedValue.SetFontId ("Main");
+				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetScale (1f, 1f);
+				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameSpeedInfo = window.GetFirstGroup ().A ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 125f, 50f, 35f);
+			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 125f, 50f, 35f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.E (true);
-				this.GameSpeedInfo.a ("Main");
-				this.GameSpeedInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameSpeedInfo.B (1f, 1f);
-				this.GameSpeedInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameSpeedInfo.SetAutoScale (true);
+				this.GameSpeedInfo.SetFontId ("Main");
+				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetScale (1f, 1f);
+				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.GameNamesLabel = window.GetFirstGroup ().A ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 45f, 85f, 155f, 35f);
+			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 45f, 85f, 155f, 35f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.E (true);
-				this.GameNamesLabel.a ("Main");
-				this.GameNamesLabel.B (1f, 1f, 1f, 0.7f);
-				this.GameNamesLabel.B (0.9f, 0.9f);
-				this.GameNamesLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.C ("General_GameNames");
+				this.GameNamesLabel.SetAutoScale (true);
+				this.GameNamesLabel.SetFontId ("Main");
+				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameNamesLabel.SetScale (0.9f, 0.9f);
+				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.GameNamesLabel.LookupText ("General_GameNames");
 			} else {
 				ok = false;
 			}
-			this.GameNamesValue = window.GetFirstGroup ().A ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 205f, 85f, 320f, 35f);
+			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 205f, 85f, 320f, 35f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.E (true);
-				this.GameNamesValue.a ("Main");
-				this.GameNamesValue.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesValue.B (1f, 1f);
-				this.GameNamesValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.C ("General_GameSpeed");
+				this.GameNamesValue.SetAutoScale (true);
+				this.GameNamesValue.SetFontId ("Main");
+				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetScale (1f, 1f);
+				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesValue.LookupText ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
-			this.GameNamesInfo = window.GetFirstGroup ().A ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 85f, 50f, 35f);
+			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 85f, 50f, 35f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.E (true);
-				this.GameNamesInfo.a ("Main");
-				this.GameNamesInfo.B (1f, 1f, 1f, 0.8f);
-				this.GameNamesInfo.B (1f, 1f);
-				this.GameNamesInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.GameNamesInfo.SetAutoScale (true);
+				this.GameNamesInfo.SetFontId ("Main");
+				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetScale (1f, 1f);
+				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoLabel = window.GetFirstGroup ().A ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 45f, 165f, 155f, 35f);
+			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 45f, 165f, 155f, 35f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.E (true);
-				this.UndoLabel.a ("Main");
-				this.UndoLabel.B (1f, 1f, 1f, 0.7f);
-				this.UndoLabel.B (0.9f, 0.9f);
-				this.UndoLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.C ("General_UndoText");
+				this.UndoLabel.SetAutoScale (true);
+				this.UndoLabel.SetFontId ("Main");
+				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoLabel.SetScale (0.9f, 0.9f);
+				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UndoLabel.LookupText ("General_UndoText");
 			} else {
 				ok = false;
 			}
-			this.UndoValue = window.GetFirstGroup ().A ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 165f, 320f, 35f);
+			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 165f, 320f, 35f);
 			if (this.UndoValue != null) {
-				this.UndoValue.E (true);
-				this.UndoValue.a ("Main");
-				this.UndoValue.B (1f, 1f, 1f, 0.8f);
-				this.UndoValue.B (1f, 1f);
-				this.UndoValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoValue.SetAutoScale (true);
+				this.UndoValue.SetFontId ("Main");
+				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoValue.SetScale (1f, 1f);
+				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UndoInfo = window.GetFirstGroup ().A ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 165f, 50f, 35f);
+			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 165f, 50f, 35f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.E (true);
-				this.UndoInfo.a ("Main");
-				this.UndoInfo.B (1f, 1f, 1f, 0.8f);
-				this.UndoInfo.B (1f, 1f);
-				this.UndoInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UndoInfo.SetAutoScale (true);
+				this.UndoInfo.SetFontId ("Main");
+				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoInfo.SetScale (1f, 1f);
+				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.ScoresReductionLabel = window.GetFirstGroup ().A ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 45f, 205f, 235f, 35f);
+			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 45f, 205f, 235f, 35f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.a ("Main");
-				this.ScoresReductionLabel.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionLabel.B (0.9f, 0.9f);
-				this.ScoresReductionLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.C ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetFontId ("Main");
+				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
+				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
-			this.ScoresReductionValue = window.GetFirstGroup ().A ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 205f, 300f, 35f);
+			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 205f, 300f, 35f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.a ("Main");
-				this.ScoresReductionValue.B (1f, 1f, 1f, 0.7f);
-				this.ScoresReductionValue.B (0.9f, 0.9f);
-				this.ScoresReductionValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.ScoresReductionValue.SetFontId ("Main");
+				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
+				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.FndEffectsLabel = window.GetFirstGroup ().A ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 45f, 245f, 235f, 35f);
+			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 45f, 245f, 235f, 35f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.E (true);
-				this.FndEffectsLabel.a ("Main");
-				this.FndEffectsLabel.B (1f, 1f, 1f, 0.7f);
-				this.FndEffectsLabel.B (0.9f, 0.9f);
-				this.FndEffectsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.C ("General_FndEffectsText");
+				this.FndEffectsLabel.SetAutoScale (true);
+				this.FndEffectsLabel.SetFontId ("Main");
+				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FndEffectsLabel.SetScale (0.9f, 0.9f);
+				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
-			this.FndEffectsValue = window.GetFirstGroup ().A ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 285f, 245f, 300f, 35f);
+			this.FndEffectsValue = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 285f, 245f, 300f, 35f);
 			if (this.FndEffectsValue != null) {
-				this.FndEffectsValue.E (true);
-				this.FndEffectsValue.a ("Main");
-				this.FndEffectsValue.B (1f, 1f, 1f, 0.8f);
-				this.FndEffectsValue.B (1f, 1f);
-				this.FndEffectsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.FndEffectsValue.SetAutoScale (true);
+				this.FndEffectsValue.SetFontId ("Main");
+				this.FndEffectsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsValue.SetScale (1f, 1f);
+				this.FndEffectsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// Date format sits at y 365, below update scores at 285 and awards at 325, although it
 			// is created before them.
-			this.DateFormatLabel = window.GetFirstGroup ().A ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 45f, 365f, 235f, 35f);
+			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 45f, 365f, 235f, 35f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.E (true);
-				this.DateFormatLabel.a ("Main");
-				this.DateFormatLabel.B (1f, 1f, 1f, 0.7f);
-				this.DateFormatLabel.B (0.9f, 0.9f);
-				this.DateFormatLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.C ("General_DateFormatText");
+				this.DateFormatLabel.SetAutoScale (true);
+				this.DateFormatLabel.SetFontId ("Main");
+				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatLabel.SetScale (0.9f, 0.9f);
+				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.DateFormatLabel.LookupText ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
-			this.DateFormatValue = window.GetFirstGroup ().A ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 365f, 300f, 35f);
+			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 365f, 300f, 35f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.E (true);
-				this.DateFormatValue.a ("Main");
-				this.DateFormatValue.B (1f, 1f, 1f, 0.8f);
-				this.DateFormatValue.B (1f, 1f);
-				this.DateFormatValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DateFormatValue.SetAutoScale (true);
+				this.DateFormatValue.SetFontId ("Main");
+				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatValue.SetScale (1f, 1f);
+				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresLabel = window.GetFirstGroup ().A ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 45f, 285f, 235f, 35f);
+			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 45f, 285f, 235f, 35f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.E (true);
-				this.UpdateScoresLabel.a ("Main");
-				this.UpdateScoresLabel.B (1f, 1f, 1f, 0.7f);
-				this.UpdateScoresLabel.B (0.9f, 0.9f);
-				this.UpdateScoresLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.C ("General_UpdateScores");
+				this.UpdateScoresLabel.SetAutoScale (true);
+				this.UpdateScoresLabel.SetFontId ("Main");
+				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresLabel.SetScale (0.9f, 0.9f);
+				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
-			this.UpdateScoresValue = window.GetFirstGroup ().A ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 285f, 300f, 35f);
+			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 285f, 300f, 35f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.E (true);
-				this.UpdateScoresValue.a ("Main");
-				this.UpdateScoresValue.B (1f, 1f, 1f, 0.8f);
-				this.UpdateScoresValue.B (1f, 1f);
-				this.UpdateScoresValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.UpdateScoresValue.SetAutoScale (true);
+				this.UpdateScoresValue.SetFontId ("Main");
+				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresValue.SetScale (1f, 1f);
+				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsLabel = window.GetFirstGroup ().A ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 45f, 325f, 235f, 35f);
+			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 45f, 325f, 235f, 35f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.E (true);
-				this.AwardsPopupsLabel.a ("Main");
-				this.AwardsPopupsLabel.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsLabel.B (1f, 1f);
-				this.AwardsPopupsLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.C ("Awards_Popups");
+				this.AwardsPopupsLabel.SetAutoScale (true);
+				this.AwardsPopupsLabel.SetFontId ("Main");
+				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetScale (1f, 1f);
+				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
 			} else {
 				ok = false;
 			}
-			this.AwardsPopupsValue = window.GetFirstGroup ().A ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 325f, 300f, 35f);
+			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 325f, 300f, 35f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.E (true);
-				this.AwardsPopupsValue.a ("Main");
-				this.AwardsPopupsValue.B (1f, 1f, 1f, 0.8f);
-				this.AwardsPopupsValue.B (1f, 1f);
-				this.AwardsPopupsValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.AwardsPopupsValue.SetAutoScale (true);
+				this.AwardsPopupsValue.SetFontId ("Main");
+				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetScale (1f, 1f);
+				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
 			// The bottom row at y 405 is shared. Device runs 50 to 130, the mode label 140 to 280,
 			// the mode value 285 to 525 and the "?" button 535 to 585.
-			this.HybridModeLabel = window.GetFirstGroup ().A ("HybridModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Mode", 140f, 405f, 140f, 35f);
+			this.HybridModeLabel = window.GetFirstGroup ().AddControl ("HybridModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Mode", 140f, 405f, 140f, 35f);
 			if (this.HybridModeLabel != null) {
-				this.HybridModeLabel.E (true);
-				this.HybridModeLabel.a ("Main");
-				this.HybridModeLabel.B (1f, 1f, 1f, 0.7f);
-				this.HybridModeLabel.B (0.9f, 0.9f);
-				this.HybridModeLabel.A (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.HybridModeLabel.C ("General_HybridMode");
+				this.HybridModeLabel.SetAutoScale (true);
+				this.HybridModeLabel.SetFontId ("Main");
+				this.HybridModeLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.HybridModeLabel.SetScale (0.9f, 0.9f);
+				this.HybridModeLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
+				this.HybridModeLabel.LookupText ("General_HybridMode");
 			} else {
 				ok = false;
 			}
-			this.HybridModeValue = window.GetFirstGroup ().A ("HybridMode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 405f, 240f, 35f);
+			this.HybridModeValue = window.GetFirstGroup ().AddControl ("HybridMode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 405f, 240f, 35f);
 			if (this.HybridModeValue != null) {
-				this.HybridModeValue.E (true);
-				this.HybridModeValue.a ("Main");
-				this.HybridModeValue.B (1f, 1f, 1f, 0.8f);
-				this.HybridModeValue.B (1f, 1f);
-				this.HybridModeValue.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.HybridModeValue.SetAutoScale (true);
+				this.HybridModeValue.SetFontId ("Main");
+				this.HybridModeValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeValue.SetScale (1f, 1f);
+				this.HybridModeValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.HybridModeInfo = window.GetFirstGroup ().A ("HybridModeInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 405f, 50f, 35f);
+			this.HybridModeInfo = window.GetFirstGroup ().AddControl ("HybridModeInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 405f, 50f, 35f);
 			if (this.HybridModeInfo != null) {
-				this.HybridModeInfo.E (true);
-				this.HybridModeInfo.a ("Main");
-				this.HybridModeInfo.B (1f, 1f, 1f, 0.8f);
-				this.HybridModeInfo.B (1f, 1f);
-				this.HybridModeInfo.A (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.HybridModeInfo.SetAutoScale (true);
+				this.HybridModeInfo.SetFontId ("Main");
+				this.HybridModeInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeInfo.SetScale (1f, 1f);
+				this.HybridModeInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				ok = false;
 			}
-			this.DeviceLabel = window.GetFirstGroup ().A ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 50f, 405f, 80f, 35f);
+			this.DeviceLabel = window.GetFirstGroup ().AddControl ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 50f, 405f, 80f, 35f);
 			if (this.DeviceLabel != null) {
-				this.DeviceLabel.E (true);
-				this.DeviceLabel.a ("Main");
-				this.DeviceLabel.B (1f, 1f, 1f, 0.8f);
-				this.DeviceLabel.B (1f, 1f);
-				this.DeviceLabel.A (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.DeviceLabel.C ("Users_Device");
+				this.DeviceLabel.SetAutoScale (true);
+				this.DeviceLabel.SetFontId ("Main");
+				this.DeviceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DeviceLabel.SetScale (1f, 1f);
+				this.DeviceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
+				this.DeviceLabel.LookupText ("Users_Device");
 			} else {
 				ok = false;
 			}

@@ -448,14 +448,14 @@ namespace App.Friends
             if (null != this.DoneButton)
                 {
                 // Marks Resume as the window's default control.
-                this.DoneButton.SetDefault();
+                this.DoneButton.AttachAsFirst();
 
-                this.DoneButton.SetStyle("Main");
-                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);   // colour
+                this.DoneButton.SetFontId("Main");
+                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
                 this.DoneButton.SetScale(1f, 1f);    // scale
                 this.DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.DoneButton.SetName("Pause_Done");
+                this.DoneButton.LookupText("Pause_Done");
                 }
 
             else
@@ -475,12 +475,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetStyle("Main");
-                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFontId("Main");
+                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.SetName("Pause_Box");
+                this.PauseBox.LookupText("Pause_Box");
                 }
 
             else
@@ -598,12 +598,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetStyle("Main");
-                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFontId("Main");
+                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.SetName("Pause_Box");
+                this.PauseBox.LookupText("Pause_Box");
                 }
 
             else
@@ -717,12 +717,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetStyle("Main");
-                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFontId("Main");
+                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.SetName("Pause_Box");
+                this.PauseBox.LookupText("Pause_Box");
                 }
 
             else
@@ -837,12 +837,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetStyle("Main");
-                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFontId("Main");
+                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.SetName("Pause_Box");
+                this.PauseBox.LookupText("Pause_Box");
                 }
 
             else
@@ -956,12 +956,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetStyle("Main");
-                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFontId("Main");
+                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.SetName("Pause_Box");
+                this.PauseBox.LookupText("Pause_Box");
                 }
 
             else

@@ -340,17 +340,17 @@ namespace App.Friends
                     // When offsetCentered is true, h is a fraction of the screen height and is
                     // scaled about the original vertical centre.
                     float cy = y + (h / 2f);
-                    h = h * _engine.ViewportManager.ScreenHeight;
+                    h = h * _engine.ViewportManager.pointScaleY;
                     y = cy - (h / 2f);
                 }
             }
-            if (_engine.ViewportManager.GetScreenResolution().W > 0 && _engine.ViewportManager.GetScreenResolution().H > 0)
+            if (_engine.ViewportManager.BaseSize().W > 0 && _engine.ViewportManager.BaseSize().H > 0)
             {
                 float cx = x + (w / 2);
                 // The width comes from the height so the image keeps a 4:3 look on a screen of any
                 // aspect ratio, centred on the same x. For example, with h = 250 on 1920×1080, w =
                 // 250·4/3·1080/1920 = 187.5.
-                w = h * 4 / 3 * _engine.ViewportManager.GetScreenResolution().H / _engine.ViewportManager.GetScreenResolution().W;
+                w = h * 4 / 3 * _engine.ViewportManager.BaseSize().H / _engine.ViewportManager.BaseSize().W;
                 x = cx - (w / 2f);
             }
 
@@ -551,7 +551,7 @@ namespace App.Friends
             if (_operationMode != 2 && !_texsSrites[0].HasTexture()) { return true; }
             if (_fadeMode < 1) { return true; }
             // The returned flag tells the end of Draw whether NormalMatrix has to be restored.
-            bool mirrorNavigationMatrix = _engine.SceneRenderer.InvertMatrix(true);
+            bool mirrorNavigationMatrix = _engine.SceneRenderer.TryPrepare(true);
             if (_operationMode == 2)
             {
                 _videoDlg.DrawAllSets();
@@ -618,7 +618,7 @@ namespace App.Friends
 
             if (mirrorNavigationMatrix)
             {
-                _engine.SceneRenderer.NormalMatrix();
+                _engine.SceneRenderer.FinishFrame();
             }
             return true;
         }

@@ -135,37 +135,37 @@ namespace App.Friends {
 				bool setupOk = false;
 				// The collection is tagged with the current layout before its window is built.
 				// Each Create method then sets the same layout again.
-				newColl.SetLayout(inParentWinP.GetCurUiLayoutDevice());
+				newColl.SetLayout(inParentWinP.GetLayout());
 				// Exactly one window builder runs for each known layout value, chosen from the
 				// manager's current layout.
-				if(inParentWinP.GetCurUiLayoutDevice() == AppGame.Layout.Desktop) {
+				if(inParentWinP.GetLayout() == AppGame.Layout.Desktop) {
 					CreateDesktopWindow(newColl);
 					setupOk = true;
 				}
-				if(inParentWinP.GetCurUiLayoutDevice() == AppGame.Layout.PhonePortrait) {
+				if(inParentWinP.GetLayout() == AppGame.Layout.PhonePortrait) {
 					CreatePhonePortraitWindow(newColl);
 					setupOk = true;
 				}
-				if(inParentWinP.GetCurUiLayoutDevice() == AppGame.Layout.PhoneLandscape) {
+				if(inParentWinP.GetLayout() == AppGame.Layout.PhoneLandscape) {
 					CreatePhoneLandscapeWindow(newColl);
 					setupOk = true;
 				}
-				if(inParentWinP.GetCurUiLayoutDevice() == AppGame.Layout.TabletPortrait) {
+				if(inParentWinP.GetLayout() == AppGame.Layout.TabletPortrait) {
 					CreateTabletPortraitWindow(newColl);
 					setupOk = true;
 				}
-				if(inParentWinP.GetCurUiLayoutDevice() == AppGame.Layout.TabletLandscape) {
+				if(inParentWinP.GetLayout() == AppGame.Layout.TabletLandscape) {
 					CreateTabletLandscapeWindow(newColl);
 					setupOk = true;
 				}
 				
 				// These branches run only if no builder above has run yet. They map tablet layouts
 				// to the phone window of the same orientation.
-				if(!setupOk && inParentWinP.GetCurUiLayoutDevice() == AppGame.Layout.TabletPortrait) {
+				if(!setupOk && inParentWinP.GetLayout() == AppGame.Layout.TabletPortrait) {
 					CreatePhonePortraitWindow(newColl);
 					setupOk = true;
 				}
-				if(!setupOk && inParentWinP.GetCurUiLayoutDevice() == AppGame.Layout.TabletLandscape) {
+				if(!setupOk && inParentWinP.GetLayout() == AppGame.Layout.TabletLandscape) {
 					CreatePhoneLandscapeWindow(newColl);
 					setupOk = true;
 				}
@@ -305,10 +305,10 @@ namespace App.Friends {
 					"Upgrade your game - Get Solitaire 3D!", 5.0f, 5.0f, 630, 35);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.SetActionOnPress("Upgrade_GetGame");
+				TitleLabel.LookupText("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
@@ -319,7 +319,7 @@ namespace App.Friends {
 					"", 5.0f, 50, 630, 385);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetColFilter(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -333,10 +333,10 @@ namespace App.Friends {
 					"Later", 560, 445, 70, 25);
 			if(DoneButton != null) {
 				DoneButton.SetText("Main");
-				DoneButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.SetActionOnPress("Common_DoLater");
+				DoneButton.LookupText("Common_DoLater");
 			} else {
 				result = false;
 			}
@@ -345,10 +345,10 @@ namespace App.Friends {
 					"Get It!", 465, 445, 80, 25);
 			if(GetButton != null) {
 				GetButton.SetText("Main");
-				GetButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.SetActionOnPress("Common_GetIt");
+				GetButton.LookupText("Common_GetIt");
 			} else {
 				result = false;
 			}
@@ -358,7 +358,7 @@ namespace App.Friends {
 					"Current Game", 225, 440, 190, 35);
 			if(CurrentGameLabel != null) {
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -369,7 +369,7 @@ namespace App.Friends {
 					"<", 195, 440, 30, 35);
 			if(PrevGameButton != null) {
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -379,7 +379,7 @@ namespace App.Friends {
 					">", 415, 440, 30, 35);
 			if(NextGameButton != null) {
 				NextGameButton.SetText("Main");
-				NextGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -390,10 +390,10 @@ namespace App.Friends {
 					"Full Solitaires List", 10, 445, 165, 25);
 			if(GameListButton != null) {
 				GameListButton.SetText("Main");
-				GameListButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.SetActionOnPress("Upgrade_SolitairesGameList");
+				GameListButton.LookupText("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -463,12 +463,12 @@ namespace App.Friends {
 			TitleLabel = mainWin.GetFirstGroup().AddButton("Title", Control.ControlKind.Button, "Back1",
 					"Upgrade your game - Get Solitaire 3D!", 0.0f, 0.0f, 640, 45);
 			if(TitleLabel != null) {
-				TitleLabel.SetLocked(true);
+				TitleLabel.SetAutoScale(true);
 				TitleLabel.SetText("Main");
-				TitleLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.SetActionOnPress("Upgrade_GetGame");
+				TitleLabel.LookupText("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
@@ -479,7 +479,7 @@ namespace App.Friends {
 					"", 0.0f, 45, 640, 435);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetColFilter(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -492,12 +492,12 @@ namespace App.Friends {
 			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 495, 430, 134.89f, 45);
 			if(DoneButton != null) {
-				DoneButton.SetLocked(true);
+				DoneButton.SetAutoScale(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.SetActionOnPress("Common_DoLater");
+				DoneButton.LookupText("Common_DoLater");
 			} else {
 				result = false;
 			}
@@ -505,12 +505,12 @@ namespace App.Friends {
 			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 10.0f, 430, 135, 45);
 			if(GetButton != null) {
-				GetButton.SetLocked(true);
+				GetButton.SetAutoScale(true);
 				GetButton.SetText("Main");
-				GetButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.SetActionOnPress("Common_GetIt");
+				GetButton.LookupText("Common_GetIt");
 			} else {
 				result = false;
 			}
@@ -521,9 +521,9 @@ namespace App.Friends {
 			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 95, 385, 450, 45);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetLocked(true);
+				CurrentGameLabel.SetAutoScale(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -535,9 +535,9 @@ namespace App.Friends {
 				// The arrows start disabled in this layout, while the tablet and desktop layouts
 				// leave them enabled.
 				PrevGameButton.SetDisabled(true);
-				PrevGameButton.SetLocked(true);
+				PrevGameButton.SetAutoScale(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -547,9 +547,9 @@ namespace App.Friends {
 					">", 555, 385, 60, 45);
 			if(NextGameButton != null) {
 				NextGameButton.SetDisabled(true);
-				NextGameButton.SetLocked(true);
+				NextGameButton.SetAutoScale(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -559,12 +559,12 @@ namespace App.Friends {
 			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 160, 430, 320, 45);
 			if(GameListButton != null) {
-				GameListButton.SetLocked(true);
+				GameListButton.SetAutoScale(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.SetActionOnPress("Upgrade_SolitairesGameList");
+				GameListButton.LookupText("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -634,10 +634,10 @@ namespace App.Friends {
 					"Upgrade your game - Get Solitaire 3D!", 0.0f, 0.0f, 640, 55);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.SetActionOnPress("Upgrade_GetGame");
+				TitleLabel.LookupText("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
@@ -646,7 +646,7 @@ namespace App.Friends {
 					"", 0.0f, 55, 640, 425);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetColFilter(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -659,12 +659,12 @@ namespace App.Friends {
 			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 540, 425, 95, 50);
 			if(DoneButton != null) {
-				DoneButton.SetLocked(true);
+				DoneButton.SetAutoScale(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.SetActionOnPress("Common_DoLater");
+				DoneButton.LookupText("Common_DoLater");
 			} else {
 				result = false;
 			}
@@ -674,12 +674,12 @@ namespace App.Friends {
 			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 5.0f, 425, 95, 50);
 			if(GetButton != null) {
-				GetButton.SetLocked(true);
+				GetButton.SetAutoScale(true);
 				GetButton.SetText("Main");
-				GetButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.SetActionOnPress("Common_GetIt");
+				GetButton.LookupText("Common_GetIt");
 			} else {
 				result = false;
 			}
@@ -689,9 +689,9 @@ namespace App.Friends {
 			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 185, 425, 270, 50);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetLocked(true);
+				CurrentGameLabel.SetAutoScale(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -701,9 +701,9 @@ namespace App.Friends {
 					"<", 120, 425, 60, 50);
 			if(PrevGameButton != null) {
 				PrevGameButton.SetDisabled(true);
-				PrevGameButton.SetLocked(true);
+				PrevGameButton.SetAutoScale(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -713,9 +713,9 @@ namespace App.Friends {
 					">", 460, 425, 60, 50);
 			if(NextGameButton != null) {
 				NextGameButton.SetDisabled(true);
-				NextGameButton.SetLocked(true);
+				NextGameButton.SetAutoScale(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -727,12 +727,12 @@ namespace App.Friends {
 			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 172.5f, 375, 295, 50);
 			if(GameListButton != null) {
-				GameListButton.SetLocked(true);
+				GameListButton.SetAutoScale(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.SetActionOnPress("Upgrade_SolitairesGameList");
+				GameListButton.LookupText("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -803,10 +803,10 @@ namespace App.Friends {
 					"Upgrade your game - Get Solitaire 3D!", 29.57f, 11.74f, 580.85f, 50);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.SetActionOnPress("Upgrade_GetGame");
+				TitleLabel.LookupText("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
@@ -816,7 +816,7 @@ namespace App.Friends {
 					"", 29.57f, 64.89f, 580.85f, 362.43f);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetColFilter(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -829,12 +829,12 @@ namespace App.Friends {
 			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 489.83f, 437.91f, 119.89f, 30);
 			if(DoneButton != null) {
-				DoneButton.SetLocked(true);
+				DoneButton.SetAutoScale(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.SetActionOnPress("Common_DoLater");
+				DoneButton.LookupText("Common_DoLater");
 			} else {
 				result = false;
 			}
@@ -844,12 +844,12 @@ namespace App.Friends {
 			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 29.57f, 437.91f, 119.89f, 30);
 			if(GetButton != null) {
-				GetButton.SetLocked(true);
+				GetButton.SetAutoScale(true);
 				GetButton.SetText("Main");
-				GetButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.SetActionOnPress("Common_GetIt");
+				GetButton.LookupText("Common_GetIt");
 			} else {
 				result = false;
 			}
@@ -860,9 +860,9 @@ namespace App.Friends {
 			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 205, 437.91f, 230, 30);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetLocked(true);
+				CurrentGameLabel.SetAutoScale(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -871,9 +871,9 @@ namespace App.Friends {
 			PrevGameButton = mainWin.GetFirstGroup().AddButton("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 180, 437.91f, 30, 30);
 			if(PrevGameButton != null) {
-				PrevGameButton.SetLocked(true);
+				PrevGameButton.SetAutoScale(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -882,9 +882,9 @@ namespace App.Friends {
 			NextGameButton = mainWin.GetFirstGroup().AddButton("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 430, 437.91f, 30, 30);
 			if(NextGameButton != null) {
-				NextGameButton.SetLocked(true);
+				NextGameButton.SetAutoScale(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -895,12 +895,12 @@ namespace App.Friends {
 			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 167.5f, 391, 305, 30);
 			if(GameListButton != null) {
-				GameListButton.SetLocked(true);
+				GameListButton.SetAutoScale(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.SetActionOnPress("Upgrade_SolitairesGameList");
+				GameListButton.LookupText("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -969,10 +969,10 @@ namespace App.Friends {
 					"Upgrade your game - Get Solitaire 3D!", 29.57f, 11.74f, 580.85f, 50);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.SetActionOnPress("Upgrade_GetGame");
+				TitleLabel.LookupText("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
@@ -981,7 +981,7 @@ namespace App.Friends {
 					"", 29.57f, 64.89f, 580.85f, 350.43f);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetColFilter(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -994,12 +994,12 @@ namespace App.Friends {
 			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 509.72f, 422.72f, 100, 35);
 			if(DoneButton != null) {
-				DoneButton.SetLocked(true);
+				DoneButton.SetAutoScale(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.SetActionOnPress("Common_DoLater");
+				DoneButton.LookupText("Common_DoLater");
 			} else {
 				result = false;
 			}
@@ -1007,12 +1007,12 @@ namespace App.Friends {
 			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 29.57f, 423.84f, 100, 35);
 			if(GetButton != null) {
-				GetButton.SetLocked(true);
+				GetButton.SetAutoScale(true);
 				GetButton.SetText("Main");
-				GetButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.SetActionOnPress("Common_GetIt");
+				GetButton.LookupText("Common_GetIt");
 			} else {
 				result = false;
 			}
@@ -1021,9 +1021,9 @@ namespace App.Friends {
 			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 205, 440, 230, 35);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetLocked(true);
+				CurrentGameLabel.SetAutoScale(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1032,9 +1032,9 @@ namespace App.Friends {
 			PrevGameButton = mainWin.GetFirstGroup().AddButton("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 180, 440, 30, 35);
 			if(PrevGameButton != null) {
-				PrevGameButton.SetLocked(true);
+				PrevGameButton.SetAutoScale(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1043,9 +1043,9 @@ namespace App.Friends {
 			NextGameButton = mainWin.GetFirstGroup().AddButton("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 430, 440, 30, 35);
 			if(NextGameButton != null) {
-				NextGameButton.SetLocked(true);
+				NextGameButton.SetAutoScale(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1057,12 +1057,12 @@ namespace App.Friends {
 			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 215, 375, 210, 35);
 			if(GameListButton != null) {
-				GameListButton.SetLocked(true);
+				GameListButton.SetAutoScale(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetColFilter(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.SetActionOnPress("Upgrade_SolitairesGameList");
+				GameListButton.LookupText("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}

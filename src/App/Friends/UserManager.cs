@@ -212,7 +212,7 @@ namespace App.Friends
 				
 				fileData.SetName(name);
 				fileData.SetDisplayName(displayName);
-				fileData.SetCountryCode(this.splash.LoadingScreen.GetCountryCode());
+				fileData.SetCountryCode(this.splash.LoadingScreen.GetLocalCountryCode());
 				Log2.Warn("Setting default options not implemented yet.");
 			}
 			else if (fileData.ExtraData != null)

@@ -192,7 +192,7 @@ namespace Solitaire.Core
 
             #region Place fields
 
-            LayoutCells(GetCardScaleOrDefault(), GetCardScaleValue());
+            SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 
             #endregion
 
@@ -315,7 +315,7 @@ namespace Solitaire.Core
         public bool CanPlaceOnReserve(short Template, sbyte Column)
         {
             // Pickups from any pile other than place 600 are always allowed.
-            if (SelectPile(Template) != 600) return true;
+            if (GetPlaceSection(Template) != 600) return true;
             // A pickup from the single reserve is allowed only while its cards plus those picked
             // up total at most 3.
             if (GetPickupCount(Column) + Board.reserves.GetGroup(0).State.NumCards <= 3) return true;
@@ -332,7 +332,7 @@ namespace Solitaire.Core
 
             #region Place fields
 
-            LayoutCells(GetCardScaleOrDefault(), GetCardScaleValue());
+            SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 
             #endregion
 
@@ -614,7 +614,7 @@ namespace Solitaire.Core
 
             #region Place fields
 
-            LayoutCells(GetCardScaleOrDefault(), GetCardScaleValue());
+            SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 
             #endregion
 
@@ -752,7 +752,7 @@ namespace Solitaire.Core
 
             // An unreadable, mismatched-version or empty-list file is deleted so that later saves
             // start from a fresh list.
-            OngoingGames games = boardView.Session.A<OngoingGames>(path, out bool ok);
+            OngoingGames games = boardView.Session.TryReadObjectFromFile<OngoingGames>(path, out bool ok);
             if (!ok || games == null)
             {
                 DataFile.DeleteFile(path, true); return null;
@@ -785,7 +785,7 @@ namespace Solitaire.Core
             // Entries are appended without checking for duplicates, so one game and seed can
             // appear more than once.
             games.Games.Add(game);
-            if (!boardView.Session.B(GetSaveFilePath(true), games)) return false;
+            if (!boardView.Session.SaveEncryptedObject(GetSaveFilePath(true), games)) return false;
             return true;
         }
         internal bool RemoveOngoingGame()
@@ -826,7 +826,7 @@ namespace Solitaire.Core
                 return false;
             }
 
-            if (!boardView.Session.B(GetSaveFilePath(true), games)) return false;
+            if (!boardView.Session.SaveEncryptedObject(GetSaveFilePath(true), games)) return false;
             return true;
         }
         private bool HasOngoingGame()
@@ -835,7 +835,7 @@ namespace Solitaire.Core
             OngoingGames games = LoadOngoingGames();
             if (games == null) return false;
             if (games.Games == null) return false;
-            OngoingGame game = games.Games.Where((entry) => IsSameGame(entry)).FirstOrDefault();
+            OngoingGame game = games.Games.Where((entry) => GameStillAvailable(entry)).FirstOrDefault();
             return game != null;
         }
         public void RenderBoard()
@@ -843,7 +843,7 @@ namespace Solitaire.Core
             if (!Board.isDealing) return;
             if (Board.vars.ShowDeck)
             {
-                cardFactory.A(Board.ruleSet);
+                cardFactory.DrawPile(Board.ruleSet);
                 // The deck count shows only when enabled, the stock is not empty and its bottom
                 // card is face down.
                 if (gameHost.GetOptions(false).Misc.ShowDeckNumCards
@@ -866,29 +866,29 @@ namespace Solitaire.Core
             }
             if (Board.vars.ShowWaste)
             {
-                cardFactory.A(Board.rules);
+                cardFactory.DrawPile(Board.rules);
             }
             for (int i = 0; i < Board.cells.GetCount(); i++)
             {
-                cardFactory.A(Board.cells.GetGroup(i));
+                cardFactory.DrawPile(Board.cells.GetGroup(i));
             }
             for (int i = 0; i < Board.foundations.GetCount(); i++)
             {
-                cardFactory.A(Board.foundations.GetGroup(i));
+                cardFactory.DrawPile(Board.foundations.GetGroup(i));
             }
             for (int i = 0; i < Board.fans.GetCount(); i++)
             {
-                cardFactory.A(Board.fans.GetGroup(i));
+                cardFactory.DrawPile(Board.fans.GetGroup(i));
             }
             for (int i = 0; i < Board.tableaus.GetCount(); i++)
             {
-                cardFactory.A(Board.tableaus.GetGroup(i));
+                cardFactory.DrawPile(Board.tableaus.GetGroup(i));
             }
             if (Board.vars.ShowReserve > 0)
             {
                 for (int i = 0; i < Board.reserves.GetCount(); i++)
                 {
-                    cardFactory.A(Board.reserves.GetGroup(i));
+                    cardFactory.DrawPile(Board.reserves.GetGroup(i));
                 }
             }
             // On phones and tablets a scrolled drag draws the selection at the drag offset first,
@@ -902,7 +902,7 @@ namespace Solitaire.Core
                 Board.selection.cardGroup.State.Pos.X -= dragOffset.X;
                 Board.selection.cardGroup.State.Pos.Y += dragOffset.Y;
                 Board.selection.cardGroup.UpdateTransform();
-                cardFactory.A(Board.selection.cardGroup);
+                cardFactory.DrawPile(Board.selection.cardGroup);
             }
             else
             {
@@ -918,7 +918,7 @@ namespace Solitaire.Core
                     Board.selection.cardGroup.State.Pos.Y += 1.5f;
                     Board.selection.cardGroup.UpdateTransform();
                 }
-                cardFactory.A(Board.selection.cardGroup);
+                cardFactory.DrawPile(Board.selection.cardGroup);
             }
             if (variant == StonewallIndex || variant == ClockIndex)
             {
@@ -939,59 +939,59 @@ namespace Solitaire.Core
             {
                 // The count is anchored on the last card of the pile, or on the pile itself when
                 // it is empty.
-                boardView.SceneRenderer.B(group.State.Pos.X + group.GetCardAt(group.State.NumCards - 1).FixedPos2.X,
+                boardView.SceneRenderer.SetTranslation(group.State.Pos.X + group.GetCardAt(group.State.NumCards - 1).FixedPos2.X,
                     group.State.Pos.Y + group.GetCardAt(group.State.NumCards - 1).FixedPos2.Y,
                     group.State.Pos.Z + group.GetCardAt(group.State.NumCards - 1).FixedPos2.Z);
             }
             else
             {
-                boardView.SceneRenderer.B(group.State.Pos.X,
+                boardView.SceneRenderer.SetTranslation(group.State.Pos.X,
                     group.State.Pos.Y,
                     group.State.Pos.Z);
             }
             if (IsWideScreen())
             {
-                gameHost.GetDisplay().g();
-                float k = gameHost.GetScreens(false).g().b();
-                gameHost.GetDisplay().A(k, k, k, 0.7f);
+                gameHost.GetDisplay().BeginPureDrawing();
+                float k = gameHost.GetScreens(false).PeekState().GetCardsBrightness();
+                gameHost.GetDisplay().SetTint(k, k, k, 0.7f);
                 if (UsesIpadLayout())
                 {
                     if (IsAlternateMode())
                     {
-                        gameHost.GetDisplay().A(0.12f, 0.12f);
+                        gameHost.GetDisplay().SetScale(0.12f, 0.12f);
                     }
                     else
                     {
-                        gameHost.GetDisplay().A(0.2f, 0.2f);
+                        gameHost.GetDisplay().SetScale(0.2f, 0.2f);
                     }
                 }
                 else
                 {
                     if (IsAlternateMode())
                     {
-                        gameHost.GetDisplay().A(0.11f, 0.12f);
+                        gameHost.GetDisplay().SetScale(0.11f, 0.12f);
                     }
                     else
                     {
-                        gameHost.GetDisplay().A(0.24f, 0.26f);
+                        gameHost.GetDisplay().SetScale(0.24f, 0.26f);
                     }
                 }
-                gameHost.GetDisplay().A(0f, 0f, label, false);
-                gameHost.GetDisplay().h();
+                gameHost.GetDisplay().DrawTextAligned(0f, 0f, label, false);
+                gameHost.GetDisplay().EndDrawing();
             }
             else
             {
                 // Outside wide-screen layouts the count is drawn twice: a dark copy slightly
                 // offset as a shadow, then the light text on top.
-                boardView.SceneRenderer.u();
-                gameHost.GetDisplay().g();
-                gameHost.GetDisplay().A(0.12f, 0.14f);
-                gameHost.GetDisplay().A(0, 0, 0, 0.9f);
-                gameHost.GetDisplay().A(0.14f, 0.16f, label, false);
-                gameHost.GetDisplay().A(1, 1, 1, 0.7f);
-                gameHost.GetDisplay().A(0f, 0f, label, false);
-                gameHost.GetDisplay().h();
-                boardView.SceneRenderer.U();
+                boardView.SceneRenderer.DisableLighting();
+                gameHost.GetDisplay().BeginPureDrawing();
+                gameHost.GetDisplay().SetScale(0.12f, 0.14f);
+                gameHost.GetDisplay().SetTint(0, 0, 0, 0.9f);
+                gameHost.GetDisplay().DrawTextAligned(0.14f, 0.16f, label, false);
+                gameHost.GetDisplay().SetTint(1, 1, 1, 0.7f);
+                gameHost.GetDisplay().DrawTextAligned(0f, 0f, label, false);
+                gameHost.GetDisplay().EndDrawing();
+                boardView.SceneRenderer.EnableLighting();
             }
         }
     }

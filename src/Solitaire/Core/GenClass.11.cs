@@ -3436,6 +3436,151 @@ namespace Solitaire.Core
             }
             return true;
         }
+
+        /// <summary>
+        /// Fills fullGameList with one row per GameCode, in GameCode order, and builds the matching
+        /// catalogue (gameInfos) with BuildGameList, so a full-list index finds both the row and its
+        /// title and rules. Each row gives the file name (the English title without spaces or
+        /// punctuation), the code, the routine that sets the variant up, the reserve, foundation,
+        /// tableau and fan counts, the four autoplay flags (set where the variant's autoplay goes
+        /// through TryAutoplay), and RandomDeal and IsReady. Does nothing while the list is filled.
+        /// </summary>
+        private void FillFullGameList()
+        {
+            if (fullGameList.Count != 0)
+            {
+                return;
+            }
+            fullGameList.Add(new FullGameInfo("Accordion", GameCode.ACCO, new StartAction(BuildPyramidLayout), 0, 0, 0, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("AcesUp", GameCode.ACUP, new StartAction(AcesUp3ADeal), 0, 1, 4, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("AgnesBernauer", GameCode.AGBE, new StartAction(SetUpReserveDeal), 7, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("AgnesSorel", GameCode.AGSO, new StartAction(SetUpReserveDeal), 7, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("AlgerianPatience", GameCode.ALGP, new StartAction(BuildReserveLayout), 6, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Alternations", GameCode.ALTE, new StartAction(BuildWasteLayout), 0, 8, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("AustralianPatience", GameCode.AUSP, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("AustralianPatienceEasier", GameCode.AUS2, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("BakersDozen", GameCode.BADO, new StartAction(BuildTableauLayout), 0, 4, 13, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("BakersGame", GameCode.BAGA, new StartAction(SetUpTableauGame), 0, 4, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Baroness", GameCode.BARO, new StartAction(BuildReserveLayout2), 0, 0, 5, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("BeleagueredCastle", GameCode.BECA, new StartAction(BuildFreeCellLayout), 0, 4, 0, 8, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("BlackHole", GameCode.BLHO, new StartAction(BuildFanLayout2), 0, 0, 0, 17, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("BlindAlleys", GameCode.BLAL, new StartAction(SetupVariantLayout), 0, 4, 6, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("BlondesAndBrunettes", GameCode.BLBR, new StartAction(Spider1SuitDeal), 1, 8, 9, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Breakwater", GameCode.BRKW, new StartAction(BuildWasteLayout), 0, 8, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Brigade", GameCode.BRIG, new StartAction(BuildFirstLayout), 1, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Bristol", GameCode.BRIS, new StartAction(DealBakersGame), 3, 4, 0, 8, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("BuffaloBill", GameCode.BUBI, new StartAction(BuildFanLayout), 0, 8, 0, 26, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Calculation", GameCode.CALC, new StartAction(MyLittleSecret), 0, 4, 4, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Canfield", GameCode.CANF, new StartAction(SetUpTripleDeal), 1, 4, 4, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("CastlesinSpain", GameCode.CAIS, new StartAction(BuildTableauLayout), 0, 4, 13, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ChineseSolitaire", GameCode.CHSO, new StartAction(SetupFoundations), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ChineseSolitaireEasier", GameCode.CHS2, new StartAction(SetupFoundations), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Cicely", GameCode.CICY, new StartAction(SetUpVariantLayout), 0, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Clock", GameCode.CLOC, new StartAction(BuildFanGame), 0, 0, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Coleopter", GameCode.COLE, new StartAction(SetUpPyramidDeal), 0, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Colorado", GameCode.COLR, new StartAction(BuildTableauLayout2), 0, 8, 20, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("CrazyQuilt", GameCode.CRQU, new StartAction(SetupEightByEight), 0, 8, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("CrazyQuiltEasier", GameCode.CRQ3, new StartAction(SetupEightByEight), 0, 8, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Cresent", GameCode.CRES, new StartAction(SetUpWheelGame), 0, 8, 20, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Cruel", GameCode.CRUL, new StartAction(BuildTableauLayout), 0, 4, 12, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("CurdsandWhey", GameCode.CUWH, new StartAction(DealTwoDecksLayout), 0, 0, 13, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("CurdsandWheyEasier", GameCode.CUW2, new StartAction(DealTwoDecksLayout), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("DoubleEasthaven", GameCode.DEHN, new StartAction(SetupVariantLayout), 0, 8, 9, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("DoubleKlondike", GameCode.DOKL, new StartAction(SetupVariantLayout), 0, 8, 9, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("DoubleScorpion", GameCode.DSCR, new StartAction(LayoutAlternate), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("DoubleScorpionEasier", GameCode.DSC2, new StartAction(LayoutAlternate), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("DoubleYukon", GameCode.DOYU, new StartAction(SetUpWasteDeal), 0, 8, 10, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Easthaven", GameCode.EHVN, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("EightOff", GameCode.EIOF, new StartAction(SetUpTableauGame), 0, 4, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Fan", GameCode.FANN, new StartAction(BuildLayout), 0, 4, 0, 18, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("FlowerGarden", GameCode.FLGA, new StartAction(BuildFirstLayout), 1, 4, 6, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("FortyandEight", GameCode.FOR8, new StartAction(MasterDealBase), 0, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("FortyThieves", GameCode.FOTH, new StartAction(MasterDealBase), 0, 8, 10, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("FortyThievesEasier", GameCode.FOTE, new StartAction(MasterDealBase), 0, 8, 10, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("FourteenOut", GameCode.FRTO, new StartAction(DealPyramidLayout), 0, 0, 0, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("FreeCell", GameCode.FRCE, new StartAction(SetUpTableauGame), 0, 4, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Gaps", GameCode.GAPS, new StartAction(DealSpiderLayout), 1, 0, 52, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Gargantua", GameCode.GARG, new StartAction(SetUpKlondikeDeal), 0, 8, 9, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Giant", GameCode.GIAN, new StartAction(DealBeleaguered), 0, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Giza", GameCode.GIZA, new StartAction(BuildStandardLayout), 0, 0, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Golf", GameCode.GOLF, new StartAction(DoubleFlourish), 0, 1, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("GoodMeasure", GameCode.GDMS, new StartAction(BuildTableauLayout), 0, 4, 10, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("GrandfathersClock", GameCode.GRCL, new StartAction(BuildFoundationLayout), 0, 12, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Harp", GameCode.HARP, new StartAction(SetUpKlondikeDeal), 0, 8, 9, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Intelligence", GameCode.INTE, new StartAction(BuildLayout), 0, 8, 0, 18, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Interchange", GameCode.INCH, new StartAction(SetUpKlondikeDeal), 0, 8, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Kings", GameCode.KING, new StartAction(TwilightSagaDeal), 0, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("KingsdownEights", GameCode.KDN8, new StartAction(SetUpSingleStackLayout), 8, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Klondike", GameCode.KLON, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("KlondikeEasier", GameCode.KLO2, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("LaBelleLucie", GameCode.LBLU, new StartAction(BuildLayout), 0, 4, 0, 18, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("LaNivernaise", GameCode.LNIV, new StartAction(SetUpVariantLayout), 0, 8, 6, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("LasVegasSolitaire", GameCode.LAVE, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("LasVegasSolitaireEasier", GameCode.LAV2, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Martha", GameCode.MART, new StartAction(BuildTwelvePileLayout), 0, 4, 12, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Memory", GameCode.MEMO, new StartAction(SetupDoubleDeck), 0, 0, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Memory2", GameCode.MEM2, new StartAction(SetupDoubleDeck), 0, 0, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("MissMilligan", GameCode.MIMI, new StartAction(SetUpFlipDeal), 1, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("MonteCarlo", GameCode.MOCA, new StartAction(SetupFiveColumns), 0, 0, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("NewYork", GameCode.NEYO, new StartAction(DealYukonLayout), 3, 8, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("NumberTen", GameCode.NUTE, new StartAction(MasterDealBase), 0, 8, 10, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Osmosis", GameCode.OSMO, new StartAction(SetupFourStacks), 0, 4, 0, 4, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Peek", GameCode.PEEK, new StartAction(SetupFourStacks), 0, 4, 0, 4, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Penguin", GameCode.PENG, new StartAction(DealCanfieldLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Perseverance", GameCode.PERS, new StartAction(BuildTableauLayout), 0, 4, 12, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("PokerShuffle", GameCode.POSH, new StartAction(SetupPyramidLayout), 0, 0, 25, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("PokerSquare", GameCode.POSQ, new StartAction(SetupPyramidLayout), 0, 0, 25, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("PyramidA", GameCode.PYRA, new StartAction(BuildStandardLayout), 0, 0, 0, 28, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("PyramidB", GameCode.PYRB, new StartAction(BuildStandardLayout), 0, 0, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("QueenofItaly", GameCode.QOIT, new StartAction(Spider1SuitDeal), 1, 8, 9, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("RougeetNoir", GameCode.RENO, new StartAction(SetUpSpiderDeal), 0, 8, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("RussianSolitaire", GameCode.RUSO, new StartAction(SetUpWasteDeal), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Scorpion", GameCode.SCOR, new StartAction(LayoutAlternate), 0, 4, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ScorpionEasier", GameCode.SCR2, new StartAction(LayoutAlternate), 1, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ScorpionII", GameCode.SCII, new StartAction(LayoutAlternate), 1, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ScorpionIIEasier", GameCode.SCI2, new StartAction(LayoutAlternate), 1, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SeaTowers", GameCode.SEAT, new StartAction(SetUpTableauGame), 0, 4, 10, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Shamrocks", GameCode.SHAM, new StartAction(BuildLayout), 0, 4, 0, 18, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SimonJester", GameCode.SIMJ, new StartAction(DealLayout), 0, 0, 14, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SimpleSimon", GameCode.SIMO, new StartAction(DealLayout), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SirTommy", GameCode.SIRT, new StartAction(MyLittleSecret), 0, 4, 4, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spider", GameCode.SPID, new StartAction(DealLayout), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spider3Suits", GameCode.SP3S, new StartAction(DealLayout), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spider2Suits", GameCode.SP2S, new StartAction(DealLayout), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spider1Suit", GameCode.SP1S, new StartAction(DealLayout), 0, 0, 10, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SpiderTrap", GameCode.SPTR, new StartAction(StartNewGameLayout), 1, 4, 5, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SpiderTripleDeck", GameCode.SPTD, new StartAction(DealLayout), 0, 0, 12, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spiderette", GameCode.SPTT, new StartAction(DealLayout), 0, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spiderette3Suits", GameCode.SPT3, new StartAction(DealLayout), 0, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spiderette2Suits", GameCode.SPT2, new StartAction(DealLayout), 0, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spiderette1Suit", GameCode.SPT1, new StartAction(DealLayout), 0, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SpidersCrossing", GameCode.SPCO, new StartAction(LayoutCellVariant), 0, 0, 9, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("SpidersCrossingTripleDeck", GameCode.SCTD, new StartAction(LayoutCellVariant), 0, 0, 11, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Spiral", GameCode.SPIR, new StartAction(BuildPyramidLayout), 0, 0, 0, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Steps", GameCode.STEP, new StartAction(SetUpKlondikeDeal), 0, 8, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Stonewall", GameCode.STON, new StartAction(BuildFirstLayout), 1, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Strategy", GameCode.STRA, new StartAction(MyLittleSecret), 0, 4, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Streets", GameCode.STRE, new StartAction(MasterDealBase), 0, 8, 10, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ThreeBlindMice", GameCode.TBMI, new StartAction(LayoutAlternate), 1, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ThreeCell", GameCode.THCE, new StartAction(SetUpTableauGame), 0, 4, 8, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ThreeShufflesandaDraw", GameCode.TSAD, new StartAction(BuildLayout), 0, 4, 0, 18, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("ThumbandPouch", GameCode.TAPO, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Tournament", GameCode.TOUR, new StartAction(SetUpVariantLayout), 0, 8, 6, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("TriPeaksSolitaire", GameCode.TRPE, new StartAction(BuildStandardLayout), 0, 1, 0, 28, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("TripleEasthaven", GameCode.TEHN, new StartAction(SetupVariantLayout), 0, 12, 12, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("TripleKlondike", GameCode.TRKL, new StartAction(SetupVariantLayout), 0, 12, 13, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("TutsTomb", GameCode.TUTO, new StartAction(BuildStandardLayout), 0, 0, 0, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Twenty", GameCode.TWEN, new StartAction(BuildSecondLayout), 20, 8, 0, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Unlimited", GameCode.UNLI, new StartAction(SetUpKlondikeDeal), 0, 8, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("WaningMoon", GameCode.WAMO, new StartAction(AcesUp2ADeal), 0, 8, 13, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Wasp", GameCode.WASP, new StartAction(LayoutAlternate), 1, 0, 7, 0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)0, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Westcliff", GameCode.WCLF, new StartAction(SetupVariantLayout), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            fullGameList.Add(new FullGameInfo("Yukon", GameCode.YUKO, new StartAction(SetUpWasteDeal), 0, 4, 7, 0, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1, (sbyte)1));
+            if (gameInfos.Count == 0)
+            {
+                BuildGameList();
+            }
+        }
         #endregion BuildGameList
     }
 }

@@ -134,7 +134,7 @@ namespace Solitaire.Core
 
         private string LookupText(string name)
         {
-            return PathUtil.DecorateFileName(ContentPaths.LayoutsPath, name, false, false);
+            return PathUtil.CombinePath(ContentPaths.LayoutsPath, name, false, false);
         }
 
         /// <summary>
@@ -877,13 +877,13 @@ namespace Solitaire.Core
         public float GetScaledX(int num)
         {
             // X values are in card-spacing units. For example, 2.5 with a spacing of 40 gives 100.
-            return layout.TheMCardSpacing * GetX(num, false);
+            return layout.CardWidth * GetX(num, false);
         }
 
         public float GetScaledXOffset(int num, float addToIt)
         {
             // The offset is added before scaling. For example, (2 + 0.5) * 40 gives 100.
-            return layout.TheMCardSpacing * (GetX(num, false) + addToIt);
+            return layout.CardWidth * (GetX(num, false) + addToIt);
         }
 
         public float GetY(int num, bool errorFree = false)
@@ -911,18 +911,18 @@ namespace Solitaire.Core
         public float GetScaledY(int num)
         {
             // Y values are in card-height units, scaled the same way as X by spacing.
-            return layout.TheMCardHeight * GetY(num, false);
+            return layout.CardHeight * GetY(num, false);
         }
 
         public float GetScaledYOffset(int num, float addToIt)
         {
-            return layout.TheMCardHeight * (GetY(num, false) + addToIt);
+            return layout.CardHeight * (GetY(num, false) + addToIt);
         }
 
         public void ClearSetup()
         {
             GameCount = 0;
-            NumberOfSetupGamesGoingToBeSetup = 0;
+            VisibleGameCount = 0;
             GamesLoaded = 0;
             FullSetSavedIndex = -1;
             savedExtraGameUnlocked = null;
@@ -945,6 +945,10 @@ namespace Solitaire.Core
 
             GamesLoaded = 0;
             GameCount = 0;            
+
+            // The full list is filled on the first build and again after ResetAllStates has
+            // cleared it.
+            FillFullGameList();
 
             List<GameCode> gameCodes = new List<GameCode>();
             
@@ -1453,7 +1457,7 @@ namespace Solitaire.Core
                     return GetFullGameName(gameNum);              
 
                 case PlaceKind.GameString:
-                    return LanguageManager.FetchText(gameInfos[gameNum]?.Path)?.ToText();
+                    return LanguageManager.FetchText(gameInfos[gameNum]?.Path)?.GetKey();
 
                 case PlaceKind.GameCardTypes:
                     {
@@ -1474,9 +1478,9 @@ namespace Solitaire.Core
                             }
                             else
                             {
-                                descriptionFirst = LanguageManager.FetchText(gameInfos[gameNum].Entries[subItem0].Name)?.ToText();
+                                descriptionFirst = LanguageManager.FetchText(gameInfos[gameNum].Entries[subItem0].Name)?.GetKey();
                             }                            
-                            description = LanguageManager.FetchText(gameInfos[gameNum].Entries[subItem0].Label)?.ToText();
+                            description = LanguageManager.FetchText(gameInfos[gameNum].Entries[subItem0].Label)?.GetKey();
 
                             // On phones and tablets these games mirror their layout horizontally,
                             // so left and right placement labels are swapped for them. The four
@@ -1490,22 +1494,22 @@ namespace Solitaire.Core
                                     {
                                         if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_Left"))
                                         {
-                                            description = LanguageManager.FetchText("RulePlace_Right")?.ToText();
+                                            description = LanguageManager.FetchText("RulePlace_Right")?.GetKey();
                                         }
 
                                         if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_TopLeft"))
                                         {
-                                            description = LanguageManager.FetchText("RulePlace_TopRight").ToText();
+                                            description = LanguageManager.FetchText("RulePlace_TopRight").GetKey();
                                         }
 
                                         if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_Right"))
                                         {
-                                            description = LanguageManager.FetchText("RulePlace_Left").ToText();
+                                            description = LanguageManager.FetchText("RulePlace_Left").GetKey();
                                         }
 
                                         if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_TopRight"))
                                         {
-                                            description = LanguageManager.FetchText("RulePlace_TopLeft").ToText();
+                                            description = LanguageManager.FetchText("RulePlace_TopLeft").GetKey();
                                         }
                                     }
                                 }
@@ -1518,24 +1522,24 @@ namespace Solitaire.Core
                             {
                                 if (doCompatibilityChanges == true && IsFoundationMode(variant) == true && StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_TopRight"))
                                 {
-                                    description = LanguageManager.FetchText("RulePlace_BottomLeft")?.ToText();
+                                    description = LanguageManager.FetchText("RulePlace_BottomLeft")?.GetKey();
                                 }
 
                                 if (doCompatibilityChanges == true && variant == ExtraVariantB)
                                 {
                                     if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_Top"))
                                     {
-                                        description = LanguageManager.FetchText("RulePlace_Right")?.ToText();
+                                        description = LanguageManager.FetchText("RulePlace_Right")?.GetKey();
                                     }
 
                                     if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_Bottom"))
                                     {
-                                        description = LanguageManager.FetchText("RulePlace_Center")?.ToText();
+                                        description = LanguageManager.FetchText("RulePlace_Center")?.GetKey();
                                     }
 
                                     if (StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_Center"))
                                     {
-                                        description = LanguageManager.FetchText("RulePlace_Top")?.ToText();
+                                        description = LanguageManager.FetchText("RulePlace_Top")?.GetKey();
                                     }
                                 }
                             }
@@ -1546,7 +1550,7 @@ namespace Solitaire.Core
                             {
                                 if (doCompatibilityChanges == true && variant == ModeLastCardsFaceUp && StringExtensions.EqualsNullSafe(gameInfos[gameNum].Entries[subItem0].Label, "RulePlace_BottomLeft"))
                                 {
-                                    description = LanguageManager.FetchText("RulePlace_TopRight")?.ToText();
+                                    description = LanguageManager.FetchText("RulePlace_TopRight")?.GetKey();
                                 }
                             }
 
@@ -1572,7 +1576,7 @@ namespace Solitaire.Core
                             return "";
                         }
 
-                        return LanguageManager.FetchText(name)?.ToText();
+                        return LanguageManager.FetchText(name)?.GetKey();
                     }
 
                 case PlaceKind.CardPointTypes:
@@ -1589,7 +1593,7 @@ namespace Solitaire.Core
                                 finalString += " ";
                             }
 
-                            finalString += LanguageManager.FetchText(word)?.ToText();
+                            finalString += LanguageManager.FetchText(word)?.GetKey();
                         }
 
                         return finalString;

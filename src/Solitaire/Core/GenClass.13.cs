@@ -115,7 +115,7 @@ namespace Solitaire.Core
 			// In English, or when English names are forced, the cached English name is used first.
 			// Otherwise the language file is used. A missing token falls back to the title from
 			// the full list, and only the first 25 misses are logged.
-			if ((LanguageManager.IsEnglish()) || (gameHost.GetSettings(false).Misc.ShowGameNamesInEnglish))   // Currently hard wired just to do English
+			if ((LanguageManager.IsEnglish()) || (gameHost.GetOptions(false).Misc.ShowGameNamesInEnglish))   // Currently hard wired just to do English
 			{
 				string englishName = this.LookupEnglishName(token);                                  // Find the full table names first
 				if (StringExtensions.IsNotNullOrEmpty(englishName))
@@ -151,7 +151,7 @@ namespace Solitaire.Core
 				for (int index = 0; index < GenClass.MaxFullGameCount; index++)
 				{
 					string key = "GN_" + this.fullGameList[index].FileName;
-					string name = LanguageManager.FetchText(key)?.GetText();
+					string name = LanguageManager.FetchText(key)?.GetKey();
 					if (StringExtensions.IsNotNullOrEmpty(name))
 						this.englishNameCache.Add(key, name);
 				}
@@ -180,7 +180,7 @@ namespace Solitaire.Core
 			}
 			if ((useEnglishOverrides) && (PlatformDetector.IsPhoneOrTablet()))
 			{
-				if ((LanguageManager.IsEnglish()) || (gameHost.GetSettings(false).Misc.ShowGameNamesInEnglish))   // Currently hard wired just to do English
+				if ((LanguageManager.IsEnglish()) || (gameHost.GetOptions(false).Misc.ShowGameNamesInEnglish))   // Currently hard wired just to do English
 				{
 					// These English display names apply only on phones and tablets. Some of them
 					// apply only in portrait.
@@ -208,7 +208,7 @@ namespace Solitaire.Core
 			string token = "GN_" + GetFullGameFileName(fullGameNum);
 			// Unlike GetGameName, this uses the English cache only when the current language is
 			// not English.
-			if ((!LanguageManager.IsEnglish()) && (gameHost.GetSettings(false).Misc.ShowGameNamesInEnglish))  // Currently hard wired just to do English
+			if ((!LanguageManager.IsEnglish()) && (gameHost.GetOptions(false).Misc.ShowGameNamesInEnglish))  // Currently hard wired just to do English
 			{
 				string englishName = this.LookupEnglishName(token);                                  // Find the full table names first
 				if (StringExtensions.IsNotNullOrEmpty(englishName))
@@ -477,7 +477,7 @@ namespace Solitaire.Core
 		{                                                                                           // Set counter off for restart game
 			if (gameHost.GetGestures().IsBusy())
 			{
-				if (gameHost.GetTutorial().IsActive() == false)
+				if (gameHost.GetTutorial().IsPlaying() == false)
 				{
 					// While hurrying outside the tutorial, the hold is pushed 0.02 seconds ahead
 					// on every update, so it only ends about one frame after hurrying stops.
@@ -549,13 +549,13 @@ namespace Solitaire.Core
 		public void MoveDragPointer(in Vector2       pos, bool isTap = false, bool isReplay = false)
 		{                                                                                           // Mouse goes down etc.
 			// Pointer input is ignored at tutorial step 1.
-			if (gameHost.GetTutorial().GetStep() == 1)
+			if (gameHost.GetTutorial().GetPlayState() == 1)
 				return;
 			cursorPosition = pos;
 			this.PointerPosition.Z = 0.0f;
 			if (PlatformDetector.IsPhoneOrTablet())
 			{
-				Viewport? viewport = gameHost.GetPauseMenu().Viewport;
+				Viewport? viewport = gameHost.GetPauseMenu().gameViewport;
 				boardView.SceneRenderer.UnprojectWithOptionalViewport(in viewport, in this.cursorPosition, this.PointerPosition.Z, ref this.PointerPosition);
 			}
 			else
@@ -628,13 +628,13 @@ namespace Solitaire.Core
 				// does not count as a hit.
 				float[] cornerX = new float[4];
 				float[] cornerY = new float[4];
-				cornerX[0] = groupX - gameHost.DeckFactory.CardHalfWidth * 0.9f;
+				cornerX[0] = groupX - gameHost.DeckFactory.HalfCardWidth * 0.9f;
 				cornerX[2] = cornerX[0];
-				cornerX[1] = groupX + gameHost.DeckFactory.CardHalfWidth * 0.9f;
+				cornerX[1] = groupX + gameHost.DeckFactory.HalfCardWidth * 0.9f;
 				cornerX[3] = cornerX[1];
-				cornerY[0] = groupY - gameHost.DeckFactory.CardHalfHeight * 0.9f;
+				cornerY[0] = groupY - gameHost.DeckFactory.HalfCardHeight * 0.9f;
 				cornerY[1] = cornerY[0];
-				cornerY[2] = groupY + gameHost.DeckFactory.CardHalfHeight * 0.9f;
+				cornerY[2] = groupY + gameHost.DeckFactory.HalfCardHeight * 0.9f;
 				cornerY[3] = cornerY[2];
 				for (int linkIndex = 0; linkIndex < this.DragLinks.Count; ++linkIndex)
 				{
@@ -690,20 +690,20 @@ namespace Solitaire.Core
 									float factor = 0.5f;
 									if (link.cardGroup.IsVerticalAlign())
 									{
-										distanceX += gameHost.DeckFactory.GapX * factor;
-										distance += gameHost.DeckFactory.GapX * factor;
+										distanceX += gameHost.DeckFactory.CardWidth * factor;
+										distance += gameHost.DeckFactory.CardWidth * factor;
 									}
 									if (link.cardGroup.IsFannedAlign())
 									{
-										distanceY += gameHost.DeckFactory.GapY * factor;
-										distance += gameHost.DeckFactory.GapY * factor;
+										distanceY += gameHost.DeckFactory.CardHeight * factor;
+										distance += gameHost.DeckFactory.CardHeight * factor;
 									}
 								}
 								// While ActionLock is set, card targets get a penalty of three
 								// vertical gaps, which favours spaces and pile areas.
 								if ((int)this.ActionLock != 0 && link.isCard)
 								{
-									float penalty = gameHost.DeckFactory.GapY * 3f;
+									float penalty = gameHost.DeckFactory.CardHeight * 3f;
 									distanceX += penalty;
 									distanceY += penalty;
 									distance += penalty;
@@ -738,7 +738,7 @@ namespace Solitaire.Core
 			}
 			// The edges count as inside. The pile position is relative to the group when a group
 			// is given.
-			if (x < pileX - gameHost.DeckFactory.CardHalfWidth || x > pileX + gameHost.DeckFactory.CardHalfWidth || y < pileY - gameHost.DeckFactory.CardHalfHeight || y > pileY + gameHost.DeckFactory.CardHalfHeight)
+			if (x < pileX - gameHost.DeckFactory.HalfCardWidth || x > pileX + gameHost.DeckFactory.HalfCardWidth || y < pileY - gameHost.DeckFactory.HalfCardHeight || y > pileY + gameHost.DeckFactory.HalfCardHeight)
 			{
 				return false;
 			}
@@ -758,7 +758,7 @@ namespace Solitaire.Core
 				position = card.ComputeAbsolutePos();
 			else
 				position = group.GetPos();
-			if (this.PointerPosition.X < position.X - gameHost.DeckFactory.CardHalfWidth || this.PointerPosition.X > position.X + gameHost.DeckFactory.CardHalfWidth || this.PointerPosition.Y < position.Y - gameHost.DeckFactory.CardHalfHeight || this.PointerPosition.Y > position.Y + gameHost.DeckFactory.CardHalfHeight)
+			if (this.PointerPosition.X < position.X - gameHost.DeckFactory.HalfCardWidth || this.PointerPosition.X > position.X + gameHost.DeckFactory.HalfCardWidth || this.PointerPosition.Y < position.Y - gameHost.DeckFactory.HalfCardHeight || this.PointerPosition.Y > position.Y + gameHost.DeckFactory.HalfCardHeight)
 				return false;
 			return true;
 		}
@@ -775,7 +775,7 @@ namespace Solitaire.Core
 				this.isDragging = false;
 			if (this.HasSelection() && isReplay == false && (isQueued == false && isInternal == false) && beginDrag == false)
 				this.ClearSelectionGroup();
-			if (gameHost.GetTutorial().IsActive() == false && IsInPlayableRange())
+			if (gameHost.GetTutorial().IsPlaying() == false && IsInPlayableRange())
 			{
 				if (PlatformDetector.IsDesktopOrUnset())
 				{
@@ -899,7 +899,7 @@ namespace Solitaire.Core
 				return false;
 			if (action == (sbyte)1)
 			{
-				if (gameHost.GetTutorial().IsActive() == false)
+				if (gameHost.GetTutorial().IsPlaying() == false)
 					this.UpdateSelection(forDrag);
 				if ((int)this.ClickTarget < 0)
 					return false;
@@ -1057,7 +1057,7 @@ namespace Solitaire.Core
 					return false;
 				}
 			}
-			if (gameHost.GetTutorial().IsActive() == false)
+			if (gameHost.GetTutorial().IsPlaying() == false)
 				this.UpdateSelection(forDrag);
 			else if (isReplay)
 				this.UpdateSelection(forDrag);
@@ -1066,8 +1066,8 @@ namespace Solitaire.Core
 				if (!isReplay && Board.selection.IsEmpty())
 				{
 					this.CompleteDrop();
-					if (gameHost.GetSettings(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCards)
-						gameHost.GetSoundManager().Play(gameHost.GetGestures().GetMoveDelay());
+					if (gameHost.GetOptions(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCards)
+						gameHost.GetDisplayDriver().PlaySoundById(gameHost.GetGestures().GetMoveDelay());
 				}
 				return false;
 			}
@@ -1106,13 +1106,13 @@ namespace Solitaire.Core
 					}
 					if (isReplay == false)
 					{
-						FinishMove(true);
-						if (gameHost.GetSettings(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCardsBefore && !gameHost.GetGestures().ConsumeSkip(true))
+						ProcessAutoRefill(true);
+						if (gameHost.GetOptions(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCardsBefore && !gameHost.GetGestures().ConsumeSkip(true))
 						{
 							if (Board.selection.IsEmpty())
-								gameHost.GetSoundManager().Play(gameHost.GetGestures().GetFoundationDelay());
+								gameHost.GetDisplayDriver().PlaySoundById(gameHost.GetGestures().GetFoundationDelay());
 							else
-								gameHost.GetSoundManager().Play(gameHost.GetGestures().GetMoveDelay());
+								gameHost.GetDisplayDriver().PlaySoundById(gameHost.GetGestures().GetMoveDelay());
 						}
 					}
 					return true;
@@ -1145,7 +1145,7 @@ namespace Solitaire.Core
 				if (this.TryAutoMove2())
 					return true;
 				if (!this.FindHoveredCard(true))
-					this.gameHost.GetPauseMenu().Open((sbyte)1);
+					this.gameHost.GetPauseMenu().ExtendHideTimer((sbyte)1);
 			}
 			return false;
 		}

@@ -473,7 +473,7 @@ namespace Solitaire.Core
 		Microsoft.Xna.Framework.Vector3 point = Microsoft.Xna.Framework.Vector3.Zero;
 		// In bypass or tutorial mode the pointer is used unprojected, as if it were already in
 		// table units.
-		if(this.bypassProjection || this.gameHost.GetTutorial().I())
+		if(this.bypassProjection || this.gameHost.GetTutorial().IsPlaying())
 		{
 			worldX = this.PointerPosition.X;
 			worldY = this.PointerPosition.Y;
@@ -498,7 +498,7 @@ namespace Solitaire.Core
 			SpriteRenderer renderer = this.boardView.SceneRenderer;
 			// Phones and tablets unproject through the viewport taken from the pause menu rather
 			// than the default one.
-			Microsoft.Xna.Framework.Graphics.Viewport? viewport = new Microsoft.Xna.Framework.Graphics.Viewport?(this.gameHost.GetPauseMenu().il);
+			Microsoft.Xna.Framework.Graphics.Viewport? viewport = new Microsoft.Xna.Framework.Graphics.Viewport?(this.gameHost.GetPauseMenu().gameViewport);
 			renderer.UnprojectWithOptionalViewport(viewport, this.cursorPosition, depth, ref point);
 		}
 		else
@@ -552,9 +552,9 @@ namespace Solitaire.Core
 			this.SelectedCompact = new CardsCore.CardGroup.Compact();
 		}
 		group.FillCompact(ref this.SelectedCompact, false);
-		// Tableau counts are saved only when the autoplay pickup callback is FindHoveredCard.
+		// Tableau counts are saved only when the autoplay pickup callback is IsValidDropTarget.
 		// Otherwise they are cleared to null.
-		if(this.AutoplayContext.pickupCallback == new GenClass.PickupCallback(this.FindHoveredCard))
+		if(this.AutoplayContext.pickupCallback == new GenClass.PickupCallback(this.IsValidDropTarget))
 		{
 			this.PreSelectionCounts = new int[this.Board.tableaus.GetCount()];
 			for(int tableauIndex = 0; tableauIndex < this.Board.tableaus.GetCount(); tableauIndex++)
@@ -811,7 +811,7 @@ namespace Solitaire.Core
 		this.AddHitCandidate(this.Board.rules, (short)500, (short)0);
 		this.ClickTarget = savedTarget;
 		this.DragTargetPlace = savedDragPlace;
-		this.gameHost.GetHud().d();
+		this.gameHost.GetHud().BuildMoves();
 	}
 
 	/// <summary>
@@ -1066,16 +1066,16 @@ namespace Solitaire.Core
 		{
 			if (this.Board.selection.IsEmpty())
 			{
-				kind = GenClass.GroupKind.akT;
+				kind = GenClass.GroupKind.Drop;
 			}
 			else
 			{
-				kind = GenClass.GroupKind.aks;
+				kind = GenClass.GroupKind.Pickup;
 			}
 		}
 		else
 		{
-			kind = GenClass.GroupKind.akS;
+			kind = GenClass.GroupKind.Normal;
 		}
 		GenClass.CardHit[] hits = this.GetLayoutSlots(kind);
 		if(hits == null)

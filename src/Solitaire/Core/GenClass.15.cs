@@ -381,11 +381,11 @@ namespace Solitaire.Core
                 // instead.
                 if (Board.vars.ReserveVertical && groupType == 600 && group != null && group.GetNumCards() == 1)
                 {
-                    if (groupIndex < Board.reserves.Count() - 1 && Board.reserves.GetGroup(groupIndex + 1).GetNumCards() == 1)
+                    if (groupIndex < Board.reserves.GetCount() - 1 && Board.reserves.GetGroup(groupIndex + 1).GetNumCards() == 1)
                     {
                         position.Y = MathUtil.Midpoint(Board.reserves.GetGroup(groupIndex + 1).GetCardAt(0).ComputeAbsolutePos().Y + layout.HalfCardHeight, position.Y + layout.HalfCardHeight);
                     }
-                    else if (groupIndex == Board.reserves.Count() - 1)
+                    else if (groupIndex == Board.reserves.GetCount() - 1)
                     {
                         position.Y += (layout.HalfCardHeight * 0.4f);
                     }
@@ -412,9 +412,9 @@ namespace Solitaire.Core
             }
             // The world position is projected to the screen and the viewport is updated from it.
             // The projected point is also kept as the drag origin when grabbing.
-            boardView.SceneRenderer.aO();
-            Vector2 screenPosition = boardView.SceneRenderer.A(in position, false);
-            boardView.ViewportManager.a(in screenPosition);
+            boardView.SceneRenderer.ResetWorldTransform();
+            Vector2 screenPosition = boardView.SceneRenderer.ProjectToScreen(in position, false);
+            boardView.ViewportManager.SetScaledMousePosition(in screenPosition);
             if (grab)
             {
                 dragPosition = screenPosition;
@@ -424,7 +424,7 @@ namespace Solitaire.Core
 
         private void ShowPrompt()
         {
-            gameHost.GetDisplayDriver().A(SoundManager.ControllerSoundIndex);
+            gameHost.GetDisplayDriver().PlaySoundById(SoundManager.ControllerSoundIndex);
         }
 
         /// <summary>
@@ -437,7 +437,7 @@ namespace Solitaire.Core
             {
                 return;
             }
-            if (gameHost.GetInteraction().b())
+            if (gameHost.GetInteraction().IsTutorialActive())
             {
                 return;
             }
@@ -446,7 +446,7 @@ namespace Solitaire.Core
                 return;
             }
             // A zero scoreboard value resets the window, so no warning builds up.
-            if (gameHost.GetScoreboard().G().aLx == 0)
+            if (gameHost.GetScoreboard().GetScoreRules().TimePenalty == 0)
             {
                 warningStartTime = default(Nullable<DateTime>);
                 return;
@@ -460,7 +460,7 @@ namespace Solitaire.Core
                 // the window, this takes five calls in total.
                 if (warningCount >= 4)
                 {
-                    string message = LanguageManager.FetchTextOrDefault("Scores_ReductionWarning", "WARNING - SCORE REDUCTION!", false)?.A();
+                    string message = LanguageManager.FetchTextOrDefault("Scores_ReductionWarning", "WARNING - SCORE REDUCTION!", false)?.GetKey();
                     scoreWarning = new TextLabel(boardView, gameHost.GetDisplay(), null, message, TextLabel.VerticalAnchor.Lower, 0.75f);
                     warningEndTime = new Nullable<DateTime>(DateTime.Now.AddSeconds(5.0));
                 }
@@ -519,7 +519,7 @@ namespace Solitaire.Core
                 {
                     return false;
                 }
-                CardGroup sourceGroup = GetPileCoordinate(pickedUp.FromGroupSet, pickedUp.FromGroupNum);
+                CardGroup sourceGroup = GetGroup(pickedUp.FromGroupSet, pickedUp.FromGroupNum);
                 if (sourceGroup == null)
                 {
                     return false;
@@ -725,7 +725,7 @@ namespace Solitaire.Core
             {
                 sourcePlace = lastSourcePlace;
             }
-            short sourceType = SelectPile(sourcePlace);
+            short sourceType = GetPlaceSection(sourcePlace);
             short sourceIndex = (short)(sourcePlace - sourceType);
             short numCards;
             if (fromPickup)
@@ -751,7 +751,7 @@ namespace Solitaire.Core
             {
                 return;
             }
-            short targetType = SelectPile(targetPlace);
+            short targetType = GetPlaceSection(targetPlace);
             short targetIndex = (short)(targetPlace - targetType);
             switch (sourceType)
             {
@@ -1062,7 +1062,7 @@ namespace Solitaire.Core
                 {
                     return 0;
                 }
-                if (!TryPickUpSelection((sbyte)0, true, (sbyte)1, SelectPile(ClickTarget)))
+                if (!TryPickUpSelection((sbyte)0, true, (sbyte)1, GetPlaceSection(ClickTarget)))
                 {
                     return 0;
                 }
@@ -1145,7 +1145,7 @@ namespace Solitaire.Core
                                 }
                                 return (short)(200 + groupNum);
                             }
-                            if (gameHost.GetTutorial().I())
+                            if (gameHost.GetTutorial().IsPlaying())
                             {
                                 Log2.NoteWarning("GenClass::DoQuickMove: Quick move [" + fast + "] check not ok for tableau " + groupNum);
                             }
@@ -1199,7 +1199,7 @@ namespace Solitaire.Core
             // Foundations take single cards only.
             if (checkFoundations && singleCard && Board.vars.QuickCheckFoundationsFirst)
             {
-                for (int index = 0; index < (int)Board.foundations.Count(); index++)
+                for (int index = 0; index < (int)Board.foundations.GetCount(); index++)
                 {
                     CardGroup foundation = Board.foundations.GetGroup(index);
                     if (fast)
@@ -1222,7 +1222,7 @@ namespace Solitaire.Core
             }
             if (checkTableaus)
             {
-                for (int index = 0; index < (int)Board.tableaus.Count(); index++)
+                for (int index = 0; index < (int)Board.tableaus.GetCount(); index++)
                 {
                     CardGroup tableau = Board.tableaus.GetGroup(index);
                     // Non-empty tableaus are tried before empty ones, so an empty column is used
@@ -1249,7 +1249,7 @@ namespace Solitaire.Core
                     }
                     return (short)(200 + index);
                 }
-                for (int index = 0; index < (int)Board.tableaus.Count(); index++)
+                for (int index = 0; index < (int)Board.tableaus.GetCount(); index++)
                 {
                     CardGroup tableau = Board.tableaus.GetGroup(index);
                     if (tableau.GetNumCards() != 0)
@@ -1276,7 +1276,7 @@ namespace Solitaire.Core
             }
             if (checkFans && singleCard)
             {
-                for (int index = 0; index < (int)Board.fans.Count(); index++)
+                for (int index = 0; index < (int)Board.fans.GetCount(); index++)
                 {
                     CardGroup fan = Board.fans.GetGroup(index);
                     if (fan.GetNumCards() <= 0)
@@ -1301,7 +1301,7 @@ namespace Solitaire.Core
                     }
                     return (short)(300 + index);
                 }
-                for (int index = 0; index < (int)Board.fans.Count(); index++)
+                for (int index = 0; index < (int)Board.fans.GetCount(); index++)
                 {
                     CardGroup fan = Board.fans.GetGroup(index);
                     if (fan.GetNumCards() != 0)
@@ -1328,7 +1328,7 @@ namespace Solitaire.Core
             }
             if (checkFoundations && singleCard && !Board.vars.QuickCheckFoundationsFirst)
             {
-                for (int index = 0; index < (int)Board.foundations.Count(); index++)
+                for (int index = 0; index < (int)Board.foundations.GetCount(); index++)
                 {
                     CardGroup foundation = Board.foundations.GetGroup(index);
                     if (fast)
@@ -1351,7 +1351,7 @@ namespace Solitaire.Core
             }
             if (checkCells && singleCard)
             {
-                for (int index = 0; index < (int)Board.cells.Count(); index++)
+                for (int index = 0; index < (int)Board.cells.GetCount(); index++)
                 {
                     CardGroup cell = Board.cells.GetGroup(index);
                     if (fast)
@@ -1376,7 +1376,7 @@ namespace Solitaire.Core
             {
                 if (checkEmptyReserves)
                 {
-                    for (int index = 0; index < (int)Board.reserves.Count(); index++)
+                    for (int index = 0; index < (int)Board.reserves.GetCount(); index++)
                     {
                         CardGroup reserve = Board.reserves.GetGroup(index);
                         if (reserve.GetNumCards() != 0)
@@ -1404,7 +1404,7 @@ namespace Solitaire.Core
                 }
                 if (checkFilledReserves)
                 {
-                    for (int index = 0; index < (int)Board.reserves.Count(); index++)
+                    for (int index = 0; index < (int)Board.reserves.GetCount(); index++)
                     {
                         CardGroup reserve = Board.reserves.GetGroup(index);
                         if (fast)
@@ -1473,15 +1473,15 @@ namespace Solitaire.Core
             int measure = boardView.BeginTimeMeasure();
             // Auto-moves are suppressed while animations are drained, so none start mid-wait.
             SuppressAutoMove = true;
-            while (gameHost.GetGestures().IsBusy() && (!gameHost.GetTransitions().c() && DateTime.Now < deadline))
+            while (gameHost.GetGestures().IsBusy() && (!gameHost.GetTransitions().IsWhiteReady() && DateTime.Now < deadline))
             {
                 gameHost.GetGestures().Tick();
                 boardView.EndTimeMeasure(measure);
             }
             boardView.StopTimeMeasure(measure);
-            if (gameHost.GetTransitions().c())
+            if (gameHost.GetTransitions().IsWhiteReady())
             {
-                gameHost.GetTransitions().E(0);
+                gameHost.GetTransitions().Cleanup(0);
             }
             if (gameHost.GetGestures().IsBusy())
             {
@@ -1491,12 +1491,12 @@ namespace Solitaire.Core
             SuppressAutoMove = false;
             // In these states the ongoing-game file is not written; the existing files are
             // committed instead.
-            if (gameHost.GetGestures().IsBusy() || Board.isPaused || gameHost.GetTransitions().c() || !gameHost.GetInteraction().I() || Board.vars.NumPlays < 1)
+            if (gameHost.GetGestures().IsBusy() || Board.isPaused || gameHost.GetTransitions().IsWhiteReady() || !gameHost.GetInteraction().IsInputAllowed() || Board.vars.NumPlays < 1)
             {
                 CommitGameFiles();
                 return true;
             }
-            GenFilePath path = GetFilePath(DealPhase.Ongoing, true);
+            GenFilePath path = GetFilePath(DealPhase.Progress, true);
             if (!WriteGameFile(path, Board, true))
             {
                 Log2.Error("Could not save game");
@@ -1504,7 +1504,7 @@ namespace Solitaire.Core
             }
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                gameHost.GetScreens(false).f().b();
+                gameHost.GetScreens(false).CurrentState().ResetGameState();
             }
             return true;
         }

@@ -91,6 +91,69 @@ namespace Solitaire.Core
 				return genp;
 		  }
 
+		  /// <summary>
+		  /// Rebuilds a game state from its saved compact form, the reverse of BuildCompact: the
+		  /// flags and vars are taken over, every group is loaded from its compact, and the group
+		  /// counts follow the saved arrays (the reserve count follows ReservesNumGroups).
+		  /// wasCompressed reports whether any group was saved with a shortened card list. bInGame
+		  /// is not needed here; the caller restores the undo history for in-game files.
+		  /// </summary>
+		  public GameState GameStateFromCompact(GenCompact genp, bool bInGame, out bool wasCompressed)
+		  {
+				wasCompressed = false;
+				if (genp == null || genp.Foundations == null || genp.Tableaus == null || genp.Fans == null || genp.Cells == null || genp.Reserves == null)
+				{
+					 Log2.Error("Empty groups found.");
+					 return null;
+				}
+
+				var state = new GameState(cardFactory);
+				state.isDealing = genp.InitOk;
+				state.isPaused = genp.GameOver;
+				state.vars = genp.Vars;
+
+				if (!LoadCompactGroup(state.ruleSet, genp.Deck, ref wasCompressed) || !LoadCompactGroup(state.rules, genp.Waste, ref wasCompressed))
+					 return null;
+				if (!LoadCompactGroups(state.reserves, genp.Reserves, genp.ReservesNumGroups, ref wasCompressed)
+					 || !LoadCompactGroups(state.foundations, genp.Foundations, genp.Foundations.Length, ref wasCompressed)
+					 || !LoadCompactGroups(state.tableaus, genp.Tableaus, genp.Tableaus.Length, ref wasCompressed)
+					 || !LoadCompactGroups(state.fans, genp.Fans, genp.Fans.Length, ref wasCompressed)
+					 || !LoadCompactGroups(state.cells, genp.Cells, genp.Cells.Length, ref wasCompressed))
+					 return null;
+
+				if (genp.Deal != null)
+					 state.deal.CopyFrom(genp.Deal);
+				if (genp.Selection != null)
+					 state.selection = new AutoPlayState(cardFactory, genp.Selection);
+
+				return state;
+		  }
+
+		  private bool LoadCompactGroup(CardGroup group, CardGroup.Compact compact, ref bool wasCompressed)
+		  {
+				if (compact == null)
+					 return true;
+				if (compact.Cards != null && compact.Cards.Length < compact.FullCardsArraySize)
+					 wasCompressed = true;
+				return group.LoadCompact(in compact);
+		  }
+
+		  private bool LoadCompactGroups(CardGroupCollection groups, CardGroup.Compact[] compacts, int count, ref bool wasCompressed)
+		  {
+				if (count < compacts.Length || count > groups.GetCapacity())
+				{
+					 Log2.Error("Invalid group count " + count.ToString() + " (" + compacts.Length.ToString() + ").");
+					 return false;
+				}
+				for (int i = 0; i < compacts.Length; ++i)
+				{
+					 if (!LoadCompactGroup(groups.GetGroup(i), compacts[i], ref wasCompressed))
+						  return false;
+				}
+				groups.SetCount(count);
+				return true;
+		  }
+
 		  public bool ValidateSaveFile(string filename)
 		  {
 				if (filename == null || StringExtensions.IsNullOrEmpty(filename))
@@ -99,7 +162,7 @@ namespace Solitaire.Core
 				if (!DataFile.FileExists(filename, false))
 					 return false;
 
-				GenSaveFileData gsfd = boardView.Session.ReadJsonFromFile<GenSaveFileData>(filename);
+				GenSaveFileData gsfd = boardView.Session.ReadObjectFromString<GenSaveFileData>(filename);
 				if (gsfd == null)
 					 return false;
 
@@ -240,7 +303,7 @@ namespace Solitaire.Core
 					 gsfd.UndoData = null;
 				}
 
-				if (!boardView.Session.WriteJsonToFile(fn.Tag, fn.Text, gsfd))
+				if (!boardView.Session.SaveObjectWithName(fn.Tag, fn.Text, gsfd))
 					 return false;
 
 				return true;
@@ -262,7 +325,7 @@ namespace Solitaire.Core
 					 return null;
 				}
 
-				GenSaveFileData gsfd = boardView.Session.ReadJsonFromFile<GenSaveFileData>(fn.Tag, fn.Text);
+				GenSaveFileData gsfd = boardView.Session.ReadObjectFromFile<GenSaveFileData>(fn.Tag, fn.Text);
 
 				if (gsfd == null)
 				{
@@ -300,12 +363,12 @@ namespace Solitaire.Core
 				if (undo != null)
 				{
 					 if (gsfd.UndoData != null && gsfd.UndoData.UndoList != null && gsfd.UndoData.UndoList.Length > 0)
-						  undo.Test_RecreateUndoList(gsfd.UndoData);
+						  undo.CopyFrom(gsfd.UndoData);
 					 else
 						  undo.UndoList = null;
 				}
 
-				return Test_GenCompactToGenClass(gsfd.GenCompact, bInGame, out wasCompressed);
+				return GameStateFromCompact(gsfd.GenCompact, bInGame, out wasCompressed);
 		  }
 
 		  //
@@ -498,7 +561,7 @@ namespace Solitaire.Core
 
 				// Save names combine the game's short name and the variant's file name, e.g.
 				// "<short>_<variant>.s3d" for progress and ".s3m" for motion.
-				baseName = GetSavedGamesPath(dotdotIt) + "/" + gameHost.GetUser(false).GetShortName() + "_" + GetGameFileName2(variant);
+				baseName = GetSavedGamesPath(dotdotIt) + "/" + gameHost.GetUser(false).GetName() + "_" + GetGameFileName2(variant);
 
 				if (type == DealPhase.Motion)
 				{

@@ -140,8 +140,8 @@ namespace Solitaire.Core
 			// before it.
 			if (backwards)
 			{
-				column = Board.tableaus.Count() - 1;
-				nextColumn = Board.tableaus.Count() - 2;
+				column = Board.tableaus.GetCount() - 1;
+				nextColumn = Board.tableaus.GetCount() - 2;
 			}
 			for (i = startIndex; i < deal.Cards.Length; i++)
 			{
@@ -166,7 +166,7 @@ namespace Solitaire.Core
 						// cards. Other deal types restart at the first or last column.
 						if (deal.Type != DealType.Klondike)
 						{
-							column = Board.tableaus.Count() - 1;
+							column = Board.tableaus.GetCount() - 1;
 						}
 						else
 						{
@@ -178,7 +178,7 @@ namespace Solitaire.Core
 				else
 				{
 					column++;
-					if (column >= Board.tableaus.Count())
+					if (column >= Board.tableaus.GetCount())
 					{
 						if (deal.Type != DealType.Klondike)
 						{
@@ -218,7 +218,7 @@ namespace Solitaire.Core
 					deal.Cards.GetCard(i).FaceUp = false;
 				}
 				fan++;
-				if (fan >= Board.fans.Count())
+				if (fan >= Board.fans.GetCount())
 				{
 					fan = 0;
 				}
@@ -303,7 +303,7 @@ namespace Solitaire.Core
 			if (groupSet == 200)
 			{
 				short tableauNum = (short)(ClickTarget - 200);
-				if (tableauNum < 0 || tableauNum >= Board.tableaus.Count() || DragTargetPlace < 0)
+				if (tableauNum < 0 || tableauNum >= Board.tableaus.GetCount() || DragTargetPlace < 0)
 					return false;
 				details.FromGroupNum = tableauNum;
 				group = Board.tableaus.GetGroup(tableauNum);
@@ -325,7 +325,7 @@ namespace Solitaire.Core
 			else if (groupSet == 300)
 			{
 				short fanNum = (short)(ClickTarget - 300);
-				if (fanNum < 0 || fanNum >= Board.fans.Count() || DragTargetPlace < 0)
+				if (fanNum < 0 || fanNum >= Board.fans.GetCount() || DragTargetPlace < 0)
 					return false;
 				details.FromGroupNum = fanNum;
 				group = Board.fans.GetGroup(fanNum);
@@ -338,7 +338,7 @@ namespace Solitaire.Core
 			else if (groupSet == 100)
 			{
 				short cellNum = (short)(ClickTarget - 100);
-				if (cellNum < 0 || cellNum >= Board.cells.Count())
+				if (cellNum < 0 || cellNum >= Board.cells.GetCount())
 					return false;
 				details.FromGroupNum = cellNum;
 				group = Board.cells.GetGroup(cellNum);
@@ -351,7 +351,7 @@ namespace Solitaire.Core
 			else if (groupSet == 10)
 			{
 				short foundationNum = (short)(ClickTarget - 10);
-				if (foundationNum < 0 || foundationNum >= Board.foundations.Count())
+				if (foundationNum < 0 || foundationNum >= Board.foundations.GetCount())
 					return false;
 				details.FromGroupNum = foundationNum;
 				group = Board.foundations.GetGroup(foundationNum);
@@ -389,7 +389,7 @@ namespace Solitaire.Core
 			else if (groupSet == 600)
 			{
 				short reserveNum = (short)(ClickTarget - 600);
-				if (reserveNum < 0 || reserveNum >= Board.reserves.Count() || DragTargetPlace < 0)
+				if (reserveNum < 0 || reserveNum >= Board.reserves.GetCount() || DragTargetPlace < 0)
 					return false;
 				details.FromGroupNum = reserveNum;
 				group = Board.reserves.GetGroup(reserveNum);
@@ -594,7 +594,7 @@ namespace Solitaire.Core
 			}
 			SetSelection(group);
 			align = CardsCore.CardGroup.AlignType.VertFromTop;
-			if (Board.vars.SelectionSelectsEntireTableauStack && ClickTarget >= 200 && ClickTarget < 200 + Board.tableaus.Count() && Board.tableaus.GetGroup(ClickTarget - 200).State.Align == CardsCore.CardGroup.AlignType.Stacked)
+			if (Board.vars.SelectionSelectsEntireTableauStack && ClickTarget >= 200 && ClickTarget < 200 + Board.tableaus.GetCount() && Board.tableaus.GetGroup(ClickTarget - 200).State.Align == CardsCore.CardGroup.AlignType.Stacked)
 			{
 				align = CardsCore.CardGroup.AlignType.Stacked;
 			}
@@ -663,7 +663,7 @@ namespace Solitaire.Core
 			DeckPile deck;
 			// In a live mode-0 drag, the target comes from the active drag link, and the drag ends
 			// if there is none.
-			if (mode == 0 && !skipDragCheck && ActionLock == 0 && !gameHost.GetTutorial().IsActive())
+			if (mode == 0 && !skipDragCheck && ActionLock == 0 && !gameHost.GetTutorial().IsPlaying())
 			{
 				if (ActiveDragIndex >= 0)
 				{
@@ -752,7 +752,7 @@ namespace Solitaire.Core
 			if (groupSet == 200)
 			{
 				int tableauNum = ClickTarget - 200;
-				if (tableauNum < 0 || tableauNum >= Board.tableaus.Count())
+				if (tableauNum < 0 || tableauNum >= Board.tableaus.GetCount())
 				{
 					return 0;
 				}
@@ -770,7 +770,7 @@ namespace Solitaire.Core
 			else if (groupSet == 300)
 			{
 				int fanNum = ClickTarget - 300;
-				if (fanNum < 0 || fanNum >= Board.fans.Count())
+				if (fanNum < 0 || fanNum >= Board.fans.GetCount())
 				{
 					return 0;
 				}
@@ -788,7 +788,7 @@ namespace Solitaire.Core
 			else if (groupSet == 100)
 			{
 				int cellNum = ClickTarget - 100;
-				if (cellNum < 0 || cellNum >= Board.cells.Count())
+				if (cellNum < 0 || cellNum >= Board.cells.GetCount())
 				{
 					return 0;
 				}
@@ -821,7 +821,7 @@ namespace Solitaire.Core
 			else if (groupSet == 10)
 			{
 				int foundationNum = ClickTarget - 10;
-				if (foundationNum < 0 || foundationNum >= Board.foundations.Count())
+				if (foundationNum < 0 || foundationNum >= Board.foundations.GetCount())
 				{
 					return 0;
 				}
@@ -849,7 +849,7 @@ namespace Solitaire.Core
 			else if (groupSet == 600)
 			{
 				int reserveNum = ClickTarget - 600;
-				if (reserveNum < 0 || reserveNum >= Board.reserves.Count())
+				if (reserveNum < 0 || reserveNum >= Board.reserves.GetCount())
 				{
 					return 0;
 				}
@@ -947,7 +947,7 @@ namespace Solitaire.Core
 					else if (ruleCode == 13)
 					{
 						int foundationIndex = ClickTarget - 10;
-						if (foundationIndex < 0 || foundationIndex >= Board.foundations.Count())
+						if (foundationIndex < 0 || foundationIndex >= Board.foundations.GetCount())
 						{
 							if (mode != 0)
 							{
@@ -1143,7 +1143,7 @@ namespace Solitaire.Core
 				canDrop = true;
 			}
 			// In IdleMode, cards from the reserve may not go to a tableau.
-			if (variant == IdleMode && ClickTarget >= 200 && ClickTarget < 200 + Board.tableaus.Count() && fromPlace == 600)
+			if (variant == IdleMode && ClickTarget >= 200 && ClickTarget < 200 + Board.tableaus.GetCount() && fromPlace == 600)
 			{
 				canDrop = false;
 			}
@@ -1328,7 +1328,7 @@ namespace Solitaire.Core
 		public bool AllGroupsFilled()
 		{
 			bool allFilled = true;
-			for (int i = 0; i < Board.foundations.Count(); i++)
+			for (int i = 0; i < Board.foundations.GetCount(); i++)
 			{
 				CardsCore.CardGroup group = Board.foundations.GetGroup(i);
 				int required;

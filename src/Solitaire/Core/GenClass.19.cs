@@ -31,6 +31,7 @@ namespace Solitaire.Core
 
             ReserveState = new AutoPlayState(cardFactory);
 
+            FillFullGameList();
             ResetState();
         }
         /// <summary>
@@ -159,7 +160,7 @@ namespace Solitaire.Core
             }
 
             ClearDealHooks();
-            gameHost.GetCardLoader().A((short)0);
+            gameHost.GetCardLoader().ApplyRank((short)0);
             gameHost.GetCardLoader().SetDeckSpaceType((sbyte)0);
             SetCardScale(1.0f, 1.0f);
             
@@ -251,7 +252,7 @@ namespace Solitaire.Core
         {
             // scaleY is always overwritten with scaleX, so card scaling is always uniform.
             scaleY = scaleX;
-            gameHost.GetCardLoader().A(scaleX, scaleY, AppGame.Layout.Unset);
+            gameHost.GetCardLoader().LayoutBoard(scaleX, scaleY, AppGame.Layout.Unset);
 
             UpdateLayoutMetrics();
         }
@@ -293,7 +294,7 @@ namespace Solitaire.Core
                 PointerOffsetZ = -layout.CardDepth * 6.0f;
 
                 float screenWidth, screenHeight;
-                gameHost.GetModules().A(out screenWidth, out screenHeight, GetLayout());
+                gameHost.GetModules().GetScaleFactors(out screenWidth, out screenHeight, GetLayout());
                 // The left margin is turned into a fraction of the screen height before the pile
                 // rows are placed from it.
                 fnc_old /= screenHeight;
@@ -546,7 +547,7 @@ namespace Solitaire.Core
 		public void SetFoundationRank(CardsCore.Cards.Rank rank)
 		{
 			Board.vars.FoundationRank = rank;
-			gameHost.GetCardLoader().A((short)(int)rank);
+			gameHost.GetCardLoader().ApplyRank((short)(int)rank);
 		}
         #endregion
 		#region Other.
@@ -576,7 +577,7 @@ namespace Solitaire.Core
             }
             ConfigureLighting();
 
-			gameHost.GetCardLoader().a((short)(-1));
+			gameHost.GetCardLoader().ApplyRank((short)(-1));
         }
 		/// <summary>
 		/// Only builds and shuffles while the board is marked as dealing. ShowPileSpaces sets that
@@ -806,7 +807,11 @@ namespace Solitaire.Core
 		{
 			return RandomHelper.NextUInt ();
 		}
-        public void NewGame(bool newSeed, uint? seed)
+        /// <summary>
+        /// Shuffles the stock and deals it through the variant's deal callbacks; NewGame runs it
+        /// once the layout is set up.
+        /// </summary>
+        private void DealNewGame(bool newSeed, uint? seed)
 		{
 			// The generator is reseeded before anything else. A seed given together with newSeed
 			// false only reseeds the generator, and ShuffleSeed keeps its old value.
@@ -864,7 +869,7 @@ namespace Solitaire.Core
 		}
         public bool OnDealComplete(int first, int second, sbyte third)
 			{
-				gameHost.l().B();
+				gameHost.GetTimeTracker().Stop();
 			
 				ValidateOrQuit ("After deal", false);
 			
@@ -933,7 +938,7 @@ namespace Solitaire.Core
 			// FinishMove can still trigger it.
 			if (layoutDirty && !gameHost.GetGestures().IsBusy ()) {
 				if (ShouldAutoPlay()) {
-					gameHost.M().B ();
+					gameHost.GetInteraction().TryStart ();
 				}
 			
 				layoutDirty = false;

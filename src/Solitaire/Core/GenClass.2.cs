@@ -46,7 +46,7 @@ namespace Solitaire.Core
 		{
 			ref GenClass.SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			SetUpDeck(104, 40, GenClass.DealType.AllCardsFaceUp, 1f);
 			selPickupRule.FoundationRule = 0;
@@ -319,7 +319,7 @@ namespace Solitaire.Core
 		{
 			ref GenClass.SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			SetUpDeck(52, 4, GenClass.DealType.AllCardsFaceUp, 1f);
 			selPickupRule.TableauRule = 8;
@@ -465,7 +465,7 @@ namespace Solitaire.Core
 		{
 			ref GenClass.SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			SetUpDeck(52, 36, GenClass.DealType.AllCardsFaceUp, 1f);
 			SetDealSetupCallback(new GenClass.MoveCallback(DealTableauForward));
@@ -520,7 +520,7 @@ namespace Solitaire.Core
 			ref GenClass.SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
 
-			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			SetUpDeck(104, 104, GenClass.DealType.AllCardsFaceUp, 1f);
 			selPickupRule.TableauRule = 8;
@@ -622,7 +622,7 @@ namespace Solitaire.Core
 		{
 			ref GenClass.SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			if (variant == IdleMode)
 			{
@@ -875,7 +875,7 @@ namespace Solitaire.Core
 		{
 			ref GenClass.SelectionRule selPickupRule = ref Board.vars.SelPickupRule;
 			ref GenClass.SelectionRule selDropRule = ref Board.vars.SelDropRule;
-			SetUpDeck(GetCardScaleOrDefault(), GetCardScaleValue());
+			SetCardScale(GetCardScaleOrDefault(), GetCardScaleValue());
 			ClearDealHooks();
 			if (variant == VariantAcesUp)
 			{
@@ -932,7 +932,7 @@ namespace Solitaire.Core
 			SetPickupCallback(new GenClass.PickupCallback(MLSFoundationTo));
 			if (variant == SpecialGameBIndex)
 			{
-				SetAutoPlayCallback(new GenClass.MoveCallback(ReconstructionInit));
+				SetAutoPlayCallback(new GenClass.MoveCallback(ContinueAutoMoveAces));
 			}
 			else
 			{
@@ -1072,7 +1072,7 @@ namespace Solitaire.Core
 		{
 			// A card may be dropped onto a tableau only when it was picked up from place 500.
 			// Drops onto every other place are allowed from any source.
-			if (GetPlaceBase(gZ) == 200 && GetPlaceBase(GetPickupPlace(hb)) != 500)
+			if (GetPlaceSection(gZ) == 200 && GetPlaceSection(GetPickupPlace(hb)) != 500)
 			{
 				return false;
 			}
@@ -1139,7 +1139,7 @@ namespace Solitaire.Core
 
 		private void OnPopupClosed(MessageWindowManager.PopupResult result)
 		{
-			eventDispatcher.n();
+			eventDispatcher.CloseManager();
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Solitaire.Core
                 }
             }
             // Refresh the HUD after re-linking so it shows the updated cards.
-            gameHost.GetHud().Refresh();
+            gameHost.GetHud().RefreshCardReferences();
         }
 
         public void SelectCode(int code)
@@ -64,16 +64,25 @@ namespace Solitaire.Core
             BeginGame(GameCode.UNSET, true);
         }
 
+        /// <summary>
+        /// shuffle true starts a new game: the variant is set up again, the stock is shuffled with
+        /// a new ShuffleSeed (seed, or a fresh one when null) and dealt. shuffle false redeals in
+        /// the current game: the layout and the cards already played stay, and the stock is
+        /// shuffled and dealt again with the generator reseeded from seed.
+        /// </summary>
         public void NewGame(bool shuffle, uint? seed)
         {
-            // Order matters. The games are set up, then shuffled, and undo history is cleared
-            // before the restart, so the new deal cannot be undone back into the old game. Hit
-            // candidates are rebuilt only after the restart produces the new layout.
-            InitializeGames(true);
+            // Order matters. The games are set up, then shuffled and dealt, and undo history is
+            // cleared before the restart, so the new deal cannot be undone back into the old game.
+            // Hit candidates are rebuilt only after the restart produces the new layout.
             if (shuffle)
-                ShuffleDeck(true, seed);
-            ClearUndoHistory();
-            RestartGame3();
+                InitializeGames(true);
+            DealNewGame(shuffle, seed);
+            if (shuffle)
+            {
+                ClearUndoHistory();
+                RestartGame3();
+            }
             BuildHitCandidates();
             ResetCandidates();
             ClearSelectionGroup();
@@ -90,7 +99,7 @@ namespace Solitaire.Core
             if (Board.isPaused) return false;
             if (Board.selection.IsEmpty()) return false;
             if (ActionLock != 0) return false;
-            if (gameHost.GetTutorial().IsActive()) return false;
+            if (gameHost.GetTutorial().IsPlaying()) return false;
             // PreviewingMove stays true for both calls, so the pick-up and drop run as a preview.
             // The result is judged only by whether the deck's card count changed.
             PreviewingMove = true;
@@ -115,8 +124,8 @@ namespace Solitaire.Core
             if (Board.isPaused) return false;
             if (Board.selection.IsEmpty()) return false;
             if (ActionLock != 0) return false;
-            if (gameHost.GetTutorial().IsActive()) return false;
-            if (Board.foundations.Count() <= 0) return false;
+            if (gameHost.GetTutorial().IsPlaying()) return false;
+            if (Board.foundations.GetCount() <= 0) return false;
             if (variant == CurdsAndWheyIndex) return false;
             short hitPlace;
             short nCardPos;
@@ -130,15 +139,15 @@ namespace Solitaire.Core
             int reserveIndex = -1;
             int cellIndex = -1;
             int foundationIndex = -1;
-            if (hitPlace >= 200 && hitPlace < 200 + Board.tableaus.Count())
+            if (hitPlace >= 200 && hitPlace < 200 + Board.tableaus.GetCount())
                 tableauIndex = hitPlace - 200;
-            if (hitPlace >= 300 && hitPlace < 300 + Board.fans.Count())
+            if (hitPlace >= 300 && hitPlace < 300 + Board.fans.GetCount())
                 fanIndex = hitPlace - 300;
-            if (hitPlace >= 600 && hitPlace < 600 + Board.reserves.Count())
+            if (hitPlace >= 600 && hitPlace < 600 + Board.reserves.GetCount())
                 reserveIndex = hitPlace - 600;
-            if (hitPlace >= 100 && hitPlace < 100 + Board.cells.Count())
+            if (hitPlace >= 100 && hitPlace < 100 + Board.cells.GetCount())
                 cellIndex = hitPlace - 100;
-            if (hitPlace >= FoundationBase && hitPlace < FoundationBase + Board.foundations.Count())
+            if (hitPlace >= FoundationBase && hitPlace < FoundationBase + Board.foundations.GetCount())
                 foundationIndex = hitPlace - FoundationBase;
             // Reject a hit that falls in no known range, such as an index past a collection's
             // current Count.
@@ -223,7 +232,7 @@ namespace Solitaire.Core
             else if (hitPlace == 500) fromPlace = 500;
             else fromPlace = -1;
             // Try each foundation in order; the first one that accepts the card wins.
-            for (short dg = 0; dg < Board.foundations.Count(); dg++)
+            for (short dg = 0; dg < Board.foundations.GetCount(); dg++)
             {
                 CardsCore.CardGroup dealing = Board.foundations.GetGroup(dg);
                 if (!UpdateSelection(false))
@@ -292,11 +301,11 @@ namespace Solitaire.Core
         {
             // The height limit is set on every tableau slot up to Capacity, so slots not in use
             // now also get it. Layout runs only for the active ones.
-            for (int i = 0; i < Board.tableaus.Capacity(); i++)
+            for (int i = 0; i < Board.tableaus.GetCapacity(); i++)
             {
                 Board.tableaus.GetGroup(i).SetMaxRenderH(a);
             }
-            for (int i = 0; i < Board.tableaus.Count(); i++)
+            for (int i = 0; i < Board.tableaus.GetCount(); i++)
             {
                 Board.tableaus.GetGroup(i).RefreshAndLayout(true);
             }
@@ -354,11 +363,11 @@ namespace Solitaire.Core
             float dx = 1.8f;
             float dy = 1.4f;
             float dz = 3.0f;
-            if (gameHost.GetSettings(false).Misc.CardAlign == 0)
+            if (gameHost.GetOptions(false).Misc.CardAlign == 0)
                 cardFactory.SetRotation(0, 0, 0);
-            else if (gameHost.GetSettings(false).Misc.CardAlign == 1)
+            else if (gameHost.GetOptions(false).Misc.CardAlign == 1)
                 cardFactory.SetRotation(dx, dy, dz);
-            else if (gameHost.GetSettings(false).Misc.CardAlign == 2)
+            else if (gameHost.GetOptions(false).Misc.CardAlign == 2)
                 cardFactory.SetRotation(dx * 2, dy * 2, dz * 2);
             else
                 cardFactory.SetRotation(dx * 3, dy * 3, dz * 3);
@@ -370,11 +379,11 @@ namespace Solitaire.Core
         /// </summary>
         public void RefreshCardLayout(bool updateSpacing)
         {
-            if (gameHost.GetSettings(false).Misc.CardSpacing == 0)
+            if (gameHost.GetOptions(false).Misc.CardSpacing == 0)
                 cardFactory.SetTilt(0, 0);
-            else if (gameHost.GetSettings(false).Misc.CardSpacing == 1)
+            else if (gameHost.GetOptions(false).Misc.CardSpacing == 1)
                 cardFactory.SetTilt(0.1f, 0.1f);
-            else if (gameHost.GetSettings(false).Misc.CardSpacing == 2)
+            else if (gameHost.GetOptions(false).Misc.CardSpacing == 2)
                 cardFactory.SetTilt(0.2f, 0.2f);
             else
                 cardFactory.SetTilt(0.3f, 0.3f);
@@ -389,27 +398,27 @@ namespace Solitaire.Core
                 Board.ruleSet.GetCardChecked(i, true).UpdateRandomAdjust();
             for (int i = 0; i < Board.rules.GetMaxCardsChecked(); i++)
                 Board.rules.GetCardChecked(i, true).UpdateRandomAdjust();
-            for (int i = 0; i < Board.foundations.Capacity(); i++)
+            for (int i = 0; i < Board.foundations.GetCapacity(); i++)
             {
                 for (int j = 0; j < Board.foundations.GetGroup(i).GetMaxCardsChecked(); j++)
                     Board.foundations.GetGroup(i).GetCardChecked(j, true).UpdateRandomAdjust();
             }
-            for (int i = 0; i < Board.cells.Capacity(); i++)
+            for (int i = 0; i < Board.cells.GetCapacity(); i++)
             {
                 for (int j = 0; j < Board.cells.GetGroup(i).GetMaxCardsChecked(); j++)
                     Board.cells.GetGroup(i).GetCardChecked(j, true).UpdateRandomAdjust();
             }
-            for (int i = 0; i < Board.tableaus.Capacity(); i++)
+            for (int i = 0; i < Board.tableaus.GetCapacity(); i++)
             {
                 for (int j = 0; j < Board.tableaus.GetGroup(i).GetMaxCardsChecked(); j++)
                     Board.tableaus.GetGroup(i).GetCardChecked(j, true).UpdateRandomAdjust();
             }
-            for (int i = 0; i < Board.fans.Capacity(); i++)
+            for (int i = 0; i < Board.fans.GetCapacity(); i++)
             {
                 for (int j = 0; j < Board.fans.GetGroup(i).GetMaxCardsChecked(); j++)
                     Board.fans.GetGroup(i).GetCardChecked(j, true).UpdateRandomAdjust();
             }
-            for (int i = 0; i < Board.reserves.Capacity(); i++)
+            for (int i = 0; i < Board.reserves.GetCapacity(); i++)
             {
                 for (int j = 0; j < Board.reserves.GetGroup(i).GetMaxCardsChecked(); j++)
                     Board.reserves.GetGroup(i).GetCardChecked(j, true).UpdateRandomAdjust();
@@ -418,15 +427,15 @@ namespace Solitaire.Core
             // offsets are used.
             Board.ruleSet.LayoutCards();
             Board.rules.LayoutCards();
-            for (int i = 0; i < Board.foundations.Capacity(); i++)
+            for (int i = 0; i < Board.foundations.GetCapacity(); i++)
                 Board.foundations.GetGroup(i).LayoutCards();
-            for (int i = 0; i < Board.cells.Capacity(); i++)
+            for (int i = 0; i < Board.cells.GetCapacity(); i++)
                 Board.cells.GetGroup(i).LayoutCards();
-            for (int i = 0; i < Board.tableaus.Capacity(); i++)
+            for (int i = 0; i < Board.tableaus.GetCapacity(); i++)
                 Board.tableaus.GetGroup(i).LayoutCards();
-            for (int i = 0; i < Board.fans.Capacity(); i++)
+            for (int i = 0; i < Board.fans.GetCapacity(); i++)
                 Board.fans.GetGroup(i).LayoutCards();
-            for (int i = 0; i < Board.reserves.Capacity(); i++)
+            for (int i = 0; i < Board.reserves.GetCapacity(); i++)
                 Board.reserves.GetGroup(i).LayoutCards();
         }
 
@@ -443,29 +452,29 @@ namespace Solitaire.Core
             bool change = false;
             if (primarySlots != null)
             {
-                if (Board.reserves.Count() != layoutSnapshot.ReserveCount) change = true;
-                else if (Board.vars.ReservesNumGroupsForSave != layoutSnapshot.Vars.ReservesNumGroupsForSave) change = true;
-                else if (Board.foundations.Count() != layoutSnapshot.FoundationCount) change = true;
-                else if (Board.tableaus.Count() != layoutSnapshot.TableauCount) change = true;
-                else if (Board.fans.Count() != layoutSnapshot.FanCount) change = true;
-                else if (Board.cells.Count() != layoutSnapshot.CellCount) change = true;
+                if (Board.reserves.GetCount() != layoutSnapshot.ReserveCount) change = true;
+                else if (Board.vars.ReservesNumGroupsForSave != layoutSnapshot.vars.ReservesNumGroupsForSave) change = true;
+                else if (Board.foundations.GetCount() != layoutSnapshot.FoundationCount) change = true;
+                else if (Board.tableaus.GetCount() != layoutSnapshot.TableauCount) change = true;
+                else if (Board.fans.GetCount() != layoutSnapshot.FanCount) change = true;
+                else if (Board.cells.GetCount() != layoutSnapshot.CellCount) change = true;
                 else if (Board.ruleSet.State.MaxCards != layoutSnapshot.DeckMaxCards) change = true;
-                else if (Board.vars.ShowDeck != layoutSnapshot.Vars.ShowDeck) change = true;
-                else if (!Board.vars.SelPickupRule.IsSameAs(layoutSnapshot.Vars.SelPickupRule)) change = true;
-                else if (!Board.vars.SelDropRule.IsSameAs(layoutSnapshot.Vars.SelDropRule)) change = true;
+                else if (Board.vars.ShowDeck != layoutSnapshot.vars.ShowDeck) change = true;
+                else if (!Board.vars.SelPickupRule.IsSameAs(layoutSnapshot.vars.SelPickupRule)) change = true;
+                else if (!Board.vars.SelDropRule.IsSameAs(layoutSnapshot.vars.SelDropRule)) change = true;
             }
             else change = true;
             if (!change) return false;
             // Record...
-            layoutSnapshot.ReserveCount = Board.reserves.Count();
-            layoutSnapshot.FoundationCount = Board.foundations.Count();
-            layoutSnapshot.TableauCount = Board.tableaus.Count();
-            layoutSnapshot.FanCount = Board.fans.Count();
-            layoutSnapshot.CellCount = Board.cells.Count();
+            layoutSnapshot.ReserveCount = Board.reserves.GetCount();
+            layoutSnapshot.FoundationCount = Board.foundations.GetCount();
+            layoutSnapshot.TableauCount = Board.tableaus.GetCount();
+            layoutSnapshot.FanCount = Board.fans.GetCount();
+            layoutSnapshot.CellCount = Board.cells.GetCount();
             layoutSnapshot.DeckMaxCards = Board.ruleSet.State.MaxCards;
             // Vars is stored as a whole, so later checks can compare its ShowDeck value and its
             // selection rules.
-            layoutSnapshot.Vars = Board.vars;
+            layoutSnapshot.vars = Board.vars;
             int a = 0, b = 0, c = 0;
             // Two passes are used. Pass 0 only counts the targets for each kind (normal, pick-up,
             // drop). Pass 1 allocates arrays of exactly those sizes and fills them, so both passes
@@ -595,13 +604,13 @@ namespace Solitaire.Core
                     }
                 }
             }
-            if (Board.cells.Count() > 0)
+            if (Board.cells.GetCount() > 0)
             {
                 if (!checkPickup || Board.vars.SelPickupRule.CellRule != 16)
                 {
                     if (!checkDrop || Board.vars.SelDropRule.CellRule != 16)
                     {
-                        for (short i = 0; i < Board.cells.Count(); i++)
+                        for (short i = 0; i < Board.cells.GetCount(); i++)
                         {
                             if (pass)
                             {
@@ -616,13 +625,13 @@ namespace Solitaire.Core
                     }
                 }
             }
-            if (Board.foundations.Count() > 0 && !Board.vars.DontSelectFoundations)
+            if (Board.foundations.GetCount() > 0 && !Board.vars.DontSelectFoundations)
             {
                 if (!checkPickup || Board.vars.SelPickupRule.FoundationRule != 16)
                 {
                     if (!checkDrop || Board.vars.SelDropRule.FoundationRule != 16)
                     {
-                        for (short i = 0; i < Board.foundations.Count(); i++)
+                        for (short i = 0; i < Board.foundations.GetCount(); i++)
                         {
                             if (pass)
                             {
@@ -637,13 +646,13 @@ namespace Solitaire.Core
                     }
                 }
             }
-            if (Board.fans.Count() > 0)
+            if (Board.fans.GetCount() > 0)
             {
                 if (!checkPickup || Board.vars.SelPickupRule.FanRule != 16)
                 {
                     if (!checkDrop || Board.vars.SelDropRule.FanRule != 16)
                     {
-                        for (short i = 0; i < Board.fans.Count(); i++)
+                        for (short i = 0; i < Board.fans.GetCount(); i++)
                         {
                             if (pass)
                             {
@@ -658,13 +667,13 @@ namespace Solitaire.Core
                     }
                 }
             }
-            if (Board.tableaus.Count() > 0)
+            if (Board.tableaus.GetCount() > 0)
             {
                 if (!checkPickup || Board.vars.SelPickupRule.TableauRule != 16)
                 {
                     if (!checkDrop || Board.vars.SelDropRule.TableauRule != 16)
                     {
-                        for (short i = 0; i < Board.tableaus.Count(); i++)
+                        for (short i = 0; i < Board.tableaus.GetCount(); i++)
                         {
                             if (pass)
                             {
@@ -679,13 +688,13 @@ namespace Solitaire.Core
                     }
                 }
             }
-            if (Board.vars.ShowReserve == 1 && Board.reserves.Count() > 0)
+            if (Board.vars.ShowReserve == 1 && Board.reserves.GetCount() > 0)
             {
                 if (!checkPickup || Board.vars.SelPickupRule.ReserveRule != 16)
                 {
                     if (!checkDrop || Board.vars.SelDropRule.ReserveRule != 16)
                     {
-                        for (short i = 0; i < Board.reserves.Count(); i++)
+                        for (short i = 0; i < Board.reserves.GetCount(); i++)
                         {
                             if (pass)
                             {
@@ -731,22 +740,22 @@ namespace Solitaire.Core
         public bool ValidateBoardState()
         {
             int error = 0;
-            if (Board.foundations.Count() > ColumnCount2 || Board.foundations.Count() < 0) error = 1;
-            if (Board.cells.Count() > AlternateFoundationRule || Board.cells.Count() < 0) error = 2;
-            if (Board.tableaus.Count() > 52 || Board.tableaus.Count() < 0) error = 3;
-            if (Board.fans.Count() > 64 || Board.fans.Count() < 0) error = 4;
-            if (Board.reserves.Count() > 28 || Board.reserves.Count() < 0) error = 5;
+            if (Board.foundations.GetCount() > ColumnCount2 || Board.foundations.GetCount() < 0) error = 1;
+            if (Board.cells.GetCount() > AlternateFoundationRule || Board.cells.GetCount() < 0) error = 2;
+            if (Board.tableaus.GetCount() > 52 || Board.tableaus.GetCount() < 0) error = 3;
+            if (Board.fans.GetCount() > 64 || Board.fans.GetCount() < 0) error = 4;
+            if (Board.reserves.GetCount() > 28 || Board.reserves.GetCount() < 0) error = 5;
             if (error == 0)
             {
-                for (int i = 0; i < Board.foundations.Count(); i++)
+                for (int i = 0; i < Board.foundations.GetCount(); i++)
                     if (Board.foundations.GetGroup(i).State.NumCards > Board.foundations.GetGroup(i).GetMaxCardsChecked() || Board.foundations.GetGroup(i).State.NumCards < 0) error = 6;
-                for (int i = 0; i < Board.cells.Count(); i++)
+                for (int i = 0; i < Board.cells.GetCount(); i++)
                     if (Board.cells.GetGroup(i).State.NumCards > Board.cells.GetGroup(i).GetMaxCardsChecked() || Board.cells.GetGroup(i).State.NumCards < 0) error = 7;
-                for (int i = 0; i < Board.tableaus.Count(); i++)
+                for (int i = 0; i < Board.tableaus.GetCount(); i++)
                     if (Board.tableaus.GetGroup(i).State.NumCards > Board.tableaus.GetGroup(i).GetMaxCardsChecked() || Board.tableaus.GetGroup(i).State.NumCards < 0) error = 8;
-                for (int i = 0; i < Board.fans.Count(); i++)
+                for (int i = 0; i < Board.fans.GetCount(); i++)
                     if (Board.fans.GetGroup(i).State.NumCards > Board.fans.GetGroup(i).GetMaxCardsChecked() || Board.fans.GetGroup(i).State.NumCards < 0) error = 9;
-                for (int i = 0; i < Board.reserves.Count(); i++)
+                for (int i = 0; i < Board.reserves.GetCount(); i++)
                     if (Board.reserves.GetGroup(i).State.NumCards > Board.reserves.GetGroup(i).GetMaxCardsChecked() || Board.reserves.GetGroup(i).State.NumCards < 0) error = FoundationBase;
             }
             if (Board.ruleSet.State.NumCards > Board.ruleSet.GetMaxCardsChecked() || Board.ruleSet.State.NumCards < 0) error = AlternateFoundationRule;
@@ -770,7 +779,7 @@ namespace Solitaire.Core
         /// </summary>
         public void LockBoard()
         {
-            if (gameHost.GetTutorial().IsActive())
+            if (gameHost.GetTutorial().IsPlaying())
                 return;
             if (pauseLatched)
                 return;
@@ -780,7 +789,7 @@ namespace Solitaire.Core
 
         public void CompleteGame()
         {
-            if (gameHost.GetTutorial().IsActive())
+            if (gameHost.GetTutorial().IsPlaying())
                 return;
             Board.isPaused = true;
             DismissScoreWarning();
@@ -789,17 +798,17 @@ namespace Solitaire.Core
             // holds. Otherwise the board stays paused with the timer stopped and no effects.
             if (ShouldAutoPlay())
             {
-                gameHost.GetStatsConverter().RecordResult(true, false, 0);
+                gameHost.GetStatsConverter().RecordPlay(true, false, 0);
                 CommitGameFiles();
             }
             else
                 return;
-            if (gameHost.GetInteraction().IsBlocked())
+            if (gameHost.GetInteraction().IsTutorialActive())
                 return;
             gameHost.GetDisplayDriver().Reset();
             // With the card-move setting on, the win sequence runs from the gesture completion
             // callback after the repeated moves. Otherwise it runs at once if gestures are ready.
-            if (gameHost.GetSettings(false).Misc.GameOverMoveCards && gameHost.GetGestures().CanMove())
+            if (gameHost.GetOptions(false).Misc.GameOverMoveCards && gameHost.GetGestures().CanMove())
             {
                 gameHost.GetGestures().MoveAllCards(3, 0.75f);
                 gameHost.GetGestures().SetCompletionCallback(new MoveCallback(PlayWinSequence));
@@ -818,22 +827,31 @@ namespace Solitaire.Core
         {
             if (SuppressAutoMove)
                 return false;
-            gameHost.GetSoundManager().StopAll();
-            gameHost.GetTransitions().FadeOut(0.5f);
+            gameHost.GetSoundManager().ClearEffects();
+            gameHost.GetTransitions().StartWinAnim(0.5f);
             gameHost.GetGestures().SetCompletionCallback(null);
             gameHost.GetGestures().SetFoundationCallback(null);
             if (PlatformDetector.IsDesktopOrUnset())
             {
                 if (!eventDispatcher.IsOpen())
-                    eventDispatcher.Push(MainMenuScreen2.GameOverScreen, -1);
+                    eventDispatcher.PushScreen(MainMenuScreen2.GameOverScreen, -1);
                 else
-                    eventDispatcher.Show(MainMenuScreen2.GameOverScreen, null);
+                    eventDispatcher.OpenScreen(MainMenuScreen2.GameOverScreen, null);
             }
             return true;
         }
 
         public void OnFrameIdle(bool i)
         {
+        }
+
+        /// <summary>
+        /// Marks the board busy while animations are drained: automatic moves and the win sequence
+        /// are held back until it is cleared again.
+        /// </summary>
+        public void SetBusy(bool busy)
+        {
+            SuppressAutoMove = busy;
         }
 
         /// <summary>
@@ -856,20 +874,20 @@ namespace Solitaire.Core
                 boardView.SceneRenderer.UseDefaultLighting();
                 boardView.SceneRenderer.SetDiffuseColour(Engine.Colour.White);
                 // Boards with more fans than tableaus get a different light direction.
-                if (Board.fans.Count() > Board.tableaus.Count())
+                if (Board.fans.GetCount() > Board.tableaus.GetCount())
                     boardView.SceneRenderer.SetLightDirection(new Vector3(100, -100, 150));
                 else
                     boardView.SceneRenderer.SetLightDirection(new Vector3(50, 50, 100));
             }
             else
             {
-                ref var lightOptions = ref gameHost.GetSettings(false).LightOptions;
+                ref var lightOptions = ref gameHost.GetOptions(false).LightOptions;
                 if (lightOptions.System == 0)
                 {
                     boardView.SceneRenderer.SetAmbientIntensity(lightOptions.DirectionalAmbientLevel);
                     boardView.SceneRenderer.UseDefaultLighting();
                     boardView.SceneRenderer.SetDiffuseColour(lightOptions.MainColour);
-                    if (Board.fans.Count() > Board.tableaus.Count())
+                    if (Board.fans.GetCount() > Board.tableaus.GetCount())
                         boardView.SceneRenderer.SetLightDirection(new Vector3(100, -100, 150));
                     else
                         boardView.SceneRenderer.SetLightDirection(new Vector3(50, 50, 100));

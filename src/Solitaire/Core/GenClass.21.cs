@@ -41,31 +41,31 @@ namespace Solitaire.Core
 		{
 			if (ti != null) {
 				if (ti.vars.ReservesNumGroupsForSave > 0) {
-					if (ti.vars.ReservesNumGroupsForSave < ti.reserves.Count()) {
+					if (ti.vars.ReservesNumGroupsForSave < ti.reserves.GetCount()) {
 						Log2.ReportInternalError(null);
-						return ti.reserves.Count();
+						return ti.reserves.GetCount();
 					}
-					if (ti.vars.ReservesNumGroupsForSave > ti.reserves.Capacity()) {
+					if (ti.vars.ReservesNumGroupsForSave > ti.reserves.GetCapacity()) {
 						Log2.ReportInternalError(null);
-						return ti.reserves.Capacity();
+						return ti.reserves.GetCapacity();
 					}
 					return ti.vars.ReservesNumGroupsForSave;
 				}
-				return ti.reserves.Count();
+				return ti.reserves.GetCount();
 			}
 			//
 			if (Board.vars.ReservesNumGroupsForSave > 0) {
-				if (Board.vars.ReservesNumGroupsForSave < Board.reserves.Count()) {
+				if (Board.vars.ReservesNumGroupsForSave < Board.reserves.GetCount()) {
 					Log2.ReportInternalError(null);
-					return Board.reserves.Count();
+					return Board.reserves.GetCount();
 				}
-				if (Board.vars.ReservesNumGroupsForSave > Board.reserves.Capacity()) {
+				if (Board.vars.ReservesNumGroupsForSave > Board.reserves.GetCapacity()) {
 					Log2.ReportInternalError(null);
-					return Board.reserves.Capacity();
+					return Board.reserves.GetCapacity();
 				}
 				return Board.vars.ReservesNumGroupsForSave;
 			}
-			return Board.reserves.Count();
+			return Board.reserves.GetCount();
 		}
 
 		/// <summary>
@@ -197,7 +197,7 @@ namespace Solitaire.Core
 			dest.CopyFrom(src, popCalc, true, true, true, true);
 			if (ca) {
 				foreach (CardsCore.CardGroup group in dest.groups) {
-					eN.GetCardLoader().ReLinkCardGroup(group, false);
+					gameHost.GetCardLoader().AssignGroupSpace(group, false);
 				}
 			}
 		}
@@ -210,7 +210,7 @@ namespace Solitaire.Core
 			}
 			dest.Copy(src, true, true, true, true);
 			if (ca) {
-				eN.GetCardLoader().ReLinkCardGroup(dest, false);
+				gameHost.GetCardLoader().AssignGroupSpace(dest, false);
 			}
 		}
 
@@ -224,7 +224,7 @@ namespace Solitaire.Core
 			dest.pickedUp.CopyFrom(src.pickedUp);
 			dest.cardGroup.Copy(src.cardGroup, true, true, true, true);
 			if (ca) {
-				eN.GetCardLoader().ReLinkCardGroup(dest.cardGroup, false);
+				gameHost.GetCardLoader().AssignGroupSpace(dest.cardGroup, false);
 			}
 		}
 
@@ -248,9 +248,9 @@ namespace Solitaire.Core
 			if (ret || !question) {
 				return ret;
 			}
-			eN.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Closed);
-			eN.GetGameScreen(false).GetGame().Quit();
-			eo.ShowMessage("SORRY!", "Due to an internal problem (cards missing) your game had to be quit.\n\nPlease start a new game.");
+			gameHost.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Closed);
+			gameHost.GetGameScreen(false).GetGame().Quit();
+			eventDispatcher.ShowMessage("SORRY!", "Due to an internal problem (cards missing) your game had to be quit.\n\nPlease start a new game.");
 			return false;
 		}
 
@@ -292,19 +292,19 @@ namespace Solitaire.Core
 			countCards += Board.rules.State.NumCards;
 			countCards += Board.selection.cardGroup.State.NumCards;
 			//
-			for (i = 0; i < Board.cells.Count(); i++) {
+			for (i = 0; i < Board.cells.GetCount(); i++) {
 				countCards += Board.cells.GetGroup(i).State.NumCards;
 			}
-			for (i = 0; i < Board.fans.Count(); i++) {
+			for (i = 0; i < Board.fans.GetCount(); i++) {
 				countCards += Board.fans.GetGroup(i).State.NumCards;
 			}
-			for (i = 0; i < Board.tableaus.Count(); i++) {
+			for (i = 0; i < Board.tableaus.GetCount(); i++) {
 				countCards += Board.tableaus.GetGroup(i).State.NumCards;
 			}
-			for (i = 0; i < Board.foundations.Count(); i++) {
+			for (i = 0; i < Board.foundations.GetCount(); i++) {
 				countCards += Board.foundations.GetGroup(i).State.NumCards;
 			}
-			for (i = 0; i < Board.reserves.Count(); i++) {
+			for (i = 0; i < Board.reserves.GetCount(); i++) {
 				countCards += Board.reserves.GetGroup(i).State.NumCards;
 			}
 			//
@@ -338,27 +338,27 @@ namespace Solitaire.Core
 				for (j = 0; j < Board.selection.cardGroup.State.NumCards; j++) {
 					cc[Board.selection.cardGroup.GetCardAt(j).GetSuitIndex() * KingRank + Board.selection.cardGroup.GetCardAt(j).GetRankIndex() - 1]++;
 				}
-				for (i = 0; i < Board.cells.Count(); i++) {
+				for (i = 0; i < Board.cells.GetCount(); i++) {
 					for (j = 0; j < Board.cells.GetGroup(i).State.NumCards; j++) {
 						cc[Board.cells.GetGroup(i).GetCardAt(j).GetSuitIndex() * KingRank + Board.cells.GetGroup(i).GetCardAt(j).GetRankIndex() - 1]++;
 					}
 				}
-				for (i = 0; i < Board.fans.Count(); i++) {
+				for (i = 0; i < Board.fans.GetCount(); i++) {
 					for (j = 0; j < Board.fans.GetGroup(i).State.NumCards; j++) {
 						cc[Board.fans.GetGroup(i).GetCardAt(j).GetSuitIndex() * KingRank + Board.fans.GetGroup(i).GetCardAt(j).GetRankIndex() - 1]++;
 					}
 				}
-				for (i = 0; i < Board.tableaus.Count(); i++) {
+				for (i = 0; i < Board.tableaus.GetCount(); i++) {
 					for (j = 0; j < Board.tableaus.GetGroup(i).State.NumCards; j++) {
 						cc[Board.tableaus.GetGroup(i).GetCardAt(j).GetSuitIndex() * KingRank + Board.tableaus.GetGroup(i).GetCardAt(j).GetRankIndex() - 1]++;
 					}
 				}
-				for (i = 0; i < Board.foundations.Count(); i++) {
+				for (i = 0; i < Board.foundations.GetCount(); i++) {
 					for (j = 0; j < Board.foundations.GetGroup(i).State.NumCards; j++) {
 						cc[Board.foundations.GetGroup(i).GetCardAt(j).GetSuitIndex() * KingRank + Board.foundations.GetGroup(i).GetCardAt(j).GetRankIndex() - 1]++;
 					}
 				}
-				for (i = 0; i < Board.reserves.Count(); i++) {
+				for (i = 0; i < Board.reserves.GetCount(); i++) {
 					for (j = 0; j < Board.reserves.GetGroup(i).State.NumCards; j++) {
 						cc[Board.reserves.GetGroup(i).GetCardAt(j).GetSuitIndex() * KingRank + Board.reserves.GetGroup(i).GetCardAt(j).GetRankIndex() - 1]++;
 					}
@@ -406,19 +406,19 @@ namespace Solitaire.Core
 			string r = null;
 			if (loc == FoundationBase) {
 				r = "Foundation";
-			} else if (loc > FoundationBase && loc < FoundationBase + Board.foundations.Count()) {
+			} else if (loc > FoundationBase && loc < FoundationBase + Board.foundations.GetCount()) {
 				r = "Foundation " + (loc - FoundationBase);
 			} else if (loc == 100) {
 				r = "Cell";
-			} else if (loc > 100 && loc < 100 + Board.cells.Count()) {
+			} else if (loc > 100 && loc < 100 + Board.cells.GetCount()) {
 				r = "Cell " + (loc - 100);
 			} else if (loc == 200) {
 				r = "Tableau";
-			} else if (loc > 200 && loc < 200 + Board.tableaus.Count()) {
+			} else if (loc > 200 && loc < 200 + Board.tableaus.GetCount()) {
 				r = "Tableau " + (loc - 200);
 			} else if (loc == 300) {
 				r = "Fan";
-			} else if (loc > 300 && loc < 300 + Board.fans.Count()) {
+			} else if (loc > 300 && loc < 300 + Board.fans.GetCount()) {
 				r = "Fan " + (loc - 300);
 			} else if (loc == 400) {
 				r = "Deck";
@@ -426,7 +426,7 @@ namespace Solitaire.Core
 				r = "Waste";
 			} else if (loc == 600) {
 				r = "Reserve";
-			} else if (loc > 600 && loc < 600 + Board.reserves.Count()) {
+			} else if (loc > 600 && loc < 600 + Board.reserves.GetCount()) {
 				r = "Reserve " + (loc - 600);
 			}
 			if (StringExtensions.IsNullOrEmpty(r)) {
@@ -655,7 +655,7 @@ namespace Solitaire.Core
 				GroupIndex = groupIndex;
 				CardIndex = cardIndex;
 				if (Pile != null) {
-					if (GroupIndex < 0 || GroupIndex >= Pile.Count()) {
+					if (GroupIndex < 0 || GroupIndex >= Pile.GetCount()) {
 						Log2.Error(string.Format("Bad group num {0}.", GroupIndex));
 						Pile = null;
 						Group = null;

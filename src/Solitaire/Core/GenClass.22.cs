@@ -399,10 +399,10 @@ namespace Solitaire.Core
 
         public enum PlaceKind : int
         {
-            Kind0 = 0,
-            Kind1 = 1,
-            Kind2 = 2,
-            Kind3 = 3,
+            GameCodes = 0,
+            GameString = 1,
+            GameCardTypes = 2,
+            CardPointTypes = 3,
             Kind4 = 4,
             Kind5 = 5,
             Kind6 = 6,
@@ -672,10 +672,10 @@ namespace Solitaire.Core
 
         public enum DealPhase : int
         {
-            Phase0 = 0,
-            Phase1 = 1,
-            Phase2 = 2,
-            Phase3 = 3,
+            Layout = 0,
+            ContentLayout = 1,
+            Progress = 2,
+            Motion = 3,
         }
 
         /// <summary>
@@ -687,12 +687,12 @@ namespace Solitaire.Core
 
         private struct DealState
         {
-            public int value1;
-            public int value2;
-            public int value3;
-            public int value4;
-            public int value5;
-            public short shortValue;
+            public int ReserveCount;
+            public int FoundationCount;
+            public int TableauCount;
+            public int FanCount;
+            public int CellCount;
+            public short DeckMaxCards;
             public GenVars vars;
         }
 
@@ -702,9 +702,9 @@ namespace Solitaire.Core
 
         private enum GroupKind : int
         {
-            Kind0 = 0,
-            Kind1 = 1,
-            Kind2 = 2,
+            Normal = 0,
+            Pickup = 1,
+            Drop = 2,
         }
 
         #endregion

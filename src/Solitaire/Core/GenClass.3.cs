@@ -40,8 +40,8 @@ namespace Solitaire.Core
                 else
                 {
                     // Input stays locked until OnStockHintClosed runs after the popup closes.
-                    eventDispatcher.SetInputLocked(true);
-                    eventDispatcher.ShowPopup((string)null, LanguageManager.FetchText("Game_ClickOnTableausToMoveStockCards")?.GetKey(), new MessageWindowManager.PopupCallback(OnPopupClosed));
+                    eventDispatcher.Open(true);
+                    eventDispatcher.ShowMessage((string)null, LanguageManager.FetchText("Game_ClickOnTableausToMoveStockCards")?.GetKey(), new MessageWindowManager.PopupCallback(OnPopupClosed));
                 }
 
                 // Abort
@@ -53,7 +53,7 @@ namespace Solitaire.Core
             // card to tableau 3.
             int iPH = ClickTarget - 200;
 
-            if (iPH < 0 || iPH >= Board.tableaus.Count())
+            if (iPH < 0 || iPH >= Board.tableaus.GetCount())
                 return false;
             
             gameHost.GetGestures().MoveStockToColumn(1, iPH, 0.8f);
@@ -72,7 +72,7 @@ namespace Solitaire.Core
         // Try to move ace onto empty foundation.
         if (TabR.State.NumCards > 0 && GetRank(TabR.GetCardAt(TabR.State.NumCards - 1), false) == Cards.Rank.AceLow)
         {
-            for (i = 0; i < Board.foundations.Count(); i++)
+            for (i = 0; i < Board.foundations.GetCount(); i++)
             {
                 if (Board.foundations.GetGroup(i).State.NumCards == 0)
                 {
@@ -89,7 +89,7 @@ namespace Solitaire.Core
             return false;
 
         // Loop through each card displayed and test.
-        for (i = 0; i < Board.tableaus.Count(); i++)
+        for (i = 0; i < Board.tableaus.GetCount(); i++)
         {
             CardGroup TabI = Board.tableaus.GetGroup(i);
 
@@ -98,7 +98,7 @@ namespace Solitaire.Core
                 Cards.Suit S1; Cards.Rank R1;
                 GetCardFace(TabI.GetCardAt(TabI.State.NumCards - 1), false, out S1, out R1);
 
-                for (int j = 0; j < Board.foundations.Count(); j++)
+                for (int j = 0; j < Board.foundations.GetCount(); j++)
                 {
                     CardGroup TabJ = Board.foundations.GetGroup(j);
 
@@ -189,7 +189,7 @@ namespace Solitaire.Core
         {
             List<CardGroup> l = new List<CardGroup>();
 
-            for (n = 0; n < Board.tableaus.Count(); n++)
+            for (n = 0; n < Board.tableaus.GetCount(); n++)
                 l.Add(Board.tableaus.GetGroup(n));
 
             CenterGroups(l, true, true, true);
@@ -198,7 +198,7 @@ namespace Solitaire.Core
         {
             List<CardGroup> l = new List<CardGroup>();
 
-            for (n = 0; n < Board.tableaus.Count(); n++)
+            for (n = 0; n < Board.tableaus.GetCount(); n++)
                 l.Add(Board.tableaus.GetGroup(n));
 
             CenterGroups(l, true, false, true);
@@ -242,7 +242,7 @@ namespace Solitaire.Core
                     while (Board.tableaus.GetGroup(ss).State.NumCards > 0)
                         ss++;
                     ss++;
-                    if (ss >= Board.tableaus.Count())
+                    if (ss >= Board.tableaus.GetCount())
                         ss = 0;
                 }
             }
@@ -264,7 +264,7 @@ namespace Solitaire.Core
                 D.Place[tM] = 600;
 
             ss++;
-            if (ss >= Board.tableaus.Count())
+            if (ss >= Board.tableaus.GetCount())
                 ss = 0;
         }
 
@@ -717,7 +717,7 @@ namespace Solitaire.Core
     {
         // Places outside the reserve range are never filtered, and a reserve slot only takes cards
         // picked up from the waste (place 400).
-        if (moP < 600 || moP >= 600 + Board.reserves.Count())
+        if (moP < 600 || moP >= 600 + Board.reserves.GetCount())
             return true;
 
         if (GetPickupPlace(In) != 400)
@@ -732,7 +732,7 @@ namespace Solitaire.Core
 
         // This rule is only expected for a single card dropped on an existing empty tableau;
         // anything else is reported as an internal error.
-        if (z < 0 || z >= Board.tableaus.Count() || Board.tableaus.GetGroup(z).State.NumCards != 0 || GetPickupCount(f) != 1)
+        if (z < 0 || z >= Board.tableaus.GetCount() || Board.tableaus.GetGroup(z).State.NumCards != 0 || GetPickupCount(f) != 1)
         {
             Log2.ReportInternalError((Log2.ModuleName)null);
             return false;
@@ -741,7 +741,7 @@ namespace Solitaire.Core
         if (b == 400)
             return true;
 
-        if (b >= 600 && b < 600 + Board.reserves.Count())
+        if (b >= 600 && b < 600 + Board.reserves.GetCount())
             return true;
 
         return false;
@@ -816,7 +816,7 @@ namespace Solitaire.Core
     {
         // This foundation rule applies only to foundation places and non-flagged moves; a
         // foundation then accepts the card only after the stock is empty.
-        if ((moP < FoundationBase || moP >= FoundationBase + Board.foundations.Count()) || Wi)
+        if ((moP < FoundationBase || moP >= FoundationBase + Board.foundations.GetCount()) || Wi)
         {
             Log2.ReportInternalError((Log2.ModuleName)null);
             return false;
@@ -902,7 +902,7 @@ namespace Solitaire.Core
 
             // Tableau placement wraps to pile 0 after the last pile, so the cards are dealt
             // round-robin across the tableaus.
-            if (hy >= Board.tableaus.Count())
+            if (hy >= Board.tableaus.GetCount())
                 hy = 0;
         }
 
@@ -976,7 +976,7 @@ namespace Solitaire.Core
 
         List<CardGroup> ls = new List<CardGroup>();
 
-        for (w = 0; w < Board.fans.Count(); w++)
+        for (w = 0; w < Board.fans.GetCount(); w++)
             ls.Add(Board.fans.GetGroup(w));
 
         CenterGroups(ls, false, true, true);
@@ -1100,7 +1100,7 @@ namespace Solitaire.Core
         int j;
         Boolean won = true;
 
-        for (j = 0; j < Board.tableaus.Count(); j++)
+        for (j = 0; j < Board.tableaus.GetCount(); j++)
         {
             CardGroup Fan = Board.tableaus.GetGroup(j);
 
@@ -1112,7 +1112,7 @@ namespace Solitaire.Core
             }
 
             if (!won)
-                j = Board.tableaus.Count();
+                j = Board.tableaus.GetCount();
         }
 
         if (won)

@@ -730,7 +730,7 @@ namespace Solitaire.Core
 			this.SetUpDeck(52, 52, GenClass.DealType.AllCardsFaceUp, 1.5f);
 			this.SetDealSetupCallback(new GenClass.MoveCallback(this.DealTableauForward));
 			this.SetDropCallback(new GenClass.DropCallback(this.CanDropOnPyramid));
-			this.SetAutoPlayCallback(new GenClass.MoveCallback(this.AutoplayPyramid));
+			this.SetAutoPlayCallback(new GenClass.MoveCallback(this.TryAutoplay));
 			this.Board.vars.RemoveDeckAfterDeal = true;
 			selectionRule.TableauRule = 0;
 			selectionRule2.TableauRule = 0;

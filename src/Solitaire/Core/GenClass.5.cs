@@ -422,7 +422,7 @@ namespace Solitaire.Core
 			// so the player can see the pair before it is moved.
 			if (exposedCount == 2)
 			{
-				this.boardView.U();
+				this.boardView.RunDrawPasses();
 				App.DesktopHelper.BusyWait(1.0);
 			}
 
@@ -470,7 +470,7 @@ namespace Solitaire.Core
 
 			if (exposedCount == 2)
 			{
-				this.boardView.U();
+				this.boardView.RunDrawPasses();
 				App.DesktopHelper.BusyWait(1.0);
 			}
 
@@ -1090,11 +1090,11 @@ namespace Solitaire.Core
 
 		public bool IsStandardVariant()
 		{
-			if (this.variant == GenClass.EasyVariant)
+			if (this.variant == this.EasyVariant)
 			{
 				return true;
 			}
-			else if (this.variant == GenClass.HardVariant)
+			else if (this.variant == this.HardVariant)
 			{
 				return true;
 			}
@@ -1144,7 +1144,7 @@ namespace Solitaire.Core
 
 			LayoutDeck(-Board.foundations.GetGroup(0).State.Pos.X, Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, false);
 
-			LayoutWaste(Board.ruleSet.State.Pos.X - layout.CardWidth - Geometry.GapXMedium, Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, (bool?)true, default(short?), (bool?)true);
+			LayoutWaste(Board.ruleSet.State.Pos.X - layout.CardWidth - Geometry.GapXMedium, Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)1, true, default(short?), (bool?)true);
 
 			Board.ruleSet.State.RotateReverse = true;
 
@@ -1277,7 +1277,7 @@ namespace Solitaire.Core
 		{
 			// Slot 35 is assumed to hold the card that sets the foundation base rank.
 			// SetPreDealCallback runs this before the deal.
-			this.SetBaseRank(this.Board.ruleSet.GetCardAt(35).Rank2);
+			this.SetFoundationRank(this.Board.ruleSet.GetCardAt(35).Rank2);
 			return true;
 		}
 
@@ -1301,7 +1301,7 @@ namespace Solitaire.Core
 				if (k < engineFreeForm.Cards.Length - 1)
 				{
 					engineFreeForm.Place[k] = 300 + fanIndex;
-					if (this.variant == GenClass.LowVariant)
+					if (this.variant == this.LowVariant)
 					{
 						// In the low variant, the first ColumnCount2 cards are dealt face down.
 						if (k >= GenClass.ColumnCount2)

@@ -17,7 +17,7 @@ namespace Solitaire.Core {
 		/// </summary>
 		public bool CanDropOnTableau(short toWhere, short fromWhere, bool hasCard, CardsCore.Cards.Suit suit, CardsCore.Cards.Rank rank, sbyte pointer) {
 			int foundationIndex = toWhere - FoundationBase;
-			if (foundationIndex < 0 || foundationIndex >= Board.foundations.Count()) {
+			if (foundationIndex < 0 || foundationIndex >= Board.foundations.GetCount()) {
 				Log2.ReportInternalError(null);
 				return false;
 			}
@@ -61,15 +61,15 @@ namespace Solitaire.Core {
 			this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
 			this.ClearDealHooks();
 			this.SetUpDeck(((short)(52)), ((short)(52)), GenClass.DealType.AllCardsFaceUp, 1F);
-			Board.vars.QuickMoveCheckType = ((short)(3));
+			Board.vars.QuickMoveCheckType = ((sbyte)(3));
 			pickupRule.FoundationRule = ((byte)(16));
 			pickupRule.FanRule = ((byte)(8));
 			dropRule.FoundationRule = ((byte)(16));
 			dropRule.FanRule = ((byte)(21));
 			dropRule.FanSpaceRule = FanSpaceCode;
-			this.SetAutoPlayCheck(new AutoPlayCallback(this.CanPairMove));
+			this.SetAutoPlayHandler(new AutoPlayCallback(this.CanPairMove));
 			this.SetDealSetupCallback(new MoveCallback(this.DealToFans));
-			this.SetDropHandler(new DropCallback(TrySelectFan));
+			this.SetDropCallback(new DropCallback(TrySelectFan));
 			this.SetAutoPlayCallback(new MoveCallback(this.IsFanComplete));
 			this.LayoutFoundations(((short)(1)), ((short)(52)), this.GetScaledX(0), this.GetScaledY(0), 0F, 0F, ((sbyte)(1)), ((sbyte)(0)), CardsCore.Cards.Rank.Zero);
 			this.SetFoundationSpaces(0, false);
@@ -84,7 +84,7 @@ namespace Solitaire.Core {
 				columns = 2;
 			}
 			float maxWidth;
-			for (int i = 0; (i < this.Board.fans.Count()); i = (i + 1)) {
+			for (int i = 0; (i < this.Board.fans.GetCount()); i = (i + 1)) {
 				CardsCore.CardGroup fan = this.Board.fans.GetGroup(i);
 				// Grid position from the fan index. With 4 columns, fan 5 goes to column 1, row 1.
 				// Rows step downward because Y is subtracted.
@@ -103,7 +103,7 @@ namespace Solitaire.Core {
 			// sits to the right of fan 0 in the same row.
 			maxWidth = (((this.Board.fans.GetGroup(1).GetPosX() - this.Board.fans.GetGroup(0).GetPosX()) 
 						- (this.layout.CardWidth / 8F)));
-			for (int i = 0; (i < this.Board.fans.Count()); i = (i + 1)) {
+			for (int i = 0; (i < this.Board.fans.GetCount()); i = (i + 1)) {
 				this.Board.fans.GetGroup(i).SetMaxRenderW(maxWidth);
 			}
 			this.ShowPileSpaces();
@@ -125,7 +125,7 @@ namespace Solitaire.Core {
 					deal.Place[i] = (300 + fan);
 					deal.Cards.GetCard(i).FaceUp = true;
 					fan = (fan + 1);
-					if ((fan >= this.Board.fans.Count())) {
+					if ((fan >= this.Board.fans.GetCount())) {
 						fan = 0;
 					}
 				}
@@ -151,7 +151,7 @@ namespace Solitaire.Core {
 					// outside the fan range is logged and treated as not handled.
 					short fan = (short)(this.ClickTarget - 300);
 					if (((fan < 0) 
-								|| (fan >= this.Board.fans.Count()))) {
+								|| (fan >= this.Board.fans.GetCount()))) {
 						Log2.Error(("Selection not a fan (" 
 										+ ClickTarget + ")."));
 						return false;
@@ -175,12 +175,12 @@ namespace Solitaire.Core {
 			}
 			int fromWhere = this.GetPickupPlace(pointer);
 			if (((fromWhere < 300) 
-						|| (fromWhere >= (300 + this.Board.fans.Count())))) {
+						|| (fromWhere >= (300 + this.Board.fans.GetCount())))) {
 				Log2.Error(("Bad fromWhere " + fromWhere.ToString() + "."));
 				return false;
 			}
 			if (((toWhere < 300) 
-						|| (toWhere >= (300 + this.Board.fans.Count())))) {
+						|| (toWhere >= (300 + this.Board.fans.GetCount())))) {
 				Log2.Error(("Bad toWhere " + toWhere.ToString() + "."));
 				return false;
 			}
@@ -231,9 +231,9 @@ namespace Solitaire.Core {
 			this.ClearDealHooks();
 			this.SetUpDeck(((short)(104)), ((short)(BlockCardTotal)), GenClass.DealType.AllCardsFaceUp, 1F);
 			this.SetDealSetupCallback(new MoveCallback(this.DealToTableau));
-			this.SetDropHandler(new DropCallback(TryWasteMove));
+			this.SetDropCallback(new DropCallback(TryWasteMove));
 			this.SetAutoPlayCallback(new MoveCallback(this.TryDrawStock));
-			this.SetAutoPlayCheck(new AutoPlayCallback(this.CanDropOnReserve));
+			this.SetAutoPlayHandler(new AutoPlayCallback(this.CanDropOnReserve));
 			pickupRule.TableauRule = ((byte)(8));
 			pickupRule.WasteRule = ((byte)(8));
 			dropRule.TableauRule = ((byte)(21));
@@ -270,7 +270,7 @@ namespace Solitaire.Core {
 			}
 			this.LayoutDeck(this.GetScaledX(4), -this.GetScaledY(4), ((sbyte)(2)), false);
 			this.LayoutWaste(this.GetScaledX(5), -this.GetScaledY(5), ((sbyte)(2)), false, new short?(), new bool?());
-			this.Board.vars.QuickMoveCheckType = ((short)(1));
+			this.Board.vars.QuickMoveCheckType = ((sbyte)(1));
 			this.ShowPileSpaces();
 		}
 		
@@ -280,13 +280,13 @@ namespace Solitaire.Core {
 		/// </summary>
 		public bool DealToTableau(int value1, int value2, sbyte pointer) {
 			GenClass.Deal deal = this.Board.deal;
-			if ((this.Board.tableaus.Count() <= 0)) {
+			if ((this.Board.tableaus.GetCount() <= 0)) {
 				Log2.ReportInternalError(null);
 				return false;
 			}
 			for (int i = 0; (i 
 						< deal.Cards.Length); i = (i + 1)) {
-				deal.Place[i] = (200 + (i % this.Board.tableaus.Count()));
+				deal.Place[i] = (200 + (i % this.Board.tableaus.GetCount()));
 				deal.Cards.GetCard(i).FaceUp = true;
 			}
 			return true;
@@ -315,7 +315,7 @@ namespace Solitaire.Core {
 					int tableau = (this.ClickTarget - 200);
 					if (((tableau >= 0) 
 								&& (tableau 
-								< this.Board.tableaus.Count()))) {
+								< this.Board.tableaus.GetCount()))) {
 						this.CompleteDrop();
 						this.gameHost.GetGestures().MoveStockToColumn(1, tableau, 0.4F);
 						this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.TryDrawStock));
@@ -324,7 +324,7 @@ namespace Solitaire.Core {
 				}
 				int foundation = (this.ClickTarget - FoundationBase);
 				if (((foundation >= 0) 
-							&& (foundation < this.Board.foundations.Count()))) {
+							&& (foundation < this.Board.foundations.GetCount()))) {
 					CardsCore.Card card = this.Board.rules.GetTopCard(true);
 					if ((card != null)) {
 						CardsCore.Card top = this.Board.foundations.GetGroup(foundation).GetTopCard(true);
@@ -389,7 +389,7 @@ namespace Solitaire.Core {
 				return false;
 			}
 			if (((toWhere < 200) 
-						|| (toWhere >= (200 + this.Board.tableaus.Count())))) {
+						|| (toWhere >= (200 + this.Board.tableaus.GetCount())))) {
 				Log2.Error(("Bad toWhere " + toWhere.ToString() + "."));
 				return false;
 			}
@@ -414,7 +414,7 @@ namespace Solitaire.Core {
 			}
 			if ((this.Board.rules.State.NumCards > 0)) {
 				for (int i = 0; (i 
-							< this.Board.tableaus.Count()); i = (i + 1)) {
+							< this.Board.tableaus.GetCount()); i = (i + 1)) {
 					if ((this.Board.tableaus.GetGroup(i).State.NumCards == 0)) {
 						this.gameHost.GetGestures().MoveStockToColumn(1, i, 0.4F);
 						this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.TryDrawStock));
@@ -438,7 +438,7 @@ namespace Solitaire.Core {
 			this.ClearDealHooks();
 			this.SetUpDeck(((short)(104)), ((short)(48)), GenClass.DealType.AllCardsFaceUp, 0.6F);
 			this.SetDealSetupCallback(new MoveCallback(this.DealReserve));
-			this.SetDropHandler(new DropCallback(TryFoundationDrop));
+			this.SetDropCallback(new DropCallback(TryFoundationDrop));
 			this.SetAutoPlayCallback(new MoveCallback(this.TryAutoplay));
 			pickupRule.FoundationRule = ((byte)(8));
 			pickupRule.TableauRule = ((byte)(8));
@@ -519,7 +519,7 @@ namespace Solitaire.Core {
 					deal.Place[i] = (200 + tableau);
 					deal.Cards.GetCard(i).FaceUp = true;
 					tableau = (tableau + 1);
-					if ((tableau >= this.Board.tableaus.Count())) {
+					if ((tableau >= this.Board.tableaus.GetCount())) {
 						tableau = 2;
 					}
 				}
@@ -528,7 +528,7 @@ namespace Solitaire.Core {
 					deal.Place[i] = (600 + reserve);
 					deal.Cards.GetCard(i).FaceUp = true;
 					reserve = (reserve + 1);
-					if ((reserve >= this.Board.reserves.Count())) {
+					if ((reserve >= this.Board.reserves.GetCount())) {
 						reserve = 0;
 					}
 				}
@@ -580,14 +580,14 @@ namespace Solitaire.Core {
 			this.ClearDealHooks();
 			this.SetUpDeck(((short)(52)), ((short)(52)), GenClass.DealType.AllCardsFaceUp, 1.2F);
 			this.SetDealSetupCallback(new MoveCallback(this.DealBySuitRank));
-			this.SetDropHandler(new DropCallback(TryWasteDrop));
+			this.SetDropCallback(new DropCallback(TryWasteDrop));
 			this.SetAutoPlayCallback(new MoveCallback(this.TryAutoplay));
 			pickupRule.TableauRule = ((byte)(8));
 			dropRule.FoundationRule = FoundationBase;
 			dropRule.TableauRule = ((byte)(6));
 			dropRule.TableauSpaceRule = 0;
 			if ((this.IsWideScreen() && this.IsAlternateMode())) {
-				this.gameHost.GetCardLoader().Apply(this.GetLayout());
+				this.gameHost.GetCardLoader().Relayout(this.GetLayout());
 			}
 			this.Board.foundations.SetCount(ColumnCount2);
 			this.Board.vars.FoundationShowSpaces = 1;
@@ -745,7 +745,7 @@ namespace Solitaire.Core {
 					deal.Place[i] = (200 + tableau);
 					deal.Cards.GetCard(i).FaceUp = true;
 					tableau = (tableau + 1);
-					if ((tableau >= this.Board.tableaus.Count())) {
+					if ((tableau >= this.Board.tableaus.GetCount())) {
 						tableau = 0;
 					}
 				}
@@ -773,11 +773,11 @@ namespace Solitaire.Core {
 			this.ClearDealHooks();
 			this.SetUpDeck(((short)(52)), ((short)(52)), GenClass.DealType.None, 1F);
 			this.SetDealSetupCallback(new MoveCallback(this.DealFans));
-			this.SetDropHandler(new DropCallback(TryPickUpFan));
+			this.SetDropCallback(new DropCallback(TryPickUpFan));
 			this.SetPostDealCallback(new MoveCallback(this.ClearPendingMove));
 			this.SetAutoPlayCallback(new MoveCallback(this.TryAutoComplete));
 			this.Board.vars.SelPickupRule.FanRule = ((byte)(8));
-			this.SetPickupHandler(new PickupCallback(this.IsRunStart));
+			this.SetPickupCallback(new PickupCallback(this.IsRunStart));
 			this.Board.fans.SetCount(KingRank);
 			this.Board.vars.FanMaxWidth = layout.CardWidth;
 			for (int index = 0; (index < KingRank); index = (index + 1)) {
@@ -841,7 +841,7 @@ namespace Solitaire.Core {
 						deal.Cards.GetCard(i).FaceUp = true;
 					}
 					fan = (fan + 1);
-					if ((fan >= this.Board.fans.Count())) {
+					if ((fan >= this.Board.fans.GetCount())) {
 						fan = 0;
 					}
 				}
@@ -860,7 +860,7 @@ namespace Solitaire.Core {
 		public bool TryAutoFoundation(int value1, int value2, sbyte pointer) {
 			if (((UnsetSlots[0] < 0) 
 						|| (UnsetSlots[0] 
-						>= this.Board.fans.Count()))) {
+						>= this.Board.fans.GetCount()))) {
 				Log2.Error("Interal Error 1");
 				return false;
 			}
@@ -902,7 +902,7 @@ namespace Solitaire.Core {
 		/// </summary>
 		public void SelectPile(int fanIndex) {
 			if (((fanIndex < 0) 
-						|| (fanIndex >= this.Board.fans.Count()))) {
+						|| (fanIndex >= this.Board.fans.GetCount()))) {
 				Log2.Error("Interal Error 1");
 				return;
 			}

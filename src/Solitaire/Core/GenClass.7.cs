@@ -233,7 +233,7 @@ namespace Solitaire.Core
             // The deal needs at least one card, and the deck must hold at least as many cards as
             // are being dealt. Otherwise an internal error is reported and nothing is placed.
             if (!Board.isDealing || deal.Cards.Length <= 0 ||
-                Board.ruleSet.Ji.NumCards < deal.Cards.Length)
+                Board.ruleSet.State.NumCards < deal.Cards.Length)
             {
                 Log2.ReportInternalError(null);
                 return false;
@@ -608,7 +608,7 @@ namespace Solitaire.Core
 
         public void StartDealAnimation()
         {
-            gameHost.GetGestures().MoveWasteToStockCount((int)Board.rules.Ji.NumCards, true, 0.3f);
+            gameHost.GetGestures().MoveWasteToStockCount((int)Board.rules.State.NumCards, true, 0.3f);
         }
 
         /// <summary>
@@ -618,7 +618,7 @@ namespace Solitaire.Core
         public void QueueCallback(int count, MoveCallback callback, float delay)
         {
             DeckPile deck = Board.ruleSet;
-            if (deck.Ji.NumCards <= 0)
+            if (deck.State.NumCards <= 0)
             {
                 if (callback != null)
                 {
@@ -628,9 +628,9 @@ namespace Solitaire.Core
                 return;
             }
 
-            if (deck.Ji.NumCards < count)
+            if (deck.State.NumCards < count)
             {
-                count = deck.Ji.NumCards;
+                count = deck.State.NumCards;
             }
 
             gameHost.GetGestures().DrawCards(count, delay);
@@ -639,7 +639,7 @@ namespace Solitaire.Core
 
         public bool MoveTopCardToFoundation(int first, int second, sbyte mode)
         {
-            SetDealStatus((short)Board.ruleSet.GetCardAt(Board.ruleSet.Ji.NumCards - 1).Rank2);
+            SetDealStatus((short)Board.ruleSet.GetCardAt(Board.ruleSet.State.NumCards - 1).Rank2);
             return true;
         }
 
@@ -914,7 +914,7 @@ namespace Solitaire.Core
         /// </summary>
         public bool IsValidDropTarget(short place, sbyte pickedUp)
         {
-            if (SelectPile(place) != 200)
+            if (GetPlaceSection(place) != 200)
             {
                 return true;
             }
@@ -1108,7 +1108,7 @@ namespace Solitaire.Core
                 return false;
             }
 
-            if (deck.Ji.NumCards < deal.Cards.Length)
+            if (deck.State.NumCards < deal.Cards.Length)
             {
                 return false;
             }
@@ -1153,7 +1153,7 @@ namespace Solitaire.Core
                 return false;
             }
 
-            if (deck.Ji.NumCards < deal.Cards.Length)
+            if (deck.State.NumCards < deal.Cards.Length)
             {
                 return false;
             }

@@ -102,11 +102,11 @@ namespace Solitaire.Core
 			// only a rank-13 card, and any other variant keeps its existing space rule.
 			if (variant == VariantSpiderGrid || variant == VariantWheelLock || variant == ExtraVariantE || variant == ExtraVariantD || variant == ExtraVariantL || variant == VariantWheelDeal || variant == VariantSpiderTriple)
 			{
-				selDropRule.TableauSpaceRule = TableauSpaceRuleType.None;
+				selDropRule.TableauSpaceRule = FanSpaceCode;
 			}
 			else if (variant == DefaultGameNum || variant == VariantSpiderBuild || variant == VariantWheelCycle || variant == VariantWheelSpread || variant == VariantWheelGrid || IsAllFaceUpVariant())
 			{
-				selDropRule.TableauSpaceRule = TableauSpaceRuleType.ByRank;
+				selDropRule.TableauSpaceRule = CellCount;
 				Board.vars.TableauSpaceRank = 13;
 			}
 			selDropRule.WasteRule = 16;
@@ -179,7 +179,7 @@ namespace Solitaire.Core
 						LayoutWaste(Board.ruleSet.State.Pos.X - GetScaledX(4), Geometry.PileRowY, 1, true, null, true);
 					}
 					Board.ruleSet.State.RotateReverse = true;
-					for (int i = 0; i < Board.tableaus.Count(); i++)
+					for (int i = 0; i < Board.tableaus.GetCount(); i++)
 					{
 						Board.tableaus.GetGroup(i).State.RotateReverse = true;
 					}
@@ -225,7 +225,7 @@ namespace Solitaire.Core
 						LayoutWaste(Board.ruleSet.State.Pos.X - layout.CardWidth - Geometry.GapXMedium, Board.foundations.GetGroup(0).State.Pos.Y, 1, true, null, true);
 					}
 					Board.ruleSet.State.RotateReverse = true;
-					for (int j = 0; j < Board.tableaus.Count(); j++)
+					for (int j = 0; j < Board.tableaus.GetCount(); j++)
 					{
 						Board.tableaus.GetGroup(j).State.RotateReverse = true;
 					}
@@ -288,7 +288,7 @@ namespace Solitaire.Core
 				{
 					return false;
 				}
-				int num = Board.tableaus.Count();
+				int num = Board.tableaus.GetCount();
 				if (num > Board.ruleSet.State.NumCards)
 				{
 					num = Board.ruleSet.State.NumCards;
@@ -603,7 +603,7 @@ namespace Solitaire.Core
 		/// </summary>
 		public bool IsTableauSlotEmpty(short place, sbyte selection)
 		{
-			if (place >= 600 && place < 600 + Board.reserves.Count())
+			if (place >= 600 && place < 600 + Board.reserves.GetCount())
 			{
 				if (Board.reserves.GetGroup(place - 600).State.NumCards == 0)
 				{
@@ -623,9 +623,9 @@ namespace Solitaire.Core
 			AssignCardLabels();
 			if (Board.ruleSet.State.NumCards == 27)
 			{
-				if (!gameHost.GetTutorial().IsRunning())
+				if (!gameHost.GetTutorial().IsPlaying())
 				{
-					gameHost.GetScoreboard().ShowFinalScore();
+					gameHost.GetScoreboard().RecordGameScore();
 					LockBoard();
 				}
 				return false;
@@ -825,16 +825,16 @@ namespace Solitaire.Core
 			gameHost.GetDisplay().SetScale(GetXValue(0), GetYValue(2));
 			if (PlatformDetector.IsDesktopOrUnset())
 			{
-				boardView.SceneRenderer.BeginTextPass();
+				boardView.SceneRenderer.PushMatrices();
 			}
 			float num = gameHost.GetOptions(false).GetTheme().GetTextBrightness();
 			float num2 = 0.8f * num;
-			boardView.SceneRenderer.FlushPending();
+			boardView.SceneRenderer.FlushEffect();
 			gameHost.GetDisplay().BeginPureDrawing();
 			for (int i = 0; i < 5; i++)
 			{
 				// The shadow is skipped only on wide screens during the tutorial.
-				if (!IsWideScreen() || !gameHost.GetTutorial().IsRunning())
+				if (!IsWideScreen() || !gameHost.GetTutorial().IsPlaying())
 				{
 					gameHost.GetDisplay().SetTint(0f, 0f, 0f, 0.9f);
 					gameHost.GetDisplay().DrawTextAligned(columnX[i] + GetXValue(2), stackOriginY + GetYValue(5), fanLabelsA[i], false);
@@ -846,7 +846,7 @@ namespace Solitaire.Core
 			}
 			for (int j = 0; j < 5; j++)
 			{
-				if (!IsWideScreen() || !gameHost.GetTutorial().IsRunning())
+				if (!IsWideScreen() || !gameHost.GetTutorial().IsPlaying())
 				{
 					gameHost.GetDisplay().SetTint(0f, 0f, 0f, 0.9f);
 					gameHost.GetDisplay().DrawTextAligned(stackOriginX + GetXValue(2), -rowY[j] + GetYValue(5), fanLabelsB[j], false);
@@ -865,14 +865,14 @@ namespace Solitaire.Core
 				float xPos = stackOriginX - GetScaledX(3);
 				float yPos = -rowY[2] + GetScaledY(6);
 				gameHost.GetDisplay().SetTint(0f, 0f, 0f, 0.5f);
-				gameHost.GetDisplay().DrawTextAligned(xPos + GetXValue(2), yPos + GetYValue(5), gameHost.GetScoreboard().GetFinalLabel(), false);
+				gameHost.GetDisplay().DrawTextAligned(xPos + GetXValue(2), yPos + GetYValue(5), gameHost.GetScoreboard().GetScoreText(), false);
 				gameHost.GetDisplay().SetTint(num8 * num, num9 * num, num10 * num, 0.5f);
-				gameHost.GetDisplay().DrawTextAligned(xPos, yPos, gameHost.GetScoreboard().GetFinalLabel(), false);
+				gameHost.GetDisplay().DrawTextAligned(xPos, yPos, gameHost.GetScoreboard().GetScoreText(), false);
 			}
 			gameHost.GetDisplay().EndDrawing();
 			if (PlatformDetector.IsDesktopOrUnset())
 			{
-				boardView.SceneRenderer.EndTextPass();
+				boardView.SceneRenderer.PopMatrices();
 			}
 		}
 
@@ -1155,7 +1155,7 @@ namespace Solitaire.Core
 				{
 					deal.Place[num] = 200 + tableauIndex;
 					tableauIndex++;
-					if (tableauIndex >= Board.tableaus.Count())
+					if (tableauIndex >= Board.tableaus.GetCount())
 					{
 						tableauIndex = 0;
 					}
@@ -1225,7 +1225,7 @@ namespace Solitaire.Core
 				if (variant == AlternateGameNum)
 				{
 					num2 = GetPickupPlace(selection) - 200;
-					if (num2 >= 0 && num2 < Board.tableaus.Count())
+					if (num2 >= 0 && num2 < Board.tableaus.GetCount())
 					{
 						flag4 = true;
 					}
@@ -1233,7 +1233,7 @@ namespace Solitaire.Core
 				if (!flag4)
 				{
 					num = GetPickupPlace(selection) - 600;
-					if (num >= 0 && num < Board.reserves.Count())
+					if (num >= 0 && num < Board.reserves.GetCount())
 					{
 						flag = true;
 					}

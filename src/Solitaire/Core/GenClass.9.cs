@@ -15,19 +15,19 @@ namespace Solitaire.Core
 			// ends the move, so the order decides which pile wins.
 			if (this.variant == this.ModeCellPile && this.TryPickUpSelection(passType, doPlay, fromDropBox, (short)400) == true)
 			{
-				return this.FinishAutoMove(fromDropBox);
+				return this.TryAutoMoveKing(fromDropBox);
 			}
 			if (this.variant != this.AlternateGameNum && this.variant != this.ModeReverseDeal && this.TryPickUpSelection(passType, doPlay, fromDropBox, (short)500) == true)
 			{
-				return this.FinishAutoMove(fromDropBox);
+				return this.TryAutoMoveKing(fromDropBox);
 			}
 			if (this.TryPickUpSelection(passType, doPlay, fromDropBox, (short)600) == true)
 			{
-				return this.FinishAutoMove(fromDropBox);
+				return this.TryAutoMoveKing(fromDropBox);
 			}
 			if (this.variant == this.AlternateGameNum && this.TryPickUpSelection(passType, doPlay, fromDropBox, (short)200) == true)
 			{
-				return this.FinishAutoMove(fromDropBox);
+				return this.TryAutoMoveKing(fromDropBox);
 			}
 			int passContGrp;
 			int passContGrp2;
@@ -390,7 +390,7 @@ namespace Solitaire.Core
 				{
 					// Face-down reserve cards are turned over one at a time; the animation's
 					// callback comes back here until none are left face down.
-					if (!this.Board.reserves.GetGroup((int)piles).GetCardAt(0).IsFaceUp)
+					if (!this.Board.reserves.GetGroup((int)piles).GetCardAt(0).IsFaceUp())
 					{
 						this.gameHost.GetGestures().FlipReserveCard((int)piles, 0.5f, false);
 						this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.TryGatherSingles));
@@ -509,23 +509,23 @@ namespace Solitaire.Core
 			this.ClearDealHooks();
 			if (this.variant == this.ModeLastCardsFaceUp)
 			{
-				this.ConfigureDeal((short)156, (short)54, GenClass.DealType.LastCardsFaceUp, 1f);
+				this.SetUpDeck((short)156, (short)54, GenClass.DealType.LastCardsFaceUp, 1f);
 			}
 			else if (this.IsTableauSetMode(this.variant))
 			{
-				this.ConfigureDeal((short)52, (short)28, GenClass.DealType.Klondike, 1f);
+				this.SetUpDeck((short)52, (short)28, GenClass.DealType.Klondike, 1f);
 			}
 			else if (this.variant == this.ModeKlondikeFive)
 			{
-				this.ConfigureDeal((short)52, (short)52, GenClass.DealType.Klondike, 1f);
+				this.SetUpDeck((short)52, (short)52, GenClass.DealType.Klondike, 1f);
 			}
 			else if (this.variant == this.ModeKlondikeEight)
 			{
-				this.ConfigureDeal((short)104, (short)104, GenClass.DealType.Klondike, 1f);
+				this.SetUpDeck((short)104, (short)104, GenClass.DealType.Klondike, 1f);
 			}
 			else
 			{
-				this.ConfigureDeal((short)104, (short)54, GenClass.DealType.LastCardsFaceUp, 1f);
+				this.SetUpDeck((short)104, (short)54, GenClass.DealType.LastCardsFaceUp, 1f);
 			}
 			if (this.variant == this.ModeKlondikeFive || this.variant == this.ModeKlondikeEight)
 			{
@@ -564,15 +564,15 @@ namespace Solitaire.Core
 			{
 				if (this.IsWideScreen() && this.IsReplayMode())
 				{
-					this.LayoutTableaus((short)CountTwelve, this.GetXValue(0), this.FG.RowA, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
-					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.FG.ColumnC, this.FG.RowC - this.layout.CardHeight * 1.1f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
-					this.LayoutDeck(this.Board.foundations.GetGroup(0).State.Pos.X, this.FG.RowC, (sbyte)2, false);
+					this.LayoutTableaus((short)CountTwelve, this.GetXValue(0), this.Geometry.TopRowY, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.Geometry.LeftColumnsMidX, this.Geometry.PileRowY - this.layout.CardHeight * 1.1f, 0f, this.Geometry.SecondBottomRowY, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutDeck(this.Board.foundations.GetGroup(0).State.Pos.X, this.Geometry.PileRowY, (sbyte)2, false);
 				}
 				else
 				{
-					this.LayoutTableaus((short)CountTwelve, 0f, this.FG.RowA, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
-					this.LayoutDeck(this.FG.ColumnE, this.FG.RowF, (sbyte)2, false);
-					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.FG.ColumnE + this.layout.CardWidth * 1.1f, this.FG.RowF, this.FG.ColumnC, 0f, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutTableaus((short)CountTwelve, 0f, this.Geometry.TopRowY, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
+					this.LayoutDeck(this.Geometry.SecondRightColumnX, this.Geometry.BottomRowY, (sbyte)2, false);
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.Geometry.SecondRightColumnX + this.layout.CardWidth * 1.1f, this.Geometry.BottomRowY, this.Geometry.LeftColumnsMidX, 0f, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
 					for (int foundPile = 0; foundPile < this.Board.tableaus.GetCount(); foundPile++)
 					{
 						this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.Board.ruleSet.State.Pos.Y + this.layout.CardHeight * 0.1f);
@@ -581,15 +581,15 @@ namespace Solitaire.Core
 			}
 			else if (this.IsTableauSetMode(this.variant))
 			{
-				this.LayoutDeck(this.FG.ColumnB, this.FG.RowC, (sbyte)1, false);
-				this.LayoutTableaus((short)7, this.GetScaledX(0), this.FG.RowC, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
+				this.LayoutDeck(this.Geometry.SecondLeftColumnX, this.Geometry.PileRowY, (sbyte)1, false);
+				this.LayoutTableaus((short)7, this.GetScaledX(0), this.Geometry.PileRowY, this.GetScaledX(1), true, new System.Nullable<short>(curTot));
 				if (this.IsWideScreen() && this.IsReplayMode())
 				{
-					this.LayoutFoundationsAt((short)4, (short)CountThirteen, this.FG.ColumnB, this.FG.RowC - this.layout.CardHeight * 1.1f, this.FG.ColumnB, this.FG.RowF, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundationsAt((short)4, (short)CountThirteen, this.Geometry.SecondLeftColumnX, this.Geometry.PileRowY - this.layout.CardHeight * 1.1f, this.Geometry.SecondLeftColumnX, this.Geometry.BottomRowY, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 				else
 				{
-					this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnB, this.FG.RowF, 0f, this.layout.CardHeight * 0.01f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutFoundations((short)4, (short)CountThirteen, this.Geometry.SecondLeftColumnX, this.Geometry.BottomRowY, 0f, this.layout.CardHeight * 0.01f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 				// The deck space is not drawn once the deck runs out in the tableau set variants.
 				this.Board.ruleSet.State.RenderSpaceIfEmpty = false;
@@ -603,13 +603,13 @@ namespace Solitaire.Core
 				this.SetPickupCallback(new GenClass.PickupCallback(this.IsValidDropTarget));
 				if (this.variant == this.ModeKlondikeFive)
 				{
-					this.LayoutTableaus((short)CountTen, 0f, this.FG.RowA, this.FG.SpacingB, true, new System.Nullable<short>(curTot));
-					this.LayoutDeck(this.FG.ColumnF, this.FG.RowE, (sbyte)2, false);
+					this.LayoutTableaus((short)CountTen, 0f, this.Geometry.TopRowY, this.Geometry.GapXMedium, true, new System.Nullable<short>(curTot));
+					this.LayoutDeck(this.Geometry.RightColumnX, this.Geometry.SecondBottomRowY, (sbyte)2, false);
 				}
 				else if (this.variant == this.ModeKlondikeEight)
 				{
-					this.LayoutTableaus((short)CountFourteen, 0f, this.FG.RowA, this.FG.SpacingA, true, new System.Nullable<short>(curTot));
-					this.LayoutDeck(this.FG.ColumnF, this.FG.RowE, (sbyte)2, false);
+					this.LayoutTableaus((short)CountFourteen, 0f, this.Geometry.TopRowY, this.Geometry.GapXSmall, true, new System.Nullable<short>(curTot));
+					this.LayoutDeck(this.Geometry.RightColumnX, this.Geometry.SecondBottomRowY, (sbyte)2, false);
 				}
 				this.Board.vars.RemoveDeckAfterDeal = true;
 			}
@@ -624,26 +624,26 @@ namespace Solitaire.Core
 				{
 					if (this.IsAlternateMode() == true)
 					{
-						this.LayoutDeck(this.FG.ColumnA, this.FG.RowB, (sbyte)2, false);
-						this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.FG.ColumnA + tabX, this.Board.ruleSet.State.Pos.Y, this.FG.ColumnF, 0f, true, depth, CardsCore.Cards.Rank.Zero);
-						this.LayoutTableaus((short)CountTen, 0f, this.FG.RowA, this.FG.SpacingB, true, new System.Nullable<short>(curTot));
+						this.LayoutDeck(this.Geometry.LeftColumnX, this.Geometry.SecondRowY, (sbyte)2, false);
+						this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.Geometry.LeftColumnX + tabX, this.Board.ruleSet.State.Pos.Y, this.Geometry.RightColumnX, 0f, true, depth, CardsCore.Cards.Rank.Zero);
+						this.LayoutTableaus((short)CountTen, 0f, this.Geometry.TopRowY, this.Geometry.GapXMedium, true, new System.Nullable<short>(curTot));
 						for (int foundPile = 0; foundPile < this.Board.tableaus.GetCount(); foundPile++)
 						{
-							this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.FG.RowF);
+							this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.Geometry.BottomRowY);
 						}
 					}
 					else
 					{
-						this.LayoutTableaus((short)CountTen, this.FG.ColumnA, this.FG.RowA, this.FG.SpacingA, false, new System.Nullable<short>(curTot));
-						this.LayoutDeck(this.FG.ColumnF, this.FG.RowA, (sbyte)2, false);
-						this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.FG.ColumnF, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.FG.RowE, false, depth, CardsCore.Cards.Rank.Zero);
+						this.LayoutTableaus((short)CountTen, this.Geometry.LeftColumnX, this.Geometry.TopRowY, this.Geometry.GapXSmall, false, new System.Nullable<short>(curTot));
+						this.LayoutDeck(this.Geometry.RightColumnX, this.Geometry.TopRowY, (sbyte)2, false);
+						this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.Geometry.RightColumnX, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.Geometry.SecondBottomRowY, false, depth, CardsCore.Cards.Rank.Zero);
 					}
 				}
 				else
 				{
-					this.LayoutTableaus((short)CountTen, this.FG.ColumnA, this.FG.RowA, this.FG.SpacingA, false, new System.Nullable<short>(curTot));
-					this.LayoutDeck(this.FG.ColumnF, this.FG.RowA, (sbyte)2, false);
-					this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.FG.ColumnF, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.FG.RowE, false, depth, CardsCore.Cards.Rank.Zero);
+					this.LayoutTableaus((short)CountTen, this.Geometry.LeftColumnX, this.Geometry.TopRowY, this.Geometry.GapXSmall, false, new System.Nullable<short>(curTot));
+					this.LayoutDeck(this.Geometry.RightColumnX, this.Geometry.TopRowY, (sbyte)2, false);
+					this.LayoutFoundationsAt(cardNum, (short)CountThirteen, this.Geometry.RightColumnX, this.Board.ruleSet.State.Pos.Y - tabY, 0f, this.Geometry.SecondBottomRowY, false, depth, CardsCore.Cards.Rank.Zero);
 				}
 			}
 			this.Board.vars.DontSelectFoundations = true;
@@ -893,7 +893,7 @@ namespace Solitaire.Core
 				{
 					if (suitVal < 0)
 					{
-						if (cards.GetCardAt(card).IsFaceUp)
+						if (cards.GetCardAt(card).IsFaceUp())
 						{
 							this.GetCardFaceValues(cards.GetCardAt(card), false, out suitVal, out rankVal);
 							// A run can only start at a face-up card of rank EH.
@@ -908,7 +908,7 @@ namespace Solitaire.Core
 							}
 						}
 					}
-					else if (cards.GetCardAt(card).IsFaceUp)
+					else if (cards.GetCardAt(card).IsFaceUp())
 					{
 						short nextSuit;
 						this.GetCardFaceValues(cards.GetCardAt(card), false, out nextSuit, out rankVal);
@@ -1076,19 +1076,19 @@ namespace Solitaire.Core
 			this.ClearDealHooks();
 			if (this.variant == this.ModeTwoDeckDeal)
 			{
-				this.ConfigureDeal((short)104, (short)104, GenClass.DealType.None, 1f);
+				this.SetUpDeck((short)104, (short)104, GenClass.DealType.None, 1f);
 			}
 			else if (this.variant == this.DoubleScorpionIndex)
 			{
-				this.ConfigureDeal((short)104, (short)104, GenClass.DealType.None, 1f);
+				this.SetUpDeck((short)104, (short)104, GenClass.DealType.None, 1f);
 			}
 			else if (this.variant == this.ModeWideTableau)
 			{
-				this.ConfigureDeal((short)52, (short)50, GenClass.DealType.None, 1f);
+				this.SetUpDeck((short)52, (short)50, GenClass.DealType.None, 1f);
 			}
 			else
 			{
-				this.ConfigureDeal((short)52, (short)49, GenClass.DealType.None, 1f);
+				this.SetUpDeck((short)52, (short)49, GenClass.DealType.None, 1f);
 			}
 			this.SetDealSetupCallback(new GenClass.MoveCallback(this.SetupFaceUpCards));
 			this.SetDropCallback(new GenClass.DropCallback(this.TryPlaceOnStack));
@@ -1102,7 +1102,7 @@ namespace Solitaire.Core
 			{
 				// Empty tableau spaces take rule EJ, where TableauSpaceRank is set to EH.
 				dropRule.TableauSpaceRule = CountSeventeen;
-				this.Board.vars.TableauSpaceRank = CountThirteen;
+				this.Board.vars.TableauSpaceRank = KingRank;
 			}
 			short tableauCount;
 			if (this.variant == this.ModeTwoDeckDeal)
@@ -1124,30 +1124,30 @@ namespace Solitaire.Core
 			this.Board.vars.TableauShowSpaces = true;
 			if (this.variant == this.ModeWideTableau)
 			{
-				this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnG + this.GetScaledX(0), this.FG.RowC + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
-				this.LayoutDeck(this.FG.ColumnB + this.GetScaledX(2), this.FG.RowC + this.GetScaledY(1), (sbyte)2, false);
-				this.LayoutTableaus(tableauCount, this.GetScaledX(3), this.FG.RowG + this.GetScaledY(2), this.GetScaledX(4), true, default(System.Nullable<short>));
+				this.LayoutFoundations((short)4, (short)CountThirteen, this.Geometry.RightColumnsMidX + this.GetScaledX(0), this.Geometry.PileRowY + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+				this.LayoutDeck(this.Geometry.SecondLeftColumnX + this.GetScaledX(2), this.Geometry.PileRowY + this.GetScaledY(1), (sbyte)2, false);
+				this.LayoutTableaus(tableauCount, this.GetScaledX(3), this.Geometry.PileRowBelowY + this.GetScaledY(2), this.GetScaledX(4), true, default(System.Nullable<short>));
 			}
 			else if (this.variant == this.ModeTwoDeckDeal || this.variant == this.DoubleScorpionIndex)
 			{
 				this.Board.vars.RemoveDeckAfterDeal = true;
-				this.LayoutFoundations((short)8, (short)CountThirteen, this.FG.ColumnG + this.GetScaledX(0), this.FG.RowC + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
-				this.LayoutDeck(this.FG.ColumnB + this.GetScaledX(2), this.FG.RowC + this.GetScaledY(1), (sbyte)2, false);
-				this.LayoutTableaus(tableauCount, this.GetScaledX(3), this.FG.RowG + this.GetScaledY(2), this.GetScaledX(4), true, default(System.Nullable<short>));
+				this.LayoutFoundations((short)8, (short)CountThirteen, this.Geometry.RightColumnsMidX + this.GetScaledX(0), this.Geometry.PileRowY + this.GetScaledY(0), this.GetScaledX(1), 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+				this.LayoutDeck(this.Geometry.SecondLeftColumnX + this.GetScaledX(2), this.Geometry.PileRowY + this.GetScaledY(1), (sbyte)2, false);
+				this.LayoutTableaus(tableauCount, this.GetScaledX(3), this.Geometry.PileRowBelowY + this.GetScaledY(2), this.GetScaledX(4), true, default(System.Nullable<short>));
 			}
 			else if (this.IsWideScreen())
 			{
 				if (this.IsAlternateMode())
 				{
-					this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnG, this.FG.RowC, this.layout.CardWidth * 0.1f, 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
-					this.LayoutDeck(this.FG.ColumnB, this.FG.RowC, (sbyte)2, false);
-					this.LayoutTableaus(tableauCount, 0f, this.FG.RowG, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
+					this.LayoutFoundations((short)4, (short)CountThirteen, this.Geometry.RightColumnsMidX, this.Geometry.PileRowY, this.layout.CardWidth * 0.1f, 0f, (sbyte)2, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutDeck(this.Geometry.SecondLeftColumnX, this.Geometry.PileRowY, (sbyte)2, false);
+					this.LayoutTableaus(tableauCount, 0f, this.Geometry.PileRowBelowY, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
 				}
 				else
 				{
-					this.LayoutFoundations((short)4, (short)CountThirteen, this.FG.ColumnF, 0f, 0f, 0.1f * this.layout.CardHeight, (sbyte)1, (sbyte)0, CardsCore.Cards.Rank.Zero);
-					this.LayoutDeck(this.FG.ColumnA, 0f, (sbyte)2, false);
-					this.LayoutTableaus(tableauCount, 0f, this.FG.RowC, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
+					this.LayoutFoundations((short)4, (short)CountThirteen, this.Geometry.RightColumnX, 0f, 0f, 0.1f * this.layout.CardHeight, (sbyte)1, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutDeck(this.Geometry.LeftColumnX, 0f, (sbyte)2, false);
+					this.LayoutTableaus(tableauCount, 0f, this.Geometry.PileRowY, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
 				}
 			}
 			else
@@ -1156,7 +1156,7 @@ namespace Solitaire.Core
 				// The deck mirrors the X of foundation 3 onto the other side, at the height of
 				// foundation 0.
 				this.LayoutDeck(-this.Board.foundations.GetGroup(3).State.Pos.X, this.Board.foundations.GetGroup(0).State.Pos.Y, (sbyte)2, false);
-				this.LayoutTableaus(tableauCount, 0f, this.FG.RowG, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
+				this.LayoutTableaus(tableauCount, 0f, this.Geometry.PileRowBelowY, this.layout.CardWidth * 0.12f, true, default(System.Nullable<short>));
 			}
 			this.ShowPileSpaces();
 		}
@@ -1264,11 +1264,11 @@ namespace Solitaire.Core
 			this.ClearDealHooks();
 			if (this.variant == this.ModeSpecialB)
 			{
-				this.ConfigureDeal((short)156, (short)79, GenClass.DealType.LastCardsFaceUp, 1f);
+				this.SetUpDeck((short)156, (short)79, GenClass.DealType.LastCardsFaceUp, 1f);
 			}
 			else
 			{
-				this.ConfigureDeal((short)104, (short)68, GenClass.DealType.LastCardsFaceUp, 1f);
+				this.SetUpDeck((short)104, (short)68, GenClass.DealType.LastCardsFaceUp, 1f);
 			}
 			this.SetDealSetupCallback(new GenClass.MoveCallback(this.DealStandard));
 			this.SetDropCallback(new GenClass.DropCallback(this.TryAutoMove2));
@@ -1280,41 +1280,41 @@ namespace Solitaire.Core
 			this.Board.vars.TableauShowSpaces = true;
 			if (this.variant == this.ModeSpecialB)
 			{
-				this.LayoutCellRow((short)CountEleven, this.GetScaledX(0), this.FG.RowD, this.GetScaledX(1), 0f, true);
+				this.LayoutCellRow((short)CountEleven, this.GetScaledX(0), this.Geometry.TopPileY, this.GetScaledX(1), 0f, true);
 				// The special B layout lines tableaus up under the cells, using the same X start
 				// and spacing.
-				this.LayoutTableaus((short)CountEleven, this.GetScaledX(0), this.FG.RowH, this.GetScaledX(1), true, new System.Nullable<short>((short)114));
+				this.LayoutTableaus((short)CountEleven, this.GetScaledX(0), this.Geometry.TopPileBelowY, this.GetScaledX(1), true, new System.Nullable<short>((short)114));
 				if (this.IsWideScreen() && this.IsAlternateMode())
 				{
-					this.LayoutDeck(this.FG.ColumnE, this.FG.RowF, (sbyte)1, false);
-					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.FG.ColumnE + this.layout.CardWidth * 1.2f, this.FG.RowF, this.FG.ColumnC, this.FG.RowF, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutDeck(this.Geometry.SecondRightColumnX, this.Geometry.BottomRowY, (sbyte)1, false);
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.Geometry.SecondRightColumnX + this.layout.CardWidth * 1.2f, this.Geometry.BottomRowY, this.Geometry.LeftColumnsMidX, this.Geometry.BottomRowY, true, (sbyte)0, CardsCore.Cards.Rank.Zero);
 					for (int foundPile = 0; foundPile < this.Board.tableaus.GetCount(); foundPile++)
 					{
-						this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.FG.RowF + this.layout.CardHeight * 0.1f);
+						this.Board.tableaus.GetGroup(foundPile).SetMaxRenderY(this.Geometry.BottomRowY + this.layout.CardHeight * 0.1f);
 					}
 				}
 				else
 				{
-					this.LayoutDeck(this.FG.ColumnE, this.FG.ColumnD, (sbyte)1, false);
-					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutDeck(this.Geometry.SecondRightColumnX, this.Geometry.CenterY, (sbyte)1, false);
+					this.LayoutFoundationsAt((short)CountTwelve, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.Geometry.SecondBottomRowY, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 			}
 			else
 			{
-				this.LayoutDeck(this.FG.ColumnA, this.FG.RowD, (sbyte)1, false);
+				this.LayoutDeck(this.Geometry.LeftColumnX, this.Geometry.TopPileY, (sbyte)1, false);
 				if (this.IsWideScreen())
 				{
 					this.LayoutCellRow((short)9, this.layout.CardWidth * 0.6f, this.Board.ruleSet.State.Pos.Y, this.layout.CardWidth * 0.06f, 0f, true);
 					// Tableaus start at the X of the first cell so the columns line up under the
 					// cell row.
-					this.LayoutTableaus((short)9, this.Board.cells.GetGroup(0).State.Pos.X, this.FG.RowH, this.layout.CardWidth * 0.059f, false, new System.Nullable<short>((short)78));
-					this.LayoutFoundationsAt((short)8, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutTableaus((short)9, this.Board.cells.GetGroup(0).State.Pos.X, this.Geometry.TopPileBelowY, this.layout.CardWidth * 0.059f, false, new System.Nullable<short>((short)78));
+					this.LayoutFoundationsAt((short)8, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.Geometry.SecondBottomRowY, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 				else
 				{
 					this.LayoutCellRow((short)9, this.layout.CardWidth * 0.5f, this.Board.ruleSet.State.Pos.Y, this.layout.CardWidth * 0.02f, 0f, true);
-					this.LayoutTableaus((short)9, this.Board.cells.GetGroup(0).State.Pos.X, this.FG.RowH, this.layout.CardWidth * 0.019f, false, new System.Nullable<short>((short)78));
-					this.LayoutFoundationsAt((short)8, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.FG.RowE, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
+					this.LayoutTableaus((short)9, this.Board.cells.GetGroup(0).State.Pos.X, this.Geometry.TopPileBelowY, this.layout.CardWidth * 0.019f, false, new System.Nullable<short>((short)78));
+					this.LayoutFoundationsAt((short)8, (short)CountThirteen, this.Board.ruleSet.State.Pos.X, this.Board.ruleSet.State.Pos.Y - this.layout.CardHeight * 1.2f, 0f, this.Geometry.SecondBottomRowY, false, (sbyte)0, CardsCore.Cards.Rank.Zero);
 				}
 			}
 			this.Board.vars.DontSelectFoundations = true;

@@ -325,11 +325,11 @@ namespace Solitaire.Core
             ref var pickupRule = ref this.Board.vars.SelPickupRule;
             ref var dropRule = ref this.Board.vars.SelDropRule;
 
-            this.ApplyCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
+            this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
             this.ClearDealHooks();
 
             this.Board.vars.RankWrapped = true;
-            this.ConfigureDeal((short)52, (short)36, DealType.None, 0.6f);
+            this.SetUpDeck((short)52, (short)36, DealType.None, 0.6f);
 
             pickupRule.FoundationRule = 0;
             // Only the ColumnCount variant uses tableau rule 1 plus the ace-only empty-space rule,
@@ -495,16 +495,16 @@ namespace Solitaire.Core
             ref var pickupRule = ref this.Board.vars.SelPickupRule;
             ref var dropRule = ref this.Board.vars.SelDropRule;
 
-            this.ApplyCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
+            this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
             this.ClearDealHooks();
 
             // KlondikeVariantA and KlondikeVariantB deal 45 cards to 9 tableaus and allow only a
             // king into an empty space. The other variants deal 28 cards to 7 tableaus, with no
             // rank limit on empty spaces.
             if (this.variant == KlondikeVariantA || this.variant == KlondikeVariantB)
-                this.ConfigureDeal((short)104, (short)45, DealType.Klondike, 1f);
+                this.SetUpDeck((short)104, (short)45, DealType.Klondike, 1f);
             else
-                this.ConfigureDeal((short)104, (short)28, DealType.Klondike, 1f);
+                this.SetUpDeck((short)104, (short)28, DealType.Klondike, 1f);
 
             pickupRule.FoundationRule = 0;
             pickupRule.TableauRule = 1;
@@ -640,16 +640,16 @@ namespace Solitaire.Core
             ref var pickupRule = ref this.Board.vars.SelPickupRule;
             ref var dropRule = ref this.Board.vars.SelDropRule;
 
-            this.ApplyCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
+            this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
             this.ClearDealHooks();
 
             // DoubleDealVariant deals all 104 cards from two decks onto 10 tableaus using
             // ReserveGrid. The others deal all 52 cards onto 7 tableaus using TableauGrid. The
             // deck is removed once the deal is done.
             if (this.variant == DoubleDealVariant)
-                this.ConfigureDeal((short)104, (short)104, DealType.Klondike, 2f);
+                this.SetUpDeck((short)104, (short)104, DealType.Klondike, 2f);
             else
-                this.ConfigureDeal((short)52, (short)52, DealType.Klondike, 1f);
+                this.SetUpDeck((short)52, (short)52, DealType.Klondike, 1f);
 
             pickupRule.FoundationRule = 0;
             pickupRule.TableauRule = 0;
@@ -811,12 +811,12 @@ namespace Solitaire.Core
             ref var pickupRule = ref this.Board.vars.SelPickupRule;
             ref var dropRule = ref this.Board.vars.SelDropRule;
 
-            this.ApplyCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
+            this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
             this.ClearDealHooks();
 
             // Only 8 cards are dealt face up to start. The rest stay in the stock and are handed
             // out by TryDropOnReserve, one per tableau.
-            this.ConfigureDeal((short)104, (short)8, DealType.AllCardsFaceUp, 1f);
+            this.SetUpDeck((short)104, (short)8, DealType.AllCardsFaceUp, 1f);
 
             this.SetDealSetupCallback(new MoveCallback(this.DealTableauForward));
             this.SetDropCallback(new DropCallback(this.TryDropOnReserve));
@@ -882,7 +882,7 @@ namespace Solitaire.Core
             {
             // Only the stock pile is limited: it can be picked up only once it is empty. Every
             // other pile is always allowed.
-            if (this.SelectPile(place) != PlaceStock)
+            if (this.GetPlaceSection(place) != PlaceStock)
                 return true;
 
             if (this.Board.ruleSet.State.NumCards > 0)
@@ -908,10 +908,10 @@ namespace Solitaire.Core
             ref var pickupRule = ref this.Board.vars.SelPickupRule;
             ref var dropRule = ref this.Board.vars.SelDropRule;
 
-            this.ApplyCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
+            this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
             this.ClearDealHooks();
 
-            this.ConfigureDeal((short)104, (short)37, DealType.None, 1.5f);
+            this.SetUpDeck((short)104, (short)37, DealType.None, 1.5f);
 
             this.SetDealSetupCallback(new MoveCallback(this.DealSpiderCards));
             this.SetDropCallback(new DropCallback(this.TryPlaceOnStack));
@@ -922,7 +922,7 @@ namespace Solitaire.Core
             dropRule.TableauRule = 1;
             dropRule.TableauSpaceRule = CellCount;
             dropRule.FoundationRule = CallbackCode;
-            this.SetSelectionValidator(new ActionHandler(this.IsValidSelection));
+            this.SetActionHandler(new ActionHandler(this.IsValidSelection));
             this.Board.vars.TableauSpaceRank = KingRank;
             this.Board.vars.TableauShowSpaces = true;
 
@@ -1073,10 +1073,10 @@ namespace Solitaire.Core
             ref var pickupRule = ref this.Board.vars.SelPickupRule;
             ref var dropRule = ref this.Board.vars.SelDropRule;
 
-            this.ApplyCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
+            this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
             this.ClearDealHooks();
 
-            this.ConfigureDeal((short)104, (short)16, DealType.AllCardsFaceUp, 1f);
+            this.SetUpDeck((short)104, (short)16, DealType.AllCardsFaceUp, 1f);
 
             this.SetDealSetupCallback(new MoveCallback(this.ShuffleAndPlace));
             this.SetDropCallback(new DropCallback(this.TryDropOnWaste));
@@ -1086,7 +1086,7 @@ namespace Solitaire.Core
             pickupRule.FoundationRule = 16;
             pickupRule.WasteRule = 0;
 
-            this.SetSelectionValidator(new ActionHandler(this.IsValidFoundationMove));
+            this.SetActionHandler(new ActionHandler(this.IsValidFoundationMove));
             dropRule.TableauRule = 6;
             dropRule.FoundationRule = CallbackCode;
             dropRule.WasteRule = 16;
@@ -1219,10 +1219,10 @@ namespace Solitaire.Core
             ref var pickupRule = ref this.Board.vars.SelPickupRule;
             ref var dropRule = ref this.Board.vars.SelDropRule;
 
-            this.ApplyCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
+            this.SetCardScale(this.GetCardScaleOrDefault(), this.GetCardScaleValue());
             this.ClearDealHooks();
 
-            this.ConfigureDeal((short)52, (short)18, DealType.None, 1f);
+            this.SetUpDeck((short)52, (short)18, DealType.None, 1f);
 
             this.SetDealSetupCallback(new MoveCallback(this.CanDealInitial));
             this.SetPreDealCallback(new MoveCallback(this.MoveTopCardToFoundation));

@@ -373,7 +373,7 @@ namespace Solitaire.Core
             if (variant == ReserveModeDeck)
             {
                 // In this variant, cards can only be dropped on a fan holding fewer than 3 cards.
-                if (SelectPile(place) == 300)
+                if (GetPlaceSection(place) == 300)
                 {
                     // can only release on a fan that has space
                     Int32 fan = place - 300;
@@ -399,20 +399,20 @@ namespace Solitaire.Core
                 Boolean flag = false;
                 if (!gameHost.GetWindows(false).IsOpen())
                 {
-                    gameHost.GetWindows(false).SetOpen(true);
+                    gameHost.GetWindows(false).Open(true);
                     flag = true;
                 }
                 Double num = 2.0;
-                if (gameHost.GetSettings(false).GameSpeed == 0)
+                if (gameHost.GetOptions(false).GameSpeed == 0)
                 {
                     // At game speed 0 the prompt stays up for 3 seconds instead of 2.
                     num = 3.0;
                 }
-                gameHost.GetWindows(false).ShowMessage((string)null, LanguageManager.FetchText("Game_SelectDrawCard")?.GetValue(), num, false);
+                gameHost.GetWindows(false).ShowMessage((string)null, LanguageManager.FetchText("Game_SelectDrawCard")?.GetKey(), num, false);
                 // Flush is called only when this method opened the bar itself.
                 if (flag)
                 {
-                    gameHost.GetWindows(false).Flush();
+                    gameHost.GetWindows(false).CloseManager();
                 }
                 return true;
             }
@@ -1205,12 +1205,12 @@ namespace Solitaire.Core
             SetUpDeck((Int16)52, (Int16)5, DealType.AllCardsFaceUp, 1f);
             SetDealSetupCallback(new MoveCallback(DealTableauForward));
             SetDropCallback(new DropCallback(TryMoveFromReserve));
-            SetAutoPlayCallback(new MoveCallback(ResolvePairs));
+            SetAutoPlayCallback(new MoveCallback(DealAllCellsDealType));
             selectionRule.TableauRule = 8;
             selectionRule.ReserveRule = 16;
             selectionRule2.TableauRule = 21;
             selectionRule2.ReserveRule = 16;
-            this.SetAutoPlayHandler(new AutoPlayCallback(IsAdjacentPileMove));
+            this.SetPickupCallback(new PickupCallback(IsAdjacentPileMove));
             this.Board.vars.TableauShrinkVertically = true;
             this.Board.vars.TableauShowSpaces = false;
             LayoutTableaus((Int16)5, 0f, this.Geometry.PileRowY, GetScaledX(0), true, new Int16?((Int16)ColumnCount2));
@@ -1255,7 +1255,7 @@ namespace Solitaire.Core
                     return false;
                 }
                 gameHost.GetGestures().MoveWasteFanOut(numCards, 0, (Int16)1, 0.8f);
-                gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ResolvePairs));
+                gameHost.GetGestures().SetCompletionCallback(new MoveCallback(DealAllCellsDealType));
                 return true;
             }
             fanIndex = this.ClickTarget - 200;
@@ -1284,7 +1284,7 @@ namespace Solitaire.Core
                     if (this.DropSelection(source, released, slot, 200, false) > 0)
                     {
                         gameHost.GetGestures().MoveWasteToReserve(2, fanIndex, 0, 0.5f, false);
-                        gameHost.GetGestures().SetCompletionCallback(new MoveCallback(ResolvePairs));
+                        gameHost.GetGestures().SetCompletionCallback(new MoveCallback(DealAllCellsDealType));
                     }
                 }
             }
@@ -1322,7 +1322,7 @@ namespace Solitaire.Core
             }
             this.CompleteDrop();
             this.gameHost.GetGestures().MoveWasteToReserve(1, foundationIndex, 0, 0.5f, false);
-            this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.ResolvePairs));
+            this.gameHost.GetGestures().SetCompletionCallback(new MoveCallback(this.DealAllCellsDealType));
             return true;
         }
     }
