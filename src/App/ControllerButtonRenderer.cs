@@ -121,7 +121,7 @@ namespace App
                 return;
             }
                 
-            pSprite.SetTexture(sprite, (sbyte)0);
+            pSprite.SetImage(sprite, (sbyte)0);
             var texCoords = GetTexCoords(button);
             pSprite.SetTexCoords(in texCoords);
             var displayDimension = 17 * game.ViewportManager.fitX;
@@ -166,7 +166,7 @@ namespace App
                 Log2.ReportIncorrectParameters(null);
                 return;
             }
-            pSprite.bZ();
+            pSprite.ClearImage();
         }
 
         public enum ButtonPosition

@@ -1336,7 +1336,7 @@ namespace App
 				return;
 			}
 
-			if (!control.IsShownNow () || !control.IsActiveNow ())
+			if (!control.IsShown () || !control.IsHovered ())
 			{
 				return;
 			}
@@ -1350,7 +1350,7 @@ namespace App
 				}
 
 				// With Ctrl held, the button-A release hint is shown in place of the press hint.
-				if (control.Game.IsCtrlHeld ())
+				if (control.Host2.IsCtrlHeld ())
 				{
 					this.QueueActorCue (control, GamePadAction.ButtonAReleased, position, 0.9f);
 				}

@@ -941,7 +941,7 @@ namespace CardsCore
 			this.Layout.OffsetY = this.Deck.Ratio;
 			this.Layout.DiamondsValue = this.Deck.Height;
 			this.Layout.ClubsValue = this.Deck.Width;
-			this.Layout.Bounds2.A(0f, 0f);
+			this.Layout.Bounds2.Set(0f, 0f);
 			// When the aces type is not 0, the ace style name is not used: type 1 sets Flags to 1
 			// and every other type sets Flags to 4.
 			if (this.Deck.End == 0) {
@@ -955,11 +955,11 @@ namespace CardsCore
 					this.Layout.HeartsValue = -0.09f;
 					this.Layout.OffsetY = 0.06f;
 					this.Layout.ClubsValue = 0.06f;
-					this.Layout.Bounds2.A(0.9224694f, 0.7179867f);
+					this.Layout.Bounds2.Set(0.9224694f, 0.7179867f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "Celtic")) {
 					this.Layout.Flags = 1;
 					this.Layout.Priority = 0;
-					this.Layout.Bounds2.A(1.098648f, 0.9549324f);
+					this.Layout.Bounds2.Set(1.098648f, 0.9549324f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "Dondorf 2")) {
 					this.Layout.Flags = 4;
 					this.Layout.Priority = 2;
@@ -969,11 +969,11 @@ namespace CardsCore
 					this.Layout.OffsetY = this.Layout.HeartsValue;
 					this.Layout.DiamondsValue = this.Layout.HeartsValue;
 					this.Layout.ClubsValue = this.Layout.HeartsValue;
-					this.Layout.Bounds2.A(1.03746f, 0.81500405f);
+					this.Layout.Bounds2.Set(1.03746f, 0.81500405f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "French Wine")) {
 					this.Layout.Flags = 4;
 					this.Layout.Priority = 0;
-					this.Layout.Bounds2.A(1.1948589f, 1.0385579f);
+					this.Layout.Bounds2.Set(1.1948589f, 1.0385579f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "German")) {
 					this.Layout.Flags = 4;
 					this.Layout.Priority = 2;
@@ -981,23 +981,23 @@ namespace CardsCore
 					this.Layout.OffsetY = this.Layout.HeartsValue;
 					this.Layout.DiamondsValue = this.Layout.HeartsValue;
 					this.Layout.ClubsValue = this.Layout.HeartsValue;
-					this.Layout.Bounds2.A(1.0841532f, 1.0574629f);
+					this.Layout.Bounds2.Set(1.0841532f, 1.0574629f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "Indonesian 1")) {
 					this.Layout.Flags = 1;
 					this.Layout.Priority = 0;
-					this.Layout.Bounds2.A(1.1217494f, 1.036643f);
+					this.Layout.Bounds2.Set(1.1217494f, 1.036643f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "Indonesian 2")) {
 					this.Layout.Flags = 4;
 					this.Layout.Priority = 0;
-					this.Layout.Bounds2.A(1.0926118f, 0.92819977f);
+					this.Layout.Bounds2.Set(1.0926118f, 0.92819977f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "Polish")) {
 					this.Layout.Flags = 4;
 					this.Layout.Priority = 0;
-					this.Layout.Bounds2.A(0.987513f, 1.024974f);
+					this.Layout.Bounds2.Set(0.987513f, 1.024974f);
 				} else if (StringExtensions.EqualsNullSafe(aceName, "Traditional")) {
 					this.Layout.Flags = 1;
 					this.Layout.Priority = 0;
-					this.Layout.Bounds2.A(1f, 1f);
+					this.Layout.Bounds2.Set(1f, 1f);
 				}
 			} else {
 				if (this.Deck.End == 1) {

@@ -241,7 +241,7 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.CanActivate2())
+            if ((bl != null) && bl.IsDragging())
             {
                 bl.CancelPress();
                 return true;
@@ -308,7 +308,7 @@ namespace Core
         {
             Control bl = GetTopPopup();
             // An open popup control that reports be() takes all input before any group sees it.
-            if ((bl != null) && bl.CanActivate2())
+            if ((bl != null) && bl.IsDragging())
             {
                 return bl.HandleAction(k, control, m, n);
             }
@@ -346,7 +346,7 @@ namespace Core
         internal bool HandleAxis(float z)
         {
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.CanActivate2())
+            if ((bl != null) && bl.IsDragging())
             {
                 return bl.HandleScroll(z);
             }
@@ -383,9 +383,9 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.CanActivate2())
+            if ((bl != null) && bl.IsDragging())
             {
-                return bl.HandleKeyInput(mouseState);
+                return bl.HandleCommand(mouseState);
             }
 
             for (int i = 0; i < this.Collections.Count; i++)
@@ -423,7 +423,7 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.CanActivate2())
+            if ((bl != null) && bl.IsDragging())
             {
                 return bl.HandleOtherKey(mouseState);
             }
@@ -462,7 +462,7 @@ namespace Core
         {
             bool flag = false;
             Control bl = GetTopPopup();
-            if ((bl != null) && bl.CanActivate2())
+            if ((bl != null) && bl.IsDragging())
             {
                 return bl.HandleInput(az);
             }

@@ -143,7 +143,7 @@ namespace Core
 		/// receives the activation instead. Here the check runs only when cd is set. Passing null
 		/// is always accepted and still marks an action as pending.
 		/// </summary>
-		public bool SetIndexedCallback(ControlHandler ca, int cb, int cc, bool cd = false)
+		public bool SetClickHandler(ControlHandler ca, int cb, int cc, bool cd = false)
 		{
 			if(cd)
 			{
@@ -495,7 +495,7 @@ namespace Core
 				return false;
 			}
 			Binding.Kind = SourceKind.Short;
-			Binding.ShortValue = ca;
+			Binding.ShortState = ca;
 			Binding.ShortScale = cb;
 			return true;
 		}
@@ -507,7 +507,7 @@ namespace Core
 				return false;
 			}
 			Binding.Kind = SourceKind.UShort;
-			Binding.UShortValue = ca;
+			Binding.UShortState = ca;
 			Binding.UShortScale = cb;
 			return true;
 		}
@@ -538,7 +538,7 @@ namespace Core
 		public bool BindBool(Engine.BoolHolder ca)
 		{
 			Binding.Kind = SourceKind.Bool;
-			Binding.BoolValue = ca;
+			Binding.BoolState = ca;
 			return true;
 		}
 		public bool BindSByte(Engine.SByteHolder ca)
@@ -733,7 +733,7 @@ namespace Core
 			Layout.AlignKindValue = null;
 			Layout.CachedTexts = null;
 			Layout.IsDirty = false;
-			this.LookupText((string)null);
+			this.SetTextKey((string)null);
 			Layout.NeedsLayout = false;
 			HasLeftArrow = false;
 			HasRightArrow = false;
@@ -763,7 +763,7 @@ namespace Core
 			Layout.AlignKindValue = null;
 			Layout.CachedTexts = cb;
 			Layout.IsDirty = false;
-			this.LookupText((string)null);
+			this.SetTextKey((string)null);
 			Layout.NeedsLayout = false;
 			HasLeftArrow = false;
 			HasRightArrow = false;
@@ -810,7 +810,7 @@ namespace Core
 			Layout.AlignKindValue = null;
 			Layout.CachedTexts = null;
 			Layout.IsDirty = false;
-			this.LookupText((string)null);
+			this.SetTextKey((string)null);
 			Layout.NeedsLayout = false;
 			HasLeftArrow = false;
 			HasRightArrow = false;
@@ -824,7 +824,7 @@ namespace Core
 				}
 			}
 		}
-		public void SetListNameFactory(int ca, MessageWindowManager.AutoplayCallback cb)
+		public void SetItemCount(int ca, MessageWindowManager.AutoplayCallback cb)
 		{
 			if(Kind != ControlKind.Dropdown)
 			{
@@ -843,7 +843,7 @@ namespace Core
 			Layout.AlignKindValue = cb;
 			Layout.CachedTexts = null;
 			Layout.IsDirty = false;
-			this.LookupText((string)null);
+			this.SetTextKey((string)null);
 			Layout.NeedsLayout = false;
 			HasLeftArrow = false;
 			HasRightArrow = false;
@@ -883,7 +883,7 @@ namespace Core
 			Layout.CachedTexts = null;
 			Layout.AlignKindValue = null;
 			Layout.IsDirty = true;
-			this.LookupText(cb);
+			this.SetTextKey(cb);
 			Layout.NeedsLayout = false;
 			HasLeftArrow = false;
 			HasRightArrow = false;

@@ -1,6 +1,6 @@
 namespace Core {
 	public partial class Control {
-		public void SetTintColour(float red, float green, float blue, float alpha) {
+		public void SetColour(float red, float green, float blue, float alpha) {
 			HasBackground = true;
 			Tint.Set(red, green, blue, alpha);
 			this.UpdateBlendedColour ();
@@ -139,7 +139,6 @@ namespace Core {
 			}
 			// Pressed notification is sent before kind-specific input handling.
 			this.NotifyPressed ();
-			this.OnPress ();
 			switch (Kind) {
 			case global::Core.Control.ControlKind.Field:
 				return UpdateToggle ();
@@ -157,7 +156,7 @@ namespace Core {
 		internal virtual void OnPress() {
 		}
 		internal void NotifyPressed() {
-			if (IsActive3 && this.CanActivate ()) {
+			if (IsActive3 && this.CanFocus ()) {
 				Host.SetHighlightedControl(this, default(System.Nullable<int>));
 			}
 		}
@@ -176,7 +175,7 @@ namespace Core {
 			return true;
 		}
 		protected void RefreshBounds() {
-			this.UpdateScrollBar ();
+			this.EndClip ();
 		}
 		internal virtual void Draw() {
 			if (!IsAnimated) {
@@ -472,7 +471,7 @@ namespace Core {
 			if (renderer == null) {
 				return;
 			}
-			this.ApplyFrameColour(renderer, default(System.Nullable<Engine.ColourRGBA>));
+			this.SetFontTint(renderer, default(System.Nullable<Engine.ColourRGBA>));
 			MessageWindowManager.WindowLayout layout = this.GetTextMetrics ();
 			// With IsChecked2 set, offsets are multiplied by the desktop scale before scaleMult is
 			// applied.
@@ -537,7 +536,7 @@ namespace Core {
 			}
 			this.SetFrameOffset(renderer, in v);
 		}
-		internal void ApplyFrameColour(global::App.TextRenderer renderer, System.Nullable<Engine.ColourRGBA> colour) {
+		internal void SetFontTint(global::App.TextRenderer renderer, System.Nullable<Engine.ColourRGBA> colour) {
 			if (renderer == null) {
 				return;
 			}
@@ -729,7 +728,7 @@ namespace Core {
 			}
 			return true;
 		}
-		public void UpdateScrollBar() {
+		public void EndClip() {
 			if (Host.Renderer == null) {
 				return;
 			}
@@ -788,7 +787,7 @@ namespace Core {
 			// already counts as active.
 			IsRefreshing = true;
 			IsActive4 = true;
-			if (IsShownNow() && Host != null && Controller != null) {
+			if (IsShown() && Host != null && Controller != null) {
 				if (Host.IsMouseOver(in Bounds2, default(System.Nullable<Engine.Dimension>))) {
 					Controller.HandleInput ();
 				}
@@ -809,11 +808,11 @@ namespace Core {
 			IsActive4 = false;
 			Host.RequestRedraw ();
 		}
-		internal bool CanActivate() {
-			if (!IsAttached()) {
+		internal bool CanFocus() {
+			if (!IsEnabled()) {
 				return false;
 			}
-			if (!IsShownNow()) {
+			if (!IsShown()) {
 				return false;
 			}
 			if (!IsHoverableNow()) {
@@ -857,7 +856,7 @@ namespace Core {
 			}
 			return Canvas.Buttons[index - 1];
 		}
-		public Control GetNextButton() {
+		public Control GetNextItemLink() {
 			int index = this.GetGroupIndex ();
 			if (index < 0) {
 				return null;
@@ -900,8 +899,8 @@ namespace Core {
 			// The bound holder receives 1 or 0 according to its kind. A kind whose holder is null
 			// is skipped silently.
 			if (Binding.Kind == global::Core.Control.SourceKind.Bool) {
-				if (Binding.BoolValue != null) {
-					Binding.BoolValue.SetValue(isChecked);
+				if (Binding.BoolState != null) {
+					Binding.BoolState.SetValue(isChecked);
 				}
 			} else if (Binding.Kind == global::Core.Control.SourceKind.SByte) {
 				if (Binding.SByteValue != null) {
@@ -988,7 +987,7 @@ namespace Core {
 			}
 			this.SetChecked2((holder.GetValue() > 0), notify);
 		}
-		public bool GetIsChecked() {
+		public bool IsChecked() {
 			return IsChecked3;
 		}
 		private void LayoutText(TextureButtonManager.ButtonState2 state) {
@@ -1150,7 +1149,7 @@ namespace Core {
 			Check.MaxLength = -1;
 			initialized = true;
 		}
-		public void SetCheckValue(bool wrapped, bool refresh = false) {
+		public void SetCycling(bool wrapped, bool refresh = false) {
 			if (Check == null) {
 				global::App.Log2.ReportNotSetup(null);
 				return;

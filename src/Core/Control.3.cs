@@ -93,7 +93,7 @@ namespace Core
             Check.LineTexts = null;
             Check.IsClipped = false;
 
-            LookupText( null );
+            SetTextKey( null );
 
             initialized = true;
 
@@ -134,7 +134,7 @@ namespace Core
             Check.LineTexts = strings;
             Check.IsClipped = false;
 
-            LookupText( null );
+            SetTextKey( null );
 
             initialized = true;
 
@@ -204,7 +204,7 @@ namespace Core
             Check.ScrollMode = callback;
             Check.IsClipped = false;
 
-            LookupText( null );
+            SetTextKey( null );
 
             initialized = true;
 
@@ -235,7 +235,7 @@ namespace Core
             Check.ScrollMode = null;
             Check.IsClipped = false;
 
-            LookupText( null );
+            SetTextKey( null );
 
             initialized = true;
 
@@ -243,7 +243,7 @@ namespace Core
             UpdateArrows();
         }
 
-        public void SetToken( int count, string token )
+        public void SetLocalizedItems( int count, string token )
         {
             if (count <= 0)
             {
@@ -268,7 +268,7 @@ namespace Core
             // whenever they are measured, selected or drawn.
             Check.IsClipped = true;
 
-            LookupText( token );
+            SetTextKey( token );
 
             initialized = true;
 
@@ -434,7 +434,7 @@ namespace Core
         /// <summary>
         /// Other kinds log an error and return 0, which looks the same as a real first selection.
         /// </summary>
-        public int GetChoiceIndex()
+        public int GetSelection()
         {
             if (Kind != ControlKind.Input2)
             {
@@ -448,7 +448,7 @@ namespace Core
         /// Logs when the index is not 0 or 1 but still returns index &gt; 0, so -1 reads as false
         /// and 2 as true.
         /// </summary>
-        public bool GetChoiceBool()
+        public bool GetBool()
         {
             if (Kind != ControlKind.Input2)
             {
@@ -491,7 +491,7 @@ namespace Core
         /// The callback is attached only after the value is applied, so the value set here never
         /// reaches it. notify selects mode 1 instead of 0.
         /// </summary>
-        public void SetValue<T>( T value, IndexChangedCallback callback, bool notify = false )
+        public void SetValueWithCallback<T>( T value, IndexChangedCallback callback, bool notify = false )
         {
             SetOnClick( null );
 
@@ -607,9 +607,9 @@ namespace Core
             // as -56.
             if (Binding.Kind == SourceKind.Bool)
             {
-                if (Binding.BoolValue != null)
+                if (Binding.BoolState != null)
                 {
-                    Binding.BoolValue.SetValue( index > 0 );
+                    Binding.BoolState.SetValue( index > 0 );
                 }
             }
             else if (Binding.Kind == SourceKind.SByte)
@@ -635,9 +635,9 @@ namespace Core
             }
             else if (Binding.Kind == SourceKind.Short)
             {
-                if (Binding.ShortValue != null)
+                if (Binding.ShortState != null)
                 {
-                    Binding.ShortValue.SetValue( (short)index );
+                    Binding.ShortState.SetValue( (short)index );
                 }
             }
 
@@ -848,7 +848,7 @@ namespace Core
         /// </summary>
         public void GetChoiceBounds( out float x, out float width )
         {
-            GetPartBounds( GetChoiceIndex(), out x, out width );
+            GetPartBounds( GetSelection(), out x, out width );
         }
 
         private void DrawChoice( TextureButtonManager.ButtonState2 state )
@@ -1758,7 +1758,7 @@ namespace Core
             return true;
         }
 
-        internal virtual bool CanActivate2()
+        internal virtual bool IsDragging()
         {
             if (!IsInteractive())
             {
@@ -1854,7 +1854,7 @@ namespace Core
             return true;
         }
 
-        internal virtual bool HandleKeyInput( VirtualKey key )
+        internal virtual bool HandleCommand( VirtualKey key )
         {
             if (!IsReady2())
             {

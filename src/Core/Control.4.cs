@@ -470,7 +470,7 @@ namespace Core
                 text?.ResolveText(GetFrame(), true);
             }
             ResetChecks();
-            LookupText((string)null);
+            SetTextKey((string)null);
             Items.Gap = 0;
             UpdateLayout2();
             initialized = true;
@@ -496,7 +496,7 @@ namespace Core
             Items.Align = null;
             Items.IsSorted = false;
             ResetChecks();
-            LookupText((string)null);
+            SetTextKey((string)null);
             Items.Gap = 0;
             UpdateLayout2();
             initialized = true;
@@ -520,12 +520,12 @@ namespace Core
             Items.Align = null;
             Items.IsSorted = false;
             ResetChecks();
-            LookupText((string)null);
+            SetTextKey((string)null);
             Items.Gap = 0;
             UpdateLayout2();
             initialized = true;
         }
-        public void SetStringProvider(int count, int visibleRows, MessageWindowManager.AutoplayCallback provider)
+        public void SetItems(int count, int visibleRows, MessageWindowManager.AutoplayCallback provider)
         {
             ClearMarks();
             if (count < 0) // Yes, 0 is possible.
@@ -543,7 +543,7 @@ namespace Core
             Items.Align = provider;
             Items.IsSorted = false;
             ResetChecks();
-            LookupText((string)null);
+            SetTextKey((string)null);
             Items.Gap = 0;
             UpdateLayout2();
             initialized = true;
@@ -570,7 +570,7 @@ namespace Core
             Items.Align = null;
             Items.IsSorted = true;
             ResetChecks();
-            LookupText(token);
+            SetTextKey(token);
             Items.Gap = 0;
             UpdateLayout2();
             initialized = true;
@@ -708,15 +708,15 @@ namespace Core
             }
             else if (Binding.Kind == SourceKind.Short)
             {
-                if (Binding.ShortValue != null) {
-                    Binding.ShortValue.SetValue((short)index);
+                if (Binding.ShortState != null) {
+                    Binding.ShortState.SetValue((short)index);
                 }
             }
             else if (Binding.Kind == SourceKind.UShort)
             {
-                if (Binding.UShortValue != null)
+                if (Binding.UShortState != null)
                 {
-                    Binding.UShortValue.SetValue((ushort)index);
+                    Binding.UShortState.SetValue((ushort)index);
                 }
             }
             else if (Binding.Kind == SourceKind.SByte)
@@ -784,7 +784,7 @@ namespace Core
             return Items.RowFlags[index];
         }
 
-        public int CountChecked()
+        public int GetSelectionCount()
         {
             if (!Items.IsVisible || Items.RowFlags == null) {
                 return 0;
@@ -798,7 +798,7 @@ namespace Core
         /// <summary>
         /// position counts checked rows from 0. The result is -1 when fewer rows are checked.
         /// </summary>
-        public int GetCheckedIndex(int position)
+        public int GetSelectedItem(int position)
         {
             if (!Items.IsVisible || Items.RowFlags == null) {
                 return -1;
@@ -825,10 +825,10 @@ namespace Core
                 }
                 return null;
             }
-            var count = CountChecked();
+            var count = GetSelectionCount();
             var result = new int[count];
             for (var position = 0; position < count; position++) {
-                result[position] = GetCheckedIndex(position);
+                result[position] = GetSelectedItem(position);
             }
             return result;
         }
@@ -1133,7 +1133,7 @@ namespace Core
         /// The click handler is cleared while the value is applied, so a programmatic set never
         /// runs the old or the new callback. The new callback is installed only afterwards.
         /// </summary>
-        public void SetValue<T>(T value, IndexChangedCallback callback)
+        public void SetSelectionWithCallback<T>(T value, IndexChangedCallback callback)
         {
             SetOnClick(null);
             SetValueTyped2(value, 0);
@@ -1217,10 +1217,10 @@ namespace Core
                     Select(Binding.IntValue.GetValue(), notify, 0);
                     break;
                 case SourceKind.Short:
-                    Select(Binding.ShortValue.GetValue(), notify, 0);
+                    Select(Binding.ShortState.GetValue(), notify, 0);
                     break;
                 case SourceKind.UShort:
-                    Select(Binding.UShortValue.GetValue(), notify, 0);
+                    Select(Binding.UShortState.GetValue(), notify, 0);
                     break;
                 case SourceKind.SByte:
                     Select(Binding.SByteValue.GetValue(), notify, 0);

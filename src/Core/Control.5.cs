@@ -217,7 +217,7 @@ namespace Core
         y = (i - itemMin - tpixout) * res2 + Bounds2.Y;
 
         // Palette is indexed by row, so it needs an entry for every visible row index.
-        if (Items.Palette != null) ApplyFrameColour(frame, Items.Palette[i]);
+        if (Items.Palette != null) SetFontTint(frame, Items.Palette[i]);
 
         LocalizedText tw = null;
         // Text sources in priority order: the Scroll delegate, the Align delegate, the Items
@@ -237,7 +237,7 @@ namespace Core
           Host.DrawTextTop(FontId, Alignment, tSY.ListPaddingX, startY, y, res1, res2, null, tw, Controller.IsFocused, true, ClipText);
         }
       }
-      if (Items.Palette != null) ApplyFrameColour(frame, null);
+      if (Items.Palette != null) SetFontTint(frame, null);
       if (cropped) {
         ClipBounds.CopyFrom(in saved);
         ApplyScissor();
@@ -753,7 +753,7 @@ namespace Core
       Picture = new CaretState();
     }
 
-    public void SetTexture(ManagedTexture texture, sbyte modN = 0)
+    public void SetImage(ManagedTexture texture, sbyte modN = 0)
     {
       if (texture == null) {
         Log2.Error("No texture");
@@ -867,7 +867,7 @@ namespace Core
         Picture.ClipsContent = false;
     }
 
-    public void ClearPicture()
+    public void ClearImage()
     {
       ResetPicture();
     }

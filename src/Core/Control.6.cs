@@ -202,7 +202,7 @@ namespace Core
 			// grows or shrinks upward.
 			float bottom = this.GetBottom();
 			this.FitWidthToPanel();
-			this.SetTopFromBottom(bottom);
+			this.MoveToBottom(bottom);
 		}
 		public void SetHeight2(float height)
 		{
@@ -261,7 +261,7 @@ namespace Core
 				return;
 			}
 			// The title-bar offset is taken off the panel height before the offset is applied.
-			this.SetTopFromBottom((float)this.Controller.Bounds.H - this.Controller.GetTitleBarOffset() - offset);
+			this.MoveToBottom((float)this.Controller.Bounds.H - this.Controller.GetTitleBarOffset() - offset);
 		}
 		public void SetWidthFromRight(float offset)
 		{
@@ -287,61 +287,61 @@ namespace Core
 		{
 			// Keeps the bottom edge and moves the top to value, so the height absorbs the change.
 			// Y 10, H 30 and value 20 give H 20.
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			float bottom = dimension.Bottom;
 			dimension.Y = value;
 			dimension.H = bottom - dimension.Y;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void SetHeightValue2(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			dimension.H = value - dimension.Y;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void SetRightEdge(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			// Keeps X. A value left of X gives a negative width.
 			dimension.W = value - dimension.X;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void SetLeftEdge(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			dimension.X = value;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void SetLeftFromRight(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			// Keeps the width and moves the control so its right edge lands on value.
 			dimension.X = value - dimension.W;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void SetLeftCentred(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			dimension.X = value - dimension.W / 2f;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void SetTopEdge(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			dimension.Y = value;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
-		public void SetTopFromBottom(float value)
+		public void MoveToBottom(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			dimension.Y = value - dimension.H;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void SetTopCentred(float value)
 		{
-			Dimension dimension = this.GetBoundsCopy();
+			Dimension dimension = this.GetBounds();
 			dimension.Y = value - dimension.H / 2f;
-			this.SetBoundsCopy(dimension);
+			this.SetBounds(dimension);
 		}
 		public void AlignRightTo(Control other, float offset)
 		{
@@ -387,7 +387,7 @@ namespace Core
 				return;
 			}
 			// Aligns left edges. Despite the name, this does not put the control beside other.
-			this.SetLeftEdge(other.GetBoundsCopy().Left + offset);
+			this.SetLeftEdge(other.GetBounds().Left + offset);
 		}
 		public void PlaceLeftOf(Control other, float offset = 0f)
 		{
@@ -397,7 +397,7 @@ namespace Core
 				return;
 			}
 			// Aligns right edges.
-			this.SetLeftFromRight(other.GetBoundsCopy().Right + offset);
+			this.SetLeftFromRight(other.GetBounds().Right + offset);
 		}
 		public void PlaceAbove(Control other, float offset = 0f)
 		{
@@ -407,7 +407,7 @@ namespace Core
 				return;
 			}
 			// Aligns top edges.
-			this.SetTopEdge(other.GetBoundsCopy().Y + offset);
+			this.SetTopEdge(other.GetBounds().Y + offset);
 		}
 		public void PlaceBelow(Control other, float offset = 0f)
 		{
@@ -417,7 +417,7 @@ namespace Core
 				return;
 			}
 			// Aligns bottom edges.
-			this.SetTopFromBottom(other.GetBoundsCopy().Bottom + offset);
+			this.MoveToBottom(other.GetBounds().Bottom + offset);
 		}
 		public void PlaceBelowTop(Control other, float offset = 0f)
 		{
@@ -427,7 +427,7 @@ namespace Core
 				return;
 			}
 			// Aligns vertical centres.
-			this.SetTopCentred(other.GetBoundsCopy().CenterY + offset);
+			this.SetTopCentred(other.GetBounds().CenterY + offset);
 		}
 		public void PlaceOver(Control other, float offset = 0f)
 		{
@@ -467,7 +467,7 @@ namespace Core
 				return;
 			}
 			// Aligns right edges by changing the width, keeping the left edge.
-			this.SetRightEdge(other.GetBoundsCopy().Right - offset);
+			this.SetRightEdge(other.GetBounds().Right - offset);
 		}
 		public void AlignTopLeftTo(Control other, float offset)
 		{
@@ -478,7 +478,7 @@ namespace Core
 			}
 			// Puts the right edge at other's left plus offset by changing the width. The left edge
 			// stays.
-			this.SetRightEdge(other.GetBoundsCopy().X + offset);
+			this.SetRightEdge(other.GetBounds().X + offset);
 		}
 		public float GapToButton(Control other)
 		{
@@ -529,7 +529,7 @@ namespace Core
 					Log2.Error("No button (" + i.ToString() + ").");
 					return;
 				}
-				if (!button.IsShownNow())
+				if (!button.IsShown())
 				{
 					string prefix = "Button ";
 					Control current = button;
@@ -639,7 +639,7 @@ namespace Core
 			for (int i = 0; i < buttons.Count; i++)
 			{
 				Control button = buttons[i];
-				if (!button.IsShownNow())
+				if (!button.IsShown())
 				{
 					string prefix = "Button ";
 					Control current = button;
@@ -850,7 +850,7 @@ namespace Core
 			}
 			return this.SetPrimaryTexture(this.Host.Textures.GetStandardButtonId(button));
 		}
-		public bool SetTextureKind(TextureButtonManager.Overlay overlay)
+		public bool SetOverlay(TextureButtonManager.Overlay overlay)
 		{
 			if (this.Host == null || this.Host.Textures == null)
 			{
@@ -1192,7 +1192,7 @@ namespace Core
 				this.state.CaretPosition = 0;
 			}
 			// Notification fires only when requested and the control is both busy and shown.
-			if (notify && this.IsBusy(false) && this.IsShownNow())
+			if (notify && this.IsBusy(false) && this.IsShown())
 			{
 				Control.ControlEvent controlEvent = this.CreateEventArgs();
 				// Delta is 0 when text is selected and 1 otherwise.
@@ -1320,7 +1320,7 @@ namespace Core
 				return;
 			}
 			this.Binding.Kind = Control.SourceKind.Short;
-			this.Binding.ShortValue = holder;
+			this.Binding.ShortState = holder;
 			this.SetMaxLength(maxLength);
 			this.SetNumberText((int)holder.GetValue());
 		}
@@ -1331,7 +1331,7 @@ namespace Core
 				return;
 			}
 			this.Binding.Kind = Control.SourceKind.UShort;
-			this.Binding.UShortValue = holder;
+			this.Binding.UShortState = holder;
 			this.SetMaxLength(maxLength);
 			this.SetNumberText((int)holder.GetValue());
 		}

@@ -115,23 +115,23 @@ namespace Core
 			{
 				this.Binding.IntValue.SetValue(this.GetIntValue());
 			}
-			else if (this.Binding.ShortValue != null)
+			else if (this.Binding.ShortState != null)
 			{
 				// In the default unchecked context, the cast wraps values outside the short range.
 				// For example, 40000 becomes -25536.
-				this.Binding.ShortValue.SetValue((short)this.GetIntValue());
+				this.Binding.ShortState.SetValue((short)this.GetIntValue());
 			}
-			else if (this.Binding.UShortValue != null)
+			else if (this.Binding.UShortState != null)
 			{
 				// In the default unchecked context, negative values wrap. For example, -1 becomes
 				// 65535.
-				this.Binding.UShortValue.SetValue((ushort)this.GetIntValue());
+				this.Binding.UShortState.SetValue((ushort)this.GetIntValue());
 			}
 			if (this.Host != null && result != 0)
 			{
 				this.Host.SetRedraw(global::Core.MessageWindowManager.RedrawMode.Redraw);
 			}
-			if (this.IsBusy(false) && this.IsShownNow())
+			if (this.IsBusy(false) && this.IsShown())
 			{
 				Control.ControlEvent controlEvent = this.CreateEventArgs();
 				controlEvent.Delta = result;
@@ -533,7 +533,7 @@ namespace Core
 				}
 			}
 			this.ToggleValue();
-			if (notify && this.state.CommitOnExit && this.IsBusy(false) && this.IsShownNow())
+			if (notify && this.state.CommitOnExit && this.IsBusy(false) && this.IsShown())
 			{
 				Control.ControlEvent controlEvent = this.CreateEventArgs();
 				controlEvent.Delta = -1;
@@ -1268,7 +1268,7 @@ namespace Core
 		{
 			public global::Core.Control.SourceKind Kind;
 
-			public Engine.BoolHolder BoolValue;
+			public Engine.BoolHolder BoolState;
 
 			public Engine.SByteHolder SByteValue;
 
@@ -1282,11 +1282,11 @@ namespace Core
 
 			public uint UIntScale;
 
-			public Engine.ShortHolder ShortValue;
+			public Engine.ShortHolder ShortState;
 
 			public short ShortScale;
 
-			public Engine.UShortHolder UShortValue;
+			public Engine.UShortHolder UShortState;
 
 			public ushort UShortScale;
 

@@ -267,7 +267,7 @@ namespace Core {
 			return this.IsFocusable2;
 		}
 
-		public bool IsActiveNow() {
+		public bool IsHovered() {
 			return this.IsActive3;
 		}
 
@@ -291,7 +291,7 @@ namespace Core {
 			this.IsOverridden = true;
 		}
 
-		public bool IsAttached() {
+		public bool IsEnabled() {
 			return this.IsActive4;
 		}
 
@@ -303,15 +303,15 @@ namespace Core {
 			this.IsShown2 = true;
 		}
 
-		public void SetShown(bool shown) {
+		public void SetVisible(bool shown) {
 			if (shown) {
 				this.Show();
 				return;
 			}
-			this.HideIfVisible();
+			this.Hide();
 		}
 
-		public bool IsShownNow() {
+		public bool IsShown() {
 			return this.IsShown2;
 		}
 
@@ -359,11 +359,11 @@ namespace Core {
 			this.PulseScale = scale;
 		}
 
-		internal Window GetParent() {
+		internal Window GetWindow() {
 			return this.Controller;
 		}
 
-		internal Page GetCanvas() {
+		internal Page GetGroup() {
 			return this.Canvas;
 		}
 
@@ -457,14 +457,14 @@ namespace Core {
             // A size that is still negative here, as for kind 0, sets the sticky standard-size
             // flags in SetBounds.
             this.SetBounds(x, y, width, height);
-            this.SetFontId("MWIN_FONT_DEFAULT");
+            this.SetFont("MWIN_FONT_DEFAULT");
             this.SetScale(1f, 1f);
             this.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             this.Arrange();
             this.SetTextNoLookup(text);
             this.SetTextSecond("");
             // An empty key only clears the lookup state. It leaves the text just set in place.
-            this.LookupText("");
+            this.SetTextKey("");
             this.primed = true;
             // currentStep starts one above requiredStep, so the two never start equal. Because
             // RandomBelow(32765) + 1 is at least 1, requiredStep never starts at 0.
@@ -587,7 +587,7 @@ namespace Core {
 		/// Both texture sets are always attempted, even if the first fails, and the layout is
 		/// recomputed whatever the result.
 		/// </summary>
-		internal virtual bool IsValid() {
+		internal virtual bool CreateTextures() {
 			bool flag = true;
 			
             if (!this.LoadPrimaryTextures()) {
@@ -626,7 +626,7 @@ namespace Core {
                 this.usesStandardHeight = true;
             }
 			this.ApplySize(new float?(width), new float?(height));
-            this.SetPositionXY(x, y);
+            this.SetPosition(x, y);
 		}
 
         /// <summary>
@@ -657,7 +657,7 @@ namespace Core {
             this.UpdateLayout();
 		}
 		
-		public void SetPositionXY(float x, float y) {
+		public void SetPosition(float x, float y) {
 			Microsoft.Xna.Framework.Vector2 vector2 = new Microsoft.Xna.Framework.Vector2(x, y);
 			this.SetPosition(in vector2);
 		}
@@ -681,10 +681,10 @@ namespace Core {
 		}
 		
 		public void RefreshBounds2() {
-            this.SetPositionXY(this.Bounds.X, this.Bounds.Y);
+            this.SetPosition(this.Bounds.X, this.Bounds.Y);
 		}
 
-		public void SetBoundsCopy(in Engine.Dimension area) {
+		public void SetBounds(in Engine.Dimension area) {
             this.SetBounds(area.X, area.Y, area.W, area.H);
         }
 				
@@ -758,7 +758,7 @@ namespace Core {
             return ref this.Bounds;
 		}
 		
-		public Engine.Dimension GetBoundsCopy() {
+		public Engine.Dimension GetBounds() {
 			return new Engine.Dimension(in this.Bounds);
 		}
 		
@@ -859,7 +859,7 @@ namespace Core {
         }
 
         public void SetBottomEdge(float y) {
-            this.SetTopFromBottom(y);
+            this.MoveToBottom(y);
         }
 
         public float CentreX() {
@@ -931,7 +931,7 @@ namespace Core {
 		/// Input2 supports sub-part areas; other kinds report the call and return the whole area.
 		/// </summary>
 		public Engine.Dimension GetBoundsForIndex(int? part) {
-			if (!part.HasValue || !this.IsAttached()) {
+			if (!part.HasValue || !this.IsEnabled()) {
 				return this.Bounds2;
 			}
 			if (this.Kind == ControlKind.Input2) {
@@ -1014,7 +1014,7 @@ namespace Core {
             }
             // Goes through SetBounds, so an edge left of or above the origin yields a negative
             // size and switches on the standard-size flag.
-            this.SetBoundsCopy(in dimension);
+            this.SetBounds(in dimension);
 		}
 
 		/// <summary>
@@ -1230,7 +1230,7 @@ namespace Core {
 		/// Releases an active control before hiding it. Host.Reset runs only when visibility
 		/// actually changes.
 		/// </summary>
-		internal void HideIfVisible() {
+		internal void Hide() {
 			if(this.IsActive3) {
 				this.Release();
 			}
@@ -1281,7 +1281,7 @@ namespace Core {
 		/// <summary>
 		/// Sets this as the parent's pressed button.
 		/// </summary>
-		internal bool AttachAsFirst() {
+		internal bool SetDefault() {
 			if(this.Controller == null) {
                 App.Log2.Error("No parent");
                 return false;
@@ -1302,7 +1302,7 @@ namespace Core {
 			return true;
 		}
 		
-		internal bool IsParentsFirst() {
+		internal bool IsBackButton() {
 			if(this.Controller == null) {
                 App.Log2.Error("No parent");
                 return false;
@@ -1404,10 +1404,10 @@ namespace Core {
 		/// then holds the default name. Only "Main", compared case-insensitively, falls back with a
 		/// warning and returns true.
 		/// </summary>
-		internal bool SetFontId(string fontId) {
+		internal bool SetFont(string fontId) {
 			if (string.IsNullOrEmpty(fontId)) {
 				App.Log2.Error("Font id is empty");
-				this.SetFontId("MWIN_FONT_DEFAULT");
+				this.SetFont("MWIN_FONT_DEFAULT");
 				return false;
 			}
 			this.FontId2 = fontId;
@@ -1422,10 +1422,10 @@ namespace Core {
 				if (this.FontId < 0) {
 					if (App.StringExtensions.EqualsOrdinalIgnoreCase(fontId, "Main")) {
 						App.Log2.Warn("User font " + fontId + " not found. Using default.");
-						return this.SetFontId("MWIN_FONT_DEFAULT");
+						return this.SetFont("MWIN_FONT_DEFAULT");
 					}
 					App.Log2.Error("User font " + fontId + " not found. Using default.");
-					this.SetFontId("MWIN_FONT_DEFAULT");
+					this.SetFont("MWIN_FONT_DEFAULT");
 					return false;
 				}
 			}
@@ -1447,7 +1447,7 @@ namespace Core {
             this.Padding = wnd.Padding;
             this.OffsetX = wnd.OffsetX;
             this.OffsetY = wnd.OffsetY;
-            this.SetFontId(wnd.FontId2);
+            this.SetFont(wnd.FontId2);
 			return true;
 		}
 		
@@ -1560,7 +1560,7 @@ namespace Core {
         /// No languages, or a null or empty key, clears the lookup state and returns false without
         /// refreshing the host. An unknown token clears the state the same way.
         /// </summary>
-        public bool LookupText(string lst) {
+        public bool SetTextKey(string lst) {
             if (!App.LanguageManager.HasLanguages() || App.StringExtensions.IsNullOrEmpty(lst))
             {
                 this.IsLookupText = false;
@@ -1573,7 +1573,7 @@ namespace Core {
             this.TextTableId = App.LanguageManager.GetTokenIndex(this.LookupKey);
             if (this.TextTableId < 0)
             {
-                this.LookupText(null);
+                this.SetTextKey(null);
                 return false;
             }
             this.TextTableId = App.LanguageManager.FindTokenIndexWithCount(this.LookupKey, out this.LayoutMode);
@@ -1601,7 +1601,7 @@ namespace Core {
         }
 		
 		public void RefreshLookup() {
-            this.LookupText(LookupKey);
+            this.SetTextKey(LookupKey);
             this.Host.RequestRedraw();
 		}
 
@@ -1638,7 +1638,7 @@ namespace Core {
 		/// A negative component keeps the current value. For example, (-1, 0.5, -1, -1) changes
 		/// only G, but still sets the tint flag.
 		/// </summary>
-		public void SetTintRgba(float r, float g, float b, float a) {
+		public void SetTextColour(float r, float g, float b, float a) {
 			if(r >= 0f) {
                 this.BaseColour.R = r;
             }
@@ -1713,7 +1713,7 @@ namespace Core {
 		/// Turns on scaling the text offsets with the desktop scale (see PrepareFrame). Passing true as
 		/// the second argument logs an error, but the flag is still set.
 		/// </summary>
-		public void SetAutoScale(bool iiii = true, bool iii = false) {
+		public void SetAutoFit(bool iiii = true, bool iii = false) {
             if (iii) {
                 App.Log2.Error("Check call.");
             }

@@ -8,12 +8,12 @@ namespace Core
 	[Flags]
 	internal enum ItemFlags
 	{
-		Bit0 = 1 << 0,
-		Bit1 = 1 << 1,
-		Bit2 = 1 << 2,
+		WorldViewProjection = 1 << 0,
+		World = 1 << 1,
+		EyePosition = 1 << 2,
 		Bit3 = 1 << 3,
-		Bit4 = 1 << 4,
-		Bit5 = 1 << 5,
+		Fog = 1 << 4,
+		FogEnabled = 1 << 5,
 		Bit6 = 1 << 6,
 		Bit7 = 1 << 7,
 

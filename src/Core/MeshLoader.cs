@@ -390,11 +390,11 @@ namespace Core
                // colours are not tinted by the file's material.
                if ( this.currentPart.TextureIndex >= 0 )
                {
-                  this.currentPart.colour.ambient.SetWhite();
-                  this.currentPart.colour.diffuse.SetWhite();
-                  this.currentPart.colour.specular.SetWhite();
-                  this.currentPart.colour.power = 127.0f;
-                  this.currentPart.colour.emissive.SetBlack();
+                  this.currentPart.colour.Ambient.Reset();
+                  this.currentPart.colour.Diffuse.Reset();
+                  this.currentPart.colour.Specular.Reset();
+                  this.currentPart.colour.Shininess = 127.0f;
+                  this.currentPart.colour.Emissive.SetBlack();
                }
                else if ( this.meshMaterials != null && this.meshMaterials.Length != 0 )
                {
@@ -406,11 +406,11 @@ namespace Core
                      this.meshMaterialIndex = 0;
                   }
 
-                  this.currentPart.colour.ambient = this.meshMaterials[this.meshMaterialIndex].FaceColour;
-                  this.currentPart.colour.diffuse = this.meshMaterials[this.meshMaterialIndex].FaceColour;
-                  this.currentPart.colour.specular.Set( this.meshMaterials[this.meshMaterialIndex].SpecularColour, 1f );
-                  this.currentPart.colour.power = this.meshMaterials[this.meshMaterialIndex].Shininess;
-                  this.currentPart.colour.emissive.Set( this.meshMaterials[this.meshMaterialIndex].EmissiveColour, 1f );
+                  this.currentPart.colour.Ambient = this.meshMaterials[this.meshMaterialIndex].FaceColour;
+                  this.currentPart.colour.Diffuse = this.meshMaterials[this.meshMaterialIndex].FaceColour;
+                  this.currentPart.colour.Specular.Set( this.meshMaterials[this.meshMaterialIndex].SpecularColour, 1f );
+                  this.currentPart.colour.Shininess = this.meshMaterials[this.meshMaterialIndex].Shininess;
+                  this.currentPart.colour.Emissive.Set( this.meshMaterials[this.meshMaterialIndex].EmissiveColour, 1f );
 
                   if ( this.verboseLog )
                   {

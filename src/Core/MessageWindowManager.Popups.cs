@@ -265,9 +265,9 @@ namespace Core
             }
             Control restore = popupInputRestoresFocus ? focusBeforePopup : null;
             DiscardPopup();
-            if (restore != null && restore.IsShownNow())
+            if (restore != null && restore.IsShown())
             {
-                Window window = restore.GetParent();
+                Window window = restore.GetWindow();
                 if (window != null)
                 {
                     window.FocusButton(restore, null);
@@ -406,10 +406,10 @@ namespace Core
             options.Y = popupYSetting >= 0 ? popupYSetting : Window.UnsetValue;
             options.DragMode = Window.DragMode.None;
             options.HasTitleBar = titleHeight > 0f;
-            options.IconName = titleHeight > 0f ? title.ToString() : null;
+            options.Title = titleHeight > 0f ? title.ToString() : null;
             options.BackgroundTexture = Settings.DefaultWindowTexture;
             options.BorderTexture = Settings.DefaultTitleTexture;
-            options.FontName = Settings.DefaultTitleFont;
+            options.Font = Settings.DefaultTitleFont;
             options.Alignment = TextRenderer.HorizontalAlignment.Center;
 
             popupWindow = PopupCollection.AddWindow(PopupWindowName, in options);
@@ -426,7 +426,7 @@ namespace Core
             if (text != null)
             {
                 popupBaseText = text;
-                popupText = popupWindow.GetFirstGroup().AddButton("MWIN_POPUP_TEXT", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", text.ToString(), PopupMargin, top, textWidth, textHeight);
+                popupText = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_TEXT", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", text.ToString(), PopupMargin, top, textWidth, textHeight);
                 if (popupText != null)
                 {
                     popupText.SetWrapText(true);
@@ -453,7 +453,7 @@ namespace Core
             {
                 return PopupMargin;
             }
-            Dimension bounds = popupText.GetBoundsCopy();
+            Dimension bounds = popupText.GetBounds();
             return bounds.Y + bounds.H + PopupMargin;
         }
 
@@ -507,7 +507,7 @@ namespace Core
             {
                 string caption = nextCaptions[i] ?? defaults[i];
                 PopupResult result = results[i];
-                Control button = popupWindow.GetFirstGroup().AddButton("MWIN_POPUP_BUTTON" + i, Control.ControlKind.Button, Settings.DefaultButtonTexture, caption, x, y, widths[i], buttonHeight,
+                Control button = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_BUTTON" + i, Control.ControlKind.Button, Settings.DefaultButtonTexture, caption, x, y, widths[i], buttonHeight,
                     new Control.SimpleHandler(() => EndPopup(result)));
                 if (button != null)
                 {
@@ -522,12 +522,12 @@ namespace Core
         private void ApplyButtonDefaults(Control button)
         {
             ColourRGBA colour = Settings.ButtonColour;
-            button.SetTintColour(colour.R, colour.G, colour.B, colour.A);
+            button.SetColour(colour.R, colour.G, colour.B, colour.A);
             button.SetScale(Settings.ButtonTextScale.X, Settings.ButtonTextScale.Y);
             button.SetAlignment(Settings.ButtonAlignment);
             if (Settings.DefaultButtonFont != null)
             {
-                button.SetFontId(Settings.DefaultButtonFont);
+                button.SetFont(Settings.DefaultButtonFont);
             }
         }
 
@@ -589,6 +589,16 @@ namespace Core
         public void ShowMessage(string text, double seconds, bool atTop)
         {
             ShowToast((LocalizedText)null, ToText(text), seconds, atTop);
+        }
+
+        public void ShowMessage(string title, string text, double seconds, bool atTop)
+        {
+            ShowToast(ToText(title), ToText(text), seconds, atTop);
+        }
+
+        public void ShowMessage(LocalizedText title, LocalizedText text, double seconds, bool atTop)
+        {
+            ShowToast(title, text, seconds, atTop);
         }
 
         /// <summary>A message titled as an error.</summary>
@@ -761,7 +771,7 @@ namespace Core
             }
             float top = PopupContentTop();
             float panelHeight = popupWindow.Bounds.H - top - buttonsHeight - PopupMargin;
-            popupPanel = popupWindow.GetFirstGroup().AddTitleButton("MWIN_POPUP_PANEL", texture, PopupMargin, top, popupWindow.Bounds.W - PopupMargin * 2f, Math.Max(slot.ButtonHeight, panelHeight));
+            popupPanel = popupWindow.GetFirstGroup().AddDialogueBox("MWIN_POPUP_PANEL", texture, PopupMargin, top, popupWindow.Bounds.W - PopupMargin * 2f, Math.Max(slot.ButtonHeight, panelHeight));
             if (popupPanel != null)
             {
                 popupPanel.SetText(text ?? "");
@@ -809,7 +819,7 @@ namespace Core
             popupMinLength = minLength;
             float top = PopupContentTop();
             string start = (target == null || nextInputStartsEmpty) ? "" : (target.GetValue() ?? "");
-            popupInput = popupWindow.GetFirstGroup().AddButton("MWIN_POPUP_INPUT", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", start,
+            popupInput = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_INPUT", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", start,
                 PopupMargin, top, popupWindow.Bounds.W - PopupMargin * 2f, slot.ButtonHeight);
             if (popupInput != null)
             {
@@ -857,11 +867,11 @@ namespace Core
             popupListConfirms = confirmButton;
             float top = PopupContentTop();
             float bottom = popupWindow.Bounds.H - PopupMargin - (buttons ? slot.ButtonHeight + PopupMargin : 0f);
-            popupList = popupWindow.GetFirstGroup().AddButton("MWIN_POPUP_LIST", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
+            popupList = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_LIST", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
                 PopupMargin, top, popupWindow.Bounds.W - PopupMargin * 2f, Math.Max(slot.ButtonHeight, bottom - top));
             if (popupList != null)
             {
-                popupList.SetStringProvider(count, visibleRows, itemText);
+                popupList.SetItems(count, visibleRows, itemText);
                 if (selection != null && selection.GetValue() >= 0 && selection.GetValue() < count)
                 {
                     popupList.SelectIndex(selection.GetValue());
@@ -953,7 +963,7 @@ namespace Core
                         entry.Action?.Invoke();
                     };
                 }
-                Control button = popupWindow.GetFirstGroup().AddButton("MWIN_POPUP_ENTRY" + i, Control.ControlKind.Button, Settings.DefaultButtonTexture, caption ?? "", x, y, buttonWidth, slot.ButtonHeight, action);
+                Control button = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_ENTRY" + i, Control.ControlKind.Button, Settings.DefaultButtonTexture, caption ?? "", x, y, buttonWidth, slot.ButtonHeight, action);
                 if (button != null)
                 {
                     ApplyButtonDefaults(button);

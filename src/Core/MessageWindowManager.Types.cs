@@ -428,7 +428,7 @@ namespace Core
             /// </summary>
             public void Highlight(Control control)
             {
-                if (control == null || owner.Textures == null || !control.IsShownNow())
+                if (control == null || owner.Textures == null || !control.IsShown())
                 {
                     return;
                 }

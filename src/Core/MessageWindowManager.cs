@@ -145,7 +145,7 @@ namespace Core
                 Log2.Error("Could not load window textures");
                 return false;
             }
-            if (!Fonts.IsValid() && !Fonts.ValidateFonts())
+            if (!Fonts.ValidateFonts())
             {
                 Log2.Error("Could not load window fonts");
                 return false;
@@ -751,6 +751,23 @@ namespace Core
         }
 
         /// <summary>
+        /// Pad filter (Control.SetFilter) for controls at the left edge of a screen: a move to the
+        /// left is used up, so the focus stays where it is.
+        /// </summary>
+        public static bool StopMoveLeft(Control control, InputEvent input)
+        {
+            return input.Kind == InputKind.Scroll;
+        }
+
+        /// <summary>
+        /// Pad filter for controls at the right edge of a screen: a move to the right is used up.
+        /// </summary>
+        public static bool StopMoveRight(Control control, InputEvent input)
+        {
+            return input.Kind == InputKind.Zoom;
+        }
+
+        /// <summary>
         /// Grows area by padX and padY on every side and makes it the frame drawn around the active
         /// row.
         /// </summary>
@@ -801,7 +818,7 @@ namespace Core
                 {
                     foreach (Control control in page.Buttons)
                     {
-                        if (control.IsShownNow() && control.IsAttached() && control.IsFocusable())
+                        if (control.IsShown() && control.IsEnabled() && control.IsFocusable())
                         {
                             target = control;
                             break;
@@ -826,12 +843,12 @@ namespace Core
         /// </summary>
         public void RestoreFocus()
         {
-            if (lastFocusedControl == null || !lastFocusedControl.IsShownNow())
+            if (lastFocusedControl == null || !lastFocusedControl.IsShown())
             {
                 AutoFocus();
                 return;
             }
-            Window window = lastFocusedControl.GetParent();
+            Window window = lastFocusedControl.GetWindow();
             if (window != null)
             {
                 window.FocusButton(lastFocusedControl, null);

@@ -68,7 +68,7 @@ namespace Core
             bool ready = true;
             foreach (Control button in Buttons)
             {
-                if (!button.IsValid())
+                if (!button.CreateTextures())
                 {
                     ready = false;
                 }
@@ -232,7 +232,7 @@ namespace Core
         /// Adds an incomplete generic (Control) button.<para/>
         /// This method initializes the shared data, but not object-specific (button-type-restricted) data.
         /// </summary>
-        public Control AddButton(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height)
+        public Control AddControl(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height)
         {
             //Double safeguard (to anticipate newly added buttons):
             if (kind == Control.ControlKind.Slider || kind == Control.ControlKind.ScrollBar || kind == Control.ControlKind.ScrollBar2
@@ -253,9 +253,9 @@ namespace Core
         /// Adds an incomplete generic (Control) button.<para/>
         /// This overload adds NavigationLink data.
         /// </summary>
-        public Control AddButton(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height, Control.ControlHandler handler, int first, int second)
+        public Control AddControl(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height, Control.ControlHandler handler, int first, int second)
         {
-            Control button = AddButton(name, kind, label, texture, x, y, width, height);
+            Control button = AddControl(name, kind, label, texture, x, y, width, height);
             // The base overload never returns null, so this check does not trigger with the code
             // as it stands.
             if (button == null)
@@ -265,16 +265,16 @@ namespace Core
 
             // The handler and the two ints are forwarded with a fixed false as the fourth
             // argument.
-            button.SetIndexedCallback(handler, first, second, false);
+            button.SetClickHandler(handler, first, second, false);
             return button;
         }
         /// <summary>
         /// Adds an incomplete generic (Control) button.<para/>
         /// This overload adds Action data.
         /// </summary>
-        public Control AddButton(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height, Control.SimpleHandler action)
+        public Control AddControl(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height, Control.SimpleHandler action)
         {
-            Control button = AddButton(name, kind, label, texture, x, y, width, height);
+            Control button = AddControl(name, kind, label, texture, x, y, width, height);
             if (button == null)
             {
                 return null;
@@ -286,7 +286,7 @@ namespace Core
         /// <summary>
         /// Same as the first AddButton overload.
         /// </summary>
-        public Control Add(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height) { return AddButton(name, kind, label, texture, x, y, width, height); }
+        public Control Add(String name, Control.ControlKind kind, String label, String texture, float x, float y, float width, float height) { return AddControl(name, kind, label, texture, x, y, width, height); }
         /// <summary>
         /// Adds an existing button, for example one taken from another control, to this window's list.
         /// </summary>
@@ -298,7 +298,7 @@ namespace Core
         /// <summary>
         /// Creates a slider.
         /// </summary>
-        public DeckGenerator.Slider AddLabelButton(String name, String label, String text, float x, float y, float width, float height)
+        public DeckGenerator.Slider AddSlider(String name, String label, String text, float x, float y, float width, float height)
         {
             AddCaption(name, Control.ControlKind.Slider, ref y);
 
@@ -331,7 +331,7 @@ namespace Core
         /// <summary>
         /// Creates a colour picker.
         /// </summary>
-        public DeckGenerator.HsvColourPicker AddEdgeButton(String name, String label, String text, float x, float y, float width, float height)
+        public DeckGenerator.HsvColourPicker AddColourPicker(String name, String label, String text, float x, float y, float width, float height)
         {
             AddCaption(name, Control.ControlKind.ColourPicker, ref y);
 
@@ -342,7 +342,7 @@ namespace Core
         /// <summary>
         /// Creates a table view.
         /// </summary>
-        public DeckGenerator.TableView AddHeaderButton(String name, String label, float x, float y, float width, float height)
+        public DeckGenerator.TableView AddTable(String name, String label, float x, float y, float width, float height)
         {
             AddCaption(name, Control.ControlKind.Table, ref y);
 
@@ -353,7 +353,7 @@ namespace Core
         /// <summary>
         /// Creates a graph.
         /// </summary>
-        public DeckGenerator.GraphControl AddFooterButton(String name, String label, float x, float y, float width, float height)
+        public DeckGenerator.GraphControl AddGraph(String name, String label, float x, float y, float width, float height)
         {
             AddCaption(name, Control.ControlKind.Graph, ref y);
 
@@ -364,7 +364,7 @@ namespace Core
         /// <summary>
         /// Creates a dialogue box.
         /// </summary>
-        public DeckGenerator.DialogueBox AddTitleButton(String name, String label, float x, float y, float width, float height)
+        public DeckGenerator.DialogueBox AddDialogueBox(String name, String label, float x, float y, float width, float height)
         {
             AddCaption(name, Control.ControlKind.Text, ref y);
 

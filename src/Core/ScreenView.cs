@@ -8,8 +8,8 @@ namespace Core
 		/// <summary>
 		/// Zero is the default value of the enum.
 		/// </summary>
-		Normal = 0,
-		Covered = 1,
-		Dimmed = 2,
+		Background = 0,
+		Middle = 1,
+		Foreground = 2,
 	}
 }

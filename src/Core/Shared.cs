@@ -90,7 +90,7 @@ namespace Core
             EffectParameter worldViewProjectionParameter, 
             EffectParameter fogVectorParameter)
         {
-            if ((dirtyFlags & ItemFlags.Bit0) != 0)
+            if ((dirtyFlags & ItemFlags.WorldViewProjection) != 0)
             {
                 // Written through the ref so later fog updates can reuse worldView without
                 // recomputing it.
@@ -101,7 +101,7 @@ namespace Core
 
                 worldViewProjectionParameter.SetValue(worldViewProjection);
 
-                dirtyFlags &= (~ItemFlags.Bit0);
+                dirtyFlags &= (~ItemFlags.WorldViewProjection);
             }
 
             if (fogEnabled)
@@ -109,21 +109,21 @@ namespace Core
                 // Reads worldView, so the WorldViewProjection step above must run first. If only
                 // fog is dirty, the caller's worldView must still hold the last world * view
                 // product.
-                if ((dirtyFlags & (ItemFlags.Bit4 | ItemFlags.Bit5)) != 0)
+                if ((dirtyFlags & (ItemFlags.Fog | ItemFlags.FogEnabled)) != 0)
                 {
                     SetFogVector(ref worldView, fogStart, fogEnd, fogVectorParameter);
                     // Fog and FogEnabled are cleared together because one fog vector covers both.
-                    dirtyFlags &= (~(ItemFlags.Bit4 | ItemFlags.Bit5));
+                    dirtyFlags &= (~(ItemFlags.Fog | ItemFlags.FogEnabled));
                 }
             }
             else
             {
-                if ((dirtyFlags & ItemFlags.Bit5) != 0)
+                if ((dirtyFlags & ItemFlags.FogEnabled) != 0)
                 {
                     // A zero fog vector gives a fog factor of 0 everywhere. Only FogEnabled is
                     // cleared, so a pending Fog change still applies once fog is switched back on.
                     fogVectorParameter.SetValue(Vector4.Zero);
-                    dirtyFlags &= (~ItemFlags.Bit5);
+                    dirtyFlags &= (~ItemFlags.FogEnabled);
                 }
             }
 
@@ -166,7 +166,7 @@ namespace Core
             EffectParameter worldInverseTransposeParameter, 
             EffectParameter eyePositionParameter)
         {
-            if ((dirtyFlags & ItemFlags.Bit1) != 0)
+            if ((dirtyFlags & ItemFlags.World) != 0)
             {
                 Matrix worldInverse;
                 // The inverse transpose keeps normals perpendicular to surfaces under non-uniform
@@ -179,10 +179,10 @@ namespace Core
                 worldParameter.SetValue(world);
                 worldInverseTransposeParameter.SetValue(worldInverseTranspose);
 
-                dirtyFlags &= (~ItemFlags.Bit1);
+                dirtyFlags &= (~ItemFlags.World);
             }
 
-            if ((dirtyFlags & ItemFlags.Bit2) != 0)
+            if ((dirtyFlags & ItemFlags.EyePosition) != 0)
             {
                 Matrix viewInverse;
                 // The translation of the inverse view matrix is the camera position in world
@@ -190,7 +190,7 @@ namespace Core
                 Matrix.Invert(ref view, out viewInverse);
                 eyePositionParameter.SetValue(viewInverse.Translation);
 
-                dirtyFlags &= (~ItemFlags.Bit2);
+                dirtyFlags &= (~ItemFlags.EyePosition);
             }
 
             return dirtyFlags;

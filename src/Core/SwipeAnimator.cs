@@ -61,13 +61,13 @@ namespace Core
             return axisOnP[axisParam];
         }
 
-        public float GetValueX()
+        public float GetOffsetX()
         { return axisValueP[0]; }
         public float GetMinX()
         { return axisMinValueP[0]; }
         public float GetMaxX()
         { return axisMaxValueP[0]; }
-        public float GetValueY()
+        public float GetOffsetY()
         { return axisValueP[1]; }
         public float GetMinY()
         { return axisMinValueP[1]; }

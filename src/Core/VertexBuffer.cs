@@ -239,7 +239,7 @@ namespace Core
 				}
 			}
 		}
-		public void SetTriangleCoordinates(int e, float f, float g, float h, float i, float j, float k, float l, float m, float n)
+		public void SetVertex(int e, float f, float g, float h, float i, float j, float k, float l, float m, float n)
 		{
 			SetTrianglePositions(e,
 				new Vector3(f, g, h),
@@ -304,7 +304,7 @@ namespace Core
 		/// f addresses the storage slot directly. Vertex 1 is the third position passed to
 		/// SetTrianglePositions and vertex 2 is the second.
 		/// </summary>
-		public void SetVertexColour(int e, sbyte f, in ColourRGBA col)
+		public void SetRGB(int e, sbyte f, in ColourRGBA col)
 		{
 			if (e < 0 || e >= (int)triangleCount) {
 				App.Log2.Error("Bad triangle num: " + e.ToString());
@@ -346,7 +346,7 @@ namespace Core
 		}
 		public void SetVertexColourRgb(int e, sbyte f, in ColourRGB col)
 		{
-			SetVertexColour(e, f, new ColourRGBA(in col, 1f));
+			SetRGB(e, f, new ColourRGBA(in col, 1f));
 		}
 		/// <summary>
 		/// Uses the same b-to-slot-2, c-to-slot-1 swap as the positions, so each coordinate stays
@@ -394,7 +394,7 @@ namespace Core
 				}
 			}
 		}
-		public void SetTriangleTextureCoordinatesFloat(int e, float f, float g, float h, float i, float j, float k)
+		public void SetUV(int e, float f, float g, float h, float i, float j, float k)
 		{
 			SetTriangleTextureCoordinates(e, new Vector2(f, g), new Vector2(h, i), new Vector2(j, k));
 		}

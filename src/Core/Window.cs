@@ -47,6 +47,7 @@ namespace Core
         private KeyPressHandler keyHandler;
 
         private object tag;
+        private bool autoClose = true;
         private Control.ControllerAction primaryAction;
         private Control.ControllerAction secondaryAction;
         private ActivateCallback activateHandler;
@@ -126,12 +127,12 @@ namespace Core
 
         public bool HasTitle()
         {
-            return !string.IsNullOrEmpty(Options.TitleToken);
+            return !string.IsNullOrEmpty(Options.TitleKey);
         }
 
         public string GetTitle()
         {
-            return Options.TitleToken;
+            return Options.TitleKey;
         }
 
         public void StopAnimation()
@@ -279,6 +280,20 @@ namespace Core
             IsLocked = true;
         }
 
+        /// <summary>
+        /// A list popup with autoClose set closes itself when an entry is picked. It is set by
+        /// default.
+        /// </summary>
+        public void SetAutoClose(bool autoClose)
+        {
+            this.autoClose = autoClose;
+        }
+
+        public bool IsAutoClose()
+        {
+            return autoClose;
+        }
+
         internal void SetTag(object value)
         {
             tag = value;
@@ -372,17 +387,17 @@ namespace Core
             public bool HasHideButton;
             public bool HasExtraButton;
             public bool HasTitleBar;
-            public string IconName;
+            public string Title;
             public string BorderTexture;
             public string BackgroundTexture;
-            public string FontName;
+            public string Font;
             public TextRenderer.HorizontalAlignment Alignment;
             public ColourRGBA? Colour;
             public string HideButtonText;
             public string HideTexture;
             public string ExtraButtonText;
             public string ExtraTexture;
-            public string TitleToken;
+            public string TitleKey;
             public string HideButtonToken;
             public string ExtraButtonToken;
         }
@@ -527,15 +542,15 @@ namespace Core
 
             // A non-empty icon name becomes the title text. A title token, when set, still takes
             // priority in Draw.
-            if (StringExtensions.IsNotNullOrEmpty(Options.IconName) == true)
+            if (StringExtensions.IsNotNullOrEmpty(Options.Title) == true)
             {
-                TitleText = new LocalizedText(Options.IconName);
+                TitleText = new LocalizedText(Options.Title);
             }
 
-            SetTitle(Options.TitleToken);
+            SetTitle(Options.TitleKey);
             this.SetBorder(Options.BorderTexture);
             this.SetBackground(Options.BackgroundTexture);
-            this.SetFont(Options.FontName, false);
+            this.SetFont(Options.Font, false);
             this.SetColour(Options.Colour.GetValueOrDefault());
             this.SetScale(new Microsoft.Xna.Framework.Vector2(1, 1));
             this.SetAlignment(Options.Alignment);
@@ -1141,7 +1156,7 @@ namespace Core
                 return false;
             }
 
-            if (button.IsShownNow() == false)
+            if (button.IsShown() == false)
             {
                 if (reportErrors == true)
                 {
@@ -1151,7 +1166,7 @@ namespace Core
             }
 
             // Disabled buttons fail silently, even when errors are reported.
-            if (button.IsAttached() == false)
+            if (button.IsEnabled() == false)
             {
                 return false;
             }
@@ -1181,12 +1196,12 @@ namespace Core
 
                     foreach (Control button in page.Buttons)
                     {
-                        if (button.IsActiveNow() == false)
+                        if (button.IsHovered() == false)
                         {
                             continue;
                         }
 
-                        if (focusableOnly == true && button.CanActivate() == false)
+                        if (focusableOnly == true && button.CanFocus() == false)
                         {
                             continue;
                         }
@@ -1262,7 +1277,7 @@ namespace Core
 
             if (store == true)
             {
-                Options.FontName = fontName;
+                Options.Font = fontName;
             }
 
             return true;
@@ -1360,7 +1375,7 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShownNow() == false)
+                    if (button.IsShown() == false)
                     {
                         continue;
                     }
@@ -1450,7 +1465,7 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShownNow() == false)
+                    if (button.IsShown() == false)
                     {
                         continue;
                     }
@@ -1465,7 +1480,7 @@ namespace Core
                         button.Bounds.Y -= shiftY;
                     }
 
-                    button.SetBoundsCopy(button.Bounds);
+                    button.SetBounds(button.Bounds);
                 }
             }
         }
@@ -1487,7 +1502,7 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button == null || button.IsShownNow() == false)
+                if (button == null || button.IsShown() == false)
                 {
                     continue;
                 }
@@ -1575,7 +1590,7 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button == null || button.IsShownNow() == false)
+                if (button == null || button.IsShown() == false)
                 {
                     continue;
                 }
@@ -1590,7 +1605,7 @@ namespace Core
                     button.Bounds.Y -= shiftY;
                 }
 
-                button.SetBoundsCopy(button.Bounds);
+                button.SetBounds(button.Bounds);
             }
         }
 
@@ -1629,7 +1644,7 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShownNow() == false || button.Controller == null)
+                    if (button.IsShown() == false || button.Controller == null)
                     {
                         continue;
                     }
@@ -1671,7 +1686,7 @@ namespace Core
 
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShownNow() == false || button.Controller == null)
+                    if (button.IsShown() == false || button.Controller == null)
                     {
                         continue;
                     }
@@ -1714,7 +1729,7 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button.IsShownNow() == false || button.Controller == null)
+                if (button.IsShown() == false || button.Controller == null)
                 {
                     continue;
                 }
@@ -1743,7 +1758,7 @@ namespace Core
 
             foreach (Control button in buttons)
             {
-                if (button.IsShownNow() == false || button.Controller == null)
+                if (button.IsShown() == false || button.Controller == null)
                 {
                     continue;
                 }
@@ -1793,7 +1808,7 @@ namespace Core
             {
                 foreach (Control button in page.Buttons)
                 {
-                    if (button.IsShownNow() == false)
+                    if (button.IsShown() == false)
                     {
                         continue;
                     }
@@ -1860,15 +1875,15 @@ namespace Core
                 // Rows are laid out only with a shown label, a shown or absent main control, and
                 // IsEnabled. IsEnabled defaults to true only on phones.
                 bool isLaidOut = row.Label != null &&
-                                 row.Label.IsShownNow() == true &&
-                                 (row.Main == null || row.Main.IsShownNow() == true) &&
+                                 row.Label.IsShown() == true &&
+                                 (row.Main == null || row.Main.IsShown() == true) &&
                                  row.IsEnabled == true;
 
                 if (isLaidOut == false)
                 {
-                    if ((row.Label != null && row.Label.IsShownNow() == true) ||
-                        (row.Main != null && row.Main.IsShownNow() == true) ||
-                        (row.Extra != null && row.Extra.IsShownNow() == true))
+                    if ((row.Label != null && row.Label.IsShown() == true) ||
+                        (row.Main != null && row.Main.IsShown() == true) ||
+                        (row.Extra != null && row.Extra.IsShown() == true))
                     {
                         Log2.ReportNotImplemented(null);
                     }
@@ -1892,7 +1907,7 @@ namespace Core
                     row.Extra.FitWidth(false);
                 }
 
-                Dimension labelBounds = row.Label.GetBoundsCopy();
+                Dimension labelBounds = row.Label.GetBounds();
 
                 labelBounds.Y = y;
                 labelBounds.H = labelHeight;
@@ -1902,7 +1917,7 @@ namespace Core
                 // width.
                 labelBounds.W = Host.Desktop.CurrentSize().W - margin - margin - scrollWidth;
 
-                row.Label.SetBoundsCopy(labelBounds);
+                row.Label.SetBounds(labelBounds);
 
                 row.Label.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 
@@ -1912,7 +1927,7 @@ namespace Core
 
                 if (row.Main != null)
                 {
-                    Dimension mainBounds = row.Main.GetBoundsCopy();
+                    Dimension mainBounds = row.Main.GetBounds();
 
                     mainBounds.Y = y;
                     mainBounds.H = rowHeight;
@@ -1920,19 +1935,19 @@ namespace Core
                     mainBounds.X = margin;
                     mainBounds.W = Host.Desktop.CurrentSize().W - margin - margin;
 
-                    if (row.Extra != null && row.Extra.IsShownNow() == true)
+                    if (row.Extra != null && row.Extra.IsShown() == true)
                     {
                         mainBounds.W -= (sideGap + sideWidth);
                     }
 
-                    row.Main.SetBoundsCopy(mainBounds);
+                    row.Main.SetBounds(mainBounds);
 
                     right = mainBounds.Right;
                 }
 
-                if (row.Extra != null && row.Extra.IsShownNow() == true)
+                if (row.Extra != null && row.Extra.IsShown() == true)
                 {
-                    Dimension extraBounds = row.Extra.GetBoundsCopy();
+                    Dimension extraBounds = row.Extra.GetBounds();
 
                     extraBounds.Y = y;
                     extraBounds.H = rowHeight;
@@ -1940,7 +1955,7 @@ namespace Core
                     extraBounds.X = right + sideGap;
                     extraBounds.W = sideWidth;
 
-                    row.Extra.SetBoundsCopy(extraBounds);
+                    row.Extra.SetBounds(extraBounds);
                 }
 
                 y = y + rowHeight + rowGap;
@@ -1955,32 +1970,32 @@ namespace Core
 
             foreach (ButtonRow row in rows)
             {
-                if (row.Main == null || row.Main.IsShownNow() == false)
+                if (row.Main == null || row.Main.IsShown() == false)
                 {
                     continue;
                 }
 
-                if (row.Extra == null || row.Extra.IsShownNow() == false)
+                if (row.Extra == null || row.Extra.IsShown() == false)
                 {
-                    Dimension mainOnlyBounds = row.Main.GetBoundsCopy();
+                    Dimension mainOnlyBounds = row.Main.GetBounds();
 
                     mainOnlyBounds.W -= scrollWidth;
 
-                    row.Main.SetBoundsCopy(mainOnlyBounds);
+                    row.Main.SetBounds(mainOnlyBounds);
 
                     continue;
                 }
 
-                Dimension mainBounds = row.Main.GetBoundsCopy();
+                Dimension mainBounds = row.Main.GetBounds();
 
                 mainBounds.W -= scrollWidth;
-                row.Main.SetBoundsCopy(mainBounds);
+                row.Main.SetBounds(mainBounds);
 
-                Dimension extraBounds = row.Extra.GetBoundsCopy();
+                Dimension extraBounds = row.Extra.GetBounds();
 
                 // The extra control is moved left by the bar width instead of being narrowed.
                 extraBounds.X -= scrollWidth;
-                row.Extra.SetBoundsCopy(extraBounds);
+                row.Extra.SetBounds(extraBounds);
             }
         }
 
@@ -2085,7 +2100,7 @@ namespace Core
 
             // An enabled Input2 control contributes one target per option, so focus can land on a
             // single option. Other kinds contribute one target with no index.
-            if (button.IsAttached() == true && button.Kind == Control.ControlKind.Input2)
+            if (button.IsEnabled() == true && button.Kind == Control.ControlKind.Input2)
             {
                 for (int i = 0; i < button.GetEntryCount(); ++i)
                 {
@@ -2112,9 +2127,9 @@ namespace Core
             if (origin == null)
             {
                 if (hideButton != null &&
-                    hideButton.IsShownNow() == true &&
-                    hideButton.IsActiveNow() == true &&
-                    hideButton.IsAttached() == true)
+                    hideButton.IsShown() == true &&
+                    hideButton.IsHovered() == true &&
+                    hideButton.IsEnabled() == true)
                 {
                     origin = hideButton;
                 }
@@ -2123,9 +2138,9 @@ namespace Core
             if (origin == null)
             {
                 if (extraButton != null &&
-                    extraButton.IsShownNow() == true &&
-                    extraButton.IsActiveNow() == true &&
-                    extraButton.IsAttached() == true)
+                    extraButton.IsShown() == true &&
+                    extraButton.IsHovered() == true &&
+                    extraButton.IsEnabled() == true)
                 {
                     origin = extraButton;
                 }
@@ -2143,7 +2158,7 @@ namespace Core
                 }
                 else
                 {
-                    originBounds = origin.GetBoundsCopy();
+                    originBounds = origin.GetBounds();
                 }
             }
             else
@@ -2155,13 +2170,13 @@ namespace Core
 
             List<NavigationTarget> candidates = new List<NavigationTarget>();
 
-            if (hideButton != null && hideButton.IsShownNow() == true && hideButton.IsAttached() == true &&
+            if (hideButton != null && hideButton.IsShown() == true && hideButton.IsEnabled() == true &&
                 (object)hideButton != (object)origin)
             {
                 candidates.Add(new NavigationTarget(hideButton));
             }
 
-            if (extraButton != null && extraButton.IsShownNow() == true && extraButton.IsAttached() == true &&
+            if (extraButton != null && extraButton.IsShown() == true && extraButton.IsEnabled() == true &&
                 (object)extraButton != (object)origin)
             {
                 candidates.Add(new NavigationTarget(extraButton));
@@ -2188,7 +2203,7 @@ namespace Core
                         continue;
                     }
 
-                    if (button.CanActivate() == false)
+                    if (button.CanFocus() == false)
                     {
                         continue;
                     }
@@ -2246,7 +2261,7 @@ namespace Core
             // nearest by straight-line distance.
             if (origin != null)
             {
-                Dimension originArea = origin.GetBoundsCopy();
+                Dimension originArea = origin.GetBounds();
 
                 foreach (NavigationTarget candidate in ahead)
                 {
@@ -3067,7 +3082,7 @@ namespace Core
             {
                 hideButton.SetBounds(hideX, buttonY - ContentOffset.Y, buttonWidth, buttonHeight);
 
-                hideButton.SetFontId(Options.FontName);
+                hideButton.SetFont(Options.Font);
                 hideButton.SetBackground(Tint);
 
                 float hideScale;
@@ -3087,7 +3102,7 @@ namespace Core
                 // the text when there is none.
                 if (StringExtensions.IsNotNullOrEmpty(Options.HideButtonToken) == true)
                 {
-                    if (hideButton.LookupText(Options.HideButtonToken) == false)
+                    if (hideButton.SetTextKey(Options.HideButtonToken) == false)
                     {
                         if (StringExtensions.IsNotNullOrEmpty(Options.HideButtonText) == true)
                         {
@@ -3158,7 +3173,7 @@ namespace Core
                 extraButton.SetBounds(right - scaledWidth - windowLayout.TitleButtonMargin.X, middleY - (scaledHeight / 2), scaledWidth, scaledHeight);
             }
 
-            extraButton.SetFontId(Options.FontName);
+            extraButton.SetFont(Options.Font);
             extraButton.SetBackground(Tint);
 
             extraButton.SetScale(Scale.X * extraScale, Scale.Y * extraScale);
@@ -3178,7 +3193,7 @@ namespace Core
             // clears the token so it shows.
             if (StringExtensions.IsNotNullOrEmpty(Options.ExtraButtonToken) == true)
             {
-                extraButton.LookupText(Options.ExtraButtonToken);
+                extraButton.SetTextKey(Options.ExtraButtonToken);
                 return;
             }
 
@@ -3251,8 +3266,8 @@ namespace Core
 
         internal void SetIconName(string text)
         {
-            Options.IconName = text;
-            Options.TitleToken = null;
+            Options.Title = text;
+            Options.TitleKey = null;
 
             titleTokenIndex = -1;
             TitleText = new LocalizedText(text);
@@ -3264,16 +3279,16 @@ namespace Core
             // instead.
             if (string.IsNullOrEmpty(token))
             {
-                Options.TitleToken = null;
+                Options.TitleKey = null;
                 titleTokenIndex = -1;
             }
             else
             {
-                Options.TitleToken = token;
+                Options.TitleKey = token;
 
                 if (!string.IsNullOrEmpty(token))
                 {
-                    titleTokenIndex = LanguageManager.GetTokenIndex(Options.TitleToken);
+                    titleTokenIndex = LanguageManager.GetTokenIndex(Options.TitleKey);
                 }
                 else
                 {
@@ -3284,11 +3299,11 @@ namespace Core
 
         internal void RefreshButtons()
         {
-            if (StringExtensions.IsNotNullOrEmpty(Options.TitleToken) == true)
+            if (StringExtensions.IsNotNullOrEmpty(Options.TitleKey) == true)
             {
                 // Re-setting the token looks up its index again, for example after the language
                 // changes.
-                SetTitle(Options.TitleToken);
+                SetTitle(Options.TitleKey);
             }
 
             if (hideButton != null)
@@ -3400,16 +3415,16 @@ namespace Core
                 }
                 else
                 {
-                    animatedButton = animatedButton.GetNextButton();
+                    animatedButton = animatedButton.GetNextItemLink();
                 }
 
                 // Buttons that cannot animate, are hidden, disabled or unfocusable are skipped.
                 // When none remain, the method returns true and the sweep is finished until
                 // ResetAnimation.
                 while (animatedButton != null &&
-                       (animatedButton.CanAnimate() == false || animatedButton.IsShownNow() == false || animatedButton.IsAttached() == false || animatedButton.CanActivate() == false))
+                       (animatedButton.CanAnimate() == false || animatedButton.IsShown() == false || animatedButton.IsEnabled() == false || animatedButton.CanFocus() == false))
                 {
-                    animatedButton = animatedButton.GetNextButton();
+                    animatedButton = animatedButton.GetNextItemLink();
                 }
 
                 if (animatedButton == null)
@@ -3454,11 +3469,11 @@ namespace Core
 
                     if (axis == 0)
                     {
-                        offset = swipeAnimator.GetValueX();
+                        offset = swipeAnimator.GetOffsetX();
                     }
                     else
                     {
-                        offset = swipeAnimator.GetValueY();
+                        offset = swipeAnimator.GetOffsetY();
                     }
 
                     // Position is compared first, so an unchanged offset does not force a page
@@ -3572,7 +3587,7 @@ namespace Core
                     }
                 }
 
-                if (hideButton != null && hideButton.IsShownNow() == true)
+                if (hideButton != null && hideButton.IsShown() == true)
                 {
                     // A title button held down is forced into the Pressed state for this draw
                     // only, then released. The next draw uses its own state again.
@@ -3588,7 +3603,7 @@ namespace Core
                     }
                 }
 
-                if (extraButton != null && extraButton.IsShownNow() == true)
+                if (extraButton != null && extraButton.IsShown() == true)
                 {
                     if (extraPressed == true)
                     {
@@ -4018,7 +4033,7 @@ namespace Core
                 return null;
             }
 
-            button.SetIndexedCallback(handler, first, second, false);
+            button.SetClickHandler(handler, first, second, false);
 
             return button;
         }
@@ -4073,7 +4088,7 @@ namespace Core
             }
 
             // Despite the name, this reports whether the hovered button is being dragged.
-            return hovered.CanActivate2();
+            return hovered.IsDragging();
         }
 
         internal bool HandleInput()
@@ -4159,18 +4174,18 @@ namespace Core
 
             // A button that is being dragged gets all movement until the drag ends, before hover
             // is updated.
-            if (GetHoveredButton(false) != null && GetHoveredButton(false).CanActivate2() == true)
+            if (GetHoveredButton(false) != null && GetHoveredButton(false).IsDragging() == true)
             {
                 GetHoveredButton(false).TryMoveFocus();
 
                 return true;
             }
 
-            if (hideButton != null && hideButton.IsShownNow() == true && hideButton.IsAttached() == true)
+            if (hideButton != null && hideButton.IsShown() == true && hideButton.IsEnabled() == true)
             {
                 if (Host.IsMouseOver(hideButton.Bounds2, null))
                 {
-                    if (hideButton.IsActiveNow() == false)
+                    if (hideButton.IsHovered() == false)
                     {
                         Host.SetRedraw(MessageWindowManager.RedrawMode.Invalidate);
                     }
@@ -4179,7 +4194,7 @@ namespace Core
                 }
                 else
                 {
-                    if (hideButton.IsActiveNow() == true)
+                    if (hideButton.IsHovered() == true)
                     {
                         hideButton.Release();
                         hidePressed = false;
@@ -4187,12 +4202,12 @@ namespace Core
                 }
             }
 
-            if (extraButton != null && extraButton.IsShownNow() == true && extraButton.IsAttached() == true)
+            if (extraButton != null && extraButton.IsShown() == true && extraButton.IsEnabled() == true)
             {
                 if (Host.IsMouseOver(extraButton.Bounds2,
                                      null))
                 {
-                    if (extraButton.IsActiveNow() == false)
+                    if (extraButton.IsHovered() == false)
                     {
                         Host.SetRedraw(MessageWindowManager.RedrawMode.Invalidate);
                     }
@@ -4201,7 +4216,7 @@ namespace Core
                 }
                 else
                 {
-                    if (extraButton.IsActiveNow() == true)
+                    if (extraButton.IsHovered() == true)
                     {
                         extraButton.Release();
                         extraPressed = false;
@@ -4232,7 +4247,7 @@ namespace Core
 
                         bool isOver = false;
 
-                        if (foundUnderMouse == false && button.IsShownNow() == true)
+                        if (foundUnderMouse == false && button.IsShown() == true)
                         {
                             isOver = Host.IsMouseOver(button.Bounds2, null);
 
@@ -4242,11 +4257,11 @@ namespace Core
                             }
                         }
 
-                        if (isOver == true && button.IsActiveNow() == false && button.IsShownNow() == true)
+                        if (isOver == true && button.IsHovered() == false && button.IsShown() == true)
                         {
                             button.Press();
 
-                            if (PlatformDetector.IsPhoneOrTablet() == false && button.IsAttached() == true && button.CanActivate() == true &&
+                            if (PlatformDetector.IsPhoneOrTablet() == false && button.IsEnabled() == true && button.CanFocus() == true &&
                                 Host != null)
                             {
                                 Host.SetRedraw(MessageWindowManager.RedrawMode.Invalidate);
@@ -4254,14 +4269,14 @@ namespace Core
 
                             enteredButton = true;
                         }
-                        else if (isOver == false && button.IsActiveNow() == true)
+                        else if (isOver == false && button.IsHovered() == true)
                         {
                             button.Release();
                         }
 
                         // HoverNotified is cleared once hover is lost, so the next entry notifies
                         // again.
-                        if (button.IsActiveNow() == false && button.HoverNotified == true)
+                        if (button.IsHovered() == false && button.HoverNotified == true)
                         {
                             button.HoverNotified = false;
                         }
@@ -4348,14 +4363,14 @@ namespace Core
                     continue;
                 }
 
-                if (titleButton.IsShownNow() == false)
+                if (titleButton.IsShown() == false)
                 {
                     continue;
                 }
 
                 if (Host.IsMouseOver(titleButton.Bounds2, null))
                 {
-                    if (titleButton.IsAttached() == true && titleButton.IsActiveNow() == false)
+                    if (titleButton.IsEnabled() == true && titleButton.IsHovered() == false)
                     {
                         if (GetHoveredButton(false) != null && GetHoveredButton(false).IsEditing() == true)
                         {
@@ -4387,7 +4402,7 @@ namespace Core
 
                     hidePressed = false;
                     extraPressed = false;
-                    if (titleButton.IsActiveNow() == true && titleButton.IsAttached() == true && Host != null)
+                    if (titleButton.IsHovered() == true && titleButton.IsEnabled() == true && Host != null)
                     {
                         string groupName = "";
                         if (Container != null)
@@ -4475,7 +4490,7 @@ namespace Core
                 }
             }
 
-            if (GetHoveredButton(false) != null && GetHoveredButton(false).CanActivate2() == true)
+            if (GetHoveredButton(false) != null && GetHoveredButton(false).IsDragging() == true)
             {
                 return (GetHoveredButton(false).HandleAction(button,
                                                             pressed,
@@ -4505,7 +4520,7 @@ namespace Core
                         }
 
                         if (Host.IsMouseOver(control.Bounds2,
-                                             null) == true && control.IsShownNow() == true)
+                                             null) == true && control.IsShown() == true)
                         {
                             return control.HandleAction(button,
                                                        pressed,
@@ -4610,7 +4625,7 @@ namespace Core
                 for (int buttonIndex = page.Buttons.Count - 1; buttonIndex >= 0; --buttonIndex)
                 {
                     Control button = page.Buttons[buttonIndex];
-                    if (button.IsActiveNow() == true)
+                    if (button.IsHovered() == true)
                     {
                         return (button.HandleScroll(delta));
                     }
@@ -4646,7 +4661,7 @@ namespace Core
 
                 if (hovered != null)
                 {
-                    page = hovered.GetCanvas();
+                    page = hovered.GetGroup();
                 }
                 else
                 {
@@ -4685,7 +4700,7 @@ namespace Core
 
                     for (int index = currentIndex + 1; index < page.Buttons.Count; ++index)
                     {
-                        if (page.Buttons[index].CanActivate())
+                        if (page.Buttons[index].CanFocus())
                         {
                             next = page.Buttons[index];
                             break;
@@ -4696,7 +4711,7 @@ namespace Core
                     {
                         for (int index = 0; index < currentIndex; ++index)
                         {
-                            if (page.Buttons[index].CanActivate())
+                            if (page.Buttons[index].CanFocus())
                             {
                                 next = page.Buttons[index];
                                 break;
@@ -4714,7 +4729,7 @@ namespace Core
 
                     for (int index = currentIndex - 1; index >= 0; --index)
                     {
-                        if (page.Buttons[index].CanActivate())
+                        if (page.Buttons[index].CanFocus())
                         {
                             next = page.Buttons[index];
                             break;
@@ -4725,7 +4740,7 @@ namespace Core
                     {
                         for (int index = page.Buttons.Count - 1; index > currentIndex; --index)
                         {
-                            if (page.Buttons[index].CanActivate())
+                            if (page.Buttons[index].CanFocus())
                             {
                                 next = page.Buttons[index];
                                 break;
@@ -4758,7 +4773,7 @@ namespace Core
 
                     // Keys go to the hovered button only when it belongs to this window's manager
                     // and that manager is open. The window's key handler gets the key last.
-                    if (button != null && (object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsActiveNow() == true && button.HandleKeyInput(key) == true)
+                    if (button != null && (object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsHovered() == true && button.HandleCommand(key) == true)
                     {
                         return true;
                     }
@@ -4778,7 +4793,7 @@ namespace Core
             // Escape activates the focused button first, otherwise the hide button. Both are
             // skipped while the host is busy or the hovered control is expanded, so Escape can
             // close the expansion instead.
-            if (FocusedButton != null && FocusedButton.IsShownNow() == true && FocusedButton.IsAttached() == true && Host.IsBusy() == false)
+            if (FocusedButton != null && FocusedButton.IsShown() == true && FocusedButton.IsEnabled() == true && Host.IsBusy() == false)
             {
                 if (GetHoveredButton(false) == null || GetHoveredButton(false).IsListOpen() == false)
                 {
@@ -4791,7 +4806,7 @@ namespace Core
                 }
             }
 
-            if (hideButton != null && hideButton.IsShownNow() == true && hideButton.IsAttached() == true && Host.IsBusy() == false)
+            if (hideButton != null && hideButton.IsShown() == true && hideButton.IsEnabled() == true && Host.IsBusy() == false)
             {
                 if (GetHoveredButton(false) == null || GetHoveredButton(false).IsListOpen() == false)
                 {
@@ -4811,7 +4826,7 @@ namespace Core
         {
             // Enter activates the pressed button only with no modifier held, so modified Enter is
             // left for other handlers.
-            if (PressedButton != null && PressedButton.IsShownNow() == true && PressedButton.IsAttached() == true && Host.Host.IsAnyModifierHeld() == false && Host.IsBusy() == false)
+            if (PressedButton != null && PressedButton.IsShown() == true && PressedButton.IsEnabled() == true && Host.Host.IsAnyModifierHeld() == false && Host.IsBusy() == false)
             {
                 if (GetHoveredButton(false) == null || GetHoveredButton(false).IsListOpen() == false)
                 {
@@ -4922,7 +4937,7 @@ namespace Core
                 {
                     Control button = page.Buttons[buttonIndex];
 
-                    if ((object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsActiveNow() == true)
+                    if ((object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsHovered() == true)
                     {
                         return button.HandleOtherKey(key);
                     }
@@ -4986,14 +5001,14 @@ namespace Core
                 // row Back escapes. Every other hovered kind keeps the move.
                 if (Host.IsSubNavigationActive() == true)
                 {
-                    if (hovered.Kind == Control.ControlKind.List && hovered.GetFocusEnabled() == true)
+                    if (hovered.Kind == Control.ControlKind.List && hovered.CanSelect() == true)
                     {
                         if (isVerticalMove == true)
                         {
-                            if (hovered.Items.FocusRequested == true && message.Handled == false)
+                            if (hovered.Items.IsHighlighted == true && message.Handled == false)
                             {
                                 if ((Host.ActiveButtonFrame > 0 || message.Kind != MessageWindowManager.InputKind.Escape) &&
-                                    (Host.ActiveButtonFrame < hovered.Items.ItemCount - 1 || message.Kind != MessageWindowManager.InputKind.Back))
+                                    (Host.ActiveButtonFrame < hovered.Items.MinWidth - 1 || message.Kind != MessageWindowManager.InputKind.Back))
                                 {
                                     canNavigate = false;
                                 }
@@ -5044,7 +5059,7 @@ namespace Core
             switch (message.Kind)
             {
                 case MessageWindowManager.InputKind.None:
-                    if (hideButton != null && hideButton.IsActiveNow() == true)
+                    if (hideButton != null && hideButton.IsHovered() == true)
                     {
                         if (message.Pressed == false)
                         {
@@ -5057,7 +5072,7 @@ namespace Core
                     break;
 
                 case MessageWindowManager.InputKind.Tap:
-                    if (extraButton != null && extraButton.IsActiveNow() == true)
+                    if (extraButton != null && extraButton.IsHovered() == true)
                     {
                         if (message.Pressed == false)
                         {
@@ -5094,7 +5109,7 @@ namespace Core
                             // Scroll on the highlighted Input2 control steps to the previous
                             // option first. Only at option 0 does focus leave the control
                             // leftwards.
-                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsAttached() == true && (object)Host.GetHighlightedControl() == (object)hovered)
+                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsEnabled() == true && (object)Host.GetHighlightedControl() == (object)hovered)
                             {
                                 int? highlighted = Host.GetHighlightedIndex();
 
@@ -5126,7 +5141,7 @@ namespace Core
 
                             // Zoom mirrors Scroll: it steps to the next option until the last
                             // option, then moves focus right.
-                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsAttached() == true && (object)Host.GetHighlightedControl() == (object)hovered)
+                            if (hovered != null && hovered.Kind == Control.ControlKind.Input2 && hovered.IsEnabled() == true && (object)Host.GetHighlightedControl() == (object)hovered)
                             {
                                 int? highlighted = Host.GetHighlightedIndex();
 
@@ -5201,7 +5216,7 @@ namespace Core
                 {
                     Control button = page.Buttons[buttonIndex];
 
-                    if ((object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsActiveNow() == true)
+                    if ((object)button.Host == (object)Host && Host != null && Host.IsOpen() == true && button.IsHovered() == true)
                     {
                         return button.HandleInput(message);
                     }
@@ -5765,7 +5780,7 @@ namespace Core
                         {
                             if (PlatformDetector.IsPhoneOrTablet() == true)
                             {
-                                if (swipeAnimator.GetValueX() != ScrollStates[axis].Position)
+                                if (swipeAnimator.GetOffsetX() != ScrollStates[axis].Position)
                                 {
                                     swipeAnimator.SetValueX(ScrollStates[axis].Position);
                                 }
@@ -5805,7 +5820,7 @@ namespace Core
                         {
                             if (PlatformDetector.IsPhoneOrTablet() == true)
                             {
-                                if (swipeAnimator.GetValueY() != ScrollStates[axis].Position)
+                                if (swipeAnimator.GetOffsetY() != ScrollStates[axis].Position)
                                 {
                                     swipeAnimator.SetValueY(ScrollStates[axis].Position);
                                 }
@@ -5832,7 +5847,7 @@ namespace Core
             if (hideButton != null)
             {
                 Dimension
-                    hideBounds = hideButton.GetBoundsCopy();
+                    hideBounds = hideButton.GetBounds();
 
                 MessageWindowManager.WindowLayout windowLayout = GetWindowLayout();
                 float
@@ -5845,7 +5860,7 @@ namespace Core
 
             if (extraButton != null)
             {
-                Dimension extraBounds = extraButton.GetBoundsCopy();
+                Dimension extraBounds = extraButton.GetBounds();
 
                 MessageWindowManager.WindowLayout windowLayout = GetWindowLayout();
                 float

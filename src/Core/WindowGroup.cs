@@ -995,7 +995,7 @@ public class WindowGroup
           {
             someWidget.IsFocusable2 = false;
           }
-          if (someWidget.IsActiveNow())
+          if (someWidget.IsHovered())
           {
             someWidget.Release();
           }
@@ -1102,7 +1102,7 @@ public class WindowGroup
           {
             someWidget.IsFocusable2 = false;
           }
-          if (someWidget.IsActiveNow())
+          if (someWidget.IsHovered())
           {
             someWidget.Release();
           }
@@ -1203,11 +1203,11 @@ public class WindowGroup
       return true;
     }
 
-    if (pinnedWindow != null && key == VirtualKey.Escape && pinnedWindow.FocusedButton != null && pinnedWindow.FocusedButton.IsAttached() && !host.IsBusy())
+    if (pinnedWindow != null && key == VirtualKey.Escape && pinnedWindow.FocusedButton != null && pinnedWindow.FocusedButton.IsEnabled() && !host.IsBusy())
     {
       // Escape goes to the pinned window's focused button, unless the button hovered in the
       // focused window takes Escape itself.
-      if (FindFocusedWindow() == null || FindFocusedWindow().GetHoveredButton(false) == null || !FindFocusedWindow().GetHoveredButton(false).CanActivate2())
+      if (FindFocusedWindow() == null || FindFocusedWindow().GetHoveredButton(false) == null || !FindFocusedWindow().GetHoveredButton(false).IsDragging())
       {
         pinnedWindow.ActivateButton(pinnedWindow.FocusedButton, true);
         return true;

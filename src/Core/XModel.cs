@@ -14,15 +14,15 @@ namespace Core
 
 		public struct PartMaterial
 		{
-			public Engine.ColourRGBA ambient;
+			public Engine.ColourRGBA Ambient;
 
-			public Engine.ColourRGBA diffuse;
+			public Engine.ColourRGBA Diffuse;
 
-			public Engine.ColourRGBA specular;
+			public Engine.ColourRGBA Specular;
 
-			public float power;
+			public float Shininess;
 
-			public Engine.ColourRGBA emissive;
+			public Engine.ColourRGBA Emissive;
 		}
 
 		public class ModelPart
@@ -181,7 +181,7 @@ namespace Core
 							entry.mesh.SetTriangleTextureCoordinates(face, new Vector2((float)part.texCoords[uv + 0 + 0], part.texCoords[uv + 0 + 1]), new Vector2((float)part.texCoords[uv + 2 + 0], part.texCoords[uv + 2 + 1]), new Vector2((float)part.texCoords[uv + 4 + 0], part.texCoords[uv + 4 + 1]));
 							// Vertex colour is the diffuse material colour. Other material terms
 							// are not used here.
-							entry.mesh.SetTriangleColour(face, part.colour.diffuse);
+							entry.mesh.SetTriangleColour(face, part.colour.Diffuse);
 						}
 					}
 					else if (part.TextureIndex >= 0)
@@ -192,7 +192,7 @@ namespace Core
 							int vertex = face * 9;
 							entry.mesh.SetTrianglePositions(face, new Vector3((float)part.positions[vertex + 0 + 0], part.positions[vertex + 0 + 1], part.positions[vertex + 0 + 2]), new Vector3((float)part.positions[vertex + 3 + 0], part.positions[vertex + 3 + 1], part.positions[vertex + 3 + 2]), new Vector3((float)part.positions[vertex + 6 + 0], part.positions[vertex + 6 + 1], part.positions[vertex + 6 + 2]));
 							entry.mesh.SetTriangleNormals(face, new Vector3((float)part.normals[vertex + 0 + 0], part.normals[vertex + 0 + 1], part.normals[vertex + 0 + 2]), new Vector3((float)part.normals[vertex + 3 + 0], part.normals[vertex + 3 + 1], part.normals[vertex + 3 + 2]), new Vector3((float)part.normals[vertex + 6 + 0], part.normals[vertex + 6 + 1], part.normals[vertex + 6 + 2]));
-							entry.mesh.SetTriangleColour(face, part.colour.diffuse);
+							entry.mesh.SetTriangleColour(face, part.colour.Diffuse);
 						}
 					}
 					else Log2.ReportNotImplemented(null);

@@ -61,7 +61,7 @@ namespace DeckGenerator
 					return;
 				}
 
-				VersionLabel.GetParent().AlignButtons(true,true);
+				VersionLabel.GetWindow().AlignButtons(true,true);
 			}
 
 			// The version text is rebuilt on every fill, so the label resets to the plain number
@@ -82,17 +82,17 @@ namespace DeckGenerator
 
 			if(SendUserButton!=null)
 			{
-				SendUserButton.HideIfVisible();
+				SendUserButton.Hide();
 			}
 
 			if(GetUserButton!=null)
 			{
-				GetUserButton.HideIfVisible();
+				GetUserButton.Hide();
 			}
 
 			if(PlayPhoneButton!=null)
 			{
-				PlayPhoneButton.HideIfVisible();
+				PlayPhoneButton.Hide();
 			}
 
 			// Styles 1 to 3 set here match the <1>, <2> and <3> tags used in the credits text, so
@@ -152,33 +152,33 @@ namespace DeckGenerator
 			{
 				if(InfoBox!=null)
 				{
-					InfoBox.HideIfVisible();
+					InfoBox.Hide();
 				}
 
 				if(ExtraInfoLabel!=null)
 				{
-					ExtraInfoLabel.HideIfVisible();
+					ExtraInfoLabel.Hide();
 				}
 
 				if(ExtraDetailsLabel!=null)
 				{
-					ExtraDetailsLabel.HideIfVisible();
+					ExtraDetailsLabel.Hide();
 				}
 
 				if(ExtraActionButton!=null)
 				{
-					ExtraActionButton.HideIfVisible();
+					ExtraActionButton.Hide();
 				}
 
 				// When the info box is hidden, the background is stretched down to the bottom edge
 				// of the info box. Example: box at Y 300 with H 50 and background at Y 100 gives a
 				// background height of 250.
-				if(!InfoBox.IsShownNow() && DetailsBackground!=null && DetailsPanel!=null)
+				if(!InfoBox.IsShown() && DetailsBackground!=null && DetailsPanel!=null)
 				{
-					Dimension e=DetailsBackground.GetBoundsCopy();
-					Dimension w=InfoBox.GetBoundsCopy();
+					Dimension e=DetailsBackground.GetBounds();
+					Dimension w=InfoBox.GetBounds();
 					e.H=(w.Y+w.H)-e.Y;
-					DetailsBackground.SetBoundsCopy(in e);
+					DetailsBackground.SetBounds(in e);
 				}
 			}
 
@@ -186,12 +186,12 @@ namespace DeckGenerator
 			// pixel margin top and bottom, so width shrinks by 4 and height by 8.
 			if(DetailsBackground!=null && DetailsPanel!=null)
 			{
-				Dimension e=DetailsBackground.GetBoundsCopy();
+				Dimension e=DetailsBackground.GetBounds();
 				e.X+=2f;
 				e.W-=4f;
 				e.Y+=4f;
 				e.H-=8f;
-				DetailsPanel.SetBoundsCopy(in e);
+				DetailsPanel.SetBounds(in e);
 			}
 
 			if(UpdateManager.IsSupported())

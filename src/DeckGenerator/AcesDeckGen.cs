@@ -335,11 +335,11 @@ namespace DeckGenerator
                 HideButtonText = null,
                 ExtraButtonText = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
-                IconName = null,
+                Font = "MWIN_FONT_DEFAULT",
+                Title = null,
                 HideTexture = null,
                 ExtraTexture = null,
-                TitleToken = null,
+                TitleKey = null,
                 Colour = null,
                 HideButtonToken = null
             };
@@ -404,17 +404,17 @@ namespace DeckGenerator
             bool buts_ok = true;
 
             // Text
-            AcesTextButton = mwscout.GetFirstGroup().AddButton("AcesText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Aces",
+            AcesTextButton = mwscout.GetFirstGroup().AddControl("AcesText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Aces",
                 15f, 80f, 114f, 19f);
             if (null != AcesTextButton)
             {
-                AcesTextButton.SetFontId("Main");
-                AcesTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesTextButton.SetFont("Main");
+                AcesTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesTextButton.SetScale(1f, 1f);
                 AcesTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
                 // Only the text labels get unique names; the value controls and sliders are left
                 // without one.
-                AcesTextButton.LookupText("DeckGen_AcesText");
+                AcesTextButton.SetTextKey("DeckGen_AcesText");
             }
             else
             {
@@ -422,12 +422,12 @@ namespace DeckGenerator
             }
 
             // Value button
-            AcesButton = mwscout.GetFirstGroup().AddButton("Aces", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+            AcesButton = mwscout.GetFirstGroup().AddControl("Aces", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
                 132f, 80f, 384f, 19f);
             if (null != AcesButton)
             {
-                AcesButton.SetFontId("Main");
-                AcesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesButton.SetFont("Main");
+                AcesButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesButton.SetScale(1f, 1f);
                 AcesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -437,12 +437,12 @@ namespace DeckGenerator
             }
 
             // Sys
-            SysAcesButton = mwscout.GetFirstGroup().AddButton("SysAces", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
+            SysAcesButton = mwscout.GetFirstGroup().AddControl("SysAces", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
                 524f, 80f, 109f, 355f);
             if (null != SysAcesButton)
             {
-                SysAcesButton.SetFontId("Main");
-                SysAcesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SysAcesButton.SetFont("Main");
+                SysAcesButton.SetColour(1f, 1f, 1f, 0.7f);
                 SysAcesButton.SetScale(1f, 1f);
                 SysAcesButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
@@ -452,15 +452,15 @@ namespace DeckGenerator
             }
 
             // Text
-            AcesCenterPipTextButton = mwscout.GetFirstGroup().AddButton("AcesCenterPipText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Center Pip",
+            AcesCenterPipTextButton = mwscout.GetFirstGroup().AddControl("AcesCenterPipText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Center Pip",
                 126f, 114f, 80.6f, 19f);
             if (null != AcesCenterPipTextButton)
             {
-                AcesCenterPipTextButton.SetFontId("Main");
-                AcesCenterPipTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesCenterPipTextButton.SetFont("Main");
+                AcesCenterPipTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesCenterPipTextButton.SetScale(1f, 1f);
                 AcesCenterPipTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                AcesCenterPipTextButton.LookupText("DeckGen_AcesCenterPipText");
+                AcesCenterPipTextButton.SetTextKey("DeckGen_AcesCenterPipText");
             }
             else
             {
@@ -468,12 +468,12 @@ namespace DeckGenerator
             }
 
             // Value button
-            AcesCenterPipButton = mwscout.GetFirstGroup().AddButton("AcesCenterPip", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+            AcesCenterPipButton = mwscout.GetFirstGroup().AddControl("AcesCenterPip", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 114f, 125.6f, 19f);
             if (null != AcesCenterPipButton)
             {
-                AcesCenterPipButton.SetFontId("Main");
-                AcesCenterPipButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesCenterPipButton.SetFont("Main");
+                AcesCenterPipButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesCenterPipButton.SetScale(1f, 1f);
                 AcesCenterPipButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -483,17 +483,17 @@ namespace DeckGenerator
             }
 
             // Text
-            AcesHeartsYTextButton = mwscout.GetFirstGroup().AddButton("AcesHeartsYText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hearts Y",
+            AcesHeartsYTextButton = mwscout.GetFirstGroup().AddControl("AcesHeartsYText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hearts Y",
                 126f, 140f, 80.6f, 19f);
             if (null != AcesHeartsYTextButton)
             {
-                AcesHeartsYTextButton.SetFontId("Main");
-                AcesHeartsYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesHeartsYTextButton.SetFont("Main");
+                AcesHeartsYTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesHeartsYTextButton.SetScale(1f, 1f);
                 AcesHeartsYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
                 // The suit label prefix is "DeckGenAces_", unlike "DeckGen_" on the first two
                 // labels, so any lookup by unique name has to use these exact strings.
-                AcesHeartsYTextButton.LookupText("DeckGenAces_AcesHeartsYText");
+                AcesHeartsYTextButton.SetTextKey("DeckGenAces_AcesHeartsYText");
             }
             else
             {
@@ -501,12 +501,12 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesHeartsYButton = mwscout.GetFirstGroup().AddLabelButton("AcesHeartsY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesHeartsYButton = mwscout.GetFirstGroup().AddSlider("AcesHeartsY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 140f, 125.6f, 19f);
             if (null != AcesHeartsYButton)
             {
-                AcesHeartsYButton.SetFontId("Main");
-                AcesHeartsYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesHeartsYButton.SetFont("Main");
+                AcesHeartsYButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesHeartsYButton.SetScale(1f, 1f);
                 AcesHeartsYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -516,15 +516,15 @@ namespace DeckGenerator
             }
 
             // Text
-            AcesSpadesYTextButton = mwscout.GetFirstGroup().AddButton("AcesSpadesYText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Spades Y",
+            AcesSpadesYTextButton = mwscout.GetFirstGroup().AddControl("AcesSpadesYText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Spades Y",
                 125.6f, 165f, 80.6f, 19f);
             if (null != AcesSpadesYTextButton)
             {
-                AcesSpadesYTextButton.SetFontId("Main");
-                AcesSpadesYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesSpadesYTextButton.SetFont("Main");
+                AcesSpadesYTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesSpadesYTextButton.SetScale(1f, 1f);
                 AcesSpadesYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                AcesSpadesYTextButton.LookupText("DeckGenAces_AcesSpadesYText");
+                AcesSpadesYTextButton.SetTextKey("DeckGenAces_AcesSpadesYText");
             }
             else
             {
@@ -532,12 +532,12 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesSpadesYButton = mwscout.GetFirstGroup().AddLabelButton("AcesSpadesY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesSpadesYButton = mwscout.GetFirstGroup().AddSlider("AcesSpadesY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 165f, 125.6f, 19f);
             if (null != AcesSpadesYButton)
             {
-                AcesSpadesYButton.SetFontId("Main");
-                AcesSpadesYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesSpadesYButton.SetFont("Main");
+                AcesSpadesYButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesSpadesYButton.SetScale(1f, 1f);
                 AcesSpadesYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -547,15 +547,15 @@ namespace DeckGenerator
             }
 
             // Text
-            AcesClubsYTextButton = mwscout.GetFirstGroup().AddButton("AcesClubsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clubs Y",
+            AcesClubsYTextButton = mwscout.GetFirstGroup().AddControl("AcesClubsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clubs Y",
                 126f, 190f, 80.6f, 19f);
             if (null != AcesClubsYTextButton)
             {
-                AcesClubsYTextButton.SetFontId("Main");
-                AcesClubsYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesClubsYTextButton.SetFont("Main");
+                AcesClubsYTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesClubsYTextButton.SetScale(1f, 1f);
                 AcesClubsYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                AcesClubsYTextButton.LookupText("DeckGenAces_AcesClubsText");
+                AcesClubsYTextButton.SetTextKey("DeckGenAces_AcesClubsText");
             }
             else
             {
@@ -563,12 +563,12 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesClubsYButton = mwscout.GetFirstGroup().AddLabelButton("AcesClubsY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesClubsYButton = mwscout.GetFirstGroup().AddSlider("AcesClubsY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 190f, 125.6f, 19f);
             if (null != AcesClubsYButton)
             {
-                AcesClubsYButton.SetFontId("Main");
-                AcesClubsYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesClubsYButton.SetFont("Main");
+                AcesClubsYButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesClubsYButton.SetScale(1f, 1f);
                 AcesClubsYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -578,15 +578,15 @@ namespace DeckGenerator
             }
 
             // Text
-            AcesDiamondsYTextButton = mwscout.GetFirstGroup().AddButton("AcesDiamondsYText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Diamonds Y",
+            AcesDiamondsYTextButton = mwscout.GetFirstGroup().AddControl("AcesDiamondsYText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Diamonds Y",
                 126f, 215f, 80.6f, 19f);
             if (null != AcesDiamondsYTextButton)
             {
-                AcesDiamondsYTextButton.SetFontId("Main");
-                AcesDiamondsYTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesDiamondsYTextButton.SetFont("Main");
+                AcesDiamondsYTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesDiamondsYTextButton.SetScale(1f, 1f);
                 AcesDiamondsYTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                AcesDiamondsYTextButton.LookupText("DeckGenAces_AcesDiamondsYText");
+                AcesDiamondsYTextButton.SetTextKey("DeckGenAces_AcesDiamondsYText");
             }
             else
             {
@@ -594,12 +594,12 @@ namespace DeckGenerator
             }
 
             // Slider
-            AcesDiamondsYButton = mwscout.GetFirstGroup().AddLabelButton("AcesDiamondsY", "MWIN_TEXBUT_DEFAULT", "",
+            AcesDiamondsYButton = mwscout.GetFirstGroup().AddSlider("AcesDiamondsY", "MWIN_TEXBUT_DEFAULT", "",
                 210.6f, 215f, 125.6f, 19f);
             if (null != AcesDiamondsYButton)
             {
-                AcesDiamondsYButton.SetFontId("Main");
-                AcesDiamondsYButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AcesDiamondsYButton.SetFont("Main");
+                AcesDiamondsYButton.SetColour(1f, 1f, 1f, 0.7f);
                 AcesDiamondsYButton.SetScale(1f, 1f);
                 AcesDiamondsYButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }

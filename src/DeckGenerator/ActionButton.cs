@@ -81,7 +81,7 @@ namespace DeckGenerator {
             // height for the header drawing steps, then restored.
             if (HasFirstText()) {
                 float w = Bounds2.W;
-                UpdateScrollBar();
+                EndClip();
                 Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton25), TextureButtonManager.ButtonState2.Normal, Bounds2.X, Bounds2.Y, w, headerHeight, ColourRGBA);
                 Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton26), TextureButtonManager.ButtonState2.Normal, Bounds2.X, Bounds2.Y + headerHeight, Bounds2.W, Bounds2.H - headerHeight, ColourRGBA);
                 float h2 = Bounds2.H;
@@ -92,7 +92,7 @@ namespace DeckGenerator {
                 Bounds2.H = h2;
             }
             else {
-                UpdateScrollBar();
+                EndClip();
                 this.DrawStateRect(TextureButtonManager.ButtonState2.Normal, Bounds2.X, Bounds2.Y, Bounds2.W, Bounds2.H);
                 ApplyScissor();
             }
@@ -167,11 +167,11 @@ namespace DeckGenerator {
             return false;
         }
 
-        internal override bool CanActivate2() {
+        internal override bool IsDragging() {
             return false;
         }
 
-        internal override bool HandleKeyInput(VirtualKey key) {
+        internal override bool HandleCommand(VirtualKey key) {
             if (!IsReady2()) {
                 return false;
             }

@@ -184,11 +184,11 @@ namespace DeckGenerator {
 				ExtraTexture = null,
 
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
-				IconName = null,
+				Font = "MWIN_FONT_DEFAULT",
+				Title = null,
 				HideButtonText = null,
 				ExtraButtonText = null,
-				TitleToken = null,
+				TitleKey = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null
 			};
@@ -234,87 +234,87 @@ namespace DeckGenerator {
 			bool b = true;
 			// Background spans y 125 to 355, but the FOV and aspect rows at y 370 and 400 fall
 			// below it.
-			AltBackPanel = _w.GetFirstGroup ().AddButton ("Bg", Control.ControlKind.Text2, "Back1", " ",
+			AltBackPanel = _w.GetFirstGroup ().AddControl ("Bg", Control.ControlKind.Text2, "Back1", " ",
 				15, 125, 300, 230);
 			if (AltBackPanel != null) {
-				AltBackPanel.SetFontId ("Main");
-				AltBackPanel.SetTintColour (1f, 1f, 1f, 0.7f);
+				AltBackPanel.SetFont ("Main");
+				AltBackPanel.SetColour (1f, 1f, 1f, 0.7f);
 				AltBackPanel.SetScale (1f, 1f);
 				AltBackPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
-			AltCameraLabel = _w.GetFirstGroup ().AddButton ("CameraText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE",
+			AltCameraLabel = _w.GetFirstGroup ().AddControl ("CameraText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE",
 				"Camera", 20, 130, 78, 20);
 			if (AltCameraLabel != null) {
-				AltCameraLabel.SetAutoScale (true);
-				AltCameraLabel.SetFontId ("Main");
-				AltCameraLabel.SetTintColour (1f, 1f, 1f, 0.75f);
+				AltCameraLabel.SetAutoFit (true);
+				AltCameraLabel.SetFont ("Main");
+				AltCameraLabel.SetColour (1f, 1f, 1f, 0.75f);
 				AltCameraLabel.SetScale (1.3f, 1.42f);
 				AltCameraLabel.SetAlignment (TextRenderer.HorizontalAlignment.Left);
-				AltCameraLabel.LookupText ("Cameras_CameraText");
+				AltCameraLabel.SetTextKey ("Cameras_CameraText");
 			} else {
 				b = false;
 			}
-			XPosField = _w.GetFirstGroup ().AddLabelButton ("XPos", "MWIN_TEXBUT_DEFAULT", "X Position",
+			XPosField = _w.GetFirstGroup ().AddSlider ("XPos", "MWIN_TEXBUT_DEFAULT", "X Position",
 				25, 165, 220, 25);
 			if (XPosField != null) {
-				XPosField.SetFontId ("Main");
-				XPosField.SetTintColour (1f, 1f, 1f, 0.7f);
+				XPosField.SetFont ("Main");
+				XPosField.SetColour (1f, 1f, 1f, 0.7f);
 				XPosField.SetScale (0.9f, 0.9f);
 				XPosField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
-			CenterXPosButton = _w.GetFirstGroup ().AddButton ("CenterXPos", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
+			CenterXPosButton = _w.GetFirstGroup ().AddControl ("CenterXPos", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
 				255, 165, 50, 25);
 			if (CenterXPosButton != null) {
-				CenterXPosButton.SetFontId ("Main");
-				CenterXPosButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				CenterXPosButton.SetFont ("Main");
+				CenterXPosButton.SetColour (1f, 1f, 1f, 0.7f);
 				CenterXPosButton.SetScale (0.9f, 0.9f);
 				CenterXPosButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 				// Both Center buttons send "Cameras_CenterFromX". A handler keyed on the name
 				// cannot tell the X button from the Y button.
-				CenterXPosButton.LookupText ("Cameras_CenterFromX");
+				CenterXPosButton.SetTextKey ("Cameras_CenterFromX");
 			} else {
 				b = false;
 			}
-			YPosField = _w.GetFirstGroup ().AddLabelButton ("YPos", "MWIN_TEXBUT_DEFAULT", "Y Postion",
+			YPosField = _w.GetFirstGroup ().AddSlider ("YPos", "MWIN_TEXBUT_DEFAULT", "Y Postion",
 				25, 200, 220, 25);
 			if (YPosField != null) {
-				YPosField.SetFontId ("Main");
-				YPosField.SetTintColour (1f, 1f, 1f, 0.7f);
+				YPosField.SetFont ("Main");
+				YPosField.SetColour (1f, 1f, 1f, 0.7f);
 				YPosField.SetScale (0.9f, 0.9f);
 				YPosField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
-			CenterYPosButton = _w.GetFirstGroup ().AddButton ("CenterYPos", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
+			CenterYPosButton = _w.GetFirstGroup ().AddControl ("CenterYPos", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
 				255, 200, 50, 25);
 			if (CenterYPosButton != null) {
-				CenterYPosButton.SetFontId ("Main");
-				CenterYPosButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				CenterYPosButton.SetFont ("Main");
+				CenterYPosButton.SetColour (1f, 1f, 1f, 0.7f);
 				CenterYPosButton.SetScale (0.9f, 0.9f);
 				CenterYPosButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				CenterYPosButton.LookupText ("Cameras_CenterFromX");
+				CenterYPosButton.SetTextKey ("Cameras_CenterFromX");
 			} else {
 				b = false;
 			}
-			ZoomField = _w.GetFirstGroup ().AddLabelButton ("Zoom", "MWIN_TEXBUT_DEFAULT", "Zoom",
+			ZoomField = _w.GetFirstGroup ().AddSlider ("Zoom", "MWIN_TEXBUT_DEFAULT", "Zoom",
 				25, 235, 280, 25);
 			if (ZoomField != null) {
-				ZoomField.SetFontId ("Main");
-				ZoomField.SetTintColour (1f, 1f, 1f, 0.7f);
+				ZoomField.SetFont ("Main");
+				ZoomField.SetColour (1f, 1f, 1f, 0.7f);
 				ZoomField.SetScale (0.9f, 0.9f);
 				ZoomField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
-			AngleField = _w.GetFirstGroup ().AddLabelButton ("Angle", "MWIN_TEXBUT_DEFAULT", "Angle",
+			AngleField = _w.GetFirstGroup ().AddSlider ("Angle", "MWIN_TEXBUT_DEFAULT", "Angle",
 				25, 270, 280, 25);
 			if (AngleField != null) {
-				AngleField.SetFontId ("Main");
-				AngleField.SetTintColour (1f, 1f, 1f, 0.7f);
+				AngleField.SetFont ("Main");
+				AngleField.SetColour (1f, 1f, 1f, 0.7f);
 				AngleField.SetScale (0.9f, 0.9f);
 				AngleField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -322,70 +322,70 @@ namespace DeckGenerator {
 			}
 			// The override colour at alpha 0.3 is what dims these controls. The field still keeps
 			// its "Cameras_Fov" callback.
-			AltFovField = _w.GetFirstGroup ().AddLabelButton ("Fov", "MWIN_TEXBUT_DEFAULT", "Field of View",
+			AltFovField = _w.GetFirstGroup ().AddSlider ("Fov", "MWIN_TEXBUT_DEFAULT", "Field of View",
 				25, 370, 210, 25);
 			if (AltFovField != null) {
-				AltFovField.SetFontId ("Main");
-				AltFovField.SetTintColour (1f, 1f, 1f, 0.7f);
+				AltFovField.SetFont ("Main");
+				AltFovField.SetColour (1f, 1f, 1f, 0.7f);
 				AltFovField.SetScale (0.9f, 0.9f);
 				AltFovField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				AltFovField.LookupText ("Cameras_Fov");
-				AltFovField.SetTintRgba (1f, 1f, 1f, 0.3f);
+				AltFovField.SetTextKey ("Cameras_Fov");
+				AltFovField.SetTextColour (1f, 1f, 1f, 0.3f);
 			} else {
 				b = false;
 			}
 			// The dimmed default buttons have no callback, so pressing them is never reported by
 			// name.
-			AltFovDefaultButton = _w.GetFirstGroup ().AddButton ("FovDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
+			AltFovDefaultButton = _w.GetFirstGroup ().AddControl ("FovDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
 				240, 370, 50, 25);
 			if (AltFovDefaultButton != null) {
-				AltFovDefaultButton.SetFontId ("Main");
-				AltFovDefaultButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				AltFovDefaultButton.SetFont ("Main");
+				AltFovDefaultButton.SetColour (1f, 1f, 1f, 0.7f);
 				AltFovDefaultButton.SetScale (0.9f, 0.9f);
 				AltFovDefaultButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				AltFovDefaultButton.SetTintRgba (1f, 1f, 1f, 0.3f);
+				AltFovDefaultButton.SetTextColour (1f, 1f, 1f, 0.3f);
 			} else {
 				b = false;
 			}
-			AltAspectField = _w.GetFirstGroup ().AddLabelButton ("Aspect", "MWIN_TEXBUT_DEFAULT", "Aspect",
+			AltAspectField = _w.GetFirstGroup ().AddSlider ("Aspect", "MWIN_TEXBUT_DEFAULT", "Aspect",
 				25, 400, 210, 25);
 			if (AltAspectField != null) {
-				AltAspectField.SetFontId ("Main");
-				AltAspectField.SetTintColour (1f, 1f, 1f, 0.7f);
+				AltAspectField.SetFont ("Main");
+				AltAspectField.SetColour (1f, 1f, 1f, 0.7f);
 				AltAspectField.SetScale (0.9f, 0.9f);
 				AltAspectField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				AltAspectField.LookupText ("Cameras_Aspect");
-				AltAspectField.SetTintRgba (1f, 1f, 1f, 0.3f);
+				AltAspectField.SetTextKey ("Cameras_Aspect");
+				AltAspectField.SetTextColour (1f, 1f, 1f, 0.3f);
 			} else {
 				b = false;
 			}
-			AltAspectDefaultButton = _w.GetFirstGroup ().AddButton ("AspectDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
+			AltAspectDefaultButton = _w.GetFirstGroup ().AddControl ("AspectDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
 				240, 400, 50, 25);
 			if (AltAspectDefaultButton != null) {
-				AltAspectDefaultButton.SetFontId ("Main");
-				AltAspectDefaultButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				AltAspectDefaultButton.SetFont ("Main");
+				AltAspectDefaultButton.SetColour (1f, 1f, 1f, 0.7f);
 				AltAspectDefaultButton.SetScale (0.9f, 0.9f);
 				AltAspectDefaultButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				AltAspectDefaultButton.SetTintRgba (1f, 1f, 1f, 0.3f);
+				AltAspectDefaultButton.SetTextColour (1f, 1f, 1f, 0.3f);
 			} else {
 				b = false;
 			}
 			// The Controls button has no callback, so pressing it is never reported by name.
-			ControlsButton = _w.GetFirstGroup ().AddButton ("Controls", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Controls",
+			ControlsButton = _w.GetFirstGroup ().AddControl ("Controls", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Controls",
 				112, 320, 106, 25);
 			if (ControlsButton != null) {
-				ControlsButton.SetFontId ("Main");
-				ControlsButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				ControlsButton.SetFont ("Main");
+				ControlsButton.SetColour (1f, 1f, 1f, 0.7f);
 				ControlsButton.SetScale (0.9f, 0.9f);
 				ControlsButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
-			AltRenderBackground = _w.GetFirstGroup ().AddButton ("RenderBg", Control.ControlKind.Text2, "Back3", "",
+			AltRenderBackground = _w.GetFirstGroup ().AddControl ("RenderBg", Control.ControlKind.Text2, "Back3", "",
 				330, 150, 290, 180);
 			if (AltRenderBackground != null) {
-				AltRenderBackground.SetFontId ("Main");
-				AltRenderBackground.SetTintColour (1f, 1f, 1f, 0.7f);
+				AltRenderBackground.SetFont ("Main");
+				AltRenderBackground.SetColour (1f, 1f, 1f, 0.7f);
 				AltRenderBackground.SetScale (1f, 1f);
 				AltRenderBackground.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {

@@ -295,11 +295,11 @@ namespace DeckGenerator
                 HideButtonText = null,
                 ExtraButtonText = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
-                IconName = null,
+                Font = "MWIN_FONT_DEFAULT",
+                Title = null,
                 HideTexture = null,
                 ExtraTexture = null,
-                TitleToken = null,
+                TitleKey = null,
                 Colour = null,
                 HideButtonToken = null
             };
@@ -353,12 +353,12 @@ namespace DeckGenerator
             bool buts_ok = true;
 
             // Sys
-            SysBaseButton = mwscout.GetFirstGroup().AddButton("SysBase", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
+            SysBaseButton = mwscout.GetFirstGroup().AddControl("SysBase", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
                 524f, 80f, 109f, 355f);
             if (null != SysBaseButton)
             {
-                SysBaseButton.SetFontId("Main");
-                SysBaseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SysBaseButton.SetFont("Main");
+                SysBaseButton.SetColour(1f, 1f, 1f, 0.7f);
                 SysBaseButton.SetScale(1f, 1f);
                 SysBaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
@@ -368,15 +368,15 @@ namespace DeckGenerator
             }
 
             // Text
-            BaseTextButton = mwscout.GetFirstGroup().AddButton("BaseText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Base",
+            BaseTextButton = mwscout.GetFirstGroup().AddControl("BaseText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Base",
                 14.87f, 79.8f, 114f, 19f);
             if (null != BaseTextButton)
             {
-                BaseTextButton.SetFontId("Main");
-                BaseTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseTextButton.SetFont("Main");
+                BaseTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 BaseTextButton.SetScale(1f, 1f);
                 BaseTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                BaseTextButton.LookupText("DeckGen_BaseText");
+                BaseTextButton.SetTextKey("DeckGen_BaseText");
             }
             else
             {
@@ -384,12 +384,12 @@ namespace DeckGenerator
             }
 
             // Value button
-            BaseButton = mwscout.GetFirstGroup().AddButton("Base", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+            BaseButton = mwscout.GetFirstGroup().AddControl("Base", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
                 131.87f, 79.8f, 384f, 19f);
             if (null != BaseButton)
             {
-                BaseButton.SetFontId("Main");
-                BaseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseButton.SetFont("Main");
+                BaseButton.SetColour(1f, 1f, 1f, 0.7f);
                 BaseButton.SetScale(1f, 1f);
                 BaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -399,15 +399,15 @@ namespace DeckGenerator
             }
 
             // Text
-            BaseColTextButton = mwscout.GetFirstGroup().AddButton("BaseColText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Base Colour",
+            BaseColTextButton = mwscout.GetFirstGroup().AddControl("BaseColText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Base Colour",
                 131.87f, 113f, 262.19f, 14f);
             if (null != BaseColTextButton)
             {
-                BaseColTextButton.SetFontId("Main");
-                BaseColTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseColTextButton.SetFont("Main");
+                BaseColTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 BaseColTextButton.SetScale(1f, 1f);
                 BaseColTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                BaseColTextButton.LookupText("DeckGen_BaseColText");
+                BaseColTextButton.SetTextKey("DeckGen_BaseColText");
             }
             else
             {
@@ -415,12 +415,12 @@ namespace DeckGenerator
             }
 
             // Colour picker
-            BaseColourSwatch = mwscout.GetFirstGroup().AddEdgeButton("BaseCol", "MWIN_TEXBUT_DEFAULT", "",
+            BaseColourSwatch = mwscout.GetFirstGroup().AddColourPicker("BaseCol", "MWIN_TEXBUT_DEFAULT", "",
                 131.87f, 130f, 262.19f, 45.64f);
             if (null != BaseColourSwatch)
             {
-                BaseColourSwatch.SetFontId("Main");
-                BaseColourSwatch.SetTintColour(1f, 1f, 1f, 0.7f);
+                BaseColourSwatch.SetFont("Main");
+                BaseColourSwatch.SetColour(1f, 1f, 1f, 0.7f);
                 BaseColourSwatch.SetScale(1f, 1f);
                 BaseColourSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -430,15 +430,15 @@ namespace DeckGenerator
             }
 
             // Text
-            UseBaseColTextButton = mwscout.GetFirstGroup().AddButton("UseBaseColText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Enable",
+            UseBaseColTextButton = mwscout.GetFirstGroup().AddControl("UseBaseColText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Enable",
                 409.39f, 126.67f, 98.76f, 19f);
             if (null != UseBaseColTextButton)
             {
-                UseBaseColTextButton.SetFontId("Main");
-                UseBaseColTextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                UseBaseColTextButton.SetFont("Main");
+                UseBaseColTextButton.SetColour(1f, 1f, 1f, 0.7f);
                 UseBaseColTextButton.SetScale(1f, 1f);
                 UseBaseColTextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                UseBaseColTextButton.LookupText("DeckGen_UseBaseColText");
+                UseBaseColTextButton.SetTextKey("DeckGen_UseBaseColText");
             }
             else
             {
@@ -446,12 +446,12 @@ namespace DeckGenerator
             }
 
             // Value Toggle button
-            UseBaseColButton = mwscout.GetFirstGroup().AddButton("UseBaseCol", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Unset",
+            UseBaseColButton = mwscout.GetFirstGroup().AddControl("UseBaseCol", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Unset",
                 409.39f, 151.33f, 98.76f, 19f);
             if (null != UseBaseColButton)
             {
-                UseBaseColButton.SetFontId("Main");
-                UseBaseColButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                UseBaseColButton.SetFont("Main");
+                UseBaseColButton.SetColour(1f, 1f, 1f, 0.7f);
                 UseBaseColButton.SetScale(1f, 1f);
                 UseBaseColButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }

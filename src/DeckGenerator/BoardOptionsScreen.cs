@@ -353,13 +353,13 @@ namespace DeckGenerator
             I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.FontName = "MWIN_FONT_DEFAULT";
+            I.Font = "MWIN_FONT_DEFAULT";
 
-            I.IconName = null;
+            I.Title = null;
             I.HideButtonText = null;
             I.ExtraButtonText = null;
 
-            I.TitleToken = null;
+            I.TitleKey = null;
             I.HideButtonToken = null;
             I.ExtraButtonToken = null;
 
@@ -419,12 +419,12 @@ namespace DeckGenerator
 
             // Add folders
 
-            BackgroundButton = W.GetFirstGroup().AddButton("Bg", MWINGUIB.ControlKind.Text2, "Back1", "", 20f, 105f, 290f, 295f);
+            BackgroundButton = W.GetFirstGroup().AddControl("Bg", MWINGUIB.ControlKind.Text2, "Back1", "", 20f, 105f, 290f, 295f);
 
             if (BackgroundButton != null)
             {
-                BackgroundButton.SetFontId("Main");
-                BackgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BackgroundButton.SetFont("Main");
+                BackgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 BackgroundButton.SetScale(1.1f, 1.2f);
                 BackgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -434,12 +434,12 @@ namespace DeckGenerator
             }
 
             // List inset in the panel: x 59 to 270 (59 + 211), y 115 to 310.
-            SetButton = W.GetFirstGroup().AddButton("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 59f, 115f, 211f, 195f);
+            SetButton = W.GetFirstGroup().AddControl("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 59f, 115f, 211f, 195f);
 
             if (SetButton != null)
             {
-                SetButton.SetFontId("Main");
-                SetButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SetButton.SetFont("Main");
+                SetButton.SetColour(1f, 1f, 1f, 0.7f);
                 SetButton.SetScale(0.9f, 0.9f);
                 SetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -450,16 +450,16 @@ namespace DeckGenerator
 
             // Quality
 
-            TexQualLabel = W.GetFirstGroup().AddButton("TexQualText", MWINGUIB.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Board Texture Quality", 59f, 319f, 211f, 15f);
+            TexQualLabel = W.GetFirstGroup().AddControl("TexQualText", MWINGUIB.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Board Texture Quality", 59f, 319f, 211f, 15f);
 
             if (TexQualLabel != null)
             {
-                TexQualLabel.SetFontId("Main");
-                TexQualLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                TexQualLabel.SetFont("Main");
+                TexQualLabel.SetColour(1f, 1f, 1f, 0.7f);
                 TexQualLabel.SetScale(0.9f, 0.9f);
                 TexQualLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                TexQualLabel.LookupText("Boards_TexQualText");
+                TexQualLabel.SetTextKey("Boards_TexQualText");
             }
             else
             {
@@ -468,12 +468,12 @@ namespace DeckGenerator
 
             // Field spans x 64 to 264; the "?" button starts 8 to the right at 272 and ends at
             // 295.
-            TexQualButton = W.GetFirstGroup().AddButton("TexQual", MWINGUIB.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 64f, 335f, 200f, 22f);
+            TexQualButton = W.GetFirstGroup().AddControl("TexQual", MWINGUIB.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 64f, 335f, 200f, 22f);
 
             if (TexQualButton != null)
             {
-                TexQualButton.SetFontId("Main");
-                TexQualButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                TexQualButton.SetFont("Main");
+                TexQualButton.SetColour(1f, 1f, 1f, 0.7f);
                 TexQualButton.SetScale(0.9f, 0.9f);
                 TexQualButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -482,12 +482,12 @@ namespace DeckGenerator
                 HG = false;
             }
 
-            TexQualInfoButton = W.GetFirstGroup().AddButton("TexQualInfo", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 272f, 335f, 23f, 22f);
+            TexQualInfoButton = W.GetFirstGroup().AddControl("TexQualInfo", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 272f, 335f, 23f, 22f);
 
             if (TexQualInfoButton != null)
             {
-                TexQualInfoButton.SetFontId("Main");
-                TexQualInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                TexQualInfoButton.SetFont("Main");
+                TexQualInfoButton.SetColour(1f, 1f, 1f, 0.7f);
                 TexQualInfoButton.SetScale(0.9f, 0.9f);
                 TexQualInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -498,48 +498,48 @@ namespace DeckGenerator
 
             // Create, Edit, Delete
 
-            CreateButton = W.GetFirstGroup().AddButton("Create", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Create New Board", 36f, 365f, 129f, 22f);
+            CreateButton = W.GetFirstGroup().AddControl("Create", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Create New Board", 36f, 365f, 129f, 22f);
 
             if (CreateButton != null)
             {
-                CreateButton.SetFontId("Main");
-                CreateButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                CreateButton.SetFont("Main");
+                CreateButton.SetColour(1f, 1f, 1f, 0.7f);
                 CreateButton.SetScale(0.9f, 0.9f);
                 CreateButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                CreateButton.LookupText("Boards_Create");
+                CreateButton.SetTextKey("Boards_Create");
             }
             else
             {
                 HG = false;
             }
 
-            EditButton = W.GetFirstGroup().AddButton("Edit", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Edit", 188f, 365f, 50f, 22f);
+            EditButton = W.GetFirstGroup().AddControl("Edit", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Edit", 188f, 365f, 50f, 22f);
 
             if (EditButton != null)
             {
-                EditButton.SetFontId("Main");
-                EditButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                EditButton.SetFont("Main");
+                EditButton.SetColour(1f, 1f, 1f, 0.7f);
                 EditButton.SetScale(0.9f, 0.9f);
                 EditButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                EditButton.LookupText("Boards_Edit");
+                EditButton.SetTextKey("Boards_Edit");
             }
             else
             {
                 HG = false;
             }
 
-            DeleteButton = W.GetFirstGroup().AddButton("Delete", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 245f, 365f, 50f, 22f);
+            DeleteButton = W.GetFirstGroup().AddControl("Delete", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 245f, 365f, 50f, 22f);
 
             if (DeleteButton != null)
             {
-                DeleteButton.SetFontId("Main");
-                DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                DeleteButton.SetFont("Main");
+                DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 DeleteButton.SetScale(0.9f, 0.9f);
                 DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                DeleteButton.LookupText("Boards_Delete");
+                DeleteButton.SetTextKey("Boards_Delete");
             }
             else
             {
@@ -548,12 +548,12 @@ namespace DeckGenerator
 
             // Render bg
 
-            RenderBgButton = W.GetFirstGroup().AddButton("RenderBg", MWINGUIB.ControlKind.Text2, "Back3", "", 330f, 105f, 290f, 270f);
+            RenderBgButton = W.GetFirstGroup().AddControl("RenderBg", MWINGUIB.ControlKind.Text2, "Back3", "", 330f, 105f, 290f, 270f);
 
             if (RenderBgButton != null)
             {
-                RenderBgButton.SetFontId("Main");
-                RenderBgButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                RenderBgButton.SetFont("Main");
+                RenderBgButton.SetColour(1f, 1f, 1f, 0.7f);
                 RenderBgButton.SetScale(1.1f, 1.2f);
                 RenderBgButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -597,13 +597,13 @@ namespace DeckGenerator
             I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.FontName = "Main";
+            I.Font = "Main";
 
-            I.IconName = "Backgrounds";
+            I.Title = "Backgrounds";
             I.HideButtonText = "Back";
             I.ExtraButtonText = null;
 
-            I.TitleToken = "Options_BackgroundsTitle";
+            I.TitleKey = "Options_BackgroundsTitle";
             I.HideButtonToken = "Common_ButtonGoBack";
             I.ExtraButtonToken = null;
 
@@ -655,12 +655,12 @@ namespace DeckGenerator
 
             // Add folders
 
-            SetButton = W.GetFirstGroup().AddButton("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 360f, 5f, 270f, 360f);
+            SetButton = W.GetFirstGroup().AddControl("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 360f, 5f, 270f, 360f);
 
             if (SetButton != null)
             {
-                SetButton.SetFontId("Main");
-                SetButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SetButton.SetFont("Main");
+                SetButton.SetColour(1f, 1f, 1f, 0.7f);
                 SetButton.SetScale(1f, 1f);
                 SetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -670,18 +670,18 @@ namespace DeckGenerator
             }
 
             // View spans x 545 to 630; y 380 + 45 = 425, which stays inside the 430-high window.
-            ViewButton = W.GetFirstGroup().AddButton("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 545f, 380f, 85f, 45f);
+            ViewButton = W.GetFirstGroup().AddControl("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 545f, 380f, 85f, 45f);
 
             if (ViewButton != null)
             {
-                ViewButton.SetAutoScale(true);
+                ViewButton.SetAutoFit(true);
 
-                ViewButton.SetFontId("Main");
-                ViewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ViewButton.SetFont("Main");
+                ViewButton.SetColour(1f, 1f, 1f, 0.7f);
                 ViewButton.SetScale(0.9f, 0.9f);
                 ViewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                ViewButton.LookupText("Boards_View");
+                ViewButton.SetTextKey("Boards_View");
             }
             else
             {
@@ -689,18 +689,18 @@ namespace DeckGenerator
             }
 
             // Use Photo spans x 360 to 535, leaving a 10 gap before View.
-            GetPhotoButton = W.GetFirstGroup().AddButton("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 360f, 380f, 175f, 45f);
+            GetPhotoButton = W.GetFirstGroup().AddControl("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 360f, 380f, 175f, 45f);
 
             if (GetPhotoButton != null)
             {
-                GetPhotoButton.SetAutoScale(true);
+                GetPhotoButton.SetAutoFit(true);
 
-                GetPhotoButton.SetFontId("Main");
-                GetPhotoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                GetPhotoButton.SetFont("Main");
+                GetPhotoButton.SetColour(1f, 1f, 1f, 0.7f);
                 GetPhotoButton.SetScale(1f, 1f);
                 GetPhotoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                GetPhotoButton.LookupText("Boards_GetPhoto");
+                GetPhotoButton.SetTextKey("Boards_GetPhoto");
             }
             else
             {
@@ -742,13 +742,13 @@ namespace DeckGenerator
             I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.FontName = "Main";
+            I.Font = "Main";
 
-            I.IconName = "Backgrounds";
+            I.Title = "Backgrounds";
             I.HideButtonText = "Back";
             I.ExtraButtonText = null;
 
-            I.TitleToken = "Options_BackgroundsTitle";
+            I.TitleKey = "Options_BackgroundsTitle";
             I.HideButtonToken = "Common_ButtonGoBack";
             I.ExtraButtonToken = null;
 
@@ -796,12 +796,12 @@ namespace DeckGenerator
 
             // Add folders
 
-            SetButton = W.GetFirstGroup().AddButton("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 425f, 10f, 205f, 345f);
+            SetButton = W.GetFirstGroup().AddControl("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 425f, 10f, 205f, 345f);
 
             if (SetButton != null)
             {
-                SetButton.SetFontId("Main");
-                SetButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SetButton.SetFont("Main");
+                SetButton.SetColour(1f, 1f, 1f, 0.7f);
                 SetButton.SetScale(1f, 1f);
                 SetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -812,16 +812,16 @@ namespace DeckGenerator
 
             // View spans x 565 to 630, right-aligned with the list; its bottom is at 415 (370 +
             // 45).
-            ViewButton = W.GetFirstGroup().AddButton("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 565f, 370f, 65f, 45f);
+            ViewButton = W.GetFirstGroup().AddControl("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 565f, 370f, 65f, 45f);
 
             if (ViewButton != null)
             {
-                ViewButton.SetFontId("Main");
-                ViewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ViewButton.SetFont("Main");
+                ViewButton.SetColour(1f, 1f, 1f, 0.7f);
                 ViewButton.SetScale(0.9f, 0.9f);
                 ViewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                ViewButton.LookupText("Boards_View");
+                ViewButton.SetTextKey("Boards_View");
             }
             else
             {
@@ -829,16 +829,16 @@ namespace DeckGenerator
             }
 
             // Use Photo spans x 425 to 555, leaving a 10 gap before View.
-            GetPhotoButton = W.GetFirstGroup().AddButton("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 425f, 370f, 130f, 45f);
+            GetPhotoButton = W.GetFirstGroup().AddControl("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 425f, 370f, 130f, 45f);
 
             if (GetPhotoButton != null)
             {
-                GetPhotoButton.SetFontId("Main");
-                GetPhotoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                GetPhotoButton.SetFont("Main");
+                GetPhotoButton.SetColour(1f, 1f, 1f, 0.7f);
                 GetPhotoButton.SetScale(1f, 1f);
                 GetPhotoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                GetPhotoButton.LookupText("Boards_GetPhoto");
+                GetPhotoButton.SetTextKey("Boards_GetPhoto");
             }
             else
             {
@@ -881,13 +881,13 @@ namespace DeckGenerator
             I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.FontName = "Main";
+            I.Font = "Main";
 
-            I.IconName = "Backgrounds";
+            I.Title = "Backgrounds";
             I.HideButtonText = "Back";
             I.ExtraButtonText = null;
 
-            I.TitleToken = "Options_BackgroundsTitle";
+            I.TitleKey = "Options_BackgroundsTitle";
             I.HideButtonToken = "Common_ButtonGoBack";
             I.ExtraButtonToken = null;
 
@@ -940,12 +940,12 @@ namespace DeckGenerator
 
             // Add folders
 
-            BackgroundButton = W.GetFirstGroup().AddButton("Bg", MWINGUIB.ControlKind.Text2, "Back1", "", 20f, 15f, 270f, 365f);
+            BackgroundButton = W.GetFirstGroup().AddControl("Bg", MWINGUIB.ControlKind.Text2, "Back1", "", 20f, 15f, 270f, 365f);
 
             if (BackgroundButton != null)
             {
-                BackgroundButton.SetFontId("Main");
-                BackgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BackgroundButton.SetFont("Main");
+                BackgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 BackgroundButton.SetScale(1.1f, 1.2f);
                 BackgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -955,12 +955,12 @@ namespace DeckGenerator
             }
 
             // The list is inset 20 inside the panel: x 40 to 270, y 25 to 330.
-            SetButton = W.GetFirstGroup().AddButton("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 40f, 25f, 230f, 305f);
+            SetButton = W.GetFirstGroup().AddControl("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 40f, 25f, 230f, 305f);
 
             if (SetButton != null)
             {
-                SetButton.SetFontId("Main");
-                SetButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SetButton.SetFont("Main");
+                SetButton.SetColour(1f, 1f, 1f, 0.7f);
                 SetButton.SetScale(1f, 1f);
                 SetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -970,18 +970,18 @@ namespace DeckGenerator
             }
 
             // View spans x 200 to 270 and y 340 to 370, ending 10 above the panel bottom.
-            ViewButton = W.GetFirstGroup().AddButton("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 200f, 340f, 70f, 30f);
+            ViewButton = W.GetFirstGroup().AddControl("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 200f, 340f, 70f, 30f);
 
             if (ViewButton != null)
             {
-                ViewButton.SetAutoScale(true);
+                ViewButton.SetAutoFit(true);
 
-                ViewButton.SetFontId("Main");
-                ViewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ViewButton.SetFont("Main");
+                ViewButton.SetColour(1f, 1f, 1f, 0.7f);
                 ViewButton.SetScale(0.9f, 0.9f);
                 ViewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                ViewButton.LookupText("Boards_View");
+                ViewButton.SetTextKey("Boards_View");
             }
             else
             {
@@ -989,18 +989,18 @@ namespace DeckGenerator
             }
 
             // Use Photo spans x 40 to 185, leaving a 15 gap before View.
-            GetPhotoButton = W.GetFirstGroup().AddButton("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 40f, 340f, 145f, 30f);
+            GetPhotoButton = W.GetFirstGroup().AddControl("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 40f, 340f, 145f, 30f);
 
             if (GetPhotoButton != null)
             {
-                GetPhotoButton.SetAutoScale(true);
+                GetPhotoButton.SetAutoFit(true);
 
-                GetPhotoButton.SetFontId("Main");
-                GetPhotoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                GetPhotoButton.SetFont("Main");
+                GetPhotoButton.SetColour(1f, 1f, 1f, 0.7f);
                 GetPhotoButton.SetScale(1f, 1f);
                 GetPhotoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                GetPhotoButton.LookupText("Boards_GetPhoto");
+                GetPhotoButton.SetTextKey("Boards_GetPhoto");
             }
             else
             {
@@ -1042,13 +1042,13 @@ namespace DeckGenerator
             I.ExtraTexture = null;
             I.BackgroundTexture = "MWIN_TEXBUT_NONE";
 
-            I.FontName = "Main";
+            I.Font = "Main";
 
-            I.IconName = "Backgrounds";
+            I.Title = "Backgrounds";
             I.HideButtonText = "Back";
             I.ExtraButtonText = null;
 
-            I.TitleToken = "Options_BackgroundsTitle";
+            I.TitleKey = "Options_BackgroundsTitle";
             I.HideButtonToken = "Common_ButtonGoBack";
             I.ExtraButtonToken = null;
 
@@ -1097,12 +1097,12 @@ namespace DeckGenerator
 
             // Add folders
 
-            BackgroundButton = W.GetFirstGroup().AddButton("Bg", MWINGUIB.ControlKind.Text2, "Back1", "", 15f, 15f, 210f, 365f);
+            BackgroundButton = W.GetFirstGroup().AddControl("Bg", MWINGUIB.ControlKind.Text2, "Back1", "", 15f, 15f, 210f, 365f);
 
             if (BackgroundButton != null)
             {
-                BackgroundButton.SetFontId("Main");
-                BackgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BackgroundButton.SetFont("Main");
+                BackgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 BackgroundButton.SetScale(1.1f, 1.2f);
                 BackgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1112,12 +1112,12 @@ namespace DeckGenerator
             }
 
             // The list is inset 10 inside the panel: x 25 to 215.
-            SetButton = W.GetFirstGroup().AddButton("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 25f, 25f, 190f, 305f);
+            SetButton = W.GetFirstGroup().AddControl("Set", MWINGUIB.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 25f, 25f, 190f, 305f);
 
             if (SetButton != null)
             {
-                SetButton.SetFontId("Main");
-                SetButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SetButton.SetFont("Main");
+                SetButton.SetColour(1f, 1f, 1f, 0.7f);
                 SetButton.SetScale(1f, 1f);
                 SetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1127,18 +1127,18 @@ namespace DeckGenerator
             }
 
             // View spans x 155 to 215. Shrink-to-fit replaces word wrap in this 60-wide button.
-            ViewButton = W.GetFirstGroup().AddButton("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 155f, 340f, 60f, 30f);
+            ViewButton = W.GetFirstGroup().AddControl("View", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "View", 155f, 340f, 60f, 30f);
 
             if (ViewButton != null)
             {
-                ViewButton.SetAutoScale(true);
+                ViewButton.SetAutoFit(true);
 
-                ViewButton.SetFontId("Main");
-                ViewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ViewButton.SetFont("Main");
+                ViewButton.SetColour(1f, 1f, 1f, 0.7f);
                 ViewButton.SetScale(0.9f, 0.9f);
                 ViewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                ViewButton.LookupText("Boards_View");
+                ViewButton.SetTextKey("Boards_View");
             }
             else
             {
@@ -1146,16 +1146,16 @@ namespace DeckGenerator
             }
 
             // Use Photo spans x 25 to 145, leaving a 10 gap before View.
-            GetPhotoButton = W.GetFirstGroup().AddButton("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 25f, 340f, 120f, 30f);
+            GetPhotoButton = W.GetFirstGroup().AddControl("GetPhoto", MWINGUIB.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Use Photo", 25f, 340f, 120f, 30f);
 
             if (GetPhotoButton != null)
             {
-                GetPhotoButton.SetFontId("Main");
-                GetPhotoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                GetPhotoButton.SetFont("Main");
+                GetPhotoButton.SetColour(1f, 1f, 1f, 0.7f);
                 GetPhotoButton.SetScale(1f, 1f);
                 GetPhotoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                GetPhotoButton.LookupText("Boards_GetPhoto");
+                GetPhotoButton.SetTextKey("Boards_GetPhoto");
             }
             else
             {

@@ -208,11 +208,11 @@ namespace DeckGenerator {
 				ExtraTexture = null,
 
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
-				IconName = null,
+				Font = "MWIN_FONT_DEFAULT",
+				Title = null,
 				HideButtonText = null,
 				ExtraButtonText = null,
-				TitleToken = null,
+				TitleKey = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null
 			};
@@ -265,34 +265,34 @@ namespace DeckGenerator {
 			bool b = true;
 			// Background panel from 15 to 315 across and 105 to 410 down. The controls below sit
 			// inside it.
-			BackPanel = _w.GetFirstGroup ().AddButton ("Bg", Control.ControlKind.Text2, "Back1", " ",
+			BackPanel = _w.GetFirstGroup ().AddControl ("Bg", Control.ControlKind.Text2, "Back1", " ",
 				15, 105, 300, 305);
 			if (BackPanel != null) {
-				BackPanel.SetFontId ("Main");
-				BackPanel.SetTintColour (1f, 1f, 1f, 0.7f);
+				BackPanel.SetFont ("Main");
+				BackPanel.SetColour (1f, 1f, 1f, 0.7f);
 				BackPanel.SetScale (1f, 1f);
 				BackPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
 			// The title keeps its callback name even though it is a label.
-			CameraLabel = _w.GetFirstGroup ().AddButton ("CameraText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE",
+			CameraLabel = _w.GetFirstGroup ().AddControl ("CameraText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE",
 				"Camera", 20, 110, 78, 20);
 			if (CameraLabel != null) {
-				CameraLabel.SetAutoScale (true);
-				CameraLabel.SetFontId ("Main");
-				CameraLabel.SetTintColour (1f, 1f, 1f, 0.75f);
+				CameraLabel.SetAutoFit (true);
+				CameraLabel.SetFont ("Main");
+				CameraLabel.SetColour (1f, 1f, 1f, 0.75f);
 				CameraLabel.SetScale (1.3f, 1.42f);
 				CameraLabel.SetAlignment (TextRenderer.HorizontalAlignment.Left);
-				CameraLabel.LookupText ("Cameras_CameraText");
+				CameraLabel.SetTextKey ("Cameras_CameraText");
 			} else {
 				b = false;
 			}
-			CurrentText = _w.GetFirstGroup ().AddButton ("Current", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+			CurrentText = _w.GetFirstGroup ().AddControl ("Current", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
 				25, 140, 280, 25);
 			if (CurrentText != null) {
-				CurrentText.SetFontId ("Main");
-				CurrentText.SetTintColour (1f, 1f, 1f, 0.7f);
+				CurrentText.SetFont ("Main");
+				CurrentText.SetColour (1f, 1f, 1f, 0.7f);
 				CurrentText.SetScale (1f, 1f);
 				CurrentText.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -300,157 +300,157 @@ namespace DeckGenerator {
 			}
 			// Sliders are 210 wide from x 25 and end at 235. Their buttons start at 240, 65 wide,
 			// ending at 305, still inside the 315 panel edge.
-			RestoreButton = _w.GetFirstGroup ().AddButton ("Restore", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
+			RestoreButton = _w.GetFirstGroup ().AddControl ("Restore", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
 				240, 110, 65, 25);
 			if (RestoreButton != null) {
-				RestoreButton.SetFontId ("Main");
-				RestoreButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				RestoreButton.SetFont ("Main");
+				RestoreButton.SetColour (1f, 1f, 1f, 0.7f);
 				RestoreButton.SetScale (0.9f, 0.9f);
 				RestoreButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				RestoreButton.LookupText ("Cameras_Restore");
+				RestoreButton.SetTextKey ("Cameras_Restore");
 			} else {
 				b = false;
 			}
-			FromXField = _w.GetFirstGroup ().AddLabelButton ("FromX", "MWIN_TEXBUT_DEFAULT", "Look From X",
+			FromXField = _w.GetFirstGroup ().AddSlider ("FromX", "MWIN_TEXBUT_DEFAULT", "Look From X",
 				25, 185, 210, 25);
 			if (FromXField != null) {
-				FromXField.SetFontId ("Main");
-				FromXField.SetTintColour (1f, 1f, 1f, 0.7f);
+				FromXField.SetFont ("Main");
+				FromXField.SetColour (1f, 1f, 1f, 0.7f);
 				FromXField.SetScale (0.9f, 0.9f);
 				FromXField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				FromXField.LookupText ("Cameras_FromX");
+				FromXField.SetTextKey ("Cameras_FromX");
 			} else {
 				b = false;
 			}
-			CenterFromXButton = _w.GetFirstGroup ().AddButton ("CenterFromX", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
+			CenterFromXButton = _w.GetFirstGroup ().AddControl ("CenterFromX", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
 				240, 185, 65, 25);
 			if (CenterFromXButton != null) {
-				CenterFromXButton.SetFontId ("Main");
-				CenterFromXButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				CenterFromXButton.SetFont ("Main");
+				CenterFromXButton.SetColour (1f, 1f, 1f, 0.7f);
 				CenterFromXButton.SetScale (0.9f, 0.9f);
 				CenterFromXButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				CenterFromXButton.LookupText ("Cameras_CenterFromX");
+				CenterFromXButton.SetTextKey ("Cameras_CenterFromX");
 			} else {
 				b = false;
 			}
-			FromYField = _w.GetFirstGroup ().AddLabelButton ("FromY", "MWIN_TEXBUT_DEFAULT", "Look From Y",
+			FromYField = _w.GetFirstGroup ().AddSlider ("FromY", "MWIN_TEXBUT_DEFAULT", "Look From Y",
 				25, 215, 210, 25);
 			if (FromYField != null) {
-				FromYField.SetFontId ("Main");
-				FromYField.SetTintColour (1f, 1f, 1f, 0.7f);
+				FromYField.SetFont ("Main");
+				FromYField.SetColour (1f, 1f, 1f, 0.7f);
 				FromYField.SetScale (0.9f, 0.9f);
 				FromYField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				FromYField.LookupText ("Cameras_FromY");
+				FromYField.SetTextKey ("Cameras_FromY");
 			} else {
 				b = false;
 			}
-			FromZField = _w.GetFirstGroup ().AddLabelButton ("FromZ", "MWIN_TEXBUT_DEFAULT", "Look From Z",
+			FromZField = _w.GetFirstGroup ().AddSlider ("FromZ", "MWIN_TEXBUT_DEFAULT", "Look From Z",
 				25, 245, 210, 25);
 			if (FromZField != null) {
-				FromZField.SetFontId ("Main");
-				FromZField.SetTintColour (1f, 1f, 1f, 0.7f);
+				FromZField.SetFont ("Main");
+				FromZField.SetColour (1f, 1f, 1f, 0.7f);
 				FromZField.SetScale (0.9f, 0.9f);
 				FromZField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				FromZField.LookupText ("Cameras_FromZ");
+				FromZField.SetTextKey ("Cameras_FromZ");
 			} else {
 				b = false;
 			}
 			// Side and its Center button use fractional coordinates at y 0, which is outside the
 			// background panel, and they have no callback, so pressing them is never reported by
 			// name.
-			SideField = _w.GetFirstGroup ().AddLabelButton ("Side", "MWIN_TEXBUT_DEFAULT", "Side",
+			SideField = _w.GetFirstGroup ().AddSlider ("Side", "MWIN_TEXBUT_DEFAULT", "Side",
 				318.45f, 0f, 91.51f, 25f);
 			if (SideField != null) {
-				SideField.SetFontId ("Main");
-				SideField.SetTintColour (1f, 1f, 1f, 0.7f);
+				SideField.SetFont ("Main");
+				SideField.SetColour (1f, 1f, 1f, 0.7f);
 				SideField.SetScale (1f, 1f);
 				SideField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
-			CenterSideButton = _w.GetFirstGroup ().AddButton ("CenterSide", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
+			CenterSideButton = _w.GetFirstGroup ().AddControl ("CenterSide", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Center",
 				412.41f, 0F, 40.99f, 25f);
 			if (CenterSideButton != null) {
-				CenterSideButton.SetFontId ("Main");
-				CenterSideButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				CenterSideButton.SetFont ("Main");
+				CenterSideButton.SetColour (1f, 1f, 1f, 0.7f);
 				CenterSideButton.SetScale (1f, 1f);
 				CenterSideButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
 				b = false;
 			}
-			DistanceField = _w.GetFirstGroup ().AddLabelButton ("Distance", "MWIN_TEXBUT_DEFAULT", "Distance",
+			DistanceField = _w.GetFirstGroup ().AddSlider ("Distance", "MWIN_TEXBUT_DEFAULT", "Distance",
 				25, 280, 210, 25);
 			if (DistanceField != null) {
-				DistanceField.SetFontId ("Main");
-				DistanceField.SetTintColour (1f, 1f, 1f, 0.7f);
+				DistanceField.SetFont ("Main");
+				DistanceField.SetColour (1f, 1f, 1f, 0.7f);
 				DistanceField.SetScale (0.9f, 0.9f);
 				DistanceField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				DistanceField.LookupText ("Cameras_Distance");
+				DistanceField.SetTextKey ("Cameras_Distance");
 			} else {
 				b = false;
 			}
-			HeightField = _w.GetFirstGroup ().AddLabelButton ("Height", "MWIN_TEXBUT_DEFAULT", "Height",
+			HeightField = _w.GetFirstGroup ().AddSlider ("Height", "MWIN_TEXBUT_DEFAULT", "Height",
 				25, 310, 210, 25);
 			if (HeightField != null) {
-				HeightField.SetFontId ("Main");
-				HeightField.SetTintColour (1f, 1f, 1f, 0.7f);
+				HeightField.SetFont ("Main");
+				HeightField.SetColour (1f, 1f, 1f, 0.7f);
 				HeightField.SetScale (0.9f, 0.9f);
 				HeightField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				HeightField.LookupText ("Cameras_Height");
+				HeightField.SetTextKey ("Cameras_Height");
 			} else {
 				b = false;
 			}
-			FovField = _w.GetFirstGroup ().AddLabelButton ("Fov", "MWIN_TEXBUT_DEFAULT", "Field of View",
+			FovField = _w.GetFirstGroup ().AddSlider ("Fov", "MWIN_TEXBUT_DEFAULT", "Field of View",
 				25, 345, 210, 25);
 			if (FovField != null) {
-				FovField.SetFontId ("Main");
-				FovField.SetTintColour (1f, 1f, 1f, 0.7f);
+				FovField.SetFont ("Main");
+				FovField.SetColour (1f, 1f, 1f, 0.7f);
 				FovField.SetScale (0.9f, 0.9f);
 				FovField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				FovField.LookupText ("Cameras_Fov");
+				FovField.SetTextKey ("Cameras_Fov");
 			} else {
 				b = false;
 			}
-			FovDefaultButton = _w.GetFirstGroup ().AddButton ("FovDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
+			FovDefaultButton = _w.GetFirstGroup ().AddControl ("FovDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
 				240, 345, 65, 25);
 			if (FovDefaultButton != null) {
-				FovDefaultButton.SetFontId ("Main");
-				FovDefaultButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				FovDefaultButton.SetFont ("Main");
+				FovDefaultButton.SetColour (1f, 1f, 1f, 0.7f);
 				FovDefaultButton.SetScale (0.9f, 0.9f);
 				FovDefaultButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				FovDefaultButton.LookupText ("Cameras_FovDefault");
+				FovDefaultButton.SetTextKey ("Cameras_FovDefault");
 			} else {
 				b = false;
 			}
-			AspectField = _w.GetFirstGroup ().AddLabelButton ("Aspect", "MWIN_TEXBUT_DEFAULT", "Aspect",
+			AspectField = _w.GetFirstGroup ().AddSlider ("Aspect", "MWIN_TEXBUT_DEFAULT", "Aspect",
 				25, 375, 210, 25);
 			if (AspectField != null) {
-				AspectField.SetFontId ("Main");
-				AspectField.SetTintColour (1f, 1f, 1f, 0.7f);
+				AspectField.SetFont ("Main");
+				AspectField.SetColour (1f, 1f, 1f, 0.7f);
 				AspectField.SetScale (0.9f, 0.9f);
 				AspectField.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				AspectField.LookupText ("Cameras_Aspect");
+				AspectField.SetTextKey ("Cameras_Aspect");
 			} else {
 				b = false;
 			}
-			AspectDefaultButton = _w.GetFirstGroup ().AddButton ("AspectDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
+			AspectDefaultButton = _w.GetFirstGroup ().AddControl ("AspectDefault", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Default",
 				240, 375, 65, 25);
 			if (AspectDefaultButton != null) {
-				AspectDefaultButton.SetFontId ("Main");
-				AspectDefaultButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				AspectDefaultButton.SetFont ("Main");
+				AspectDefaultButton.SetColour (1f, 1f, 1f, 0.7f);
 				AspectDefaultButton.SetScale (0.9f, 0.9f);
 				AspectDefaultButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				AspectDefaultButton.LookupText ("Cameras_AspectDefault");
+				AspectDefaultButton.SetTextKey ("Cameras_AspectDefault");
 			} else {
 				b = false;
 			}
 			// The render area spans 330 to 620 across, to the right of the 315 panel edge, and
 			// stays within the 640-wide window.
-			RenderBackground = _w.GetFirstGroup ().AddButton ("RenderBg", Control.ControlKind.Text2, "Back3", "",
+			RenderBackground = _w.GetFirstGroup ().AddControl ("RenderBg", Control.ControlKind.Text2, "Back3", "",
 				330, 105, 290, 270);
 			if (RenderBackground != null) {
-				RenderBackground.SetFontId ("Main");
-				RenderBackground.SetTintColour (1f, 1f, 1f, 0.7f);
+				RenderBackground.SetFont ("Main");
+				RenderBackground.SetColour (1f, 1f, 1f, 0.7f);
 				RenderBackground.SetScale (1f, 1f);
 				RenderBackground.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {

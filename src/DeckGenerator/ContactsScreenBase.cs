@@ -376,10 +376,10 @@ public class ContactsScreenBase : ScreenElement
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
-			, FontName = "Main"
-			, IconName = "Contacts"
+			, Font = "Main"
+			, Title = "Contacts"
 			, HideButtonText = "Back"
-			, TitleToken = null
+			, TitleKey = null
 			, ExtraButtonText = null
 			, HideButtonToken = null
 			, ExtraButtonToken = null };
@@ -434,12 +434,12 @@ public class ContactsScreenBase : ScreenElement
 		// one fails.
 		bool any_value = true;
 		// Centred in the 640 window: 157.5 + 325 / 2 = 320.
-		InfoLabel = win.GetFirstGroup().AddButton("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
+		InfoLabel = win.GetFirstGroup().AddControl("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
 			, 157.5f, 15f, 325f, 25f);
 		if (InfoLabel != null)
 		{
-			InfoLabel.SetFontId("Main");
-			InfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+			InfoLabel.SetFont("Main");
+			InfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 			InfoLabel.SetScale(1f, 1f);
 			InfoLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -449,12 +449,12 @@ public class ContactsScreenBase : ScreenElement
 		}
 		// The list shares the label's 157.5 to 482.5 span; 45 + 290 ends at 335, just above the
 		// buttons at 340.
-		ContactsList = win.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT"
+		ContactsList = win.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT"
 			, 157.5f, 45f, 325f, 290f);
 		if (ContactsList != null)
 		{
-			ContactsList.SetFontId("Main");
-			ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+			ContactsList.SetFont("Main");
+			ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 			ContactsList.SetScale(1f, 1f);
 			ContactsList.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -464,27 +464,27 @@ public class ContactsScreenBase : ScreenElement
 		}
 		// The text token is set after creation and can replace the literal "OK" with localised
 		// text.
-		DoneButton = win.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
+		DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
 			, 250f, 415f, 140f, 29f);
 		if (DoneButton != null)
 		{
-			DoneButton.SetFontId("Main");
-			DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DoneButton.SetFont("Main");
+			DoneButton.SetColour(1f, 1f, 1f, 0.7f);
 			DoneButton.SetScale(1f, 1f);
 			DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DoneButton.LookupText("Common_ButtonOk");
+			DoneButton.SetTextKey("Common_ButtonOk");
 		}
 		else
 		{
 			any_value = false;
 		}
 		// The right edge of New is 432.5 + 50 = 482.5, lining up with the list's right edge.
-		AddButton = win.GetFirstGroup().AddButton("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
+		AddButton = win.GetFirstGroup().AddControl("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
 			, 432.5f, 340f, 50f, 20f);
 		if (AddButton != null)
 		{
-			AddButton.SetFontId("Main");
-			AddButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			AddButton.SetFont("Main");
+			AddButton.SetColour(1f, 1f, 1f, 0.7f);
 			AddButton.SetScale(1f, 1f);
 			AddButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -494,12 +494,12 @@ public class ContactsScreenBase : ScreenElement
 		}
 		// Delete sits at the list's left side; DeleteButton is drawn at 0.9 scale, smaller than
 		// the other controls.
-		DeleteButton = win.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
+		DeleteButton = win.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
 			, 160f, 340f, 50f, 20f);
 		if (DeleteButton != null)
 		{
-			DeleteButton.SetFontId("Main");
-			DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DeleteButton.SetFont("Main");
+			DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
 			DeleteButton.SetScale(0.9f, 0.9f);
 			DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -540,10 +540,10 @@ public class ContactsScreenBase : ScreenElement
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
-			, FontName = "Main"
-			, IconName = "Contacts"
+			, Font = "Main"
+			, Title = "Contacts"
 			, HideButtonText = "Back"
-			, TitleToken = null
+			, TitleKey = null
 			, ExtraButtonText = null
 			, HideButtonToken = null
 			, ExtraButtonToken = null };
@@ -586,12 +586,12 @@ public class ContactsScreenBase : ScreenElement
 		}
 		bool any_value = true;
 		// Spans 15 to 630 across the 640 window, leaving a 10 margin on the right.
-		InfoLabel = win.GetFirstGroup().AddButton("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
+		InfoLabel = win.GetFirstGroup().AddControl("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
 			, 15f, 5f, 615f, 25f);
 		if (InfoLabel != null)
 		{
-			InfoLabel.SetFontId("Main");
-			InfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+			InfoLabel.SetFont("Main");
+			InfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 			InfoLabel.SetScale(1f, 1f);
 			InfoLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -599,12 +599,12 @@ public class ContactsScreenBase : ScreenElement
 		{
 			any_value = false;
 		}
-		ContactsList = win.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT"
+		ContactsList = win.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT"
 			, 15f, 35f, 615f, 260f);
 		if (ContactsList != null)
 		{
-			ContactsList.SetFontId("Main");
-			ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+			ContactsList.SetFont("Main");
+			ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 			ContactsList.SetScale(1f, 1f);
 			ContactsList.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -613,27 +613,27 @@ public class ContactsScreenBase : ScreenElement
 			any_value = false;
 		}
 		// Centred: 220 + 200 / 2 = 320.
-		DoneButton = win.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
+		DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
 			, 220f, 375f, 200f, 45f);
 		if (DoneButton != null)
 		{
-			DoneButton.SetFontId("Main");
-			DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DoneButton.SetFont("Main");
+			DoneButton.SetColour(1f, 1f, 1f, 0.7f);
 			DoneButton.SetScale(1f, 1f);
 			DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DoneButton.LookupText("Common_ButtonOk");
+			DoneButton.SetTextKey("Common_ButtonOk");
 		}
 		else
 		{
 			any_value = false;
 		}
 		// Right edge 490 + 140 = 630, aligned with the list.
-		AddButton = win.GetFirstGroup().AddButton("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
+		AddButton = win.GetFirstGroup().AddControl("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
 			, 490f, 300f, 140f, 45f);
 		if (AddButton != null)
 		{
-			AddButton.SetFontId("Main");
-			AddButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			AddButton.SetFont("Main");
+			AddButton.SetColour(1f, 1f, 1f, 0.7f);
 			AddButton.SetScale(1f, 1f);
 			AddButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -641,12 +641,12 @@ public class ContactsScreenBase : ScreenElement
 		{
 			any_value = false;
 		}
-		DeleteButton = win.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
+		DeleteButton = win.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
 			, 20f, 300f, 140f, 45f);
 		if (DeleteButton != null)
 		{
-			DeleteButton.SetFontId("Main");
-			DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DeleteButton.SetFont("Main");
+			DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
 			DeleteButton.SetScale(0.9f, 0.9f);
 			DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -685,10 +685,10 @@ public class ContactsScreenBase : ScreenElement
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
-			, FontName = "Main"
-			, IconName = "Contacts"
+			, Font = "Main"
+			, Title = "Contacts"
 			, HideButtonText = "Back"
-			, TitleToken = null
+			, TitleKey = null
 			, ExtraButtonText = null
 			, HideButtonToken = null
 			, ExtraButtonToken = null };
@@ -732,12 +732,12 @@ public class ContactsScreenBase : ScreenElement
 		bool any_value = true;
 		// The landscape label is left aligned because the buttons take the right-hand column from
 		// x 430.
-		InfoLabel = win.GetFirstGroup().AddButton("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
+		InfoLabel = win.GetFirstGroup().AddControl("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
 			, 10f, 5f, 405f, 35f);
 		if (InfoLabel != null)
 		{
-			InfoLabel.SetFontId("Main");
-			InfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+			InfoLabel.SetFont("Main");
+			InfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 			InfoLabel.SetScale(1f, 1f);
 			InfoLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 		}
@@ -746,12 +746,12 @@ public class ContactsScreenBase : ScreenElement
 			any_value = false;
 		}
 		// The list runs from x 10 to 415, leaving 430 to 630 for the button column.
-		ContactsList = win.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT"
+		ContactsList = win.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT"
 			, 10f, 50f, 405f, 360f);
 		if (ContactsList != null)
 		{
-			ContactsList.SetFontId("Main");
-			ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+			ContactsList.SetFont("Main");
+			ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 			ContactsList.SetScale(1f, 1f);
 			ContactsList.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -761,26 +761,26 @@ public class ContactsScreenBase : ScreenElement
 		}
 		// Done sits at the bottom of the column; its bottom edge 345 + 65 = 410 lines up with the
 		// list's bottom edge 50 + 360.
-		DoneButton = win.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
+		DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
 			, 430f, 345f, 200f, 65f);
 		if (DoneButton != null)
 		{
-			DoneButton.SetFontId("Main");
-			DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DoneButton.SetFont("Main");
+			DoneButton.SetColour(1f, 1f, 1f, 0.7f);
 			DoneButton.SetScale(1f, 1f);
 			DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DoneButton.LookupText("Common_ButtonOk");
+			DoneButton.SetTextKey("Common_ButtonOk");
 		}
 		else
 		{
 			any_value = false;
 		}
-		AddButton = win.GetFirstGroup().AddButton("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
+		AddButton = win.GetFirstGroup().AddControl("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
 			, 430f, 50f, 200f, 60f);
 		if (AddButton != null)
 		{
-			AddButton.SetFontId("Main");
-			AddButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			AddButton.SetFont("Main");
+			AddButton.SetColour(1f, 1f, 1f, 0.7f);
 			AddButton.SetScale(1f, 1f);
 			AddButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -788,12 +788,12 @@ public class ContactsScreenBase : ScreenElement
 		{
 			any_value = false;
 		}
-		DeleteButton = win.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
+		DeleteButton = win.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
 			, 430f, 125f, 200f, 50f);
 		if (DeleteButton != null)
 		{
-			DeleteButton.SetFontId("Main");
-			DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DeleteButton.SetFont("Main");
+			DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
 			DeleteButton.SetScale(0.9f, 0.9f);
 			DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -833,10 +833,10 @@ public class ContactsScreenBase : ScreenElement
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
-			, FontName = "Main"
-			, IconName = "Contacts"
+			, Font = "Main"
+			, Title = "Contacts"
 			, HideButtonText = "Back"
-			, TitleToken = null
+			, TitleKey = null
 			, ExtraButtonText = null
 			, HideButtonToken = null
 			, ExtraButtonToken = null };
@@ -878,12 +878,12 @@ public class ContactsScreenBase : ScreenElement
 			return false;
 		}
 		bool any_value = true;
-		InfoLabel = win.GetFirstGroup().AddButton("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
+		InfoLabel = win.GetFirstGroup().AddControl("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
 			, 120f, 10f, 400f, 25f);
 		if (InfoLabel != null)
 		{
-			InfoLabel.SetFontId("Main");
-			InfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+			InfoLabel.SetFont("Main");
+			InfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 			InfoLabel.SetScale(1f, 1f);
 			InfoLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -892,12 +892,12 @@ public class ContactsScreenBase : ScreenElement
 			any_value = false;
 		}
 		// Centred: 90 + 460 / 2 = 320; the list ends at 40 + 280 = 320, above the buttons at 325.
-		ContactsList = win.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT"
+		ContactsList = win.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT"
 			, 90f, 40f, 460f, 280f);
 		if (ContactsList != null)
 		{
-			ContactsList.SetFontId("Main");
-			ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+			ContactsList.SetFont("Main");
+			ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 			ContactsList.SetScale(1f, 1f);
 			ContactsList.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -906,27 +906,27 @@ public class ContactsScreenBase : ScreenElement
 			any_value = false;
 		}
 		// Centred: 242.5 + 155 / 2 = 320.
-		DoneButton = win.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
+		DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
 			, 242.5f, 405f, 155f, 30.3f);
 		if (DoneButton != null)
 		{
-			DoneButton.SetFontId("Main");
-			DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DoneButton.SetFont("Main");
+			DoneButton.SetColour(1f, 1f, 1f, 0.7f);
 			DoneButton.SetScale(1f, 1f);
 			DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DoneButton.LookupText("Common_ButtonOk");
+			DoneButton.SetTextKey("Common_ButtonOk");
 		}
 		else
 		{
 			any_value = false;
 		}
 		// Right edge 475 + 75 = 550, matching the list's right edge.
-		AddButton = win.GetFirstGroup().AddButton("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
+		AddButton = win.GetFirstGroup().AddControl("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
 			, 475f, 325f, 75f, 30f);
 		if (AddButton != null)
 		{
-			AddButton.SetFontId("Main");
-			AddButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			AddButton.SetFont("Main");
+			AddButton.SetColour(1f, 1f, 1f, 0.7f);
 			AddButton.SetScale(1f, 1f);
 			AddButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -934,12 +934,12 @@ public class ContactsScreenBase : ScreenElement
 		{
 			any_value = false;
 		}
-		DeleteButton = win.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
+		DeleteButton = win.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
 			, 90f, 325f, 75f, 30f);
 		if (DeleteButton != null)
 		{
-			DeleteButton.SetFontId("Main");
-			DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DeleteButton.SetFont("Main");
+			DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
 			DeleteButton.SetScale(0.9f, 0.9f);
 			DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -978,10 +978,10 @@ public class ContactsScreenBase : ScreenElement
 			, HideTexture = "MWIN_TEXBUT_DEFAULT"
 			, ExtraTexture = null
 			, BorderTexture = "MWIN_TEXBUT_DEFAULT"
-			, FontName = "Main"
-			, IconName = "Contacts"
+			, Font = "Main"
+			, Title = "Contacts"
 			, HideButtonText = "Back"
-			, TitleToken = null
+			, TitleKey = null
 			, ExtraButtonText = null
 			, HideButtonToken = null
 			, ExtraButtonToken = null };
@@ -1024,12 +1024,12 @@ public class ContactsScreenBase : ScreenElement
 			return false;
 		}
 		bool any_value = true;
-		InfoLabel = win.GetFirstGroup().AddButton("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
+		InfoLabel = win.GetFirstGroup().AddControl("Info", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select one or more contacts below:"
 			, 150f, 10f, 340f, 25f);
 		if (InfoLabel != null)
 		{
-			InfoLabel.SetFontId("Main");
-			InfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+			InfoLabel.SetFont("Main");
+			InfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 			InfoLabel.SetScale(1f, 1f);
 			InfoLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1039,12 +1039,12 @@ public class ContactsScreenBase : ScreenElement
 		}
 		// Same 90 to 550 span as tablet portrait; it ends at 35 + 295 = 330, above the buttons at
 		// 335.
-		ContactsList = win.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT"
+		ContactsList = win.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT"
 			, 90f, 35f, 460f, 295f);
 		if (ContactsList != null)
 		{
-			ContactsList.SetFontId("Main");
-			ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+			ContactsList.SetFont("Main");
+			ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 			ContactsList.SetScale(1f, 1f);
 			ContactsList.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1053,26 +1053,26 @@ public class ContactsScreenBase : ScreenElement
 			any_value = false;
 		}
 		// Centred: 270 + 100 / 2 = 320.
-		DoneButton = win.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
+		DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK"
 			, 270f, 390f, 100f, 40f);
 		if (DoneButton != null)
 		{
-			DoneButton.SetFontId("Main");
-			DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DoneButton.SetFont("Main");
+			DoneButton.SetColour(1f, 1f, 1f, 0.7f);
 			DoneButton.SetScale(1f, 1f);
 			DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DoneButton.LookupText("Common_ButtonOk");
+			DoneButton.SetTextKey("Common_ButtonOk");
 		}
 		else
 		{
 			any_value = false;
 		}
-		AddButton = win.GetFirstGroup().AddButton("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
+		AddButton = win.GetFirstGroup().AddControl("Add", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New"
 			, 485f, 335f, 65f, 35f);
 		if (AddButton != null)
 		{
-			AddButton.SetFontId("Main");
-			AddButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			AddButton.SetFont("Main");
+			AddButton.SetColour(1f, 1f, 1f, 0.7f);
 			AddButton.SetScale(1f, 1f);
 			AddButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1080,12 +1080,12 @@ public class ContactsScreenBase : ScreenElement
 		{
 			any_value = false;
 		}
-		DeleteButton = win.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
+		DeleteButton = win.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete"
 			, 90f, 335f, 65f, 35f);
 		if (DeleteButton != null)
 		{
-			DeleteButton.SetFontId("Main");
-			DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+			DeleteButton.SetFont("Main");
+			DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
 			DeleteButton.SetScale(0.9f, 0.9f);
 			DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}

@@ -228,13 +228,13 @@ namespace DeckGenerator {
             e.HideTexture = null;
             e.ExtraTexture = null;
             e.BorderTexture = "MWIN_TEXBUT_NONE";
-            e.FontName = "MWIN_FONT_DEFAULT";
-            e.IconName = null;
+            e.Font = "MWIN_FONT_DEFAULT";
+            e.Title = null;
             e.HideButtonText = null;
             e.HideButtonToken = null;
             e.ExtraButtonText = null;
             e.ExtraButtonToken = null;
-            e.TitleToken = null;
+            e.TitleKey = null;
             // The group's layout is forced to Desktop here, overriding the layout set from the
             // window manager in CreateControllers.
             d.SetLayout(App.AppGame.Layout.Desktop);
@@ -289,10 +289,10 @@ namespace DeckGenerator {
             bool e = true;
             // Backdrop panel behind all rows: it spans x 92.5 to 547.5 and y 90 to 390, enough to
             // cover the rows from y 100 to 382.
-            this.BackButton = d.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 92.5F, 90F, 455F, 300F);
+            this.BackButton = d.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 92.5F, 90F, 455F, 300F);
             if ((this.BackButton != null)) {
-                this.BackButton.SetFontId("Main");
-                this.BackButton.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.BackButton.SetFont("Main");
+                this.BackButton.SetColour(1F, 1F, 1F, 0.7F);
                 this.BackButton.SetScale(1F, 1F);
                 this.BackButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -302,80 +302,80 @@ namespace DeckGenerator {
             // Rows share one grid: labels at x 100 with width 220, right aligned so they end at
             // 320; options start at x 325 with width 210, ending at 535. Rows are 22 high, spaced
             // 30 apart.
-            this.CursorShowLabel = d.GetFirstGroup().AddButton("CursorShowText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Show Cursor", 100F, 100F, 220F, 22F);
+            this.CursorShowLabel = d.GetFirstGroup().AddControl("CursorShowText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Show Cursor", 100F, 100F, 220F, 22F);
             if ((this.CursorShowLabel != null)) {
-                this.CursorShowLabel.SetFontId("Main");
-                this.CursorShowLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorShowLabel.SetFont("Main");
+                this.CursorShowLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorShowLabel.SetScale(1F, 1F);
                 this.CursorShowLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.CursorShowLabel.LookupText("Controllers_CursorShow");
+                this.CursorShowLabel.SetTextKey("Controllers_CursorShow");
             }
             else {
                 e = false;
             }
             // "Row 1" is only the starting text of the option control; no value is loaded into it
             // here.
-            this.CursorShowOption = d.GetFirstGroup().AddButton("CursorShow", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 325F, 100F, 210F, 22F);
+            this.CursorShowOption = d.GetFirstGroup().AddControl("CursorShow", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 325F, 100F, 210F, 22F);
             if ((this.CursorShowOption != null)) {
-                this.CursorShowOption.SetFontId("Main");
-                this.CursorShowOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorShowOption.SetFont("Main");
+                this.CursorShowOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorShowOption.SetScale(1F, 1F);
                 this.CursorShowOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else {
                 e = false;
             }
-            this.CursorTypeLabel = d.GetFirstGroup().AddButton("CursorTypeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Type", 100F, 130F, 220F, 22F);
+            this.CursorTypeLabel = d.GetFirstGroup().AddControl("CursorTypeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Type", 100F, 130F, 220F, 22F);
             if ((this.CursorTypeLabel != null)) {
-                this.CursorTypeLabel.SetFontId("Main");
-                this.CursorTypeLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorTypeLabel.SetFont("Main");
+                this.CursorTypeLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorTypeLabel.SetScale(1F, 1F);
                 this.CursorTypeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
                 // This help key uses the "Startup_" prefix while the other labels use
                 // "Controllers_".
-                this.CursorTypeLabel.LookupText("Startup_CursorType");
+                this.CursorTypeLabel.SetTextKey("Startup_CursorType");
             }
             else {
                 e = false;
             }
-            this.CursorTypeOption = d.GetFirstGroup().AddButton("CursorType", Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 325F, 130F, 210F, 22F);
+            this.CursorTypeOption = d.GetFirstGroup().AddControl("CursorType", Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 325F, 130F, 210F, 22F);
             if ((this.CursorTypeOption != null)) {
-                this.CursorTypeOption.SetFontId("Main");
-                this.CursorTypeOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorTypeOption.SetFont("Main");
+                this.CursorTypeOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorTypeOption.SetScale(1F, 1F);
                 this.CursorTypeOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else {
                 e = false;
             }
-            this.CursorSizeLabel = d.GetFirstGroup().AddButton("CursorSizeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Size", 100F, 160F, 220F, 22F);
+            this.CursorSizeLabel = d.GetFirstGroup().AddControl("CursorSizeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Size", 100F, 160F, 220F, 22F);
             if ((this.CursorSizeLabel != null)) {
-                this.CursorSizeLabel.SetFontId("Main");
-                this.CursorSizeLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorSizeLabel.SetFont("Main");
+                this.CursorSizeLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorSizeLabel.SetScale(1F, 1F);
                 this.CursorSizeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.CursorSizeLabel.LookupText("Controllers_CursorSize");
+                this.CursorSizeLabel.SetTextKey("Controllers_CursorSize");
             }
             else {
                 e = false;
             }
-            this.CursorSizeOption = d.GetFirstGroup().AddButton("CursorSize", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 325F, 160F, 210F, 22F);
+            this.CursorSizeOption = d.GetFirstGroup().AddControl("CursorSize", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 325F, 160F, 210F, 22F);
             if ((this.CursorSizeOption != null)) {
-                this.CursorSizeOption.SetFontId("Main");
-                this.CursorSizeOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorSizeOption.SetFont("Main");
+                this.CursorSizeOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorSizeOption.SetScale(1F, 1F);
                 this.CursorSizeOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else {
                 e = false;
             }
-            this.CursorAlphaLabel = d.GetFirstGroup().AddButton("CursorAlphaText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Transparency", 100F, 190F, 220F, 22F);
+            this.CursorAlphaLabel = d.GetFirstGroup().AddControl("CursorAlphaText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Transparency", 100F, 190F, 220F, 22F);
             if ((this.CursorAlphaLabel != null)) {
-                this.CursorAlphaLabel.SetFontId("Main");
-                this.CursorAlphaLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorAlphaLabel.SetFont("Main");
+                this.CursorAlphaLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorAlphaLabel.SetScale(1F, 1F);
                 this.CursorAlphaLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.CursorAlphaLabel.LookupText("Controllers_CursorAlpha");
+                this.CursorAlphaLabel.SetTextKey("Controllers_CursorAlpha");
             }
             else {
                 e = false;
@@ -383,31 +383,31 @@ namespace DeckGenerator {
             // Transparency, stick sensitivity and repeat speed use AddSlider and are typed as
             // Slider; the other options are generic controls of kind Input2, or Dropdown for the
             // cursor type.
-            this.CursorAlphaOption = d.GetFirstGroup().AddLabelButton("CursorAlpha", "MWIN_TEXBUT_DEFAULT", "", 325F, 190F, 210F, 22F);
+            this.CursorAlphaOption = d.GetFirstGroup().AddSlider("CursorAlpha", "MWIN_TEXBUT_DEFAULT", "", 325F, 190F, 210F, 22F);
             if ((this.CursorAlphaOption != null)) {
-                this.CursorAlphaOption.SetFontId("Main");
-                this.CursorAlphaOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorAlphaOption.SetFont("Main");
+                this.CursorAlphaOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorAlphaOption.SetScale(1F, 1F);
                 this.CursorAlphaOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else {
                 e = false;
             }
-            this.CursorDirLabel = d.GetFirstGroup().AddButton("CursorDirText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Direction", 100F, 220F, 220F, 22F);
+            this.CursorDirLabel = d.GetFirstGroup().AddControl("CursorDirText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Direction", 100F, 220F, 220F, 22F);
             if ((this.CursorDirLabel != null)) {
-                this.CursorDirLabel.SetFontId("Main");
-                this.CursorDirLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorDirLabel.SetFont("Main");
+                this.CursorDirLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorDirLabel.SetScale(1F, 1F);
                 this.CursorDirLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.CursorDirLabel.LookupText("Controllers_CursorDir");
+                this.CursorDirLabel.SetTextKey("Controllers_CursorDir");
             }
             else {
                 e = false;
             }
-            this.CursorDirOption = d.GetFirstGroup().AddButton("CursorDir", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 325F, 220F, 210F, 22F);
+            this.CursorDirOption = d.GetFirstGroup().AddControl("CursorDir", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 325F, 220F, 210F, 22F);
             if ((this.CursorDirOption != null)) {
-                this.CursorDirOption.SetFontId("Main");
-                this.CursorDirOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.CursorDirOption.SetFont("Main");
+                this.CursorDirOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.CursorDirOption.SetScale(1F, 1F);
                 this.CursorDirOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -416,84 +416,84 @@ namespace DeckGenerator {
             }
             // The game pad rows start at y 270, leaving a 50 unit gap after the cursor direction
             // row at 220 that separates cursor settings from game pad settings.
-            this.UseControllersLabel = d.GetFirstGroup().AddButton("UseControllersText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Enable Game Pad", 100F, 270F, 220F, 22F);
+            this.UseControllersLabel = d.GetFirstGroup().AddControl("UseControllersText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Enable Game Pad", 100F, 270F, 220F, 22F);
             if ((this.UseControllersLabel != null)) {
-                this.UseControllersLabel.SetFontId("Main");
-                this.UseControllersLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.UseControllersLabel.SetFont("Main");
+                this.UseControllersLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.UseControllersLabel.SetScale(1F, 1F);
                 this.UseControllersLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.UseControllersLabel.LookupText("Controllers_UseControllers");
+                this.UseControllersLabel.SetTextKey("Controllers_UseControllers");
             }
             else {
                 e = false;
             }
-            this.UseControllersOption = d.GetFirstGroup().AddButton("UseControllers", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 325F, 270F, 210F, 22F);
+            this.UseControllersOption = d.GetFirstGroup().AddControl("UseControllers", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 325F, 270F, 210F, 22F);
             if ((this.UseControllersOption != null)) {
-                this.UseControllersOption.SetFontId("Main");
-                this.UseControllersOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.UseControllersOption.SetFont("Main");
+                this.UseControllersOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.UseControllersOption.SetScale(1F, 1F);
                 this.UseControllersOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else {
                 e = false;
             }
-            this.SticksEnabledLabel = d.GetFirstGroup().AddButton("SticksEnabledText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Move Cursor with Left Stick", 100F, 300F, 220F, 22F);
+            this.SticksEnabledLabel = d.GetFirstGroup().AddControl("SticksEnabledText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Move Cursor with Left Stick", 100F, 300F, 220F, 22F);
             if ((this.SticksEnabledLabel != null)) {
-                this.SticksEnabledLabel.SetFontId("Main");
-                this.SticksEnabledLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.SticksEnabledLabel.SetFont("Main");
+                this.SticksEnabledLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.SticksEnabledLabel.SetScale(1F, 1F);
                 this.SticksEnabledLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.SticksEnabledLabel.LookupText("Controllers_SticksEnabled");
+                this.SticksEnabledLabel.SetTextKey("Controllers_SticksEnabled");
             }
             else {
                 e = false;
             }
-            this.SticksEnabledOption = d.GetFirstGroup().AddButton("SticksEnabled", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 325F, 300F, 210F, 22F);
+            this.SticksEnabledOption = d.GetFirstGroup().AddControl("SticksEnabled", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 325F, 300F, 210F, 22F);
             if ((this.SticksEnabledOption != null)) {
-                this.SticksEnabledOption.SetFontId("Main");
-                this.SticksEnabledOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.SticksEnabledOption.SetFont("Main");
+                this.SticksEnabledOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.SticksEnabledOption.SetScale(1F, 1F);
                 this.SticksEnabledOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else {
                 e = false;
             }
-            this.StickSensitivityLabel = d.GetFirstGroup().AddButton("StickSensitivityText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Stick Movement Sensitivity", 100F, 330F, 220F, 22F);
+            this.StickSensitivityLabel = d.GetFirstGroup().AddControl("StickSensitivityText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Stick Movement Sensitivity", 100F, 330F, 220F, 22F);
             if ((this.StickSensitivityLabel != null)) {
-                this.StickSensitivityLabel.SetFontId("Main");
-                this.StickSensitivityLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.StickSensitivityLabel.SetFont("Main");
+                this.StickSensitivityLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.StickSensitivityLabel.SetScale(1F, 1F);
                 this.StickSensitivityLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.StickSensitivityLabel.LookupText("Controllers_StickSensitivity");
+                this.StickSensitivityLabel.SetTextKey("Controllers_StickSensitivity");
             }
             else {
                 e = false;
             }
-            this.StickSensitivityOption = d.GetFirstGroup().AddLabelButton("StickSensitivity", "MWIN_TEXBUT_DEFAULT", "", 325F, 330F, 210F, 22F);
+            this.StickSensitivityOption = d.GetFirstGroup().AddSlider("StickSensitivity", "MWIN_TEXBUT_DEFAULT", "", 325F, 330F, 210F, 22F);
             if ((this.StickSensitivityOption != null)) {
-                this.StickSensitivityOption.SetFontId("Main");
-                this.StickSensitivityOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.StickSensitivityOption.SetFont("Main");
+                this.StickSensitivityOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.StickSensitivityOption.SetScale(1F, 1F);
                 this.StickSensitivityOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else {
                 e = false;
             }
-            this.RepeatSpeedLabel = d.GetFirstGroup().AddButton("RepeatSpeedText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Button Repeat Speed", 100F, 360F, 220F, 22F);
+            this.RepeatSpeedLabel = d.GetFirstGroup().AddControl("RepeatSpeedText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Button Repeat Speed", 100F, 360F, 220F, 22F);
             if ((this.RepeatSpeedLabel != null)) {
-                this.RepeatSpeedLabel.SetFontId("Main");
-                this.RepeatSpeedLabel.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.RepeatSpeedLabel.SetFont("Main");
+                this.RepeatSpeedLabel.SetColour(1F, 1F, 1F, 0.7F);
                 this.RepeatSpeedLabel.SetScale(1F, 1F);
                 this.RepeatSpeedLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.RepeatSpeedLabel.LookupText("Controllers_RepeatSpeed");
+                this.RepeatSpeedLabel.SetTextKey("Controllers_RepeatSpeed");
             }
             else {
                 e = false;
             }
-            this.RepeatSpeedOption = d.GetFirstGroup().AddLabelButton("RepeatSpeed", "MWIN_TEXBUT_DEFAULT", "", 325F, 360F, 210F, 22F);
+            this.RepeatSpeedOption = d.GetFirstGroup().AddSlider("RepeatSpeed", "MWIN_TEXBUT_DEFAULT", "", 325F, 360F, 210F, 22F);
             if ((this.RepeatSpeedOption != null)) {
-                this.RepeatSpeedOption.SetFontId("Main");
-                this.RepeatSpeedOption.SetTintColour(1F, 1F, 1F, 0.7F);
+                this.RepeatSpeedOption.SetFont("Main");
+                this.RepeatSpeedOption.SetColour(1F, 1F, 1F, 0.7F);
                 this.RepeatSpeedOption.SetScale(1F, 1F);
                 this.RepeatSpeedOption.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }

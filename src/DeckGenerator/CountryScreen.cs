@@ -279,10 +279,10 @@ namespace DeckGenerator
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				TitleToken = null,
-				IconName = null,
+				TitleKey = null,
+				Title = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				HideButtonText = null,
@@ -340,42 +340,42 @@ namespace DeckGenerator
 
 			// The literal text is a default. SetTextKey below replaces it with the localized
 			// string for the key.
-			TitleLabel = d.GetFirstGroup ().AddButton ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 189f, 18f, 262f, 18f);
+			TitleLabel = d.GetFirstGroup ().AddControl ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 189f, 18f, 262f, 18f);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1f, 1f, 1f, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1f, 1f, 1f, 0.75f);
 				// The title is scaled 1.3 by 1.42, so its drawn text can be larger than the
 				// 18-unit box given here.
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				TitleLabel.LookupText ("Country_Title");
+				TitleLabel.SetTextKey ("Country_Title");
 			} else {
 				e = false;
 			}
 
 			// The button is centred: (640 - 140) / 2 = 250. Only the phone and tablet buttons are
 			// auto-sized.
-			ContinueButton = d.GetFirstGroup ().AddButton ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 250f, 425f, 140f, 35f);
+			ContinueButton = d.GetFirstGroup ().AddControl ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 250f, 425f, 140f, 35f);
 			if (ContinueButton != null) {
-				ContinueButton.SetFontId ("Main");
-				ContinueButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				ContinueButton.SetFont ("Main");
+				ContinueButton.SetColour (1f, 1f, 1f, 0.7f);
 				ContinueButton.SetScale (1f, 1f);
 				ContinueButton.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				ContinueButton.LookupText ("Common_ButtonContinue");
+				ContinueButton.SetTextKey ("Common_ButtonContinue");
 			} else {
 				e = false;
 			}
 
 			// The list is centred: (640 - 301) / 2 = 169.5. Only the desktop list turns on a
 			// scroll bar; the other layouts leave it off.
-			CountryList = d.GetFirstGroup ().AddButton ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 169.5f, 50f, 301f, 323f);
+			CountryList = d.GetFirstGroup ().AddControl ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 169.5f, 50f, 301f, 323f);
 			if (CountryList != null) {
-				CountryList.EnableScrollBar ();
+				CountryList.UpdateLayout ();
 
-				CountryList.SetFontId ("Main");
-				CountryList.SetTintColour (1f, 1f, 1f, 0.7f);
+				CountryList.SetFont ("Main");
+				CountryList.SetColour (1f, 1f, 1f, 0.7f);
 				CountryList.SetScale (1f, 1f);
 				CountryList.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -384,14 +384,14 @@ namespace DeckGenerator
 
 			// The note spans x 40 to 600, which is centred in the 640 width. It runs from y 380 to
 			// 413, between the list's bottom at 373 and the button at 425.
-			NoteLabel = d.GetFirstGroup ().AddButton ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 40f, 380f, 560f, 33f);
+			NoteLabel = d.GetFirstGroup ().AddControl ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 40f, 380f, 560f, 33f);
 			if (NoteLabel != null) {
-				NoteLabel.SetFontId ("Main");
-				NoteLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				NoteLabel.SetFont ("Main");
+				NoteLabel.SetColour (1f, 1f, 1f, 0.7f);
 				NoteLabel.SetScale (1f, 1f);
 				NoteLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				NoteLabel.LookupText ("Country_Note");
+				NoteLabel.SetTextKey ("Country_Note");
 			} else {
 				e = false;
 			}
@@ -420,10 +420,10 @@ namespace DeckGenerator
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				TitleToken = null,
-				IconName = null,
+				TitleKey = null,
+				Title = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				HideButtonText = null,
@@ -470,38 +470,38 @@ namespace DeckGenerator
 			bool e = true;
 
 			// In phone portrait the title is wider (420 at x 110, centred) and 25 tall.
-			TitleLabel = d.GetFirstGroup ().AddButton ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 10f, 420f, 25f);
+			TitleLabel = d.GetFirstGroup ().AddControl ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 10f, 420f, 25f);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1f, 1f, 1f, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1f, 1f, 1f, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				TitleLabel.LookupText ("Country_Title");
+				TitleLabel.SetTextKey ("Country_Title");
 			} else {
 				e = false;
 			}
 
 			// With auto-size on, the 200x45 box is a starting size that the text can change.
-			ContinueButton = d.GetFirstGroup ().AddButton ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 220f, 430f, 200f, 45f);
+			ContinueButton = d.GetFirstGroup ().AddControl ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 220f, 430f, 200f, 45f);
 			if (ContinueButton != null) {
-				ContinueButton.SetAutoScale (true);
+				ContinueButton.SetAutoFit (true);
 
-				ContinueButton.SetFontId ("Main");
-				ContinueButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				ContinueButton.SetFont ("Main");
+				ContinueButton.SetColour (1f, 1f, 1f, 0.7f);
 				ContinueButton.SetScale (1f, 1f);
 				ContinueButton.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				ContinueButton.LookupText ("Common_ButtonContinue");
+				ContinueButton.SetTextKey ("Common_ButtonContinue");
 			} else {
 				e = false;
 			}
 
 			// This list runs from x 115 to 620, so unlike the other layouts it is not centred.
-			CountryList = d.GetFirstGroup ().AddButton ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 115f, 40f, 505f, 350f);
+			CountryList = d.GetFirstGroup ().AddControl ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 115f, 40f, 505f, 350f);
 			if (CountryList != null) {
-				CountryList.SetFontId ("Main");
-				CountryList.SetTintColour (1f, 1f, 1f, 0.7f);
+				CountryList.SetFont ("Main");
+				CountryList.SetColour (1f, 1f, 1f, 0.7f);
 				CountryList.SetScale (1f, 1f);
 				CountryList.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -509,14 +509,14 @@ namespace DeckGenerator
 			}
 
 			// The note spans the full 640 width from x 0.
-			NoteLabel = d.GetFirstGroup ().AddButton ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 0f, 393f, 640f, 33f);
+			NoteLabel = d.GetFirstGroup ().AddControl ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 0f, 393f, 640f, 33f);
 			if (NoteLabel != null) {
-				NoteLabel.SetFontId ("Main");
-				NoteLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				NoteLabel.SetFont ("Main");
+				NoteLabel.SetColour (1f, 1f, 1f, 0.7f);
 				NoteLabel.SetScale (1f, 1f);
 				NoteLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				NoteLabel.LookupText ("Country_Note");
+				NoteLabel.SetTextKey ("Country_Note");
 			} else {
 				e = false;
 			}
@@ -545,10 +545,10 @@ namespace DeckGenerator
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				TitleToken = null,
-				IconName = null,
+				TitleKey = null,
+				Title = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				HideButtonText = null,
@@ -595,37 +595,37 @@ namespace DeckGenerator
 			bool e = true;
 
 			// In phone landscape the title is 35 tall, the tallest of the five layouts.
-			TitleLabel = d.GetFirstGroup ().AddButton ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 10f, 420f, 35f);
+			TitleLabel = d.GetFirstGroup ().AddControl ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 10f, 420f, 35f);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1f, 1f, 1f, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1f, 1f, 1f, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				TitleLabel.LookupText ("Country_Title");
+				TitleLabel.SetTextKey ("Country_Title");
 			} else {
 				e = false;
 			}
 
-			ContinueButton = d.GetFirstGroup ().AddButton ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 220f, 423f, 200f, 50f);
+			ContinueButton = d.GetFirstGroup ().AddControl ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 220f, 423f, 200f, 50f);
 			if (ContinueButton != null) {
-				ContinueButton.SetAutoScale (true);
+				ContinueButton.SetAutoFit (true);
 
-				ContinueButton.SetFontId ("Main");
-				ContinueButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				ContinueButton.SetFont ("Main");
+				ContinueButton.SetColour (1f, 1f, 1f, 0.7f);
 				ContinueButton.SetScale (1f, 1f);
 				ContinueButton.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				ContinueButton.LookupText ("Common_ButtonContinue");
+				ContinueButton.SetTextKey ("Common_ButtonContinue");
 			} else {
 				e = false;
 			}
 
 			// The list is centred: 107.8 + 424.39 / 2 ≈ 320.
-			CountryList = d.GetFirstGroup ().AddButton ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 107.8f, 50f, 424.39f, 330f);
+			CountryList = d.GetFirstGroup ().AddControl ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 107.8f, 50f, 424.39f, 330f);
 			if (CountryList != null) {
-				CountryList.SetFontId ("Main");
-				CountryList.SetTintColour (1f, 1f, 1f, 0.7f);
+				CountryList.SetFont ("Main");
+				CountryList.SetColour (1f, 1f, 1f, 0.7f);
 				CountryList.SetScale (1f, 1f);
 				CountryList.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -634,14 +634,14 @@ namespace DeckGenerator
 
 			// The note spans x 5 to 640 and is 20 tall. It sits at y 390, just under the list's
 			// bottom at 380.
-			NoteLabel = d.GetFirstGroup ().AddButton ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 5f, 390f, 635f, 20f);
+			NoteLabel = d.GetFirstGroup ().AddControl ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 5f, 390f, 635f, 20f);
 			if (NoteLabel != null) {
-				NoteLabel.SetFontId ("Main");
-				NoteLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				NoteLabel.SetFont ("Main");
+				NoteLabel.SetColour (1f, 1f, 1f, 0.7f);
 				NoteLabel.SetScale (1f, 1f);
 				NoteLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				NoteLabel.LookupText ("Country_Note");
+				NoteLabel.SetTextKey ("Country_Note");
 			} else {
 				e = false;
 			}
@@ -670,10 +670,10 @@ namespace DeckGenerator
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				TitleToken = null,
-				IconName = null,
+				TitleKey = null,
+				Title = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				HideButtonText = null,
@@ -720,53 +720,53 @@ namespace DeckGenerator
 			bool e = true;
 
 			// In tablet portrait the title is 18 tall, the same as on desktop.
-			TitleLabel = d.GetFirstGroup ().AddButton ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 10f, 420f, 18f);
+			TitleLabel = d.GetFirstGroup ().AddControl ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 10f, 420f, 18f);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1f, 1f, 1f, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1f, 1f, 1f, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				TitleLabel.LookupText ("Country_Title");
+				TitleLabel.SetTextKey ("Country_Title");
 			} else {
 				e = false;
 			}
 
 			// The button is centred: (640 - 160) / 2 = 240.
-			ContinueButton = d.GetFirstGroup ().AddButton ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240f, 440f, 160f, 30f);
+			ContinueButton = d.GetFirstGroup ().AddControl ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240f, 440f, 160f, 30f);
 			if (ContinueButton != null) {
-				ContinueButton.SetAutoScale (true);
+				ContinueButton.SetAutoFit (true);
 
-				ContinueButton.SetFontId ("Main");
-				ContinueButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				ContinueButton.SetFont ("Main");
+				ContinueButton.SetColour (1f, 1f, 1f, 0.7f);
 				ContinueButton.SetScale (1f, 1f);
 				ContinueButton.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				ContinueButton.LookupText ("Common_ButtonContinue");
+				ContinueButton.SetTextKey ("Common_ButtonContinue");
 			} else {
 				e = false;
 			}
 
 			// The list is centred: (640 - 400) / 2 = 120. It is placed at x 140, so it is offset
 			// 20 to the right.
-			CountryList = d.GetFirstGroup ().AddButton ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 140f, 40f, 400f, 350f);
+			CountryList = d.GetFirstGroup ().AddControl ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 140f, 40f, 400f, 350f);
 			if (CountryList != null) {
-				CountryList.SetFontId ("Main");
-				CountryList.SetTintColour (1f, 1f, 1f, 0.7f);
+				CountryList.SetFont ("Main");
+				CountryList.SetColour (1f, 1f, 1f, 0.7f);
 				CountryList.SetScale (1f, 1f);
 				CountryList.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				e = false;
 			}
 
-			NoteLabel = d.GetFirstGroup ().AddButton ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 10f, 400f, 620f, 33f);
+			NoteLabel = d.GetFirstGroup ().AddControl ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 10f, 400f, 620f, 33f);
 			if (NoteLabel != null) {
-				NoteLabel.SetFontId ("Main");
-				NoteLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				NoteLabel.SetFont ("Main");
+				NoteLabel.SetColour (1f, 1f, 1f, 0.7f);
 				NoteLabel.SetScale (1f, 1f);
 				NoteLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				NoteLabel.LookupText ("Country_Note");
+				NoteLabel.SetTextKey ("Country_Note");
 			} else {
 				e = false;
 			}
@@ -795,10 +795,10 @@ namespace DeckGenerator
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				TitleToken = null,
-				IconName = null,
+				TitleKey = null,
+				Title = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				HideButtonText = null,
@@ -845,51 +845,51 @@ namespace DeckGenerator
 			bool e = true;
 
 			// In tablet landscape the title starts lower, at y 15, and is 20 tall.
-			TitleLabel = d.GetFirstGroup ().AddButton ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 15f, 420f, 20f);
+			TitleLabel = d.GetFirstGroup ().AddControl ("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SELECT YOUR COUNTRY", 110f, 15f, 420f, 20f);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1f, 1f, 1f, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1f, 1f, 1f, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				TitleLabel.LookupText ("Country_Title");
+				TitleLabel.SetTextKey ("Country_Title");
 			} else {
 				e = false;
 			}
 
-			ContinueButton = d.GetFirstGroup ().AddButton ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240f, 435f, 160f, 35f);
+			ContinueButton = d.GetFirstGroup ().AddControl ("Continue", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240f, 435f, 160f, 35f);
 			if (ContinueButton != null) {
-				ContinueButton.SetAutoScale (true);
+				ContinueButton.SetAutoFit (true);
 
-				ContinueButton.SetFontId ("Main");
-				ContinueButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				ContinueButton.SetFont ("Main");
+				ContinueButton.SetColour (1f, 1f, 1f, 0.7f);
 				ContinueButton.SetScale (1f, 1f);
 				ContinueButton.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				ContinueButton.LookupText ("Common_ButtonContinue");
+				ContinueButton.SetTextKey ("Common_ButtonContinue");
 			} else {
 				e = false;
 			}
 
 			// The list runs from x 145 to 525, so its centre is at 335 rather than 320.
-			CountryList = d.GetFirstGroup ().AddButton ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 145f, 50f, 380f, 330f);
+			CountryList = d.GetFirstGroup ().AddControl ("Country", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " unset", 145f, 50f, 380f, 330f);
 			if (CountryList != null) {
-				CountryList.SetFontId ("Main");
-				CountryList.SetTintColour (1f, 1f, 1f, 0.7f);
+				CountryList.SetFont ("Main");
+				CountryList.SetColour (1f, 1f, 1f, 0.7f);
 				CountryList.SetScale (1f, 1f);
 				CountryList.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				e = false;
 			}
 
-			NoteLabel = d.GetFirstGroup ().AddButton ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 5f, 400f, 630f, 20f);
+			NoteLabel = d.GetFirstGroup ().AddControl ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your country is used for the game's online features.", 5f, 400f, 630f, 20f);
 			if (NoteLabel != null) {
-				NoteLabel.SetFontId ("Main");
-				NoteLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				NoteLabel.SetFont ("Main");
+				NoteLabel.SetColour (1f, 1f, 1f, 0.7f);
 				NoteLabel.SetScale (1f, 1f);
 				NoteLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				NoteLabel.LookupText ("Country_Note");
+				NoteLabel.SetTextKey ("Country_Note");
 			} else {
 				e = false;
 			}

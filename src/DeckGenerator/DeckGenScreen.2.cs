@@ -182,11 +182,11 @@ namespace DeckGenerator
                 Width = 640,
                 DragMode = Window.DragMode.None,
                 HasExtraButton = false,
-                IconName = "Edit Deck",
+                Title = "Edit Deck",
                 BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
                 HideButtonText = "Back",
                 ExtraButtonText = "Config",
-                TitleToken = "Decks_Edit",
+                TitleKey = "Decks_Edit",
                 BorderTexture = null,
             };
 
@@ -198,7 +198,7 @@ namespace DeckGenerator
             bpsc.HasTitleBar = true;
             bpsc.HasHideButton = true;
             bpsc.BorderTexture = "MWIN_TEXBUT_DEFAULT";
-            bpsc.FontName = "Main";
+            bpsc.Font = "Main";
             bpsc.HideTexture = "MWIN_TEXBUT_DEFAULT";
             bpsc.ExtraTexture = null;
             bpsc.HideButtonToken = "Common_ButtonGoBack";
@@ -291,7 +291,7 @@ namespace DeckGenerator
             //---
             //Collection name
             //
-            this.NameTextLabel = win.GetFirstGroup().AddButton("NameText", Control.ControlKind.Text2,
+            this.NameTextLabel = win.GetFirstGroup().AddControl("NameText", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_NONE", "Name",
                 15f, 6f, 114f, 19f);
             // Each label is styled only if it was created; a null control just marks the whole
@@ -299,25 +299,25 @@ namespace DeckGenerator
             if (this.NameTextLabel == null) work = false;
             else
             {
-                this.NameTextLabel.SetFontId("Main");
-                this.NameTextLabel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.NameTextLabel.SetFont("Main");
+                this.NameTextLabel.SetColour(1f, 1, 1f, 0.7f);
                 this.NameTextLabel.SetScale(1, 1);
                 this.NameTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
                 // The text key lets the shown text be replaced by a localised string; the literal
                 // "Name" is the initial text.
-                this.NameTextLabel.LookupText("DeckGen_NameText");
+                this.NameTextLabel.SetTextKey("DeckGen_NameText");
             }
 
             // The value side starts at x 132, three units right of the label's right edge at 15 +
             // 114 = 129.
-            this.NameValueLabel = win.GetFirstGroup().AddButton("Name", Control.ControlKind.Button,
+            this.NameValueLabel = win.GetFirstGroup().AddControl("Name", Control.ControlKind.Button,
                 "Black", "Unset",
                 132f, 6f, 169f, 19f);
             if (this.NameValueLabel == null) work = false;
             else
             {
-                this.NameValueLabel.SetFontId("Main");
-                this.NameValueLabel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.NameValueLabel.SetFont("Main");
+                this.NameValueLabel.SetColour(1f, 1, 1f, 0.7f);
                 this.NameValueLabel.SetScale(1, 1);
                 this.NameValueLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -325,29 +325,29 @@ namespace DeckGenerator
 
             //Texture Quality
             //
-            this.TexQualTextLabel = win.GetFirstGroup().AddButton("TexQualText", Control.ControlKind.Text2,
+            this.TexQualTextLabel = win.GetFirstGroup().AddControl("TexQualText", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_NONE", "Texture Quality",
                 14f, 29f, 115f, 19f);
             if (this.TexQualTextLabel == null) work = false;
             else
             {
-                this.TexQualTextLabel.SetFontId("Main");
-                this.TexQualTextLabel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.TexQualTextLabel.SetFont("Main");
+                this.TexQualTextLabel.SetColour(1f, 1, 1f, 0.7f);
                 this.TexQualTextLabel.SetScale(1, 1);
                 this.TexQualTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.TexQualTextLabel.LookupText("DeckGen_TexQualText");
+                this.TexQualTextLabel.SetTextKey("DeckGen_TexQualText");
             }
 
             // Input field for texture quality, 347 wide so it ends at 479, leaving room for the
             // Fade label at 501.
-            this.TexQualValueLabel = win.GetFirstGroup().AddButton("TexQual", Control.ControlKind.Input2,
+            this.TexQualValueLabel = win.GetFirstGroup().AddControl("TexQual", Control.ControlKind.Input2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 132f, 29f, 347f, 19f);
             if (this.TexQualValueLabel == null) work = false;
             else
             {
-                this.TexQualValueLabel.SetFontId("Main");
-                this.TexQualValueLabel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.TexQualValueLabel.SetFont("Main");
+                this.TexQualValueLabel.SetColour(1f, 1, 1f, 0.7f);
                 this.TexQualValueLabel.SetScale(1, 1);
                 this.TexQualValueLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -357,28 +357,28 @@ namespace DeckGenerator
 
             //Fade
             //
-            this.FadeTextLabel = win.GetFirstGroup().AddButton("FadeText", Control.ControlKind.Button,
+            this.FadeTextLabel = win.GetFirstGroup().AddControl("FadeText", Control.ControlKind.Button,
                 "MWIN_TEXBUT_NONE", "Fade",
                 501.02f, 29f, 34.66f, 19f);
             if (this.FadeTextLabel == null) work = false;
             else
             {
-                this.FadeTextLabel.SetFontId("Main");
-                this.FadeTextLabel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.FadeTextLabel.SetFont("Main");
+                this.FadeTextLabel.SetColour(1f, 1, 1f, 0.7f);
                 this.FadeTextLabel.SetScale(1, 1);
                 this.FadeTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.FadeTextLabel.LookupText("DeckGen_FadeText");
+                this.FadeTextLabel.SetTextKey("DeckGen_FadeText");
             }
 
             // The slider starts at 535.12, right after the Fade label ending at 501.02 + 34.66 =
             // 535.68, so the two overlap slightly.
-            this.FadeValueBox = win.GetFirstGroup().AddLabelButton("Fade", "MWIN_TEXBUT_DEFAULT", "",
+            this.FadeValueBox = win.GetFirstGroup().AddSlider("Fade", "MWIN_TEXBUT_DEFAULT", "",
                 535.12f, 29f, 97.88f, 19f);
             if (this.FadeValueBox == null) work = false;
             else
             {
-                this.FadeValueBox.SetFontId("Main");
-                this.FadeValueBox.SetTintColour(1f, 1, 1f, 0.7f);
+                this.FadeValueBox.SetFont("Main");
+                this.FadeValueBox.SetColour(1f, 1, 1f, 0.7f);
                 this.FadeValueBox.SetScale(1, 1);
                 this.FadeValueBox.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -387,78 +387,78 @@ namespace DeckGenerator
 
             //EditArea
             //
-            this.EditTextLabel = win.GetFirstGroup().AddButton("EditText", Control.ControlKind.Text2,
+            this.EditTextLabel = win.GetFirstGroup().AddControl("EditText", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_NONE", "Edit",
                 15f, 53f, 114f, 19f);
             if (this.EditTextLabel == null) work = false;
             else
             {
-                this.EditTextLabel.SetFontId("Main");
-                this.EditTextLabel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.EditTextLabel.SetFont("Main");
+                this.EditTextLabel.SetColour(1f, 1, 1f, 0.7f);
                 this.EditTextLabel.SetScale(1, 1);
                 this.EditTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.EditTextLabel.LookupText("DeckGen_EditText");
+                this.EditTextLabel.SetTextKey("DeckGen_EditText");
             }
 
             // Wide edit field: 132 + 501 = 633, reaching almost to the window's 640 width.
-            this.EditSetValue = win.GetFirstGroup().AddButton("EditSet", Control.ControlKind.Input2,
+            this.EditSetValue = win.GetFirstGroup().AddControl("EditSet", Control.ControlKind.Input2,
                 "MWIN_TEXBUT_DEFAULT", "Unset",
                 132f, 53f, 501f, 19f);
             if (this.EditSetValue == null) work = false;
             else
             {
-                this.EditSetValue.SetFontId("Main");
-                this.EditSetValue.SetTintColour(1f, 1, 1f, 0.7f);
+                this.EditSetValue.SetFont("Main");
+                this.EditSetValue.SetColour(1f, 1, 1f, 0.7f);
                 this.EditSetValue.SetScale(1, 1);
                 this.EditSetValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardsBackground = win.GetFirstGroup().AddButton("CardsBg", Control.ControlKind.Button,
+            this.CardsBackground = win.GetFirstGroup().AddControl("CardsBg", Control.ControlKind.Button,
                 "MWIN_TEXBUT_NONE", "",
                 6f, 160f, 65f, 23f);
             if (this.CardsBackground == null) work = false;
             else
             {
-                this.CardsBackground.SetFontId("Main");
-                this.CardsBackground.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardsBackground.SetFont("Main");
+                this.CardsBackground.SetColour(1f, 1, 1f, 0.7f);
                 this.CardsBackground.SetScale(1, 1);
                 this.CardsBackground.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.ElemNameValue = win.GetFirstGroup().AddButton("ElemName", Control.ControlKind.Text2,
+            this.ElemNameValue = win.GetFirstGroup().AddControl("ElemName", Control.ControlKind.Text2,
                 "Back2", "Unset",
                 6f, 250f, 93f, 19f);
             if (this.ElemNameValue == null) work = false;
             else
             {
-                this.ElemNameValue.SetFontId("Main");
-                this.ElemNameValue.SetTintColour(1f, 1, 1f, 0.7f);
+                this.ElemNameValue.SetFont("Main");
+                this.ElemNameValue.SetColour(1f, 1, 1f, 0.7f);
                 this.ElemNameValue.SetScale(1, 1);
                 this.ElemNameValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.EditElemButton = win.GetFirstGroup().AddButton("EditElem", Control.ControlKind.Button,
+            this.EditElemButton = win.GetFirstGroup().AddControl("EditElem", Control.ControlKind.Button,
                 "MWIN_TEXBUT_DEFAULT", "Edit",
                 105f, 250f, 30f, 19f);
             if (this.EditElemButton == null) work = false;
             else
             {
-                this.EditElemButton.SetFontId("Main");
-                this.EditElemButton.SetTintColour(1f, 1, 1f, 0.7f);
+                this.EditElemButton.SetFont("Main");
+                this.EditElemButton.SetColour(1f, 1, 1f, 0.7f);
                 this.EditElemButton.SetScale(1, 1);
                 this.EditElemButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.EditElemButton.LookupText("DeckGen_EditElem");
+                this.EditElemButton.SetTextKey("DeckGen_EditElem");
             }
 
             // Panel at x 6 to 135; the card slots start at 141, just right of it.
-            this.PicPanel = win.GetFirstGroup().AddButton("Pic", Control.ControlKind.Text2,
+            this.PicPanel = win.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_NONE", "",
                 6f, 275f, 129f, 170f);
             if (this.PicPanel == null) work = false;
             else
             {
-                this.PicPanel.SetFontId("Main");
-                this.PicPanel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.PicPanel.SetFont("Main");
+                this.PicPanel.SetColour(1f, 1, 1f, 0.7f);
                 this.PicPanel.SetScale(1, 1);
                 this.PicPanel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -467,172 +467,172 @@ namespace DeckGenerator
             //Images
             //
             
-            this.CardPic1 = win.GetFirstGroup().AddButton("CardPic1", Control.ControlKind.Text2,
+            this.CardPic1 = win.GetFirstGroup().AddControl("CardPic1", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 141f, 275f, 52f, 80f);
             if (this.CardPic1 == null) work = false;
             else
             {
-                this.CardPic1.SetFontId("Main");
-                this.CardPic1.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic1.SetFont("Main");
+                this.CardPic1.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic1.SetScale(1, 1);
                 this.CardPic1.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic2 = win.GetFirstGroup().AddButton("CardPic2", Control.ControlKind.Text2,
+            this.CardPic2 = win.GetFirstGroup().AddControl("CardPic2", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 194f, 275f, 52f, 80f);
             if (this.CardPic2 == null) work = false;
             else
             {
-                this.CardPic2.SetFontId("Main");
-                this.CardPic2.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic2.SetFont("Main");
+                this.CardPic2.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic2.SetScale(1, 1);
                 this.CardPic2.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic3 = win.GetFirstGroup().AddButton("CardPic3", Control.ControlKind.Text2, 
+            this.CardPic3 = win.GetFirstGroup().AddControl("CardPic3", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 247f, 275f, 52f, 80f);
             if (this.CardPic3 == null) work = false;
             else
             {
-                this.CardPic3.SetFontId("Main");
-                this.CardPic3.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic3.SetFont("Main");
+                this.CardPic3.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic3.SetScale(1, 1);
                 this.CardPic3.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic4 = win.GetFirstGroup().AddButton("CardPic4", Control.ControlKind.Text2, 
+            this.CardPic4 = win.GetFirstGroup().AddControl("CardPic4", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 300f, 275f, 52f, 80f);
             if (this.CardPic4 == null) work = false;
             else
             {
-                this.CardPic4.SetFontId("Main");
-                this.CardPic4.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic4.SetFont("Main");
+                this.CardPic4.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic4.SetScale(1, 1);
                 this.CardPic4.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic5 = win.GetFirstGroup().AddButton("CardPic5", Control.ControlKind.Text2, 
+            this.CardPic5 = win.GetFirstGroup().AddControl("CardPic5", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 353f, 275f, 52f, 80f);
             if (this.CardPic5 == null) work = false;
             else
             {
-                this.CardPic5.SetFontId("Main");
-                this.CardPic5.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic5.SetFont("Main");
+                this.CardPic5.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic5.SetScale(1, 1);
                 this.CardPic5.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic6 = win.GetFirstGroup().AddButton("CardPic6", Control.ControlKind.Text2, 
+            this.CardPic6 = win.GetFirstGroup().AddControl("CardPic6", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 406f, 275f, 52f, 80f);
             if (this.CardPic6 == null) work = false;
             else
             {
-                this.CardPic6.SetFontId("Main");
-                this.CardPic6.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic6.SetFont("Main");
+                this.CardPic6.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic6.SetScale(1, 1);
                 this.CardPic6.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic7 = win.GetFirstGroup().AddButton("CardPic7", Control.ControlKind.Text2, 
+            this.CardPic7 = win.GetFirstGroup().AddControl("CardPic7", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 459f, 275f, 52f, 80f);
             if (this.CardPic7 == null) work = false;
             else
             {
-                this.CardPic7.SetFontId("Main");
-                this.CardPic7.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic7.SetFont("Main");
+                this.CardPic7.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic7.SetScale(1, 1);
                 this.CardPic7.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
             // Second row starts 90 lower, at 365, leaving 10 between the 80 high rows; it ends at
             // 445, inside the 450 high window.
-            this.CardPic8 = win.GetFirstGroup().AddButton("CardPic8", Control.ControlKind.Text2, 
+            this.CardPic8 = win.GetFirstGroup().AddControl("CardPic8", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 141f, 365f, 52f, 80f);
             if (this.CardPic8 == null) work = false;
             else
             {
-                this.CardPic8.SetFontId("Main");
-                this.CardPic8.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic8.SetFont("Main");
+                this.CardPic8.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic8.SetScale(1, 1);
                 this.CardPic8.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic9 = win.GetFirstGroup().AddButton("CardPic9", Control.ControlKind.Text2, 
+            this.CardPic9 = win.GetFirstGroup().AddControl("CardPic9", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 194f, 365f, 52f, 80f);
             if (this.CardPic9 == null) work = false;
             else
             {
-                this.CardPic9.SetFontId("Main");
-                this.CardPic9.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic9.SetFont("Main");
+                this.CardPic9.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic9.SetScale(1, 1);
                 this.CardPic9.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic10 = win.GetFirstGroup().AddButton("CardPic10", Control.ControlKind.Text2, 
+            this.CardPic10 = win.GetFirstGroup().AddControl("CardPic10", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 247f, 365f, 52f, 80f);
             if (this.CardPic10 == null) work = false;
             else
             {
-                this.CardPic10.SetFontId("Main");
-                this.CardPic10.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic10.SetFont("Main");
+                this.CardPic10.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic10.SetScale(1, 1);
                 this.CardPic10.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic11 = win.GetFirstGroup().AddButton("CardPic11", Control.ControlKind.Text2, 
+            this.CardPic11 = win.GetFirstGroup().AddControl("CardPic11", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 300f, 365f, 52f, 80f);
             if (this.CardPic11 == null) work = false;
             else
             {
-                this.CardPic11.SetFontId("Main");
-                this.CardPic11.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic11.SetFont("Main");
+                this.CardPic11.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic11.SetScale(1, 1);
                 this.CardPic11.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic12 = win.GetFirstGroup().AddButton("CardPic12", Control.ControlKind.Text2, 
+            this.CardPic12 = win.GetFirstGroup().AddControl("CardPic12", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 353f, 365f, 52f, 80f);
             if (this.CardPic12 == null) work = false;
             else
             {
-                this.CardPic12.SetFontId("Main");
-                this.CardPic12.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic12.SetFont("Main");
+                this.CardPic12.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic12.SetScale(1, 1);
                 this.CardPic12.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic13 = win.GetFirstGroup().AddButton("CardPic13", Control.ControlKind.Text2, 
+            this.CardPic13 = win.GetFirstGroup().AddControl("CardPic13", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 406f, 365f, 52f, 80f);
             if (this.CardPic13 == null) work = false;
             else
             {
-                this.CardPic13.SetFontId("Main");
-                this.CardPic13.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic13.SetFont("Main");
+                this.CardPic13.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic13.SetScale(1, 1);
                 this.CardPic13.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardPic14 = win.GetFirstGroup().AddButton("CardPic14", Control.ControlKind.Text2, 
+            this.CardPic14 = win.GetFirstGroup().AddControl("CardPic14", Control.ControlKind.Text2, 
                 "MWIN_TEXBUT_DEFAULT", "",
                 459.11f, 365f, 52f, 80f);
             if (this.CardPic14 == null) work = false;
             else
             {
-                this.CardPic14.SetFontId("Main");
-                this.CardPic14.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardPic14.SetFont("Main");
+                this.CardPic14.SetColour(1f, 1, 1f, 0.7f);
                 this.CardPic14.SetScale(1, 1);
                 this.CardPic14.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -644,50 +644,50 @@ namespace DeckGenerator
             //
             // BIG PICs
             //
-            this.CardBigPic1 = win.GetFirstGroup().AddButton("CardBigPic1", Control.ControlKind.Text2,
+            this.CardBigPic1 = win.GetFirstGroup().AddControl("CardBigPic1", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 146f, 305f, 88f, 140f);
             if (this.CardBigPic1 == null) work = false;
             else
             {
-                this.CardBigPic1.SetFontId("Main");
-                this.CardBigPic1.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardBigPic1.SetFont("Main");
+                this.CardBigPic1.SetColour(1f, 1, 1f, 0.7f);
                 this.CardBigPic1.SetScale(1, 1);
                 this.CardBigPic1.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardBigPic2 = win.GetFirstGroup().AddButton("CardBigPic2", Control.ControlKind.Text2,
+            this.CardBigPic2 = win.GetFirstGroup().AddControl("CardBigPic2", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 237f, 305f, 88f, 140f);
             if (this.CardBigPic2 == null) work = false;
             else
             {
-                this.CardBigPic2.SetFontId("Main");
-                this.CardBigPic2.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardBigPic2.SetFont("Main");
+                this.CardBigPic2.SetColour(1f, 1, 1f, 0.7f);
                 this.CardBigPic2.SetScale(1, 1);
                 this.CardBigPic2.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardBigPic3 = win.GetFirstGroup().AddButton("CardBigPic3", Control.ControlKind.Text2,
+            this.CardBigPic3 = win.GetFirstGroup().AddControl("CardBigPic3", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 328f, 305f, 88f, 140f);
             if (this.CardBigPic3 == null) work = false;
             else
             {
-                this.CardBigPic3.SetFontId("Main");
-                this.CardBigPic3.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardBigPic3.SetFont("Main");
+                this.CardBigPic3.SetColour(1f, 1, 1f, 0.7f);
                 this.CardBigPic3.SetScale(1, 1);
                 this.CardBigPic3.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardBigPic4 = win.GetFirstGroup().AddButton("CardBigPic4", Control.ControlKind.Text2,
+            this.CardBigPic4 = win.GetFirstGroup().AddControl("CardBigPic4", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 419f, 305f, 88f, 140f);
             if (this.CardBigPic4 == null) work = false;
             else
             {
-                this.CardBigPic4.SetFontId("Main");
-                this.CardBigPic4.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardBigPic4.SetFont("Main");
+                this.CardBigPic4.SetColour(1f, 1, 1f, 0.7f);
                 this.CardBigPic4.SetScale(1, 1);
                 this.CardBigPic4.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -695,26 +695,26 @@ namespace DeckGenerator
 
             // Biggest slots are 129 by 165 and also end at 280 + 165 = 445, overlapping the other
             // slot sets in the same area.
-            this.CardBiggestPic1 = win.GetFirstGroup().AddButton("CardBiggestPic1", Control.ControlKind.Text2,
+            this.CardBiggestPic1 = win.GetFirstGroup().AddControl("CardBiggestPic1", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 187, 280f, 129f, 165f);
             if (this.CardBiggestPic1 == null) work = false;
             else
             {
-                this.CardBiggestPic1.SetFontId("Main");
-                this.CardBiggestPic1.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardBiggestPic1.SetFont("Main");
+                this.CardBiggestPic1.SetColour(1f, 1, 1f, 0.7f);
                 this.CardBiggestPic1.SetScale(1, 1);
                 this.CardBiggestPic1.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
 
-            this.CardBiggestPic2 = win.GetFirstGroup().AddButton("CardBiggestPic2", Control.ControlKind.Text2,
+            this.CardBiggestPic2 = win.GetFirstGroup().AddControl("CardBiggestPic2", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_DEFAULT", "",
                 333f, 280f, 129f, 165f);
             if (this.CardBiggestPic2 == null) work = false;
             else
             {
-                this.CardBiggestPic2.SetFontId("Main");
-                this.CardBiggestPic2.SetTintColour(1f, 1, 1f, 0.7f);
+                this.CardBiggestPic2.SetFont("Main");
+                this.CardBiggestPic2.SetColour(1f, 1, 1f, 0.7f);
                 this.CardBiggestPic2.SetScale(1, 1);
                 this.CardBiggestPic2.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -723,19 +723,19 @@ namespace DeckGenerator
 
             // The note sits top right at y 5, ending at 305 + 330 = 635; the text holds "<>" as
             // written.
-            this.NoteLabel = win.GetFirstGroup().AddButton("Note", Control.ControlKind.Text2,
+            this.NoteLabel = win.GetFirstGroup().AddControl("Note", Control.ControlKind.Text2,
                 "MWIN_TEXBUT_NONE", "This deck is located in <>",
                 305f, 5f, 330f, 15f);
             if (this.NoteLabel == null) work = false;
             else
             {
-                this.NoteLabel.SetFontId("Main");
-                this.NoteLabel.SetTintColour(1f, 1, 1f, 0.7f);
+                this.NoteLabel.SetFont("Main");
+                this.NoteLabel.SetColour(1f, 1, 1f, 0.7f);
                 // Scaled to 0.75 by 0.9 so the longer note fits its 15 high box, smaller than the
                 // 19 high rows.
                 this.NoteLabel.SetScale(0.75f, 0.9f);
                 this.NoteLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-                this.NoteLabel.SetTintRgba(1f, 1, 1f, 0.7511109f);
+                this.NoteLabel.SetTextColour(1f, 1, 1f, 0.7511109f);
             }
 
 

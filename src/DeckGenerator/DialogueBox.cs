@@ -182,19 +182,19 @@ namespace DeckGenerator
 		/// <summary>Set normal colour and alpha.</summary>
 		public void SetColour(float red, float green, float blue, float alpha)
 		{
-			SetTintRgba(red, green, blue, alpha);
+			SetTextColour(red, green, blue, alpha);
 		}
 
 		/// <summary>Set normal colour and alpha.</summary>
 		public void SetColour(Engine.ColourRGB colour, float alpha)
 		{
-			SetTintRgba(colour.R, colour.G, colour.B, alpha);
+			SetTextColour(colour.R, colour.G, colour.B, alpha);
 		}
 
 		/// <summary>Set normal colour and alpha.</summary>
 		public void SetColour(Engine.ColourRGBA colour)
 		{
-			SetTintRgba(colour.R, colour.G, colour.B, colour.A);
+			SetTextColour(colour.R, colour.G, colour.B, colour.A);
 		}
 
 		/// <summary>Set text style.</summary>
@@ -572,10 +572,10 @@ namespace DeckGenerator
 			{
 				// While the scroll bar thumb is held, the swipe must not write to the shared
 				// scroll position, or the two would fight.
-				if (scrollBar == null || !scrollBar.CanActivate2())
+				if (scrollBar == null || !scrollBar.IsDragging())
 				{
 					swipe.Update();
-					state.ScrollPosition.SetValue(swipe.GetValueY());
+					state.ScrollPosition.SetValue(swipe.GetOffsetY());
 					if (scrollBar != null)
 					{
 						scrollBar.ApplyBoundValue(false);
@@ -629,8 +629,8 @@ namespace DeckGenerator
 			TextureButtonManager.ButtonState2 buttonState = ResolveState();
 			ApplyState(buttonState);
 			DrawLines();
-			UpdateScrollBar();
-			DrawFocus();
+			EndClip();
+			NotifyPressed();
 			if (scrollBar != null)
 			{
 				scrollBar.Draw();
@@ -779,11 +779,11 @@ namespace DeckGenerator
 			{
 				if (wasClipping)
 				{
-					UpdateScrollBar();
+					EndClip();
 				}
 				else
 				{
-					UpdateScrollBar();
+					EndClip();
 				}
 			}
 			// The font's drawing is ended only if this call started it. A batch opened by the
@@ -992,17 +992,17 @@ namespace DeckGenerator
 		}
 
 		/// <summary>Check to see if the mouse is over the additional region of the component.</summary>
-		internal override bool CanActivate2()
+		internal override bool IsDragging()
 		{
 			if (scrollBar != null)
 			{
-				return scrollBar.CanActivate2();
+				return scrollBar.IsDragging();
 			}
 			return false;
 		}
 
 		/// <summary>Press key.</summary>
-		internal override bool HandleKeyInput(VirtualKey key)
+		internal override bool HandleCommand(VirtualKey key)
 		{
 			if (!IsReady2())
 			{
@@ -1010,7 +1010,7 @@ namespace DeckGenerator
 			}
 			if (scrollBar != null)
 			{
-				return scrollBar.HandleKeyInput(key);
+				return scrollBar.HandleCommand(key);
 			}
 			return false;
 		}
@@ -1025,14 +1025,14 @@ namespace DeckGenerator
 			case MessageWindowManager.InputKind.None:
 				if (!input.Pressed)
 				{
-					HandleKeyInput(VirtualKey.PageDown);
+					HandleCommand(VirtualKey.PageDown);
 				}
 				return true;
 			case MessageWindowManager.InputKind.Tap:
 			case MessageWindowManager.InputKind.DragStart:
 				if (!input.Pressed)
 				{
-					HandleKeyInput(VirtualKey.PageUp);
+					HandleCommand(VirtualKey.PageUp);
 				}
 				return true;
 			case MessageWindowManager.InputKind.Wheel:
@@ -1043,19 +1043,19 @@ namespace DeckGenerator
 				{
 					if (input.Kind == MessageWindowManager.InputKind.Wheel)
 					{
-						HandleKeyInput(VirtualKey.ArrowUp);
+						HandleCommand(VirtualKey.ArrowUp);
 					}
 					if (input.Kind == MessageWindowManager.InputKind.Hover)
 					{
-						HandleKeyInput(VirtualKey.ArrowDown);
+						HandleCommand(VirtualKey.ArrowDown);
 					}
 					if (input.Kind == MessageWindowManager.InputKind.ShoulderLeft)
 					{
-						HandleKeyInput(VirtualKey.PageUp);
+						HandleCommand(VirtualKey.PageUp);
 					}
 					if (input.Kind == MessageWindowManager.InputKind.ShoulderRight)
 					{
-						HandleKeyInput(VirtualKey.PageDown);
+						HandleCommand(VirtualKey.PageDown);
 					}
 				}
 				return true;

@@ -232,11 +232,11 @@ namespace DeckGenerator
 				HideTexture = null, 
 				ExtraTexture = null, 
 				BackgroundTexture = "MWIN_TEXBUT_NONE", 
-				FontName = "MWIN_FONT_DEFAULT", 
-				IconName = null, 
+				Font = "MWIN_FONT_DEFAULT", 
+				Title = null, 
 				HideButtonText = null, 
 				ExtraButtonText = null, 
-				TitleToken = null, 
+				TitleKey = null, 
 				HideButtonToken = null, 
 				ExtraButtonToken = null
 			};
@@ -314,11 +314,11 @@ namespace DeckGenerator
 			// The left panel spans x 20 to 310 and y 105 to 425 (290 by 320). Every left-side
 			// control sits inside it. For example, the last row at y 400 with height 15 ends at
 			// 415, 10 short of the panel's bottom.
-			BackPanel = MW.GetFirstGroup().AddButton("Bg", Control.ControlKind.Text2, "Back1", "", 20f, 105f, 290f, 320f);
+			BackPanel = MW.GetFirstGroup().AddControl("Bg", Control.ControlKind.Text2, "Back1", "", 20f, 105f, 290f, 320f);
 			if (BackPanel != null)
 			{
-				BackPanel.SetFontId("Main");
-				BackPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+				BackPanel.SetFont("Main");
+				BackPanel.SetColour(1f, 1f, 1f, 0.7f);
 				BackPanel.SetScale(1f, 1f);
 				BackPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -326,26 +326,26 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			WhichLabel = MW.GetFirstGroup().AddButton("WhichText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Edit Part", 56.27f, 110f, 212.45f, 20f);
+			WhichLabel = MW.GetFirstGroup().AddControl("WhichText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Edit Part", 56.27f, 110f, 212.45f, 20f);
 			if (WhichLabel != null)
 			{
-				WhichLabel.SetAutoScale(true);
-				WhichLabel.SetFontId("Main");
-				WhichLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				WhichLabel.SetAutoFit(true);
+				WhichLabel.SetFont("Main");
+				WhichLabel.SetColour(1f, 1f, 1f, 0.7f);
 				WhichLabel.SetScale(1f, 1f);
 				WhichLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				WhichLabel.LookupText("EditBoard_WhichText");
+				WhichLabel.SetTextKey("EditBoard_WhichText");
 			}
 			else
 			{
 				flag = false;
 			}
-			WhichValue = MW.GetFirstGroup().AddButton("Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 25f, 135f, 275f, 20f);
+			WhichValue = MW.GetFirstGroup().AddControl("Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 25f, 135f, 275f, 20f);
 			if (WhichValue != null)
 			{
-				WhichValue.SetAutoScale(true);
-				WhichValue.SetFontId("Main");
-				WhichValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				WhichValue.SetAutoFit(true);
+				WhichValue.SetFont("Main");
+				WhichValue.SetColour(1f, 1f, 1f, 0.7f);
 				WhichValue.SetScale(1f, 1f);
 				WhichValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -355,12 +355,12 @@ namespace DeckGenerator
 			}
 			// The close button runs from x 285 to 310 (285 + 25), so its right edge lines up with
 			// the panel's right edge at 310.
-			CloseButton = MW.GetFirstGroup().AddButton("Close", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "X", 285f, 105f, 25f, 20f);
+			CloseButton = MW.GetFirstGroup().AddControl("Close", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "X", 285f, 105f, 25f, 20f);
 			if (CloseButton != null)
 			{
-				CloseButton.SetAutoScale(true);
-				CloseButton.SetFontId("Main");
-				CloseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				CloseButton.SetAutoFit(true);
+				CloseButton.SetFont("Main");
+				CloseButton.SetColour(1f, 1f, 1f, 0.7f);
 				CloseButton.SetScale(1f, 1f);
 				CloseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -371,24 +371,24 @@ namespace DeckGenerator
 			// Label and field rows share one grid. Labels span x 25 to 95 (width 70) and align
 			// right, and fields span x 100 to 300 (width 200). Rows step down by 20 (170, 190,
 			// 210, ...), which leaves 5 between 15-high rows.
-			TypeLabel = MW.GetFirstGroup().AddButton("TypeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Type", 25f, 170f, 70f, 15f);
+			TypeLabel = MW.GetFirstGroup().AddControl("TypeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Type", 25f, 170f, 70f, 15f);
 			if (TypeLabel != null)
 			{
-				TypeLabel.SetFontId("Main");
-				TypeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				TypeLabel.SetFont("Main");
+				TypeLabel.SetColour(1f, 1f, 1f, 0.7f);
 				TypeLabel.SetScale(0.75f, 0.9f);
 				TypeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				TypeLabel.LookupText("EditBoard_TypeText");
+				TypeLabel.SetTextKey("EditBoard_TypeText");
 			}
 			else
 			{
 				flag = false;
 			}
-			TypeValue = MW.GetFirstGroup().AddButton("SeType", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 170f, 200f, 15f);
+			TypeValue = MW.GetFirstGroup().AddControl("SeType", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 170f, 200f, 15f);
 			if (TypeValue != null)
 			{
-				TypeValue.SetFontId("Main");
-				TypeValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				TypeValue.SetFont("Main");
+				TypeValue.SetColour(1f, 1f, 1f, 0.7f);
 				TypeValue.SetScale(0.75f, 0.9f);
 				TypeValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -396,24 +396,24 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			ShapeLabel = MW.GetFirstGroup().AddButton("ShapeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape", 25f, 190f, 70f, 15f);
+			ShapeLabel = MW.GetFirstGroup().AddControl("ShapeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape", 25f, 190f, 70f, 15f);
 			if (ShapeLabel != null)
 			{
-				ShapeLabel.SetFontId("Main");
-				ShapeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				ShapeLabel.SetFont("Main");
+				ShapeLabel.SetColour(1f, 1f, 1f, 0.7f);
 				ShapeLabel.SetScale(0.75f, 0.9f);
 				ShapeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				ShapeLabel.LookupText("EditBoard_ShapeText");
+				ShapeLabel.SetTextKey("EditBoard_ShapeText");
 			}
 			else
 			{
 				flag = false;
 			}
-			ShapeValue = MW.GetFirstGroup().AddButton("Shape", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 190f, 200f, 15f);
+			ShapeValue = MW.GetFirstGroup().AddControl("Shape", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 190f, 200f, 15f);
 			if (ShapeValue != null)
 			{
-				ShapeValue.SetFontId("Main");
-				ShapeValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				ShapeValue.SetFont("Main");
+				ShapeValue.SetColour(1f, 1f, 1f, 0.7f);
 				ShapeValue.SetScale(0.75f, 0.9f);
 				ShapeValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -421,14 +421,14 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			FileLabel = MW.GetFirstGroup().AddButton("FileText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "File", 25f, 210f, 70f, 15f);
+			FileLabel = MW.GetFirstGroup().AddControl("FileText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "File", 25f, 210f, 70f, 15f);
 			if (FileLabel != null)
 			{
-				FileLabel.SetFontId("Main");
-				FileLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				FileLabel.SetFont("Main");
+				FileLabel.SetColour(1f, 1f, 1f, 0.7f);
 				FileLabel.SetScale(0.75f, 0.9f);
 				FileLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				FileLabel.LookupText("EditBoard_FileText");
+				FileLabel.SetTextKey("EditBoard_FileText");
 			}
 			else
 			{
@@ -437,11 +437,11 @@ namespace DeckGenerator
 			// The file name button spans x 100 to 235 and the Browse button x 245 to 300, both on
 			// row y 210. The Textures dropdown below covers the full 100 to 300 span on that same
 			// row, so these controls overlap.
-			FileName = MW.GetFirstGroup().AddButton("Filename", Control.ControlKind.Button, "Black2", "", 100f, 210f, 135f, 15f);
+			FileName = MW.GetFirstGroup().AddControl("Filename", Control.ControlKind.Button, "Black2", "", 100f, 210f, 135f, 15f);
 			if (FileName != null)
 			{
-				FileName.SetFontId("Main");
-				FileName.SetTintColour(1f, 1f, 1f, 0.7f);
+				FileName.SetFont("Main");
+				FileName.SetColour(1f, 1f, 1f, 0.7f);
 				FileName.SetScale(0.75f, 0.9f);
 				FileName.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -449,11 +449,11 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			Textures = MW.GetFirstGroup().AddButton("Textures", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 100f, 210f, 200f, 15f);
+			Textures = MW.GetFirstGroup().AddControl("Textures", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 100f, 210f, 200f, 15f);
 			if (Textures != null)
 			{
-				Textures.SetFontId("Main");
-				Textures.SetTintColour(1f, 1f, 1f, 0.7f);
+				Textures.SetFont("Main");
+				Textures.SetColour(1f, 1f, 1f, 0.7f);
 				Textures.SetScale(0.75f, 0.9f);
 				Textures.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -461,24 +461,24 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			LitLabel = MW.GetFirstGroup().AddButton("LitText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lighting", 25f, 230f, 70f, 15f);
+			LitLabel = MW.GetFirstGroup().AddControl("LitText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lighting", 25f, 230f, 70f, 15f);
 			if (LitLabel != null)
 			{
-				LitLabel.SetFontId("Main");
-				LitLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				LitLabel.SetFont("Main");
+				LitLabel.SetColour(1f, 1f, 1f, 0.7f);
 				LitLabel.SetScale(0.75f, 0.9f);
 				LitLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				LitLabel.LookupText("Lights_Title");
+				LitLabel.SetTextKey("Lights_Title");
 			}
 			else
 			{
 				flag = false;
 			}
-			LitValue = MW.GetFirstGroup().AddButton("Lit", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 230f, 200f, 15f);
+			LitValue = MW.GetFirstGroup().AddControl("Lit", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 230f, 200f, 15f);
 			if (LitValue != null)
 			{
-				LitValue.SetFontId("Main");
-				LitValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				LitValue.SetFont("Main");
+				LitValue.SetColour(1f, 1f, 1f, 0.7f);
 				LitValue.SetScale(0.75f, 0.9f);
 				LitValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -486,24 +486,24 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			GradientLabel = MW.GetFirstGroup().AddButton("GradientText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Gradient", 25f, 250f, 70f, 15f);
+			GradientLabel = MW.GetFirstGroup().AddControl("GradientText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Gradient", 25f, 250f, 70f, 15f);
 			if (GradientLabel != null)
 			{
-				GradientLabel.SetFontId("Main");
-				GradientLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				GradientLabel.SetFont("Main");
+				GradientLabel.SetColour(1f, 1f, 1f, 0.7f);
 				GradientLabel.SetScale(0.75f, 0.9f);
 				GradientLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				GradientLabel.LookupText("EditBoard_GradientText");
+				GradientLabel.SetTextKey("EditBoard_GradientText");
 			}
 			else
 			{
 				flag = false;
 			}
-			GradientValue = MW.GetFirstGroup().AddButton("Gradient", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 250f, 200f, 15f);
+			GradientValue = MW.GetFirstGroup().AddControl("Gradient", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 250f, 200f, 15f);
 			if (GradientValue != null)
 			{
-				GradientValue.SetFontId("Main");
-				GradientValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				GradientValue.SetFont("Main");
+				GradientValue.SetColour(1f, 1f, 1f, 0.7f);
 				GradientValue.SetScale(0.75f, 0.9f);
 				GradientValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -511,14 +511,14 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			BrowseButton = MW.GetFirstGroup().AddButton("Browse", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Browse...", 245f, 210f, 55f, 15f);
+			BrowseButton = MW.GetFirstGroup().AddControl("Browse", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Browse...", 245f, 210f, 55f, 15f);
 			if (BrowseButton != null)
 			{
-				BrowseButton.SetFontId("Main");
-				BrowseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				BrowseButton.SetFont("Main");
+				BrowseButton.SetColour(1f, 1f, 1f, 0.7f);
 				BrowseButton.SetScale(0.75f, 0.9f);
 				BrowseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				BrowseButton.LookupText("EditBoard_Browse");
+				BrowseButton.SetTextKey("EditBoard_Browse");
 			}
 			else
 			{
@@ -526,24 +526,24 @@ namespace DeckGenerator
 			}
 			// The colour rows are 30 high, so they step by 35 (270, then 305), and the tiling rows
 			// start at 340 = 305 + 30 + 5.
-			Colour1Label = MW.GetFirstGroup().AddButton("Colour1Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 1", 25f, 270f, 70f, 30f);
+			Colour1Label = MW.GetFirstGroup().AddControl("Colour1Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 1", 25f, 270f, 70f, 30f);
 			if (Colour1Label != null)
 			{
-				Colour1Label.SetFontId("Main");
-				Colour1Label.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour1Label.SetFont("Main");
+				Colour1Label.SetColour(1f, 1f, 1f, 0.7f);
 				Colour1Label.SetScale(0.75f, 0.9f);
 				Colour1Label.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				Colour1Label.LookupText("EditBoard_Colour1Text");
+				Colour1Label.SetTextKey("EditBoard_Colour1Text");
 			}
 			else
 			{
 				flag = false;
 			}
-			Colour1Value = MW.GetFirstGroup().AddEdgeButton("Colour1", "MWIN_TEXBUT_DEFAULT", " ", 100f, 270f, 200f, 30f);
+			Colour1Value = MW.GetFirstGroup().AddColourPicker("Colour1", "MWIN_TEXBUT_DEFAULT", " ", 100f, 270f, 200f, 30f);
 			if (Colour1Value != null)
 			{
-				Colour1Value.SetFontId("Main");
-				Colour1Value.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour1Value.SetFont("Main");
+				Colour1Value.SetColour(1f, 1f, 1f, 0.7f);
 				Colour1Value.SetScale(0.75f, 0.9f);
 				Colour1Value.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -551,24 +551,24 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			Colour2Label = MW.GetFirstGroup().AddButton("Colour2Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 2", 25f, 305f, 70f, 30f);
+			Colour2Label = MW.GetFirstGroup().AddControl("Colour2Text", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Colour 2", 25f, 305f, 70f, 30f);
 			if (Colour2Label != null)
 			{
-				Colour2Label.SetFontId("Main");
-				Colour2Label.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour2Label.SetFont("Main");
+				Colour2Label.SetColour(1f, 1f, 1f, 0.7f);
 				Colour2Label.SetScale(0.75f, 0.9f);
 				Colour2Label.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				Colour2Label.LookupText("EditBoard_Colour2Text");
+				Colour2Label.SetTextKey("EditBoard_Colour2Text");
 			}
 			else
 			{
 				flag = false;
 			}
-			Colour2Value = MW.GetFirstGroup().AddEdgeButton("Colour2", "MWIN_TEXBUT_DEFAULT", " ", 100f, 305f, 200f, 30f);
+			Colour2Value = MW.GetFirstGroup().AddColourPicker("Colour2", "MWIN_TEXBUT_DEFAULT", " ", 100f, 305f, 200f, 30f);
 			if (Colour2Value != null)
 			{
-				Colour2Value.SetFontId("Main");
-				Colour2Value.SetTintColour(1f, 1f, 1f, 0.7f);
+				Colour2Value.SetFont("Main");
+				Colour2Value.SetColour(1f, 1f, 1f, 0.7f);
 				Colour2Value.SetScale(0.75f, 0.9f);
 				Colour2Value.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -576,24 +576,24 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			XTilingLabel = MW.GetFirstGroup().AddButton("XTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Horz. Tiling", 25f, 340f, 70f, 15f);
+			XTilingLabel = MW.GetFirstGroup().AddControl("XTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Horz. Tiling", 25f, 340f, 70f, 15f);
 			if (XTilingLabel != null)
 			{
-				XTilingLabel.SetFontId("Main");
-				XTilingLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				XTilingLabel.SetFont("Main");
+				XTilingLabel.SetColour(1f, 1f, 1f, 0.7f);
 				XTilingLabel.SetScale(0.75f, 0.9f);
 				XTilingLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				XTilingLabel.LookupText("EditBoard_XTilingText");
+				XTilingLabel.SetTextKey("EditBoard_XTilingText");
 			}
 			else
 			{
 				flag = false;
 			}
-			XTilingValue = MW.GetFirstGroup().AddButton("XTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 340f, 200f, 15f);
+			XTilingValue = MW.GetFirstGroup().AddControl("XTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 340f, 200f, 15f);
 			if (XTilingValue != null)
 			{
-				XTilingValue.SetFontId("Main");
-				XTilingValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				XTilingValue.SetFont("Main");
+				XTilingValue.SetColour(1f, 1f, 1f, 0.7f);
 				XTilingValue.SetScale(0.75f, 0.9f);
 				XTilingValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -601,24 +601,24 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			YTilingLabel = MW.GetFirstGroup().AddButton("YTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Vert. Tiling", 25f, 360f, 70f, 15f);
+			YTilingLabel = MW.GetFirstGroup().AddControl("YTilingText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Vert. Tiling", 25f, 360f, 70f, 15f);
 			if (YTilingLabel != null)
 			{
-				YTilingLabel.SetFontId("Main");
-				YTilingLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				YTilingLabel.SetFont("Main");
+				YTilingLabel.SetColour(1f, 1f, 1f, 0.7f);
 				YTilingLabel.SetScale(0.75f, 0.9f);
 				YTilingLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				YTilingLabel.LookupText("EditBoard_YTilingText");
+				YTilingLabel.SetTextKey("EditBoard_YTilingText");
 			}
 			else
 			{
 				flag = false;
 			}
-			YTilingValue = MW.GetFirstGroup().AddButton("YTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 360f, 200f, 15f);
+			YTilingValue = MW.GetFirstGroup().AddControl("YTiling", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 100f, 360f, 200f, 15f);
 			if (YTilingValue != null)
 			{
-				YTilingValue.SetFontId("Main");
-				YTilingValue.SetTintColour(1f, 1f, 1f, 0.7f);
+				YTilingValue.SetFont("Main");
+				YTilingValue.SetColour(1f, 1f, 1f, 0.7f);
 				YTilingValue.SetScale(0.75f, 0.9f);
 				YTilingValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -626,14 +626,14 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			ExtraSizeLabel = MW.GetFirstGroup().AddButton("ExtraSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Size", 25f, 380f, 70f, 15f);
+			ExtraSizeLabel = MW.GetFirstGroup().AddControl("ExtraSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Size", 25f, 380f, 70f, 15f);
 			if (ExtraSizeLabel != null)
 			{
-				ExtraSizeLabel.SetFontId("Main");
-				ExtraSizeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraSizeLabel.SetFont("Main");
+				ExtraSizeLabel.SetColour(1f, 1f, 1f, 0.7f);
 				ExtraSizeLabel.SetScale(0.75f, 0.9f);
 				ExtraSizeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				ExtraSizeLabel.LookupText("EditBoard_ExtraSizeText");
+				ExtraSizeLabel.SetTextKey("EditBoard_ExtraSizeText");
 			}
 			else
 			{
@@ -642,11 +642,11 @@ namespace DeckGenerator
 			// The size rows split the 200-wide field into two 85-wide sliders at x 100 and 190 (a
 			// 5 gap) and a 15-wide "?" button at 285. That button ends at 300, the same right edge
 			// as the full-width fields.
-			ExtraWidth = MW.GetFirstGroup().AddLabelButton("ExtraWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 380f, 85f, 15f);
+			ExtraWidth = MW.GetFirstGroup().AddSlider("ExtraWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 380f, 85f, 15f);
 			if (ExtraWidth != null)
 			{
-				ExtraWidth.SetFontId("Main");
-				ExtraWidth.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraWidth.SetFont("Main");
+				ExtraWidth.SetColour(1f, 1f, 1f, 0.7f);
 				ExtraWidth.SetScale(0.75f, 0.9f);
 				ExtraWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -654,11 +654,11 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			ExtraHeight = MW.GetFirstGroup().AddLabelButton("ExtraHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 380f, 85f, 15f);
+			ExtraHeight = MW.GetFirstGroup().AddSlider("ExtraHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 380f, 85f, 15f);
 			if (ExtraHeight != null)
 			{
-				ExtraHeight.SetFontId("Main");
-				ExtraHeight.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraHeight.SetFont("Main");
+				ExtraHeight.SetColour(1f, 1f, 1f, 0.7f);
 				ExtraHeight.SetScale(0.75f, 0.9f);
 				ExtraHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -666,11 +666,11 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			ExtraSizeInfo = MW.GetFirstGroup().AddButton("ExtraSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 380f, 15f, 15f);
+			ExtraSizeInfo = MW.GetFirstGroup().AddControl("ExtraSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 380f, 15f, 15f);
 			if (ExtraSizeInfo != null)
 			{
-				ExtraSizeInfo.SetFontId("Main");
-				ExtraSizeInfo.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExtraSizeInfo.SetFont("Main");
+				ExtraSizeInfo.SetColour(1f, 1f, 1f, 0.7f);
 				ExtraSizeInfo.SetScale(1f, 1f);
 				ExtraSizeInfo.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -680,11 +680,11 @@ namespace DeckGenerator
 			}
 			// The preview area sits to the right of the panel, from x 330 to 620 and y 105 to 375.
 			// This leaves 20 to the window's 640 width, matching the panel's 20 left margin.
-			RenderBackground = MW.GetFirstGroup().AddButton("RenderBg", Control.ControlKind.Text2, "Back3", "", 330f, 105f, 290f, 270f);
+			RenderBackground = MW.GetFirstGroup().AddControl("RenderBg", Control.ControlKind.Text2, "Back3", "", 330f, 105f, 290f, 270f);
 			if (RenderBackground != null)
 			{
-				RenderBackground.SetFontId("Main");
-				RenderBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+				RenderBackground.SetFont("Main");
+				RenderBackground.SetColour(1f, 1f, 1f, 0.7f);
 				RenderBackground.SetScale(1f, 1f);
 				RenderBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -692,24 +692,24 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			PlayingAreaSizeLabel = MW.GetFirstGroup().AddButton("PlayingAreaSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Playing Area", 25f, 400f, 70f, 15f);
+			PlayingAreaSizeLabel = MW.GetFirstGroup().AddControl("PlayingAreaSizeText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Playing Area", 25f, 400f, 70f, 15f);
 			if (PlayingAreaSizeLabel != null)
 			{
-				PlayingAreaSizeLabel.SetFontId("Main");
-				PlayingAreaSizeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaSizeLabel.SetFont("Main");
+				PlayingAreaSizeLabel.SetColour(1f, 1f, 1f, 0.7f);
 				PlayingAreaSizeLabel.SetScale(0.75f, 0.9f);
 				PlayingAreaSizeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				PlayingAreaSizeLabel.LookupText("EditBoard_PlayingAreaSizeText");
+				PlayingAreaSizeLabel.SetTextKey("EditBoard_PlayingAreaSizeText");
 			}
 			else
 			{
 				flag = false;
 			}
-			PlayingAreaWidth = MW.GetFirstGroup().AddLabelButton("PlayingAreaWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 400f, 85f, 15f);
+			PlayingAreaWidth = MW.GetFirstGroup().AddSlider("PlayingAreaWidth", "MWIN_TEXBUT_DEFAULT", "", 100f, 400f, 85f, 15f);
 			if (PlayingAreaWidth != null)
 			{
-				PlayingAreaWidth.SetFontId("Main");
-				PlayingAreaWidth.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaWidth.SetFont("Main");
+				PlayingAreaWidth.SetColour(1f, 1f, 1f, 0.7f);
 				PlayingAreaWidth.SetScale(0.75f, 0.9f);
 				PlayingAreaWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -717,11 +717,11 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			PlayingAreaHeight = MW.GetFirstGroup().AddLabelButton("PlayingAreaHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 400f, 85f, 15f);
+			PlayingAreaHeight = MW.GetFirstGroup().AddSlider("PlayingAreaHeight", "MWIN_TEXBUT_DEFAULT", "", 190f, 400f, 85f, 15f);
 			if (PlayingAreaHeight != null)
 			{
-				PlayingAreaHeight.SetFontId("Main");
-				PlayingAreaHeight.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaHeight.SetFont("Main");
+				PlayingAreaHeight.SetColour(1f, 1f, 1f, 0.7f);
 				PlayingAreaHeight.SetScale(0.75f, 0.9f);
 				PlayingAreaHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -729,11 +729,11 @@ namespace DeckGenerator
 			{
 				flag = false;
 			}
-			PlayingAreaSizeInfo = MW.GetFirstGroup().AddButton("PlayingAreaSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 400f, 15f, 15f);
+			PlayingAreaSizeInfo = MW.GetFirstGroup().AddControl("PlayingAreaSizeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 285f, 400f, 15f, 15f);
 			if (PlayingAreaSizeInfo != null)
 			{
-				PlayingAreaSizeInfo.SetFontId("Main");
-				PlayingAreaSizeInfo.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayingAreaSizeInfo.SetFont("Main");
+				PlayingAreaSizeInfo.SetColour(1f, 1f, 1f, 0.7f);
 				PlayingAreaSizeInfo.SetScale(1f, 1f);
 				PlayingAreaSizeInfo.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}

@@ -205,11 +205,11 @@ namespace DeckGenerator
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				IconName = null,
-				TitleToken = null,
+				Title = null,
+				TitleKey = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				ExtraButtonText = null,
@@ -269,8 +269,8 @@ namespace DeckGenerator
 			this.FrameControl = window.GetFirstGroup().AddFrameButton("Frame1", "MWIN_TEXBUT_DEFAULT", "", 40f, 30f, 560f, 420f);
 			if (this.FrameControl != null)
 			{
-				this.FrameControl.SetFontId("Main");
-				this.FrameControl.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.FrameControl.SetFont("Main");
+				this.FrameControl.SetColour(1f, 1f, 1f, 0.7f);
 				this.FrameControl.SetScale(1f, 1f);
 				this.FrameControl.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -281,27 +281,27 @@ namespace DeckGenerator
 			
 			// The fixed text is shown until the text id is set; the id then supplies the localized
 			// title.
-			this.TitleLabel = window.GetFirstGroup().AddButton("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Choose File", 170f, 40f, 300f, 20f);
+			this.TitleLabel = window.GetFirstGroup().AddControl("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Choose File", 170f, 40f, 300f, 20f);
 			
 			if (this.TitleLabel != null)
 			{
-				this.TitleLabel.SetAutoScale(true);
-				this.TitleLabel.SetFontId("Main");
-				this.TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f);
+				this.TitleLabel.SetAutoFit(true);
+				this.TitleLabel.SetFont("Main");
+				this.TitleLabel.SetColour(1f, 1f, 1f, 0.75f);
 				this.TitleLabel.SetScale(1.3f, 1.42f);
 				this.TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				this.TitleLabel.LookupText("GetFile_Title");
+				this.TitleLabel.SetTextKey("GetFile_Title");
 			}
 			else
 			{
 				allAdded = false;
 			}
 			
-			this.DrivesList = window.GetFirstGroup().AddButton("Drives", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 55f, 105f, 85f, 295f);
+			this.DrivesList = window.GetFirstGroup().AddControl("Drives", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 55f, 105f, 85f, 295f);
 			if (this.DrivesList != null)
 			{
-				this.DrivesList.SetFontId("Main");
-				this.DrivesList.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.DrivesList.SetFont("Main");
+				this.DrivesList.SetColour(1f, 1f, 1f, 0.7f);
 				this.DrivesList.SetScale(1f, 1f);
 				this.DrivesList.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -309,11 +309,11 @@ namespace DeckGenerator
 			{
 				allAdded = false;
 			}
-			this.FilesList = window.GetFirstGroup().AddButton("Files", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 145f, 105f, 305f, 295f);
+			this.FilesList = window.GetFirstGroup().AddControl("Files", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 145f, 105f, 305f, 295f);
 			if (this.FilesList != null)
 			{
-				this.FilesList.SetFontId("Main");
-				this.FilesList.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.FilesList.SetFont("Main");
+				this.FilesList.SetColour(1f, 1f, 1f, 0.7f);
 				this.FilesList.SetScale(1f, 1f);
 				this.FilesList.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -321,24 +321,24 @@ namespace DeckGenerator
 			{
 				allAdded = false;
 			}
-			this.OkButton = window.GetFirstGroup().AddButton("Ok", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 235f, 410f, 70f, 25f);
+			this.OkButton = window.GetFirstGroup().AddControl("Ok", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 235f, 410f, 70f, 25f);
 			if (this.OkButton != null)
 			{
-				this.OkButton.SetFontId("Main");
-				this.OkButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.OkButton.SetFont("Main");
+				this.OkButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.OkButton.SetScale(1f, 1f);
 				this.OkButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				this.OkButton.LookupText("Common_ButtonOk");
+				this.OkButton.SetTextKey("Common_ButtonOk");
 			}
 			else
 			{
 				allAdded = false;
 			}
-			this.DirectoryLabel = window.GetFirstGroup().AddButton("Dir", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "unset", 55f, 75f, 400f, 25f);
+			this.DirectoryLabel = window.GetFirstGroup().AddControl("Dir", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "unset", 55f, 75f, 400f, 25f);
 			if (this.DirectoryLabel != null)
 			{
-				this.DirectoryLabel.SetFontId("Main");
-				this.DirectoryLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.DirectoryLabel.SetFont("Main");
+				this.DirectoryLabel.SetColour(1f, 1f, 1f, 0.7f);
 				this.DirectoryLabel.SetScale(1f, 1f);
 				this.DirectoryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -347,11 +347,11 @@ namespace DeckGenerator
 				allAdded = false;
 			}
 			
-			this.PreviewPanel = window.GetFirstGroup().AddButton("Preview", Control.ControlKind.Text2, "Black", "", 460f, 170f, 125f, 140f);
+			this.PreviewPanel = window.GetFirstGroup().AddControl("Preview", Control.ControlKind.Text2, "Black", "", 460f, 170f, 125f, 140f);
 			if (this.PreviewPanel != null)
 			{
-				this.PreviewPanel.SetFontId("Main");
-				this.PreviewPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.PreviewPanel.SetFont("Main");
+				this.PreviewPanel.SetColour(1f, 1f, 1f, 0.7f);
 				this.PreviewPanel.SetScale(1f, 1f);
 				this.PreviewPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -360,14 +360,14 @@ namespace DeckGenerator
 				allAdded = false;
 			}
 
-			this.CancelButton = window.GetFirstGroup().AddButton("Cancel", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 335f, 410f, 70f, 25f);
+			this.CancelButton = window.GetFirstGroup().AddControl("Cancel", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 335f, 410f, 70f, 25f);
 			if (this.CancelButton != null)
 			{
-				this.CancelButton.SetFontId("Main");
-				this.CancelButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.CancelButton.SetFont("Main");
+				this.CancelButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.CancelButton.SetScale(1f, 1f);
 				this.CancelButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				this.CancelButton.LookupText("Popup_Cancel");
+				this.CancelButton.SetTextKey("Popup_Cancel");
 			}
 			else
 			{

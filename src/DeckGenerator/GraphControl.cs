@@ -2346,7 +2346,7 @@ namespace DeckGenerator
 			if(!CanBeClicked())
 				return;
 
-			base.B(ResolveState());
+			base.DrawCurrentState(ResolveState());
 
 			RefreshBounds();
 

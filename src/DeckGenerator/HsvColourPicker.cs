@@ -46,7 +46,7 @@ namespace DeckGenerator
             if (Host.IsOpen())
             {
                 CreateSliders();
-                IsValid();
+                CreateTextures();
             }
             // Until the sliders exist, reset values stay in hsv alone.
             if (sliders[0] != null)
@@ -55,10 +55,10 @@ namespace DeckGenerator
             }
         }
 
-        internal override bool IsValid()
+        internal override bool CreateTextures()
         {
             // If the base fails, no bar textures or buffers are created.
-            if (!base.IsValid())
+            if (!base.CreateTextures())
             {
                 return false;
             }
@@ -138,7 +138,7 @@ namespace DeckGenerator
                         // The owner link and handler index i let OnSliderChanged know which bar
                         // moved.
                         sliders[i].Parent = this;
-                        sliders[i].SetIndexedCallback(OnSliderChanged, i, 0, false);
+                        sliders[i].SetClickHandler(OnSliderChanged, i, 0, false);
                         sliders[i].SetUniformScale(0.6f);
                     }
                 }
@@ -435,7 +435,7 @@ namespace DeckGenerator
             int held = -1;
             for (int i = 0; i < 3; i++)
             {
-                if (sliders[i] != null && sliders[i].CanActivate2())
+                if (sliders[i] != null && sliders[i].IsDragging())
                 {
                     DragState = 1;
                     held = i;
@@ -447,7 +447,7 @@ namespace DeckGenerator
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    if (sliders[i] != null && i != rm && ((Core.Control)sliders[i]).IsActiveNow() && !CanActivate2())
+                    if (sliders[i] != null && i != rm && ((Core.Control)sliders[i]).IsHovered() && !IsDragging())
                     {
                         sliders[i].Release();
                     }
@@ -462,7 +462,7 @@ namespace DeckGenerator
             if (rm >= 0)
             {
                 // The hovered slider is activated if needed and then dragged.
-                if (!((Core.Control)sliders[rm]).IsActiveNow())
+                if (!((Core.Control)sliders[rm]).IsHovered())
                 {
                     sliders[rm].Press();
                 }
@@ -472,11 +472,11 @@ namespace DeckGenerator
             return false;
         }
 
-        internal override bool CanActivate2()
+        internal override bool IsDragging()
         {
             for (int i = 0; i < 3; i++)
             {
-                if (sliders[i] != null && sliders[i].CanActivate2())
+                if (sliders[i] != null && sliders[i].IsDragging())
                 {
                     return true;
                 }
@@ -484,7 +484,7 @@ namespace DeckGenerator
             return false;
         }
 
-        internal override bool HandleKeyInput(VirtualKey _act)
+        internal override bool HandleCommand(VirtualKey _act)
         {
             return false;
         }
@@ -647,7 +647,7 @@ namespace DeckGenerator
                 {
                     // The event is marked continuous while any slider is still held, so a receiver
                     // can tell a drag in progress from a final value.
-                    if (sliders[i].CanActivate2())
+                    if (sliders[i].IsDragging())
                     {
                         gMessage.InProgress = true;
                     }

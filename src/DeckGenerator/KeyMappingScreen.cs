@@ -200,10 +200,10 @@ namespace DeckGenerator
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				TitleToken = null,
-				IconName = null,
+				TitleKey = null,
+				Title = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
 				HideButtonText = null,
@@ -261,34 +261,34 @@ namespace DeckGenerator
 
 			// The panel spans x 90.5 to 549.5, which is centred in the 640 width ((640 - 459) / 2
 			// = 90.5). It runs from y 87 to 387.
-			Background = d.GetFirstGroup ().AddButton ("Bg", Core.Control.ControlKind.Text2, "Back1", "", 90.5f, 87f, 459f, 300f);
+			Background = d.GetFirstGroup ().AddControl ("Bg", Core.Control.ControlKind.Text2, "Back1", "", 90.5f, 87f, 459f, 300f);
 			if (Background != null) {
-				Background.SetFontId ("Main");
-				Background.SetTintColour (1f, 1f, 1f, 0.7f);
+				Background.SetFont ("Main");
+				Background.SetColour (1f, 1f, 1f, 0.7f);
 				Background.SetScale (1f, 1f);
 				Background.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 			} else {
 				e = false;
 			}
 
-			NoteLabel = d.GetFirstGroup ().AddButton ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "The following keys can be used while playing a game:", 95.5f, 93f, 449f, 16f);
+			NoteLabel = d.GetFirstGroup ().AddControl ("Note", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "The following keys can be used while playing a game:", 95.5f, 93f, 449f, 16f);
 			if (NoteLabel != null) {
-				NoteLabel.SetFontId ("Main");
-				NoteLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				NoteLabel.SetFont ("Main");
+				NoteLabel.SetColour (1f, 1f, 1f, 0.7f);
 				NoteLabel.SetScale (1f, 1f);
 				NoteLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				NoteLabel.LookupText ("Keys_Note");
+				NoteLabel.SetTextKey ("Keys_Note");
 			} else {
 				e = false;
 			}
 
 			// The inner panel is 448x272 at (96, 110). It sits inside "Bg" with a margin of 5.5 on
 			// the left and 5 at the bottom (110 + 272 = 382, against 387).
-			TextBackground = d.GetFirstGroup ().AddButton ("TextBg", Core.Control.ControlKind.Text2, "Black", "", 96f, 110f, 448f, 272f);
+			TextBackground = d.GetFirstGroup ().AddControl ("TextBg", Core.Control.ControlKind.Text2, "Black", "", 96f, 110f, 448f, 272f);
 			if (TextBackground != null) {
-				TextBackground.SetFontId ("Main");
-				TextBackground.SetTintColour (1f, 1f, 1f, 0.7f);
+				TextBackground.SetFont ("Main");
+				TextBackground.SetColour (1f, 1f, 1f, 0.7f);
 				TextBackground.SetScale (1f, 1f);
 				TextBackground.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -297,10 +297,10 @@ namespace DeckGenerator
 
 			// The table runs from 108.49 to 531.52 across and from 117.64 to 345.3 down. It
 			// therefore ends above the button, which starts at 354.49.
-			Mappings = d.GetFirstGroup ().AddHeaderButton ("Mappings", "MWIN_TEXBUT_DEFAULT", 108.49f, 117.64f, 423.03f, 227.66f);
+			Mappings = d.GetFirstGroup ().AddTable ("Mappings", "MWIN_TEXBUT_DEFAULT", 108.49f, 117.64f, 423.03f, 227.66f);
 			if (Mappings != null) {
-				Mappings.SetFontId ("Main");
-				Mappings.SetTintColour (1f, 1f, 1f, 0.7f);
+				Mappings.SetFont ("Main");
+				Mappings.SetColour (1f, 1f, 1f, 0.7f);
 				Mappings.SetScale (1f, 1f);
 				Mappings.SetAlignment (App.TextRenderer.HorizontalAlignment.Left);
 			} else {
@@ -309,19 +309,19 @@ namespace DeckGenerator
 
 			// The right edge is 396.24 + 135.27 = 531.51, which lines the button up with the
 			// table's right edge. The 0.9 scale and auto-size below can change the drawn size.
-			MouseControlsButton = d.GetFirstGroup ().AddButton ("MouseControls", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Mouse Controls", 396.24f, 354.49f, 135.27f, 20f);
+			MouseControlsButton = d.GetFirstGroup ().AddControl ("MouseControls", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Mouse Controls", 396.24f, 354.49f, 135.27f, 20f);
 			if (MouseControlsButton != null) {
-				MouseControlsButton.SetAutoScale (true);
+				MouseControlsButton.SetAutoFit (true);
 
-				MouseControlsButton.SetFontId ("Main");
-				MouseControlsButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				MouseControlsButton.SetFont ("Main");
+				MouseControlsButton.SetColour (1f, 1f, 1f, 0.7f);
 				MouseControlsButton.SetScale (0.9f, 0.9f);
 				MouseControlsButton.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
-				MouseControlsButton.LookupText ("Keys_ExtraMouseControls");
+				MouseControlsButton.SetTextKey ("Keys_ExtraMouseControls");
 				// The hover alpha of 0.907 is brighter than the 0.7 resting alpha, which is how
 				// the button shows it is under the pointer.
-				MouseControlsButton.SetTintRgba (1f, 1f, 1f, 0.907f);
+				MouseControlsButton.SetTextColour (1f, 1f, 1f, 0.907f);
 			} else {
 				e = false;
 			}

@@ -393,7 +393,7 @@ namespace DeckGenerator
             this.MainWindow = null;
             // All layouts use the same 640 by 480 window at the origin with no title bar, drag or
             // extra buttons; the widget coordinates below are laid out in that space.
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is set to Desktop before the window is added, even when this is
             // called as the fallback for an unknown layout.
             c.SetLayout(App.AppGame.Layout.Desktop);
@@ -449,12 +449,12 @@ namespace DeckGenerator
             // failed.
             bool ok = true;
             // Background.
-            this.BackgroundWidget = w.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
+            this.BackgroundWidget = w.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
             // The background covers the whole 640 by 480 window at full opacity.
             if (this.BackgroundWidget != null)
             {
-                this.BackgroundWidget.SetFontId("Main");
-                this.BackgroundWidget.SetTintColour(1f, 1f, 1f, 1f);
+                this.BackgroundWidget.SetFont("Main");
+                this.BackgroundWidget.SetColour(1f, 1f, 1f, 1f);
                 this.BackgroundWidget.SetScale(1f, 1f);
                 this.BackgroundWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -463,13 +463,13 @@ namespace DeckGenerator
                 ok = false;
             }
 // Title for the input.
-            this.TitleWidget = w.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 100f, 10f, 440f, 40f);
+            this.TitleWidget = w.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 100f, 10f, 440f, 40f);
             // Title, message and text rows share x 100 and width 440, stacked 40 high from y 10,
             // 50 and 90, so each starts where the previous ends.
             if (this.TitleWidget != null)
             {
-                this.TitleWidget.SetFontId("Main");
-                this.TitleWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.TitleWidget.SetFont("Main");
+                this.TitleWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.TitleWidget.SetScale(1f, 1f);
                 this.TitleWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -478,12 +478,12 @@ namespace DeckGenerator
                 ok = false;
             }
 // Optional message.
-            this.MessageWidget = w.GetFirstGroup().AddButton("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 100f, 50f, 440f, 40f);
+            this.MessageWidget = w.GetFirstGroup().AddControl("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 100f, 50f, 440f, 40f);
             // The message uses the no-texture look so only its text shows.
             if (this.MessageWidget != null)
             {
-                this.MessageWidget.SetFontId("Main");
-                this.MessageWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.MessageWidget.SetFont("Main");
+                this.MessageWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.MessageWidget.SetScale(1f, 1f);
                 this.MessageWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -492,12 +492,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Text.
-            this.TextWidget = w.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 100f, 90f, 440f, 40f);
+            this.TextWidget = w.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 100f, 90f, 440f, 40f);
             // The typed text is drawn larger than the other labels and slightly more opaque.
             if (this.TextWidget != null)
             {
-                this.TextWidget.SetFontId("Main");
-                this.TextWidget.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.TextWidget.SetFont("Main");
+                this.TextWidget.SetColour(1f, 1f, 1f, 0.8f);
                 this.TextWidget.SetScale(1.6f, 1.74f);
                 this.TextWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -506,13 +506,13 @@ namespace DeckGenerator
                 ok = false;
             }
             // Key background.
-            this.KeysBackWidget = w.GetFirstGroup().AddButton("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 100f, 137.5f, 440f, 205f);
+            this.KeysBackWidget = w.GetFirstGroup().AddControl("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 100f, 137.5f, 440f, 205f);
             // The keys area starts at y 137.5 and is 205 high, ending at 342.5, leaving room above
             // the buttons at y 365.
             if (this.KeysBackWidget != null)
             {
-                this.KeysBackWidget.SetFontId("Main");
-                this.KeysBackWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.KeysBackWidget.SetFont("Main");
+                this.KeysBackWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.KeysBackWidget.SetScale(1f, 1f);
                 this.KeysBackWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -521,12 +521,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Done.
-            this.DoneButton = w.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 275f, 365f, 90f, 30f);
+            this.DoneButton = w.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 275f, 365f, 90f, 30f);
             // Done is centred in the 640 wide window: 275 + 90 / 2 = 320.
             if (this.DoneButton != null)
             {
-                this.DoneButton.SetFontId("Main");
-                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DoneButton.SetFont("Main");
+                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DoneButton.SetScale(1f, 1f);
                 this.DoneButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -535,12 +535,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Upp / Shift.
-            this.ShiftButton = w.GetFirstGroup().AddButton("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 100f, 365f, 60f, 30f);
+            this.ShiftButton = w.GetFirstGroup().AddControl("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 100f, 365f, 60f, 30f);
             // Shift lines up with the left edge of the 440 wide column at x 100.
             if (this.ShiftButton != null)
             {
-                this.ShiftButton.SetFontId("Main");
-                this.ShiftButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ShiftButton.SetFont("Main");
+                this.ShiftButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ShiftButton.SetScale(1f, 1f);
                 this.ShiftButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -549,12 +549,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Delete Last.
-            this.DeleteButton = w.GetFirstGroup().AddButton("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 480f, 365f, 60f, 30f);
+            this.DeleteButton = w.GetFirstGroup().AddControl("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 480f, 365f, 60f, 30f);
             // Delete ends at 480 + 60 = 540, the right edge of the column (100 + 440).
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(1f, 1f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -583,7 +583,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is forced to PhonePortrait, even when this was chosen as a
             // fallback.
             c.SetLayout(App.AppGame.Layout.PhonePortrait);
@@ -632,11 +632,11 @@ namespace DeckGenerator
                 return false;
             }
             bool ok = true;
-            this.BackgroundWidget = w.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
+            this.BackgroundWidget = w.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
             if (this.BackgroundWidget != null)
             {
-                this.BackgroundWidget.SetFontId("Main");
-                this.BackgroundWidget.SetTintColour(1f, 1f, 1f, 1f);
+                this.BackgroundWidget.SetFont("Main");
+                this.BackgroundWidget.SetColour(1f, 1f, 1f, 1f);
                 // The phone background stretches its text 2.5 by 1.5, unlike the desktop and
                 // tablet backgrounds at 1 by 1.
                 this.BackgroundWidget.SetScale(2.5f, 1.5f);
@@ -648,11 +648,11 @@ namespace DeckGenerator
             }
             // The phone portrait column is 560 wide at x 40, leaving 40 on each side of the 640
             // window.
-            this.TitleWidget = w.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 40f, 10f, 560f, 40f);
+            this.TitleWidget = w.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 40f, 10f, 560f, 40f);
             if (this.TitleWidget != null)
             {
-                this.TitleWidget.SetFontId("Main");
-                this.TitleWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.TitleWidget.SetFont("Main");
+                this.TitleWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.TitleWidget.SetScale(1f, 1f);
                 this.TitleWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -660,11 +660,11 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.MessageWidget = w.GetFirstGroup().AddButton("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 40f, 50f, 560f, 40f);
+            this.MessageWidget = w.GetFirstGroup().AddControl("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 40f, 50f, 560f, 40f);
             if (this.MessageWidget != null)
             {
-                this.MessageWidget.SetFontId("Main");
-                this.MessageWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.MessageWidget.SetFont("Main");
+                this.MessageWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.MessageWidget.SetScale(1f, 1f);
                 this.MessageWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -672,11 +672,11 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.TextWidget = w.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 40f, 90f, 560f, 40f);
+            this.TextWidget = w.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 40f, 90f, 560f, 40f);
             if (this.TextWidget != null)
             {
-                this.TextWidget.SetFontId("Main");
-                this.TextWidget.SetTintColour(1f, 1f, 1f, 0.75f);
+                this.TextWidget.SetFont("Main");
+                this.TextWidget.SetColour(1f, 1f, 1f, 0.75f);
                 this.TextWidget.SetScale(1.3f, 1.42f);
                 this.TextWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -685,11 +685,11 @@ namespace DeckGenerator
                 ok = false;
             }
             // The keys area runs from y 140 to 420, leaving 10 before the buttons at y 430.
-            this.KeysBackWidget = w.GetFirstGroup().AddButton("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 40f, 140f, 560f, 280f);
+            this.KeysBackWidget = w.GetFirstGroup().AddControl("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 40f, 140f, 560f, 280f);
             if (this.KeysBackWidget != null)
             {
-                this.KeysBackWidget.SetFontId("Main");
-                this.KeysBackWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.KeysBackWidget.SetFont("Main");
+                this.KeysBackWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.KeysBackWidget.SetScale(1f, 1f);
                 this.KeysBackWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -699,12 +699,12 @@ namespace DeckGenerator
             }
             // Done is centred: 220 + 200 / 2 = 320; buttons auto-size here, so the given sizes may
             // not be the final ones.
-            this.DoneButton = w.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 430f, 200f, 45f);
+            this.DoneButton = w.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 430f, 200f, 45f);
             if (this.DoneButton != null)
             {
-                this.DoneButton.SetAutoScale(true);
-                this.DoneButton.SetFontId("Main");
-                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DoneButton.SetAutoFit(true);
+                this.DoneButton.SetFont("Main");
+                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DoneButton.SetScale(1f, 1f);
                 this.DoneButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -713,12 +713,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Shift sits 10 inside the column's left edge at 40.
-            this.ShiftButton = w.GetFirstGroup().AddButton("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 50f, 430f, 100f, 45f);
+            this.ShiftButton = w.GetFirstGroup().AddControl("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 50f, 430f, 100f, 45f);
             if (this.ShiftButton != null)
             {
-                this.ShiftButton.SetAutoScale(true);
-                this.ShiftButton.SetFontId("Main");
-                this.ShiftButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ShiftButton.SetAutoFit(true);
+                this.ShiftButton.SetFont("Main");
+                this.ShiftButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ShiftButton.SetScale(1f, 1f);
                 this.ShiftButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -727,12 +727,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Delete ends at 490 + 100 = 590, 10 inside the column's right edge at 600.
-            this.DeleteButton = w.GetFirstGroup().AddButton("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 490f, 430f, 100f, 45f);
+            this.DeleteButton = w.GetFirstGroup().AddControl("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 490f, 430f, 100f, 45f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetAutoScale(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetAutoFit(true);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(1f, 1f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -760,7 +760,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is forced to PhoneLandscape, even when this was chosen as a
             // fallback.
             c.SetLayout(App.AppGame.Layout.PhoneLandscape);
@@ -808,11 +808,11 @@ namespace DeckGenerator
                 return false;
             }
             bool ok = true;
-            this.BackgroundWidget = w.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
+            this.BackgroundWidget = w.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
             if (this.BackgroundWidget != null)
             {
-                this.BackgroundWidget.SetFontId("Main");
-                this.BackgroundWidget.SetTintColour(1f, 1f, 1f, 1f);
+                this.BackgroundWidget.SetFont("Main");
+                this.BackgroundWidget.SetColour(1f, 1f, 1f, 1f);
                 this.BackgroundWidget.SetScale(2.5f, 1.5f);
                 this.BackgroundWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -821,11 +821,11 @@ namespace DeckGenerator
                 ok = false;
             }
             // The landscape column is 620 wide at x 10, leaving 10 on each side of the 640 window.
-            this.TitleWidget = w.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 10f, 10f, 620f, 40f);
+            this.TitleWidget = w.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 10f, 10f, 620f, 40f);
             if (this.TitleWidget != null)
             {
-                this.TitleWidget.SetFontId("Main");
-                this.TitleWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.TitleWidget.SetFont("Main");
+                this.TitleWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.TitleWidget.SetScale(1f, 1f);
                 this.TitleWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -833,11 +833,11 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.MessageWidget = w.GetFirstGroup().AddButton("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 10f, 50f, 620f, 40f);
+            this.MessageWidget = w.GetFirstGroup().AddControl("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 10f, 50f, 620f, 40f);
             if (this.MessageWidget != null)
             {
-                this.MessageWidget.SetFontId("Main");
-                this.MessageWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.MessageWidget.SetFont("Main");
+                this.MessageWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.MessageWidget.SetScale(1f, 1f);
                 this.MessageWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -845,11 +845,11 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.TextWidget = w.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 10f, 90f, 620f, 40f);
+            this.TextWidget = w.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 10f, 90f, 620f, 40f);
             if (this.TextWidget != null)
             {
-                this.TextWidget.SetFontId("Main");
-                this.TextWidget.SetTintColour(1f, 1f, 1f, 0.75f);
+                this.TextWidget.SetFont("Main");
+                this.TextWidget.SetColour(1f, 1f, 1f, 0.75f);
                 this.TextWidget.SetScale(1.3f, 1.42f);
                 this.TextWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -859,11 +859,11 @@ namespace DeckGenerator
             }
             // The keys area runs from y 140 to 390, leaving 10 before the 50 high buttons at y
             // 400.
-            this.KeysBackWidget = w.GetFirstGroup().AddButton("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 10f, 140f, 620f, 250f);
+            this.KeysBackWidget = w.GetFirstGroup().AddControl("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 10f, 140f, 620f, 250f);
             if (this.KeysBackWidget != null)
             {
-                this.KeysBackWidget.SetFontId("Main");
-                this.KeysBackWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.KeysBackWidget.SetFont("Main");
+                this.KeysBackWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.KeysBackWidget.SetScale(1f, 1f);
                 this.KeysBackWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -873,12 +873,12 @@ namespace DeckGenerator
             }
             // Done is centred: 220 + 200 / 2 = 320; buttons auto-size, so the given sizes may
             // change.
-            this.DoneButton = w.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 400f, 200f, 50f);
+            this.DoneButton = w.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 400f, 200f, 50f);
             if (this.DoneButton != null)
             {
-                this.DoneButton.SetAutoScale(true);
-                this.DoneButton.SetFontId("Main");
-                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DoneButton.SetAutoFit(true);
+                this.DoneButton.SetFont("Main");
+                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DoneButton.SetScale(1f, 1f);
                 this.DoneButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -887,12 +887,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Shift sits 10 inside the column's left edge at 10.
-            this.ShiftButton = w.GetFirstGroup().AddButton("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 20f, 400f, 100f, 50f);
+            this.ShiftButton = w.GetFirstGroup().AddControl("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 20f, 400f, 100f, 50f);
             if (this.ShiftButton != null)
             {
-                this.ShiftButton.SetAutoScale(true);
-                this.ShiftButton.SetFontId("Main");
-                this.ShiftButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ShiftButton.SetAutoFit(true);
+                this.ShiftButton.SetFont("Main");
+                this.ShiftButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ShiftButton.SetScale(1f, 1f);
                 this.ShiftButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -901,12 +901,12 @@ namespace DeckGenerator
                 ok = false;
             }
             // Delete ends at 520 + 100 = 620, 10 inside the column's right edge at 630.
-            this.DeleteButton = w.GetFirstGroup().AddButton("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 520f, 400f, 100f, 50f);
+            this.DeleteButton = w.GetFirstGroup().AddControl("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 520f, 400f, 100f, 50f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetAutoScale(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetAutoFit(true);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(1f, 1f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -934,7 +934,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is set to TabletPortrait before the window is added.
             c.SetLayout(App.AppGame.Layout.TabletPortrait);
             this.MainWindow = c.AddWindow("MainWin", in options);
@@ -982,11 +982,11 @@ namespace DeckGenerator
                 return false;
             }
             bool ok = true;
-            this.BackgroundWidget = w.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
+            this.BackgroundWidget = w.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
             if (this.BackgroundWidget != null)
             {
-                this.BackgroundWidget.SetFontId("Main");
-                this.BackgroundWidget.SetTintColour(1f, 1f, 1f, 1f);
+                this.BackgroundWidget.SetFont("Main");
+                this.BackgroundWidget.SetColour(1f, 1f, 1f, 1f);
                 this.BackgroundWidget.SetScale(1f, 1f);
                 this.BackgroundWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -995,11 +995,11 @@ namespace DeckGenerator
                 ok = false;
             }
             // The tablet portrait column matches phone portrait: 560 wide at x 40.
-            this.TitleWidget = w.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 40f, 10f, 560f, 40f);
+            this.TitleWidget = w.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 40f, 10f, 560f, 40f);
             if (this.TitleWidget != null)
             {
-                this.TitleWidget.SetFontId("Main");
-                this.TitleWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.TitleWidget.SetFont("Main");
+                this.TitleWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.TitleWidget.SetScale(1f, 1f);
                 this.TitleWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1007,11 +1007,11 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.MessageWidget = w.GetFirstGroup().AddButton("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 40f, 50f, 560f, 40f);
+            this.MessageWidget = w.GetFirstGroup().AddControl("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 40f, 50f, 560f, 40f);
             if (this.MessageWidget != null)
             {
-                this.MessageWidget.SetFontId("Main");
-                this.MessageWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.MessageWidget.SetFont("Main");
+                this.MessageWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.MessageWidget.SetScale(1f, 1f);
                 this.MessageWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1020,11 +1020,11 @@ namespace DeckGenerator
                 ok = false;
             }
             // Tablets use the desktop's larger typed-text scale, not the phone's 1.3 by 1.42.
-            this.TextWidget = w.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 40f, 90f, 560f, 40f);
+            this.TextWidget = w.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 40f, 90f, 560f, 40f);
             if (this.TextWidget != null)
             {
-                this.TextWidget.SetFontId("Main");
-                this.TextWidget.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.TextWidget.SetFont("Main");
+                this.TextWidget.SetColour(1f, 1f, 1f, 0.8f);
                 this.TextWidget.SetScale(1.6f, 1.74f);
                 this.TextWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1034,11 +1034,11 @@ namespace DeckGenerator
             }
             // The keys area runs from y 140 to 425, leaving 10 before the 30 high buttons at y
             // 435.
-            this.KeysBackWidget = w.GetFirstGroup().AddButton("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 40f, 140f, 560f, 285f);
+            this.KeysBackWidget = w.GetFirstGroup().AddControl("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 40f, 140f, 560f, 285f);
             if (this.KeysBackWidget != null)
             {
-                this.KeysBackWidget.SetFontId("Main");
-                this.KeysBackWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.KeysBackWidget.SetFont("Main");
+                this.KeysBackWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.KeysBackWidget.SetScale(1f, 1f);
                 this.KeysBackWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1048,12 +1048,12 @@ namespace DeckGenerator
             }
             // Done is centred: 220 + 200 / 2 = 320; buttons auto-size, so the given sizes may
             // change.
-            this.DoneButton = w.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 435f, 200f, 30f);
+            this.DoneButton = w.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 435f, 200f, 30f);
             if (this.DoneButton != null)
             {
-                this.DoneButton.SetAutoScale(true);
-                this.DoneButton.SetFontId("Main");
-                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DoneButton.SetAutoFit(true);
+                this.DoneButton.SetFont("Main");
+                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DoneButton.SetScale(1f, 1f);
                 this.DoneButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1061,12 +1061,12 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.ShiftButton = w.GetFirstGroup().AddButton("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 50f, 435f, 100f, 30f);
+            this.ShiftButton = w.GetFirstGroup().AddControl("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 50f, 435f, 100f, 30f);
             if (this.ShiftButton != null)
             {
-                this.ShiftButton.SetAutoScale(true);
-                this.ShiftButton.SetFontId("Main");
-                this.ShiftButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ShiftButton.SetAutoFit(true);
+                this.ShiftButton.SetFont("Main");
+                this.ShiftButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ShiftButton.SetScale(1f, 1f);
                 this.ShiftButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1074,12 +1074,12 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.DeleteButton = w.GetFirstGroup().AddButton("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 490f, 435f, 100f, 30f);
+            this.DeleteButton = w.GetFirstGroup().AddControl("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 490f, 435f, 100f, 30f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetAutoScale(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetAutoFit(true);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(1f, 1f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1107,7 +1107,7 @@ namespace DeckGenerator
         {
             // MainWindow is cleared first so a failed AddWindow leaves it null.
             this.MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions() { Placement = Core.Window.WindowPlacement.Default, X = 0f, Y = 0f, Width = 640f, Height = 480f, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideButtonText = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The group layout is set to TabletLandscape before the window is added.
             c.SetLayout(App.AppGame.Layout.TabletLandscape);
             this.MainWindow = c.AddWindow("MainWin", in options);
@@ -1154,11 +1154,11 @@ namespace DeckGenerator
                 return false;
             }
             bool ok = true;
-            this.BackgroundWidget = w.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
+            this.BackgroundWidget = w.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 0f, 0f, 640f, 480f);
             if (this.BackgroundWidget != null)
             {
-                this.BackgroundWidget.SetFontId("Main");
-                this.BackgroundWidget.SetTintColour(1f, 1f, 1f, 1f);
+                this.BackgroundWidget.SetFont("Main");
+                this.BackgroundWidget.SetColour(1f, 1f, 1f, 1f);
                 this.BackgroundWidget.SetScale(1f, 1f);
                 this.BackgroundWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1167,11 +1167,11 @@ namespace DeckGenerator
                 ok = false;
             }
             // The tablet landscape column matches phone landscape: 620 wide at x 10.
-            this.TitleWidget = w.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 10f, 10f, 620f, 40f);
+            this.TitleWidget = w.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "Back2", "Title", 10f, 10f, 620f, 40f);
             if (this.TitleWidget != null)
             {
-                this.TitleWidget.SetFontId("Main");
-                this.TitleWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.TitleWidget.SetFont("Main");
+                this.TitleWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.TitleWidget.SetScale(1f, 1f);
                 this.TitleWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1179,11 +1179,11 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.MessageWidget = w.GetFirstGroup().AddButton("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 10f, 50f, 620f, 40f);
+            this.MessageWidget = w.GetFirstGroup().AddControl("Message", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Optional Message", 10f, 50f, 620f, 40f);
             if (this.MessageWidget != null)
             {
-                this.MessageWidget.SetFontId("Main");
-                this.MessageWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.MessageWidget.SetFont("Main");
+                this.MessageWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.MessageWidget.SetScale(1f, 1f);
                 this.MessageWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1191,11 +1191,11 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.TextWidget = w.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 10f, 90f, 620f, 40f);
+            this.TextWidget = w.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Text2, "Back1", "Text", 10f, 90f, 620f, 40f);
             if (this.TextWidget != null)
             {
-                this.TextWidget.SetFontId("Main");
-                this.TextWidget.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.TextWidget.SetFont("Main");
+                this.TextWidget.SetColour(1f, 1f, 1f, 0.8f);
                 this.TextWidget.SetScale(1.6f, 1.74f);
                 this.TextWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1205,11 +1205,11 @@ namespace DeckGenerator
             }
             // The keys area runs from y 140 to 430, leaving 5 before the 35 high buttons at y 435,
             // which end at 470.
-            this.KeysBackWidget = w.GetFirstGroup().AddButton("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 10f, 140f, 620f, 290f);
+            this.KeysBackWidget = w.GetFirstGroup().AddControl("KeysBack", Core.Control.ControlKind.Text2, "Back1", "", 10f, 140f, 620f, 290f);
             if (this.KeysBackWidget != null)
             {
-                this.KeysBackWidget.SetFontId("Main");
-                this.KeysBackWidget.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.KeysBackWidget.SetFont("Main");
+                this.KeysBackWidget.SetColour(1f, 1f, 1f, 0.7f);
                 this.KeysBackWidget.SetScale(1f, 1f);
                 this.KeysBackWidget.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1219,12 +1219,12 @@ namespace DeckGenerator
             }
             // Done is centred: 220 + 200 / 2 = 320; buttons auto-size, so the given sizes may
             // change.
-            this.DoneButton = w.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 435f, 200f, 35f);
+            this.DoneButton = w.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 220f, 435f, 200f, 35f);
             if (this.DoneButton != null)
             {
-                this.DoneButton.SetAutoScale(true);
-                this.DoneButton.SetFontId("Main");
-                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DoneButton.SetAutoFit(true);
+                this.DoneButton.SetFont("Main");
+                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DoneButton.SetScale(1f, 1f);
                 this.DoneButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1232,12 +1232,12 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.ShiftButton = w.GetFirstGroup().AddButton("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 20f, 435f, 100f, 35f);
+            this.ShiftButton = w.GetFirstGroup().AddControl("Shift", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Shift", 20f, 435f, 100f, 35f);
             if (this.ShiftButton != null)
             {
-                this.ShiftButton.SetAutoScale(true);
-                this.ShiftButton.SetFontId("Main");
-                this.ShiftButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ShiftButton.SetAutoFit(true);
+                this.ShiftButton.SetFont("Main");
+                this.ShiftButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ShiftButton.SetScale(1f, 1f);
                 this.ShiftButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1245,12 +1245,12 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.DeleteButton = w.GetFirstGroup().AddButton("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 520f, 435f, 100f, 35f);
+            this.DeleteButton = w.GetFirstGroup().AddControl("Del", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 520f, 435f, 100f, 35f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetAutoScale(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetAutoFit(true);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(1f, 1f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }

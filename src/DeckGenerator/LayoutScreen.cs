@@ -285,11 +285,11 @@ namespace DeckGenerator
             options.HasExtraButton = true;
             options.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
             options.BorderTexture = "MWIN_TEXBUT_NONE";
-            options.FontName = "Main";
-            options.IconName = "Awards";
+            options.Font = "Main";
+            options.Title = "Awards";
             options.HideButtonText = "Back";
             options.ExtraButtonText = "Transfer";
-            options.TitleToken = "Awards_Title";
+            options.TitleKey = "Awards_Title";
             options.HideTexture = "MWIN_TEXBUT_DEFAULT";
             options.ExtraTexture = "MWIN_TEXBUT_DEFAULT";
             options.HideButtonToken = "Common_ButtonGoBack";
@@ -334,12 +334,12 @@ namespace DeckGenerator
             bool ok = true;
             // The background is 600x440 at (20,5) and sits inside the 640x450 window; the table at
             // (25,15), 590x420, sits inside the background.
-            this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", 20f, 5f, 600f, 440f);
+            this.backgroundButton = window.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", 20f, 5f, 600f, 440f);
 
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontId("Main");
-                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFont("Main");
+                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -347,13 +347,13 @@ namespace DeckGenerator
             {
                 ok = false;
             }
-            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 25f, 15f, 590f, 420f);
+            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 25f, 15f, 590f, 420f);
             if (this.tasksButton != null)
             {
                 // Only the desktop table has a scroll bar enabled.
-                this.tasksButton.AttachAsFirst();
-                ((Control)this.tasksButton).SetFontId("Main");
-                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.tasksButton.SetDefault();
+                ((Control)this.tasksButton).SetFont("Main");
+                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -384,11 +384,11 @@ namespace DeckGenerator
             options.HasExtraButton = true;
             options.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
             options.BorderTexture = "MWIN_TEXBUT_DEFAULT";
-            options.FontName = "Main";
-            options.IconName = "Awards";
+            options.Font = "Main";
+            options.Title = "Awards";
             options.HideButtonText = "Back";
             options.ExtraButtonText = "Transfer";
-            options.TitleToken = null;
+            options.TitleKey = null;
             options.HideTexture = "MWIN_TEXBUT_DEFAULT";
             options.ExtraTexture = "MWIN_TEXBUT_DEFAULT";
             options.HideButtonToken = null;
@@ -425,25 +425,25 @@ namespace DeckGenerator
             bool ok = true;
             // On phones and tablets the background button is created but hidden, so the field
             // stays set while nothing is drawn.
-            this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", 20f, 60f, 600f, 350f);
+            this.backgroundButton = window.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", 20f, 60f, 600f, 350f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontId("Main");
-                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFont("Main");
+                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.HideIfVisible();
+                this.backgroundButton.Hide();
             }
             else
             {
                 ok = false;
             }
             // Here the table is 620 wide at x=10, leaving 10 on each side of the 640-wide window.
-            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 5f, 620f, 420f);
+            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 5f, 620f, 420f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontId("Main");
-                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFont("Main");
+                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -474,11 +474,11 @@ namespace DeckGenerator
             options.HasExtraButton = true;
             options.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
             options.BorderTexture = "MWIN_TEXBUT_DEFAULT";
-            options.FontName = "Main";
-            options.IconName = "Awards";
+            options.Font = "Main";
+            options.Title = "Awards";
             options.HideButtonText = "Back";
             options.ExtraButtonText = "Transfer";
-            options.TitleToken = null;
+            options.TitleKey = null;
             options.HideTexture = "MWIN_TEXBUT_DEFAULT";
             options.ExtraTexture = "MWIN_TEXBUT_DEFAULT";
             options.HideButtonToken = null;
@@ -515,24 +515,24 @@ namespace DeckGenerator
             bool ok = true;
             // Landscape uses a different texture and a small 90x85 background at the origin; it is
             // hidden like the other non-desktop backgrounds.
-            this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back2", "", 0f, 0f, 90f, 85f);
+            this.backgroundButton = window.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back2", "", 0f, 0f, 90f, 85f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontId("Main");
-                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFont("Main");
+                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.HideIfVisible();
+                this.backgroundButton.Hide();
             }
             else
             {
                 ok = false;
             }
-            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 405f);
+            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 405f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontId("Main");
-                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFont("Main");
+                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -563,11 +563,11 @@ namespace DeckGenerator
             options.HasExtraButton = true;
             options.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
             options.BorderTexture = "MWIN_TEXBUT_NONE";
-            options.FontName = "Main";
-            options.IconName = "Awards";
+            options.Font = "Main";
+            options.Title = "Awards";
             options.HideButtonText = "Back";
             options.ExtraButtonText = "Transfer";
-            options.TitleToken = null;
+            options.TitleKey = null;
             options.HideTexture = "MWIN_TEXBUT_DEFAULT";
             options.ExtraTexture = "MWIN_TEXBUT_DEFAULT";
             options.HideButtonToken = null;
@@ -602,25 +602,25 @@ namespace DeckGenerator
                 return false;
             }
             bool ok = true;
-            this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", 425f, 375f, 175f, 40f);
+            this.backgroundButton = window.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", 425f, 375f, 175f, 40f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontId("Main");
-                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFont("Main");
+                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.HideIfVisible();
+                this.backgroundButton.Hide();
             }
             else
             {
                 ok = false;
             }
             // The table starts at y=0 and is as tall as the 445-high window.
-            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 0f, 620f, 445f);
+            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 0f, 620f, 445f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontId("Main");
-                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFont("Main");
+                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -651,11 +651,11 @@ namespace DeckGenerator
             options.HasExtraButton = true;
             options.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
             options.BorderTexture = "MWIN_TEXBUT_DEFAULT";
-            options.FontName = "Main";
-            options.IconName = "Awards";
+            options.Font = "Main";
+            options.Title = "Awards";
             options.HideButtonText = "Back";
             options.ExtraButtonText = "Transfer";
-            options.TitleToken = null;
+            options.TitleKey = null;
             options.HideTexture = "MWIN_TEXBUT_DEFAULT";
             options.ExtraTexture = "MWIN_TEXBUT_DEFAULT";
             options.HideButtonToken = null;
@@ -690,24 +690,24 @@ namespace DeckGenerator
                 return false;
             }
             bool ok = true;
-            this.backgroundButton = window.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", 20f, 60f, 75f, 45f);
+            this.backgroundButton = window.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", 20f, 60f, 75f, 45f);
             if (this.backgroundButton != null)
             {
-                this.backgroundButton.SetFontId("Main");
-                this.backgroundButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.backgroundButton.SetFont("Main");
+                this.backgroundButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.backgroundButton.SetScale(1f, 1f);
                 this.backgroundButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.backgroundButton.HideIfVisible();
+                this.backgroundButton.Hide();
             }
             else
             {
                 ok = false;
             }
-            this.tasksButton = window.GetFirstGroup().AddHeaderButton("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 420f);
+            this.tasksButton = window.GetFirstGroup().AddTable("Tasks", "MWIN_TEXBUT_NONE", 10f, 10f, 620f, 420f);
             if (this.tasksButton != null)
             {
-                ((Control)this.tasksButton).SetFontId("Main");
-                this.tasksButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ((Control)this.tasksButton).SetFont("Main");
+                this.tasksButton.SetColour(1f, 1f, 1f, 0.7f);
                 ((Control)this.tasksButton).SetScale(1f, 1f);
                 ((Control)this.tasksButton).SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }

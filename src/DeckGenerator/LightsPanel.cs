@@ -255,10 +255,10 @@ namespace DeckGenerator
                 HasHideButton     = false,
                 HasExtraButton    = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName             = null,
-                TitleToken              = null,
+                Title             = null,
+                TitleKey              = null,
                 BorderTexture     = "MWIN_TEXBUT_NONE",
-                FontName              = "MWIN_FONT_DEFAULT",
+                Font              = "MWIN_FONT_DEFAULT",
                 HideTexture       = null,
                 ExtraTexture      = null,
                 ExtraButtonText         = null,
@@ -331,11 +331,11 @@ namespace DeckGenerator
             bool bResult = true;
 
             // Left background panel: x 20 to 310, y 105 to 375. The rows below sit inside it.
-            this.BackPanel = n.GetFirstGroup ().AddButton ("Bg", Core.Control.ControlKind.Text2, "Back1", "", 20.0f, 105.0f, 290.0f, 270.0f);
+            this.BackPanel = n.GetFirstGroup ().AddControl ("Bg", Core.Control.ControlKind.Text2, "Back1", "", 20.0f, 105.0f, 290.0f, 270.0f);
             if (this.BackPanel != null)
             {
-                this.BackPanel.SetFontId ("Main");
-                this.BackPanel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.BackPanel.SetFont ("Main");
+                this.BackPanel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.BackPanel.SetScale (1.0f, 1.0f);
                 this.BackPanel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -346,25 +346,25 @@ namespace DeckGenerator
             
             // Each centred label sits above its value field, which is 270 wide starting at x 30
             // and so ends at x 300. This keeps a 10-unit margin from the panel's right edge.
-            this.SystemLabel = n.GetFirstGroup ().AddButton ("SystemText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Light System", 55.0f, 105.0f, 219.0f, 18.0f);
+            this.SystemLabel = n.GetFirstGroup ().AddControl ("SystemText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Light System", 55.0f, 105.0f, 219.0f, 18.0f);
             if (this.SystemLabel != null)
             {
-                this.SystemLabel.SetFontId ("Main");
-                this.SystemLabel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.SystemLabel.SetFont ("Main");
+                this.SystemLabel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.SystemLabel.SetScale (1.0f, 1.0f);
                 this.SystemLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-                this.SystemLabel.LookupText ("Lights_SystemText");
+                this.SystemLabel.SetTextKey ("Lights_SystemText");
             }
             else
             {
                 bResult = false;
             }
 
-            this.SystemValue = n.GetFirstGroup ().AddButton ("System", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 30.0f, 125.0f, 270.0f, 21.0f);
+            this.SystemValue = n.GetFirstGroup ().AddControl ("System", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 30.0f, 125.0f, 270.0f, 21.0f);
             if (this.SystemValue != null)
             {
-                this.SystemValue.SetFontId ("Main");
-                this.SystemValue.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.SystemValue.SetFont ("Main");
+                this.SystemValue.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.SystemValue.SetScale (1.0f, 1.0f);
                 this.SystemValue.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -373,25 +373,25 @@ namespace DeckGenerator
                 bResult = false;
             }
 
-            this.AmbientLevelLabel = n.GetFirstGroup ().AddButton ("AmbientLevelText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Ambient Light Level", 55.0f, 150.0f, 219.0f, 18.0f);
+            this.AmbientLevelLabel = n.GetFirstGroup ().AddControl ("AmbientLevelText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Ambient Light Level", 55.0f, 150.0f, 219.0f, 18.0f);
             if (this.AmbientLevelLabel != null)
             {
-                this.AmbientLevelLabel.SetFontId ("Main");
-                this.AmbientLevelLabel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.AmbientLevelLabel.SetFont ("Main");
+                this.AmbientLevelLabel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.AmbientLevelLabel.SetScale (1.0f, 1.0f);
                 this.AmbientLevelLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-                this.AmbientLevelLabel.LookupText ("Lights_AmbientLevelText");
+                this.AmbientLevelLabel.SetTextKey ("Lights_AmbientLevelText");
             }
             else
             {
                 bResult = false;
             }
 
-            this.AmbientLevelValue = n.GetFirstGroup ().AddLabelButton ("AmbientLevel", "MWIN_TEXBUT_DEFAULT", " ", 30.0f, 165.0f, 270.0f, 21.0f);
+            this.AmbientLevelValue = n.GetFirstGroup ().AddSlider ("AmbientLevel", "MWIN_TEXBUT_DEFAULT", " ", 30.0f, 165.0f, 270.0f, 21.0f);
             if (this.AmbientLevelValue != null)
             {
-                this.AmbientLevelValue.SetFontId ("Main");
-                this.AmbientLevelValue.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.AmbientLevelValue.SetFont ("Main");
+                this.AmbientLevelValue.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.AmbientLevelValue.SetScale (1.0f, 1.0f);
                 this.AmbientLevelValue.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -400,25 +400,25 @@ namespace DeckGenerator
                 bResult = false;
             }
 
-            this.ColourSetLabel = n.GetFirstGroup ().AddButton ("ColourSetText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Light Colour", 55.0f, 188.0f, 219.0f, 18.0f);
+            this.ColourSetLabel = n.GetFirstGroup ().AddControl ("ColourSetText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Light Colour", 55.0f, 188.0f, 219.0f, 18.0f);
             if (this.ColourSetLabel != null)
             {
-                this.ColourSetLabel.SetFontId ("Main");
-                this.ColourSetLabel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.ColourSetLabel.SetFont ("Main");
+                this.ColourSetLabel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.ColourSetLabel.SetScale (1.0f, 1.0f);
                 this.ColourSetLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-                this.ColourSetLabel.LookupText ("Lights_ColourSetText");
+                this.ColourSetLabel.SetTextKey ("Lights_ColourSetText");
             }
             else
             {
                 bResult = false;
             }
 
-            this.ColourSetValue = n.GetFirstGroup ().AddButton ("ColourSet", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 30.0f, 207.0f, 270.0f, 21.0f);
+            this.ColourSetValue = n.GetFirstGroup ().AddControl ("ColourSet", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 30.0f, 207.0f, 270.0f, 21.0f);
             if (this.ColourSetValue != null)
             {
-                this.ColourSetValue.SetFontId ("Main");
-                this.ColourSetValue.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.ColourSetValue.SetFont ("Main");
+                this.ColourSetValue.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.ColourSetValue.SetScale (1.0f, 1.0f);
                 this.ColourSetValue.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -429,11 +429,11 @@ namespace DeckGenerator
 
             // The picker starts just below the colour field, which ends at 207 + 21 = 228. It ends
             // at about 283.4, leaving a gap before the Intensity row at 295.
-            this.CustomColourPicker = n.GetFirstGroup ().AddEdgeButton ("CustomColour", "MWIN_TEXBUT_NONE", " ", 30.0f, 230.37f, 270.0f, 53.0f);
+            this.CustomColourPicker = n.GetFirstGroup ().AddColourPicker ("CustomColour", "MWIN_TEXBUT_NONE", " ", 30.0f, 230.37f, 270.0f, 53.0f);
             if (this.CustomColourPicker != null)
             {
-                this.CustomColourPicker.SetFontId ("Main");
-                this.CustomColourPicker.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.CustomColourPicker.SetFont ("Main");
+                this.CustomColourPicker.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.CustomColourPicker.SetScale (1.0f, 1.0f);
                 this.CustomColourPicker.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -445,25 +445,25 @@ namespace DeckGenerator
             // The three bottom rows are spaced 25 apart (295, 320, 345). Each has a right-aligned
             // 65-wide label at x 30 and a 200-wide slider at x 100. The slider ends at x 300,
             // lined up with the full-width fields above.
-            this.IntensityLabel = n.GetFirstGroup ().AddButton ("IntensityText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Intensity", 30.0f, 295.0f, 65.0f, 21.0f);
+            this.IntensityLabel = n.GetFirstGroup ().AddControl ("IntensityText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Intensity", 30.0f, 295.0f, 65.0f, 21.0f);
             if (this.IntensityLabel != null)
             {
-                this.IntensityLabel.SetFontId ("Main");
-                this.IntensityLabel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.IntensityLabel.SetFont ("Main");
+                this.IntensityLabel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.IntensityLabel.SetScale (1.0f, 1.0f);
                 this.IntensityLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-                this.IntensityLabel.LookupText ("Lights_Intensity");
+                this.IntensityLabel.SetTextKey ("Lights_Intensity");
             }
             else
             {
                 bResult = false;
             }
             
-            this.IntensityValue = n.GetFirstGroup ().AddLabelButton ("Intensity", "MWIN_TEXBUT_DEFAULT", " ", 100.0f, 295.0f, 200.0f, 21.0f);
+            this.IntensityValue = n.GetFirstGroup ().AddSlider ("Intensity", "MWIN_TEXBUT_DEFAULT", " ", 100.0f, 295.0f, 200.0f, 21.0f);
             if (this.IntensityValue != null)
             {
-                this.IntensityValue.SetFontId ("Main");
-                this.IntensityValue.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.IntensityValue.SetFont ("Main");
+                this.IntensityValue.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.IntensityValue.SetScale (1.0f, 1.0f);
                 this.IntensityValue.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -472,25 +472,25 @@ namespace DeckGenerator
                 bResult = false;
             }
             
-            this.YPosLabel = n.GetFirstGroup ().AddButton ("YPosText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Position", 30.0f, 320.0f, 65.0f, 21.0f);
+            this.YPosLabel = n.GetFirstGroup ().AddControl ("YPosText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Position", 30.0f, 320.0f, 65.0f, 21.0f);
             if (this.YPosLabel != null)
             {
-                this.YPosLabel.SetFontId ("Main");
-                this.YPosLabel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.YPosLabel.SetFont ("Main");
+                this.YPosLabel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.YPosLabel.SetScale (1.0f, 1.0f);
                 this.YPosLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-                this.YPosLabel.LookupText ("Lights_PosSetText");
+                this.YPosLabel.SetTextKey ("Lights_PosSetText");
             }
             else
             {
                 bResult = false;
             }
             
-            this.YPosValue = n.GetFirstGroup ().AddLabelButton ("YPos", "MWIN_TEXBUT_DEFAULT", " ", 100.0f, 320.0f, 200.0f, 21.0f);
+            this.YPosValue = n.GetFirstGroup ().AddSlider ("YPos", "MWIN_TEXBUT_DEFAULT", " ", 100.0f, 320.0f, 200.0f, 21.0f);
             if (this.YPosValue != null)
             {
-                this.YPosValue.SetFontId ("Main");
-                this.YPosValue.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.YPosValue.SetFont ("Main");
+                this.YPosValue.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.YPosValue.SetScale (1.0f, 1.0f);
                 this.YPosValue.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -499,25 +499,25 @@ namespace DeckGenerator
                 bResult = false;
             }
             
-            this.HeightLabel = n.GetFirstGroup ().AddButton ("HeightText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Height", 30.0f, 345.0f, 65.0f, 21.0f);
+            this.HeightLabel = n.GetFirstGroup ().AddControl ("HeightText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Height", 30.0f, 345.0f, 65.0f, 21.0f);
             if (this.HeightLabel != null)
             {
-                this.HeightLabel.SetFontId ("Main");
-                this.HeightLabel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.HeightLabel.SetFont ("Main");
+                this.HeightLabel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.HeightLabel.SetScale (1.0f, 1.0f);
                 this.HeightLabel.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-                this.HeightLabel.LookupText ("Lights_HeightText");
+                this.HeightLabel.SetTextKey ("Lights_HeightText");
             }
             else
             {
                 bResult = false;
             }
             
-            this.HeightValue = n.GetFirstGroup ().AddLabelButton ("Height", "MWIN_TEXBUT_DEFAULT", " ", 100.0f, 345.0f, 200.0f, 21.0f);
+            this.HeightValue = n.GetFirstGroup ().AddSlider ("Height", "MWIN_TEXBUT_DEFAULT", " ", 100.0f, 345.0f, 200.0f, 21.0f);
             if (this.HeightValue != null)
             {
-                this.HeightValue.SetFontId ("Main");
-                this.HeightValue.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.HeightValue.SetFont ("Main");
+                this.HeightValue.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.HeightValue.SetScale (1.0f, 1.0f);
                 this.HeightValue.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -528,11 +528,11 @@ namespace DeckGenerator
             
             // Preview background, the same size as the left panel and mirrored to x 330 to 620.
             // That leaves a 20-unit margin to the 640-wide window edge.
-            this.RenderBackPanel = n.GetFirstGroup ().AddButton ("RenderBg", Core.Control.ControlKind.Text2, "Back3", "", 330.0f, 105.0f, 290.0f, 270.0f);
+            this.RenderBackPanel = n.GetFirstGroup ().AddControl ("RenderBg", Core.Control.ControlKind.Text2, "Back3", "", 330.0f, 105.0f, 290.0f, 270.0f);
             if (this.RenderBackPanel != null)
             {
-                this.RenderBackPanel.SetFontId ("Main");
-                this.RenderBackPanel.SetTintColour (1.0f, 1.0f, 1.0f, 0.7f);
+                this.RenderBackPanel.SetFont ("Main");
+                this.RenderBackPanel.SetColour (1.0f, 1.0f, 1.0f, 0.7f);
                 this.RenderBackPanel.SetScale (1.0f, 1.0f);
                 this.RenderBackPanel.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
             }

@@ -337,11 +337,11 @@ namespace DeckGenerator
 				HideTexture = null,
 				ExtraTexture = null,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
-				IconName = null,
+				Font = "MWIN_FONT_DEFAULT",
+				Title = null,
 				HideButtonText = null,
 				ExtraButtonText = null,
-				TitleToken = null,
+				TitleKey = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null
 			};
@@ -406,7 +406,7 @@ namespace DeckGenerator
 
 			// Centred across the 640 width: 200 + 240 / 2 = 320. The title below is centred the
 			// same way: 170 + 300 / 2 = 320.
-			PanelControl = win.GetFirstGroup().AddButton(
+			PanelControl = win.GetFirstGroup().AddControl(
 				"Panel", 
 				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -414,8 +414,8 @@ namespace DeckGenerator
 				200, 145, 240, 230 );
 			if( PanelControl != null )
 			{
-				PanelControl.SetFontId( "Main" );
-				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetFont( "Main" );
+				PanelControl.SetColour( 1, 1, 1, 0.8f );
 				PanelControl.SetScale( 1, 1 );
 				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -424,7 +424,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			LoadButton = win.GetFirstGroup().AddButton(
+			LoadButton = win.GetFirstGroup().AddControl(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -432,20 +432,20 @@ namespace DeckGenerator
 				455, 145, 100, 35 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.SetFontId( "Main" );
-				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetFont( "Main" );
+				LoadButton.SetColour( 1, 1, 1, 0.8f );
 				LoadButton.SetScale( 1, 1 );
 				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 				// The string given to C differs per button. The screen tells the buttons apart by
 				// this string and by the control name, so keep both unique within the window.
-				LoadButton.LookupText( "UserLoad_Load" );
+				LoadButton.SetTextKey( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().AddButton( 
+			BackButton = win.GetFirstGroup().AddControl( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -453,20 +453,20 @@ namespace DeckGenerator
 				535, 430, 90, 35 );
 			if( BackButton != null )
 			{
-				BackButton.SetFontId( "Main" );
-				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetFont( "Main" );
+				BackButton.SetColour( 1, 1, 1, 0.8f );
 				BackButton.SetScale( 1, 1 );
 				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 				// Back uses a shared "Common_" string in every layout, while the other buttons use
 				// screen-specific ones.
-				BackButton.LookupText( "Common_ButtonGoBack" );
+				BackButton.SetTextKey( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			TitleImage = win.GetFirstGroup().AddButton(
+			TitleImage = win.GetFirstGroup().AddControl(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -474,8 +474,8 @@ namespace DeckGenerator
 				170, 10, 300, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.SetFontId( "Main" );
-				TitleImage.SetTintColour( 1, 1, 1, 0.8f );
+				TitleImage.SetFont( "Main" );
+				TitleImage.SetColour( 1, 1, 1, 0.8f );
 				TitleImage.SetScale( 1, 1 );
 				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -486,7 +486,7 @@ namespace DeckGenerator
 
 			// Starts with the text "Loading: 0%". It sits beside Back, spanning 200 to 440, which
 			// matches the panel above it.
-			LoadProgressText = win.GetFirstGroup().AddButton( 
+			LoadProgressText = win.GetFirstGroup().AddControl( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -494,8 +494,8 @@ namespace DeckGenerator
 				200, 430, 240, 35 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.SetFontId( "Main" );
-				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetFont( "Main" );
+				LoadProgressText.SetColour( 1, 1, 1, 0.8f );
 				LoadProgressText.SetScale( 1, 1 );
 				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -504,7 +504,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().AddButton( 
+			SettingsButton = win.GetFirstGroup().AddControl( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -512,11 +512,11 @@ namespace DeckGenerator
 				30, 340, 100, 35 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.SetFontId( "Main" );
-				SettingsButton.SetTintColour( 1, 1, 1, 0.7f );
+				SettingsButton.SetFont( "Main" );
+				SettingsButton.SetColour( 1, 1, 1, 0.7f );
 				SettingsButton.SetScale( 0.9f, 0.9f );
 				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.LookupText( "UserLoad_Settings" );
+				SettingsButton.SetTextKey( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -526,7 +526,7 @@ namespace DeckGenerator
 			// On desktop, Delete sits left of the panel, at 100 to 185 against the panel's 200. On
 			// the other layouts it sits in the bottom row and uses "Boards_Delete" instead of
 			// "UserLoad_Delete".
-			DeleteButton = win.GetFirstGroup().AddButton(
+			DeleteButton = win.GetFirstGroup().AddControl(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -534,11 +534,11 @@ namespace DeckGenerator
 				100, 145, 85, 30 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.SetFontId( "Main" );
-				DeleteButton.SetTintColour( 1, 1, 1, 0.7f );
+				DeleteButton.SetFont( "Main" );
+				DeleteButton.SetColour( 1, 1, 1, 0.7f );
 				DeleteButton.SetScale( 0.9f, 0.9f );
 				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.LookupText( "UserLoad_Delete" );
+				DeleteButton.SetTextKey( "UserLoad_Delete" );
 			}
 			else
 			{
@@ -576,11 +576,11 @@ namespace DeckGenerator
 					HideTexture = null,
 					ExtraTexture = null,
 					BackgroundTexture = "MWIN_TEXBUT_NONE",
-					FontName = "MWIN_FONT_DEFAULT",
-					IconName = null,
+					Font = "MWIN_FONT_DEFAULT",
+					Title = null,
 					HideButtonText = null,
 					ExtraButtonText = null,
-					TitleToken = null,
+					TitleKey = null,
 					HideButtonToken = null,
 					ExtraButtonToken = null
 			};
@@ -637,7 +637,7 @@ namespace DeckGenerator
 
 			// Spans almost the full width, 10 to 630. It is tinted black here, unlike the white
 			// desktop title.
-			TitleImage = win.GetFirstGroup().AddButton(
+			TitleImage = win.GetFirstGroup().AddControl(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -645,8 +645,8 @@ namespace DeckGenerator
 				10, 10, 620, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.SetFontId( "Main" );
-				TitleImage.SetTintColour( 0, 0, 0, 0.7f );
+				TitleImage.SetFont( "Main" );
+				TitleImage.SetColour( 0, 0, 0, 0.7f );
 				TitleImage.SetScale( 0.7f, 1 );
 				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -656,7 +656,7 @@ namespace DeckGenerator
 			}
 
 			// Centred: 125 + 390 / 2 = 320.
-			PanelControl = win.GetFirstGroup().AddButton(
+			PanelControl = win.GetFirstGroup().AddControl(
 				"Panel", 
 				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -664,8 +664,8 @@ namespace DeckGenerator
 				125, 145, 390, 215 );
 			if( PanelControl != null )
 			{
-				PanelControl.SetFontId( "Main" );
-				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetFont( "Main" );
+				PanelControl.SetColour( 1, 1, 1, 0.8f );
 				PanelControl.SetScale( 1, 1 );
 				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -674,7 +674,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().AddButton(
+			DeleteButton = win.GetFirstGroup().AddControl(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -682,11 +682,11 @@ namespace DeckGenerator
 				15, 430, 120, 40 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.SetFontId( "Main" );
-				DeleteButton.SetTintColour( 1, 1, 1, 0.7f );
+				DeleteButton.SetFont( "Main" );
+				DeleteButton.SetColour( 1, 1, 1, 0.7f );
 				DeleteButton.SetScale( 0.9f, 0.9f );
 				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.LookupText( "Boards_Delete" );
+				DeleteButton.SetTextKey( "Boards_Delete" );
 			}
 			else 
 			{
@@ -695,7 +695,7 @@ namespace DeckGenerator
 
 			// Spans 200 to 440 inside the progress text's 120 to 520 on the same row, y 380. The
 			// two share space, so any change to one should be checked against the other.
-			LoadButton = win.GetFirstGroup().AddButton(
+			LoadButton = win.GetFirstGroup().AddControl(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -703,18 +703,18 @@ namespace DeckGenerator
 				200, 380, 240, 40 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.SetFontId( "Main" );
-				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetFont( "Main" );
+				LoadButton.SetColour( 1, 1, 1, 0.8f );
 				LoadButton.SetScale( 1, 1 );
 				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.LookupText( "UserLoad_Load" );
+				LoadButton.SetTextKey( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().AddButton( 
+			BackButton = win.GetFirstGroup().AddControl( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -722,18 +722,18 @@ namespace DeckGenerator
 				505, 430, 120, 40 );
 			if( BackButton != null )
 			{
-				BackButton.SetFontId( "Main" );
-				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetFont( "Main" );
+				BackButton.SetColour( 1, 1, 1, 0.8f );
 				BackButton.SetScale( 1, 1 );
 				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				BackButton.LookupText( "Common_ButtonGoBack" );
+				BackButton.SetTextKey( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().AddButton( 
+			LoadProgressText = win.GetFirstGroup().AddControl( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -741,8 +741,8 @@ namespace DeckGenerator
 				120, 380, 400, 44 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.SetFontId( "Main" );
-				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetFont( "Main" );
+				LoadProgressText.SetColour( 1, 1, 1, 0.8f );
 				LoadProgressText.SetScale( 1, 1 );
 				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -751,7 +751,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().AddButton( 
+			SettingsButton = win.GetFirstGroup().AddControl( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -759,11 +759,11 @@ namespace DeckGenerator
 				245, 430, 150, 40 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.SetFontId( "Main" );
-				SettingsButton.SetTintColour( 1, 1, 1, 0.7f );
+				SettingsButton.SetFont( "Main" );
+				SettingsButton.SetColour( 1, 1, 1, 0.7f );
 				SettingsButton.SetScale( 0.9f, 0.9f );
 				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.LookupText( "UserLoad_Settings" );
+				SettingsButton.SetTextKey( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -799,11 +799,11 @@ namespace DeckGenerator
 					HideTexture = null,
 					ExtraTexture = null,
 					BackgroundTexture = "MWIN_TEXBUT_NONE",
-					FontName = "MWIN_FONT_DEFAULT",
-					IconName = null,
+					Font = "MWIN_FONT_DEFAULT",
+					Title = null,
 					HideButtonText = null,
 					ExtraButtonText = null,
-					TitleToken = null,
+					TitleKey = null,
 					HideButtonToken = null,
 					ExtraButtonToken = null
 			};
@@ -858,7 +858,7 @@ namespace DeckGenerator
 
 
 			// Centred across the width: 158.58 + 322.83 / 2 = 320.
-			PanelControl = win.GetFirstGroup().AddButton(
+			PanelControl = win.GetFirstGroup().AddControl(
 				"Panel", 
 				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -866,8 +866,8 @@ namespace DeckGenerator
 				158.58f, 120.61f, 322.83f, 282.61f );
 			if( PanelControl != null )
 			{
-				PanelControl.SetFontId( "Main" );
-				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetFont( "Main" );
+				PanelControl.SetColour( 1, 1, 1, 0.8f );
 				PanelControl.SetScale( 1, 1 );
 				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -876,7 +876,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().AddButton(
+			DeleteButton = win.GetFirstGroup().AddControl(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -886,12 +886,12 @@ namespace DeckGenerator
 			{
 				// E(true) is called on the buttons and the progress text in this layout and in the
 				// tablet layouts, but not on the desktop or phone portrait controls.
-				DeleteButton.SetAutoScale( true );
-				DeleteButton.SetFontId( "Main" );
-				DeleteButton.SetTintColour( 1, 1, 1, 0.8f );
+				DeleteButton.SetAutoFit( true );
+				DeleteButton.SetFont( "Main" );
+				DeleteButton.SetColour( 1, 1, 1, 0.8f );
 				DeleteButton.SetScale( 1, 1 );
 				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.LookupText( "Boards_Delete" );
+				DeleteButton.SetTextKey( "Boards_Delete" );
 			}
 			else 
 			{
@@ -900,7 +900,7 @@ namespace DeckGenerator
 
 			// Same rectangle as LoadProgressText below: 158.58, 420, 322.83, 50. The two fully
 			// overlap, so keep them in step if either is moved.
-			LoadButton = win.GetFirstGroup().AddButton(
+			LoadButton = win.GetFirstGroup().AddControl(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -908,19 +908,19 @@ namespace DeckGenerator
 				158.58f, 420, 322.83f, 50 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.SetAutoScale( true );
-				LoadButton.SetFontId( "Main" );
-				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetAutoFit( true );
+				LoadButton.SetFont( "Main" );
+				LoadButton.SetColour( 1, 1, 1, 0.8f );
 				LoadButton.SetScale( 1, 1 );
 				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.LookupText( "UserLoad_Load" );
+				LoadButton.SetTextKey( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().AddButton( 
+			BackButton = win.GetFirstGroup().AddControl( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -928,19 +928,19 @@ namespace DeckGenerator
 				530, 420, 100, 50 );
 			if( BackButton != null )
 			{
-				BackButton.SetAutoScale( true );
-				BackButton.SetFontId( "Main" );
-				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetAutoFit( true );
+				BackButton.SetFont( "Main" );
+				BackButton.SetColour( 1, 1, 1, 0.8f );
 				BackButton.SetScale( 1, 1 );
 				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				BackButton.LookupText( "Common_ButtonGoBack" );
+				BackButton.SetTextKey( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().AddButton( 
+			LoadProgressText = win.GetFirstGroup().AddControl( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -948,9 +948,9 @@ namespace DeckGenerator
 				158.58f, 420, 322.83f, 50 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.SetAutoScale( true );
-				LoadProgressText.SetFontId( "Main" );
-				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetAutoFit( true );
+				LoadProgressText.SetFont( "Main" );
+				LoadProgressText.SetColour( 1, 1, 1, 0.8f );
 				LoadProgressText.SetScale( 1, 1 );
 				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -960,7 +960,7 @@ namespace DeckGenerator
 			}
 
 			// Starts at y 0, with no top margin, unlike the other layouts.
-			TitleImage = win.GetFirstGroup().AddButton(
+			TitleImage = win.GetFirstGroup().AddControl(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -968,8 +968,8 @@ namespace DeckGenerator
 				120, 0, 400, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.SetFontId( "Main" );
-				TitleImage.SetTintColour( 0, 0, 0, 0.7f );
+				TitleImage.SetFont( "Main" );
+				TitleImage.SetColour( 0, 0, 0, 0.7f );
 				TitleImage.SetScale( 0.7f, 1 );
 				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -978,7 +978,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().AddButton( 
+			SettingsButton = win.GetFirstGroup().AddControl( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -986,12 +986,12 @@ namespace DeckGenerator
 				10, 360, 100, 50 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.SetAutoScale( true );
-				SettingsButton.SetFontId( "Main" );
-				SettingsButton.SetTintColour( 1, 1, 1, 0.8f );
+				SettingsButton.SetAutoFit( true );
+				SettingsButton.SetFont( "Main" );
+				SettingsButton.SetColour( 1, 1, 1, 0.8f );
 				SettingsButton.SetScale( 1, 1 );
 				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.LookupText( "UserLoad_Settings" );
+				SettingsButton.SetTextKey( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -1027,11 +1027,11 @@ namespace DeckGenerator
 					HideTexture = null,
 					ExtraTexture = null,
 					BackgroundTexture = "MWIN_TEXBUT_NONE",
-					FontName = "MWIN_FONT_DEFAULT",
-					IconName = null,
+					Font = "MWIN_FONT_DEFAULT",
+					Title = null,
 					HideButtonText = null,
 					ExtraButtonText = null,
-					TitleToken = null,
+					TitleKey = null,
 					HideButtonToken = null,
 					ExtraButtonToken = null
 			};
@@ -1086,7 +1086,7 @@ namespace DeckGenerator
 
 
 
-			TitleImage = win.GetFirstGroup().AddButton(
+			TitleImage = win.GetFirstGroup().AddControl(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -1094,8 +1094,8 @@ namespace DeckGenerator
 				90, 10, 460, 70 );
 			if( TitleImage != null )
 			{
-				TitleImage.SetFontId( "Main" );
-				TitleImage.SetTintColour( 0, 0, 0, 0.8f );
+				TitleImage.SetFont( "Main" );
+				TitleImage.SetColour( 0, 0, 0, 0.8f );
 				TitleImage.SetScale( 1, 1.3f );
 				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -1105,7 +1105,7 @@ namespace DeckGenerator
 			}
 
 			// Centred: 120 + 400 / 2 = 320.
-			PanelControl = win.GetFirstGroup().AddButton(
+			PanelControl = win.GetFirstGroup().AddControl(
 				"Panel", 
 				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1113,8 +1113,8 @@ namespace DeckGenerator
 				120, 145, 400, 215 );
 			if( PanelControl != null )
 			{
-				PanelControl.SetFontId( "Main" );
-				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetFont( "Main" );
+				PanelControl.SetColour( 1, 1, 1, 0.8f );
 				PanelControl.SetScale( 1, 1 );
 				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -1123,7 +1123,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().AddButton(
+			DeleteButton = win.GetFirstGroup().AddControl(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -1131,12 +1131,12 @@ namespace DeckGenerator
 				10, 440, 120, 30 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.SetAutoScale( true );
-				DeleteButton.SetFontId( "Main" );
-				DeleteButton.SetTintColour( 1, 1, 1, 0.8f );
+				DeleteButton.SetAutoFit( true );
+				DeleteButton.SetFont( "Main" );
+				DeleteButton.SetColour( 1, 1, 1, 0.8f );
 				DeleteButton.SetScale( 1, 1 );
 				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.LookupText( "Boards_Delete" );
+				DeleteButton.SetTextKey( "Boards_Delete" );
 			}
 			else 
 			{
@@ -1144,7 +1144,7 @@ namespace DeckGenerator
 			}
 
 			// Spans 240 to 400 inside the progress text's 120 to 520 on the same row.
-			LoadButton = win.GetFirstGroup().AddButton(
+			LoadButton = win.GetFirstGroup().AddControl(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -1152,19 +1152,19 @@ namespace DeckGenerator
 				240, 380, 160, 30 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.SetAutoScale( true );
-				LoadButton.SetFontId( "Main" );
-				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetAutoFit( true );
+				LoadButton.SetFont( "Main" );
+				LoadButton.SetColour( 1, 1, 1, 0.8f );
 				LoadButton.SetScale( 1, 1 );
 				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.LookupText( "UserLoad_Load" );
+				LoadButton.SetTextKey( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().AddButton( 
+			BackButton = win.GetFirstGroup().AddControl( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -1172,19 +1172,19 @@ namespace DeckGenerator
 				510, 440, 120, 30 );
 			if( BackButton != null )
 			{
-				BackButton.SetAutoScale( true );
-				BackButton.SetFontId( "Main" );
-				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetAutoFit( true );
+				BackButton.SetFont( "Main" );
+				BackButton.SetColour( 1, 1, 1, 0.8f );
 				BackButton.SetScale( 1, 1 );
 				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				BackButton.LookupText( "Common_ButtonGoBack" );
+				BackButton.SetTextKey( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().AddButton( 
+			LoadProgressText = win.GetFirstGroup().AddControl( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -1192,9 +1192,9 @@ namespace DeckGenerator
 				120, 380, 400, 30 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.SetAutoScale( true );
-				LoadProgressText.SetFontId( "Main" );
-				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetAutoFit( true );
+				LoadProgressText.SetFont( "Main" );
+				LoadProgressText.SetColour( 1, 1, 1, 0.8f );
 				LoadProgressText.SetScale( 1, 1 );
 				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -1203,7 +1203,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().AddButton( 
+			SettingsButton = win.GetFirstGroup().AddControl( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1211,12 +1211,12 @@ namespace DeckGenerator
 				260, 440, 120, 30 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.SetAutoScale( true );
-				SettingsButton.SetFontId( "Main" );
-				SettingsButton.SetTintColour( 1, 1, 1, 0.8f );
+				SettingsButton.SetAutoFit( true );
+				SettingsButton.SetFont( "Main" );
+				SettingsButton.SetColour( 1, 1, 1, 0.8f );
 				SettingsButton.SetScale( 1, 1 );
 				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.LookupText( "UserLoad_Settings" );
+				SettingsButton.SetTextKey( "UserLoad_Settings" );
 			}
 			else 
 			{
@@ -1251,11 +1251,11 @@ namespace DeckGenerator
 					HideTexture = null,
 					ExtraTexture = null,
 					BackgroundTexture = "MWIN_TEXBUT_NONE",
-					FontName = "MWIN_FONT_DEFAULT",
-					IconName = null,
+					Font = "MWIN_FONT_DEFAULT",
+					Title = null,
 					HideButtonText = null,
 					ExtraButtonText = null,
-					TitleToken = null,
+					TitleKey = null,
 					HideButtonToken = null,
 					ExtraButtonToken = null
 			};
@@ -1306,7 +1306,7 @@ namespace DeckGenerator
 
 
 
-			TitleImage = win.GetFirstGroup().AddButton(
+			TitleImage = win.GetFirstGroup().AddControl(
 				"GameTitlePic",
 				Control.ControlKind.Text2,
 				"MWIN_TEXBUT_NONE",
@@ -1314,8 +1314,8 @@ namespace DeckGenerator
 				140, 10, 360, 90 );
 			if( TitleImage != null )
 			{
-				TitleImage.SetFontId( "Main" );
-				TitleImage.SetTintColour( 0, 0, 0, 0.8f );
+				TitleImage.SetFont( "Main" );
+				TitleImage.SetColour( 0, 0, 0, 0.8f );
 				TitleImage.SetScale( 1, 1.3f );
 				TitleImage.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -1326,7 +1326,7 @@ namespace DeckGenerator
 
 			// Centred: 158.59 + 322.83 / 2 ≈ 320. The x here differs by 0.01 from the phone
 			// landscape panel.
-			PanelControl = win.GetFirstGroup().AddButton(
+			PanelControl = win.GetFirstGroup().AddControl(
 				"Panel", 
 				Control.ControlKind.List,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1334,8 +1334,8 @@ namespace DeckGenerator
 				158.59f, 125, 322.83f, 282.61f );
 			if( PanelControl != null )
 			{
-				PanelControl.SetFontId( "Main" );
-				PanelControl.SetTintColour( 1, 1, 1, 0.8f );
+				PanelControl.SetFont( "Main" );
+				PanelControl.SetColour( 1, 1, 1, 0.8f );
 				PanelControl.SetScale( 1, 1 );
 				PanelControl.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -1344,7 +1344,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			DeleteButton = win.GetFirstGroup().AddButton(
+			DeleteButton = win.GetFirstGroup().AddControl(
 				"Delete",
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT",
@@ -1352,12 +1352,12 @@ namespace DeckGenerator
 				15, 435, 100, 35 );
 			if( DeleteButton != null )
 			{
-				DeleteButton.SetAutoScale( true );
-				DeleteButton.SetFontId( "Main" );
-				DeleteButton.SetTintColour( 1, 1, 1, 0.8f );
+				DeleteButton.SetAutoFit( true );
+				DeleteButton.SetFont( "Main" );
+				DeleteButton.SetColour( 1, 1, 1, 0.8f );
 				DeleteButton.SetScale( 1, 1 );
 				DeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DeleteButton.LookupText( "Boards_Delete" );
+				DeleteButton.SetTextKey( "Boards_Delete" );
 			}
 			else 
 			{
@@ -1366,7 +1366,7 @@ namespace DeckGenerator
 
 			// Centred: 236.80 + 166.41 / 2 ≈ 320. It lies inside the progress text's rectangle on
 			// the same row, y 435.
-			LoadButton = win.GetFirstGroup().AddButton(
+			LoadButton = win.GetFirstGroup().AddControl(
 				"Load", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT" , 
@@ -1374,19 +1374,19 @@ namespace DeckGenerator
 				236.80f, 435, 166.41f, 35 ); 
 			if( LoadButton != null )
 			{
-				LoadButton.SetAutoScale( true );
-				LoadButton.SetFontId( "Main" );
-				LoadButton.SetTintColour( 1, 1, 1, 0.8f );
+				LoadButton.SetAutoFit( true );
+				LoadButton.SetFont( "Main" );
+				LoadButton.SetColour( 1, 1, 1, 0.8f );
 				LoadButton.SetScale( 1, 1 );
 				LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				LoadButton.LookupText( "UserLoad_Load" );
+				LoadButton.SetTextKey( "UserLoad_Load" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			BackButton = win.GetFirstGroup().AddButton( 
+			BackButton = win.GetFirstGroup().AddControl( 
 				"Back", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1394,19 +1394,19 @@ namespace DeckGenerator
 				525, 435, 100, 35 );
 			if( BackButton != null )
 			{
-				BackButton.SetAutoScale( true );
-				BackButton.SetFontId( "Main" );
-				BackButton.SetTintColour( 1, 1, 1, 0.8f );
+				BackButton.SetAutoFit( true );
+				BackButton.SetFont( "Main" );
+				BackButton.SetColour( 1, 1, 1, 0.8f );
 				BackButton.SetScale( 1, 1 );
 				BackButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				BackButton.LookupText( "Common_ButtonGoBack" );
+				BackButton.SetTextKey( "Common_ButtonGoBack" );
 			}
 			else
 			{
 				res = false;
 			}
 
-			LoadProgressText = win.GetFirstGroup().AddButton( 
+			LoadProgressText = win.GetFirstGroup().AddControl( 
 				"LoadProgress", 
 				Control.ControlKind.Text2,
 				"Back1",
@@ -1414,9 +1414,9 @@ namespace DeckGenerator
 				158.59f, 435, 322.83f, 35 );
 			if( LoadProgressText != null )
 			{
-				LoadProgressText.SetAutoScale( true );
-				LoadProgressText.SetFontId( "Main" );
-				LoadProgressText.SetTintColour( 1, 1, 1, 0.8f );
+				LoadProgressText.SetAutoFit( true );
+				LoadProgressText.SetFont( "Main" );
+				LoadProgressText.SetColour( 1, 1, 1, 0.8f );
 				LoadProgressText.SetScale( 1, 1 );
 				LoadProgressText.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -1425,7 +1425,7 @@ namespace DeckGenerator
 				res = false;
 			}
 
-			SettingsButton = win.GetFirstGroup().AddButton( 
+			SettingsButton = win.GetFirstGroup().AddControl( 
 				"Settings", 
 				Control.ControlKind.Button,
 				"MWIN_TEXBUT_DEFAULT", 
@@ -1433,12 +1433,12 @@ namespace DeckGenerator
 				15, 390, 100, 35 );
 			if( SettingsButton != null )
 			{
-				SettingsButton.SetAutoScale( true );
-				SettingsButton.SetFontId( "Main" );
-				SettingsButton.SetTintColour( 1, 1, 1, 0.8f );
+				SettingsButton.SetAutoFit( true );
+				SettingsButton.SetFont( "Main" );
+				SettingsButton.SetColour( 1, 1, 1, 0.8f );
 				SettingsButton.SetScale( 1, 1 );
 				SettingsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SettingsButton.LookupText( "UserLoad_Settings" );
+				SettingsButton.SetTextKey( "UserLoad_Settings" );
 			}
 			else 
 			{

@@ -317,15 +317,15 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = "Log Entries",
+                Title = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
                 X = 0.0f,
                 Width = 640.0f,
                 Y = 30.0f,
                 Height = 450.0f,
-                FontName = "Main",
+                Font = "Main",
                 HideButtonText = "Back",
-                TitleToken = "Logs_Title",
+                TitleKey = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
@@ -396,17 +396,17 @@ namespace DeckGenerator
             // still attempted, so a single failure does not stop the others from being built.
             bool e = true;
 
-            this.CopySelectedButton = d.GetFirstGroup().AddButton("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy selected line(s)", 20.0f, 405.0f, 190.0f, 35.0f);
+            this.CopySelectedButton = d.GetFirstGroup().AddControl("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy selected line(s)", 20.0f, 405.0f, 190.0f, 35.0f);
 
             if(this.CopySelectedButton != null)
             {
-                this.CopySelectedButton.SetFontId("Main");
-                this.CopySelectedButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopySelectedButton.SetFont("Main");
+                this.CopySelectedButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopySelectedButton.SetScale(1.0f, 1.0f);
                 this.CopySelectedButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 // The text key is set after the literal caption, so the literal serves as the
                 // initial text.
-                this.CopySelectedButton.LookupText("Logs_CopySel");
+                this.CopySelectedButton.SetTextKey("Logs_CopySel");
             }
             else
             {
@@ -414,12 +414,12 @@ namespace DeckGenerator
             }
 
             // The text box starts with a single space as its text.
-            this.LogTextBox = d.GetFirstGroup().AddButton("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
 
             if(this.LogTextBox != null)
             {
-                this.LogTextBox.SetFontId("Main");
-                this.LogTextBox.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.LogTextBox.SetFont("Main");
+                this.LogTextBox.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 // Log text is drawn at 90% scale so more lines fit in the 390-high box.
                 this.LogTextBox.SetScale(0.9f, 0.9f);
                 this.LogTextBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
@@ -429,15 +429,15 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.CopyAllButton = d.GetFirstGroup().AddButton("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy all lines", 225.0f, 405.0f, 135.0f, 35.0f);
+            this.CopyAllButton = d.GetFirstGroup().AddControl("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy all lines", 225.0f, 405.0f, 135.0f, 35.0f);
 
             if(this.CopyAllButton != null)
             {
-                this.CopyAllButton.SetFontId("Main");
-                this.CopyAllButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopyAllButton.SetFont("Main");
+                this.CopyAllButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopyAllButton.SetScale(1.0f, 1.0f);
                 this.CopyAllButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopyAllButton.LookupText("Logs_CopyAll");
+                this.CopyAllButton.SetTextKey("Logs_CopyAll");
             }
             else
             {
@@ -445,12 +445,12 @@ namespace DeckGenerator
             }
 
             // The Help button gets no text key, so its caption stays the literal "?".
-            this.HelpButton = d.GetFirstGroup().AddButton("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 375.0f, 405.0f, 30.0f, 35.0f);
+            this.HelpButton = d.GetFirstGroup().AddControl("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 375.0f, 405.0f, 30.0f, 35.0f);
 
             if(this.HelpButton != null)
             {
-                this.HelpButton.SetFontId("Main");
-                this.HelpButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.HelpButton.SetFont("Main");
+                this.HelpButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.HelpButton.SetScale(1.0f, 1.0f);
                 this.HelpButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -459,15 +459,15 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.ClearButton = d.GetFirstGroup().AddButton("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 560.0f, 405.0f, 60.0f, 35.0f);
+            this.ClearButton = d.GetFirstGroup().AddControl("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 560.0f, 405.0f, 60.0f, 35.0f);
 
             if(this.ClearButton != null)
             {
-                this.ClearButton.SetFontId("Main");
-                this.ClearButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.ClearButton.SetFont("Main");
+                this.ClearButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.ClearButton.SetScale(1.0f, 1.0f);
                 this.ClearButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.ClearButton.LookupText("Logs_Clear");
+                this.ClearButton.SetTextKey("Logs_Clear");
             }
             else
             {
@@ -494,15 +494,15 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = "Log Entries",
+                Title = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
                 X = 0.0f,
                 Width = 640.0f,
                 Y = 50.0f,
                 Height = 430.0f,
-                FontName = "Main",
+                Font = "Main",
                 HideButtonText = "Back",
-                TitleToken = "Logs_Title",
+                TitleKey = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
@@ -561,30 +561,30 @@ namespace DeckGenerator
 
             bool e = true;
 
-            this.CopySelectedButton = d.GetFirstGroup().AddButton("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 5.0f, 380.0f, 245.0f, 45.0f);
+            this.CopySelectedButton = d.GetFirstGroup().AddControl("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 5.0f, 380.0f, 245.0f, 45.0f);
 
             if(this.CopySelectedButton != null)
             {
                 // Auto-fit is enabled on every button in this layout, unlike desktop and phone
                 // landscape.
-                this.CopySelectedButton.SetAutoScale(true);
-                this.CopySelectedButton.SetFontId("Main");
-                this.CopySelectedButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopySelectedButton.SetAutoFit(true);
+                this.CopySelectedButton.SetFont("Main");
+                this.CopySelectedButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopySelectedButton.SetScale(1.0f, 1.0f);
                 this.CopySelectedButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopySelectedButton.LookupText("Log_CopySel");
+                this.CopySelectedButton.SetTextKey("Log_CopySel");
             }
             else
             {
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddButton("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 365.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 365.0f);
 
             if(this.LogTextBox != null)
             {
-                this.LogTextBox.SetFontId("Main");
-                this.LogTextBox.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.LogTextBox.SetFont("Main");
+                this.LogTextBox.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.LogTextBox.SetScale(0.75f, 0.9f);
                 this.LogTextBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -593,29 +593,29 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.CopyAllButton = d.GetFirstGroup().AddButton("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 260.0f, 380.0f, 160.0f, 45.0f);
+            this.CopyAllButton = d.GetFirstGroup().AddControl("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 260.0f, 380.0f, 160.0f, 45.0f);
 
             if(this.CopyAllButton != null)
             {
-                this.CopyAllButton.SetAutoScale(true);
-                this.CopyAllButton.SetFontId("Main");
-                this.CopyAllButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopyAllButton.SetAutoFit(true);
+                this.CopyAllButton.SetFont("Main");
+                this.CopyAllButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopyAllButton.SetScale(1.0f, 1.0f);
                 this.CopyAllButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopyAllButton.LookupText("Log_CopyAll");
+                this.CopyAllButton.SetTextKey("Log_CopyAll");
             }
             else
             {
                 e = false;
             }
 
-            this.HelpButton = d.GetFirstGroup().AddButton("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 430.0f, 380.0f, 75.0f, 45.0f);
+            this.HelpButton = d.GetFirstGroup().AddControl("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 430.0f, 380.0f, 75.0f, 45.0f);
 
             if(this.HelpButton != null)
             {
-                this.HelpButton.SetAutoScale(true);
-                this.HelpButton.SetFontId("Main");
-                this.HelpButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.HelpButton.SetAutoFit(true);
+                this.HelpButton.SetFont("Main");
+                this.HelpButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.HelpButton.SetScale(1.0f, 1.0f);
                 this.HelpButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -624,16 +624,16 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.ClearButton = d.GetFirstGroup().AddButton("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 520.0f, 380.0f, 115.0f, 45.0f);
+            this.ClearButton = d.GetFirstGroup().AddControl("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 520.0f, 380.0f, 115.0f, 45.0f);
 
             if(this.ClearButton != null)
             {
-                this.ClearButton.SetAutoScale(true);
-                this.ClearButton.SetFontId("Main");
-                this.ClearButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.ClearButton.SetAutoFit(true);
+                this.ClearButton.SetFont("Main");
+                this.ClearButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.ClearButton.SetScale(1.0f, 1.0f);
                 this.ClearButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.ClearButton.LookupText("Logs_Clear");
+                this.ClearButton.SetTextKey("Logs_Clear");
             }
             else
             {
@@ -660,15 +660,15 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = "Log Entries",
+                Title = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
                 X = 0.0f,
                 Width = 640.0f,
                 Y = 55.0f,
                 Height = 425.0f,
-                FontName = "Main",
+                Font = "Main",
                 HideButtonText = "Back",
-                TitleToken = "Logs_Title",
+                TitleKey = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
@@ -726,27 +726,27 @@ namespace DeckGenerator
 
             bool e = true;
 
-            this.CopySelectedButton = d.GetFirstGroup().AddButton("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 15.0f, 370.0f, 195.0f, 45.0f);
+            this.CopySelectedButton = d.GetFirstGroup().AddControl("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 15.0f, 370.0f, 195.0f, 45.0f);
 
             if(this.CopySelectedButton != null)
             {
-                this.CopySelectedButton.SetFontId("Main");
-                this.CopySelectedButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopySelectedButton.SetFont("Main");
+                this.CopySelectedButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopySelectedButton.SetScale(1.0f, 1.0f);
                 this.CopySelectedButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopySelectedButton.LookupText("Log_CopySel");
+                this.CopySelectedButton.SetTextKey("Log_CopySel");
             }
             else
             {
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddButton("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 355.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 355.0f);
 
             if(this.LogTextBox != null)
             {
-                this.LogTextBox.SetFontId("Main");
-                this.LogTextBox.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.LogTextBox.SetFont("Main");
+                this.LogTextBox.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.LogTextBox.SetScale(0.75f, 0.9f);
                 this.LogTextBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -755,27 +755,27 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.CopyAllButton = d.GetFirstGroup().AddButton("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 220.0f, 370.0f, 160.0f, 45.0f);
+            this.CopyAllButton = d.GetFirstGroup().AddControl("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 220.0f, 370.0f, 160.0f, 45.0f);
 
             if(this.CopyAllButton != null)
             {
-                this.CopyAllButton.SetFontId("Main");
-                this.CopyAllButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopyAllButton.SetFont("Main");
+                this.CopyAllButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopyAllButton.SetScale(1.0f, 1.0f);
                 this.CopyAllButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopyAllButton.LookupText("Log_CopyAll");
+                this.CopyAllButton.SetTextKey("Log_CopyAll");
             }
             else
             {
                 e = false;
             }
 
-            this.HelpButton = d.GetFirstGroup().AddButton("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 390.0f, 370.0f, 55.0f, 45.0f);
+            this.HelpButton = d.GetFirstGroup().AddControl("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 390.0f, 370.0f, 55.0f, 45.0f);
 
             if(this.HelpButton != null)
             {
-                this.HelpButton.SetFontId("Main");
-                this.HelpButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.HelpButton.SetFont("Main");
+                this.HelpButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.HelpButton.SetScale(1.0f, 1.0f);
                 this.HelpButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -784,15 +784,15 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.ClearButton = d.GetFirstGroup().AddButton("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 520.0f, 370.0f, 105.0f, 45.0f);
+            this.ClearButton = d.GetFirstGroup().AddControl("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 520.0f, 370.0f, 105.0f, 45.0f);
 
             if(this.ClearButton != null)
             {
-                this.ClearButton.SetFontId("Main");
-                this.ClearButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.ClearButton.SetFont("Main");
+                this.ClearButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.ClearButton.SetScale(1.0f, 1.0f);
                 this.ClearButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.ClearButton.LookupText("Logs_Clear");
+                this.ClearButton.SetTextKey("Logs_Clear");
             }
             else
             {
@@ -818,15 +818,15 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = "Log Entries",
+                Title = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
                 X = 0.0f,
                 Width = 640.0f,
                 Y = 35.0f,
                 Height = 450.0f,
-                FontName = "Main",
+                Font = "Main",
                 HideButtonText = "Back",
-                TitleToken = "Logs_Title",
+                TitleKey = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
@@ -884,28 +884,28 @@ namespace DeckGenerator
 
             bool e = true;
 
-            this.CopySelectedButton = d.GetFirstGroup().AddButton("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 10.0f, 410.0f, 220.0f, 30.0f);
+            this.CopySelectedButton = d.GetFirstGroup().AddControl("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 10.0f, 410.0f, 220.0f, 30.0f);
 
             if(this.CopySelectedButton != null)
             {
-                this.CopySelectedButton.SetAutoScale(true);
-                this.CopySelectedButton.SetFontId("Main");
-                this.CopySelectedButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopySelectedButton.SetAutoFit(true);
+                this.CopySelectedButton.SetFont("Main");
+                this.CopySelectedButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopySelectedButton.SetScale(1.0f, 1.0f);
                 this.CopySelectedButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopySelectedButton.LookupText("Log_CopySel");
+                this.CopySelectedButton.SetTextKey("Log_CopySel");
             }
             else
             {
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddButton("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 400.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 400.0f);
 
             if(this.LogTextBox != null)
             {
-                this.LogTextBox.SetFontId("Main");
-                this.LogTextBox.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.LogTextBox.SetFont("Main");
+                this.LogTextBox.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.LogTextBox.SetScale(0.75f, 0.9f);
                 this.LogTextBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -914,29 +914,29 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.CopyAllButton = d.GetFirstGroup().AddButton("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 240.0f, 410.0f, 165.0f, 30.0f);
+            this.CopyAllButton = d.GetFirstGroup().AddControl("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 240.0f, 410.0f, 165.0f, 30.0f);
 
             if(this.CopyAllButton != null)
             {
-                this.CopyAllButton.SetAutoScale(true);
-                this.CopyAllButton.SetFontId("Main");
-                this.CopyAllButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopyAllButton.SetAutoFit(true);
+                this.CopyAllButton.SetFont("Main");
+                this.CopyAllButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopyAllButton.SetScale(1.0f, 1.0f);
                 this.CopyAllButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopyAllButton.LookupText("Log_CopyAll");
+                this.CopyAllButton.SetTextKey("Log_CopyAll");
             }
             else
             {
                 e = false;
             }
 
-            this.HelpButton = d.GetFirstGroup().AddButton("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 415.0f, 410.0f, 45.0f, 30.0f);
+            this.HelpButton = d.GetFirstGroup().AddControl("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 415.0f, 410.0f, 45.0f, 30.0f);
 
             if(this.HelpButton != null)
             {
-                this.HelpButton.SetAutoScale(true);
-                this.HelpButton.SetFontId("Main");
-                this.HelpButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.HelpButton.SetAutoFit(true);
+                this.HelpButton.SetFont("Main");
+                this.HelpButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.HelpButton.SetScale(1.0f, 1.0f);
                 this.HelpButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -945,16 +945,16 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.ClearButton = d.GetFirstGroup().AddButton("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 520.0f, 410.0f, 110.0f, 30.0f);
+            this.ClearButton = d.GetFirstGroup().AddControl("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 520.0f, 410.0f, 110.0f, 30.0f);
 
             if(this.ClearButton != null)
             {
-                this.ClearButton.SetAutoScale(true);
-                this.ClearButton.SetFontId("Main");
-                this.ClearButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.ClearButton.SetAutoFit(true);
+                this.ClearButton.SetFont("Main");
+                this.ClearButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.ClearButton.SetScale(1.0f, 1.0f);
                 this.ClearButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.ClearButton.LookupText("Logs_Clear");
+                this.ClearButton.SetTextKey("Logs_Clear");
             }
             else
             {
@@ -980,15 +980,15 @@ namespace DeckGenerator
             Core.Window.WindowOptions e = new Core.Window.WindowOptions()
             {
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = "Log Entries",
+                Title = "Log Entries",
                 DragMode = Core.Window.DragMode.None,
                 X = 0.0f,
                 Width = 640.0f,
                 Y = 40.0f,
                 Height = 445.0f,
-                FontName = "Main",
+                Font = "Main",
                 HideButtonText = "Back",
-                TitleToken = "Logs_Title",
+                TitleKey = "Logs_Title",
                 HasExtraButton = false,
                 HasHideButton = true,
                 Placement = Core.Window.WindowPlacement.Default,
@@ -1046,28 +1046,28 @@ namespace DeckGenerator
 
             bool e = true;
 
-            this.CopySelectedButton = d.GetFirstGroup().AddButton("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 15.0f, 400.0f, 190.0f, 35.0f);
+            this.CopySelectedButton = d.GetFirstGroup().AddControl("CopySel", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Selected", 15.0f, 400.0f, 190.0f, 35.0f);
 
             if(this.CopySelectedButton != null)
             {
-                this.CopySelectedButton.SetAutoScale(true);
-                this.CopySelectedButton.SetFontId("Main");
-                this.CopySelectedButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopySelectedButton.SetAutoFit(true);
+                this.CopySelectedButton.SetFont("Main");
+                this.CopySelectedButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopySelectedButton.SetScale(1.0f, 1.0f);
                 this.CopySelectedButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopySelectedButton.LookupText("Log_CopySel");
+                this.CopySelectedButton.SetTextKey("Log_CopySel");
             }
             else
             {
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddButton("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
 
             if(this.LogTextBox != null)
             {
-                this.LogTextBox.SetFontId("Main");
-                this.LogTextBox.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.LogTextBox.SetFont("Main");
+                this.LogTextBox.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.LogTextBox.SetScale(0.75f, 0.9f);
                 this.LogTextBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -1076,29 +1076,29 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.CopyAllButton = d.GetFirstGroup().AddButton("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 220.0f, 400.0f, 135.0f, 35.0f);
+            this.CopyAllButton = d.GetFirstGroup().AddControl("CopyAll", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy All", 220.0f, 400.0f, 135.0f, 35.0f);
 
             if(this.CopyAllButton != null)
             {
-                this.CopyAllButton.SetAutoScale(true);
-                this.CopyAllButton.SetFontId("Main");
-                this.CopyAllButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.CopyAllButton.SetAutoFit(true);
+                this.CopyAllButton.SetFont("Main");
+                this.CopyAllButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.CopyAllButton.SetScale(1.0f, 1.0f);
                 this.CopyAllButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.CopyAllButton.LookupText("Log_CopyAll");
+                this.CopyAllButton.SetTextKey("Log_CopyAll");
             }
             else
             {
                 e = false;
             }
 
-            this.HelpButton = d.GetFirstGroup().AddButton("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 370.0f, 400.0f, 45.0f, 35.0f);
+            this.HelpButton = d.GetFirstGroup().AddControl("Help", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 370.0f, 400.0f, 45.0f, 35.0f);
 
             if(this.HelpButton != null)
             {
-                this.HelpButton.SetAutoScale(true);
-                this.HelpButton.SetFontId("Main");
-                this.HelpButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.HelpButton.SetAutoFit(true);
+                this.HelpButton.SetFont("Main");
+                this.HelpButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.HelpButton.SetScale(1.0f, 1.0f);
                 this.HelpButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1107,16 +1107,16 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.ClearButton = d.GetFirstGroup().AddButton("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 540.0f, 400.0f, 85.0f, 35.0f);
+            this.ClearButton = d.GetFirstGroup().AddControl("Clear", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Clear", 540.0f, 400.0f, 85.0f, 35.0f);
 
             if(this.ClearButton != null)
             {
-                this.ClearButton.SetAutoScale(true);
-                this.ClearButton.SetFontId("Main");
-                this.ClearButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+                this.ClearButton.SetAutoFit(true);
+                this.ClearButton.SetFont("Main");
+                this.ClearButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
                 this.ClearButton.SetScale(1.0f, 1.0f);
                 this.ClearButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                this.ClearButton.LookupText("Logs_Clear");
+                this.ClearButton.SetTextKey("Logs_Clear");
             }
             else
             {

@@ -423,11 +423,11 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			HideTexture = "MWIN_TEXBUT_DEFAULT",
 			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "Main",
-			IconName = "Also by TelriLia",
+			Font = "Main",
+			Title = "Also by TelriLia",
 			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleToken = "GameAds_AlsoText",
+			TitleKey = "GameAds_AlsoText",
 			HideButtonToken = "Common_ButtonGoBack",
 			ExtraButtonToken = null
 		};
@@ -509,12 +509,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// Create info controls and adjust window.
 		
-		NoteText = gawin.GetFirstGroup().AddButton("NoteText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOTE: THIS SCREEN DOES NOT APPEAR IN THE REGISTERED VERSION OF THE GAME", 63f, 395f, 509f, 9f);
+		NoteText = gawin.GetFirstGroup().AddControl("NoteText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOTE: THIS SCREEN DOES NOT APPEAR IN THE REGISTERED VERSION OF THE GAME", 63f, 395f, 509f, 9f);
 		
 		if (NoteText != null)
 		{
-			NoteText.SetFontId("Main");
-			NoteText.SetTintColour(1.00f, 1.00f, 1.00f, 0.400000f);
+			NoteText.SetFont("Main");
+			NoteText.SetColour(1.00f, 1.00f, 1.00f, 0.400000f);
 			NoteText.SetScale(0.6f, 0.700000f);
 			NoteText.SetAlignment(TextRenderer.HorizontalAlignment.Center);				
 		}
@@ -523,12 +523,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		TitleText = gawin.GetFirstGroup().AddButton("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 150, 3, 341, 31);
+		TitleText = gawin.GetFirstGroup().AddControl("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 150, 3, 341, 31);
 		
 		if (TitleText != null)
 		{
-			TitleText.SetFontId("Main");
-			TitleText.SetTintColour(1.00f, 1.00f, 1.00f, 0.800000f);
+			TitleText.SetFont("Main");
+			TitleText.SetColour(1.00f, 1.00f, 1.00f, 0.800000f);
 			TitleText.SetScale(1.6f, 1.740000f);
 			TitleText.SetAlignment(TextRenderer.HorizontalAlignment.Center);			
 		}
@@ -537,12 +537,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		Pic1Background = gawin.GetFirstGroup().AddButton("Pic1Bg", Control.ControlKind.Text2, "Back1", "", 50, 118, 261, 266);
+		Pic1Background = gawin.GetFirstGroup().AddControl("Pic1Bg", Control.ControlKind.Text2, "Back1", "", 50, 118, 261, 266);
 		
 		if (Pic1Background != null)
 		{
-			Pic1Background.SetFontId("Main");
-			Pic1Background.SetTintColour(0, 0, 0, 0.700000f);
+			Pic1Background.SetFont("Main");
+			Pic1Background.SetColour(0, 0, 0, 0.700000f);
 			Pic1Background.SetScale(1.0f, 1.000000f);			
 			Pic1Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);			
 		}
@@ -553,12 +553,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// Each picture sits 2 px inside its background on every side: X 50 + 2 = 52, width 261 - 4
 		// = 257, Y 118 + 2 = 120, height 266 - 4 = 262.
-		Pic1Image = gawin.GetFirstGroup().AddButton("Pic1", Control.ControlKind.Text2, "Back3", "", 52, 120, 257, 262);
+		Pic1Image = gawin.GetFirstGroup().AddControl("Pic1", Control.ControlKind.Text2, "Back3", "", 52, 120, 257, 262);
 		
 		if (Pic1Image != null)
 		{
-			Pic1Image.SetFontId("Main");
-			Pic1Image.SetTintColour(0, 0, 0, 0.700000f);
+			Pic1Image.SetFont("Main");
+			Pic1Image.SetColour(0, 0, 0, 0.700000f);
 			Pic1Image.SetScale(1.0f, 1.0f);
 			Pic1Image.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -569,12 +569,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// The second picture pair mirrors the first: 50 + 261 = 311 to 329 gives an 18 px gap, and
 		// 329 + 261 = 590 leaves 50 px on the right of the 640 window.
-		Pic2Background = gawin.GetFirstGroup().AddButton("Pic2Bg", Control.ControlKind.Text2, "Back1", "", 329, 118, 261, 266);
+		Pic2Background = gawin.GetFirstGroup().AddControl("Pic2Bg", Control.ControlKind.Text2, "Back1", "", 329, 118, 261, 266);
 		
 		if (Pic2Background != null)
 		{
-			Pic2Background.SetFontId("Main");
-			Pic2Background.SetTintColour(0, 0, 0, 0.700000f);
+			Pic2Background.SetFont("Main");
+			Pic2Background.SetColour(0, 0, 0, 0.700000f);
 			Pic2Background.SetScale(1.0f, 1.0f);
 			Pic2Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -583,12 +583,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 
-		Pic2Image = gawin.GetFirstGroup().AddButton("Pic2", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 331, 120, 257, 262);
+		Pic2Image = gawin.GetFirstGroup().AddControl("Pic2", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 331, 120, 257, 262);
 		
 		if (Pic2Image != null)
 		{
-			Pic2Image.SetFontId("Main");
-			Pic2Image.SetTintColour(0, 0, 0, 0.700000f);
+			Pic2Image.SetFont("Main");
+			Pic2Image.SetColour(0, 0, 0, 0.700000f);
 			Pic2Image.SetScale(1.0f, 1.0f);
 			Pic2Image.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -599,12 +599,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// The centre picture overlaps both side pictures; its background spans 125 to 515, centred
 		// on 320.
-		PicCenterBackground = gawin.GetFirstGroup().AddButton("PicCenBg", Control.ControlKind.Text2, "Back1", "", 125, 118, 390, 266);
+		PicCenterBackground = gawin.GetFirstGroup().AddControl("PicCenBg", Control.ControlKind.Text2, "Back1", "", 125, 118, 390, 266);
 		
 		if (PicCenterBackground != null)
 		{
-			PicCenterBackground.SetFontId("Main");
-			PicCenterBackground.SetTintColour(0, 0, 0, 0.700000f);
+			PicCenterBackground.SetFont("Main");
+			PicCenterBackground.SetColour(0, 0, 0, 0.700000f);
 			PicCenterBackground.SetScale(1.0f, 1.0f);
 			PicCenterBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -615,12 +615,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// Inset from its background by 1 px sideways and 3 px vertically: 125 + 1 = 126, 390 - 2 =
 		// 388, 118 + 3 = 121, 266 - 6 = 260.
-		PicCenterImage = gawin.GetFirstGroup().AddButton("PicCen", Control.ControlKind.Text2, "Back3", "", 126, 121, 388, 260);
+		PicCenterImage = gawin.GetFirstGroup().AddControl("PicCen", Control.ControlKind.Text2, "Back3", "", 126, 121, 388, 260);
 		
 		if (PicCenterImage != null)
 		{
-			PicCenterImage.SetFontId("Main");
-			PicCenterImage.SetTintColour(1.00f, 1.00f, 1.00f, 1.0f);
+			PicCenterImage.SetFont("Main");
+			PicCenterImage.SetColour(1.00f, 1.00f, 1.00f, 1.0f);
 			PicCenterImage.SetScale(1.0f, 1.0f);
 			PicCenterImage.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -629,12 +629,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		DescriptionBox = gawin.GetFirstGroup().AddTitleButton("Description", "Back4", 49.78f, 37f, 540.43f, 67f);
+		DescriptionBox = gawin.GetFirstGroup().AddDialogueBox("Description", "Back4", 49.78f, 37f, 540.43f, 67f);
 	
 		if (DescriptionBox != null)
 		{
-			DescriptionBox.SetFontId("Main");
-			DescriptionBox.SetTintColour(1.00f, 1.00f, 1.00f, 1.00000f);
+			DescriptionBox.SetFont("Main");
+			DescriptionBox.SetColour(1.00f, 1.00f, 1.00f, 1.00000f);
 			DescriptionBox.SetScale(1.000000f, 1.000000f);
 			DescriptionBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);				
 		}
@@ -645,62 +645,62 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// The four desktop buttons sit on one row at Y 410; 410 + 30 = 440 keeps them inside the
 		// 450-high window.
-		DownloadButton = gawin.GetFirstGroup().AddButton("Download", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Download", 77.88f, 410f, 130f, 30f);
+		DownloadButton = gawin.GetFirstGroup().AddControl("Download", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Download", 77.88f, 410f, 130f, 30f);
 	
 		if (DownloadButton != null)
 		{
-			DownloadButton.SetFontId("Main");
-			DownloadButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			DownloadButton.SetFont("Main");
+			DownloadButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			DownloadButton.SetScale(1.000000f, 1.000000f);
 			DownloadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DownloadButton.LookupText("GameAds_Download");
+			DownloadButton.SetTextKey("GameAds_Download");
 		}
 		else
 		{
 			ret = false;
 		}
 		
-		TellAFriendButton = gawin.GetFirstGroup().AddButton("TellAFriend", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Tell A Friend", 219.76f, 410f, 130f, 30f);
+		TellAFriendButton = gawin.GetFirstGroup().AddControl("TellAFriend", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Tell A Friend", 219.76f, 410f, 130f, 30f);
 
 		if (TellAFriendButton != null)
 		{
-			TellAFriendButton.SetFontId("Main");
-			TellAFriendButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			TellAFriendButton.SetFont("Main");
+			TellAFriendButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			TellAFriendButton.SetScale(1.000000f, 1.000000f);
 			TellAFriendButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			TellAFriendButton.LookupText("GameAds_TellAFriend");
+			TellAFriendButton.SetTextKey("GameAds_TellAFriend");
 		}
 		else
 		{
 			ret = false;
 		}
 		
-		PrevButton = gawin.GetFirstGroup().AddButton("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 361.38f, 410f, 95f, 30f);
+		PrevButton = gawin.GetFirstGroup().AddControl("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 361.38f, 410f, 95f, 30f);
 
 		if (PrevButton != null)
 		{
-			PrevButton.SetFontId("Main");
-			PrevButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PrevButton.SetFont("Main");
+			PrevButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PrevButton.SetScale(1.000000f, 1.000000f);
 			PrevButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			PrevButton.LookupText("Common_Previous");
+			PrevButton.SetTextKey("Common_Previous");
 		}
 		else
 		{
 			ret = false;
 		}
 
-		NextButton = gawin.GetFirstGroup().AddButton("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 467.13f, 410f, 95f, 30f);
+		NextButton = gawin.GetFirstGroup().AddControl("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 467.13f, 410f, 95f, 30f);
 
 		if (NextButton != null)
 		{
 			// Only the desktop Next button is made the default button.
-			NextButton.AttachAsFirst();			
-			NextButton.SetFontId("Main");
-			NextButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			NextButton.SetDefault();			
+			NextButton.SetFont("Main");
+			NextButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			NextButton.SetScale(1.000000f, 1.000000f);
 			NextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			NextButton.LookupText("Common_Next");
+			NextButton.SetTextKey("Common_Next");
 		}
 		else
 		{
@@ -747,11 +747,11 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			HideTexture = "MWIN_TEXBUT_DEFAULT",
 			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "Main",
-			IconName = "Also by TelriLia",
+			Font = "Main",
+			Title = "Also by TelriLia",
 			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleToken = "GameAds_AlsoText",
+			TitleKey = "GameAds_AlsoText",
 			HideButtonToken = "Common_ButtonGoBack",
 			ExtraButtonToken = null
 		};
@@ -819,12 +819,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// Create info controls and adjust window.
 		
-		TitleText = gawin.GetFirstGroup().AddButton("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 0, 10, 640, 30);
+		TitleText = gawin.GetFirstGroup().AddControl("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 0, 10, 640, 30);
 		
 		if (TitleText != null)
 		{
-			TitleText.SetFontId("Main");
-			TitleText.SetTintColour(1.00f, 1.00f, 1.00f, 0.750000f);
+			TitleText.SetFont("Main");
+			TitleText.SetColour(1.00f, 1.00f, 1.00f, 0.750000f);
 			TitleText.SetScale(1.3f, 1.420000f);
 			TitleText.SetAlignment(TextRenderer.HorizontalAlignment.Center);			
 		}
@@ -834,12 +834,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		}
 		
 		// The picture spans 10 to 630, leaving 10 px on each side of the 640 window.
-		Pic1Image = gawin.GetFirstGroup().AddButton("Pic1", Control.ControlKind.Text2, "Back1", "", 10.00f, 100.00f, 620.00f, 220.00f);
+		Pic1Image = gawin.GetFirstGroup().AddControl("Pic1", Control.ControlKind.Text2, "Back1", "", 10.00f, 100.00f, 620.00f, 220.00f);
 		
 		if (Pic1Image != null)
 		{
-			Pic1Image.SetFontId("Main");
-			Pic1Image.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			Pic1Image.SetFont("Main");
+			Pic1Image.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			Pic1Image.SetScale(1.0f, 1.000000f);
 			Pic1Image.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -848,12 +848,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		DescriptionText = gawin.GetFirstGroup().AddButton("Desc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game description text.", 0, 330, 639, 40f);
+		DescriptionText = gawin.GetFirstGroup().AddControl("Desc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game description text.", 0, 330, 639, 40f);
 		
 		if (DescriptionText != null)
 		{
-			DescriptionText.SetFontId("Main");
-			DescriptionText.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			DescriptionText.SetFont("Main");
+			DescriptionText.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			DescriptionText.SetScale(1.0f, 1.000000f);
 			DescriptionText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -864,15 +864,15 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// The platform line is a button-kind control with no texture, placed between the title (Y
 		// 10) and the picture (Y 100).
-		PlatformText = gawin.GetFirstGroup().AddButton("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "PLATFORM", 0, 50f, 640f, 30.41f);
+		PlatformText = gawin.GetFirstGroup().AddControl("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "PLATFORM", 0, 50f, 640f, 30.41f);
 		
 		if (PlatformText != null)
 		{
-			PlatformText.SetFontId("Main");
-			PlatformText.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PlatformText.SetFont("Main");
+			PlatformText.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PlatformText.SetScale(0.9f, 0.900000f);
 			PlatformText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			PlatformText.SetTintRgba(1.0f, 1.0f, 1.0f, 0.794f);
+			PlatformText.SetTextColour(1.0f, 1.0f, 1.0f, 0.794f);
 		}
 		else
 		{
@@ -881,49 +881,49 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// The three buttons are symmetric: Prev 10 to 180, Get App 220 to 420 (centre 320), Next
 		// 460 to 630; 380 + 45 = 425 fits the 430 height.
-		PrevButton = gawin.GetFirstGroup().AddButton("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 10f, 380f, 170f, 45f);
+		PrevButton = gawin.GetFirstGroup().AddControl("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 10f, 380f, 170f, 45f);
 
 		if (PrevButton != null)
 		{
 			// Phone buttons get a larger hit area for touch.
-			PrevButton.SetAutoScale(true);			
-			PrevButton.SetFontId("Main");
-			PrevButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PrevButton.SetAutoFit(true);			
+			PrevButton.SetFont("Main");
+			PrevButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PrevButton.SetScale(0.9f, 0.900000f);
 			PrevButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			PrevButton.LookupText("Common_Previous");
+			PrevButton.SetTextKey("Common_Previous");
 		}
 		else
 		{
 			ret = false;
 		}
 		
-		NextButton = gawin.GetFirstGroup().AddButton("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 460f, 380f, 170f, 45f);
+		NextButton = gawin.GetFirstGroup().AddControl("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 460f, 380f, 170f, 45f);
 
 		if (NextButton != null)
 		{
-			NextButton.SetAutoScale(true);			
-			NextButton.SetFontId("Main");
-			NextButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			NextButton.SetAutoFit(true);			
+			NextButton.SetFont("Main");
+			NextButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			NextButton.SetScale(0.9f, 0.900000f);
 			NextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			NextButton.LookupText("Common_Next");
+			NextButton.SetTextKey("Common_Next");
 		}
 		else
 		{
 			ret = false;
 		}
 
-		GetAppButton = gawin.GetFirstGroup().AddButton("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 220f, 380f, 200f, 45f);
+		GetAppButton = gawin.GetFirstGroup().AddControl("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 220f, 380f, 200f, 45f);
 
 		if (GetAppButton != null)
 		{
-			GetAppButton.SetAutoScale(true);
-			GetAppButton.SetFontId("Main");
-			GetAppButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			GetAppButton.SetAutoFit(true);
+			GetAppButton.SetFont("Main");
+			GetAppButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			GetAppButton.SetScale(0.9f, 0.900000f);
 			GetAppButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			GetAppButton.LookupText("GameAds_GetApp");
+			GetAppButton.SetTextKey("GameAds_GetApp");
 		}
 		else
 		{
@@ -973,11 +973,11 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			HideTexture = "MWIN_TEXBUT_DEFAULT",
 			ExtraTexture = "MWIN_TEXBUT_DEFAULT",
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "Main",
-			IconName = "Also by TelriLia",
+			Font = "Main",
+			Title = "Also by TelriLia",
 			HideButtonText = "Back",
 			ExtraButtonText = "Get App!",
-			TitleToken = "GameAds_AlsoText",
+			TitleKey = "GameAds_AlsoText",
 			HideButtonToken = "Common_ButtonGoBack",
 			ExtraButtonToken = "GameAds_GetApp"
 		};
@@ -1044,12 +1044,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// Create info controls and adjust window.
 		
-		Pic1Image = gawin.GetFirstGroup().AddButton("Pic1", Control.ControlKind.Text2, "Back1", "", 100f, 25f, 440f, 345f);
+		Pic1Image = gawin.GetFirstGroup().AddControl("Pic1", Control.ControlKind.Text2, "Back1", "", 100f, 25f, 440f, 345f);
 		
 		if (Pic1Image != null)
 		{
-			Pic1Image.SetFontId("Main");
-			Pic1Image.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			Pic1Image.SetFont("Main");
+			Pic1Image.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			Pic1Image.SetScale(1.0f, 1.000000f);
 			Pic1Image.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1058,12 +1058,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		TitleText = gawin.GetFirstGroup().AddButton("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 5f, 0, 370, 40f);
+		TitleText = gawin.GetFirstGroup().AddControl("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 5f, 0, 370, 40f);
 		
 		if (TitleText != null)
 		{
-			TitleText.SetFontId("Main");
-			TitleText.SetTintColour(1.00f, 1.00f, 1.00f, 0.750000f);
+			TitleText.SetFont("Main");
+			TitleText.SetColour(1.00f, 1.00f, 1.00f, 0.750000f);
 			TitleText.SetScale(1.3f, 1.420000f);
 			TitleText.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			TitleText.BringToFront();
@@ -1073,15 +1073,15 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		DescriptionText = gawin.GetFirstGroup().AddButton("Desc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game description text.", 0, 380, 640, 40f);
+		DescriptionText = gawin.GetFirstGroup().AddControl("Desc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game description text.", 0, 380, 640, 40f);
 		
 		if (DescriptionText != null)
 		{
-			DescriptionText.SetFontId("Main");
-			DescriptionText.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			DescriptionText.SetFont("Main");
+			DescriptionText.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			DescriptionText.SetScale(1.0f, 1.000000f);
 			DescriptionText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DescriptionText.SetTintRgba(1.0f, 1.0f, 1.0f, 0.752f);
+			DescriptionText.SetTextColour(1.0f, 1.0f, 1.0f, 0.752f);
 		}
 		else
 		{
@@ -1090,13 +1090,13 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// Prev and Next are centred on the picture: 173 + 50 / 2 = 198, close to 25 + 345 / 2 =
 		// 197.5. Next at 555 mirrors Prev: 640 - 15 - 70 = 555.
-		PrevButton = gawin.GetFirstGroup().AddButton("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15f, 173f, 70f, 50f);
+		PrevButton = gawin.GetFirstGroup().AddControl("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15f, 173f, 70f, 50f);
 
 		if (PrevButton != null)
 		{
-			PrevButton.SetAutoScale(true);
-			PrevButton.SetFontId("Main");
-			PrevButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PrevButton.SetAutoFit(true);
+			PrevButton.SetFont("Main");
+			PrevButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PrevButton.SetScale(1.0f, 1.000000f);
 			PrevButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1105,13 +1105,13 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		NextButton = gawin.GetFirstGroup().AddButton("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 555, 173f, 70f, 50f);
+		NextButton = gawin.GetFirstGroup().AddControl("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 555, 173f, 70f, 50f);
 
 		if (NextButton != null)
 		{
-			NextButton.SetAutoScale(true);
-			NextButton.SetFontId("Main");
-			NextButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			NextButton.SetAutoFit(true);
+			NextButton.SetFont("Main");
+			NextButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			NextButton.SetScale(1.0f, 1.000000f);
 			NextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1120,17 +1120,17 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 
-		BackButton = gawin.GetFirstGroup().AddButton("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 10f, 65f, 60f, 30f);
+		BackButton = gawin.GetFirstGroup().AddControl("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 10f, 65f, 60f, 30f);
 
 		if (BackButton != null)
 		{
 			// Marked as the cancel button, so it acts as the way out of this layout.
-			BackButton.AttachToParent(true);
-			BackButton.SetFontId("Main");
-			BackButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			BackButton.AttachToParent();
+			BackButton.SetFont("Main");
+			BackButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			BackButton.SetScale(1.0f, 1.000000f);
 			BackButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			BackButton.LookupText("Common_ButtonDone");
+			BackButton.SetTextKey("Common_ButtonDone");
 			BackButton.BringToFront();
 		}
 		else
@@ -1138,15 +1138,15 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		GetAppButton = gawin.GetFirstGroup().AddButton("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 255f, 10f, 130f, 65f);
+		GetAppButton = gawin.GetFirstGroup().AddControl("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 255f, 10f, 130f, 65f);
 
 		if (GetAppButton != null)
 		{
-			GetAppButton.SetFontId("Main");
-			GetAppButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			GetAppButton.SetFont("Main");
+			GetAppButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			GetAppButton.SetScale(0.9f, 0.900000f);
 			GetAppButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			GetAppButton.LookupText("GameAds_GetApp");
+			GetAppButton.SetTextKey("GameAds_GetApp");
 			GetAppButton.BringToFront();
 		}
 		else
@@ -1155,15 +1155,15 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		}
 
 		// Right-aligned from 385 to 632.5, beside the left-aligned title that ends at 375.
-		PlatformText = gawin.GetFirstGroup().AddButton("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "PLATFORM", 385f, 0, 247.5f, 40f);
+		PlatformText = gawin.GetFirstGroup().AddControl("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "PLATFORM", 385f, 0, 247.5f, 40f);
 		
 		if (PlatformText != null)
 		{
-			PlatformText.SetFontId("Main");
-			PlatformText.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PlatformText.SetFont("Main");
+			PlatformText.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PlatformText.SetScale(0.9f, 0.900000f);
 			PlatformText.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-			PlatformText.SetTintRgba(1.0f, 1.0f, 1.0f, 0.701f);
+			PlatformText.SetTextColour(1.0f, 1.0f, 1.0f, 0.701f);
 			PlatformText.BringToFront();
 		}
 		else
@@ -1212,11 +1212,11 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			HideTexture = "MWIN_TEXBUT_DEFAULT",
 			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "Main",
-			IconName = "Also by TelriLia",
+			Font = "Main",
+			Title = "Also by TelriLia",
 			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleToken = "GameAds_AlsoText",
+			TitleKey = "GameAds_AlsoText",
 			HideButtonToken = "Common_ButtonGoBack",
 			ExtraButtonToken = null
 		};
@@ -1283,12 +1283,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// Create info controls and adjust window.
 		
-		PlatformText = gawin.GetFirstGroup().AddButton("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "NoteText", 70, 0, 500f, 27f);
+		PlatformText = gawin.GetFirstGroup().AddControl("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "NoteText", 70, 0, 500f, 27f);
 		
 		if (PlatformText != null)
 		{
-			PlatformText.SetFontId("Main");
-			PlatformText.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PlatformText.SetFont("Main");
+			PlatformText.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PlatformText.SetScale(1.0f, 1.000000f);
 			PlatformText.SetAlignment(TextRenderer.HorizontalAlignment.Center);	
 		}
@@ -1297,12 +1297,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		TitleText = gawin.GetFirstGroup().AddButton("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 0, 35, 640, 27f);
+		TitleText = gawin.GetFirstGroup().AddControl("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 0, 35, 640, 27f);
 		
 		if (TitleText != null)
 		{
-			TitleText.SetFontId("Main");
-			TitleText.SetTintColour(1.00f, 1.00f, 1.00f, 0.750000f);
+			TitleText.SetFont("Main");
+			TitleText.SetColour(1.00f, 1.00f, 1.00f, 0.750000f);
 			TitleText.SetScale(1.3f, 1.420000f);
 			TitleText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1313,12 +1313,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// The picture is inset 7.5 px sideways and 5 px vertically: 47.5 + 7.5 = 55, 545 - 15 =
 		// 530, 181 + 5 = 186, 205.01 - 10 = 195.01.
-		Pic1Background = gawin.GetFirstGroup().AddButton("Pic1Bg", Control.ControlKind.Text2, "Box", "", 47.5f, 181f, 545, 205.01f);
+		Pic1Background = gawin.GetFirstGroup().AddControl("Pic1Bg", Control.ControlKind.Text2, "Box", "", 47.5f, 181f, 545, 205.01f);
 		
 		if (Pic1Background != null)
 		{
-			Pic1Background.SetFontId("Main");
-			Pic1Background.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			Pic1Background.SetFont("Main");
+			Pic1Background.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			Pic1Background.SetScale(1.0f, 1.000000f);
 			Pic1Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1327,12 +1327,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		Pic1Image = gawin.GetFirstGroup().AddButton("Pic1", Control.ControlKind.Text2, "Back3", "", 55f, 186f, 530, 195.01f);
+		Pic1Image = gawin.GetFirstGroup().AddControl("Pic1", Control.ControlKind.Text2, "Back3", "", 55f, 186f, 530, 195.01f);
 		
 		if (Pic1Image != null)
 		{
-			Pic1Image.SetFontId("Main");
-			Pic1Image.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			Pic1Image.SetFont("Main");
+			Pic1Image.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			Pic1Image.SetScale(1.0f, 1.000000f);
 			Pic1Image.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1343,48 +1343,48 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// Prev 30 to 190, Get App 240 to 400 (centre 320) and Next 450 to 610 are symmetric; 410 +
 		// 30 = 440 fits the 445 height.
-		PrevButton = gawin.GetFirstGroup().AddButton("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 30f, 410f, 160f, 30f);
+		PrevButton = gawin.GetFirstGroup().AddControl("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 30f, 410f, 160f, 30f);
 
 		if (PrevButton != null)
 		{
-			PrevButton.SetAutoScale(true);
-			PrevButton.SetFontId("Main");
-			PrevButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PrevButton.SetAutoFit(true);
+			PrevButton.SetFont("Main");
+			PrevButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PrevButton.SetScale(1.0f, 1.000000f);
 			PrevButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			PrevButton.LookupText("Common_Previous");
+			PrevButton.SetTextKey("Common_Previous");
 		}
 		else
 		{
 			ret = false;
 		}
 		
-		NextButton = gawin.GetFirstGroup().AddButton("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 450, 410f, 160f, 30f);
+		NextButton = gawin.GetFirstGroup().AddControl("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 450, 410f, 160f, 30f);
 
 		if (NextButton != null)
 		{
-			NextButton.SetAutoScale(true);
-			NextButton.SetFontId("Main");
-			NextButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			NextButton.SetAutoFit(true);
+			NextButton.SetFont("Main");
+			NextButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			NextButton.SetScale(1.0f, 1.000000f);
 			NextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			NextButton.LookupText("Common_Next");
+			NextButton.SetTextKey("Common_Next");
 		}
 		else
 		{
 			ret = false;
 		}
 
-		GetAppButton = gawin.GetFirstGroup().AddButton("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 240f, 410f, 160f, 30f);
+		GetAppButton = gawin.GetFirstGroup().AddControl("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 240f, 410f, 160f, 30f);
 
 		if (GetAppButton != null)
 		{
-			GetAppButton.SetAutoScale(true);
-			GetAppButton.SetFontId("Main");
-			GetAppButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			GetAppButton.SetAutoFit(true);
+			GetAppButton.SetFont("Main");
+			GetAppButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			GetAppButton.SetScale(1.0f, 1.000000f);
 			GetAppButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			GetAppButton.LookupText("GameAds_GetApp");
+			GetAppButton.SetTextKey("GameAds_GetApp");
 		}
 		else
 		{
@@ -1392,15 +1392,15 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		}
 
 		// The description box sits between the title (35 to 62) and the picture (from 181).
-		DescriptionBox = gawin.GetFirstGroup().AddTitleButton("Description", "Back4", 10.00f, 75.01f, 620.00f, 85.01f);
+		DescriptionBox = gawin.GetFirstGroup().AddDialogueBox("Description", "Back4", 10.00f, 75.01f, 620.00f, 85.01f);
 		
 		if (DescriptionBox != null)
 		{
-			DescriptionBox.SetFontId("Main");
-			DescriptionBox.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			DescriptionBox.SetFont("Main");
+			DescriptionBox.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			DescriptionBox.SetScale(0.8f, 0.800000f);
 			DescriptionBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DescriptionBox.SetTintRgba(1.0f, 1.0f, 1.0f, 0.8f);
+			DescriptionBox.SetTextColour(1.0f, 1.0f, 1.0f, 0.8f);
 		}
 		else
 		{
@@ -1448,11 +1448,11 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			HideTexture = "MWIN_TEXBUT_DEFAULT",
 			ExtraTexture = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "Main",
-			IconName = "Also by TelriLia",
+			Font = "Main",
+			Title = "Also by TelriLia",
 			HideButtonText = "Back",
 			ExtraButtonText = null,
-			TitleToken = "GameAds_AlsoText",
+			TitleKey = "GameAds_AlsoText",
 			HideButtonToken = "Common_ButtonGoBack",
 			ExtraButtonToken = null
 		};
@@ -1519,12 +1519,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// Create info controls and adjust window.
 		
-		PlatformText = gawin.GetFirstGroup().AddButton("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "NoteText", 10, 0, 620, 27f);
+		PlatformText = gawin.GetFirstGroup().AddControl("Platform", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "NoteText", 10, 0, 620, 27f);
 		
 		if (PlatformText != null)
 		{
-			PlatformText.SetFontId("Main");
-			PlatformText.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PlatformText.SetFont("Main");
+			PlatformText.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PlatformText.SetScale(0.9f, 0.900000f);
 			PlatformText.SetAlignment(TextRenderer.HorizontalAlignment.Center);	
 		}
@@ -1533,12 +1533,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		TitleText = gawin.GetFirstGroup().AddButton("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 10, 30, 620, 25f);
+		TitleText = gawin.GetFirstGroup().AddControl("Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "GAME TITLE", 10, 30, 620, 25f);
 		
 		if (TitleText != null)
 		{
-			TitleText.SetFontId("Main");
-			TitleText.SetTintColour(1.00f, 1.00f, 1.00f, 0.750000f);
+			TitleText.SetFont("Main");
+			TitleText.SetColour(1.00f, 1.00f, 1.00f, 0.750000f);
 			TitleText.SetScale(1.3f, 1.420000f);
 			TitleText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1549,12 +1549,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 		
 		// Picture frame centred: 149 + 342 / 2 = 320. The picture is inset 3 px sideways and 5 px
 		// vertically: 152, 336, 160, 225.
-		Pic1Background = gawin.GetFirstGroup().AddButton("Pic1Bg", Control.ControlKind.Text2, "Back3", "", 149, 155f, 342, 235f);
+		Pic1Background = gawin.GetFirstGroup().AddControl("Pic1Bg", Control.ControlKind.Text2, "Back3", "", 149, 155f, 342, 235f);
 		
 		if (Pic1Background != null)
 		{
-			Pic1Background.SetFontId("Main");
-			Pic1Background.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			Pic1Background.SetFont("Main");
+			Pic1Background.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			Pic1Background.SetScale(1.0f, 1.000000f);
 			Pic1Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1563,12 +1563,12 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 			ret = false;
 		}
 		
-		Pic1Image = gawin.GetFirstGroup().AddButton("Pic1", Control.ControlKind.Text2, "Back3", "", 152f, 160f, 336, 225f);
+		Pic1Image = gawin.GetFirstGroup().AddControl("Pic1", Control.ControlKind.Text2, "Back3", "", 152f, 160f, 336, 225f);
 		
 		if (Pic1Image != null)
 		{
-			Pic1Image.SetFontId("Main");
-			Pic1Image.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			Pic1Image.SetFont("Main");
+			Pic1Image.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			Pic1Image.SetScale(1.0f, 1.000000f);
 			Pic1Image.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		}
@@ -1579,48 +1579,48 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// Prev 10 to 130, Get App 260 to 380 (centre 320), Next 510 to 630; 398 + 35 = 433 fits
 		// the 440 height.
-		PrevButton = gawin.GetFirstGroup().AddButton("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 10f, 398f, 120, 35f);
+		PrevButton = gawin.GetFirstGroup().AddControl("Prev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous", 10f, 398f, 120, 35f);
 
 		if (PrevButton != null)
 		{
-			PrevButton.SetAutoScale(true);
-			PrevButton.SetFontId("Main");
-			PrevButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			PrevButton.SetAutoFit(true);
+			PrevButton.SetFont("Main");
+			PrevButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			PrevButton.SetScale(1.0f, 1.000000f);
 			PrevButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			PrevButton.LookupText("Common_Previous");
+			PrevButton.SetTextKey("Common_Previous");
 		}
 		else
 		{
 			ret = false;
 		}
 		
-		NextButton = gawin.GetFirstGroup().AddButton("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 510, 398f, 120, 35f);
+		NextButton = gawin.GetFirstGroup().AddControl("Next", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Next", 510, 398f, 120, 35f);
 
 		if (NextButton != null)
 		{
-			NextButton.SetAutoScale(true);
-			NextButton.SetFontId("Main");
-			NextButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			NextButton.SetAutoFit(true);
+			NextButton.SetFont("Main");
+			NextButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			NextButton.SetScale(1.0f, 1.000000f);
 			NextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			NextButton.LookupText("Common_Next");
+			NextButton.SetTextKey("Common_Next");
 		}
 		else
 		{
 			ret = false;
 		}
 
-		GetAppButton = gawin.GetFirstGroup().AddButton("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 260, 398f, 120, 35f);
+		GetAppButton = gawin.GetFirstGroup().AddControl("GetApp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get App!", 260, 398f, 120, 35f);
 
 		if (GetAppButton != null)
 		{
-			GetAppButton.SetAutoScale(true);
-			GetAppButton.SetFontId("Main");
-			GetAppButton.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			GetAppButton.SetAutoFit(true);
+			GetAppButton.SetFont("Main");
+			GetAppButton.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			GetAppButton.SetScale(1.0f, 1.000000f);
 			GetAppButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			GetAppButton.LookupText("GameAds_GetApp");
+			GetAppButton.SetTextKey("GameAds_GetApp");
 		}
 		else
 		{
@@ -1629,15 +1629,15 @@ namespace DeckGenerator { public class GameAdsScreen : ScreenElement
 
 		// The description box fills the gap between the title (ends at 55) and the picture frame
 		// (starts at 155): 59 + 90 = 149.
-		DescriptionBox = gawin.GetFirstGroup().AddTitleButton("Description", "Back4", 10.00f, 59f, 620, 90f);
+		DescriptionBox = gawin.GetFirstGroup().AddDialogueBox("Description", "Back4", 10.00f, 59f, 620, 90f);
 		
 		if (DescriptionBox != null)
 		{
-			DescriptionBox.SetFontId("Main");
-			DescriptionBox.SetTintColour(1.00f, 1.00f, 1.00f, 0.700000f);
+			DescriptionBox.SetFont("Main");
+			DescriptionBox.SetColour(1.00f, 1.00f, 1.00f, 0.700000f);
 			DescriptionBox.SetScale(0.9f, 0.900000f);
 			DescriptionBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-			DescriptionBox.SetTintRgba(1.0f, 1.0f, 1.0f, 0.81f);
+			DescriptionBox.SetTextColour(1.0f, 1.0f, 1.0f, 0.81f);
 		}
 		else
 		{

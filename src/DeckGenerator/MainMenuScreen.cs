@@ -262,8 +262,8 @@ namespace DeckGenerator
 			MainWindow = null;
 			
 			Window.WindowOptions R = new Window.WindowOptions {Placement = Window.WindowPlacement.Default, X = 0.0f, Y =  0.0f, Width = 640.0f, Height = 480.0f, DragMode = Window.DragMode.None,
-				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
-				BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleKey = null, HideButtonToken = null,
+				BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT",  Title = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 			
 			pv_Ud.SetLayout(AppGame.Layout.Desktop);
 
@@ -329,12 +329,12 @@ namespace DeckGenerator
 			bool applied = true;
 
 			//StatsBg
-			StatsBackground = pv_Bw.GetFirstGroup().AddButton("StatsBg", Control.ControlKind.Text2, "Box", "", 250f, 67.5f, 360f, 345f);
+			StatsBackground = pv_Bw.GetFirstGroup().AddControl("StatsBg", Control.ControlKind.Text2, "Box", "", 250f, 67.5f, 360f, 345f);
 
 			if (StatsBackground != null)
 			{
-				StatsBackground.SetFontId("Main");
-				StatsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+				StatsBackground.SetFont("Main");
+				StatsBackground.SetColour(1f, 1f, 1f, 0.7f);
 				StatsBackground.SetScale(0.9f, 0.9f);
 				StatsBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -344,12 +344,12 @@ namespace DeckGenerator
 			}
 
 			//Icon
-			LogoPicture = pv_Bw.GetFirstGroup().AddButton("SolTextPic", Control.ControlKind.Button, "Back1", "", 30f, 24f, 190f, 50f);
+			LogoPicture = pv_Bw.GetFirstGroup().AddControl("SolTextPic", Control.ControlKind.Button, "Back1", "", 30f, 24f, 190f, 50f);
 
 			if (LogoPicture != null)
 			{
-				LogoPicture.SetFontId("Main");
-				LogoPicture.SetTintColour(1f, 1f, 1f, 0.8f);
+				LogoPicture.SetFont("Main");
+				LogoPicture.SetColour(1f, 1f, 1f, 0.8f);
 				LogoPicture.SetScale(1f, 1f);
 				LogoPicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -359,7 +359,7 @@ namespace DeckGenerator
 			}
 
 			//Play
-			PlayButton = pv_Bw.GetFirstGroup().AddButton("Play", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Play",
+			PlayButton = pv_Bw.GetFirstGroup().AddControl("Play", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Play",
 				30f,
 				90f,
 				190f,
@@ -368,13 +368,13 @@ namespace DeckGenerator
 
 			if (PlayButton != null)
 			{
-				PlayButton.SetFontId("Main");
-				PlayButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayButton.SetFont("Main");
+				PlayButton.SetColour(1f, 1f, 1f, 0.7f);
 				PlayButton.SetScale(0.9f, 0.9f);
 				PlayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 				// The text key replaces the literal caption once the key is looked up. The caption
 				// passed to AddControl is only the initial text.
-				PlayButton.LookupText("Startup_Play");
+				PlayButton.SetTextKey("Startup_Play");
 			}
 			else
 			{
@@ -382,7 +382,7 @@ namespace DeckGenerator
 			}
 
 			//Options
-			OptionsButton = pv_Bw.GetFirstGroup().AddButton("Options", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Options",
+			OptionsButton = pv_Bw.GetFirstGroup().AddControl("Options", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Options",
 				30f,
 				123.9f,
 				190f,
@@ -390,11 +390,11 @@ namespace DeckGenerator
 
 			if (OptionsButton != null)
 			{
-				OptionsButton.SetFontId("Main");
-				OptionsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				OptionsButton.SetFont("Main");
+				OptionsButton.SetColour(1f, 1f, 1f, 0.7f);
 				OptionsButton.SetScale(0.9f, 0.9f);
 				OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				OptionsButton.LookupText("Main_Options");
+				OptionsButton.SetTextKey("Main_Options");
 			}
 			else
 			{
@@ -402,7 +402,7 @@ namespace DeckGenerator
 			}
 
 			//Videos
-			VideosButton = pv_Bw.GetFirstGroup().AddButton("Videos", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Videos",
+			VideosButton = pv_Bw.GetFirstGroup().AddControl("Videos", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Videos",
 				30f,
 				157.8f,
 				190f,
@@ -410,11 +410,11 @@ namespace DeckGenerator
 
 			if (VideosButton != null)
 			{
-				VideosButton.SetFontId("Main");
-				VideosButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VideosButton.SetFont("Main");
+				VideosButton.SetColour(1f, 1f, 1f, 0.7f);
 				VideosButton.SetScale(0.9f, 0.9f);
 				VideosButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				VideosButton.LookupText("Main_Videos");
+				VideosButton.SetTextKey("Main_Videos");
 			}
 			else
 			{
@@ -423,7 +423,7 @@ namespace DeckGenerator
 
 
 			//Awards
-			AwardsButton = pv_Bw.GetFirstGroup().AddButton("Awards", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Awards",
+			AwardsButton = pv_Bw.GetFirstGroup().AddControl("Awards", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Awards",
 				30f,
 				191.7f,
 				190f,
@@ -431,11 +431,11 @@ namespace DeckGenerator
 
 			if (AwardsButton != null)
 			{
-				AwardsButton.SetFontId("Main");
-				AwardsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AwardsButton.SetFont("Main");
+				AwardsButton.SetColour(1f, 1f, 1f, 0.7f);
 				AwardsButton.SetScale(0.9f, 0.9f);
 				AwardsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				AwardsButton.LookupText("Awards_Title");
+				AwardsButton.SetTextKey("Awards_Title");
 			}
 			else
 			{
@@ -444,7 +444,7 @@ namespace DeckGenerator
 
 
 			//Share
-			ShareButton = pv_Bw.GetFirstGroup().AddButton("Share", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Share",
+			ShareButton = pv_Bw.GetFirstGroup().AddControl("Share", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Share",
 				30f,
 				361.2f,
 				190f,
@@ -452,11 +452,11 @@ namespace DeckGenerator
 
 			if (ShareButton != null)
 			{
-				ShareButton.SetFontId("Main");
-				ShareButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				ShareButton.SetFont("Main");
+				ShareButton.SetColour(1f, 1f, 1f, 0.7f);
 				ShareButton.SetScale(0.9f, 0.9f);
 				ShareButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				ShareButton.LookupText("Main_Share");
+				ShareButton.SetTextKey("Main_Share");
 			}
 			else
 			{
@@ -465,7 +465,7 @@ namespace DeckGenerator
 
 
 			//Tips
-			TipsButton = pv_Bw.GetFirstGroup().AddButton("Tips", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Tips",
+			TipsButton = pv_Bw.GetFirstGroup().AddControl("Tips", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Tips",
 				30f,
 				225.6f,
 				190f,
@@ -473,11 +473,11 @@ namespace DeckGenerator
 
 			if (TipsButton != null)
 			{
-				TipsButton.SetFontId("Main");
-				TipsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				TipsButton.SetFont("Main");
+				TipsButton.SetColour(1f, 1f, 1f, 0.7f);
 				TipsButton.SetScale(0.9f, 0.9f);
 				TipsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TipsButton.LookupText("Main_Tips");
+				TipsButton.SetTextKey("Main_Tips");
 			}
 			else
 			{
@@ -486,7 +486,7 @@ namespace DeckGenerator
 
 
 			//dlc
-			DlcButton = pv_Bw.GetFirstGroup().AddButton("Dlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "DLC",
+			DlcButton = pv_Bw.GetFirstGroup().AddControl("Dlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "DLC",
 				30f,
 				259.5f,
 				190f,
@@ -494,11 +494,11 @@ namespace DeckGenerator
 
 			if (DlcButton != null)
 			{
-				DlcButton.SetFontId("Main");
-				DlcButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				DlcButton.SetFont("Main");
+				DlcButton.SetColour(1f, 1f, 1f, 0.7f);
 				DlcButton.SetScale(0.9f, 0.9f);
 				DlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DlcButton.LookupText("Main_DLC");
+				DlcButton.SetTextKey("Main_DLC");
 			}
 			else
 			{
@@ -508,7 +508,7 @@ namespace DeckGenerator
 
 
 			//Others
-			OtherGamesButton = pv_Bw.GetFirstGroup().AddButton("OtherGames", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Other Games",
+			OtherGamesButton = pv_Bw.GetFirstGroup().AddControl("OtherGames", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Other Games",
 				30f,
 				395.1f,
 				190f,
@@ -516,11 +516,11 @@ namespace DeckGenerator
 
 			if (OtherGamesButton != null)
 			{
-				OtherGamesButton.SetFontId("Main");
-				OtherGamesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				OtherGamesButton.SetFont("Main");
+				OtherGamesButton.SetColour(1f, 1f, 1f, 0.7f);
 				OtherGamesButton.SetScale(0.9f, 0.9f);
 				OtherGamesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				OtherGamesButton.LookupText("Main_OtherGames");
+				OtherGamesButton.SetTextKey("Main_OtherGames");
 			}
 			else
 			{
@@ -529,7 +529,7 @@ namespace DeckGenerator
 
 
 			//Switch Player
-			PlayerChangeButton = pv_Bw.GetFirstGroup().AddButton("PlayerChange", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Player: Unset",
+			PlayerChangeButton = pv_Bw.GetFirstGroup().AddControl("PlayerChange", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Player: Unset",
 				30f,
 				293.4f,
 				190f,
@@ -537,8 +537,8 @@ namespace DeckGenerator
 
 			if (PlayerChangeButton != null)
 			{
-				PlayerChangeButton.SetFontId("Main");
-				PlayerChangeButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				PlayerChangeButton.SetFont("Main");
+				PlayerChangeButton.SetColour(1f, 1f, 1f, 0.7f);
 				PlayerChangeButton.SetScale(0.9f, 0.9f);
 				PlayerChangeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -550,7 +550,7 @@ namespace DeckGenerator
 
 
 			//About
-			AboutButton = pv_Bw.GetFirstGroup().AddButton("About", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "About",
+			AboutButton = pv_Bw.GetFirstGroup().AddControl("About", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "About",
 				30f,
 				327.3f,
 				190f,
@@ -558,11 +558,11 @@ namespace DeckGenerator
 
 			if (AboutButton != null)
 			{
-				AboutButton.SetFontId("Main");
-				AboutButton.SetTintColour(1, 1f, 1f, 0.7f);
+				AboutButton.SetFont("Main");
+				AboutButton.SetColour(1, 1f, 1f, 0.7f);
 				AboutButton.SetScale(0.9f, 0.9f);
 				AboutButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				AboutButton.LookupText("About_Title");
+				AboutButton.SetTextKey("About_Title");
 			}
 			else
 			{
@@ -571,7 +571,7 @@ namespace DeckGenerator
 
 
 			//Exit
-			ExitButton = pv_Bw.GetFirstGroup().AddButton("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit",
+			ExitButton = pv_Bw.GetFirstGroup().AddControl("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit",
 				30f,
 				429f,
 				190f,
@@ -579,11 +579,11 @@ namespace DeckGenerator
 
 			if (ExitButton != null)
 			{
-				ExitButton.SetFontId("Main");
-				ExitButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				ExitButton.SetFont("Main");
+				ExitButton.SetColour(1f, 1f, 1f, 0.7f);
 				ExitButton.SetScale(0.9f, 0.9f);
 				ExitButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				ExitButton.LookupText("Main_Exit");
+				ExitButton.SetTextKey("Main_Exit");
 			}
 			else
 			{
@@ -591,12 +591,12 @@ namespace DeckGenerator
 			}
 
 			//Cards
-			CardsBackground = pv_Bw.GetFirstGroup().AddButton("Cards", Control.ControlKind.Text2, "Box", "", 260f, 170f, 340f, 200f);
+			CardsBackground = pv_Bw.GetFirstGroup().AddControl("Cards", Control.ControlKind.Text2, "Box", "", 260f, 170f, 340f, 200f);
 
 			if (CardsBackground != null)
 			{
-				CardsBackground.SetFontId("Main");
-				CardsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+				CardsBackground.SetFont("Main");
+				CardsBackground.SetColour(1f, 1f, 1f, 0.7f);
 				CardsBackground.SetScale(0.9f, 0.9f);
 				CardsBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -606,12 +606,12 @@ namespace DeckGenerator
 			}
 
 			//GameTitle
-			GameTitleLabel = pv_Bw.GetFirstGroup().AddButton("GameTitle", Control.ControlKind.Text2, "Box", "Klondike", 260f, 135f, 340f, 35f);
+			GameTitleLabel = pv_Bw.GetFirstGroup().AddControl("GameTitle", Control.ControlKind.Text2, "Box", "Klondike", 260f, 135f, 340f, 35f);
 
 			if (GameTitleLabel != null)
 			{
-				GameTitleLabel.SetFontId("Main");
-				GameTitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+				GameTitleLabel.SetFont("Main");
+				GameTitleLabel.SetColour(1f, 1f, 1f, 0.8f);
 				GameTitleLabel.SetScale(1.6f, 1.6f);
 				GameTitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}

@@ -239,13 +239,13 @@ namespace DeckGenerator
             options.HasExtraButton = false;
             options.BackgroundTexture = "MWIN_TEXBUT_NONE";
             options.BorderTexture = "MWIN_TEXBUT_NONE";
-            options.FontName = "MWIN_FONT_DEFAULT";
+            options.Font = "MWIN_FONT_DEFAULT";
             options.HideButtonText = null;
             options.HideButtonToken = null;
             options.ExtraButtonText = null;
             options.ExtraButtonToken = null;
-            options.IconName = null;
-            options.TitleToken = null;
+            options.Title = null;
+            options.TitleKey = null;
             options.HideTexture = null;
             options.ExtraTexture = null;
             // The collection layout is set before AddWindow, so the new window is created under
@@ -295,83 +295,83 @@ namespace DeckGenerator
 			bool b = true;
             // Coordinates are x, y, width, height in the 640x480 window. Continue is centred: 215
             // + 210/2 = 320. It is the only control marked as the default button.
-            ContinueButton = gw.GetFirstGroup().AddButton( "Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 215, 430, 210, 35 );
+            ContinueButton = gw.GetFirstGroup().AddControl( "Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 215, 430, 210, 35 );
 			if( ContinueButton != null ) {
-				ContinueButton.AttachAsFirst();
-				ContinueButton.SetFontId( "Main" );
-				ContinueButton.SetTintColour( 1, 1, 1, 0.7f );
+				ContinueButton.SetDefault();
+				ContinueButton.SetFont( "Main" );
+				ContinueButton.SetColour( 1, 1, 1, 0.7f );
 				ContinueButton.SetScale(1f, 1f);
                 ContinueButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                ContinueButton.LookupText("Common_ButtonContinue");
+                ContinueButton.SetTextKey("Common_ButtonContinue");
 			}
 			else {
 				b = false;
 			}
             // The left column holds Import (y 340), Load (y 385) and New (y 430) at x 15. Each is
             // 35 high, leaving a 10-unit gap between rows.
-            NewButton = gw.GetFirstGroup().AddButton( "New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 15, 430, 120, 35 );
+            NewButton = gw.GetFirstGroup().AddControl( "New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 15, 430, 120, 35 );
 			if( NewButton != null ) {
-				NewButton.SetFontId( "Main" );
-				NewButton.SetTintColour( 1, 1, 1, 0.7f );
+				NewButton.SetFont( "Main" );
+				NewButton.SetColour( 1, 1, 1, 0.7f );
 				NewButton.SetScale(1f, 1f);
                 NewButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                NewButton.LookupText("Users_New");
+                NewButton.SetTextKey("Users_New");
 			}
 			else {
 				b = false;
 			}
-			ImportButton = gw.GetFirstGroup().AddButton( "Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 15, 340, 120, 35 );
+			ImportButton = gw.GetFirstGroup().AddControl( "Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 15, 340, 120, 35 );
 			if( ImportButton != null ) {
-				ImportButton.SetFontId( "Main" );
-				ImportButton.SetTintColour( 1, 1, 1, 0.7f );
+				ImportButton.SetFont( "Main" );
+				ImportButton.SetColour( 1, 1, 1, 0.7f );
 				ImportButton.SetScale(1f, 1f);
                 ImportButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                ImportButton.LookupText("Users_ImportPlayer");
+                ImportButton.SetTextKey("Users_ImportPlayer");
 			}
 			else {
 				b = false;
 			}
-			LoadButton = gw.GetFirstGroup().AddButton( "Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 15, 385, 120, 35 );
+			LoadButton = gw.GetFirstGroup().AddControl( "Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 15, 385, 120, 35 );
 			if( LoadButton != null ) {
-				LoadButton.SetFontId( "Main" );
-				LoadButton.SetTintColour( 1, 1, 1, 0.7f );
+				LoadButton.SetFont( "Main" );
+				LoadButton.SetColour( 1, 1, 1, 0.7f );
 				LoadButton.SetScale(1f, 1f);
                 LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                LoadButton.LookupText("Users_Load");
+                LoadButton.SetTextKey("Users_Load");
 			}
 			else {
 				b = false;
 			}
 			// The right column is at x 505. Its width of 120 ends at 625, mirroring the 15-unit
 			// left margin.
-			DeviceButton = gw.GetFirstGroup().AddButton( "Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 505, 385, 120, 35 );
+			DeviceButton = gw.GetFirstGroup().AddControl( "Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 505, 385, 120, 35 );
 			if( DeviceButton != null ) {
-				DeviceButton.SetFontId( "Main" );
-				DeviceButton.SetTintColour( 1, 1, 1, 0.7f );
+				DeviceButton.SetFont( "Main" );
+				DeviceButton.SetColour( 1, 1, 1, 0.7f );
 				DeviceButton.SetScale(1f, 1f);
                 DeviceButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                DeviceButton.LookupText("Users_Device");
+                DeviceButton.SetTextKey("Users_Device");
 			}
 			else {
 				b = false;
 			}
-			ExitButton = gw.GetFirstGroup().AddButton( "Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 505, 430, 120, 35 );
+			ExitButton = gw.GetFirstGroup().AddControl( "Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 505, 430, 120, 35 );
 			if( ExitButton != null ) {
-				ExitButton.SetFontId( "Main" );
-				ExitButton.SetTintColour( 1, 1, 1, 0.7f );
+				ExitButton.SetFont( "Main" );
+				ExitButton.SetColour( 1, 1, 1, 0.7f );
 				ExitButton.SetScale(1f, 1f);
                 ExitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                ExitButton.LookupText("Users_Exit");
+                ExitButton.SetTextKey("Users_Exit");
 			}
 			else {
 				b = false;
 			}
 			// The title picture has no texture or caption and is centred: 170 + 300/2 = 320. Black
 			// tint and a horizontal scale of 0.7 are used only for the title.
-			TitlePicture = gw.GetFirstGroup().AddButton( "TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 170, 10, 300, 90 );
+			TitlePicture = gw.GetFirstGroup().AddControl( "TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 170, 10, 300, 90 );
 			if( TitlePicture != null ) {
-				TitlePicture.SetFontId( "Main" );
-				TitlePicture.SetTintColour( 0, 0, 0, 0.7f );
+				TitlePicture.SetFont( "Main" );
+				TitlePicture.SetColour( 0, 0, 0, 0.7f );
 				TitlePicture.SetScale(0.7f, 1f);
                 TitlePicture.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -380,37 +380,37 @@ namespace DeckGenerator
 			}
 			// The loading label is drawn with the "Black" texture, and its caption comes from the
 			// Common_Loading key.
-			LoadProgressLabel = gw.GetFirstGroup().AddButton( "LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 375, 445, 75, 30 );
+			LoadProgressLabel = gw.GetFirstGroup().AddControl( "LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 375, 445, 75, 30 );
 			if( LoadProgressLabel != null ) {
-				LoadProgressLabel.SetFontId( "Main" );
-				LoadProgressLabel.SetTintColour( 1, 1, 1, 0.7f );
+				LoadProgressLabel.SetFont( "Main" );
+				LoadProgressLabel.SetColour( 1, 1, 1, 0.7f );
 				LoadProgressLabel.SetScale(1f, 1f);
                 LoadProgressLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                LoadProgressLabel.LookupText("Common_Loading");
+                LoadProgressLabel.SetTextKey("Common_Loading");
 			}
 			else {
 				b = false;
 			}
 			// The always-load checkbox sits just above Continue (y 410, 15 high, ending at 425)
 			// and uses Continue's x and width. Text is scaled to 0.9 and uses its own text alpha.
-			AlwaysLoadLabel = gw.GetFirstGroup().AddButton( "AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 215, 410, 210, 15 );
+			AlwaysLoadLabel = gw.GetFirstGroup().AddControl( "AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 215, 410, 210, 15 );
 			if( AlwaysLoadLabel != null ) {
-				AlwaysLoadLabel.SetFontId( "Main" );
-				AlwaysLoadLabel.SetTintColour( 1, 1, 1, 0.7f );
+				AlwaysLoadLabel.SetFont( "Main" );
+				AlwaysLoadLabel.SetColour( 1, 1, 1, 0.7f );
                 AlwaysLoadLabel.SetScale(0.9f, 0.9f);
                 AlwaysLoadLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				AlwaysLoadLabel.LookupText("Users_AlwaysLoad");
-                AlwaysLoadLabel.SetTintRgba(1, 1, 1, 0.8981103f);
+				AlwaysLoadLabel.SetTextKey("Users_AlwaysLoad");
+                AlwaysLoadLabel.SetTextColour(1, 1, 1, 0.8981103f);
 			}
 			else {
 				b = false;
 			}
 			// The language flag uses the "Main" texture with an empty caption and is
 			// right-aligned. 595 + 40 = 635, leaving 5 units on the right.
-			LanguageFlagButton = gw.GetFirstGroup().AddButton( "LangFlag", Control.ControlKind.Button, "Main", "", 595, 5, 40, 35 );
+			LanguageFlagButton = gw.GetFirstGroup().AddControl( "LangFlag", Control.ControlKind.Button, "Main", "", 595, 5, 40, 35 );
 			if( LanguageFlagButton != null ) {
-				LanguageFlagButton.SetFontId( "Main" );
-                LanguageFlagButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				LanguageFlagButton.SetFont( "Main" );
+                LanguageFlagButton.SetColour(1f, 1f, 1f, 0.7f);
                 LanguageFlagButton.SetScale(1f, 1f);
                 LanguageFlagButton.SetAlignment( TextRenderer.HorizontalAlignment.Right );
 			}
@@ -442,13 +442,13 @@ namespace DeckGenerator
             options.HasExtraButton = false;
             options.BackgroundTexture = "MWIN_TEXBUT_NONE";
             options.BorderTexture = "MWIN_TEXBUT_NONE";
-            options.FontName = "MWIN_FONT_DEFAULT";
+            options.Font = "MWIN_FONT_DEFAULT";
             options.HideButtonText = null;
             options.HideButtonToken = null;
             options.ExtraButtonText = null;
             options.ExtraButtonToken = null;
-            options.IconName = null;
-            options.TitleToken = null;
+            options.Title = null;
+            options.TitleKey = null;
             options.HideTexture = null;
             options.ExtraTexture = null;
             geMainMenuPageColl.SetLayout( AppGame.Layout.PhonePortrait );
@@ -488,87 +488,87 @@ namespace DeckGenerator
             }
             bool flag = true;
             // Continue is centred: 190 + 260/2 = 320.
-            this.ContinueButton = gw.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 190, 380,260,45);
+            this.ContinueButton = gw.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 190, 380,260,45);
             if(this.ContinueButton != null) {
-                this.ContinueButton.SetAutoScale(true);
-                this.ContinueButton.SetFontId("Main");
-                this.ContinueButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ContinueButton.SetAutoFit(true);
+                this.ContinueButton.SetFont("Main");
+                this.ContinueButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ContinueButton.SetScale(1f, 1f);
                 this.ContinueButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ContinueButton.LookupText("Common_ButtonContinue");
+                this.ContinueButton.SetTextKey("Common_ButtonContinue");
             }
             else {
                 flag = false;
             }
             // New (x 20) and Load (x 340) are both 280 wide on the bottom row, y 430 + 45 = 475,
             // inside the 480 height.
-            this.NewButton = gw.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 20, 430, 280,45);
+            this.NewButton = gw.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 20, 430, 280,45);
             if(this.NewButton != null) {
-                this.NewButton.SetAutoScale(true);
-                this.NewButton.SetFontId("Main");
-                this.NewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.NewButton.SetAutoFit(true);
+                this.NewButton.SetFont("Main");
+                this.NewButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.NewButton.LookupText("Users_New");
+                this.NewButton.SetTextKey("Users_New");
             }
             else {
                 flag = false;
             }
-            this.ImportButton = gw.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 20, 380,120,45);
+            this.ImportButton = gw.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 20, 380,120,45);
             if(this.ImportButton != null) {
-                this.ImportButton.SetAutoScale(true);
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ImportButton.SetAutoFit(true);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ImportButton.LookupText("Users_Import");
+                this.ImportButton.SetTextKey("Users_Import");
             }
             else {
                 flag = false;
             }
-            this.LoadButton = gw.GetFirstGroup().AddButton("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 340, 430, 280,45);
+            this.LoadButton = gw.GetFirstGroup().AddControl("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 340, 430, 280,45);
             if(this.LoadButton != null) {
-                this.LoadButton.SetAutoScale(true);
-                this.LoadButton.SetFontId("Main");
-                this.LoadButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LoadButton.SetAutoFit(true);
+                this.LoadButton.SetFont("Main");
+                this.LoadButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.LoadButton.SetScale(1f, 1f);
                 this.LoadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.LoadButton.LookupText("Users_Load");
+                this.LoadButton.SetTextKey("Users_Load");
             }
             else {
                 flag = false;
             }
-            this.DeviceButton = gw.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 470, 380, 150,45);
+            this.DeviceButton = gw.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 470, 380, 150,45);
             if(this.DeviceButton != null) {
-                this.DeviceButton.SetAutoScale(true);
-                this.DeviceButton.SetFontId("Main");
-                this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeviceButton.SetAutoFit(true);
+                this.DeviceButton.SetFont("Main");
+                this.DeviceButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeviceButton.LookupText("Users_Device");
+                this.DeviceButton.SetTextKey("Users_Device");
             }
             else {
                 flag = false;
             }
             // Exit is created but hidden in this layout, so the field is non-null while nothing is
             // shown. It is also not marked touch-friendly.
-            this.ExitButton = gw.GetFirstGroup().AddButton("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 15, 35,120,35);
+            this.ExitButton = gw.GetFirstGroup().AddControl("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 15, 35,120,35);
             if(this.ExitButton != null) {
-                this.ExitButton.SetFontId("Main");
-                this.ExitButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ExitButton.SetFont("Main");
+                this.ExitButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ExitButton.SetScale(1f, 1f);
                 this.ExitButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ExitButton.LookupText("Users_Exit");
-                this.ExitButton.HideIfVisible();
+                this.ExitButton.SetTextKey("Users_Exit");
+                this.ExitButton.Hide();
             }
             else {
                 flag = false;
             }
             // The title spans almost the full width: 10 + 620 = 630.
-            this.TitlePicture = gw.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 10, 10,620,90);
+            this.TitlePicture = gw.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 10, 10,620,90);
             if(this.TitlePicture != null) {
-                this.TitlePicture.SetFontId("Main");
-                this.TitlePicture.SetTintColour(0, 0, 0, 0.7f);
+                this.TitlePicture.SetFont("Main");
+                this.TitlePicture.SetColour(0, 0, 0, 0.7f);
                 this.TitlePicture.SetScale(0.7f, 1f);
                 this.TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -576,36 +576,36 @@ namespace DeckGenerator
                 flag = false;
             }
             // Fractional x keeps the label centred: 197.5 + 245/2 = 320.
-            this.LoadProgressLabel = gw.GetFirstGroup().AddButton("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 197.5f, 305, 245,35);
+            this.LoadProgressLabel = gw.GetFirstGroup().AddControl("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 197.5f, 305, 245,35);
             if(this.LoadProgressLabel != null) {
-                this.LoadProgressLabel.SetFontId("Main");
-                this.LoadProgressLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LoadProgressLabel.SetFont("Main");
+                this.LoadProgressLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.LoadProgressLabel.SetScale(1f, 1f);
                 this.LoadProgressLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.LoadProgressLabel.LookupText("Common_Loading");
+                this.LoadProgressLabel.SetTextKey("Common_Loading");
             }
             else {
                 flag = false;
             }
             // Centred checkbox: 62.5 + 515/2 = 320.
-            this.AlwaysLoadLabel = gw.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 62.5F, 353, 515,26);
+            this.AlwaysLoadLabel = gw.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 62.5F, 353, 515,26);
             if(this.AlwaysLoadLabel != null) {
-                this.AlwaysLoadLabel.SetFontId("Main");
-                this.AlwaysLoadLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.AlwaysLoadLabel.SetFont("Main");
+                this.AlwaysLoadLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.AlwaysLoadLabel.SetScale(0.9f, 0.9f);
                 this.AlwaysLoadLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.AlwaysLoadLabel.LookupText("Users_AlwaysLoad");
-                this.AlwaysLoadLabel.SetTintRgba(1, 1, 1, 0.8981103f);
+                this.AlwaysLoadLabel.SetTextKey("Users_AlwaysLoad");
+                this.AlwaysLoadLabel.SetTextColour(1, 1, 1, 0.8981103f);
             }
             else {
                 flag = false;
             }
             // A wider, taller flag than on desktop: 540 + 90 = 630.
-            this.LanguageFlagButton = gw.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 540, 5, 90,45);
+            this.LanguageFlagButton = gw.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 540, 5, 90,45);
             if(this.LanguageFlagButton != null) {
-                this.LanguageFlagButton.SetAutoScale(true);
-                this.LanguageFlagButton.SetFontId("Main");
-                this.LanguageFlagButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LanguageFlagButton.SetAutoFit(true);
+                this.LanguageFlagButton.SetFont("Main");
+                this.LanguageFlagButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.LanguageFlagButton.SetScale(1f, 1f);
                 this.LanguageFlagButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
             }
@@ -638,13 +638,13 @@ namespace DeckGenerator
             options.HasExtraButton = false;
             options.BackgroundTexture = "MWIN_TEXBUT_NONE";
             options.BorderTexture = "MWIN_TEXBUT_NONE";
-            options.FontName = "MWIN_FONT_DEFAULT";
+            options.Font = "MWIN_FONT_DEFAULT";
             options.HideButtonText = null;
             options.HideButtonToken = null;
             options.ExtraButtonText = null;
             options.ExtraButtonToken = null;
-            options.IconName = null;
-            options.TitleToken = null;
+            options.Title = null;
+            options.TitleKey = null;
             options.HideTexture = null;
             options.ExtraTexture = null;
             geMainMenuPageColl.SetLayout( AppGame.Layout.PhoneLandscape );
@@ -684,85 +684,85 @@ namespace DeckGenerator
             }
             bool flag = true;
             // Continue is centred: 197.5 + 245/2 = 320.
-            this.ContinueButton = gw.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 197.5f, 355, 245,50);
+            this.ContinueButton = gw.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 197.5f, 355, 245,50);
             if(this.ContinueButton != null) {
-                this.ContinueButton.SetAutoScale(true);
-                this.ContinueButton.SetFontId("Main");
-                this.ContinueButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ContinueButton.SetAutoFit(true);
+                this.ContinueButton.SetFont("Main");
+                this.ContinueButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ContinueButton.SetScale(1f, 1f);
                 this.ContinueButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ContinueButton.LookupText("Common_ButtonContinue");
+                this.ContinueButton.SetTextKey("Common_ButtonContinue");
             }
             else {
                 flag = false;
             }
             // The bottom row at y 420 + 50 = 470 leaves 10 units below it.
-            this.NewButton = gw.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 20, 420, 280,50);
+            this.NewButton = gw.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 20, 420, 280,50);
             if(this.NewButton != null) {
-                this.NewButton.SetAutoScale(true);
-                this.NewButton.SetFontId("Main");
-                this.NewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.NewButton.SetAutoFit(true);
+                this.NewButton.SetFont("Main");
+                this.NewButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.NewButton.LookupText("Users_New");
+                this.NewButton.SetTextKey("Users_New");
             }
             else {
                 flag = false;
             }
-            this.ImportButton = gw.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 20, 355, 145,50);
+            this.ImportButton = gw.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 20, 355, 145,50);
             if(this.ImportButton != null) {
-                this.ImportButton.SetAutoScale(true);
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ImportButton.SetAutoFit(true);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ImportButton.LookupText("Users_Import");
+                this.ImportButton.SetTextKey("Users_Import");
             }
             else {
                 flag = false;
             }
-            this.LoadButton = gw.GetFirstGroup().AddButton("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 340, 420, 280,50);
+            this.LoadButton = gw.GetFirstGroup().AddControl("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 340, 420, 280,50);
             if(this.LoadButton != null) {
-                this.LoadButton.SetAutoScale(true);
-                this.LoadButton.SetFontId("Main");
-                this.LoadButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LoadButton.SetAutoFit(true);
+                this.LoadButton.SetFont("Main");
+                this.LoadButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.LoadButton.SetScale(1f, 1f);
                 this.LoadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.LoadButton.LookupText("Users_Load");
+                this.LoadButton.SetTextKey("Users_Load");
             }
             else {
                 flag = false;
             }
-            this.DeviceButton = gw.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 490, 355, 130,50);
+            this.DeviceButton = gw.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 490, 355, 130,50);
             if(this.DeviceButton != null) {
-                this.DeviceButton.SetAutoScale(true);
-                this.DeviceButton.SetFontId("Main");
-                this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeviceButton.SetAutoFit(true);
+                this.DeviceButton.SetFont("Main");
+                this.DeviceButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeviceButton.LookupText("Users_Device");
+                this.DeviceButton.SetTextKey("Users_Device");
             }
             else {
                 flag = false;
             }
             // Exit is hidden here as well, though still created and configured.
-            this.ExitButton = gw.GetFirstGroup().AddButton("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 40, 35, 120,35);
+            this.ExitButton = gw.GetFirstGroup().AddControl("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 40, 35, 120,35);
             if(this.ExitButton != null) {
-                this.ExitButton.SetFontId("Main");
-                this.ExitButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ExitButton.SetFont("Main");
+                this.ExitButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ExitButton.SetScale(1f, 1f);
                 this.ExitButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ExitButton.LookupText("Users_Exit");
-                this.ExitButton.HideIfVisible();
+                this.ExitButton.SetTextKey("Users_Exit");
+                this.ExitButton.Hide();
             }
             else {
                 flag = false;
             }
             // Title at y 0, centred: 120 + 400/2 = 320.
-            this.TitlePicture = gw.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120, 0, 400,90);
+            this.TitlePicture = gw.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120, 0, 400,90);
             if(this.TitlePicture != null) {
-                this.TitlePicture.SetFontId("Main");
-                this.TitlePicture.SetTintColour(0, 0, 0, 0.7f);
+                this.TitlePicture.SetFont("Main");
+                this.TitlePicture.SetColour(0, 0, 0, 0.7f);
                 this.TitlePicture.SetScale(0.7f, 1f);
                 this.TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -770,36 +770,36 @@ namespace DeckGenerator
                 flag = false;
             }
             // Centred: 240 + 160/2 = 320.
-            this.LoadProgressLabel = gw.GetFirstGroup().AddButton("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 240, 230, 160,52);
+            this.LoadProgressLabel = gw.GetFirstGroup().AddControl("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 240, 230, 160,52);
             if(this.LoadProgressLabel != null) {
-                this.LoadProgressLabel.SetFontId("Main");
-                this.LoadProgressLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LoadProgressLabel.SetFont("Main");
+                this.LoadProgressLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.LoadProgressLabel.SetScale(1f, 1f);
                 this.LoadProgressLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.LoadProgressLabel.LookupText("Common_Loading");
+                this.LoadProgressLabel.SetTextKey("Common_Loading");
             }
             else {
                 flag = false;
             }
             // Centred: 147.5 + 345/2 = 320.
-            this.AlwaysLoadLabel = gw.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 147.5f, 312, 345,29);
+            this.AlwaysLoadLabel = gw.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 147.5f, 312, 345,29);
             if(this.AlwaysLoadLabel != null) {
-                this.AlwaysLoadLabel.SetFontId("Main");
-                this.AlwaysLoadLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.AlwaysLoadLabel.SetFont("Main");
+                this.AlwaysLoadLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.AlwaysLoadLabel.SetScale(0.9f, 0.9f);
                 this.AlwaysLoadLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.AlwaysLoadLabel.LookupText("Users_AlwaysLoad");
-                this.AlwaysLoadLabel.SetTintRgba(1, 1, 1, 0.8981103f);
+                this.AlwaysLoadLabel.SetTextKey("Users_AlwaysLoad");
+                this.AlwaysLoadLabel.SetTextColour(1, 1, 1, 0.8981103f);
             }
             else {
                 flag = false;
             }
             // Square 50x50 flag: 585 + 50 = 635.
-            this.LanguageFlagButton = gw.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 585, 5, 50,50);
+            this.LanguageFlagButton = gw.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 585, 5, 50,50);
             if(this.LanguageFlagButton != null) {
-                this.LanguageFlagButton.SetAutoScale(true);
-                this.LanguageFlagButton.SetFontId("Main");
-                this.LanguageFlagButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LanguageFlagButton.SetAutoFit(true);
+                this.LanguageFlagButton.SetFont("Main");
+                this.LanguageFlagButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.LanguageFlagButton.SetScale(1f, 1f);
                 this.LanguageFlagButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
             }
@@ -832,13 +832,13 @@ namespace DeckGenerator
             options.HasExtraButton = false;
             options.BackgroundTexture = "MWIN_TEXBUT_NONE";
             options.BorderTexture = "MWIN_TEXBUT_NONE";
-            options.FontName = "MWIN_FONT_DEFAULT";
+            options.Font = "MWIN_FONT_DEFAULT";
             options.HideButtonText = null;
             options.HideButtonToken = null;
             options.ExtraButtonText = null;
             options.ExtraButtonToken = null;
-            options.IconName = null;
-            options.TitleToken = null;
+            options.Title = null;
+            options.TitleKey = null;
             options.HideTexture = null;
             options.ExtraTexture = null;
             geMainMenuPageColl.SetLayout( AppGame.Layout.TabletPortrait );
@@ -880,84 +880,84 @@ namespace DeckGenerator
 			}
 			bool flag = true;
 			// Centred: 195 + 250/2 = 320.
-			this.ContinueButton = gw.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 195, 430, 250,30);
+			this.ContinueButton = gw.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 195, 430, 250,30);
 			if(this.ContinueButton != null) {
-				this.ContinueButton.SetAutoScale(true);
-				this.ContinueButton.SetFontId("Main");
-				this.ContinueButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.ContinueButton.SetAutoFit(true);
+				this.ContinueButton.SetFont("Main");
+				this.ContinueButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.ContinueButton.SetScale(1f, 1f);
                 this.ContinueButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.ContinueButton.LookupText("Common_ButtonContinue");
+				this.ContinueButton.SetTextKey("Common_ButtonContinue");
 			}
             else {
 				flag = false;
             }
-			this.NewButton = gw.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 15, 430, 140,30);
+			this.NewButton = gw.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 15, 430, 140,30);
 			if(this.NewButton != null) {
-				this.NewButton.SetAutoScale(true);
-				this.NewButton.SetFontId("Main");
-				this.NewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.NewButton.SetAutoFit(true);
+				this.NewButton.SetFont("Main");
+				this.NewButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.NewButton.LookupText("Users_New");
+				this.NewButton.SetTextKey("Users_New");
 			}
             else {
 				flag = false;
             }
-			this.ImportButton = gw.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 15, 340, 140,30);
+			this.ImportButton = gw.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 15, 340, 140,30);
 			if(this.ImportButton != null) {
-				this.ImportButton.SetAutoScale(true);
-				this.ImportButton.SetFontId("Main");
-				this.ImportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.ImportButton.SetAutoFit(true);
+				this.ImportButton.SetFont("Main");
+				this.ImportButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.ImportButton.LookupText("Users_ImportPlayer");
+				this.ImportButton.SetTextKey("Users_ImportPlayer");
 			}
             else {
 				flag = false;
             }
-			this.LoadButton = gw.GetFirstGroup().AddButton("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 15, 385, 140,30);
+			this.LoadButton = gw.GetFirstGroup().AddControl("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 15, 385, 140,30);
 			if(this.LoadButton != null) {
-				this.LoadButton.SetAutoScale(true);
-				this.LoadButton.SetFontId("Main");
-				this.LoadButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.LoadButton.SetAutoFit(true);
+				this.LoadButton.SetFont("Main");
+				this.LoadButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.LoadButton.SetScale(1f, 1f);
                 this.LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.LoadButton.LookupText("Users_Load");
+				this.LoadButton.SetTextKey("Users_Load");
 			}
             else {
 				flag = false;
             }
-			this.DeviceButton = gw.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 485, 430, 140,30);
+			this.DeviceButton = gw.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 485, 430, 140,30);
 			if(this.DeviceButton != null) {
-				this.DeviceButton.SetAutoScale(true);
-				this.DeviceButton.SetFontId("Main");
-				this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.DeviceButton.SetAutoFit(true);
+				this.DeviceButton.SetFont("Main");
+				this.DeviceButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.DeviceButton.LookupText("Users_Device");
+				this.DeviceButton.SetTextKey("Users_Device");
 			}
             else {
 				flag = false;
             }
 			// Exit is hidden, and no caption key is set for it in this layout.
-			this.ExitButton = gw.GetFirstGroup().AddButton("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 35, 20, 140,35);
+			this.ExitButton = gw.GetFirstGroup().AddControl("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 35, 20, 140,35);
 			if(this.ExitButton != null) {
-				this.ExitButton.SetFontId("Main");
-				this.ExitButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.ExitButton.SetFont("Main");
+				this.ExitButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.ExitButton.SetScale(1f, 1f);
                 this.ExitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                this.ExitButton.HideIfVisible();
+                this.ExitButton.Hide();
             }
             else {
 				flag = false;
             }
 			// Centred: 120 + 400/2 = 320. White, unscaled tint, unlike the phone and desktop
 			// titles.
-			this.TitlePicture = gw.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120, 10, 400,90);
+			this.TitlePicture = gw.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120, 10, 400,90);
 			if(this.TitlePicture != null) {
-				this.TitlePicture.SetFontId("Main");
-				this.TitlePicture.SetTintColour(1f, 1f, 1f, 1f);
+				this.TitlePicture.SetFont("Main");
+				this.TitlePicture.SetColour(1f, 1f, 1f, 1f);
 				this.TitlePicture.SetScale(1f, 1f);
                 this.TitlePicture.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
@@ -966,38 +966,38 @@ namespace DeckGenerator
             }
 			// Centred: 222.5 + 195/2 = 320. This is the only layout where the loading label is
 			// marked touch-friendly.
-			this.LoadProgressLabel = gw.GetFirstGroup().AddButton("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 222.5f, 350, 195,30);
+			this.LoadProgressLabel = gw.GetFirstGroup().AddControl("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 222.5f, 350, 195,30);
 			if(this.LoadProgressLabel != null) {
-				this.LoadProgressLabel.SetAutoScale(true);
-				this.LoadProgressLabel.SetFontId("Main");
-				this.LoadProgressLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.LoadProgressLabel.SetAutoFit(true);
+				this.LoadProgressLabel.SetFont("Main");
+				this.LoadProgressLabel.SetColour(1f, 1f, 1f, 0.7f);
 				this.LoadProgressLabel.SetScale(1f, 1f);
                 this.LoadProgressLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.LoadProgressLabel.LookupText("Common_Loading");
+				this.LoadProgressLabel.SetTextKey("Common_Loading");
 			}
             else {
 				flag = false;
             }
 			// Centred: 200 + 240/2 = 320.
-			this.AlwaysLoadLabel = gw.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 200, 410, 240,20);
+			this.AlwaysLoadLabel = gw.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 200, 410, 240,20);
 			if(this.AlwaysLoadLabel != null) {
-				this.AlwaysLoadLabel.SetFontId("Main");
-				this.AlwaysLoadLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.AlwaysLoadLabel.SetFont("Main");
+				this.AlwaysLoadLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.AlwaysLoadLabel.SetScale(0.9f, 0.9f);
                 this.AlwaysLoadLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.AlwaysLoadLabel.LookupText("Users_AlwaysLoad");
-                this.AlwaysLoadLabel.SetTintRgba(1, 1, 1, 0.8981103f);
+				this.AlwaysLoadLabel.SetTextKey("Users_AlwaysLoad");
+                this.AlwaysLoadLabel.SetTextColour(1, 1, 1, 0.8981103f);
 			}
             else {
 				flag = false;
             }
 			// Only this layout keeps the flag's aspect ratio. 575 + 60 = 635.
-			this.LanguageFlagButton = gw.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 575, 5, 60,30);
+			this.LanguageFlagButton = gw.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 575, 5, 60,30);
 			if(this.LanguageFlagButton != null) {
 				this.LanguageFlagButton.SetDisabled(true);
-				this.LanguageFlagButton.SetAutoScale(true);
-				this.LanguageFlagButton.SetFontId("Main");
-                this.LanguageFlagButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.LanguageFlagButton.SetAutoFit(true);
+				this.LanguageFlagButton.SetFont("Main");
+                this.LanguageFlagButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.LanguageFlagButton.SetScale(1f, 1f);
                 this.LanguageFlagButton.SetAlignment( TextRenderer.HorizontalAlignment.Right );
 			}
@@ -1030,13 +1030,13 @@ namespace DeckGenerator
             options.HasExtraButton = false;
             options.BackgroundTexture = "MWIN_TEXBUT_NONE";
             options.BorderTexture = "MWIN_TEXBUT_NONE";
-            options.FontName = "MWIN_FONT_DEFAULT";
+            options.Font = "MWIN_FONT_DEFAULT";
             options.HideButtonText = null;
             options.HideButtonToken = null;
             options.ExtraButtonText = null;
             options.ExtraButtonToken = null;
-            options.IconName = null;
-            options.TitleToken = null;
+            options.Title = null;
+            options.TitleKey = null;
             options.HideTexture = null;
             options.ExtraTexture = null;
             geMainMenuPageColl.SetLayout( AppGame.Layout.TabletLandscape );
@@ -1076,120 +1076,120 @@ namespace DeckGenerator
 			}
 			bool flag = true;
 			// Centred: 195 + 250/2 = 320.
-			this.ContinueButton = gw.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 195,430,250,35);
+			this.ContinueButton = gw.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 195,430,250,35);
 			if(this.ContinueButton != null) {
-				this.ContinueButton.SetAutoScale(true);
-				this.ContinueButton.SetFontId("Main");
-				this.ContinueButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.ContinueButton.SetAutoFit(true);
+				this.ContinueButton.SetFont("Main");
+				this.ContinueButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.ContinueButton.SetScale(1f, 1f);
                 this.ContinueButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.ContinueButton.LookupText("Common_ButtonContinue");
+				this.ContinueButton.SetTextKey("Common_ButtonContinue");
 			}
             else {
 				flag = false;
             }
-			this.NewButton = gw.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 15, 430, 130,35);
+			this.NewButton = gw.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Player", 15, 430, 130,35);
 			if(this.NewButton != null) {
-				this.NewButton.SetAutoScale(true);
-				this.NewButton.SetFontId("Main");
-				this.NewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.NewButton.SetAutoFit(true);
+				this.NewButton.SetFont("Main");
+				this.NewButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.NewButton.LookupText("Users_New");
+				this.NewButton.SetTextKey("Users_New");
 			}
             else {
 				flag = false;
             }
 			// Import shares the right column with Device (x 495, width 130, ending at 625).
-			this.ImportButton = gw.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 495, 385, 130,35);
+			this.ImportButton = gw.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 495, 385, 130,35);
 			if(this.ImportButton != null) {
-				this.ImportButton.SetAutoScale(true);
-				this.ImportButton.SetFontId("Main");
-				this.ImportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.ImportButton.SetAutoFit(true);
+				this.ImportButton.SetFont("Main");
+				this.ImportButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.ImportButton.LookupText("Users_ImportPlayer");
+				this.ImportButton.SetTextKey("Users_ImportPlayer");
 			}
             else {
 				flag = false;
             }
-			this.LoadButton = gw.GetFirstGroup().AddButton("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 15, 385, 130,35);
+			this.LoadButton = gw.GetFirstGroup().AddControl("Manage", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Load Player", 15, 385, 130,35);
 			if(this.LoadButton != null) {
-				this.LoadButton.SetAutoScale(true);
-				this.LoadButton.SetFontId("Main");
-				this.LoadButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.LoadButton.SetAutoFit(true);
+				this.LoadButton.SetFont("Main");
+				this.LoadButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.LoadButton.SetScale(1f, 1f);
                 this.LoadButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.LoadButton.LookupText("Users_Load");
+				this.LoadButton.SetTextKey("Users_Load");
 			}
             else {
 				flag = false;
             }
-			this.DeviceButton = gw.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 495, 430, 130,35);
+			this.DeviceButton = gw.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 495, 430, 130,35);
 			if(this.DeviceButton != null) {
-				this.DeviceButton.SetAutoScale(true);
-				this.DeviceButton.SetFontId("Main");
-				this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.DeviceButton.SetAutoFit(true);
+				this.DeviceButton.SetFont("Main");
+				this.DeviceButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.DeviceButton.LookupText("Users_Device");
+				this.DeviceButton.SetTextKey("Users_Device");
 			}
             else {
 				flag = false;
             }
 			// Exit is hidden. This is the only layout where it is also marked touch-friendly.
-			this.ExitButton = gw.GetFirstGroup().AddButton("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 25, 35, 130,35);
+			this.ExitButton = gw.GetFirstGroup().AddControl("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit Game", 25, 35, 130,35);
 			if(this.ExitButton != null) {
-				this.ExitButton.SetAutoScale(true);
-				this.ExitButton.SetFontId("Main");
-				this.ExitButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.ExitButton.SetAutoFit(true);
+				this.ExitButton.SetFont("Main");
+				this.ExitButton.SetColour(1f, 1f, 1f, 0.7f);
 				this.ExitButton.SetScale(1f, 1f);
                 this.ExitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-                this.ExitButton.HideIfVisible();
+                this.ExitButton.Hide();
             }
             else {
 				flag = false;
             }
 			// Centred: 150 + 340/2 = 320.
-			this.TitlePicture = gw.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 150, 10, 340,90);
+			this.TitlePicture = gw.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 150, 10, 340,90);
 			if(this.TitlePicture != null) {
-				this.TitlePicture.SetFontId("Main");
-				this.TitlePicture.SetTintColour(1f, 1f, 1f, 1f);
+				this.TitlePicture.SetFont("Main");
+				this.TitlePicture.SetColour(1f, 1f, 1f, 1f);
 				this.TitlePicture.SetScale(1f, 1f);
                 this.TitlePicture.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			}
             else {
 				flag = false;
             }
-			this.LoadProgressLabel = gw.GetFirstGroup().AddButton("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 235,295,145,30);
+			this.LoadProgressLabel = gw.GetFirstGroup().AddControl("LoadProgress", Control.ControlKind.Text2, "Black", "Loading...", 235,295,145,30);
 			if(this.LoadProgressLabel != null) {
-				this.LoadProgressLabel.SetFontId("Main");
-				this.LoadProgressLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.LoadProgressLabel.SetFont("Main");
+				this.LoadProgressLabel.SetColour(1f, 1f, 1f, 0.7f);
 				this.LoadProgressLabel.SetScale(1f, 1f);
                 this.LoadProgressLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.LoadProgressLabel.LookupText("Common_Loading");
+				this.LoadProgressLabel.SetTextKey("Common_Loading");
 			}
             else {
 				flag = false;
             }
 			// Centred: 195 + 250/2 = 320, just above Continue at y 430.
-			this.AlwaysLoadLabel = gw.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 195, 405, 250,20);
+			this.AlwaysLoadLabel = gw.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "MWIN_TEXBUT_NONE", "Always load this player:", 195, 405, 250,20);
 			if(this.AlwaysLoadLabel != null) {
-				this.AlwaysLoadLabel.SetFontId("Main");
-				this.AlwaysLoadLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.AlwaysLoadLabel.SetFont("Main");
+				this.AlwaysLoadLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.AlwaysLoadLabel.SetScale(0.9f, 0.9f);
                 this.AlwaysLoadLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				this.AlwaysLoadLabel.LookupText("Users_AlwaysLoad");
-                this.AlwaysLoadLabel.SetTintRgba(1, 1, 1, 0.8981103f);
+				this.AlwaysLoadLabel.SetTextKey("Users_AlwaysLoad");
+                this.AlwaysLoadLabel.SetTextColour(1, 1, 1, 0.8981103f);
 			}
             else {
 				flag = false;
             }
-			this.LanguageFlagButton = gw.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 595, 5, 40,35);
+			this.LanguageFlagButton = gw.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 595, 5, 40,35);
 			if(this.LanguageFlagButton != null) {
-				this.LanguageFlagButton.SetAutoScale(true);
-				this.LanguageFlagButton.SetFontId("Main");
-                this.LanguageFlagButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				this.LanguageFlagButton.SetAutoFit(true);
+				this.LanguageFlagButton.SetFont("Main");
+                this.LanguageFlagButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.LanguageFlagButton.SetScale(1f, 1f);
                 this.LanguageFlagButton.SetAlignment( TextRenderer.HorizontalAlignment.Right );
 			}

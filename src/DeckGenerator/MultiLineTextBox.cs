@@ -186,7 +186,7 @@ namespace DeckGenerator
 					y, layout.ScrollBarWidth, h);
 				verticalBar.SetRange(0d, 1d, 0.1, 0.01);
 				verticalBar.SetValue(0, false);
-				verticalBar.HideIfVisible();
+				verticalBar.Hide();
 				textArea.W = Bounds.W - marginX - marginX;
 
 				horizontalBar = new Slider(manager, HorizontalScrollBarId, page, "MWIN_TEXBUT_DEFAULT", null,
@@ -412,7 +412,7 @@ namespace DeckGenerator
 					horizontalBar.Bind(horizontalScroll, 1f, false);
 					// The horizontal bar takes space from the bottom of the text area.
 					textArea.H = Bounds.H - marginY - marginY - horizontalBar.Bounds.H;
-					if (base.IsActiveNow()) {
+					if (base.IsHovered()) {
 						horizontalBar.Press();
 					}
 
@@ -421,7 +421,7 @@ namespace DeckGenerator
 					horizontalBarOn = false;
 					textArea.H = Bounds.H - marginY - marginY;
 					if (horizontalBar != null) {
-						((Control)horizontalBar).SetIndexedCallback(null, 0, 0, false);
+						((Control)horizontalBar).SetClickHandler(null, 0, 0, false);
 						horizontalBar = null;
 						horizontalScroll.SetValue(0f);
 					}
@@ -814,7 +814,7 @@ namespace DeckGenerator
 			if (visibleLineCount >= GetLineCount()) {
 				verticalBarOn = false;
 				if (verticalBar != null) {
-					((Control)verticalBar).SetIndexedCallback(null, 0, 0, false);
+					((Control)verticalBar).SetClickHandler(null, 0, 0, false);
 					verticalBar = null;
 					scrollPosition.SetValue(0f);
 				}
@@ -841,7 +841,7 @@ namespace DeckGenerator
 			verticalBar.SetRange(0, GetLineCount() - visibleLineCount, visibleLineCount, 1);
 			verticalBar.SetValueFromHolder(scrollPosition, 1f, false);
 			textArea.W = Bounds.W - marginX - marginX - verticalBar.Bounds.W;
-			if (base.IsActiveNow()) {
+			if (base.IsHovered()) {
 				verticalBar.Press();
 			}
 
@@ -942,7 +942,7 @@ namespace DeckGenerator
 			// Swipe inertia settles only while the vertical bar is not held, and the bar is then
 			// moved to the swiped position.
 			if (swipe.IsEnabled()) {
-				if (verticalBar == null || !verticalBar.CanActivate2()) {
+				if (verticalBar == null || !verticalBar.IsDragging()) {
 					swipe.Update();
 					if (verticalBar != null) {
 						verticalBar.ApplyBoundValue(false);
@@ -965,18 +965,18 @@ namespace DeckGenerator
 			if (drawBackground) {
 				DrawCurrentState(state);
 			}
-			DrawBorder(state);
+			RenderPictureLayer();
 			RenderState(state);
 			OnDraw?.Invoke(this, in Bounds, state, DrawArgument);
 			if (verticalBar != null) {
 				ApplyScissorToSource();
 				verticalBar.DrawFrame();
-				UpdateScrollBar();
+				EndClip();
 			}
 			if (horizontalBar != null) {
 				ApplyScissorToSource();
 				horizontalBar.DrawFrame();
-				UpdateScrollBar();
+				EndClip();
 			}
 			RefreshBounds();
 		}
@@ -1055,12 +1055,12 @@ namespace DeckGenerator
 
 				if (showLineNumbers) {
 					if (selected) {
-						ApplyFrameColour(font, (ColourRGBA)Colour.Green);
+						SetFontTint(font, (ColourRGBA)Colour.Green);
 					} else {
-						ApplyFrameColour(font, numberColour);
+						SetFontTint(font, numberColour);
 					}
 					Host.DrawText(FontId, alignment, layout.VerticalAlignment, x, y, width, lineHeight, null,
-						new LocalizedText((num + 1).ToString() + ":"), Style.GetTextColour(), false, false);
+						new LocalizedText((num + 1).ToString() + ":"), Style.TextColour, false, false);
 					// Line numbers take a fixed 35 px column. The text is shifted right by it here
 					// and shifted back after the line, so x is unchanged for the next line.
 					x += numberWidth;
@@ -1070,13 +1070,13 @@ namespace DeckGenerator
 				// reset only when an earlier line or the line number changed it, which avoids a
 				// reset for every plain line.
 				if (entry.ReplacementColour.HasValue) {
-					ApplyFrameColour(font, entry.ReplacementColour.Value);
+					SetFontTint(font, entry.ReplacementColour.Value);
 					tinted = true;
 				} else if (selected) {
-					ApplyFrameColour(font, (ColourRGBA)Colour.Green);
+					SetFontTint(font, (ColourRGBA)Colour.Green);
 					tinted = true;
 				} else if (tinted || showLineNumbers) {
-					ApplyFrameColour(font, null);
+					SetFontTint(font, null);
 					tinted = false;
 				}
 
@@ -1093,7 +1093,7 @@ namespace DeckGenerator
 				if (shown != null && LocalizedTextExtensions.IsNotBlank(shown)) {
 					if (!showLineNumbers || LocalizedTextExtensions.IsNotBlank(entry.Text)) {
 						Host.DrawText(FontId, alignment, layout.VerticalAlignment, x, y, width, lineHeight, null,
-							shown, Style.GetTextColour(), false, false);
+							shown, Style.TextColour, false, false);
 					}
 				}
 
@@ -1106,15 +1106,15 @@ namespace DeckGenerator
 			// A tint left by the last drawn line must not leak into later text drawn with the same
 			// font.
 			if (tinted) {
-				ApplyFrameColour(font, null);
+				SetFontTint(font, null);
 			}
 			// If clipping was on before drawing, the earlier clip is restored. Otherwise clipping
 			// is switched off.
 			if (clipping) {
-				UpdateScrollBar();
+				EndClip();
 				return;
 			}
-			UpdateScrollBar();
+			EndClip();
 		}
 
 		#endregion
@@ -1318,12 +1318,12 @@ namespace DeckGenerator
 			return false;
 		}
 
-		internal override bool CanActivate2()
+		internal override bool IsDragging()
 		{
-			if (verticalBar != null && verticalBar.CanActivate2()) {
+			if (verticalBar != null && verticalBar.IsDragging()) {
 				return true;
 			}
-			if (horizontalBar != null && horizontalBar.CanActivate2()) {
+			if (horizontalBar != null && horizontalBar.IsDragging()) {
 				return true;
 			}
 			return false;
@@ -1347,7 +1347,7 @@ namespace DeckGenerator
 			return true;
 		}
 
-		internal override bool HandleKeyInput(VirtualKey key)
+		internal override bool HandleCommand(VirtualKey key)
 		{
 			if (!IsReady2()) {
 				return false;

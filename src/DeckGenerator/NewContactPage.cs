@@ -330,11 +330,11 @@ namespace DeckGenerator
 				BorderTexture = "MWIN_TEXBUT_DEFAULT",
 				ExtraTexture = null,
 				HideTexture = "MWIN_TEXBUT_DEFAULT",
-				FontName = "Main",
-				IconName = "Create New Contact",
+				Font = "Main",
+				Title = "Create New Contact",
 				HideButtonText = "Back",
 				ExtraButtonText = null,
-				TitleToken = "ContactsNew_Title",
+				TitleKey = "ContactsNew_Title",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 			};
@@ -398,11 +398,11 @@ namespace DeckGenerator
 			OkButton = win.GetFirstGroup().Add("OK", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 125.0f, 235.0f, 65, 30);
 			if (OkButton != null)
 			{
-				OkButton.SetFontId("Main");
-				OkButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				OkButton.SetFont("Main");
+				OkButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				OkButton.SetScale(1.0f, 1.0f);
 				OkButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				OkButton.LookupText("Common_ButtonOk");
+				OkButton.SetTextKey("Common_ButtonOk");
 			}
 			else
 			{
@@ -413,12 +413,12 @@ namespace DeckGenerator
 			FirstNameLabel = win.GetFirstGroup().Add("FirstNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "First Name", 10f, 10f, 85, 20);
 			if (FirstNameLabel != null)
 			{
-				FirstNameLabel.SetAutoScale(true);
-				FirstNameLabel.SetFontId("Main");
-				FirstNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameLabel.SetAutoFit(true);
+				FirstNameLabel.SetFont("Main");
+				FirstNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameLabel.SetScale(1.0f, 1.0f);
 				FirstNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				FirstNameLabel.LookupText("ContactsNew_FirstName");
+				FirstNameLabel.SetTextKey("ContactsNew_FirstName");
 			}
 			else
 			{
@@ -429,9 +429,9 @@ namespace DeckGenerator
 			FirstNameField = win.GetFirstGroup().Add("FirstName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 105f, 10f, 200, 20);
 			if (FirstNameField != null)
 			{
-				FirstNameField.SetAutoScale(true);
-				FirstNameField.SetFontId("Main");
-				FirstNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameField.SetAutoFit(true);
+				FirstNameField.SetFont("Main");
+				FirstNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameField.SetScale(1.0f, 1.0f);
 				FirstNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -444,12 +444,12 @@ namespace DeckGenerator
 			LastNameLabel = win.GetFirstGroup().Add("LastNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Last Name", 10f, 45f, 85, 20);
 			if (LastNameLabel != null)
 			{
-				LastNameLabel.SetAutoScale(true);
-				LastNameLabel.SetFontId("Main");
-				LastNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameLabel.SetAutoFit(true);
+				LastNameLabel.SetFont("Main");
+				LastNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameLabel.SetScale(1.0f, 1.0f);
 				LastNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				LastNameLabel.LookupText("ContactsNew_LastName");
+				LastNameLabel.SetTextKey("ContactsNew_LastName");
 			}
 			else
 			{
@@ -460,9 +460,9 @@ namespace DeckGenerator
 			LastNameField = win.GetFirstGroup().Add("LastName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 105f, 45f, 200, 20);
 			if (LastNameField != null)
 			{
-				LastNameField.SetAutoScale(true);
-				LastNameField.SetFontId("Main");
-				LastNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameField.SetAutoFit(true);
+				LastNameField.SetFont("Main");
+				LastNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameField.SetScale(1.0f, 1.0f);
 				LastNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -475,12 +475,12 @@ namespace DeckGenerator
 			EmailLabel = win.GetFirstGroup().Add("EMailLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "E-mail", 10f, 80f, 85, 20);
 			if (EmailLabel != null)
 			{
-				EmailLabel.SetAutoScale(true);
-				EmailLabel.SetFontId("Main");
-				EmailLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailLabel.SetAutoFit(true);
+				EmailLabel.SetFont("Main");
+				EmailLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailLabel.SetScale(1.0f, 1.0f);
 				EmailLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				EmailLabel.LookupText("ContactsNew_EMail");
+				EmailLabel.SetTextKey("ContactsNew_EMail");
 			}
 			else
 			{
@@ -491,9 +491,9 @@ namespace DeckGenerator
 			EmailField = win.GetFirstGroup().Add("EMail", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 105f, 80f, 200, 20);
 			if (EmailField != null)
 			{
-				EmailField.SetAutoScale(true);
-				EmailField.SetFontId("Main");
-				EmailField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailField.SetAutoFit(true);
+				EmailField.SetFont("Main");
+				EmailField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailField.SetScale(1.0f, 1.0f);
 				EmailField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -506,13 +506,13 @@ namespace DeckGenerator
 			RequiredLabel = win.GetFirstGroup().Add("RequiredLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Required", 5f, 245f, 75f, 20f);
 			if (RequiredLabel != null)
 			{
-				RequiredLabel.SetAutoScale(true);
-				RequiredLabel.SetFontId("Main");
-				RequiredLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				RequiredLabel.SetAutoFit(true);
+				RequiredLabel.SetFont("Main");
+				RequiredLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				RequiredLabel.SetScale(1.0f, 1.0f);
 				RequiredLabel.SetAlignment (TextRenderer.HorizontalAlignment.Left);
-				RequiredLabel.LookupText("ContactsNew_Required");
-				RequiredLabel.SetTintRgba (1.0f, 1.0f, 1.0f, 0.63f);
+				RequiredLabel.SetTextKey("ContactsNew_Required");
+				RequiredLabel.SetTextColour (1.0f, 1.0f, 1.0f, 0.63f);
 			}
 			else
 			{
@@ -523,13 +523,13 @@ namespace DeckGenerator
 			PasteEmailButton = win.GetFirstGroup().Add("PasteEmail", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Paste", 260, 105, 45, 15);
 			if (PasteEmailButton != null)
 			{
-				PasteEmailButton.SetFontId ("Main");
-				PasteEmailButton.SetTintColour (1, 1, 1, 0.7f);
+				PasteEmailButton.SetFont ("Main");
+				PasteEmailButton.SetColour (1, 1, 1, 0.7f);
 				PasteEmailButton.SetScale (1.0f, 1.0f);
 				PasteEmailButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 				// The paste caption uses the "DlcCode_Paste" string proc, shared with another
 				// screen's paste button.
-				PasteEmailButton.LookupText ("DlcCode_Paste"); 
+				PasteEmailButton.SetTextKey ("DlcCode_Paste"); 
 			}
 			else
 			{
@@ -567,11 +567,11 @@ namespace DeckGenerator
 				BorderTexture = "MWIN_TEXBUT_DEFAULT",
 				ExtraTexture = null,
 				HideTexture = "MWIN_TEXBUT_DEFAULT",
-				FontName = "Main",
-				IconName = "Create New Contact",
+				Font = "Main",
+				Title = "Create New Contact",
 				HideButtonText = "Back",
 				ExtraButtonText = null,
-				TitleToken = "ContactsNew_Title",
+				TitleKey = "ContactsNew_Title",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 			};
@@ -628,12 +628,12 @@ namespace DeckGenerator
 			OkButton = win.GetFirstGroup().Add("OK", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 237.5f, 375.0f, 165f, 45);
 			if (OkButton != null)
 			{
-				OkButton.SetAutoScale(true);
-				OkButton.SetFontId("Main");
-				OkButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				OkButton.SetAutoFit(true);
+				OkButton.SetFont("Main");
+				OkButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				OkButton.SetScale(1.0f, 1.0f);
 				OkButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				OkButton.LookupText("Common_ButtonOk");
+				OkButton.SetTextKey("Common_ButtonOk");
 			}
 			else
 			{
@@ -644,12 +644,12 @@ namespace DeckGenerator
 			FirstNameLabel = win.GetFirstGroup().Add("FirstNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "First Name", 10f, 10f, 220, 45);
 			if (FirstNameLabel != null)
 			{
-				FirstNameLabel.SetAutoScale(true);
-				FirstNameLabel.SetFontId("Main");
-				FirstNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameLabel.SetAutoFit(true);
+				FirstNameLabel.SetFont("Main");
+				FirstNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameLabel.SetScale(1.0f, 1.0f);
 				FirstNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				FirstNameLabel.LookupText("ContactsNew_FirstName");
+				FirstNameLabel.SetTextKey("ContactsNew_FirstName");
 			}
 			else
 			{
@@ -660,9 +660,9 @@ namespace DeckGenerator
 			FirstNameField = win.GetFirstGroup().Add("FirstName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 245f, 10f, 375, 45);
 			if (FirstNameField != null)
 			{
-				FirstNameField.SetAutoScale(true);
-				FirstNameField.SetFontId("Main");
-				FirstNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameField.SetAutoFit(true);
+				FirstNameField.SetFont("Main");
+				FirstNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameField.SetScale(1.0f, 1.0f);
 				FirstNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -675,12 +675,12 @@ namespace DeckGenerator
 			LastNameLabel = win.GetFirstGroup().Add("LastNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Last Name", 10f, 60f, 220, 45);
 			if (LastNameLabel != null)
 			{
-				LastNameLabel.SetAutoScale(true);
-				LastNameLabel.SetFontId("Main");
-				LastNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameLabel.SetAutoFit(true);
+				LastNameLabel.SetFont("Main");
+				LastNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameLabel.SetScale(1.0f, 1.0f);
 				LastNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				LastNameLabel.LookupText("ContactsNew_LastName");
+				LastNameLabel.SetTextKey("ContactsNew_LastName");
 			}
 			else
 			{
@@ -691,9 +691,9 @@ namespace DeckGenerator
 			LastNameField = win.GetFirstGroup().Add("LastName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 245f, 60f, 375, 45);
 			if (LastNameField != null)
 			{
-				LastNameField.SetAutoScale(true);
-				LastNameField.SetFontId("Main");
-				LastNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameField.SetAutoFit(true);
+				LastNameField.SetFont("Main");
+				LastNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameField.SetScale(1.0f, 1.0f);
 				LastNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -706,12 +706,12 @@ namespace DeckGenerator
 			EmailLabel = win.GetFirstGroup().Add("EMailLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "E-mail", 10f, 110f, 220, 45);
 			if (EmailLabel != null)
 			{
-				EmailLabel.SetAutoScale(true);
-				EmailLabel.SetFontId("Main");
-				EmailLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailLabel.SetAutoFit(true);
+				EmailLabel.SetFont("Main");
+				EmailLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailLabel.SetScale(1.0f, 1.0f);
 				EmailLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				EmailLabel.LookupText("ContactsNew_EMail");
+				EmailLabel.SetTextKey("ContactsNew_EMail");
 			}
 			else
 			{
@@ -722,9 +722,9 @@ namespace DeckGenerator
 			EmailField = win.GetFirstGroup().Add("EMail", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 245f, 110f, 375, 45);
 			if (EmailField != null)
 			{
-				EmailField.SetAutoScale(true);
-				EmailField.SetFontId("Main");
-				EmailField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailField.SetAutoFit(true);
+				EmailField.SetFont("Main");
+				EmailField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailField.SetScale(1.0f, 1.0f);
 				EmailField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -737,13 +737,13 @@ namespace DeckGenerator
 			RequiredLabel = win.GetFirstGroup().Add("RequiredLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Required", 10f, 375f, 215f, 45);
 			if (RequiredLabel != null)
 			{
-				RequiredLabel.SetAutoScale(true);
-				RequiredLabel.SetFontId("Main");
-				RequiredLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				RequiredLabel.SetAutoFit(true);
+				RequiredLabel.SetFont("Main");
+				RequiredLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				RequiredLabel.SetScale(1.0f, 1.0f);
 				RequiredLabel.SetAlignment (TextRenderer.HorizontalAlignment.Left);
-				RequiredLabel.LookupText("ContactsNew_Required");
-				RequiredLabel.SetTintRgba (1.0f, 1.0f, 1.0f, 0.63f);
+				RequiredLabel.SetTextKey("ContactsNew_Required");
+				RequiredLabel.SetTextColour (1.0f, 1.0f, 1.0f, 0.63f);
 			}
 			else
 			{
@@ -754,12 +754,12 @@ namespace DeckGenerator
 			PasteEmailButton = win.GetFirstGroup().Add("PasteEmail", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Paste", 495, 165, 120, 45);
 			if (PasteEmailButton != null)
 			{
-				PasteEmailButton.SetAutoScale (true);
-				PasteEmailButton.SetFontId ("Main");
-				PasteEmailButton.SetTintColour (1, 1, 1, 0.7f);
+				PasteEmailButton.SetAutoFit (true);
+				PasteEmailButton.SetFont ("Main");
+				PasteEmailButton.SetColour (1, 1, 1, 0.7f);
 				PasteEmailButton.SetScale (1.0f, 1.0f);
 				PasteEmailButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				PasteEmailButton.LookupText ("DlcCode_Paste"); 
+				PasteEmailButton.SetTextKey ("DlcCode_Paste"); 
 			}
 			else
 			{
@@ -796,11 +796,11 @@ namespace DeckGenerator
 				BorderTexture = "MWIN_TEXBUT_DEFAULT",
 				ExtraTexture = null,
 				HideTexture = "MWIN_TEXBUT_DEFAULT",
-				FontName = "Main",
-				IconName = "Create New Contact",
+				Font = "Main",
+				Title = "Create New Contact",
 				HideButtonText = "Back",
 				ExtraButtonText = null,
-				TitleToken = "ContactsNew_Title",
+				TitleKey = "ContactsNew_Title",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 			};
@@ -857,12 +857,12 @@ namespace DeckGenerator
 			OkButton = win.GetFirstGroup().Add("OK", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 240.0f, 355.0f, 160, 50);
 			if (OkButton != null)
 			{
-				OkButton.SetAutoScale(true);
-				OkButton.SetFontId("Main");
-				OkButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				OkButton.SetAutoFit(true);
+				OkButton.SetFont("Main");
+				OkButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				OkButton.SetScale(1.0f, 1.0f);
 				OkButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				OkButton.LookupText("Common_ButtonOk");
+				OkButton.SetTextKey("Common_ButtonOk");
 			}
 			else
 			{
@@ -873,12 +873,12 @@ namespace DeckGenerator
 			FirstNameLabel = win.GetFirstGroup().Add("FirstNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "First Name", 15.0f, 20.0f, 170, 50);
 			if (FirstNameLabel != null)
 			{
-				FirstNameLabel.SetAutoScale(true);
-				FirstNameLabel.SetFontId("Main");
-				FirstNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameLabel.SetAutoFit(true);
+				FirstNameLabel.SetFont("Main");
+				FirstNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameLabel.SetScale(1.0f, 1.0f);
 				FirstNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				FirstNameLabel.LookupText("ContactsNew_FirstName");
+				FirstNameLabel.SetTextKey("ContactsNew_FirstName");
 			}
 			else
 			{
@@ -889,9 +889,9 @@ namespace DeckGenerator
 			FirstNameField = win.GetFirstGroup().Add("FirstName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 205.0f, 20.0f, 405, 50);
 			if (FirstNameField != null)
 			{
-				FirstNameField.SetAutoScale(true);
-				FirstNameField.SetFontId("Main");
-				FirstNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameField.SetAutoFit(true);
+				FirstNameField.SetFont("Main");
+				FirstNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameField.SetScale(1.0f, 1.0f);
 				FirstNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -904,12 +904,12 @@ namespace DeckGenerator
 			LastNameLabel = win.GetFirstGroup().Add("LastNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Last Name", 15.0f, 80.0f, 170, 50);
 			if (LastNameLabel != null)
 			{
-				LastNameLabel.SetAutoScale(true);
-				LastNameLabel.SetFontId("Main");
-				LastNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameLabel.SetAutoFit(true);
+				LastNameLabel.SetFont("Main");
+				LastNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameLabel.SetScale(1.0f, 1.0f);
 				LastNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				LastNameLabel.LookupText("ContactsNew_LastName");
+				LastNameLabel.SetTextKey("ContactsNew_LastName");
 			}
 			else
 			{
@@ -920,9 +920,9 @@ namespace DeckGenerator
 			LastNameField = win.GetFirstGroup().Add("LastName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 205.0f, 80.0f, 405, 50);
 			if (LastNameField != null)
 			{
-				LastNameField.SetAutoScale(true);
-				LastNameField.SetFontId("Main");
-				LastNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameField.SetAutoFit(true);
+				LastNameField.SetFont("Main");
+				LastNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameField.SetScale(1.0f, 1.0f);
 				LastNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -935,12 +935,12 @@ namespace DeckGenerator
 			EmailLabel = win.GetFirstGroup().Add("EMailLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "E-mail", 15.0f, 140.0f, 170, 50);
 			if (EmailLabel != null)
 			{
-				EmailLabel.SetAutoScale(true);
-				EmailLabel.SetFontId("Main");
-				EmailLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailLabel.SetAutoFit(true);
+				EmailLabel.SetFont("Main");
+				EmailLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailLabel.SetScale(1.0f, 1.0f);
 				EmailLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				EmailLabel.LookupText("ContactsNew_EMail");
+				EmailLabel.SetTextKey("ContactsNew_EMail");
 			}
 			else
 			{
@@ -951,9 +951,9 @@ namespace DeckGenerator
 			EmailField = win.GetFirstGroup().Add("EMail", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 205.0f, 140.0f, 405, 50);
 			if (EmailField != null)
 			{
-				EmailField.SetAutoScale(true);
-				EmailField.SetFontId("Main");
-				EmailField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailField.SetAutoFit(true);
+				EmailField.SetFont("Main");
+				EmailField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailField.SetScale(1.0f, 1.0f);
 				EmailField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -966,13 +966,13 @@ namespace DeckGenerator
 			RequiredLabel = win.GetFirstGroup().Add("RequiredLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Required", 5.0f, 355.0f, 160, 50);
 			if (RequiredLabel != null)
 			{
-				RequiredLabel.SetAutoScale(true);
-				RequiredLabel.SetFontId("Main");
-				RequiredLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				RequiredLabel.SetAutoFit(true);
+				RequiredLabel.SetFont("Main");
+				RequiredLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				RequiredLabel.SetScale(1.0f, 1.0f);
 				RequiredLabel.SetAlignment (TextRenderer.HorizontalAlignment.Left);
-				RequiredLabel.LookupText("ContactsNew_Required");
-				RequiredLabel.SetTintRgba (1.0f, 1.0f, 1.0f, 0.63f);
+				RequiredLabel.SetTextKey("ContactsNew_Required");
+				RequiredLabel.SetTextColour (1.0f, 1.0f, 1.0f, 0.63f);
 			}
 			else
 			{
@@ -983,12 +983,12 @@ namespace DeckGenerator
 			PasteEmailButton = win.GetFirstGroup().Add("PasteEmail", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Paste", 525, 200, 85, 50);
 			if (PasteEmailButton != null)
 			{
-				PasteEmailButton.SetAutoScale (true);
-				PasteEmailButton.SetFontId ("Main");
-				PasteEmailButton.SetTintColour (1, 1, 1, 0.7f);
+				PasteEmailButton.SetAutoFit (true);
+				PasteEmailButton.SetFont ("Main");
+				PasteEmailButton.SetColour (1, 1, 1, 0.7f);
 				PasteEmailButton.SetScale (1.0f, 1.0f);
 				PasteEmailButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				PasteEmailButton.LookupText ("DlcCode_Paste"); 
+				PasteEmailButton.SetTextKey ("DlcCode_Paste"); 
 			}
 			else
 			{
@@ -1025,11 +1025,11 @@ namespace DeckGenerator
 				BorderTexture = "MWIN_TEXBUT_DEFAULT",
 				ExtraTexture = null,
 				HideTexture = "MWIN_TEXBUT_DEFAULT",
-				FontName = "Main",
-				IconName = "Create New Contact",
+				Font = "Main",
+				Title = "Create New Contact",
 				HideButtonText = "Back",
 				ExtraButtonText = null,
-				TitleToken = "ContactsNew_Title",
+				TitleKey = "ContactsNew_Title",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 			};
@@ -1086,12 +1086,12 @@ namespace DeckGenerator
 			OkButton = win.GetFirstGroup().Add("OK", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 237.5f, 395.0f, 165, 30);
 			if (OkButton != null)
 			{
-				OkButton.SetAutoScale(true);
-				OkButton.SetFontId("Main");
-				OkButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				OkButton.SetAutoFit(true);
+				OkButton.SetFont("Main");
+				OkButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				OkButton.SetScale(1.0f, 1.0f);
 				OkButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				OkButton.LookupText("Common_ButtonOk");
+				OkButton.SetTextKey("Common_ButtonOk");
 			}
 			else
 			{
@@ -1102,12 +1102,12 @@ namespace DeckGenerator
 			FirstNameLabel = win.GetFirstGroup().Add("FirstNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "First Name", 45.0f, 10.0f, 160, 30);
 			if (FirstNameLabel != null)
 			{
-				FirstNameLabel.SetAutoScale(true);
-				FirstNameLabel.SetFontId("Main");
-				FirstNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameLabel.SetAutoFit(true);
+				FirstNameLabel.SetFont("Main");
+				FirstNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameLabel.SetScale(1.0f, 1.0f);
 				FirstNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				FirstNameLabel.LookupText("ContactsNew_FirstName");
+				FirstNameLabel.SetTextKey("ContactsNew_FirstName");
 			}
 			else
 			{
@@ -1118,9 +1118,9 @@ namespace DeckGenerator
 			FirstNameField = win.GetFirstGroup().Add("FirstName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 230.0f, 10.0f, 305, 30);
 			if (FirstNameField != null)
 			{
-				FirstNameField.SetAutoScale(true);
-				FirstNameField.SetFontId("Main");
-				FirstNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameField.SetAutoFit(true);
+				FirstNameField.SetFont("Main");
+				FirstNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameField.SetScale(1.0f, 1.0f);
 				FirstNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -1133,12 +1133,12 @@ namespace DeckGenerator
 			LastNameLabel = win.GetFirstGroup().Add("LastNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Last Name", 45.0f, 45.0f, 160, 30);
 			if (LastNameLabel != null)
 			{
-				LastNameLabel.SetAutoScale(true);
-				LastNameLabel.SetFontId("Main");
-				LastNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameLabel.SetAutoFit(true);
+				LastNameLabel.SetFont("Main");
+				LastNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameLabel.SetScale(1.0f, 1.0f);
 				LastNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				LastNameLabel.LookupText("ContactsNew_LastName");
+				LastNameLabel.SetTextKey("ContactsNew_LastName");
 			}
 			else
 			{
@@ -1149,9 +1149,9 @@ namespace DeckGenerator
 			LastNameField = win.GetFirstGroup().Add("LastName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 230.0f, 45.0f, 305, 30);
 			if (LastNameField != null)
 			{
-				LastNameField.SetAutoScale(true);
-				LastNameField.SetFontId("Main");
-				LastNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameField.SetAutoFit(true);
+				LastNameField.SetFont("Main");
+				LastNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameField.SetScale(1.0f, 1.0f);
 				LastNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -1164,12 +1164,12 @@ namespace DeckGenerator
 			EmailLabel = win.GetFirstGroup().Add("EMailLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "E-mail", 45.0f, 80.0f, 160, 30);
 			if (EmailLabel != null)
 			{
-				EmailLabel.SetAutoScale(true);
-				EmailLabel.SetFontId("Main");
-				EmailLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailLabel.SetAutoFit(true);
+				EmailLabel.SetFont("Main");
+				EmailLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailLabel.SetScale(1.0f, 1.0f);
 				EmailLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				EmailLabel.LookupText("ContactsNew_EMail");
+				EmailLabel.SetTextKey("ContactsNew_EMail");
 			}
 			else
 			{
@@ -1180,9 +1180,9 @@ namespace DeckGenerator
 			EmailField = win.GetFirstGroup().Add("EMail", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 230.0f, 80.0f, 305, 30);
 			if (EmailField != null)
 			{
-				EmailField.SetAutoScale(true);
-				EmailField.SetFontId("Main");
-				EmailField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailField.SetAutoFit(true);
+				EmailField.SetFont("Main");
+				EmailField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailField.SetScale(1.0f, 1.0f);
 				EmailField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -1195,13 +1195,13 @@ namespace DeckGenerator
 			RequiredLabel = win.GetFirstGroup().Add("RequiredLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Required", 15.0f, 395.0f, 150, 30);
 			if (RequiredLabel != null)
 			{
-				RequiredLabel.SetAutoScale(true);
-				RequiredLabel.SetFontId("Main");
-				RequiredLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				RequiredLabel.SetAutoFit(true);
+				RequiredLabel.SetFont("Main");
+				RequiredLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				RequiredLabel.SetScale(1.0f, 1.0f);
 				RequiredLabel.SetAlignment (TextRenderer.HorizontalAlignment.Left);
-				RequiredLabel.LookupText("ContactsNew_Required");
-				RequiredLabel.SetTintRgba (1.0f, 1.0f, 1.0f, 0.63f);
+				RequiredLabel.SetTextKey("ContactsNew_Required");
+				RequiredLabel.SetTextColour (1.0f, 1.0f, 1.0f, 0.63f);
 			}
 			else
 			{
@@ -1212,12 +1212,12 @@ namespace DeckGenerator
 			PasteEmailButton = win.GetFirstGroup().Add("PasteEmail", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Paste", 545, 80, 75, 30);
 			if (PasteEmailButton != null)
 			{
-				PasteEmailButton.SetAutoScale (true);
-				PasteEmailButton.SetFontId ("Main");
-				PasteEmailButton.SetTintColour (1, 1, 1, 0.7f);
+				PasteEmailButton.SetAutoFit (true);
+				PasteEmailButton.SetFont ("Main");
+				PasteEmailButton.SetColour (1, 1, 1, 0.7f);
 				PasteEmailButton.SetScale (1.0f, 1.0f);
 				PasteEmailButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				PasteEmailButton.LookupText ("DlcCode_Paste"); 
+				PasteEmailButton.SetTextKey ("DlcCode_Paste"); 
 			}
 			else
 			{
@@ -1254,11 +1254,11 @@ namespace DeckGenerator
 				BorderTexture = "MWIN_TEXBUT_DEFAULT",
 				ExtraTexture = null,
 				HideTexture = "MWIN_TEXBUT_DEFAULT",
-				FontName = "Main",
-				IconName = "Create New Contact",
+				Font = "Main",
+				Title = "Create New Contact",
 				HideButtonText = "Back",
 				ExtraButtonText = null,
-				TitleToken = "ContactsNew_Title",
+				TitleKey = "ContactsNew_Title",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 			};
@@ -1315,12 +1315,12 @@ namespace DeckGenerator
 			OkButton = win.GetFirstGroup().Add("OK", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 265.0f, 395.0f, 110, 35);
 			if (OkButton != null)
 			{
-				OkButton.SetAutoScale(true);
-				OkButton.SetFontId("Main");
-				OkButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				OkButton.SetAutoFit(true);
+				OkButton.SetFont("Main");
+				OkButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				OkButton.SetScale(1.0f, 1.0f);
 				OkButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				OkButton.LookupText("Common_ButtonOk");
+				OkButton.SetTextKey("Common_ButtonOk");
 			}
 			else
 			{
@@ -1331,12 +1331,12 @@ namespace DeckGenerator
 			FirstNameLabel = win.GetFirstGroup().Add("FirstNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "First Name", 50.0f, 30.0f, 130, 35);
 			if (FirstNameLabel != null)
 			{
-				FirstNameLabel.SetAutoScale(true);
-				FirstNameLabel.SetFontId("Main");
-				FirstNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameLabel.SetAutoFit(true);
+				FirstNameLabel.SetFont("Main");
+				FirstNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameLabel.SetScale(1.0f, 1.0f);
 				FirstNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				FirstNameLabel.LookupText("ContactsNew_FirstName");
+				FirstNameLabel.SetTextKey("ContactsNew_FirstName");
 			}
 			else
 			{
@@ -1347,9 +1347,9 @@ namespace DeckGenerator
 			FirstNameField = win.GetFirstGroup().Add("FirstName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 185.0f, 30.0f, 355, 35);
 			if (FirstNameField != null)
 			{
-				FirstNameField.SetAutoScale(true);
-				FirstNameField.SetFontId("Main");
-				FirstNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				FirstNameField.SetAutoFit(true);
+				FirstNameField.SetFont("Main");
+				FirstNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				FirstNameField.SetScale(1.0f, 1.0f);
 				FirstNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -1362,12 +1362,12 @@ namespace DeckGenerator
 			LastNameLabel = win.GetFirstGroup().Add("LastNameLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Last Name", 50.0f, 75.0f, 130, 35);
 			if (LastNameLabel != null)
 			{
-				LastNameLabel.SetAutoScale(true);
-				LastNameLabel.SetFontId("Main");
-				LastNameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameLabel.SetAutoFit(true);
+				LastNameLabel.SetFont("Main");
+				LastNameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameLabel.SetScale(1.0f, 1.0f);
 				LastNameLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				LastNameLabel.LookupText("ContactsNew_LastName");
+				LastNameLabel.SetTextKey("ContactsNew_LastName");
 			}
 			else
 			{
@@ -1378,9 +1378,9 @@ namespace DeckGenerator
 			LastNameField = win.GetFirstGroup().Add("LastName", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 185.0f, 75.0f, 355, 35);
 			if (LastNameField != null)
 			{
-				LastNameField.SetAutoScale(true);
-				LastNameField.SetFontId("Main");
-				LastNameField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				LastNameField.SetAutoFit(true);
+				LastNameField.SetFont("Main");
+				LastNameField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				LastNameField.SetScale(1.0f, 1.0f);
 				LastNameField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -1393,12 +1393,12 @@ namespace DeckGenerator
 			EmailLabel = win.GetFirstGroup().Add("EMailLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "E-mail", 50.0f, 120.0f, 130, 35);
 			if (EmailLabel != null)
 			{
-				EmailLabel.SetAutoScale(true);
-				EmailLabel.SetFontId("Main");
-				EmailLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailLabel.SetAutoFit(true);
+				EmailLabel.SetFont("Main");
+				EmailLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailLabel.SetScale(1.0f, 1.0f);
 				EmailLabel.SetAlignment (TextRenderer.HorizontalAlignment.Right);
-				EmailLabel.LookupText("ContactsNew_EMail");
+				EmailLabel.SetTextKey("ContactsNew_EMail");
 			}
 			else
 			{
@@ -1409,9 +1409,9 @@ namespace DeckGenerator
 			EmailField = win.GetFirstGroup().Add("EMail", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 185.0f, 120.0f, 355, 35);
 			if (EmailField != null)
 			{
-				EmailField.SetAutoScale(true);
-				EmailField.SetFontId("Main");
-				EmailField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				EmailField.SetAutoFit(true);
+				EmailField.SetFont("Main");
+				EmailField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				EmailField.SetScale(1.0f, 1.0f);
 				EmailField.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			}
@@ -1424,13 +1424,13 @@ namespace DeckGenerator
 			RequiredLabel = win.GetFirstGroup().Add("RequiredLabel", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Required", 10.0f, 390.0f, 125, 35);
 			if (RequiredLabel != null)
 			{
-				RequiredLabel.SetAutoScale(true);
-				RequiredLabel.SetFontId("Main");
-				RequiredLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);	
+				RequiredLabel.SetAutoFit(true);
+				RequiredLabel.SetFont("Main");
+				RequiredLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);	
 				RequiredLabel.SetScale(1.0f, 1.0f);
 				RequiredLabel.SetAlignment (TextRenderer.HorizontalAlignment.Left);
-				RequiredLabel.LookupText("ContactsNew_Required");
-				RequiredLabel.SetTintRgba (1.0f, 1.0f, 1.0f, 0.63f);
+				RequiredLabel.SetTextKey("ContactsNew_Required");
+				RequiredLabel.SetTextColour (1.0f, 1.0f, 1.0f, 0.63f);
 			}
 			else
 			{
@@ -1441,12 +1441,12 @@ namespace DeckGenerator
 			PasteEmailButton = win.GetFirstGroup().Add("PasteEmail", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Paste", 550, 120, 65, 35);
 			if (PasteEmailButton != null)
 			{
-				PasteEmailButton.SetAutoScale (true);
-				PasteEmailButton.SetFontId ("Main");
-				PasteEmailButton.SetTintColour (1, 1, 1, 0.7f);
+				PasteEmailButton.SetAutoFit (true);
+				PasteEmailButton.SetFont ("Main");
+				PasteEmailButton.SetColour (1, 1, 1, 0.7f);
 				PasteEmailButton.SetScale (1.0f, 1.0f);
 				PasteEmailButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				PasteEmailButton.LookupText ("DlcCode_Paste"); 
+				PasteEmailButton.SetTextKey ("DlcCode_Paste"); 
 			}
 			else
 			{

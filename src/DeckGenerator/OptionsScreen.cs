@@ -236,11 +236,11 @@ namespace DeckGenerator
             Window.WindowOptions props = new Window.WindowOptions
             {
                 Placement = Window.WindowPlacement.Default,
-                FontName = "Main",
-                IconName = "Options",
+                Font = "Main",
+                Title = "Options",
                 HideButtonText = "Back",
                 ExtraButtonText = "LANG",
-                TitleToken = "Options_OptionsTitle",
+                TitleKey = "Options_OptionsTitle",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = null,
                 X = 0f,
@@ -292,11 +292,11 @@ namespace DeckGenerator
 
 			// The background spans x 5..635 and y 4..447, inside the 640 x 450 window. It is added
 			// before the type field so the field sits over it.
-			TypeBackground = window.GetFirstGroup().AddButton("TypeBg", Control.ControlKind.Text2, "Back3", "", 5.0f, 4.0f, 630.0f, 443.0f);
+			TypeBackground = window.GetFirstGroup().AddControl("TypeBg", Control.ControlKind.Text2, "Back3", "", 5.0f, 4.0f, 630.0f, 443.0f);
 			if (TypeBackground != null)
 			{
-				TypeBackground.SetFontId("Main");
-				TypeBackground.SetTintColour(0f, 0f, 0f, 0.7f);
+				TypeBackground.SetFont("Main");
+				TypeBackground.SetColour(0f, 0f, 0f, 0.7f);
 				TypeBackground.SetScale(0.9f, 1.8f);
 				TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -304,11 +304,11 @@ namespace DeckGenerator
 				layout_flag = false;
 
 			// The field spans x 10..630, so it stays 5 units inside each side of the background.
-			TypeButton = window.GetFirstGroup().AddButton("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10.0f, 8.0f, 620.0f, 30.0f);
+			TypeButton = window.GetFirstGroup().AddControl("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10.0f, 8.0f, 620.0f, 30.0f);
 			if (TypeButton != null)
 			{
-				TypeButton.SetFontId("Main");
-				TypeButton.SetTintColour(1, 1, 1, 0.8f);
+				TypeButton.SetFont("Main");
+				TypeButton.SetColour(1, 1, 1, 0.8f);
 				TypeButton.SetScale(1.0f, 1.0f);
 				TypeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -334,11 +334,11 @@ namespace DeckGenerator
 			Window.WindowOptions props = new Window.WindowOptions
 			{
 				Placement = Window.WindowPlacement.Default,
-				FontName = "Main",
-				IconName = "Options",
+				Font = "Main",
+				Title = "Options",
 				HideButtonText = "Back",
 				ExtraButtonText = "LANG",
-				TitleToken = "Options_OptionsTitle",
+				TitleKey = "Options_OptionsTitle",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 				X = 0f,
@@ -389,12 +389,12 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Spans x 30..610. The hybrid field and the info button below share those same edges.
-			FirstOptionButton = window.GetFirstGroup().AddButton("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 30.0f, 10.0f, 580.0f, 45.0f);
+			FirstOptionButton = window.GetFirstGroup().AddControl("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 30.0f, 10.0f, 580.0f, 45.0f);
 			if (FirstOptionButton != null)
 			{
-				FirstOptionButton.SetAutoScale(true);
-				FirstOptionButton.SetFontId("Main");
-				FirstOptionButton.SetTintColour(1, 1, 1, 0.8f);
+				FirstOptionButton.SetAutoFit(true);
+				FirstOptionButton.SetFont("Main");
+				FirstOptionButton.SetColour(1, 1, 1, 0.8f);
 				FirstOptionButton.SetScale(1.0f, 1.0f);
 				FirstOptionButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -403,12 +403,12 @@ namespace DeckGenerator
 
 			// Spans x 30..530 and y 380..425, which ends 5 units above the 430 window height. The
 			// gap of 15 up to x 545 leaves room for the info button.
-			HybridModeButton = window.GetFirstGroup().AddButton("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 30.0f, 380.0f, 500.0f, 45.0f);
+			HybridModeButton = window.GetFirstGroup().AddControl("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 30.0f, 380.0f, 500.0f, 45.0f);
 			if (HybridModeButton != null)
 			{
-				HybridModeButton.SetAutoScale(true);
-				HybridModeButton.SetFontId("Main");
-				HybridModeButton.SetTintColour(1, 1, 1, 0.7f);
+				HybridModeButton.SetAutoFit(true);
+				HybridModeButton.SetFont("Main");
+				HybridModeButton.SetColour(1, 1, 1, 0.7f);
 				HybridModeButton.SetScale(0.75f, 0.9f);
 				HybridModeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -416,12 +416,12 @@ namespace DeckGenerator
 				layout_flag = false;
 
 			// Spans x 545..610 and ends on the same right edge as the option button above.
-			HybridModeInfoButton = window.GetFirstGroup().AddButton("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545.0f, 380.0f, 65.0f, 45.0f);
+			HybridModeInfoButton = window.GetFirstGroup().AddControl("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545.0f, 380.0f, 65.0f, 45.0f);
 			if (HybridModeInfoButton != null)
 			{
-				HybridModeInfoButton.SetAutoScale(true);
-				HybridModeInfoButton.SetFontId("Main");
-				HybridModeInfoButton.SetTintColour(1, 1, 1, 0.8f);
+				HybridModeInfoButton.SetAutoFit(true);
+				HybridModeInfoButton.SetFont("Main");
+				HybridModeInfoButton.SetColour(1, 1, 1, 0.8f);
 				HybridModeInfoButton.SetScale(1.0f, 1.0f);
 				HybridModeInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -445,11 +445,11 @@ namespace DeckGenerator
 			Window.WindowOptions props = new Window.WindowOptions
 			{
 				Placement = Window.WindowPlacement.Default,
-				FontName = "Main",
-				IconName = "Options",
+				Font = "Main",
+				Title = "Options",
 				HideButtonText = "Back",
 				ExtraButtonText = "LANG",
-				TitleToken = "Options_OptionsTitle",
+				TitleKey = "Options_OptionsTitle",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 				X = 0f,
@@ -498,11 +498,11 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Centred in the 640 width: 140 + 360 = 500, leaving 140 on each side.
-			FirstOptionButton = window.GetFirstGroup().AddButton("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 140.0f, 10.0f, 360.0f, 45.0f);
+			FirstOptionButton = window.GetFirstGroup().AddControl("First", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "First Option", 140.0f, 10.0f, 360.0f, 45.0f);
 			if (FirstOptionButton != null)
 			{
-				FirstOptionButton.SetFontId("Main");
-				FirstOptionButton.SetTintColour(1, 1, 1, 0.8f);
+				FirstOptionButton.SetFont("Main");
+				FirstOptionButton.SetColour(1, 1, 1, 0.8f);
 				FirstOptionButton.SetScale(1.0f, 1.0f);
 				FirstOptionButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -511,11 +511,11 @@ namespace DeckGenerator
 
 			// Spans x 140..445 and y 370..415, inside the 425 window height. The info button
 			// follows after a gap of 10.
-			HybridModeButton = window.GetFirstGroup().AddButton("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 140.0f, 370.0f, 305.0f, 45.0f);
+			HybridModeButton = window.GetFirstGroup().AddControl("HybridMode", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 140.0f, 370.0f, 305.0f, 45.0f);
 			if (HybridModeButton != null)
 			{
-				HybridModeButton.SetFontId("Main");
-				HybridModeButton.SetTintColour(1, 1, 1, 0.7f);
+				HybridModeButton.SetFont("Main");
+				HybridModeButton.SetColour(1, 1, 1, 0.7f);
 				HybridModeButton.SetScale(0.75f, 0.9f);
 				HybridModeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -523,11 +523,11 @@ namespace DeckGenerator
 				layout_flag = false;
 
 			// Spans x 455..500 and ends on the same right edge as the option button.
-			HybridModeInfoButton = window.GetFirstGroup().AddButton("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 455.0f, 370.0f, 45.0f, 45.0f);
+			HybridModeInfoButton = window.GetFirstGroup().AddControl("HybridModeInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 455.0f, 370.0f, 45.0f, 45.0f);
 			if (HybridModeInfoButton != null)
 			{
-				HybridModeInfoButton.SetFontId("Main");
-				HybridModeInfoButton.SetTintColour(1, 1, 1, 0.8f);
+				HybridModeInfoButton.SetFont("Main");
+				HybridModeInfoButton.SetColour(1, 1, 1, 0.8f);
 				HybridModeInfoButton.SetScale(1.0f, 1.0f);
 				HybridModeInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -549,11 +549,11 @@ namespace DeckGenerator
 			Window.WindowOptions props = new Window.WindowOptions
 			{
 				Placement = Window.WindowPlacement.Default,
-				FontName = "Main",
-				IconName = "Options",
+				Font = "Main",
+				Title = "Options",
 				HideButtonText = "Back",
 				ExtraButtonText = "LANG",
-				TitleToken = "Options_OptionsTitle",
+				TitleKey = "Options_OptionsTitle",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 				X = 0f,
@@ -602,11 +602,11 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Spans y 5..440, inside the 445 window height.
-			TypeBackground = window.GetFirstGroup().AddButton("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 435.0f);
+			TypeBackground = window.GetFirstGroup().AddControl("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 435.0f);
 			if (TypeBackground != null)
 			{
-				TypeBackground.SetFontId("Main");
-				TypeBackground.SetTintColour(0f, 0f, 0f, 0.7f);
+				TypeBackground.SetFont("Main");
+				TypeBackground.SetColour(0f, 0f, 0f, 0.7f);
 				TypeBackground.SetScale(0.9f, 1.8f);
 				TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -614,12 +614,12 @@ namespace DeckGenerator
 				layout_flag = false;
 
 			// Spans x 20..620, 10 units inside the background on each side.
-			TypeButton = window.GetFirstGroup().AddButton("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 10.0f, 600.0f, 30.0f);
+			TypeButton = window.GetFirstGroup().AddControl("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 10.0f, 600.0f, 30.0f);
 			if (TypeButton != null)
 			{
-				TypeButton.SetAutoScale(true);
-				TypeButton.SetFontId("Main");
-				TypeButton.SetTintColour(1, 1, 1, 0.7f);
+				TypeButton.SetAutoFit(true);
+				TypeButton.SetFont("Main");
+				TypeButton.SetColour(1, 1, 1, 0.7f);
 				TypeButton.SetScale(0.75f, 0.9f);
 				TypeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -641,11 +641,11 @@ namespace DeckGenerator
 			Window.WindowOptions props = new Window.WindowOptions
 			{
 				Placement = Window.WindowPlacement.Default,
-				FontName = "Main",
-				IconName = "Options",
+				Font = "Main",
+				Title = "Options",
 				HideButtonText = "Back",
 				ExtraButtonText = "LANG",
-				TitleToken = "Options_OptionsTitle",
+				TitleKey = "Options_OptionsTitle",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null,
 				X = 0f,
@@ -692,11 +692,11 @@ namespace DeckGenerator
 			bool layout_flag = true;
 
 			// Spans y 5..435, inside the 440 window height.
-			TypeBackground = window.GetFirstGroup().AddButton("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 430.0f);
+			TypeBackground = window.GetFirstGroup().AddControl("TypeBg", Control.ControlKind.Text2, "Back2", "", 10.0f, 5.0f, 620.0f, 430.0f);
 			if (TypeBackground != null)
 			{
-				TypeBackground.SetFontId("Main");
-				TypeBackground.SetTintColour(0f, 0f, 0f, 0.7f);
+				TypeBackground.SetFont("Main");
+				TypeBackground.SetColour(0f, 0f, 0f, 0.7f);
 				TypeBackground.SetScale(0.9f, 1.8f);
 				TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -704,11 +704,11 @@ namespace DeckGenerator
 				layout_flag = false;
 
 			// Spans y 15..55. This field is 10 units taller than the one in tablet portrait.
-			TypeButton = window.GetFirstGroup().AddButton("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 15.0f, 600.0f, 40.0f);
+			TypeButton = window.GetFirstGroup().AddControl("Type", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 20.0f, 15.0f, 600.0f, 40.0f);
 			if (TypeButton != null)
 			{
-				TypeButton.SetFontId("Main");
-				TypeButton.SetTintColour(1, 1, 1, 0.7f);
+				TypeButton.SetFont("Main");
+				TypeButton.SetColour(1, 1, 1, 0.7f);
 				TypeButton.SetScale(0.75f, 0.9f);
 				TypeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}

@@ -222,11 +222,11 @@ BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
 HideTexture = "MWIN_TEXBUT_DEFAULT",
 ExtraTexture = null,
 BorderTexture = "MWIN_TEXBUT_NONE",
-FontName = "Main",
-IconName = "Print Card Deck",
+Font = "Main",
+Title = "Print Card Deck",
 HideButtonText = "Back",
 ExtraButtonText = null,
-TitleToken = "Print_Title",
+TitleKey = "Print_Title",
 HideButtonToken = "Common_ButtonGoBack",
 ExtraButtonToken = null,
 };
@@ -281,21 +281,21 @@ bool ok;
 ok = true;
 // Background panel spanning x 86 to 551, which frames every row below it (rows at y 175, 200, 225,
 // the button at 255 and the note at 290).
-Background = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Button, "Back1", "", 86f, 5f, 465f, 311f);
+Background = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Button, "Back1", "", 86f, 5f, 465f, 311f);
 if(Background != null) 
 {
-Background.SetFontId("Main");
-Background.SetTintColour(1f, 1f, 1f, 0.7f);
+Background.SetFont("Main");
+Background.SetColour(1f, 1f, 1f, 0.7f);
 Background.SetScale(1f, 1f);
 Background.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-InfoLabel = window.GetFirstGroup().AddButton("Info", Core.Control.ControlKind.Text2, "Back4", "Pressing the \"Print\" button below will create a number of picture files.", 94f, 10f, 449f, 155f);
+InfoLabel = window.GetFirstGroup().AddControl("Info", Core.Control.ControlKind.Text2, "Back4", "Pressing the \"Print\" button below will create a number of picture files.", 94f, 10f, 449f, 155f);
 if(InfoLabel != null) 
 {
-InfoLabel.SetFontId("Main");
-InfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoLabel.SetFont("Main");
+InfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 InfoLabel.SetScale(0.9f, 0.9f);
 InfoLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -303,121 +303,121 @@ ok = false;
 }
 // Each settings row uses label x 101.22 (width 135, right-aligned), input x 240 (width 215) and
 // help button x 463, with rows spaced 25 units apart.
-CardShapeLabel = window.GetFirstGroup().AddButton("CardShapeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cards Background", 101.22f, 175f, 135f, 21f);
+CardShapeLabel = window.GetFirstGroup().AddControl("CardShapeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cards Background", 101.22f, 175f, 135f, 21f);
 if(CardShapeLabel != null) 
 {
-CardShapeLabel.SetFontId("Main");
-CardShapeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CardShapeLabel.SetFont("Main");
+CardShapeLabel.SetColour(1f, 1f, 1f, 0.7f);
 CardShapeLabel.SetScale(1f, 1f);
 CardShapeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
 // The text key is set after the literal text. Only labels and the create button have keys, so the
 // other controls keep their literal text.
-CardShapeLabel.LookupText("Print_CardShapeText");
+CardShapeLabel.SetTextKey("Print_CardShapeText");
 } else {
 ok = false;
 }
-CardShapeInput = window.GetFirstGroup().AddButton("CardShape", Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 240f, 175f, 215f, 21f);
+CardShapeInput = window.GetFirstGroup().AddControl("CardShape", Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 240f, 175f, 215f, 21f);
 if(CardShapeInput != null) 
 {
-CardShapeInput.SetFontId("Main");
-CardShapeInput.SetTintColour(1f, 1f, 1f, 0.7f);
+CardShapeInput.SetFont("Main");
+CardShapeInput.SetColour(1f, 1f, 1f, 0.7f);
 CardShapeInput.SetScale(1f, 1f);
 CardShapeInput.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-CardShapeHelp = window.GetFirstGroup().AddButton("CardShapeInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 463f, 175f, 23.02f, 21f);
+CardShapeHelp = window.GetFirstGroup().AddControl("CardShapeInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 463f, 175f, 23.02f, 21f);
 if(CardShapeHelp != null) 
 {
-CardShapeHelp.SetFontId("Main");
-CardShapeHelp.SetTintColour(1f, 1f, 1f, 0.7f);
+CardShapeHelp.SetFont("Main");
+CardShapeHelp.SetColour(1f, 1f, 1f, 0.7f);
 CardShapeHelp.SetScale(1f, 1f);
 CardShapeHelp.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-ImagesSizeLabel = window.GetFirstGroup().AddButton("ImagesSizeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Images Size", 101.22f, 200f, 135f, 21f);
+ImagesSizeLabel = window.GetFirstGroup().AddControl("ImagesSizeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Images Size", 101.22f, 200f, 135f, 21f);
 if(ImagesSizeLabel != null) 
 {
-ImagesSizeLabel.SetFontId("Main");
-ImagesSizeLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ImagesSizeLabel.SetFont("Main");
+ImagesSizeLabel.SetColour(1f, 1f, 1f, 0.7f);
 ImagesSizeLabel.SetScale(1f, 1f);
 ImagesSizeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-ImagesSizeLabel.LookupText("Print_ImagesSizeText");
+ImagesSizeLabel.SetTextKey("Print_ImagesSizeText");
 } else {
 ok = false;
 }
-ImagesSizeInput = window.GetFirstGroup().AddButton("ImagesSize", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 240f, 200f, 215f, 21f);
+ImagesSizeInput = window.GetFirstGroup().AddControl("ImagesSize", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 240f, 200f, 215f, 21f);
 if(ImagesSizeInput != null) 
 {
-ImagesSizeInput.SetFontId("Main");
-ImagesSizeInput.SetTintColour(1f, 1f, 1f, 0.7f);
+ImagesSizeInput.SetFont("Main");
+ImagesSizeInput.SetColour(1f, 1f, 1f, 0.7f);
 ImagesSizeInput.SetScale(1f, 1f);
 ImagesSizeInput.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-ImagesSizeHelp = window.GetFirstGroup().AddButton("ImagesSizeInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 463f, 200f, 23.02f, 21f);
+ImagesSizeHelp = window.GetFirstGroup().AddControl("ImagesSizeInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 463f, 200f, 23.02f, 21f);
 if(ImagesSizeHelp != null) 
 {
-ImagesSizeHelp.SetFontId("Main");
-ImagesSizeHelp.SetTintColour(1f, 1f, 1f, 0.7f);
+ImagesSizeHelp.SetFont("Main");
+ImagesSizeHelp.SetColour(1f, 1f, 1f, 0.7f);
 ImagesSizeHelp.SetScale(1f, 1f);
 ImagesSizeHelp.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-BlurCardsLabel = window.GetFirstGroup().AddButton("BlurCardsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Apply Blur to Cards", 101.22f, 225f, 135f, 21f);
+BlurCardsLabel = window.GetFirstGroup().AddControl("BlurCardsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Apply Blur to Cards", 101.22f, 225f, 135f, 21f);
 if(BlurCardsLabel != null) 
 {
-BlurCardsLabel.SetFontId("Main");
-BlurCardsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+BlurCardsLabel.SetFont("Main");
+BlurCardsLabel.SetColour(1f, 1f, 1f, 0.7f);
 BlurCardsLabel.SetScale(1f, 1f);
 BlurCardsLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-BlurCardsLabel.LookupText("Print_BlurCardsText");
+BlurCardsLabel.SetTextKey("Print_BlurCardsText");
 } else {
 ok = false;
 }
-BlurCardsInput = window.GetFirstGroup().AddButton("BlurCards", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Prev", 240f, 225f, 215f, 21f);
+BlurCardsInput = window.GetFirstGroup().AddControl("BlurCards", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Prev", 240f, 225f, 215f, 21f);
 if(BlurCardsInput != null) 
 {
-BlurCardsInput.SetFontId("Main");
-BlurCardsInput.SetTintColour(1f, 1f, 1f, 0.7f);
+BlurCardsInput.SetFont("Main");
+BlurCardsInput.SetColour(1f, 1f, 1f, 0.7f);
 BlurCardsInput.SetScale(1f, 1f);
 BlurCardsInput.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-BlurHelp = window.GetFirstGroup().AddButton("BlurInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 463f, 225f, 23.02f, 21f);
+BlurHelp = window.GetFirstGroup().AddControl("BlurInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 463f, 225f, 23.02f, 21f);
 if(BlurHelp != null) 
 {
-BlurHelp.SetFontId("Main");
-BlurHelp.SetTintColour(1f, 1f, 1f, 0.7f);
+BlurHelp.SetFont("Main");
+BlurHelp.SetColour(1f, 1f, 1f, 0.7f);
 BlurHelp.SetScale(1f, 1f);
 BlurHelp.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
 // Centred in the 640-wide window: 226.5 + 187 / 2 = 320.
-CreateFilesButton = window.GetFirstGroup().AddButton("CreateFiles", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Create Files for Printing", 226.5f, 255f, 187f, 28f);
+CreateFilesButton = window.GetFirstGroup().AddControl("CreateFiles", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Create Files for Printing", 226.5f, 255f, 187f, 28f);
 if(CreateFilesButton != null) 
 {
-CreateFilesButton.SetFontId("Main");
-CreateFilesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+CreateFilesButton.SetFont("Main");
+CreateFilesButton.SetColour(1f, 1f, 1f, 0.7f);
 CreateFilesButton.SetScale(1f, 1f);
 CreateFilesButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-CreateFilesButton.LookupText("Print_CreateFiles");
+CreateFilesButton.SetTextKey("Print_CreateFiles");
 } else {
 ok = false;
 }
-NoteLabel = window.GetFirstGroup().AddButton("Note1", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Note: The file creation process can take some time.", 89f, 290f, 465f, 18f);
+NoteLabel = window.GetFirstGroup().AddControl("Note1", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Note: The file creation process can take some time.", 89f, 290f, 465f, 18f);
 if(NoteLabel != null) 
 {
-NoteLabel.SetFontId("Main");
-NoteLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+NoteLabel.SetFont("Main");
+NoteLabel.SetColour(1f, 1f, 1f, 0.7f);
 NoteLabel.SetScale(1f, 1f);
 NoteLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-NoteLabel.LookupText("Print_Note1");
+NoteLabel.SetTextKey("Print_Note1");
 } else {
 ok = false;
 }

@@ -210,11 +210,11 @@ BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
 HideTexture = "MWIN_TEXBUT_DEFAULT",
 ExtraTexture = null,
 BorderTexture = "MWIN_TEXBUT_NONE",
-FontName = "Main",
-IconName = "Send your card deck to TelriLia",
+Font = "Main",
+Title = "Send your card deck to TelriLia",
 HideButtonText = "Back",
 ExtraButtonText = null,
-TitleToken = "Publish_Title",
+TitleKey = "Publish_Title",
 HideButtonToken = "Common_ButtonGoBack",
 ExtraButtonToken = null,
 };
@@ -264,57 +264,57 @@ bool ok;
 ok = true;
 // Background spans x 134.45 to 505.55, centred in the 640-wide window, and frames every control
 // down to the Send button at y 265 to 295.
-Background = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Button, "Back1", "", 134.45f, 5f, 371.1f, 305f);
+Background = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Button, "Back1", "", 134.45f, 5f, 371.1f, 305f);
 if(Background != null) 
 {
-Background.SetFontId("Main");
-Background.SetTintColour(1f, 1f, 1f, 0.7f);
+Background.SetFont("Main");
+Background.SetColour(1f, 1f, 1f, 0.7f);
 Background.SetScale(1f, 1f);
 Background.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-NameLabel = window.GetFirstGroup().AddButton("NameText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your Name", 190.36f, 25f, 99.96f, 20f);
+NameLabel = window.GetFirstGroup().AddControl("NameText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your Name", 190.36f, 25f, 99.96f, 20f);
 if(NameLabel != null) 
 {
 NameLabel.SetEnabled(true);
-NameLabel.SetFontId("Main");
-NameLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+NameLabel.SetFont("Main");
+NameLabel.SetColour(1f, 1f, 1f, 0.7f);
 NameLabel.SetScale(0.9f, 0.9f);
 NameLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-NameLabel.LookupText("Publish_NameText");
+NameLabel.SetTextKey("Publish_NameText");
 } else {
 ok = false;
 }
-NameInput = window.GetFirstGroup().AddButton("Name", Core.Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "Unset", 294.55f, 25f, 155.09f, 20f);
+NameInput = window.GetFirstGroup().AddControl("Name", Core.Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "Unset", 294.55f, 25f, 155.09f, 20f);
 if(NameInput != null) 
 {
 NameInput.SetEnabled(true);
-NameInput.SetFontId("Main");
-NameInput.SetTintColour(1f, 1f, 1f, 0.7f);
+NameInput.SetFont("Main");
+NameInput.SetColour(1f, 1f, 1f, 0.7f);
 NameInput.SetScale(1f, 1f);
 NameInput.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-CountryLabel = window.GetFirstGroup().AddButton("CountryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your Country", 191.3f, 55f, 99.96f, 20f);
+CountryLabel = window.GetFirstGroup().AddControl("CountryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Your Country", 191.3f, 55f, 99.96f, 20f);
 if(CountryLabel != null) 
 {
 CountryLabel.SetEnabled(true);
-CountryLabel.SetFontId("Main");
-CountryLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CountryLabel.SetFont("Main");
+CountryLabel.SetColour(1f, 1f, 1f, 0.7f);
 CountryLabel.SetScale(0.9f, 0.9f);
 CountryLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-CountryLabel.LookupText("Publish_CountryText");
+CountryLabel.SetTextKey("Publish_CountryText");
 } else {
 ok = false;
 }
-CountryInput = window.GetFirstGroup().AddButton("Country", Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 294.55f, 55f, 155.09f, 20f);
+CountryInput = window.GetFirstGroup().AddControl("Country", Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 294.55f, 55f, 155.09f, 20f);
 if(CountryInput != null) 
 {
 CountryInput.SetEnabled(true);
-CountryInput.SetFontId("Main");
-CountryInput.SetTintColour(1f, 1f, 1f, 0.7f);
+CountryInput.SetFont("Main");
+CountryInput.SetColour(1f, 1f, 1f, 0.7f);
 CountryInput.SetScale(1f, 1f);
 CountryInput.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -322,48 +322,48 @@ ok = false;
 }
 // Each agreement has a centred label spanning x 141.46 to 498.54, with its input on the row 25
 // units below.
-CopyLabel = window.GetFirstGroup().AddButton("CopyText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "I Agree that this deck does not contain any copyright images:", 141.46f, 100f, 357.08f, 20f);
+CopyLabel = window.GetFirstGroup().AddControl("CopyText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "I Agree that this deck does not contain any copyright images:", 141.46f, 100f, 357.08f, 20f);
 if(CopyLabel != null) 
 {
 CopyLabel.SetEnabled(true);
-CopyLabel.SetFontId("Main");
-CopyLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyLabel.SetFont("Main");
+CopyLabel.SetColour(1f, 1f, 1f, 0.7f);
 CopyLabel.SetScale(0.9f, 0.9f);
 CopyLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-CopyLabel.LookupText("Publish_CopyText");
+CopyLabel.SetTextKey("Publish_CopyText");
 } else {
 ok = false;
 }
 // Centred: 271.88 + 96.24 / 2 = 320.
-CopyInput = window.GetFirstGroup().AddButton("Copy", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 271.88f, 125f, 96.24f, 20f);
+CopyInput = window.GetFirstGroup().AddControl("Copy", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 271.88f, 125f, 96.24f, 20f);
 if(CopyInput != null) 
 {
 CopyInput.SetEnabled(true);
-CopyInput.SetFontId("Main");
-CopyInput.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyInput.SetFont("Main");
+CopyInput.SetColour(1f, 1f, 1f, 0.7f);
 CopyInput.SetScale(1f, 1f);
 CopyInput.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
-AllowLabel = window.GetFirstGroup().AddButton("AllowText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "I allow TelriLia to modify and/or distribute my deck:", 141.46f, 160f, 357.08f, 20f);
+AllowLabel = window.GetFirstGroup().AddControl("AllowText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "I allow TelriLia to modify and/or distribute my deck:", 141.46f, 160f, 357.08f, 20f);
 if(AllowLabel != null) 
 {
 AllowLabel.SetEnabled(true);
-AllowLabel.SetFontId("Main");
-AllowLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+AllowLabel.SetFont("Main");
+AllowLabel.SetColour(1f, 1f, 1f, 0.7f);
 AllowLabel.SetScale(0.9f, 0.9f);
 AllowLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-AllowLabel.LookupText("Publish_AllowText");
+AllowLabel.SetTextKey("Publish_AllowText");
 } else {
 ok = false;
 }
-AllowInput = window.GetFirstGroup().AddButton("Allow", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 271.88f, 185f, 96.24f, 20f);
+AllowInput = window.GetFirstGroup().AddControl("Allow", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 271.88f, 185f, 96.24f, 20f);
 if(AllowInput != null) 
 {
 AllowInput.SetEnabled(true);
-AllowInput.SetFontId("Main");
-AllowInput.SetTintColour(1f, 1f, 1f, 0.7f);
+AllowInput.SetFont("Main");
+AllowInput.SetColour(1f, 1f, 1f, 0.7f);
 AllowInput.SetScale(1f, 1f);
 AllowInput.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -371,25 +371,25 @@ ok = false;
 }
 // Uses the "Black" texture, unlike the other controls, and starts with the text "Unset" and no
 // text key.
-StatusLabel = window.GetFirstGroup().AddButton("Status", Core.Control.ControlKind.Text2, "Black", "Unset", 143.91f, 225f, 352.17f, 25f);
+StatusLabel = window.GetFirstGroup().AddControl("Status", Core.Control.ControlKind.Text2, "Black", "Unset", 143.91f, 225f, 352.17f, 25f);
 if(StatusLabel != null) 
 {
-StatusLabel.SetFontId("Main");
-StatusLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+StatusLabel.SetFont("Main");
+StatusLabel.SetColour(1f, 1f, 1f, 0.7f);
 StatusLabel.SetScale(1f, 1f);
 StatusLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 } else {
 ok = false;
 }
 // Centred: 276 + 88 / 2 = 320.
-SendButton = window.GetFirstGroup().AddButton("Send", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send", 276f, 265f, 88f, 30f);
+SendButton = window.GetFirstGroup().AddControl("Send", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send", 276f, 265f, 88f, 30f);
 if(SendButton != null) 
 {
-SendButton.SetFontId("Main");
-SendButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendButton.SetFont("Main");
+SendButton.SetColour(1f, 1f, 1f, 0.7f);
 SendButton.SetScale(1f, 1f);
 SendButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-SendButton.LookupText("Publish_Send");
+SendButton.SetTextKey("Publish_Send");
 } else {
 ok = false;
 }

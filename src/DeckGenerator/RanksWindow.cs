@@ -323,10 +323,10 @@ namespace DeckGenerator
       HasHideButton = false,
       HasExtraButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
-      IconName = null,
-      TitleToken = null,
+      Title = null,
+      TitleKey = null,
       BorderTexture = "MWIN_TEXBUT_NONE",
-      FontName = "MWIN_FONT_DEFAULT",
+      Font = "MWIN_FONT_DEFAULT",
       HideTexture = null,
       HideButtonText = null,
       HideButtonToken = null,
@@ -389,13 +389,13 @@ namespace DeckGenerator
       bool j = true;
       // Side panel from x 524 to 524 + 109 = 633, inside the 640 width, and from y 80 to 435. It
       // sits just right of the input column, which ends at 132 + 384 = 516.
-      Core.Control f = d.GetFirstGroup ().AddButton ("SysRanks", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control f = d.GetFirstGroup ().AddControl ("SysRanks", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
       524f, 80f,
       109f, 355f);
       if (f != null)
       {
-        f.SetFontId ("Main");
-        f.SetTintColour (1f, 1f, 1f, 0.7f);
+        f.SetFont ("Main");
+        f.SetColour (1f, 1f, 1f, 0.7f);
         f.SetScale (1f, 1f);
         f.SetAlignment (App.TextRenderer.HorizontalAlignment.Left);
 
@@ -408,16 +408,16 @@ namespace DeckGenerator
 
       // Right-aligned label ending at 15.41 + 114 = 129.41, leaving a gap of about 3 before the
       // field at 132.41.
-      Core.Control g = d.GetFirstGroup ().AddButton ("RanksText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Ranks",
+      Core.Control g = d.GetFirstGroup ().AddControl ("RanksText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Ranks",
       15.41f, 80.07f,
       114f, 19f);
       if (g != null)
       {
-        g.SetFontId ("Main");
-        g.SetTintColour (1f, 1f, 1f, 0.7f);
+        g.SetFont ("Main");
+        g.SetColour (1f, 1f, 1f, 0.7f);
         g.SetScale (1f, 1f);
         g.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        g.LookupText ("DeckGen_RanksText");
+        g.SetTextKey ("DeckGen_RanksText");
 
         RanksLabel = g;
       }
@@ -426,13 +426,13 @@ namespace DeckGenerator
         j = false;
       }
 
-      Core.Control h = d.GetFirstGroup ().AddButton ("Ranks", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control h = d.GetFirstGroup ().AddControl ("Ranks", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       132.41f, 80.07f,
       384f, 19f);
       if (h != null)
       {
-        h.SetFontId ("Main");
-        h.SetTintColour (1f, 1f, 1f, 0.7f);
+        h.SetFont ("Main");
+        h.SetColour (1f, 1f, 1f, 0.7f);
         h.SetScale (1f, 1f);
         h.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -444,14 +444,14 @@ namespace DeckGenerator
       }
 
       // Second field on the row at y 111, under the ranks field, which ends at 80.07 + 19 = 99.07.
-      Core.Control i = d.GetFirstGroup ().AddButton ("RanksOn", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control i = d.GetFirstGroup ().AddControl ("RanksOn", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       132f, 111f,
       384f, 20f);
       if (i != null)
       {
         i.SetDisabled (true);
-        i.SetFontId ("Main");
-        i.SetTintColour (1f, 1f, 1f, 0.7f);
+        i.SetFont ("Main");
+        i.SetColour (1f, 1f, 1f, 0.7f);
         i.SetScale (1f, 1f);
         i.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -464,17 +464,17 @@ namespace DeckGenerator
 
       // Shares the row at y 232 with the transparent-part label (302 to 416.51) and field (417.76
       // to 517). The slider ends at 132 + 165 = 297, leaving room for the label.
-      Slider f2 = d.GetFirstGroup ().AddLabelButton ("RankAlpha", "MWIN_TEXBUT_DEFAULT", "Extra Fade",
+      Slider f2 = d.GetFirstGroup ().AddSlider ("RankAlpha", "MWIN_TEXBUT_DEFAULT", "Extra Fade",
       132f, 232f,
       165f, 20f);
       if (f2 != null)
       {
         (f2 as Core.Control).SetDisabled (true);
-        f2.SetFontId ("Main");
-        f2.SetTintColour (1f, 1f, 1f, 0.7f);
+        f2.SetFont ("Main");
+        f2.SetColour (1f, 1f, 1f, 0.7f);
         f2.SetScale (1f, 1f);
         (f2 as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-        f2.LookupText ("DeckGenCourts_CourtAlpha");
+        f2.SetTextKey ("DeckGenCourts_CourtAlpha");
 
         RankAlphaInput = f2;
       }
@@ -483,14 +483,14 @@ namespace DeckGenerator
         j = false;
       }
 
-      Core.Control k = d.GetFirstGroup ().AddButton ("RankTrans", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control k = d.GetFirstGroup ().AddControl ("RankTrans", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       417.76f, 232f,
       99.24f, 20f);
       if (k != null)
       {
         k.SetDisabled (true);
-        k.SetFontId ("Main");
-        k.SetTintColour (1f, 1f, 1f, 0.7f);
+        k.SetFont ("Main");
+        k.SetColour (1f, 1f, 1f, 0.7f);
         k.SetScale (1f, 1f);
         k.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -501,17 +501,17 @@ namespace DeckGenerator
         j = false;
       }
 
-      Core.Control f3 = d.GetFirstGroup ().AddButton ("RankTransText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Transparent Part:",
+      Core.Control f3 = d.GetFirstGroup ().AddControl ("RankTransText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Transparent Part:",
       302f, 232f,
       114.51f, 20f);
       if (f3 != null)
       {
         f3.SetDisabled (true);
-        f3.SetFontId ("Main");
-        f3.SetTintColour (1f, 1f, 1f, 0.7f);
+        f3.SetFont ("Main");
+        f3.SetColour (1f, 1f, 1f, 0.7f);
         f3.SetScale (1f, 1f);
         f3.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        f3.LookupText ("DeckGenRanks_RankTransText");
+        f3.SetTextKey ("DeckGenRanks_RankTransText");
 
         RankTransLabel = f3;
       }
@@ -522,17 +522,17 @@ namespace DeckGenerator
 
       // The X, Y, width and height sliders sit at y 139, 162.33, 185.67 and 209, about 23.33
       // apart. Each is 20 high, so they do not overlap.
-      Slider l = d.GetFirstGroup ().AddLabelButton ("RankX", "MWIN_TEXBUT_DEFAULT", "Rank X Pos",
+      Slider l = d.GetFirstGroup ().AddSlider ("RankX", "MWIN_TEXBUT_DEFAULT", "Rank X Pos",
       132f, 139f,
       384f, 20f);
       if (l != null)
       {
         (l as Core.Control).SetDisabled (true);
-        l.SetFontId ("Main");
-        l.SetTintColour (1f, 1f, 1f, 0.7f);
+        l.SetFont ("Main");
+        l.SetColour (1f, 1f, 1f, 0.7f);
         l.SetScale (1f, 1f);
         (l as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-        l.LookupText ("DeckGen_RankX");
+        l.SetTextKey ("DeckGen_RankX");
 
         RankXInput = l;
       }
@@ -541,17 +541,17 @@ namespace DeckGenerator
         j = false;
       }
 
-      Slider m = d.GetFirstGroup ().AddLabelButton ("RankY", "MWIN_TEXBUT_DEFAULT", "Rank Y Pos",
+      Slider m = d.GetFirstGroup ().AddSlider ("RankY", "MWIN_TEXBUT_DEFAULT", "Rank Y Pos",
       132f, 162.33f,
       384f, 20f);
       if (m != null)
       {
         (m as Core.Control).SetDisabled (true);
-        m.SetFontId ("Main");
-        m.SetTintColour (1f, 1f, 1f, 0.7f);
+        m.SetFont ("Main");
+        m.SetColour (1f, 1f, 1f, 0.7f);
         m.SetScale (1f, 1f);
         (m as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-        m.LookupText ("DeckGen_RankY");
+        m.SetTextKey ("DeckGen_RankY");
 
         RankYInput = m;
       }
@@ -560,17 +560,17 @@ namespace DeckGenerator
         j = false;
       }
 
-      Slider n = d.GetFirstGroup ().AddLabelButton ("RankW", "MWIN_TEXBUT_DEFAULT", "Rank Width",
+      Slider n = d.GetFirstGroup ().AddSlider ("RankW", "MWIN_TEXBUT_DEFAULT", "Rank Width",
       132f, 185.67f,
       384f, 20f);
       if (n != null)
       {
         (n as Core.Control).SetDisabled (true);
-        n.SetFontId ("Main");
-        n.SetTintColour (1f, 1f, 1f, 0.7f);
+        n.SetFont ("Main");
+        n.SetColour (1f, 1f, 1f, 0.7f);
         n.SetScale (1f, 1f);
         (n as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-        n.LookupText ("DeckGen_RankW");
+        n.SetTextKey ("DeckGen_RankW");
 
         RankWidthInput = n;
       }
@@ -579,17 +579,17 @@ namespace DeckGenerator
         j = false;
       }
 
-      Slider o = d.GetFirstGroup ().AddLabelButton ("RankH", "MWIN_TEXBUT_DEFAULT", "Rank Height",
+      Slider o = d.GetFirstGroup ().AddSlider ("RankH", "MWIN_TEXBUT_DEFAULT", "Rank Height",
       132f, 209f,
       384f, 20f);
       if (o != null)
       {
         (o as Core.Control).SetDisabled (true);
-        o.SetFontId ("Main");
-        o.SetTintColour (1f, 1f, 1f, 0.7f);
+        o.SetFont ("Main");
+        o.SetColour (1f, 1f, 1f, 0.7f);
         o.SetScale (1f, 1f);
         (o as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-        o.LookupText ("DeckGen_RankH");
+        o.SetTextKey ("DeckGen_RankH");
 
         RankHeightInput = o;
       }

@@ -193,7 +193,7 @@ namespace DeckGenerator
 			// The options differ between layouts only in the numeric values, the two title strings
 			// and the field set to "+" in the non-desktop layouts. Everything else is shared by
 			// all five layouts.
-			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 30f, Height = 450f, Width = 640f, X = 0f, ExtraButtonText = null, HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 30f, Height = 450f, Width = 640f, X = 0f, ExtraButtonText = null, HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, Font = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleKey = "Recommend_Title", Title = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.Desktop);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -228,12 +228,12 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 567f, 379f, 55f, 20f);
+			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 567f, 379f, 55f, 20f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.SetAutoScale(true);
-				AddContactButton.SetFontId("Main");
-				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetAutoFit(true);
+				AddContactButton.SetFont("Main");
+				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
 				AddContactButton.SetScale(1f, 1f);
 				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -243,11 +243,11 @@ namespace DeckGenerator
 			}
 			// The list spans x 80 to 560 (80 + 480) and y 10 to 400. The add button sits to its
 			// right at x 567 to 622.
-			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 80f, 10f, 480f, 390f);
+			ContactsList = d.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT", 80f, 10f, 480f, 390f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).SetFontId("Main");
-				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetFont("Main");
+				ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 				((Control)ContactsList).SetScale(1f, 1f);
 				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -258,27 +258,27 @@ namespace DeckGenerator
 			// The label spans x 215 to 425 and the info button starts at 430, leaving a 5-unit
 			// gap. Only this layout scales the label to 0.9, and only here is E(true) not called
 			// on it.
-			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 215f, 415f, 210f, 25f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddControl("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 215f, 415f, 210f, 25f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.SetFontId("Main");
-				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetFont("Main");
+				VerifiedNumberLabel.SetColour(1f, 1f, 1f, 0.7f);
 				VerifiedNumberLabel.SetScale(0.9f, 0.9f);
 				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 				// The label text is given as a fixed string and a localisation key. Every layout
 				// uses the same key, "Recommend_NumVerified".
-				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
+				VerifiedNumberLabel.SetTextKey("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 430f, 417f, 25f, 20f);
+			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 430f, 417f, 25f, 20f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.SetAutoScale(true);
-				VerifyInfoButton.SetFontId("Main");
-				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetAutoFit(true);
+				VerifyInfoButton.SetFont("Main");
+				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);
 				VerifyInfoButton.SetScale(1f, 1f);
 				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -300,7 +300,7 @@ namespace DeckGenerator
 		public Window CreatePhonePortraitWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 50f, Height = 430f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_TitleShort", IconName = "Recommend", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 50f, Height = 430f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, Font = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleKey = "Recommend_TitleShort", Title = "Recommend", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.PhonePortrait);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -333,12 +333,12 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 530f, 380f, 95f, 45f);
+			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 530f, 380f, 95f, 45f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.SetAutoScale(true);
-				AddContactButton.SetFontId("Main");
-				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetAutoFit(true);
+				AddContactButton.SetFont("Main");
+				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
 				AddContactButton.SetScale(1f, 1f);
 				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -348,11 +348,11 @@ namespace DeckGenerator
 			}
 			// The list ends at y 375 (5 + 370). The bottom row at y 380 to 425 holds, left to
 			// right: label 10 to 355, info button 365 to 460 and add button 530 to 625.
-			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 5f, 620f, 370f);
+			ContactsList = d.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 5f, 620f, 370f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).SetFontId("Main");
-				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetFont("Main");
+				ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 				((Control)ContactsList).SetScale(1f, 1f);
 				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -360,26 +360,26 @@ namespace DeckGenerator
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 380f, 345f, 45f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddControl("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 380f, 345f, 45f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.SetAutoScale(true);
-				VerifiedNumberLabel.SetFontId("Main");
-				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetAutoFit(true);
+				VerifiedNumberLabel.SetFont("Main");
+				VerifiedNumberLabel.SetColour(1f, 1f, 1f, 0.7f);
 				VerifiedNumberLabel.SetScale(1f, 1f);
 				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
+				VerifiedNumberLabel.SetTextKey("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 365f, 380f, 95f, 45f);
+			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 365f, 380f, 95f, 45f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.SetAutoScale(true);
-				VerifyInfoButton.SetFontId("Main");
-				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetAutoFit(true);
+				VerifyInfoButton.SetFont("Main");
+				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);
 				VerifyInfoButton.SetScale(1f, 1f);
 				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -398,7 +398,7 @@ namespace DeckGenerator
 		public Window CreatePhoneLandscapeWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 55f, Height = 425f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 55f, Height = 425f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, Font = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleKey = "Recommend_Title", Title = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.PhoneLandscape);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -433,13 +433,13 @@ namespace DeckGenerator
 			bool e = true;
 			// In the landscape and tablet layouts, both buttons also get d(true), which the
 			// desktop and phone portrait layouts do not call.
-			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 365f, 60f, 50f);
+			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 365f, 60f, 50f);
 			if (AddContactButton != null)
 			{
 				AddContactButton.SetDisabled(true);
-				AddContactButton.SetAutoScale(true);
-				AddContactButton.SetFontId("Main");
-				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetAutoFit(true);
+				AddContactButton.SetFont("Main");
+				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
 				AddContactButton.SetScale(1f, 1f);
 				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -449,11 +449,11 @@ namespace DeckGenerator
 			}
 			// The list ends at y 355 (10 + 345). The bottom row at y 365 to 415 holds: label 10 to
 			// 250, info button 260 to 320 and add button 570 to 630.
-			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 345f);
+			ContactsList = d.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 345f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).SetFontId("Main");
-				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetFont("Main");
+				ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 				((Control)ContactsList).SetScale(1f, 1f);
 				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -461,27 +461,27 @@ namespace DeckGenerator
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 365f, 240f, 50f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddControl("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 365f, 240f, 50f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.SetAutoScale(true);
-				VerifiedNumberLabel.SetFontId("Main");
-				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetAutoFit(true);
+				VerifiedNumberLabel.SetFont("Main");
+				VerifiedNumberLabel.SetColour(1f, 1f, 1f, 0.7f);
 				VerifiedNumberLabel.SetScale(1f, 1f);
 				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
+				VerifiedNumberLabel.SetTextKey("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 260f, 365f, 60f, 50f);
+			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 260f, 365f, 60f, 50f);
 			if (VerifyInfoButton != null)
 			{
 				VerifyInfoButton.SetDisabled(true);
-				VerifyInfoButton.SetAutoScale(true);
-				VerifyInfoButton.SetFontId("Main");
-				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetAutoFit(true);
+				VerifyInfoButton.SetFont("Main");
+				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);
 				VerifyInfoButton.SetScale(1f, 1f);
 				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -500,7 +500,7 @@ namespace DeckGenerator
 		public Window CreateTabletPortraitWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 35f, Height = 445f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 35f, Height = 445f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, Font = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleKey = "Recommend_Title", Title = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.TabletPortrait);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -533,13 +533,13 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 405f, 60f, 30f);
+			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 405f, 60f, 30f);
 			if (AddContactButton != null)
 			{
 				AddContactButton.SetDisabled(true);
-				AddContactButton.SetAutoScale(true);
-				AddContactButton.SetFontId("Main");
-				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetAutoFit(true);
+				AddContactButton.SetFont("Main");
+				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
 				AddContactButton.SetScale(1f, 1f);
 				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -549,11 +549,11 @@ namespace DeckGenerator
 			}
 			// The list spans x 5 to 635 and ends at y 395. The bottom row at y 405 to 435 holds:
 			// label 5 to 220, info button 225 to 285 and add button 570 to 630.
-			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 5f, 10f, 630f, 385f);
+			ContactsList = d.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT", 5f, 10f, 630f, 385f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).SetFontId("Main");
-				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetFont("Main");
+				ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 				((Control)ContactsList).SetScale(1f, 1f);
 				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -561,27 +561,27 @@ namespace DeckGenerator
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 5f, 405f, 215f, 30f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddControl("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 5f, 405f, 215f, 30f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.SetAutoScale(true);
-				VerifiedNumberLabel.SetFontId("Main");
-				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetAutoFit(true);
+				VerifiedNumberLabel.SetFont("Main");
+				VerifiedNumberLabel.SetColour(1f, 1f, 1f, 0.7f);
 				VerifiedNumberLabel.SetScale(1f, 1f);
 				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
+				VerifiedNumberLabel.SetTextKey("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 225f, 405f, 60f, 30f);
+			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 225f, 405f, 60f, 30f);
 			if (VerifyInfoButton != null)
 			{
 				VerifyInfoButton.SetDisabled(true);
-				VerifyInfoButton.SetAutoScale(true);
-				VerifyInfoButton.SetFontId("Main");
-				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetAutoFit(true);
+				VerifyInfoButton.SetFont("Main");
+				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);
 				VerifyInfoButton.SetScale(1f, 1f);
 				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -600,7 +600,7 @@ namespace DeckGenerator
 		public Window CreateTabletLandscapeWindow(WindowGroup d)
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 40f, Height = 440f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, FontName = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleToken = "Recommend_Title", IconName = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+			Window.WindowOptions e = new Window.WindowOptions() {HasHideButton = true, Placement = Window.WindowPlacement.Default, Y = 40f, Height = 440f, Width = 640f, X = 0f, ExtraButtonText = "+", HideButtonText = "Back", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Colour = null, Font = "Main", BorderTexture = "MWIN_TEXBUT_DEFAULT", HasTitleBar = true, HasExtraButton = false, TitleKey = "Recommend_Title", Title = "Recommend the Game", DragMode = Window.DragMode.None, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 			d.SetLayout(AppGame.Layout.TabletLandscape);
 			MainWindow = d.AddWindow("MainWin", e);
 			if (MainWindow == null)
@@ -633,13 +633,13 @@ namespace DeckGenerator
 				return false;
 			}
 			bool e = true;
-			AddContactButton = d.GetFirstGroup().AddButton("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 565f, 395f, 60f, 35f);
+			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 565f, 395f, 60f, 35f);
 			if (AddContactButton != null)
 			{
 				AddContactButton.SetDisabled(true);
-				AddContactButton.SetAutoScale(true);
-				AddContactButton.SetFontId("Main");
-				AddContactButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				AddContactButton.SetAutoFit(true);
+				AddContactButton.SetFont("Main");
+				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
 				AddContactButton.SetScale(1f, 1f);
 				AddContactButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -649,11 +649,11 @@ namespace DeckGenerator
 			}
 			// The list ends at y 385. The bottom row at y 395 to 430 holds: label 10 to 200, info
 			// button 205 to 265 and add button 565 to 625.
-			ContactsList = d.GetFirstGroup().AddHeaderButton("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 375f);
+			ContactsList = d.GetFirstGroup().AddTable("Contacts", "MWIN_TEXBUT_DEFAULT", 10f, 10f, 620f, 375f);
 			if (ContactsList != null)
 			{
-				((Control)ContactsList).SetFontId("Main");
-				ContactsList.SetTintColour(1f, 1f, 1f, 0.7f);
+				((Control)ContactsList).SetFont("Main");
+				ContactsList.SetColour(1f, 1f, 1f, 0.7f);
 				((Control)ContactsList).SetScale(1f, 1f);
 				((Control)ContactsList).SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -661,27 +661,27 @@ namespace DeckGenerator
 			{
 				e = false;
 			}
-			VerifiedNumberLabel = d.GetFirstGroup().AddButton("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 395f, 190f, 35f);
+			VerifiedNumberLabel = d.GetFirstGroup().AddControl("NumVerifiedText", Control.ControlKind.Text2, "Back4", "Verified contacts", 10f, 395f, 190f, 35f);
 			if (VerifiedNumberLabel != null)
 			{
-				VerifiedNumberLabel.SetAutoScale(true);
-				VerifiedNumberLabel.SetFontId("Main");
-				VerifiedNumberLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifiedNumberLabel.SetAutoFit(true);
+				VerifiedNumberLabel.SetFont("Main");
+				VerifiedNumberLabel.SetColour(1f, 1f, 1f, 0.7f);
 				VerifiedNumberLabel.SetScale(1f, 1f);
 				VerifiedNumberLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				VerifiedNumberLabel.LookupText("Recommend_NumVerified");
+				VerifiedNumberLabel.SetTextKey("Recommend_NumVerified");
 			}
 			else
 			{
 				e = false;
 			}
-			VerifyInfoButton = d.GetFirstGroup().AddButton("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 205f, 395f, 60f, 35f);
+			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 205f, 395f, 60f, 35f);
 			if (VerifyInfoButton != null)
 			{
 				VerifyInfoButton.SetDisabled(true);
-				VerifyInfoButton.SetAutoScale(true);
-				VerifyInfoButton.SetFontId("Main");
-				VerifyInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+				VerifyInfoButton.SetAutoFit(true);
+				VerifyInfoButton.SetFont("Main");
+				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);
 				VerifyInfoButton.SetScale(1f, 1f);
 				VerifyInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}

@@ -268,7 +268,7 @@ namespace DeckGenerator {
 			// MainWindow is cleared first, so a failed AddWindow leaves it null rather than
 			// pointing at a window from an earlier call.
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 0F, Width = 640F, Height = 480F, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, ExtraButtonText = null, TitleToken = null, HideButtonToken = null, ExtraButtonToken = null };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 0F, Width = 640F, Height = 480F, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideButtonText = null, ExtraButtonText = null, TitleKey = null, HideButtonToken = null, ExtraButtonToken = null };
 			d.SetLayout( AppGame.Layout.Desktop );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -325,10 +325,10 @@ namespace DeckGenerator {
 			// Layout is a 410-wide panel from x 215 to 625, centred on 420 in the 640-wide window.
 			// The title strip covers y 69 to 105 and the body starts right under it at 105 (69 +
 			// 36).
-			TitleBackground = d.GetFirstGroup().AddButton( "TitleBg", Control.ControlKind.Text2, "Back1", "", 215F, 69F, 410F, 36F );
+			TitleBackground = d.GetFirstGroup().AddControl( "TitleBg", Control.ControlKind.Text2, "Back1", "", 215F, 69F, 410F, 36F );
 			if( TitleBackground != null ) {
-				TitleBackground.SetFontId( "Main" );
-				TitleBackground.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleBackground.SetFont( "Main" );
+				TitleBackground.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleBackground.SetScale( 1F, 1F );
 				TitleBackground.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -336,23 +336,23 @@ namespace DeckGenerator {
 			}
 			// The title text is inset 15 on each side of its backing strip: 230 to 610 inside 215
 			// to 625.
-			TitleLabel = d.GetFirstGroup().AddButton( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 230F, 69F, 380F, 36F );
+			TitleLabel = d.GetFirstGroup().AddControl( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 230F, 69F, 380F, 36F );
 			if( TitleLabel != null ) {
-				TitleLabel.SetFontId( "Main" );
-				TitleLabel.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleLabel.SetFont( "Main" );
+				TitleLabel.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleLabel.SetScale( 1F, 1F );
 				TitleLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 				// The text key replaces the literal "Scores" when a localised string is available.
-				TitleLabel.LookupText( "Scores_GameText" );
+				TitleLabel.SetTextKey( "Scores_GameText" );
 			} else {
 				e = false;
 			}
 			// Body panel from y 105 to 425 (105 + 320). The table, selectors, info line and bottom
 			// button row are all placed inside it.
-			Background = d.GetFirstGroup().AddButton( "Bg", Control.ControlKind.Text2, "Back1", "", 215F, 105F, 410F, 320F );
+			Background = d.GetFirstGroup().AddControl( "Bg", Control.ControlKind.Text2, "Back1", "", 215F, 105F, 410F, 320F );
 			if( Background != null ) {
-				Background.SetFontId( "Main" );
-				Background.SetTintColour( 1F, 1F, 1F, 0.8F );
+				Background.SetFont( "Main" );
+				Background.SetColour( 1F, 1F, 1F, 0.8F );
 				Background.SetScale( 1F, 1F );
 				Background.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -360,10 +360,10 @@ namespace DeckGenerator {
 			}
 			// Table inset 10 from the panel on each side: x 225 to 615 (225 + 390), y 145 to 385
 			// (145 + 240).
-			ScoresList = d.GetFirstGroup().AddHeaderButton( "Scores", "MWIN_TEXBUT_NONE", 225F, 145F, 390F, 240F );
+			ScoresList = d.GetFirstGroup().AddTable( "Scores", "MWIN_TEXBUT_NONE", 225F, 145F, 390F, 240F );
 			if( ScoresList != null ) {
-				ScoresList.SetFontId( "Main" );
-				ScoresList.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ScoresList.SetFont( "Main" );
+				ScoresList.SetColour( 1F, 1F, 1F, 0.7F );
 				ScoresList.SetScale( 0.9F, 0.9F );
 				ScoresList.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -372,37 +372,37 @@ namespace DeckGenerator {
 			// The selector row at y 116 to 136 shares the table's edges, from 225 to 615, with
 			// gaps of about 6.67: Which 225 to 305, Range 311.67 to 451.67, Devices 458.33 to
 			// 528.33, SFriends 535 to 615.
-			WhichSelector = d.GetFirstGroup().AddButton( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 225F, 116F, 80F, 20F );
+			WhichSelector = d.GetFirstGroup().AddControl( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 225F, 116F, 80F, 20F );
 			if( WhichSelector != null ) {
-				WhichSelector.SetFontId( "Main" );
-				WhichSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				WhichSelector.SetFont( "Main" );
+				WhichSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				WhichSelector.SetScale( 0.8F, 0.8F );
 				WhichSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			RangeSelector = d.GetFirstGroup().AddButton( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 311.67F, 116F, 140F, 20F );
+			RangeSelector = d.GetFirstGroup().AddControl( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 311.67F, 116F, 140F, 20F );
 			if( RangeSelector != null ) {
-				RangeSelector.SetFontId( "Main" );
-				RangeSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				RangeSelector.SetFont( "Main" );
+				RangeSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				RangeSelector.SetScale( 0.8F, 0.8F );
 				RangeSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			DevicesButton = d.GetFirstGroup().AddButton( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 458.33F, 116F, 70F, 20F );
+			DevicesButton = d.GetFirstGroup().AddControl( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 458.33F, 116F, 70F, 20F );
 			if( DevicesButton != null ) {
-				DevicesButton.SetFontId( "Main" );
-				DevicesButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DevicesButton.SetFont( "Main" );
+				DevicesButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DevicesButton.SetScale( 0.8F, 0.8F );
 				DevicesButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			SocialFriendsButton = d.GetFirstGroup().AddButton( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 535F, 116F, 80F, 20F );
+			SocialFriendsButton = d.GetFirstGroup().AddControl( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 535F, 116F, 80F, 20F );
 			if( SocialFriendsButton != null ) {
-				SocialFriendsButton.SetFontId( "Main" );
-				SocialFriendsButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SocialFriendsButton.SetFont( "Main" );
+				SocialFriendsButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SocialFriendsButton.SetScale( 0.8F, 0.8F );
 				SocialFriendsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -412,81 +412,81 @@ namespace DeckGenerator {
 			// Buttons run from 225 to 615 with gaps of about 8.71: Submit 225 to 290, Update
 			// 298.71 to 363.71, Me 372.42 to 403.87, Speed 412.58 to 482.58, System 491.29 to
 			// 556.29, Reset 565 to 615.
-			SubmitButton = d.GetFirstGroup().AddButton( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 225F, 393F, 65F, 25F );
+			SubmitButton = d.GetFirstGroup().AddControl( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 225F, 393F, 65F, 25F );
 			if( SubmitButton != null ) {
-				SubmitButton.SetFontId( "Main" );
-				SubmitButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SubmitButton.SetFont( "Main" );
+				SubmitButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SubmitButton.SetScale( 0.9F, 0.9F );
 				SubmitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SubmitButton.LookupText( "Scores_Submit" );
+				SubmitButton.SetTextKey( "Scores_Submit" );
 			} else {
 				e = false;
 			}
-			UpdateButton = d.GetFirstGroup().AddButton( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 298.71F, 393F, 65F, 25F );
+			UpdateButton = d.GetFirstGroup().AddControl( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 298.71F, 393F, 65F, 25F );
 			if( UpdateButton != null ) {
-				UpdateButton.SetFontId( "Main" );
-				UpdateButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				UpdateButton.SetFont( "Main" );
+				UpdateButton.SetColour( 1F, 1F, 1F, 0.7F );
 				UpdateButton.SetScale( 0.9F, 0.9F );
 				UpdateButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				UpdateButton.LookupText( "Scores_Update" );
+				UpdateButton.SetTextKey( "Scores_Update" );
 			} else {
 				e = false;
 			}
-			FindMeButton = d.GetFirstGroup().AddButton( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 372.42F, 393F, 31.45F, 25F );
+			FindMeButton = d.GetFirstGroup().AddControl( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 372.42F, 393F, 31.45F, 25F );
 			if( FindMeButton != null ) {
-				FindMeButton.SetFontId( "Main" );
-				FindMeButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				FindMeButton.SetFont( "Main" );
+				FindMeButton.SetColour( 1F, 1F, 1F, 0.7F );
 				FindMeButton.SetScale( 0.9F, 0.9F );
 				FindMeButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				FindMeButton.LookupText( "Scores_FindMe" );
+				FindMeButton.SetTextKey( "Scores_FindMe" );
 			} else {
 				e = false;
 			}
-			SpeedButton = d.GetFirstGroup().AddButton( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 412.58F, 393F, 70F, 25F );
+			SpeedButton = d.GetFirstGroup().AddControl( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 412.58F, 393F, 70F, 25F );
 			if( SpeedButton != null ) {
-				SpeedButton.SetFontId( "Main" );
-				SpeedButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SpeedButton.SetFont( "Main" );
+				SpeedButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SpeedButton.SetScale( 0.9F, 0.9F );
 				SpeedButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SpeedButton.LookupText( "Scores_Speed" );
+				SpeedButton.SetTextKey( "Scores_Speed" );
 			} else {
 				e = false;
 			}
-			SystemButton = d.GetFirstGroup().AddButton( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 491.29F, 393F, 65F, 25F );
+			SystemButton = d.GetFirstGroup().AddControl( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 491.29F, 393F, 65F, 25F );
 			if( SystemButton != null ) {
-				SystemButton.SetFontId( "Main" );
-				SystemButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SystemButton.SetFont( "Main" );
+				SystemButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SystemButton.SetScale( 0.9F, 0.9F );
 				SystemButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SystemButton.LookupText( "Scores_System" );
+				SystemButton.SetTextKey( "Scores_System" );
 			} else {
 				e = false;
 			}
-			NewGameButton = d.GetFirstGroup().AddButton( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Game (unused)", 232.85F, 311.03F, 131.71F, 27.04F );
+			NewGameButton = d.GetFirstGroup().AddControl( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New Game (unused)", 232.85F, 311.03F, 131.71F, 27.04F );
 			if( NewGameButton != null ) {
-				NewGameButton.SetFontId( "Main" );
-				NewGameButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				NewGameButton.SetFont( "Main" );
+				NewGameButton.SetColour( 1F, 1F, 1F, 0.7F );
 				NewGameButton.SetScale( 0.9F, 0.9F );
 				NewGameButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				NewGameButton.SetTintRgba( 1F, 1F, 1F, 0.5F );
+				NewGameButton.SetTextColour( 1F, 1F, 1F, 0.5F );
 			} else {
 				e = false;
 			}
-			ResetButton = d.GetFirstGroup().AddButton( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 565F, 393F, 50F, 25F );
+			ResetButton = d.GetFirstGroup().AddControl( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 565F, 393F, 50F, 25F );
 			if( ResetButton != null ) {
-				ResetButton.SetFontId( "Main" );
-				ResetButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ResetButton.SetFont( "Main" );
+				ResetButton.SetColour( 1F, 1F, 1F, 0.7F );
 				ResetButton.SetScale( 0.8F, 0.8F );
 				ResetButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				ResetButton.LookupText( "Scores_Reset" );
+				ResetButton.SetTextKey( "Scores_Reset" );
 			} else {
 				e = false;
 			}
 			// Info line at y 370 to 386, between the table area and the bottom button row.
-			InfoLabel = d.GetFirstGroup().AddButton( "Info", Control.ControlKind.Text2, "Black2", "Info", 225F, 370F, 390F, 16F );
+			InfoLabel = d.GetFirstGroup().AddControl( "Info", Control.ControlKind.Text2, "Black2", "Info", 225F, 370F, 390F, 16F );
 			if( InfoLabel != null ) {
-				InfoLabel.SetFontId( "Main" );
-				InfoLabel.SetTintColour( 1F, 1F, 1F, 0.7F );
+				InfoLabel.SetFont( "Main" );
+				InfoLabel.SetColour( 1F, 1F, 1F, 0.7F );
 				InfoLabel.SetScale( 0.9F, 0.9F );
 				InfoLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -496,34 +496,34 @@ namespace DeckGenerator {
 			// 585 to 620. Their text scale of 0.75 wide by 0.9 high narrows the labels to fit
 			// 35-unit buttons. Unlike the phone portrait and tablet landscape layouts, they are
 			// not marked debug-only here.
-			DebugDeleteButton = d.GetFirstGroup().AddButton( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 545F, 141F, 35F, 15F );
+			DebugDeleteButton = d.GetFirstGroup().AddControl( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 545F, 141F, 35F, 15F );
 			if( DebugDeleteButton != null ) {
-				DebugDeleteButton.SetFontId( "Main" );
-				DebugDeleteButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugDeleteButton.SetFont( "Main" );
+				DebugDeleteButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugDeleteButton.SetScale( 0.75F, 0.9F );
 				DebugDeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugDeleteButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugDeleteButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
-			DebugStartButton = d.GetFirstGroup().AddButton( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 585F, 141F, 35F, 15F );
+			DebugStartButton = d.GetFirstGroup().AddControl( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 585F, 141F, 35F, 15F );
 			if( DebugStartButton != null ) {
-				DebugStartButton.SetFontId( "Main" );
-				DebugStartButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugStartButton.SetFont( "Main" );
+				DebugStartButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugStartButton.SetScale( 0.75F, 0.9F );
 				DebugStartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugStartButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugStartButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
 			// Done is centred under the panel: 364 + 112 / 2 = 420, the panel's centre line.
-			DoneButton = d.GetFirstGroup().AddButton( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 364F, 426F, 112F, 31F );
+			DoneButton = d.GetFirstGroup().AddControl( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 364F, 426F, 112F, 31F );
 			if( DoneButton != null ) {
-				DoneButton.SetFontId( "Main" );
-				DoneButton.SetTintColour( 1F, 1F, 1F, 0.8F );
+				DoneButton.SetFont( "Main" );
+				DoneButton.SetColour( 1F, 1F, 1F, 0.8F );
 				DoneButton.SetScale( 1F, 1F );
 				DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DoneButton.LookupText( "Common_ButtonDone" );
+				DoneButton.SetTextKey( "Common_ButtonDone" );
 			} else {
 				e = false;
 			}
@@ -546,7 +546,7 @@ namespace DeckGenerator {
 			// MainWindow is cleared first so a failed AddWindow does not leave an earlier window
 			// in place.
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 50F, Width = 640F, Height = 430F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 50F, Width = 640F, Height = 430F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.PhonePortrait );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -599,40 +599,40 @@ namespace DeckGenerator {
 			// to 630. Row two at y 55 to 100: Range across the full width, 10 to 630. The table
 			// starts below them at 110.
 			bool e = true;
-			TitleBackground = d.GetFirstGroup().AddButton( "TitleBg", Control.ControlKind.Text2, "Back1", "", 20F, 300F, 85F, 45.87F );
+			TitleBackground = d.GetFirstGroup().AddControl( "TitleBg", Control.ControlKind.Text2, "Back1", "", 20F, 300F, 85F, 45.87F );
 			if( TitleBackground != null ) {
-				TitleBackground.SetFontId( "Main" );
-				TitleBackground.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleBackground.SetFont( "Main" );
+				TitleBackground.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleBackground.SetScale( 1.3F, 1.3F );
 				TitleBackground.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleBackground.HideIfVisible();
+				TitleBackground.Hide();
 			} else {
 				e = false;
 			}
-			TitleLabel = d.GetFirstGroup().AddButton( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 65F, 310F, 110F, 25F );
+			TitleLabel = d.GetFirstGroup().AddControl( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 65F, 310F, 110F, 25F );
 			if( TitleLabel != null ) {
-				TitleLabel.SetFontId( "Main" );
-				TitleLabel.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleLabel.SetFont( "Main" );
+				TitleLabel.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleLabel.SetScale( 1.3F, 1.3F );
 				TitleLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleLabel.HideIfVisible();
+				TitleLabel.Hide();
 			} else {
 				e = false;
 			}
-			Background = d.GetFirstGroup().AddButton( "Bg", Control.ControlKind.Text2, "Back1", "", 465F, 315F, 70F, 40F );
+			Background = d.GetFirstGroup().AddControl( "Bg", Control.ControlKind.Text2, "Back1", "", 465F, 315F, 70F, 40F );
 			if( Background != null ) {
-				Background.SetFontId( "Main" );
-				Background.SetTintColour( 1F, 1F, 1F, 0.8F );
+				Background.SetFont( "Main" );
+				Background.SetColour( 1F, 1F, 1F, 0.8F );
 				Background.SetScale( 1F, 1F );
 				Background.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				Background.HideIfVisible();
+				Background.Hide();
 			} else {
 				e = false;
 			}
-			ScoresList = d.GetFirstGroup().AddHeaderButton( "Scores", "MWIN_TEXBUT_NONE", 10F, 110F, 620F, 260F );
+			ScoresList = d.GetFirstGroup().AddTable( "Scores", "MWIN_TEXBUT_NONE", 10F, 110F, 620F, 260F );
 			if( ScoresList != null ) {
-				ScoresList.SetFontId( "Main" );
-				ScoresList.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ScoresList.SetFont( "Main" );
+				ScoresList.SetColour( 1F, 1F, 1F, 0.7F );
 				ScoresList.SetScale( 0.9F, 0.9F );
 				ScoresList.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -640,41 +640,41 @@ namespace DeckGenerator {
 			}
 			// Auto-fit is turned on for the visible header and bottom-row controls in this layout,
 			// letting the text fit the larger 45-high touch targets.
-			WhichSelector = d.GetFirstGroup().AddButton( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 10F, 5F, 258F, 45F );
+			WhichSelector = d.GetFirstGroup().AddControl( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 10F, 5F, 258F, 45F );
 			if( WhichSelector != null ) {
-				WhichSelector.SetAutoScale( true );
-				WhichSelector.SetFontId( "Main" );
-				WhichSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				WhichSelector.SetAutoFit( true );
+				WhichSelector.SetFont( "Main" );
+				WhichSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				WhichSelector.SetScale( 0.9F, 0.9F );
 				WhichSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			RangeSelector = d.GetFirstGroup().AddButton( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 10F, 55F, 620F, 45F );
+			RangeSelector = d.GetFirstGroup().AddControl( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 10F, 55F, 620F, 45F );
 			if( RangeSelector != null ) {
-				RangeSelector.SetAutoScale( true );
-				RangeSelector.SetFontId( "Main" );
-				RangeSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				RangeSelector.SetAutoFit( true );
+				RangeSelector.SetFont( "Main" );
+				RangeSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				RangeSelector.SetScale( 0.9F, 0.9F );
 				RangeSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			DevicesButton = d.GetFirstGroup().AddButton( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 470F, 325F, 150F, 25F );
+			DevicesButton = d.GetFirstGroup().AddControl( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 470F, 325F, 150F, 25F );
 			if( DevicesButton != null ) {
-				DevicesButton.SetFontId( "Main" );
-				DevicesButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DevicesButton.SetFont( "Main" );
+				DevicesButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DevicesButton.SetScale( 0.9F, 0.9F );
 				DevicesButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DevicesButton.HideIfVisible();
+				DevicesButton.Hide();
 			} else {
 				e = false;
 			}
-			SocialFriendsButton = d.GetFirstGroup().AddButton( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 285F, 5F, 260F, 45F );
+			SocialFriendsButton = d.GetFirstGroup().AddControl( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 285F, 5F, 260F, 45F );
 			if( SocialFriendsButton != null ) {
-				SocialFriendsButton.SetAutoScale( true );
-				SocialFriendsButton.SetFontId( "Main" );
-				SocialFriendsButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SocialFriendsButton.SetAutoFit( true );
+				SocialFriendsButton.SetFont( "Main" );
+				SocialFriendsButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SocialFriendsButton.SetScale( 0.9F, 0.9F );
 				SocialFriendsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -683,91 +683,91 @@ namespace DeckGenerator {
 			// Bottom row at y 380 to 425: five 115-wide buttons on a 126.25 pitch, at x 10,
 			// 136.25, 262.5, 388.75 and 515. The last one ends at 630, leaving the same 10 margin
 			// on both sides.
-			SubmitButton = d.GetFirstGroup().AddButton( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 10F, 380F, 115F, 45F );
+			SubmitButton = d.GetFirstGroup().AddControl( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 10F, 380F, 115F, 45F );
 			if( SubmitButton != null ) {
-				SubmitButton.SetAutoScale( true );
-				SubmitButton.SetFontId( "Main" );
-				SubmitButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SubmitButton.SetAutoFit( true );
+				SubmitButton.SetFont( "Main" );
+				SubmitButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SubmitButton.SetScale( 0.9F, 0.9F );
 				SubmitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SubmitButton.LookupText( "Scores_Submit" );
+				SubmitButton.SetTextKey( "Scores_Submit" );
 			} else {
 				e = false;
 			}
-			UpdateButton = d.GetFirstGroup().AddButton( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 136.25F, 380F, 115F, 45F );
+			UpdateButton = d.GetFirstGroup().AddControl( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 136.25F, 380F, 115F, 45F );
 			if( UpdateButton != null ) {
-				UpdateButton.SetAutoScale( true );
-				UpdateButton.SetFontId( "Main" );
-				UpdateButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				UpdateButton.SetAutoFit( true );
+				UpdateButton.SetFont( "Main" );
+				UpdateButton.SetColour( 1F, 1F, 1F, 0.7F );
 				UpdateButton.SetScale( 0.9F, 0.9F );
 				UpdateButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				UpdateButton.LookupText( "Scores_Update" );
+				UpdateButton.SetTextKey( "Scores_Update" );
 			} else {
 				e = false;
 			}
-			FindMeButton = d.GetFirstGroup().AddButton( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 555F, 5F, 75F, 45F );
+			FindMeButton = d.GetFirstGroup().AddControl( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 555F, 5F, 75F, 45F );
 			if( FindMeButton != null ) {
-				FindMeButton.SetAutoScale( true );
-				FindMeButton.SetFontId( "Main" );
-				FindMeButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				FindMeButton.SetAutoFit( true );
+				FindMeButton.SetFont( "Main" );
+				FindMeButton.SetColour( 1F, 1F, 1F, 0.7F );
 				FindMeButton.SetScale( 0.9F, 0.9F );
 				FindMeButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				FindMeButton.LookupText( "Scores_FindMe" );
+				FindMeButton.SetTextKey( "Scores_FindMe" );
 			} else {
 				e = false;
 			}
-			SpeedButton = d.GetFirstGroup().AddButton( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 262.5F, 380F, 115F, 45F );
+			SpeedButton = d.GetFirstGroup().AddControl( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 262.5F, 380F, 115F, 45F );
 			if( SpeedButton != null ) {
-				SpeedButton.SetAutoScale( true );
-				SpeedButton.SetFontId( "Main" );
-				SpeedButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SpeedButton.SetAutoFit( true );
+				SpeedButton.SetFont( "Main" );
+				SpeedButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SpeedButton.SetScale( 0.9F, 0.9F );
 				SpeedButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SpeedButton.LookupText( "Scores_Speed" );
+				SpeedButton.SetTextKey( "Scores_Speed" );
 			} else {
 				e = false;
 			}
-			SystemButton = d.GetFirstGroup().AddButton( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 388.75F, 380F, 115F, 45F );
+			SystemButton = d.GetFirstGroup().AddControl( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 388.75F, 380F, 115F, 45F );
 			if( SystemButton != null ) {
-				SystemButton.SetAutoScale( true );
-				SystemButton.SetFontId( "Main" );
-				SystemButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SystemButton.SetAutoFit( true );
+				SystemButton.SetFont( "Main" );
+				SystemButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SystemButton.SetScale( 0.9F, 0.9F );
 				SystemButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SystemButton.LookupText( "Scores_System" );
+				SystemButton.SetTextKey( "Scores_System" );
 			} else {
 				e = false;
 			}
-			NewGameButton = d.GetFirstGroup().AddButton( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 515F, 380F, 115F, 45F );
+			NewGameButton = d.GetFirstGroup().AddControl( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 515F, 380F, 115F, 45F );
 			if( NewGameButton != null ) {
-				NewGameButton.SetAutoScale( true );
-				NewGameButton.SetFontId( "Main" );
-				NewGameButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				NewGameButton.SetAutoFit( true );
+				NewGameButton.SetFont( "Main" );
+				NewGameButton.SetColour( 1F, 1F, 1F, 0.7F );
 				NewGameButton.SetScale( 0.9F, 0.9F );
 				NewGameButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				NewGameButton.LookupText( "Main_NewGame" );
+				NewGameButton.SetTextKey( "Main_NewGame" );
 			} else {
 				e = false;
 			}
 			// The in-window Reset is hidden because the title bar's extra button carries Reset in
 			// this layout.
-			ResetButton = d.GetFirstGroup().AddButton( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 10F, 140F, 90F, 45F );
+			ResetButton = d.GetFirstGroup().AddControl( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 10F, 140F, 90F, 45F );
 			if( ResetButton != null ) {
-				ResetButton.SetAutoScale( true );
-				ResetButton.SetFontId( "Main" );
-				ResetButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ResetButton.SetAutoFit( true );
+				ResetButton.SetFont( "Main" );
+				ResetButton.SetColour( 1F, 1F, 1F, 0.7F );
 				ResetButton.SetScale( 0.9F, 0.9F );
 				ResetButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				ResetButton.SetTintRgba( 1F, 1F, 1F, 0.6923975F );
-				ResetButton.HideIfVisible();
+				ResetButton.SetTextColour( 1F, 1F, 1F, 0.6923975F );
+				ResetButton.Hide();
 			} else {
 				e = false;
 			}
 			// The full-width info line from 10 to 630 sits just above the bottom row.
-			InfoLabel = d.GetFirstGroup().AddButton( "Info", Control.ControlKind.Text2, "Back3", "Info", 10F, 355F, 620F, 19F );
+			InfoLabel = d.GetFirstGroup().AddControl( "Info", Control.ControlKind.Text2, "Back3", "Info", 10F, 355F, 620F, 19F );
 			if( InfoLabel != null ) {
-				InfoLabel.SetFontId( "Main" );
-				InfoLabel.SetTintColour( 1F, 1F, 1F, 0.7F );
+				InfoLabel.SetFont( "Main" );
+				InfoLabel.SetColour( 1F, 1F, 1F, 0.7F );
 				InfoLabel.SetScale( 0.9F, 0.9F );
 				InfoLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -775,36 +775,36 @@ namespace DeckGenerator {
 			}
 			// Debug buttons are marked debug-only in this layout: Start 255 to 315 and Delete 325
 			// to 385 at y 325.
-			DebugDeleteButton = d.GetFirstGroup().AddButton( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 325F, 325F, 60F, 25F );
+			DebugDeleteButton = d.GetFirstGroup().AddControl( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 325F, 325F, 60F, 25F );
 			if( DebugDeleteButton != null ) {
-				DebugDeleteButton.SetAutoScale( true );
-				DebugDeleteButton.SetFontId( "Main" );
-				DebugDeleteButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugDeleteButton.SetAutoFit( true );
+				DebugDeleteButton.SetFont( "Main" );
+				DebugDeleteButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugDeleteButton.SetScale( 0.75F, 0.9F );
 				DebugDeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugDeleteButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugDeleteButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
-			DebugStartButton = d.GetFirstGroup().AddButton( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 255F, 325F, 60F, 25F );
+			DebugStartButton = d.GetFirstGroup().AddControl( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 255F, 325F, 60F, 25F );
 			if( DebugStartButton != null ) {
-				DebugStartButton.SetAutoScale( true );
-				DebugStartButton.SetFontId( "Main" );
-				DebugStartButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugStartButton.SetAutoFit( true );
+				DebugStartButton.SetFont( "Main" );
+				DebugStartButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugStartButton.SetScale( 0.75F, 0.9F );
 				DebugStartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugStartButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugStartButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
 			// Done is hidden; the title bar's Back button takes its role here.
-			DoneButton = d.GetFirstGroup().AddButton( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 35F, 290F, 105F, 49.79F );
+			DoneButton = d.GetFirstGroup().AddControl( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 35F, 290F, 105F, 49.79F );
 			if( DoneButton != null ) {
-				DoneButton.SetFontId( "Main" );
-				DoneButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DoneButton.SetFont( "Main" );
+				DoneButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DoneButton.SetScale( 0.9F, 0.9F );
 				DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DoneButton.HideIfVisible();
+				DoneButton.Hide();
 			} else {
 				e = false;
 			}
@@ -822,7 +822,7 @@ namespace DeckGenerator {
 		public Window BuildPhoneLandscapeWindow( WindowGroup d )
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 55F, Width = 640F, Height = 425F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 55F, Width = 640F, Height = 425F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.PhoneLandscape );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -870,79 +870,79 @@ namespace DeckGenerator {
 			// to 582.78, Me 590 to 635. The wider landscape window lets Range share the row
 			// instead of taking a second one.
 			bool e = true;
-			TitleBackground = d.GetFirstGroup().AddButton( "TitleBg", Control.ControlKind.Text2, "Back1", "", 15F, 265F, 45F, 35F );
+			TitleBackground = d.GetFirstGroup().AddControl( "TitleBg", Control.ControlKind.Text2, "Back1", "", 15F, 265F, 45F, 35F );
 			if( TitleBackground != null ) {
-				TitleBackground.SetFontId( "Main" );
-				TitleBackground.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleBackground.SetFont( "Main" );
+				TitleBackground.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleBackground.SetScale( 1.3F, 1.3F );
 				TitleBackground.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleBackground.HideIfVisible();
+				TitleBackground.Hide();
 			} else {
 				e = false;
 			}
-			TitleLabel = d.GetFirstGroup().AddButton( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 25F, 265F, 45F, 35F );
+			TitleLabel = d.GetFirstGroup().AddControl( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 25F, 265F, 45F, 35F );
 			if( TitleLabel != null ) {
-				TitleLabel.SetFontId( "Main" );
-				TitleLabel.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleLabel.SetFont( "Main" );
+				TitleLabel.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleLabel.SetScale( 1.3F, 1.3F );
 				TitleLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleLabel.HideIfVisible();
+				TitleLabel.Hide();
 			} else {
 				e = false;
 			}
-			Background = d.GetFirstGroup().AddButton( "Bg", Control.ControlKind.Text2, "Back1", "", 20F, 275F, 45F, 35F );
+			Background = d.GetFirstGroup().AddControl( "Bg", Control.ControlKind.Text2, "Back1", "", 20F, 275F, 45F, 35F );
 			if( Background != null ) {
-				Background.SetFontId( "Main" );
-				Background.SetTintColour( 1F, 1F, 1F, 0.8F );
+				Background.SetFont( "Main" );
+				Background.SetColour( 1F, 1F, 1F, 0.8F );
 				Background.SetScale( 1F, 1F );
 				Background.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				Background.HideIfVisible();
+				Background.Hide();
 			} else {
 				e = false;
 			}
 			// Table from y 65 to 365, just under the 54.79 header row, with a 5 margin on each
 			// side (5 to 635).
-			ScoresList = d.GetFirstGroup().AddHeaderButton( "Scores", "MWIN_TEXBUT_NONE", 5F, 65F, 630F, 300F );
+			ScoresList = d.GetFirstGroup().AddTable( "Scores", "MWIN_TEXBUT_NONE", 5F, 65F, 630F, 300F );
 			if( ScoresList != null ) {
-				ScoresList.SetFontId( "Main" );
-				ScoresList.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ScoresList.SetFont( "Main" );
+				ScoresList.SetColour( 1F, 1F, 1F, 0.7F );
 				ScoresList.SetScale( 0.9F, 0.9F );
 				ScoresList.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			WhichSelector = d.GetFirstGroup().AddButton( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 5F, 5F, 125F, 49.79F );
+			WhichSelector = d.GetFirstGroup().AddControl( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 5F, 5F, 125F, 49.79F );
 			if( WhichSelector != null ) {
-				WhichSelector.SetFontId( "Main" );
-				WhichSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				WhichSelector.SetFont( "Main" );
+				WhichSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				WhichSelector.SetScale( 0.9F, 0.9F );
 				WhichSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			RangeSelector = d.GetFirstGroup().AddButton( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 140F, 5F, 290F, 49.79F );
+			RangeSelector = d.GetFirstGroup().AddControl( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 140F, 5F, 290F, 49.79F );
 			if( RangeSelector != null ) {
-				RangeSelector.SetFontId( "Main" );
-				RangeSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				RangeSelector.SetFont( "Main" );
+				RangeSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				RangeSelector.SetScale( 0.9F, 0.9F );
 				RangeSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			DevicesButton = d.GetFirstGroup().AddButton( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 480F, 305F, 150F, 25F );
+			DevicesButton = d.GetFirstGroup().AddControl( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 480F, 305F, 150F, 25F );
 			if( DevicesButton != null ) {
-				DevicesButton.SetFontId( "Main" );
-				DevicesButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DevicesButton.SetFont( "Main" );
+				DevicesButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DevicesButton.SetScale( 0.9F, 0.9F );
 				DevicesButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DevicesButton.HideIfVisible();
+				DevicesButton.Hide();
 			} else {
 				e = false;
 			}
-			SocialFriendsButton = d.GetFirstGroup().AddButton( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 440F, 5F, 142.78F, 49.79F );
+			SocialFriendsButton = d.GetFirstGroup().AddControl( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 440F, 5F, 142.78F, 49.79F );
 			if( SocialFriendsButton != null ) {
-				SocialFriendsButton.SetFontId( "Main" );
-				SocialFriendsButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SocialFriendsButton.SetFont( "Main" );
+				SocialFriendsButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SocialFriendsButton.SetScale( 0.9F, 0.9F );
 				SocialFriendsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -950,83 +950,83 @@ namespace DeckGenerator {
 			}
 			// Bottom row at y 370 to 419.79: five buttons 100.49 wide on a 130 pitch, at x 10,
 			// 140, 270, 400 and 530. The last one ends at 630.49.
-			SubmitButton = d.GetFirstGroup().AddButton( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 10F, 370F, 100.49F, 49.79F );
+			SubmitButton = d.GetFirstGroup().AddControl( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 10F, 370F, 100.49F, 49.79F );
 			if( SubmitButton != null ) {
-				SubmitButton.SetFontId( "Main" );
-				SubmitButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SubmitButton.SetFont( "Main" );
+				SubmitButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SubmitButton.SetScale( 0.9F, 0.9F );
 				SubmitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SubmitButton.LookupText( "Scores_Submit" );
+				SubmitButton.SetTextKey( "Scores_Submit" );
 			} else {
 				e = false;
 			}
-			UpdateButton = d.GetFirstGroup().AddButton( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 140F, 370F, 100.49F, 49.79F );
+			UpdateButton = d.GetFirstGroup().AddControl( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 140F, 370F, 100.49F, 49.79F );
 			if( UpdateButton != null ) {
-				UpdateButton.SetFontId( "Main" );
-				UpdateButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				UpdateButton.SetFont( "Main" );
+				UpdateButton.SetColour( 1F, 1F, 1F, 0.7F );
 				UpdateButton.SetScale( 0.9F, 0.9F );
 				UpdateButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				UpdateButton.LookupText( "Scores_Update" );
+				UpdateButton.SetTextKey( "Scores_Update" );
 			} else {
 				e = false;
 			}
-			FindMeButton = d.GetFirstGroup().AddButton( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 590F, 5F, 45F, 49.79F );
+			FindMeButton = d.GetFirstGroup().AddControl( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 590F, 5F, 45F, 49.79F );
 			if( FindMeButton != null ) {
-				FindMeButton.SetFontId( "Main" );
-				FindMeButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				FindMeButton.SetFont( "Main" );
+				FindMeButton.SetColour( 1F, 1F, 1F, 0.7F );
 				FindMeButton.SetScale( 0.9F, 0.9F );
 				FindMeButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				FindMeButton.LookupText( "Scores_FindMe" );
+				FindMeButton.SetTextKey( "Scores_FindMe" );
 			} else {
 				e = false;
 			}
-			SpeedButton = d.GetFirstGroup().AddButton( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 270F, 370F, 100.49F, 49.79F );
+			SpeedButton = d.GetFirstGroup().AddControl( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 270F, 370F, 100.49F, 49.79F );
 			if( SpeedButton != null ) {
-				SpeedButton.SetFontId( "Main" );
-				SpeedButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SpeedButton.SetFont( "Main" );
+				SpeedButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SpeedButton.SetScale( 0.9F, 0.9F );
 				SpeedButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SpeedButton.LookupText( "Scores_Speed" );
+				SpeedButton.SetTextKey( "Scores_Speed" );
 			} else {
 				e = false;
 			}
-			SystemButton = d.GetFirstGroup().AddButton( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 400F, 370F, 100.49F, 49.79F );
+			SystemButton = d.GetFirstGroup().AddControl( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 400F, 370F, 100.49F, 49.79F );
 			if( SystemButton != null ) {
-				SystemButton.SetFontId( "Main" );
-				SystemButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SystemButton.SetFont( "Main" );
+				SystemButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SystemButton.SetScale( 0.9F, 0.9F );
 				SystemButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SystemButton.LookupText( "Scores_System" );
+				SystemButton.SetTextKey( "Scores_System" );
 			} else {
 				e = false;
 			}
-			NewGameButton = d.GetFirstGroup().AddButton( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 530F, 370F, 100.49F, 49.79F );
+			NewGameButton = d.GetFirstGroup().AddControl( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 530F, 370F, 100.49F, 49.79F );
 			if( NewGameButton != null ) {
-				NewGameButton.SetFontId( "Main" );
-				NewGameButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				NewGameButton.SetFont( "Main" );
+				NewGameButton.SetColour( 1F, 1F, 1F, 0.7F );
 				NewGameButton.SetScale( 0.9F, 0.9F );
 				NewGameButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				NewGameButton.LookupText( "Main_NewGame" );
+				NewGameButton.SetTextKey( "Main_NewGame" );
 			} else {
 				e = false;
 			}
 			// The in-window Reset is hidden because the title bar provides Reset.
-			ResetButton = d.GetFirstGroup().AddButton( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 60F, 80F, 70F, 49.79F );
+			ResetButton = d.GetFirstGroup().AddControl( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 60F, 80F, 70F, 49.79F );
 			if( ResetButton != null ) {
-				ResetButton.SetFontId( "Main" );
-				ResetButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ResetButton.SetFont( "Main" );
+				ResetButton.SetColour( 1F, 1F, 1F, 0.7F );
 				ResetButton.SetScale( 0.9F, 0.9F );
 				ResetButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				ResetButton.SetTintRgba( 1F, 1F, 1F, 0.6980737F );
-				ResetButton.HideIfVisible();
+				ResetButton.SetTextColour( 1F, 1F, 1F, 0.6980737F );
+				ResetButton.Hide();
 			} else {
 				e = false;
 			}
 			// Info line from y 340 to 365, ending where the table's area ends.
-			InfoLabel = d.GetFirstGroup().AddButton( "Info", Control.ControlKind.Text2, "Back3", "Info", 5F, 340F, 630F, 25F );
+			InfoLabel = d.GetFirstGroup().AddControl( "Info", Control.ControlKind.Text2, "Back3", "Info", 5F, 340F, 630F, 25F );
 			if( InfoLabel != null ) {
-				InfoLabel.SetFontId( "Main" );
-				InfoLabel.SetTintColour( 1F, 1F, 1F, 0.7F );
+				InfoLabel.SetFont( "Main" );
+				InfoLabel.SetColour( 1F, 1F, 1F, 0.7F );
 				InfoLabel.SetScale( 0.9F, 0.9F );
 				InfoLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -1034,34 +1034,34 @@ namespace DeckGenerator {
 			}
 			// In this layout the debug buttons, Start at 270 and Delete at 325, are not marked
 			// debug-only.
-			DebugDeleteButton = d.GetFirstGroup().AddButton( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 325F, 300F, 45F, 35F );
+			DebugDeleteButton = d.GetFirstGroup().AddControl( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 325F, 300F, 45F, 35F );
 			if( DebugDeleteButton != null ) {
-				DebugDeleteButton.SetFontId( "Main" );
-				DebugDeleteButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugDeleteButton.SetFont( "Main" );
+				DebugDeleteButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugDeleteButton.SetScale( 0.75F, 0.9F );
 				DebugDeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugDeleteButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugDeleteButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
-			DebugStartButton = d.GetFirstGroup().AddButton( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 270F, 300F, 45F, 35F );
+			DebugStartButton = d.GetFirstGroup().AddControl( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 270F, 300F, 45F, 35F );
 			if( DebugStartButton != null ) {
-				DebugStartButton.SetFontId( "Main" );
-				DebugStartButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugStartButton.SetFont( "Main" );
+				DebugStartButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugStartButton.SetScale( 0.75F, 0.9F );
 				DebugStartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugStartButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugStartButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
 			// Done is hidden; the title bar's Back button is used instead.
-			DoneButton = d.GetFirstGroup().AddButton( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 50F, 305F, 45F, 30F );
+			DoneButton = d.GetFirstGroup().AddControl( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 50F, 305F, 45F, 30F );
 			if( DoneButton != null ) {
-				DoneButton.SetFontId( "Main" );
-				DoneButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DoneButton.SetFont( "Main" );
+				DoneButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DoneButton.SetScale( 0.9F, 0.9F );
 				DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DoneButton.HideIfVisible();
+				DoneButton.Hide();
 			} else {
 				e = false;
 			}
@@ -1079,7 +1079,7 @@ namespace DeckGenerator {
 		public Window BuildTabletPortraitWindow( WindowGroup d )
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 35F, Width = 640F, Height = 445F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 35F, Width = 640F, Height = 445F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.TabletPortrait );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -1128,41 +1128,41 @@ namespace DeckGenerator {
 				{ return false; }
 			}
 			bool e = true;
-			TitleBackground = d.GetFirstGroup().AddButton( "TitleBg", Control.ControlKind.Text2, "Back1", "", 110F, 280F, 105.19F, 29.52F );
+			TitleBackground = d.GetFirstGroup().AddControl( "TitleBg", Control.ControlKind.Text2, "Back1", "", 110F, 280F, 105.19F, 29.52F );
 			if( TitleBackground != null ) {
-				TitleBackground.SetFontId( "Main" );
-				TitleBackground.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleBackground.SetFont( "Main" );
+				TitleBackground.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleBackground.SetScale( 1.3F, 1.3F );
 				TitleBackground.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleBackground.HideIfVisible();
+				TitleBackground.Hide();
 			} else {
 				e = false;
 			}
-			TitleLabel = d.GetFirstGroup().AddButton( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 110F, 280F, 105.19F, 29.52F );
+			TitleLabel = d.GetFirstGroup().AddControl( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 110F, 280F, 105.19F, 29.52F );
 			if( TitleLabel != null ) {
-				TitleLabel.SetFontId( "Main" );
-				TitleLabel.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleLabel.SetFont( "Main" );
+				TitleLabel.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleLabel.SetScale( 1.3F, 1.3F );
 				TitleLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleLabel.HideIfVisible();
+				TitleLabel.Hide();
 			} else {
 				e = false;
 			}
-			Background = d.GetFirstGroup().AddButton( "Bg", Control.ControlKind.Text2, "Back1", "", 110F, 280F, 105.19F, 29.52F );
+			Background = d.GetFirstGroup().AddControl( "Bg", Control.ControlKind.Text2, "Back1", "", 110F, 280F, 105.19F, 29.52F );
 			if( Background != null ) {
-				Background.SetFontId( "Main" );
-				Background.SetTintColour( 1F, 1F, 1F, 0.8F );
+				Background.SetFont( "Main" );
+				Background.SetColour( 1F, 1F, 1F, 0.8F );
 				Background.SetScale( 1F, 1F );
 				Background.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				Background.HideIfVisible();
+				Background.Hide();
 			} else {
 				e = false;
 			}
 			// Table from y 40 to 400, directly under the 30-high header row that ends at 35.
-			ScoresList = d.GetFirstGroup().AddHeaderButton( "Scores", "MWIN_TEXBUT_NONE", 10F, 40F, 620F, 360F );
+			ScoresList = d.GetFirstGroup().AddTable( "Scores", "MWIN_TEXBUT_NONE", 10F, 40F, 620F, 360F );
 			if( ScoresList != null ) {
-				ScoresList.SetFontId( "Main" );
-				ScoresList.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ScoresList.SetFont( "Main" );
+				ScoresList.SetColour( 1F, 1F, 1F, 0.7F );
 				ScoresList.SetScale( 0.9F, 0.9F );
 				ScoresList.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -1170,41 +1170,41 @@ namespace DeckGenerator {
 			}
 			// Header row at y 5 to 35 with gaps of about 6.67: Which 10 to 130, Range 136.67 to
 			// 436.67, SFriends 443.33 to 573.33, Me 580 to 630.
-			WhichSelector = d.GetFirstGroup().AddButton( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10F, 5F, 120F, 30F );
+			WhichSelector = d.GetFirstGroup().AddControl( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10F, 5F, 120F, 30F );
 			if( WhichSelector != null ) {
-				WhichSelector.SetAutoScale( true );
-				WhichSelector.SetFontId( "Main" );
-				WhichSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				WhichSelector.SetAutoFit( true );
+				WhichSelector.SetFont( "Main" );
+				WhichSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				WhichSelector.SetScale( 0.9F, 0.9F );
 				WhichSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			RangeSelector = d.GetFirstGroup().AddButton( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 136.67F, 5F, 300F, 30F );
+			RangeSelector = d.GetFirstGroup().AddControl( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 136.67F, 5F, 300F, 30F );
 			if( RangeSelector != null ) {
-				RangeSelector.SetAutoScale( true );
-				RangeSelector.SetFontId( "Main" );
-				RangeSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				RangeSelector.SetAutoFit( true );
+				RangeSelector.SetFont( "Main" );
+				RangeSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				RangeSelector.SetScale( 0.9F, 0.9F );
 				RangeSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			DevicesButton = d.GetFirstGroup().AddButton( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 475F, 350F, 150F, 25F );
+			DevicesButton = d.GetFirstGroup().AddControl( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 475F, 350F, 150F, 25F );
 			if( DevicesButton != null ) {
-				DevicesButton.SetFontId( "Main" );
-				DevicesButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DevicesButton.SetFont( "Main" );
+				DevicesButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DevicesButton.SetScale( 0.9F, 0.9F );
 				DevicesButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DevicesButton.HideIfVisible();
+				DevicesButton.Hide();
 			} else {
 				e = false;
 			}
-			SocialFriendsButton = d.GetFirstGroup().AddButton( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 443.33F, 5F, 130F, 30F );
+			SocialFriendsButton = d.GetFirstGroup().AddControl( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 443.33F, 5F, 130F, 30F );
 			if( SocialFriendsButton != null ) {
-				SocialFriendsButton.SetAutoScale( true );
-				SocialFriendsButton.SetFontId( "Main" );
-				SocialFriendsButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SocialFriendsButton.SetAutoFit( true );
+				SocialFriendsButton.SetFont( "Main" );
+				SocialFriendsButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SocialFriendsButton.SetScale( 0.9F, 0.9F );
 				SocialFriendsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -1213,89 +1213,89 @@ namespace DeckGenerator {
 			// Bottom row at y 409 to 439. Submit is at 15, then Update at 151.25 on a 136.25
 			// pitch, then the narrower Speed at 287.5 and System at 408.75 on a 121.25 pitch, then
 			// New Game at 530.
-			SubmitButton = d.GetFirstGroup().AddButton( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 15F, 409F, 110.01F, 30F );
+			SubmitButton = d.GetFirstGroup().AddControl( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 15F, 409F, 110.01F, 30F );
 			if( SubmitButton != null ) {
-				SubmitButton.SetAutoScale( true );
-				SubmitButton.SetFontId( "Main" );
-				SubmitButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SubmitButton.SetAutoFit( true );
+				SubmitButton.SetFont( "Main" );
+				SubmitButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SubmitButton.SetScale( 0.9F, 0.9F );
 				SubmitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SubmitButton.LookupText( "Scores_Submit" );
+				SubmitButton.SetTextKey( "Scores_Submit" );
 			} else {
 				e = false;
 			}
-			UpdateButton = d.GetFirstGroup().AddButton( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 151.25F, 409F, 110.01F, 30F );
+			UpdateButton = d.GetFirstGroup().AddControl( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 151.25F, 409F, 110.01F, 30F );
 			if( UpdateButton != null ) {
-				UpdateButton.SetAutoScale( true );
-				UpdateButton.SetFontId( "Main" );
-				UpdateButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				UpdateButton.SetAutoFit( true );
+				UpdateButton.SetFont( "Main" );
+				UpdateButton.SetColour( 1F, 1F, 1F, 0.7F );
 				UpdateButton.SetScale( 0.9F, 0.9F );
 				UpdateButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				UpdateButton.LookupText( "Scores_Update" );
+				UpdateButton.SetTextKey( "Scores_Update" );
 			} else {
 				e = false;
 			}
-			FindMeButton = d.GetFirstGroup().AddButton( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 580F, 5F, 50F, 30F );
+			FindMeButton = d.GetFirstGroup().AddControl( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 580F, 5F, 50F, 30F );
 			if( FindMeButton != null ) {
-				FindMeButton.SetAutoScale( true );
-				FindMeButton.SetFontId( "Main" );
-				FindMeButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				FindMeButton.SetAutoFit( true );
+				FindMeButton.SetFont( "Main" );
+				FindMeButton.SetColour( 1F, 1F, 1F, 0.7F );
 				FindMeButton.SetScale( 0.9F, 0.9F );
 				FindMeButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				FindMeButton.LookupText( "Scores_FindMe" );
+				FindMeButton.SetTextKey( "Scores_FindMe" );
 			} else {
 				e = false;
 			}
-			SpeedButton = d.GetFirstGroup().AddButton( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 287.5F, 409F, 95.01F, 30F );
+			SpeedButton = d.GetFirstGroup().AddControl( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 287.5F, 409F, 95.01F, 30F );
 			if( SpeedButton != null ) {
-				SpeedButton.SetAutoScale( true );
-				SpeedButton.SetFontId( "Main" );
-				SpeedButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SpeedButton.SetAutoFit( true );
+				SpeedButton.SetFont( "Main" );
+				SpeedButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SpeedButton.SetScale( 0.9F, 0.9F );
 				SpeedButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SpeedButton.LookupText( "Scores_Speed" );
+				SpeedButton.SetTextKey( "Scores_Speed" );
 			} else {
 				e = false;
 			}
-			SystemButton = d.GetFirstGroup().AddButton( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 408.75F, 409F, 95.01F, 30F );
+			SystemButton = d.GetFirstGroup().AddControl( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 408.75F, 409F, 95.01F, 30F );
 			if( SystemButton != null ) {
-				SystemButton.SetAutoScale( true );
-				SystemButton.SetFontId( "Main" );
-				SystemButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SystemButton.SetAutoFit( true );
+				SystemButton.SetFont( "Main" );
+				SystemButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SystemButton.SetScale( 0.9F, 0.9F );
 				SystemButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SystemButton.LookupText( "Scores_System" );
+				SystemButton.SetTextKey( "Scores_System" );
 			} else {
 				e = false;
 			}
-			NewGameButton = d.GetFirstGroup().AddButton( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 530F, 409F, 95.01F, 30F );
+			NewGameButton = d.GetFirstGroup().AddControl( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 530F, 409F, 95.01F, 30F );
 			if( NewGameButton != null ) {
-				NewGameButton.SetAutoScale( true );
-				NewGameButton.SetFontId( "Main" );
-				NewGameButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				NewGameButton.SetAutoFit( true );
+				NewGameButton.SetFont( "Main" );
+				NewGameButton.SetColour( 1F, 1F, 1F, 0.7F );
 				NewGameButton.SetScale( 0.9F, 0.9F );
 				NewGameButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				NewGameButton.LookupText( "Main_NewGame" );
+				NewGameButton.SetTextKey( "Main_NewGame" );
 			} else {
 				e = false;
 			}
 			// The in-window Reset is hidden because the title bar provides Reset.
-			ResetButton = d.GetFirstGroup().AddButton( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 65F, 240F, 64.85F, 29.52F );
+			ResetButton = d.GetFirstGroup().AddControl( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 65F, 240F, 64.85F, 29.52F );
 			if( ResetButton != null ) {
-				ResetButton.SetFontId( "Main" );
-				ResetButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ResetButton.SetFont( "Main" );
+				ResetButton.SetColour( 1F, 1F, 1F, 0.7F );
 				ResetButton.SetScale( 0.9F, 0.9F );
 				ResetButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				ResetButton.SetTintRgba( 1F, 1F, 1F, 0.7977612F );
-				ResetButton.HideIfVisible();
+				ResetButton.SetTextColour( 1F, 1F, 1F, 0.7977612F );
+				ResetButton.Hide();
 			} else {
 				e = false;
 			}
 			// Info line from y 385 to 404.
-			InfoLabel = d.GetFirstGroup().AddButton( "Info", Control.ControlKind.Text2, "Back3", "Info", 10F, 385F, 620F, 19F );
+			InfoLabel = d.GetFirstGroup().AddControl( "Info", Control.ControlKind.Text2, "Back3", "Info", 10F, 385F, 620F, 19F );
 			if( InfoLabel != null ) {
-				InfoLabel.SetFontId( "Main" );
-				InfoLabel.SetTintColour( 1F, 1F, 1F, 0.7F );
+				InfoLabel.SetFont( "Main" );
+				InfoLabel.SetColour( 1F, 1F, 1F, 0.7F );
 				InfoLabel.SetScale( 0.9F, 0.9F );
 				InfoLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -1303,34 +1303,34 @@ namespace DeckGenerator {
 			}
 			// In this layout the debug buttons, Start at 262.5 and Delete at 322.5, are not marked
 			// debug-only.
-			DebugDeleteButton = d.GetFirstGroup().AddButton( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 322.5F, 305F, 55F, 20F );
+			DebugDeleteButton = d.GetFirstGroup().AddControl( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 322.5F, 305F, 55F, 20F );
 			if( DebugDeleteButton != null ) {
-				DebugDeleteButton.SetFontId( "Main" );
-				DebugDeleteButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugDeleteButton.SetFont( "Main" );
+				DebugDeleteButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugDeleteButton.SetScale( 0.75F, 0.9F );
 				DebugDeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugDeleteButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugDeleteButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
-			DebugStartButton = d.GetFirstGroup().AddButton( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 262.5F, 305F, 55F, 20F );
+			DebugStartButton = d.GetFirstGroup().AddControl( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 262.5F, 305F, 55F, 20F );
 			if( DebugStartButton != null ) {
-				DebugStartButton.SetFontId( "Main" );
-				DebugStartButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugStartButton.SetFont( "Main" );
+				DebugStartButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugStartButton.SetScale( 0.75F, 0.9F );
 				DebugStartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugStartButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugStartButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
 			// Done is hidden here and shares the hidden title rectangle.
-			DoneButton = d.GetFirstGroup().AddButton( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 110F, 280F, 105.19F, 29.52F );
+			DoneButton = d.GetFirstGroup().AddControl( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 110F, 280F, 105.19F, 29.52F );
 			if( DoneButton != null ) {
-				DoneButton.SetFontId( "Main" );
-				DoneButton.SetTintColour( 1F, 1F, 1F, 0.8F );
+				DoneButton.SetFont( "Main" );
+				DoneButton.SetColour( 1F, 1F, 1F, 0.8F );
 				DoneButton.SetScale( 1F, 1F );
 				DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DoneButton.HideIfVisible();
+				DoneButton.Hide();
 			} else {
 				e = false;
 			}
@@ -1348,7 +1348,7 @@ namespace DeckGenerator {
 		public Window BuildTabletLandscapeWindow( WindowGroup d )
 		{
 			MainWindow = null;
-			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 40F, Width = 640F, Height = 440F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleToken = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
+			Window.WindowOptions e = new Window.WindowOptions() { Placement = Window.WindowPlacement.Default, X = 0F, Y = 40F, Width = 640F, Height = 440F, DragMode = Window.DragMode.None, HasTitleBar = true, HasHideButton = true, HasExtraButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", HideTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "Scores", HideButtonText = "Back", ExtraButtonText = "Reset", TitleKey = "Scores_GameText", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = "Stats_Reset" };
 			d.SetLayout( AppGame.Layout.TabletLandscape );
 			MainWindow = d.AddWindow( "MainWin", e );
 			if( MainWindow == null ) {
@@ -1397,41 +1397,41 @@ namespace DeckGenerator {
 				{ return false; }
 			}
 			bool e = true;
-			TitleBackground = d.GetFirstGroup().AddButton( "TitleBg", Control.ControlKind.Text2, "Back1", "", 40F, 265F, 84.94F, 39.79F );
+			TitleBackground = d.GetFirstGroup().AddControl( "TitleBg", Control.ControlKind.Text2, "Back1", "", 40F, 265F, 84.94F, 39.79F );
 			if( TitleBackground != null ) {
-				TitleBackground.SetFontId( "Main" );
-				TitleBackground.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleBackground.SetFont( "Main" );
+				TitleBackground.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleBackground.SetScale( 1.3F, 1.3F );
 				TitleBackground.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleBackground.HideIfVisible();
+				TitleBackground.Hide();
 			} else {
 				e = false;
 			}
-			TitleLabel = d.GetFirstGroup().AddButton( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 40F, 265F, 84.94F, 39.79F );
+			TitleLabel = d.GetFirstGroup().AddControl( "Title", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores", 40F, 265F, 84.94F, 39.79F );
 			if( TitleLabel != null ) {
-				TitleLabel.SetFontId( "Main" );
-				TitleLabel.SetTintColour( 1F, 1F, 1F, 0.8F );
+				TitleLabel.SetFont( "Main" );
+				TitleLabel.SetColour( 1F, 1F, 1F, 0.8F );
 				TitleLabel.SetScale( 1.3F, 1.3F );
 				TitleLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				TitleLabel.HideIfVisible();
+				TitleLabel.Hide();
 			} else {
 				e = false;
 			}
-			Background = d.GetFirstGroup().AddButton( "Bg", Control.ControlKind.Text2, "Back1", "", 40F, 265F, 84.94F, 39.79F );
+			Background = d.GetFirstGroup().AddControl( "Bg", Control.ControlKind.Text2, "Back1", "", 40F, 265F, 84.94F, 39.79F );
 			if( Background != null ) {
-				Background.SetFontId( "Main" );
-				Background.SetTintColour( 1F, 1F, 1F, 0.8F );
+				Background.SetFont( "Main" );
+				Background.SetColour( 1F, 1F, 1F, 0.8F );
 				Background.SetScale( 1F, 1F );
 				Background.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				Background.HideIfVisible();
+				Background.Hide();
 			} else {
 				e = false;
 			}
 			// Table from y 50 to 390, directly under the 40-high header row that ends at 45.
-			ScoresList = d.GetFirstGroup().AddHeaderButton( "Scores", "MWIN_TEXBUT_NONE", 10F, 50F, 620F, 340F );
+			ScoresList = d.GetFirstGroup().AddTable( "Scores", "MWIN_TEXBUT_NONE", 10F, 50F, 620F, 340F );
 			if( ScoresList != null ) {
-				ScoresList.SetFontId( "Main" );
-				ScoresList.SetTintColour( 1F, 1F, 1F, 0.7F );
+				ScoresList.SetFont( "Main" );
+				ScoresList.SetColour( 1F, 1F, 1F, 0.7F );
 				ScoresList.SetScale( 0.9F, 0.9F );
 				ScoresList.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -1439,38 +1439,38 @@ namespace DeckGenerator {
 			}
 			// Header row at y 5 to 45 with gaps of about 18.89: Which 10 to 150, Range 168.89 to
 			// 438.89, SFriends 457.78 to 566.11, Me 585 to 630.
-			WhichSelector = d.GetFirstGroup().AddButton( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10F, 5F, 140F, 40F );
+			WhichSelector = d.GetFirstGroup().AddControl( "Which", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 10F, 5F, 140F, 40F );
 			if( WhichSelector != null ) {
-				WhichSelector.SetFontId( "Main" );
-				WhichSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				WhichSelector.SetFont( "Main" );
+				WhichSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				WhichSelector.SetScale( 0.9F, 0.9F );
 				WhichSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			RangeSelector = d.GetFirstGroup().AddButton( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 168.89F, 5F, 270F, 40F );
+			RangeSelector = d.GetFirstGroup().AddControl( "Range", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 168.89F, 5F, 270F, 40F );
 			if( RangeSelector != null ) {
-				RangeSelector.SetFontId( "Main" );
-				RangeSelector.SetTintColour( 1F, 1F, 1F, 0.7F );
+				RangeSelector.SetFont( "Main" );
+				RangeSelector.SetColour( 1F, 1F, 1F, 0.7F );
 				RangeSelector.SetScale( 0.9F, 0.9F );
 				RangeSelector.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
 				e = false;
 			}
-			DevicesButton = d.GetFirstGroup().AddButton( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 475F, 335F, 150F, 25F );
+			DevicesButton = d.GetFirstGroup().AddControl( "Devices", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 475F, 335F, 150F, 25F );
 			if( DevicesButton != null ) {
-				DevicesButton.SetFontId( "Main" );
-				DevicesButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DevicesButton.SetFont( "Main" );
+				DevicesButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DevicesButton.SetScale( 0.9F, 0.9F );
 				DevicesButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DevicesButton.HideIfVisible();
+				DevicesButton.Hide();
 			} else {
 				e = false;
 			}
-			SocialFriendsButton = d.GetFirstGroup().AddButton( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 457.78F, 5F, 108.33F, 40F );
+			SocialFriendsButton = d.GetFirstGroup().AddControl( "SFriends", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 457.78F, 5F, 108.33F, 40F );
 			if( SocialFriendsButton != null ) {
-				SocialFriendsButton.SetFontId( "Main" );
-				SocialFriendsButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SocialFriendsButton.SetFont( "Main" );
+				SocialFriendsButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SocialFriendsButton.SetScale( 0.9F, 0.9F );
 				SocialFriendsButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -1479,85 +1479,85 @@ namespace DeckGenerator {
 			// Bottom row at y 393 to 432.79. Submit is at 10, Update at 148.75 (a 138.75 pitch),
 			// Speed at 287.5, System at 411.25 (a 123.75 pitch), and New Game at 535, ending at
 			// 630.01.
-			SubmitButton = d.GetFirstGroup().AddButton( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 10F, 393F, 110.01F, 39.79F );
+			SubmitButton = d.GetFirstGroup().AddControl( "Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 10F, 393F, 110.01F, 39.79F );
 			if( SubmitButton != null ) {
-				SubmitButton.SetFontId( "Main" );
-				SubmitButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SubmitButton.SetFont( "Main" );
+				SubmitButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SubmitButton.SetScale( 0.9F, 0.9F );
 				SubmitButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SubmitButton.LookupText( "Scores_Submit" );
+				SubmitButton.SetTextKey( "Scores_Submit" );
 			} else {
 				e = false;
 			}
-			UpdateButton = d.GetFirstGroup().AddButton( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 148.75F, 393F, 110.01F, 39.79F );
+			UpdateButton = d.GetFirstGroup().AddControl( "Update", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Update", 148.75F, 393F, 110.01F, 39.79F );
 			if( UpdateButton != null ) {
-				UpdateButton.SetFontId( "Main" );
-				UpdateButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				UpdateButton.SetFont( "Main" );
+				UpdateButton.SetColour( 1F, 1F, 1F, 0.7F );
 				UpdateButton.SetScale( 0.9F, 0.9F );
 				UpdateButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				UpdateButton.LookupText( "Scores_Update" );
+				UpdateButton.SetTextKey( "Scores_Update" );
 			} else {
 				e = false;
 			}
-			FindMeButton = d.GetFirstGroup().AddButton( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 585F, 5F, 45F, 40F );
+			FindMeButton = d.GetFirstGroup().AddControl( "FindMe", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Me", 585F, 5F, 45F, 40F );
 			if( FindMeButton != null ) {
-				FindMeButton.SetFontId( "Main" );
-				FindMeButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				FindMeButton.SetFont( "Main" );
+				FindMeButton.SetColour( 1F, 1F, 1F, 0.7F );
 				FindMeButton.SetScale( 0.9F, 0.9F );
 				FindMeButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				FindMeButton.LookupText( "Scores_FindMe" );
+				FindMeButton.SetTextKey( "Scores_FindMe" );
 			} else {
 				e = false;
 			}
-			SpeedButton = d.GetFirstGroup().AddButton( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 287.5F, 393F, 95.01F, 39.79F );
+			SpeedButton = d.GetFirstGroup().AddControl( "Speed", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Speed", 287.5F, 393F, 95.01F, 39.79F );
 			if( SpeedButton != null ) {
-				SpeedButton.SetFontId( "Main" );
-				SpeedButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				SpeedButton.SetFont( "Main" );
+				SpeedButton.SetColour( 1F, 1F, 1F, 0.7F );
 				SpeedButton.SetScale( 0.9F, 0.9F );
 				SpeedButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SpeedButton.LookupText( "Scores_Speed" );
+				SpeedButton.SetTextKey( "Scores_Speed" );
 			} else {
 				e = false;
 			}
 			// System alone in this row uses alpha 0.8 and text scale 1; the other bottom buttons
 			// use 0.7 and 0.9.
-			SystemButton = d.GetFirstGroup().AddButton( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 411.25F, 393F, 95.01F, 39.79F );
+			SystemButton = d.GetFirstGroup().AddControl( "System", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "System", 411.25F, 393F, 95.01F, 39.79F );
 			if( SystemButton != null ) {
-				SystemButton.SetFontId( "Main" );
-				SystemButton.SetTintColour( 1F, 1F, 1F, 0.8F );
+				SystemButton.SetFont( "Main" );
+				SystemButton.SetColour( 1F, 1F, 1F, 0.8F );
 				SystemButton.SetScale( 1F, 1F );
 				SystemButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				SystemButton.LookupText( "Scores_System" );
+				SystemButton.SetTextKey( "Scores_System" );
 			} else {
 				e = false;
 			}
-			NewGameButton = d.GetFirstGroup().AddButton( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 535F, 393F, 95.01F, 39.79F );
+			NewGameButton = d.GetFirstGroup().AddControl( "NewGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 535F, 393F, 95.01F, 39.79F );
 			if( NewGameButton != null ) {
-				NewGameButton.SetFontId( "Main" );
-				NewGameButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				NewGameButton.SetFont( "Main" );
+				NewGameButton.SetColour( 1F, 1F, 1F, 0.7F );
 				NewGameButton.SetScale( 0.9F, 0.9F );
 				NewGameButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				NewGameButton.LookupText( "Main_NewGame" );
+				NewGameButton.SetTextKey( "Main_NewGame" );
 			} else {
 				e = false;
 			}
 			// The in-window Reset is hidden because the title bar provides Reset.
-			ResetButton = d.GetFirstGroup().AddButton( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 30F, 265F, 59F, 39.79F );
+			ResetButton = d.GetFirstGroup().AddControl( "Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", 30F, 265F, 59F, 39.79F );
 			if( ResetButton != null ) {
-				ResetButton.SetFontId( "Main" );
-				ResetButton.SetTintColour( 1F, 1F, 1F, 0.8F );
+				ResetButton.SetFont( "Main" );
+				ResetButton.SetColour( 1F, 1F, 1F, 0.8F );
 				ResetButton.SetScale( 1F, 1F );
 				ResetButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				ResetButton.SetTintRgba( 1F, 1F, 1F, 0.800625F );
-				ResetButton.HideIfVisible();
+				ResetButton.SetTextColour( 1F, 1F, 1F, 0.800625F );
+				ResetButton.Hide();
 			} else {
 				e = false;
 			}
 			// Info line from y 370 to 389, just below the table's area.
-			InfoLabel = d.GetFirstGroup().AddButton( "Info", Control.ControlKind.Text2, "Back3", "Info", 10F, 370F, 620F, 19F );
+			InfoLabel = d.GetFirstGroup().AddControl( "Info", Control.ControlKind.Text2, "Back3", "Info", 10F, 370F, 620F, 19F );
 			if( InfoLabel != null ) {
-				InfoLabel.SetFontId( "Main" );
-				InfoLabel.SetTintColour( 1F, 1F, 1F, 0.7F );
+				InfoLabel.SetFont( "Main" );
+				InfoLabel.SetColour( 1F, 1F, 1F, 0.7F );
 				InfoLabel.SetScale( 0.9F, 0.9F );
 				InfoLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 			} else {
@@ -1565,36 +1565,36 @@ namespace DeckGenerator {
 			}
 			// Debug buttons are marked debug-only in this layout: Start 257.5 to 317.5 and Delete
 			// 322.5 to 382.5 at y 340.
-			DebugDeleteButton = d.GetFirstGroup().AddButton( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 322.5F, 340F, 60F, 25F );
+			DebugDeleteButton = d.GetFirstGroup().AddControl( "DbgDelete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete", 322.5F, 340F, 60F, 25F );
 			if( DebugDeleteButton != null ) {
-				DebugDeleteButton.SetAutoScale( true );
-				DebugDeleteButton.SetFontId( "Main" );
-				DebugDeleteButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugDeleteButton.SetAutoFit( true );
+				DebugDeleteButton.SetFont( "Main" );
+				DebugDeleteButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugDeleteButton.SetScale( 0.75F, 0.9F );
 				DebugDeleteButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugDeleteButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugDeleteButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
-			DebugStartButton = d.GetFirstGroup().AddButton( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 257.5F, 340F, 60F, 25F );
+			DebugStartButton = d.GetFirstGroup().AddControl( "DbgStart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Start", 257.5F, 340F, 60F, 25F );
 			if( DebugStartButton != null ) {
-				DebugStartButton.SetAutoScale( true );
-				DebugStartButton.SetFontId( "Main" );
-				DebugStartButton.SetTintColour( 1F, 1F, 1F, 0.7F );
+				DebugStartButton.SetAutoFit( true );
+				DebugStartButton.SetFont( "Main" );
+				DebugStartButton.SetColour( 1F, 1F, 1F, 0.7F );
 				DebugStartButton.SetScale( 0.75F, 0.9F );
 				DebugStartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DebugStartButton.SetTintRgba( 1F, 1F, 1F, 0.3F );
+				DebugStartButton.SetTextColour( 1F, 1F, 1F, 0.3F );
 			} else {
 				e = false;
 			}
 			// Done is hidden and shares the hidden title rectangle.
-			DoneButton = d.GetFirstGroup().AddButton( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 40F, 265F, 84.94F, 39.79F );
+			DoneButton = d.GetFirstGroup().AddControl( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", 40F, 265F, 84.94F, 39.79F );
 			if( DoneButton != null ) {
-				DoneButton.SetFontId( "Main" );
-				DoneButton.SetTintColour( 1F, 1F, 1F, 0.8F );
+				DoneButton.SetFont( "Main" );
+				DoneButton.SetColour( 1F, 1F, 1F, 0.8F );
 				DoneButton.SetScale( 1F, 1F );
 				DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
-				DoneButton.HideIfVisible();
+				DoneButton.Hide();
 			} else {
 				e = false;
 			}

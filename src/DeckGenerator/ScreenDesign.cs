@@ -793,7 +793,7 @@ namespace DeckGenerator
 			return true;
 		}
 
-		internal override bool CanActivate2()
+		internal override bool IsDragging()
 		{
 			if (!enabled) {
 				return false;
@@ -818,7 +818,7 @@ namespace DeckGenerator
 				ApplyValue(currentValue, false, false, true, false);
 			}
 		}
-		internal override bool HandleKeyInput(VirtualKey key)
+		internal override bool HandleCommand(VirtualKey key)
 		{
 			if (!enabled) {
 				return false;

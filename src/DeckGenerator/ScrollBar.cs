@@ -542,7 +542,7 @@ namespace DeckGenerator
 
             base.DrawCurrentState(state); // Draw outline only.
             this.DrawBar(state);
-            base.RenderState(state); // Draw mouse over only.
+            base.RenderState(state); // Draw the caption text.
         }
 
         private void DrawBar(ButtonState2 state)
@@ -699,7 +699,7 @@ namespace DeckGenerator
             return true;
         }
 
-        internal override bool CanActivate2()
+        internal override bool IsDragging()
         {
             if (!IsInteractive())
             {
@@ -722,7 +722,7 @@ namespace DeckGenerator
             this.SetValue(this.GetValue(), false, false, true);
         }
 
-        internal override bool HandleKeyInput(VirtualKey key)
+        internal override bool HandleCommand(VirtualKey key)
         {
             if (!this.IsReady2())
             {

@@ -269,10 +269,10 @@ namespace DeckGenerator
       HasHideButton = false,
       HasExtraButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
-      IconName = null,
-      TitleToken = null,
+      Title = null,
+      TitleKey = null,
       BorderTexture = "MWIN_TEXBUT_NONE",
-      FontName = "MWIN_FONT_DEFAULT",
+      Font = "MWIN_FONT_DEFAULT",
       HideTexture = null,
       HideButtonText = null,
       HideButtonToken = null,
@@ -325,16 +325,16 @@ namespace DeckGenerator
       // single error at the end.
       bool e = true;
       // Label from x 15 to 129, with the field starting at 132 on the same row at y 80.
-      Core.Control f = d.GetFirstGroup ().AddButton ("ShapeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape",
+      Core.Control f = d.GetFirstGroup ().AddControl ("ShapeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Shape",
       15f, 80f,
       114f, 19f);
       if (f != null)
       {
-        f.SetFontId ("Main");
-        f.SetTintColour (1f, 1f, 1f, 0.7f);
+        f.SetFont ("Main");
+        f.SetColour (1f, 1f, 1f, 0.7f);
         f.SetScale (1f, 1f);
         f.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        f.LookupText ("DeckGen_ShapeText");
+        f.SetTextKey ("DeckGen_ShapeText");
 
         ShapeTextLabel = f;
       }
@@ -343,13 +343,13 @@ namespace DeckGenerator
         e = false;
       }
 
-      Core.Control g = d.GetFirstGroup ().AddButton ("Shape", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control g = d.GetFirstGroup ().AddControl ("Shape", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       132f, 80f,
       384f, 19f);
       if (g != null)
       {
-        g.SetFontId ("Main");
-        g.SetTintColour (1f, 1f, 1f, 0.7f);
+        g.SetFont ("Main");
+        g.SetColour (1f, 1f, 1f, 0.7f);
         g.SetScale (1f, 1f);
         g.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -362,13 +362,13 @@ namespace DeckGenerator
 
       // Side panel from x 524 to 633 and y 80 to 435, clear of the field, which ends at 132 + 384
       // = 516.
-      Core.Control h = d.GetFirstGroup ().AddButton ("SysShape", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control h = d.GetFirstGroup ().AddControl ("SysShape", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
       524f, 80f,
       109f, 355f);
       if (h != null)
       {
-        h.SetFontId ("Main");
-        h.SetTintColour (1f, 1f, 1f, 0.7f);
+        h.SetFont ("Main");
+        h.SetColour (1f, 1f, 1f, 0.7f);
         h.SetScale (1f, 1f);
         h.SetAlignment (App.TextRenderer.HorizontalAlignment.Left);
 

@@ -886,7 +886,7 @@ namespace DeckGenerator
             return true;
         }
 
-        internal override bool CanActivate2()
+        internal override bool IsDragging()
         {
             if (!IsInteractive())
             {
@@ -908,7 +908,7 @@ namespace DeckGenerator
             }
         }
 
-        internal override bool HandleKeyInput(VirtualKey key)
+        internal override bool HandleCommand(VirtualKey key)
         {
             if (!IsReady2())
             {

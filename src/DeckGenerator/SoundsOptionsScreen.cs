@@ -187,12 +187,12 @@ namespace DeckGenerator
 				D.ExtraTexture = null;
 				D.HideButtonText = null;
 				D.Colour = null;
-				D.TitleToken = null;
+				D.TitleKey = null;
 				D.ExtraButtonToken = null;
 
 				D.BorderTexture = "MWIN_TEXBUT_NONE";
-				D.FontName = "MWIN_FONT_DEFAULT";
-				D.IconName = null;
+				D.Font = "MWIN_FONT_DEFAULT";
+				D.Title = null;
 
 				D.HideTexture = null;
 				D.ExtraButtonText = null;
@@ -244,55 +244,55 @@ namespace DeckGenerator
 
 			// The background panel spans x 120..520 and y 155..325. That encloses the five rows
 			// below, from y 170 to the last row ending at 310.
-			BackgroundPanel = d.GetFirstGroup().AddButton ("Bg", Control.ControlKind.Text2, "Back1", "", 120, 155, 400, 170);
-			if (BackgroundPanel != null) { BackgroundPanel.SetFontId ("Main"); BackgroundPanel.SetTintColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); }
+			BackgroundPanel = d.GetFirstGroup().AddControl ("Bg", Control.ControlKind.Text2, "Back1", "", 120, 155, 400, 170);
+			if (BackgroundPanel != null) { BackgroundPanel.SetFont ("Main"); BackgroundPanel.SetColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 			
 			// Desktop rows are 30 apart, ordered top to bottom as: card 170, controller 200, menu
 			// 230, awards 260, end game 290. Each label spans x 125..270 and its slider starts at
 			// 270, so the label and slider touch without overlapping.
-			CardSoundsLabel = d.GetFirstGroup().AddButton ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 125, 170, 145, 20);
-			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFontId ("Main"); CardSoundsLabel.SetTintColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (1,1); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.LookupText("General_CardSoundsText"); }
+			CardSoundsLabel = d.GetFirstGroup().AddControl ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 125, 170, 145, 20);
+			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFont ("Main"); CardSoundsLabel.SetColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (1,1); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.SetTextKey("General_CardSoundsText"); }
 			else z = false;
 
 			// The slider spans x 270..495, which keeps it inside the background panel that ends at
 			// 520.
-			CardSoundsVolume = d.GetFirstGroup().AddLabelButton ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 270, 170, 225, 20);
-			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFontId ("Main"); CardSoundsVolume.SetTintColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (1,1); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
+			CardSoundsVolume = d.GetFirstGroup().AddSlider ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 270, 170, 225, 20);
+			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFont ("Main"); CardSoundsVolume.SetColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (1,1); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
 			else z = false;
 
-			EndGameMusicLabel = d.GetFirstGroup().AddButton ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 125, 290, 145, 20);
-			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFontId ("Main"); EndGameMusicLabel.SetTintColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (1,1); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.LookupText("General_EndGameMusic");}
+			EndGameMusicLabel = d.GetFirstGroup().AddControl ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 125, 290, 145, 20);
+			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFont ("Main"); EndGameMusicLabel.SetColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (1,1); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.SetTextKey("General_EndGameMusic");}
 			else z = false;
 
-			EndGameMusicVolume = d.GetFirstGroup().AddLabelButton ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 270, 290, 225, 20);
-			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFontId ("Main"); EndGameMusicVolume.SetTintColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (1,1); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
+			EndGameMusicVolume = d.GetFirstGroup().AddSlider ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 270, 290, 225, 20);
+			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFont ("Main"); EndGameMusicVolume.SetColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (1,1); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			AwardsSoundsLabel = d.GetFirstGroup().AddButton ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 125, 260, 145, 20);
-			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFontId ("Main"); AwardsSoundsLabel.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.LookupText("Sounds_AwardsSounds");}
+			AwardsSoundsLabel = d.GetFirstGroup().AddControl ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 125, 260, 145, 20);
+			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFont ("Main"); AwardsSoundsLabel.SetColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.SetTextKey("Sounds_AwardsSounds");}
 			else z = false;
 
-			AwardsSoundsVolume = d.GetFirstGroup().AddLabelButton ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 270, 260, 225, 20);
-			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFontId ("Main"); AwardsSoundsVolume.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			AwardsSoundsVolume = d.GetFirstGroup().AddSlider ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 270, 260, 225, 20);
+			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFont ("Main"); AwardsSoundsVolume.SetColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			MenuSoundsLabel = d.GetFirstGroup().AddButton ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 125, 230, 145, 20);
-			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFontId ("Main"); MenuSoundsLabel.SetTintColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.LookupText("Sounds_MenuSounds"); }
+			MenuSoundsLabel = d.GetFirstGroup().AddControl ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 125, 230, 145, 20);
+			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFont ("Main"); MenuSoundsLabel.SetColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.SetTextKey("Sounds_MenuSounds"); }
 			else z = false;
 
-			MenuSoundsVolume = d.GetFirstGroup().AddLabelButton ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 270, 230, 225, 20);
-			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFontId ("Main"); MenuSoundsVolume.SetTintColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			MenuSoundsVolume = d.GetFirstGroup().AddSlider ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 270, 230, 225, 20);
+			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFont ("Main"); MenuSoundsVolume.SetColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
 			// Only the desktop layout shows the controller row. The phone and tablet layouts
 			// create this row but hide it.
-			ControllerSoundsLabel = d.GetFirstGroup().AddButton ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 125, 200, 145, 20);
-			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFontId ("Main"); ControllerSoundsLabel.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.LookupText("Sounds_ControllerSounds"); }
+			ControllerSoundsLabel = d.GetFirstGroup().AddControl ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 125, 200, 145, 20);
+			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFont ("Main"); ControllerSoundsLabel.SetColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.SetTextKey("Sounds_ControllerSounds"); }
 			else z = false;
 
-			ControllerSoundsVolume = d.GetFirstGroup().AddLabelButton ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 270, 200, 225, 20);
-			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFontId ("Main"); ControllerSoundsVolume.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			ControllerSoundsVolume = d.GetFirstGroup().AddSlider ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 270, 200, 225, 20);
+			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFont ("Main"); ControllerSoundsVolume.SetColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
 			if (!z){ Log2.Error ("Could not add button(s) to window"); return false; }
@@ -325,12 +325,12 @@ namespace DeckGenerator
 				D.ExtraTexture = null;
 				D.HideButtonText = "Back";
 				D.Colour = null;
-				D.TitleToken = "Options_SoundsTitle";
+				D.TitleKey = "Options_SoundsTitle";
 				D.ExtraButtonToken = null;
 
 				D.BorderTexture = "MWIN_TEXBUT_DEFAULT";
-				D.FontName = "Main";
-				D.IconName = "Sounds";
+				D.Font = "Main";
+				D.Title = "Sounds";
 
 				D.HideTexture = "MWIN_TEXBUT_DEFAULT";
 				D.ExtraButtonText = null;
@@ -371,53 +371,53 @@ namespace DeckGenerator
 
 			// The background is created but hidden on phone portrait. Because it still exists, the
 			// field is non-null and z stays true.
-			BackgroundPanel = d.GetFirstGroup().AddButton ("Bg", Control.ControlKind.Text2, "Back1", "", 15, 10, 90, 25);
-			if (BackgroundPanel != null) { BackgroundPanel.SetFontId ("Main"); BackgroundPanel.SetTintColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); BackgroundPanel.HideIfVisible();}
+			BackgroundPanel = d.GetFirstGroup().AddControl ("Bg", Control.ControlKind.Text2, "Back1", "", 15, 10, 90, 25);
+			if (BackgroundPanel != null) { BackgroundPanel.SetFont ("Main"); BackgroundPanel.SetColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); BackgroundPanel.Hide();}
 			else z = false;
 			
 			// Phone portrait shows four visible rows, 60 apart, ordered top to bottom as: card 70,
 			// menu 130, awards 190, end game 250. Each row is 45 high, so the last ends at 295,
 			// inside the 365-high window. Labels span x 15..270 and sliders span 275..620.
-			CardSoundsLabel = d.GetFirstGroup().AddButton ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 15, 70, 255, 45);
-			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFontId ("Main"); CardSoundsLabel.SetTintColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (0.9f,0.9f); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.LookupText("General_CardSoundsText"); }
+			CardSoundsLabel = d.GetFirstGroup().AddControl ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 15, 70, 255, 45);
+			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFont ("Main"); CardSoundsLabel.SetColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (0.9f,0.9f); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.SetTextKey("General_CardSoundsText"); }
 			else z = false;
 
-			CardSoundsVolume = d.GetFirstGroup().AddLabelButton ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 275, 70, 345, 45);
-			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFontId ("Main"); CardSoundsVolume.SetTintColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (0.9f,0.9f); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
+			CardSoundsVolume = d.GetFirstGroup().AddSlider ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 275, 70, 345, 45);
+			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFont ("Main"); CardSoundsVolume.SetColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (0.9f,0.9f); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
 			else z = false;
 
-			EndGameMusicLabel = d.GetFirstGroup().AddButton ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 15, 250, 255, 45);
-			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFontId ("Main"); EndGameMusicLabel.SetTintColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (0.9f,0.9f); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.LookupText("General_EndGameMusic");}
+			EndGameMusicLabel = d.GetFirstGroup().AddControl ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 15, 250, 255, 45);
+			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFont ("Main"); EndGameMusicLabel.SetColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (0.9f,0.9f); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.SetTextKey("General_EndGameMusic");}
 			else z = false;
 
-			EndGameMusicVolume = d.GetFirstGroup().AddLabelButton ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 275, 250, 345, 45);
-			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFontId ("Main"); EndGameMusicVolume.SetTintColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (0.9f,0.9f); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
+			EndGameMusicVolume = d.GetFirstGroup().AddSlider ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 275, 250, 345, 45);
+			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFont ("Main"); EndGameMusicVolume.SetColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (0.9f,0.9f); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			AwardsSoundsLabel = d.GetFirstGroup().AddButton ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 15, 190, 255, 45);
-			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFontId ("Main"); AwardsSoundsLabel.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.LookupText("Sounds_AwardsSounds");}
+			AwardsSoundsLabel = d.GetFirstGroup().AddControl ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 15, 190, 255, 45);
+			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFont ("Main"); AwardsSoundsLabel.SetColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.SetTextKey("Sounds_AwardsSounds");}
 			else z = false;
 
-			AwardsSoundsVolume = d.GetFirstGroup().AddLabelButton ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 275, 190, 345, 45);
-			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFontId ("Main"); AwardsSoundsVolume.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (0.9f,0.9f); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			AwardsSoundsVolume = d.GetFirstGroup().AddSlider ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 275, 190, 345, 45);
+			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFont ("Main"); AwardsSoundsVolume.SetColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (0.9f,0.9f); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			MenuSoundsLabel = d.GetFirstGroup().AddButton ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 15, 130, 255, 45);
-			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFontId ("Main"); MenuSoundsLabel.SetTintColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.LookupText("Sounds_MenuSounds"); }
+			MenuSoundsLabel = d.GetFirstGroup().AddControl ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 15, 130, 255, 45);
+			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFont ("Main"); MenuSoundsLabel.SetColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.SetTextKey("Sounds_MenuSounds"); }
 			else z = false;
 
-			MenuSoundsVolume = d.GetFirstGroup().AddLabelButton ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 275, 130, 345, 45);
-			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFontId ("Main"); MenuSoundsVolume.SetTintColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			MenuSoundsVolume = d.GetFirstGroup().AddSlider ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 275, 130, 345, 45);
+			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFont ("Main"); MenuSoundsVolume.SetColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
 			// The controller label gets no text key and is hidden together with its slider. Both
 			// are created only so the fields and the success flag stay consistent across layouts.
-			ControllerSoundsLabel = d.GetFirstGroup().AddButton ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 55, 5.02f, 145, 45);
-			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFontId ("Main"); ControllerSoundsLabel.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.HideIfVisible();}
+			ControllerSoundsLabel = d.GetFirstGroup().AddControl ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 55, 5.02f, 145, 45);
+			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFont ("Main"); ControllerSoundsLabel.SetColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.Hide();}
 			else z = false;
 
-			ControllerSoundsVolume = d.GetFirstGroup().AddLabelButton ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 200, 5.02f, 225, 45);
-			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFontId ("Main"); ControllerSoundsVolume.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.HideIfVisible();}
+			ControllerSoundsVolume = d.GetFirstGroup().AddSlider ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 200, 5.02f, 225, 45);
+			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFont ("Main"); ControllerSoundsVolume.SetColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.Hide();}
 			else z = false;
 
 			if (!z){ Log2.Error ("Could not add button(s) to window"); return false; }
@@ -449,12 +449,12 @@ namespace DeckGenerator
 				D.ExtraTexture = null;
 				D.HideButtonText = "Back";
 				D.Colour = null;
-				D.TitleToken = "Options_SoundsTitle";
+				D.TitleKey = "Options_SoundsTitle";
 				D.ExtraButtonToken = null;
 
 				D.BorderTexture = "MWIN_TEXBUT_DEFAULT";
-				D.FontName = "Main";
-				D.IconName = "Sounds";
+				D.Font = "Main";
+				D.Title = "Sounds";
 
 				D.HideTexture = "MWIN_TEXBUT_DEFAULT";
 				D.ExtraButtonText = null;
@@ -494,52 +494,52 @@ namespace DeckGenerator
 			bool z = true;
 			
 			// Hidden like the phone portrait background; it is kept so the field is filled.
-			BackgroundPanel = d.GetFirstGroup().AddButton ("Bg", Control.ControlKind.Text2, "Back1", "", 10, 10, 55, 45);
-			if (BackgroundPanel != null) { BackgroundPanel.SetFontId ("Main"); BackgroundPanel.SetTintColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); BackgroundPanel.HideIfVisible();}
+			BackgroundPanel = d.GetFirstGroup().AddControl ("Bg", Control.ControlKind.Text2, "Back1", "", 10, 10, 55, 45);
+			if (BackgroundPanel != null) { BackgroundPanel.SetFont ("Main"); BackgroundPanel.SetColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); BackgroundPanel.Hide();}
 			else z = false;
 			
 			// Phone landscape rows are 50 high and 65 apart, ordered top to bottom as: card 90,
 			// menu 155, awards 220, end game 285. The last row ends at 335. Labels span x 10..215
 			// and sliders span 225..610.
-			CardSoundsLabel = d.GetFirstGroup().AddButton ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 10, 90, 205, 50);
-			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFontId ("Main"); CardSoundsLabel.SetTintColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (0.9f,0.9f); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.LookupText("General_CardSoundsText");}
+			CardSoundsLabel = d.GetFirstGroup().AddControl ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 10, 90, 205, 50);
+			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFont ("Main"); CardSoundsLabel.SetColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (0.9f,0.9f); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.SetTextKey("General_CardSoundsText");}
 			else z = false;
 
-			CardSoundsVolume = d.GetFirstGroup().AddLabelButton ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 225, 90, 385, 50);
-			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFontId ("Main"); CardSoundsVolume.SetTintColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (0.9f,0.9f); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
+			CardSoundsVolume = d.GetFirstGroup().AddSlider ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 225, 90, 385, 50);
+			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFont ("Main"); CardSoundsVolume.SetColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (0.9f,0.9f); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
 			else z = false;
 
-			EndGameMusicLabel = d.GetFirstGroup().AddButton ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 10, 285, 205, 50);
-			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFontId ("Main"); EndGameMusicLabel.SetTintColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (0.9f,0.9f); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.LookupText("General_EndGameMusic");}
+			EndGameMusicLabel = d.GetFirstGroup().AddControl ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 10, 285, 205, 50);
+			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFont ("Main"); EndGameMusicLabel.SetColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (0.9f,0.9f); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.SetTextKey("General_EndGameMusic");}
 			else z = false;
 
-			EndGameMusicVolume = d.GetFirstGroup().AddLabelButton ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 225, 285, 385, 50);
-			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFontId ("Main"); EndGameMusicVolume.SetTintColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (0.9f,0.9f); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
+			EndGameMusicVolume = d.GetFirstGroup().AddSlider ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 225, 285, 385, 50);
+			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFont ("Main"); EndGameMusicVolume.SetColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (0.9f,0.9f); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			AwardsSoundsLabel = d.GetFirstGroup().AddButton ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 10, 220, 205, 50);
-			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFontId ("Main"); AwardsSoundsLabel.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.LookupText("Sounds_AwardsSounds");}
+			AwardsSoundsLabel = d.GetFirstGroup().AddControl ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 10, 220, 205, 50);
+			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFont ("Main"); AwardsSoundsLabel.SetColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.SetTextKey("Sounds_AwardsSounds");}
 			else z = false;
 
-			AwardsSoundsVolume = d.GetFirstGroup().AddLabelButton ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 225, 220, 385, 50);
-			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFontId ("Main"); AwardsSoundsVolume.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			AwardsSoundsVolume = d.GetFirstGroup().AddSlider ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 225, 220, 385, 50);
+			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFont ("Main"); AwardsSoundsVolume.SetColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			MenuSoundsLabel = d.GetFirstGroup().AddButton ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 10, 155, 205, 50);
-			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFontId ("Main"); MenuSoundsLabel.SetTintColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.LookupText("Sounds_MenuSounds"); }
+			MenuSoundsLabel = d.GetFirstGroup().AddControl ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 10, 155, 205, 50);
+			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFont ("Main"); MenuSoundsLabel.SetColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.SetTextKey("Sounds_MenuSounds"); }
 			else z = false;
 
-			MenuSoundsVolume = d.GetFirstGroup().AddLabelButton ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 225, 155, 385, 50);
-			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFontId ("Main"); MenuSoundsVolume.SetTintColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			MenuSoundsVolume = d.GetFirstGroup().AddSlider ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 225, 155, 385, 50);
+			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFont ("Main"); MenuSoundsVolume.SetColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
 			// Hidden controller row, placed at the top edge; it is never shown in this layout.
-			ControllerSoundsLabel = d.GetFirstGroup().AddButton ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 255, 0, 145, 50);
-			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFontId ("Main"); ControllerSoundsLabel.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.HideIfVisible();}
+			ControllerSoundsLabel = d.GetFirstGroup().AddControl ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 255, 0, 145, 50);
+			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFont ("Main"); ControllerSoundsLabel.SetColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.Hide();}
 			else z = false;
 
-			ControllerSoundsVolume = d.GetFirstGroup().AddLabelButton ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 400, 0, 225, 50);
-			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFontId ("Main"); ControllerSoundsVolume.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.HideIfVisible();}
+			ControllerSoundsVolume = d.GetFirstGroup().AddSlider ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 400, 0, 225, 50);
+			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFont ("Main"); ControllerSoundsVolume.SetColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.Hide();}
 			else z = false;
 
 			if (!z){ Log2.Error ("Could not add button(s) to window"); return false; }
@@ -569,12 +569,12 @@ namespace DeckGenerator
 				D.ExtraTexture = null;
 				D.HideButtonText = null;
 				D.Colour = null;
-				D.TitleToken = null;
+				D.TitleKey = null;
 				D.ExtraButtonToken = null;
 
 				D.BorderTexture = "MWIN_TEXBUT_NONE";
-				D.FontName = "MWIN_FONT_DEFAULT";
-				D.IconName = null;
+				D.Font = "MWIN_FONT_DEFAULT";
+				D.Title = null;
 
 				D.HideTexture = null;
 				D.ExtraButtonText = null;
@@ -617,51 +617,51 @@ namespace DeckGenerator
 
 			// The tablet portrait background spans x 25..615 and y 150..330. It encloses the four
 			// visible rows, from 165 to 315.
-			BackgroundPanel = d.GetFirstGroup().AddButton ("Bg", Control.ControlKind.Text2, "Back1", "", 25, 150, 590, 180);
-			if (BackgroundPanel != null) { BackgroundPanel.SetFontId ("Main"); BackgroundPanel.SetTintColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); }
+			BackgroundPanel = d.GetFirstGroup().AddControl ("Bg", Control.ControlKind.Text2, "Back1", "", 25, 150, 590, 180);
+			if (BackgroundPanel != null) { BackgroundPanel.SetFont ("Main"); BackgroundPanel.SetColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 			
 			// Tablet portrait rows are 30 high and 40 apart, ordered top to bottom as: card 165,
 			// menu 205, awards 245, end game 285. Labels span x 30..240 and sliders span 245..595.
-			CardSoundsLabel = d.GetFirstGroup().AddButton ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 30, 165, 210, 30);
-			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFontId ("Main"); CardSoundsLabel.SetTintColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (1,1); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.LookupText("General_CardSoundsText");}
+			CardSoundsLabel = d.GetFirstGroup().AddControl ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 30, 165, 210, 30);
+			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFont ("Main"); CardSoundsLabel.SetColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (1,1); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.SetTextKey("General_CardSoundsText");}
 			else z = false;
 
-			CardSoundsVolume = d.GetFirstGroup().AddLabelButton ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 245, 165, 350, 30);
-			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFontId ("Main"); CardSoundsVolume.SetTintColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (1,1); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
+			CardSoundsVolume = d.GetFirstGroup().AddSlider ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 245, 165, 350, 30);
+			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFont ("Main"); CardSoundsVolume.SetColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (1,1); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
 			else z = false;
 
-			EndGameMusicLabel = d.GetFirstGroup().AddButton ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 30, 285, 210, 30);
-			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFontId ("Main"); EndGameMusicLabel.SetTintColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (1,1); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.LookupText("General_EndGameMusic");}
+			EndGameMusicLabel = d.GetFirstGroup().AddControl ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 30, 285, 210, 30);
+			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFont ("Main"); EndGameMusicLabel.SetColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (1,1); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.SetTextKey("General_EndGameMusic");}
 			else z = false;
 
-			EndGameMusicVolume = d.GetFirstGroup().AddLabelButton ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 245, 285, 350, 30);
-			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFontId ("Main"); EndGameMusicVolume.SetTintColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (1,1); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
+			EndGameMusicVolume = d.GetFirstGroup().AddSlider ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 245, 285, 350, 30);
+			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFont ("Main"); EndGameMusicVolume.SetColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (1,1); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			AwardsSoundsLabel = d.GetFirstGroup().AddButton ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 30, 245, 210, 30);
-			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFontId ("Main"); AwardsSoundsLabel.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.LookupText("Sounds_AwardsSounds");}
+			AwardsSoundsLabel = d.GetFirstGroup().AddControl ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 30, 245, 210, 30);
+			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFont ("Main"); AwardsSoundsLabel.SetColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.SetTextKey("Sounds_AwardsSounds");}
 			else z = false;
 
-			AwardsSoundsVolume = d.GetFirstGroup().AddLabelButton ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 245, 245, 350, 30);
-			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFontId ("Main"); AwardsSoundsVolume.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			AwardsSoundsVolume = d.GetFirstGroup().AddSlider ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 245, 245, 350, 30);
+			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFont ("Main"); AwardsSoundsVolume.SetColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			MenuSoundsLabel = d.GetFirstGroup().AddButton ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 30, 205, 210, 30);
-			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFontId ("Main"); MenuSoundsLabel.SetTintColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.LookupText("Sounds_MenuSounds"); }
+			MenuSoundsLabel = d.GetFirstGroup().AddControl ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 30, 205, 210, 30);
+			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFont ("Main"); MenuSoundsLabel.SetColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.SetTextKey("Sounds_MenuSounds"); }
 			else z = false;
 
-			MenuSoundsVolume = d.GetFirstGroup().AddLabelButton ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 245, 205, 350, 30);
-			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFontId ("Main"); MenuSoundsVolume.SetTintColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			MenuSoundsVolume = d.GetFirstGroup().AddSlider ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 245, 205, 350, 30);
+			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFont ("Main"); MenuSoundsVolume.SetColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
 			// The controller row is hidden in tablet portrait.
-			ControllerSoundsLabel = d.GetFirstGroup().AddButton ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 260, 10, 145, 30);
-			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFontId ("Main"); ControllerSoundsLabel.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.HideIfVisible();}
+			ControllerSoundsLabel = d.GetFirstGroup().AddControl ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 260, 10, 145, 30);
+			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFont ("Main"); ControllerSoundsLabel.SetColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.Hide();}
 			else z = false;
 
-			ControllerSoundsVolume = d.GetFirstGroup().AddLabelButton ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 405, 10, 225, 30);
-			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFontId ("Main"); ControllerSoundsVolume.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.HideIfVisible();}
+			ControllerSoundsVolume = d.GetFirstGroup().AddSlider ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 405, 10, 225, 30);
+			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFont ("Main"); ControllerSoundsVolume.SetColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.Hide();}
 			else z = false;
 
 			if (!z){ Log2.Error ("Could not add button(s) to window"); return false; }
@@ -692,12 +692,12 @@ namespace DeckGenerator
 				D.ExtraTexture = null;
 				D.HideButtonText = null;
 				D.Colour = null;
-				D.TitleToken = null;
+				D.TitleKey = null;
 				D.ExtraButtonToken = null;
 
 				D.BorderTexture = "MWIN_TEXBUT_NONE";
-				D.FontName = "MWIN_FONT_DEFAULT";
-				D.IconName = null;
+				D.Font = "MWIN_FONT_DEFAULT";
+				D.Title = null;
 
 				D.HideTexture = null;
 				D.ExtraButtonText = null;
@@ -739,52 +739,52 @@ namespace DeckGenerator
 
 			// The tablet landscape background spans x 90..550 and y 135..345. The last row ends at
 			// 330, inside it.
-			BackgroundPanel = d.GetFirstGroup().AddButton ("Bg", Control.ControlKind.Text2, "Back1", "", 90, 135, 460, 210);
-			if (BackgroundPanel != null) { BackgroundPanel.SetFontId ("Main"); BackgroundPanel.SetTintColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); }
+			BackgroundPanel = d.GetFirstGroup().AddControl ("Bg", Control.ControlKind.Text2, "Back1", "", 90, 135, 460, 210);
+			if (BackgroundPanel != null) { BackgroundPanel.SetFont ("Main"); BackgroundPanel.SetColour (1, 1, 1, 0.7f); BackgroundPanel.SetScale (1,1); BackgroundPanel.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 			
 			// Tablet landscape rows are 35 high, ordered top to bottom as: card 150, menu 195,
 			// awards 245, end game 295. Labels span x 100..275 and sliders span 280..525, both
 			// inside the panel.
-			CardSoundsLabel = d.GetFirstGroup().AddButton ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 100, 150, 175, 35);
-			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFontId ("Main"); CardSoundsLabel.SetTintColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (1,1); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.LookupText("General_CardSoundsText");}
+			CardSoundsLabel = d.GetFirstGroup().AddControl ("CardSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Sounds", 100, 150, 175, 35);
+			if (CardSoundsLabel != null) { CardSoundsLabel.SetEnabled(true); CardSoundsLabel.SetFont ("Main"); CardSoundsLabel.SetColour (1, 1, 1, 0.7f); CardSoundsLabel.SetScale (1,1); CardSoundsLabel.SetAlignment (HorizontalAlignment.Right); CardSoundsLabel.SetTextKey("General_CardSoundsText");}
 			else z = false;
 
-			CardSoundsVolume = d.GetFirstGroup().AddLabelButton ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 280, 150, 245, 35);
-			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFontId ("Main"); CardSoundsVolume.SetTintColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (1,1); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
+			CardSoundsVolume = d.GetFirstGroup().AddSlider ("CardSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 280, 150, 245, 35);
+			if (CardSoundsVolume != null) { CardSoundsVolume.SetEnabled(true); CardSoundsVolume.SetFont ("Main"); CardSoundsVolume.SetColour (1, 1, 1, 0.7f); CardSoundsVolume.SetScale (1,1); CardSoundsVolume.SetAlignment (HorizontalAlignment.Center);}
 			else z = false;
 
-			EndGameMusicLabel = d.GetFirstGroup().AddButton ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 100, 295, 175, 35);
-			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFontId ("Main"); EndGameMusicLabel.SetTintColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (1,1); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.LookupText("General_EndGameMusic");}
+			EndGameMusicLabel = d.GetFirstGroup().AddControl ("EndGameMusicText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "End Game Music", 100, 295, 175, 35);
+			if (EndGameMusicLabel != null) { EndGameMusicLabel.SetEnabled(true); EndGameMusicLabel.SetFont ("Main"); EndGameMusicLabel.SetColour (1, 1, 1, 0.7f); EndGameMusicLabel.SetScale (1,1); EndGameMusicLabel.SetAlignment (HorizontalAlignment.Right); EndGameMusicLabel.SetTextKey("General_EndGameMusic");}
 			else z = false;
 
-			EndGameMusicVolume = d.GetFirstGroup().AddLabelButton ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 280, 295, 245, 35);
-			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFontId ("Main"); EndGameMusicVolume.SetTintColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (1,1); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
+			EndGameMusicVolume = d.GetFirstGroup().AddSlider ("EndGameMusicVol", "MWIN_TEXBUT_DEFAULT", " ", 280, 295, 245, 35);
+			if (EndGameMusicVolume != null) { EndGameMusicVolume.SetEnabled(true); EndGameMusicVolume.SetFont ("Main"); EndGameMusicVolume.SetColour (1, 1, 1, 0.7f); EndGameMusicVolume.SetScale (1,1); EndGameMusicVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			AwardsSoundsLabel = d.GetFirstGroup().AddButton ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 100, 245, 175, 35);
-			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFontId ("Main"); AwardsSoundsLabel.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.LookupText("Sounds_AwardsSounds");}
+			AwardsSoundsLabel = d.GetFirstGroup().AddControl ("AwardsSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Sounds", 100, 245, 175, 35);
+			if (AwardsSoundsLabel != null) { AwardsSoundsLabel.SetEnabled(true); AwardsSoundsLabel.SetFont ("Main"); AwardsSoundsLabel.SetColour (1, 1, 1, 0.7f); AwardsSoundsLabel.SetScale (1, 1); AwardsSoundsLabel.SetAlignment (HorizontalAlignment.Right); AwardsSoundsLabel.SetTextKey("Sounds_AwardsSounds");}
 			else z = false;
 
-			AwardsSoundsVolume = d.GetFirstGroup().AddLabelButton ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 280, 245, 245, 35);
-			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFontId ("Main"); AwardsSoundsVolume.SetTintColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			AwardsSoundsVolume = d.GetFirstGroup().AddSlider ("AwardsSoundsVol", "MWIN_TEXBUT_DEFAULT", " ", 280, 245, 245, 35);
+			if (AwardsSoundsVolume != null) { AwardsSoundsVolume.SetEnabled(true); AwardsSoundsVolume.SetFont ("Main"); AwardsSoundsVolume.SetColour (1, 1, 1, 0.7f); AwardsSoundsVolume.SetScale (1,1); AwardsSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
-			MenuSoundsLabel = d.GetFirstGroup().AddButton ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 100, 195, 175, 35);
-			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFontId ("Main"); MenuSoundsLabel.SetTintColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.LookupText("Sounds_MenuSounds"); }
+			MenuSoundsLabel = d.GetFirstGroup().AddControl ("MenuSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Sounds", 100, 195, 175, 35);
+			if (MenuSoundsLabel != null) { MenuSoundsLabel.SetEnabled(true); MenuSoundsLabel.SetFont ("Main"); MenuSoundsLabel.SetColour (1, 1, 1, 0.7f); MenuSoundsLabel.SetScale (1,1); MenuSoundsLabel.SetAlignment (HorizontalAlignment.Right); MenuSoundsLabel.SetTextKey("Sounds_MenuSounds"); }
 			else z = false;
 
-			MenuSoundsVolume = d.GetFirstGroup().AddLabelButton ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 280, 195, 245, 35);
-			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFontId ("Main"); MenuSoundsVolume.SetTintColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
+			MenuSoundsVolume = d.GetFirstGroup().AddSlider ("MenuSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 280, 195, 245, 35);
+			if (MenuSoundsVolume != null) { MenuSoundsVolume.SetEnabled(true); MenuSoundsVolume.SetFont ("Main"); MenuSoundsVolume.SetColour (1, 1, 1, 0.7f); MenuSoundsVolume.SetScale (1,1); MenuSoundsVolume.SetAlignment (HorizontalAlignment.Center); }
 			else z = false;
 
 			// The controller row is hidden in tablet landscape.
-			ControllerSoundsLabel = d.GetFirstGroup().AddButton ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 260, 10, 145, 35);
-			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFontId ("Main"); ControllerSoundsLabel.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.HideIfVisible();}
+			ControllerSoundsLabel = d.GetFirstGroup().AddControl ("ControllerSoundsText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Controller Sounds", 260, 10, 145, 35);
+			if (ControllerSoundsLabel != null) { ControllerSoundsLabel.SetEnabled(true); ControllerSoundsLabel.SetFont ("Main"); ControllerSoundsLabel.SetColour (1, 1, 1, 0.7f); ControllerSoundsLabel.SetScale (1,1); ControllerSoundsLabel.SetAlignment (HorizontalAlignment.Right); ControllerSoundsLabel.Hide();}
 			else z = false;
 
-			ControllerSoundsVolume = d.GetFirstGroup().AddLabelButton ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 405, 10, 225, 35);
-			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFontId ("Main"); ControllerSoundsVolume.SetTintColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.HideIfVisible();}
+			ControllerSoundsVolume = d.GetFirstGroup().AddSlider ("ControllerSoundsVol", "MWIN_TEXBUT_DEFAULT", "", 405, 10, 225, 35);
+			if (ControllerSoundsVolume != null) { ControllerSoundsVolume.SetEnabled(true); ControllerSoundsVolume.SetFont ("Main"); ControllerSoundsVolume.SetColour (1, 1, 1, 0.7f); ControllerSoundsVolume.SetScale (1,1); ControllerSoundsVolume.SetAlignment (HorizontalAlignment.Center); ControllerSoundsVolume.Hide();}
 			else z = false;
 
 			if (!z){ Log2.Error ("Could not add button(s) to window"); return false; }

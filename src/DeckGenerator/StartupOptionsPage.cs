@@ -258,11 +258,11 @@ public class StartupOptionsPage : Core.ScreenElement
       HasHideButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      FontName = "MWIN_FONT_DEFAULT",
-      IconName = null,
+      Font = "MWIN_FONT_DEFAULT",
+      Title = null,
       HideButtonText = null,
       ExtraButtonText = null,
-      TitleToken = null,
+      TitleKey = null,
       HideTexture = null,
       ExtraTexture = null,
       HideButtonToken = null,
@@ -308,10 +308,10 @@ public class StartupOptionsPage : Core.ScreenElement
     bool fok = true;
     // Background panel spanning x 101..539 and y 200..255, which contains the row at y 215..237
     // drawn after it.
-    BackButton = mwinw.GetFirstGroup().AddButton("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 101.0F, 200.0F, 438.0F, 55.0F);
+    BackButton = mwinw.GetFirstGroup().AddControl("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 101.0F, 200.0F, 438.0F, 55.0F);
     if (BackButton != null) {
-      BackButton.SetFontId("Main");
-      BackButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      BackButton.SetFont("Main");
+      BackButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       BackButton.SetScale(1.0F, 1.0F);
       BackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
@@ -319,31 +319,31 @@ public class StartupOptionsPage : Core.ScreenElement
     }
     // Label spans 108.6..381.6 and is right-aligned so its text ends next to the toggle at x=385.
     // The literal text is what shows until the text key resolves.
-    AlwaysStartText = mwinw.GetFirstGroup().AddButton("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 108.6F, 215.0F, 273.0F, 22.0F);
+    AlwaysStartText = mwinw.GetFirstGroup().AddControl("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 108.6F, 215.0F, 273.0F, 22.0F);
     if (AlwaysStartText != null) {
-      AlwaysStartText.SetFontId("Main");
-      AlwaysStartText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartText.SetFont("Main");
+      AlwaysStartText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartText.SetScale(1.0F, 1.0F);
       AlwaysStartText.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
-      AlwaysStartText.LookupText("Startup_AlwaysStartText");
+      AlwaysStartText.SetTextKey("Startup_AlwaysStartText");
     } else {
       fok = false;
     }
     // Toggle spans 385..502. Its label is a single space rather than empty.
-    AlwaysStartButton = mwinw.GetFirstGroup().AddButton("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 385.0F, 215.0F, 117.0F, 22.0F);
+    AlwaysStartButton = mwinw.GetFirstGroup().AddControl("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 385.0F, 215.0F, 117.0F, 22.0F);
     if (AlwaysStartButton != null) {
-      AlwaysStartButton.SetFontId("Main");
-      AlwaysStartButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartButton.SetFont("Main");
+      AlwaysStartButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartButton.SetScale(1.0F, 1.0F);
       AlwaysStartButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
     // The "?" info button spans 508..529, which keeps it inside the panel's right edge at 539.
-    AlwaysStartInfo = mwinw.GetFirstGroup().AddButton("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 508.0F, 215.0F, 21.0F, 22.0F);
+    AlwaysStartInfo = mwinw.GetFirstGroup().AddControl("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 508.0F, 215.0F, 21.0F, 22.0F);
     if (AlwaysStartInfo != null) {
-      AlwaysStartInfo.SetFontId("Main");
-      AlwaysStartInfo.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartInfo.SetFont("Main");
+      AlwaysStartInfo.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartInfo.SetScale(1.0F, 1.0F);
       AlwaysStartInfo.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
@@ -378,11 +378,11 @@ public class StartupOptionsPage : Core.ScreenElement
       HasHideButton = true,
       BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
       BorderTexture = "MWIN_TEXBUT_DEFAULT",
-      FontName = "Main",
-      IconName = "Startup Options",
+      Font = "Main",
+      Title = "Startup Options",
       HideButtonText = "Back",
       ExtraButtonText = null,
-      TitleToken = "Options_StartupTitle",
+      TitleKey = "Options_StartupTitle",
       HideTexture = "MWIN_TEXBUT_DEFAULT",
       ExtraTexture = null,
       HideButtonToken = "Common_ButtonGoBack",
@@ -420,33 +420,33 @@ public class StartupOptionsPage : Core.ScreenElement
     }
     bool fok = true;
     // Label 36.15..603.84 is centred in the 640 width, with about 36 on each side.
-    AlwaysStartText = mwinw.GetFirstGroup().AddButton("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 36.15F, 20.0F, 567.69F, 20.0F);
+    AlwaysStartText = mwinw.GetFirstGroup().AddControl("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 36.15F, 20.0F, 567.69F, 20.0F);
     if (AlwaysStartText != null) {
-      AlwaysStartText.SetFontId("Main");
-      AlwaysStartText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartText.SetFont("Main");
+      AlwaysStartText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartText.SetScale(1.0F, 1.0F);
       AlwaysStartText.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-      AlwaysStartText.LookupText("Startup_AlwaysStartText");
+      AlwaysStartText.SetTextKey("Startup_AlwaysStartText");
     } else {
       fok = false;
     }
-    AlwaysStartButton = mwinw.GetFirstGroup().AddButton("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 180.0F, 50.0F, 280.78F, 45.0F);
+    AlwaysStartButton = mwinw.GetFirstGroup().AddControl("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 180.0F, 50.0F, 280.78F, 45.0F);
     if (AlwaysStartButton != null) {
       // Word wrap lets the toggle's text break inside its 45-high box.
-      AlwaysStartButton.SetAutoScale(true);
-      AlwaysStartButton.SetFontId("Main");
-      AlwaysStartButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartButton.SetAutoFit(true);
+      AlwaysStartButton.SetFont("Main");
+      AlwaysStartButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartButton.SetScale(1.0F, 1.0F);
       AlwaysStartButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
     // Info button 519.13..580.83 sits right of the toggle, which ends at 460.78.
-    AlwaysStartInfo = mwinw.GetFirstGroup().AddButton("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 519.13F, 50.0F, 61.7F, 45.0F);
+    AlwaysStartInfo = mwinw.GetFirstGroup().AddControl("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 519.13F, 50.0F, 61.7F, 45.0F);
     if (AlwaysStartInfo != null) {
-      AlwaysStartInfo.SetAutoScale(true);
-      AlwaysStartInfo.SetFontId("Main");
-      AlwaysStartInfo.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartInfo.SetAutoFit(true);
+      AlwaysStartInfo.SetFont("Main");
+      AlwaysStartInfo.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartInfo.SetScale(1.0F, 1.0F);
       AlwaysStartInfo.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
@@ -477,11 +477,11 @@ public class StartupOptionsPage : Core.ScreenElement
       HasHideButton = true,
       BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
       BorderTexture = "MWIN_TEXBUT_DEFAULT",
-      FontName = "Main",
-      IconName = "Startup Options",
+      Font = "Main",
+      Title = "Startup Options",
       HideButtonText = "Back",
       ExtraButtonText = null,
-      TitleToken = "Options_StartupTitle",
+      TitleKey = "Options_StartupTitle",
       HideTexture = "MWIN_TEXBUT_DEFAULT",
       ExtraTexture = null,
       HideButtonToken = "Common_ButtonGoBack",
@@ -517,29 +517,29 @@ public class StartupOptionsPage : Core.ScreenElement
       return false;
     }
     bool fok = true;
-    AlwaysStartText = mwinw.GetFirstGroup().AddButton("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 36.15F, 25.0F, 567.69F, 35.0F);
+    AlwaysStartText = mwinw.GetFirstGroup().AddControl("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 36.15F, 25.0F, 567.69F, 35.0F);
     if (AlwaysStartText != null) {
-      AlwaysStartText.SetFontId("Main");
-      AlwaysStartText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartText.SetFont("Main");
+      AlwaysStartText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartText.SetScale(1.0F, 1.0F);
       AlwaysStartText.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-      AlwaysStartText.LookupText("Startup_AlwaysStartText");
+      AlwaysStartText.SetTextKey("Startup_AlwaysStartText");
     } else {
       fok = false;
     }
-    AlwaysStartButton = mwinw.GetFirstGroup().AddButton("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 180.0F, 65.0F, 280.78F, 65.0F);
+    AlwaysStartButton = mwinw.GetFirstGroup().AddControl("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 180.0F, 65.0F, 280.78F, 65.0F);
     if (AlwaysStartButton != null) {
-      AlwaysStartButton.SetFontId("Main");
-      AlwaysStartButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartButton.SetFont("Main");
+      AlwaysStartButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartButton.SetScale(1.0F, 1.0F);
       AlwaysStartButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
-    AlwaysStartInfo = mwinw.GetFirstGroup().AddButton("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 519.13F, 65.0F, 61.7F, 65.0F);
+    AlwaysStartInfo = mwinw.GetFirstGroup().AddControl("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 519.13F, 65.0F, 61.7F, 65.0F);
     if (AlwaysStartInfo != null) {
-      AlwaysStartInfo.SetFontId("Main");
-      AlwaysStartInfo.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartInfo.SetFont("Main");
+      AlwaysStartInfo.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartInfo.SetScale(1.0F, 1.0F);
       AlwaysStartInfo.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
@@ -571,11 +571,11 @@ public class StartupOptionsPage : Core.ScreenElement
       HasHideButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      FontName = "MWIN_FONT_DEFAULT",
-      IconName = null,
+      Font = "MWIN_FONT_DEFAULT",
+      Title = null,
       HideButtonText = null,
       ExtraButtonText = null,
-      TitleToken = null,
+      TitleKey = null,
       HideTexture = null,
       ExtraTexture = null,
       HideButtonToken = null,
@@ -612,10 +612,10 @@ public class StartupOptionsPage : Core.ScreenElement
     }
     bool fok = true;
     // Panel spans x 25..610 and y 30..85. The later SetScale(1.8, 2.3) enlarges how it is drawn.
-    BackButton = mwinw.GetFirstGroup().AddButton("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 25.0F, 30.0F, 585.0F, 55.0F);
+    BackButton = mwinw.GetFirstGroup().AddControl("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 25.0F, 30.0F, 585.0F, 55.0F);
     if (BackButton != null) {
-      BackButton.SetFontId("Main");
-      BackButton.SetTintColour(1.0F, 1.0F, 1.0F, 1.0F);
+      BackButton.SetFont("Main");
+      BackButton.SetColour(1.0F, 1.0F, 1.0F, 1.0F);
       BackButton.SetScale(1.8F, 2.3F);
       BackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
@@ -623,29 +623,29 @@ public class StartupOptionsPage : Core.ScreenElement
     }
     // Label 30..365 is right-aligned up to the toggle at 380. The toggle ends at 525.16 and the
     // info button sits at 555..594.56.
-    AlwaysStartText = mwinw.GetFirstGroup().AddButton("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 30.0F, 45.0F, 335.0F, 25.0F);
+    AlwaysStartText = mwinw.GetFirstGroup().AddControl("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 30.0F, 45.0F, 335.0F, 25.0F);
     if (AlwaysStartText != null) {
-      AlwaysStartText.SetFontId("Main");
-      AlwaysStartText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartText.SetFont("Main");
+      AlwaysStartText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartText.SetScale(1.0F, 1.0F);
       AlwaysStartText.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
-      AlwaysStartText.LookupText("Startup_AlwaysStartText");
+      AlwaysStartText.SetTextKey("Startup_AlwaysStartText");
     } else {
       fok = false;
     }
-    AlwaysStartButton = mwinw.GetFirstGroup().AddButton("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 380.0F, 45.0F, 145.16F, 25.0F);
+    AlwaysStartButton = mwinw.GetFirstGroup().AddControl("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 380.0F, 45.0F, 145.16F, 25.0F);
     if (AlwaysStartButton != null) {
-      AlwaysStartButton.SetFontId("Main");
-      AlwaysStartButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartButton.SetFont("Main");
+      AlwaysStartButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartButton.SetScale(1.0F, 1.0F);
       AlwaysStartButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
-    AlwaysStartInfo = mwinw.GetFirstGroup().AddButton("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 555.0F, 45.0F, 39.56F, 25.0F);
+    AlwaysStartInfo = mwinw.GetFirstGroup().AddControl("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 555.0F, 45.0F, 39.56F, 25.0F);
     if (AlwaysStartInfo != null) {
-      AlwaysStartInfo.SetFontId("Main");
-      AlwaysStartInfo.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartInfo.SetFont("Main");
+      AlwaysStartInfo.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartInfo.SetScale(1.0F, 1.0F);
       AlwaysStartInfo.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
@@ -677,11 +677,11 @@ public class StartupOptionsPage : Core.ScreenElement
       HasHideButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      FontName = "MWIN_FONT_DEFAULT",
-      IconName = null,
+      Font = "MWIN_FONT_DEFAULT",
+      Title = null,
       HideButtonText = null,
       ExtraButtonText = null,
-      TitleToken = null,
+      TitleKey = null,
       HideTexture = null,
       ExtraTexture = null,
       HideButtonToken = null,
@@ -718,42 +718,42 @@ public class StartupOptionsPage : Core.ScreenElement
       return false;
     }
     bool fok = true;
-    BackButton = mwinw.GetFirstGroup().AddButton("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 55.0F, 35.0F, 530.0F, 65.0F);
+    BackButton = mwinw.GetFirstGroup().AddControl("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 55.0F, 35.0F, 530.0F, 65.0F);
     if (BackButton != null) {
-      BackButton.SetFontId("Main");
-      BackButton.SetTintColour(1.0F, 1.0F, 1.0F, 1.0F);
+      BackButton.SetFont("Main");
+      BackButton.SetColour(1.0F, 1.0F, 1.0F, 1.0F);
       BackButton.SetScale(1.8F, 2.3F);
       BackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
     // Label 65..355 is right-aligned. The toggle spans 365..510.16 and the info button 535..570.
-    AlwaysStartText = mwinw.GetFirstGroup().AddButton("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 65.0F, 50.0F, 290.0F, 35.0F);
+    AlwaysStartText = mwinw.GetFirstGroup().AddControl("AlwaysStartText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Always Start With Current Player", 65.0F, 50.0F, 290.0F, 35.0F);
     if (AlwaysStartText != null) {
-      AlwaysStartText.SetAutoScale(true);
-      AlwaysStartText.SetFontId("Main");
-      AlwaysStartText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartText.SetAutoFit(true);
+      AlwaysStartText.SetFont("Main");
+      AlwaysStartText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartText.SetScale(1.0F, 1.0F);
       AlwaysStartText.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
-      AlwaysStartText.LookupText("Startup_AlwaysStartText");
+      AlwaysStartText.SetTextKey("Startup_AlwaysStartText");
     } else {
       fok = false;
     }
-    AlwaysStartButton = mwinw.GetFirstGroup().AddButton("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 365.0F, 50.0F, 145.16F, 35.0F);
+    AlwaysStartButton = mwinw.GetFirstGroup().AddControl("AlwaysStart", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 365.0F, 50.0F, 145.16F, 35.0F);
     if (AlwaysStartButton != null) {
-      AlwaysStartButton.SetAutoScale(true);
-      AlwaysStartButton.SetFontId("Main");
-      AlwaysStartButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartButton.SetAutoFit(true);
+      AlwaysStartButton.SetFont("Main");
+      AlwaysStartButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartButton.SetScale(1.0F, 1.0F);
       AlwaysStartButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
-    AlwaysStartInfo = mwinw.GetFirstGroup().AddButton("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535.0F, 50.0F, 35.0F, 35.0F);
+    AlwaysStartInfo = mwinw.GetFirstGroup().AddControl("AlwaysStartInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535.0F, 50.0F, 35.0F, 35.0F);
     if (AlwaysStartInfo != null) {
-      AlwaysStartInfo.SetAutoScale(true);
-      AlwaysStartInfo.SetFontId("Main");
-      AlwaysStartInfo.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AlwaysStartInfo.SetAutoFit(true);
+      AlwaysStartInfo.SetFont("Main");
+      AlwaysStartInfo.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AlwaysStartInfo.SetScale(1.0F, 1.0F);
       AlwaysStartInfo.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {

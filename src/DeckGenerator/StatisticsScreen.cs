@@ -350,11 +350,11 @@ namespace DeckGenerator
                 HideTexture = null,
                 ExtraTexture = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
-                IconName = null,
+                Font = "MWIN_FONT_DEFAULT",
+                Title = null,
                 HideButtonText = null,
                 ExtraButtonText = null,
-                TitleToken = null,
+                TitleKey = null,
                 HideButtonToken = null,
                 ExtraButtonToken = null
             };
@@ -414,11 +414,11 @@ namespace DeckGenerator
             bool error = false;
 
             // Temp background
-            BackgroundPanel = window_in.GetFirstGroup().AddButton("TempBg", Control.ControlKind.Text2, "Back2", "", (float)215.0F, (float)105.0F, (float)410.0F, (float)320.0F);
+            BackgroundPanel = window_in.GetFirstGroup().AddControl("TempBg", Control.ControlKind.Text2, "Back2", "", (float)215.0F, (float)105.0F, (float)410.0F, (float)320.0F);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFontId("Main");
-                BackgroundPanel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                BackgroundPanel.SetFont("Main");
+                BackgroundPanel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 BackgroundPanel.SetScale(1.0F, 1.0F);
                 BackgroundPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -426,24 +426,24 @@ namespace DeckGenerator
                 error = true;
 
             // Won/Lost text
-            WonLostLabel = window_in.GetFirstGroup().AddButton("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", 228.56F, 112.0F, 303.0F, 23.0F);
+            WonLostLabel = window_in.GetFirstGroup().AddControl("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", 228.56F, 112.0F, 303.0F, 23.0F);
             if (WonLostLabel != null)
             {
-                WonLostLabel.SetFontId("Main");
-                WonLostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WonLostLabel.SetFont("Main");
+                WonLostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WonLostLabel.SetScale(1.0F, 1.0F);
                 WonLostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                WonLostLabel.LookupText("Stats_WonLostText");
+                WonLostLabel.SetTextKey("Stats_WonLostText");
             }
             else
                 error = true;
 
             // Pie background
-            PieBackground = window_in.GetFirstGroup().AddButton("PieBg", Control.ControlKind.Text2, "Black", "", (float)228.56F, (float)135.0F, (float)382.4F, (float)86.0F);
+            PieBackground = window_in.GetFirstGroup().AddControl("PieBg", Control.ControlKind.Text2, "Black", "", (float)228.56F, (float)135.0F, (float)382.4F, (float)86.0F);
             if (PieBackground != null)
             {
-                PieBackground.SetFontId("Main");
-                PieBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                PieBackground.SetFont("Main");
+                PieBackground.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 PieBackground.SetScale(1.0F, 1.0F);
                 PieBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -451,11 +451,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win/Loss pie
-            WonLostPieChart = window_in.GetFirstGroup().AddButton("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)288.0F, (float)149.0F, (float)61.0F, (float)58.0F);
+            WonLostPieChart = window_in.GetFirstGroup().AddControl("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)288.0F, (float)149.0F, (float)61.0F, (float)58.0F);
             if (WonLostPieChart != null)
             {
-                WonLostPieChart.SetFontId("Main");
-                WonLostPieChart.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WonLostPieChart.SetFont("Main");
+                WonLostPieChart.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WonLostPieChart.SetScale(1.0F, 1.0F);
                 WonLostPieChart.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -463,11 +463,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won colour box
-            WonColorSwatch = window_in.GetFirstGroup().AddButton("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)375.0F, (float)150.0F, (float)21.0F, (float)15.0F);
+            WonColorSwatch = window_in.GetFirstGroup().AddControl("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)375.0F, (float)150.0F, (float)21.0F, (float)15.0F);
             if (WonColorSwatch != null)
             {
-                WonColorSwatch.SetFontId("Main");
-                WonColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WonColorSwatch.SetFont("Main");
+                WonColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WonColorSwatch.SetScale(1.0F, 1.0F);
                 WonColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -475,11 +475,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost colour box
-            LostColorSwatch = window_in.GetFirstGroup().AddButton("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)375.0F, (float)167.0F, (float)21.0F, (float)15.0F);
+            LostColorSwatch = window_in.GetFirstGroup().AddControl("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)375.0F, (float)167.0F, (float)21.0F, (float)15.0F);
             if (LostColorSwatch != null)
             {
-                LostColorSwatch.SetFontId("Main");
-                LostColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                LostColorSwatch.SetFont("Main");
+                LostColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 LostColorSwatch.SetScale(1.0F, 1.0F);
                 LostColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -487,24 +487,24 @@ namespace DeckGenerator
                 error = true;
 
             // Won text
-            WonLabel = window_in.GetFirstGroup().AddButton("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)370.0F, (float)150.0F, (float)75.0F, (float)15.0F);
+            WonLabel = window_in.GetFirstGroup().AddControl("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)370.0F, (float)150.0F, (float)75.0F, (float)15.0F);
             if (WonLabel != null)
             {
-                WonLabel.SetFontId("Main");
-                WonLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WonLabel.SetFont("Main");
+                WonLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WonLabel.SetScale(1.0F, 1.0F);
                 WonLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLabel.LookupText("Stats_WonText");
+                WonLabel.SetTextKey("Stats_WonText");
             }
             else
                 error = true;
 
             // Won number
-            WonCount = window_in.GetFirstGroup().AddButton("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)443.0F, (float)150.0F, (float)47.0F, (float)15.0F);
+            WonCount = window_in.GetFirstGroup().AddControl("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)443.0F, (float)150.0F, (float)47.0F, (float)15.0F);
             if (WonCount != null)
             {
-                WonCount.SetFontId("Main");
-                WonCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WonCount.SetFont("Main");
+                WonCount.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WonCount.SetScale(1.0F, 1.0F);
                 WonCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -512,11 +512,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won percentage
-            WonPercent = window_in.GetFirstGroup().AddButton("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)498.0F, (float)150.0F, (float)55.0F, (float)15.0F);
+            WonPercent = window_in.GetFirstGroup().AddControl("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)498.0F, (float)150.0F, (float)55.0F, (float)15.0F);
             if (WonPercent != null)
             {
-                WonPercent.SetFontId("Main");
-                WonPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WonPercent.SetFont("Main");
+                WonPercent.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WonPercent.SetScale(1.0F, 1.0F);
                 WonPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -524,24 +524,24 @@ namespace DeckGenerator
                 error = true;
 
             // Lost text
-            LostLabel = window_in.GetFirstGroup().AddButton("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)370.0F, (float)168.0F, (float)75.0F, (float)15.0F);
+            LostLabel = window_in.GetFirstGroup().AddControl("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)370.0F, (float)168.0F, (float)75.0F, (float)15.0F);
             if (LostLabel != null)
             {
-                LostLabel.SetFontId("Main");
-                LostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                LostLabel.SetFont("Main");
+                LostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 LostLabel.SetScale(1.0F, 1.0F);
                 LostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                LostLabel.LookupText("Stats_LostText");
+                LostLabel.SetTextKey("Stats_LostText");
             }
             else
                 error = true;
 
             // Lost number
-            LostCount = window_in.GetFirstGroup().AddButton("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)443.0F, (float)168.0F, (float)47.0F, (float)15.0F);
+            LostCount = window_in.GetFirstGroup().AddControl("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)443.0F, (float)168.0F, (float)47.0F, (float)15.0F);
             if (LostCount != null)
             {
-                LostCount.SetFontId("Main");
-                LostCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                LostCount.SetFont("Main");
+                LostCount.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 LostCount.SetScale(1.0F, 1.0F);
                 LostCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -549,11 +549,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost percentage
-            LostPercent = window_in.GetFirstGroup().AddButton("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)498.0F, (float)168.0F, (float)55.0F, (float)15.0F);
+            LostPercent = window_in.GetFirstGroup().AddControl("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)498.0F, (float)168.0F, (float)55.0F, (float)15.0F);
             if (LostPercent != null)
             {
-                LostPercent.SetFontId("Main");
-                LostPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                LostPercent.SetFont("Main");
+                LostPercent.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 LostPercent.SetScale(1.0F, 1.0F);
                 LostPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -561,11 +561,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win lost divider
-            WinLostDivider = window_in.GetFirstGroup().AddButton("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)376.0F, (float)186.0F, (float)117.0F, (float)2.0F);
+            WinLostDivider = window_in.GetFirstGroup().AddControl("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)376.0F, (float)186.0F, (float)117.0F, (float)2.0F);
             if (WinLostDivider != null)
             {
-                WinLostDivider.SetFontId("Main");
-                WinLostDivider.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WinLostDivider.SetFont("Main");
+                WinLostDivider.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WinLostDivider.SetScale(1.0F, 1.0F);
                 WinLostDivider.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -573,24 +573,24 @@ namespace DeckGenerator
                 error = true;
 
             // Total text
-            TotalLabel = window_in.GetFirstGroup().AddButton("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)399.0F, (float)192.0F, (float)47.0F, (float)15.0F);
+            TotalLabel = window_in.GetFirstGroup().AddControl("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)399.0F, (float)192.0F, (float)47.0F, (float)15.0F);
             if (TotalLabel != null)
             {
-                TotalLabel.SetFontId("Main");
-                TotalLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                TotalLabel.SetFont("Main");
+                TotalLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 TotalLabel.SetScale(1.0F, 1.0F);
                 TotalLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                TotalLabel.LookupText("Stats_TotalText");
+                TotalLabel.SetTextKey("Stats_TotalText");
             }
             else
                 error = true;
 
             // Total number
-            TotalCount = window_in.GetFirstGroup().AddButton("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)443.0F, (float)192.0F, (float)47.0F, (float)15.0F);
+            TotalCount = window_in.GetFirstGroup().AddControl("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)443.0F, (float)192.0F, (float)47.0F, (float)15.0F);
             if (TotalCount != null)
             {
-                TotalCount.SetFontId("Main");
-                TotalCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                TotalCount.SetFont("Main");
+                TotalCount.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 TotalCount.SetScale(1.0F, 1.0F);
                 TotalCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -598,11 +598,11 @@ namespace DeckGenerator
                 error = true;
 
             // Pie stats button
-            PieSetBox = window_in.GetFirstGroup().AddButton("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)228.56F, (float)221.0F, (float)382.4F, (float)21.0F);
+            PieSetBox = window_in.GetFirstGroup().AddControl("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)228.56F, (float)221.0F, (float)382.4F, (float)21.0F);
             if (PieSetBox != null)
             {
-                PieSetBox.SetFontId("Main");
-                PieSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieSetBox.SetFont("Main");
+                PieSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieSetBox.SetScale(0.9F, 0.9F);
                 PieSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -610,24 +610,24 @@ namespace DeckGenerator
                 error = true;
 
             // Wins/losses graph history text
-            WonLostHistoryLabel = window_in.GetFirstGroup().AddButton("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)228.56F, (float)266.0F, (float)260.0F, (float)23.0F);
+            WonLostHistoryLabel = window_in.GetFirstGroup().AddControl("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)228.56F, (float)266.0F, (float)260.0F, (float)23.0F);
             if (WonLostHistoryLabel != null)
             {
-                WonLostHistoryLabel.SetFontId("Main");
-                WonLostHistoryLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                WonLostHistoryLabel.SetFont("Main");
+                WonLostHistoryLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 WonLostHistoryLabel.SetScale(1.0F, 1.0F);
                 WonLostHistoryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                WonLostHistoryLabel.LookupText("Stats_WonLostHistoryText");
+                WonLostHistoryLabel.SetTextKey("Stats_WonLostHistoryText");
             }
             else
                 error = true;
 
             // Graph background
-            GraphBackground = window_in.GetFirstGroup().AddButton("GraphBg", Control.ControlKind.Text2, "Black", "", (float)228.56F, (float)289.0F, (float)382.4F, (float)103.0F);
+            GraphBackground = window_in.GetFirstGroup().AddControl("GraphBg", Control.ControlKind.Text2, "Black", "", (float)228.56F, (float)289.0F, (float)382.4F, (float)103.0F);
             if (GraphBackground != null)
             {
-                GraphBackground.SetFontId("Main");
-                GraphBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                GraphBackground.SetFont("Main");
+                GraphBackground.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 GraphBackground.SetScale(1.0F, 1.0F);
                 GraphBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -635,11 +635,11 @@ namespace DeckGenerator
                 error = true;
 
             // Graph
-            GraphWidget = window_in.GetFirstGroup().AddFooterButton("Graph", "MWIN_TEXBUT_NONE", 288.96F, 300.0F, 282.02F, 63.0F);
+            GraphWidget = window_in.GetFirstGroup().AddGraph("Graph", "MWIN_TEXBUT_NONE", 288.96F, 300.0F, 282.02F, 63.0F);
             if (GraphWidget != null)
             {
-                GraphWidget.SetFontId("Main");
-                GraphWidget.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphWidget.SetFont("Main");
+                GraphWidget.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphWidget.SetScale(0.9F, 0.9F);
                 GraphWidget.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -647,11 +647,11 @@ namespace DeckGenerator
                 error = true;
 
             // Graph stats button
-            GraphSetBox = window_in.GetFirstGroup().AddButton("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)228.56F, (float)392.0F, (float)382.4F, (float)21.0F);
+            GraphSetBox = window_in.GetFirstGroup().AddControl("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)228.56F, (float)392.0F, (float)382.4F, (float)21.0F);
             if (GraphSetBox != null)
             {
-                GraphSetBox.SetFontId("Main");
-                GraphSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphSetBox.SetFont("Main");
+                GraphSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphSetBox.SetScale(0.9F, 0.9F);
                 GraphSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -659,66 +659,66 @@ namespace DeckGenerator
                 error = true;
 
             // Reset button
-            ResetButton = window_in.GetFirstGroup().AddButton("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)565.96F, (float)113.87F, (float)45.0F, (float)19.0F);
+            ResetButton = window_in.GetFirstGroup().AddControl("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)565.96F, (float)113.87F, (float)45.0F, (float)19.0F);
             if (ResetButton != null)
             {
-                ResetButton.SetFontId("Main");
-                ResetButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ResetButton.SetFont("Main");
+                ResetButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ResetButton.SetScale(0.75F, 0.9F);
                 ResetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                ResetButton.LookupText("Stats_Reset");
+                ResetButton.SetTextKey("Stats_Reset");
             }
             else
                 error = true;
 
             // Pie no data text
-            PieNoDataLabel = window_in.GetFirstGroup().AddButton("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)356.78F, (float)165.8F, (float)126.0F, (float)25.0F);
+            PieNoDataLabel = window_in.GetFirstGroup().AddControl("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)356.78F, (float)165.8F, (float)126.0F, (float)25.0F);
             if (PieNoDataLabel != null)
             {
-                PieNoDataLabel.SetFontId("Main");
-                PieNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                PieNoDataLabel.SetFont("Main");
+                PieNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 PieNoDataLabel.SetScale(1.0F, 1.0F);
                 PieNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PieNoDataLabel.LookupText("Stats_PieNoDataText");
+                PieNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph no data text
-            GraphNoDataLabel = window_in.GetFirstGroup().AddButton("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)356.73F, (float)329.46F, (float)126.0F, (float)21.0F);
+            GraphNoDataLabel = window_in.GetFirstGroup().AddControl("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)356.73F, (float)329.46F, (float)126.0F, (float)21.0F);
             if (GraphNoDataLabel != null)
             {
-                GraphNoDataLabel.SetFontId("Main");
-                GraphNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                GraphNoDataLabel.SetFont("Main");
+                GraphNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 GraphNoDataLabel.SetScale(1.0F, 1.0F);
                 GraphNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphNoDataLabel.LookupText("Stats_GraphNoDataText");
+                GraphNoDataLabel.SetTextKey("Stats_GraphNoDataText");
             }
             else
                 error = true;
 
             // Graph Percs
-            GraphPercentButton = window_in.GetFirstGroup().AddButton("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)495.0F, (float)267.0F, (float)50.0F, (float)19.0F);
+            GraphPercentButton = window_in.GetFirstGroup().AddControl("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)495.0F, (float)267.0F, (float)50.0F, (float)19.0F);
             if (GraphPercentButton != null)
             {
-                GraphPercentButton.SetFontId("Main");
-                GraphPercentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphPercentButton.SetFont("Main");
+                GraphPercentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphPercentButton.SetScale(0.75F, 0.9F);
                 GraphPercentButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphPercentButton.LookupText("Stats_GraphPercs");
+                GraphPercentButton.SetTextKey("Stats_GraphPercs");
             }
             else
                 error = true;
 
             // Graph times
-            GraphTimesButton = window_in.GetFirstGroup().AddButton("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)560.96F, (float)267.0F, (float)50.0F, (float)19.0F);
+            GraphTimesButton = window_in.GetFirstGroup().AddControl("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)560.96F, (float)267.0F, (float)50.0F, (float)19.0F);
             if (GraphTimesButton != null)
             {
-                GraphTimesButton.SetFontId("Main");
-                GraphTimesButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphTimesButton.SetFont("Main");
+                GraphTimesButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphTimesButton.SetScale(0.75F, 0.9F);
                 GraphTimesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphTimesButton.LookupText("Stats_GraphTimes");
+                GraphTimesButton.SetTextKey("Stats_GraphTimes");
             }
             else
                 error = true;
@@ -754,11 +754,11 @@ namespace DeckGenerator
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "%1 Statistics",
+                Font = "Main",
+                Title = "%1 Statistics",
                 HideButtonText = "Back",
                 ExtraButtonText = "Reset",
-                TitleToken = "Stats_GamesStatistics",
+                TitleKey = "Stats_GamesStatistics",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Stats_Reset"
             };
@@ -813,50 +813,50 @@ namespace DeckGenerator
             bool error = false;
 
             // Title text
-            TitleLabel = window_in.GetFirstGroup().AddButton("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)20.0F, (float)15.0F , (float)199.92F, (float)36.19F);
+            TitleLabel = window_in.GetFirstGroup().AddControl("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)20.0F, (float)15.0F , (float)199.92F, (float)36.19F);
             if (TitleLabel != null)
             {
-                TitleLabel.SetFontId("Main");
-                TitleLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                TitleLabel.SetFont("Main");
+                TitleLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 TitleLabel.SetScale(1.3F, 1.3F);
                 TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                TitleLabel.HideIfVisible();
+                TitleLabel.Hide();
             }
             else
                 error = true;
 
             // Window
-            Background = window_in.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", (float)20.0F, (float)15.0F, (float)199.92F, (float)36.19F);
+            Background = window_in.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", (float)20.0F, (float)15.0F, (float)199.92F, (float)36.19F);
             if (Background != null)
             {
-                Background.SetFontId("Main");
-                Background.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                Background.SetFont("Main");
+                Background.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 Background.SetScale(1.0F, 1.0F);
                 Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                Background.HideIfVisible();
+                Background.Hide();
             }
             else
                 error = true;
 
             // Won/Lost text
-            WonLostLabel = window_in.GetFirstGroup().AddButton("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)18.0F, (float)505.71F, (float)20.0F);
+            WonLostLabel = window_in.GetFirstGroup().AddControl("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)18.0F, (float)505.71F, (float)20.0F);
             if (WonLostLabel != null)
             {
-                WonLostLabel.SetFontId("Main");
-                WonLostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostLabel.SetFont("Main");
+                WonLostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostLabel.SetScale(0.9F, 0.9F);
                 WonLostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostLabel.LookupText("Stats_WonLostText");
+                WonLostLabel.SetTextKey("Stats_WonLostText");
             }
             else
                 error = true;
 
             // Pie background
-            PieBackground = window_in.GetFirstGroup().AddButton("PieBg", Control.ControlKind.Text2, "Black", "", (float)35.0F, (float)40.0F, (float)570.0F, (float)107.27F);
+            PieBackground = window_in.GetFirstGroup().AddControl("PieBg", Control.ControlKind.Text2, "Black", "", (float)35.0F, (float)40.0F, (float)570.0F, (float)107.27F);
             if (PieBackground != null)
             {
-                PieBackground.SetFontId("Main");
-                PieBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieBackground.SetFont("Main");
+                PieBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieBackground.SetScale(0.9F, 0.9F);
                 PieBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -864,11 +864,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win/Loss pie
-            WonLostPieChart = window_in.GetFirstGroup().AddButton("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)45.0F, (float)50.0F, (float)160.0F, (float)89.0F);
+            WonLostPieChart = window_in.GetFirstGroup().AddControl("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)45.0F, (float)50.0F, (float)160.0F, (float)89.0F);
             if (WonLostPieChart != null)
             {
-                WonLostPieChart.SetFontId("Main");
-                WonLostPieChart.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostPieChart.SetFont("Main");
+                WonLostPieChart.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostPieChart.SetScale(0.9F, 0.9F);
                 WonLostPieChart.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -876,11 +876,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won colour box
-            WonColorSwatch = window_in.GetFirstGroup().AddButton("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)55.0F, (float)27.33F, (float)23.0F);
+            WonColorSwatch = window_in.GetFirstGroup().AddControl("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)55.0F, (float)27.33F, (float)23.0F);
             if (WonColorSwatch != null)
             {
-                WonColorSwatch.SetFontId("Main");
-                WonColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonColorSwatch.SetFont("Main");
+                WonColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonColorSwatch.SetScale(0.9F, 0.9F);
                 WonColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -888,11 +888,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost colour box
-            LostColorSwatch = window_in.GetFirstGroup().AddButton("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)80.0F, (float)27.33F, (float)23.0F);
+            LostColorSwatch = window_in.GetFirstGroup().AddControl("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)80.0F, (float)27.33F, (float)23.0F);
             if (LostColorSwatch != null)
             {
-                LostColorSwatch.SetFontId("Main");
-                LostColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostColorSwatch.SetFont("Main");
+                LostColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostColorSwatch.SetScale(0.9F, 0.9F);
                 LostColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -900,24 +900,24 @@ namespace DeckGenerator
                 error = true;
 
             // Won text
-            WonLabel = window_in.GetFirstGroup().AddButton("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)55.0F, (float)94.96F, (float)23.0F);
+            WonLabel = window_in.GetFirstGroup().AddControl("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)55.0F, (float)94.96F, (float)23.0F);
             if (WonLabel != null)
             {
-                WonLabel.SetFontId("Main");
-                WonLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLabel.SetFont("Main");
+                WonLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLabel.SetScale(0.9F, 0.9F);
                 WonLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                WonLabel.LookupText("Stats_WonText");
+                WonLabel.SetTextKey("Stats_WonText");
             }
             else
                 error = true;
 
             // Won number
-            WonCount = window_in.GetFirstGroup().AddButton("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)55.0F, (float)76.0F, (float)23.0F);
+            WonCount = window_in.GetFirstGroup().AddControl("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)55.0F, (float)76.0F, (float)23.0F);
             if (WonCount != null)
             {
-                WonCount.SetFontId("Main");
-                WonCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonCount.SetFont("Main");
+                WonCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonCount.SetScale(0.9F, 0.9F);
                 WonCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -925,11 +925,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won percentage
-            WonPercent = window_in.GetFirstGroup().AddButton("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)55.0F, (float)94.0F, (float)23.0F);
+            WonPercent = window_in.GetFirstGroup().AddControl("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)55.0F, (float)94.0F, (float)23.0F);
             if (WonPercent != null)
             {
-                WonPercent.SetFontId("Main");
-                WonPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonPercent.SetFont("Main");
+                WonPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonPercent.SetScale(0.9F, 0.9F);
                 WonPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -937,24 +937,24 @@ namespace DeckGenerator
                 error = true;
 
             // Lost text
-            LostLabel = window_in.GetFirstGroup().AddButton("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)85.0F, (float)94.96F, (float)23.0F);
+            LostLabel = window_in.GetFirstGroup().AddControl("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)85.0F, (float)94.96F, (float)23.0F);
             if (LostLabel != null)
             {
-                LostLabel.SetFontId("Main");
-                LostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostLabel.SetFont("Main");
+                LostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostLabel.SetScale(0.9F, 0.9F);
                 LostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                LostLabel.LookupText("Stats_LostText");
+                LostLabel.SetTextKey("Stats_LostText");
             }
             else
                 error = true;
 
             // Lost number
-            LostCount = window_in.GetFirstGroup().AddButton("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)85.0F, (float)76.0F, (float)23.0F);
+            LostCount = window_in.GetFirstGroup().AddControl("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)85.0F, (float)76.0F, (float)23.0F);
             if (LostCount != null)
             {
-                LostCount.SetFontId("Main");
-                LostCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostCount.SetFont("Main");
+                LostCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostCount.SetScale(0.9F, 0.9F);
                 LostCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -962,11 +962,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost percentage
-            LostPercent = window_in.GetFirstGroup().AddButton("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)85.0F, (float)94.0F, (float)23.0F);
+            LostPercent = window_in.GetFirstGroup().AddControl("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)85.0F, (float)94.0F, (float)23.0F);
             if (LostPercent != null)
             {
-                LostPercent.SetFontId("Main");
-                LostPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostPercent.SetFont("Main");
+                LostPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostPercent.SetScale(0.9F, 0.9F);
                 LostPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -974,11 +974,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win lost divider
-            WinLostDivider = window_in.GetFirstGroup().AddButton("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)110.0F, (float)296.0F, (float)5.0F);
+            WinLostDivider = window_in.GetFirstGroup().AddControl("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)110.0F, (float)296.0F, (float)5.0F);
             if (WinLostDivider != null)
             {
-                WinLostDivider.SetFontId("Main");
-                WinLostDivider.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WinLostDivider.SetFont("Main");
+                WinLostDivider.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WinLostDivider.SetScale(0.9F, 0.9F);
                 WinLostDivider.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -986,24 +986,24 @@ namespace DeckGenerator
                 error = true;
 
             // Total text
-            TotalLabel = window_in.GetFirstGroup().AddButton("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)115.0F, (float)94.96F, (float)23.0F);
+            TotalLabel = window_in.GetFirstGroup().AddControl("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)115.0F, (float)94.96F, (float)23.0F);
             if (TotalLabel != null)
             {
-                TotalLabel.SetFontId("Main");
-                TotalLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalLabel.SetFont("Main");
+                TotalLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalLabel.SetScale(0.9F, 0.9F);
                 TotalLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                TotalLabel.LookupText("Stats_TotalText");
+                TotalLabel.SetTextKey("Stats_TotalText");
             }
             else
                 error = true;
 
             // Total number
-            TotalCount = window_in.GetFirstGroup().AddButton("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)115.0F, (float)76.0F, (float)23.0F);
+            TotalCount = window_in.GetFirstGroup().AddControl("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)115.0F, (float)76.0F, (float)23.0F);
             if (TotalCount != null)
             {
-                TotalCount.SetFontId("Main");
-                TotalCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalCount.SetFont("Main");
+                TotalCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalCount.SetScale(0.9F, 0.9F);
                 TotalCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1011,12 +1011,12 @@ namespace DeckGenerator
                 error = true;
 
             // Pie stats button
-            PieSetBox = window_in.GetFirstGroup().AddButton("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)20.0F, (float)150.0F, (float)600.0F, (float)45.0F);
+            PieSetBox = window_in.GetFirstGroup().AddControl("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)20.0F, (float)150.0F, (float)600.0F, (float)45.0F);
             if (PieSetBox != null)
             {
-                PieSetBox.SetAutoScale(true);
-                PieSetBox.SetFontId("Main");
-                PieSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieSetBox.SetAutoFit(true);
+                PieSetBox.SetFont("Main");
+                PieSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieSetBox.SetScale(0.9F, 0.9F);
                 PieSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1024,24 +1024,24 @@ namespace DeckGenerator
                 error = true;
 
             // Wins/losses graph history text
-            WonLostHistoryLabel = window_in.GetFirstGroup().AddButton("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)66.14F, (float)213.0F, (float)505.71F, (float)20.0F);
+            WonLostHistoryLabel = window_in.GetFirstGroup().AddControl("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)66.14F, (float)213.0F, (float)505.71F, (float)20.0F);
             if (WonLostHistoryLabel != null)
             {
-                WonLostHistoryLabel.SetFontId("Main");
-                WonLostHistoryLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostHistoryLabel.SetFont("Main");
+                WonLostHistoryLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostHistoryLabel.SetScale(0.9F, 0.9F);
                 WonLostHistoryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostHistoryLabel.LookupText("Stats_WonLostHistoryText");
+                WonLostHistoryLabel.SetTextKey("Stats_WonLostHistoryText");
             }
             else
                 error = true;
 
             // Graph background
-            GraphBackground = window_in.GetFirstGroup().AddButton("GraphBg", Control.ControlKind.Text2, "Black", "", (float)15.0F, (float)235.0F, (float)500.0F, (float)120.0F);
+            GraphBackground = window_in.GetFirstGroup().AddControl("GraphBg", Control.ControlKind.Text2, "Black", "", (float)15.0F, (float)235.0F, (float)500.0F, (float)120.0F);
             if (GraphBackground != null)
             {
-                GraphBackground.SetFontId("Main");
-                GraphBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphBackground.SetFont("Main");
+                GraphBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphBackground.SetScale(0.9F, 0.9F);
                 GraphBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1049,11 +1049,11 @@ namespace DeckGenerator
                 error = true;
 
             // Graph
-            GraphWidget = window_in.GetFirstGroup().AddFooterButton("Graph", "MWIN_TEXBUT_NONE", 109.0F, 249.0F, 343.0F, 96.0F);
+            GraphWidget = window_in.GetFirstGroup().AddGraph("Graph", "MWIN_TEXBUT_NONE", 109.0F, 249.0F, 343.0F, 96.0F);
             if (GraphWidget != null)
             {
-                GraphWidget.SetFontId("Main");
-                GraphWidget.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphWidget.SetFont("Main");
+                GraphWidget.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphWidget.SetScale(0.7F, 0.7F);
                 GraphWidget.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1061,12 +1061,12 @@ namespace DeckGenerator
                 error = true;
 
             // Graph stats button
-            GraphSetBox = window_in.GetFirstGroup().AddButton("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)20.0F, (float)360.0F, (float)600.0F, (float)45.0F);
+            GraphSetBox = window_in.GetFirstGroup().AddControl("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)20.0F, (float)360.0F, (float)600.0F, (float)45.0F);
             if (GraphSetBox != null)
             {
-                GraphSetBox.SetAutoScale(true);
-                GraphSetBox.SetFontId("Main");
-                GraphSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphSetBox.SetAutoFit(true);
+                GraphSetBox.SetFont("Main");
+                GraphSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphSetBox.SetScale(0.9F, 0.9F);
                 GraphSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1074,81 +1074,81 @@ namespace DeckGenerator
                 error = true;
 
             // Pie no data text
-            PieNoDataLabel = window_in.GetFirstGroup().AddButton("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)227.0F - 147.0F, (float)279.85F, (float)28.0F);
+            PieNoDataLabel = window_in.GetFirstGroup().AddControl("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)227.0F - 147.0F, (float)279.85F, (float)28.0F);
             if (PieNoDataLabel != null)
             {
-                PieNoDataLabel.SetFontId("Main");
-                PieNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieNoDataLabel.SetFont("Main");
+                PieNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieNoDataLabel.SetScale(0.9F, 0.9F);
                 PieNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PieNoDataLabel.LookupText("Stats_PieNoDataText");
+                PieNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph no data text
-            GraphNoDataLabel = window_in.GetFirstGroup().AddButton("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)115.0F, (float)380.0F - 100.0F, (float)300.0F, (float)28.0F);
+            GraphNoDataLabel = window_in.GetFirstGroup().AddControl("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)115.0F, (float)380.0F - 100.0F, (float)300.0F, (float)28.0F);
             if (GraphNoDataLabel != null)
             {
-                GraphNoDataLabel.SetFontId("Main");
-                GraphNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphNoDataLabel.SetFont("Main");
+                GraphNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphNoDataLabel.SetScale(0.9F, 0.9F);
                 GraphNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphNoDataLabel.LookupText("Stats_PieNoDataText");
+                GraphNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph Percs
-            GraphPercentButton = window_in.GetFirstGroup().AddButton("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)520.0F, (float)235.0F, (float)105.0F, (float)45.0F);
+            GraphPercentButton = window_in.GetFirstGroup().AddControl("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)520.0F, (float)235.0F, (float)105.0F, (float)45.0F);
             if (GraphPercentButton != null)
             {
-                GraphPercentButton.SetAutoScale(true);
-                GraphPercentButton.SetFontId("Main");
-                GraphPercentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphPercentButton.SetAutoFit(true);
+                GraphPercentButton.SetFont("Main");
+                GraphPercentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphPercentButton.SetScale(0.9F, 0.9F);
                 GraphPercentButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphPercentButton.LookupText("Stats_GraphPercs");
+                GraphPercentButton.SetTextKey("Stats_GraphPercs");
             }
             else
                 error = true;
 
             // Graph times
-            GraphTimesButton = window_in.GetFirstGroup().AddButton("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)520.0F, (float)285.0F, (float)105.0F, (float)45.0F);
+            GraphTimesButton = window_in.GetFirstGroup().AddControl("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)520.0F, (float)285.0F, (float)105.0F, (float)45.0F);
             if (GraphTimesButton != null)
             {
-                GraphTimesButton.SetAutoScale(true);
-                GraphTimesButton.SetFontId("Main");
-                GraphTimesButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphTimesButton.SetAutoFit(true);
+                GraphTimesButton.SetFont("Main");
+                GraphTimesButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphTimesButton.SetScale(0.9F, 0.9F);
                 GraphTimesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphTimesButton.LookupText("Stats_GraphTimes");
+                GraphTimesButton.SetTextKey("Stats_GraphTimes");
             }
             else
                 error = true;
 
             // Reset button
-            ResetButton = window_in.GetFirstGroup().AddButton("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)525.0F, (float)15.0F, (float)101.36F, (float)35.66F);
+            ResetButton = window_in.GetFirstGroup().AddControl("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)525.0F, (float)15.0F, (float)101.36F, (float)35.66F);
             if (ResetButton != null)
             {
-                ResetButton.SetFontId("Main");
-                ResetButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ResetButton.SetFont("Main");
+                ResetButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ResetButton.SetScale(0.9F, 0.9F);
                 ResetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                ResetButton.HideIfVisible();
+                ResetButton.Hide();
             }
             else
                 error = true;
 
             // Done button
-            DoneButton = window_in.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)20.0F, (float)15.0F, (float)199.92F, (float)36.19F);
+            DoneButton = window_in.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)20.0F, (float)15.0F, (float)199.92F, (float)36.19F);
             if (DoneButton != null)
             {
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 DoneButton.SetScale(1.0F, 1.0F);
                 DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                DoneButton.HideIfVisible();
+                DoneButton.Hide();
             }
             else
                 error = true;
@@ -1186,11 +1186,11 @@ namespace DeckGenerator
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "%1 Statistics",
+                Font = "Main",
+                Title = "%1 Statistics",
                 HideButtonText = "Back",
                 ExtraButtonText = "Reset",
-                TitleToken = "Stats_GamesStatistics",
+                TitleKey = "Stats_GamesStatistics",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Stats_Reset"
             };
@@ -1245,50 +1245,50 @@ namespace DeckGenerator
             bool error = false;
 
             // Title text
-            TitleLabel = window_in.GetFirstGroup().AddButton("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)10.0F, (float)10.0F, (float)100.49F, (float)45.79F);
+            TitleLabel = window_in.GetFirstGroup().AddControl("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)10.0F, (float)10.0F, (float)100.49F, (float)45.79F);
             if (TitleLabel != null)
             {
-                TitleLabel.SetFontId("Main");
-                TitleLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                TitleLabel.SetFont("Main");
+                TitleLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 TitleLabel.SetScale(1.3F, 1.3F);
                 TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                TitleLabel.HideIfVisible();
+                TitleLabel.Hide();
             }
             else
                 error = true;
 
             // Window
-            Background = window_in.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", (float)10.0F, (float)10.0F, (float)100.49F, (float)45.79F);
+            Background = window_in.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", (float)10.0F, (float)10.0F, (float)100.49F, (float)45.79F);
             if (Background != null)
             {
-                Background.SetFontId("Main");
-                Background.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                Background.SetFont("Main");
+                Background.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 Background.SetScale(1.0F, 1.0F);
                 Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                Background.HideIfVisible();
+                Background.Hide();
             }
             else
                 error = true;
 
             // Won/Lost text
-            WonLostLabel = window_in.GetFirstGroup().AddButton("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)9.0F, (float)505.71F, (float)30.0F);
+            WonLostLabel = window_in.GetFirstGroup().AddControl("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)9.0F, (float)505.71F, (float)30.0F);
             if (WonLostLabel != null)
             {
-                WonLostLabel.SetFontId("Main");
-                WonLostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostLabel.SetFont("Main");
+                WonLostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostLabel.SetScale(0.9F, 0.9F);
                 WonLostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostLabel.LookupText("Stats_WonLostText");
+                WonLostLabel.SetTextKey("Stats_WonLostText");
             }
             else
                 error = true;
 
             // Pie background
-            PieBackground = window_in.GetFirstGroup().AddButton("PieBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)40.0F, (float)505.71F, (float)107.27F);
+            PieBackground = window_in.GetFirstGroup().AddControl("PieBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)40.0F, (float)505.71F, (float)107.27F);
             if (PieBackground != null)
             {
-                PieBackground.SetFontId("Main");
-                PieBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieBackground.SetFont("Main");
+                PieBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieBackground.SetScale(0.9F, 0.9F);
                 PieBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1296,11 +1296,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win/Loss pie
-            WonLostPieChart = window_in.GetFirstGroup().AddButton("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)128.0F, (float)50.0F, (float)75.0F, (float)89.0F);
+            WonLostPieChart = window_in.GetFirstGroup().AddControl("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)128.0F, (float)50.0F, (float)75.0F, (float)89.0F);
             if (WonLostPieChart != null)
             {
-                WonLostPieChart.SetFontId("Main");
-                WonLostPieChart.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostPieChart.SetFont("Main");
+                WonLostPieChart.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostPieChart.SetScale(0.9F, 0.9F);
                 WonLostPieChart.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1308,11 +1308,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won colour box
-            WonColorSwatch = window_in.GetFirstGroup().AddButton("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)55.0F, (float)27.33F, (float)23.0F);
+            WonColorSwatch = window_in.GetFirstGroup().AddControl("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)55.0F, (float)27.33F, (float)23.0F);
             if (WonColorSwatch != null)
             {
-                WonColorSwatch.SetFontId("Main");
-                WonColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonColorSwatch.SetFont("Main");
+                WonColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonColorSwatch.SetScale(0.9F, 0.9F);
                 WonColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1320,11 +1320,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost colour box
-            LostColorSwatch = window_in.GetFirstGroup().AddButton("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)80.0F, (float)27.33F, (float)23.0F);
+            LostColorSwatch = window_in.GetFirstGroup().AddControl("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)80.0F, (float)27.33F, (float)23.0F);
             if (LostColorSwatch != null)
             {
-                LostColorSwatch.SetFontId("Main");
-                LostColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostColorSwatch.SetFont("Main");
+                LostColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostColorSwatch.SetScale(0.9F, 0.9F);
                 LostColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1332,24 +1332,24 @@ namespace DeckGenerator
                 error = true;
 
             // Won text
-            WonLabel = window_in.GetFirstGroup().AddButton("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)55.0F, (float)94.96F, (float)23.0F);
+            WonLabel = window_in.GetFirstGroup().AddControl("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)55.0F, (float)94.96F, (float)23.0F);
             if (WonLabel != null)
             {
-                WonLabel.SetFontId("Main");
-                WonLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLabel.SetFont("Main");
+                WonLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLabel.SetScale(0.9F, 0.9F);
                 WonLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                WonLabel.LookupText("Stats_WonText");
+                WonLabel.SetTextKey("Stats_WonText");
             }
             else
                 error = true;
 
             // Won number
-            WonCount = window_in.GetFirstGroup().AddButton("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)55.0F, (float)76.0F, (float)23.0F);
+            WonCount = window_in.GetFirstGroup().AddControl("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)55.0F, (float)76.0F, (float)23.0F);
             if (WonCount != null)
             {
-                WonCount.SetFontId("Main");
-                WonCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonCount.SetFont("Main");
+                WonCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonCount.SetScale(0.9F, 0.9F);
                 WonCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1357,11 +1357,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won percentage
-            WonPercent = window_in.GetFirstGroup().AddButton("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)55.0F, (float)94.0F, (float)23.0F);
+            WonPercent = window_in.GetFirstGroup().AddControl("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)55.0F, (float)94.0F, (float)23.0F);
             if (WonPercent != null)
             {
-                WonPercent.SetFontId("Main");
-                WonPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonPercent.SetFont("Main");
+                WonPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonPercent.SetScale(0.9F, 0.9F);
                 WonPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1369,24 +1369,24 @@ namespace DeckGenerator
                 error = true;
 
             // Lost text
-            LostLabel = window_in.GetFirstGroup().AddButton("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)85.0F, (float)94.96F, (float)23.0F);
+            LostLabel = window_in.GetFirstGroup().AddControl("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)85.0F, (float)94.96F, (float)23.0F);
             if (LostLabel != null)
             {
-                LostLabel.SetFontId("Main");
-                LostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostLabel.SetFont("Main");
+                LostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostLabel.SetScale(0.9F, 0.9F);
                 LostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                LostLabel.LookupText("Stats_LostText");
+                LostLabel.SetTextKey("Stats_LostText");
             }
             else
                 error = true;
 
             // Lost number
-            LostCount = window_in.GetFirstGroup().AddButton("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)85.0F, (float)76.0F, (float)23.0F);
+            LostCount = window_in.GetFirstGroup().AddControl("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)85.0F, (float)76.0F, (float)23.0F);
             if (LostCount != null)
             {
-                LostCount.SetFontId("Main");
-                LostCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostCount.SetFont("Main");
+                LostCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostCount.SetScale(0.9F, 0.9F);
                 LostCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1394,11 +1394,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost percentage
-            LostPercent = window_in.GetFirstGroup().AddButton("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)85.0F, (float)94.0F, (float)23.0F);
+            LostPercent = window_in.GetFirstGroup().AddControl("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)85.0F, (float)94.0F, (float)23.0F);
             if (LostPercent != null)
             {
-                LostPercent.SetFontId("Main");
-                LostPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostPercent.SetFont("Main");
+                LostPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostPercent.SetScale(0.9F, 0.9F);
                 LostPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1406,11 +1406,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win lost divider
-            WinLostDivider = window_in.GetFirstGroup().AddButton("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)110.0F, (float)296.0F, (float)5.0F);
+            WinLostDivider = window_in.GetFirstGroup().AddControl("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)110.0F, (float)296.0F, (float)5.0F);
             if (WinLostDivider != null)
             {
-                WinLostDivider.SetFontId("Main");
-                WinLostDivider.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WinLostDivider.SetFont("Main");
+                WinLostDivider.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WinLostDivider.SetScale(0.9F, 0.9F);
                 WinLostDivider.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1418,24 +1418,24 @@ namespace DeckGenerator
                 error = true;
 
             // Total text
-            TotalLabel = window_in.GetFirstGroup().AddButton("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)115.0F, (float)94.96F, (float)23.0F);
+            TotalLabel = window_in.GetFirstGroup().AddControl("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)115.0F, (float)94.96F, (float)23.0F);
             if (TotalLabel != null)
             {
-                TotalLabel.SetFontId("Main");
-                TotalLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalLabel.SetFont("Main");
+                TotalLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalLabel.SetScale(0.9F, 0.9F);
                 TotalLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                TotalLabel.LookupText("Stats_TotalText");
+                TotalLabel.SetTextKey("Stats_TotalText");
             }
             else
                 error = true;
 
             // Total number
-            TotalCount = window_in.GetFirstGroup().AddButton("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)115.0F, (float)76.0F, (float)23.0F);
+            TotalCount = window_in.GetFirstGroup().AddControl("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)115.0F, (float)76.0F, (float)23.0F);
             if (TotalCount != null)
             {
-                TotalCount.SetFontId("Main");
-                TotalCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalCount.SetFont("Main");
+                TotalCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalCount.SetScale(0.9F, 0.9F);
                 TotalCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1443,11 +1443,11 @@ namespace DeckGenerator
                 error = true;
 
             // Pie stats button
-            PieSetBox = window_in.GetFirstGroup().AddButton("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)150.0F, (float)505.71F, (float)45.0F);
+            PieSetBox = window_in.GetFirstGroup().AddControl("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)150.0F, (float)505.71F, (float)45.0F);
             if (PieSetBox != null)
             {
-                PieSetBox.SetFontId("Main");
-                PieSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieSetBox.SetFont("Main");
+                PieSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieSetBox.SetScale(0.9F, 0.9F);
                 PieSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1455,24 +1455,24 @@ namespace DeckGenerator
                 error = true;
 
             // Wins/losses graph history text
-            WonLostHistoryLabel = window_in.GetFirstGroup().AddButton("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)67.14F, (float)214.0F, (float)505.71F, (float)30.0F);
+            WonLostHistoryLabel = window_in.GetFirstGroup().AddControl("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)67.14F, (float)214.0F, (float)505.71F, (float)30.0F);
             if (WonLostHistoryLabel != null)
             {
-                WonLostHistoryLabel.SetFontId("Main");
-                WonLostHistoryLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostHistoryLabel.SetFont("Main");
+                WonLostHistoryLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostHistoryLabel.SetScale(0.9F, 0.9F);
                 WonLostHistoryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostHistoryLabel.LookupText("Stats_WonLostHistoryText");
+                WonLostHistoryLabel.SetTextKey("Stats_WonLostHistoryText");
             }
             else
                 error = true;
 
             // Graph background
-            GraphBackground = window_in.GetFirstGroup().AddButton("GraphBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)245.0F, (float)505.71F, (float)115.0F);
+            GraphBackground = window_in.GetFirstGroup().AddControl("GraphBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)245.0F, (float)505.71F, (float)115.0F);
             if (GraphBackground != null)
             {
-                GraphBackground.SetFontId("Main");
-                GraphBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphBackground.SetFont("Main");
+                GraphBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 // Unlike the other layouts, the graph background uses a 0.7 scale here, the same
                 // as the graph.
                 GraphBackground.SetScale(0.7F, 0.7F);
@@ -1482,11 +1482,11 @@ namespace DeckGenerator
                 error = true;
 
             // Graph
-            GraphWidget = window_in.GetFirstGroup().AddFooterButton("Graph", "MWIN_TEXBUT_NONE", 133.0F, 261.0F, 391.0F, 84.0F);
+            GraphWidget = window_in.GetFirstGroup().AddGraph("Graph", "MWIN_TEXBUT_NONE", 133.0F, 261.0F, 391.0F, 84.0F);
             if (GraphWidget != null)
             {
-                GraphWidget.SetFontId("Main");
-                GraphWidget.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphWidget.SetFont("Main");
+                GraphWidget.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphWidget.SetScale(0.7F, 0.7F);
                 GraphWidget.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1494,11 +1494,11 @@ namespace DeckGenerator
                 error = true;
 
             // Graph stats button
-            GraphSetBox = window_in.GetFirstGroup().AddButton("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)360.0F, (float)505.71F, (float)45.0F);
+            GraphSetBox = window_in.GetFirstGroup().AddControl("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)360.0F, (float)505.71F, (float)45.0F);
             if (GraphSetBox != null)
             {
-                GraphSetBox.SetFontId("Main");
-                GraphSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphSetBox.SetFont("Main");
+                GraphSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphSetBox.SetScale(0.9F, 0.9F);
                 GraphSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1506,83 +1506,83 @@ namespace DeckGenerator
                 error = true;
 
             // Pie no data text
-            PieNoDataLabel = window_in.GetFirstGroup().AddButton("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)227.0F - 147.0F, (float)279.85F, (float)28.0F);
+            PieNoDataLabel = window_in.GetFirstGroup().AddControl("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)227.0F - 147.0F, (float)279.85F, (float)28.0F);
             if (PieNoDataLabel != null)
             {
-                PieNoDataLabel.SetFontId("Main");
-                PieNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieNoDataLabel.SetFont("Main");
+                PieNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieNoDataLabel.SetScale(0.9F, 0.9F);
                 PieNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PieNoDataLabel.LookupText("Stats_PieNoDataText");
+                PieNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph no data text
-            GraphNoDataLabel = window_in.GetFirstGroup().AddButton("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)290.0F, (float)279.85F, (float)28.0F);
+            GraphNoDataLabel = window_in.GetFirstGroup().AddControl("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)290.0F, (float)279.85F, (float)28.0F);
             if (GraphNoDataLabel != null)
             {
-                GraphNoDataLabel.SetFontId("Main");
-                GraphNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphNoDataLabel.SetFont("Main");
+                GraphNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphNoDataLabel.SetScale(0.9F, 0.9F);
                 GraphNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphNoDataLabel.LookupText("Stats_PieNoDataText");
+                GraphNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph Percs
-            GraphPercentButton = window_in.GetFirstGroup().AddButton("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)575.0F, (float)245.0F, (float)55.0F, (float)45.0F);
+            GraphPercentButton = window_in.GetFirstGroup().AddControl("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)575.0F, (float)245.0F, (float)55.0F, (float)45.0F);
             if (GraphPercentButton != null)
             {
-                GraphPercentButton.SetFontId("Main");
-                GraphPercentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphPercentButton.SetFont("Main");
+                GraphPercentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphPercentButton.SetScale(0.9F, 0.9F);
                 GraphPercentButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphPercentButton.LookupText("Stats_GraphPercs");
+                GraphPercentButton.SetTextKey("Stats_GraphPercs");
             }
             else
                 error = true;
 
             // Graph times
-            GraphTimesButton = window_in.GetFirstGroup().AddButton("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)575.0F, (float)295.0F, (float)55.0F, (float)45.0F);
+            GraphTimesButton = window_in.GetFirstGroup().AddControl("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)575.0F, (float)295.0F, (float)55.0F, (float)45.0F);
             if (GraphTimesButton != null)
             {
-                GraphTimesButton.SetFontId("Main");
-                GraphTimesButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphTimesButton.SetFont("Main");
+                GraphTimesButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphTimesButton.SetScale(0.9F, 0.9F);
                 GraphTimesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphTimesButton.LookupText("Stats_GraphTimes");
+                GraphTimesButton.SetTextKey("Stats_GraphTimes");
             }
             else
                 error = true;
 
             // Reset button
-            ResetButton = window_in.GetFirstGroup().AddButton("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)15.0F, (float)15.0F, (float)60.0F, (float)45.79F);
+            ResetButton = window_in.GetFirstGroup().AddControl("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)15.0F, (float)15.0F, (float)60.0F, (float)45.79F);
             if (ResetButton != null)
             {
                 // The flip, highlight colour and hiding apply only to the controls in this layout.
                 // The window's right button is the visible reset.
                 ResetButton.SetDisabled(true);
-                ResetButton.SetFontId("Main");
-                ResetButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ResetButton.SetFont("Main");
+                ResetButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ResetButton.SetScale(0.9F, 0.9F);
                 ResetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                ResetButton.SetTintRgba((float)1.0F, (float)1.0F, (float)1.0F, (float)0.6981787F);
-                ResetButton.HideIfVisible();
+                ResetButton.SetTextColour((float)1.0F, (float)1.0F, (float)1.0F, (float)0.6981787F);
+                ResetButton.Hide();
             }
             else
                 error = true;
 
             // Done button
-            DoneButton = window_in.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)10.0F, (float)10.0F, (float)100.49F, (float)45.79F);
+            DoneButton = window_in.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)10.0F, (float)10.0F, (float)100.49F, (float)45.79F);
             if (DoneButton != null)
             {
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 DoneButton.SetScale(1.0F, 1.0F);
                 DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                DoneButton.HideIfVisible();
+                DoneButton.Hide();
             }
             else
                 error = true;
@@ -1618,11 +1618,11 @@ namespace DeckGenerator
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "%1 Statistics",
+                Font = "Main",
+                Title = "%1 Statistics",
                 HideButtonText = "Back",
                 ExtraButtonText = "Reset",
-                TitleToken = "Stats_GamesStatistics",
+                TitleKey = "Stats_GamesStatistics",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Stats_Reset"
             };
@@ -1677,50 +1677,50 @@ namespace DeckGenerator
             bool error = false;
 
             // Same hidden title/background/done rectangle pattern, at (15, 5, 120 x 30.3).
-            TitleLabel = window_in.GetFirstGroup().AddButton("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)15.0F, (float)5.0F, (float)120.0F, (float)30.3F);
+            TitleLabel = window_in.GetFirstGroup().AddControl("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)15.0F, (float)5.0F, (float)120.0F, (float)30.3F);
             if (TitleLabel != null)
             {
-                TitleLabel.SetFontId("Main");
-                TitleLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                TitleLabel.SetFont("Main");
+                TitleLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 TitleLabel.SetScale(1.3F, 1.3F);
                 TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                TitleLabel.HideIfVisible();
+                TitleLabel.Hide();
             }
             else
                 error = true;
 
             // Window
-            Background = window_in.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", (float)15.0F, (float)5.0F, (float)120.0F, (float)30.3F);
+            Background = window_in.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", (float)15.0F, (float)5.0F, (float)120.0F, (float)30.3F);
             if (Background != null)
             {
-                Background.SetFontId("Main");
-                Background.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                Background.SetFont("Main");
+                Background.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 Background.SetScale(1.0F, 1.0F);
                 Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                Background.HideIfVisible();
+                Background.Hide();
             }
             else
                 error = true;
 
             // Won/Lost text
-            WonLostLabel = window_in.GetFirstGroup().AddButton("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)38.0F, (float)505.71F, (float)15.0F);
+            WonLostLabel = window_in.GetFirstGroup().AddControl("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)38.0F, (float)505.71F, (float)15.0F);
             if (WonLostLabel != null)
             {
-                WonLostLabel.SetFontId("Main");
-                WonLostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostLabel.SetFont("Main");
+                WonLostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostLabel.SetScale(0.9F, 0.9F);
                 WonLostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostLabel.LookupText("Stats_WonLostText");
+                WonLostLabel.SetTextKey("Stats_WonLostText");
             }
             else
                 error = true;
 
             // Pie background
-            PieBackground = window_in.GetFirstGroup().AddButton("PieBg", Control.ControlKind.Text2, "Black", "", (float)47.5F, (float)55.0F, (float)545.0F, (float)107.27F);
+            PieBackground = window_in.GetFirstGroup().AddControl("PieBg", Control.ControlKind.Text2, "Black", "", (float)47.5F, (float)55.0F, (float)545.0F, (float)107.27F);
             if (PieBackground != null)
             {
-                PieBackground.SetFontId("Main");
-                PieBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieBackground.SetFont("Main");
+                PieBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieBackground.SetScale(0.9F, 0.9F);
                 PieBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1728,11 +1728,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win/Loss pie
-            WonLostPieChart = window_in.GetFirstGroup().AddButton("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)55.0F, (float)65.0F, (float)140.0F, (float)89.0F);
+            WonLostPieChart = window_in.GetFirstGroup().AddControl("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)55.0F, (float)65.0F, (float)140.0F, (float)89.0F);
             if (WonLostPieChart != null)
             {
-                WonLostPieChart.SetFontId("Main");
-                WonLostPieChart.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostPieChart.SetFont("Main");
+                WonLostPieChart.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostPieChart.SetScale(0.9F, 0.9F);
                 WonLostPieChart.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1740,11 +1740,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won colour box
-            WonColorSwatch = window_in.GetFirstGroup().AddButton("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)70.0F, (float)27.33F, (float)23.0F);
+            WonColorSwatch = window_in.GetFirstGroup().AddControl("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)70.0F, (float)27.33F, (float)23.0F);
             if (WonColorSwatch != null)
             {
-                WonColorSwatch.SetFontId("Main");
-                WonColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonColorSwatch.SetFont("Main");
+                WonColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonColorSwatch.SetScale(0.9F, 0.9F);
                 WonColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1752,11 +1752,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost colour box
-            LostColorSwatch = window_in.GetFirstGroup().AddButton("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)95.0F, (float)27.33F, (float)23.0F);
+            LostColorSwatch = window_in.GetFirstGroup().AddControl("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)95.0F, (float)27.33F, (float)23.0F);
             if (LostColorSwatch != null)
             {
-                LostColorSwatch.SetFontId("Main");
-                LostColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostColorSwatch.SetFont("Main");
+                LostColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostColorSwatch.SetScale(0.9F, 0.9F);
                 LostColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1764,24 +1764,24 @@ namespace DeckGenerator
                 error = true;
 
             // Won text
-            WonLabel = window_in.GetFirstGroup().AddButton("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)70.0F, (float)94.96F, (float)23.0F);
+            WonLabel = window_in.GetFirstGroup().AddControl("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)70.0F, (float)94.96F, (float)23.0F);
             if (WonLabel != null)
             {
-                WonLabel.SetFontId("Main");
-                WonLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLabel.SetFont("Main");
+                WonLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLabel.SetScale(0.9F, 0.9F);
                 WonLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                WonLabel.LookupText("Stats_WonText");
+                WonLabel.SetTextKey("Stats_WonText");
             }
             else
                 error = true;
 
             // Won number
-            WonCount = window_in.GetFirstGroup().AddButton("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)70.0F, (float)76.0F, (float)23.0F);
+            WonCount = window_in.GetFirstGroup().AddControl("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)70.0F, (float)76.0F, (float)23.0F);
             if (WonCount != null)
             {
-                WonCount.SetFontId("Main");
-                WonCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonCount.SetFont("Main");
+                WonCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonCount.SetScale(0.9F, 0.9F);
                 WonCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1789,11 +1789,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won percentage
-            WonPercent = window_in.GetFirstGroup().AddButton("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)70.0F, (float)94.0F, (float)23.0F);
+            WonPercent = window_in.GetFirstGroup().AddControl("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)70.0F, (float)94.0F, (float)23.0F);
             if (WonPercent != null)
             {
-                WonPercent.SetFontId("Main");
-                WonPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonPercent.SetFont("Main");
+                WonPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonPercent.SetScale(0.9F, 0.9F);
                 WonPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1801,24 +1801,24 @@ namespace DeckGenerator
                 error = true;
 
             // Lost text
-            LostLabel = window_in.GetFirstGroup().AddButton("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)100.0F, (float)94.96F, (float)23.0F);
+            LostLabel = window_in.GetFirstGroup().AddControl("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)100.0F, (float)94.96F, (float)23.0F);
             if (LostLabel != null)
             {
-                LostLabel.SetFontId("Main");
-                LostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostLabel.SetFont("Main");
+                LostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostLabel.SetScale(0.9F, 0.9F);
                 LostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                LostLabel.LookupText("Stats_LostText");
+                LostLabel.SetTextKey("Stats_LostText");
             }
             else
                 error = true;
 
             // Lost number
-            LostCount = window_in.GetFirstGroup().AddButton("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)100.0F, (float)76.0F, (float)23.0F);
+            LostCount = window_in.GetFirstGroup().AddControl("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)100.0F, (float)76.0F, (float)23.0F);
             if (LostCount != null)
             {
-                LostCount.SetFontId("Main");
-                LostCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostCount.SetFont("Main");
+                LostCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostCount.SetScale(0.9F, 0.9F);
                 LostCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1826,11 +1826,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost percentage
-            LostPercent = window_in.GetFirstGroup().AddButton("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)100.0F, (float)94.0F, (float)23.0F);
+            LostPercent = window_in.GetFirstGroup().AddControl("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)100.0F, (float)94.0F, (float)23.0F);
             if (LostPercent != null)
             {
-                LostPercent.SetFontId("Main");
-                LostPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostPercent.SetFont("Main");
+                LostPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostPercent.SetScale(0.9F, 0.9F);
                 LostPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1838,11 +1838,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win lost divider
-            WinLostDivider = window_in.GetFirstGroup().AddButton("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)125.0F, (float)296.0F, (float)5.0F);
+            WinLostDivider = window_in.GetFirstGroup().AddControl("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)125.0F, (float)296.0F, (float)5.0F);
             if (WinLostDivider != null)
             {
-                WinLostDivider.SetFontId("Main");
-                WinLostDivider.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WinLostDivider.SetFont("Main");
+                WinLostDivider.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WinLostDivider.SetScale(0.9F, 0.9F);
                 WinLostDivider.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1850,24 +1850,24 @@ namespace DeckGenerator
                 error = true;
 
             // Total text
-            TotalLabel = window_in.GetFirstGroup().AddButton("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)130.0F, (float)94.96F, (float)23.0F);
+            TotalLabel = window_in.GetFirstGroup().AddControl("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)130.0F, (float)94.96F, (float)23.0F);
             if (TotalLabel != null)
             {
-                TotalLabel.SetFontId("Main");
-                TotalLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalLabel.SetFont("Main");
+                TotalLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalLabel.SetScale(0.9F, 0.9F);
                 TotalLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                TotalLabel.LookupText("Stats_TotalText");
+                TotalLabel.SetTextKey("Stats_TotalText");
             }
             else
                 error = true;
 
             // Total number
-            TotalCount = window_in.GetFirstGroup().AddButton("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)130.0F, (float)76.0F, (float)23.0F);
+            TotalCount = window_in.GetFirstGroup().AddControl("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)130.0F, (float)76.0F, (float)23.0F);
             if (TotalCount != null)
             {
-                TotalCount.SetFontId("Main");
-                TotalCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalCount.SetFont("Main");
+                TotalCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalCount.SetScale(0.9F, 0.9F);
                 TotalCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1875,12 +1875,12 @@ namespace DeckGenerator
                 error = true;
 
             // Pie stats button
-            PieSetBox = window_in.GetFirstGroup().AddButton("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)15.0F, (float)165.0F, (float)610.0F, (float)30.0F);
+            PieSetBox = window_in.GetFirstGroup().AddControl("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)15.0F, (float)165.0F, (float)610.0F, (float)30.0F);
             if (PieSetBox != null)
             {
-                PieSetBox.SetAutoScale(true);
-                PieSetBox.SetFontId("Main");
-                PieSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieSetBox.SetAutoFit(true);
+                PieSetBox.SetFont("Main");
+                PieSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieSetBox.SetScale(0.9F, 0.9F);
                 PieSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1888,24 +1888,24 @@ namespace DeckGenerator
                 error = true;
 
             // Wins/losses graph history text
-            WonLostHistoryLabel = window_in.GetFirstGroup().AddButton("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)67.14F, (float)233.0F, (float)505.71F, (float)15.0F);
+            WonLostHistoryLabel = window_in.GetFirstGroup().AddControl("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)67.14F, (float)233.0F, (float)505.71F, (float)15.0F);
             if (WonLostHistoryLabel != null)
             {
-                WonLostHistoryLabel.SetFontId("Main");
-                WonLostHistoryLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostHistoryLabel.SetFont("Main");
+                WonLostHistoryLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostHistoryLabel.SetScale(0.9F, 0.9F);
                 WonLostHistoryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostHistoryLabel.LookupText("Stats_WonLostHistoryText");
+                WonLostHistoryLabel.SetTextKey("Stats_WonLostHistoryText");
             }
             else
                 error = true;
 
             // Graph background
-            GraphBackground = window_in.GetFirstGroup().AddButton("GraphBg", Control.ControlKind.Text2, "Black", "", (float)20.0F, (float)250.0F, (float)503.34F, (float)121.93F);
+            GraphBackground = window_in.GetFirstGroup().AddControl("GraphBg", Control.ControlKind.Text2, "Black", "", (float)20.0F, (float)250.0F, (float)503.34F, (float)121.93F);
             if (GraphBackground != null)
             {
-                GraphBackground.SetFontId("Main");
-                GraphBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphBackground.SetFont("Main");
+                GraphBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphBackground.SetScale(0.9F, 0.9F);
                 GraphBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1913,11 +1913,11 @@ namespace DeckGenerator
                 error = true;
 
             // Graph
-            GraphWidget = window_in.GetFirstGroup().AddFooterButton("Graph", "MWIN_TEXBUT_NONE", 103.76F, 270.0F, 360.66F, 94.07F);
+            GraphWidget = window_in.GetFirstGroup().AddGraph("Graph", "MWIN_TEXBUT_NONE", 103.76F, 270.0F, 360.66F, 94.07F);
             if (GraphWidget != null)
             {
-                GraphWidget.SetFontId("Main");
-                GraphWidget.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphWidget.SetFont("Main");
+                GraphWidget.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphWidget.SetScale(0.9F, 0.9F);
                 GraphWidget.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1925,12 +1925,12 @@ namespace DeckGenerator
                 error = true;
 
             // Graph stats button
-            GraphSetBox = window_in.GetFirstGroup().AddButton("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)15.0F, (float)375.0F, (float)610.0F, (float)30.0F);
+            GraphSetBox = window_in.GetFirstGroup().AddControl("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)15.0F, (float)375.0F, (float)610.0F, (float)30.0F);
             if (GraphSetBox != null)
             {
-                GraphSetBox.SetAutoScale(true);
-                GraphSetBox.SetFontId("Main");
-                GraphSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphSetBox.SetAutoFit(true);
+                GraphSetBox.SetFont("Main");
+                GraphSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphSetBox.SetScale(0.9F, 0.9F);
                 GraphSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1938,82 +1938,82 @@ namespace DeckGenerator
                 error = true;
 
             // Pie no data text
-            PieNoDataLabel = window_in.GetFirstGroup().AddButton("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)242.0F - 147.0F, (float)279.85F, (float)28.0F);
+            PieNoDataLabel = window_in.GetFirstGroup().AddControl("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)242.0F - 147.0F, (float)279.85F, (float)28.0F);
             if (PieNoDataLabel != null)
             {
-                PieNoDataLabel.SetFontId("Main");
-                PieNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieNoDataLabel.SetFont("Main");
+                PieNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieNoDataLabel.SetScale(0.9F, 0.9F);
                 PieNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PieNoDataLabel.LookupText("Stats_PieNoDataText");
+                PieNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph no data text
-            GraphNoDataLabel = window_in.GetFirstGroup().AddButton("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)135.58F, (float)400.0F - 105.0F, (float)279.85F, (float)28.0F);
+            GraphNoDataLabel = window_in.GetFirstGroup().AddControl("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)135.58F, (float)400.0F - 105.0F, (float)279.85F, (float)28.0F);
             if (GraphNoDataLabel != null)
             {
-                GraphNoDataLabel.SetFontId("Main");
-                GraphNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphNoDataLabel.SetFont("Main");
+                GraphNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphNoDataLabel.SetScale(0.9F, 0.9F);
                 GraphNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphNoDataLabel.LookupText("Stats_PieNoDataText");
+                GraphNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph Percs
-            GraphPercentButton = window_in.GetFirstGroup().AddButton("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)528.23F, (float)250.0F, (float)96.77F, (float)30.0F);
+            GraphPercentButton = window_in.GetFirstGroup().AddControl("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)528.23F, (float)250.0F, (float)96.77F, (float)30.0F);
             if (GraphPercentButton != null)
             {
-                GraphPercentButton.SetAutoScale(true);
-                GraphPercentButton.SetFontId("Main");
-                GraphPercentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphPercentButton.SetAutoFit(true);
+                GraphPercentButton.SetFont("Main");
+                GraphPercentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphPercentButton.SetScale(0.9F, 0.9F);
                 GraphPercentButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphPercentButton.LookupText("Stats_GraphPercs");
+                GraphPercentButton.SetTextKey("Stats_GraphPercs");
             }
             else
                 error = true;
 
             // Graph times
-            GraphTimesButton = window_in.GetFirstGroup().AddButton("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)527.23F, (float)285.0F, (float)97.77F, (float)30.0F);
+            GraphTimesButton = window_in.GetFirstGroup().AddControl("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)527.23F, (float)285.0F, (float)97.77F, (float)30.0F);
             if (GraphTimesButton != null)
             {
-                GraphTimesButton.SetAutoScale(true);
-                GraphTimesButton.SetFontId("Main");
-                GraphTimesButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphTimesButton.SetAutoFit(true);
+                GraphTimesButton.SetFont("Main");
+                GraphTimesButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphTimesButton.SetScale(0.9F, 0.9F);
                 GraphTimesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphTimesButton.LookupText("Stats_GraphTimes");
+                GraphTimesButton.SetTextKey("Stats_GraphTimes");
             }
             else
                 error = true;
 
             // Reset button
-            ResetButton = window_in.GetFirstGroup().AddButton("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)550.0F, (float)5.0F, (float)80.0F, (float)30.3F);
+            ResetButton = window_in.GetFirstGroup().AddControl("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)550.0F, (float)5.0F, (float)80.0F, (float)30.3F);
             if (ResetButton != null)
             {
-                ResetButton.SetFontId("Main");
-                ResetButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ResetButton.SetFont("Main");
+                ResetButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ResetButton.SetScale(0.9F, 0.9F);
                 ResetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                ResetButton.SetTintRgba((float)1.0F, (float)1.0F, (float)1.0F, (float)0.6911963F);
-                ResetButton.HideIfVisible();
+                ResetButton.SetTextColour((float)1.0F, (float)1.0F, (float)1.0F, (float)0.6911963F);
+                ResetButton.Hide();
             }
             else
                 error = true;
 
             // Done button
-            DoneButton = window_in.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)15.0F, (float)5.0F, (float)120.0F, (float)30.3F);
+            DoneButton = window_in.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)15.0F, (float)5.0F, (float)120.0F, (float)30.3F);
             if (DoneButton != null)
             {
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 DoneButton.SetScale(1.0F, 1.0F);
                 DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                DoneButton.HideIfVisible();
+                DoneButton.Hide();
             }
             else
                 error = true;
@@ -2049,11 +2049,11 @@ namespace DeckGenerator
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "%1 Statistics",
+                Font = "Main",
+                Title = "%1 Statistics",
                 HideButtonText = "Back",
                 ExtraButtonText = "Reset",
-                TitleToken = "Stats_GamesStatistics",
+                TitleKey = "Stats_GamesStatistics",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Stats_Reset"
             };
@@ -2109,52 +2109,52 @@ namespace DeckGenerator
 
             // Same hidden title/background/done rectangle pattern, at (10, 5, 80 x 35), with
             // expand set on all three.
-            TitleLabel = window_in.GetFirstGroup().AddButton("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)10.0F, (float)5.0F, (float)80.0F, (float)35.0F);
+            TitleLabel = window_in.GetFirstGroup().AddControl("TitleText", Control.ControlKind.Button, "Back1", "Statistics", (float)10.0F, (float)5.0F, (float)80.0F, (float)35.0F);
             if (TitleLabel != null)
             {
-                TitleLabel.SetAutoScale(true);
-                TitleLabel.SetFontId("Main");
-                TitleLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                TitleLabel.SetAutoFit(true);
+                TitleLabel.SetFont("Main");
+                TitleLabel.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 TitleLabel.SetScale(1.3F, 1.3F);
                 TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                TitleLabel.HideIfVisible();
+                TitleLabel.Hide();
             }
             else
                 error = true;
 
             // Window
-            Background = window_in.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1", "", (float)10.0F, (float)5.0F, (float)80.0F, (float)35.0F);
+            Background = window_in.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1", "", (float)10.0F, (float)5.0F, (float)80.0F, (float)35.0F);
             if (Background != null)
             {
-                Background.SetAutoScale(true);
-                Background.SetFontId("Main");
-                Background.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                Background.SetAutoFit(true);
+                Background.SetFont("Main");
+                Background.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 Background.SetScale(1.0F, 1.0F);
                 Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                Background.HideIfVisible();
+                Background.Hide();
             }
             else
                 error = true;
 
             // Won/Lost text
-            WonLostLabel = window_in.GetFirstGroup().AddButton("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)26.0F, (float)505.71F, (float)23.0F);
+            WonLostLabel = window_in.GetFirstGroup().AddControl("WonLostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Games Won / Lost", (float)67.14F, (float)26.0F, (float)505.71F, (float)23.0F);
             if (WonLostLabel != null)
             {
-                WonLostLabel.SetFontId("Main");
-                WonLostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostLabel.SetFont("Main");
+                WonLostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostLabel.SetScale(0.9F, 0.9F);
                 WonLostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostLabel.LookupText("Stats_WonLostText");
+                WonLostLabel.SetTextKey("Stats_WonLostText");
             }
             else
                 error = true;
 
             // Pie background
-            PieBackground = window_in.GetFirstGroup().AddButton("PieBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)50.0F, (float)505.71F, (float)107.27F);
+            PieBackground = window_in.GetFirstGroup().AddControl("PieBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)50.0F, (float)505.71F, (float)107.27F);
             if (PieBackground != null)
             {
-                PieBackground.SetFontId("Main");
-                PieBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieBackground.SetFont("Main");
+                PieBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieBackground.SetScale(0.9F, 0.9F);
                 PieBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2162,11 +2162,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win/Loss pie
-            WonLostPieChart = window_in.GetFirstGroup().AddButton("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)128.0F, (float)60.0F, (float)75.0F, (float)89.0F);
+            WonLostPieChart = window_in.GetFirstGroup().AddControl("WonLostPie", Control.ControlKind.PieChart, "MWIN_TEXBUT_NONE", "", (float)128.0F, (float)60.0F, (float)75.0F, (float)89.0F);
             if (WonLostPieChart != null)
             {
-                WonLostPieChart.SetFontId("Main");
-                WonLostPieChart.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostPieChart.SetFont("Main");
+                WonLostPieChart.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostPieChart.SetScale(0.9F, 0.9F);
                 WonLostPieChart.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2174,11 +2174,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won colour box
-            WonColorSwatch = window_in.GetFirstGroup().AddButton("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)65.0F, (float)27.33F, (float)23.0F);
+            WonColorSwatch = window_in.GetFirstGroup().AddControl("WonCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)65.0F, (float)27.33F, (float)23.0F);
             if (WonColorSwatch != null)
             {
-                WonColorSwatch.SetFontId("Main");
-                WonColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonColorSwatch.SetFont("Main");
+                WonColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonColorSwatch.SetScale(0.9F, 0.9F);
                 WonColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2186,11 +2186,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost colour box
-            LostColorSwatch = window_in.GetFirstGroup().AddButton("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)90.0F, (float)27.33F, (float)23.0F);
+            LostColorSwatch = window_in.GetFirstGroup().AddControl("LostCol", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", (float)209.67F, (float)90.0F, (float)27.33F, (float)23.0F);
             if (LostColorSwatch != null)
             {
-                LostColorSwatch.SetFontId("Main");
-                LostColorSwatch.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostColorSwatch.SetFont("Main");
+                LostColorSwatch.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostColorSwatch.SetScale(0.9F, 0.9F);
                 LostColorSwatch.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2198,24 +2198,24 @@ namespace DeckGenerator
                 error = true;
 
             // Won text
-            WonLabel = window_in.GetFirstGroup().AddButton("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)65.0F, (float)94.96F, (float)23.0F);
+            WonLabel = window_in.GetFirstGroup().AddControl("WonText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Won:", (float)233.04F, (float)65.0F, (float)94.96F, (float)23.0F);
             if (WonLabel != null)
             {
-                WonLabel.SetFontId("Main");
-                WonLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLabel.SetFont("Main");
+                WonLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLabel.SetScale(0.9F, 0.9F);
                 WonLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                WonLabel.LookupText("Stats_WonText");
+                WonLabel.SetTextKey("Stats_WonText");
             }
             else
                 error = true;
 
             // Won number
-            WonCount = window_in.GetFirstGroup().AddButton("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)65.0F, (float)76.0F, (float)23.0F);
+            WonCount = window_in.GetFirstGroup().AddControl("WonNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "22", (float)339.0F, (float)65.0F, (float)76.0F, (float)23.0F);
             if (WonCount != null)
             {
-                WonCount.SetFontId("Main");
-                WonCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonCount.SetFont("Main");
+                WonCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonCount.SetScale(0.9F, 0.9F);
                 WonCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2223,11 +2223,11 @@ namespace DeckGenerator
                 error = true;
 
             // Won percentage
-            WonPercent = window_in.GetFirstGroup().AddButton("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)65.0F, (float)94.0F, (float)23.0F);
+            WonPercent = window_in.GetFirstGroup().AddControl("WonPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(67%)", (float)425.0F, (float)65.0F, (float)94.0F, (float)23.0F);
             if (WonPercent != null)
             {
-                WonPercent.SetFontId("Main");
-                WonPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonPercent.SetFont("Main");
+                WonPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonPercent.SetScale(0.9F, 0.9F);
                 WonPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2235,24 +2235,24 @@ namespace DeckGenerator
                 error = true;
 
             // Lost text
-            LostLabel = window_in.GetFirstGroup().AddButton("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)95.0F, (float)94.96F, (float)23.0F);
+            LostLabel = window_in.GetFirstGroup().AddControl("LostText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Lost:", (float)233.04F, (float)95.0F, (float)94.96F, (float)23.0F);
             if (LostLabel != null)
             {
-                LostLabel.SetFontId("Main");
-                LostLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostLabel.SetFont("Main");
+                LostLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostLabel.SetScale(0.9F, 0.9F);
                 LostLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                LostLabel.LookupText("Stats_LostText");
+                LostLabel.SetTextKey("Stats_LostText");
             }
             else
                 error = true;
 
             // Lost number
-            LostCount = window_in.GetFirstGroup().AddButton("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)95.0F, (float)76.0F, (float)23.0F);
+            LostCount = window_in.GetFirstGroup().AddControl("LostNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "11", (float)339.0F, (float)95.0F, (float)76.0F, (float)23.0F);
             if (LostCount != null)
             {
-                LostCount.SetFontId("Main");
-                LostCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostCount.SetFont("Main");
+                LostCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostCount.SetScale(0.9F, 0.9F);
                 LostCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2260,11 +2260,11 @@ namespace DeckGenerator
                 error = true;
 
             // Lost percentage
-            LostPercent = window_in.GetFirstGroup().AddButton("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)95.0F, (float)94.0F, (float)23.0F);
+            LostPercent = window_in.GetFirstGroup().AddControl("LostPerc", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(33%)", (float)425.0F, (float)95.0F, (float)94.0F, (float)23.0F);
             if (LostPercent != null)
             {
-                LostPercent.SetFontId("Main");
-                LostPercent.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                LostPercent.SetFont("Main");
+                LostPercent.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 LostPercent.SetScale(0.9F, 0.9F);
                 LostPercent.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2272,11 +2272,11 @@ namespace DeckGenerator
                 error = true;
 
             // Win lost divider
-            WinLostDivider = window_in.GetFirstGroup().AddButton("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)120.0F, (float)296.0F, (float)5.0F);
+            WinLostDivider = window_in.GetFirstGroup().AddControl("WinLostDiv", Control.ControlKind.Text2, "Back2", "", (float)241.0F, (float)120.0F, (float)296.0F, (float)5.0F);
             if (WinLostDivider != null)
             {
-                WinLostDivider.SetFontId("Main");
-                WinLostDivider.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WinLostDivider.SetFont("Main");
+                WinLostDivider.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WinLostDivider.SetScale(0.9F, 0.9F);
                 WinLostDivider.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2284,24 +2284,24 @@ namespace DeckGenerator
                 error = true;
 
             // Total text
-            TotalLabel = window_in.GetFirstGroup().AddButton("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)125.0F, (float)94.96F, (float)23.0F);
+            TotalLabel = window_in.GetFirstGroup().AddControl("TotalText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Total:", (float)233.04F, (float)125.0F, (float)94.96F, (float)23.0F);
             if (TotalLabel != null)
             {
-                TotalLabel.SetFontId("Main");
-                TotalLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalLabel.SetFont("Main");
+                TotalLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalLabel.SetScale(0.9F, 0.9F);
                 TotalLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                TotalLabel.LookupText("Stats_TotalText");
+                TotalLabel.SetTextKey("Stats_TotalText");
             }
             else
                 error = true;
 
             // Total number
-            TotalCount = window_in.GetFirstGroup().AddButton("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)125.0F, (float)76.0F, (float)23.0F);
+            TotalCount = window_in.GetFirstGroup().AddControl("TotalNum", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "33", (float)339.0F, (float)125.0F, (float)76.0F, (float)23.0F);
             if (TotalCount != null)
             {
-                TotalCount.SetFontId("Main");
-                TotalCount.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                TotalCount.SetFont("Main");
+                TotalCount.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 TotalCount.SetScale(0.9F, 0.9F);
                 TotalCount.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2309,12 +2309,12 @@ namespace DeckGenerator
                 error = true;
 
             // Pie stats button
-            PieSetBox = window_in.GetFirstGroup().AddButton("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)160.0F, (float)505.71F, (float)35.0F);
+            PieSetBox = window_in.GetFirstGroup().AddControl("PieSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)160.0F, (float)505.71F, (float)35.0F);
             if (PieSetBox != null)
             {
-                PieSetBox.SetAutoScale(true);
-                PieSetBox.SetFontId("Main");
-                PieSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieSetBox.SetAutoFit(true);
+                PieSetBox.SetFont("Main");
+                PieSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieSetBox.SetScale(0.9F, 0.9F);
                 PieSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2322,24 +2322,24 @@ namespace DeckGenerator
                 error = true;
 
             // Wins/losses graph history text
-            WonLostHistoryLabel = window_in.GetFirstGroup().AddButton("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)67.14F, (float)225.0F, (float)505.71F, (float)23.0F);
+            WonLostHistoryLabel = window_in.GetFirstGroup().AddControl("WonLostHistoryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Percentage Won History", (float)67.14F, (float)225.0F, (float)505.71F, (float)23.0F);
             if (WonLostHistoryLabel != null)
             {
-                WonLostHistoryLabel.SetFontId("Main");
-                WonLostHistoryLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                WonLostHistoryLabel.SetFont("Main");
+                WonLostHistoryLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 WonLostHistoryLabel.SetScale(0.9F, 0.9F);
                 WonLostHistoryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                WonLostHistoryLabel.LookupText("Stats_WonLostHistoryText");
+                WonLostHistoryLabel.SetTextKey("Stats_WonLostHistoryText");
             }
             else
                 error = true;
 
             // Graph background
-            GraphBackground = window_in.GetFirstGroup().AddButton("GraphBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)250.0F, (float)505.71F, (float)115.0F);
+            GraphBackground = window_in.GetFirstGroup().AddControl("GraphBg", Control.ControlKind.Text2, "Black", "", (float)67.14F, (float)250.0F, (float)505.71F, (float)115.0F);
             if (GraphBackground != null)
             {
-                GraphBackground.SetFontId("Main");
-                GraphBackground.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphBackground.SetFont("Main");
+                GraphBackground.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphBackground.SetScale(0.9F, 0.9F);
                 GraphBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2347,11 +2347,11 @@ namespace DeckGenerator
                 error = true;
 
             // Graph
-            GraphWidget = window_in.GetFirstGroup().AddFooterButton("Graph", "MWIN_TEXBUT_NONE", 148.38F, 270.0F, 370.62F, 79.0F);
+            GraphWidget = window_in.GetFirstGroup().AddGraph("Graph", "MWIN_TEXBUT_NONE", 148.38F, 270.0F, 370.62F, 79.0F);
             if (GraphWidget != null)
             {
-                GraphWidget.SetFontId("Main");
-                GraphWidget.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphWidget.SetFont("Main");
+                GraphWidget.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphWidget.SetScale(0.9F, 0.9F);
                 GraphWidget.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2359,12 +2359,12 @@ namespace DeckGenerator
                 error = true;
 
             // Graph stats button
-            GraphSetBox = window_in.GetFirstGroup().AddButton("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)365.0F, (float)505.71F, (float)35.0F);
+            GraphSetBox = window_in.GetFirstGroup().AddControl("GraphSet", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", (float)67.14F, (float)365.0F, (float)505.71F, (float)35.0F);
             if (GraphSetBox != null)
             {
-                GraphSetBox.SetAutoScale(true);
-                GraphSetBox.SetFontId("Main");
-                GraphSetBox.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphSetBox.SetAutoFit(true);
+                GraphSetBox.SetFont("Main");
+                GraphSetBox.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphSetBox.SetScale(0.9F, 0.9F);
                 GraphSetBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -2372,83 +2372,83 @@ namespace DeckGenerator
                 error = true;
 
             // Pie no data text
-            PieNoDataLabel = window_in.GetFirstGroup().AddButton("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)235.0F - 145.0F, (float)279.85F, (float)28.0F);
+            PieNoDataLabel = window_in.GetFirstGroup().AddControl("PieNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)235.0F - 145.0F, (float)279.85F, (float)28.0F);
             if (PieNoDataLabel != null)
             {
-                PieNoDataLabel.SetFontId("Main");
-                PieNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                PieNoDataLabel.SetFont("Main");
+                PieNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 PieNoDataLabel.SetScale(0.9F, 0.9F);
                 PieNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PieNoDataLabel.LookupText("Stats_PieNoDataText");
+                PieNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph no data text
-            GraphNoDataLabel = window_in.GetFirstGroup().AddButton("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)295.0F, (float)279.85F, (float)28.0F);
+            GraphNoDataLabel = window_in.GetFirstGroup().AddControl("GraphNoDataText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "NOT ENOUGH DATA", (float)180.08F, (float)295.0F, (float)279.85F, (float)28.0F);
             if (GraphNoDataLabel != null)
             {
-                GraphNoDataLabel.SetFontId("Main");
-                GraphNoDataLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphNoDataLabel.SetFont("Main");
+                GraphNoDataLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphNoDataLabel.SetScale(0.9F, 0.9F);
                 GraphNoDataLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphNoDataLabel.LookupText("Stats_PieNoDataText");
+                GraphNoDataLabel.SetTextKey("Stats_PieNoDataText");
             }
             else
                 error = true;
 
             // Graph Percs
-            GraphPercentButton = window_in.GetFirstGroup().AddButton("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)575.0F, (float)250.0F, (float)58.0F, (float)35.55F);
+            GraphPercentButton = window_in.GetFirstGroup().AddControl("GraphPercs", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "% Won", (float)575.0F, (float)250.0F, (float)58.0F, (float)35.55F);
             if (GraphPercentButton != null)
             {
-                GraphPercentButton.SetFontId("Main");
-                GraphPercentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphPercentButton.SetFont("Main");
+                GraphPercentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphPercentButton.SetScale(0.9F, 0.9F);
                 GraphPercentButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphPercentButton.LookupText("Stats_GraphPercs");
+                GraphPercentButton.SetTextKey("Stats_GraphPercs");
             }
             else
                 error = true;
 
             // Graph times
-            GraphTimesButton = window_in.GetFirstGroup().AddButton("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)575.0F, (float)290.0F, (float)58.0F, (float)35.55F);
+            GraphTimesButton = window_in.GetFirstGroup().AddControl("GraphTimes", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Times", (float)575.0F, (float)290.0F, (float)58.0F, (float)35.55F);
             if (GraphTimesButton != null)
             {
-                GraphTimesButton.SetFontId("Main");
-                GraphTimesButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                GraphTimesButton.SetFont("Main");
+                GraphTimesButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 GraphTimesButton.SetScale(0.9F, 0.9F);
                 GraphTimesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                GraphTimesButton.LookupText("Stats_GraphTimes");
+                GraphTimesButton.SetTextKey("Stats_GraphTimes");
             }
             else
                 error = true;
 
             // Reset button
-            ResetButton = window_in.GetFirstGroup().AddButton("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)570.0F, (float)5.0F, (float)60.0F, (float)35.0F);
+            ResetButton = window_in.GetFirstGroup().AddControl("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)570.0F, (float)5.0F, (float)60.0F, (float)35.0F);
             if (ResetButton != null)
             {
                 ResetButton.SetDisabled(true);
-                ResetButton.SetAutoScale(true);
-                ResetButton.SetFontId("Main");
-                ResetButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ResetButton.SetAutoFit(true);
+                ResetButton.SetFont("Main");
+                ResetButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ResetButton.SetScale(0.9F, 0.9F);
                 ResetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                ResetButton.SetTintRgba((float)1.0F, (float)1.0F, (float)1.0F, (float)0.6969263F);
-                ResetButton.HideIfVisible();
+                ResetButton.SetTextColour((float)1.0F, (float)1.0F, (float)1.0F, (float)0.6969263F);
+                ResetButton.Hide();
             }
             else
                 error = true;
 
             // Done button
-            DoneButton = window_in.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)10.0F, (float)5.0F, (float)80.0F, (float)35.0F);
+            DoneButton = window_in.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Ok", (float)10.0F, (float)5.0F, (float)80.0F, (float)35.0F);
             if (DoneButton != null)
             {
-                DoneButton.SetAutoScale(true);
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.8F);
+                DoneButton.SetAutoFit(true);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1.0F, 1.0F, 1.0F, 0.8F);
                 DoneButton.SetScale(1.0F, 1.0F);
                 DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                DoneButton.HideIfVisible();
+                DoneButton.Hide();
             }
             else
                 error = true;

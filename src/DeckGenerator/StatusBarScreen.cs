@@ -228,8 +228,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 457.2f, Width = 640.0f, Height = 22.8f, DragMode = Window.DragMode.None,
-				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleKey = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", Font = "MWIN_FONT_DEFAULT",  Title = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			// The group's layout is set to match the window built here, replacing what
 			// BuildStatusBar set.
@@ -283,7 +283,7 @@ namespace DeckGenerator
 			bool applied = true;
 
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
 				2.2f, 
 				1f, 
 				155f, 
@@ -291,8 +291,8 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFontId("Main");
-				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetFont("Main");
+				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameTimeLabel.SetScale(0.9f, 0.95f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -302,15 +302,15 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				160f,
 				1f, 
 				130f, 19.09f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFontId("Main");
-				ClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetFont("Main");
+				ClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ClockLabel.SetScale(0.9f, 0.95f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -320,15 +320,15 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
+			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
 				350f, 
 				2f, 
 				130f, 18.09f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFontId("Main");
-				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetFont("Main");
+				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -338,15 +338,15 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				483f, 
 				1f, 
 				155f, 19.09f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFontId("Main");
-				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetFont("Main");
+				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameScoreLabel.SetScale(0.9f, 0.95f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}
@@ -374,8 +374,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 450.2f, Width = 640.0f, Height = 29.8f, DragMode = Window.DragMode.None,
-				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleKey = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", Font = "MWIN_FONT_DEFAULT",  Title = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			pv_Ud.SetLayout(AppGame.Layout.PhoneLandscape);
 			
@@ -424,7 +424,7 @@ namespace DeckGenerator
 			bool applied = true;
 			
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00", 
 				2.2f, 
 				1.71f, 
 				140f, 
@@ -432,8 +432,8 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFontId("Main");
-				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetFont("Main");
+				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameTimeLabel.SetScale(0.9f, 0.95f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -443,15 +443,15 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				150f,
 				1.71f, 
 				140f, 23.4f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFontId("Main");
-				ClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetFont("Main");
+				ClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ClockLabel.SetScale(0.9f, 0.95f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -461,15 +461,15 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
+			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
 				350f, 
 				1.71f, 
 				140f, 24.4f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFontId("Main");
-				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetFont("Main");
+				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -479,15 +479,15 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				498f, 
 				1.71f, 
 				140f, 23.4f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFontId("Main");
-				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetFont("Main");
+				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameScoreLabel.SetScale(0.9f, 0.95f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}
@@ -515,8 +515,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = -4.0f, Y = 468f, Width = 648.0f, Height = 13.13f, DragMode = Window.DragMode.None,
-				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleKey = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", Font = "MWIN_FONT_DEFAULT",  Title = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			pv_Ud.SetLayout(AppGame.Layout.TabletPortrait);
 
@@ -566,7 +566,7 @@ namespace DeckGenerator
 			bool applied = true;
 			
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
 				2.2f, 
 				0f, 
 				139.5f, 
@@ -574,8 +574,8 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFontId("Main");
-				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetFont("Main");
+				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameTimeLabel.SetScale(0.9f, 0.95f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -585,15 +585,15 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				151.75f,
 				0f, 
 				139.5f, 10.09f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFontId("Main");
-				ClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetFont("Main");
+				ClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ClockLabel.SetScale(0.9f, 0.95f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -603,15 +603,15 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%",
+			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%",
 				356.75f, 
 				1f, 
 				139.5f, 8.09f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFontId("Main");
-				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetFont("Main");
+				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -621,15 +621,15 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				498.5f, 
 				0f, 
 				139.5f, 10.09f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFontId("Main");
-				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetFont("Main");
+				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameScoreLabel.SetScale(0.9f, 0.95f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}
@@ -656,8 +656,8 @@ namespace DeckGenerator
 			StatusWindow = null;
 
 			Window.WindowOptions R = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 462.2f, Width = 640.0f, Height = 17.8f, DragMode = Window.DragMode.None,
-				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleToken = null, HideButtonToken = null,
-				BackgroundTexture = "Back2", FontName = "MWIN_FONT_DEFAULT",  IconName = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
+				HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", TitleKey = null, HideButtonToken = null,
+				BackgroundTexture = "Back2", Font = "MWIN_FONT_DEFAULT",  Title = null, HideTexture = null,  ExtraTexture = null, HideButtonText = null, ExtraButtonText = null,  ExtraButtonToken = null};
 
 			pv_Ud.SetLayout(AppGame.Layout.TabletLandscape);
 			
@@ -706,7 +706,7 @@ namespace DeckGenerator
 			bool applied = true;
 			
 			//Time
-			GameTimeLabel = pv_Bw.GetFirstGroup().AddButton("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
+			GameTimeLabel = pv_Bw.GetFirstGroup().AddControl("GameTime", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0:00:00",
 				2.2f, 
 				0f, 
 				99.3f, 
@@ -714,8 +714,8 @@ namespace DeckGenerator
 
 			if(GameTimeLabel != null)
 			{
-				GameTimeLabel.SetFontId("Main");
-				GameTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameTimeLabel.SetFont("Main");
+				GameTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameTimeLabel.SetScale(0.75f, 0.9f);
 				GameTimeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -725,15 +725,15 @@ namespace DeckGenerator
 			}
 
 			//Clock
-			ClockLabel = pv_Bw.GetFirstGroup().AddButton("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
+			ClockLabel = pv_Bw.GetFirstGroup().AddControl("Clock", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "0:00", 
 				165.35f,
 				0f, 
 				99.3f, 14.8f);
 
 			if(ClockLabel != null)
 			{
-				ClockLabel.SetFontId("Main");
-				ClockLabel.SetTintColour(1f, 1.0f, 1.0f, 0.7f);
+				ClockLabel.SetFont("Main");
+				ClockLabel.SetColour(1f, 1.0f, 1.0f, 0.7f);
 				ClockLabel.SetScale(0.75f, 0.9f);
 				ClockLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -743,15 +743,15 @@ namespace DeckGenerator
 			}
 
 			//Battery
-			BatteryLabel = pv_Bw.GetFirstGroup().AddButton("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
+			BatteryLabel = pv_Bw.GetFirstGroup().AddControl("Battery", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "100%", 
 				375.35f,
 				0f,
 				99.3f, 15.8f);
 
 			if(BatteryLabel != null)
 			{
-				BatteryLabel.SetFontId("Main");
-				BatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryLabel.SetFont("Main");
+				BatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryLabel.SetScale(0.9f, 0.95f);
 				BatteryLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -761,15 +761,15 @@ namespace DeckGenerator
 			}
 
 			//Score
-			GameScoreLabel = pv_Bw.GetFirstGroup().AddButton("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
+			GameScoreLabel = pv_Bw.GetFirstGroup().AddControl("GameScore", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "0", 
 				538.7f,
 				0f, 
 				99.3f, 14.8f);
 
 			if(GameScoreLabel != null)
 			{
-				GameScoreLabel.SetFontId("Main");
-				GameScoreLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameScoreLabel.SetFont("Main");
+				GameScoreLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameScoreLabel.SetScale(0.75f, 0.9f);
 				GameScoreLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
 			}

@@ -347,10 +347,10 @@ namespace DeckGenerator
       HasHideButton = false,
       HasExtraButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
-      IconName = null,
-      TitleToken = null,
+      Title = null,
+      TitleKey = null,
       BorderTexture = "MWIN_TEXBUT_NONE",
-      FontName = "MWIN_FONT_DEFAULT",
+      Font = "MWIN_FONT_DEFAULT",
       HideTexture = null,
       HideButtonText = null,
       HideButtonToken = null,
@@ -418,13 +418,13 @@ namespace DeckGenerator
       bool l = true;
       // Side panel from x 524 to 633 and y 80 to 435, right of the input column, which ends near
       // 516.
-      Core.Control f = d.GetFirstGroup ().AddButton ("SysSuits", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control f = d.GetFirstGroup ().AddControl ("SysSuits", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "",
       524f, 80f,
       109f, 355f);
       if (f != null)
       {
-        f.SetFontId ("Main");
-        f.SetTintColour (1f, 1f, 1f, 0.7f);
+        f.SetFont ("Main");
+        f.SetColour (1f, 1f, 1f, 0.7f);
         f.SetScale (1f, 1f);
         f.SetAlignment (App.TextRenderer.HorizontalAlignment.Left);
 
@@ -436,16 +436,16 @@ namespace DeckGenerator
       }
 
       // Narrow right-aligned label ending at 68.32 + 60.75 = 129.07, 3 before the field at 132.07.
-      Core.Control g = d.GetFirstGroup ().AddButton ("SuitsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Suits",
+      Core.Control g = d.GetFirstGroup ().AddControl ("SuitsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Suits",
       68.32f, 79.93f,
       60.75f, 19f);
       if (g != null)
       {
-        g.SetFontId ("Main");
-        g.SetTintColour (1f, 1f, 1f, 0.7f);
+        g.SetFont ("Main");
+        g.SetColour (1f, 1f, 1f, 0.7f);
         g.SetScale (1f, 1f);
         g.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        g.LookupText ("DeckGen_SuitsText");
+        g.SetTextKey ("DeckGen_SuitsText");
 
         SuitsLabel = g;
       }
@@ -454,13 +454,13 @@ namespace DeckGenerator
         l = false;
       }
 
-      Core.Control h = d.GetFirstGroup ().AddButton ("Suits", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control h = d.GetFirstGroup ().AddControl ("Suits", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       132.07f, 79.93f,
       384f, 19f);
       if (h != null)
       {
-        h.SetFontId ("Main");
-        h.SetTintColour (1f, 1f, 1f, 0.7f);
+        h.SetFont ("Main");
+        h.SetColour (1f, 1f, 1f, 0.7f);
         h.SetScale (1f, 1f);
         h.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -473,16 +473,16 @@ namespace DeckGenerator
 
       // Row at y 107 holds four parts left to right: label 134 to 199, field 204.74 to 288.98,
       // transparent label 302 to 402, and field 405 to 515.
-      Core.Control i = d.GetFirstGroup ().AddButton ("SuitColsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Keep Colours:",
+      Core.Control i = d.GetFirstGroup ().AddControl ("SuitColsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Keep Colours:",
       134f, 107f,
       65f, 19f);
       if (i != null)
       {
-        i.SetFontId ("Main");
-        i.SetTintColour (1f, 1f, 1f, 0.7f);
+        i.SetFont ("Main");
+        i.SetColour (1f, 1f, 1f, 0.7f);
         i.SetScale (1f, 1f);
         i.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        i.LookupText ("DeckGenSuits_SuitColsText");
+        i.SetTextKey ("DeckGenSuits_SuitColsText");
 
         SuitColsLabel = i;
       }
@@ -491,13 +491,13 @@ namespace DeckGenerator
         l = false;
       }
 
-      Core.Control j = d.GetFirstGroup ().AddButton ("SuitCols", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control j = d.GetFirstGroup ().AddControl ("SuitCols", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       204.74f, 107f,
       84.24f, 19f);
       if (j != null)
       {
-        j.SetFontId ("Main");
-        j.SetTintColour (1f, 1f, 1f, 0.7f);
+        j.SetFont ("Main");
+        j.SetColour (1f, 1f, 1f, 0.7f);
         j.SetScale (1f, 1f);
         j.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -508,16 +508,16 @@ namespace DeckGenerator
         l = false;
       }
 
-      Core.Control k = d.GetFirstGroup ().AddButton ("SuitTransText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Transparent Part:",
+      Core.Control k = d.GetFirstGroup ().AddControl ("SuitTransText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Transparent Part:",
       302f, 107f,
       100f, 19f);
       if (k != null)
       {
-        k.SetFontId ("Main");
-        k.SetTintColour (1f, 1f, 1f, 0.7f);
+        k.SetFont ("Main");
+        k.SetColour (1f, 1f, 1f, 0.7f);
         k.SetScale (1f, 1f);
         k.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        k.LookupText ("DeckGenRanks_RankTransText");
+        k.SetTextKey ("DeckGenRanks_RankTransText");
 
         SuitTransLabel = k;
       }
@@ -526,13 +526,13 @@ namespace DeckGenerator
         l = false;
       }
 
-      Core.Control f2 = d.GetFirstGroup ().AddButton ("SuitTrans", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
+      Core.Control f2 = d.GetFirstGroup ().AddControl ("SuitTrans", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "",
       405f, 107f,
       110f, 19f);
       if (f2 != null)
       {
-        f2.SetFontId ("Main");
-        f2.SetTintColour (1f, 1f, 1f, 0.7f);
+        f2.SetFont ("Main");
+        f2.SetColour (1f, 1f, 1f, 0.7f);
         f2.SetScale (1f, 1f);
         f2.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -545,16 +545,16 @@ namespace DeckGenerator
 
       // Colour rows are 40 apart at y 130, 170, 210 and 250, with each picker 30 high. Labels are
       // 10 high at x 135 to 200, with pickers from 205 to 515.
-      Core.Control m = d.GetFirstGroup ().AddButton ("HeartsColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hearts",
+      Core.Control m = d.GetFirstGroup ().AddControl ("HeartsColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hearts",
       135f, 130f,
       65f, 10f);
       if (m != null)
       {
-        m.SetFontId ("Main");
-        m.SetTintColour (1f, 1f, 1f, 0.7f);
+        m.SetFont ("Main");
+        m.SetColour (1f, 1f, 1f, 0.7f);
         m.SetScale (1f, 1f);
         m.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        m.LookupText ("DeckGenSuits_HeartsColText");
+        m.SetTextKey ("DeckGenSuits_HeartsColText");
 
         HeartsColLabel = m;
       }
@@ -563,13 +563,13 @@ namespace DeckGenerator
         l = false;
       }
 
-      HsvColourPicker n = d.GetFirstGroup ().AddEdgeButton ("HeartsCol", "MWIN_TEXBUT_NONE", "",
+      HsvColourPicker n = d.GetFirstGroup ().AddColourPicker ("HeartsCol", "MWIN_TEXBUT_NONE", "",
       205f, 130f,
       310f, 30f);
       if (n != null)
       {
-        n.SetFontId ("Main");
-        n.SetTintColour (1f, 1f, 1f, 0.7f);
+        n.SetFont ("Main");
+        n.SetColour (1f, 1f, 1f, 0.7f);
         n.SetScale (1f, 1f);
         (n as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -581,16 +581,16 @@ namespace DeckGenerator
       }
 
       // Diamonds is placed at y 210, below spades at 170, even though it is added before spades.
-      Core.Control f3 = d.GetFirstGroup ().AddButton ("DiamondsColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Diamonds",
+      Core.Control f3 = d.GetFirstGroup ().AddControl ("DiamondsColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Diamonds",
       135f, 210f,
       65f, 10f);
       if (f3 != null)
       {
-        f3.SetFontId ("Main");
-        f3.SetTintColour (1f, 1f, 1f, 0.7f);
+        f3.SetFont ("Main");
+        f3.SetColour (1f, 1f, 1f, 0.7f);
         f3.SetScale (1f, 1f);
         f3.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        f3.LookupText ("DeckGenSuits_DiamondsColText");
+        f3.SetTextKey ("DeckGenSuits_DiamondsColText");
 
         DiamondsColLabel = f3;
       }
@@ -599,13 +599,13 @@ namespace DeckGenerator
         l = false;
       }
 
-      HsvColourPicker o = d.GetFirstGroup ().AddEdgeButton ("DiamondsCol", "MWIN_TEXBUT_NONE", "",
+      HsvColourPicker o = d.GetFirstGroup ().AddColourPicker ("DiamondsCol", "MWIN_TEXBUT_NONE", "",
       205f, 210f,
       310f, 30f);
       if (o != null)
       {
-        o.SetFontId ("Main");
-        o.SetTintColour (1f, 1f, 1f, 0.7f);
+        o.SetFont ("Main");
+        o.SetColour (1f, 1f, 1f, 0.7f);
         o.SetScale (1f, 1f);
         (o as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -616,16 +616,16 @@ namespace DeckGenerator
         l = false;
       }
 
-      Core.Control p = d.GetFirstGroup ().AddButton ("SpadesColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Spades",
+      Core.Control p = d.GetFirstGroup ().AddControl ("SpadesColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Spades",
       135f, 170f,
       65f, 10f);
       if (p != null)
       {
-        p.SetFontId ("Main");
-        p.SetTintColour (1f, 1f, 1f, 0.7f);
+        p.SetFont ("Main");
+        p.SetColour (1f, 1f, 1f, 0.7f);
         p.SetScale (1f, 1f);
         p.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        p.LookupText ("DeckGenSuits_SpadesColText");
+        p.SetTextKey ("DeckGenSuits_SpadesColText");
 
         SpadesColLabel = p;
       }
@@ -634,13 +634,13 @@ namespace DeckGenerator
         l = false;
       }
 
-      HsvColourPicker q = d.GetFirstGroup ().AddEdgeButton ("SpadesCol", "MWIN_TEXBUT_NONE", "",
+      HsvColourPicker q = d.GetFirstGroup ().AddColourPicker ("SpadesCol", "MWIN_TEXBUT_NONE", "",
       205f, 170f,
       310f, 30f);
       if (q != null)
       {
-        q.SetFontId ("Main");
-        q.SetTintColour (1f, 1f, 1f, 0.7f);
+        q.SetFont ("Main");
+        q.SetColour (1f, 1f, 1f, 0.7f);
         q.SetScale (1f, 1f);
         (q as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -651,16 +651,16 @@ namespace DeckGenerator
         l = false;
       }
 
-      Core.Control f4 = d.GetFirstGroup ().AddButton ("ClubsColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clubs",
+      Core.Control f4 = d.GetFirstGroup ().AddControl ("ClubsColText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clubs",
       135f, 250f,
       65f, 10f);
       if (f4 != null)
       {
-        f4.SetFontId ("Main");
-        f4.SetTintColour (1f, 1f, 1f, 0.7f);
+        f4.SetFont ("Main");
+        f4.SetColour (1f, 1f, 1f, 0.7f);
         f4.SetScale (1f, 1f);
         f4.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        f4.LookupText ("DeckGenSuits_ClubsColText");
+        f4.SetTextKey ("DeckGenSuits_ClubsColText");
 
         ClubsColLabel = f4;
       }
@@ -669,13 +669,13 @@ namespace DeckGenerator
         l = false;
       }
 
-      HsvColourPicker r = d.GetFirstGroup ().AddEdgeButton ("ClubsCol", "MWIN_TEXBUT_NONE", "",
+      HsvColourPicker r = d.GetFirstGroup ().AddColourPicker ("ClubsCol", "MWIN_TEXBUT_NONE", "",
       205f, 250f,
       310f, 30f);
       if (r != null)
       {
-        r.SetFontId ("Main");
-        r.SetTintColour (1f, 1f, 1f, 0.7f);
+        r.SetFont ("Main");
+        r.SetColour (1f, 1f, 1f, 0.7f);
         r.SetScale (1f, 1f);
         (r as Core.Control).SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
 
@@ -688,16 +688,16 @@ namespace DeckGenerator
 
       // The lock button sits under the diamonds label, at 225 to 240, inside the picker row from
       // 210 to 240, and is drawn at 0.9 scale.
-      Core.Control f5 = d.GetFirstGroup ().AddButton ("DiamondsLock", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Lock",
+      Core.Control f5 = d.GetFirstGroup ().AddControl ("DiamondsLock", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Lock",
       155f, 225f,
       45f, 15f);
       if (f5 != null)
       {
-        f5.SetFontId ("Main");
-        f5.SetTintColour (1f, 1f, 1f, 0.7f);
+        f5.SetFont ("Main");
+        f5.SetColour (1f, 1f, 1f, 0.7f);
         f5.SetScale (0.9f, 0.9f);
         f5.SetAlignment (App.TextRenderer.HorizontalAlignment.Right);
-        f5.LookupText ("DeckGen_ClubsLock");
+        f5.SetTextKey ("DeckGen_ClubsLock");
 
         DiamondsLockButton = f5;
       }
@@ -708,16 +708,16 @@ namespace DeckGenerator
 
       // The same placement under the clubs label, at 265 to 280, inside the clubs picker row from
       // 250 to 280.
-      Core.Control f6 = d.GetFirstGroup ().AddButton ("ClubsLock", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Lock",
+      Core.Control f6 = d.GetFirstGroup ().AddControl ("ClubsLock", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Lock",
       155f, 265f,
       45f, 15f);
       if (f6 != null)
       {
-        f6.SetFontId ("Main");
-        f6.SetTintColour (1f, 1f, 1f, 0.7f);
+        f6.SetFont ("Main");
+        f6.SetColour (1f, 1f, 1f, 0.7f);
         f6.SetScale (0.9f, 0.9f);
         f6.SetAlignment (App.TextRenderer.HorizontalAlignment.Left);
-        f6.LookupText ("DeckGen_ClubsLock");
+        f6.SetTextKey ("DeckGen_ClubsLock");
 
         ClubsLockButton = f6;
       }
@@ -728,16 +728,16 @@ namespace DeckGenerator
 
       // The note starts at y 285, just below the clubs row, which ends at 280. It spans 135.99 to
       // 517.41.
-      Core.Control f7 = d.GetFirstGroup ().AddButton ("FourColNote", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "The Diamonds and Clubs colours are for when four colour decks are being used.",
+      Core.Control f7 = d.GetFirstGroup ().AddControl ("FourColNote", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "The Diamonds and Clubs colours are for when four colour decks are being used.",
       135.99f, 285f,
       381.42f, 17f);
       if (f7 != null)
       {
-        f7.SetFontId ("Main");
-        f7.SetTintColour (1f, 1f, 1f, 0.7f);
+        f7.SetFont ("Main");
+        f7.SetColour (1f, 1f, 1f, 0.7f);
         f7.SetScale (0.9f, 0.9f);
         f7.SetAlignment (App.TextRenderer.HorizontalAlignment.Center);
-        f7.LookupText ("DeckGenSuits_FourColNote");
+        f7.SetTextKey ("DeckGenSuits_FourColNote");
 
         FourColNoteLabel = f7;
       }

@@ -188,11 +188,11 @@ public class SystemOptionsPage : Core.ScreenElement
       HasHideButton = false,
       BackgroundTexture = "MWIN_TEXBUT_NONE",
       BorderTexture = "MWIN_TEXBUT_NONE",
-      FontName = "MWIN_FONT_DEFAULT",
-      IconName = null,
+      Font = "MWIN_FONT_DEFAULT",
+      Title = null,
       HideButtonText = null,
       ExtraButtonText = null,
-      TitleToken = null,
+      TitleKey = null,
       HideTexture = null,
       ExtraTexture = null,
       HideButtonToken = null,
@@ -236,29 +236,29 @@ public class SystemOptionsPage : Core.ScreenElement
     }
     bool fok = true;
     // Panel spans 145..495 by 130..350 and encloses every row and the Change button.
-    BackPanel = mwinw.GetFirstGroup().AddButton("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 145.0F, 130.0F, 350.0F, 220.0F);
+    BackPanel = mwinw.GetFirstGroup().AddControl("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 145.0F, 130.0F, 350.0F, 220.0F);
     if (BackPanel != null) {
-      BackPanel.SetFontId("Main");
-      BackPanel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      BackPanel.SetFont("Main");
+      BackPanel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       BackPanel.SetScale(1.0F, 1.0F);
       BackPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
-    ModeLabel = mwinw.GetFirstGroup().AddButton("ModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Display Mode", 150.0F, 148.0F, 135.0F, 24.0F);
+    ModeLabel = mwinw.GetFirstGroup().AddControl("ModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Display Mode", 150.0F, 148.0F, 135.0F, 24.0F);
     if (ModeLabel != null) {
-      ModeLabel.SetFontId("Main");
-      ModeLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      ModeLabel.SetFont("Main");
+      ModeLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       ModeLabel.SetScale(1.0F, 1.0F);
       ModeLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
-      ModeLabel.LookupText("Startup_DisplayMode");
+      ModeLabel.SetTextKey("Startup_DisplayMode");
     } else {
       fok = false;
     }
-    ModeButton = mwinw.GetFirstGroup().AddButton("Mode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290.0F, 148.0F, 198.57F, 24.0F);
+    ModeButton = mwinw.GetFirstGroup().AddControl("Mode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290.0F, 148.0F, 198.57F, 24.0F);
     if (ModeButton != null) {
-      ModeButton.SetFontId("Main");
-      ModeButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      ModeButton.SetFont("Main");
+      ModeButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       ModeButton.SetScale(1.0F, 1.0F);
       ModeButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
@@ -266,73 +266,73 @@ public class SystemOptionsPage : Core.ScreenElement
     }
     // The resolution dropdown shares the mode row's column with no label of its own. "Row 1" is
     // its initial text.
-    ResButton = mwinw.GetFirstGroup().AddButton("Res", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290.0F, 184.33F, 198.57F, 24.0F);
+    ResButton = mwinw.GetFirstGroup().AddControl("Res", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290.0F, 184.33F, 198.57F, 24.0F);
     if (ResButton != null) {
-      ResButton.SetFontId("Main");
-      ResButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      ResButton.SetFont("Main");
+      ResButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       ResButton.SetScale(1.0F, 1.0F);
       ResButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
-    FreqLabel = mwinw.GetFirstGroup().AddButton("FreqText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Frequency", 150.0F, 220.67F, 135.0F, 24.0F);
+    FreqLabel = mwinw.GetFirstGroup().AddControl("FreqText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Frequency", 150.0F, 220.67F, 135.0F, 24.0F);
     if (FreqLabel != null) {
-      FreqLabel.SetFontId("Main");
-      FreqLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      FreqLabel.SetFont("Main");
+      FreqLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       FreqLabel.SetScale(1.0F, 1.0F);
       FreqLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
-      FreqLabel.LookupText("Startup_Frequency");
+      FreqLabel.SetTextKey("Startup_Frequency");
     } else {
       fok = false;
     }
     // The frequency dropdown is narrower (290..375.07) than the resolution one.
-    FreqButton = mwinw.GetFirstGroup().AddButton("Freq", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290.0F, 220.67F, 85.07F, 24.0F);
+    FreqButton = mwinw.GetFirstGroup().AddControl("Freq", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290.0F, 220.67F, 85.07F, 24.0F);
     if (FreqButton != null) {
-      FreqButton.SetFontId("Main");
-      FreqButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      FreqButton.SetFont("Main");
+      FreqButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       FreqButton.SetScale(1.0F, 1.0F);
       FreqButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
-    AaLabel = mwinw.GetFirstGroup().AddButton("AaText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Anti-Aliasing", 150.0F, 257.0F, 135.0F, 24.0F);
+    AaLabel = mwinw.GetFirstGroup().AddControl("AaText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Anti-Aliasing", 150.0F, 257.0F, 135.0F, 24.0F);
     if (AaLabel != null) {
-      AaLabel.SetFontId("Main");
-      AaLabel.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AaLabel.SetFont("Main");
+      AaLabel.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AaLabel.SetScale(1.0F, 1.0F);
       AaLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
-      AaLabel.LookupText("Startup_Antialiasing");
+      AaLabel.SetTextKey("Startup_Antialiasing");
     } else {
       fok = false;
     }
     // The anti-aliasing dropdown ends at 450, leaving room for the "?" button at 455..484.46,
     // inside the 488.57 edge of the inputs above.
-    AaButton = mwinw.GetFirstGroup().AddButton("Aa", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290.0F, 257.0F, 160.0F, 24.0F);
+    AaButton = mwinw.GetFirstGroup().AddControl("Aa", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290.0F, 257.0F, 160.0F, 24.0F);
     if (AaButton != null) {
-      AaButton.SetFontId("Main");
-      AaButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AaButton.SetFont("Main");
+      AaButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AaButton.SetScale(1.0F, 1.0F);
       AaButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
-    AaInfoButton = mwinw.GetFirstGroup().AddButton("AaInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 455.0F, 257.0F, 29.46F, 24.0F);
+    AaInfoButton = mwinw.GetFirstGroup().AddControl("AaInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 455.0F, 257.0F, 29.46F, 24.0F);
     if (AaInfoButton != null) {
-      AaInfoButton.SetFontId("Main");
-      AaInfoButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      AaInfoButton.SetFont("Main");
+      AaInfoButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       AaInfoButton.SetScale(1.0F, 1.0F);
       AaInfoButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     } else {
       fok = false;
     }
     // Change spans 268.9..371.09, centred on x≈320, the middle of the 640 window.
-    ChangeButton = mwinw.GetFirstGroup().AddButton("Change", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Change", 268.9F, 310.27F, 102.19F, 23.6F);
+    ChangeButton = mwinw.GetFirstGroup().AddControl("Change", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Change", 268.9F, 310.27F, 102.19F, 23.6F);
     if (ChangeButton != null) {
-      ChangeButton.SetFontId("Main");
-      ChangeButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+      ChangeButton.SetFont("Main");
+      ChangeButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
       ChangeButton.SetScale(1.0F, 1.0F);
       ChangeButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-      ChangeButton.LookupText("System_Change");
+      ChangeButton.SetTextKey("System_Change");
     } else {
       fok = false;
     }

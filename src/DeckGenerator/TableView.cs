@@ -196,7 +196,7 @@ namespace DeckGenerator
 				
 				scrollBar.SetValue( 0, false );
 				
-				scrollBar.HideIfVisible( );
+				scrollBar.Hide( );
 
                 contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding;
 
@@ -551,7 +551,7 @@ namespace DeckGenerator
 					null;
 			}
 
-			base.LookupText( ( string ) null );
+			base.SetTextKey( ( string ) null );
 
             this.scrollPosition.SetValue( 0 );
 
@@ -1263,7 +1263,7 @@ namespace DeckGenerator
 			if ( t3 != null )
 			{
 				this.hasChildControls = true;
-				t3.n();
+				t3.Detach();
 				if ( ! this.childControls.Contains( t3 ) )
 					this.childControls.Add( t3 );
                 // The new child is positioned straight away so it does not show at a stale spot
@@ -2822,7 +2822,7 @@ namespace DeckGenerator
 
 				if ( this.scrollBar != null )
 				{
-					this.scrollBar.SetIndexedCallback(
+					this.scrollBar.SetClickHandler(
 						( Control.ControlHandler ) null,
 						0,
 						0,
@@ -2892,7 +2892,7 @@ namespace DeckGenerator
 					pt2b1.H = this.Bounds.H - this.bottomPadding - this.bottomPadding - this.headingHeight;
 				}
 
-				this.scrollBar.SetBoundsCopy(
+				this.scrollBar.SetBounds(
 					pt2b1
 					);
 
@@ -2919,7 +2919,7 @@ namespace DeckGenerator
                 // bar.
                 this.contentBounds.W = this.Bounds2.W - this.horizontalPadding - this.horizontalPadding - this.scrollBar.Bounds.W;
 
-                if ( base.IsActiveNow( ) )
+                if ( base.IsHovered( ) )
                 {
                     this.scrollBar.Press();
                 }
@@ -2964,10 +2964,10 @@ namespace DeckGenerator
 
 			if ( this.swipeAnimator.IsEnabled( ) )
 			{
-                if (scrollBar == null || !scrollBar.CanActivate2())
+                if (scrollBar == null || !scrollBar.IsDragging())
                 {
                     this.swipeAnimator.Update();
-                    this.scrollPosition.SetValue(this.swipeAnimator.GetValueY());
+                    this.scrollPosition.SetValue(this.swipeAnimator.GetOffsetY());
                     this.PositionChildren();
                     if (scrollBar != null)
                     {
@@ -2991,7 +2991,7 @@ namespace DeckGenerator
 
             if ( this.drawOuterFrame )
             {
-                base.B(
+                base.DrawCurrentState(
                     nk
                     );
             }
@@ -3022,12 +3022,12 @@ namespace DeckGenerator
 
 				this.scrollBar.DrawFrame( );
 
-                UpdateScrollBar();
+                EndClip();
             }
 
             RefreshBounds();
 
-            this.DrawFocus();
+            this.NotifyPressed();
         }
 
 
@@ -3102,7 +3102,7 @@ namespace DeckGenerator
                         );
                 }
 
-                this.UpdateScrollBar( );
+                this.EndClip( );
             }
 
             if ( this.rowsPerPage <= 0 )
@@ -3269,7 +3269,7 @@ namespace DeckGenerator
                     }
                 }
 
-                this.UpdateScrollBar( );
+                this.EndClip( );
             }
 
             if ( this.showGridLines )
@@ -3357,7 +3357,7 @@ namespace DeckGenerator
 
                             if ( i2 == 1 || fx == 1 )
                             {
-                                this.UpdateScrollBar( );
+                                this.EndClip( );
                             }
                         }
                     }
@@ -3811,7 +3811,7 @@ namespace DeckGenerator
 			}
 			else
 			{
-				UpdateScrollBar( );
+				EndClip( );
 			}
         }
 		
@@ -3904,7 +3904,7 @@ namespace DeckGenerator
 									// child fills the whole cell.
 									if ( ch.ChildBounds != null )
 									{
-										ch.ChildControl.SetBoundsCopy(
+										ch.ChildControl.SetBounds(
                                              pt2b1
 											=
 											DimensionExtensions.Inset(
@@ -3923,7 +3923,7 @@ namespace DeckGenerator
 									}
 									else
 									{
-										ch.ChildControl.SetBoundsCopy(
+										ch.ChildControl.SetBounds(
                                              pt2b1
                                                  =
 											new Dimension(
@@ -3948,13 +3948,13 @@ namespace DeckGenerator
 
 				}
 
-				this.UpdateScrollBar( );
+				this.EndClip( );
 
             }
 
             foreach ( Control br in this.childControls )
             {
-                br.SetShown( br.Tag != 0 );
+                br.SetVisible( br.Tag != 0 );
 
                 br.Tag
 					= 0;
@@ -4017,13 +4017,13 @@ namespace DeckGenerator
 						{
 							if ( rows[ i ].Cells[ i2 ].ChildControl != null )
 							{
-                                rows[i].Cells[i2].ChildControl.d();
+                                rows[i].Cells[i2].ChildControl.UpdateLayout();
 							}
 						}
 					}
 				}
 			}
-            UpdateScrollBar( );
+            EndClip( );
 		}
 		
 		
@@ -4071,7 +4071,7 @@ namespace DeckGenerator
 		
 		public void Repaint( )
 		{
-			this.UpdateScrollBar( );
+			this.EndClip( );
 		}
 		
 
@@ -4236,7 +4236,7 @@ namespace DeckGenerator
 								if ( this.IsBusy( false ) )
 								{
 									Control.ControlEvent vt = this.CreateEventArgs( );
-									vt.BeL
+									vt.IsConfirmed
 										=
 										true;
 
@@ -4542,11 +4542,11 @@ namespace DeckGenerator
 			{
 				foreach ( Control br in this.childControls )
 				{
-					if ( br.IsShownNow( ) )
+					if ( br.IsShown( ) )
 					{
 						if ( this.Host.IsMouseOver( br.Bounds2, null ) )
 						{
-							if ( !br.IsActiveNow( ) )
+							if ( !br.IsHovered( ) )
 							{
 								if ( th )
 								{
@@ -4560,14 +4560,14 @@ namespace DeckGenerator
 						}
 						else
 						{
-							if ( br.IsActiveNow( ) )
+							if ( br.IsHovered( ) )
 							{
 								if ( th )
 								{
 									this.swipeAnimator.Reset( );
 								}
 
-								if ( !br.G( ) )
+								if ( !br.IsDragging( ) )
 								{
 									br.Release( );
 								}
@@ -4609,19 +4609,19 @@ namespace DeckGenerator
         /// While a scroll bar exists, only its drag state counts, and child controls are not
         /// checked.
         /// </summary>
-        internal override bool CanActivate2()
+        internal override bool IsDragging()
 		{
 			if ( this.scrollBar != null )
 			{
-				return this.scrollBar.CanActivate2();
+				return this.scrollBar.IsDragging();
 			}
 
 			if ( this.hasChildControls )
 			{
 				foreach ( Control br in this.childControls )
 				{
-					if ( br.IsShownNow( ) &&
-						 br.IsActiveNow( ) && br.G()
+					if ( br.IsShown( ) &&
+						 br.IsHovered( ) && br.IsDragging()
 					   )
 					{
 						return true;
@@ -4702,7 +4702,7 @@ namespace DeckGenerator
 		/// modes. Other keys go to the base handler.
 		/// </summary>
 		internal override bool
-			HandleKeyInput(
+			HandleCommand(
 			VirtualKey t1
 			)
 		{
@@ -4934,7 +4934,7 @@ namespace DeckGenerator
 			case MessageWindowManager.InputKind.None:
 				if ( t1.Pressed )
 				{
-					this.HandleKeyInput( VirtualKey.ArrowDown );
+					this.HandleCommand( VirtualKey.ArrowDown );
 				}
 				return true;
 
@@ -4942,7 +4942,7 @@ namespace DeckGenerator
 			case MessageWindowManager.InputKind.DragStart:
 				if ( t1.Pressed )
 				{
-					this.HandleKeyInput( VirtualKey.ArrowUp );
+					this.HandleCommand( VirtualKey.ArrowUp );
 				}
 				return true;
 
@@ -4954,22 +4954,22 @@ namespace DeckGenerator
 				{
 					if ( t1.Kind == MessageWindowManager.InputKind.Wheel )
 					{
-						this.HandleKeyInput( VirtualKey.ArrowUp );
+						this.HandleCommand( VirtualKey.ArrowUp );
 					}
 
 					if ( t1.Kind == MessageWindowManager.InputKind.Hover )
 					{
-						this.HandleKeyInput( VirtualKey.ArrowDown );
+						this.HandleCommand( VirtualKey.ArrowDown );
 					}
 
 					if ( t1.Kind == MessageWindowManager.InputKind.PageUp )
 					{
-						this.HandleKeyInput( VirtualKey.PageUp );
+						this.HandleCommand( VirtualKey.PageUp );
 					}
 
 					if ( t1.Kind == MessageWindowManager.InputKind.PageDown )
 					{
-						this.HandleKeyInput( VirtualKey.PageDown );
+						this.HandleCommand( VirtualKey.PageDown );
 					}
 				}
 				return true;

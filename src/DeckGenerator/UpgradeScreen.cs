@@ -271,7 +271,7 @@ namespace DeckGenerator
         public Core.Window CreateDesktopWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             // The Universal layout is recorded on the group as Desktop, not Universal. Code that
             // compares the group layout against Universal will not match this window.
             group.SetLayout(global::App.AppGame.Layout.Desktop);
@@ -333,11 +333,11 @@ namespace DeckGenerator
             // Every control goes into the window's first group. Controls are added in a fixed
             // order, with the backgrounds first and the upgrade box background before its label
             // and picture.
-            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 90, 0, 460, 125);
+            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 90, 0, 460, 125);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFontId("Main");
-                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetFont("Main");
+                BackgroundOverlay.SetColour(1, 1, 1, 1);
                 BackgroundOverlay.SetScale(1, 1);
                 BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -345,11 +345,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 130, 140, 380, 295);
+            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 130, 140, 380, 295);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFontId("Main");
-                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetFont("Main");
+                BackgroundPanel.SetColour(1, 1, 1, 1);
                 BackgroundPanel.SetScale(1, 1);
                 BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -360,11 +360,11 @@ namespace DeckGenerator
             // The pack strip sits between the two pack arrows. Working left to right: PrevPack
             // covers 130 to 170, Packs covers 180 to 460, and NextPack covers 470 to 510. That
             // leaves a gap of 10 on each side, and the row is centred on x 320.
-            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 180, 10, 280, 30);
+            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 180, 10, 280, 30);
             if (PacksButton != null)
             {
-                PacksButton.SetFontId("Main");
-                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetFont("Main");
+                PacksButton.SetColour(1, 1, 1, 0.7f);
                 PacksButton.SetScale(1, 1);
                 PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -374,11 +374,11 @@ namespace DeckGenerator
             }
             // The three action buttons share y 85 and height 30. Games List covers 95 to 175,
             // Instant Upgrade covers 240 to 400, and Later covers 460 to 540.
-            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 95, 85, 80, 30);
+            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 95, 85, 80, 30);
             if (DetailsButton != null)
             {
-                DetailsButton.SetFontId("Main");
-                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetFont("Main");
+                DetailsButton.SetColour(1, 1, 1, 0.7f);
                 DetailsButton.SetScale(1, 1);
                 DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -386,11 +386,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 240, 85, 160, 30);
+            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 240, 85, 160, 30);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetFontId("Main");
-                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetFont("Main");
+                PurchaseButton.SetColour(1, 1, 1, 0.7f);
                 PurchaseButton.SetScale(1, 1);
                 PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -398,11 +398,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 460, 85, 80, 30);
+            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 460, 85, 80, 30);
             if (DoneButton != null)
             {
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1, 1, 1, 0.7f);
                 DoneButton.SetScale(1, 1);
                 DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -413,11 +413,11 @@ namespace DeckGenerator
             // Description and price share one row at y 50. The description is left-aligned from
             // 180 to 380, and the price is right-aligned from 385 to 460, so the price text ends
             // where the pack strip ends.
-            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 180, 50, 200, 30);
+            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 180, 50, 200, 30);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFontId("Main");
-                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetFont("Main");
+                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
                 DescriptionLabel.SetScale(0.9f, 0.9f);
                 DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -425,11 +425,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 385, 50, 75, 30);
+            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 385, 50, 75, 30);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFontId("Main");
-                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetFont("Main");
+                PriceLabel.SetColour(1, 1, 1, 0.7f);
                 PriceLabel.SetScale(0.9f, 0.9f);
                 PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
             }
@@ -437,11 +437,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 10, 40, 30);
+            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 10, 40, 30);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetFontId("Main");
-                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetFont("Main");
+                PrevPackButton.SetColour(1, 1, 1, 0.7f);
                 PrevPackButton.SetScale(1, 1);
                 PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -449,11 +449,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 10, 40, 30);
+            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 10, 40, 30);
             if (NextPackButton != null)
             {
-                NextPackButton.SetFontId("Main");
-                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetFont("Main");
+                NextPackButton.SetColour(1, 1, 1, 0.7f);
                 NextPackButton.SetScale(1, 1);
                 NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -464,11 +464,11 @@ namespace DeckGenerator
             // The game selector row at y 440 mirrors the pack row. PrevGame covers 130 to 170, the
             // name covers 175 to 465, and NextGame covers 470 to 510. "Unset" is only the initial
             // text.
-            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 175, 440, 290, 30);
+            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 175, 440, 290, 30);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetFontId("Main");
-                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetFont("Main");
+                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
                 CurrentGameLabel.SetScale(0.9f, 0.9f);
                 CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -476,11 +476,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 440, 40, 30);
+            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 130, 440, 40, 30);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetFontId("Main");
-                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetFont("Main");
+                PrevGameButton.SetColour(1, 1, 1, 0.7f);
                 PrevGameButton.SetScale(1, 1);
                 PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -488,11 +488,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 440, 40, 30);
+            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 470, 440, 40, 30);
             if (NextGameButton != null)
             {
-                NextGameButton.SetFontId("Main");
-                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetFont("Main");
+                NextGameButton.SetColour(1, 1, 1, 0.7f);
                 NextGameButton.SetScale(1, 1);
                 NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -503,11 +503,11 @@ namespace DeckGenerator
             // The upgrade box background covers 320 to 615 across and 135 to 215 down. The label
             // and picture are inset by 10 on each side (330 to 605, width 275), so they sit inside
             // the background.
-            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
+            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFontId("Main");
-                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetFont("Main");
+                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
                 // The upgrade box uses a larger, non-uniform text scale (1.3 wide, 1.42 tall) and
                 // alpha 0.75. The other controls use alpha 0.7, and the backgrounds use alpha 1.
                 UpgradeBoxBackground.SetScale(1.3f, 1.42f);
@@ -517,11 +517,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFontId("Main");
-                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetFont("Main");
+                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxLabel.SetScale(1.3f, 1.42f);
                 UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -529,11 +529,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFontId("Main");
-                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetFont("Main");
+                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxPicture.SetScale(1.3f, 1.42f);
                 UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -555,7 +555,7 @@ namespace DeckGenerator
         public Core.Window CreatePhonePortraitWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.PhonePortrait);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)
@@ -605,11 +605,11 @@ namespace DeckGenerator
             bool success = true;
             // The top overlay spans the full window width, 0 to 640, and is 150 tall. It covers
             // the pack row, the description row and the action row.
-            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 150);
+            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 150);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFontId("Main");
-                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetFont("Main");
+                BackgroundOverlay.SetColour(1, 1, 1, 1);
                 BackgroundOverlay.SetScale(1.8f, 2.3f);
                 BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -617,11 +617,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 80, 165, 480, 262);
+            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 80, 165, 480, 262);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFontId("Main");
-                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetFont("Main");
+                BackgroundPanel.SetColour(1, 1, 1, 1);
                 BackgroundPanel.SetScale(1.8f, 2.3f);
                 BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -629,12 +629,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 105, 10, 440, 45);
+            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 105, 10, 440, 45);
             if (PacksButton != null)
             {
-                PacksButton.SetAutoScale(true);
-                PacksButton.SetFontId("Main");
-                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetAutoFit(true);
+                PacksButton.SetFont("Main");
+                PacksButton.SetColour(1, 1, 1, 0.7f);
                 PacksButton.SetScale(1, 1);
                 PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -645,12 +645,12 @@ namespace DeckGenerator
             // The action row is centred on x 320. Games covers 15 to 150, Instant Upgrade covers
             // 180 to 460, and Later covers 490 to 625. The details button is labelled "Games"
             // here, not "Games List".
-            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games", 15, 97, 135, 45);
+            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games", 15, 97, 135, 45);
             if (DetailsButton != null)
             {
-                DetailsButton.SetAutoScale(true);
-                DetailsButton.SetFontId("Main");
-                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetAutoFit(true);
+                DetailsButton.SetFont("Main");
+                DetailsButton.SetColour(1, 1, 1, 0.7f);
                 DetailsButton.SetScale(1, 1);
                 DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -658,12 +658,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 180, 97, 280, 45);
+            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 180, 97, 280, 45);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetAutoScale(true);
-                PurchaseButton.SetFontId("Main");
-                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetAutoFit(true);
+                PurchaseButton.SetFont("Main");
+                PurchaseButton.SetColour(1, 1, 1, 0.7f);
                 PurchaseButton.SetScale(1, 1);
                 PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -671,12 +671,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 490, 97, 135, 45);
+            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 490, 97, 135, 45);
             if (DoneButton != null)
             {
-                DoneButton.SetAutoScale(true);
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetAutoFit(true);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1, 1, 1, 0.7f);
                 DoneButton.SetScale(1, 1);
                 DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -684,11 +684,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 15, 60, 470, 30);
+            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 15, 60, 470, 30);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFontId("Main");
-                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetFont("Main");
+                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
                 DescriptionLabel.SetScale(0.9f, 0.9f);
                 DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -698,11 +698,11 @@ namespace DeckGenerator
             }
             // The price label covers 490 to 625, the same columns as the Later button below it.
             // Its text is right-aligned, so it ends at the window edge less 15.
-            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 490, 60, 135, 30);
+            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 490, 60, 135, 30);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFontId("Main");
-                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetFont("Main");
+                PriceLabel.SetColour(1, 1, 1, 0.7f);
                 PriceLabel.SetScale(0.9f, 0.9f);
                 PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
             }
@@ -712,12 +712,12 @@ namespace DeckGenerator
             }
             // The pack arrows are 70 wide, at 20 to 90 and 555 to 625. The pack strip between them
             // covers 105 to 545.
-            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 70, 45);
+            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 70, 45);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetAutoScale(true);
-                PrevPackButton.SetFontId("Main");
-                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetAutoFit(true);
+                PrevPackButton.SetFont("Main");
+                PrevPackButton.SetColour(1, 1, 1, 0.7f);
                 PrevPackButton.SetScale(1, 1);
                 PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -725,12 +725,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 555, 10, 70, 45);
+            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 555, 10, 70, 45);
             if (NextPackButton != null)
             {
-                NextPackButton.SetAutoScale(true);
-                NextPackButton.SetFontId("Main");
-                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetAutoFit(true);
+                NextPackButton.SetFont("Main");
+                NextPackButton.SetColour(1, 1, 1, 0.7f);
                 NextPackButton.SetScale(1, 1);
                 NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -740,12 +740,12 @@ namespace DeckGenerator
             }
             // The game row at y 431 covers 80 to 560. PrevGame covers 80 to 150, the name covers
             // 150 to 490, and NextGame covers 490 to 560. The three controls touch with no gap.
-            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 150, 431, 340, 45);
+            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 150, 431, 340, 45);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetAutoScale(true);
-                CurrentGameLabel.SetFontId("Main");
-                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetAutoFit(true);
+                CurrentGameLabel.SetFont("Main");
+                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
                 CurrentGameLabel.SetScale(0.9f, 0.9f);
                 CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -753,12 +753,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 80, 431, 70, 45);
+            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 80, 431, 70, 45);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetAutoScale(true);
-                PrevGameButton.SetFontId("Main");
-                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetAutoFit(true);
+                PrevGameButton.SetFont("Main");
+                PrevGameButton.SetColour(1, 1, 1, 0.7f);
                 PrevGameButton.SetScale(1, 1);
                 PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -766,12 +766,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 490, 431, 70, 45);
+            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 490, 431, 70, 45);
             if (NextGameButton != null)
             {
-                NextGameButton.SetAutoScale(true);
-                NextGameButton.SetFontId("Main");
-                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetAutoFit(true);
+                NextGameButton.SetFont("Main");
+                NextGameButton.SetColour(1, 1, 1, 0.7f);
                 NextGameButton.SetScale(1, 1);
                 NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -781,11 +781,11 @@ namespace DeckGenerator
             }
             // The upgrade box background covers 280 to 625 across and 195 to 280 down. The label
             // and picture are inset by 15 (295 to 610, width 315).
-            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 280, 195, 345, 85);
+            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 280, 195, 345, 85);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFontId("Main");
-                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetFont("Main");
+                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxBackground.SetScale(1.3f, 1.42f);
                 UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -793,11 +793,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 295, 200, 315, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 295, 200, 315, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFontId("Main");
-                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetFont("Main");
+                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxLabel.SetScale(1.3f, 1.42f);
                 UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -805,11 +805,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 295, 240, 315, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 295, 240, 315, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFontId("Main");
-                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetFont("Main");
+                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxPicture.SetScale(1.3f, 1.42f);
                 UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -830,7 +830,7 @@ namespace DeckGenerator
         public Core.Window CreatePhoneLandscapeWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.PhoneLandscape);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)
@@ -879,11 +879,11 @@ namespace DeckGenerator
             }
             bool success = true;
             // The overlay is now a tall left column, 305 by 470, instead of a top band.
-            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 305, 470);
+            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 305, 470);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFontId("Main");
-                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetFont("Main");
+                BackgroundOverlay.SetColour(1, 1, 1, 1);
                 BackgroundOverlay.SetScale(1.8f, 2.3f);
                 BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -891,11 +891,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 330, 120, 300, 245);
+            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 330, 120, 300, 245);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFontId("Main");
-                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetFont("Main");
+                BackgroundPanel.SetColour(1, 1, 1, 1);
                 BackgroundPanel.SetScale(1.8f, 2.3f);
                 BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -906,11 +906,11 @@ namespace DeckGenerator
             // From the top down, the left column holds: packs 10 to 70, arrows 75 to 130,
             // description 145 to 200, price 205 to 260, Games List 280 to 335, Instant Upgrade 345
             // to 400 and Later 410 to 465. Each row is 285 wide starting at x 15.
-            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 285, 60);
+            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 285, 60);
             if (PacksButton != null)
             {
-                PacksButton.SetFontId("Main");
-                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetFont("Main");
+                PacksButton.SetColour(1, 1, 1, 0.7f);
                 PacksButton.SetScale(1, 1);
                 PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -918,11 +918,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 280, 285, 55);
+            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 280, 285, 55);
             if (DetailsButton != null)
             {
-                DetailsButton.SetFontId("Main");
-                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetFont("Main");
+                DetailsButton.SetColour(1, 1, 1, 0.7f);
                 DetailsButton.SetScale(1, 1);
                 DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -930,11 +930,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 15, 345, 285, 55);
+            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 15, 345, 285, 55);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetFontId("Main");
-                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetFont("Main");
+                PurchaseButton.SetColour(1, 1, 1, 0.7f);
                 PurchaseButton.SetScale(1, 1);
                 PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -942,11 +942,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 15, 410, 285, 55);
+            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 15, 410, 285, 55);
             if (DoneButton != null)
             {
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1, 1, 1, 0.7f);
                 DoneButton.SetScale(1, 1);
                 DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -956,11 +956,11 @@ namespace DeckGenerator
             }
             // In this layout, the description and price use the "Back2" texture and centred text.
             // The portrait layouts use a "MWIN_TEXBUT_NONE" texture with left or right alignment.
-            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 285, 55);
+            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 285, 55);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFontId("Main");
-                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetFont("Main");
+                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
                 DescriptionLabel.SetScale(0.9f, 0.9f);
                 DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -968,11 +968,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 205, 285, 55);
+            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 205, 285, 55);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFontId("Main");
-                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetFont("Main");
+                PriceLabel.SetColour(1, 1, 1, 0.7f);
                 PriceLabel.SetScale(0.9f, 0.9f);
                 PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -982,12 +982,12 @@ namespace DeckGenerator
             }
             // Only PrevPack enables autosize here. Its height is 50, while NextPack's height is
             // 55.
-            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 75, 50, 50);
+            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 75, 50, 50);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetAutoScale(true);
-                PrevPackButton.SetFontId("Main");
-                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetAutoFit(true);
+                PrevPackButton.SetFont("Main");
+                PrevPackButton.SetColour(1, 1, 1, 0.7f);
                 PrevPackButton.SetScale(1, 1);
                 PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -995,11 +995,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 250, 75, 50, 55);
+            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 250, 75, 50, 55);
             if (NextPackButton != null)
             {
-                NextPackButton.SetFontId("Main");
-                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetFont("Main");
+                NextPackButton.SetColour(1, 1, 1, 0.7f);
                 NextPackButton.SetScale(1, 1);
                 NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1009,11 +1009,11 @@ namespace DeckGenerator
             }
             // The game row at y 375 covers 330 to 630. PrevGame covers 330 to 380, the name covers
             // 385 to 575, and NextGame covers 580 to 630.
-            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 385, 375, 190, 55);
+            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 385, 375, 190, 55);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetFontId("Main");
-                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetFont("Main");
+                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
                 CurrentGameLabel.SetScale(0.9f, 0.9f);
                 CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1021,11 +1021,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 330, 375, 50, 55);
+            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 330, 375, 50, 55);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetFontId("Main");
-                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetFont("Main");
+                PrevGameButton.SetColour(1, 1, 1, 0.7f);
                 PrevGameButton.SetScale(1, 1);
                 PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1033,11 +1033,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 580, 375, 50, 55);
+            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 580, 375, 50, 55);
             if (NextGameButton != null)
             {
-                NextGameButton.SetFontId("Main");
-                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetFont("Main");
+                NextGameButton.SetColour(1, 1, 1, 0.7f);
                 NextGameButton.SetScale(1, 1);
                 NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1047,11 +1047,11 @@ namespace DeckGenerator
             }
             // The upgrade box sits at the top of the right column, from 330 to 630 across and 10
             // to 110 down. The label and picture are inset by 10 (340 to 620).
-            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 330, 10, 300, 100);
+            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 330, 10, 300, 100);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFontId("Main");
-                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetFont("Main");
+                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxBackground.SetScale(1.3f, 1.42f);
                 UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1059,11 +1059,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 340, 20, 280, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 340, 20, 280, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFontId("Main");
-                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetFont("Main");
+                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxLabel.SetScale(1.3f, 1.42f);
                 UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1071,11 +1071,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 340, 65, 280, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 340, 65, 280, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFontId("Main");
-                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetFont("Main");
+                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxPicture.SetScale(1.3f, 1.42f);
                 UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1098,7 +1098,7 @@ namespace DeckGenerator
         public Core.Window CreateTabletPortraitWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.TabletPortrait);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)
@@ -1146,11 +1146,11 @@ namespace DeckGenerator
             }
             bool success = true;
             // Full-width top band, 640 by 125, the same height as the desktop overlay.
-            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 125);
+            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 0, 0, 640, 125);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFontId("Main");
-                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetFont("Main");
+                BackgroundOverlay.SetColour(1, 1, 1, 1);
                 BackgroundOverlay.SetScale(1.8f, 2.3f);
                 BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1158,11 +1158,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 90, 140, 460, 295);
+            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 90, 140, 460, 295);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFontId("Main");
-                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetFont("Main");
+                BackgroundPanel.SetColour(1, 1, 1, 1);
                 BackgroundPanel.SetScale(1.8f, 2.3f);
                 BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1170,12 +1170,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 95, 10, 450, 30);
+            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 95, 10, 450, 30);
             if (PacksButton != null)
             {
-                PacksButton.SetAutoScale(true);
-                PacksButton.SetFontId("Main");
-                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetAutoFit(true);
+                PacksButton.SetFont("Main");
+                PacksButton.SetColour(1, 1, 1, 0.7f);
                 PacksButton.SetScale(1, 1);
                 PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1183,12 +1183,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 85, 150, 30);
+            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 15, 85, 150, 30);
             if (DetailsButton != null)
             {
-                DetailsButton.SetAutoScale(true);
-                DetailsButton.SetFontId("Main");
-                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetAutoFit(true);
+                DetailsButton.SetFont("Main");
+                DetailsButton.SetColour(1, 1, 1, 0.7f);
                 DetailsButton.SetScale(1, 1);
                 DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1198,12 +1198,12 @@ namespace DeckGenerator
             }
             // A fractional x is passed. Instant Upgrade covers 242.5 to 452.5, between Games List
             // (15 to 165) and Later (530 to 625).
-            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 242.5f, 85, 210, 30);
+            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 242.5f, 85, 210, 30);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetAutoScale(true);
-                PurchaseButton.SetFontId("Main");
-                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetAutoFit(true);
+                PurchaseButton.SetFont("Main");
+                PurchaseButton.SetColour(1, 1, 1, 0.7f);
                 PurchaseButton.SetScale(1, 1);
                 PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1211,12 +1211,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 530, 85, 95, 30);
+            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 530, 85, 95, 30);
             if (DoneButton != null)
             {
-                DoneButton.SetAutoScale(true);
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetAutoFit(true);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1, 1, 1, 0.7f);
                 DoneButton.SetScale(1, 1);
                 DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1227,12 +1227,12 @@ namespace DeckGenerator
             // The description covers 95 to 455 and the price covers 455 to 545. The two meet at
             // 455, and the price text is right-aligned so it ends at the pack strip's right edge
             // of 545.
-            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 95, 50, 360, 30);
+            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Description:", 95, 50, 360, 30);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetAutoScale(true);
-                DescriptionLabel.SetFontId("Main");
-                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetAutoFit(true);
+                DescriptionLabel.SetFont("Main");
+                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
                 DescriptionLabel.SetScale(0.9f, 0.9f);
                 DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -1240,12 +1240,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 455, 50, 90, 30);
+            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Price:", 455, 50, 90, 30);
             if (PriceLabel != null)
             {
-                PriceLabel.SetAutoScale(true);
-                PriceLabel.SetFontId("Main");
-                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetAutoFit(true);
+                PriceLabel.SetFont("Main");
+                PriceLabel.SetColour(1, 1, 1, 0.7f);
                 PriceLabel.SetScale(0.9f, 0.9f);
                 PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Right);
             }
@@ -1253,12 +1253,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 65, 30);
+            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20, 10, 65, 30);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetAutoScale(true);
-                PrevPackButton.SetFontId("Main");
-                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetAutoFit(true);
+                PrevPackButton.SetFont("Main");
+                PrevPackButton.SetColour(1, 1, 1, 0.7f);
                 PrevPackButton.SetScale(1, 1);
                 PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1266,12 +1266,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 560, 10, 65, 30);
+            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 560, 10, 65, 30);
             if (NextPackButton != null)
             {
-                NextPackButton.SetAutoScale(true);
-                NextPackButton.SetFontId("Main");
-                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetAutoFit(true);
+                NextPackButton.SetFont("Main");
+                NextPackButton.SetColour(1, 1, 1, 0.7f);
                 NextPackButton.SetScale(1, 1);
                 NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1281,12 +1281,12 @@ namespace DeckGenerator
             }
             // The game row at y 440 covers 90 to 550. PrevGame covers 90 to 155, the name covers
             // 160 to 480, and NextGame covers 485 to 550.
-            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 160, 440, 320, 30);
+            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 160, 440, 320, 30);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetAutoScale(true);
-                CurrentGameLabel.SetFontId("Main");
-                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetAutoFit(true);
+                CurrentGameLabel.SetFont("Main");
+                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
                 CurrentGameLabel.SetScale(0.9f, 0.9f);
                 CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1294,12 +1294,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 90, 440, 65, 30);
+            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 90, 440, 65, 30);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetAutoScale(true);
-                PrevGameButton.SetFontId("Main");
-                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetAutoFit(true);
+                PrevGameButton.SetFont("Main");
+                PrevGameButton.SetColour(1, 1, 1, 0.7f);
                 PrevGameButton.SetScale(1, 1);
                 PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1307,12 +1307,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 485, 440, 65, 30);
+            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 485, 440, 65, 30);
             if (NextGameButton != null)
             {
-                NextGameButton.SetAutoScale(true);
-                NextGameButton.SetFontId("Main");
-                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetAutoFit(true);
+                NextGameButton.SetFont("Main");
+                NextGameButton.SetColour(1, 1, 1, 0.7f);
                 NextGameButton.SetScale(1, 1);
                 NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1323,11 +1323,11 @@ namespace DeckGenerator
             // The upgrade box rectangle is the same as on the desktop: 320 to 615 across, with the
             // label and picture inset to 330 to 605. Here the label and picture also enable
             // autosize.
-            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
+            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 320, 135, 295, 80);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFontId("Main");
-                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetFont("Main");
+                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxBackground.SetScale(1.3f, 1.42f);
                 UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1335,12 +1335,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 330, 140, 275, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetAutoScale(true);
-                UpgradeBoxLabel.SetFontId("Main");
-                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetAutoFit(true);
+                UpgradeBoxLabel.SetFont("Main");
+                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxLabel.SetScale(1.3f, 1.42f);
                 UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1348,12 +1348,12 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 330, 175, 275, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetAutoScale(true);
-                UpgradeBoxPicture.SetFontId("Main");
-                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetAutoFit(true);
+                UpgradeBoxPicture.SetFont("Main");
+                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxPicture.SetScale(1.3f, 1.42f);
                 UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1375,7 +1375,7 @@ namespace DeckGenerator
         public Core.Window CreateTabletLandscapeWindow(Core.WindowGroup group)
         {
             MainWindow = null;
-            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", IconName = null, TitleToken = null, BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
+            Core.Window.WindowOptions options = new Core.Window.WindowOptions { Placement = Core.Window.WindowPlacement.Default, X = 0, Y = 0, Width = 640, Height = 480, DragMode = Core.Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE", Title = null, TitleKey = null, BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", HideButtonText = null, HideTexture = null, ExtraTexture = null, ExtraButtonText = null, HideButtonToken = null, ExtraButtonToken = null };
             group.SetLayout(global::App.AppGame.Layout.TabletLandscape);
             MainWindow = group.AddWindow("MainWin", options);
             if (MainWindow == null)
@@ -1424,11 +1424,11 @@ namespace DeckGenerator
             bool success = true;
             // The left overlay is 250 by 470, so it stops at x 255, just before the right panel
             // starts at 275.
-            BackgroundOverlay = window.GetFirstGroup().AddButton("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 250, 470);
+            BackgroundOverlay = window.GetFirstGroup().AddControl("Bg2", Core.Control.ControlKind.Text2, "Back1", "", 5, 5, 250, 470);
             if (BackgroundOverlay != null)
             {
-                BackgroundOverlay.SetFontId("Main");
-                BackgroundOverlay.SetTintColour(1, 1, 1, 1);
+                BackgroundOverlay.SetFont("Main");
+                BackgroundOverlay.SetColour(1, 1, 1, 1);
                 BackgroundOverlay.SetScale(1.8f, 2.3f);
                 BackgroundOverlay.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1436,11 +1436,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            BackgroundPanel = window.GetFirstGroup().AddButton("Bg", Core.Control.ControlKind.Text2, "Back1", "", 275, 125, 350, 240);
+            BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Text2, "Back1", "", 275, 125, 350, 240);
             if (BackgroundPanel != null)
             {
-                BackgroundPanel.SetFontId("Main");
-                BackgroundPanel.SetTintColour(1, 1, 1, 1);
+                BackgroundPanel.SetFont("Main");
+                BackgroundPanel.SetColour(1, 1, 1, 1);
                 BackgroundPanel.SetScale(1.8f, 2.3f);
                 BackgroundPanel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1448,11 +1448,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PacksButton = window.GetFirstGroup().AddButton("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 230, 50);
+            PacksButton = window.GetFirstGroup().AddControl("Packs", Core.Control.ControlKind.Text2, "Back3", "", 15, 10, 230, 50);
             if (PacksButton != null)
             {
-                PacksButton.SetFontId("Main");
-                PacksButton.SetTintColour(1, 1, 1, 0.7f);
+                PacksButton.SetFont("Main");
+                PacksButton.SetColour(1, 1, 1, 0.7f);
                 PacksButton.SetScale(1, 1);
                 PacksButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1462,11 +1462,11 @@ namespace DeckGenerator
             }
             // The action buttons are 170 wide at x 45, which centres them in the 15 to 245 column
             // (30 spare on each side). They are stacked at y 300, 360 and 420.
-            DetailsButton = window.GetFirstGroup().AddButton("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 45, 300, 170, 45);
+            DetailsButton = window.GetFirstGroup().AddControl("Details", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Games List", 45, 300, 170, 45);
             if (DetailsButton != null)
             {
-                DetailsButton.SetFontId("Main");
-                DetailsButton.SetTintColour(1, 1, 1, 0.7f);
+                DetailsButton.SetFont("Main");
+                DetailsButton.SetColour(1, 1, 1, 0.7f);
                 DetailsButton.SetScale(1, 1);
                 DetailsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1474,11 +1474,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PurchaseButton = window.GetFirstGroup().AddButton("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 45, 360, 170, 45);
+            PurchaseButton = window.GetFirstGroup().AddControl("Purchase", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Instant Upgrade!", 45, 360, 170, 45);
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetFontId("Main");
-                PurchaseButton.SetTintColour(1, 1, 1, 0.7f);
+                PurchaseButton.SetFont("Main");
+                PurchaseButton.SetColour(1, 1, 1, 0.7f);
                 PurchaseButton.SetScale(1, 1);
                 PurchaseButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1486,11 +1486,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DoneButton = window.GetFirstGroup().AddButton("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 45, 420, 170, 45);
+            DoneButton = window.GetFirstGroup().AddControl("Done", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Later", 45, 420, 170, 45);
             if (DoneButton != null)
             {
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1, 1, 1, 0.7f);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1, 1, 1, 0.7f);
                 DoneButton.SetScale(1, 1);
                 DoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1498,11 +1498,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            DescriptionLabel = window.GetFirstGroup().AddButton("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 230, 45);
+            DescriptionLabel = window.GetFirstGroup().AddControl("Desc", Core.Control.ControlKind.Text2, "Back2", "Description:", 15, 145, 230, 45);
             if (DescriptionLabel != null)
             {
-                DescriptionLabel.SetFontId("Main");
-                DescriptionLabel.SetTintColour(1, 1, 1, 0.7f);
+                DescriptionLabel.SetFont("Main");
+                DescriptionLabel.SetColour(1, 1, 1, 0.7f);
                 DescriptionLabel.SetScale(0.9f, 0.9f);
                 DescriptionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1510,11 +1510,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PriceLabel = window.GetFirstGroup().AddButton("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 195, 230, 45);
+            PriceLabel = window.GetFirstGroup().AddControl("Price", Core.Control.ControlKind.Text2, "Back2", "Price:", 15, 195, 230, 45);
             if (PriceLabel != null)
             {
-                PriceLabel.SetFontId("Main");
-                PriceLabel.SetTintColour(1, 1, 1, 0.7f);
+                PriceLabel.SetFont("Main");
+                PriceLabel.SetColour(1, 1, 1, 0.7f);
                 PriceLabel.SetScale(0.9f, 0.9f);
                 PriceLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1524,11 +1524,11 @@ namespace DeckGenerator
             }
             // The pack arrows sit at the column edges, 15 to 65 and 195 to 245, under the 230-wide
             // pack strip.
-            PrevPackButton = window.GetFirstGroup().AddButton("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 65, 50, 45);
+            PrevPackButton = window.GetFirstGroup().AddControl("PrevPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15, 65, 50, 45);
             if (PrevPackButton != null)
             {
-                PrevPackButton.SetFontId("Main");
-                PrevPackButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevPackButton.SetFont("Main");
+                PrevPackButton.SetColour(1, 1, 1, 0.7f);
                 PrevPackButton.SetScale(1, 1);
                 PrevPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1536,11 +1536,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextPackButton = window.GetFirstGroup().AddButton("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 195, 65, 50, 45);
+            NextPackButton = window.GetFirstGroup().AddControl("NextPack", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 195, 65, 50, 45);
             if (NextPackButton != null)
             {
-                NextPackButton.SetFontId("Main");
-                NextPackButton.SetTintColour(1, 1, 1, 0.7f);
+                NextPackButton.SetFont("Main");
+                NextPackButton.SetColour(1, 1, 1, 0.7f);
                 NextPackButton.SetScale(1, 1);
                 NextPackButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1550,11 +1550,11 @@ namespace DeckGenerator
             }
             // The game row at y 380 covers 275 to 625. PrevGame covers 275 to 325, the name covers
             // 330 to 570, and NextGame covers 575 to 625.
-            CurrentGameLabel = window.GetFirstGroup().AddButton("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 330, 380, 240, 45);
+            CurrentGameLabel = window.GetFirstGroup().AddControl("CurGameName", Core.Control.ControlKind.Text2, "Black", "Unset", 330, 380, 240, 45);
             if (CurrentGameLabel != null)
             {
-                CurrentGameLabel.SetFontId("Main");
-                CurrentGameLabel.SetTintColour(1, 1, 1, 0.7f);
+                CurrentGameLabel.SetFont("Main");
+                CurrentGameLabel.SetColour(1, 1, 1, 0.7f);
                 CurrentGameLabel.SetScale(0.9f, 0.9f);
                 CurrentGameLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1562,11 +1562,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            PrevGameButton = window.GetFirstGroup().AddButton("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 275, 380, 50, 45);
+            PrevGameButton = window.GetFirstGroup().AddControl("PrevGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 275, 380, 50, 45);
             if (PrevGameButton != null)
             {
-                PrevGameButton.SetFontId("Main");
-                PrevGameButton.SetTintColour(1, 1, 1, 0.7f);
+                PrevGameButton.SetFont("Main");
+                PrevGameButton.SetColour(1, 1, 1, 0.7f);
                 PrevGameButton.SetScale(1, 1);
                 PrevGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1574,11 +1574,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            NextGameButton = window.GetFirstGroup().AddButton("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 575, 380, 50, 45);
+            NextGameButton = window.GetFirstGroup().AddControl("NextGame", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 575, 380, 50, 45);
             if (NextGameButton != null)
             {
-                NextGameButton.SetFontId("Main");
-                NextGameButton.SetTintColour(1, 1, 1, 0.7f);
+                NextGameButton.SetFont("Main");
+                NextGameButton.SetColour(1, 1, 1, 0.7f);
                 NextGameButton.SetScale(1, 1);
                 NextGameButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1588,11 +1588,11 @@ namespace DeckGenerator
             }
             // The upgrade box covers 300 to 595 across and 15 to 95 down. The label and picture
             // are inset to 310 to 585.
-            UpgradeBoxBackground = window.GetFirstGroup().AddButton("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 300, 15, 295, 80);
+            UpgradeBoxBackground = window.GetFirstGroup().AddControl("UpgradeBoxBg", Core.Control.ControlKind.Text2, "Back3", "", 300, 15, 295, 80);
             if (UpgradeBoxBackground != null)
             {
-                UpgradeBoxBackground.SetFontId("Main");
-                UpgradeBoxBackground.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxBackground.SetFont("Main");
+                UpgradeBoxBackground.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxBackground.SetScale(1.3f, 1.42f);
                 UpgradeBoxBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1600,11 +1600,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxLabel = window.GetFirstGroup().AddButton("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 310, 20, 275, 30);
+            UpgradeBoxLabel = window.GetFirstGroup().AddControl("UpgradeBoxText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Upgrade Your App !", 310, 20, 275, 30);
             if (UpgradeBoxLabel != null)
             {
-                UpgradeBoxLabel.SetFontId("Main");
-                UpgradeBoxLabel.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxLabel.SetFont("Main");
+                UpgradeBoxLabel.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxLabel.SetScale(1.3f, 1.42f);
                 UpgradeBoxLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1612,11 +1612,11 @@ namespace DeckGenerator
             {
                 success = false;
             }
-            UpgradeBoxPicture = window.GetFirstGroup().AddButton("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 310, 55, 275, 30);
+            UpgradeBoxPicture = window.GetFirstGroup().AddControl("UpgradeBoxPic", Core.Control.ControlKind.Text2, "Black", "", 310, 55, 275, 30);
             if (UpgradeBoxPicture != null)
             {
-                UpgradeBoxPicture.SetFontId("Main");
-                UpgradeBoxPicture.SetTintColour(1, 1, 1, 0.75f);
+                UpgradeBoxPicture.SetFont("Main");
+                UpgradeBoxPicture.SetColour(1, 1, 1, 0.75f);
                 UpgradeBoxPicture.SetScale(1.3f, 1.42f);
                 UpgradeBoxPicture.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }

@@ -344,10 +344,10 @@ namespace DeckGenerator
 			options.HasHideButton = false;
 			options.HasExtraButton = false;
 			options.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			options.IconName = null;
-			options.TitleToken = null;
+			options.Title = null;
+			options.TitleKey = null;
 			options.BorderTexture = "MWIN_TEXBUT_NONE";
-			options.FontName = "MWIN_FONT_DEFAULT";
+			options.Font = "MWIN_FONT_DEFAULT";
 			options.HideTexture = null;
 			options.ExtraTexture = null;
 			options.HideButtonText = null;
@@ -405,11 +405,11 @@ namespace DeckGenerator
 			bool success = true;
 			// Positions are x, y, width, height in the 640 by 480 window; the name button spans
 			// 210 to 430, the centre of the window.
-			NameButton = window.GetFirstGroup().AddButton("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 210.0f, 200.0f, 220.0f, 35.0f);
+			NameButton = window.GetFirstGroup().AddControl("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 210.0f, 200.0f, 220.0f, 35.0f);
 			if(NameButton != null)
 			{
-				NameButton.SetFontId("Main");
-				NameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameButton.SetFont("Main");
+				NameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameButton.SetScale( 1.0f, 1.0f );
 				NameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -419,15 +419,15 @@ namespace DeckGenerator
 			}
 			// Back sits at the bottom right: 535 plus 90 ends at 625, leaving a 15 unit margin,
 			// and 430 plus 35 ends at 465.
-			BackButton = window.GetFirstGroup().AddButton("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 535.0f, 430.0f, 90.0f, 35.0f);
+			BackButton = window.GetFirstGroup().AddControl("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 535.0f, 430.0f, 90.0f, 35.0f);
 			if(BackButton != null)
 			{
-				BackButton.SetFontId("Main");
-				BackButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackButton.SetFont("Main");
+				BackButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackButton.SetScale( 1.0f, 1.0f );
 				BackButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 				// The text key replaces the literal "Back" with localised text looked up by key.
-				BackButton.LookupText("Common_ButtonGoBack");
+				BackButton.SetTextKey("Common_ButtonGoBack");
 			}
 			else 
 			{
@@ -435,14 +435,14 @@ namespace DeckGenerator
 			}
 			// The label ends at 90 plus 113, which is 203, leaving a 7 unit gap before the name
 			// button at 210; right alignment keeps its text against the button.
-			NameTextLabel = window.GetFirstGroup().AddButton("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 90.0f, 200.0f, 113.0f, 35.0f);
+			NameTextLabel = window.GetFirstGroup().AddControl("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 90.0f, 200.0f, 113.0f, 35.0f);
 			if(NameTextLabel != null)
 			{
-				NameTextLabel.SetFontId("Main");
-				NameTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameTextLabel.SetFont("Main");
+				NameTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameTextLabel.SetScale( 1.0f, 1.0f );
 				NameTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				NameTextLabel.LookupText("UserNew_NameText");
+				NameTextLabel.SetTextKey("UserNew_NameText");
 			}
 			else 
 			{
@@ -450,11 +450,11 @@ namespace DeckGenerator
 			}
 			// The country row sits 75 units below the name row, with the same x and width so both
 			// buttons line up.
-			CountryButton = window.GetFirstGroup().AddButton("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 210.0f, 275.0f, 220.0f, 35.0f);
+			CountryButton = window.GetFirstGroup().AddControl("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 210.0f, 275.0f, 220.0f, 35.0f);
 			if(CountryButton != null)
 			{
-				CountryButton.SetFontId("Main");
-				CountryButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryButton.SetFont("Main");
+				CountryButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryButton.SetScale( 1.0f, 1.0f );
 				CountryButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -462,31 +462,31 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			CountryTextLabel = window.GetFirstGroup().AddButton("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 90.0f, 275.0f, 113.0f, 35.0f);
+			CountryTextLabel = window.GetFirstGroup().AddControl("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 90.0f, 275.0f, 113.0f, 35.0f);
 			if(CountryTextLabel != null)
 			{
-				CountryTextLabel.SetFontId("Main");
-				CountryTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryTextLabel.SetFont("Main");
+				CountryTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryTextLabel.SetScale( 1.0f, 1.0f );
 				CountryTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				CountryTextLabel.LookupText("UserNew_CountryText");
+				CountryTextLabel.SetTextKey("UserNew_CountryText");
 			}
 			else 
 			{
 				success = false;
 			}
 			// Continue is centred: 245 plus half of 150 is 320, the middle of a 640 wide window.
-			ContinueButton = window.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 245.0f, 430.0f, 150.0f, 35.0f);
+			ContinueButton = window.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 245.0f, 430.0f, 150.0f, 35.0f);
 			if(ContinueButton != null)
 			{
 				// Continue is made the default control of the window, which only this desktop set
 				// does.
-				ContinueButton.AttachAsFirst();
-				ContinueButton.SetFontId("Main");
-				ContinueButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ContinueButton.SetDefault();
+				ContinueButton.SetFont("Main");
+				ContinueButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ContinueButton.SetScale( 1.0f, 1.0f );
 				ContinueButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				ContinueButton.LookupText("UserNew_Continue");
+				ContinueButton.SetTextKey("UserNew_Continue");
 			}
 			else 
 			{
@@ -494,11 +494,11 @@ namespace DeckGenerator
 			}
 			// The title picture is centred at 170 plus 150, which is 320, and is drawn in black
 			// with its width scaled to 0.7.
-			TitlePicture = window.GetFirstGroup().AddButton("GameTitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 170.0f, 10.0f, 300.0f, 90.0f);
+			TitlePicture = window.GetFirstGroup().AddControl("GameTitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 170.0f, 10.0f, 300.0f, 90.0f);
 			if(TitlePicture != null)
 			{
-				TitlePicture.SetFontId("Main");
-				TitlePicture.SetTintColour(0.0f, 0.0f, 0.0f, 0.7f);
+				TitlePicture.SetFont("Main");
+				TitlePicture.SetColour(0.0f, 0.0f, 0.0f, 0.7f);
 				TitlePicture.SetScale( 0.7f, 1.0f );
 				TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -532,10 +532,10 @@ namespace DeckGenerator
 			options.HasHideButton = false;
 			options.HasExtraButton = false;
 			options.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			options.IconName = null;
-			options.TitleToken = null;
+			options.Title = null;
+			options.TitleKey = null;
 			options.BorderTexture = "MWIN_TEXBUT_NONE";
-			options.FontName = "MWIN_FONT_DEFAULT";
+			options.Font = "MWIN_FONT_DEFAULT";
 			options.HideTexture = null;
 			options.ExtraTexture = null;
 			options.HideButtonText = null;
@@ -583,12 +583,12 @@ namespace DeckGenerator
 			bool success = true;
 			// In this layout the controls are autoscaled and taller, 45 units, than the desktop
 			// 35.
-			NameButton = window.GetFirstGroup().AddButton("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 200.0f, 360.0f, 45.0f);
+			NameButton = window.GetFirstGroup().AddControl("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 200.0f, 360.0f, 45.0f);
 			if(NameButton != null)
 			{
-				NameButton.SetAutoScale( true );
-				NameButton.SetFontId("Main");
-				NameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameButton.SetAutoFit( true );
+				NameButton.SetFont("Main");
+				NameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameButton.SetScale( 1.0f, 1.0f );
 				NameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -596,30 +596,30 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			BackButton = window.GetFirstGroup().AddButton("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 535.0f, 430.0f, 90.0f, 45.0f);
+			BackButton = window.GetFirstGroup().AddControl("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 535.0f, 430.0f, 90.0f, 45.0f);
 			if(BackButton != null)
 			{
-				BackButton.SetAutoScale( true );
-				BackButton.SetFontId("Main");
-				BackButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackButton.SetAutoFit( true );
+				BackButton.SetFont("Main");
+				BackButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackButton.SetScale( 1.0f, 1.0f );
 				BackButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				BackButton.LookupText("Common_ButtonGoBack");
+				BackButton.SetTextKey("Common_ButtonGoBack");
 			}
 			else 
 			{
 				success = false;
 			}
 			// The label spans 5 to 245, leaving a 5 unit gap before the buttons at 250.
-			NameTextLabel = window.GetFirstGroup().AddButton("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 5.0f, 200.0f, 240.0f, 45.0f);
+			NameTextLabel = window.GetFirstGroup().AddControl("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 5.0f, 200.0f, 240.0f, 45.0f);
 			if(NameTextLabel != null)
 			{
-				NameTextLabel.SetAutoScale( true );
-				NameTextLabel.SetFontId("Main");
-				NameTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameTextLabel.SetAutoFit( true );
+				NameTextLabel.SetFont("Main");
+				NameTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameTextLabel.SetScale( 1.0f, 1.0f );
 				NameTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				NameTextLabel.LookupText("UserNew_NameText");
+				NameTextLabel.SetTextKey("UserNew_NameText");
 			}
 			else 
 			{
@@ -627,12 +627,12 @@ namespace DeckGenerator
 			}
 			// The country button is 300 wide while the name button above it is 360, so their right
 			// edges differ: 550 against 610.
-			CountryButton = window.GetFirstGroup().AddButton("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 270.0f, 300.0f, 45.0f);
+			CountryButton = window.GetFirstGroup().AddControl("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 270.0f, 300.0f, 45.0f);
 			if(CountryButton != null)
 			{
-				CountryButton.SetAutoScale( true );
-				CountryButton.SetFontId("Main");
-				CountryButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryButton.SetAutoFit( true );
+				CountryButton.SetFont("Main");
+				CountryButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryButton.SetScale( 1.0f, 1.0f );
 				CountryButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -640,41 +640,41 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			CountryTextLabel = window.GetFirstGroup().AddButton("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 5.0f, 270.0f, 240.0f, 45.0f);
+			CountryTextLabel = window.GetFirstGroup().AddControl("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 5.0f, 270.0f, 240.0f, 45.0f);
 			if(CountryTextLabel != null)
 			{
-				CountryTextLabel.SetAutoScale( true );
-				CountryTextLabel.SetFontId("Main");
-				CountryTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryTextLabel.SetAutoFit( true );
+				CountryTextLabel.SetFont("Main");
+				CountryTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryTextLabel.SetScale( 1.0f, 1.0f );
 				CountryTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				CountryTextLabel.LookupText("UserNew_CountryText");
+				CountryTextLabel.SetTextKey("UserNew_CountryText");
 			}
 			else 
 			{
 				success = false;
 			}
 			// Continue is centred: 140 plus half of 360 is 320.
-			ContinueButton = window.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 140.0f, 430.0f, 360.0f, 45.0f);
+			ContinueButton = window.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 140.0f, 430.0f, 360.0f, 45.0f);
 			if(ContinueButton != null)
 			{
-				ContinueButton.SetAutoScale( true );
-				ContinueButton.SetFontId("Main");
-				ContinueButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ContinueButton.SetAutoFit( true );
+				ContinueButton.SetFont("Main");
+				ContinueButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ContinueButton.SetScale( 1.0f, 1.0f );
 				ContinueButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				ContinueButton.LookupText("UserNew_Continue");
+				ContinueButton.SetTextKey("UserNew_Continue");
 			}
 			else 
 			{
 				success = false;
 			}
 			// The picture spans almost the full width, 10 to 630.
-			SolTextPicture = window.GetFirstGroup().AddButton("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 10.0f, 10.0f, 620.0f, 90.0f );
+			SolTextPicture = window.GetFirstGroup().AddControl("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 10.0f, 10.0f, 620.0f, 90.0f );
 			if(SolTextPicture != null)
 			{
-				SolTextPicture.SetFontId("Main");
-				SolTextPicture.SetTintColour(0.0f, 0.0f, 0.0f, 0.7f);
+				SolTextPicture.SetFont("Main");
+				SolTextPicture.SetColour(0.0f, 0.0f, 0.0f, 0.7f);
 				SolTextPicture.SetScale( 0.7f, 1.0f );
 				SolTextPicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -708,10 +708,10 @@ namespace DeckGenerator
 			options.HasHideButton = false;
 			options.HasExtraButton = false;
 			options.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			options.IconName = null;
-			options.TitleToken = null;
+			options.Title = null;
+			options.TitleKey = null;
 			options.BorderTexture = "MWIN_TEXBUT_NONE";
-			options.FontName = "MWIN_FONT_DEFAULT";
+			options.Font = "MWIN_FONT_DEFAULT";
 			options.HideTexture = null;
 			options.ExtraTexture = null;
 			options.HideButtonText = null;
@@ -757,12 +757,12 @@ namespace DeckGenerator
 			bool success = true;
 			// Landscape positions carry fractional values; the name and country buttons share x
 			// 259.51, and their labels share the same y as their buttons.
-			NameButton = window.GetFirstGroup().AddButton("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 259.510009765625f, 171.14999389648438f, 295.0f, 50.0f);
+			NameButton = window.GetFirstGroup().AddControl("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 259.510009765625f, 171.14999389648438f, 295.0f, 50.0f);
 			if(NameButton != null)
 			{
-				NameButton.SetAutoScale( true );
-				NameButton.SetFontId("Main");
-				NameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameButton.SetAutoFit( true );
+				NameButton.SetFont("Main");
+				NameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameButton.SetScale( 1.0f, 1.0f );
 				NameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -771,40 +771,40 @@ namespace DeckGenerator
 				success = false;
 			}
 			// Back ends at 510 plus 120, which is 630, and at 419 plus 50, which is 469.
-			BackButton = window.GetFirstGroup().AddButton("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 510.0f, 419.0f, 120.0f, 50.0f);
+			BackButton = window.GetFirstGroup().AddControl("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 510.0f, 419.0f, 120.0f, 50.0f);
 			if(BackButton != null)
 			{
-				BackButton.SetAutoScale( true );
-				BackButton.SetFontId("Main");
-				BackButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackButton.SetAutoFit( true );
+				BackButton.SetFont("Main");
+				BackButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackButton.SetScale( 1.0f, 1.0f );
 				BackButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				BackButton.LookupText("Common_ButtonGoBack");
+				BackButton.SetTextKey("Common_ButtonGoBack");
 			}
 			else 
 			{
 				success = false;
 			}
-			NameTextLabel = window.GetFirstGroup().AddButton("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 20.0f, 171.14999389648438f, 230.0f, 50.0f);
+			NameTextLabel = window.GetFirstGroup().AddControl("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 20.0f, 171.14999389648438f, 230.0f, 50.0f);
 			if(NameTextLabel != null)
 			{
-				NameTextLabel.SetAutoScale( true );
-				NameTextLabel.SetFontId("Main");
-				NameTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameTextLabel.SetAutoFit( true );
+				NameTextLabel.SetFont("Main");
+				NameTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameTextLabel.SetScale( 1.0f, 1.0f );
 				NameTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				NameTextLabel.LookupText("UserNew_NameText");
+				NameTextLabel.SetTextKey("UserNew_NameText");
 			}
 			else 
 			{
 				success = false;
 			}
-			CountryButton = window.GetFirstGroup().AddButton("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 259.510009765625f, 258.8500061035156f, 295.0f, 50.0f);
+			CountryButton = window.GetFirstGroup().AddControl("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 259.510009765625f, 258.8500061035156f, 295.0f, 50.0f);
 			if(CountryButton != null)
 			{
-				CountryButton.SetAutoScale( true );
-				CountryButton.SetFontId("Main");
-				CountryButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryButton.SetAutoFit( true );
+				CountryButton.SetFont("Main");
+				CountryButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryButton.SetScale( 1.0f, 1.0f );
 				CountryButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -812,41 +812,41 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			CountryTextLabel = window.GetFirstGroup().AddButton("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 20.0f, 258.8500061035156f, 230.0f, 50.0f);
+			CountryTextLabel = window.GetFirstGroup().AddControl("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 20.0f, 258.8500061035156f, 230.0f, 50.0f);
 			if(CountryTextLabel != null)
 			{
-				CountryTextLabel.SetAutoScale( true );
-				CountryTextLabel.SetFontId("Main");
-				CountryTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryTextLabel.SetAutoFit( true );
+				CountryTextLabel.SetFont("Main");
+				CountryTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryTextLabel.SetScale( 1.0f, 1.0f );
 				CountryTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				CountryTextLabel.LookupText("UserNew_CountryText");
+				CountryTextLabel.SetTextKey("UserNew_CountryText");
 			}
 			else 
 			{
 				success = false;
 			}
 			// Continue is centred: 220 plus half of 200 is 320.
-			ContinueButton = window.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 220.0f, 419.0f, 200.0f, 50.0f);
+			ContinueButton = window.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 220.0f, 419.0f, 200.0f, 50.0f);
 			if(ContinueButton != null)
 			{
-				ContinueButton.SetAutoScale( true );
-				ContinueButton.SetFontId("Main");
-				ContinueButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ContinueButton.SetAutoFit( true );
+				ContinueButton.SetFont("Main");
+				ContinueButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ContinueButton.SetScale( 1.0f, 1.0f );
 				ContinueButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				ContinueButton.LookupText("UserNew_Continue");
+				ContinueButton.SetTextKey("UserNew_Continue");
 			}
 			else 
 			{
 				success = false;
 			}
 			// The picture is centred: 169.97 plus half of 300.07 is about 320.
-			SolTextPicture = window.GetFirstGroup().AddButton("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 169.97000122070312f, 10.0f, 300.07000732421875f, 90.0f);
+			SolTextPicture = window.GetFirstGroup().AddControl("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 169.97000122070312f, 10.0f, 300.07000732421875f, 90.0f);
 			if(SolTextPicture != null)
 			{
-				SolTextPicture.SetFontId("Main");
-				SolTextPicture.SetTintColour(0.0f, 0.0f, 0.0f, 0.7f);
+				SolTextPicture.SetFont("Main");
+				SolTextPicture.SetColour(0.0f, 0.0f, 0.0f, 0.7f);
 				SolTextPicture.SetScale( 0.7f, 1.0f );
 				SolTextPicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -880,10 +880,10 @@ namespace DeckGenerator
 			options.HasHideButton = false;
 			options.HasExtraButton = false;
 			options.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			options.IconName = null;
-			options.TitleToken = null;
+			options.Title = null;
+			options.TitleKey = null;
 			options.BorderTexture = "MWIN_TEXBUT_NONE";
-			options.FontName = "MWIN_FONT_DEFAULT";
+			options.Font = "MWIN_FONT_DEFAULT";
 			options.HideTexture = null;
 			options.ExtraTexture = null;
 			options.HideButtonText = null;
@@ -931,11 +931,11 @@ namespace DeckGenerator
 			bool success = true;
 			// The tablet picture is narrower and shorter than on phones, drawn at 0.8 opacity and
 			// stretched 1.3 times vertically instead of squeezed horizontally.
-			SolTextPicture = window.GetFirstGroup().AddButton("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 90.0f, 10.0f, 460.0f, 50.0f);
+			SolTextPicture = window.GetFirstGroup().AddControl("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 90.0f, 10.0f, 460.0f, 50.0f);
 			if(SolTextPicture != null)
 			{
-				SolTextPicture.SetFontId("Main");
-				SolTextPicture.SetTintColour(0.0f, 0.0f, 0.0f, 0.8f);
+				SolTextPicture.SetFont("Main");
+				SolTextPicture.SetColour(0.0f, 0.0f, 0.0f, 0.8f);
 				SolTextPicture.SetScale( 1.0f, 1.3f );
 				SolTextPicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -945,12 +945,12 @@ namespace DeckGenerator
 			}
 			// Tablet portrait rows are only 30 units tall; the name and country rows are 70 units
 			// apart.
-			NameButton = window.GetFirstGroup().AddButton("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 190.0f, 305.0f, 30.0f);
+			NameButton = window.GetFirstGroup().AddControl("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 190.0f, 305.0f, 30.0f);
 			if(NameButton != null)
 			{
-				NameButton.SetAutoScale( true );
-				NameButton.SetFontId("Main");
-				NameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameButton.SetAutoFit( true );
+				NameButton.SetFont("Main");
+				NameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameButton.SetScale( 1.0f, 1.0f );
 				NameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -958,40 +958,40 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			BackButton = window.GetFirstGroup().AddButton("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 520.0f, 440.0f, 100.0f, 30.0f);
+			BackButton = window.GetFirstGroup().AddControl("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 520.0f, 440.0f, 100.0f, 30.0f);
 			if(BackButton != null)
 			{
-				BackButton.SetAutoScale( true );
-				BackButton.SetFontId("Main");
-				BackButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackButton.SetAutoFit( true );
+				BackButton.SetFont("Main");
+				BackButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackButton.SetScale( 1.0f, 1.0f );
 				BackButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				BackButton.LookupText("Common_ButtonGoBack");
+				BackButton.SetTextKey("Common_ButtonGoBack");
 			}
 			else 
 			{
 				success = false;
 			}
-			NameTextLabel = window.GetFirstGroup().AddButton("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 5.0f, 190.0f, 240.0f, 30.0f);
+			NameTextLabel = window.GetFirstGroup().AddControl("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 5.0f, 190.0f, 240.0f, 30.0f);
 			if(NameTextLabel != null)
 			{
-				NameTextLabel.SetAutoScale( true );
-				NameTextLabel.SetFontId("Main");
-				NameTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameTextLabel.SetAutoFit( true );
+				NameTextLabel.SetFont("Main");
+				NameTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameTextLabel.SetScale( 1.0f, 1.0f );
 				NameTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				NameTextLabel.LookupText("UserNew_NameText");
+				NameTextLabel.SetTextKey("UserNew_NameText");
 			}
 			else 
 			{
 				success = false;
 			}
-			CountryButton = window.GetFirstGroup().AddButton("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 260.0f, 305.0f, 30.0f);
+			CountryButton = window.GetFirstGroup().AddControl("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 250.0f, 260.0f, 305.0f, 30.0f);
 			if(CountryButton != null)
 			{
-				CountryButton.SetAutoScale( true );
-				CountryButton.SetFontId("Main");
-				CountryButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryButton.SetAutoFit( true );
+				CountryButton.SetFont("Main");
+				CountryButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryButton.SetScale( 1.0f, 1.0f );
 				CountryButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -999,30 +999,30 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			CountryTextLabel = window.GetFirstGroup().AddButton("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 5.0f, 260.0f, 240.0f, 30.0f);
+			CountryTextLabel = window.GetFirstGroup().AddControl("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 5.0f, 260.0f, 240.0f, 30.0f);
 			if(CountryTextLabel != null)
 			{
-				CountryTextLabel.SetAutoScale( true );
-				CountryTextLabel.SetFontId("Main");
-				CountryTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryTextLabel.SetAutoFit( true );
+				CountryTextLabel.SetFont("Main");
+				CountryTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryTextLabel.SetScale( 1.0f, 1.0f );
 				CountryTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				CountryTextLabel.LookupText("UserNew_CountryText");
+				CountryTextLabel.SetTextKey("UserNew_CountryText");
 			}
 			else 
 			{
 				success = false;
 			}
 			// Continue is centred: 240 plus half of 160 is 320.
-			ContinueButton = window.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240.0f, 440.0f, 160.0f, 30.0f);
+			ContinueButton = window.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240.0f, 440.0f, 160.0f, 30.0f);
 			if(ContinueButton != null)
 			{
-				ContinueButton.SetAutoScale( true );
-				ContinueButton.SetFontId("Main");
-				ContinueButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ContinueButton.SetAutoFit( true );
+				ContinueButton.SetFont("Main");
+				ContinueButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ContinueButton.SetScale( 1.0f, 1.0f );
 				ContinueButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				ContinueButton.LookupText("UserNew_Continue");
+				ContinueButton.SetTextKey("UserNew_Continue");
 			}
 			else 
 			{
@@ -1054,10 +1054,10 @@ namespace DeckGenerator
 			options.HasHideButton = false;
 			options.HasExtraButton = false;
 			options.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			options.IconName = null;
-			options.TitleToken = null;
+			options.Title = null;
+			options.TitleKey = null;
 			options.BorderTexture = "MWIN_TEXBUT_NONE";
-			options.FontName = "MWIN_FONT_DEFAULT";
+			options.Font = "MWIN_FONT_DEFAULT";
 			options.HideTexture = null;
 			options.ExtraTexture = null;
 			options.HideButtonText = null;
@@ -1102,11 +1102,11 @@ namespace DeckGenerator
 			}
 			bool success = true;
 			// The picture is centred: 140 plus half of 360 is 320.
-			SolTextPicture = window.GetFirstGroup().AddButton("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 140.0f, 10.0f, 360.0f, 70.0f);
+			SolTextPicture = window.GetFirstGroup().AddControl("SolTextPic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 140.0f, 10.0f, 360.0f, 70.0f);
 			if(SolTextPicture != null)
 			{
-				SolTextPicture.SetFontId("Main");
-				SolTextPicture.SetTintColour(0.0f, 0.0f, 0.0f, 0.8f);
+				SolTextPicture.SetFont("Main");
+				SolTextPicture.SetColour(0.0f, 0.0f, 0.0f, 0.8f);
 				SolTextPicture.SetScale( 1.0f, 1.3f );
 				SolTextPicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1116,12 +1116,12 @@ namespace DeckGenerator
 			}
 			// The buttons start at 285, with labels from 65 to 275, leaving a 10 unit gap; the
 			// rows are 90 units apart.
-			NameButton = window.GetFirstGroup().AddButton("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 285.0f, 190.0f, 240.0f, 35.0f);
+			NameButton = window.GetFirstGroup().AddControl("Name", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 285.0f, 190.0f, 240.0f, 35.0f);
 			if(NameButton != null)
 			{
-				NameButton.SetAutoScale( true );
-				NameButton.SetFontId("Main");
-				NameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameButton.SetAutoFit( true );
+				NameButton.SetFont("Main");
+				NameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameButton.SetScale( 1.0f, 1.0f );
 				NameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1129,40 +1129,40 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			BackButton = window.GetFirstGroup().AddButton("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 525.0f, 435.0f, 100.0f, 35.0f);
+			BackButton = window.GetFirstGroup().AddControl("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 525.0f, 435.0f, 100.0f, 35.0f);
 			if(BackButton != null)
 			{
-				BackButton.SetAutoScale( true );
-				BackButton.SetFontId("Main");
-				BackButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackButton.SetAutoFit( true );
+				BackButton.SetFont("Main");
+				BackButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackButton.SetScale( 1.0f, 1.0f );
 				BackButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				BackButton.LookupText("Common_ButtonGoBack");
+				BackButton.SetTextKey("Common_ButtonGoBack");
 			}
 			else 
 			{
 				success = false;
 			}
-			NameTextLabel = window.GetFirstGroup().AddButton("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 65.0f, 190.0f, 210.0f, 35.0f);
+			NameTextLabel = window.GetFirstGroup().AddControl("NameText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Player Name", 65.0f, 190.0f, 210.0f, 35.0f);
 			if(NameTextLabel != null)
 			{
-				NameTextLabel.SetAutoScale( true );
-				NameTextLabel.SetFontId("Main");
-				NameTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NameTextLabel.SetAutoFit( true );
+				NameTextLabel.SetFont("Main");
+				NameTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NameTextLabel.SetScale( 1.0f, 1.0f );
 				NameTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				NameTextLabel.LookupText("UserNew_NameText");
+				NameTextLabel.SetTextKey("UserNew_NameText");
 			}
 			else 
 			{
 				success = false;
 			}
-			CountryButton = window.GetFirstGroup().AddButton("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 285.0f, 280.0f, 240.0f, 35.0f);
+			CountryButton = window.GetFirstGroup().AddControl("Country", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "", 285.0f, 280.0f, 240.0f, 35.0f);
 			if(CountryButton != null)
 			{
-				CountryButton.SetAutoScale( true );
-				CountryButton.SetFontId("Main");
-				CountryButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryButton.SetAutoFit( true );
+				CountryButton.SetFont("Main");
+				CountryButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryButton.SetScale( 1.0f, 1.0f );
 				CountryButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1170,15 +1170,15 @@ namespace DeckGenerator
 			{
 				success = false;
 			}
-			CountryTextLabel = window.GetFirstGroup().AddButton("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 65.0f, 280.0f, 210.0f, 35.0f);
+			CountryTextLabel = window.GetFirstGroup().AddControl("CountryText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Country", 65.0f, 280.0f, 210.0f, 35.0f);
 			if(CountryTextLabel != null)
 			{
-				CountryTextLabel.SetAutoScale( true );
-				CountryTextLabel.SetFontId("Main");
-				CountryTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CountryTextLabel.SetAutoFit( true );
+				CountryTextLabel.SetFont("Main");
+				CountryTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CountryTextLabel.SetScale( 1.0f, 1.0f );
 				CountryTextLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				CountryTextLabel.LookupText("UserNew_CountryText");
+				CountryTextLabel.SetTextKey("UserNew_CountryText");
 			}
 			else 
 			{
@@ -1186,15 +1186,15 @@ namespace DeckGenerator
 			}
 			// Continue is centred like the tablet portrait one but sits 5 units higher than Back,
 			// at 430 against 435.
-			ContinueButton = window.GetFirstGroup().AddButton("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240.0f, 430.0f, 160.0f, 35.0f);
+			ContinueButton = window.GetFirstGroup().AddControl("Continue", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Continue", 240.0f, 430.0f, 160.0f, 35.0f);
 			if(ContinueButton != null)
 			{
-				ContinueButton.SetAutoScale( true );
-				ContinueButton.SetFontId("Main");
-				ContinueButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ContinueButton.SetAutoFit( true );
+				ContinueButton.SetFont("Main");
+				ContinueButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ContinueButton.SetScale( 1.0f, 1.0f );
 				ContinueButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				ContinueButton.LookupText("UserNew_Continue");
+				ContinueButton.SetTextKey("UserNew_Continue");
 			}
 			else 
 			{

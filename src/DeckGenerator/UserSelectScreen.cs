@@ -235,10 +235,10 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = null,
-                TitleToken = null,
+                Title = null,
+                TitleKey = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
                 HideButtonText = null,
@@ -297,124 +297,124 @@ namespace DeckGenerator
             bool btnadded = true;
 
             // New
-            this.NewButton = window.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 489.34f, 345, 140.66f, 20);
+            this.NewButton = window.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 489.34f, 345, 140.66f, 20);
             if (this.NewButton != null)
             {
                 this.NewButton.SetEnabled(true);
-                this.NewButton.SetFontId("Main");
-                this.NewButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.NewButton.SetFont("Main");
+                this.NewButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.NewButton.LookupText("Users_SetupPlayer");
+                this.NewButton.SetTextKey("Users_SetupPlayer");
             } else
                 btnadded = false;
 
             //Title
-            this.TitlePicture = window.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120f, 5f, 400f, 90f);
+            this.TitlePicture = window.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120f, 5f, 400f, 90f);
             if (this.TitlePicture != null)
             {
-                this.TitlePicture.SetFontId("Main");
-                this.TitlePicture.SetTintColour(0, 0, 0, 0.8f);
+                this.TitlePicture.SetFont("Main");
+                this.TitlePicture.SetColour(0, 0, 0, 0.8f);
                 this.TitlePicture.SetScale(1.0f, 1.3f);
                 this.TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else
                 btnadded = false;
 
             //SelText
-            this.SelectText = window.GetFirstGroup().AddButton("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 10.29f, 302.06f, 139.25f, 18.08f);
+            this.SelectText = window.GetFirstGroup().AddControl("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 10.29f, 302.06f, 139.25f, 18.08f);
             if (this.SelectText != null)
             {
-                this.SelectText.SetFontId("Main");
-                this.SelectText.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.SelectText.SetFont("Main");
+                this.SelectText.SetColour(1f, 1f, 1f, 0.8f);
                 this.SelectText.SetScale(1f, 1f);
                 this.SelectText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.SelectText.LookupText("Users_SelectPlayer");
+                this.SelectText.SetTextKey("Users_SelectPlayer");
             } else
                 btnadded = false;
 
             //Panel
-            this.PlayerPanel = window.GetFirstGroup().AddButton("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 10.29f, 324.74f, 139.25f, 105f);
+            this.PlayerPanel = window.GetFirstGroup().AddControl("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 10.29f, 324.74f, 139.25f, 105f);
             if (this.PlayerPanel != null)
             {
-                this.PlayerPanel.SetFontId("Main");
-                this.PlayerPanel.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.PlayerPanel.SetFont("Main");
+                this.PlayerPanel.SetColour(1f, 1f, 1f, 0.8f);
                 this.PlayerPanel.SetScale(1f, 1f);
                 this.PlayerPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else
                 btnadded = false;
 
             // Delete new
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 489.34f, 375.04f, 140.66f, 20f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 489.34f, 375.04f, 140.66f, 20f);
             if (this.DeleteButton != null)
             {
                 this.DeleteButton.SetEnabled(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.DeleteButton.SetScale(1f, 1f);
                 this.DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeleteButton.LookupText("Users_DeleteShort");
+                this.DeleteButton.SetTextKey("Users_DeleteShort");
             } else
                 btnadded = false;
 
             //Exit button
-            this.ExitButton = window.GetFirstGroup().AddButton("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit", 489.34f, 438.73f, 140.66f, 20f);
+            this.ExitButton = window.GetFirstGroup().AddControl("Exit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Exit", 489.34f, 438.73f, 140.66f, 20f);
             if (this.ExitButton != null)
             {
                 this.ExitButton.SetEnabled(true);
-                this.ExitButton.SetFontId("Main");
-                this.ExitButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.ExitButton.SetFont("Main");
+                this.ExitButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.ExitButton.SetScale(1f, 1f);
                 this.ExitButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ExitButton.LookupText("Common_ButtonExit");
+                this.ExitButton.SetTextKey("Common_ButtonExit");
             } else
                 btnadded = false;
 
             //Language flag
-            this.LangFlagButton = window.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 590f, 5f, 45f, 35f);
+            this.LangFlagButton = window.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 590f, 5f, 45f, 35f);
             if (this.LangFlagButton != null)
             {
-                this.LangFlagButton.SetFontId("Main");
-                this.LangFlagButton.SetTintColour(1, 1, 1, 0.8f);
+                this.LangFlagButton.SetFont("Main");
+                this.LangFlagButton.SetColour(1, 1, 1, 0.8f);
                 this.LangFlagButton.SetScale(1f, 1f);
                 this.LangFlagButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
             } else
                 btnadded = false;
 
             //Always load this player
-            this.AlwaysLoadButton = window.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 10.0f, 438.73f, 140f, 25.48f);
+            this.AlwaysLoadButton = window.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 10.0f, 438.73f, 140f, 25.48f);
             if (this.AlwaysLoadButton != null)
             {
-                this.AlwaysLoadButton.SetFontId("Main");
-                this.AlwaysLoadButton.SetTintColour(1, 1, 1, 0.8f);
+                this.AlwaysLoadButton.SetFont("Main");
+                this.AlwaysLoadButton.SetColour(1, 1, 1, 0.8f);
                 this.AlwaysLoadButton.SetScale(1f, 1f);
                 this.AlwaysLoadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.AlwaysLoadButton.LookupText("Users_AlwaysLoad");
+                this.AlwaysLoadButton.SetTextKey("Users_AlwaysLoad");
             } else
                 btnadded = false;
 
             //Device
-            this.DeviceButton = window.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 490f, 407f, 140.66f, 20);
+            this.DeviceButton = window.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 490f, 407f, 140.66f, 20);
             if (this.DeviceButton != null)
             {
                 this.DeviceButton.SetEnabled(true);
-                this.DeviceButton.SetFontId("Main");
-                this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.DeviceButton.SetFont("Main");
+                this.DeviceButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeviceButton.LookupText("Users_Device");
+                this.DeviceButton.SetTextKey("Users_Device");
             } else
                 btnadded = false;
 
             //Import
-            this.ImportButton = window.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 489.34f, 315f, 140.66f, 20);
+            this.ImportButton = window.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import Player", 489.34f, 315f, 140.66f, 20);
             if (this.ImportButton != null)
             {
                 this.ImportButton.SetEnabled(true);
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ImportButton.LookupText("Users_ImportPlayer");
+                this.ImportButton.SetTextKey("Users_ImportPlayer");
             } else
                 btnadded = false;
 
@@ -444,10 +444,10 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = null,
-                TitleToken = null,
+                Title = null,
+                TitleKey = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
                 HideButtonText = null,
@@ -496,110 +496,110 @@ namespace DeckGenerator
             bool btnadded = true;
 
             // New
-            this.NewButton = window.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 15, 425f, 270f, 45f);
+            this.NewButton = window.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 15, 425f, 270f, 45f);
             if (this.NewButton != null)
             {
                 this.NewButton.SetEnabled(true);
-                this.NewButton.SetFontId("Main");
-                this.NewButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.NewButton.SetFont("Main");
+                this.NewButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.NewButton.LookupText("Users_SetupPlayer");
+                this.NewButton.SetTextKey("Users_SetupPlayer");
             }
             else
                 btnadded = false;
 
             //Title
-            this.TitlePicture = window.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 10, 5f, 620f, 65f);
+            this.TitlePicture = window.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 10, 5f, 620f, 65f);
             if (this.TitlePicture != null) {
-                this.TitlePicture.SetFontId("Main");
-                this.TitlePicture.SetTintColour(0, 0, 0, 0.8f);
+                this.TitlePicture.SetFont("Main");
+                this.TitlePicture.SetColour(0, 0, 0, 0.8f);
                 this.TitlePicture.SetScale(1.0f, 1.3f);
                 this.TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else
                 btnadded = false;
 
             //SelText
-            this.SelectText = window.GetFirstGroup().AddButton("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 140, 85f, 360f, 35f);
+            this.SelectText = window.GetFirstGroup().AddControl("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 140, 85f, 360f, 35f);
             if (this.SelectText != null) {
-                this.SelectText.SetFontId("Main");
-                this.SelectText.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.SelectText.SetFont("Main");
+                this.SelectText.SetColour(1f, 1f, 1f, 0.8f);
                 this.SelectText.SetScale(1.3f, 1.3f);
                 this.SelectText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.SelectText.LookupText("Users_SelectPlayer");
+                this.SelectText.SetTextKey("Users_SelectPlayer");
             } else
                 btnadded = false;
 
             //Panel
-            this.PlayerPanel = window.GetFirstGroup().AddButton("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 60f, 130f, 520f, 225f);
+            this.PlayerPanel = window.GetFirstGroup().AddControl("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 60f, 130f, 520f, 225f);
             if (this.PlayerPanel != null) {
-                this.PlayerPanel.SetFontId("Main");
-                this.PlayerPanel.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.PlayerPanel.SetFont("Main");
+                this.PlayerPanel.SetColour(1f, 1f, 1f, 0.8f);
                 this.PlayerPanel.SetScale(1f, 1f);
                 this.PlayerPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else
                 btnadded = false;
 
             // Delete new
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 495f, 425f, 130f, 45f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 495f, 425f, 130f, 45f);
             if (this.DeleteButton != null) {
                 this.DeleteButton.SetEnabled(true);
-                this.DeleteButton.SetFontId("Main");
+                this.DeleteButton.SetFont("Main");
                 // Delete is dimmer (alpha 0.7) and smaller (scale 0.8) than the other buttons,
                 // which use alpha 0.8 and scale 1.
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(0.8f, 0.8f);
                 this.DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeleteButton.LookupText("Users_DeleteShort");
+                this.DeleteButton.SetTextKey("Users_DeleteShort");
             } else
                 btnadded = false;
 
             //Always load this player
-            this.AlwaysLoadButton = window.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 60f, 365, 520f, 45f);
+            this.AlwaysLoadButton = window.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 60f, 365, 520f, 45f);
             if (this.AlwaysLoadButton != null) {
                 this.AlwaysLoadButton.SetEnabled(true);
-                this.AlwaysLoadButton.SetFontId("Main");
-                this.AlwaysLoadButton.SetTintColour(1, 1, 1, 0.8f);
+                this.AlwaysLoadButton.SetFont("Main");
+                this.AlwaysLoadButton.SetColour(1, 1, 1, 0.8f);
                 this.AlwaysLoadButton.SetScale(1f, 1f);
                 this.AlwaysLoadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.AlwaysLoadButton.LookupText("Users_AlwaysLoad");
+                this.AlwaysLoadButton.SetTextKey("Users_AlwaysLoad");
             } else
                 btnadded = false;
 
             //Device
-            this.DeviceButton = window.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 505, 75f, 125f, 45f);
+            this.DeviceButton = window.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 505, 75f, 125f, 45f);
             if (this.DeviceButton != null) {
                 this.DeviceButton.SetEnabled(true);
-                this.DeviceButton.SetFontId("Main");
-                this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.DeviceButton.SetFont("Main");
+                this.DeviceButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeviceButton.LookupText("Users_Device");
+                this.DeviceButton.SetTextKey("Users_Device");
             } else
                 btnadded = false;
 
             //Language flag
-            this.LangFlagButton = window.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 10, 75f, 125f, 45f);
+            this.LangFlagButton = window.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 10, 75f, 125f, 45f);
             if (this.LangFlagButton != null) {
                 this.LangFlagButton.SetEnabled(true);
-                this.LangFlagButton.SetFontId("Main");
-                this.LangFlagButton.SetTintColour(1, 1, 1, 0.8f);
+                this.LangFlagButton.SetFont("Main");
+                this.LangFlagButton.SetColour(1, 1, 1, 0.8f);
                 this.LangFlagButton.SetScale(1f, 1f);
                 this.LangFlagButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
             } else
                 btnadded = false;
 
             //Import
-            this.ImportButton = window.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 305, 425f, 165f, 45f);
+            this.ImportButton = window.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 305, 425f, 165f, 45f);
             if (this.ImportButton != null) {
                 this.ImportButton.SetEnabled(true);
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
                 // The key here is "Users_Import", which differs from the desktop's
                 // "Users_ImportPlayer" and matches the shorter label.
-                this.ImportButton.LookupText("Users_Import");
+                this.ImportButton.SetTextKey("Users_Import");
             } else
                 btnadded = false;
 
@@ -626,10 +626,10 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = null,
-                TitleToken = null,
+                Title = null,
+                TitleKey = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
                 HideButtonText = null,
@@ -676,25 +676,25 @@ namespace DeckGenerator
             bool btnadded = true;
 
             // New
-            this.NewButton = window.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 222.50f, 418.37f, 195, 50f);
+            this.NewButton = window.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 222.50f, 418.37f, 195, 50f);
             if (this.NewButton != null)
             {
                 this.NewButton.SetEnabled(true);
-                this.NewButton.SetFontId("Main");
-                this.NewButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.NewButton.SetFont("Main");
+                this.NewButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.NewButton.LookupText("Users_SetupPlayer");
+                this.NewButton.SetTextKey("Users_SetupPlayer");
             }
             else
                 btnadded = false;
 
             //Title
-            this.TitlePicture = window.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120f, 5f, 400f, 90f);
+            this.TitlePicture = window.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 120f, 5f, 400f, 90f);
             if (this.TitlePicture != null)
             {
-                this.TitlePicture.SetFontId("Main");
-                this.TitlePicture.SetTintColour(0, 0, 0, 0.8f);
+                this.TitlePicture.SetFont("Main");
+                this.TitlePicture.SetColour(0, 0, 0, 0.8f);
                 this.TitlePicture.SetScale(1.0f, 1.3f);
                 this.TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -702,84 +702,84 @@ namespace DeckGenerator
                 btnadded = false;
 
             //SelText
-            this.SelectText = window.GetFirstGroup().AddButton("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 180f, 115f, 280f, 45f);
+            this.SelectText = window.GetFirstGroup().AddControl("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 180f, 115f, 280f, 45f);
             if (this.SelectText != null) {
-                this.SelectText.SetFontId("Main");
-                this.SelectText.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.SelectText.SetFont("Main");
+                this.SelectText.SetColour(1f, 1f, 1f, 0.8f);
                 this.SelectText.SetScale(1.3f, 1.3f);
                 this.SelectText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.SelectText.LookupText("Users_SelectPlayer");
+                this.SelectText.SetTextKey("Users_SelectPlayer");
             } else
                 btnadded = false;
 
             //Panel
-            this.PlayerPanel = window.GetFirstGroup().AddButton("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 135.15f, 162.94f, 369.96f, 187.06f);
+            this.PlayerPanel = window.GetFirstGroup().AddControl("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 135.15f, 162.94f, 369.96f, 187.06f);
             if (this.PlayerPanel != null) {
-                this.PlayerPanel.SetFontId("Main");
-                this.PlayerPanel.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.PlayerPanel.SetFont("Main");
+                this.PlayerPanel.SetColour(1f, 1f, 1f, 0.8f);
                 this.PlayerPanel.SetScale(1f, 1f);
                 this.PlayerPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else
                 btnadded = false;
 
             // Delete new
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 520f, 165f, 110f, 50f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 520f, 165f, 110f, 50f);
             if (this.DeleteButton != null)
             {
                 this.DeleteButton.SetEnabled(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(0.8f, 0.8f);
                 this.DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeleteButton.LookupText("Users_DeleteShort");
+                this.DeleteButton.SetTextKey("Users_DeleteShort");
             }
             else
                 btnadded = false;
 
             //Always load this player
-            this.AlwaysLoadButton = window.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 135f, 360, 370f, 50f);
+            this.AlwaysLoadButton = window.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 135f, 360, 370f, 50f);
             if (this.AlwaysLoadButton != null) {
                 this.AlwaysLoadButton.SetEnabled(true);
-                this.AlwaysLoadButton.SetFontId("Main");
-                this.AlwaysLoadButton.SetTintColour(1, 1, 1, 0.8f);
+                this.AlwaysLoadButton.SetFont("Main");
+                this.AlwaysLoadButton.SetColour(1, 1, 1, 0.8f);
                 this.AlwaysLoadButton.SetScale(1f, 1f);
                 this.AlwaysLoadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.AlwaysLoadButton.LookupText("Users_AlwaysLoad");
+                this.AlwaysLoadButton.SetTextKey("Users_AlwaysLoad");
             } else
                 btnadded = false;
 
             //Device
-            this.DeviceButton = window.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 520f, 418.37f, 110f, 50f);
+            this.DeviceButton = window.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 520f, 418.37f, 110f, 50f);
             if (this.DeviceButton != null) {
                 this.DeviceButton.SetEnabled(true);
-                this.DeviceButton.SetFontId("Main");
-                this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.DeviceButton.SetFont("Main");
+                this.DeviceButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeviceButton.LookupText("Users_Device");
+                this.DeviceButton.SetTextKey("Users_Device");
             } else
                 btnadded = false;
 
             //Language flag
-            this.LangFlagButton = window.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 10f, 418.37f, 110f, 50f);
+            this.LangFlagButton = window.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 10f, 418.37f, 110f, 50f);
             if (this.LangFlagButton != null) {
                 this.LangFlagButton.SetEnabled(true);
-                this.LangFlagButton.SetFontId("Main");
-                this.LangFlagButton.SetTintColour(1, 1, 1, 0.8f);
+                this.LangFlagButton.SetFont("Main");
+                this.LangFlagButton.SetColour(1, 1, 1, 0.8f);
                 this.LangFlagButton.SetScale(1f, 1f);
                 this.LangFlagButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
             } else
                 btnadded = false;
 
             //Import
-            this.ImportButton = window.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 10f, 165f, 110f, 50f);
+            this.ImportButton = window.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 10f, 165f, 110f, 50f);
             if (this.ImportButton != null) {
                 this.ImportButton.SetEnabled(true);
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ImportButton.LookupText("Users_Import");
+                this.ImportButton.SetTextKey("Users_Import");
             } else
                 btnadded = false;
 
@@ -806,10 +806,10 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = null,
-                TitleToken = null,
+                Title = null,
+                TitleKey = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
                 HideButtonText = null,
@@ -857,25 +857,25 @@ namespace DeckGenerator
             bool btnadded = true;
 
             // New
-            this.NewButton = window.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 200f, 440f, 240f, 30f);
+            this.NewButton = window.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 200f, 440f, 240f, 30f);
             if (this.NewButton != null)
             {
                 this.NewButton.SetEnabled(true);
-                this.NewButton.SetFontId("Main");
-                this.NewButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.NewButton.SetFont("Main");
+                this.NewButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.NewButton.LookupText("Users_SetupPlayer");
+                this.NewButton.SetTextKey("Users_SetupPlayer");
             }
             else
                 btnadded = false;
 
             //Title
-            this.TitlePicture = window.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 90f, 5f, 460f, 60f);
+            this.TitlePicture = window.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 90f, 5f, 460f, 60f);
             if (this.TitlePicture != null)
             {
-                this.TitlePicture.SetFontId("Main");
-                this.TitlePicture.SetTintColour(0, 0, 0, 0.8f);
+                this.TitlePicture.SetFont("Main");
+                this.TitlePicture.SetColour(0, 0, 0, 0.8f);
                 this.TitlePicture.SetScale(1.0f, 1.3f);
                 this.TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -883,24 +883,24 @@ namespace DeckGenerator
                 btnadded = false;
 
             //SelText
-            this.SelectText = window.GetFirstGroup().AddButton("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 130f, 90f, 380f, 25f);
+            this.SelectText = window.GetFirstGroup().AddControl("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 130f, 90f, 380f, 25f);
             if (this.SelectText != null)
             {
-                this.SelectText.SetFontId("Main");
-                this.SelectText.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.SelectText.SetFont("Main");
+                this.SelectText.SetColour(1f, 1f, 1f, 0.8f);
                 this.SelectText.SetScale(1.3f, 1.3f);
                 this.SelectText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.SelectText.LookupText("Users_SelectPlayer");
+                this.SelectText.SetTextKey("Users_SelectPlayer");
             }
             else
                 btnadded = false;
 
             //Panel
-            this.PlayerPanel = window.GetFirstGroup().AddButton("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 130f, 120f, 380f, 235f);
+            this.PlayerPanel = window.GetFirstGroup().AddControl("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 130f, 120f, 380f, 235f);
             if (this.PlayerPanel != null)
             {
-                this.PlayerPanel.SetFontId("Main");
-                this.PlayerPanel.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.PlayerPanel.SetFont("Main");
+                this.PlayerPanel.SetColour(1f, 1f, 1f, 0.8f);
                 this.PlayerPanel.SetScale(1f, 1f);
                 this.PlayerPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -908,54 +908,54 @@ namespace DeckGenerator
                 btnadded = false;
 
             // Delete new
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 525f, 120f, 100f, 30f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 525f, 120f, 100f, 30f);
             if (this.DeleteButton != null)
             {
                 this.DeleteButton.SetEnabled(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(0.9f, 0.9f);
                 this.DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeleteButton.LookupText("Users_DeleteShort");
+                this.DeleteButton.SetTextKey("Users_DeleteShort");
             }
             else
                 btnadded = false;
 
             //Always load this player
-            this.AlwaysLoadButton = window.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 130f, 365, 380f, 30f);
+            this.AlwaysLoadButton = window.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 130f, 365, 380f, 30f);
             if (this.AlwaysLoadButton != null)
             {
                 this.AlwaysLoadButton.SetEnabled(true);
-                this.AlwaysLoadButton.SetFontId("Main");
-                this.AlwaysLoadButton.SetTintColour(1, 1, 1, 0.8f);
+                this.AlwaysLoadButton.SetFont("Main");
+                this.AlwaysLoadButton.SetColour(1, 1, 1, 0.8f);
                 this.AlwaysLoadButton.SetScale(1f, 1f);
                 this.AlwaysLoadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.AlwaysLoadButton.LookupText("Users_AlwaysLoad");
+                this.AlwaysLoadButton.SetTextKey("Users_AlwaysLoad");
             }
             else
                 btnadded = false;
 
             //Device
-            this.DeviceButton = window.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 525, 440f, 100f, 30f);
+            this.DeviceButton = window.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 525, 440f, 100f, 30f);
             if (this.DeviceButton != null)
             {
                 this.DeviceButton.SetEnabled(true);
-                this.DeviceButton.SetFontId("Main");
-                this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.DeviceButton.SetFont("Main");
+                this.DeviceButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeviceButton.LookupText("Users_Device");
+                this.DeviceButton.SetTextKey("Users_Device");
             }
             else
                 btnadded = false;
 
             //Language flag
-            this.LangFlagButton = window.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 15, 440f, 100f, 30f);
+            this.LangFlagButton = window.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 15, 440f, 100f, 30f);
             if (this.LangFlagButton != null)
             {
                 this.LangFlagButton.SetEnabled(true);
-                this.LangFlagButton.SetFontId("Main");
-                this.LangFlagButton.SetTintColour(1, 1, 1, 0.8f);
+                this.LangFlagButton.SetFont("Main");
+                this.LangFlagButton.SetColour(1, 1, 1, 0.8f);
                 this.LangFlagButton.SetScale(1f, 1f);
                 this.LangFlagButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
             }
@@ -963,15 +963,15 @@ namespace DeckGenerator
                 btnadded = false;
 
             //Import
-            this.ImportButton = window.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 15, 120f, 100f, 30f);
+            this.ImportButton = window.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 15, 120f, 100f, 30f);
             if (this.ImportButton != null)
             {
                 this.ImportButton.SetEnabled(true);
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ImportButton.LookupText("Users_Import");
+                this.ImportButton.SetTextKey("Users_Import");
             }
             else
                 btnadded = false;
@@ -1000,10 +1000,10 @@ namespace DeckGenerator
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = null,
-                TitleToken = null,
+                Title = null,
+                TitleKey = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideTexture = null,
                 ExtraTexture = null,
                 HideButtonText = null,
@@ -1051,25 +1051,25 @@ namespace DeckGenerator
             bool btnadded = true;
 
             // New
-            this.NewButton = window.GetFirstGroup().AddButton("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 220f, 430f, 200f, 35f);
+            this.NewButton = window.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Setup Player", 220f, 430f, 200f, 35f);
             if (this.NewButton != null)
             {
                 this.NewButton.SetEnabled(true);
-                this.NewButton.SetFontId("Main");
-                this.NewButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.NewButton.SetFont("Main");
+                this.NewButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.NewButton.SetScale(1f, 1f);
                 this.NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.NewButton.LookupText("Users_SetupPlayer");
+                this.NewButton.SetTextKey("Users_SetupPlayer");
             }
             else
                 btnadded = false;
 
             //Title
-            this.TitlePicture = window.GetFirstGroup().AddButton("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 140f, 10f, 360f, 75f);
+            this.TitlePicture = window.GetFirstGroup().AddControl("TitlePic", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 140f, 10f, 360f, 75f);
             if (this.TitlePicture != null)
             {
-                this.TitlePicture.SetFontId("Main");
-                this.TitlePicture.SetTintColour(0, 0, 0, 0.8f);
+                this.TitlePicture.SetFont("Main");
+                this.TitlePicture.SetColour(0, 0, 0, 0.8f);
                 this.TitlePicture.SetScale(1.0f, 1.3f);
                 this.TitlePicture.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1077,24 +1077,24 @@ namespace DeckGenerator
                 btnadded = false;
 
             //SelText
-            this.SelectText = window.GetFirstGroup().AddButton("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 170f, 115f, 300f, 30f);
+            this.SelectText = window.GetFirstGroup().AddControl("SelText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Select Player", 170f, 115f, 300f, 30f);
             if (this.SelectText != null)
             {
-                this.SelectText.SetFontId("Main");
-                this.SelectText.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.SelectText.SetFont("Main");
+                this.SelectText.SetColour(1f, 1f, 1f, 0.8f);
                 this.SelectText.SetScale(1.3f, 1.3f);
                 this.SelectText.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.SelectText.LookupText("Users_SelectPlayer");
+                this.SelectText.SetTextKey("Users_SelectPlayer");
             }
             else
                 btnadded = false;
 
             //Panel
-            this.PlayerPanel = window.GetFirstGroup().AddButton("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 170f, 150f, 300f, 215f);
+            this.PlayerPanel = window.GetFirstGroup().AddControl("Panel", Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 170f, 150f, 300f, 215f);
             if (this.PlayerPanel != null)
             {
-                this.PlayerPanel.SetFontId("Main");
-                this.PlayerPanel.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.PlayerPanel.SetFont("Main");
+                this.PlayerPanel.SetColour(1f, 1f, 1f, 0.8f);
                 this.PlayerPanel.SetScale(1f, 1f);
                 this.PlayerPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1102,54 +1102,54 @@ namespace DeckGenerator
                 btnadded = false;
 
             // Delete new
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 490f, 150f, 85f, 35f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Delete...", 490f, 150f, 85f, 35f);
             if (this.DeleteButton != null)
             {
                 this.DeleteButton.SetEnabled(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DeleteButton.SetScale(0.9f, 0.9f);
                 this.DeleteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeleteButton.LookupText("Users_DeleteShort");
+                this.DeleteButton.SetTextKey("Users_DeleteShort");
             }
             else
                 btnadded = false;
 
             //Always load this player
-            this.AlwaysLoadButton = window.GetFirstGroup().AddButton("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 170f, 375, 300f, 35f);
+            this.AlwaysLoadButton = window.GetFirstGroup().AddControl("AlwaysLoad", Control.ControlKind.CheckBox, "Box", "Always load this player:", 170f, 375, 300f, 35f);
             if (this.AlwaysLoadButton != null)
             {
                 this.AlwaysLoadButton.SetEnabled(true);
-                this.AlwaysLoadButton.SetFontId("Main");
-                this.AlwaysLoadButton.SetTintColour(1, 1, 1, 0.8f);
+                this.AlwaysLoadButton.SetFont("Main");
+                this.AlwaysLoadButton.SetColour(1, 1, 1, 0.8f);
                 this.AlwaysLoadButton.SetScale(1f, 1f);
                 this.AlwaysLoadButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.AlwaysLoadButton.LookupText("Users_AlwaysLoad");
+                this.AlwaysLoadButton.SetTextKey("Users_AlwaysLoad");
             }
             else
                 btnadded = false;
 
             //Device
-            this.DeviceButton = window.GetFirstGroup().AddButton("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 490f, 430f, 85f, 35f);
+            this.DeviceButton = window.GetFirstGroup().AddControl("Device", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 490f, 430f, 85f, 35f);
             if (this.DeviceButton != null)
             {
                 this.DeviceButton.SetEnabled(true);
-                this.DeviceButton.SetFontId("Main");
-                this.DeviceButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.DeviceButton.SetFont("Main");
+                this.DeviceButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.DeviceButton.SetScale(1f, 1f);
                 this.DeviceButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.DeviceButton.LookupText("Users_Device");
+                this.DeviceButton.SetTextKey("Users_Device");
             }
             else
                 btnadded = false;
 
             //Language flag
-            this.LangFlagButton = window.GetFirstGroup().AddButton("LangFlag", Control.ControlKind.Button, "Main", "", 65f, 430f, 85f, 35f);
+            this.LangFlagButton = window.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 65f, 430f, 85f, 35f);
             if (this.LangFlagButton != null)
             {
                 this.LangFlagButton.SetEnabled(true);
-                this.LangFlagButton.SetFontId("Main");
-                this.LangFlagButton.SetTintColour(1, 1, 1, 0.8f);
+                this.LangFlagButton.SetFont("Main");
+                this.LangFlagButton.SetColour(1, 1, 1, 0.8f);
                 this.LangFlagButton.SetScale(1f, 1f);
                 this.LangFlagButton.SetAlignment(TextRenderer.HorizontalAlignment.Right);
             }
@@ -1157,15 +1157,15 @@ namespace DeckGenerator
                 btnadded = false;
 
             //Import
-            this.ImportButton = window.GetFirstGroup().AddButton("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 65f, 150f, 85f, 35f);
+            this.ImportButton = window.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 65f, 150f, 85f, 35f);
             if (this.ImportButton != null)
             {
                 this.ImportButton.SetEnabled(true);
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.8f);
                 this.ImportButton.SetScale(1f, 1f);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                this.ImportButton.LookupText("Users_Import");
+                this.ImportButton.SetTextKey("Users_Import");
             }
             else
                 btnadded = false;

@@ -279,7 +279,7 @@ namespace DeckGenerator
             // and tablet builders 50 + 430, 55 + 425, 35 + 445 and 40 + 440. BLl is 640 in all
             // five.
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 30.0f, Width = 640.0f, Height = 450.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = "Main_Videos", ExtraTexture = null, HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 30.0f, Width = 640.0f, Height = 450.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, Title = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleKey = "Main_Videos", ExtraTexture = null, HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.Desktop);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -328,12 +328,12 @@ namespace DeckGenerator
             bool succeeded = true;
             // The list spans x 165 to 475 (165 + 310). The Watch button starts at 485, 10 to its
             // right.
-            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",165f,60f,310f,275f);
+            this.VideosButton = window.GetFirstGroup().AddTable("Videos","MWIN_TEXBUT_DEFAULT",165f,60f,310f,275f);
             if (this.VideosButton != null)
             {
-                this.VideosButton.AttachAsFirst();
-                ((Core.Control)this.VideosButton).SetFontId("Main");
-                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                this.VideosButton.SetDefault();
+                ((Core.Control)this.VideosButton).SetFont("Main");
+                this.VideosButton.SetColour(1f,1f,1f,0.7f);
                 ((Core.Control)this.VideosButton).SetScale(1f,1f);
                 ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -341,26 +341,26 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",485f,60f,60f,30f);
+            this.ViewButton = window.GetFirstGroup().AddControl("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",485f,60f,60f,30f);
             if (this.ViewButton != null)
             {
                 this.ViewButton.SetDisabled(true);
-                this.ViewButton.SetFontId("Main");
-                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetFont("Main");
+                this.ViewButton.SetColour(1f,1f,1f,0.7f);
                 this.ViewButton.SetScale(1f,1f);
                 this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.ViewButton.LookupText("Videos_View");
+                this.ViewButton.SetTextKey("Videos_View");
             }
             else
             {
                 succeeded = false;
             }
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",100f,95f,60f,25f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",100f,95f,60f,25f);
             if (this.DeleteButton != null)
             {
                 this.DeleteButton.SetDisabled(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f,1f,1f,0.7f);
                 this.DeleteButton.SetScale(1f,1f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -368,12 +368,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",100f,65f,60f,25f);
+            this.RenameButton = window.GetFirstGroup().AddControl("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",100f,65f,60f,25f);
             if (this.RenameButton != null)
             {
                 this.RenameButton.SetDisabled(true);
-                this.RenameButton.SetFontId("Main");
-                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetFont("Main");
+                this.RenameButton.SetColour(1f,1f,1f,0.7f);
                 this.RenameButton.SetScale(1f,1f);
                 this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -383,11 +383,11 @@ namespace DeckGenerator
             }
             // The input field shares the list's left edge (x 165) and sits above it at y 20. With
             // a height of 30, it ends at y 50, 10 above the list's top at y 60.
-            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",165f,20f,305f,30f);
+            this.TypeButton = window.GetFirstGroup().AddControl("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",165f,20f,305f,30f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.SetFontId("Main");
-                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetFont("Main");
+                this.TypeButton.SetColour(1f,1f,1f,0.7f);
                 this.TypeButton.SetScale(1f,1f);
                 this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -397,11 +397,11 @@ namespace DeckGenerator
             }
             // Make Tut and Make Sample are stacked 30 apart (y 10 and 40, each 25 high), leaving a
             // 5 gap between them.
-            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",6f,10f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddControl("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",6f,10f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.SetFontId("Main");
-                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetFont("Main");
+                this.MakeTutButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeTutButton.SetScale(0.75f,0.9f);
                 this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -409,11 +409,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",6f,40f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddControl("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",6f,40f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.SetFontId("Main");
-                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetFont("Main");
+                this.MakeSampleButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeSampleButton.SetScale(0.75f,0.9f);
                 this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -423,11 +423,11 @@ namespace DeckGenerator
             }
             // The info strip spans x 105 to 535 (105 + 430), centred in the 640 width: 105 on each
             // side.
-            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",105f,375f,430f,30f);
+            this.InfoButton = window.GetFirstGroup().AddControl("Info",Core.Control.ControlKind.Text2,"Back2","Info.",105f,375f,430f,30f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.SetFontId("Main");
-                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetFont("Main");
+                this.InfoButton.SetColour(1f,1f,1f,0.7f);
                 this.InfoButton.SetScale(1f,1f);
                 this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -437,14 +437,14 @@ namespace DeckGenerator
             }
             // Upgrade spans x 240 to 400, centred in the 640 width. It sits below the info strip,
             // which ends at y 405 (375 + 30).
-            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",240f,410f,160f,30f);
+            this.UpgradeButton = window.GetFirstGroup().AddControl("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",240f,410f,160f,30f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.SetFontId("Main");
-                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetFont("Main");
+                this.UpgradeButton.SetColour(1f,1f,1f,0.7f);
                 this.UpgradeButton.SetScale(1f,1f);
                 this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.UpgradeButton.LookupText("Videos_UpgradeButton_Mobile");
+                this.UpgradeButton.SetTextKey("Videos_UpgradeButton_Mobile");
             }
             else
             {
@@ -452,12 +452,12 @@ namespace DeckGenerator
             }
             // Rename, Delete, Test and Test All sit in one column at x 100, at y 65, 95, 125 and
             // 155, spaced 30 apart with 25-high buttons.
-            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",100f,155f,60f,25f);
+            this.TestAllButton = window.GetFirstGroup().AddControl("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",100f,155f,60f,25f);
             if (this.TestAllButton != null)
             {
                 this.TestAllButton.SetDisabled(true);
-                this.TestAllButton.SetFontId("Main");
-                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetFont("Main");
+                this.TestAllButton.SetColour(1f,1f,1f,0.7f);
                 this.TestAllButton.SetScale(0.9f,0.9f);
                 this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -465,12 +465,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",100f,125f,60f,25f);
+            this.TestButton = window.GetFirstGroup().AddControl("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",100f,125f,60f,25f);
             if (this.TestButton != null)
             {
                 this.TestButton.SetDisabled(true);
-                this.TestButton.SetFontId("Main");
-                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetFont("Main");
+                this.TestButton.SetColour(1f,1f,1f,0.7f);
                 this.TestButton.SetScale(0.9f,0.9f);
                 this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -493,7 +493,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 50.0f, Width = 640.0f, Height = 430.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 50.0f, Width = 640.0f, Height = 430.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, Title = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleKey = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.PhonePortrait);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -536,11 +536,11 @@ namespace DeckGenerator
             bool succeeded = true;
             // The list spans x 15 to 450 (15 + 435). The right column starts at 465, where Watch
             // runs to 630 (465 + 165).
-            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",15f,55f,435f,335f);
+            this.VideosButton = window.GetFirstGroup().AddTable("Videos","MWIN_TEXBUT_DEFAULT",15f,55f,435f,335f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).SetFontId("Main");
-                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetFont("Main");
+                this.VideosButton.SetColour(1f,1f,1f,0.7f);
                 ((Core.Control)this.VideosButton).SetScale(1f,1f);
                 ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -550,12 +550,12 @@ namespace DeckGenerator
             }
             // Watch and Upgrade share the column x 465 to 630 and the size 165 x 45. The other
             // buttons use a narrower 130-wide column at x 480.
-            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",465f,55f,165f,45f);
+            this.ViewButton = window.GetFirstGroup().AddControl("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",465f,55f,165f,45f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.SetAutoScale(true);
-                this.ViewButton.SetFontId("Main");
-                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetAutoFit(true);
+                this.ViewButton.SetFont("Main");
+                this.ViewButton.SetColour(1f,1f,1f,0.7f);
                 this.ViewButton.SetScale(1f,1f);
                 this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -563,11 +563,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",480f,120f,130f,30f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",480f,120f,130f,30f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f,1f,1f,0.7f);
                 this.DeleteButton.SetScale(0.9f,0.9f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -575,11 +575,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",480f,160f,130f,30f);
+            this.RenameButton = window.GetFirstGroup().AddControl("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",480f,160f,130f,30f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.SetFontId("Main");
-                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetFont("Main");
+                this.RenameButton.SetColour(1f,1f,1f,0.7f);
                 this.RenameButton.SetScale(0.9f,0.9f);
                 this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -589,12 +589,12 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (15, 435). It ends at y 50 (5 + 45),
             // 5 above the list's top at 55.
-            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",15f,5f,435f,45f);
+            this.TypeButton = window.GetFirstGroup().AddControl("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",15f,5f,435f,45f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.SetAutoScale(true);
-                this.TypeButton.SetFontId("Main");
-                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetAutoFit(true);
+                this.TypeButton.SetFont("Main");
+                this.TypeButton.SetColour(1f,1f,1f,0.7f);
                 this.TypeButton.SetScale(1f,1f);
                 this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -604,27 +604,27 @@ namespace DeckGenerator
             }
             // Make Tut and Make Sample sit at x 560 to 621 (560 + 61), at y 0 and 30, above the
             // Watch button at y 55.
-            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",560f,0f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddControl("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",560f,0f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.SetFontId("Main");
-                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetFont("Main");
+                this.MakeTutButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeTutButton.SetScale(0.75f,0.9f);
                 this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.HideIfVisible();
+                this.MakeTutButton.Hide();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",560f,30f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddControl("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",560f,30f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.SetFontId("Main");
-                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetFont("Main");
+                this.MakeSampleButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeSampleButton.SetScale(0.75f,0.9f);
                 this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.HideIfVisible();
+                this.MakeSampleButton.Hide();
             }
             else
             {
@@ -632,11 +632,11 @@ namespace DeckGenerator
             }
             // The info strip runs almost the full width, from 0 to 635, below the list, which ends
             // at y 390 (55 + 335).
-            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",0f,395f,635f,30f);
+            this.InfoButton = window.GetFirstGroup().AddControl("Info",Core.Control.ControlKind.Text2,"Back2","Info.",0f,395f,635f,30f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.SetFontId("Main");
-                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetFont("Main");
+                this.InfoButton.SetColour(1f,1f,1f,0.7f);
                 this.InfoButton.SetScale(1f,1f);
                 this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -644,12 +644,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",465f,210f,165f,45f);
+            this.UpgradeButton = window.GetFirstGroup().AddControl("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",465f,210f,165f,45f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.SetAutoScale(true);
-                this.UpgradeButton.SetFontId("Main");
-                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetAutoFit(true);
+                this.UpgradeButton.SetFont("Main");
+                this.UpgradeButton.SetColour(1f,1f,1f,0.7f);
                 this.UpgradeButton.SetScale(1f,1f);
                 this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -657,11 +657,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",480f,310f,130f,30f);
+            this.TestAllButton = window.GetFirstGroup().AddControl("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",480f,310f,130f,30f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.SetFontId("Main");
-                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetFont("Main");
+                this.TestAllButton.SetColour(1f,1f,1f,0.7f);
                 this.TestAllButton.SetScale(0.9f,0.9f);
                 this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -669,11 +669,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",480f,275f,130f,30f);
+            this.TestButton = window.GetFirstGroup().AddControl("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",480f,275f,130f,30f);
             if (this.TestButton != null)
             {
-                this.TestButton.SetFontId("Main");
-                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetFont("Main");
+                this.TestButton.SetColour(1f,1f,1f,0.7f);
                 this.TestButton.SetScale(0.9f,0.9f);
                 this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -696,7 +696,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 55.0f, Width = 640.0f, Height = 425.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 55.0f, Width = 640.0f, Height = 425.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, Title = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleKey = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.PhoneLandscape);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -739,11 +739,11 @@ namespace DeckGenerator
             bool succeeded = true;
             // The list spans x 125 to 525 (125 + 400). Watch starts at 535, 10 to its right, and
             // ends at 630 (535 + 95).
-            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",125f,70f,400f,310f);
+            this.VideosButton = window.GetFirstGroup().AddTable("Videos","MWIN_TEXBUT_DEFAULT",125f,70f,400f,310f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).SetFontId("Main");
-                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetFont("Main");
+                this.VideosButton.SetColour(1f,1f,1f,0.7f);
                 ((Core.Control)this.VideosButton).SetScale(1f,1f);
                 ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -751,11 +751,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",535f,70f,95f,65f);
+            this.ViewButton = window.GetFirstGroup().AddControl("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",535f,70f,95f,65f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.SetFontId("Main");
-                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetFont("Main");
+                this.ViewButton.SetColour(1f,1f,1f,0.7f);
                 this.ViewButton.SetScale(1f,1f);
                 this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -766,12 +766,12 @@ namespace DeckGenerator
             // The action buttons sit in a left column at x 10, 80 wide, ending at x 90, left of
             // the list's x 125. Each step is 60 on a 50-high button: Rename at 5, Delete at 65,
             // Test at 125, Test All at 185.
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,65f,80f,50f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,65f,80f,50f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetAutoScale(true);
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetAutoFit(true);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f,1f,1f,0.7f);
                 this.DeleteButton.SetScale(0.9f,0.9f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -779,12 +779,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,5f,80f,50f);
+            this.RenameButton = window.GetFirstGroup().AddControl("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,5f,80f,50f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.SetAutoScale(true);
-                this.RenameButton.SetFontId("Main");
-                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetAutoFit(true);
+                this.RenameButton.SetFont("Main");
+                this.RenameButton.SetColour(1f,1f,1f,0.7f);
                 this.RenameButton.SetScale(0.9f,0.9f);
                 this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -794,11 +794,11 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (125, 400). It ends at y 65 (0 + 65),
             // 5 above the list's top at y 70.
-            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",125f,0f,400f,65f);
+            this.TypeButton = window.GetFirstGroup().AddControl("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",125f,0f,400f,65f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.SetFontId("Main");
-                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetFont("Main");
+                this.TypeButton.SetColour(1f,1f,1f,0.7f);
                 this.TypeButton.SetScale(1f,1f);
                 this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -806,37 +806,37 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",25f,255f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddControl("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",25f,255f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.SetFontId("Main");
-                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetFont("Main");
+                this.MakeTutButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeTutButton.SetScale(0.75f,0.9f);
                 this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.HideIfVisible();
+                this.MakeTutButton.Hide();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",25f,285f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddControl("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",25f,285f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.SetFontId("Main");
-                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetFont("Main");
+                this.MakeSampleButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeSampleButton.SetScale(0.75f,0.9f);
                 this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.HideIfVisible();
+                this.MakeSampleButton.Hide();
             }
             else
             {
                 succeeded = false;
             }
-            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",5f,385f,630f,34f);
+            this.InfoButton = window.GetFirstGroup().AddControl("Info",Core.Control.ControlKind.Text2,"Back2","Info.",5f,385f,630f,34f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.SetFontId("Main");
-                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetFont("Main");
+                this.InfoButton.SetColour(1f,1f,1f,0.7f);
                 this.InfoButton.SetScale(0.9f,0.9f);
                 this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -846,11 +846,11 @@ namespace DeckGenerator
             }
             // Upgrade spans y 325 to 390 in the left column, overlapping the info strip, which
             // starts at y 385.
-            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",10f,325f,95f,65f);
+            this.UpgradeButton = window.GetFirstGroup().AddControl("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",10f,325f,95f,65f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.SetFontId("Main");
-                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetFont("Main");
+                this.UpgradeButton.SetColour(1f,1f,1f,0.7f);
                 this.UpgradeButton.SetScale(1f,1f);
                 this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -858,12 +858,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,185f,80f,50f);
+            this.TestAllButton = window.GetFirstGroup().AddControl("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,185f,80f,50f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.SetAutoScale(true);
-                this.TestAllButton.SetFontId("Main");
-                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetAutoFit(true);
+                this.TestAllButton.SetFont("Main");
+                this.TestAllButton.SetColour(1f,1f,1f,0.7f);
                 this.TestAllButton.SetScale(0.9f,0.9f);
                 this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -871,12 +871,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,125f,80f,50f);
+            this.TestButton = window.GetFirstGroup().AddControl("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,125f,80f,50f);
             if (this.TestButton != null)
             {
-                this.TestButton.SetAutoScale(true);
-                this.TestButton.SetFontId("Main");
-                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetAutoFit(true);
+                this.TestButton.SetFont("Main");
+                this.TestButton.SetColour(1f,1f,1f,0.7f);
                 this.TestButton.SetScale(0.9f,0.9f);
                 this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -899,7 +899,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 35.0f, Width = 640.0f, Height = 445.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 35.0f, Width = 640.0f, Height = 445.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, Title = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleKey = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.TabletPortrait);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -941,11 +941,11 @@ namespace DeckGenerator
             }
             bool succeeded = true;
             // The list spans x 170 to 470 (170 + 300). Watch starts at 480 and is 120 wide.
-            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",170f,55f,300f,295f);
+            this.VideosButton = window.GetFirstGroup().AddTable("Videos","MWIN_TEXBUT_DEFAULT",170f,55f,300f,295f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).SetFontId("Main");
-                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetFont("Main");
+                this.VideosButton.SetColour(1f,1f,1f,0.7f);
                 ((Core.Control)this.VideosButton).SetScale(1f,1f);
                 ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -953,12 +953,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",480f,55f,120f,30f);
+            this.ViewButton = window.GetFirstGroup().AddControl("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",480f,55f,120f,30f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.SetAutoScale(true);
-                this.ViewButton.SetFontId("Main");
-                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetAutoFit(true);
+                this.ViewButton.SetFont("Main");
+                this.ViewButton.SetColour(1f,1f,1f,0.7f);
                 this.ViewButton.SetScale(1f,1f);
                 this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -968,11 +968,11 @@ namespace DeckGenerator
             }
             // Delete, Rename, Test and Test All run down x 10 at y 10, 40, 70 and 100, 30 apart
             // with 20-high buttons. Make Tut and Make Sample follow at y 130 and 160.
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f,1f,1f,0.7f);
                 this.DeleteButton.SetScale(0.9f,0.9f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -980,11 +980,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
+            this.RenameButton = window.GetFirstGroup().AddControl("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.SetFontId("Main");
-                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetFont("Main");
+                this.RenameButton.SetColour(1f,1f,1f,0.7f);
                 this.RenameButton.SetScale(0.9f,0.9f);
                 this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -994,12 +994,12 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (170, 300). It ends at y 40, 15 above
             // the list's top at y 55.
-            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",170f,10f,300f,30f);
+            this.TypeButton = window.GetFirstGroup().AddControl("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",170f,10f,300f,30f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.SetAutoScale(true);
-                this.TypeButton.SetFontId("Main");
-                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetAutoFit(true);
+                this.TypeButton.SetFont("Main");
+                this.TypeButton.SetColour(1f,1f,1f,0.7f);
                 this.TypeButton.SetScale(1f,1f);
                 this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1007,37 +1007,37 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",15f,130f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddControl("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",15f,130f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.SetFontId("Main");
-                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetFont("Main");
+                this.MakeTutButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeTutButton.SetScale(0.75f,0.9f);
                 this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.HideIfVisible();
+                this.MakeTutButton.Hide();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",15f,160f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddControl("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",15f,160f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.SetFontId("Main");
-                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetFont("Main");
+                this.MakeSampleButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeSampleButton.SetScale(0.75f,0.9f);
                 this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.HideIfVisible();
+                this.MakeSampleButton.Hide();
             }
             else
             {
                 succeeded = false;
             }
-            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",10f,370f,620f,20f);
+            this.InfoButton = window.GetFirstGroup().AddControl("Info",Core.Control.ControlKind.Text2,"Back2","Info.",10f,370f,620f,20f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.SetFontId("Main");
-                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetFont("Main");
+                this.InfoButton.SetColour(1f,1f,1f,0.7f);
                 this.InfoButton.SetScale(1f,1f);
                 this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1046,12 +1046,12 @@ namespace DeckGenerator
                 succeeded = false;
             }
             // Upgrade spans x 260 to 380, centred in the 640 width.
-            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",260f,400f,120f,30f);
+            this.UpgradeButton = window.GetFirstGroup().AddControl("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",260f,400f,120f,30f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.SetAutoScale(true);
-                this.UpgradeButton.SetFontId("Main");
-                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetAutoFit(true);
+                this.UpgradeButton.SetFont("Main");
+                this.UpgradeButton.SetColour(1f,1f,1f,0.7f);
                 this.UpgradeButton.SetScale(1f,1f);
                 this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1059,11 +1059,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
+            this.TestAllButton = window.GetFirstGroup().AddControl("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.SetFontId("Main");
-                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetFont("Main");
+                this.TestAllButton.SetColour(1f,1f,1f,0.7f);
                 this.TestAllButton.SetScale(0.9f,0.9f);
                 this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1071,11 +1071,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
+            this.TestButton = window.GetFirstGroup().AddControl("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
             if (this.TestButton != null)
             {
-                this.TestButton.SetFontId("Main");
-                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetFont("Main");
+                this.TestButton.SetColour(1f,1f,1f,0.7f);
                 this.TestButton.SetScale(0.9f,0.9f);
                 this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1098,7 +1098,7 @@ namespace DeckGenerator
         {
             this.MainWindow = null;
             Core.Window.WindowOptions options =  new Core.Window.WindowOptions() 
-		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 40.0f, Width = 640.0f, Height = 440.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, IconName = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleToken = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
+		    { Placement = Core.Window.WindowPlacement.Default, X = 0.0f, Y = 40.0f, Width = 640.0f, Height = 440.0f, DragMode = Core.Window.DragMode.None, HasHideButton = true, HasExtraButton = false, Title = "Videos", HasTitleBar = true, BorderTexture = "MWIN_TEXBUT_DEFAULT", BackgroundTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", HideButtonText = "Back", ExtraButtonText = null, HideTexture = "MWIN_TEXBUT_DEFAULT", TitleKey = null, ExtraTexture = null, HideButtonToken = null, ExtraButtonToken = null};
             group.SetLayout(App.AppGame.Layout.TabletLandscape);
 		    this.MainWindow = group.AddWindow("MainWin",in options);
             if (this.MainWindow == null)
@@ -1141,11 +1141,11 @@ namespace DeckGenerator
             }
             bool succeeded = true;
             // The list spans x 190 to 450 (190 + 260). Watch starts at 460, 10 to its right.
-            this.VideosButton = window.GetFirstGroup().AddHeaderButton("Videos","MWIN_TEXBUT_DEFAULT",190f,50f,260f,300f);
+            this.VideosButton = window.GetFirstGroup().AddTable("Videos","MWIN_TEXBUT_DEFAULT",190f,50f,260f,300f);
             if (this.VideosButton != null)
             {
-                ((Core.Control)this.VideosButton).SetFontId("Main");
-                this.VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                ((Core.Control)this.VideosButton).SetFont("Main");
+                this.VideosButton.SetColour(1f,1f,1f,0.7f);
                 ((Core.Control)this.VideosButton).SetScale(1f,1f);
                 ((Core.Control)this.VideosButton).SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1153,12 +1153,12 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.ViewButton = window.GetFirstGroup().AddButton("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",460f,50f,100f,35f);
+            this.ViewButton = window.GetFirstGroup().AddControl("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",460f,50f,100f,35f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.SetAutoScale(true);
-                this.ViewButton.SetFontId("Main");
-                this.ViewButton.SetTintColour(1f,1f,1f,0.7f);
+                this.ViewButton.SetAutoFit(true);
+                this.ViewButton.SetFont("Main");
+                this.ViewButton.SetColour(1f,1f,1f,0.7f);
                 this.ViewButton.SetScale(1f,1f);
                 this.ViewButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1166,11 +1166,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.DeleteButton = window.GetFirstGroup().AddButton("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
+            this.DeleteButton = window.GetFirstGroup().AddControl("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",10f,10f,100f,20f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetFontId("Main");
-                this.DeleteButton.SetTintColour(1f,1f,1f,0.7f);
+                this.DeleteButton.SetFont("Main");
+                this.DeleteButton.SetColour(1f,1f,1f,0.7f);
                 this.DeleteButton.SetScale(0.9f,0.9f);
                 this.DeleteButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1178,11 +1178,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.RenameButton = window.GetFirstGroup().AddButton("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
+            this.RenameButton = window.GetFirstGroup().AddControl("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",10f,40f,100f,20f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.SetFontId("Main");
-                this.RenameButton.SetTintColour(1f,1f,1f,0.7f);
+                this.RenameButton.SetFont("Main");
+                this.RenameButton.SetColour(1f,1f,1f,0.7f);
                 this.RenameButton.SetScale(0.9f,0.9f);
                 this.RenameButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1192,11 +1192,11 @@ namespace DeckGenerator
             }
             // The input field matches the list's x and width (190, 260). At 30.3 high, it ends at
             // about y 40.3, just under 10 above the list's top at y 50.
-            this.TypeButton = window.GetFirstGroup().AddButton("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",190f,10f,260f,30.3f);
+            this.TypeButton = window.GetFirstGroup().AddControl("Type",Core.Control.ControlKind.Input2,"MWIN_TEXBUT_DEFAULT","",190f,10f,260f,30.3f);
             if (this.TypeButton != null)
             {
-                this.TypeButton.SetFontId("Main");
-                this.TypeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TypeButton.SetFont("Main");
+                this.TypeButton.SetColour(1f,1f,1f,0.7f);
                 this.TypeButton.SetScale(1f,1f);
                 this.TypeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1204,38 +1204,38 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.MakeTutButton = window.GetFirstGroup().AddButton("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",10f,130f,61f,25f);
+            this.MakeTutButton = window.GetFirstGroup().AddControl("MakeTut",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Tut",10f,130f,61f,25f);
             if (this.MakeTutButton != null)
             {
-                this.MakeTutButton.SetFontId("Main");
-                this.MakeTutButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeTutButton.SetFont("Main");
+                this.MakeTutButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeTutButton.SetScale(0.75f,0.9f);
                 this.MakeTutButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeTutButton.HideIfVisible();
+                this.MakeTutButton.Hide();
             }
             else
             {
                 succeeded = false;
             }
-            this.MakeSampleButton = window.GetFirstGroup().AddButton("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",10f,160f,61f,25f);
+            this.MakeSampleButton = window.GetFirstGroup().AddControl("MakeSample",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Make Sample",10f,160f,61f,25f);
             if (this.MakeSampleButton != null)
             {
-                this.MakeSampleButton.SetFontId("Main");
-                this.MakeSampleButton.SetTintColour(1f,1f,1f,0.7f);
+                this.MakeSampleButton.SetFont("Main");
+                this.MakeSampleButton.SetColour(1f,1f,1f,0.7f);
                 this.MakeSampleButton.SetScale(0.75f,0.9f);
                 this.MakeSampleButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                this.MakeSampleButton.HideIfVisible();
+                this.MakeSampleButton.Hide();
             }
             else
             {
                 succeeded = false;
             }
             // The info strip spans x 40 to 600 (40 + 560), centred in the 640 width.
-            this.InfoButton = window.GetFirstGroup().AddButton("Info",Core.Control.ControlKind.Text2,"Back2","Info.",40f,370f,560f,20f);
+            this.InfoButton = window.GetFirstGroup().AddControl("Info",Core.Control.ControlKind.Text2,"Back2","Info.",40f,370f,560f,20f);
             if (this.InfoButton != null)
             {
-                this.InfoButton.SetFontId("Main");
-                this.InfoButton.SetTintColour(1f,1f,1f,0.7f);
+                this.InfoButton.SetFont("Main");
+                this.InfoButton.SetColour(1f,1f,1f,0.7f);
                 this.InfoButton.SetScale(1f,1f);
                 this.InfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1244,12 +1244,12 @@ namespace DeckGenerator
                 succeeded = false;
             }
             // Upgrade spans x 270 to 370, centred in the 640 width.
-            this.UpgradeButton = window.GetFirstGroup().AddButton("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",270f,395f,100f,35f);
+            this.UpgradeButton = window.GetFirstGroup().AddControl("Upgrade",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Upgrade",270f,395f,100f,35f);
             if (this.UpgradeButton != null)
             {
-                this.UpgradeButton.SetAutoScale(true);
-                this.UpgradeButton.SetFontId("Main");
-                this.UpgradeButton.SetTintColour(1f,1f,1f,0.7f);
+                this.UpgradeButton.SetAutoFit(true);
+                this.UpgradeButton.SetFont("Main");
+                this.UpgradeButton.SetColour(1f,1f,1f,0.7f);
                 this.UpgradeButton.SetScale(1f,1f);
                 this.UpgradeButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1257,11 +1257,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestAllButton = window.GetFirstGroup().AddButton("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
+            this.TestAllButton = window.GetFirstGroup().AddControl("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",10f,100f,100f,20f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.SetFontId("Main");
-                this.TestAllButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestAllButton.SetFont("Main");
+                this.TestAllButton.SetColour(1f,1f,1f,0.7f);
                 this.TestAllButton.SetScale(0.9f,0.9f);
                 this.TestAllButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -1269,11 +1269,11 @@ namespace DeckGenerator
             {
                 succeeded = false;
             }
-            this.TestButton = window.GetFirstGroup().AddButton("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
+            this.TestButton = window.GetFirstGroup().AddControl("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",10f,70f,100f,20f);
             if (this.TestButton != null)
             {
-                this.TestButton.SetFontId("Main");
-                this.TestButton.SetTintColour(1f,1f,1f,0.7f);
+                this.TestButton.SetFont("Main");
+                this.TestButton.SetColour(1f,1f,1f,0.7f);
                 this.TestButton.SetScale(0.9f,0.9f);
                 this.TestButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }

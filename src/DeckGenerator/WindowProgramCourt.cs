@@ -282,14 +282,14 @@ namespace DeckGenerator
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
 
-				TitleToken = null,
+				TitleKey = null,
 				HideButtonText = null,
 
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				IconName = null,
+				Title = null,
 				ExtraButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null
@@ -365,11 +365,11 @@ namespace DeckGenerator
 
 			//the actual Menu
 
-			JacksSystemButton = win.GetFirstGroup().AddButton("SysJacks", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 524, 80, 109, 355);
+			JacksSystemButton = win.GetFirstGroup().AddControl("SysJacks", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 524, 80, 109, 355);
 			if(JacksSystemButton != null)
 			{
-				JacksSystemButton.SetFontId("Main");
-				JacksSystemButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				JacksSystemButton.SetFont("Main");
+				JacksSystemButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				JacksSystemButton.SetScale(1.0f, 1.0f);
 				JacksSystemButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);				
 			}
@@ -378,11 +378,11 @@ namespace DeckGenerator
 				addedAll = false;
 			}
 
-			QueensSystemButton = win.GetFirstGroup().AddButton("SysQueens", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 524, 80, 109, 355);
+			QueensSystemButton = win.GetFirstGroup().AddControl("SysQueens", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 524, 80, 109, 355);
 			if(QueensSystemButton != null)
 			{
-				QueensSystemButton.SetFontId("Main");
-				QueensSystemButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				QueensSystemButton.SetFont("Main");
+				QueensSystemButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				QueensSystemButton.SetScale(1.0f, 1.0f);
 				QueensSystemButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -391,11 +391,11 @@ namespace DeckGenerator
 				addedAll = false;
 			}
 
-			KingsSystemButton = win.GetFirstGroup().AddButton("SysKings", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 524, 80, 109, 355);
+			KingsSystemButton = win.GetFirstGroup().AddControl("SysKings", Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", "", 524, 80, 109, 355);
 			if(KingsSystemButton != null)
 			{
-				KingsSystemButton.SetFontId("Main");
-				KingsSystemButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				KingsSystemButton.SetFont("Main");
+				KingsSystemButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				KingsSystemButton.SetScale(1.0f, 1.0f);
 				KingsSystemButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
 			}
@@ -406,53 +406,53 @@ namespace DeckGenerator
 
 			// Labels are right-aligned so their text ends next to the input fields that start at x
 			// 132.2.
-			KingsLabel = win.GetFirstGroup().AddButton("KingsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Kings", 15.2f, 76.87f, 114f, 19);
+			KingsLabel = win.GetFirstGroup().AddControl("KingsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Kings", 15.2f, 76.87f, 114f, 19);
 			if(KingsLabel != null)
 			{
-				KingsLabel.SetFontId("Main");
-				KingsLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				KingsLabel.SetFont("Main");
+				KingsLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				KingsLabel.SetScale(1.0f, 1.0f);
 				KingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				KingsLabel.LookupText("DeckGen_KingsText");
+				KingsLabel.SetTextKey("DeckGen_KingsText");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			QueensLabel = win.GetFirstGroup().AddButton("QueensText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Queens", 15.2f, 76.87f, 114f, 19);
+			QueensLabel = win.GetFirstGroup().AddControl("QueensText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Queens", 15.2f, 76.87f, 114f, 19);
 			if(QueensLabel != null)
 			{
-				QueensLabel.SetFontId("Main");
-				QueensLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				QueensLabel.SetFont("Main");
+				QueensLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				QueensLabel.SetScale(1.0f, 1.0f);
 				QueensLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				QueensLabel.LookupText("DeckGen_QueensText");
+				QueensLabel.SetTextKey("DeckGen_QueensText");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			JacksLabel = win.GetFirstGroup().AddButton("JacksText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Jacks", 15.2f, 76.87f, 114f, 19);
+			JacksLabel = win.GetFirstGroup().AddControl("JacksText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Jacks", 15.2f, 76.87f, 114f, 19);
 			if(JacksLabel != null)
 			{
-				JacksLabel.SetFontId("Main");
-				JacksLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				JacksLabel.SetFont("Main");
+				JacksLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				JacksLabel.SetScale(1.0f, 1.0f);
 				JacksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				JacksLabel.LookupText("DeckGen_JacksText");
+				JacksLabel.SetTextKey("DeckGen_JacksText");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			KingsField = win.GetFirstGroup().AddButton("Kings", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132.2f, 79.87f, 384f, 19);
+			KingsField = win.GetFirstGroup().AddControl("Kings", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132.2f, 79.87f, 384f, 19);
 			if(KingsField != null)
 			{
-				KingsField.SetFontId("Main");
-				KingsField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				KingsField.SetFont("Main");
+				KingsField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				KingsField.SetScale(1.0f, 1.0f);
 				KingsField.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -461,11 +461,11 @@ namespace DeckGenerator
 				addedAll = false;
 			}
 
-			QueensField = win.GetFirstGroup().AddButton("Queens", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132.2f, 79.87f, 384f, 19);
+			QueensField = win.GetFirstGroup().AddControl("Queens", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132.2f, 79.87f, 384f, 19);
 			if(QueensField != null)
 			{
-				QueensField.SetFontId("Main");
-				QueensField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				QueensField.SetFont("Main");
+				QueensField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				QueensField.SetScale(1.0f, 1.0f);
 				QueensField.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -474,11 +474,11 @@ namespace DeckGenerator
 				addedAll = false;
 			}
 
-			JacksField = win.GetFirstGroup().AddButton("Jacks", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132.2f, 79.87f, 384f, 19);
+			JacksField = win.GetFirstGroup().AddControl("Jacks", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132.2f, 79.87f, 384f, 19);
 			if(JacksField != null)
 			{
-				JacksField.SetFontId("Main");
-				JacksField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				JacksField.SetFont("Main");
+				JacksField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				JacksField.SetScale(1.0f, 1.0f);
 				JacksField.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -489,75 +489,75 @@ namespace DeckGenerator
 
 			// The left column of sliders starts at x 133 and steps down about 23.33 units per row:
 			// 114, 137, 160.33, 183.67 and 207. The mirror field then sits at 230.
-			CourtWidth = win.GetFirstGroup().AddLabelButton("CourtWidth", "MWIN_TEXBUT_DEFAULT", "Pictures Width", 133f, 114f, 182f, 20f);
+			CourtWidth = win.GetFirstGroup().AddSlider("CourtWidth", "MWIN_TEXBUT_DEFAULT", "Pictures Width", 133f, 114f, 182f, 20f);
 			if(CourtWidth != null)
 			{
-				CourtWidth.SetShowText(true);
-				CourtWidth.SetFontId("Main");
-				CourtWidth.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtWidth.SetAutoFit(true);
+				CourtWidth.SetFont("Main");
+				CourtWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtWidth.SetScale(1.0f, 1.0f);
 				CourtWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtWidth.LookupText("DeckGen_CourtWidth");
+				CourtWidth.SetTextKey("DeckGen_CourtWidth");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			CourtHeight = win.GetFirstGroup().AddLabelButton("CourtHeight", "MWIN_TEXBUT_DEFAULT", "Pictures Height", 133f, 137f, 182f, 20f);
+			CourtHeight = win.GetFirstGroup().AddSlider("CourtHeight", "MWIN_TEXBUT_DEFAULT", "Pictures Height", 133f, 137f, 182f, 20f);
 			if(CourtHeight != null)
 			{
-				CourtHeight.SetShowText(true);
-				CourtHeight.SetFontId("Main");
-				CourtHeight.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtHeight.SetAutoFit(true);
+				CourtHeight.SetFont("Main");
+				CourtHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtHeight.SetScale(1.0f, 1.0f);
 				CourtHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtHeight.LookupText("DeckGen_CourtHeight");
+				CourtHeight.SetTextKey("DeckGen_CourtHeight");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			CourtX = win.GetFirstGroup().AddLabelButton("CourtX", "MWIN_TEXBUT_DEFAULT", "Pictures X Pos", 133f, 160.33f, 182f, 20f);
+			CourtX = win.GetFirstGroup().AddSlider("CourtX", "MWIN_TEXBUT_DEFAULT", "Pictures X Pos", 133f, 160.33f, 182f, 20f);
 			if(CourtX != null)
 			{
-				CourtX.SetShowText(true);
-				CourtX.SetFontId("Main");
-				CourtX.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtX.SetAutoFit(true);
+				CourtX.SetFont("Main");
+				CourtX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtX.SetScale(1.0f, 1.0f);
 				CourtX.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtX.LookupText("DeckGenCourts_CourtX");
+				CourtX.SetTextKey("DeckGenCourts_CourtX");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			CourtY = win.GetFirstGroup().AddLabelButton("CourtY", "MWIN_TEXBUT_DEFAULT", "Pictures Y Pos", 133f, 183.67f, 182f, 20f);
+			CourtY = win.GetFirstGroup().AddSlider("CourtY", "MWIN_TEXBUT_DEFAULT", "Pictures Y Pos", 133f, 183.67f, 182f, 20f);
 			if(CourtY != null)
 			{
-				CourtY.SetShowText(true);
-				CourtY.SetFontId("Main");
-				CourtY.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtY.SetAutoFit(true);
+				CourtY.SetFont("Main");
+				CourtY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtY.SetScale(1.0f, 1.0f);
 				CourtY.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtY.LookupText("DeckGenCourts_CourtY");
+				CourtY.SetTextKey("DeckGenCourts_CourtY");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			CourtAlpha = win.GetFirstGroup().AddLabelButton("CourtAlpha", "MWIN_TEXBUT_DEFAULT", "Extra Fade", 133f, 207f, 182f, 20f);
+			CourtAlpha = win.GetFirstGroup().AddSlider("CourtAlpha", "MWIN_TEXBUT_DEFAULT", "Extra Fade", 133f, 207f, 182f, 20f);
 			if(CourtAlpha != null)
 			{
-				CourtAlpha.SetShowText(true);
-				CourtAlpha.SetFontId("Main");
-				CourtAlpha.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtAlpha.SetAutoFit(true);
+				CourtAlpha.SetFont("Main");
+				CourtAlpha.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtAlpha.SetScale(1.0f, 1.0f);
 				CourtAlpha.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtAlpha.LookupText("DeckGenCourts_CourtAlpha");
+				CourtAlpha.SetTextKey("DeckGenCourts_CourtAlpha");
 			}
 			else
 			{
@@ -565,12 +565,12 @@ namespace DeckGenerator
 			}
 
 			// The mirror setting is an editable text input, not a slider.
-			CourtMirror = win.GetFirstGroup().AddButton("CourtMirror", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 133, 230, 182, 20);
+			CourtMirror = win.GetFirstGroup().AddControl("CourtMirror", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 133, 230, 182, 20);
 			if(CourtMirror != null)
 			{
-				CourtMirror.SetAutoScale(true);
-				CourtMirror.SetFontId("Main");
-				CourtMirror.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtMirror.SetAutoFit(true);
+				CourtMirror.SetFont("Main");
+				CourtMirror.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtMirror.SetScale(1.0f, 1.0f);
 				CourtMirror.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -581,12 +581,12 @@ namespace DeckGenerator
 
 			// The pip column starts at x 329. That is the left column's 133 plus its width of 182,
 			// plus a gap of 14. It uses the same row heights as the left column.
-			CourtPipsField = win.GetFirstGroup().AddButton("CourtPips", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 329, 114, 182, 20);
+			CourtPipsField = win.GetFirstGroup().AddControl("CourtPips", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 329, 114, 182, 20);
 			if(CourtPipsField != null)
 			{
-				CourtPipsField.SetAutoScale(true);
-				CourtPipsField.SetFontId("Main");
-				CourtPipsField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtPipsField.SetAutoFit(true);
+				CourtPipsField.SetFont("Main");
+				CourtPipsField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsField.SetScale(1.0f, 1.0f);
 				CourtPipsField.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -595,60 +595,60 @@ namespace DeckGenerator
 				addedAll = false;
 			}
 
-			CourtPipsX = win.GetFirstGroup().AddLabelButton("CourtPipsX", "MWIN_TEXBUT_DEFAULT", "Pips X Pos", 329f, 137f, 182f, 20f);
+			CourtPipsX = win.GetFirstGroup().AddSlider("CourtPipsX", "MWIN_TEXBUT_DEFAULT", "Pips X Pos", 329f, 137f, 182f, 20f);
 			if(CourtPipsX != null)
 			{
-				CourtPipsX.SetShowText(true);
-				CourtPipsX.SetFontId("Main");
-				CourtPipsX.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtPipsX.SetAutoFit(true);
+				CourtPipsX.SetFont("Main");
+				CourtPipsX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsX.SetScale(1.0f, 1.0f);
 				CourtPipsX.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtPipsX.LookupText("DeckGen_CourtPipsX");
+				CourtPipsX.SetTextKey("DeckGen_CourtPipsX");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			CourtPipsY = win.GetFirstGroup().AddLabelButton("CourtPipsY", "MWIN_TEXBUT_DEFAULT", "Pips Y Pos", 329f, 160.33f, 182f, 20f);
+			CourtPipsY = win.GetFirstGroup().AddSlider("CourtPipsY", "MWIN_TEXBUT_DEFAULT", "Pips Y Pos", 329f, 160.33f, 182f, 20f);
 			if(CourtPipsY != null)
 			{
-				CourtPipsY.SetShowText(true);
-				CourtPipsY.SetFontId("Main");
-				CourtPipsY.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtPipsY.SetAutoFit(true);
+				CourtPipsY.SetFont("Main");
+				CourtPipsY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsY.SetScale(1.0f, 1.0f);
 				CourtPipsY.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtPipsY.LookupText("DeckGen_CourtPipsY");
+				CourtPipsY.SetTextKey("DeckGen_CourtPipsY");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			CourtPipsWidth = win.GetFirstGroup().AddLabelButton("CourtPipsW", "MWIN_TEXBUT_DEFAULT", "Pips Width", 329f, 183.67f, 182f, 20f);
+			CourtPipsWidth = win.GetFirstGroup().AddSlider("CourtPipsW", "MWIN_TEXBUT_DEFAULT", "Pips Width", 329f, 183.67f, 182f, 20f);
 			if(CourtPipsWidth != null)
 			{
-				CourtPipsWidth.SetShowText(true);
-				CourtPipsWidth.SetFontId("Main");
-				CourtPipsWidth.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtPipsWidth.SetAutoFit(true);
+				CourtPipsWidth.SetFont("Main");
+				CourtPipsWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsWidth.SetScale(1.0f, 1.0f);
 				CourtPipsWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtPipsWidth.LookupText("DeckGen_CourtPipsW");
+				CourtPipsWidth.SetTextKey("DeckGen_CourtPipsW");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			CourtPipsHeight = win.GetFirstGroup().AddLabelButton("CourtPipsH", "MWIN_TEXBUT_DEFAULT", "Pips Height", 329f, 207f, 182f, 20f);
+			CourtPipsHeight = win.GetFirstGroup().AddSlider("CourtPipsH", "MWIN_TEXBUT_DEFAULT", "Pips Height", 329f, 207f, 182f, 20f);
 			if(CourtPipsHeight != null)
 			{
-				CourtPipsHeight.SetShowText(true);
-				CourtPipsHeight.SetFontId("Main");
-				CourtPipsHeight.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CourtPipsHeight.SetAutoFit(true);
+				CourtPipsHeight.SetFont("Main");
+				CourtPipsHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsHeight.SetScale(1.0f, 1.0f);
 				CourtPipsHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				CourtPipsHeight.LookupText("DeckGen_CourtPipsH");
+				CourtPipsHeight.SetTextKey("DeckGen_CourtPipsH");
 			}
 			else
 			{
@@ -956,14 +956,14 @@ namespace DeckGenerator
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
 
-				TitleToken = null,
+				TitleKey = null,
 				HideButtonText = null,
 
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideTexture = null,
 				ExtraTexture = null,
-				IconName = null,
+				Title = null,
 				ExtraButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null
@@ -1026,12 +1026,12 @@ namespace DeckGenerator
 
 			//the actual Menu
 
-			MainPipsTypeField = win.GetFirstGroup().AddButton("MainPipsType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132, 80, 384, 20);
+			MainPipsTypeField = win.GetFirstGroup().AddControl("MainPipsType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132, 80, 384, 20);
 			if(MainPipsTypeField != null)
 			{
-				MainPipsTypeField.SetAutoScale(true);
-				MainPipsTypeField.SetFontId("Main");
-				MainPipsTypeField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipsTypeField.SetAutoFit(true);
+				MainPipsTypeField.SetFont("Main");
+				MainPipsTypeField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsTypeField.SetScale(1.0f, 1.0f);
 				MainPipsTypeField.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1042,14 +1042,14 @@ namespace DeckGenerator
 
 			// The label ends at x 131.2, which is 50.6 plus 80.6. It is right-aligned so its text
 			// sits just before the type field at 132.
-			MainPipsLabel = win.GetFirstGroup().AddButton("MainPipsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Main Pips", 50.6f, 80f, 80.6f, 20f);
+			MainPipsLabel = win.GetFirstGroup().AddControl("MainPipsText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Main Pips", 50.6f, 80f, 80.6f, 20f);
 			if(MainPipsLabel != null)
 			{
-				MainPipsLabel.SetFontId("Main");
-				MainPipsLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipsLabel.SetFont("Main");
+				MainPipsLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsLabel.SetScale(1.0f, 1.0f);
 				MainPipsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-				MainPipsLabel.LookupText("DeckGenPips_MainPipsText");
+				MainPipsLabel.SetTextKey("DeckGenPips_MainPipsText");
 			}
 			else
 			{
@@ -1060,90 +1060,90 @@ namespace DeckGenerator
 			// Slider rows step 22 units: 103, 125, 147 for the main pips, then 205, 227 for the
 			// side pips. The left column is at x 132 and the right at 326, leaving a gap of 4
 			// after the 190-wide left sliders.
-			MainPipWidth = win.GetFirstGroup().AddLabelButton("MainPipW", "MWIN_TEXBUT_DEFAULT", "Main Pip Width", 132f, 103f, 190f, 20f);
+			MainPipWidth = win.GetFirstGroup().AddSlider("MainPipW", "MWIN_TEXBUT_DEFAULT", "Main Pip Width", 132f, 103f, 190f, 20f);
 			if(MainPipWidth != null)
 			{
-				MainPipWidth.SetShowText(true);
-				MainPipWidth.SetFontId("Main");
-				MainPipWidth.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipWidth.SetAutoFit(true);
+				MainPipWidth.SetFont("Main");
+				MainPipWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipWidth.SetScale(1.0f, 1.0f);
 				MainPipWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				MainPipWidth.LookupText("DeckGen_MainPipW");
+				MainPipWidth.SetTextKey("DeckGen_MainPipW");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			MainPipHeight = win.GetFirstGroup().AddLabelButton("MainPipH", "MWIN_TEXBUT_DEFAULT", "Main Pip Height", 132f, 125f, 190f, 20f);
+			MainPipHeight = win.GetFirstGroup().AddSlider("MainPipH", "MWIN_TEXBUT_DEFAULT", "Main Pip Height", 132f, 125f, 190f, 20f);
 			if(MainPipHeight != null)
 			{
-				MainPipHeight.SetShowText(true);
-				MainPipHeight.SetFontId("Main");
-				MainPipHeight.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipHeight.SetAutoFit(true);
+				MainPipHeight.SetFont("Main");
+				MainPipHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipHeight.SetScale(1.0f, 1.0f);
 				MainPipHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				MainPipHeight.LookupText("DeckGen_MainPipH");
+				MainPipHeight.SetTextKey("DeckGen_MainPipH");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			MainPipsWidth = win.GetFirstGroup().AddLabelButton("MainPipsW", "MWIN_TEXBUT_DEFAULT", "Main Pips Width", 326f, 103f, 190f, 20f);
+			MainPipsWidth = win.GetFirstGroup().AddSlider("MainPipsW", "MWIN_TEXBUT_DEFAULT", "Main Pips Width", 326f, 103f, 190f, 20f);
 			if(MainPipsWidth != null)
 			{
-				MainPipsWidth.SetShowText(true);
-				MainPipsWidth.SetFontId("Main");
-				MainPipsWidth.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipsWidth.SetAutoFit(true);
+				MainPipsWidth.SetFont("Main");
+				MainPipsWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsWidth.SetScale(1.0f, 1.0f);
 				MainPipsWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				MainPipsWidth.LookupText("DeckGen_MainPipsW");
+				MainPipsWidth.SetTextKey("DeckGen_MainPipsW");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			MainPipsHeight = win.GetFirstGroup().AddLabelButton("MainPipsH", "MWIN_TEXBUT_DEFAULT", "Main Pips Height", 326f, 125f, 190f, 20f);
+			MainPipsHeight = win.GetFirstGroup().AddSlider("MainPipsH", "MWIN_TEXBUT_DEFAULT", "Main Pips Height", 326f, 125f, 190f, 20f);
 			if(MainPipsHeight != null)
 			{
-				MainPipsHeight.SetShowText(true);
-				MainPipsHeight.SetFontId("Main");
-				MainPipsHeight.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipsHeight.SetAutoFit(true);
+				MainPipsHeight.SetFont("Main");
+				MainPipsHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsHeight.SetScale(1.0f, 1.0f);
 				MainPipsHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				MainPipsHeight.LookupText("DeckGen_MainPipsH");
+				MainPipsHeight.SetTextKey("DeckGen_MainPipsH");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			MainPipsX = win.GetFirstGroup().AddLabelButton("MainPipsX", "MWIN_TEXBUT_DEFAULT", "Main Pips X Pos", 132f, 147f, 190f, 20f);
+			MainPipsX = win.GetFirstGroup().AddSlider("MainPipsX", "MWIN_TEXBUT_DEFAULT", "Main Pips X Pos", 132f, 147f, 190f, 20f);
 			if(MainPipsX != null)
 			{
-				MainPipsX.SetShowText(true);
-				MainPipsX.SetFontId("Main");
-				MainPipsX.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipsX.SetAutoFit(true);
+				MainPipsX.SetFont("Main");
+				MainPipsX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsX.SetScale(1.0f, 1.0f);
 				MainPipsX.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				MainPipsX.LookupText("DeckGenPips_MainPipsX");
+				MainPipsX.SetTextKey("DeckGenPips_MainPipsX");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			MainPipsY = win.GetFirstGroup().AddLabelButton("MainPipsY", "MWIN_TEXBUT_DEFAULT", "Main Pips Y Pos", 326f, 147f, 190f, 20f);
+			MainPipsY = win.GetFirstGroup().AddSlider("MainPipsY", "MWIN_TEXBUT_DEFAULT", "Main Pips Y Pos", 326f, 147f, 190f, 20f);
 			if(MainPipsY != null)
 			{
-				MainPipsY.SetShowText(true);
-				MainPipsY.SetFontId("Main");
-				MainPipsY.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MainPipsY.SetAutoFit(true);
+				MainPipsY.SetFont("Main");
+				MainPipsY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsY.SetScale(1.0f, 1.0f);
 				MainPipsY.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				MainPipsY.LookupText("DeckGenPips_MainPipsY");
+				MainPipsY.SetTextKey("DeckGenPips_MainPipsY");
 			}
 			else
 			{
@@ -1152,12 +1152,12 @@ namespace DeckGenerator
 
 			// The side pip type field sits at y 182. That is 35 units below the last main pip row,
 			// which marks off the side pip group.
-			SidePipsTypeField = win.GetFirstGroup().AddButton("SidePipsType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132f, 182f, 384f, 20f);
+			SidePipsTypeField = win.GetFirstGroup().AddControl("SidePipsType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132f, 182f, 384f, 20f);
 			if(SidePipsTypeField != null)
 			{
-				SidePipsTypeField.SetAutoScale(true);
-				SidePipsTypeField.SetFontId("Main");
-				SidePipsTypeField.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SidePipsTypeField.SetAutoFit(true);
+				SidePipsTypeField.SetFont("Main");
+				SidePipsTypeField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsTypeField.SetScale(1.0f, 1.0f);
 				SidePipsTypeField.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1166,60 +1166,60 @@ namespace DeckGenerator
 				addedAll = false;
 			}
 
-			SidePipsX = win.GetFirstGroup().AddLabelButton("SidePipsX", "MWIN_TEXBUT_DEFAULT", "Side Pips X", 132f, 205f, 190f, 20f);
+			SidePipsX = win.GetFirstGroup().AddSlider("SidePipsX", "MWIN_TEXBUT_DEFAULT", "Side Pips X", 132f, 205f, 190f, 20f);
 			if(SidePipsX != null)
 			{
-				SidePipsX.SetShowText(true);
-				SidePipsX.SetFontId("Main");
-				SidePipsX.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SidePipsX.SetAutoFit(true);
+				SidePipsX.SetFont("Main");
+				SidePipsX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsX.SetScale(1.0f, 1.0f);
 				SidePipsX.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				SidePipsX.LookupText("DeckGen_SidePipsX");
+				SidePipsX.SetTextKey("DeckGen_SidePipsX");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			SidePipsY = win.GetFirstGroup().AddLabelButton("SidePipsY", "MWIN_TEXBUT_DEFAULT", "Side Pips Y", 132f, 227f, 190f, 20f);
+			SidePipsY = win.GetFirstGroup().AddSlider("SidePipsY", "MWIN_TEXBUT_DEFAULT", "Side Pips Y", 132f, 227f, 190f, 20f);
 			if(SidePipsY != null)
 			{
-				SidePipsY.SetShowText(true);
-				SidePipsY.SetFontId("Main");
-				SidePipsY.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SidePipsY.SetAutoFit(true);
+				SidePipsY.SetFont("Main");
+				SidePipsY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsY.SetScale(1.0f, 1.0f);
 				SidePipsY.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				SidePipsY.LookupText("DeckGen_SidePipsY");
+				SidePipsY.SetTextKey("DeckGen_SidePipsY");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			SidePipsWidth = win.GetFirstGroup().AddLabelButton("SidePipsW", "MWIN_TEXBUT_DEFAULT", "Side Pips Width", 326f, 205f, 190f, 20f);
+			SidePipsWidth = win.GetFirstGroup().AddSlider("SidePipsW", "MWIN_TEXBUT_DEFAULT", "Side Pips Width", 326f, 205f, 190f, 20f);
 			if(SidePipsWidth != null)
 			{
-				SidePipsWidth.SetShowText(true);
-				SidePipsWidth.SetFontId("Main");
-				SidePipsWidth.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SidePipsWidth.SetAutoFit(true);
+				SidePipsWidth.SetFont("Main");
+				SidePipsWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsWidth.SetScale(1.0f, 1.0f);
 				SidePipsWidth.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				SidePipsWidth.LookupText("DeckGen_SidePipsW");
+				SidePipsWidth.SetTextKey("DeckGen_SidePipsW");
 			}
 			else
 			{
 				addedAll = false;
 			}
 
-			SidePipsHeight = win.GetFirstGroup().AddLabelButton("SidePipsH", "MWIN_TEXBUT_DEFAULT", "Side Pips Height", 326f, 227f, 190f, 20f);
+			SidePipsHeight = win.GetFirstGroup().AddSlider("SidePipsH", "MWIN_TEXBUT_DEFAULT", "Side Pips Height", 326f, 227f, 190f, 20f);
 			if(SidePipsHeight != null)
 			{
-				SidePipsHeight.SetShowText(true);
-				SidePipsHeight.SetFontId("Main");
-				SidePipsHeight.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SidePipsHeight.SetAutoFit(true);
+				SidePipsHeight.SetFont("Main");
+				SidePipsHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsHeight.SetScale(1.0f, 1.0f);
 				SidePipsHeight.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				SidePipsHeight.LookupText("DeckGen_SidePipsH");
+				SidePipsHeight.SetTextKey("DeckGen_SidePipsH");
 			}
 			else
 			{

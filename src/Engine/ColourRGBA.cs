@@ -109,6 +109,17 @@ namespace Engine
 		}
 
 		/// <summary>
+		/// Opaque black (0, 0, 0, 1), as a material's emissive colour that gives off no light.
+		/// </summary>
+		public void SetBlack()
+		{
+			R = 0f;
+			G = 0f;
+			B = 0f;
+			A = 1f;
+		}
+
+		/// <summary>
 		/// Channel by index: 0 red, 1 green, 2 blue, 3 alpha.
 		/// </summary>
 		public float Get(int index)

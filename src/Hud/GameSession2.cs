@@ -2997,17 +2997,17 @@ namespace Hud
                     this.UpdateMenuState();
                     break;
             }
-            this.screens.Handle(ScreenView.Normal);
+            this.screens.Handle(ScreenView.Background);
         }
 
         public void DrawUserMenus()
         {
-            this.screens.Handle(ScreenView.Covered);
+            this.screens.Handle(ScreenView.Middle);
         }
 
         public void DrawOverlay()
         {
-            this.screens.Handle(ScreenView.Dimmed);
+            this.screens.Handle(ScreenView.Foreground);
         }
 
         /// <summary>
@@ -3052,7 +3052,7 @@ namespace Hud
             }
             if (this.windows.IsOpen())
             {
-                this.screens.Handle(ScreenView.Normal);
+                this.screens.Handle(ScreenView.Background);
                 this.Game.SceneRenderer.PrepareFrame(true);
                 this.Game.SceneRenderer.ResetProjection();
                 if (((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.PopupScreen)
@@ -3084,7 +3084,7 @@ namespace Hud
                     this.hudLayout.DrawStatusBarLayer();
                 }
                 this.Game.SceneRenderer.TryEndSpriteBatch();
-                this.screens.Handle(ScreenView.Covered);
+                this.screens.Handle(ScreenView.Middle);
                 this.Game.SceneRenderer.DisableCrop();
                 if (this.windows.PopupCollection != null)
                 {
@@ -3096,7 +3096,7 @@ namespace Hud
                     this.windows.PopupCollection.DrawWindows();
                     this.Game.SceneRenderer.EndSpriteBatch();
                 }
-                this.screens.Handle(ScreenView.Dimmed);
+                this.screens.Handle(ScreenView.Foreground);
                 this.windows.ProcessWindows();
                 this.Game.SceneRenderer.FinishFrame();
             }

@@ -656,7 +656,7 @@ namespace Hud
 				if (window != null)
 				{
 					window.SetOverrideAlpha(statusBarAlpha);
-					for (Control control = window.GetFirstGroup().FirstButton(); control != null; control = control.GetNextButton())
+					for (Control control = window.GetFirstGroup().FirstButton(); control != null; control = control.GetNextItemLink())
 					{
 						control.SetTintAlpha2(statusBarAlpha * session.GetOptions(false).Misc.ScoreTimeBlend);
 					}

@@ -145,7 +145,7 @@ namespace Hud
         {
             if (area != null)
             {
-                Dimension dim = area.GetBoundsCopy();
+                Dimension dim = area.GetBounds();
                 dim = DimensionExtensions.Inset(dim, offsetX, offsetY);
                 float centerX = dim.CenterX;
                 // The width is divided by the viewport scale, and X is recentred on the original

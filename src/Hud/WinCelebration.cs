@@ -1830,22 +1830,22 @@ namespace Hud
 			m_SquareImage.SetRect( 0, 0, 640, 480 );
 			
 			m_Square = new VertexBuffer( m_GraphicsManager, VertexBuffer.VertexKind.PositionColorTexture, 9, m_SquareImage );
-			m_Square.SetTriangleCoordinates( 0, -1, 0, 0, -1, 1, 0, 0, 1, 0 );
-			m_Square.SetTriangleCoordinates( 1, -1, 0, 0, 0, 1, 0, 0, 0, 0 );
-			m_Square.SetTriangleCoordinates( 2, 0, 0, 0, 0, 1, 0, 1, 1, 0 );
-			m_Square.SetTriangleCoordinates( 3, 0, 0, 0, 1, 1, 0, 1, 0, 0 );
-			m_Square.SetTriangleCoordinates( 4, -1, -1, 0, -1, 0, 0, 0, 0, 0 );
-			m_Square.SetTriangleCoordinates( 5, -1, -1, 0, 0, 0, 0, 0, -1, 0 );
-			m_Square.SetTriangleCoordinates( 6, 0, -1, 0, 0, 0, 0, 1, 0, 0 );
-			m_Square.SetTriangleCoordinates( 7, 0, -1, 0, 1, 0, 0, 1, -1, 0 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 0, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 1, 0, 0, 1, 1, 1, 0 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 2, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 3, 0, 0, 1, 1, 1, 0 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 4, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 5, 0, 0, 1, 1, 1, 0 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 6, 0, 0, 0, 1, 1, 1 );
-			m_Square.SetTriangleTextureCoordinatesFloat( 7, 0, 0, 1, 1, 1, 0 );
+			m_Square.SetVertex( 0, -1, 0, 0, -1, 1, 0, 0, 1, 0 );
+			m_Square.SetVertex( 1, -1, 0, 0, 0, 1, 0, 0, 0, 0 );
+			m_Square.SetVertex( 2, 0, 0, 0, 0, 1, 0, 1, 1, 0 );
+			m_Square.SetVertex( 3, 0, 0, 0, 1, 1, 0, 1, 0, 0 );
+			m_Square.SetVertex( 4, -1, -1, 0, -1, 0, 0, 0, 0, 0 );
+			m_Square.SetVertex( 5, -1, -1, 0, 0, 0, 0, 0, -1, 0 );
+			m_Square.SetVertex( 6, 0, -1, 0, 0, 0, 0, 1, 0, 0 );
+			m_Square.SetVertex( 7, 0, -1, 0, 1, 0, 0, 1, -1, 0 );
+			m_Square.SetUV( 0, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetUV( 1, 0, 0, 1, 1, 1, 0 );
+			m_Square.SetUV( 2, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetUV( 3, 0, 0, 1, 1, 1, 0 );
+			m_Square.SetUV( 4, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetUV( 5, 0, 0, 1, 1, 1, 0 );
+			m_Square.SetUV( 6, 0, 0, 0, 1, 1, 1 );
+			m_Square.SetUV( 7, 0, 0, 1, 1, 1, 0 );
 			
 			SetupWhiteAssets( false );
 			
@@ -1938,48 +1938,48 @@ namespace Hud
 			{
 				m_GraphicsManager.SceneRenderer.PrepareFrame( true );
 
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 0, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 1, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 2, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 3, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 4, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 5, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 6, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetTriangleTextureCoordinatesFloat( 7, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetUV( 0, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetUV( 1, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetUV( 2, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetUV( 3, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetUV( 4, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetUV( 5, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetUV( 6, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
+				this.m_Square.SetUV( 7, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
 				
 				// Neighbouring quads share colour slots at their common corners, so the nine
 				// slowly changing colours blend smoothly across the grid.
-				this.m_Square.SetVertexColour( 0, 0, in this.m_SquareColour[ 7 ] );
-				this.m_Square.SetVertexColour( 0, 2, in this.m_SquareColour[ 0 ] );
-				this.m_Square.SetVertexColour( 0, 1, in this.m_SquareColour[ 1 ] );
+				this.m_Square.SetRGB( 0, 0, in this.m_SquareColour[ 7 ] );
+				this.m_Square.SetRGB( 0, 2, in this.m_SquareColour[ 0 ] );
+				this.m_Square.SetRGB( 0, 1, in this.m_SquareColour[ 1 ] );
 
-				this.m_Square.SetVertexColour( 1, 0, in this.m_SquareColour[ 7 ] );
-				this.m_Square.SetVertexColour( 1, 2, in this.m_SquareColour[ 1 ] );
-				this.m_Square.SetVertexColour( 1, 1, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetRGB( 1, 0, in this.m_SquareColour[ 7 ] );
+				this.m_Square.SetRGB( 1, 2, in this.m_SquareColour[ 1 ] );
+				this.m_Square.SetRGB( 1, 1, in this.m_SquareColour[ 8 ] );
 
-				this.m_Square.SetVertexColour( 2, 0, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetVertexColour( 2, 2, in this.m_SquareColour[ 1 ] );
-				this.m_Square.SetVertexColour( 2, 1, in this.m_SquareColour[ 2 ] );
+				this.m_Square.SetRGB( 2, 0, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetRGB( 2, 2, in this.m_SquareColour[ 1 ] );
+				this.m_Square.SetRGB( 2, 1, in this.m_SquareColour[ 2 ] );
 
-				this.m_Square.SetVertexColour( 3, 0, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetVertexColour( 3, 2, in this.m_SquareColour[ 2 ] );
-				this.m_Square.SetVertexColour( 3, 1, in this.m_SquareColour[ 3 ] );
+				this.m_Square.SetRGB( 3, 0, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetRGB( 3, 2, in this.m_SquareColour[ 2 ] );
+				this.m_Square.SetRGB( 3, 1, in this.m_SquareColour[ 3 ] );
 
-				this.m_Square.SetVertexColour( 4, 0, in this.m_SquareColour[ 6 ] );
-				this.m_Square.SetVertexColour( 4, 2, in this.m_SquareColour[ 7 ] );
-				this.m_Square.SetVertexColour( 4, 1, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetRGB( 4, 0, in this.m_SquareColour[ 6 ] );
+				this.m_Square.SetRGB( 4, 2, in this.m_SquareColour[ 7 ] );
+				this.m_Square.SetRGB( 4, 1, in this.m_SquareColour[ 8 ] );
 
-				this.m_Square.SetVertexColour( 5, 0, in this.m_SquareColour[ 6 ] );
-				this.m_Square.SetVertexColour( 5, 2, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetVertexColour( 5, 1, in this.m_SquareColour[ 5 ] );
+				this.m_Square.SetRGB( 5, 0, in this.m_SquareColour[ 6 ] );
+				this.m_Square.SetRGB( 5, 2, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetRGB( 5, 1, in this.m_SquareColour[ 5 ] );
 
-				this.m_Square.SetVertexColour( 6, 0, in this.m_SquareColour[ 5 ] );
-				this.m_Square.SetVertexColour( 6, 2, in this.m_SquareColour[ 8 ] );
-				this.m_Square.SetVertexColour( 6, 1, in this.m_SquareColour[ 3 ] );
+				this.m_Square.SetRGB( 6, 0, in this.m_SquareColour[ 5 ] );
+				this.m_Square.SetRGB( 6, 2, in this.m_SquareColour[ 8 ] );
+				this.m_Square.SetRGB( 6, 1, in this.m_SquareColour[ 3 ] );
 
-				this.m_Square.SetVertexColour( 7, 0, in this.m_SquareColour[ 5 ] );
-				this.m_Square.SetVertexColour( 7, 2, in this.m_SquareColour[ 3 ] );
-				this.m_Square.SetVertexColour( 7, 1, in this.m_SquareColour[ 4 ] );
+				this.m_Square.SetRGB( 7, 0, in this.m_SquareColour[ 5 ] );
+				this.m_Square.SetRGB( 7, 2, in this.m_SquareColour[ 3 ] );
+				this.m_Square.SetRGB( 7, 1, in this.m_SquareColour[ 4 ] );
 
 				this.m_Square.Draw();
 				m_GraphicsManager.SceneRenderer.FinishFrame();

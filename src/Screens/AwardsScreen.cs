@@ -143,7 +143,7 @@ namespace Screens
 
 			// Reset only makes sense when something listens for award changes, so without a
 			// handler the button is turned off.
-			if (this.mainWindow != null && this.mainWindow.GetExtraButton() != null && this.mainWindow.GetExtraButton().IsAttached() && !this.awards.HasChangedHandler())
+			if (this.mainWindow != null && this.mainWindow.GetExtraButton() != null && this.mainWindow.GetExtraButton().IsEnabled() && !this.awards.HasChangedHandler())
 			{
 				this.mainWindow.GetExtraButton().Disable();
 			}

@@ -62,10 +62,10 @@ namespace Screens
 				return;
 
 			if (this.BackgroundButton != null)
-				this.MainWindow = this.BackgroundButton.GetParent();
+				this.MainWindow = this.BackgroundButton.GetWindow();
 
 			else if (this.SetButton != null)
-				this.MainWindow = this.SetButton.GetParent();
+				this.MainWindow = this.SetButton.GetWindow();
 
 			else
 				App.Log2.Error("Buttons do not exist.");
@@ -89,14 +89,14 @@ namespace Screens
 			{
 				if (this.modules.Settings != null)
 				{
-					this.TexQualButton.SetToken(4, "Boards_TexQualList");
-					this.TexQualButton.SetValue<sbyte>(this.modules.Settings.Resolution.BoardTexQuality, new Core.Control.IndexChangedCallback(this.OnTexQualityChanged), false);
+					this.TexQualButton.SetLocalizedItems(4, "Boards_TexQualList");
+					this.TexQualButton.SetValueWithCallback<sbyte>(this.modules.Settings.Resolution.BoardTexQuality, new Core.Control.IndexChangedCallback(this.OnTexQualityChanged), false);
 				}
 
 				else
 				{
-					this.TexQualLabel.HideIfVisible();
-					this.TexQualButton.HideIfVisible();
+					this.TexQualLabel.Hide();
+					this.TexQualButton.Hide();
 				}
 			}
 
@@ -105,7 +105,7 @@ namespace Screens
 				// On tablet the options page type background is hidden so it does not cover the
 				// board preview.
 				if (App.PlatformDetector.IsTabletActive() && this.IsInBoardsOptions() && this.optionsMenu.GetOptionsPage(false).TypeBackground != null)
-					this.optionsMenu.GetOptionsPage(false).TypeBackground.HideIfVisible();
+					this.optionsMenu.GetOptionsPage(false).TypeBackground.Hide();
 
 				this.GetController(true);
 
@@ -114,13 +114,13 @@ namespace Screens
 
 			else if (this.RenderBgButton != null && this.BackgroundButton != null)
 			{
-				Engine.Dimension size = this.BackgroundButton.GetBoundsCopy();
-				this.RenderBgButton.SetBoundsCopy(size);
-				this.RenderBgButton.HideIfVisible();
+				Engine.Dimension size = this.BackgroundButton.GetBounds();
+				this.RenderBgButton.SetBounds(size);
+				this.RenderBgButton.Hide();
 			}
 
 			if (this.ViewButton != null)
-				this.ViewButton.SetAutoScale(true);
+				this.ViewButton.SetAutoFit(true);
 
 			// The preview always starts off, even though ViewButton is set to toggled.
 			this.viewActive = false;
@@ -157,13 +157,13 @@ namespace Screens
 
 			parentForm.MaximiseWindow();
 
-			this.GetPhotoButton?.AutoSize();
-			this.ViewButton?.AutoSize();
+			this.GetPhotoButton?.FitWidth();
+			this.ViewButton?.FitWidth();
 			this.GetPhotoButton?.SetPaddingAll(5f);
 			this.ViewButton?.SetPaddingAll(5f);
 
 			if (this.GetPhotoButton != null)
-				this.SetButton?.SetBottom(this.GetPhotoButton.GetTop() - 20f);
+				this.SetButton?.MoveToBottom(this.GetPhotoButton.GetTop() - 20f);
 		}
 
 		private App.Friends.BoardManager GetBoardManager()
@@ -218,19 +218,19 @@ namespace Screens
 			{
 				// Phone and tablet list board entries and bind to the selected board. Desktop
 				// lists board sets and binds to the desktop set.
-				this.SetButton.SetStringProvider(row.boardManager.boardEntries.Count, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
-				this.SetButton.SetValue<short>(row.boardManager.GetSelectedBoard(), new Core.Control.IndexChangedCallback(row.SetBoardIndex));
+				this.SetButton.SetItems(row.boardManager.boardEntries.Count, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
+				this.SetButton.SetSelectionWithCallback<short>(row.boardManager.GetSelectedBoard(), new Core.Control.IndexChangedCallback(row.SetBoardIndex));
 			}
 
 			else
 			{
-				this.SetButton.SetStringProvider(row.boardManager.boardCount, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
-				this.SetButton.SetValue<short>(row.boardManager.GetDesktopSet(), new Core.Control.IndexChangedCallback(row.SetBoardSetIndex));
+				this.SetButton.SetItems(row.boardManager.boardCount, -1, new Core.MessageWindowManager.AutoplayCallback(this.GetBoardLabel));
+				this.SetButton.SetSelectionWithCallback<short>(row.boardManager.GetDesktopSet(), new Core.Control.IndexChangedCallback(row.SetBoardSetIndex));
 			}
 
-			this.SetButton.RefreshItems();
+			this.SetButton.UpdateLayout();
 
-			this.SetButton.ScrollTo(null);
+			this.SetButton.ScrollIntoView(null);
 		}
 
 		private string GetBoardLabel(int p0, Core.Control p1 = null)
@@ -430,18 +430,18 @@ namespace Screens
 				// drawing. The preview stays on until ViewButton is unchecked.
 				if (this.viewActive == true)
 				{
-					if (p0 != Core.ScreenView.Dimmed)
+					if (p0 != Core.ScreenView.Foreground)
 						return;
 
 					this.areaChangedHandler?.Invoke(new Engine.Dimension(0f, 0f, 640f, 480f), true);
 
-					if ((this.ViewButton == null) || !this.ViewButton.GetIsChecked())
+					if ((this.ViewButton == null) || !this.ViewButton.IsChecked())
 						this.viewActive = false;
 
 					return;
 				}
 
-				if (p0 != Core.ScreenView.Normal)
+				if (p0 != Core.ScreenView.Background)
 					return;
 
 				if (this.MainWindow == null)
@@ -451,7 +451,7 @@ namespace Screens
 				return;
 			}
 
-			if (p0 != Core.ScreenView.Dimmed)
+			if (p0 != Core.ScreenView.Foreground)
 				return;
 
 			if ((this.RenderBgButton == null) || this.RenderBgButton.IsOutOfView())
@@ -481,7 +481,7 @@ namespace Screens
 					this.areaChangedHandler?.Invoke(new Engine.Dimension(0f, 0f, 640f, 480f), true);
 				}
 
-				if ((this.ViewButton == null) || !this.ViewButton.GetIsChecked())
+				if ((this.ViewButton == null) || !this.ViewButton.IsChecked())
 					this.viewActive = false;
 			}
 		}
@@ -714,9 +714,9 @@ namespace Screens
 			}
 
 			Core.Control panel = this.optionsMenu.GetOptionsPage(false).TypeButton;
-			if ((panel != null) && (panel.GetParent() != null))
+			if ((panel != null) && (panel.GetWindow() != null))
 			{
-				Core.Window fromFrame = panel.GetParent();
+				Core.Window fromFrame = panel.GetWindow();
 				// The children of TypeButton are moved one by one into the first group of its
 				// window, and the edit panel then builds its buttons in that window.
 				Core.Control control = null;
@@ -785,7 +785,7 @@ namespace Screens
 			if (p0 == null)
 				return;
 
-			this.viewActive = p0.GetIsChecked();
+			this.viewActive = p0.IsChecked();
 		}
 
 		public void ClearCustomBackground()
@@ -1053,10 +1053,10 @@ namespace Screens
 			Core.Control background = this.RenderBgButton;
 			if (App.PlatformDetector.IsPhoneOrTablet())
 			{
-				if ((background == null) || (background.IsShownNow() == false))
+				if ((background == null) || (background.IsShown() == false))
 					return;
 
-				background.SetTexture(curSetDesktop.mobileTexture, 0);
+				background.SetImage(curSetDesktop.mobileTexture, 0);
 				return;
 			}
 
@@ -1081,19 +1081,19 @@ namespace Screens
 
 					if (this.colourTexture.HasTexture() == true)
 					{
-						background.SetTexture(this.colourTexture, 0);
+						background.SetImage(this.colourTexture, 0);
 						return;
 					}
 
-					background.ClearPicture();
+					background.ClearImage();
 					return;
 				}
 
-				background.ClearPicture();
+				background.ClearImage();
 				return;
 			}
 
-			background.SetTexture(curSetDesktop.backgroundTexture, 0);
+			background.SetImage(curSetDesktop.backgroundTexture, 0);
 		}
 
 		public void ReloadBoardData()

@@ -46,9 +46,9 @@ namespace Screens
     {
       // Original bounds are captured before Refresh can move the controls. The center button width
       // is reused for every button that Refresh places.
-      this.fromXBounds = this.FromXField.GetBoundsCopy();
-      this.centerButtonBounds = this.CenterFromXButton.GetBoundsCopy();
-      this.MainWindow = this.FromXField.GetParent();
+      this.fromXBounds = this.FromXField.GetBounds();
+      this.centerButtonBounds = this.CenterFromXButton.GetBounds();
+      this.MainWindow = this.FromXField.GetWindow();
       this.Refresh();
     }
 
@@ -89,97 +89,97 @@ namespace Screens
         float spacing = 3f;
         float groupGap = 9f;
         float inset = 1f;
-        Dimension labelBounds = this.FromYField.GetBoundsCopy();
+        Dimension labelBounds = this.FromYField.GetBounds();
         float buttonX = labelBounds.X + labelBounds.W + 5f;
-        Dimension listBounds = this.CurrentText.GetBoundsCopy();
+        Dimension listBounds = this.CurrentText.GetBounds();
         float y = listBounds.Y + listBounds.H + 10f;
-        Dimension bounds = this.FromXField.GetBoundsCopy();
+        Dimension bounds = this.FromXField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.FromXField.SetBoundsCopy(bounds);
+        this.FromXField.SetBounds(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.CenterFromXButton.SetBoundsCopy(bounds);
+        this.CenterFromXButton.SetBounds(bounds);
         y += rowHeight + spacing;
-        bounds = this.FromYField.GetBoundsCopy();
+        bounds = this.FromYField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.FromYField.SetBoundsCopy(bounds);
+        this.FromYField.SetBounds(bounds);
         y += rowHeight + spacing;
-        bounds = this.FromZField.GetBoundsCopy();
+        bounds = this.FromZField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.FromZField.SetBoundsCopy(bounds);
+        this.FromZField.SetBounds(bounds);
         y += rowHeight + spacing;
         y += groupGap;
-        bounds = this.DistanceField.GetBoundsCopy();
+        bounds = this.DistanceField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.DistanceField.SetBoundsCopy(bounds);
+        this.DistanceField.SetBounds(bounds);
         y += rowHeight + spacing;
-        bounds = this.HeightField.GetBoundsCopy();
+        bounds = this.HeightField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
-        this.HeightField.SetBoundsCopy(bounds);
+        this.HeightField.SetBounds(bounds);
         y += rowHeight + spacing;
-        bounds = this.SideField.GetBoundsCopy();
+        bounds = this.SideField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
         bounds.X = labelBounds.X;
         bounds.W = labelBounds.W;
-        this.SideField.SetBoundsCopy(bounds);
+        this.SideField.SetBounds(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.CenterSideButton.SetBoundsCopy(bounds);
+        this.CenterSideButton.SetBounds(bounds);
         y += rowHeight + spacing;
         y += groupGap;
-        bounds = this.FovField.GetBoundsCopy();
+        bounds = this.FovField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
         bounds.X = labelBounds.X;
         bounds.W = labelBounds.W;
-        this.FovField.SetBoundsCopy(bounds);
+        this.FovField.SetBounds(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.FovDefaultButton.SetBoundsCopy(bounds);
+        this.FovDefaultButton.SetBounds(bounds);
         y += rowHeight + spacing;
-        bounds = this.AspectField.GetBoundsCopy();
+        bounds = this.AspectField.GetBounds();
         bounds.Y = y;
         bounds.H = rowHeight;
         bounds.X = labelBounds.X;
         bounds.W = labelBounds.W;
-        this.AspectField.SetBoundsCopy(bounds);
+        this.AspectField.SetBounds(bounds);
         bounds.X = buttonX;
         bounds.W = this.centerButtonBounds.W;
         bounds.Y = y + inset;
         bounds.H = rowHeight - inset - inset;
-        this.AspectDefaultButton.SetBoundsCopy(bounds);
+        this.AspectDefaultButton.SetBounds(bounds);
       }
       else
       {
         if (this.SideField != null)
-          this.SideField.HideIfVisible();
+          this.SideField.Hide();
         if (this.CenterSideButton != null)
-          this.CenterSideButton.HideIfVisible();
+          this.CenterSideButton.Hide();
       }
       // Default buttons are hidden in both layouts, even after being placed above.
       if (this.AspectDefaultButton != null)
-        this.AspectDefaultButton.HideIfVisible();
+        this.AspectDefaultButton.Hide();
       if (this.FovDefaultButton != null)
-        this.FovDefaultButton.HideIfVisible();
+        this.FovDefaultButton.Hide();
       this.BindCamera(setting);
       // In overlay mode the background is left unchanged.
       if (this.overlayCheck != null && this.overlayCheck())
         return;
-      Dimension backBounds = this.BackPanel.GetBoundsCopy();
-      this.RenderBackground.SetBoundsCopy(backBounds);
-      this.RenderBackground.HideIfVisible();
+      Dimension backBounds = this.BackPanel.GetBounds();
+      this.RenderBackground.SetBounds(backBounds);
+      this.RenderBackground.Hide();
     }
 
     /// <summary>
@@ -221,7 +221,7 @@ namespace Screens
       if ((object) control == (object) this.CurrentText)
       {
         // Switching views rebinds all sliders before listeners are told.
-        this.cameras.Options.Current = (short) this.CurrentText.GetChoiceIndex();
+        this.cameras.Options.Current = (short) this.CurrentText.GetSelection();
         this.Refresh();
         if (this.changedHandler != null)
           this.changedHandler();
@@ -308,7 +308,7 @@ namespace Screens
       {
         // Any other control closes the panel only if it is its window's close control, and only
         // when the close guard does not veto.
-        if (control == null || control.GetParent() == null || !control.GetParent().IsHideButton(control))
+        if (control == null || control.GetWindow() == null || !control.GetWindow().IsHideButton(control))
           return false;
         if (this.closeGuard == null || !this.closeGuard())
           this.Screen.GoBack();
@@ -350,7 +350,7 @@ namespace Screens
 
     public override void HandleEvent(ScreenView view)
     {
-      if (view != ScreenView.Dimmed || this.RenderBackground == null || this.RenderBackground.IsOutOfView())
+      if (view != ScreenView.Foreground || this.RenderBackground == null || this.RenderBackground.IsOutOfView())
         return;
       if (this.overlayCheck != null && !this.overlayCheck())
         return;

@@ -87,10 +87,10 @@ public class ContactEditScreen : NewContactPage
 		// 254 is also the limit passed to the clipboard read in PastePressed.
 		EmailField.SetMaxLength(254);
 		FirstNameField.SetTextMode(Control.ControlKind2.None);
-		FirstNameField.EnableAutoCapitalise();
+		FirstNameField.SetFlagY();
 		FirstNameField.SetMaxLength(40);
 		LastNameField.SetTextMode(Control.ControlKind2.None);
-		LastNameField.EnableAutoCapitalise();
+		LastNameField.SetFlagY();
 		LastNameField.SetMaxLength(50);
 	} // ApplyData
 
@@ -124,7 +124,7 @@ public class ContactEditScreen : NewContactPage
 		{
 			SaveContact();
 		} 
-		else if (wint.IsParentsFirst()) // back or escape
+		else if (wint.IsBackButton()) // back or escape
 		{
 			Cancel();
 		} 

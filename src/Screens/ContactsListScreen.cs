@@ -289,7 +289,7 @@ public class ContactsListScreen : ContactsScreenBase
 		{
 			FinishSelection();
 		} 
-		else if (wint.IsParentsFirst()) // back or escape
+		else if (wint.IsBackButton()) // back or escape
 		{
 			CancelSelection();
 		} 

@@ -39,7 +39,7 @@ namespace Screens
       else
       {
         GamePadController.Settings settings = this.gamePad.GetSettings();
-        this.UseControllersOption.SetToken(2, "Common_NoYesList");
+        this.UseControllersOption.SetLocalizedItems(2, "Common_NoYesList");
         this.UseControllersOption.SelectEntry(settings.ControllersEnabled, (sbyte) 0);
         // On Xbox, controllers are forced on and saved back if they were off. The option is then
         // set to its second entry, which Refresh never lets the player leave.
@@ -53,7 +53,7 @@ namespace Screens
           this.UseControllersOption.SelectEntry(1, (sbyte) 1);
           this.UseControllersOption.Disable();
         }
-        this.SticksEnabledOption.SetToken(2, "Common_NoYesList");
+        this.SticksEnabledOption.SetLocalizedItems(2, "Common_NoYesList");
         this.SticksEnabledOption.SelectEntry(settings.SticksEnabled, (sbyte) 0);
         // Sensitivity runs from 1 to 25. The label shows two decimals, so a stored 7.5 reads
         // "7.50".
@@ -77,9 +77,9 @@ namespace Screens
         });
         this.CursorAlphaOption.SetRange(0.1f, 1f, 0.1f, 0.025f);
         this.CursorAlphaOption.SetValue(settings.CursorAlpha, false);
-        this.CursorShowOption.SetCheckValue(true);
-        this.CursorShowOption.SetToken(2, "Controllers_CursorShowList");
-        this.CursorDirOption.SetToken(2, "Controllers_CursorDirList");
+        this.CursorShowOption.SetCycling(true);
+        this.CursorShowOption.SetLocalizedItems(2, "Controllers_CursorShowList");
+        this.CursorDirOption.SetLocalizedItems(2, "Controllers_CursorDirList");
         // Without a custom cursor, the cursor lists stay unfilled and the type shows "System".
         // UpdateEnabledStates then disables the size, alpha, show and direction options.
         if (this.gamePad.HasCursor())
@@ -191,7 +191,7 @@ namespace Screens
       else
       {
         GamePadController.Settings settings = this.gamePad.GetSettings();
-        settings.ControllersEnabled = this.UseControllersOption.GetChoiceBool();
+        settings.ControllersEnabled = this.UseControllersOption.GetBool();
         this.gamePad.SetSettings(settings);
         // Enabling starts a two-second watch window, for example Now plus 2.0 s. Disabling cancels
         // any pending watch.
@@ -209,7 +209,7 @@ namespace Screens
       else
       {
         GamePadController.Settings settings = this.gamePad.GetSettings();
-        settings.SticksEnabled = this.SticksEnabledOption.GetChoiceBool();
+        settings.SticksEnabled = this.SticksEnabledOption.GetBool();
         this.gamePad.SetSettings(settings);
         this.UpdateEnabledStates();
       }
@@ -254,7 +254,7 @@ namespace Screens
       if (this.gamePad == null)
         Log2.ReportNotSetup((Log2.ModuleName) null);
       else
-        this.gamePad.SetCursorType((sbyte) this.CursorTypeOption.GetChoiceIndex());
+        this.gamePad.SetCursorType((sbyte) this.CursorTypeOption.GetSelection());
       this.UpdateEnabledStates();
     }
 

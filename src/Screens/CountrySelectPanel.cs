@@ -47,12 +47,12 @@ namespace Screens
       else
       {
         // The list is filled lazily through GetCountryItemText rather than with copied strings.
-        this.CountryList.SetStringProvider(222, -1, new MessageWindowManager.AutoplayCallback(this.GetCountryItemText));
+        this.CountryList.SetItems(222, -1, new MessageWindowManager.AutoplayCallback(this.GetCountryItemText));
         int localIndex = this.flags.FindLocalCountryIndex();
         if (localIndex >= 0)
         {
           this.CountryList.Select(localIndex, (sbyte) 0, (sbyte) 0);
-          this.CountryList.bq();
+          this.CountryList.CenterOnSelection();
         }
         // Bounds are captured only on the first ApplyData. Later calls reuse them even after
         // layout changes.
@@ -60,13 +60,13 @@ namespace Screens
         {
           this.originalBounds = new Dimension[4];
           if (this.TitleLabel != null)
-            this.originalBounds[0] = this.TitleLabel.GetBoundsCopy();
+            this.originalBounds[0] = this.TitleLabel.GetBounds();
           if (this.CountryList != null)
-            this.originalBounds[1] = this.CountryList.GetBoundsCopy();
+            this.originalBounds[1] = this.CountryList.GetBounds();
           if (this.NoteLabel != null)
-            this.originalBounds[2] = this.NoteLabel.GetBoundsCopy();
+            this.originalBounds[2] = this.NoteLabel.GetBounds();
           if (this.ContinueButton != null)
-            this.originalBounds[3] = this.ContinueButton.GetBoundsCopy();
+            this.originalBounds[3] = this.ContinueButton.GetBounds();
         }
         this.flags.CanShow();
         if (this.NoteLabel == null)
@@ -80,7 +80,7 @@ namespace Screens
         }
         else if (StringExtensions.EqualsNullSafe(this.note, ""))
         {
-          this.NoteLabel.HideIfVisible();
+          this.NoteLabel.Hide();
         }
         else
         {
@@ -157,7 +157,7 @@ namespace Screens
     /// </summary>
     public override void HandleEvent(ScreenView view)
     {
-      if (view != ScreenView.Dimmed || this.CountryList == null)
+      if (view != ScreenView.Foreground || this.CountryList == null)
         return;
       int first;
       int last;
@@ -170,16 +170,16 @@ namespace Screens
       // The list is widened left by 1.5 flag widths only for the Bh test, then restored. This
       // checks whether the flag column would still fit; with a 40-wide flag the margin is 60.
       float margin = flagWidth * 1.5f;
-      Dimension bounds = this.CountryList.GetBoundsCopy();
+      Dimension bounds = this.CountryList.GetBounds();
       bounds.X -= margin;
       bounds.W += margin;
-      this.CountryList.SetBoundsCopy(bounds);
+      this.CountryList.SetBounds(bounds);
       bool showFlags = false;
-      if (this.CountryList.Bh())
+      if (this.CountryList.ApplyScissor())
         showFlags = true;
       bounds.X += margin;
       bounds.W -= margin;
-      this.CountryList.SetBoundsCopy(bounds);
+      this.CountryList.SetBounds(bounds);
       if (showFlags)
       {
         Dimension? firstBounds = this.CountryList.GetItemBounds(first);
@@ -213,7 +213,7 @@ namespace Screens
           }
         }
         this.Profile.SceneRenderer.EndSpriteBatch();
-        this.CountryList.UpdateScrollBar();
+        this.CountryList.EndClip();
       }
       this.Profile.SceneRenderer.DisableBlend();
       // The renderer state changes again only if drawing was active on entry.

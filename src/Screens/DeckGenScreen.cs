@@ -225,7 +225,7 @@ namespace Screens
                 return;
             }
 
-            MainWindow = NameValueLabel.GetParent();
+            MainWindow = NameValueLabel.GetWindow();
 
             // The sub-windows are built only once, detected by looking for the "ShapeText"
             // control; later calls reuse them.
@@ -304,15 +304,15 @@ namespace Screens
             mSavedDeck = cdkc.Deck;
 
             NameValueLabel.SetText(dkgs.GetDeckPath());
-            NoteLabel.HideIfVisible();
+            NoteLabel.Hide();
 
-            EditSetValue.SetCheckValue(true);
-            EditSetValue.SetToken(9, "DeckGen_EditList");
-            EditSetValue.SetValue<sbyte>(dkgs.Options.DeckGenControlCurrentEditSet, new Control.IndexChangedCallback(SetEditSet), false);
+            EditSetValue.SetCycling(true);
+            EditSetValue.SetLocalizedItems(9, "DeckGen_EditList");
+            EditSetValue.SetValueWithCallback<sbyte>(dkgs.Options.DeckGenControlCurrentEditSet, new Control.IndexChangedCallback(SetEditSet), false);
 
-            mMainPips.MainPipsTypeField.SetCheckValue(true);
-            mMainPips.MainPipsTypeField.SetToken(7, "DeckGen_MainPipsList");
-            mMainPips.MainPipsTypeField.SetValue<sbyte>((sbyte)(int)cdkc.Layout.BackStyle, new Control.IndexChangedCallback(SetBackStyle), false);
+            mMainPips.MainPipsTypeField.SetCycling(true);
+            mMainPips.MainPipsTypeField.SetLocalizedItems(7, "DeckGen_MainPipsList");
+            mMainPips.MainPipsTypeField.SetValueWithCallback<sbyte>((sbyte)(int)cdkc.Layout.BackStyle, new Control.IndexChangedCallback(SetBackStyle), false);
 
             FadeValueBox.SetRange(0f, 1f, 0.1f, 0.0025f);
             FadeValueBox.SetValueWithCallback<float>(cdkc.Layout.Alpha, new Slider.ValueChangedHandler(SetAlpha), false);
@@ -341,9 +341,9 @@ namespace Screens
             mMainPips.MainPipsY.SetValueWithCallback<float>(cdkc.Layout.FaceBounds.Y, new Slider.ValueChangedHandler(SetFaceY), false);
             FixHotspot(mMainPips.MainPipsY, 4);
 
-            mMainPips.SidePipsTypeField.SetCheckValue(true);
-            mMainPips.SidePipsTypeField.SetToken(4, "DeckGen_SidePipsList");
-            mMainPips.SidePipsTypeField.SetValue<sbyte>(cdkc.Layout.GlowLayer, new Control.IndexChangedCallback(SetGlowLayer), false);
+            mMainPips.SidePipsTypeField.SetCycling(true);
+            mMainPips.SidePipsTypeField.SetLocalizedItems(4, "DeckGen_SidePipsList");
+            mMainPips.SidePipsTypeField.SetValueWithCallback<sbyte>(cdkc.Layout.GlowLayer, new Control.IndexChangedCallback(SetGlowLayer), false);
 
             mMainPips.SidePipsX.SetRange(0f, 1.2f, 0.1f, 0.0025f);
             mMainPips.SidePipsX.SetValueWithCallback<float>(cdkc.Layout.ExtentDimension.X, new Slider.ValueChangedHandler(SetExtentX), false);
@@ -361,7 +361,7 @@ namespace Screens
             mMainPips.SidePipsHeight.SetValueWithCallback<float>(cdkc.Layout.ExtentDimension.H, new Slider.ValueChangedHandler(SetExtentHeight), false);
             FixHotspot(mMainPips.SidePipsHeight, 4);
 
-            mShapes.ShapeInput.SetToken(1, "DeckGen_ShapeList");
+            mShapes.ShapeInput.SetLocalizedItems(1, "DeckGen_ShapeList");
             mShapes.ShapeInput.SelectEntry(0, (sbyte)0);
             int totalShapes = cdkc.GetShapeCount();
             // The shown row count is capped at MaxListRows (18), while every entry stays
@@ -371,16 +371,16 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mShapes.SysShapeButton.SetStringProvider(cdkc.GetShapeCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetShapeName));
-            mShapes.SysShapeButton.SetValue<short>(cdkc.Deck.PadY, new Control.IndexChangedCallback(SetPadY));
-            Dimension dim = mShapes.SysShapeButton.GetBoundsCopy();
+            mShapes.SysShapeButton.SetItems(cdkc.GetShapeCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetShapeName));
+            mShapes.SysShapeButton.SetSelectionWithCallback<short>(cdkc.Deck.PadY, new Control.IndexChangedCallback(SetPadY));
+            Dimension dim = mShapes.SysShapeButton.GetBounds();
             // Each row is 19 units high, so 10 shapes give a list 190 high; unlike the lists
             // below, this height is not clipped.
             dim.H = 19f * cdkc.GetShapeCount();
-            mShapes.SysShapeButton.SetBoundsCopy(in dim);
+            mShapes.SysShapeButton.SetBounds(in dim);
 
-            mBase.BaseButton.SetToken(2, "DeckGen_BaseList");
-            mBase.BaseButton.SetValue<short>(cdkc.Deck.Top, new Control.IndexChangedCallback(SetTop), false);
+            mBase.BaseButton.SetLocalizedItems(2, "DeckGen_BaseList");
+            mBase.BaseButton.SetValueWithCallback<short>(cdkc.Deck.Top, new Control.IndexChangedCallback(SetTop), false);
 
             totalShapes = cdkc.GetBaseCount();
             if (totalShapes >= MaxListRows)
@@ -388,14 +388,14 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mBase.SysBaseButton.SetStringProvider(cdkc.GetBaseCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetBaseName));
-            mBase.SysBaseButton.SetValue<short>(cdkc.Deck.StepX, new Control.IndexChangedCallback(SetStepX));
-            dim = mBase.SysBaseButton.GetBoundsCopy();
+            mBase.SysBaseButton.SetItems(cdkc.GetBaseCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetBaseName));
+            mBase.SysBaseButton.SetSelectionWithCallback<short>(cdkc.Deck.StepX, new Control.IndexChangedCallback(SetStepX));
+            dim = mBase.SysBaseButton.GetBounds();
             dim.H = 342f;
-            mBase.SysBaseButton.SetBoundsCopy(in dim);
+            mBase.SysBaseButton.SetBounds(in dim);
 
-            mSuits.SuitsInput.SetToken(2, "DeckGen_SuitsList");
-            mSuits.SuitsInput.SetValue<short>(cdkc.Deck.Bottom, new Control.IndexChangedCallback(SetBottom), false);
+            mSuits.SuitsInput.SetLocalizedItems(2, "DeckGen_SuitsList");
+            mSuits.SuitsInput.SetValueWithCallback<short>(cdkc.Deck.Bottom, new Control.IndexChangedCallback(SetBottom), false);
 
             totalShapes = cdkc.GetSuitCount();
             if (totalShapes >= MaxListRows)
@@ -403,9 +403,9 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mSuits.SysSuitsButton.SetStringProvider(cdkc.GetSuitCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetSuitName));
-            mSuits.SysSuitsButton.SetValue<short>(cdkc.Deck.StepY, new Control.IndexChangedCallback(SetStepY));
-            dim = mSuits.SysSuitsButton.GetBoundsCopy();
+            mSuits.SysSuitsButton.SetItems(cdkc.GetSuitCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetSuitName));
+            mSuits.SysSuitsButton.SetSelectionWithCallback<short>(cdkc.Deck.StepY, new Control.IndexChangedCallback(SetStepY));
+            dim = mSuits.SysSuitsButton.GetBounds();
             dim.H = 19 * cdkc.GetSuitCount();
             // The list is clipped so its bottom stays at 440; for example with Y 100 and 20 suits
             // the 380 height becomes 340.
@@ -413,10 +413,10 @@ namespace Screens
             {
                 dim.H = 440f - dim.Y;
             }
-            mSuits.SysSuitsButton.SetBoundsCopy(in dim);
+            mSuits.SysSuitsButton.SetBounds(in dim);
 
-            mRanks.RanksInput.SetToken(2, "DeckGen_RanksList");
-            mRanks.RanksInput.SetValue<short>(cdkc.Deck.Start, new Control.IndexChangedCallback(SetStart), false);
+            mRanks.RanksInput.SetLocalizedItems(2, "DeckGen_RanksList");
+            mRanks.RanksInput.SetValueWithCallback<short>(cdkc.Deck.Start, new Control.IndexChangedCallback(SetStart), false);
 
             totalShapes = cdkc.GetRankCount();
             if (totalShapes >= MaxListRows)
@@ -424,19 +424,19 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mRanks.SysRanksButton.SetStringProvider(cdkc.GetRankCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetRankName));
-            mRanks.SysRanksButton.SetValue<short>(cdkc.Deck.GapX, new Control.IndexChangedCallback(SetGapX));
-            dim = mRanks.SysRanksButton.GetBoundsCopy();
+            mRanks.SysRanksButton.SetItems(cdkc.GetRankCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetRankName));
+            mRanks.SysRanksButton.SetSelectionWithCallback<short>(cdkc.Deck.GapX, new Control.IndexChangedCallback(SetGapX));
+            dim = mRanks.SysRanksButton.GetBounds();
             dim.H = 19 * cdkc.GetRankCount();
             if (dim.Bottom >= 440f)
             {
                 dim.H = 440f - dim.Y;
             }
-            mRanks.SysRanksButton.SetBoundsCopy(in dim);
+            mRanks.SysRanksButton.SetBounds(in dim);
             mRanks.SysRanksButton.ClearChecks();
 
-            mAces.AcesButton.SetToken(3, "DeckGen_AcesList");
-            mAces.AcesButton.SetValue<short>(cdkc.Deck.End, new Control.IndexChangedCallback(SetEnd), false);
+            mAces.AcesButton.SetLocalizedItems(3, "DeckGen_AcesList");
+            mAces.AcesButton.SetValueWithCallback<short>(cdkc.Deck.End, new Control.IndexChangedCallback(SetEnd), false);
 
             totalShapes = cdkc.GetAceCount();
             if (totalShapes >= MaxListRows)
@@ -444,18 +444,18 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mAces.SysAcesButton.SetStringProvider(cdkc.GetAceCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetAceName));
-            mAces.SysAcesButton.SetValue<short>(cdkc.Deck.GapY, new Control.IndexChangedCallback(SetGapY));
-            dim = mAces.SysAcesButton.GetBoundsCopy();
+            mAces.SysAcesButton.SetItems(cdkc.GetAceCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetAceName));
+            mAces.SysAcesButton.SetSelectionWithCallback<short>(cdkc.Deck.GapY, new Control.IndexChangedCallback(SetGapY));
+            dim = mAces.SysAcesButton.GetBounds();
             dim.H = 19 * cdkc.GetAceCount();
             if (dim.Bottom >= 440f)
             {
                 dim.H = 440f - dim.Y;
             }
-            mAces.SysAcesButton.SetBoundsCopy(in dim);
+            mAces.SysAcesButton.SetBounds(in dim);
 
-            mCourts.KingsField.SetToken(2, "DeckGen_CourtList");
-            mCourts.KingsField.SetValue<short>(cdkc.Deck.OffsetX, new Control.IndexChangedCallback(SetOffsetX), false);
+            mCourts.KingsField.SetLocalizedItems(2, "DeckGen_CourtList");
+            mCourts.KingsField.SetValueWithCallback<short>(cdkc.Deck.OffsetX, new Control.IndexChangedCallback(SetOffsetX), false);
 
             totalShapes = cdkc.GetKingCount();
             if (totalShapes >= MaxListRows)
@@ -463,18 +463,18 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mCourts.KingsSystemButton.SetStringProvider(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
-            mCourts.KingsSystemButton.SetValue<short>(cdkc.Deck.ShiftX, new Control.IndexChangedCallback(SetShiftX));
-            dim = mCourts.KingsSystemButton.GetBoundsCopy();
+            mCourts.KingsSystemButton.SetItems(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
+            mCourts.KingsSystemButton.SetSelectionWithCallback<short>(cdkc.Deck.ShiftX, new Control.IndexChangedCallback(SetShiftX));
+            dim = mCourts.KingsSystemButton.GetBounds();
             dim.H = 19 * cdkc.GetKingCount();
             if (dim.Bottom >= 440f)
             {
                 dim.H = 440f - dim.Y;
             }
-            mCourts.KingsSystemButton.SetBoundsCopy(in dim);
+            mCourts.KingsSystemButton.SetBounds(in dim);
 
-            mCourts.QueensField.SetToken(2, "DeckGen_CourtList");
-            mCourts.QueensField.SetValue<short>(cdkc.Deck.OffsetY, new Control.IndexChangedCallback(SetOffsetY), false);
+            mCourts.QueensField.SetLocalizedItems(2, "DeckGen_CourtList");
+            mCourts.QueensField.SetValueWithCallback<short>(cdkc.Deck.OffsetY, new Control.IndexChangedCallback(SetOffsetY), false);
 
             // The queen and jack lists reuse the king count and the clipped bounds of the king
             // list.
@@ -484,12 +484,12 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mCourts.QueensSystemButton.SetStringProvider(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
-            mCourts.QueensSystemButton.SetValue<short>(cdkc.Deck.ShiftY, new Control.IndexChangedCallback(SetShiftY));
-            mCourts.QueensSystemButton.SetBoundsCopy(in dim);
+            mCourts.QueensSystemButton.SetItems(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
+            mCourts.QueensSystemButton.SetSelectionWithCallback<short>(cdkc.Deck.ShiftY, new Control.IndexChangedCallback(SetShiftY));
+            mCourts.QueensSystemButton.SetBounds(in dim);
 
-            mCourts.JacksField.SetToken(2, "DeckGen_CourtList");
-            mCourts.JacksField.SetValue<short>(cdkc.Deck.PadX, new Control.IndexChangedCallback(SetPadX), false);
+            mCourts.JacksField.SetLocalizedItems(2, "DeckGen_CourtList");
+            mCourts.JacksField.SetValueWithCallback<short>(cdkc.Deck.PadX, new Control.IndexChangedCallback(SetPadX), false);
 
             totalShapes = cdkc.GetKingCount();
             if (totalShapes >= MaxListRows)
@@ -497,41 +497,41 @@ namespace Screens
                 totalShapes = MaxListRows;
             }
 
-            mCourts.JacksSystemButton.SetStringProvider(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
-            mCourts.JacksSystemButton.SetValue<short>(cdkc.Deck.Spread, new Control.IndexChangedCallback(SetSpread));
-            mCourts.JacksSystemButton.SetBoundsCopy(in dim);
+            mCourts.JacksSystemButton.SetItems(cdkc.GetKingCount(), totalShapes, new MessageWindowManager.AutoplayCallback(cdkc.GetKingName));
+            mCourts.JacksSystemButton.SetSelectionWithCallback<short>(cdkc.Deck.Spread, new Control.IndexChangedCallback(SetSpread));
+            mCourts.JacksSystemButton.SetBounds(in dim);
 
             // The shape list is moved to the shape input's X and set to 150 wide, keeping its Y
             // and height.
-            dim = mShapes.SysShapeButton.GetBoundsCopy();
-            Dimension pos4 = mShapes.ShapeInput.GetBoundsCopy();
+            dim = mShapes.SysShapeButton.GetBounds();
+            Dimension pos4 = mShapes.ShapeInput.GetBounds();
             mShapes.SysShapeButton.SetBounds(pos4.X, dim.Y, 150f, dim.H);
 
             mBase.BaseColourSwatch.SetValue<ColourRGB>(cdkc.Layout.ColourPrimary, new HsvColourPicker.ColourChangedHandler(SetColourPrimary));
 
-            mBase.UseBaseColButton.SetToken(2, "Common_NoYesList");
-            mBase.UseBaseColButton.SetValue<bool>(cdkc.Layout.IsVisible, new Control.IndexChangedCallback(SetIsVisible), false);
+            mBase.UseBaseColButton.SetLocalizedItems(2, "Common_NoYesList");
+            mBase.UseBaseColButton.SetValueWithCallback<bool>(cdkc.Layout.IsVisible, new Control.IndexChangedCallback(SetIsVisible), false);
             ((Control)mBase.BaseColourSwatch).SetDisabled(cdkc.Layout.IsVisible);
 
-            mSuits.SuitColsInput.SetToken(2, "Common_NoYesList");
-            mSuits.SuitColsInput.SetValue<bool>(cdkc.Layout.IsEnabled, new Control.IndexChangedCallback(SetIsEnabled), false);
+            mSuits.SuitColsInput.SetLocalizedItems(2, "Common_NoYesList");
+            mSuits.SuitColsInput.SetValueWithCallback<bool>(cdkc.Layout.IsEnabled, new Control.IndexChangedCallback(SetIsEnabled), false);
 
-            mSuits.SuitTransInput.SetToken(2, "DeckGen_WhiteBlackList");
-            mSuits.SuitTransInput.SetValue<sbyte>(cdkc.Layout.Count, new Control.IndexChangedCallback(SetCount), false);
+            mSuits.SuitTransInput.SetLocalizedItems(2, "DeckGen_WhiteBlackList");
+            mSuits.SuitTransInput.SetValueWithCallback<sbyte>(cdkc.Layout.Count, new Control.IndexChangedCallback(SetCount), false);
 
             mSuits.HeartsColInput.SetValue<ColourRGB>(cdkc.Layout.ColourSecondary, new HsvColourPicker.ColourChangedHandler(SetColourSecondary));
             mSuits.SpadesColInput.SetValue<ColourRGB>(cdkc.Layout.ColourHighlight, new HsvColourPicker.ColourChangedHandler(SetColourHighlight));
             mSuits.DiamondsColInput.SetValue<ColourRGB>(cdkc.Layout.ColourTertiary, new HsvColourPicker.ColourChangedHandler(SetColourTertiary));
             mSuits.ClubsColInput.SetValue<ColourRGB>(cdkc.Layout.BlueColour, new HsvColourPicker.ColourChangedHandler(SetBlueColour));
-            mSuits.DiamondsLockButton.HideIfVisible();
-            mSuits.ClubsLockButton.HideIfVisible();
+            mSuits.DiamondsLockButton.Hide();
+            mSuits.ClubsLockButton.Hide();
 
-            mRanks.RanksOnToggle.SetCheckValue(true);
-            mRanks.RanksOnToggle.SetToken(4, "DeckGen_RanksOnList");
-            mRanks.RanksOnToggle.SetValue<sbyte>(cdkc.Layout.BorderIndex, new Control.IndexChangedCallback(SetBorderIndex), false);
+            mRanks.RanksOnToggle.SetCycling(true);
+            mRanks.RanksOnToggle.SetLocalizedItems(4, "DeckGen_RanksOnList");
+            mRanks.RanksOnToggle.SetValueWithCallback<sbyte>(cdkc.Layout.BorderIndex, new Control.IndexChangedCallback(SetBorderIndex), false);
 
-            mRanks.RankTransInput.SetToken(2, "DeckGen_WhiteBlackList");
-            mRanks.RankTransInput.SetValue<sbyte>(cdkc.Layout.BorderPriority, new Control.IndexChangedCallback(SetBorderPriority), false);
+            mRanks.RankTransInput.SetLocalizedItems(2, "DeckGen_WhiteBlackList");
+            mRanks.RankTransInput.SetValueWithCallback<sbyte>(cdkc.Layout.BorderPriority, new Control.IndexChangedCallback(SetBorderPriority), false);
 
             mRanks.RankXInput.SetRange(0f, 1f, 0f, 0f);
             mRanks.RankXInput.SetValueWithCallback<float>(cdkc.Layout.Inset.X, new Slider.ValueChangedHandler(SetInsetX), false);
@@ -548,8 +548,8 @@ namespace Screens
             mRanks.RankAlphaInput.SetRange(0f, 1f, 0f, 0f);
             mRanks.RankAlphaInput.SetValueWithCallback<float>(cdkc.Layout.Angle, new Slider.ValueChangedHandler(SetAngle), false);
 
-            mAces.AcesCenterPipButton.SetToken(2, "Common_NoYesList");
-            mAces.AcesCenterPipButton.SetValue<sbyte>(cdkc.Deck.Mode, new Control.IndexChangedCallback(SetDeckMode), false);
+            mAces.AcesCenterPipButton.SetLocalizedItems(2, "Common_NoYesList");
+            mAces.AcesCenterPipButton.SetValueWithCallback<sbyte>(cdkc.Deck.Mode, new Control.IndexChangedCallback(SetDeckMode), false);
 
             mCourts.CourtWidth.SetRange(0.2f, 1.05f, 0f, 0f);
             mCourts.CourtWidth.SetValueWithCallback<float>(cdkc.Layout.Bounds.W, new Slider.ValueChangedHandler(SetBoundsWidth), false);
@@ -577,13 +577,13 @@ namespace Screens
             mCourts.CourtAlpha.SetRange(0.1f, 1f, 0f, 0f);
             mCourts.CourtAlpha.SetValueWithCallback<float>(cdkc.Layout.Rotation, new Slider.ValueChangedHandler(SetRotation), false);
 
-            mCourts.CourtMirror.SetCheckValue(true);
-            mCourts.CourtMirror.SetToken(3, "DeckGen_MirroredList");
-            mCourts.CourtMirror.SetValue<sbyte>(cdkc.Layout.Layer, new Control.IndexChangedCallback(SetLayer), false);
+            mCourts.CourtMirror.SetCycling(true);
+            mCourts.CourtMirror.SetLocalizedItems(3, "DeckGen_MirroredList");
+            mCourts.CourtMirror.SetValueWithCallback<sbyte>(cdkc.Layout.Layer, new Control.IndexChangedCallback(SetLayer), false);
 
-            mCourts.CourtPipsField.SetCheckValue(true);
-            mCourts.CourtPipsField.SetToken(5, "DeckGen_CourtPipsList");
-            mCourts.CourtPipsField.SetValue<sbyte>(cdkc.Layout.FaceIndex, new Control.IndexChangedCallback(SetFaceIndex), false);
+            mCourts.CourtPipsField.SetCycling(true);
+            mCourts.CourtPipsField.SetLocalizedItems(5, "DeckGen_CourtPipsList");
+            mCourts.CourtPipsField.SetValueWithCallback<sbyte>(cdkc.Layout.FaceIndex, new Control.IndexChangedCallback(SetFaceIndex), false);
 
             mCourts.CourtPipsX.SetRange(-0.5f, 1.5f, 0.1f, 0.01f);
             mCourts.CourtPipsX.SetValueWithCallback<float>(cdkc.Layout.HeightDimension.X, new Slider.ValueChangedHandler(SetHeightDimX), false);
@@ -597,20 +597,20 @@ namespace Screens
             mCourts.CourtPipsHeight.SetRange(0.1f, 2.5f, 0f, 0f);
             mCourts.CourtPipsHeight.SetValueWithCallback<float>(cdkc.Layout.HeightDimension.H, new Slider.ValueChangedHandler(SetHeightDimHeight), false);
 
-            TexQualValueLabel.SetCheckValue(true);
-            TexQualValueLabel.SetToken(4, "Decks_TexQualList");
-            TexQualValueLabel.SetValue<sbyte>(app.Resolution.CardTexQuality, new Control.IndexChangedCallback(SetTexQuality), false);
+            TexQualValueLabel.SetCycling(true);
+            TexQualValueLabel.SetLocalizedItems(4, "Decks_TexQualList");
+            TexQualValueLabel.SetValueWithCallback<sbyte>(app.Resolution.CardTexQuality, new Control.IndexChangedCallback(SetTexQuality), false);
 
             CardBiggestPic1.ResetState();
             CardBiggestPic2.ResetState();
 
             // Preview pictures are walked as a linked chain from CardPic1 up to and including
             // CardPic14, so the control order decides which pictures reset.
-            for (Control i = CardPic1; i != CardPic14.GetNextButton(); i = i.GetNextButton())
+            for (Control i = CardPic1; i != CardPic14.GetNextItemLink(); i = i.GetNextItemLink())
             {
                 i.ResetState();
             }
-            for (Control i = CardBigPic1; i != CardBigPic4.GetNextButton(); i = i.GetNextButton())
+            for (Control i = CardBigPic1; i != CardBigPic4.GetNextItemLink(); i = i.GetNextItemLink())
             {
                 i.ResetState();
             }
@@ -1070,77 +1070,77 @@ namespace Screens
             // Sets 0 and 1 have no element file to name or edit.
             if (dkgsDkgSel <= 1)
             {
-                ElemNameValue.HideIfVisible();
-                EditElemButton.HideIfVisible();
+                ElemNameValue.Hide();
+                EditElemButton.Hide();
             }
 
             tmpItem = mMainPips.MainPipsTypeField;
-            while (tmpItem != mMainPips.SidePipsHeight.GetNextButton())
+            while (tmpItem != mMainPips.SidePipsHeight.GetNextItemLink())
             {
-                tmpItem.SetShown(dkgsDkgSel == 0);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.SetVisible(dkgsDkgSel == 0);
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mShapes.ShapeTextLabel;
-            while (tmpItem != mShapes.SysShapeButton.GetNextButton())
+            while (tmpItem != mShapes.SysShapeButton.GetNextItemLink())
             {
-                tmpItem.SetShown(dkgsDkgSel == 1);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.SetVisible(dkgsDkgSel == 1);
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mBase.SysBaseButton;
-            while (tmpItem != mBase.UseBaseColButton.GetNextButton())
+            while (tmpItem != mBase.UseBaseColButton.GetNextItemLink())
             {
-                tmpItem.SetShown(dkgsDkgSel == 2);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.SetVisible(dkgsDkgSel == 2);
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mSuits.SysSuitsButton;
-            while (tmpItem != mSuits.FourColNoteLabel.GetNextButton())
+            while (tmpItem != mSuits.FourColNoteLabel.GetNextItemLink())
             {
-                tmpItem.SetShown(dkgsDkgSel == 3);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.SetVisible(dkgsDkgSel == 3);
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mRanks.SysRanksButton;
-            while (tmpItem != mRanks.RankHeightInput.GetNextButton())
+            while (tmpItem != mRanks.RankHeightInput.GetNextItemLink())
             {
-                tmpItem.SetShown(dkgsDkgSel == 4);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.SetVisible(dkgsDkgSel == 4);
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mAces.AcesTextButton;
-            while (tmpItem != mAces.AcesCenterPipButton.GetNextButton())
+            while (tmpItem != mAces.AcesCenterPipButton.GetNextItemLink())
             {
-                tmpItem.SetShown(dkgsDkgSel == 5);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.SetVisible(dkgsDkgSel == 5);
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mAces.AcesHeartsYTextButton;
-            while (tmpItem != mAces.AcesDiamondsYButton.GetNextButton())
+            while (tmpItem != mAces.AcesDiamondsYButton.GetNextItemLink())
             {
-                tmpItem.HideIfVisible();
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.Hide();
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mCourts.JacksSystemButton;
-            while (tmpItem != mCourts.CourtPipsHeight.GetNextButton())
+            while (tmpItem != mCourts.CourtPipsHeight.GetNextItemLink())
             {
-                tmpItem.SetShown(dkgsDkgSel == 6 || dkgsDkgSel == 7 || dkgsDkgSel == 8);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem.SetVisible(dkgsDkgSel == 6 || dkgsDkgSel == 7 || dkgsDkgSel == 8);
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
-            mCourts.KingsSystemButton.SetShown(dkgsDkgSel == 6);
-            mCourts.KingsLabel.SetShown(dkgsDkgSel == 6);
-            mCourts.KingsField.SetShown(dkgsDkgSel == 6);
+            mCourts.KingsSystemButton.SetVisible(dkgsDkgSel == 6);
+            mCourts.KingsLabel.SetVisible(dkgsDkgSel == 6);
+            mCourts.KingsField.SetVisible(dkgsDkgSel == 6);
 
-            mCourts.QueensSystemButton.SetShown(dkgsDkgSel == 7);
-            mCourts.QueensLabel.SetShown(dkgsDkgSel == 7);
-            mCourts.QueensField.SetShown(dkgsDkgSel == 7);
+            mCourts.QueensSystemButton.SetVisible(dkgsDkgSel == 7);
+            mCourts.QueensLabel.SetVisible(dkgsDkgSel == 7);
+            mCourts.QueensField.SetVisible(dkgsDkgSel == 7);
 
-            mCourts.JacksSystemButton.SetShown(dkgsDkgSel == 8);
-            mCourts.JacksLabel.SetShown(dkgsDkgSel == 8);
-            mCourts.JacksField.SetShown(dkgsDkgSel == 8);
+            mCourts.JacksSystemButton.SetVisible(dkgsDkgSel == 8);
+            mCourts.JacksLabel.SetVisible(dkgsDkgSel == 8);
+            mCourts.JacksField.SetVisible(dkgsDkgSel == 8);
 
             // A chooser at 0 selects a built-in list instead of an element file, so the file name
             // and edit button are hidden.
@@ -1152,48 +1152,48 @@ namespace Screens
             || (dkgsDkgSel == 7 && cdkc.Deck.OffsetY == 0)
             || (dkgsDkgSel == 8 && cdkc.Deck.PadX == 0))
             {
-                ElemNameValue.HideIfVisible();
-                EditElemButton.HideIfVisible();
+                ElemNameValue.Hide();
+                EditElemButton.Hide();
             }
 
-            mBase.SysBaseButton.SetShown(dkgsDkgSel == 2 && cdkc.Deck.Top == 0);
-            mSuits.SysSuitsButton.SetShown(dkgsDkgSel == 3 && cdkc.Deck.Bottom == 0);
-            mRanks.SysRanksButton.SetShown(dkgsDkgSel == 4 && cdkc.Deck.Start == 0);
-            mAces.SysAcesButton.SetShown(dkgsDkgSel == 5 && cdkc.Deck.End == 0);
-            mCourts.KingsSystemButton.SetShown(dkgsDkgSel == 6 && cdkc.Deck.OffsetX == 0);
-            mCourts.QueensSystemButton.SetShown(dkgsDkgSel == 7 && cdkc.Deck.OffsetY == 0);
-            mCourts.JacksSystemButton.SetShown(dkgsDkgSel == 8 && cdkc.Deck.PadX == 0);
+            mBase.SysBaseButton.SetVisible(dkgsDkgSel == 2 && cdkc.Deck.Top == 0);
+            mSuits.SysSuitsButton.SetVisible(dkgsDkgSel == 3 && cdkc.Deck.Bottom == 0);
+            mRanks.SysRanksButton.SetVisible(dkgsDkgSel == 4 && cdkc.Deck.Start == 0);
+            mAces.SysAcesButton.SetVisible(dkgsDkgSel == 5 && cdkc.Deck.End == 0);
+            mCourts.KingsSystemButton.SetVisible(dkgsDkgSel == 6 && cdkc.Deck.OffsetX == 0);
+            mCourts.QueensSystemButton.SetVisible(dkgsDkgSel == 7 && cdkc.Deck.OffsetY == 0);
+            mCourts.JacksSystemButton.SetVisible(dkgsDkgSel == 8 && cdkc.Deck.PadX == 0);
 
             tmpItem = mMainPips.MainPipWidth;
-            while (tmpItem != mMainPips.MainPipsY.GetNextButton())
+            while (tmpItem != mMainPips.MainPipsY.GetNextItemLink())
             {
                 // Size and position sliders are grayed out when the main pip style is not 0.
                 tmpItem.SetDisabled((int)cdkc.Layout.BackStyle > 0);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mMainPips.SidePipsX;
-            while (tmpItem != mMainPips.SidePipsHeight.GetNextButton())
+            while (tmpItem != mMainPips.SidePipsHeight.GetNextItemLink())
             {
                 tmpItem.SetDisabled(cdkc.Layout.GlowLayer > 0);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
-            mShapes.ShapeInput.HideIfVisible();
+            mShapes.ShapeInput.Hide();
             ((Control)mSuits.HeartsColInput).SetDisabled(!cdkc.Layout.IsEnabled);
             ((Control)mSuits.SpadesColInput).SetDisabled(!cdkc.Layout.IsEnabled);
 
             ((Control)mSuits.DiamondsColInput).SetDisabled(!cdkc.Layout.IsEnabled && cdkc.IsFourColumns());
             ((Control)mSuits.ClubsColInput).SetDisabled(!cdkc.Layout.IsEnabled && cdkc.IsFourColumns());
 
-            mSuits.DiamondsLockButton.HideIfVisible();
-            mSuits.ClubsLockButton.HideIfVisible();
+            mSuits.DiamondsLockButton.Hide();
+            mSuits.ClubsLockButton.Hide();
 
             tmpItem = mRanks.RankXInput;
-            while (tmpItem != mRanks.RankHeightInput.GetNextButton())
+            while (tmpItem != mRanks.RankHeightInput.GetNextItemLink())
             {
                 tmpItem.SetDisabled(cdkc.Layout.BorderIndex > 0);
-                tmpItem = tmpItem.GetNextButton();
+                tmpItem = tmpItem.GetNextItemLink();
             }
 
             mAces.AcesCenterPipTextButton.SetDisabled(cdkc.Deck.End > 0);
@@ -1206,24 +1206,24 @@ namespace Screens
         {
             if (mBackText.HasTexture())
             {
-                PicPanel.SetTexture(mBackText, (sbyte)0);
+                PicPanel.SetImage(mBackText, (sbyte)0);
             }
             else
             {
-                PicPanel.ClearPicture();
+                PicPanel.ClearImage();
             }
             int dkgsDkgSel = dkgs.Options.DeckGenControlCurrentEditSet;
-            CardBiggestPic1.ClearPicture();
-            CardBiggestPic2.ClearPicture();
+            CardBiggestPic1.ClearImage();
+            CardBiggestPic2.ClearImage();
             Control tmpItem = CardPic1;
-            for (; tmpItem != CardPic14.GetNextButton(); tmpItem = tmpItem.GetNextButton())
+            for (; tmpItem != CardPic14.GetNextItemLink(); tmpItem = tmpItem.GetNextItemLink())
             {
-                tmpItem.ClearPicture();
+                tmpItem.ClearImage();
             }
             tmpItem = CardBigPic1;
-            for (; tmpItem != CardBigPic4.GetNextButton(); tmpItem = tmpItem.GetNextButton())
+            for (; tmpItem != CardBigPic4.GetNextItemLink(); tmpItem = tmpItem.GetNextItemLink())
             {
-                tmpItem.ClearPicture();
+                tmpItem.ClearImage();
             }
             // Only the first slot of the current set is checked; if it has no texture the preview
             // stays blank, because every picture was cleared above.
@@ -1237,7 +1237,7 @@ namespace Screens
                 tmpItem = CardPic1;
                 // Set 0 fills twelve textures into CardPic1..CardPic13, skipping CardPic7, so
                 // holders index 0..11 line up with the twelve codes of set 0.
-                for (; tmpItem != CardPic13.GetNextButton(); tmpItem = tmpItem.GetNextButton())
+                for (; tmpItem != CardPic13.GetNextItemLink(); tmpItem = tmpItem.GetNextItemLink())
                 {
                     // CardPic7 is skipped by jumping straight to CardPic8; without this jump the
                     // twelfth texture would land in CardPic12 and CardPic13 would stay empty.
@@ -1245,23 +1245,23 @@ namespace Screens
                     {
                         tmpItem = CardPic8;
                     }
-                    tmpItem.SetTexture(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
+                    tmpItem.SetImage(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
                 }
                 return;
             }
             if (dkgsDkgSel == 1)
             {
-                CardBiggestPic1.SetTexture(holderPos[dkgsDkgSel].holders[0], (sbyte)0);
-                CardBiggestPic2.SetTexture(holderPos[dkgsDkgSel].holders[1], (sbyte)0);
+                CardBiggestPic1.SetImage(holderPos[dkgsDkgSel].holders[0], (sbyte)0);
+                CardBiggestPic2.SetImage(holderPos[dkgsDkgSel].holders[1], (sbyte)0);
                 return;
             }
             if (dkgsDkgSel == 2)
             {
                 int index = 0;
                 tmpItem = CardPic1;
-                for (; tmpItem != CardPic6.GetNextButton(); tmpItem = tmpItem.GetNextButton())
+                for (; tmpItem != CardPic6.GetNextItemLink(); tmpItem = tmpItem.GetNextItemLink())
                 {
-                    tmpItem.SetTexture(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
+                    tmpItem.SetImage(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
                 }
                 return;
             }
@@ -1271,9 +1271,9 @@ namespace Screens
             {
                 int index = 0;
                 tmpItem = CardPic1;
-                for (; tmpItem != CardPic13.GetNextButton(); tmpItem = tmpItem.GetNextButton())
+                for (; tmpItem != CardPic13.GetNextItemLink(); tmpItem = tmpItem.GetNextItemLink())
                 {
-                    tmpItem.SetTexture(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
+                    tmpItem.SetImage(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
                 }
                 return;
             }
@@ -1283,9 +1283,9 @@ namespace Screens
             {
                 int index = 0;
                 tmpItem = CardBigPic1;
-                for (; tmpItem != CardBigPic4.GetNextButton(); tmpItem = tmpItem.GetNextButton())
+                for (; tmpItem != CardBigPic4.GetNextItemLink(); tmpItem = tmpItem.GetNextItemLink())
                 {
-                    tmpItem.SetTexture(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
+                    tmpItem.SetImage(holderPos[dkgsDkgSel].holders[index++], (sbyte)0);
                 }
             }
         }
@@ -1365,7 +1365,7 @@ namespace Screens
 
         public override void HandleEvent(ScreenView view)
         {
-            if (view != ScreenView.Dimmed)
+            if (view != ScreenView.Foreground)
             {
                 return;
             }
@@ -2136,7 +2136,7 @@ namespace Screens
 
         private void SetEditSet(Control item)
         {
-            dkgs.Options.DeckGenControlCurrentEditSet = (sbyte)item.GetChoiceIndex();
+            dkgs.Options.DeckGenControlCurrentEditSet = (sbyte)item.GetSelection();
         }
 
         private void SetBackStyle(Control item)
@@ -2181,7 +2181,7 @@ namespace Screens
 
         private void SetGlowLayer(Control item)
         {
-            cdkc.Layout.GlowLayer = (sbyte)item.GetChoiceIndex();
+            cdkc.Layout.GlowLayer = (sbyte)item.GetSelection();
         }
 
         private void SetExtentX(Slider slider)
@@ -2211,7 +2211,7 @@ namespace Screens
 
         private void SetTop(Control item)
         {
-            cdkc.Deck.Top = (short)item.GetChoiceIndex();
+            cdkc.Deck.Top = (short)item.GetSelection();
         }
 
         private void SetStepX(Control item)
@@ -2221,7 +2221,7 @@ namespace Screens
 
         private void SetBottom(Control item)
         {
-            cdkc.Deck.Bottom = (short)item.GetChoiceIndex();
+            cdkc.Deck.Bottom = (short)item.GetSelection();
         }
 
         private void SetStepY(Control item)
@@ -2231,7 +2231,7 @@ namespace Screens
 
         private void SetStart(Control item)
         {
-            cdkc.Deck.Start = (short)item.GetChoiceIndex();
+            cdkc.Deck.Start = (short)item.GetSelection();
         }
 
         private void SetGapX(Control item)
@@ -2241,7 +2241,7 @@ namespace Screens
 
         private void SetEnd(Control item)
         {
-            cdkc.Deck.End = (short)item.GetChoiceIndex();
+            cdkc.Deck.End = (short)item.GetSelection();
         }
 
         private void SetGapY(Control item)
@@ -2251,7 +2251,7 @@ namespace Screens
 
         private void SetOffsetX(Control item)
         {
-            cdkc.Deck.OffsetX = (short)item.GetChoiceIndex();
+            cdkc.Deck.OffsetX = (short)item.GetSelection();
         }
 
         private void SetShiftX(Control item)
@@ -2261,7 +2261,7 @@ namespace Screens
 
         private void SetOffsetY(Control item)
         {
-            cdkc.Deck.OffsetY = (short)item.GetChoiceIndex();
+            cdkc.Deck.OffsetY = (short)item.GetSelection();
         }
 
         private void SetShiftY(Control item)
@@ -2271,7 +2271,7 @@ namespace Screens
 
         private void SetPadX(Control item)
         {
-            cdkc.Deck.PadX = (short)item.GetChoiceIndex();
+            cdkc.Deck.PadX = (short)item.GetSelection();
         }
 
         private void SetSpread(Control item)
@@ -2286,17 +2286,17 @@ namespace Screens
 
         private void SetIsVisible(Control item)
         {
-            cdkc.Layout.IsVisible = item.GetChoiceBool();
+            cdkc.Layout.IsVisible = item.GetBool();
         }
 
         private void SetIsEnabled(Control item)
         {
-            cdkc.Layout.IsEnabled = item.GetChoiceBool();
+            cdkc.Layout.IsEnabled = item.GetBool();
         }
 
         private void SetCount(Control item)
         {
-            cdkc.Layout.Count = (sbyte)item.GetChoiceIndex();
+            cdkc.Layout.Count = (sbyte)item.GetSelection();
         }
 
         private void SetColourSecondary(HsvColourPicker picker)
@@ -2321,12 +2321,12 @@ namespace Screens
 
         private void SetBorderIndex(Control item)
         {
-            cdkc.Layout.BorderIndex = (sbyte)item.GetChoiceIndex();
+            cdkc.Layout.BorderIndex = (sbyte)item.GetSelection();
         }
 
         private void SetBorderPriority(Control item)
         {
-            cdkc.Layout.BorderPriority = (sbyte)item.GetChoiceIndex();
+            cdkc.Layout.BorderPriority = (sbyte)item.GetSelection();
         }
 
         private void SetInsetX(Slider slider)
@@ -2356,7 +2356,7 @@ namespace Screens
 
         private void SetDeckMode(Control item)
         {
-            cdkc.Deck.Mode = (sbyte)item.GetChoiceIndex();
+            cdkc.Deck.Mode = (sbyte)item.GetSelection();
         }
 
         private void SetBoundsWidth(Slider slider)
@@ -2391,7 +2391,7 @@ namespace Screens
 
         private void SetFaceIndex(Control item)
         {
-            cdkc.Layout.FaceIndex = (sbyte)item.GetChoiceIndex();
+            cdkc.Layout.FaceIndex = (sbyte)item.GetSelection();
         }
 
         private void SetHeightDimX(Slider slider)
@@ -2416,7 +2416,7 @@ namespace Screens
 
         private void SetTexQuality(Control item)
         {
-            app.Resolution.CardTexQuality = (sbyte)item.GetChoiceIndex();
+            app.Resolution.CardTexQuality = (sbyte)item.GetSelection();
         }
 
         /// <summary>

@@ -85,8 +85,8 @@ namespace Screens
 			// use the mobile choices set below.
 			if(!PlatformDetector.IsPhoneOrTablet())
 			{
-				HideMenuValue.SetToken(2,"Common_NoYesList");
-				HideMenuValue.SetValue<bool>(game.GetOptions(false).Misc.HideMenuButton,SetHideMenuButton,false);
+				HideMenuValue.SetLocalizedItems(2,"Common_NoYesList");
+				HideMenuValue.SetValueWithCallback<bool>(game.GetOptions(false).Misc.HideMenuButton,SetHideMenuButton,false);
 			}
 
 			// Cache it.
@@ -99,22 +99,22 @@ namespace Screens
 			{
 				// When the system bar option is visible, the two rows are hidden and the layout is
 				// closed up around them.
-				if(HideSystemBarValue!=null && HideSystemBarValue.IsShownNow())
+				if(HideSystemBarValue!=null && HideSystemBarValue.IsShown())
 				{
-					HideSystemBarLabel.HideIfVisible();
-					HideSystemBarValue.HideIfVisible();
+					HideSystemBarLabel.Hide();
+					HideSystemBarValue.Hide();
 					// In this tablet layout the menu bar row takes the status bar row's columns,
 					// and the type and position rows copy visibility from them.
 					if(PlatformDetector.IsTabletActive() && LayoutResources.IsLandscapeNow())
 					{
-						Dimension bounds=HideMenuBarLabel.GetBoundsCopy();
-						bounds.X=HideStatusBarLabel.GetBoundsCopy().X;
-						bounds.W=HideStatusBarLabel.GetBoundsCopy().W;
-						HideMenuBarLabel.SetBoundsCopy(in bounds);
-						bounds=HideMenuValue.GetBoundsCopy();
-						bounds.X=HideStatusBarValue.GetBoundsCopy().X;
-						bounds.W=HideStatusBarValue.GetBoundsCopy().W;
-						HideMenuValue.SetBoundsCopy(in bounds);
+						Dimension bounds=HideMenuBarLabel.GetBounds();
+						bounds.X=HideStatusBarLabel.GetBounds().X;
+						bounds.W=HideStatusBarLabel.GetBounds().W;
+						HideMenuBarLabel.SetBounds(in bounds);
+						bounds=HideMenuValue.GetBounds();
+						bounds.X=HideStatusBarValue.GetBounds().X;
+						bounds.W=HideStatusBarValue.GetBounds().W;
+						HideMenuValue.SetBounds(in bounds);
 						HideTypeLabel?.ApplyScissor(HideMenuBarLabel?.GetTop());
 						HideTypeValue?.ApplyScissor(HideMenuValue?.GetTop());
 						MenuPosLabel?.ApplyScissor(HideStatusBarLabel?.GetTop());
@@ -125,43 +125,43 @@ namespace Screens
 						// Every control after the system bar value moves up by the gap between it
 						// and the next control, and the background panel shrinks by the same
 						// amount, so no empty row is left.
-						float shift=HideSystemBarValue.GetNextButton().GetBoundsCopy().Y-HideSystemBarValue.GetBoundsCopy().Y;
-						for(Control control=HideSystemBarValue.GetNextButton();control!=null;control=control.GetNextButton())
+						float shift=HideSystemBarValue.GetNextItemLink().GetBounds().Y-HideSystemBarValue.GetBounds().Y;
+						for(Control control=HideSystemBarValue.GetNextItemLink();control!=null;control=control.GetNextItemLink())
 						{
-							Dimension bounds=control.GetBoundsCopy();
+							Dimension bounds=control.GetBounds();
 							bounds.Y-=shift;
-							control.SetBoundsCopy(in bounds);
+							control.SetBounds(in bounds);
 						}
 
 						if(BackgroundPanel!=null)
 						{
-							Dimension panel=BackgroundPanel.GetBoundsCopy();
+							Dimension panel=BackgroundPanel.GetBounds();
 							panel.H-=shift;
-							BackgroundPanel.SetBoundsCopy(in panel);
+							BackgroundPanel.SetBounds(in panel);
 						}
 					}
 				}
 
 				if(HideMenuValue!=null)
 				{
-					HideMenuValue.SetCheckValue(true);
-					HideMenuValue.SetToken(3,"Display_HideMenu");
-					HideMenuValue.SetValue<sbyte>(game.GetOptions(false).Misc.HideMenuMobile,SetHideMenuMobile,false);
+					HideMenuValue.SetCycling(true);
+					HideMenuValue.SetLocalizedItems(3,"Display_HideMenu");
+					HideMenuValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.HideMenuMobile,SetHideMenuMobile,false);
 				}
 
 				if(MenuSizeValue!=null)
 				{
-					MenuSizeValue.SetCheckValue(true);
+					MenuSizeValue.SetCycling(true);
 					if(PlatformDetector.IsTabletActive())
 					{
 						if(MenuSizeLabel!=null)
 						{
-							MenuSizeLabel.HideIfVisible();
+							MenuSizeLabel.Hide();
 						}
 
 						if(MenuSizeValue!=null)
 						{
-							MenuSizeValue.HideIfVisible();
+							MenuSizeValue.Hide();
 						}
 						// Tablets have no menu size choice, so the stored size is forced to 0 each
 						// time the page is filled.
@@ -169,31 +169,31 @@ namespace Screens
 					}
 					else
 					{
-						MenuSizeValue.SetToken(2,"Display_MenuSizeList");
-						MenuSizeValue.SetValue<sbyte>(game.GetOptions(false).Misc.MenuSizeMobile,SetMenuSizeMobile,false);
+						MenuSizeValue.SetLocalizedItems(2,"Display_MenuSizeList");
+						MenuSizeValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.MenuSizeMobile,SetMenuSizeMobile,false);
 					}
 				}
 
 				if(HideStatusBarValue!=null)
 				{
-					HideStatusBarValue.SetToken(2,"Common_NoYesList");
-					HideStatusBarValue.SetValue<bool>(game.GetOptions(false).Misc.HideStatsbarMobile,SetHideStatsbarMobile,false);
+					HideStatusBarValue.SetLocalizedItems(2,"Common_NoYesList");
+					HideStatusBarValue.SetValueWithCallback<bool>(game.GetOptions(false).Misc.HideStatsbarMobile,SetHideStatsbarMobile,false);
 				}
 
 				if(HideTypeValue!=null)
 				{
-					HideTypeValue.SetCheckValue(true);
-					HideTypeValue.SetToken(2,"Display_HideTypeList");
-					HideTypeValue.SetValue<sbyte>(game.GetOptions(false).Misc.HideTypeMobile,SetHideTypeMobile,false);
+					HideTypeValue.SetCycling(true);
+					HideTypeValue.SetLocalizedItems(2,"Display_HideTypeList");
+					HideTypeValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.HideTypeMobile,SetHideTypeMobile,false);
 				}
 
 				if(MenuPosValue!=null)
 				{
-					MenuPosValue.SetCheckValue(true);
+					MenuPosValue.SetCycling(true);
 					// Top is listed before Bottom here, reversing the order of the battery
 					// position list entries, so choice 0 shows "Top".
 					MenuPosValue.SetStrings(2,new string[]{LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",1,"Top",false)?.GetKey(),LanguageManager.FetchSubTextOrDefault("Display_BatteryPosList",0,"Bottom",false)?.GetKey()});
-					MenuPosValue.SetValue<sbyte>(game.GetOptions(false).Misc.MenuPosMobile,SetMenuPosMobile,false);
+					MenuPosValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.MenuPosMobile,SetMenuPosMobile,false);
 				}
 
 				if(BrightnessControl!=null)
@@ -242,89 +242,89 @@ namespace Screens
 						}
 					}
 
-					ShowBatteryToggle.SetToken(2,"Common_NoYesList");
-					ShowBatteryToggle.SetValue<bool>(game.GetOptions(false).Misc.ShowBatteryMobile,SetShowBatteryMobile,false);
+					ShowBatteryToggle.SetLocalizedItems(2,"Common_NoYesList");
+					ShowBatteryToggle.SetValueWithCallback<bool>(game.GetOptions(false).Misc.ShowBatteryMobile,SetShowBatteryMobile,false);
 				}
 			}
 
 			if(AlignValue!=null)
 			{
-				AlignValue.SetCheckValue(true);
+				AlignValue.SetCycling(true);
 			}
 
 			if(AlignValue!=null)
 			{
-				AlignValue.SetToken(4,"Display_CardAlignList");
+				AlignValue.SetLocalizedItems(4,"Display_CardAlignList");
 			}
 
 			if(AlignValue!=null)
 			{
-				AlignValue.SetValue<sbyte>(game.GetOptions(false).Misc.CardAlign,SetCardAlign,false);
+				AlignValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.CardAlign,SetCardAlign,false);
 			}
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.SetCheckValue(true);
+				SpacingValue.SetCycling(true);
 			}
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.SetToken(4,"Display_CardAlignList");
+				SpacingValue.SetLocalizedItems(4,"Display_CardAlignList");
 			}
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.SetValue<sbyte>(game.GetOptions(false).Misc.CardSpacing,SetCardSpacing,false);
+				SpacingValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.CardSpacing,SetCardSpacing,false);
 			}
 
 			if(DeckNumValue!=null)
 			{
-				DeckNumValue.SetToken(2,"Common_OffOnList");
+				DeckNumValue.SetLocalizedItems(2,"Common_OffOnList");
 			}
 
 			if(DeckNumValue!=null)
 			{
-				DeckNumValue.SetValue<bool>(game.GetOptions(false).Misc.ShowDeckNumCards,SetShowDeckNumCards,false);
+				DeckNumValue.SetValueWithCallback<bool>(game.GetOptions(false).Misc.ShowDeckNumCards,SetShowDeckNumCards,false);
 			}
 
 			if(ShowTimeValue!=null)
 			{
-				ShowTimeValue.SetToken(2,"Common_NoYesList");
+				ShowTimeValue.SetLocalizedItems(2,"Common_NoYesList");
 			}
 
 			if(ShowTimeValue!=null)
 			{
-				ShowTimeValue.SetValue<bool>(game.GetOptions(false).Misc.ShowTime,SetShowTime,false);
+				ShowTimeValue.SetValueWithCallback<bool>(game.GetOptions(false).Misc.ShowTime,SetShowTime,false);
 			}
 
 			if(TimeFormatValue!=null)
 			{
-				TimeFormatValue.SetToken(2,"Display_TimeFormatList");
+				TimeFormatValue.SetLocalizedItems(2,"Display_TimeFormatList");
 			}
 
 			if(TimeFormatValue!=null)
 			{
-				TimeFormatValue.SetValue<sbyte>(game.GetOptions(false).Misc.ShowTimeFormat,SetShowTimeFormat,false);
+				TimeFormatValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.ShowTimeFormat,SetShowTimeFormat,false);
 			}
 
 			if(ShowScoresValue!=null)
 			{
-				ShowScoresValue.SetToken(2,"Common_NoYesList");
+				ShowScoresValue.SetLocalizedItems(2,"Common_NoYesList");
 			}
 
 			if(ShowScoresValue!=null)
 			{
-				ShowScoresValue.SetValue<bool>(game.GetOptions(false).Misc.ShowScore,SetShowScore,false);
+				ShowScoresValue.SetValueWithCallback<bool>(game.GetOptions(false).Misc.ShowScore,SetShowScore,false);
 			}
 
 			if(ShowClockValue!=null)
 			{
-				ShowClockValue.SetToken(2,"Common_NoYesList");
+				ShowClockValue.SetLocalizedItems(2,"Common_NoYesList");
 			}
 
 			if(ShowClockValue!=null)
 			{
-				ShowClockValue.SetValue<bool>(game.GetOptions(false).Misc.ShowClock,SetShowClock,false);
+				ShowClockValue.SetValueWithCallback<bool>(game.GetOptions(false).Misc.ShowClock,SetShowClock,false);
 			}
 
 			if(!PlatformDetector.IsPhoneOrTablet())
@@ -335,10 +335,10 @@ namespace Screens
 					ScoresTimeBlendControl.SetValueWithCallback<float>(game.GetOptions(false).Misc.ScoreTimeBlend,SetScoreTimeBlend,false);
 				}
 				ShowBatteryValue.SetListToken(6,"Display_ShowBatteryList");
-				ShowBatteryValue.SetValue<sbyte>(game.GetOptions(false).Misc.BatteryShowType,SetBatteryShowType,false);
+				ShowBatteryValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.BatteryShowType,SetBatteryShowType,false);
 
-				BatteryPosValue.SetToken(4,"Display_BatteryPosList");
-				BatteryPosValue.SetValue<sbyte>(game.GetOptions(false).Misc.BatteryPos,SetBatteryPos,false);
+				BatteryPosValue.SetLocalizedItems(4,"Display_BatteryPosList");
+				BatteryPosValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.BatteryPos,SetBatteryPos,false);
 
 				// The flash threshold runs from 1 to 95 percent and its label is updated right
 				// after the value is set.
@@ -395,37 +395,37 @@ namespace Screens
 
 			// The row list below has no place for these controls, so a visible one is logged
 			// instead of being laid out.
-			if(ScoresTimeBlendControl?.IsShownNow() ?? false)
+			if(ScoresTimeBlendControl?.IsShown() ?? false)
 			{
 				Log2.Error("This function needs to be updated for ScoresTimeBlendHScrollbar.");
 			}
 
-			if(ShowBatteryValue?.IsShownNow() ?? false)
+			if(ShowBatteryValue?.IsShown() ?? false)
 			{
 				Log2.Error("This function needs to be updated for ShowBatteryList.");
 			}
 
-			if(BatteryPosValue?.IsShownNow() ?? false)
+			if(BatteryPosValue?.IsShown() ?? false)
 			{
 				Log2.Error("This function needs to be updated for BatteryPosChoice.");
 			}
 
-			if(FlashBatteryControl?.IsShownNow() ?? false)
+			if(FlashBatteryControl?.IsShown() ?? false)
 			{
 				Log2.Error("This function needs to be updated for FlashBatteryHScrollbar.");
 			}
 
-			if(BatteryTransControl?.IsShownNow() ?? false)
+			if(BatteryTransControl?.IsShown() ?? false)
 			{
 				Log2.Error("This function needs to be updated for BatteryTransHScrollbar.");
 			}
 
-			if(CardsBrightnessControl?.IsShownNow() ?? false)
+			if(CardsBrightnessControl?.IsShown() ?? false)
 			{
 				Log2.Error("This function needs to be updated for CardsBrightnessHScrollbar.");
 			}
 
-			if(BgBrightnessControl?.IsShownNow() ?? false)
+			if(BgBrightnessControl?.IsShown() ?? false)
 			{
 				Log2.Error("This function needs to be updated for BgBrightnessHScrollbar.");
 			}
@@ -434,7 +434,7 @@ namespace Screens
 			rows.Add(new Window.ButtonRow(BrightnessLabel,BrightnessControl,BrightnessInfoButton));
 			// An empty row leaves a gap between groups of settings.
 			rows.Add(new Window.ButtonRow());
-			if(HideSystemBarValue?.IsShownNow() ?? false)
+			if(HideSystemBarValue?.IsShown() ?? false)
 			{
 				rows.Add(new Window.ButtonRow(HideSystemBarLabel,HideSystemBarValue));
 			}
@@ -522,7 +522,7 @@ namespace Screens
 			game.GetCardLoader().StockSpace.SetTintRgba(cards,cards,cards,1f);
 			if(game.GetSoundManager().effectRenderer!=null)
 			{
-				game.GetSoundManager().effectRenderer.A(grey,grey,grey,1f);
+				game.GetSoundManager().effectRenderer.SetTintRgba(grey,grey,grey,1f);
 			}
 			game.GetCards().AtlasTexture.SetTintRgba(cards,cards,cards,1f);
 			game.GetCards().Highlight.SetTintRgba(grey,grey,grey,1f);
@@ -549,7 +549,7 @@ namespace Screens
 			else if(op==HideSystemBarValue)
 			{
 				// The new toggle state is stored, and a restart notice is shown.
-				GetController(HideSystemBarValue.GetChoiceBool());
+				GetController(HideSystemBarValue.GetBool());
 			}
 
 			// Hide status bar changed
@@ -622,7 +622,7 @@ namespace Screens
 			}
 
 			// Menu button
-			else if(op.GetParent()!=null && op==op.GetParent().GetHideButton())
+			else if(op.GetWindow()!=null && op==op.GetWindow().GetHideButton())
 			{
 				OnOpenMenu();
 			}
@@ -856,7 +856,7 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetHideMenuButton(Control op)
 		{
-			game.GetOptions(false).Misc.HideMenuButton=op.GetChoiceBool();
+			game.GetOptions(false).Misc.HideMenuButton=op.GetBool();
 		}
 
 		/** <summary>Play settings change</summary> */
@@ -874,7 +874,7 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetHideStatsbarMobile(Control op)
 		{
-			game.GetOptions(false).Misc.HideStatsbarMobile=op.GetChoiceBool();
+			game.GetOptions(false).Misc.HideStatsbarMobile=op.GetBool();
 		}
 
 		/** <summary>Play settings change</summary> */
@@ -910,7 +910,7 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetShowBatteryMobile(Control op)
 		{
-			game.GetOptions(false).Misc.ShowBatteryMobile=op.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowBatteryMobile=op.GetBool();
 		}
 
 		/** <summary>Play settings change</summary> */
@@ -928,13 +928,13 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetShowDeckNumCards(Control op)
 		{
-			game.GetOptions(false).Misc.ShowDeckNumCards=op.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowDeckNumCards=op.GetBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowTime(Control op)
 		{
-			game.GetOptions(false).Misc.ShowTime=op.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowTime=op.GetBool();
 		}
 
 		/** <summary>Play settings change</summary> */
@@ -946,13 +946,13 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetShowScore(Control op)
 		{
-			game.GetOptions(false).Misc.ShowScore=op.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowScore=op.GetBool();
 		}
 
 		/** <summary>Play settings change</summary> */
 		private void SetShowClock(Control op)
 		{
-			game.GetOptions(false).Misc.ShowClock=op.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowClock=op.GetBool();
 		}
 
 		/** <summary>Play settings change</summary> */

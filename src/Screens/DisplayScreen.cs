@@ -98,7 +98,7 @@ namespace Screens
 			wasFullScreen = ActiveProfile.Display.FullScreen;
 			ModeButton.SetCallback(2, GetWindowModeText);
 			ModeButton.SelectBool(ActiveProfile.Display.FullScreen, 0);
-			ResButton.SetListNameFactory(ActiveProfile.GetDisplayModes().Count(), GetModeLabel);
+			ResButton.SetItemCount(ActiveProfile.GetDisplayModes().Count(), GetModeLabel);
 			if (ActiveProfile.Display.FullScreen)
 			{
 				modeIndex = this.FindDisplayMode(splashScreen.Settings.Resolution.FSW, splashScreen.Settings.Resolution.FSH, splashScreen.Settings.Resolution.FSFormat, true);
@@ -138,7 +138,7 @@ namespace Screens
 		public void RefreshControls()
 		{
 			dirty = false;
-			bool modeSelected = ModeButton.GetChoiceBool();
+			bool modeSelected = ModeButton.GetBool();
 			if (modeSelected != this.wasFullScreen)
 			{
 				this.dirty = true;
@@ -150,8 +150,8 @@ namespace Screens
 			}
 			FreqButton.SetTextNoLookup("");
 			FreqButton.Disable();
-			FreqButton.HideIfVisible();
-			FreqLabel.HideIfVisible();
+			FreqButton.Hide();
+			FreqLabel.Hide();
 			if (antialiasIndex < 0)
 			{
 				antialiasIndex = 0;
@@ -160,7 +160,7 @@ namespace Screens
 			{
 				antialiasIndex = antialiasLevels.Length - 1;
 			}
-			AaButton.SetListNameFactory(antialiasLevels.Length, GetAntialiasLabel);
+			AaButton.SetItemCount(antialiasLevels.Length, GetAntialiasLabel);
 			AaButton.SelectItem(antialiasIndex, false);
 			AaButton.Enable();
 			if (antialiasIndex != initialAntialias)
@@ -227,7 +227,7 @@ namespace Screens
 			{
 				ApplyDisplayMode();
 			}
-			else if (control?.GetParent() != null && control.GetParent().IsHideButton(control))
+			else if (control?.GetWindow() != null && control.GetWindow().IsHideButton(control))
 			{
 				ClearDirty();
 			}
@@ -269,7 +269,7 @@ namespace Screens
 				return;
 			}
 			this.splashScreen.Settings.CaptureWindowState();
-			if (ModeButton.GetChoiceBool())
+			if (ModeButton.GetBool())
 			{
 				if (ActiveProfile.Display.FullScreen)
 				{

@@ -157,7 +157,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       if(global::App.PlatformDetector.IsPhoneActive() &&
          CurrentDisplay.IsLandscapeNow())
         {
-        var buttonBorderMod = appNameInfo.GetParent();
+        var buttonBorderMod = appNameInfo.GetWindow();
 
         if (buttonBorderMod != null)
           {
@@ -227,7 +227,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         }
       }
     else if (DescriptionBox != null &&
-             ((global::Core.Control)DescriptionBox).IsShownNow())
+             ((global::Core.Control)DescriptionBox).IsShown())
       {
       var text = adData.Description;
 
@@ -283,24 +283,24 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     mPic1?.Show();
     mPic2Bg?.Show();
     mPic2?.Show();
-    mPicCen?.HideIfVisible();
-    mPicCenBg?.HideIfVisible();
+    mPicCen?.Hide();
+    mPicCenBg?.Hide();
 
-    mPic1?.ClearPicture();
-    mPic2?.ClearPicture();
-    mPicCen?.ClearPicture();
+    mPic1?.ClearImage();
+    mPic2?.ClearImage();
+    mPicCen?.ClearImage();
 
     // Only a picture that already has a texture is assigned; otherwise the control stays empty,
     // because ClearPictures cleared it.
     global::Core.ManagedTexture primaryPicture = mVal.GetPrimaryPicture();
     if (primaryPicture != null && primaryPicture.HasTexture() && mPic1 != null)
       {
-      mPic1.SetTexture(primaryPicture);
+      mPic1.SetImage(primaryPicture);
       }
     global::Core.ManagedTexture secondaryPicture = mVal.GetSecondaryPicture();
     if (secondaryPicture != null && secondaryPicture.HasTexture() && mPic2 != null)
       {
-      mPic2.SetTexture(secondaryPicture);
+      mPic2.SetImage(secondaryPicture);
       }
 
     // ---------------------------------------------
@@ -419,7 +419,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         // overwrite it.
         if(mEntranceSetColor == false)
           {
-          mAnimateEntrance.CopyFrom(in Download.Bounds);
+          mAnimateEntrance.CopyFrom(in Download.Tint);
           mEntranceSetColor = true;
           }
 
@@ -494,19 +494,19 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         }
       if(mPic1Bg != null)
         {
-        mPic1Bg.HideIfVisible();
+        mPic1Bg.Hide();
         }
       if(mPic1 != null)
         {
-        mPic1.HideIfVisible();
+        mPic1.Hide();
         }
       if(mPic2Bg != null)
         {
-        mPic2Bg.HideIfVisible();
+        mPic2Bg.Hide();
         }
       if(mPic2 != null)
         {
-        mPic2.HideIfVisible();
+        mPic2.Hide();
         }
       if(mPicCen != null)
         {
@@ -519,7 +519,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
       if(primaryPicture != null && primaryPicture.HasTexture() && mPicCen != null)
         {
-        mPicCen.SetTexture(primaryPicture);
+        mPicCen.SetImage(primaryPicture);
         }
       }
 
@@ -533,7 +533,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                           false);
       if(note != null)
         {
-        note.HideIfVisible();
+        note.Hide();
         }
       }
 
@@ -600,10 +600,10 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     for(int ii = 0; ii < 6; ii++)
     {
       if(mTransitionLayoutAreas[(int)layout * 6 + ii].W == 0 &&
-         buttons[ii] != null && buttons[ii].IsShownNow())
+         buttons[ii] != null && buttons[ii].IsShown())
       {
         mTransitionLayoutAreas[(int)layout * 6 + ii] =
-                                                       buttons[ii].GetBoundsCopy();
+                                                       buttons[ii].GetBounds();
       }
     }
 
@@ -626,9 +626,9 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
 
     for (int i = 0; i < 6; i++)
       {
-      if (buttons[i] != null && buttons[i].IsShownNow())
+      if (buttons[i] != null && buttons[i].IsShown())
         {
-        Dimension dim = buttons[i].GetBoundsCopy();
+        Dimension dim = buttons[i].GetBounds();
 
         // Example: a button at X 100 with width 200 has its centre at 200; after scaling the width
         // to 300, X becomes 50, so the centre stays at 200.
@@ -644,7 +644,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         dim.X = currentCenterX - dim.W / 2;
         dim.Y = currentCenterY - dim.H / 2;
 
-        buttons[i].SetBoundsCopy(in dim);
+        buttons[i].SetBounds(in dim);
         }
       }
 
@@ -653,17 +653,17 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
     if(currentGame.UsesRetina)
       {
       // For games flagged UsesRetina, the background frame behind each visible picture is hidden.
-      if(mPic1Bg != null && mPic1 != null && mPic1.IsShownNow())
+      if(mPic1Bg != null && mPic1 != null && mPic1.IsShown())
         {
-        mPic1Bg.HideIfVisible();
+        mPic1Bg.Hide();
         }
-      if(mPic2Bg != null && mPic2 != null && mPic2.IsShownNow())
+      if(mPic2Bg != null && mPic2 != null && mPic2.IsShown())
         {
-        mPic2Bg.HideIfVisible();
+        mPic2Bg.Hide();
         }
-      if(mPicCenBg != null && mPicCen != null && mPicCen.IsShownNow())
+      if(mPicCenBg != null && mPicCen != null && mPicCen.IsShown())
         {
-        mPicCenBg.HideIfVisible();
+        mPicCenBg.Hide();
         }
       }
 
@@ -672,18 +672,18 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       {
       if(mPrev != null)
         {
-        mPrev.HideIfVisible();
+        mPrev.Hide();
         }
       if(mNext != null)
         {
-        mNext.HideIfVisible();
+        mNext.Hide();
         }
 
       if(global::App.PlatformDetector.IsDesktopOrUnset())
         {
-        if(Download?.IsShownNow() == true)
+        if(Download?.IsShown() == true)
             {
-            if(Tell_a_Friend?.IsShownNow() == true)
+            if(Tell_a_Friend?.IsShown() == true)
               {
               MainWindow.ArrangeButtons(
                                      new global::Core.Control[]
@@ -737,11 +737,11 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       // k() to check whether it is already enabled.
       if(CurrentDisplay.GameTime - mStartTime >= ExitLightDelay)
         {
-        if(!mExitButton.IsShownNow())
+        if(!mExitButton.IsShown())
           {
           if (global::App.LanguageManager.HasToken("Common_ButtonExit"))
             {
-            mExitButton.LookupText("Common_ButtonExit");
+            mExitButton.SetTextKey("Common_ButtonExit");
             }
           else
             {
@@ -800,7 +800,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       if(mGetAppLabelMovement.IsEnabled())
         {
         mGetAppLabelMovement.Update();
-        float w = mGetAppLabelMovement.GetValueX();
+        float w = mGetAppLabelMovement.GetOffsetX();
 
         // A swipe only counts once it passes ±0.05. Negative values page back and positive values
         // page forward. The swiper is stopped first, because ApplyData sets it up again.
@@ -820,7 +820,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         }
       }
 
-    if(Download != null && Download.IsShownNow() && GetAppButtonSpinner)
+    if(Download != null && Download.IsShown() && GetAppButtonSpinner)
       {
         // Alpha pulses between 0.4 and 1.0: a sine value in -1..1 is multiplied by 0.3 and 0.7 is
         // added.
@@ -898,9 +898,9 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
 
     // The hide button of the window that holds Prev also closes the screen.
-    if (mPrev != null && mPrev.GetParent() != null && input != null)
+    if (mPrev != null && mPrev.GetWindow() != null && input != null)
       {
-      if (object.ReferenceEquals(input , mPrev.GetParent().GetHideButton()))
+      if (object.ReferenceEquals(input , mPrev.GetWindow().GetHideButton()))
         {
         Close();
         return true;
@@ -949,7 +949,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       }
 
     // The swipe hint is only drawn during this one screen-view event, and only on touch devices.
-    if(status != global::Core.ScreenView.Dimmed)
+    if(status != global::Core.ScreenView.Foreground)
       {
       return;
       }
@@ -1121,7 +1121,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                                     /*err:*/ true);
     if (controlWithImage != null)
       {
-      controlWithImage.SetTexture( (global::Core.ManagedTexture) null);
+      controlWithImage.SetImage( (global::Core.ManagedTexture) null);
       }
 
     // On phones and tablets only Pic1 is cleared here.
@@ -1133,7 +1133,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                                   /*err:*/ true);
       if (controlWithImage != null)
         {
-        controlWithImage.SetTexture( (global::Core.ManagedTexture) null);
+        controlWithImage.SetImage( (global::Core.ManagedTexture) null);
         }
       }
 
@@ -1163,7 +1163,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
       return; // error with control
       }
 
-    global::App.TextRenderer mt2d = buttonWithText.BF();
+    global::App.TextRenderer mt2d = buttonWithText.GetFrame();
     if (mt2d == null)
       {
       return; // error with drawing context

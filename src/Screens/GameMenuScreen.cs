@@ -58,7 +58,7 @@ namespace Screens
                 this.main.GetScreens(false).GetDlcFriendsPanel().Bind(this.Screen);
             }
 
-            this.activeBoard = this.MainButton.GetParent().Container;
+            this.activeBoard = this.MainButton.GetWindow().Container;
             this.activeBoard.SelectFirstWindow();
 
             this.RefreshToggles();
@@ -71,8 +71,8 @@ namespace Screens
             if (global::App.PlatformDetector.IsDesktopOrUnset() && (this.UndoButton != null) && (this.BackFrame != null) && growCores == Microsoft.Xna.Framework.Vector2.Zero)
             {
                 growCores = this.UndoButton.GetScaleVector();
-                origPosMenuButtons = this.UndoButton.GetBoundsCopy();
-                origPosSpacer = this.BackFrame.GetBoundsCopy();
+                origPosMenuButtons = this.UndoButton.GetBounds();
+                origPosSpacer = this.BackFrame.GetBounds();
             }
 
             //  Rt Side
@@ -103,7 +103,7 @@ namespace Screens
                     var deltaXb = (origPosMenuButtons.Left - origPosSpacer.Left);
                     var deltaXe = (origPosSpacer.Right - origPosMenuButtons.Right);
 
-                    this.BackFrame.SetBoundsCopy(new Engine.Dimension(deltaW, this.BackFrame.GetTop(), newWi, this.BackFrame.GetHeight()));
+                    this.BackFrame.SetBounds(new Engine.Dimension(deltaW, this.BackFrame.GetTop(), newWi, this.BackFrame.GetHeight()));
 
                     // Buttons keep the original left and right insets inside the frame. With
                     // insets of 10 and 12, buttons get 300 - 22 = 278 width and start at 710.
@@ -111,10 +111,10 @@ namespace Screens
                     deltaW = (deltaW + deltaXb);
                     // Every sibling after BackFrame is treated as a bar button and rescaled from
                     // the captured scale times the theme scale.
-                    for (var q = this.BackFrame.GetNextButton(); q != null; q = q.GetNextButton())
+                    for (var q = this.BackFrame.GetNextItemLink(); q != null; q = q.GetNextItemLink())
                     {
                         q.SetScale((this.growCores.X * this.Theme.ViewportManager.pointScaleX), (this.growCores.Y * this.Theme.ViewportManager.pointScaleY));
-                        q.SetBoundsCopy(new Engine.Dimension(deltaW, q.GetTop(), newWi, q.GetHeight()));
+                        q.SetBounds(new Engine.Dimension(deltaW, q.GetTop(), newWi, q.GetHeight()));
                     }
                 }
             }
@@ -126,12 +126,12 @@ namespace Screens
                 // The frame shrinks so its bottom keeps the same gap below MainButton that it had
                 // below QuitButton, and then QuitButton is hidden. This runs only while QuitButton
                 // is visible, so repeated calls don't shrink it again.
-                if ((this.BackFrame != null) && this.ExitButton.IsShownNow())
+                if ((this.BackFrame != null) && this.ExitButton.IsShown())
                 {
-                    var cvt = this.BackFrame.GetBoundsCopy();
+                    var cvt = this.BackFrame.GetBounds();
                     var ccvt = (cvt.Bottom - this.ExitButton.GetBottom());
-                    this.BackFrame.StretchToBottom((this.MainButton.GetBottom() + ccvt));
-                    this.ExitButton.HideIfVisible();
+                    this.BackFrame.SetHeightValue2((this.MainButton.GetBottom() + ccvt));
+                    this.ExitButton.Hide();
                 }
             }
         }
@@ -230,13 +230,13 @@ namespace Screens
             bounds.Y = this.main.GetPauseMenu().GetMenuTopY();
             bounds.H = this.main.GetPauseMenu().GetMenuBarHeight();
             board.SetBounds(bounds);
-            for (Core.Control item = board.GetFirstGroup().FirstButton(); item != null; item = item.GetNextButton())
+            for (Core.Control item = board.GetFirstGroup().FirstButton(); item != null; item = item.GetNextItemLink())
             {
-                bounds = item.GetBoundsCopy();
+                bounds = item.GetBounds();
                 bounds.Y = 0f;
                 bounds.H = this.main.GetPauseMenu().GetMenuBarHeight();
-                item.SetColourName("Black");
-                item.SetBoundsCopy(bounds);
+                item.SetPrimaryTexture("Black");
+                item.SetBounds(bounds);
             }
             this.activeBoard.SelectFirstWindow();
         }
@@ -532,7 +532,7 @@ namespace Screens
                 }
                 if ((thing != null))
                 {
-                    this.mtOldSpacer = thing.GetHighlightBounds();
+                    this.mtOldSpacer = thing.GetScreenBounds();
                     if ((global::App.PlatformDetector.IsTabletActive()))
                     {
                         this.mtOldSpacer.Y += 2;
@@ -615,7 +615,7 @@ namespace Screens
         private void DrawButtonHighlight(Core.Control wig)
         {
             this.Theme.SceneRenderer.SetBlendMode(global::App.SpriteRenderer.BlendMode.OneInverseBlend);
-            ref var refc = ref wig.GetHighlightBoundsRef();
+            ref var refc = ref wig.GetScreenBoundsRef();
             this.main.GameHost.SetDimension(refc);
             this.Theme.SceneRenderer.BeginSpriteBatch(false);
             this.main.GameHost.Render();

@@ -113,7 +113,7 @@ namespace Screens
 
 			// Each control is set to the current opacity, which is 0 here, so the panel starts out
 			// invisible.
-			for( Core.Control control=Bg; control!=null; control=control.GetNextButton() )
+			for( Core.Control control=Bg; control!=null; control=control.GetNextItemLink() )
 				control.SetTintAlpha2( panelOpacity );
 
 			if( game.GetUserOptions(false).GetCurrentGameOptions().GameScore > 0 )
@@ -315,7 +315,7 @@ namespace Screens
 
 			if( bf )
 				{
-				for( Core.Control control=Bg; control!=null; control=control.GetNextButton() )
+				for( Core.Control control=Bg; control!=null; control=control.GetNextItemLink() )
 					control.SetTintAlpha2( panelOpacity );
 				}
 			}

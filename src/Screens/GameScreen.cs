@@ -111,10 +111,10 @@ namespace Screens
         /// </summary>
         public override void ApplyData(object data = null)
         {
-            if (tempBackground != null) tempBackground.HideIfVisible();
-            if (PlatformDetector.IsPhoneOrTablet() && mainBackground != null) mainBackground.HideIfVisible();
+            if (tempBackground != null) tempBackground.Hide();
+            if (PlatformDetector.IsPhoneOrTablet() && mainBackground != null) mainBackground.Hide();
             // baseWidth must be read before ApplyLayoutSizes, which scales both bars from it.
-            baseWidth = skillButton.v();
+            baseWidth = skillButton.GetWidth();
             ApplyLayoutSizes();
             ResetViewport();
             generator.ConfigureLighting();
@@ -132,8 +132,8 @@ namespace Screens
             if (PlatformDetector.IsPhoneOrTablet()
                 && rulesButton != null && statsButton != null)
             {
-                rulesButtonArea = rulesButton.GetBoundsCopy();
-                statsButtonArea = statsButton.GetBoundsCopy();
+                rulesButtonArea = rulesButton.GetBounds();
+                statsButtonArea = statsButton.GetBounds();
                 if (session.GetInteraction().CanPrompt(true) == true)
                 {
                     UpdateHelpPanels(0);
@@ -253,10 +253,10 @@ namespace Screens
             Control current = background;
             //
             while ((current != null)
-                    && (current != autoplayInfoButton.GetNextButton()))
+                    && (current != autoplayInfoButton.GetNextItemLink()))
             {
                 current.SetTop(current.GetTop() - shiftUp);
-                current = current.GetNextButton();
+                current = current.GetNextItemLink();
             }
             //
             // Shift under panels.
@@ -266,16 +266,16 @@ namespace Screens
             current = bottomBackground;
             //
             while ((current != null)
-                    && (current != autoplayInfoButton.GetNextButton()))
+                    && (current != autoplayInfoButton.GetNextItemLink()))
             {
                 current.SetTop(current.GetTop() + shiftDown);
-                current = current.GetNextButton();
+                current = current.GetNextItemLink();
             }
             //
             // Adjust the size of the grand parent.
             renderBackground.SetHeightValue2(bottomBackground.GetTop() - height);
-            renderBackground.d(bottomBackground.y());
-            renderBackground.e(bottomBackground.z());
+            renderBackground.SetLeft(bottomBackground.GetLeft());
+            renderBackground.SetWidth(bottomBackground.GetWidth());
         }
 
         /// <summary>
@@ -342,25 +342,25 @@ namespace Screens
             //
             // Deck buttons.
             GenClass.FullGameInfo info = generator.games[generator.variant];
-            deck1Button.SetShown(info.FanCount >= 1);
-            deck2Button.SetShown(info.FanCount >= 2);
-            deck3Button.SetShown(info.FanCount >= 3);
+            deck1Button.SetVisible(info.FanCount >= 1);
+            deck2Button.SetVisible(info.FanCount >= 2);
+            deck3Button.SetVisible(info.FanCount >= 3);
             //
             // Opacity.
-            Dimension dm = difficultyButton.GetBoundsCopy();
+            Dimension dm = difficultyButton.GetBounds();
             // The bar width is the percentage of baseWidth left after the foundations: 101 minus
             // FoundationCount. For example, 8 foundations and baseWidth 200 give 186. Widths of 1
             // or less are set to 1 so the bar stays visible.
             dm.W = (baseWidth * (101f - info.FoundationCount) / 100f);
             if (dm.W <= 1f)
                 dm.W = 1f;
-            difficultyButton.SetBoundsCopy(in dm);
-            dm = skillButton.GetBoundsCopy();
+            difficultyButton.SetBounds(in dm);
+            dm = skillButton.GetBounds();
             // For example, 5 reserves with baseWidth 200 give a width of 10.
             dm.W = (baseWidth * info.ReserveCount / 100f);
             if (dm.W <= 1f)
                 dm.W = 1f;
-            skillButton.SetBoundsCopy(in dm);
+            skillButton.SetBounds(in dm);
         }
 
         /// <summary>
@@ -676,7 +676,7 @@ namespace Screens
             if (total > 0)
             {
                 autoplayButton.Enable();
-                autoplayButton.SetListNameFactory(total, new MessageWindowManager.AutoplayCallback(GetAutoplayLabel));
+                autoplayButton.SetItemCount(total, new MessageWindowManager.AutoplayCallback(GetAutoplayLabel));
                 UserOptionsManager.GameOptions options = session.GetUserOptions(false).GetCurrentGameOptions().GameOptions;
                 int position = 0;
                 // A button position is the count of offered levels below the chosen level. For
@@ -1163,13 +1163,13 @@ namespace Screens
             // In game
             if (k.HasValue == false)
             {
-                rulesButton.LookupText("InGame_Rules");
+                rulesButton.SetTextKey("InGame_Rules");
             }
             //
             // Help mode/tutorial.
             else //
             {
-                rulesButton.LookupText("Help_Tutorial");
+                rulesButton.SetTextKey("Help_Tutorial");
             }
             //
             if (PlatformDetector.IsPhoneActive() && device.IsPortraitNow()
@@ -1179,18 +1179,18 @@ namespace Screens
                 if (k.HasValue == false)
                 {
                     Dimension area = rulesButtonArea.Value;
-                    rulesButton.SetBoundsCopy(in area);
+                    rulesButton.SetBounds(in area);
                     area = statsButtonArea.Value;
-                    statsButton.SetBoundsCopy(in area);
+                    statsButton.SetBounds(in area);
                 }
                 else //
                 {
                     // In help mode, stats narrows by 20 and rules grows 20 to the left, so their
                     // combined span is unchanged. With no value given, the saved areas are
                     // restored.
-                    statsButton.c(statsButtonArea.Value.W - 20f);
-                    rulesButton.b(rulesButtonArea.Value.X - 20f);
-                    rulesButton.c(rulesButtonArea.Value.W + 20f);
+                    statsButton.SetWidth(statsButtonArea.Value.W - 20f);
+                    rulesButton.SetLeft(rulesButtonArea.Value.X - 20f);
+                    rulesButton.SetWidth(rulesButtonArea.Value.W + 20f);
                 }
             }
         }
@@ -1200,7 +1200,7 @@ namespace Screens
         /// </summary>
         public override void HandleEvent(ScreenView view)
         {
-            if (view != ScreenView.Covered)
+            if (view != ScreenView.Middle)
             {
                 return;
             }
@@ -1217,7 +1217,7 @@ namespace Screens
             device.SceneRenderer.ResetViewportToDefault();
             if (autoplayButton != null
                 && Screen.IsOpen() == true && Screen.IsPopupOn() == false
-                && autoplayButton.CanActivate2() == true)
+                && autoplayButton.IsDragging() == true)
             {
                 // The scissor or renderer state is saved and restored around drawing the button on
                 // top of the board, but only when the button is open and no popup is showing.
@@ -1358,7 +1358,7 @@ namespace Screens
             }
             //
             // Preparations
-            int firstCard = session.GetScreens(false).Start().GamesButton.bL();
+            int firstCard = session.GetScreens(false).Start().GamesButton.GetSelectedIndex();
             int scrollShift = (int)session.GetScreens(false).Start().GamesButton.GetScroll();
             session.GetScreens(false).Start().ApplyGameState(generator.variant, false, 1u);
 
@@ -1379,8 +1379,8 @@ namespace Screens
                 session.GetGestures().Finish();
             }
             session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Reset);
-            session.GetScreens(false).Start().GamesButton.A(firstCard, 1, 0);
-            session.GetScreens(false).Start().GamesButton.m(scrollShift);
+            session.GetScreens(false).Start().GamesButton.Select(firstCard, 1, 0);
+            session.GetScreens(false).Start().GamesButton.SetScroll(scrollShift);
             //
             // Store the snapshot.
             GenClass.GenFilePath snapshot = generator.GetFilePath(GenClass.DealPhase.Motion, true);

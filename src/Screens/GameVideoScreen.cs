@@ -63,19 +63,19 @@ namespace Screens
 
 		override public void ApplyData(object param1)
 		{
-			GetButton.LookupText("Common_GetIt");
-			DoneButton.LookupText("Common_DoLater");
+			GetButton.SetTextKey("Common_GetIt");
+			DoneButton.SetTextKey("Common_DoLater");
 
 			if ( m_ErrorMode )
 			{
 				if ( PrevGameButton != null )
 				{
-					PrevGameButton.HideIfVisible();
+					PrevGameButton.Hide();
 				}
 
 				if ( NextGameButton != null )
 				{
-					NextGameButton.HideIfVisible();
+					NextGameButton.Hide();
 				}
 			}
 
@@ -206,12 +206,12 @@ namespace Screens
 		{
 			if ( Background == null ) return;
 			m_Session.GetTutorial().SetDisplayTarget( null, Background, 0.0f, 0.0f );
-			Background.HideIfVisible();
+			Background.Hide();
 
 			if ( CurrentGameLabel != null )
 			{
 				CurrentGameLabel.BeginUpdate();
-		    	CurrentGameLabel.SetCaption( m_Session.GetGameRules().GetGameTitleByCodeName(m_PlayingFile) );
+		    	CurrentGameLabel.SetTextNoLookup( m_Session.GetGameRules().GetGameTitleByCodeName(m_PlayingFile) );
 		    	CurrentGameLabel.UpdateLayout();
 			}
 
@@ -261,11 +261,11 @@ namespace Screens
 
 			if ( m_ErrorMode == false || m_MessageStatus == 0 )
 			{
-				TitleLabel.LookupText( "Upgrade_GetGame" );
+				TitleLabel.SetTextKey( "Upgrade_GetGame" );
 			}
 			else
 			{
-				TitleLabel.LookupText( "Upgrade_ManySolitaires" );
+				TitleLabel.SetTextKey( "Upgrade_ManySolitaires" );
 			}
 		}
 

@@ -52,7 +52,7 @@ namespace Screens
 			}
 			if (PlatformDetector.IsWebHosted())
 			{
-				OtherGamesButton?.HideIfVisible();
+				OtherGamesButton?.Hide();
 				if (!PlatformDetector.IsDesktopOrUnset())
 				{
 					Log2.Error("Buttons not updated for hiding other games button.");
@@ -60,7 +60,7 @@ namespace Screens
 			}
 			if (!_game.CanPlay())
 			{
-				ShareButton?.HideIfVisible();
+				ShareButton?.Hide();
 			}
 			// Walks the chain of buttons from PlayButton up to ExitButton, collecting only those
 			// for which l() holds, so hidden buttons leave no gaps.
@@ -68,7 +68,7 @@ namespace Screens
 			List<Control> list = new List<Control>();
 			while (button != null)
 			{
-				if (button.IsShownNow())
+				if (button.IsShown())
 				{
 					list.Add(button);
 				}
@@ -80,15 +80,15 @@ namespace Screens
 				}
 				else
 				{
-					button = button.GetNextButton();
+					button = button.GetNextItemLink();
 				}
 			}
-			if (list.Count > 0 && OptionsButton != null && OptionsButton.GetParent() != null)
+			if (list.Count > 0 && OptionsButton != null && OptionsButton.GetWindow() != null)
 			{
-				OptionsButton.GetParent().SpaceButtons(list, true, false);
+				OptionsButton.GetWindow().SpaceButtons(list, true, false);
 			}
 			DisplayManager.SceneRenderer.ResetViewportToDefault();
-			StatsBackground.HideIfVisible();
+			StatsBackground.Hide();
 			Update();
 			// Colours the play button red when ObjectCopier.A(true) fails.
 			if (!ObjectCopier.UseByteArrays(true))
@@ -215,7 +215,7 @@ namespace Screens
 			// Field, so typing into a field does not leave the menu.
 			if (PlatformDetector.IsDesktopOrUnset() && DisplayManager.IsKeyDown2(VirtualKey.KeyO))
 			{
-				Control control = LogoPicture.GetParent().GetHoveredButton(false);
+				Control control = LogoPicture.GetWindow().GetHoveredButton(false);
 				if (control == null || (control.Kind != Control.ControlKind.List && control.Kind != Control.ControlKind.Field))
 				{
 					OpenHelp();
@@ -227,7 +227,7 @@ namespace Screens
 		public override void HandleEvent(ScreenView direction)
 		{
 			// On yj the saved card viewport and the cursor state are restored.
-			if (direction == ScreenView.Dimmed)
+			if (direction == ScreenView.Foreground)
 			{
 				DisplayManager.SceneRenderer.SetViewport(in _viewport);
 				_game.GetCursorHandler().CloseMenu(true);

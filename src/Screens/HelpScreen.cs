@@ -74,9 +74,9 @@ namespace Screens
             if (this.tutorialButton != null)
             {
                 var hasTutorials = this.main.GetInteraction().CanPrompt(true);
-                if (this.tutorialButton.GetParent().GetExtraButton() != null)
+                if (this.tutorialButton.GetWindow().GetExtraButton() != null)
                 {
-                    this.tutorialButton.GetParent().GetExtraButton().SetEnabled(tutIndex < 0 && hasTutorials);
+                    this.tutorialButton.GetWindow().GetExtraButton().SetEnabled(tutIndex < 0 && hasTutorials);
                 }
                 else
                 {
@@ -88,27 +88,27 @@ namespace Screens
             // backdrop, title and Done button are hidden.
             if ((!global::App.PlatformDetector.IsPhoneOrTablet() && (this.main.GetGameState() == Hud.GameSession2.GameState.MainMenu)))
             {
-                this.backgroundWidget.HideIfVisible();
-                this.titleWidget.HideIfVisible();
-                this.doneButton.HideIfVisible();
+                this.backgroundWidget.Hide();
+                this.titleWidget.Hide();
+                this.doneButton.Hide();
             }
             else
             {
-                this.doneButton.GetParent().SetFocusedButton(this.doneButton);
+                this.doneButton.GetWindow().SetFocusedButton(this.doneButton);
                 // The title names the variant that BuildHelpText describes, so both methods must
                 // agree on how tutIndex is read.
                 var game = this.tutIndex < 0 ? this.gen.GetCurrentGameName() : this.gen.GetFullGameName(tutIndex);
                 // Phones with short titles show only the game name. Everything else uses the
                 // localised "rules for" format.
                 var text = global::App.PlatformDetector.IsPhoneActive() && this.Profile.IsPortraitNow() ? game : global::App.LanguageManager.FormatToken("Help_RulesForGame", game);
-                this.titleWidget.LookupText(text);
-                if (this.titleWidget.GetParent() != null)
+                this.titleWidget.SetTextKey(text);
+                if (this.titleWidget.GetWindow() != null)
                 {
-                    this.titleWidget.GetParent().SetIconName(text);
+                    this.titleWidget.GetWindow().SetIconName(text);
                 }
-                if (this.titleWidget.GetParent() != null)
+                if (this.titleWidget.GetWindow() != null)
                 {
-                    this.titleWidget.GetParent().AlignButtons(true, true);
+                    this.titleWidget.GetWindow().AlignButtons(true, true);
                 }
             }
 
@@ -125,16 +125,16 @@ namespace Screens
         /// </summary>
         internal void LayoutPanels(Core.Control widgetContent, float goDownY)
         {
-            var ct = widgetContent.GetBoundsCopy();
+            var ct = widgetContent.GetBounds();
             this.scriptBackgroundWidget.SetTopEdge(ct.Y + goDownY);
             this.scriptWidget.SetTopEdge(ct.Y + goDownY + 4);
             Core.Control tbtn = null;
             // This walks sibling controls from GlossaryButton1 until it passes GlossaryButton16.
             // That only works if the sixteen buttons are consecutive siblings in order. It stops
             // at the first hidden one, so tbtn ends up as the last visible button in the run.
-            for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNextButton()) == false; c = c.GetNextButton())
+            for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNextItemLink()) == false; c = c.GetNextItemLink())
             {
-                if (c.IsShownNow() == false)
+                if (c.IsShown() == false)
                 {
                     break;
                 }
@@ -148,7 +148,7 @@ namespace Screens
             {
                 //  Move the glossary buttons and the tutorial button down to the bottom.
                 var offRight = ct.Bottom - goDownY - tbtn.GetBottom();
-                for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNextButton()) == false; c = c.GetNextButton())
+                for (Core.Control c = this.GlossaryButton1; object.ReferenceEquals(c, this.GlossaryButton16.GetNextItemLink()) == false; c = c.GetNextItemLink())
                 {
                     c.SetTop(c.GetTop() + offRight);
                 }
@@ -159,11 +159,11 @@ namespace Screens
             // runs to the content bottom. In both cases the script widget sits 4 units inside the
             // backdrop.
             Core.Control firstTutorial = this.GlossaryButton1;
-            if (firstTutorial?.IsShownNow() != true)
+            if (firstTutorial?.IsShown() != true)
             {
                 firstTutorial = this.tutorialButton;
             }
-            if (firstTutorial?.IsShownNow() == true)
+            if (firstTutorial?.IsShown() == true)
             {
                 this.scriptBackgroundWidget.SetBottomEdge(firstTutorial.GetTop() - goDownY);
                 this.scriptWidget.SetBottomEdge(firstTutorial.GetTop() - goDownY - 4);
@@ -191,7 +191,7 @@ namespace Screens
             {
                 this.CloseHelp();
             }
-            else if (((sender != null) && sender.IsParentsFirst()))
+            else if (((sender != null) && sender.IsBackButton()))
             {
                 this.CloseHelp();
             }
@@ -395,10 +395,10 @@ namespace Screens
                     }
                     else
                     {
-                        bawPB.SetShown(false);
+                        bawPB.SetVisible(false);
                     }
                     //
-                    bawPB = bawPB.GetNextButton();
+                    bawPB = bawPB.GetNextItemLink();
                     if (bawPB == null)
                     {
                         return;
@@ -410,17 +410,17 @@ namespace Screens
                 if (Cols < 2)
                 {
                     //  Get refs as comparative start values
-                    var oldOw = this.scriptBackgroundWidget.GetBoundsCopy();
-                    var oldWfo = this.scriptWidget.GetBoundsCopy();
+                    var oldOw = this.scriptBackgroundWidget.GetBounds();
+                    var oldWfo = this.scriptWidget.GetBounds();
                     var deltaX = oldWfo.X - oldOw.X;
                     var deltaY = oldWfo.Y - oldOw.Y;
                     var deltaW = oldWfo.W - oldOw.W;
                     var deltaH = oldWfo.H - oldOw.H;
                     oldWfo.H += sepY;
                     //  Apply increase
-                    this.scriptWidget.SetBoundsCopy(oldWfo);
+                    this.scriptWidget.SetBounds(oldWfo);
                     //  Change position to maintain position with original ref
-                    this.scriptBackgroundWidget.SetBoundsCopy(new Engine.Dimension(oldWfo.X - deltaX, oldWfo.Y - deltaY, oldWfo.W - deltaW, oldWfo.H - deltaH));
+                    this.scriptBackgroundWidget.SetBounds(new Engine.Dimension(oldWfo.X - deltaX, oldWfo.Y - deltaY, oldWfo.W - deltaW, oldWfo.H - deltaH));
                     var leftmostArgh = this.GlossaryButton1;
                     if (leftmostArgh == null)
                     {
@@ -429,7 +429,7 @@ namespace Screens
                     //
                     for (int i = 0; i < this.tutListCellCount; i++)
                     {
-                        var holdy = leftmostArgh.GetBoundsCopy();
+                        var holdy = leftmostArgh.GetBounds();
                         holdy.Y += sepY;
                         // When there are no rules, tutListCellCount is 0, so this loop does not
                         // run and the double shift never applies.
@@ -437,10 +437,10 @@ namespace Screens
                         {
                             holdy.Y += sepY;
                         }
-                        leftmostArgh.SetBoundsCopy(holdy);
+                        leftmostArgh.SetBounds(holdy);
                         leftmostArgh.PlaceAbove(this.tutorialButton, 0f);
                         //
-                        leftmostArgh = leftmostArgh.GetNextButton();
+                        leftmostArgh = leftmostArgh.GetNextItemLink();
                         if (leftmostArgh == null)
                         {
                             return;

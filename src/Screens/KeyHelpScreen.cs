@@ -34,14 +34,14 @@ public class KeyHelpScreen : KeyMappingScreen
 		// to the button's bottom edge, reclaiming its space.
 		if (this.backAction == null && this.MouseControlsButton != null)
 		{
-			Dimension dimension = this.MouseControlsButton.GetBoundsCopy();
-			this.MouseControlsButton.HideIfVisible();
-			Dimension dimension2 = ((Control)this.Mappings).GetBoundsCopy();
-			this.Mappings.SetBoundsCopy(new Dimension(dimension2.X, dimension2.Y, dimension2.W, dimension.Bottom - dimension2.Top));
+			Dimension dimension = this.MouseControlsButton.GetBounds();
+			this.MouseControlsButton.Hide();
+			Dimension dimension2 = ((Control)this.Mappings).GetBounds();
+			this.Mappings.SetBounds(new Dimension(dimension2.X, dimension2.Y, dimension2.W, dimension.Bottom - dimension2.Top));
 		}
 		if (this.backAction == null)
 		{
-			this.MouseControlsButton?.HideIfVisible();
+			this.MouseControlsButton?.Hide();
 		}
 		// Columns are description, an empty 2% spacer and keys; the percentages 65, 2 and 33 add
 		// up to 100.

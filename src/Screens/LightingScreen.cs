@@ -55,7 +55,7 @@ public class LightingScreen : LightsPanel
 			Log2.Error("No light options.");
 			return;
 		}
-		this.MainWindow = this.AmbientLevelValue.GetParent();
+		this.MainWindow = this.AmbientLevelValue.GetWindow();
 		this.AmbientLevelValue.SetRange(0f, 1f, 0f, 0f);
 		// Directional and point lighting keep separate ambient levels; the slider is bound to the
 		// one matching the current system.
@@ -69,7 +69,7 @@ public class LightingScreen : LightsPanel
 		}
 		// Two systems, indices 0 and 1, must match GetSystemLabel.
 		this.SystemValue.SetCallback(2, this.GetSystemLabel);
-		this.SystemValue.SetValue((sbyte)this.options.System, this.OnSystemSelected, false);
+		this.SystemValue.SetValueWithCallback((sbyte)this.options.System, this.OnSystemSelected, false);
 		this.IntensityValue.SetRange(0.1f, 2f, -1f, -1f);
 		this.IntensityValue.SetValueWithCallback(this.options.PointIntensity, this.OnIntensityChanged, false);
 		// Y position spans -50 to 50 and height 5 to 50.
@@ -77,18 +77,18 @@ public class LightingScreen : LightsPanel
 		this.YPosValue.SetValueWithCallback(this.options.PointYPos, this.OnYPosChanged, false);
 		this.HeightValue.SetRange(5f, 50f, 0f, 0f);
 		this.HeightValue.SetValueWithCallback(this.options.PointHeight, this.OnHeightChanged, false);
-		this.ColourSetValue.SetCheckValue(true);
+		this.ColourSetValue.SetCycling(true);
 		// Five colour sets, indices 0 to 4, must match GetColourLabel; index 4 is "Custom".
 		this.ColourSetValue.SetCallback(5, this.GetColourLabel);
-		this.ColourSetValue.SetValue((sbyte)this.options.ColourSet, this.OnColourSetSelected, false);
+		this.ColourSetValue.SetValueWithCallback((sbyte)this.options.ColourSet, this.OnColourSetSelected, false);
 		this.CustomColourPicker.SetValue(this.options.MainColour, this.OnColourChanged);
 		// The render back panel is sized and shown only when there is no overlay check or the
 		// check returns false.
 		if (this.enterDialogCallback == null || !this.enterDialogCallback())
 		{
-			Dimension dimension = this.BackPanel.GetBoundsCopy();
-			this.RenderBackPanel.SetBoundsCopy(dimension);
-			this.RenderBackPanel.HideIfVisible();
+			Dimension dimension = this.BackPanel.GetBounds();
+			this.RenderBackPanel.SetBounds(dimension);
+			this.RenderBackPanel.Hide();
 		}
 		this.UpdateControls(false);
 	}
@@ -148,10 +148,10 @@ public class LightingScreen : LightsPanel
 	{
 		if (pUpdateColour)
 		{
-			LightingPresets.ApplyColourSet((LightingPresets.ColourSet)this.ColourSetValue.GetChoiceIndex(), ref this.options.MainColour);
+			LightingPresets.ApplyColourSet((LightingPresets.ColourSet)this.ColourSetValue.GetSelection(), ref this.options.MainColour);
 			this.CustomColourPicker.SetColour(this.options.MainColour, false);
 		}
-		bool flag = (this.SystemValue.GetChoiceIndex() != 0);
+		bool flag = (this.SystemValue.GetSelection() != 0);
 		this.IntensityLabel.SetEnabled(flag);
 		((Control)this.IntensityValue).SetEnabled(flag);
 		this.YPosLabel.SetEnabled(flag);
@@ -173,7 +173,7 @@ public class LightingScreen : LightsPanel
 
 	public override void HandleEvent(ScreenView pWhat)
 	{
-		if (pWhat != ScreenView.Dimmed)
+		if (pWhat != ScreenView.Foreground)
 		{
 			return;
 		}
@@ -232,7 +232,7 @@ public class LightingScreen : LightsPanel
 		}
 		else
 		{
-			if (pSource == null || pSource.GetParent() == null || !pSource.GetParent().IsHideButton(pSource))
+			if (pSource == null || pSource.GetWindow() == null || !pSource.GetWindow().IsHideButton(pSource))
 			{
 				return false;
 			}
@@ -309,7 +309,7 @@ public class LightingScreen : LightsPanel
 
 	private void OnSystemSelected(Control pSender)
 	{
-		this.options.System = (LightingPresets.System)pSender.GetChoiceIndex();
+		this.options.System = (LightingPresets.System)pSender.GetSelection();
 		this.UpdateControls(false);
 	}
 
@@ -333,7 +333,7 @@ public class LightingScreen : LightsPanel
 
 	private void OnColourSetSelected(Control pSender)
 	{
-		this.options.ColourSet = (LightingPresets.ColourSet)pSender.GetChoiceIndex();
+		this.options.ColourSet = (LightingPresets.ColourSet)pSender.GetSelection();
 		this.UpdateControls(false);
 	}
 

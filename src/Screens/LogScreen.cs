@@ -43,28 +43,28 @@ public class LogScreen : LogWindowBuilder
 			num = this.CountEntries();
 		}
 		this.LogTextBox.SetTintAlpha2(0.6f);
-		this.LogTextBox.bj();
+		this.LogTextBox.EnableMultiSelect();
 		this.LogTextBox.SetFlags(true, true);
-		this.LogTextBox.SetStringProvider(num, -2, new MessageWindowManager.AutoplayCallback(this.GetEntryLabel));
+		this.LogTextBox.SetItems(num, -2, new MessageWindowManager.AutoplayCallback(this.GetEntryLabel));
 		this.LogTextBox.SetScroll((float)(num - 1));
 		if (this.ClearButton != null)
 		{
-			this.ClearButton.HideIfVisible();
+			this.ClearButton.Hide();
 		}
 		// Without clipboard support the copy buttons, and help text about them, are hidden.
 		if (!Clipboard.IsSupported())
 		{
 			if (this.CopyAllButton != null)
 			{
-				this.CopyAllButton.HideIfVisible();
+				this.CopyAllButton.Hide();
 			}
 			if (this.CopySelectedButton != null)
 			{
-				this.CopySelectedButton.HideIfVisible();
+				this.CopySelectedButton.Hide();
 			}
 			if (this.HelpButton != null)
 			{
-				this.HelpButton.HideIfVisible();
+				this.HelpButton.Hide();
 			}
 		}
 	}
@@ -182,7 +182,7 @@ public class LogScreen : LogWindowBuilder
 				Screen.ShowMessage("There are no log entries to copy.");
 				return true;
 			}
-			if (this.LogTextBox.bM() <= 0)
+			if (this.LogTextBox.GetSelectionCount() <= 0)
 			{
 				Screen.ShowMessage("You have not selected any lines.");
 				return true;
@@ -223,7 +223,7 @@ public class LogScreen : LogWindowBuilder
 		int num = 0;
 		if (pSelected)
 		{
-			num = this.LogTextBox.bM();
+			num = this.LogTextBox.GetSelectionCount();
 		}
 		string text = "";
 		if (pSelected)
@@ -238,7 +238,7 @@ public class LogScreen : LogWindowBuilder
 		{
 			for (int i = 0; i < num; i++)
 			{
-				text += this.GetEntryText(this.LogTextBox.E(i), false);
+				text += this.GetEntryText(this.LogTextBox.GetSelectedItem(i), false);
 				text += "\n";
 			}
 		}

@@ -159,16 +159,16 @@ namespace Screens
 				}
 			}
 			if (this.DemoTimeLabel != null) {
-				this.DemoTimeLabel.HideIfVisible ();
+				this.DemoTimeLabel.Hide ();
 			}
 			// When this check holds, initial focus goes to Continue if it is showing, otherwise to
 			// New Game.
 			if (this.Screen.IsUsingGamePad ()) {
-				if (this.ContinueGameButton.IsShownNow ()) {
-					this.ContinueGameButton.AttachAsFirst ();
+				if (this.ContinueGameButton.IsShown ()) {
+					this.ContinueGameButton.SetDefault ();
 					return;
 				}
-				this.NewGameButton.AttachAsFirst ();
+				this.NewGameButton.SetDefault ();
 			}
 		}
 		public void GetController (bool reload)
@@ -176,36 +176,36 @@ namespace Screens
 			this.pendingCommand = MainMenuScreen.ButtonCommand.None;
 			this.session.GetCards ().ResetOutlineMode ();
 			if (this.BonusNoteLabel != null && this.BonusInfoButton != null && this.BonusMarker != null) {
-				this.BonusNoteLabel.HideIfVisible ();
-				this.BonusInfoButton.HideIfVisible ();
-				this.BonusMarker.HideIfVisible ();
+				this.BonusNoteLabel.Hide ();
+				this.BonusInfoButton.Hide ();
+				this.BonusMarker.Hide ();
 				if (this.BonusBackground != null) {
-					this.BonusBackground.HideIfVisible ();
+					this.BonusBackground.Hide ();
 				}
 			}
 			if (this.ChallengeButton != null) {
-				this.ChallengeButton.HideIfVisible ();
+				this.ChallengeButton.Hide ();
 			}
 			if (this.CompeteButton != null) {
-				this.CompeteButton.HideIfVisible ();
+				this.CompeteButton.Hide ();
 			}
 			if (this.OcmButton != null) {
-				this.OcmButton.HideIfVisible ();
-				this.OtherGamesButton.LookupText ("Main_OtherGames");
+				this.OcmButton.Hide ();
+				this.OtherGamesButton.SetTextKey ("Main_OtherGames");
 			}
 			this.LayoutInfo.SetWindowTitle (GameInfo.LocalizedTitle ());
 			if (this.TabButton != null) {
 				if (this.TabButton != null) {
-					this.TabButton.HideIfVisible ();
+					this.TabButton.Hide ();
 				}
 				if (this.GamesFavsButton != null) {
-					this.GamesFavsButton.HideIfVisible ();
+					this.GamesFavsButton.Hide ();
 				}
 				if (this.FavsAddRemoveButton != null) {
-					this.FavsAddRemoveButton.HideIfVisible ();
+					this.FavsAddRemoveButton.Hide ();
 				}
 			}
-			this.DebugButton?.HideIfVisible ();
+			this.DebugButton?.Hide ();
 			this.RefreshGamesPanel ();
 			if (!this.IsOffline (true)) {
 				this.RefreshGameNames (reload);
@@ -213,13 +213,13 @@ namespace Screens
 			this.RefreshNewBadge ();
 			MainMenuScreen.LayoutButtonStrip (this.session, this.TextPicture, reload, ref this.stripBounds);
 			if (this.GamesFavsButton != null && this.GamesButton != null) {
-				Dimension gamesBounds = this.GamesButton.GetBoundsCopy ();
-				this.GamesFavsButton.SetBoundsCopy (in gamesBounds);
-				this.GamesFavsButton.CG ();
+				Dimension gamesBounds = this.GamesButton.GetBounds ();
+				this.GamesFavsButton.SetBounds (in gamesBounds);
+				this.GamesFavsButton.UpdateLayout ();
 			}
 			if (this.TypeButton != null) {
-				this.TypeButton.SetToken (4, "Main_TypeList");
-				this.TypeButton.SetValue<sbyte> (this.session.GetOptions (false).Menus.McType, new Control.IndexChangedCallback (this.OnTypeChanged), false);
+				this.TypeButton.SetLocalizedItems (4, "Main_TypeList");
+				this.TypeButton.SetValueWithCallback<sbyte> (this.session.GetOptions (false).Menus.McType, new Control.IndexChangedCallback (this.OnTypeChanged), false);
 			}
 			if (this.PlayerChangeButton != null) {
 				// On narrow layouts and web builds the button shows only the player name, without
@@ -238,7 +238,7 @@ namespace Screens
 			if (PlatformDetector.IsWebHosted ()) {
 				this.otherGamesShown = false;
 				if (this.OtherGamesButton != null) {
-					this.OtherGamesButton.HideIfVisible ();
+					this.OtherGamesButton.Hide ();
 				}
 				if (!PlatformDetector.IsDesktopOrUnset ()) {
 					Log2.Error ("Buttons not updated for hiding other games button.");
@@ -248,7 +248,7 @@ namespace Screens
 			}
 			if (!this.session.CanPlay ()) {
 				if (this.ShareButton != null) {
-					this.ShareButton.HideIfVisible ();
+					this.ShareButton.Hide ();
 				}
 			}
 			if (reload && !this.consoleMode) {
@@ -258,20 +258,20 @@ namespace Screens
 					// This walks the sibling chain from Options through Exit inclusive, collecting
 					// only the controls that pass l(). Exit ends the walk.
 					while (button != null) {
-						if (button.IsShownNow ()) {
+						if (button.IsShown ()) {
 							list.Add (button);
 						}
 						if (button == this.ExitButton) {
 							button = null;
 						} else {
-							button = button.GetNextButton ();
+							button = button.GetNextItemLink ();
 						}
 					}
-					if (list.Count > 0 && this.OptionsButton != null && this.OptionsButton.GetParent () != null) {
+					if (list.Count > 0 && this.OptionsButton != null && this.OptionsButton.GetWindow () != null) {
 						Control.EqualiseWidths (list);
-						this.OptionsButton.GetParent ().SpaceButtons (list, true, false);
+						this.OptionsButton.GetWindow ().SpaceButtons (list, true, false);
 						Control.CapGapsToWidth (list, StepFactor);
-						this.OptionsButton.GetParent ().ArrangeButtons (list, true, false, 0f);
+						this.OptionsButton.GetWindow ().ArrangeButtons (list, true, false, 0f);
 					}
 					List<Control> list2 = new List<Control> ();
 					list2.Add (this.NewGameButton);
@@ -331,23 +331,23 @@ namespace Screens
 				} else {
 					width = 320f;
 				}
-				Dimension dimension = strip.GetBoundsCopy ();
+				Dimension dimension = strip.GetBounds ();
 				float centerX = dimension.CenterX;
 				dimension.W = width * session.GetGame ().ViewportManager.pointScaleX;
 				dimension.X = centerX - dimension.W / 2f;
-				strip.SetBoundsCopy (in dimension);
+				strip.SetBounds (in dimension);
 			}
 			if (PlatformDetector.IsDesktopOrUnset ()) {
-				Dimension dimension2 = strip.GetBoundsCopy ();
+				Dimension dimension2 = strip.GetBounds ();
 				float centerY = dimension2.CenterY;
 				dimension2.H = 35f;
 				dimension2.Y = centerY - dimension2.H / 2f;
-				strip.SetBoundsCopy (in dimension2);
+				strip.SetBounds (in dimension2);
 			}
-			strip.ClearPicture ();
+			strip.ClearImage ();
 			texture = session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop ();
 			if (texture != null && texture.HasTexture ()) {
-				strip.SetTexture (texture, (sbyte)0);
+				strip.SetImage (texture, (sbyte)0);
 			}
 		}
 		internal static void AnimateBanner (GameSession2 session, Control banner)
@@ -376,7 +376,7 @@ namespace Screens
 			// bannerShownSide to -1 forces a reapply.
 			if (MainMenuScreen.bannerSide != MainMenuScreen.bannerShownSide) {
 				if (MainMenuScreen.bannerSide == 0) {
-					banner.SetTexture (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop (), (sbyte)0);
+					banner.SetImage (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetMainBackdrop (), (sbyte)0);
 					banner.SetPadding (0f, 0f, 0f, 0f);
 				} else {
 					banner.SetSprite (session.GetScreens (false).GetCountryScores ().GetUserPanel ().GetSecondaryBackdrop (), true, 0.5f);
@@ -534,8 +534,8 @@ namespace Screens
 				// Only controls wider than the row height are resized. A Scale of 0.1 or less,
 				// including unset, keeps the plain row height. Top keeps the top edge, Middle
 				// keeps the centre, and Bottom keeps the bottom edge.
-				if (button != null && button.W () > rowHeight) {
-					Dimension dimension = button.GetBoundsCopy ();
+				if (button != null && button.GetHeight () > rowHeight) {
+					Dimension dimension = button.GetBounds ();
 					if (alignment == TextRenderer.VerticalAlignment.Top) {
 						dimension.H = height;
 					} else if (alignment == TextRenderer.VerticalAlignment.Middle) {
@@ -547,29 +547,29 @@ namespace Screens
 						dimension.H = height;
 						dimension.Y = bottom - height;
 					}
-					button.SetBoundsCopy (in dimension);
+					button.SetBounds (in dimension);
 				}
 			}
 			if (PlatformDetector.IsPhoneActive ()) {
-				this.ButtonsBackground.SetHeightValue2 (this.MobileMenuButton.GetBoundsCopy ().Bottom + 8f);
-				this.GameBackground.S (this.ButtonsBackground.GetBoundsCopy ().Bottom + 4f);
-				float top = this.GameBackground.GetBoundsCopy ().Top + 7f;
+				this.ButtonsBackground.SetHeightValue2 (this.MobileMenuButton.GetBounds ().Bottom + 8f);
+				this.GameBackground.SetBottomEdge2 (this.ButtonsBackground.GetBounds ().Bottom + 4f);
+				float top = this.GameBackground.GetBounds ().Top + 7f;
 				this.TabButton.SetTop (top);
 				this.FavsAddRemoveButton.SetLeftFromRight (this.TabButton.GetLeft () - 5f);
 				this.FavsAddRemoveButton.PlaceAbove (this.TabButton, 0f);
 				this.GameTitleLabel.SetTop (top);
-				this.TypeBackground.S (this.GameTitleLabel.GetBottom ());
+				this.TypeBackground.SetBottomEdge2 (this.GameTitleLabel.GetBottom ());
 				this.TypeBackground.SetHeightValue2 (this.GameBackground.GetBottom () - 7f);
 				this.TextPicture.PlaceAbove (this.ButtonsBackground, 0f);
 				this.GamesButton.SetTop (top + 3f);
 				gameScreen.scoresButton.SetTop (this.GameTitleLabel.GetBottom () + 5f);
-				float rowTop = gameScreen.scoresButton.GetBoundsCopy ().Bottom + 6f;
+				float rowTop = gameScreen.scoresButton.GetBounds ().Bottom + 6f;
 				gameScreen.statsButton.SetTop (rowTop);
 				gameScreen.rulesButton.SetTop (rowTop);
-				this.ContinueGameButton.SetTopFromBottom (this.QuitGameButton.GetTop () - 5f);
-				this.NewGameButton.SetTopFromBottom (this.ContinueGameButton.GetTop () - 5f);
+				this.ContinueGameButton.MoveToBottom (this.QuitGameButton.GetTop () - 5f);
+				this.NewGameButton.MoveToBottom (this.ContinueGameButton.GetTop () - 5f);
 			} else if (PlatformDetector.IsTabletActive ()) {
-				this.NewGameButton.SetTopFromBottom (this.ContinueGameButton.GetTop () - 7f);
+				this.NewGameButton.MoveToBottom (this.ContinueGameButton.GetTop () - 7f);
 				this.QuitGameButton.SetTop (this.ContinueGameButton.GetBottom () + 7f);
 				this.FavsAddRemoveButton.SetLeftFromRight (this.TabButton.GetLeft () - 5f);
 				this.FavsAddRemoveButton.PlaceAbove (this.TabButton, 0f);
@@ -610,7 +610,7 @@ namespace Screens
 			if (shift != 0f) {
 				// Every control from the decks row up to, but not including, the control after the
 				// skill button moves by the same shift, so the group stays together.
-				for (Control row = decksRow; row != gameScreen.skillButton.GetNextButton (); row = row.GetNextButton ()) {
+				for (Control row = decksRow; row != gameScreen.skillButton.GetNextItemLink (); row = row.GetNextItemLink ()) {
 					row.SetTop (row.GetTop () + shift);
 				}
 			}
@@ -685,7 +685,7 @@ namespace Screens
 			this.session.GetScreens (false).GetCountryScores ().GetUserPanel ().RefreshBackdrops ();
 			// The badge is loaded only when the player exists, the aGz flag holds, and at least
 			// one unseen item exists. The checks match the ones HandleEvent uses to place it.
-			if (this.session.GetUser (true) != null && this.session.GetUser (false).IsLoaded && ((this.session.GetSettings (false).VersionCheck != null && this.session.GetSettings (false).VersionCheck.IsOutOfDate) || this.session.GetOptions (false).ClickedVideoButton < 0 || this.session.GetOptions (false).ClickedTipsButton < 0 || this.session.GetOptions (false).ClickedGamesButton < 0 || (this.DlcButton != null && this.DlcButton.IsShownNow () && this.session.GetUser (false).RunCounter >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) || this.ShouldOfferShare ())) {
+			if (this.session.GetUser (true) != null && this.session.GetUser (false).IsLoaded && ((this.session.GetSettings (false).VersionCheck != null && this.session.GetSettings (false).VersionCheck.IsOutOfDate) || this.session.GetOptions (false).ClickedVideoButton < 0 || this.session.GetOptions (false).ClickedTipsButton < 0 || this.session.GetOptions (false).ClickedGamesButton < 0 || (this.DlcButton != null && this.DlcButton.IsShown () && this.session.GetUser (false).RunCounter >= 30u && this.session.GetOptions (false).ClickedDlcButton < 2) || this.ShouldOfferShare ())) {
 				this.newBadge = new PictureManager (this.LayoutInfo);
 				this.newBadge.LoadFromFile (null, "Content/Common/Misc/New.ttx", false);
 				this.newBadge.CreateGraphics ();
@@ -800,12 +800,12 @@ namespace Screens
 			}
 			MainMenuScreen.AnimateBanner (this.session, this.TextPicture);
 			if (PlatformDetector.IsDesktopOrUnset () && this.LayoutInfo.IsKeyDown2 (VirtualKey.KeyO)) {
-				Control hovered = this.TextPicture.GetParent ().GetHoveredButton (false);
+				Control hovered = this.TextPicture.GetWindow ().GetHoveredButton (false);
 				if (hovered == null || (hovered.Kind != Control.ControlKind.List && hovered.Kind != Control.ControlKind.Field)) {
 					this.ShowOptions ();
 				}
 			}
-			if (!this.session.GetOptions (false).Misc.StartedAGame && this.NewGameButton != null && this.NewGameButton.IsShownNow () && this.NewGameButton.IsShownNow ()) {
+			if (!this.session.GetOptions (false).Misc.StartedAGame && this.NewGameButton != null && this.NewGameButton.IsShown () && this.NewGameButton.IsShown ()) {
 				if (this.startPulse == null) {
 					this.startPulse = new DesktopHelper.SineWave (this.LayoutInfo, 10f, 0.6f, 0.4f, 0f);
 				}
@@ -834,7 +834,7 @@ namespace Screens
 			if (lastButton == null) {
 				return;
 			}
-			Window window = lastButton.GetParent ();
+			Window window = lastButton.GetWindow ();
 			if (window == null) {
 				return;
 			}
@@ -846,9 +846,9 @@ namespace Screens
 			if (button == null) {
 				return;
 			}
-			while (button.Bk () != null && button != lastButton) {
-				button = button.Bk ();
-				window.GetFirstGroup ().RemoveButton (button.GetNextButton ());
+			while (button.GetPreviousButton () != null && button != lastButton) {
+				button = button.GetPreviousButton ();
+				window.GetFirstGroup ().RemoveButton (button.GetNextItemLink ());
 			}
 			if (PlatformDetector.IsPhoneOrTablet ()) {
 				this.session.GetOptions (false).Menus.McType = 0;
@@ -904,8 +904,8 @@ namespace Screens
 				return;
 			}
 			Control found = window.FindButton (button.Label, false);
-			if (found == button && found.IsShownNow ()) {
-				found.AttachAsFirst ();
+			if (found == button && found.IsShown ()) {
+				found.SetDefault ();
 				if (autoFocus) {
 					this.Screen.AutoFocus ();
 				}
@@ -1072,48 +1072,48 @@ namespace Screens
 						rowHeight = 60f;
 					}
 				}
-				Dimension dimension = this.GamesButton.GetBoundsCopy ();
+				Dimension dimension = this.GamesButton.GetBounds ();
 				// Full list height is one row per game, for example 25 games × 40 = 1000. It is
 				// cut below so the list ends 10 units above the bonus note, or above the More
 				// Solitaires button if no bonus control is showing.
 				dimension.H = this.rules.GameCount * rowHeight;
 				if (this.TabButton != null) {
-					dimension.Y = this.TabButton.GetBoundsCopy ().Y;
+					dimension.Y = this.TabButton.GetBounds ().Y;
 				}
-				float limit = this.MoreSolitairesButton.GetBoundsCopy ().Y;
-				if (this.BonusBackground != null && this.BonusBackground.IsShownNow ()) {
-					limit = this.BonusBackground.GetBoundsCopy ().Y;
-				} else if (this.BonusNoteLabel != null && this.BonusNoteLabel.IsShownNow ()) {
-					limit = this.BonusNoteLabel.GetBoundsCopy ().Y;
+				float limit = this.MoreSolitairesButton.GetBounds ().Y;
+				if (this.BonusBackground != null && this.BonusBackground.IsShown ()) {
+					limit = this.BonusBackground.GetBounds ().Y;
+				} else if (this.BonusNoteLabel != null && this.BonusNoteLabel.IsShown ()) {
+					limit = this.BonusNoteLabel.GetBounds ().Y;
 				}
 				limit -= 10f;
 				if (dimension.Y + dimension.H >= limit) {
 					dimension.H = limit - dimension.Y;
 				}
-				this.GamesButton.SetBoundsCopy (in dimension);
-				if (this.GamesBackground != null && this.GamesBackground.IsShownNow ()) {
+				this.GamesButton.SetBounds (in dimension);
+				if (this.GamesBackground != null && this.GamesBackground.IsShown ()) {
 					// The background is 4 units taller above the list and 5 below it.
 					float topMargin = 4f;
 					float bottomMargin = 5f;
-					Dimension dimension2 = this.GamesBackground.GetBoundsCopy ();
+					Dimension dimension2 = this.GamesBackground.GetBounds ();
 					dimension2.Y = dimension.Y - topMargin;
 					dimension2.H = dimension.H + topMargin + bottomMargin;
-					this.GamesBackground.SetBoundsCopy (in dimension2);
+					this.GamesBackground.SetBounds (in dimension2);
 					if (this.GameTitleLabel != null) {
-						dimension2 = this.GamesBackground.GetBoundsCopy ();
-						dimension2.Y = this.GameTitleLabel.GetBoundsCopy ().Y;
-						this.GamesBackground.SetBoundsCopy (in dimension2);
-						dimension = this.GamesButton.GetBoundsCopy ();
-						dimension.Y = this.GameTitleLabel.GetBoundsCopy ().Y + topMargin;
-						this.GamesButton.SetBoundsCopy (in dimension);
+						dimension2 = this.GamesBackground.GetBounds ();
+						dimension2.Y = this.GameTitleLabel.GetBounds ().Y;
+						this.GamesBackground.SetBounds (in dimension2);
+						dimension = this.GamesButton.GetBounds ();
+						dimension.Y = this.GameTitleLabel.GetBounds ().Y + topMargin;
+						this.GamesButton.SetBounds (in dimension);
 					}
 				}
 				// Lists of 10 games or fewer show every row. Longer lists use the platform row
 				// setting: -3 on desktop, -1 on phone and tablet.
 				if (this.rules.GameCount <= 10) {
-					this.GamesButton.SetStringProvider (this.rules.GameCount, this.rules.GameCount, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
+					this.GamesButton.SetItems (this.rules.GameCount, this.rules.GameCount, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
 				} else {
-					this.GamesButton.SetStringProvider (this.rules.GameCount, visibleRows, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
+					this.GamesButton.SetItems (this.rules.GameCount, visibleRows, new MessageWindowManager.AutoplayCallback (this.GetGameTitle));
 				}
 				this.GamesButton.Select (this.rules.variant, (sbyte)0, (sbyte)0);
 			}
@@ -1323,11 +1323,11 @@ namespace Screens
 				this.ShowOptions ();
 				return;
 			}
-			if (this.ConsoleMenuButton.IsShownNow ()) {
+			if (this.ConsoleMenuButton.IsShown ()) {
 				this.ShowMoreMenu ();
 				return;
 			}
-			if (this.MobileMenuButton.IsShownNow ()) {
+			if (this.MobileMenuButton.IsShown ()) {
 				this.ShowMobileMenu ();
 				return;
 			}
@@ -1427,7 +1427,7 @@ namespace Screens
 		}
 		public override void HandleEvent (ScreenView view)
 		{
-			if (view != ScreenView.Dimmed) {
+			if (view != ScreenView.Foreground) {
 				return;
 			}
 			if (this.session.GetGameState () != GameSession2.GameState.MainMenu) {
@@ -1487,7 +1487,7 @@ namespace Screens
 			if (this.newBadge == null) {
 				return;
 			}
-			if (button == null || !button.IsShownNow ()) {
+			if (button == null || !button.IsShown ()) {
 				return;
 			}
 			if (!PlatformDetector.IsPhoneOrTablet ()) {
@@ -1576,9 +1576,9 @@ namespace Screens
 			if (((ScreenHost)this.session.GetScreens (false)).CurrentState () != MainMenuScreen2.MainScreen) {
 				return false;
 			}
-			this.ConsoleMenuBackground?.HideIfVisible ();
-			this.ConsoleMenuButton?.HideIfVisible ();
-			this.TypeButtonsBackground?.HideIfVisible ();
+			this.ConsoleMenuBackground?.Hide ();
+			this.ConsoleMenuButton?.Hide ();
+			this.TypeButtonsBackground?.Hide ();
 			this.MainWindow.SetMessageHandler ((Window.MessageFilter)null);
 			this.Screen.SetSelectionChangedHandler ((MessageWindowManager.SelectionChangedHandler)null);
 			// Without console mode the console controls stay hidden, and no handlers are attached.
@@ -1588,14 +1588,14 @@ namespace Screens
 			float favsOffset;
 			Control button = this.BottomDivider;
 			while (button != null) {
-				button.HideIfVisible ();
+				button.Hide ();
 				if (button == this.ExitButton) {
 					button = null;
 				} else {
-					button = button.GetNextButton ();
+					button = button.GetNextItemLink ();
 				}
 			}
-			this.TextPicture?.b (false);
+			this.TextPicture?.SetHoverable (false);
 			// The panel top is taken from the picture only once, the first time, and then reused.
 			if (this.gamesPanelTop == 0f) {
 				this.gamesPanelTop = this.TextPicture.GetBottom ();
@@ -1603,18 +1603,18 @@ namespace Screens
 			// The gap between the tab and favourites buttons is measured before the tab moves, so
 			// the favourites button keeps its offset.
 			favsOffset = this.FavsAddRemoveButton.GetTop () - this.TabButton.GetTop ();
-			this.TabButton.G (this.gamesPanelTop + 0f);
+			this.TabButton.SetTop (this.gamesPanelTop + 0f);
 			this.FavsAddRemoveButton.SetTop (this.TabButton.GetTop () + favsOffset);
 			this.GamesButton.SetTop (this.gamesPanelTop + 0f);
-			this.MoreSolitairesButton.SetTopFromBottom (470f);
+			this.MoreSolitairesButton.MoveToBottom (470f);
 			Log2.DebugMessage ("_mainWinGamesPanel.Y: " + this.GamesButton.GetTop ().ToString ());
 			this.TabButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
 			this.GamesButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
 			this.GamesFavsButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
 			this.FavsAddRemoveButton.SetFilter (new Control.ClickHandler (this.HandleZoom));
 			this.AttachListHandlers ();
-			this.TabButton.b (false);
-			this.FavsAddRemoveButton.b (false);
+			this.TabButton.SetHoverable (false);
+			this.FavsAddRemoveButton.SetHoverable (false);
 			this.LayoutConsoleButtons ();
 			this.UpdateControllerPrompts (true);
 			this.Screen.SetSelectionChangedHandler (new MessageWindowManager.SelectionChangedHandler (this.OnSelectionChanged));
@@ -1626,14 +1626,14 @@ namespace Screens
 				Log2.ReportInternalError ((Log2.ModuleName)null);
 				return;
 			}
-			Dimension dividerBounds = this.GameDivider.GetBoundsCopy ();
+			Dimension dividerBounds = this.GameDivider.GetBounds ();
 			this.GameTitleLabel.SetBoundsFrom (in dividerBounds);
 			this.GameTitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-			this.GameDivider.HideIfVisible ();
-			this.GameTitleLabel.I (this.TextPicture.aD () - 1f);
+			this.GameDivider.Hide ();
+			this.GameTitleLabel.MoveToBottom (this.TextPicture.GetTop () - 1f);
 			this.ConsoleMenuBackground.Show ();
-			this.ConsoleMenuBackground.f (this.TypeBackground.aa ());
-			this.ConsoleMenuBackground.e (this.TypeBackground.z ());
+			this.ConsoleMenuBackground.SetLeft (this.TypeBackground.GetLeft ());
+			this.ConsoleMenuBackground.SetWidth (this.TypeBackground.GetWidth ());
 			this.ConsoleMenuBackground.SetTop (this.TabButton.GetTop ());
 			this.ConsoleMenuBackground.SetTop (this.ConsoleMenuBackground.GetTop () - 3f);
 			this.ConsoleMenuBackground.SetLeftFromRight (37f);
@@ -1643,14 +1643,14 @@ namespace Screens
 			this.ContinueGameButton.SetHorizontalFrom (in buttonArea);
 			this.QuitGameButton.SetHorizontalFrom (in buttonArea);
 			this.ConsoleMenuButton.SetHorizontalFrom (in buttonArea);
-			Dimension menuBounds = this.ConsoleMenuButton.GetBoundsCopy ();
+			Dimension menuBounds = this.ConsoleMenuButton.GetBounds ();
 			this.NewGameButton.SetBoundsFrom (in menuBounds);
-			menuBounds = this.ConsoleMenuButton.GetBoundsCopy ();
+			menuBounds = this.ConsoleMenuButton.GetBounds ();
 			this.ContinueGameButton.SetBoundsFrom (in menuBounds);
-			menuBounds = this.ConsoleMenuButton.GetBoundsCopy ();
+			menuBounds = this.ConsoleMenuButton.GetBounds ();
 			this.QuitGameButton.SetBoundsFrom (in menuBounds);
-			float indent = this.ConsoleMenuBackground.ab () - this.ConsoleMenuButton.ab ();
-			this.NewGameButton.f (this.ConsoleMenuBackground.aa () + indent);
+			float indent = this.ConsoleMenuBackground.GetLeft () - this.ConsoleMenuButton.GetLeft ();
+			this.NewGameButton.SetLeft (this.ConsoleMenuBackground.GetLeft () + indent);
 			this.MainWindow.SpaceButtons (new Control[] {
 				this.NewGameButton,
 				this.ContinueGameButton,
@@ -1658,7 +1658,7 @@ namespace Screens
 				this.ConsoleMenuButton
 			}, true, false);
 			this.TypeButtonsBackground.Show ();
-			menuBounds = this.ConsoleMenuBackground.GetBoundsCopy ();
+			menuBounds = this.ConsoleMenuBackground.GetBounds ();
 			this.TypeButtonsBackground.SetBoundsFrom (in menuBounds);
 			this.TypeButtonsBackground.SetTop (this.ConsoleMenuBackground.GetBottom () + 10f);
 			this.TypeButtonsBackground.SetLeftFromRight (27f);
@@ -1681,28 +1681,28 @@ namespace Screens
 				this.session.GetScreens (false).ResetFlow ().LayoutPanels (this.TypeBackground, 8f);
 				break;
 			}
-			this.NewGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
-			this.ContinueGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
-			this.QuitGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
-			this.ConsoleMenuButton.SetFilter (new Control.ClickHandler (MessageWindowManager.A));
-			if (this.TypeButton.GetChoiceIndex () == 0) {
+			this.NewGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveLeft));
+			this.ContinueGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveLeft));
+			this.QuitGameButton.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveLeft));
+			this.ConsoleMenuButton.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveLeft));
+			if (this.TypeButton.GetSelection () == 0) {
 				GameScreen gameScreen = this.session.GetScreens (false).CurrentState ();
-				gameScreen.gameNumValue?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
-				gameScreen.autoplayButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
-				gameScreen.autoplayInfoButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				gameScreen.gameNumValue?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
+				gameScreen.autoplayButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
+				gameScreen.autoplayInfoButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
 				return;
 			}
-			if (this.TypeButton.GetChoiceIndex () == 3) {
+			if (this.TypeButton.GetSelection () == 3) {
 				ScoresMenu scores = this.session.GetScreens (false).GetStatsPanel ();
-				scores.SubmitButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
-				scores.UpdateButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
-				scores.SpeedButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
-				scores.SystemButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
-				scores.ResetButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+				scores.SubmitButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
+				scores.UpdateButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
+				scores.SpeedButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
+				scores.SystemButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
+				scores.ResetButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
 				return;
 			}
-			if (this.TypeButton.GetChoiceIndex () == 2) {
-				this.session.GetScreens (false).GetScorePanel ().ResetButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.a));
+			if (this.TypeButton.GetSelection () == 2) {
+				this.session.GetScreens (false).GetScorePanel ().ResetButton?.SetFilter (new Control.ClickHandler (MessageWindowManager.StopMoveRight));
 			}
 		}
 		private void UpdateControllerPrompts (bool force)
@@ -1717,7 +1717,7 @@ namespace Screens
 			if (this.ContinueGameButton == null) {
 				return;
 			}
-			if (show && this.ContinueGameButton.IsShownNow () != this.continueWasVisible) {
+			if (show && this.ContinueGameButton.IsShown () != this.continueWasVisible) {
 				force = true;
 			}
 			// Prompts are redrawn only when shown or hidden changes, when forced, or when
@@ -1736,14 +1736,14 @@ namespace Screens
 			}
 			// Start is shown on Continue when a saved deal exists, otherwise on New Game. Only one
 			// of the two ever carries the cue.
-			if (this.ContinueGameButton.IsShownNow ()) {
+			if (this.ContinueGameButton.IsShown ()) {
 				this.session.GetInputDevices ().QueueActorCue (this.ContinueGameButton, GamePadController.GamePadAction.StartPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 				this.session.GetInputDevices ().ClearActorCue (this.NewGameButton);
 			} else {
 				this.session.GetInputDevices ().QueueActorCue (this.NewGameButton, GamePadController.GamePadAction.StartPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 				this.session.GetInputDevices ().ClearActorCue (this.ContinueGameButton);
 			}
-			this.continueWasVisible = this.ContinueGameButton.IsShownNow ();
+			this.continueWasVisible = this.ContinueGameButton.IsShown ();
 			this.session.GetInputDevices ().QueueActorCue (this.ConsoleMenuButton, GamePadController.GamePadAction.BackPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 			this.UpdateListPrompts ();
 		}
@@ -1757,12 +1757,12 @@ namespace Screens
 				return;
 			}
 			bool cued = false;
-			if (this.GamesButton.IsShownNow () && this.Screen.GetHighlightedControl () == this.GamesButton) {
+			if (this.GamesButton.IsShown () && this.Screen.GetHighlightedControl () == this.GamesButton) {
 				this.session.GetInputDevices ().QueueActorCue (this.TabButton, GamePadController.GamePadAction.ButtonYPressed, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
 				this.session.GetInputDevices ().QueueActorCue (this.FavsAddRemoveButton, GamePadController.GamePadAction.ButtonBReleased, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
 				cued = true;
 			}
-			if (this.GamesFavsButton.IsShownNow () && this.Screen.GetHighlightedControl () == this.GamesFavsButton) {
+			if (this.GamesFavsButton.IsShown () && this.Screen.GetHighlightedControl () == this.GamesFavsButton) {
 				this.session.GetInputDevices ().QueueActorCue (this.TabButton, GamePadController.GamePadAction.ButtonXPressed, ControllerButtonRenderer.ButtonPosition.TopLeft, 0.9f);
 				this.session.GetInputDevices ().QueueActorCue (this.FavsAddRemoveButton, GamePadController.GamePadAction.ButtonBReleased, ControllerButtonRenderer.ButtonPosition.TopRight, 0.9f);
 				cued = true;
@@ -1785,7 +1785,7 @@ namespace Screens
 					// The remembered button is dropped if it matches the name of a control between
 					// the picture and Exit. Type, New Game and Continue are the exceptions and are
 					// still remembered.
-					for (Control button = this.TextPicture; button != this.ExitButton; button = button.GetNextButton ()) {
+					for (Control button = this.TextPicture; button != this.ExitButton; button = button.GetNextItemLink ()) {
 						if (button != this.TypeButton && button != this.NewGameButton && button != this.ContinueGameButton && StringExtensions.EqualsNullSafe (button.Label, this.lastRightButtonName)) {
 							this.lastRightButtonName = null;
 						}
@@ -1810,7 +1810,7 @@ namespace Screens
 							bool found = false;
 							// The target is accepted only if it comes after Exit in the sibling
 							// chain. Otherwise focus falls back to New Game.
-							for (Control button = this.ExitButton.GetNextButton (); button != null; button = button.GetNextButton ()) {
+							for (Control button = this.ExitButton.GetNextItemLink (); button != null; button = button.GetNextItemLink ()) {
 								if (button == target) {
 									found = true;
 									break;
@@ -1855,13 +1855,13 @@ namespace Screens
 			case MessageWindowManager.InputKind.Zoom:
 				return this.HandleZoom (control, input);
 			case MessageWindowManager.InputKind.DragStart:
-				if (this.GamesButton.IsShownNow ()) {
+				if (this.GamesButton.IsShown ()) {
 					if (!input.Pressed) {
 						this.OnGameSelected (this.GamesButton.GetSelectedIndex2 ());
 					}
 					return true;
 				}
-				if (this.GamesFavsButton.IsShownNow ()) {
+				if (this.GamesFavsButton.IsShown ()) {
 					if (!input.Pressed) {
 						this.OnFavouriteSelected (new Nullable<int>(this.GamesFavsButton.GetSelectedIndex2 ()));
 					}
@@ -1876,11 +1876,11 @@ namespace Screens
 			if (input.Pressed) {
 				return true;
 			}
-			if (this.TabButton.GetChoiceIndex () == tab) {
+			if (this.TabButton.GetSelection () == tab) {
 				return true;
 			}
-			this.GamesButton.K (true);
-			this.GamesFavsButton.K (true);
+			this.GamesButton.SetWrap (true);
+			this.GamesFavsButton.SetWrap (true);
 			this.TabButton.SelectEntry ((int)tab, (sbyte)1);
 			return true;
 		}
@@ -1924,8 +1924,8 @@ namespace Screens
 			this.moreMenuOpen = true;
 			if (this.Screen.GetPopupWindow () != null) {
 				Window popup = this.Screen.GetPopupWindow ();
-				popup.CenterX = this.ConsoleMenuButton.ah ();
-				popup.Top = this.ConsoleMenuButton.aH ();
+				popup.CenterX = this.ConsoleMenuButton.GetScreenCentreX ();
+				popup.Top = this.ConsoleMenuButton.GetScreenBottom ();
 				this.Screen.Refresh ();
 				this.Screen.AutoFocus ();
 				popup.SetMessageHandler (new Window.MessageFilter (this.FilterMoreMenuInput));
@@ -2030,9 +2030,9 @@ namespace Screens
 			}
 			this.Screen.ShowChoice (tip.Title?.GetKey (), tip.Body?.GetKey (), new MessageWindowManager.PopupCallback (this.OnTipChanged));
 			if (previous) {
-				this.Screen.GetFirstPopupButton ().AttachAsFirst ();
+				this.Screen.GetFirstPopupButton ().SetDefault ();
 			} else {
-				this.Screen.GetSecondPopupButton ().AttachAsFirst ();
+				this.Screen.GetSecondPopupButton ().SetDefault ();
 			}
 			// Previous is enabled only after the first tip, and Next only before the last.
 			this.Screen.GetFirstPopupButton ().SetEnabled ((this.session.GetOptions (false).CurrentTipNum > 0));
@@ -2056,7 +2056,7 @@ namespace Screens
 		}
 		private void OnTypeChanged (Control control)
 		{
-			this.session.GetOptions (false).Menus.McType = (sbyte)control.GetChoiceIndex ();
+			this.session.GetOptions (false).Menus.McType = (sbyte)control.GetSelection ();
 		}
 		private void OnMobileAwards ()
 		{

@@ -31,14 +31,14 @@ namespace Screens
         public override void ApplyData(object data)
         {
             LoopButton.SetChecked2(session.GetTutorial().IsRepeating(), false);
-            SpeedLabel.ClearPicture();
+            SpeedLabel.ClearImage();
             this.TogglePlayPause((Core.Control.ControlEvent) null, 0, 0);
             this.ChangeTrack((Core.Control.ControlEvent) null, 0, 0);
             if ((object)Controls2Background != null)
             {
-                for (Core.Control control = Controls2Background; control != null; control = control.GetNextButton())
+                for (Core.Control control = Controls2Background; control != null; control = control.GetNextItemLink())
                 {
-                    control.HideIfVisible();
+                    control.Hide();
                 }
             }
             // Idle countdown starts over on every open: controls begin fading six seconds after
@@ -50,10 +50,10 @@ namespace Screens
             {
                 Dimension titleArea = TitleLabel.GetScreenBounds();
                 DoneButton.SetTop(titleArea.Y + 6f*Theme.ViewportManager.pointScaleY);
-                DoneButton.D(titleArea.H - 10f*Theme.ViewportManager.pointScaleY);
+                DoneButton.SetHeight(titleArea.H - 10f*Theme.ViewportManager.pointScaleY);
             }
             session.GetTutorial().SetDisplayTarget(TitleLabel, ViewArea, 0f, 0f);
-            ViewArea.HideIfVisible();
+            ViewArea.Hide();
             DoneButton.AttachToParent();
             return;
         }
@@ -165,9 +165,9 @@ namespace Screens
             {
                 return;
             }
-            for (Core.Control control = ControlsBackground; control != null; control = control.GetNextButton())
+            for (Core.Control control = ControlsBackground; control != null; control = control.GetNextItemLink())
             {
-                if (!control.IsShownNow())
+                if (!control.IsShown())
                 {
                     continue;
                 }
@@ -203,11 +203,11 @@ namespace Screens
             {
                 if (session.GetTutorial().IsPaused())
                 {
-                    PlayButton.LookupText("Misc_MediaPlay");
+                    PlayButton.SetTextKey("Misc_MediaPlay");
                 }
                 else
                 {
-                    PlayButton.LookupText("Misc_MediaPause");
+                    PlayButton.SetTextKey("Misc_MediaPause");
                 }
             }
             return;
@@ -248,7 +248,7 @@ namespace Screens
             {
                 return;
             }
-            session.GetTutorial().SetRepeat(LoopButton.GetIsChecked());
+            session.GetTutorial().SetRepeat(LoopButton.IsChecked());
             return;
         }
 

@@ -61,8 +61,8 @@ namespace Screens
 			// User interface
 			if( InterfaceValue != null )
 				{
-				InterfaceValue.SetToken( 3, "General_InterfaceList" );
-				InterfaceValue.SetCheckValue( true );
+				InterfaceValue.SetLocalizedItems( 3, "General_InterfaceList" );
+				InterfaceValue.SetCycling( true );
 				// Three interface choices map onto two flags: index 0 is the legacy interface, 1
 				// the new one with icons, 2 the new one with icons hidden.
 				// OnLegacyInterfaceChanged reverses this mapping, so the two must change together.
@@ -107,7 +107,7 @@ namespace Screens
 			// Game speed
 			if( GameSpeedValue != null )
 				{
-				GameSpeedValue.SetToken( 2, "General_GameSpeedList" );
+				GameSpeedValue.SetLocalizedItems( 2, "General_GameSpeedList" );
 				GameSpeedValue.SelectEntry( (int)game.GetOptions(false).GameSpeed, (sbyte)0 );
 				// The speed row is acted on with Bj whenever the rules object reports false from
 				// bP.
@@ -118,17 +118,17 @@ namespace Screens
 			// Undo level
 			if( UndoValue != null )
 				{
-				UndoValue.SetToken( 3, "General_UndoLevelList" );
+				UndoValue.SetLocalizedItems( 3, "General_UndoLevelList" );
 				// The trailing false is passed to every row set up with a callback. Each callback
 				// writes its value straight into the settings, so there is no separate save step.
-				UndoValue.SetValue<sbyte>( game.GetOptions(false).Misc.UndoLevel, new Core.Control.IndexChangedCallback( OnUndoLevelSelected ), false );
+				UndoValue.SetValueWithCallback<sbyte>( game.GetOptions(false).Misc.UndoLevel, new Core.Control.IndexChangedCallback( OnUndoLevelSelected ), false );
 				}
 
 			// Show score reduction warning
 			if( ScoresReductionValue != null )
 				{
-				ScoresReductionValue.SetToken( 2, "Common_OffOnList" );
-				ScoresReductionValue.SetValue<bool>( game.GetOptions(false).Misc.ShowScoreReductionWarning, new Core.Control.IndexChangedCallback( OnScoreReductionSelected ), false );
+				ScoresReductionValue.SetLocalizedItems( 2, "Common_OffOnList" );
+				ScoresReductionValue.SetValueWithCallback<bool>( game.GetOptions(false).Misc.ShowScoreReductionWarning, new Core.Control.IndexChangedCallback( OnScoreReductionSelected ), false );
 				}
 
 			if(App.PlatformDetector.IsPhoneOrTablet())
@@ -136,8 +136,8 @@ namespace Screens
 				// Rotation
 				if( RotationValue != null )
 					{
-					RotationValue.SetToken( 3, "General_RotationList" );
-					RotationValue.SetValue<App.Friends.SettingsManager.MobileRotationMode>( game.GetOptions(false).Misc.RotationSettingMobile, new Core.Control.IndexChangedCallback( OnRotationSelected ), false );
+					RotationValue.SetLocalizedItems( 3, "General_RotationList" );
+					RotationValue.SetValueWithCallback<App.Friends.SettingsManager.MobileRotationMode>( game.GetOptions(false).Misc.RotationSettingMobile, new Core.Control.IndexChangedCallback( OnRotationSelected ), false );
 					}
 				}
 			else if( App.PlatformDetector.IsDesktopOrUnset() )
@@ -145,8 +145,8 @@ namespace Screens
 				// Show playable moves
 				if( ShowPlayMovesValue != null )
 					{
-					ShowPlayMovesValue.SetToken( 2, "Common_NoYesList" );
-					ShowPlayMovesValue.SetValue<bool>( game.GetOptions(false).Misc.ShowPlayableMoves, new Core.Control.IndexChangedCallback( OnShowPlayMovesSelected ), false );
+					ShowPlayMovesValue.SetLocalizedItems( 2, "Common_NoYesList" );
+					ShowPlayMovesValue.SetValueWithCallback<bool>( game.GetOptions(false).Misc.ShowPlayableMoves, new Core.Control.IndexChangedCallback( OnShowPlayMovesSelected ), false );
 					}
 				}
 
@@ -156,7 +156,7 @@ namespace Screens
 				// Desktop foundation effects use B/a and its callback reads bD, while the mobile
 				// row below uses a/A and BR. Keep each row paired with its own reader.
 				FndEffectsValue.SetListToken( 4, "General_FndEffectsList" );
-				FndEffectsValue.SetValue<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
+				FndEffectsValue.SetValueWithCallback<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
 				}
 
 			if(App.PlatformDetector.IsPhoneOrTablet())
@@ -164,9 +164,9 @@ namespace Screens
 				// Foundation effects
 				if( FirstPanelEntry != null )
 					{
-					FirstPanelEntry.SetToken( 4, "General_FndEffectsList" );
-					FirstPanelEntry.SetCheckValue( true );
-					FirstPanelEntry.SetValue<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnMobileFoundationEffectsSelected ), false );
+					FirstPanelEntry.SetLocalizedItems( 4, "General_FndEffectsList" );
+					FirstPanelEntry.SetCycling( true );
+					FirstPanelEntry.SetValueWithCallback<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnMobileFoundationEffectsSelected ), false );
 					}
 				}
 			else
@@ -174,16 +174,16 @@ namespace Screens
 				// Swap mouse buttons
 				if( SwapButtonsValue != null )
 					{
-					SwapButtonsValue.SetToken( 2, "Common_OffOnList" );
-					SwapButtonsValue.SetValue<bool>( game.GetOptions(false).Misc.SwapMouseButtons, new Core.Control.IndexChangedCallback( OnSwapButtonsSelected ), false );
+					SwapButtonsValue.SetLocalizedItems( 2, "Common_OffOnList" );
+					SwapButtonsValue.SetValueWithCallback<bool>( game.GetOptions(false).Misc.SwapMouseButtons, new Core.Control.IndexChangedCallback( OnSwapButtonsSelected ), false );
 					}
 
 				// Cursor speed
 				if( CursorSpeedValue != null )
 					{
-					CursorSpeedValue.SetCheckValue( true );
-					CursorSpeedValue.SetToken( 6, "General_CursorSpeedList" );
-					CursorSpeedValue.SetValue<sbyte>( game.GetOptions(false).Misc.CursorSpeed, new Core.Control.IndexChangedCallback( OnCursorSpeedSelected ), false );
+					CursorSpeedValue.SetCycling( true );
+					CursorSpeedValue.SetLocalizedItems( 6, "General_CursorSpeedList" );
+					CursorSpeedValue.SetValueWithCallback<sbyte>( game.GetOptions(false).Misc.CursorSpeed, new Core.Control.IndexChangedCallback( OnCursorSpeedSelected ), false );
 					// Without fullscreen support the cursor speed row and its info button are
 					// acted on with Bj. OnCursorSpeedChanged also forces the value back to 0 in
 					// that case.
@@ -199,24 +199,24 @@ namespace Screens
 			// Date format
 			if( DateFormatValue != null )
 				{
-				DateFormatValue.SetToken( 2, "General_DateFormatList" );
+				DateFormatValue.SetLocalizedItems( 2, "General_DateFormatList" );
 				// The date format lives in the module options, not in the bwg settings, and is
 				// stored as a cast of the row index.
-				DateFormatValue.SetValue<sbyte>( (sbyte)game.GetModuleOptions().DateFormat, new Core.Control.IndexChangedCallback( OnDateFormatSelected ), false );
+				DateFormatValue.SetValueWithCallback<sbyte>( (sbyte)game.GetModuleOptions().DateFormat, new Core.Control.IndexChangedCallback( OnDateFormatSelected ), false );
 				}
 
 			// Update scores automatically
 			if( UpdateScoresValue != null )
 				{
-				UpdateScoresValue.SetToken( 2, "General_UpdateScoresList" );
-				UpdateScoresValue.SetValue<bool>( game.GetOptions(false).Scores.UpdateAutomatically, new Core.Control.IndexChangedCallback( OnUpdateScoresSelected ), false );
+				UpdateScoresValue.SetLocalizedItems( 2, "General_UpdateScoresList" );
+				UpdateScoresValue.SetValueWithCallback<bool>( game.GetOptions(false).Scores.UpdateAutomatically, new Core.Control.IndexChangedCallback( OnUpdateScoresSelected ), false );
 				}
 
 			// Awards popups
 			if( AwardsPopupsValue != null )
 				{
-				AwardsPopupsValue.SetToken( 2, "Common_OffOnList" );
-				AwardsPopupsValue.SetValue<bool>( game.GetOptions(false).Misc.ShowAwardsPopups, new Core.Control.IndexChangedCallback( OnAwardsPopupsSelected ), false );
+				AwardsPopupsValue.SetLocalizedItems( 2, "Common_OffOnList" );
+				AwardsPopupsValue.SetValueWithCallback<bool>( game.GetOptions(false).Misc.ShowAwardsPopups, new Core.Control.IndexChangedCallback( OnAwardsPopupsSelected ), false );
 				}
 
 			this.CanLeave();
@@ -224,37 +224,37 @@ namespace Screens
 			// End game - move cards
 			if( EndGameCardsValue != null )
 				{
-				EndGameCardsValue.SetToken( 2, "Common_OffOnList" );
-				EndGameCardsValue.SetValue<bool>( game.GetOptions(false).Misc.GameOverMoveCards, new Core.Control.IndexChangedCallback( OnEndGameCardsSelected ), false );
+				EndGameCardsValue.SetLocalizedItems( 2, "Common_OffOnList" );
+				EndGameCardsValue.SetValueWithCallback<bool>( game.GetOptions(false).Misc.GameOverMoveCards, new Core.Control.IndexChangedCallback( OnEndGameCardsSelected ), false );
 				}
 
 			// End game - what to do next
 			if( EndGameAfterValue != null )
 				{
 				EndGameAfterValue.SetListToken( 3, "GameOver_AfterEngGameList" );
-				EndGameAfterValue.SetValue<sbyte>( game.GetOptions(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
+				EndGameAfterValue.SetValueWithCallback<sbyte>( game.GetOptions(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
 				}
 
 			if( HybridModeValue != null )
 				{
 				// The hybrid mode row is removed with ap, and the background loses the same height
 				// so no empty gap is left.
-				if( HybridModeValue.IsShownNow() )
+				if( HybridModeValue.IsShown() )
 					{
-					HybridModeValue.HideIfVisible();
+					HybridModeValue.Hide();
 
 					if( HybridModeLabel != null )
-						HybridModeLabel.HideIfVisible();
+						HybridModeLabel.Hide();
 
 					if( HybridModeInfo != null )
-						HybridModeInfo.HideIfVisible();
+						HybridModeInfo.Hide();
 
 					// Shrink the background by the height of the hybrid mode row.
 					if( Background != null )
 						{
-						Engine.Dimension z = Background.GetBoundsCopy();
-						z.H -= HybridModeValue.GetBoundsCopy().H;
-						Background.SetBoundsCopy( z );
+						Engine.Dimension z = Background.GetBounds();
+						z.H -= HybridModeValue.GetBounds().H;
+						Background.SetBounds( z );
 						}
 					}
 				}
@@ -264,23 +264,23 @@ namespace Screens
 			// Device
 			if( DeviceLabel != null )
 				{
-				DeviceLabel.SetShown( App.PlatformDetector.IsNotLegacyDevice() );
+				DeviceLabel.SetVisible( App.PlatformDetector.IsNotLegacyDevice() );
 				if( App.PlatformDetector.IsTabletActive() )
 					{
 					if( Background != null )
 						{
 						// Move the device button to the bottom of the background.
-						Engine.Dimension w = DeviceLabel.GetBoundsCopy();
-						Engine.Dimension x = Background.GetBoundsCopy();
+						Engine.Dimension w = DeviceLabel.GetBounds();
+						Engine.Dimension x = Background.GetBounds();
 						w.X = x.X + 5;
 						// The device button is pinned 5 units in from the left and 7 up from the
 						// bottom edge. For example, a background at Y=100 with H=400 and a button
 						// with H=30 gives Y=463.
 						w.Y = x.Y + x.H - w.H - 7;
-						DeviceLabel.SetBoundsCopy( w );
+						DeviceLabel.SetBounds( w );
 						}
 					}
-				DeviceLabel.HideIfVisible();
+				DeviceLabel.Hide();
 				}
 
 			// Layout for the mobile interface
@@ -308,19 +308,19 @@ namespace Screens
 				return;
 
 			// Check for some unlikely scenarios
-			if( ShowPlayMovesValue?.IsShownNow() ?? false )
+			if( ShowPlayMovesValue?.IsShown() ?? false )
 				App.Log2.Error( "This function needs to be updated for ShowPlayMovesChoice." );
-			if( SwapButtonsValue?.IsShownNow() ?? false )
+			if( SwapButtonsValue?.IsShown() ?? false )
 				App.Log2.Error( "This function needs to be updated for SwapButtonsChoice." );
-			if( CursorSpeedValue?.IsShownNow() ?? false )
+			if( CursorSpeedValue?.IsShown() ?? false )
 				App.Log2.Error( "This function needs to be updated for CursorSpeedChoice." );
-			if( DeviceLabel?.IsShownNow() ?? false )
+			if( DeviceLabel?.IsShown() ?? false )
 				App.Log2.Error( "This function needs to be updated for DeviceButton." );
-			if( EndGameCardsValue?.IsShownNow() ?? false )
+			if( EndGameCardsValue?.IsShown() ?? false )
 				App.Log2.Error( "This function needs to be updated for EndGameCardsChoice." );
-			if( EndGameAfterValue?.IsShownNow() ?? false )
+			if( EndGameAfterValue?.IsShown() ?? false )
 				App.Log2.Error( "This function needs to be updated for EndGameAfterList." );
-			if( HybridModeValue?.IsShownNow() ?? false )
+			if( HybridModeValue?.IsShown() ?? false )
 				App.Log2.Error( "This function needs to be updated for HybridModeChoice." );
 
 			// The order of this list is the top-to-bottom order of the rows on screen.
@@ -443,7 +443,7 @@ namespace Screens
 		(
 		)
 			{
-			int	cy = InterfaceValue.GetChoiceIndex();
+			int	cy = InterfaceValue.GetSelection();
 			if( cy == 0 )
 				{
 				game.GetOptions(false).Misc.UseLegacyInterface = true;
@@ -460,7 +460,7 @@ namespace Screens
 		(
 		)
 			{
-			game.GetOptions(false).Misc.ShowGameNamesInEnglish = GameNamesValue.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowGameNamesInEnglish = GameNamesValue.GetBool();
 
 			game.GetGameRules()?.ApplyCurrentLayout();
 			}
@@ -683,7 +683,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.ShowScoreReductionWarning = control.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowScoreReductionWarning = control.GetBool();
 			}
 
 		private void
@@ -701,7 +701,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.ShowPlayableMoves = control.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowPlayableMoves = control.GetBool();
 			}
 
 		private void
@@ -728,7 +728,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.SwapMouseButtons = control.GetChoiceBool();
+			game.GetOptions(false).Misc.SwapMouseButtons = control.GetBool();
 			}
 
 		private void
@@ -755,7 +755,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Scores.UpdateAutomatically = control.GetChoiceBool();
+			game.GetOptions(false).Scores.UpdateAutomatically = control.GetBool();
 			}
 
 		private void
@@ -764,7 +764,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.ShowAwardsPopups = control.GetChoiceBool();
+			game.GetOptions(false).Misc.ShowAwardsPopups = control.GetBool();
 			}
 
 		private void
@@ -773,7 +773,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.GameOverMoveCards = control.GetChoiceBool();
+			game.GetOptions(false).Misc.GameOverMoveCards = control.GetBool();
 			}
 
 		private void
@@ -782,7 +782,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.GameOverWhatToDo = (sbyte)control.GetChoiceIndex();
+			game.GetOptions(false).Misc.GameOverWhatToDo = (sbyte)control.GetSelection();
 			}
 		}
 	}

@@ -385,7 +385,7 @@ namespace Screens
             IsAlertOn = false;
 
             if (MainWindow != null &&
-                MainWindow.GetExtraButton()?.IsShownNow() == true)
+                MainWindow.GetExtraButton()?.IsShown() == true)
             {
                 Control opt = MainWindow.GetExtraButton();
                 // The extra button is taken over only while its text is empty or the "LANG"
@@ -422,7 +422,7 @@ namespace Screens
                 }
                 if (TypeButton != null)
                 {
-                    Dimension dim = TypeButton.GetBoundsCopy();
+                    Dimension dim = TypeButton.GetBounds();
                     if (PlatformDetector.IsPhoneOrTablet())
                     {
                         // Phone and tablet widen the selector to 620 and lift it by 10 while
@@ -445,7 +445,7 @@ namespace Screens
 
             // Drag filtering is hooked only when the selector sits in the main window.
             // CanDragButton then blocks drags on the selector's non-zero sub-parts.
-            if (TypeButton?.IsShownNow() == true &&
+            if (TypeButton?.IsShown() == true &&
                 TypeButton.Controller == MainWindow)
             {
                 MainWindow.SetDragHandler(new Window.ButtonDragFilter(CanDragButton));
@@ -480,7 +480,7 @@ namespace Screens
                 }
             }
 
-            Dimension dim = FirstOptionButton.GetBoundsCopy();
+            Dimension dim = FirstOptionButton.GetBounds();
             float gap = 5f;
             float y = dim.Top;
 
@@ -489,7 +489,7 @@ namespace Screens
                 // Each list button is named with SubScreenPrefix plus the id. Dispatch strips the
                 // prefix to recover the ScreenId, and the removal loop above finds these buttons
                 // by the same prefix.
-                Control button = tmp.AddButton(SubScreenPrefix + pers.Id.ToString(), Control.ControlKind.Button, FirstOptionButton.textureNameA, pers.GetSecondaryLabel(),
+                Control button = tmp.AddControl(SubScreenPrefix + pers.Id.ToString(), Control.ControlKind.Button, FirstOptionButton.textureNameA, pers.GetSecondaryLabel(),
                     dim.X, y, dim.W, dim.H);
                 button.CopyFrom(FirstOptionButton);
                 if (PlatformDetector.IsPhoneOrTablet() &&
@@ -502,8 +502,8 @@ namespace Screens
                 y += FirstOptionButton.GetHeight() + gap;
             }
 
-            HybridModeButton?.SetSpacing(10f);
-            HybridModeInfoButton?.SetSpacing(10f);
+            HybridModeButton?.SetPartSize(10f);
+            HybridModeInfoButton?.SetPartSize(10f);
             FirstOptionButton.UpdateLayout();
             MainWindow.UpdateScrollRange();
             return true;
@@ -565,7 +565,7 @@ namespace Screens
                 isHybridModeOn() &&
                 PlatformDetector.IsPhoneOrTablet())
             {
-                modeButton.SetToken(3, "Options_ViewModeList");
+                modeButton.SetLocalizedItems(3, "Options_ViewModeList");
 
                 if (options.HybridMode == PlatformDetector.HybridMode.Detect)
                 {
@@ -604,7 +604,7 @@ namespace Screens
 
             // The condition reduces to: window is null, or the mode button is visible.
             if ((window != null &&
-                modeButton.IsShownNow()) ||
+                modeButton.IsShown()) ||
                 window == null)
             {
                 modeButton.UpdateLayout();
@@ -679,11 +679,11 @@ namespace Screens
             int id = splash.LoadingScreen.GetIndexByCode(LanguageManager.GetCurrentFlagCode(), false);
             if (id < 0)
             {
-                button.ClearPicture();
+                button.ClearImage();
                 return;
             }
 
-            Size size = button.GetBoundsCopy().Extent;
+            Size size = button.GetBounds().Extent;
 
             TexCoords texCoords;
             splash.LoadingScreen.GetFlagTexCoords(id, out texCoords);
@@ -691,7 +691,7 @@ namespace Screens
             Size size2;
             float num;
             splash.LoadingScreen.ComputeFlagSize(size, true, out size2, out num);
-            button.SetTexture(splash.LoadingScreen.GetFlagTexture(), 0);
+            button.SetImage(splash.LoadingScreen.GetFlagTexture(), 0);
             button.SetTexCoords(texCoords);
             // The flag is fitted to the button's extent and placed at 50, 50 at the fitted size.
             button.SetPictureBounds(50.0f, 50f, size2.W, size2.H);
@@ -733,7 +733,7 @@ namespace Screens
             Control bg =
                 MainWindow.FindButton("Bg", false);
             if (bg != null &&
-                bg.IsShownNow())
+                bg.IsShown())
             {
                 localFromScrap = bg;
                 BgName = "Bg";
@@ -777,7 +777,7 @@ namespace Screens
             if (IsOverlayMode != null &&
                IsOverlayMode())
             {
-                Dimension dim = TypeButton.GetBoundsCopy();
+                Dimension dim = TypeButton.GetBounds();
 
                 // In overlay mode the controls after the selector are shifted down by the gap
                 // between the selector's bottom and the background's top, plus 10 in total as
@@ -787,11 +787,11 @@ namespace Screens
 
                 targetY += 8;
 
-                for (Control temp = TypeButton.GetNextButton(); temp != null; temp = temp.GetNextButton())
+                for (Control temp = TypeButton.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
                 {
-                    Dimension tmp = temp.GetBoundsCopy();
+                    Dimension tmp = temp.GetBounds();
                     tmp.Y += targetY;
-                    temp.SetPositionXY(tmp.X, tmp.Y);
+                    temp.SetPosition(tmp.X, tmp.Y);
                 }
 
                 if (TypeBackground != null)
@@ -806,41 +806,41 @@ namespace Screens
                 {
                     TypeBackground.UpdateLayout();
                 }
-                if (TypeButton.GetCanvas() != null)
+                if (TypeButton.GetGroup() != null)
                 {
-                    TypeButton.GetCanvas().ResetScroll(true, false);
+                    TypeButton.GetGroup().ResetScroll(true, false);
                 }
 
                 TypeButton.FitWidthAndHeight();
-                Dimension popBg = TypeButton.GetBoundsCopy();
+                Dimension popBg = TypeButton.GetBounds();
                 // The fitted selector is pinned at y=3. The following controls are then moved by
                 // the distance from the background's top to the selector's bottom, plus 5.
                 popBg.Y = 3f;
-                TypeButton.SetBoundsCopy(popBg);
-                Dimension typeArea = TypeButton.GetBoundsCopy();
-                Dimension backgroundArea = background.GetBoundsCopy();
+                TypeButton.SetBounds(popBg);
+                Dimension typeArea = TypeButton.GetBounds();
+                Dimension backgroundArea = background.GetBounds();
                 float targetW = typeArea.Y + typeArea.H - backgroundArea.Y;
 
                 targetW += 5;
 
-                for (Control temp = TypeButton.GetNextButton(); temp != null; temp = temp.GetNextButton())
+                for (Control temp = TypeButton.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
                 {
-                    Dimension tmp = temp.GetBoundsCopy();
+                    Dimension tmp = temp.GetBounds();
                     tmp.Y += targetW;
-                    temp.SetPositionXY(tmp.X, tmp.Y);
+                    temp.SetPosition(tmp.X, tmp.Y);
                 }
             }
 
-            if (background != null && background.IsShownNow() && background.GetNextButton() != null)
+            if (background != null && background.IsShown() && background.GetNextItemLink() != null)
             {
                 // 480 acts as a sentinel for "no visible control found". Visible controls below
                 // the background's top are then pulled up so the first sits 15 below it.
                 float minBV = 480f;
-                for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
+                for (Control temp = background.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
                 {
-                    if (temp.IsShownNow())
+                    if (temp.IsShown())
                     {
-                        Dimension tmp = temp.GetBoundsCopy();
+                        Dimension tmp = temp.GetBounds();
                         if (tmp.Y < minBV)
                         {
                             minBV = tmp.Y;
@@ -855,24 +855,24 @@ namespace Screens
                     {
                         top -= 15;
 
-                        for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
+                        for (Control temp = background.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
                         {
-                            Dimension tmp = temp.GetBoundsCopy();
+                            Dimension tmp = temp.GetBounds();
                             tmp.Y -= top;
-                            temp.SetBoundsCopy(tmp);
+                            temp.SetBounds(tmp);
                         }
                     }
                 }
             }
 
-            if (background != null && background.IsShownNow() && background.GetNextButton() != null)
+            if (background != null && background.IsShown() && background.GetNextItemLink() != null)
             {
                 float maxBV = 0f;
-                for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
+                for (Control temp = background.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
                 {
-                    if (temp.IsShownNow())
+                    if (temp.IsShown())
                     {
-                        Dimension tmp = temp.GetBoundsCopy();
+                        Dimension tmp = temp.GetBounds();
                         float fff = tmp.Y + tmp.H;
                         if (fff > maxBV)
                         {
@@ -887,19 +887,19 @@ namespace Screens
                 if (maxBV > 0f &&
                     maxBV < 465f)
                 {
-                    Dimension tmp = background.GetBoundsCopy();
+                    Dimension tmp = background.GetBounds();
                     tmp.H = maxBV - tmp.Y + 15f;
-                    background.SetBoundsCopy(tmp);
+                    background.SetBounds(tmp);
                 }
             }
 
             if (background != null &&
-                background.IsShownNow())
+                background.IsShown())
             {
                 bool ontb = false;
-                for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
+                for (Control temp = background.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
                 {
-                    if (temp.IsShownNow())
+                    if (temp.IsShown())
                     {
                         ontb = true;
                     }
@@ -909,9 +909,9 @@ namespace Screens
                 // placeholder.
                 if (!ontb)
                 {
-                    Dimension emptyArea = background.GetBoundsCopy();
+                    Dimension emptyArea = background.GetBounds();
                     emptyArea.H = 40f;
-                    background.SetBoundsCopy(emptyArea);
+                    background.SetBounds(emptyArea);
                     background.SetText("No Options Available");
                     background.SetTintAlpha2(0.5f);
                 }
@@ -932,16 +932,16 @@ namespace Screens
 
             float backgroundLeft = TypeBackground.GetLeft();
 
-            TypeBackground.SetPositionXY(backgroundLeft, 1f);
+            TypeBackground.SetPosition(backgroundLeft, 1f);
 
             float typeLeft = TypeButton.GetLeft();
 
-            TypeButton.SetPositionXY(typeLeft, 3f);
+            TypeButton.SetPosition(typeLeft, 3f);
 
             float panelLeft = background.GetLeft();
 
-            Dimension vn = TypeButton.GetBoundsCopy();
-            background.SetPositionXY(panelLeft, vn.Y + vn.H + 8f);
+            Dimension vn = TypeButton.GetBounds();
+            background.SetPosition(panelLeft, vn.Y + vn.H + 8f);
 
             // This pass tracks the highest top and the lowest bottom among visible controls.
             // optionsButton ends up as the control whose bottom is lowest, which the panel height
@@ -952,11 +952,11 @@ namespace Screens
 
             Control optionsButton = null;
 
-            for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
+            for (Control temp = background.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
             {
-                if (temp.IsShownNow())
+                if (temp.IsShown())
                 {
-                    Dimension tmp = temp.GetBoundsCopy();
+                    Dimension tmp = temp.GetBounds();
                     float mmm = tmp.Y + tmp.H;
                     if (!firstV)
                     {
@@ -989,18 +989,18 @@ namespace Screens
             // The visible controls are shifted so the top one sits 10 below the background's top.
             float targetY = background.GetTop() + 10 - minY;
 
-            for (Control temp = background.GetNextButton(); temp != null; temp = temp.GetNextButton())
+            for (Control temp = background.GetNextItemLink(); temp != null; temp = temp.GetNextItemLink())
             {
-                if (temp.IsShownNow())
+                if (temp.IsShown())
                 {
-                    Dimension tmp = temp.GetBoundsCopy();
-                    temp.SetPositionXY(tmp.X, tmp.Y + targetY);
+                    Dimension tmp = temp.GetBounds();
+                    temp.SetPosition(tmp.X, tmp.Y + targetY);
                 }
             }
 
             if (optionsButton != null)
             {
-                Dimension tmp = background.GetBoundsCopy();
+                Dimension tmp = background.GetBounds();
                 float bottom = optionsButton.GetBottom() + 10f;
                 // Both the panel and the outer background end 10 below their content, but never
                 // below y=480.
@@ -1009,17 +1009,17 @@ namespace Screens
                     bottom = 480f;
                 }
                 tmp.H = bottom - tmp.Y;
-                background.SetBoundsCopy(tmp);
+                background.SetBounds(tmp);
             }
 
-            Dimension tmp2 = TypeBackground.GetBoundsCopy();
+            Dimension tmp2 = TypeBackground.GetBounds();
             float bottom2 = background.GetBottom() + 10f;
             if (bottom2 > 480f)
             {
                 bottom2 = 480f;
             }
             tmp2.H = bottom2 - tmp2.Y;
-            TypeBackground.SetBoundsCopy(tmp2);
+            TypeBackground.SetBounds(tmp2);
         }
 
         public override void Update()
@@ -1046,8 +1046,8 @@ namespace Screens
                 return true;
             }
 
-            if (button.GetCanvas() != null &&
-                button.GetCanvas().IsCloseButton(button))
+            if (button.GetGroup() != null &&
+                button.GetGroup().IsCloseButton(button))
             {
                 NavigateBack(true, true);
                 return true;
@@ -1116,8 +1116,8 @@ namespace Screens
             }
 
             if (!handled &&
-                button.GetCanvas() != null &&
-                button.GetCanvas().IsBackButton(button))
+                button.GetGroup() != null &&
+                button.GetGroup().IsBackButton(button))
             {
                 NavigateBack(true, true);
                 return true;
@@ -1136,7 +1136,7 @@ namespace Screens
                 Control tryB =
                     window.FindButton(BgName, false);
                 if (tryB != null &&
-                    tryB.IsShownNow())
+                    tryB.IsShown())
                 {
                     // On phone or tablet, a touch below the top of the visible background closes
                     // the options, as tracked by that background's screen area.
@@ -1205,7 +1205,7 @@ namespace Screens
             // first group, GetNext keeps returning the same control and the loop never ends.
             do
             {
-                temp = TypeButton.GetNextButton();
+                temp = TypeButton.GetNextItemLink();
 
                 if (temp != null && moddy.GetFirstGroup() != null)
                 {

@@ -137,7 +137,7 @@ namespace Screens
 		{
 			if ( PictureView != null )
 			{
-				PictureView.ClearPicture();
+				PictureView.ClearImage();
 			}
 
 			if ( m_CardProviderBack != null )
@@ -178,15 +178,15 @@ namespace Screens
 				m_CurPack = 0;
 			}
 
-			PrevDlcButton.SetShown( m_Packs.Length > 1 );
-			NextDlcButton.SetShown( m_Packs.Length > 1 );
+			PrevDlcButton.SetVisible( m_Packs.Length > 1 );
+			NextDlcButton.SetVisible( m_Packs.Length > 1 );
 
 			PrevDlcButton.SetEnabled( (m_CurPack > 0) );
 			NextDlcButton.SetEnabled( (m_CurPack < (m_Packs.Length - 1)) );
 
 			if ( PictureView != null )
 			{
-				PictureView.ResetView();
+				PictureView.ApplyPictureLayout();
 			}
 
 			this.ScrollImage(0);
@@ -196,10 +196,10 @@ namespace Screens
 			// On platforms without touch the code-entry button is hidden.
 			if ( EnterCodeButton != null && !PlatformDetector.SupportsTouch() )
 			{
-				EnterCodeButton.HideIfVisible();
+				EnterCodeButton.Hide();
 			}
 
-			if ( MainWindow != null && MainWindow.GetExtraButton() != null && MainWindow.GetExtraButton().IsActiveNow() )
+			if ( MainWindow != null && MainWindow.GetExtraButton() != null && MainWindow.GetExtraButton().IsHovered() )
 			{
 				MainWindow.Options.HasExtraButton = false;
 				MainWindow.LayoutButtons( true, true, false );
@@ -272,7 +272,7 @@ namespace Screens
 		{
 			if ( PictureView != null )
 			{
-				PictureView.ClearPicture();
+				PictureView.ClearImage();
 			}
 
 			PackData oPackInfo = m_Packs[m_CurPack];
@@ -294,18 +294,18 @@ namespace Screens
 
 			if ( PictureView != null && m_CardProviderBack != null )
 			{
-			    PictureView.SetTexture(m_CardProviderBack, 0);
+			    PictureView.SetImage(m_CardProviderBack, 0);
 			}
 			else
 			{
 				// Reached when PictureView is null as well, so that case calls through a null
 				// reference.
-				PictureView.ClearPicture();
+				PictureView.ClearImage();
 			}
 
 			if ( TitleLabel != null )
 			{
-				TitleLabel.LookupText( oPackInfo.title );
+				TitleLabel.SetTextKey( oPackInfo.title );
 			}
 
 			PrevPicButton?.SetEnabled( (oPackInfo.imageIndex > 0) );

@@ -32,7 +32,7 @@ namespace Screens
 
     public override void ApplyData(object data)
     {
-      this.AltMainWindow = this.XPosField.GetParent();
+      this.AltMainWindow = this.XPosField.GetWindow();
       this.Refresh();
     }
 
@@ -57,30 +57,30 @@ namespace Screens
         return;
       // The background is resized to the screen's preferred size for its current area and kept
       // horizontally centered.
-      if (this.AltRenderBackground != null && this.AltRenderBackground.IsShownNow())
+      if (this.AltRenderBackground != null && this.AltRenderBackground.IsShown())
       {
-        Dimension bounds = this.AltRenderBackground.GetBoundsCopy();
+        Dimension bounds = this.AltRenderBackground.GetBounds();
         Engine.Size size = this.AltScreen.ComputeSizeWithPreference(new float?(bounds.W), new float?(bounds.H), new float?(), new float?(), true);
         bounds.X = bounds.CenterX - size.W / 2f;
         bounds.W = size.W;
         bounds.H = size.H;
-        this.AltRenderBackground.SetBoundsCopy(bounds);
+        this.AltRenderBackground.SetBounds(bounds);
       }
       CameraController.CameraSetting setting = this.cameras.GetCurrentCamera();
       // The setting is rebuilt from the live look-from and look-at vectors, so the sliders match
       // the view in play.
       setting.UpdateFromLookFromAndLookAtVectors(this.cameras.LookFrom, this.cameras.LookAt);
-      this.AltAspectField?.HideIfVisible();
-      this.AltFovField?.HideIfVisible();
+      this.AltAspectField?.Hide();
+      this.AltFovField?.Hide();
       if (this.AltAspectDefaultButton != null)
-        this.AltAspectDefaultButton.HideIfVisible();
-      this.AltFovDefaultButton?.HideIfVisible();
+        this.AltAspectDefaultButton.Hide();
+      this.AltFovDefaultButton?.Hide();
       this.ApplySetting(setting);
       if (this.overlayCheck != null && this.overlayCheck())
         return;
-      Dimension backBounds = this.AltBackPanel.GetBoundsCopy();
-      this.AltRenderBackground.SetBoundsCopy(backBounds);
-      this.AltRenderBackground.HideIfVisible();
+      Dimension backBounds = this.AltBackPanel.GetBounds();
+      this.AltRenderBackground.SetBounds(backBounds);
+      this.AltRenderBackground.Hide();
     }
 
     public void ApplySetting(CameraController.CameraSetting setting)
@@ -141,7 +141,7 @@ namespace Screens
       }
       else
       {
-        if (control == null || control.GetParent() == null || !control.GetParent().IsHideButton(control))
+        if (control == null || control.GetWindow() == null || !control.GetWindow().IsHideButton(control))
           return false;
         if (this.closeGuard == null || !this.closeGuard())
           this.Screen.GoBack();
@@ -167,7 +167,7 @@ namespace Screens
 
     public override void HandleEvent(ScreenView view)
     {
-      if (view != ScreenView.Dimmed)
+      if (view != ScreenView.Foreground)
         return;
       if (this.AltRenderBackground == null || this.AltRenderBackground.IsOutOfView())
         return;

@@ -318,9 +318,9 @@ namespace Screens
                         recommendText = recommendText.ToDisplayText();
                     }
                     recommendButtons[row] = new Control(this.Screen, "Rec_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", recommendText, 0f, 0f, 1f, 1f);
-                    recommendButtons[row].SetIndexedCallback(new Control.ControlHandler(this.SendRecommendation), row, -1, false);
+                    recommendButtons[row].SetClickHandler(new Control.ControlHandler(this.SendRecommendation), row, -1, false);
                     deleteButtons[row] = new Control(this.Screen, "Del_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 0f, 0f, 1f, 1f);
-                    deleteButtons[row].SetIndexedCallback(new Control.ControlHandler(this.ConfirmRemove), row, -1, false);
+                    deleteButtons[row].SetClickHandler(new Control.ControlHandler(this.ConfirmRemove), row, -1, false);
                     if (verifyEnabled)
                     {
                         string verifyText = LanguageManager.FetchTextOrDefault("Recommend_Verify", "Verify", false)?.GetKey();
@@ -329,7 +329,7 @@ namespace Screens
                             verifyText = verifyText.ToDisplayText();
                         }
                         verifyButtons[row] = new Control(this.Screen, "Ver_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", verifyText, 0f, 0f, 1f, 1f);
-                        verifyButtons[row].SetIndexedCallback(new Control.ControlHandler(this.StartVerify), row, -1, false);
+                        verifyButtons[row].SetClickHandler(new Control.ControlHandler(this.StartVerify), row, -1, false);
                     }
                     // Slots per row: recommend, delete and verify, or only the first two when
                     // verification is off.
@@ -369,7 +369,7 @@ namespace Screens
                         if (slot == verifySlot && contacts.GetContact(row).Verified)
                         {
                             string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_Verified", "Verified!", false)?.GetKey();
-                            button.LookupText(verifiedText);
+                            button.SetTextKey(verifiedText);
                             button.Disable();
                             System.Nullable<Engine.ColourRGBA> tint = new System.Nullable<Engine.ColourRGBA>(ColourPresets.GreenTranslucent);
                             button.SetBackground(in tint);
@@ -442,12 +442,12 @@ namespace Screens
                 var helpButton = this.VerifyInfoButton;
                 if (helpButton != null)
                 {
-                    helpButton.HideIfVisible();
+                    helpButton.Hide();
                 }
                 var label = this.VerifiedNumberLabel;
                 if (label != null)
                 {
-                    label.HideIfVisible();
+                    label.Hide();
                 }
             }
         }
@@ -462,7 +462,7 @@ namespace Screens
         /// </summary>
         public override bool Dispatch(Control control, Control.ControlEvent evt)
         {
-            if (control.IsParentsFirst())
+            if (control.IsBackButton())
             {
                 this.Close();
             }

@@ -77,14 +77,14 @@ namespace Screens {
 			// && binds tighter than ||, so Android always collapses Done, and desktop collapses it
 			// only during play.
 			if (PlatformDetector.IsAndroid() || PlatformDetector.IsDesktopOrUnset() && _session.GetGameState() == GameSession2.GameState.Playing) {
-				DoneButton.Collapse();
+				DoneButton.Hide();
 			}
 			_scoreKeeper = _session.GetScoreboard();
 			_highScores = _scoreKeeper.GetScoreTable();
 			_scoreKeeper.LoadLocalScores();
 			if (WhichSelector != null) {
-				WhichSelector.SetToken(2, "Scores_WhichList");
-				WhichSelector.SetValue<sbyte>((sbyte)(int)_session.GetUserOptions(false).Scores.Which, new Control.IndexChangedCallback(OnWhichChanged), false);
+				WhichSelector.SetLocalizedItems(2, "Scores_WhichList");
+				WhichSelector.SetValueWithCallback<sbyte>((sbyte)(int)_session.GetUserOptions(false).Scores.Which, new Control.IndexChangedCallback(OnWhichChanged), false);
 			}
 			if (RangeSelector != null) {
 				RangeSelector.SetCallback(_highScores.RangeCount - 1, new MessageWindowManager.AutoplayCallback(GetRangeLabel));
@@ -109,41 +109,41 @@ namespace Screens {
 				DevicesButton.SelectEntry((int)_session.GetUserOptions(false).Scores.Devices, 0);
 			}
 			if (SocialFriendsButton != null) {
-				SocialFriendsButton.HideIfVisible();
+				SocialFriendsButton.Hide();
 				if (PlatformDetector.IsPhoneActive() && DeviceInfo.IsPortrait() && WhichSelector != null && RangeSelector != null && FindMeButton != null && ScoresList != null) {
-					Dimension bounds = WhichSelector.GetBoundsCopy();
+					Dimension bounds = WhichSelector.GetBounds();
 					// Portrait phone narrows Which to three quarters and gives the rest of the
 					// row, up to the Find Me button less a 10 unit gap, to the range selector; the
 					// list then starts 10 units below that row and keeps its bottom edge.
 					bounds.W = bounds.W * 3f / 4f;
-					WhichSelector.SetBoundsCopy(in bounds);
-					Dimension findBounds = FindMeButton.GetBoundsCopy();
+					WhichSelector.SetBounds(in bounds);
+					Dimension findBounds = FindMeButton.GetBounds();
 					bounds.X += bounds.W + 10f;
 					bounds.W = findBounds.X - bounds.X - 10f;
-					RangeSelector.SetBoundsCopy(in bounds);
-					Dimension listBounds = ((Control)ScoresList).GetBoundsCopy();
+					RangeSelector.SetBounds(in bounds);
+					Dimension listBounds = ((Control)ScoresList).GetBounds();
 					float listTop = bounds.Y + bounds.H + 10f;
 					// New height is old bottom minus new top, so the list's bottom stays fixed
 					// while its top moves.
 					listBounds.H = listBounds.Y + listBounds.H - listTop;
 					listBounds.Y = listTop;
-					ScoresList.SetBoundsCopy(in listBounds);
+					ScoresList.SetBounds(in listBounds);
 				}
 				if (PlatformDetector.IsTabletActive() || PlatformDetector.IsPhoneActive() && DeviceInfo.IsLandscape()) {
 					if (WhichSelector != null && RangeSelector != null && FindMeButton != null) {
-						Dimension bounds = WhichSelector.GetBoundsCopy();
+						Dimension bounds = WhichSelector.GetBounds();
 						// The wider layouts instead widen Which by a third, the inverse of the
 						// portrait scale, with 30 unit gaps.
 						bounds.W = bounds.W * 4f / 3f;
-						WhichSelector.SetBoundsCopy(in bounds);
-						Dimension findBounds = FindMeButton.GetBoundsCopy();
+						WhichSelector.SetBounds(in bounds);
+						Dimension findBounds = FindMeButton.GetBounds();
 						bounds.X += bounds.W + 30f;
 						bounds.W = findBounds.X - bounds.X - 30f;
-						RangeSelector.SetBoundsCopy(in bounds);
+						RangeSelector.SetBounds(in bounds);
 					}
 				}
 				if (PlatformDetector.IsDesktopOrUnset()) {
-					DevicesButton.SetRight(SocialFriendsButton.GetRight());
+					DevicesButton.SetLeftFromRight(SocialFriendsButton.GetRight());
 					// Free space between the three selectors, less 20 units, is split three ways
 					// and each selector grows by one share. DevicesButton moves left by its share
 					// so its right edge stays aligned.
@@ -151,37 +151,37 @@ namespace Screens {
 					WhichSelector.SetWidth(WhichSelector.GetWidth() + gap);
 					RangeSelector.SetWidth(RangeSelector.GetWidth() + gap);
 					DevicesButton.SetWidth(DevicesButton.GetWidth() + gap);
-					DevicesButton.SetX(DevicesButton.GetLeft() - gap);
+					DevicesButton.SetLeft(DevicesButton.GetLeft() - gap);
 					List<Control> selectors = new List<Control>();
 					selectors.Add(WhichSelector);
 					selectors.Add(RangeSelector);
 					selectors.Add(DevicesButton);
-					WhichSelector.GetParent().SpaceButtons(selectors, true, false);
+					WhichSelector.GetWindow().SpaceButtons(selectors, true, false);
 				}
 			}
 			if (InfoLabel != null) {
 				InfoLabel.SetText("");
-				InfoLabel.HideIfVisible();
+				InfoLabel.Hide();
 			}
 			if (!PlatformDetector.IsPhoneOrTablet()) {
-				NewGameButton.HideIfVisible();
+				NewGameButton.Hide();
 			}
 			if (PlatformDetector.IsDesktopOrUnset() && _session.GetGameState() == GameSession2.GameState.MainMenu) {
-				Background.HideIfVisible();
-				TitleBackground.HideIfVisible();
-				TitleLabel.HideIfVisible();
-				DoneButton.HideIfVisible();
+				Background.Hide();
+				TitleBackground.Hide();
+				TitleLabel.Hide();
+				DoneButton.Hide();
 			} else {
 				string title = LanguageManager.FormatToken("Scores_GamesScores", _gen.GetCurrentGameName());
 				TitleLabel.SetText(title);
-				if (TitleLabel.GetParent() != null) {
-					TitleLabel.GetParent().SetTitle(title);
+				if (TitleLabel.GetWindow() != null) {
+					TitleLabel.GetWindow().SetTitle(title);
 				}
-				if (TitleLabel.GetParent() != null) {
-					TitleLabel.GetParent().AlignButtons(true, true);
+				if (TitleLabel.GetWindow() != null) {
+					TitleLabel.GetWindow().AlignButtons(true, true);
 				}
 				if (PlatformDetector.IsPhoneOrTablet() && _session.GetGameState() == GameSession2.GameState.MainMenu && Background != null) {
-					Background.HideIfVisible();
+					Background.Hide();
 				}
 			}
 			if (SpeedButton != null) {
@@ -192,9 +192,9 @@ namespace Screens {
 				}
 				SpeedButton.SetText(LanguageManager.FetchSubText("General_GameSpeedList", (int)_session.GetUserOptions(false).GameSpeed));
 			}
-			if (PlatformDetector.IsPhoneOrTablet() && SpeedButton.GetParent().GetExtraButton() != null) {
-				SpeedButton.GetParent().SetScaleLevel(2);
-				SpeedButton.GetParent().GetExtraButton().SetScale(0.75f);
+			if (PlatformDetector.IsPhoneOrTablet() && SpeedButton.GetWindow().GetExtraButton() != null) {
+				SpeedButton.GetWindow().SetScaleLevel(2);
+				SpeedButton.GetWindow().GetExtraButton().SetUniformScale(0.75f);
 			}
 			if (PlatformDetector.IsDesktopOrUnset()) {
 				List<Control> buttons = new List<Control>();
@@ -205,7 +205,7 @@ namespace Screens {
 				buttons.Add(SystemButton);
 				buttons.Add(ResetButton);
 				Control.EqualiseWidths(buttons);
-				SpeedButton.GetParent().SpaceButtons(buttons, true, false);
+				SpeedButton.GetWindow().SpaceButtons(buttons, true, false);
 			} else if (PlatformDetector.IsPhoneActive()) {
 				List<Control> buttons = new List<Control>();
 				buttons.Add(SubmitButton);
@@ -214,7 +214,7 @@ namespace Screens {
 				buttons.Add(SystemButton);
 				buttons.Add(NewGameButton);
 				Control.EqualiseWidths(buttons);
-				SpeedButton.GetParent().SpaceButtons(buttons, true, false);
+				SpeedButton.GetWindow().SpaceButtons(buttons, true, false);
 			}
 			ResetSelection();
 			// Called after ResetSelection so Range is read back from the selector and the list is
@@ -242,20 +242,20 @@ namespace Screens {
 			float submitGap = SubmitButton.GetTop() - ScoresList.GetBottom();
 			float infoGap = InfoLabel.GetBottom() - ScoresList.GetBottom();
 			float shift = WhichSelector.GetTop() - (anchor.GetTop() + offset);
-			for (Control control = ScoresList; control != null && !ReferenceEquals(control, DoneButton); control = control.GetNextButton()) {
+			for (Control control = ScoresList; control != null && !ReferenceEquals(control, DoneButton); control = control.GetNextItemLink()) {
 				control.SetTop(control.GetTop() - shift);
 			}
 			float bottom = anchor.GetBottom() - offset;
-			SubmitButton.SetTopFromBottom(bottom);
-			UpdateButton.SetTopFromBottom(bottom);
-			SpeedButton.SetTopFromBottom(bottom);
-			SystemButton.SetTopFromBottom(bottom);
-			ResetButton.SetTopFromBottom(bottom);
+			SubmitButton.MoveToBottom(bottom);
+			UpdateButton.MoveToBottom(bottom);
+			SpeedButton.MoveToBottom(bottom);
+			SystemButton.MoveToBottom(bottom);
+			ResetButton.MoveToBottom(bottom);
 			if (PlatformDetector.IsDesktopOrUnset()) {
-				FindMeButton.SetTopFromBottom(bottom);
+				FindMeButton.MoveToBottom(bottom);
 			}
 			ScoresList.SetHeightValue2(SubmitButton.GetTop() - submitGap);
-			InfoLabel.SetTopFromBottom(ScoresList.GetBottom() + infoGap);
+			InfoLabel.MoveToBottom(ScoresList.GetBottom() + infoGap);
 		}
 
 		public string GetRangeLabel(int index, Control control) {
@@ -728,10 +728,10 @@ namespace Screens {
 				ScoresList.SetStyleFlags(true, false, true, false, (sbyte)0, false, margin);
 			}
 			if (DebugDeleteButton != null) {
-				DebugDeleteButton.HideIfVisible();
+				DebugDeleteButton.Hide();
 			}
 			if (DebugStartButton != null) {
-				DebugStartButton.HideIfVisible();
+				DebugStartButton.Hide();
 			}
 			ScoresList.ScrollToRow(_firstRow);
 			ScoresList.ClearSelection();
@@ -801,13 +801,13 @@ namespace Screens {
 					if (StringExtensions.EqualsNullSafe(UpdateButton.GetText(), LanguageManager.FetchTextOrDefault("Scores_Failed", "Failed", false)?.GetKey())) {
 						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Update", "Update", false)?.GetKey());
 					}
-					UpdateButton.SetTintRgba(1f, 1f, 1f, 0.69803923f);
+					UpdateButton.SetTextColour(1f, 1f, 1f, 0.69803923f);
 				}
 				_failedTime = null;
 			}
 			if (_session.GetUserOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
 				if (_scoreKeeper.IsScoreTableReady()) {
-					if (UpdateButton.IsAttached()) {
+					if (UpdateButton.IsEnabled()) {
 						ShowUpdating();
 					}
 					sbyte result = _scoreKeeper.ReadScoresFromServer();
@@ -819,13 +819,13 @@ namespace Screens {
 					}
 					if (result < 0 && result != -2) {
 						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Failed", "Failed", false)?.GetKey());
-						UpdateButton.SetTintRgba(1f, 0f, 0f, 1f);
+						UpdateButton.SetTextColour(1f, 0f, 0f, 1f);
 						_failedTime = DateTime.Now;
 					}
 				} else {
 					bool canRefresh = true;
 					// A visible status message blocks refreshes so it is not overwritten.
-					if (InfoLabel != null && InfoLabel.IsShownNow()) {
+					if (InfoLabel != null && InfoLabel.IsShown()) {
 						canRefresh = false;
 					}
 					if (canRefresh && (_refreshState != 0 || _session.GetUserOptions(false).Scores.UpdateAutomatically)) {
@@ -844,7 +844,7 @@ namespace Screens {
 							}
 						}
 					}
-					if (!_failedTime.HasValue && !_scoreKeeper.IsScoreTableReady() && !UpdateButton.IsAttached()) {
+					if (!_failedTime.HasValue && !_scoreKeeper.IsScoreTableReady() && !UpdateButton.IsEnabled()) {
 						UpdateButton.Enable();
 						UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Update", "Update", false)?.GetKey());
 					}
@@ -886,7 +886,7 @@ namespace Screens {
 				_session.GetScreens(false).Start().StartGame(true);
 			} else if (ReferenceEquals(control, DoneButton)) {
 				CloseScores();
-			} else if (control != null && control.IsParentsFirst()) {
+			} else if (control != null && control.IsBackButton()) {
 				CloseScores();
 			} else {
 				return false;
@@ -895,7 +895,7 @@ namespace Screens {
 		}
 
 		public override void HandleEvent(ScreenView view) {
-			if (view != ScreenView.Covered) {
+			if (view != ScreenView.Middle) {
 				return;
 			}
 			if (ScoresList == null) {
@@ -910,7 +910,7 @@ namespace Screens {
 			DeviceInfo.SceneRenderer.BeginSpriteBatch();
 			// Legacy devices get text labels and no icons; each other filter item gets the icon of
 			// its platform, centred, 1.2 times the button height wide in display scale.
-			if ((DevicesButton?.IsShownNow() ?? false) && !PlatformDetector.IsLegacyDevice()) {
+			if ((DevicesButton?.IsShown() ?? false) && !PlatformDetector.IsLegacyDevice()) {
 				float iconWidth = DevicesButton.GetHeight() * DeviceInfo.Display.Scale * 1.2f;
 				bool wasBatching = DeviceInfo.SceneRenderer.TryEndSpriteBatch();
 				for (int option = 1; option < GetDeviceOptionCount(); option++) {
@@ -1071,10 +1071,10 @@ namespace Screens {
 			_rowCount = 0;
 			// Index 0 is the local list: Update only applies to world scores and Reset only to
 			// local scores; the footer shows only for local.
-			UpdateButton.SetEnabled(WhichSelector.GetChoiceIndex() != 0);
-			ResetButton.SetEnabled(WhichSelector.GetChoiceIndex() == 0);
+			UpdateButton.SetEnabled(WhichSelector.GetSelection() != 0);
+			ResetButton.SetEnabled(WhichSelector.GetSelection() == 0);
 			if (MainWindow != null && MainWindow.GetExtraButton() != null) {
-				MainWindow.GetExtraButton().SetShown(WhichSelector.GetChoiceIndex() == 0);
+				MainWindow.GetExtraButton().SetVisible(WhichSelector.GetSelection() == 0);
 			}
 			ResetRefreshState();
 			if ((int)_session.GetUserOptions(false).Scores.Which != 0) {
@@ -1093,7 +1093,7 @@ namespace Screens {
 				return;
 			}
 			// Selector index is zero-based and Range is one-based.
-			_session.GetUserOptions(false).Scores.Range = (HighScores.Range)(RangeSelector.GetChoiceIndex() + 1);
+			_session.GetUserOptions(false).Scores.Range = (HighScores.Range)(RangeSelector.GetSelection() + 1);
 			_selectedRow = -1;
 			_myWorldRow = -1;
 			_myLocalRow = -1;
@@ -1117,7 +1117,7 @@ namespace Screens {
 			if (DevicesButton == null) {
 				return;
 			}
-			_session.GetUserOptions(false).Scores.Devices = DevicesButton.GetChoiceIndex();
+			_session.GetUserOptions(false).Scores.Devices = DevicesButton.GetSelection();
 			RebuildList(-1);
 		}
 
@@ -1137,7 +1137,7 @@ namespace Screens {
 			}
 			UpdateButton.Disable();
 			UpdateButton.SetText(LanguageManager.FetchTextOrDefault("Scores_Updating", "Updating...", false)?.GetKey());
-			UpdateButton.SetTintRgba(1f, 1f, 1f, 0.69803923f);
+			UpdateButton.SetTextColour(1f, 1f, 1f, 0.69803923f);
 		}
 
 		public void ScrollToSelected() {
@@ -1245,7 +1245,7 @@ namespace Screens {
 		}
 
 		private void OnWhichChanged(Control control) {
-			_session.GetUserOptions(false).Scores.Which = (UserOptionsManager.ScoresWhich)control.GetChoiceIndex();
+			_session.GetUserOptions(false).Scores.Which = (UserOptionsManager.ScoresWhich)control.GetSelection();
 		}
 
 		private bool HandleKey(VirtualKey key) {

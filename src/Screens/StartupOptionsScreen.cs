@@ -31,10 +31,10 @@ namespace Screens
 
 		public override void ApplyData(object data)
 		{
-			AlwaysStartButton?.SetToken(2, "Common_NoYesList");
+			AlwaysStartButton?.SetLocalizedItems(2, "Common_NoYesList");
 			if (splashScreen.Settings != null)
 			{
-				AlwaysStartButton?.SetValue(splashScreen.Settings.Resolution.AlwaysLoadLastUser, OnAlwaysStartChanged, false);
+				AlwaysStartButton?.SetValueWithCallback(splashScreen.Settings.Resolution.AlwaysLoadLastUser, OnAlwaysStartChanged, false);
 			}
 			else
 			{
@@ -111,7 +111,7 @@ namespace Screens
 
 		private void OnAlwaysStartChanged(Control control)
 		{
-			splashScreen.Settings.SetAutoLoad(control.GetChoiceBool(), false);
+			splashScreen.Settings.SetAutoLoad(control.GetBool(), false);
 		}
 	}
 }

@@ -55,7 +55,7 @@ namespace Screens
 			{
 				return;
 			}
-			ActiveStatBar = GameTimeLabel.GetParent();
+			ActiveStatBar = GameTimeLabel.GetWindow();
 			if (!Log2.Require(ActiveStatBar != null, "Internal Error 2"))
 			{
 				return;
@@ -113,16 +113,16 @@ namespace Screens
 				num8 *= ty;
 				Dimension dimension = ActiveStatBar.GetBounds();
 				ActiveStatBar.SetBounds(dimension.X, num2 - num, dimension.W, num);
-				dimension = GameTimeLabel.GetBoundsCopy();
+				dimension = GameTimeLabel.GetBounds();
 				GameTimeLabel.SetBounds(dimension.X, num3, dimension.W, num4);
 				GameTimeLabel.SetScale(num7, num8);
-				dimension = ClockLabel.GetBoundsCopy();
+				dimension = ClockLabel.GetBounds();
 				ClockLabel.SetBounds(dimension.X, num3, dimension.W, num4);
 				ClockLabel.SetScale(num7, num8);
-				dimension = GameScoreLabel.GetBoundsCopy();
+				dimension = GameScoreLabel.GetBounds();
 				GameScoreLabel.SetBounds(dimension.X, num3, dimension.W, num4);
 				GameScoreLabel.SetScale(num7, num8);
-				dimension = BatteryLabel.GetBoundsCopy();
+				dimension = BatteryLabel.GetBounds();
 				BatteryLabel.SetBounds(dimension.X, num5, dimension.W, num6);
 				BatteryLabel.SetScale(num7, num8);
 			}
@@ -146,42 +146,42 @@ namespace Screens
 				return;
 			}
 			float num = _game.GetScreens(false).PeekState().GetOverallBrightness();
-			GameTimeLabel?.GetParent();
-			GameTimeLabel?.SetShown(_game.GetOptions(false).Misc.ShowTime);
+			GameTimeLabel?.GetWindow();
+			GameTimeLabel?.SetVisible(_game.GetOptions(false).Misc.ShowTime);
 			GameTimeLabel?.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
-			GameTimeLabel?.SetTintColour(num, num, num, 1f);
+			GameTimeLabel?.SetColour(num, num, num, 1f);
 			if (ClockLabel != null)
 			{
-				Dimension bounds = ClockLabel.GetBoundsCopy();
+				Dimension bounds = ClockLabel.GetBounds();
 				if (_game.GetOptions(false).Misc.ShowBatteryMobile)
 				{
 					// The 320 is the centre the layout uses. With the battery shown, the clock
 					// sits mirrored against the battery label across it; otherwise the clock is
 					// centred on it (width 60 gives X 290).
-					bounds.X = 320f - bounds.W - (BatteryLabel.GetBoundsCopy().X - 320f);
+					bounds.X = 320f - bounds.W - (BatteryLabel.GetBounds().X - 320f);
 				}
 				else
 				{
 					bounds.X = 320f - bounds.W / 2f;
 				}
-				ClockLabel.SetBoundsCopy(bounds);
-				ClockLabel.SetShown(_game.GetOptions(false).Misc.ShowClock);
+				ClockLabel.SetBounds(bounds);
+				ClockLabel.SetVisible(_game.GetOptions(false).Misc.ShowClock);
 				ClockLabel.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
-				ClockLabel.SetTintColour(num, num, num, 1f);
+				ClockLabel.SetColour(num, num, num, 1f);
 			}
 			if (BatteryLabel != null)
 			{
 				BatteryLabel.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
-				BatteryLabel.SetTintColour(num, num, num, 1f);
+				BatteryLabel.SetColour(num, num, num, 1f);
 				LayoutScoreLabel();
 			}
 			if (GameScoreLabel != null)
 			{
-				GameScoreLabel.SetShown(_game.GetOptions(false).Misc.ShowScore);
+				GameScoreLabel.SetVisible(_game.GetOptions(false).Misc.ShowScore);
 				GameScoreLabel.SetTintAlpha2(_game.GetOptions(false).Misc.ScoreTimeBlend);
-				GameScoreLabel.SetTintColour(num, num, num, 1f);
+				GameScoreLabel.SetColour(num, num, num, 1f);
 			}
-			GameTimeLabel?.GetParent();
+			GameTimeLabel?.GetWindow();
 		}
 
 		public void ShowGameTime(LocalizedText textData)
@@ -249,7 +249,7 @@ namespace Screens
 				}
 				else
 				{
-					GameScoreLabel.LookupText("Tutorial_ButtonTitleShortCaps");
+					GameScoreLabel.SetTextKey("Tutorial_ButtonTitleShortCaps");
 				}
 			}
 		}
@@ -315,9 +315,9 @@ namespace Screens
 		{
 			StatBarSettings = null;
 			ActiveStatBar = null;
-			if (GameTimeLabel != null && GameTimeLabel.GetParent() != null && GameTimeLabel.GetParent().Container != null && StringExtensions.EqualsNullSafe(GameTimeLabel.GetParent().Container.name, "Statbar"))
+			if (GameTimeLabel != null && GameTimeLabel.GetWindow() != null && GameTimeLabel.GetWindow().Container != null && StringExtensions.EqualsNullSafe(GameTimeLabel.GetWindow().Container.name, "Statbar"))
 			{
-				ActiveStatBar = GameTimeLabel.GetParent();
+				ActiveStatBar = GameTimeLabel.GetWindow();
 				StatBarSettings = ActiveStatBar.Container;
 			}
 		}

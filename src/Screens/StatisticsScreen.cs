@@ -78,7 +78,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         }
 
         if (BackgroundPanel != null) {
-            BackgroundPanel.HideIfVisible();
+            BackgroundPanel.Hide();
         }
 
         GraphControl.GraphOptions options;
@@ -86,16 +86,16 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             DoneButton.AttachToParent();
             string title = LanguageManager.FormatToken("Stats_GamesStatistics", game.GetGameRules().GetCurrentGameName());
             TitleLabel.SetTextNoLookup(title);
-            TitleLabel.GetParent().SetIconName(title);
+            TitleLabel.GetWindow().SetIconName(title);
 
-            if (TitleLabel.GetParent().GetExtraButton() != null) {
-                TitleLabel.GetParent().SetScaleLevel(2);
-                TitleLabel.GetParent().GetExtraButton().SetTintAlpha2(0.75F);
+            if (TitleLabel.GetWindow().GetExtraButton() != null) {
+                TitleLabel.GetWindow().SetScaleLevel(2);
+                TitleLabel.GetWindow().GetExtraButton().SetTintAlpha2(0.75F);
             }
         }
         else {
             if (TitleLabel != null) {
-                TitleLabel.HideIfVisible();
+                TitleLabel.Hide();
             }
         }
 
@@ -103,10 +103,10 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             GraphWidget.SetTintAlpha(0.7F);
             GraphWidget.SetUniformScale(0.5F);
 
-            Dimension bounds = GraphBackground.GetBoundsCopy();
+            Dimension bounds = GraphBackground.GetBounds();
             GraphControl graph = GraphWidget;
             Dimension inset = DimensionExtensions.Inset(bounds, 40.0F, 10.0F, 40.0F, 5.0F);
-            graph.SetBoundsCopy(inset);
+            graph.SetBounds(inset);
         }
 
         // Stats must be refreshed before dayCount is read, or the graph would use a stale day
@@ -114,18 +114,18 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         game.GetStatsConverter().Flush();
         dayCount = game.GetStatsConverter().LoadDayStats();
 
-        PieSetBox.SetCheckValue(true);
-        PieSetBox.SetToken(5, "Stats_Times1List");
+        PieSetBox.SetCycling(true);
+        PieSetBox.SetLocalizedItems(5, "Stats_Times1List");
         // The final false is passed to the selection call, so the selection is set from the stored
         // ScPieSet. OnPieSetChanged only writes the new index back into the menu settings.
-        PieSetBox.SetValue<sbyte>(game.GetOptions(false).Menus.ScPieSet, new Control.IndexChangedCallback(OnPieSetChanged), false);
+        PieSetBox.SetValueWithCallback<sbyte>(game.GetOptions(false).Menus.ScPieSet, new Control.IndexChangedCallback(OnPieSetChanged), false);
 
         // Drawn after the pie selector is restored, so the first chart matches the stored period.
         UpdatePieChart();
 
-        GraphSetBox.SetCheckValue(true);
-        GraphSetBox.SetToken(4, "Stats_Times2List");
-        GraphSetBox.SetValue<sbyte>(game.GetOptions(false).Menus.ScGraphSet, new Control.IndexChangedCallback(OnGraphSetChanged), false);
+        GraphSetBox.SetCycling(true);
+        GraphSetBox.SetLocalizedItems(4, "Stats_Times2List");
+        GraphSetBox.SetValueWithCallback<sbyte>(game.GetOptions(false).Menus.ScGraphSet, new Control.IndexChangedCallback(OnGraphSetChanged), false);
 
         options = new GraphControl.GraphOptions {
             Kind = GraphControl.ChartKind.Combined,
@@ -174,7 +174,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
         // The walk stops at null as well, so a chain that never reaches GraphTimesButton still
         // ends.
-        for (Control control = WonLostLabel; control != null && control != GraphTimesButton.GetNextButton(); control = control.GetNextButton()) {
+        for (Control control = WonLostLabel; control != null && control != GraphTimesButton.GetNextItemLink(); control = control.GetNextItemLink()) {
             control.SetTop(control.GetTop() - shift);
         }
 
@@ -184,7 +184,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         float heightDifference = GraphBackground.GetBottom() - GraphWidget.GetBottom();
         float topOffset = GraphWidget.GetTop() - GraphBackground.GetTop();
 
-        GraphSetBox.SetTopFromBottom(anchor.GetBottom() - gap);
+        GraphSetBox.MoveToBottom(anchor.GetBottom() - gap);
 
         GraphBackground.SetHeightValue2(GraphSetBox.GetTop() - setBoxOffset);
         GraphWidget.SetTop(GraphBackground.GetTop() + topOffset);
@@ -204,13 +204,13 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             OnGraphSetSelected();
         } else if (control == ResetButton) {
             ShowResetDialog();
-        } else if (PlatformDetector.IsPhoneOrTablet() && control.at()) {
+        } else if (PlatformDetector.IsPhoneOrTablet() && control.IsParentsSecondary()) {
             ShowResetDialog();
         } else if (control == GraphPercentButton) {
             ShowWinPercentGraph();
         } else if (control == GraphTimesButton) {
             ShowTimesGraph();
-        } else if (PlatformDetector.IsPhoneOrTablet() && control.aT()) {
+        } else if (PlatformDetector.IsPhoneOrTablet() && control.IsParentsPrimary()) {
             CloseDialog();
         } else {
             return false;
@@ -232,12 +232,12 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
 
         // Every control from the pie chart up to the one after TotalCount gets L(). The loop
         // assumes TotalCount follows WonLostPieChart in the chain, or it would run off the end.
-        while (control != TotalCount.GetNextButton()) {
+        while (control != TotalCount.GetNextItemLink()) {
             control.Show();
-            control = control.GetNextButton();
+            control = control.GetNextItemLink();
         }
 
-        PieNoDataLabel.HideIfVisible();
+        PieNoDataLabel.Hide();
 
         if (game.GetOptions(false).Menus.ScPieSet == 0) {
             game.GetStatsConverter().GetPlayTotals(rules.variant, -1, out played, out won);
@@ -265,9 +265,9 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
     public void UpdatePieSlice(Control pieChart, Control pieBackground, Control wonCount, Control wonPercent, Control lostCount, Control lostPercent, Control totalCount, int played, int won)
     {
         if (PlatformDetector.IsPhoneOrTablet() && CurrentLayout.IsPortraitNow()) {
-            float size = pieBackground.W() - 10.0F;
+            float size = pieBackground.GetHeight() - 10.0F;
             size *= CurrentLayout.ViewportManager.pointScaleY;
-            pieChart.p(size);
+            pieChart.SetHeight2(size);
         }
 
         // With no games played, a full placeholder disc in the empty colours is drawn instead of a
@@ -281,7 +281,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
                 emptyPieOutlineColour);
         } else {
             pieChart.SetTintAlpha2(0.7F);
-            pieChart.CC();
+            pieChart.ResetStyle();
             pieChart.SetStyleLimits((float) won, (float) played);
 
             pieChart.SetStyleColours(wonColour,
@@ -329,7 +329,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
         string todayLabelWithYear = today.Day.ToString() + " " + LanguageManager.FetchSubText("Misc_MonthsShortList", (int) today.Month) + " " + today.Year.ToString();
         string todayLabelShortYear = today.Day.ToString() + " " + LanguageManager.FetchSubText("Misc_MonthsShortList", (int) today.Month) + " '" + CalendarDate.GetYearInCentury(today.Year).ToString();
         ((Control) GraphWidget).Show();
-        GraphNoDataLabel.HideIfVisible();
+        GraphNoDataLabel.Hide();
 
         int days = 0;
 
@@ -715,7 +715,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             decimal.One,
             true);
 
-        GraphWidget.HideIfVisible();
+        GraphWidget.Hide();
         GraphNoDataLabel.Show();
     }
 
@@ -732,14 +732,14 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
     public void ShowWinPercentGraph()
     {
         game.GetOptions(false).Menus.ScGraphType = 0;
-        WonLostHistoryLabel.LookupText("Stats_PercGamesWonHistory");
+        WonLostHistoryLabel.SetTextKey("Stats_PercGamesWonHistory");
         UpdateGraph();
     }
 
     public void ShowTimesGraph()
     {
         game.GetOptions(false).Menus.ScGraphType = 1;
-        WonLostHistoryLabel.LookupText("Stats_GamesWonTimesHistory");
+        WonLostHistoryLabel.SetTextKey("Stats_GamesWonTimesHistory");
         UpdateGraph();
     }
 

@@ -84,7 +84,7 @@ namespace Screens
 			{
 				return;
 			}
-			MainWindow = WhichValue.GetParent();
+			MainWindow = WhichValue.GetWindow();
 			populating = true;
 			boards.RefreshBoards();
 			this.PopulateControls();
@@ -96,9 +96,9 @@ namespace Screens
 			}
 			else
 			{
-				Dimension bounds = BackPanel.GetBoundsCopy();
-				RenderBackground.SetScreenBounds(in bounds);
-				RenderBackground.HideIfVisible();
+				Dimension bounds = BackPanel.GetBounds();
+				RenderBackground.SetBoundsFrom(in bounds);
+				RenderBackground.Hide();
 				if (busyChangedHandler != null)
 				{
 					busyChangedHandler.Invoke(false);
@@ -123,68 +123,68 @@ namespace Screens
 			{
 				binder.Settings.setOptions.CurSetDesktop = 0;
 			}
-			WhichValue.SetToken(2, "EditBoard_WhichList");
-			WhichValue.SetValue<sbyte>((sbyte)binder.Settings.setOptions.WhichDesktop, binder.BindDesktopIndex, false);
+			WhichValue.SetLocalizedItems(2, "EditBoard_WhichList");
+			WhichValue.SetValueWithCallback<sbyte>((sbyte)binder.Settings.setOptions.WhichDesktop, binder.BindDesktopIndex, false);
 			binder.Board = binder.Settings.GetCurrentBackground();
 			if (binder.Settings.setOptions.CurSetDesktop >= 0 && binder.Settings.setOptions.CurSetDesktop < binder.Settings.boardNames.Length)
 			{
 				WhichLabel.SetText("\"" + binder.Settings.boardNames[binder.Settings.setOptions.CurSetDesktop] + "\" Board");
 			}
 			ShapeValue.SetStrings(12, shapeNames);
-			ShapeValue.SetValue<short>(binder.Board.TableShape, binder.BindBoardIndex, false);
-			GradientValue.SetToken(8, "EditBoard_GradientList");
-			Textures.SetListNameFactory(31, GetItemLabel);
+			ShapeValue.SetValueWithCallback<short>(binder.Board.TableShape, binder.BindBoardIndex, false);
+			GradientValue.SetLocalizedItems(8, "EditBoard_GradientList");
+			Textures.SetItemCount(31, GetItemLabel);
 			Textures.Enable();
 			GradientValue.Enable();
 			Colour1Value.Enable();
 			Colour2Value.Enable();
-			Dimension fileBounds = FileName.GetBoundsCopy();
-			Dimension shapeBounds = ShapeValue.GetBoundsCopy();
+			Dimension fileBounds = FileName.GetBounds();
+			Dimension shapeBounds = ShapeValue.GetBounds();
 			Textures.SetBounds(shapeBounds.X, fileBounds.Y, shapeBounds.W, fileBounds.H);
-			XTilingValue.SetToken(5, "EditBoard_TilingList");
-			YTilingValue.SetToken(5, "EditBoard_TilingList");
+			XTilingValue.SetLocalizedItems(5, "EditBoard_TilingList");
+			YTilingValue.SetLocalizedItems(5, "EditBoard_TilingList");
 			if (!showPlayAreaSize)
 			{
-				PlayingAreaSizeLabel.HideIfVisible();
-				PlayingAreaWidth.HideIfVisible();
-				PlayingAreaHeight.HideIfVisible();
-				PlayingAreaSizeInfo.HideIfVisible();
+				PlayingAreaSizeLabel.Hide();
+				PlayingAreaWidth.Hide();
+				PlayingAreaHeight.Hide();
+				PlayingAreaSizeInfo.Hide();
 			}
 			if (binder.Settings.setOptions.WhichDesktop == 0)
 			{
 				ShapeValue.Disable();
-				TypeValue.SetToken(3, "EditBoard_BgTypeList");
-				TypeValue.SetValue<short>(binder.Board.BackgroundType, binder.BindBackgroundType, false);
+				TypeValue.SetLocalizedItems(3, "EditBoard_BgTypeList");
+				TypeValue.SetValueWithCallback<short>(binder.Board.BackgroundType, binder.BindBackgroundType, false);
 				LitValue.Disable();
-				LitValue.SetToken(2, "Common_NoYesList");
+				LitValue.SetLocalizedItems(2, "Common_NoYesList");
 				LitValue.SelectIndex(0);
 				Textures.SelectItem(binder.Settings.GetBackgroundIndex(binder.Board.BackgroundTextureName), false);
 				SetPathLabel(FileName, binder.Board.BackgroundFileName);
 				Colour1Value.SetValue(binder.Board.BackgroundColour1, binder.BindBackgroundColour);
 				Colour2Value.SetValue(binder.Board.BackgroundColour2, binder.BindGradientColour);
-				GradientValue.SetValue<short>(binder.Board.BackgroundGradientType, binder.BindGradientMode, false);
+				GradientValue.SetValueWithCallback<short>(binder.Board.BackgroundGradientType, binder.BindGradientMode, false);
 				if (binder.Board.BackgroundType == 0)
 				{
 					Textures.Disable();
 					GradientValue.Disable();
 					Colour2Value.Disable();
-					BrowseButton.HideIfVisible();
-					FileName.HideIfVisible();
+					BrowseButton.Hide();
+					FileName.Hide();
 					Textures.Show();
 				}
 				else if (binder.Board.BackgroundType == 1)
 				{
-					FileLabel.LookupText("EditBoard_File");
-					BrowseButton.HideIfVisible();
-					FileName.HideIfVisible();
+					FileLabel.SetTextKey("EditBoard_File");
+					BrowseButton.Hide();
+					FileName.Hide();
 					Textures.Show();
 				}
 				else
 				{
-					FileLabel.LookupText("EditBoard_File");
+					FileLabel.SetTextKey("EditBoard_File");
 					BrowseButton.Show();
 					FileName.Show();
-					Textures.HideIfVisible();
+					Textures.Hide();
 				}
 				if (binder.Board.BackgroundType > 0)
 				{
@@ -193,8 +193,8 @@ namespace Screens
 				}
 				if (binder.Board.BackgroundType > 0)
 				{
-					XTilingValue.SetValue<short>(binder.Board.BackgroundTilingX, binder.BindTileCountX, false);
-					YTilingValue.SetValue<short>(binder.Board.BackgroundTilingY, binder.BindTileCountY, false);
+					XTilingValue.SetValueWithCallback<short>(binder.Board.BackgroundTilingX, binder.BindTileCountX, false);
+					YTilingValue.SetValueWithCallback<short>(binder.Board.BackgroundTilingY, binder.BindTileCountY, false);
 				}
 				XTilingValue.SetEnabled(binder.Board.BackgroundType > 0);
 				YTilingValue.SetEnabled(binder.Board.BackgroundType > 0);
@@ -209,16 +209,16 @@ namespace Screens
 				}
 				return;
 			}
-			TypeValue.SetToken(3, "EditBoard_TableTypeList");
-			TypeValue.SetValue<short>(binder.Board.TableType, binder.BindTableType, false);
+			TypeValue.SetLocalizedItems(3, "EditBoard_TableTypeList");
+			TypeValue.SetValueWithCallback<short>(binder.Board.TableType, binder.BindTableType, false);
 			LitValue.Enable();
-			LitValue.SetToken(2, "Common_NoYesList");
-			LitValue.SetValue(binder.Board.TableLit, binder.BindTiling, false);
+			LitValue.SetLocalizedItems(2, "Common_NoYesList");
+			LitValue.SetValueWithCallback(binder.Board.TableLit, binder.BindTiling, false);
 			Textures.SelectItem(binder.Settings.GetBackgroundIndex(binder.Board.TableTextureName), false);
 			SetPathLabel(FileName, binder.Board.TableFileName);
 			Colour1Value.SetValue(binder.Board.TableColour1, binder.BindTableColour);
 			Colour2Value.SetValue(binder.Board.TableColour2, binder.BindTableSecondColour);
-			GradientValue.SetValue<short>(binder.Board.TableGradientType, binder.BindTableMode, false);
+			GradientValue.SetValueWithCallback<short>(binder.Board.TableGradientType, binder.BindTableMode, false);
 			if (binder.Board.TableGradientType == 0)
 			{
 				Colour1Value.Disable();
@@ -231,24 +231,24 @@ namespace Screens
 			if (binder.Board.TableType == 2)
 			{
 				ShapeValue.Enable();
-				FileLabel.LookupText("EditBoard_File");
+				FileLabel.SetTextKey("EditBoard_File");
 				BrowseButton.Show();
 				FileName.Show();
-				Textures.HideIfVisible();
+				Textures.Hide();
 			}
 			else if (binder.Board.TableType == 1)
 			{
 				ShapeValue.Enable();
-				FileLabel.LookupText("EditBoard_Texture");
-				BrowseButton.HideIfVisible();
-				FileName.HideIfVisible();
+				FileLabel.SetTextKey("EditBoard_Texture");
+				BrowseButton.Hide();
+				FileName.Hide();
 				Textures.Show();
 			}
 			else
 			{
 				ShapeValue.Disable();
-				BrowseButton.HideIfVisible();
-				FileName.HideIfVisible();
+				BrowseButton.Hide();
+				FileName.Hide();
 				Textures.Show();
 				Textures.Disable();
 				GradientValue.Disable();
@@ -257,8 +257,8 @@ namespace Screens
 			}
 			if (binder.Board.HasTable())
 			{
-				XTilingValue.SetValue<short>(binder.Board.TableTilingX, binder.BindTileScaleX, false);
-				YTilingValue.SetValue<short>(binder.Board.TableTilingY, binder.BindTileScaleY, false);
+				XTilingValue.SetValueWithCallback<short>(binder.Board.TableTilingX, binder.BindTileScaleX, false);
+				YTilingValue.SetValueWithCallback<short>(binder.Board.TableTilingY, binder.BindTileScaleY, false);
 			}
 			XTilingValue.SetEnabled(binder.Board.HasTable());
 			YTilingValue.SetEnabled(binder.Board.HasTable());
@@ -328,7 +328,7 @@ namespace Screens
 
 		public override void HandleEvent(ScreenView view)
 		{
-			if (view != ScreenView.Dimmed)
+			if (view != ScreenView.Foreground)
 			{
 				return;
 			}
@@ -755,15 +755,15 @@ namespace Screens
 			}
 			internal void BindDesktopIndex(Control control)
 			{
-				this.Settings.setOptions.WhichDesktop = (sbyte)control.GetChoiceIndex();
+				this.Settings.setOptions.WhichDesktop = (sbyte)control.GetSelection();
 			}
 			internal void BindBoardIndex(Control control)
 			{
-				this.Board.TableShape = (short)control.GetChoiceIndex();
+				this.Board.TableShape = (short)control.GetSelection();
 			}
 			internal void BindBackgroundType(Control control)
 			{
-				this.Board.BackgroundType = (short)control.GetChoiceIndex();
+				this.Board.BackgroundType = (short)control.GetSelection();
 			}
 			internal void BindBackgroundColour(HsvColourPicker picker)
 			{
@@ -775,23 +775,23 @@ namespace Screens
 			}
 			internal void BindGradientMode(Control control)
 			{
-				this.Board.BackgroundGradientType = (short)control.GetChoiceIndex();
+				this.Board.BackgroundGradientType = (short)control.GetSelection();
 			}
 			internal void BindTileCountX(Control control)
 			{
-				this.Board.BackgroundTilingX = (short)control.GetChoiceIndex();
+				this.Board.BackgroundTilingX = (short)control.GetSelection();
 			}
 			internal void BindTileCountY(Control control)
 			{
-				this.Board.BackgroundTilingY = (short)control.GetChoiceIndex();
+				this.Board.BackgroundTilingY = (short)control.GetSelection();
 			}
 			internal void BindTableType(Control control)
 			{
-				this.Board.TableType = (short)control.GetChoiceIndex();
+				this.Board.TableType = (short)control.GetSelection();
 			}
 			internal void BindTiling(Control control)
 			{
-				this.Board.TableLit = control.GetChoiceBool();
+				this.Board.TableLit = control.GetBool();
 			}
 			internal void BindTableColour(HsvColourPicker picker)
 			{
@@ -803,15 +803,15 @@ namespace Screens
 			}
 			internal void BindTableMode(Control control)
 			{
-				this.Board.TableGradientType = (short)control.GetChoiceIndex();
+				this.Board.TableGradientType = (short)control.GetSelection();
 			}
 			internal void BindTileScaleX(Control control)
 			{
-				this.Board.TableTilingX = (short)control.GetChoiceIndex();
+				this.Board.TableTilingX = (short)control.GetSelection();
 			}
 			internal void BindTileScaleY(Control control)
 			{
-				this.Board.TableTilingY = (short)control.GetChoiceIndex();
+				this.Board.TableTilingY = (short)control.GetSelection();
 			}
 			internal void BindOpacity(Slider slider)
 			{

@@ -28,14 +28,14 @@ namespace Screens
 
         public override void ApplyData(object data = null)
         {
-            RestartCurrentButton?.HideIfVisible();
-            RestartPreviousButton?.HideIfVisible();
-            CancelButton?.HideIfVisible();
+            RestartCurrentButton?.Hide();
+            RestartPreviousButton?.Hide();
+            CancelButton?.Hide();
             if (UndoCheatRequested)
             {
-                TitleText.LookupText("Popup_UndoCheatLevel");
+                TitleText.SetTextKey("Popup_UndoCheatLevel");
                 BodyText.SetTextObject(global::App.LanguageManager.FetchText("Popup_UndoCheatLevelMessage"));
-                BodyText.e(true);
+                BodyText.SetShowText(true);
                 // The checkbox is bound to the saved ShowUndoPopup setting and writes changes back
                 // through OnShowAgainChanged.
                 ShowAgainButton.BindValue<bool>(session.GetOptions(false).Misc.ShowUndoPopup, new Core.Control.IndexChangedCallback(this.OnShowAgainChanged));
@@ -59,19 +59,19 @@ namespace Screens
                     RestartCurrentButton.Show();
                     RestartPreviousButton.Show();
                     CancelButton.Show();
-                    OkButton.HideIfVisible();
-                    ShowAgainButton.HideIfVisible();
-                    Dimension area = BodyText.GetBoundsCopy();
+                    OkButton.Hide();
+                    ShowAgainButton.Hide();
+                    Dimension area = BodyText.GetBounds();
                     // Body text is centred vertically between title and buttons. Example: title at
                     // 100, body from 140 to 300, OK at 360 gives offset (140-100)+(360-300)=100,
                     // so the body Y becomes 150.
                     float offset = (area.Top - TitleText.GetBottom()) + (OkButton.GetTop() - area.Bottom);
                     area.Y = TitleText.GetBottom() + offset/2f;
-                    BodyText.SetBoundsCopy(in area);
+                    BodyText.SetBounds(in area);
                     TitleText.SetTextObject(global::App.LanguageManager.FetchText("RestartGame_Title"));
                     BodyText.SetTextNoLookup(global::App.LanguageManager.FetchText("RestartGame_Msg1")?.ToString() + "\n\n" + global::App.LanguageManager.FetchText("RestartGame_Msg2")?.ToString() + " " + global::App.LanguageManager.FetchText("Game_GameNumberNote")?.ToString());
-                    BodyText.e(true);
-                    CancelButton.AttachAsFirst();
+                    BodyText.SetShowText(true);
+                    CancelButton.SetDefault();
                 }
                 else
                 {
@@ -137,7 +137,7 @@ namespace Screens
 
         private void OnShowAgainChanged(Core.Control control)
         {
-            session.GetOptions(false).Misc.ShowUndoPopup = control.GetIsChecked();
+            session.GetOptions(false).Misc.ShowUndoPopup = control.IsChecked();
         }
     }
 }

@@ -64,10 +64,10 @@ namespace Screens {
 			}
 			if (!m_modules.ModuleConfig.ShowSecondary) {
 				if (CountryButton != null) {
-					CountryButton.HideIfVisible();
+					CountryButton.Hide();
 				}
 				if (CountryTextLabel != null) {
-					CountryTextLabel.HideIfVisible();
+					CountryTextLabel.Hide();
 				}
 			}
 			// Setup runs only once. Returning from the country picker does not bring the name
@@ -165,7 +165,7 @@ namespace Screens {
 		public void DrawItem(Control control, in Dimension area, TextureButtonManager.ButtonState2 state, int index) {
 			if (PlatformDetector.IsPhoneOrTablet())
 			{
-				control.UpdateScrollBar();
+				control.EndClip();
 				m_modules.LoadingScreen.DrawFlagAfterLabel(m_flagIndex, in area, false);
 			}
 			else
@@ -285,12 +285,12 @@ namespace Screens {
 			back2.SetPrimaryTexture("Back2");
 			bool flag = false;
 			bool flag2 = false;
-			if (profanity != null && profanity.IsShownNow()) {
-				profanity.HideIfVisible();
+			if (profanity != null && profanity.IsShown()) {
+				profanity.Hide();
 				flag = true;
 			}
-			if (name != null && name.IsShownNow()) {
-				name.HideIfVisible();
+			if (name != null && name.IsShown()) {
+				name.Hide();
 				flag2 = true;
 			}
 			menuParams.RunDrawPasses();

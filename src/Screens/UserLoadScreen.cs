@@ -65,14 +65,14 @@ public override void ApplyData( object data )
 
     // Set up the list.
     rList.RefreshUsers();
-    PlayerPanel.SetStringProvider(rList.GetUserCount(), -1, new MessageWindowManager.AutoplayCallback(GetUserItemName));
+    PlayerPanel.SetItems(rList.GetUserCount(), -1, new MessageWindowManager.AutoplayCallback(GetUserItemName));
     PlayerPanel.SetRenderer(new Control.DrawCallback(DrawUserItem));
     PlayerPanel.SetEnabled(rList.GetUserCount() >= 1);
     NewButton.Enable();
     DeleteButton.SetEnabled(rList.GetUserCount() >= 1);
     if (AlwaysLoadButton != null)
     {
-        AlwaysLoadButton.SetShown(rList.GetUserCount() >= 1);
+        AlwaysLoadButton.SetVisible(rList.GetUserCount() >= 1);
     }
 
     // Set the backdrop.
@@ -120,7 +120,7 @@ public override void ApplyData( object data )
                 // Selects and scrolls to the last loaded player. If names repeat, the last match
                 // wins.
                 PlayerPanel.Select(toTable, (sbyte)0, (sbyte)0);
-                PlayerPanel.bq();
+                PlayerPanel.CenterOnSelection();
             }
         }
     }
@@ -132,10 +132,10 @@ public override void ApplyData( object data )
 
     if (DeviceButton != null)
     {
-        DeviceButton.HideIfVisible();
+        DeviceButton.Hide();
     }
 
-    ImportButton.SetShown(m_ResList.userCreate != null);
+    ImportButton.SetVisible(m_ResList.userCreate != null);
 
     // Load the last user automatically if requested.
     if (newUser & loadUser && LoadState != 3)
@@ -209,7 +209,7 @@ public override void Update()
 private bool LoadUser(string name)
 {
     bool isLoaded = false;
-    if (AlwaysLoadButton != null && AlwaysLoadButton.GetIsChecked())
+    if (AlwaysLoadButton != null && AlwaysLoadButton.IsChecked())
     {
         isLoaded = true;
     }
@@ -254,8 +254,8 @@ private void SetBusy( bool busy )
     NewButton?.SetEnabled(!busy);
     DeleteButton?.SetEnabled(!busy);
     PlayerPanel?.SetEnabled(!busy);
-    AlwaysLoadButton?.SetShown(!busy);
-    LangFlagButton?.SetShown(!busy && m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1);
+    AlwaysLoadButton?.SetVisible(!busy);
+    LangFlagButton?.SetVisible(!busy && m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1);
     SelectText?.SetTextObject(LanguageManager.FetchTextOrDefault("Users_SelectPlayer", "Select Player", false));
 
     if (busy)

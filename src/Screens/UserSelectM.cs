@@ -93,7 +93,7 @@ public override void ApplyData( object data )
         // Draws the last player's flag on the continue button, and only when a country code was
         // found.
         ContinueButton.SetDrawCallback(new Control.DrawHandler(DrawContinueFlag), 0);
-        Dimension buttonArea = ContinueButton.GetBoundsCopy();
+        Dimension buttonArea = ContinueButton.GetBounds();
         if (LoadProgressLabel != null)
         {
             // Makes the progress label one unit larger than the button on each side, so it frames
@@ -127,7 +127,7 @@ public override void ApplyData( object data )
     }
     if (LoadButton != null)
     {
-        LoadButton.SetShown(!PlatformDetector.IsWebHosted());
+        LoadButton.SetVisible(!PlatformDetector.IsWebHosted());
         LoadButton.SetEnabled(users != null && users.GetUserCount() > 0);
     }
     else
@@ -162,16 +162,16 @@ public override void ApplyData( object data )
             if (ContinueButton != null)
             {
                 ContinueButton.SetTextObject(LanguageManager.FetchTextOrDefault("Users_ContinuePlayer", "Continue User", false));
-                ContinueButton.HideIfVisible();
-                if (ContinueButton.@as())
+                ContinueButton.Hide();
+                if (ContinueButton.IsParentsFirstChild())
                 {
                     // Focus on the "new user" button.
-                    NewButton?.AttachAsFirst();
+                    NewButton?.SetDefault();
                 }
             }
             if (AlwaysLoadLabel != null)
             {
-                AlwaysLoadLabel.HideIfVisible();
+                AlwaysLoadLabel.Hide();
             }
             else
             {
@@ -205,11 +205,11 @@ public override void ApplyData( object data )
 
     if (LoadProgressLabel != null)
     {
-        LoadProgressLabel.HideIfVisible();
+        LoadProgressLabel.Hide();
     }
     if (DeviceButton != null)
     {
-        DeviceButton.HideIfVisible();
+        DeviceButton.Hide();
     }
 
     // Import player button.
@@ -219,15 +219,15 @@ public override void ApplyData( object data )
         // button's place when that button is not hidden.
         if (StringExtensions.IsNotNullOrEmpty(m_UserManager.rootPath))
         {
-            if (DeviceButton != null && !DeviceButton.IsShownNow())
+            if (DeviceButton != null && !DeviceButton.IsShown())
             {
-                Dimension deviceArea = DeviceButton.GetBoundsCopy();
-                ImportButton.SetBoundsCopy(in deviceArea);
+                Dimension deviceArea = DeviceButton.GetBounds();
+                ImportButton.SetBounds(in deviceArea);
             }
         }
         else
         {
-            ImportButton.HideIfVisible();
+            ImportButton.Hide();
         }
     }
     else
@@ -320,15 +320,15 @@ private void SelectUser(string userName)
     // Update and LoadSelectedUser read this name after the countdown.
     m_SelectUser = userName;
 
-    LoadButton?.HideIfVisible();
-    ExitButton?.HideIfVisible();
-    DeviceButton?.HideIfVisible();
-    NewButton?.HideIfVisible();
-    ContinueButton?.HideIfVisible();
+    LoadButton?.Hide();
+    ExitButton?.Hide();
+    DeviceButton?.Hide();
+    NewButton?.Hide();
+    ContinueButton?.Hide();
     AlwaysLoadLabel?.SetChecked2(true, false);
-    AlwaysLoadLabel?.HideIfVisible();
-    LanguageFlagButton?.HideIfVisible();
-    ImportButton?.HideIfVisible();
+    AlwaysLoadLabel?.Hide();
+    LanguageFlagButton?.Hide();
+    ImportButton?.Hide();
 
     if (!PlatformDetector.IsPhoneOrTablet())
     {
@@ -368,13 +368,13 @@ private void LoadSelectedUser()
     {
         // Couldn't load the user, restore the screen.
         m_Modules.Settings.SetLastUser(null, false, false);
-        LoadProgressLabel?.HideIfVisible();
+        LoadProgressLabel?.Hide();
         ExitButton?.Show();
         NewButton?.Show();
-        ContinueButton?.HideIfVisible();
-        LoadButton?.SetShown(!PlatformDetector.IsWebHosted());
+        ContinueButton?.Hide();
+        LoadButton?.SetVisible(!PlatformDetector.IsWebHosted());
         LoadButton?.SetEnabled((m_UserScreens.GetLoadPanel()?.GetUserCount() > 0));
-        LanguageFlagButton?.SetShown(m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1);
+        LanguageFlagButton?.SetVisible(m_Modules.ModuleConfig.SecondaryCentered && LanguageManager.GetLanguageCount() > 1);
         return;
     }
 
@@ -621,21 +621,21 @@ public void PlaceLanguageFlag( MessageWindowManager windows, Control button )
             m_Modules.LoadingScreen.GetFlagTexCoords(index, out coords);
             Size flagSize;
             float scale;
-            m_Modules.LoadingScreen.ComputeFlagSize(button.GetBoundsCopy().Extent, true, out flagSize, out scale);
-            button.SetTexture(m_Modules.LoadingScreen.GetFlagTexture(), (sbyte)0);
+            m_Modules.LoadingScreen.ComputeFlagSize(button.GetBounds().Extent, true, out flagSize, out scale);
+            button.SetImage(m_Modules.LoadingScreen.GetFlagTexture(), (sbyte)0);
             button.SetTexCoords(in coords);
             // Centres the flag with equal margins. For an 80x60 button and a 60x40 flag, the
             // margins are 10 on each side.
-            float marginX = (button.GetBoundsCopy().W - flagSize.W) / 2f;
-            float marginY = (button.GetBoundsCopy().H - flagSize.H) / 2f;
+            float marginX = (button.GetBounds().W - flagSize.W) / 2f;
+            float marginY = (button.GetBounds().H - flagSize.H) / 2f;
             button.SetPadding(marginX, marginY, marginX, marginY);
             return;
         }
-        button.bZ();
+        button.ClearImage();
         return;
     }
 
-    button.HideIfVisible();
+    button.Hide();
 }
 
 // -------------------------------------------------------------------------------------------------
@@ -654,15 +654,15 @@ private void DrawContinueFlag( Control control, in Dimension area, TextureButton
     {
         if (control != null)
         {
-            control.UpdateScrollBar();
+            control.EndClip();
         }
         m_Modules.LoadingScreen.DrawFlagAfterLabel(m_Modules.LoadingScreen.GetIndexByCode(m_LastUserCountryCode, true), in area, false);
         return;
     }
 
-    control.UpdateScrollBar();
+    control.EndClip();
     m_Modules.LoadingScreen.DrawFlagAfterLabel(m_Modules.LoadingScreen.GetIndexByCode(m_LastUserCountryCode, true), in area, false);
-    control.Bh();
+    control.ApplyScissor();
 }
 
 // -------------------------------------------------------------------------------------------------
@@ -680,7 +680,7 @@ public bool RefreshBackdrops()
         && m_Modules.ResolveItemPath(SplashScreen2.SplashItem.None) != null
         && !m_MainBackdrop.HasTexture())
     {
-        if (m_Modules.ModuleConfig.TextureFiltered)
+        if (m_Modules.ModuleConfig.ShowPrimary)
         {
             string path = m_Modules.ResolveItemPath(SplashScreen2.SplashItem.None);
             if (path != null)
@@ -774,10 +774,10 @@ public void ApplyScreenLayout( Control control, bool keepArea )
         return;
     }
 
-    control.ClearPicture();
+    control.ClearImage();
     if (m_MainBackdrop.HasTexture())
     {
-        control.SetTexture(m_MainBackdrop, (sbyte)0);
+        control.SetImage(m_MainBackdrop, (sbyte)0);
     }
     else if (m_MainBackdropSet.GetSetCount() > 0)
     {
@@ -788,20 +788,20 @@ public void ApplyScreenLayout( Control control, bool keepArea )
     // sized from tables indexed by the current layout.
     if (m_Modules.ModuleConfig.PrimarySize.W > 0f && m_Modules.ModuleConfig.PrimarySize.H > 0f)
     {
-        control.SetBoundsCopy(in m_Modules.ModuleConfig.PrimarySize);
+        control.SetBounds(in m_Modules.ModuleConfig.PrimarySize);
     }
     else
     {
         if (!keepArea)
         {
             Dimension area = new Dimension(110f, 0f, 420f, 80f);
-            control.SetBoundsCopy(in area);
+            control.SetBounds(in area);
         }
         // Both arrays need one entry for each layout value, because the layout cast to int is used
         // as the index.
         float[] widths = new float[] { 400f, 620f, 400f, 460f, 360f };
         float[] heights = new float[] { 90f, 65f, 90f, 60f, 75f };
-        Dimension title = control.GetBoundsCopy();
+        Dimension title = control.GetBounds();
         title.W = widths[(int)ScreenLayouts.GetLayout(AppGame.Layout.Unset)];
         title.H = heights[(int)ScreenLayouts.GetLayout(AppGame.Layout.Unset)];
         if (m_Modules.ModuleConfig.TitleWidthScale > 0d)
@@ -818,10 +818,10 @@ public void ApplyScreenLayout( Control control, bool keepArea )
         }
         // Centres the title horizontally on a 640-wide layout.
         title.X = 320f - title.W / 2f;
-        control.SetBoundsCopy(in title);
+        control.SetBounds(in title);
     }
 
-    if (m_Modules.ModuleConfig.ShowPrimary)
+    if (m_Modules.ModuleConfig.TextureFiltered)
     {
         if (StringExtensions.IsNotNullOrEmpty(m_Modules.ModuleConfig.PrimaryText))
         {
@@ -835,7 +835,7 @@ public void ApplyScreenLayout( Control control, bool keepArea )
         {
             control.SetScale(m_Modules.ModuleConfig.PrimaryOffset.X, m_Modules.ModuleConfig.PrimaryOffset.Y);
         }
-        if (m_Modules.ModuleConfig.PrimaryColour.bxc > 0f)
+        if (m_Modules.ModuleConfig.PrimaryColour.A > 0f)
         {
             ColourRGBA? tint = m_Modules.ModuleConfig.PrimaryColour;
             control.SetBackground(in tint);
@@ -953,7 +953,7 @@ public override void HandleEvent( ScreenView view )
             return;
         }
     }
-    else if (view == ScreenView.Dimmed)
+    else if (view == ScreenView.Foreground)
     {
         if (!PlatformDetector.IsPhoneOrTablet() && Screen.GetScreen() == UserMenu.UserKey)
         {
@@ -986,7 +986,7 @@ public void OpenManageScreen()
 public void OnContinueClicked()
 {
     string name = m_Modules.Settings.Resolution.LastUserLoaded;
-    if (AlwaysLoadLabel != null && AlwaysLoadLabel.GetIsChecked())
+    if (AlwaysLoadLabel != null && AlwaysLoadLabel.IsChecked())
     {
         m_Modules.Settings.SetLastUser(name, true, false);
     }
@@ -1062,15 +1062,15 @@ public void ShowLanguageSelector(bool canCancel = true, bool useLocalCountry = f
     {
         if (Screen.GetScreens()?.CurrentState() == UserMenu.UserKey)
         {
-            list.GetParent()?.SetOverrideAlpha(0.7f);
-            list.GetParent()?.AlignToBottom(0f);
+            list.GetWindow()?.SetOverrideAlpha(0.7f);
+            list.GetWindow()?.AlignToBottom(0f);
             Screen.AutoFocus();
         }
     }
     if (PlatformDetector.IsLegacyDevice() || Screen.IsDragging2())
     {
         list.SetFlags(true, true);
-        list.Controller.A(list, default(int?));
+        list.Controller.FocusButton(list, default(int?));
     }
 }
 

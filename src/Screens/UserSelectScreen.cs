@@ -38,7 +38,7 @@ namespace Screens {
 			this.RefreshUsers();
 			// The list control reads its labels through GetUserLabel, so the list must be
 			// refreshed before this call.
-			PanelControl.SetStringProvider(GetUserCount(), 7, new MessageWindowManager.AutoplayCallback(this.GetUserLabel));				
+			PanelControl.SetItems(GetUserCount(), 7, new MessageWindowManager.AutoplayCallback(this.GetUserLabel));				
 			PanelControl.SetRenderer(new Control.DrawCallback(this.DrawUserItem));
 			// With no profiles left, the list and the load, settings and delete buttons are all
 			// turned off together.
@@ -46,7 +46,7 @@ namespace Screens {
 			LoadButton.SetEnabled((GetUserCount() >= 1));
 			SettingsButton.SetEnabled((GetUserCount() >= 1));
 			DeleteButton.SetEnabled((GetUserCount() >= 1));							
-			SettingsButton.HideIfVisible();
+			SettingsButton.Hide();
 
 			userMenu.GetUserPanel().RefreshBackdrops();
 			userMenu.GetUserPanel().ApplyScreenLayout(TitleImage, false);			
@@ -55,7 +55,7 @@ namespace Screens {
 				modules.LoadingScreen.CanShow();
 			}
 
-			LoadProgressText.HideIfVisible();
+			LoadProgressText.Hide();
 		}
 
 		public override void Update() {
@@ -256,7 +256,7 @@ namespace Screens {
 			}
 			// On phones and tablets, the progress text is handled here before the blocking load.
 			if (PlatformDetector.IsPhoneOrTablet() && LoadProgressText != null) {
-				LoadProgressText.HideIfVisible();
+				LoadProgressText.Hide();
 			}
 			UserCreateScreen.RefreshControls(Config, LoadButton, BackButton, DeleteButton, null);
 			if (!userManager.LoadUser(this.GetSelectedUserName(), null, false, out string text, out bool flag, out bool flag2, out User user)) {

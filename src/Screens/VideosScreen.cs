@@ -39,30 +39,30 @@ public class VideosScreen : DeckGenerator.VideosScreen
         game.GetOptions(false).ClickedVideoButton = 0;
 
         if (RenameButton != null) {
-            RenameButton.HideIfVisible();
+            RenameButton.Hide();
         }
 
         if (DeleteButton != null) {
-            DeleteButton.HideIfVisible();
+            DeleteButton.Hide();
         }
 
         if (TestButton != null) {
-            TestButton.HideIfVisible();
+            TestButton.Hide();
         }
 
         if (TestAllButton != null) {
-            TestAllButton.HideIfVisible();
+            TestAllButton.Hide();
         }
 
         if (MakeTutButton != null) {
-            MakeTutButton.HideIfVisible();
+            MakeTutButton.Hide();
         }
 
         if (MakeSampleButton != null) {
-            MakeSampleButton.HideIfVisible();
+            MakeSampleButton.Hide();
         }
 
-        TypeButton.SetToken(2, "Videos_TypeList");
+        TypeButton.SetLocalizedItems(2, "Videos_TypeList");
 
         int typeCount = 2;
 
@@ -76,7 +76,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
             game.GetOptions(false).VideosType = 0;
         }
 
-        TypeButton.SetValue<sbyte>(game.GetOptions(false).VideosType, new Control.IndexChangedCallback(OnVideoTypeChanged), false);
+        TypeButton.SetValueWithCallback<sbyte>(game.GetOptions(false).VideosType, new Control.IndexChangedCallback(OnVideoTypeChanged), false);
 
         RefreshVideoPanel();
 
@@ -136,10 +136,10 @@ public class VideosScreen : DeckGenerator.VideosScreen
         VideosButton.SetColumnAlignment(0, TextRenderer.HorizontalAlignment.Left);
 
         if (InfoButton != null) {
-            InfoButton.HideIfVisible();
+            InfoButton.Hide();
         }
         if (UpgradeButton != null) {
-            UpgradeButton.HideIfVisible();
+            UpgradeButton.Hide();
         }
     }
 
@@ -205,7 +205,7 @@ public class VideosScreen : DeckGenerator.VideosScreen
             }
 
             if (UpgradeButton != null) {
-                UpgradeButton.HideIfVisible();
+                UpgradeButton.Hide();
             }
         }
     }
@@ -216,8 +216,8 @@ public class VideosScreen : DeckGenerator.VideosScreen
             return;
         }
 
-        InfoButton.HideIfVisible();
-        UpgradeButton.HideIfVisible();
+        InfoButton.Hide();
+        UpgradeButton.Hide();
 
         RecordingPlayer.SetupOptions option = GetSelectedVideo();
 

@@ -137,27 +137,27 @@ namespace Screens
 
       InfoLabel.SetText(LanguageManager.FetchText("Print_MainMessage")?.GetKey());
       InfoLabel.SetWrap(true);
-      CardShapeInput.SetToken(3, "Print_ShapeList");
+      CardShapeInput.SetLocalizedItems(3, "Print_ShapeList");
       // Each control writes its choice straight into decks.Options when changed, so it persists
       // without a separate save.
-      CardShapeInput.SetValue<sbyte>(decks.Options.PrintCardsCardsShape,
+      CardShapeInput.SetValueWithCallback<sbyte>(decks.Options.PrintCardsCardsShape,
        delegate(Control val)
       {
         decks.Options.PrintCardsCardsShape = val.GetSelectedSByte();
       },
       false);
-      ImagesSizeInput.SetToken(2, "Print_ImagesSizeList");
-      ImagesSizeInput.SetValue<sbyte>(decks.Options.PrintCardsImagesSize,
+      ImagesSizeInput.SetLocalizedItems(2, "Print_ImagesSizeList");
+      ImagesSizeInput.SetValueWithCallback<sbyte>(decks.Options.PrintCardsImagesSize,
        delegate(Control val)
       {
         decks.Options.PrintCardsImagesSize = val.GetChoiceSByte();
       },
       false);
-      BlurCardsInput.SetToken(2, "Common_NoYesList");
-      BlurCardsInput.SetValue<bool>(decks.Options.PrintCardsBlurCards,
+      BlurCardsInput.SetLocalizedItems(2, "Common_NoYesList");
+      BlurCardsInput.SetValueWithCallback<bool>(decks.Options.PrintCardsBlurCards,
        delegate(Control val)
       {
-        decks.Options.PrintCardsBlurCards = val.GetChoiceBool();
+        decks.Options.PrintCardsBlurCards = val.GetBool();
       },
       false);
     }
@@ -200,7 +200,7 @@ namespace Screens
       {
         // Any control not matched above is handled only if it is its window's close button;
         // otherwise returning false leaves it to other handlers.
-        if (br != null && br.GetParent() != null && br.GetParent().IsHideButton(br))
+        if (br != null && br.GetWindow() != null && br.GetWindow().IsHideButton(br))
           CloseScreen();
         else
           return false;
@@ -776,14 +776,14 @@ namespace Screens
               return m_Decks.LoadingScreen.GetCountryName(index, null, null);
             })
           );
-      CountryInput.SetValue<int>(szSelectionIndex,
+      CountryInput.SetValueWithCallback<int>(szSelectionIndex,
         delegate(Control val)
         {
           decks.Options.PublishCountryCode = m_Decks.LoadingScreen.GetCountryCode(val.GetSelectedIndex());
         },
         false);
-      CopyInput.SetToken(2, "Common_NoYesList");
-      AllowInput.SetToken(2, "Common_NoYesList");
+      CopyInput.SetLocalizedItems(2, "Common_NoYesList");
+      AllowInput.SetLocalizedItems(2, "Common_NoYesList");
       // Both agreements start at index 0 ("No"). ConfirmAndPublish requires index 1 for each.
       CopyInput.SelectIndex(0);
       AllowInput.SelectIndex(0);
@@ -804,7 +804,7 @@ namespace Screens
                             Control.ControlEvent mode)
     {
       #region HandleMessage
-      if (br != null && br.GetParent() != null && br.GetParent().IsHideButton(br))
+      if (br != null && br.GetWindow() != null && br.GetWindow().IsHideButton(br))
         ShowDone();
       else if (br == SendButton)
         ConfirmAndPublish();
@@ -820,12 +820,12 @@ namespace Screens
 
     public void ConfirmAndPublish()
     {
-      if (CopyInput.GetChoiceIndex() != 1)
+      if (CopyInput.GetSelection() != 1)
       {
         Screen.ShowMessage(null, LanguageManager.FetchText("Publish_MustAcceptCopyright"));
         return;
       }
-      if (AllowInput.GetChoiceIndex() != 1)
+      if (AllowInput.GetSelection() != 1)
       {
         Screen.ShowMessage(null, LanguageManager.FetchText("Publish_MustAlllow"));
         return;
@@ -949,7 +949,7 @@ namespace Screens
       StatusLabel.UpdateLayout();
       // The label is set and the screen redrawn before the blocking request, so the status shows
       // while it waits.
-      StatusLabel.LookupText("Misc_ConnectingToTelriLia");
+      StatusLabel.SetTextKey("Misc_ConnectingToTelriLia");
       StatusLabel.UpdateLayout();
       Screen4.RunDrawPasses();
       StatusLabel.UpdateLayout();

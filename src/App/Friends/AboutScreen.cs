@@ -224,7 +224,7 @@ public Core.Window CreateDesktopWindow(Core.WindowGroup d) {
 MainWindow = null;
 // Only the desktop layout uses the "MWIN_TEXBUT_NONE" texture for the hide button; all the other
 // layouts use the default button texture.
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 30f, Width = 640f, Height = 450f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_NONE", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 30f, Width = 640f, Height = 450f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_NONE", Font = "Main", Title = "About", HideButtonText = "Back", ExtraButtonText = null, TitleKey = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 // The group's layout is set before the window is added, so the window is created under the layout
 // it was built for.
 d.SetLayout(global::App.AppGame.Layout.Desktop);
@@ -283,8 +283,8 @@ bool e = true;
 // The frame is centred: x 160 and width 320 in a 640-wide window leave 160 on each side.
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 160f, 5f, 320f, 392.1f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontId("Main");
-FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetFont("Main");
+FrameBackground.SetColour(1f, 1f, 1f, 0.7f);
 FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -293,8 +293,8 @@ e = false;
 // The title spans x 165 to 475, inside the frame's 160 to 480, so it stays within the frame.
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 165f, 10f, 310f, 25f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontId("Main");
-TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetFont("Main");
+TitleLabel.SetColour(1f, 1f, 1f, 0.8f);
 TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -304,13 +304,13 @@ e = false;
 // below follow the same rule, x = 320 - width / 2.
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 231.25f, 45f, 177.5f, 17f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontId("Main");
-VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetFont("Main");
+VersionLabel.SetColour(1f, 1f, 1f, 0.7f);
 VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 // The text key is set after the fixed text, so the shown text comes from the key when it resolves;
 // "Version" is only the starting text.
-VersionLabel.LookupText("Startup_Version");
+VersionLabel.SetTextKey("Startup_Version");
 } else {
 e = false;
 }
@@ -318,8 +318,8 @@ e = false;
 // background.
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 177.5f, 375f, 285f, 15f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontId("Main");
-CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetFont("Main");
+CopyrightLabel.SetColour(1f, 1f, 1f, 0.7f);
 CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -329,8 +329,8 @@ e = false;
 // are placed inside it.
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 177.5f, 300f, 285f, 60f);
 if (InfoBox!=null) {
-InfoBox.SetFontId("Main");
-InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetFont("Main");
+InfoBox.SetColour(1f, 1f, 1f, 0.7f);
 InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -338,21 +338,21 @@ e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 233.75f, 310f, 172.5f, 18f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontId("Main");
-ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetFont("Main");
+ExtraInfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.LookupText("About_Extra1");
+ExtraInfoLabel.SetTextKey("About_Extra1");
 // The text colour alpha differs slightly between layouts; it only dims the "extra info" caption
 // against its tint.
-ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.546521f);
+ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.546521f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 233.75f, 330f, 172.5f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontId("Main");
-ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetFont("Main");
+ExtraDetailsLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -362,8 +362,8 @@ e = false;
 // width, and are stacked 30 apart at y 5, 35 and 65.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 580f, 5f, 55f, 25f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontId("Main");
-SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetFont("Main");
+SendUserButton.SetColour(1f, 1f, 1f, 0.7f);
 SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -371,8 +371,8 @@ e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 580f, 35f, 55f, 25f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontId("Main");
-GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetFont("Main");
+GetUserButton.SetColour(1f, 1f, 1f, 0.7f);
 GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -382,41 +382,41 @@ e = false;
 // Forums (325) is placed before Logs (425) on screen even though it is created after it.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 125f, 415f, 90f, 25f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetFontId("Main");
-WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetFont("Main");
+WhatsNewButton.SetColour(1f, 1f, 1f, 0.7f);
 WhatsNewButton.SetScale(1f, 1f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.LookupText("About_WhatsNew");
+WhatsNewButton.SetTextKey("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 225f, 415f, 90f, 25f);
 if (HomePageButton!=null) {
-HomePageButton.SetFontId("Main");
-HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetFont("Main");
+HomePageButton.SetColour(1f, 1f, 1f, 0.7f);
 HomePageButton.SetScale(1f, 1f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.LookupText("Startup_HomePage");
+HomePageButton.SetTextKey("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 425f, 415f, 90f, 25f);
 if (LogButton!=null) {
-LogButton.SetFontId("Main");
-LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetFont("Main");
+LogButton.SetColour(1f, 1f, 1f, 0.7f);
 LogButton.SetScale(1f, 1f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.LookupText("About_Log");
+LogButton.SetTextKey("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 325f, 415f, 90f, 25f);
 if (ForumsButton!=null) {
-ForumsButton.SetFontId("Main");
-ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetFont("Main");
+ForumsButton.SetColour(1f, 1f, 1f, 0.7f);
 ForumsButton.SetScale(1f, 1f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.LookupText("About_Forums");
+ForumsButton.SetTextKey("About_Forums");
 } else {
 e = false;
 }
@@ -424,11 +424,11 @@ e = false;
 // here; the phone layouts are the only ones that leave it visible.
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 580f, 65f, 55f, 25f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontId("Main");
-PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetFont("Main");
+PlayPhoneButton.SetColour(1f, 1f, 1f, 0.7f);
 PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-PlayPhoneButton.HideIfVisible();
+PlayPhoneButton.Hide();
 } else {
 e = false;
 }
@@ -436,12 +436,12 @@ e = false;
 // info label, which ends at 233.75 + 172.5 = 406.25.
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 408f, 310f, 50f, 20f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoScale(true);
-ExtraActionButton.SetFontId("Main");
-ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetAutoFit(true);
+ExtraActionButton.SetFont("Main");
+ExtraActionButton.SetColour(1f, 1f, 1f, 0.7f);
 ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.LookupText("Common_InfoShort");
+ExtraActionButton.SetTextKey("Common_InfoShort");
 } else {
 e = false;
 }
@@ -450,8 +450,8 @@ e = false;
 // 211.89 to 207.89).
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 177.5f, 75.97f, 285f, 211.89f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontId("Main");
-DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetFont("Main");
+DetailsBackground.SetColour(1f, 1f, 1f, 0.7f);
 DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -460,8 +460,8 @@ e = false;
 // The details panel is added after its background, so it is created on top of it.
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 179.5f, 77.97f, 281f, 207.89f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontId("Main");
-DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFont("Main");
+DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -480,7 +480,7 @@ return  true;
 /// </summary>
 public Core.Window CreatePhonePortraitWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 50f, Width = 640f, Height = 430f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 50f, Width = 640f, Height = 430f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "About", HideButtonText = "Back", ExtraButtonText = null, TitleKey = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.PhonePortrait);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {
@@ -526,20 +526,20 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 20f, 25f, 70f, 35f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontId("Main");
-FrameBackground.SetTintColour(1f, 1f, 1f, 1f);
+FrameBackground.SetFont("Main");
+FrameBackground.SetColour(1f, 1f, 1f, 1f);
 // The frame's text scale is larger here than in other layouts, but it has no effect while the
 // frame is hidden.
 FrameBackground.SetScale(2.2f, 1.5f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.HideIfVisible();
+FrameBackground.Hide();
 } else {
 e = false;
 }
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 55f, 10f, 530f, 35f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontId("Main");
-TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetFont("Main");
+TitleLabel.SetColour(1f, 1f, 1f, 0.8f);
 TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -548,19 +548,19 @@ e = false;
 // Centred: 190.01 + 259.99 / 2 = 320.
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 190.01f, 55f, 259.99f, 28.91f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontId("Main");
-VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetFont("Main");
+VersionLabel.SetColour(1f, 1f, 1f, 0.7f);
 VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.LookupText("Startup_Version");
+VersionLabel.SetTextKey("Startup_Version");
 } else {
 e = false;
 }
 // Centred: 110.75 + 418.5 / 2 = 320.
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 110.75f, 335f, 418.5f, 25f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontId("Main");
-CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetFont("Main");
+CopyrightLabel.SetColour(1f, 1f, 1f, 0.7f);
 CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -570,8 +570,8 @@ e = false;
 // info button.
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 25f, 190f, 595f, 90f);
 if (InfoBox!=null) {
-InfoBox.SetFontId("Main");
-InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetFont("Main");
+InfoBox.SetColour(1f, 1f, 1f, 0.7f);
 InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -579,19 +579,19 @@ e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 182.5f, 195f, 275f, 18f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontId("Main");
-ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetFont("Main");
+ExtraInfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.LookupText("About_Extra1");
-ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.5008106f);
+ExtraInfoLabel.SetTextKey("About_Extra1");
+ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.5008106f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 30f, 245f, 585f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontId("Main");
-ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetFont("Main");
+ExtraDetailsLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -601,8 +601,8 @@ e = false;
 // the desktop and tablet layouts, the play button stays visible here.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 250f, 295f, 140f, 25f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontId("Main");
-SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetFont("Main");
+SendUserButton.SetColour(1f, 1f, 1f, 0.7f);
 SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -610,8 +610,8 @@ e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 397.5f, 295f, 140f, 25f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontId("Main");
-GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetFont("Main");
+GetUserButton.SetColour(1f, 1f, 1f, 0.7f);
 GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -621,52 +621,52 @@ e = false;
 // 340, Logs 510. Widths differ (160, 145, 160, 120), and Logs ends at 630, inside the window.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 340f, 375f, 160f, 45f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetAutoScale(true);
-WhatsNewButton.SetFontId("Main");
-WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetAutoFit(true);
+WhatsNewButton.SetFont("Main");
+WhatsNewButton.SetColour(1f, 1f, 1f, 0.7f);
 WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.LookupText("About_WhatsNew");
+WhatsNewButton.SetTextKey("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 10f, 375f, 160f, 45f);
 if (HomePageButton!=null) {
-HomePageButton.SetAutoScale(true);
-HomePageButton.SetFontId("Main");
-HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetAutoFit(true);
+HomePageButton.SetFont("Main");
+HomePageButton.SetColour(1f, 1f, 1f, 0.7f);
 HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.LookupText("Startup_HomePage");
+HomePageButton.SetTextKey("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 510f, 375f, 120f, 45f);
 if (LogButton!=null) {
-LogButton.SetAutoScale(true);
-LogButton.SetFontId("Main");
-LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetAutoFit(true);
+LogButton.SetFont("Main");
+LogButton.SetColour(1f, 1f, 1f, 0.7f);
 LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.LookupText("About_Log");
+LogButton.SetTextKey("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 180f, 375f, 145f, 45f);
 if (ForumsButton!=null) {
-ForumsButton.SetAutoScale(true);
-ForumsButton.SetFontId("Main");
-ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetAutoFit(true);
+ForumsButton.SetFont("Main");
+ForumsButton.SetColour(1f, 1f, 1f, 0.7f);
 ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.LookupText("About_Forums");
+ForumsButton.SetTextKey("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 100f, 295f, 140f, 25f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontId("Main");
-PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetFont("Main");
+PlayPhoneButton.SetColour(1f, 1f, 1f, 0.7f);
 PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -674,12 +674,12 @@ e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 470f, 195f, 145f, 45f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoScale(true);
-ExtraActionButton.SetFontId("Main");
-ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetAutoFit(true);
+ExtraActionButton.SetFont("Main");
+ExtraActionButton.SetColour(1f, 1f, 1f, 0.7f);
 ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.LookupText("Common_InfoShort");
+ExtraActionButton.SetTextKey("Common_InfoShort");
 } else {
 e = false;
 }
@@ -687,8 +687,8 @@ e = false;
 // desktop layout.
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 25f, 95.97f, 595f, 87.67f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontId("Main");
-DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetFont("Main");
+DetailsBackground.SetColour(1f, 1f, 1f, 0.7f);
 DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -696,8 +696,8 @@ e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 25f, 95.97f, 595f, 87.67f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontId("Main");
-DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFont("Main");
+DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -714,7 +714,7 @@ return  true;
 /// </summary>
 public Core.Window CreatePhoneLandscapeWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 55f, Width = 640f, Height = 425f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 55f, Width = 640f, Height = 425f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "About", HideButtonText = "Back", ExtraButtonText = null, TitleKey = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.PhoneLandscape);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {
@@ -760,19 +760,19 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 10f, 35f, 68.35f, 55f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontId("Main");
-FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetFont("Main");
+FrameBackground.SetColour(1f, 1f, 1f, 0.7f);
 FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.HideIfVisible();
+FrameBackground.Hide();
 } else {
 e = false;
 }
 // The title is centred: 112.5 + 415 / 2 = 320.
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 112.5f, 10f, 415f, 45f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontId("Main");
-TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetFont("Main");
+TitleLabel.SetColour(1f, 1f, 1f, 0.8f);
 TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -780,18 +780,18 @@ e = false;
 }
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 247.5f, 60f, 145f, 28.91f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontId("Main");
-VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetFont("Main");
+VersionLabel.SetColour(1f, 1f, 1f, 0.7f);
 VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.LookupText("Startup_Version");
+VersionLabel.SetTextKey("Startup_Version");
 } else {
 e = false;
 }
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 135f, 325f, 370f, 34.79f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontId("Main");
-CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetFont("Main");
+CopyrightLabel.SetColour(1f, 1f, 1f, 0.7f);
 CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -799,8 +799,8 @@ e = false;
 }
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 100f, 200f, 440f, 110f);
 if (InfoBox!=null) {
-InfoBox.SetFontId("Main");
-InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetFont("Main");
+InfoBox.SetColour(1f, 1f, 1f, 0.7f);
 InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -808,19 +808,19 @@ e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 250f, 205f, 140f, 26.55f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontId("Main");
-ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetFont("Main");
+ExtraInfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.LookupText("About_Extra1");
-ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.5922363f);
+ExtraInfoLabel.SetTextKey("About_Extra1");
+ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.5922363f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 100f, 265f, 440f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontId("Main");
-ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetFont("Main");
+ExtraDetailsLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -830,8 +830,8 @@ e = false;
 // step for 35-tall buttons.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 540f, 10f, 90f, 35f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontId("Main");
-SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetFont("Main");
+SendUserButton.SetColour(1f, 1f, 1f, 0.7f);
 SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -839,8 +839,8 @@ e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 540f, 50f, 90f, 35f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontId("Main");
-GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetFont("Main");
+GetUserButton.SetColour(1f, 1f, 1f, 0.7f);
 GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -850,48 +850,48 @@ e = false;
 // 4 * 120) / 3 is about 46.67 between buttons. In this layout none of them auto-fit.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 10f, 370f, 120f, 45f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetFontId("Main");
-WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetFont("Main");
+WhatsNewButton.SetColour(1f, 1f, 1f, 0.7f);
 WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.LookupText("About_WhatsNew");
+WhatsNewButton.SetTextKey("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 176.67f, 370f, 120f, 45f);
 if (HomePageButton!=null) {
-HomePageButton.SetFontId("Main");
-HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetFont("Main");
+HomePageButton.SetColour(1f, 1f, 1f, 0.7f);
 HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.LookupText("Startup_HomePage");
+HomePageButton.SetTextKey("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 510f, 370f, 120f, 45f);
 if (LogButton!=null) {
-LogButton.SetFontId("Main");
-LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetFont("Main");
+LogButton.SetColour(1f, 1f, 1f, 0.7f);
 LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.LookupText("About_Log");
+LogButton.SetTextKey("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 343.33f, 370f, 120f, 45f);
 if (ForumsButton!=null) {
-ForumsButton.SetFontId("Main");
-ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetFont("Main");
+ForumsButton.SetColour(1f, 1f, 1f, 0.7f);
 ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.LookupText("About_Forums");
+ForumsButton.SetTextKey("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 540f, 90f, 90f, 35f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontId("Main");
-PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetFont("Main");
+PlayPhoneButton.SetColour(1f, 1f, 1f, 0.7f);
 PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -899,12 +899,12 @@ e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 400f, 205f, 138f, 50f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoScale(true);
-ExtraActionButton.SetFontId("Main");
-ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetAutoFit(true);
+ExtraActionButton.SetFont("Main");
+ExtraActionButton.SetColour(1f, 1f, 1f, 0.7f);
 ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.LookupText("Common_InfoShort");
+ExtraActionButton.SetTextKey("Common_InfoShort");
 } else {
 e = false;
 }
@@ -912,8 +912,8 @@ e = false;
 // 320, so both are centred.
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 113.7f, 95.97f, 412.61f, 100f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontId("Main");
-DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetFont("Main");
+DetailsBackground.SetColour(1f, 1f, 1f, 0.7f);
 DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -921,8 +921,8 @@ e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 113.7f, 95.97f, 412.61f, 100f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontId("Main");
-DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFont("Main");
+DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -939,7 +939,7 @@ return  true;
 /// </summary>
 public Core.Window CreateTabletPortraitWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 35f, Width = 640f, Height = 445f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 35f, Width = 640f, Height = 445f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "About", HideButtonText = "Back", ExtraButtonText = null, TitleKey = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.TabletPortrait);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {
@@ -984,18 +984,18 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 15f, 10f, 70f, 31.25f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontId("Main");
-FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetFont("Main");
+FrameBackground.SetColour(1f, 1f, 1f, 0.7f);
 FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.HideIfVisible();
+FrameBackground.Hide();
 } else {
 e = false;
 }
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 133.75f, 5f, 372.5f, 25f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontId("Main");
-TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetFont("Main");
+TitleLabel.SetColour(1f, 1f, 1f, 0.8f);
 TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1004,18 +1004,18 @@ e = false;
 // Centred: 248 + 145 / 2 = 320.5, about the midpoint.
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 248f, 45f, 145f, 11f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontId("Main");
-VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetFont("Main");
+VersionLabel.SetColour(1f, 1f, 1f, 0.7f);
 VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.LookupText("Startup_Version");
+VersionLabel.SetTextKey("Startup_Version");
 } else {
 e = false;
 }
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 130.65f, 375f, 375f, 20f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontId("Main");
-CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetFont("Main");
+CopyrightLabel.SetColour(1f, 1f, 1f, 0.7f);
 CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1023,8 +1023,8 @@ e = false;
 }
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 60f, 270f, 520f, 60f);
 if (InfoBox!=null) {
-InfoBox.SetFontId("Main");
-InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetFont("Main");
+InfoBox.SetColour(1f, 1f, 1f, 0.7f);
 InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1032,19 +1032,19 @@ e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 198.75f, 275f, 242.5f, 15f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontId("Main");
-ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetFont("Main");
+ExtraInfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.LookupText("About_Extra1");
-ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.5580932f);
+ExtraInfoLabel.SetTextKey("About_Extra1");
+ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.5580932f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 95f, 305f, 450f, 20f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontId("Main");
-ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetFont("Main");
+ExtraDetailsLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1054,8 +1054,8 @@ e = false;
 // overlap both if it were shown.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 520f, 10f, 105f, 20f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontId("Main");
-SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetFont("Main");
+SendUserButton.SetColour(1f, 1f, 1f, 0.7f);
 SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1063,8 +1063,8 @@ e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 520f, 35f, 105f, 20f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontId("Main");
-GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetFont("Main");
+GetUserButton.SetColour(1f, 1f, 1f, 0.7f);
 GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1074,66 +1074,66 @@ e = false;
 // with auto-fit on.
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 15f, 410f, 120f, 30f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetAutoScale(true);
-WhatsNewButton.SetFontId("Main");
-WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetAutoFit(true);
+WhatsNewButton.SetFont("Main");
+WhatsNewButton.SetColour(1f, 1f, 1f, 0.7f);
 WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.LookupText("About_WhatsNew");
+WhatsNewButton.SetTextKey("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 176.67f, 410f, 120f, 30f);
 if (HomePageButton!=null) {
-HomePageButton.SetAutoScale(true);
-HomePageButton.SetFontId("Main");
-HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetAutoFit(true);
+HomePageButton.SetFont("Main");
+HomePageButton.SetColour(1f, 1f, 1f, 0.7f);
 HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.LookupText("Startup_HomePage");
+HomePageButton.SetTextKey("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 505f, 410f, 120f, 30f);
 if (LogButton!=null) {
-LogButton.SetAutoScale(true);
-LogButton.SetFontId("Main");
-LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetAutoFit(true);
+LogButton.SetFont("Main");
+LogButton.SetColour(1f, 1f, 1f, 0.7f);
 LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.LookupText("About_Log");
+LogButton.SetTextKey("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 343.33f, 410f, 120f, 30f);
 if (ForumsButton!=null) {
-ForumsButton.SetAutoScale(true);
-ForumsButton.SetFontId("Main");
-ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetAutoFit(true);
+ForumsButton.SetFont("Main");
+ForumsButton.SetColour(1f, 1f, 1f, 0.7f);
 ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.LookupText("About_Forums");
+ForumsButton.SetTextKey("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 520f, 25f, 105f, 20f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontId("Main");
-PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetFont("Main");
+PlayPhoneButton.SetColour(1f, 1f, 1f, 0.7f);
 PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-PlayPhoneButton.HideIfVisible();
+PlayPhoneButton.Hide();
 } else {
 e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 465f, 275f, 107.5f, 30f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetAutoScale(true);
-ExtraActionButton.SetFontId("Main");
-ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetAutoFit(true);
+ExtraActionButton.SetFont("Main");
+ExtraActionButton.SetColour(1f, 1f, 1f, 0.7f);
 ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.LookupText("Common_InfoShort");
+ExtraActionButton.SetTextKey("Common_InfoShort");
 } else {
 e = false;
 }
@@ -1141,8 +1141,8 @@ e = false;
 // horizontal extent.
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 60f, 65.97f, 520f, 200f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontId("Main");
-DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetFont("Main");
+DetailsBackground.SetColour(1f, 1f, 1f, 0.7f);
 DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1150,8 +1150,8 @@ e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 60f, 65.97f, 520f, 200f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontId("Main");
-DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFont("Main");
+DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1168,7 +1168,7 @@ return  true;
 /// </summary>
 public Core.Window CreateTabletLandscapeWindow(Core.WindowGroup d) {
 MainWindow = null;
-Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 40f, Width = 640f, Height = 440f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", FontName = "Main", IconName = "About", HideButtonText = "Back", ExtraButtonText = null, TitleToken = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
+Core.Window.WindowOptions e = new Core.Window.WindowOptions{Placement = global::Core.Window.WindowPlacement.Default, X = 0f, Y = 40f, Width = 640f, Height = 440f, DragMode = global::Core.Window.DragMode.None, HasTitleBar = true, HasExtraButton = false, HasHideButton = true, BackgroundTexture = "MWIN_TEXBUT_DEFAULT", BorderTexture = "MWIN_TEXBUT_DEFAULT", ExtraTexture = null, HideTexture = "MWIN_TEXBUT_DEFAULT", Font = "Main", Title = "About", HideButtonText = "Back", ExtraButtonText = null, TitleKey = "About_Title", HideButtonToken = "Common_ButtonGoBack", ExtraButtonToken = null};
 d.SetLayout(global::App.AppGame.Layout.TabletLandscape);
 MainWindow = d.AddWindow("MainWin", e);
 if (MainWindow == null) {
@@ -1214,18 +1214,18 @@ return  false;
 bool e = true;
 FrameBackground = d.GetFirstGroup().AddControl("Frame1", global::Core.Control.ControlKind.Text2, "Back1", "", 15f, 15f, 50f, 50f);
 if (FrameBackground!=null) {
-FrameBackground.SetFontId("Main");
-FrameBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+FrameBackground.SetFont("Main");
+FrameBackground.SetColour(1f, 1f, 1f, 0.7f);
 FrameBackground.SetScale(1f, 1f);
 FrameBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-FrameBackground.HideIfVisible();
+FrameBackground.Hide();
 } else {
 e = false;
 }
 TitleLabel = d.GetFirstGroup().AddControl("Title", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "SOLITAIRE 3D", 145f, 10f, 350f, 30f);
 if (TitleLabel!=null) {
-TitleLabel.SetFontId("Main");
-TitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+TitleLabel.SetFont("Main");
+TitleLabel.SetColour(1f, 1f, 1f, 0.8f);
 TitleLabel.SetScale(1.6f, 1.74f);
 TitleLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1233,20 +1233,20 @@ e = false;
 }
 VersionLabel = d.GetFirstGroup().AddControl("Version", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Version", 207.5f, 55f, 225f, 20f);
 if (VersionLabel!=null) {
-VersionLabel.SetFontId("Main");
-VersionLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+VersionLabel.SetFont("Main");
+VersionLabel.SetColour(1f, 1f, 1f, 0.7f);
 VersionLabel.SetScale(0.9f, 0.9f);
 VersionLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-VersionLabel.LookupText("Startup_Version");
+VersionLabel.SetTextKey("Startup_Version");
 // Only in this layout is the version text dimmed, with the same alpha as the extra info caption.
-VersionLabel.SetTintRgba(1f, 1f, 1f, 0.503999f);
+VersionLabel.SetTextColour(1f, 1f, 1f, 0.503999f);
 } else {
 e = false;
 }
 CopyrightLabel = d.GetFirstGroup().AddControl("Copyright", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "(c) 2021 TelriLia.com", 125.5f, 360f, 385f, 20f);
 if (CopyrightLabel!=null) {
-CopyrightLabel.SetFontId("Main");
-CopyrightLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+CopyrightLabel.SetFont("Main");
+CopyrightLabel.SetColour(1f, 1f, 1f, 0.7f);
 CopyrightLabel.SetScale(0.9f, 0.9f);
 CopyrightLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1255,8 +1255,8 @@ e = false;
 // Centred: 107.35 + 425 / 2 is about 320. The details background and panel share this x and width.
 InfoBox = d.GetFirstGroup().AddControl("BoxExtra", global::Core.Control.ControlKind.Text2, "Back2", "", 107.35f, 270f, 425f, 70f);
 if (InfoBox!=null) {
-InfoBox.SetFontId("Main");
-InfoBox.SetTintColour(1f, 1f, 1f, 0.7f);
+InfoBox.SetFont("Main");
+InfoBox.SetColour(1f, 1f, 1f, 0.7f);
 InfoBox.SetScale(1f, 1f);
 InfoBox.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1264,19 +1264,19 @@ e = false;
 }
 ExtraInfoLabel = d.GetFirstGroup().AddControl("Extra1", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "extra info", 179.64f, 275f, 280f, 14.13f);
 if (ExtraInfoLabel!=null) {
-ExtraInfoLabel.SetFontId("Main");
-ExtraInfoLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraInfoLabel.SetFont("Main");
+ExtraInfoLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraInfoLabel.SetScale(0.9f, 0.9f);
 ExtraInfoLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraInfoLabel.LookupText("About_Extra1");
-ExtraInfoLabel.SetTintRgba(1f, 1f, 1f, 0.503999f);
+ExtraInfoLabel.SetTextKey("About_Extra1");
+ExtraInfoLabel.SetTextColour(1f, 1f, 1f, 0.503999f);
 } else {
 e = false;
 }
 ExtraDetailsLabel = d.GetFirstGroup().AddControl("Extra2", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Extra Info Details", 120f, 310f, 400f, 25f);
 if (ExtraDetailsLabel!=null) {
-ExtraDetailsLabel.SetFontId("Main");
-ExtraDetailsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraDetailsLabel.SetFont("Main");
+ExtraDetailsLabel.SetColour(1f, 1f, 1f, 0.7f);
 ExtraDetailsLabel.SetScale(1f, 1f);
 ExtraDetailsLabel.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1286,8 +1286,8 @@ e = false;
 // get button.
 SendUserButton = d.GetFirstGroup().AddControl("SendUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Send User", 550f, 10f, 80f, 30f);
 if (SendUserButton!=null) {
-SendUserButton.SetFontId("Main");
-SendUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+SendUserButton.SetFont("Main");
+SendUserButton.SetColour(1f, 1f, 1f, 0.7f);
 SendUserButton.SetScale(0.75f, 0.9f);
 SendUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1295,8 +1295,8 @@ e = false;
 }
 GetUserButton = d.GetFirstGroup().AddControl("GetUser", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Get User", 550f, 45f, 80f, 30f);
 if (GetUserButton!=null) {
-GetUserButton.SetFontId("Main");
-GetUserButton.SetTintColour(1f, 1f, 1f, 0.7f);
+GetUserButton.SetFont("Main");
+GetUserButton.SetColour(1f, 1f, 1f, 0.7f);
 GetUserButton.SetScale(0.75f, 0.9f);
 GetUserButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1304,72 +1304,72 @@ e = false;
 }
 WhatsNewButton = d.GetFirstGroup().AddControl("WhatsNew", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "What's New?", 10f, 395f, 120f, 35f);
 if (WhatsNewButton!=null) {
-WhatsNewButton.SetAutoScale(true);
-WhatsNewButton.SetFontId("Main");
-WhatsNewButton.SetTintColour(1f, 1f, 1f, 0.7f);
+WhatsNewButton.SetAutoFit(true);
+WhatsNewButton.SetFont("Main");
+WhatsNewButton.SetColour(1f, 1f, 1f, 0.7f);
 WhatsNewButton.SetScale(0.75f, 0.9f);
 WhatsNewButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-WhatsNewButton.LookupText("About_WhatsNew");
+WhatsNewButton.SetTextKey("About_WhatsNew");
 } else {
 e = false;
 }
 HomePageButton = d.GetFirstGroup().AddControl("HomePage", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Home Page", 175f, 395f, 120f, 35f);
 if (HomePageButton!=null) {
-HomePageButton.SetAutoScale(true);
-HomePageButton.SetFontId("Main");
-HomePageButton.SetTintColour(1f, 1f, 1f, 0.7f);
+HomePageButton.SetAutoFit(true);
+HomePageButton.SetFont("Main");
+HomePageButton.SetColour(1f, 1f, 1f, 0.7f);
 HomePageButton.SetScale(0.75f, 0.9f);
 HomePageButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-HomePageButton.LookupText("Startup_HomePage");
+HomePageButton.SetTextKey("Startup_HomePage");
 } else {
 e = false;
 }
 LogButton = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Logs", 510f, 395f, 120f, 35f);
 if (LogButton!=null) {
-LogButton.SetAutoScale(true);
-LogButton.SetFontId("Main");
-LogButton.SetTintColour(1f, 1f, 1f, 0.7f);
+LogButton.SetAutoFit(true);
+LogButton.SetFont("Main");
+LogButton.SetColour(1f, 1f, 1f, 0.7f);
 LogButton.SetScale(0.75f, 0.9f);
 LogButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-LogButton.LookupText("About_Log");
+LogButton.SetTextKey("About_Log");
 } else {
 e = false;
 }
 ForumsButton = d.GetFirstGroup().AddControl("Forums", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Forums", 345f, 395f, 120f, 35f);
 if (ForumsButton!=null) {
-ForumsButton.SetAutoScale(true);
-ForumsButton.SetFontId("Main");
-ForumsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ForumsButton.SetAutoFit(true);
+ForumsButton.SetFont("Main");
+ForumsButton.SetColour(1f, 1f, 1f, 0.7f);
 ForumsButton.SetScale(0.75f, 0.9f);
 ForumsButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ForumsButton.LookupText("About_Forums");
+ForumsButton.SetTextKey("About_Forums");
 } else {
 e = false;
 }
 PlayPhoneButton = d.GetFirstGroup().AddControl("PlayPhone", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "PlayPhone", 555f, 45f, 80f, 30f);
 if (PlayPhoneButton!=null) {
-PlayPhoneButton.SetFontId("Main");
-PlayPhoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+PlayPhoneButton.SetFont("Main");
+PlayPhoneButton.SetColour(1f, 1f, 1f, 0.7f);
 PlayPhoneButton.SetScale(0.75f, 0.9f);
 PlayPhoneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-PlayPhoneButton.HideIfVisible();
+PlayPhoneButton.Hide();
 } else {
 e = false;
 }
 ExtraActionButton = d.GetFirstGroup().AddControl("ExtraAction", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Info.", 445f, 275f, 84f, 33f);
 if (ExtraActionButton!=null) {
-ExtraActionButton.SetFontId("Main");
-ExtraActionButton.SetTintColour(1f, 1f, 1f, 0.7f);
+ExtraActionButton.SetFont("Main");
+ExtraActionButton.SetColour(1f, 1f, 1f, 0.7f);
 ExtraActionButton.SetScale(1f, 1f);
 ExtraActionButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-ExtraActionButton.LookupText("Common_InfoShort");
+ExtraActionButton.SetTextKey("Common_InfoShort");
 } else {
 e = false;
 }
 DetailsBackground = d.GetFirstGroup().AddControl("DetailsBack", global::Core.Control.ControlKind.Text2, "Back2", "", 107.35f, 85.97f, 425f, 180f);
 if (DetailsBackground!=null) {
-DetailsBackground.SetFontId("Main");
-DetailsBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsBackground.SetFont("Main");
+DetailsBackground.SetColour(1f, 1f, 1f, 0.7f);
 DetailsBackground.SetScale(1f, 1f);
 DetailsBackground.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
@@ -1377,8 +1377,8 @@ e = false;
 }
 DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 107.35f, 85.97f, 425f, 180f);
 if (DetailsPanel!=null) {
-DetailsPanel.SetFontId("Main");
-DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f);
+DetailsPanel.SetFont("Main");
+DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
 DetailsPanel.SetTextScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {

@@ -357,13 +357,13 @@ namespace App.Friends
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
-				IconName = null,
+				Font = "MWIN_FONT_DEFAULT",
+				Title = null,
 				HideTexture = null,
 				HideButtonText = null,
 				ExtraTexture = null,
 				ExtraButtonText = null,
-				TitleToken = null,
+				TitleKey = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				HideButtonToken = null,
 				ExtraButtonToken = null
@@ -449,8 +449,8 @@ namespace App.Friends
 			BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Button, "Back1", "", 81.0f, 94.0f, 478.0f, 292.0f);
 			if (BackgroundPanel != null)
 			{
-				BackgroundPanel.SetFontId("Main");
-				BackgroundPanel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackgroundPanel.SetFont("Main");
+				BackgroundPanel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackgroundPanel.SetScale(1.0f, 1.0f);
 				BackgroundPanel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -463,11 +463,11 @@ namespace App.Friends
 			AlignTextLabel = window.GetFirstGroup().AddControl("AlignText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Alignment", 90.0f, 102.0f, 175.0f, 17.0f);
 			if (AlignTextLabel != null)
 			{
-				AlignTextLabel.SetFontId("Main");
-				AlignTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignTextLabel.SetFont("Main");
+				AlignTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignTextLabel.SetScale(1.0f, 1.0f);
 				AlignTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				AlignTextLabel.LookupText("Display_AlignText");
+				AlignTextLabel.SetTextKey("Display_AlignText");
 			}
 			else
 				ok = false;
@@ -475,8 +475,8 @@ namespace App.Friends
 			AlignValue = window.GetFirstGroup().AddControl("Align", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 270.0f, 102.0f, 250.0f, 17.0f);
 			if (AlignValue != null)
 			{
-				AlignValue.SetFontId("Main");
-				AlignValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignValue.SetFont("Main");
+				AlignValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignValue.SetScale(1.0f, 1.0f);
 				AlignValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -486,11 +486,11 @@ namespace App.Friends
 			SpacingLabel = window.GetFirstGroup().AddControl("SpacingText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Spacing", 90.0f, 122.0f, 175.0f, 17.0f);
 			if (SpacingLabel != null)
 			{
-				SpacingLabel.SetFontId("Main");
-				SpacingLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingLabel.SetFont("Main");
+				SpacingLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingLabel.SetScale(1.0f, 1.0f);
 				SpacingLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				SpacingLabel.LookupText("Display_SpacingText");
+				SpacingLabel.SetTextKey("Display_SpacingText");
 			}
 			else
 				ok = false;
@@ -498,8 +498,8 @@ namespace App.Friends
 			SpacingValue = window.GetFirstGroup().AddControl("Spacing", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 270.0f, 122.0f, 250.0f, 17.0f);
 			if (SpacingValue != null)
 			{
-				SpacingValue.SetFontId("Main");
-				SpacingValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingValue.SetFont("Main");
+				SpacingValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingValue.SetScale(1.0f, 1.0f);
 				SpacingValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -509,11 +509,11 @@ namespace App.Friends
 			DeckNumLabel = window.GetFirstGroup().AddControl("DeckNumText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Number of Cards in Deck Indicator", 90.0f, 142.0f, 295.0f, 17.0f);
 			if (DeckNumLabel != null)
 			{
-				DeckNumLabel.SetFontId("Main");
-				DeckNumLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumLabel.SetFont("Main");
+				DeckNumLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumLabel.SetScale(1.0f, 1.0f);
 				DeckNumLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				DeckNumLabel.LookupText("Display_DeckNumText");
+				DeckNumLabel.SetTextKey("Display_DeckNumText");
 			}
 			else
 				ok = false;
@@ -521,8 +521,8 @@ namespace App.Friends
 			DeckNumValue = window.GetFirstGroup().AddControl("DeckNum", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 395.0f, 142.0f, 125.0f, 17.0f);
 			if (DeckNumValue != null)
 			{
-				DeckNumValue.SetFontId("Main");
-				DeckNumValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumValue.SetFont("Main");
+				DeckNumValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumValue.SetScale(1.0f, 1.0f);
 				DeckNumValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -534,11 +534,11 @@ namespace App.Friends
 			HideMenuButtonLabel = window.GetFirstGroup().AddControl("HideMenuButtonText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Menu Button", 90.0f, 171.0f, 215.0f, 17.0f);
 			if (HideMenuButtonLabel != null)
 			{
-				HideMenuButtonLabel.SetFontId("Main");
-				HideMenuButtonLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuButtonLabel.SetFont("Main");
+				HideMenuButtonLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuButtonLabel.SetScale(1.0f, 1.0f);
 				HideMenuButtonLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideMenuButtonLabel.LookupText("Display_HideMenuText");
+				HideMenuButtonLabel.SetTextKey("Display_HideMenuText");
 			}
 			else
 				ok = false;
@@ -546,8 +546,8 @@ namespace App.Friends
 			HideMenuValue = window.GetFirstGroup().AddControl("HideMenu", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315.0f, 171.0f, 180.0f, 17.0f);
 			if (HideMenuValue != null)
 			{
-				HideMenuValue.SetFontId("Main");
-				HideMenuValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuValue.SetFont("Main");
+				HideMenuValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuValue.SetScale(1.0f, 1.0f);
 				HideMenuValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -557,11 +557,11 @@ namespace App.Friends
 			ShowTimeLabel = window.GetFirstGroup().AddControl("ShowTimeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Show Game Time", 90.0f, 190.8f, 215.0f, 17.0f);
 			if (ShowTimeLabel != null)
 			{
-				ShowTimeLabel.SetFontId("Main");
-				ShowTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeLabel.SetFont("Main");
+				ShowTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeLabel.SetScale(1.0f, 1.0f);
 				ShowTimeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowTimeLabel.LookupText("Display_ShowTimeText");
+				ShowTimeLabel.SetTextKey("Display_ShowTimeText");
 			}
 			else
 				ok = false;
@@ -569,8 +569,8 @@ namespace App.Friends
 			ShowTimeValue = window.GetFirstGroup().AddControl("ShowTime", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315.0f, 190.8f, 180.0f, 17.0f);
 			if (ShowTimeValue != null)
 			{
-				ShowTimeValue.SetFontId("Main");
-				ShowTimeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeValue.SetFont("Main");
+				ShowTimeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeValue.SetScale(1.0f, 1.0f);
 				ShowTimeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -580,11 +580,11 @@ namespace App.Friends
 			TimeFormatLabel = window.GetFirstGroup().AddControl("TimeFormatText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Time Format", 90.0f, 210.6f, 215.0f, 17.0f);
 			if (TimeFormatLabel != null)
 			{
-				TimeFormatLabel.SetFontId("Main");
-				TimeFormatLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatLabel.SetFont("Main");
+				TimeFormatLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatLabel.SetScale(1.0f, 1.0f);
 				TimeFormatLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				TimeFormatLabel.LookupText("Display_TimeFormatText");
+				TimeFormatLabel.SetTextKey("Display_TimeFormatText");
 			}
 			else
 				ok = false;
@@ -592,8 +592,8 @@ namespace App.Friends
 			TimeFormatValue = window.GetFirstGroup().AddControl("TimeFormat", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315.0f, 210.6f, 180.0f, 17.0f);
 			if (TimeFormatValue != null)
 			{
-				TimeFormatValue.SetFontId("Main");
-				TimeFormatValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatValue.SetFont("Main");
+				TimeFormatValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatValue.SetScale(1.0f, 1.0f);
 				TimeFormatValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -603,11 +603,11 @@ namespace App.Friends
 			ShowScoresLabel = window.GetFirstGroup().AddControl("ShowScoresText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Show Game Score", 90.0f, 230.4f, 215.0f, 17.0f);
 			if (ShowScoresLabel != null)
 			{
-				ShowScoresLabel.SetFontId("Main");
-				ShowScoresLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresLabel.SetFont("Main");
+				ShowScoresLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresLabel.SetScale(1.0f, 1.0f);
 				ShowScoresLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowScoresLabel.LookupText("Display_ShowScoresText");
+				ShowScoresLabel.SetTextKey("Display_ShowScoresText");
 			}
 			else
 				ok = false;
@@ -615,8 +615,8 @@ namespace App.Friends
 			ShowScoresValue = window.GetFirstGroup().AddControl("ShowScores", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315.0f, 230.4f, 180.0f, 17.0f);
 			if (ShowScoresValue != null)
 			{
-				ShowScoresValue.SetFontId("Main");
-				ShowScoresValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresValue.SetFont("Main");
+				ShowScoresValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresValue.SetScale(1.0f, 1.0f);
 				ShowScoresValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -626,11 +626,11 @@ namespace App.Friends
 			ShowClockLabel = window.GetFirstGroup().AddControl("ShowClockText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Show Clock", 90.0f, 250.2f, 215.0f, 17.0f);
 			if (ShowClockLabel != null)
 			{
-				ShowClockLabel.SetFontId("Main");
-				ShowClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockLabel.SetFont("Main");
+				ShowClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockLabel.SetScale(1.0f, 1.0f);
 				ShowClockLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowClockLabel.LookupText("Display_ShowClockText");
+				ShowClockLabel.SetTextKey("Display_ShowClockText");
 			}
 			else
 				ok = false;
@@ -638,8 +638,8 @@ namespace App.Friends
 			ShowClockValue = window.GetFirstGroup().AddControl("ShowClock", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315.0f, 250.2f, 180.0f, 17.0f);
 			if (ShowClockValue != null)
 			{
-				ShowClockValue.SetFontId("Main");
-				ShowClockValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockValue.SetFont("Main");
+				ShowClockValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockValue.SetScale(1.0f, 1.0f);
 				ShowClockValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -649,11 +649,11 @@ namespace App.Friends
 			ScoresTimeBlendLabel = window.GetFirstGroup().AddControl("ScoresTimeBlendText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Transparency", 90.0f, 270.0f, 215.0f, 17.0f);
 			if (ScoresTimeBlendLabel != null)
 			{
-				ScoresTimeBlendLabel.SetFontId("Main");
-				ScoresTimeBlendLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ScoresTimeBlendLabel.SetFont("Main");
+				ScoresTimeBlendLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ScoresTimeBlendLabel.SetScale(1.0f, 1.0f);
 				ScoresTimeBlendLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ScoresTimeBlendLabel.LookupText("Display_ScoresTimeBlendText");
+				ScoresTimeBlendLabel.SetTextKey("Display_ScoresTimeBlendText");
 			}
 			else
 				ok = false;
@@ -661,7 +661,7 @@ namespace App.Friends
 			ScoresTimeBlendControl = window.GetFirstGroup().AddSlider("ScoresTimeBlend", "MWIN_TEXBUT_DEFAULT", " ", 315.0f, 270.0f, 180.0f, 17.0f);
 			if (ScoresTimeBlendControl != null)
 			{
-				ScoresTimeBlendControl.SetFontId("Main");
+				ScoresTimeBlendControl.SetFont("Main");
 				ScoresTimeBlendControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ScoresTimeBlendControl.SetScale(1.0f, 1.0f);
 				ScoresTimeBlendControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
@@ -674,11 +674,11 @@ namespace App.Friends
 			ShowBatteryLabel = window.GetFirstGroup().AddControl("ShowBatteryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Show Battery Indicator", 90.0f, 300.0f, 230.0f, 17.0f);
 			if (ShowBatteryLabel != null)
 			{
-				ShowBatteryLabel.SetFontId("Main");
-				ShowBatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryLabel.SetFont("Main");
+				ShowBatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryLabel.SetScale(1.0f, 1.0f);
 				ShowBatteryLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowBatteryLabel.LookupText("Display_ShowBatteryText");
+				ShowBatteryLabel.SetTextKey("Display_ShowBatteryText");
 			}
 			else
 				ok = false;
@@ -688,8 +688,8 @@ namespace App.Friends
 			ShowBatteryValue = window.GetFirstGroup().AddControl("ShowBattery", Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 325.0f, 300.0f, 230.0f, 17.0f);
 			if (ShowBatteryValue != null)
 			{
-				ShowBatteryValue.SetFontId("Main");
-				ShowBatteryValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryValue.SetFont("Main");
+				ShowBatteryValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryValue.SetScale(1.0f, 1.0f);
 				ShowBatteryValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -699,11 +699,11 @@ namespace App.Friends
 			BatteryPosLabel = window.GetFirstGroup().AddControl("BatteryPosText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Battery Indicator Position", 90.0f, 320.0f, 230.0f, 17.0f);
 			if (BatteryPosLabel != null)
 			{
-				BatteryPosLabel.SetFontId("Main");
-				BatteryPosLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryPosLabel.SetFont("Main");
+				BatteryPosLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryPosLabel.SetScale(1.0f, 1.0f);
 				BatteryPosLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				BatteryPosLabel.LookupText("Display_BatteryPosText");
+				BatteryPosLabel.SetTextKey("Display_BatteryPosText");
 			}
 			else
 				ok = false;
@@ -711,8 +711,8 @@ namespace App.Friends
 			BatteryPosValue = window.GetFirstGroup().AddControl("BatteryPos", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 325.0f, 320.0f, 230.0f, 17.0f);
 			if (BatteryPosValue != null)
 			{
-				BatteryPosValue.SetFontId("Main");
-				BatteryPosValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryPosValue.SetFont("Main");
+				BatteryPosValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryPosValue.SetScale(1.0f, 1.0f);
 				BatteryPosValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -722,11 +722,11 @@ namespace App.Friends
 			FlashBatteryLabel = window.GetFirstGroup().AddControl("FlashBatteryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Flash Indicator When Less Than", 90.0f, 340.0f, 230.0f, 17.0f);
 			if (FlashBatteryLabel != null)
 			{
-				FlashBatteryLabel.SetFontId("Main");
-				FlashBatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				FlashBatteryLabel.SetFont("Main");
+				FlashBatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				FlashBatteryLabel.SetScale(1.0f, 1.0f);
 				FlashBatteryLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				FlashBatteryLabel.LookupText("Display_FlashBatteryText");
+				FlashBatteryLabel.SetTextKey("Display_FlashBatteryText");
 			}
 			else
 				ok = false;
@@ -736,7 +736,7 @@ namespace App.Friends
 			FlashBatteryControl = window.GetFirstGroup().AddSlider("FlashBattery", "MWIN_TEXBUT_DEFAULT", " N %", 325.0f, 340.0f, 230.0f, 17.0f);
 			if (FlashBatteryControl != null)
 			{
-				FlashBatteryControl.SetFontId("Main");
+				FlashBatteryControl.SetFont("Main");
 				FlashBatteryControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				FlashBatteryControl.SetScale(1.0f, 1.0f);
 				FlashBatteryControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
@@ -747,11 +747,11 @@ namespace App.Friends
 			BatteryTransLabel = window.GetFirstGroup().AddControl("BatteryTransText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Battery Indicator Transparency", 90.0f, 360.0f, 230.0f, 17.0f);
 			if (BatteryTransLabel != null)
 			{
-				BatteryTransLabel.SetFontId("Main");
-				BatteryTransLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BatteryTransLabel.SetFont("Main");
+				BatteryTransLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryTransLabel.SetScale(1.0f, 1.0f);
 				BatteryTransLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				BatteryTransLabel.LookupText("Display_BatteryTransText");
+				BatteryTransLabel.SetTextKey("Display_BatteryTransText");
 			}
 			else
 				ok = false;
@@ -759,7 +759,7 @@ namespace App.Friends
 			BatteryTransControl = window.GetFirstGroup().AddSlider("BatteryTrans", "MWIN_TEXBUT_DEFAULT", " ", 325.0f, 360.0f, 230.0f, 17.0f);
 			if (BatteryTransControl != null)
 			{
-				BatteryTransControl.SetFontId("Main");
+				BatteryTransControl.SetFont("Main");
 				BatteryTransControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BatteryTransControl.SetScale(1.0f, 1.0f);
 				BatteryTransControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
@@ -796,14 +796,14 @@ namespace App.Friends
 				HasExtraButton = false,
 				HasHideButton = true,
 				BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
-				FontName = "Main",
-				IconName = "Display Options",
+				Font = "Main",
+				Title = "Display Options",
 				BorderTexture = "MWIN_TEXBUT_DEFAULT",
 				HideTexture = "MWIN_TEXBUT_DEFAULT",
 				HideButtonText = "Back",
 				ExtraButtonText = null,
 				ExtraTexture = null,
-				TitleToken = "Options_DisplayTitle",
+				TitleKey = "Options_DisplayTitle",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null
 			};
@@ -887,14 +887,14 @@ namespace App.Friends
 			BrightnessLabel = window.GetFirstGroup().AddControl("BrightText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Brightness", 17.35f, 20.0f, 220.0f, 45.0f);
 			if (BrightnessLabel != null)
 			{
-				BrightnessLabel.SetAutoScale(true);
-				BrightnessLabel.SetFontId("Main");
-				BrightnessLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BrightnessLabel.SetAutoFit(true);
+				BrightnessLabel.SetFont("Main");
+				BrightnessLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				// Labels use a 0.9 scale while value controls stay at 1.0, in this layout and in
 				// some of the tablet landscape rows.
 				BrightnessLabel.SetScale(0.9f, 0.9f);
 				BrightnessLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				BrightnessLabel.LookupText("Tips_Title_Brightness_Mobile");
+				BrightnessLabel.SetTextKey("Tips_Title_Brightness_Mobile");
 			}
 			else
 				ok = false;
@@ -902,8 +902,8 @@ namespace App.Friends
 			BrightnessControl = window.GetFirstGroup().AddSlider("Brightness", "MWIN_TEXBUT_DEFAULT", "", 245.0f, 20.0f, 285.0f, 45.0f);
 			if (BrightnessControl != null)
 			{
-				BrightnessControl.SetShowText(true);
-				BrightnessControl.SetFontId("Main");
+				BrightnessControl.SetAutoFit(true);
+				BrightnessControl.SetFont("Main");
 				BrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessControl.SetScale(1.0f, 1.0f);
 				BrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
@@ -916,9 +916,9 @@ namespace App.Friends
 			if (BrightnessInfoButton != null)
 			{
 				BrightnessInfoButton.SetDisabled(true);
-				BrightnessInfoButton.SetAutoScale(true);
-				BrightnessInfoButton.SetFontId("Main");
-				BrightnessInfoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BrightnessInfoButton.SetAutoFit(true);
+				BrightnessInfoButton.SetFont("Main");
+				BrightnessInfoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessInfoButton.SetScale(1.0f, 1.0f);
 				BrightnessInfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -928,12 +928,12 @@ namespace App.Friends
 			HideSystemBarLabel = window.GetFirstGroup().AddControl("HideSystemBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide System Bar", 17.35f, 85.0f, 220.0f, 45.0f);
 			if (HideSystemBarLabel != null)
 			{
-				HideSystemBarLabel.SetAutoScale(true);
-				HideSystemBarLabel.SetFontId("Main");
-				HideSystemBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarLabel.SetAutoFit(true);
+				HideSystemBarLabel.SetFont("Main");
+				HideSystemBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarLabel.SetScale(0.9f, 0.9f);
 				HideSystemBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideSystemBarLabel.LookupText("Display_HideSystemBar");
+				HideSystemBarLabel.SetTextKey("Display_HideSystemBar");
 			}
 			else
 				ok = false;
@@ -941,9 +941,9 @@ namespace App.Friends
 			HideSystemBarValue = window.GetFirstGroup().AddControl("HideSystemBar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 85.0f, 345.0f, 45.0f);
 			if (HideSystemBarValue != null)
 			{
-				HideSystemBarValue.SetAutoScale(true);
-				HideSystemBarValue.SetFontId("Main");
-				HideSystemBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarValue.SetAutoFit(true);
+				HideSystemBarValue.SetFont("Main");
+				HideSystemBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarValue.SetScale(1.0f, 1.0f);
 				HideSystemBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -953,12 +953,12 @@ namespace App.Friends
 			HideMenuBarLabel = window.GetFirstGroup().AddControl("HideMenuBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Menu Bar", 17.35f, 140.0f, 220.0f, 45.0f);
 			if (HideMenuBarLabel != null)
 			{
-				HideMenuBarLabel.SetAutoScale(true);
-				HideMenuBarLabel.SetFontId("Main");
-				HideMenuBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuBarLabel.SetAutoFit(true);
+				HideMenuBarLabel.SetFont("Main");
+				HideMenuBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuBarLabel.SetScale(0.9f, 0.9f);
 				HideMenuBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideMenuBarLabel.LookupText("Display_HideMenuBar");
+				HideMenuBarLabel.SetTextKey("Display_HideMenuBar");
 			}
 			else
 				ok = false;
@@ -966,9 +966,9 @@ namespace App.Friends
 			HideMenuValue = window.GetFirstGroup().AddControl("HideMenu", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 140.0f, 345.0f, 45.0f);
 			if (HideMenuValue != null)
 			{
-				HideMenuValue.SetAutoScale(true);
-				HideMenuValue.SetFontId("Main");
-				HideMenuValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuValue.SetAutoFit(true);
+				HideMenuValue.SetFont("Main");
+				HideMenuValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuValue.SetScale(1.0f, 1.0f);
 				HideMenuValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -978,12 +978,12 @@ namespace App.Friends
 			HideStatusBarLabel = window.GetFirstGroup().AddControl("HideStatsbarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Status Bar", 17.35f, 195.0f, 220.0f, 45.0f);
 			if (HideStatusBarLabel != null)
 			{
-				HideStatusBarLabel.SetAutoScale(true);
-				HideStatusBarLabel.SetFontId("Main");
-				HideStatusBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarLabel.SetAutoFit(true);
+				HideStatusBarLabel.SetFont("Main");
+				HideStatusBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarLabel.SetScale(0.9f, 0.9f);
 				HideStatusBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideStatusBarLabel.LookupText("Display_HideStatsbar");
+				HideStatusBarLabel.SetTextKey("Display_HideStatsbar");
 			}
 			else
 				ok = false;
@@ -991,9 +991,9 @@ namespace App.Friends
 			HideStatusBarValue = window.GetFirstGroup().AddControl("HideStatsbar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 195.0f, 345.0f, 45.0f);
 			if (HideStatusBarValue != null)
 			{
-				HideStatusBarValue.SetAutoScale(true);
-				HideStatusBarValue.SetFontId("Main");
-				HideStatusBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarValue.SetAutoFit(true);
+				HideStatusBarValue.SetFont("Main");
+				HideStatusBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarValue.SetScale(1.0f, 1.0f);
 				HideStatusBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1006,12 +1006,12 @@ namespace App.Friends
 			ShowTimeLabel = window.GetFirstGroup().AddControl("ShowTimeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Time", 17.35f, 430.0f, 220.0f, 45.0f);
 			if (ShowTimeLabel != null)
 			{
-				ShowTimeLabel.SetAutoScale(true);
-				ShowTimeLabel.SetFontId("Main");
-				ShowTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeLabel.SetAutoFit(true);
+				ShowTimeLabel.SetFont("Main");
+				ShowTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeLabel.SetScale(0.9f, 0.9f);
 				ShowTimeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowTimeLabel.LookupText("Display_GameTime");
+				ShowTimeLabel.SetTextKey("Display_GameTime");
 			}
 			else
 				ok = false;
@@ -1019,9 +1019,9 @@ namespace App.Friends
 			ShowTimeValue = window.GetFirstGroup().AddControl("ShowTime", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 430.0f, 345.0f, 45.0f);
 			if (ShowTimeValue != null)
 			{
-				ShowTimeValue.SetAutoScale(true);
-				ShowTimeValue.SetFontId("Main");
-				ShowTimeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeValue.SetAutoFit(true);
+				ShowTimeValue.SetFont("Main");
+				ShowTimeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeValue.SetScale(1.0f, 1.0f);
 				ShowTimeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1031,12 +1031,12 @@ namespace App.Friends
 			TimeFormatLabel = window.GetFirstGroup().AddControl("TimeFormatText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Format", 17.35f, 485.0f, 220.0f, 45.0f);
 			if (TimeFormatLabel != null)
 			{
-				TimeFormatLabel.SetAutoScale(true);
-				TimeFormatLabel.SetFontId("Main");
-				TimeFormatLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatLabel.SetAutoFit(true);
+				TimeFormatLabel.SetFont("Main");
+				TimeFormatLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatLabel.SetScale(0.9f, 0.9f);
 				TimeFormatLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				TimeFormatLabel.LookupText("Display_Format");
+				TimeFormatLabel.SetTextKey("Display_Format");
 			}
 			else
 				ok = false;
@@ -1044,9 +1044,9 @@ namespace App.Friends
 			TimeFormatValue = window.GetFirstGroup().AddControl("TimeFormat", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 485.0f, 345.0f, 45.0f);
 			if (TimeFormatValue != null)
 			{
-				TimeFormatValue.SetAutoScale(true);
-				TimeFormatValue.SetFontId("Main");
-				TimeFormatValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatValue.SetAutoFit(true);
+				TimeFormatValue.SetFont("Main");
+				TimeFormatValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatValue.SetScale(1.0f, 1.0f);
 				TimeFormatValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1056,12 +1056,12 @@ namespace App.Friends
 			ShowScoresLabel = window.GetFirstGroup().AddControl("ShowScoresText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Score", 17.35f, 540.0f, 220.0f, 45.0f);
 			if (ShowScoresLabel != null)
 			{
-				ShowScoresLabel.SetAutoScale(true);
-				ShowScoresLabel.SetFontId("Main");
-				ShowScoresLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresLabel.SetAutoFit(true);
+				ShowScoresLabel.SetFont("Main");
+				ShowScoresLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresLabel.SetScale(0.9f, 0.9f);
 				ShowScoresLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowScoresLabel.LookupText("Display_GameScore");
+				ShowScoresLabel.SetTextKey("Display_GameScore");
 			}
 			else
 				ok = false;
@@ -1069,9 +1069,9 @@ namespace App.Friends
 			ShowScoresValue = window.GetFirstGroup().AddControl("ShowScores", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 540.0f, 345.0f, 45.0f);
 			if (ShowScoresValue != null)
 			{
-				ShowScoresValue.SetAutoScale(true);
-				ShowScoresValue.SetFontId("Main");
-				ShowScoresValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresValue.SetAutoFit(true);
+				ShowScoresValue.SetFont("Main");
+				ShowScoresValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresValue.SetScale(1.0f, 1.0f);
 				ShowScoresValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1081,12 +1081,12 @@ namespace App.Friends
 			ShowClockLabel = window.GetFirstGroup().AddControl("ShowClockText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clock", 17.35f, 595.0f, 220.0f, 45.0f);
 			if (ShowClockLabel != null)
 			{
-				ShowClockLabel.SetAutoScale(true);
-				ShowClockLabel.SetFontId("Main");
-				ShowClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockLabel.SetAutoFit(true);
+				ShowClockLabel.SetFont("Main");
+				ShowClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockLabel.SetScale(0.9f, 0.9f);
 				ShowClockLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowClockLabel.LookupText("Display_Clock");
+				ShowClockLabel.SetTextKey("Display_Clock");
 			}
 			else
 				ok = false;
@@ -1094,9 +1094,9 @@ namespace App.Friends
 			ShowClockValue = window.GetFirstGroup().AddControl("ShowClock", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 595.0f, 345.0f, 45.0f);
 			if (ShowClockValue != null)
 			{
-				ShowClockValue.SetAutoScale(true);
-				ShowClockValue.SetFontId("Main");
-				ShowClockValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockValue.SetAutoFit(true);
+				ShowClockValue.SetFont("Main");
+				ShowClockValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockValue.SetScale(1.0f, 1.0f);
 				ShowClockValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1106,12 +1106,12 @@ namespace App.Friends
 			ShowBatteryLabel = window.GetFirstGroup().AddControl("ShowBatteryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Battery", 17.35f, 650.0f, 220.0f, 45.0f);
 			if (ShowBatteryLabel != null)
 			{
-				ShowBatteryLabel.SetAutoScale(true);
-				ShowBatteryLabel.SetFontId("Main");
-				ShowBatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryLabel.SetAutoFit(true);
+				ShowBatteryLabel.SetFont("Main");
+				ShowBatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryLabel.SetScale(0.9f, 0.9f);
 				ShowBatteryLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowBatteryLabel.LookupText("Display_Battery");
+				ShowBatteryLabel.SetTextKey("Display_Battery");
 			}
 			else
 				ok = false;
@@ -1119,9 +1119,9 @@ namespace App.Friends
 			ShowBatteryToggle = window.GetFirstGroup().AddControl("ShowBattery", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 650.0f, 345.0f, 45.0f);
 			if (ShowBatteryToggle != null)
 			{
-				ShowBatteryToggle.SetAutoScale(true);
-				ShowBatteryToggle.SetFontId("Main");
-				ShowBatteryToggle.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryToggle.SetAutoFit(true);
+				ShowBatteryToggle.SetFont("Main");
+				ShowBatteryToggle.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryToggle.SetScale(1.0f, 1.0f);
 				ShowBatteryToggle.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1133,11 +1133,11 @@ namespace App.Friends
 			AlignTextLabel = window.GetFirstGroup().AddControl("AlignText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Alignment", 17.35f, 725.0f, 295.0f, 20.0f);
 			if (AlignTextLabel != null)
 			{
-				AlignTextLabel.SetFontId("Main");
-				AlignTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignTextLabel.SetFont("Main");
+				AlignTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignTextLabel.SetScale(0.9f, 0.9f);
 				AlignTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Left);
-				AlignTextLabel.LookupText("Display_AlignText");
+				AlignTextLabel.SetTextKey("Display_AlignText");
 			}
 			else
 				ok = false;
@@ -1145,9 +1145,9 @@ namespace App.Friends
 			AlignValue = window.GetFirstGroup().AddControl("Align", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20.0f, 750.0f, 575.0f, 45.0f);
 			if (AlignValue != null)
 			{
-				AlignValue.SetAutoScale(true);
-				AlignValue.SetFontId("Main");
-				AlignValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignValue.SetAutoFit(true);
+				AlignValue.SetFont("Main");
+				AlignValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignValue.SetScale(1.0f, 1.0f);
 				AlignValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1157,11 +1157,11 @@ namespace App.Friends
 			SpacingLabel = window.GetFirstGroup().AddControl("SpacingText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Spacing", 17.35f, 805.0f, 295.0f, 20.0f);
 			if (SpacingLabel != null)
 			{
-				SpacingLabel.SetFontId("Main");
-				SpacingLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingLabel.SetFont("Main");
+				SpacingLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingLabel.SetScale(0.9f, 0.9f);
 				SpacingLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Left);
-				SpacingLabel.LookupText("Display_SpacingText");
+				SpacingLabel.SetTextKey("Display_SpacingText");
 			}
 			else
 				ok = false;
@@ -1169,9 +1169,9 @@ namespace App.Friends
 			SpacingValue = window.GetFirstGroup().AddControl("Spacing", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20.0f, 830.0f, 575.0f, 45.0f);
 			if (SpacingValue != null)
 			{
-				SpacingValue.SetAutoScale(true);
-				SpacingValue.SetFontId("Main");
-				SpacingValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingValue.SetAutoFit(true);
+				SpacingValue.SetFont("Main");
+				SpacingValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingValue.SetScale(1.0f, 1.0f);
 				SpacingValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1181,11 +1181,11 @@ namespace App.Friends
 			DeckNumLabel = window.GetFirstGroup().AddControl("DeckNumText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Number of Cards in Deck Indicator", 17.35f, 900.0f, 580.0f, 20.0f);
 			if (DeckNumLabel != null)
 			{
-				DeckNumLabel.SetFontId("Main");
-				DeckNumLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumLabel.SetFont("Main");
+				DeckNumLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumLabel.SetScale(0.9f, 0.9f);
 				DeckNumLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Left);
-				DeckNumLabel.LookupText("Display_DeckNumText");
+				DeckNumLabel.SetTextKey("Display_DeckNumText");
 			}
 			else
 				ok = false;
@@ -1193,9 +1193,9 @@ namespace App.Friends
 			DeckNumValue = window.GetFirstGroup().AddControl("DeckNum", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20.0f, 925.0f, 575.0f, 45.0f);
 			if (DeckNumValue != null)
 			{
-				DeckNumValue.SetAutoScale(true);
-				DeckNumValue.SetFontId("Main");
-				DeckNumValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumValue.SetAutoFit(true);
+				DeckNumValue.SetFont("Main");
+				DeckNumValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumValue.SetScale(1.0f, 1.0f);
 				DeckNumValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1205,12 +1205,12 @@ namespace App.Friends
 			HideTypeLabel = window.GetFirstGroup().AddControl("HideTypeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Type", 17.35f, 250.0f, 220.0f, 45.0f);
 			if (HideTypeLabel != null)
 			{
-				HideTypeLabel.SetAutoScale(true);
-				HideTypeLabel.SetFontId("Main");
-				HideTypeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeLabel.SetAutoFit(true);
+				HideTypeLabel.SetFont("Main");
+				HideTypeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeLabel.SetScale(0.9f, 0.9f);
 				HideTypeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideTypeLabel.LookupText("Display_HideType");
+				HideTypeLabel.SetTextKey("Display_HideType");
 			}
 			else
 				ok = false;
@@ -1218,9 +1218,9 @@ namespace App.Friends
 			HideTypeValue = window.GetFirstGroup().AddControl("HideType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 250.0f, 345.0f, 45.0f);
 			if (HideTypeValue != null)
 			{
-				HideTypeValue.SetAutoScale(true);
-				HideTypeValue.SetFontId("Main");
-				HideTypeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeValue.SetAutoFit(true);
+				HideTypeValue.SetFont("Main");
+				HideTypeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeValue.SetScale(1.0f, 1.0f);
 				HideTypeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1230,12 +1230,12 @@ namespace App.Friends
 			MenuSizeLabel = window.GetFirstGroup().AddControl("MenuSizeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Bar Size", 17.35f, 305.0f, 220.0f, 45.0f);
 			if (MenuSizeLabel != null)
 			{
-				MenuSizeLabel.SetAutoScale(true);
-				MenuSizeLabel.SetFontId("Main");
-				MenuSizeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuSizeLabel.SetAutoFit(true);
+				MenuSizeLabel.SetFont("Main");
+				MenuSizeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuSizeLabel.SetScale(0.9f, 0.9f);
 				MenuSizeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				MenuSizeLabel.LookupText("Display_MenuSize");
+				MenuSizeLabel.SetTextKey("Display_MenuSize");
 			}
 			else
 				ok = false;
@@ -1243,9 +1243,9 @@ namespace App.Friends
 			MenuSizeValue = window.GetFirstGroup().AddControl("MenuSize", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 305.0f, 345.0f, 45.0f);
 			if (MenuSizeValue != null)
 			{
-				MenuSizeValue.SetAutoScale(true);
-				MenuSizeValue.SetFontId("Main");
-				MenuSizeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuSizeValue.SetAutoFit(true);
+				MenuSizeValue.SetFont("Main");
+				MenuSizeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuSizeValue.SetScale(1.0f, 1.0f);
 				MenuSizeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1256,12 +1256,12 @@ namespace App.Friends
 			MenuPosLabel = window.GetFirstGroup().AddControl("MenuPosText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Bar Pos.", 17.35f, 360.02f, 220.0f, 45.0f);
 			if (MenuPosLabel != null)
 			{
-				MenuPosLabel.SetAutoScale(true);
-				MenuPosLabel.SetFontId("Main");
-				MenuPosLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosLabel.SetAutoFit(true);
+				MenuPosLabel.SetFont("Main");
+				MenuPosLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosLabel.SetScale(0.9f, 0.9f);
 				MenuPosLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				MenuPosLabel.LookupText("Display_MenuPos");
+				MenuPosLabel.SetTextKey("Display_MenuPos");
 			}
 			else
 				ok = false;
@@ -1269,9 +1269,9 @@ namespace App.Friends
 			MenuPosValue = window.GetFirstGroup().AddControl("MenuPos", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 245.0f, 360.02f, 345.0f, 45.0f);
 			if (MenuPosValue != null)
 			{
-				MenuPosValue.SetAutoScale(true);
-				MenuPosValue.SetFontId("Main");
-				MenuPosValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosValue.SetAutoFit(true);
+				MenuPosValue.SetFont("Main");
+				MenuPosValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosValue.SetScale(1.0f, 1.0f);
 				MenuPosValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1306,14 +1306,14 @@ namespace App.Friends
 				HasExtraButton = false,
 				HasHideButton = true,
 				BackgroundTexture = "MWIN_TEXBUT_DEFAULT",
-				FontName = "Main",
-				IconName = "Display Options",
+				Font = "Main",
+				Title = "Display Options",
 				BorderTexture = "MWIN_TEXBUT_DEFAULT",
 				HideTexture = "MWIN_TEXBUT_DEFAULT",
 				HideButtonText = "Back",
 				ExtraButtonText = null,
 				ExtraTexture = null,
-				TitleToken = "Options_DisplayTitle",
+				TitleKey = "Options_DisplayTitle",
 				HideButtonToken = "Common_ButtonGoBack",
 				ExtraButtonToken = null
 			};
@@ -1397,11 +1397,11 @@ namespace App.Friends
 			BrightnessLabel = window.GetFirstGroup().AddControl("BrightText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Brightness", 5.0f, 15.0f, 205.0f, 65.0f);
 			if (BrightnessLabel != null)
 			{
-				BrightnessLabel.SetFontId("Main");
-				BrightnessLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BrightnessLabel.SetFont("Main");
+				BrightnessLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessLabel.SetScale(1.0f, 1.0f);
 				BrightnessLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				BrightnessLabel.LookupText("Tips_Title_Brightness_Mobile");
+				BrightnessLabel.SetTextKey("Tips_Title_Brightness_Mobile");
 			}
 			else
 				ok = false;
@@ -1409,7 +1409,7 @@ namespace App.Friends
 			BrightnessControl = window.GetFirstGroup().AddSlider("Brightness", "MWIN_TEXBUT_DEFAULT", "", 215.0f, 15.0f, 305.0f, 65.0f);
 			if (BrightnessControl != null)
 			{
-				BrightnessControl.SetFontId("Main");
+				BrightnessControl.SetFont("Main");
 				BrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessControl.SetScale(1.0f, 1.0f);
 				BrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
@@ -1421,8 +1421,8 @@ namespace App.Friends
 			if (BrightnessInfoButton != null)
 			{
 				BrightnessInfoButton.SetDisabled(true);
-				BrightnessInfoButton.SetFontId("Main");
-				BrightnessInfoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BrightnessInfoButton.SetFont("Main");
+				BrightnessInfoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessInfoButton.SetScale(1.0f, 1.0f);
 				BrightnessInfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1432,11 +1432,11 @@ namespace App.Friends
 			HideSystemBarLabel = window.GetFirstGroup().AddControl("HideSystemBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide System Bar", 5.0f, 100.0f, 205.0f, 65.0f);
 			if (HideSystemBarLabel != null)
 			{
-				HideSystemBarLabel.SetFontId("Main");
-				HideSystemBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarLabel.SetFont("Main");
+				HideSystemBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarLabel.SetScale(1.0f, 1.0f);
 				HideSystemBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideSystemBarLabel.LookupText("Display_HideSystemBar");
+				HideSystemBarLabel.SetTextKey("Display_HideSystemBar");
 			}
 			else
 				ok = false;
@@ -1444,8 +1444,8 @@ namespace App.Friends
 			HideSystemBarValue = window.GetFirstGroup().AddControl("HideSystemBar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 100.0f, 380.0f, 65.0f);
 			if (HideSystemBarValue != null)
 			{
-				HideSystemBarValue.SetFontId("Main");
-				HideSystemBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarValue.SetFont("Main");
+				HideSystemBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarValue.SetScale(1.0f, 1.0f);
 				HideSystemBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1455,11 +1455,11 @@ namespace App.Friends
 			HideMenuBarLabel = window.GetFirstGroup().AddControl("HideMenuBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Menu Bar", 5.0f, 170.0f, 205.0f, 65.0f);
 			if (HideMenuBarLabel != null)
 			{
-				HideMenuBarLabel.SetFontId("Main");
-				HideMenuBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuBarLabel.SetFont("Main");
+				HideMenuBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuBarLabel.SetScale(1.0f, 1.0f);
 				HideMenuBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideMenuBarLabel.LookupText("Display_HideMenuBar");
+				HideMenuBarLabel.SetTextKey("Display_HideMenuBar");
 			}
 			else
 				ok = false;
@@ -1467,8 +1467,8 @@ namespace App.Friends
 			HideMenuValue = window.GetFirstGroup().AddControl("HideMenu", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 170.0f, 380.0f, 65.0f);
 			if (HideMenuValue != null)
 			{
-				HideMenuValue.SetFontId("Main");
-				HideMenuValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuValue.SetFont("Main");
+				HideMenuValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuValue.SetScale(1.0f, 1.0f);
 				HideMenuValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1478,11 +1478,11 @@ namespace App.Friends
 			HideStatusBarLabel = window.GetFirstGroup().AddControl("HideStatsbarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Status Bar", 5.0f, 240.0f, 205.0f, 65.0f);
 			if (HideStatusBarLabel != null)
 			{
-				HideStatusBarLabel.SetFontId("Main");
-				HideStatusBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarLabel.SetFont("Main");
+				HideStatusBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarLabel.SetScale(1.0f, 1.0f);
 				HideStatusBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideStatusBarLabel.LookupText("Display_HideStatsbar");
+				HideStatusBarLabel.SetTextKey("Display_HideStatsbar");
 			}
 			else
 				ok = false;
@@ -1490,8 +1490,8 @@ namespace App.Friends
 			HideStatusBarValue = window.GetFirstGroup().AddControl("HideStatsbar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 240.0f, 380.0f, 65.0f);
 			if (HideStatusBarValue != null)
 			{
-				HideStatusBarValue.SetFontId("Main");
-				HideStatusBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarValue.SetFont("Main");
+				HideStatusBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarValue.SetScale(1.0f, 1.0f);
 				HideStatusBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1501,11 +1501,11 @@ namespace App.Friends
 			ShowTimeLabel = window.GetFirstGroup().AddControl("ShowTimeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Time", 5.0f, 540.0f, 205.0f, 65.0f);
 			if (ShowTimeLabel != null)
 			{
-				ShowTimeLabel.SetFontId("Main");
-				ShowTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeLabel.SetFont("Main");
+				ShowTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeLabel.SetScale(1.0f, 1.0f);
 				ShowTimeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowTimeLabel.LookupText("Display_GameTime");
+				ShowTimeLabel.SetTextKey("Display_GameTime");
 			}
 			else
 				ok = false;
@@ -1513,8 +1513,8 @@ namespace App.Friends
 			ShowTimeValue = window.GetFirstGroup().AddControl("ShowTime", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 540.0f, 380.0f, 65.0f);
 			if (ShowTimeValue != null)
 			{
-				ShowTimeValue.SetFontId("Main");
-				ShowTimeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeValue.SetFont("Main");
+				ShowTimeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeValue.SetScale(1.0f, 1.0f);
 				ShowTimeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1524,11 +1524,11 @@ namespace App.Friends
 			TimeFormatLabel = window.GetFirstGroup().AddControl("TimeFormatText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Format", 5.0f, 610.0f, 205.0f, 65.0f);
 			if (TimeFormatLabel != null)
 			{
-				TimeFormatLabel.SetFontId("Main");
-				TimeFormatLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatLabel.SetFont("Main");
+				TimeFormatLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatLabel.SetScale(1.0f, 1.0f);
 				TimeFormatLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				TimeFormatLabel.LookupText("Display_Format");
+				TimeFormatLabel.SetTextKey("Display_Format");
 			}
 			else
 				ok = false;
@@ -1536,8 +1536,8 @@ namespace App.Friends
 			TimeFormatValue = window.GetFirstGroup().AddControl("TimeFormat", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 610.0f, 380.0f, 65.0f);
 			if (TimeFormatValue != null)
 			{
-				TimeFormatValue.SetFontId("Main");
-				TimeFormatValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatValue.SetFont("Main");
+				TimeFormatValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatValue.SetScale(1.0f, 1.0f);
 				TimeFormatValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1547,11 +1547,11 @@ namespace App.Friends
 			ShowScoresLabel = window.GetFirstGroup().AddControl("ShowScoresText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Score", 5.0f, 680.0f, 205.0f, 65.0f);
 			if (ShowScoresLabel != null)
 			{
-				ShowScoresLabel.SetFontId("Main");
-				ShowScoresLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresLabel.SetFont("Main");
+				ShowScoresLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresLabel.SetScale(1.0f, 1.0f);
 				ShowScoresLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowScoresLabel.LookupText("Display_GameScore");
+				ShowScoresLabel.SetTextKey("Display_GameScore");
 			}
 			else
 				ok = false;
@@ -1559,8 +1559,8 @@ namespace App.Friends
 			ShowScoresValue = window.GetFirstGroup().AddControl("ShowScores", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 680.0f, 380.0f, 65.0f);
 			if (ShowScoresValue != null)
 			{
-				ShowScoresValue.SetFontId("Main");
-				ShowScoresValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresValue.SetFont("Main");
+				ShowScoresValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresValue.SetScale(1.0f, 1.0f);
 				ShowScoresValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1570,11 +1570,11 @@ namespace App.Friends
 			ShowClockLabel = window.GetFirstGroup().AddControl("ShowClockText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clock", 5.0f, 750.0f, 205.0f, 65.0f);
 			if (ShowClockLabel != null)
 			{
-				ShowClockLabel.SetFontId("Main");
-				ShowClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockLabel.SetFont("Main");
+				ShowClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockLabel.SetScale(1.0f, 1.0f);
 				ShowClockLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowClockLabel.LookupText("Display_Clock");
+				ShowClockLabel.SetTextKey("Display_Clock");
 			}
 			else
 				ok = false;
@@ -1582,8 +1582,8 @@ namespace App.Friends
 			ShowClockValue = window.GetFirstGroup().AddControl("ShowClock", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 750.0f, 380.0f, 65.0f);
 			if (ShowClockValue != null)
 			{
-				ShowClockValue.SetFontId("Main");
-				ShowClockValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockValue.SetFont("Main");
+				ShowClockValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockValue.SetScale(1.0f, 1.0f);
 				ShowClockValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1593,11 +1593,11 @@ namespace App.Friends
 			ShowBatteryLabel = window.GetFirstGroup().AddControl("ShowBatteryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Battery", 5.0f, 820.0f, 205.0f, 65.0f);
 			if (ShowBatteryLabel != null)
 			{
-				ShowBatteryLabel.SetFontId("Main");
-				ShowBatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryLabel.SetFont("Main");
+				ShowBatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryLabel.SetScale(1.0f, 1.0f);
 				ShowBatteryLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowBatteryLabel.LookupText("Display_Battery");
+				ShowBatteryLabel.SetTextKey("Display_Battery");
 			}
 			else
 				ok = false;
@@ -1605,8 +1605,8 @@ namespace App.Friends
 			ShowBatteryToggle = window.GetFirstGroup().AddControl("ShowBattery", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 820.0f, 380.0f, 65.0f);
 			if (ShowBatteryToggle != null)
 			{
-				ShowBatteryToggle.SetFontId("Main");
-				ShowBatteryToggle.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryToggle.SetFont("Main");
+				ShowBatteryToggle.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryToggle.SetScale(1.0f, 1.0f);
 				ShowBatteryToggle.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1616,11 +1616,11 @@ namespace App.Friends
 			AlignTextLabel = window.GetFirstGroup().AddControl("AlignText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Alignment", 5.0f, 910.0f, 205.0f, 65.0f);
 			if (AlignTextLabel != null)
 			{
-				AlignTextLabel.SetFontId("Main");
-				AlignTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignTextLabel.SetFont("Main");
+				AlignTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignTextLabel.SetScale(1.0f, 1.0f);
 				AlignTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				AlignTextLabel.LookupText("Display_AlignText");
+				AlignTextLabel.SetTextKey("Display_AlignText");
 			}
 			else
 				ok = false;
@@ -1628,8 +1628,8 @@ namespace App.Friends
 			AlignValue = window.GetFirstGroup().AddControl("Align", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 910.0f, 380.0f, 65.0f);
 			if (AlignValue != null)
 			{
-				AlignValue.SetFontId("Main");
-				AlignValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignValue.SetFont("Main");
+				AlignValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignValue.SetScale(1.0f, 1.0f);
 				AlignValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1639,11 +1639,11 @@ namespace App.Friends
 			SpacingLabel = window.GetFirstGroup().AddControl("SpacingText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Spacing", 5.0f, 980.0f, 205.0f, 65.0f);
 			if (SpacingLabel != null)
 			{
-				SpacingLabel.SetFontId("Main");
-				SpacingLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingLabel.SetFont("Main");
+				SpacingLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingLabel.SetScale(1.0f, 1.0f);
 				SpacingLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				SpacingLabel.LookupText("Display_SpacingText");
+				SpacingLabel.SetTextKey("Display_SpacingText");
 			}
 			else
 				ok = false;
@@ -1651,8 +1651,8 @@ namespace App.Friends
 			SpacingValue = window.GetFirstGroup().AddControl("Spacing", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 980.0f, 380.0f, 65.0f);
 			if (SpacingValue != null)
 			{
-				SpacingValue.SetFontId("Main");
-				SpacingValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingValue.SetFont("Main");
+				SpacingValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingValue.SetScale(1.0f, 1.0f);
 				SpacingValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1664,11 +1664,11 @@ namespace App.Friends
 			DeckNumLabel = window.GetFirstGroup().AddControl("DeckNumText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Number of Cards in Deck Indicator", 10.0f, 1070.0f, 380.0f, 65.0f);
 			if (DeckNumLabel != null)
 			{
-				DeckNumLabel.SetFontId("Main");
-				DeckNumLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumLabel.SetFont("Main");
+				DeckNumLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumLabel.SetScale(1.0f, 1.0f);
 				DeckNumLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				DeckNumLabel.LookupText("Display_DeckNumText");
+				DeckNumLabel.SetTextKey("Display_DeckNumText");
 			}
 			else
 				ok = false;
@@ -1676,8 +1676,8 @@ namespace App.Friends
 			DeckNumValue = window.GetFirstGroup().AddControl("DeckNum", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 395.0f, 1070.0f, 200.0f, 65.0f);
 			if (DeckNumValue != null)
 			{
-				DeckNumValue.SetFontId("Main");
-				DeckNumValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumValue.SetFont("Main");
+				DeckNumValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumValue.SetScale(1.0f, 1.0f);
 				DeckNumValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1689,11 +1689,11 @@ namespace App.Friends
 			HideTypeLabel = window.GetFirstGroup().AddControl("HideTypeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Type", 5.0f, 310.0f, 205.0f, 65.0f);
 			if (HideTypeLabel != null)
 			{
-				HideTypeLabel.SetFontId("Main");
-				HideTypeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeLabel.SetFont("Main");
+				HideTypeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeLabel.SetScale(1.0f, 1.0f);
 				HideTypeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideTypeLabel.LookupText("Display_HideType");
+				HideTypeLabel.SetTextKey("Display_HideType");
 			}
 			else
 				ok = false;
@@ -1701,8 +1701,8 @@ namespace App.Friends
 			HideTypeValue = window.GetFirstGroup().AddControl("HideType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 310.0f, 380.0f, 65.0f);
 			if (HideTypeValue != null)
 			{
-				HideTypeValue.SetFontId("Main");
-				HideTypeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeValue.SetFont("Main");
+				HideTypeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeValue.SetScale(1.0f, 1.0f);
 				HideTypeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1712,11 +1712,11 @@ namespace App.Friends
 			MenuSizeLabel = window.GetFirstGroup().AddControl("MenuSizeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Bar Size", 5.0f, 380.0f, 205.0f, 65.0f);
 			if (MenuSizeLabel != null)
 			{
-				MenuSizeLabel.SetFontId("Main");
-				MenuSizeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuSizeLabel.SetFont("Main");
+				MenuSizeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuSizeLabel.SetScale(1.0f, 1.0f);
 				MenuSizeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				MenuSizeLabel.LookupText("Display_MenuSize");
+				MenuSizeLabel.SetTextKey("Display_MenuSize");
 			}
 			else
 				ok = false;
@@ -1724,8 +1724,8 @@ namespace App.Friends
 			MenuSizeValue = window.GetFirstGroup().AddControl("MenuSize", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 380.0f, 380.0f, 65.0f);
 			if (MenuSizeValue != null)
 			{
-				MenuSizeValue.SetFontId("Main");
-				MenuSizeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuSizeValue.SetFont("Main");
+				MenuSizeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuSizeValue.SetScale(1.0f, 1.0f);
 				MenuSizeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1735,11 +1735,11 @@ namespace App.Friends
 			MenuPosLabel = window.GetFirstGroup().AddControl("MenuPosText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Bar Pos.", 5.0f, 450.0f, 205.0f, 65.0f);
 			if (MenuPosLabel != null)
 			{
-				MenuPosLabel.SetFontId("Main");
-				MenuPosLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosLabel.SetFont("Main");
+				MenuPosLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosLabel.SetScale(1.0f, 1.0f);
 				MenuPosLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				MenuPosLabel.LookupText("Display_MenuPos");
+				MenuPosLabel.SetTextKey("Display_MenuPos");
 			}
 			else
 				ok = false;
@@ -1747,8 +1747,8 @@ namespace App.Friends
 			MenuPosValue = window.GetFirstGroup().AddControl("MenuPos", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215.0f, 450.0f, 380.0f, 65.0f);
 			if (MenuPosValue != null)
 			{
-				MenuPosValue.SetFontId("Main");
-				MenuPosValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosValue.SetFont("Main");
+				MenuPosValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosValue.SetScale(1.0f, 1.0f);
 				MenuPosValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1783,13 +1783,13 @@ namespace App.Friends
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
-				IconName = null,
+				Font = "MWIN_FONT_DEFAULT",
+				Title = null,
 				HideTexture = null,
 				HideButtonText = null,
 				ExtraTexture = null,
 				ExtraButtonText = null,
-				TitleToken = null,
+				TitleKey = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				HideButtonToken = null,
 				ExtraButtonToken = null
@@ -1874,8 +1874,8 @@ namespace App.Friends
 			BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Button, "Back1", "", 15.0f, 30.0f, 610.0f, 410.0f);
 			if (BackgroundPanel != null)
 			{
-				BackgroundPanel.SetFontId("Main");
-				BackgroundPanel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackgroundPanel.SetFont("Main");
+				BackgroundPanel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackgroundPanel.SetScale(1.0f, 1.0f);
 				BackgroundPanel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1887,11 +1887,11 @@ namespace App.Friends
 			BrightnessControl = window.GetFirstGroup().AddSlider("Brightness", "MWIN_TEXBUT_DEFAULT", "Overall Brightness", 25.0f, 35.0f, 525.0f, 21.0f);
 			if (BrightnessControl != null)
 			{
-				BrightnessControl.SetFontId("Main");
+				BrightnessControl.SetFont("Main");
 				BrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessControl.SetScale(1.0f, 1.0f);
 				BrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-				BrightnessControl.LookupText("Display_OverallBrightness");
+				BrightnessControl.SetTextKey("Display_OverallBrightness");
 			}
 			else
 				ok = false;
@@ -1899,8 +1899,8 @@ namespace App.Friends
 			BrightnessInfoButton = window.GetFirstGroup().AddControl("BrightnessInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 565.0f, 40.0f, 45.0f, 35.0f);
 			if (BrightnessInfoButton != null)
 			{
-				BrightnessInfoButton.SetFontId("Main");
-				BrightnessInfoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BrightnessInfoButton.SetFont("Main");
+				BrightnessInfoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessInfoButton.SetScale(1.0f, 1.0f);
 				BrightnessInfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1910,11 +1910,11 @@ namespace App.Friends
 			CardsBrightnessControl = window.GetFirstGroup().AddSlider("CardsBrightness", "MWIN_TEXBUT_DEFAULT", "Cards Brightness", 25.0f, 60.0f, 255.0f, 21.0f);
 			if (CardsBrightnessControl != null)
 			{
-				CardsBrightnessControl.SetFontId("Main");
+				CardsBrightnessControl.SetFont("Main");
 				CardsBrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CardsBrightnessControl.SetScale(1.0f, 1.0f);
 				CardsBrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-				CardsBrightnessControl.LookupText("Display_CardsBrightness");
+				CardsBrightnessControl.SetTextKey("Display_CardsBrightness");
 			}
 			else
 				ok = false;
@@ -1922,11 +1922,11 @@ namespace App.Friends
 			BgBrightnessControl = window.GetFirstGroup().AddSlider("BgBrightness", "MWIN_TEXBUT_DEFAULT", "Background Brightness", 295.0f, 60.0f, 255.0f, 21.0f);
 			if (BgBrightnessControl != null)
 			{
-				BgBrightnessControl.SetFontId("Main");
+				BgBrightnessControl.SetFont("Main");
 				BgBrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BgBrightnessControl.SetScale(1.0f, 1.0f);
 				BgBrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-				BgBrightnessControl.LookupText("Display_BgBrightness");
+				BgBrightnessControl.SetTextKey("Display_BgBrightness");
 			}
 			else
 				ok = false;
@@ -1934,11 +1934,11 @@ namespace App.Friends
 			HideSystemBarLabel = window.GetFirstGroup().AddControl("HideSystemBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide System Bar", 30.0f, 90.0f, 220.0f, 21.0f);
 			if (HideSystemBarLabel != null)
 			{
-				HideSystemBarLabel.SetFontId("Main");
-				HideSystemBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarLabel.SetFont("Main");
+				HideSystemBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarLabel.SetScale(1.0f, 1.0f);
 				HideSystemBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideSystemBarLabel.LookupText("Display_HideSystemBar");
+				HideSystemBarLabel.SetTextKey("Display_HideSystemBar");
 			}
 			else
 				ok = false;
@@ -1946,8 +1946,8 @@ namespace App.Friends
 			HideSystemBarValue = window.GetFirstGroup().AddControl("HideSystemBar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 90.0f, 355.0f, 21.0f);
 			if (HideSystemBarValue != null)
 			{
-				HideSystemBarValue.SetFontId("Main");
-				HideSystemBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarValue.SetFont("Main");
+				HideSystemBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarValue.SetScale(1.0f, 1.0f);
 				HideSystemBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1957,11 +1957,11 @@ namespace App.Friends
 			HideMenuBarLabel = window.GetFirstGroup().AddControl("HideMenuBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Menu Bar", 30.0f, 115.0f, 220.0f, 21.0f);
 			if (HideMenuBarLabel != null)
 			{
-				HideMenuBarLabel.SetFontId("Main");
-				HideMenuBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuBarLabel.SetFont("Main");
+				HideMenuBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuBarLabel.SetScale(1.0f, 1.0f);
 				HideMenuBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideMenuBarLabel.LookupText("Display_HideMenuBar");
+				HideMenuBarLabel.SetTextKey("Display_HideMenuBar");
 			}
 			else
 				ok = false;
@@ -1969,8 +1969,8 @@ namespace App.Friends
 			HideMenuValue = window.GetFirstGroup().AddControl("HideMenu", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 115.0f, 355.0f, 21.0f);
 			if (HideMenuValue != null)
 			{
-				HideMenuValue.SetFontId("Main");
-				HideMenuValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuValue.SetFont("Main");
+				HideMenuValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuValue.SetScale(1.0f, 1.0f);
 				HideMenuValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -1980,11 +1980,11 @@ namespace App.Friends
 			HideStatusBarLabel = window.GetFirstGroup().AddControl("HideStatsbarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Status Bar", 30.0f, 140.0f, 220.0f, 21.0f);
 			if (HideStatusBarLabel != null)
 			{
-				HideStatusBarLabel.SetFontId("Main");
-				HideStatusBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarLabel.SetFont("Main");
+				HideStatusBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarLabel.SetScale(1.0f, 1.0f);
 				HideStatusBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideStatusBarLabel.LookupText("Display_HideStatsbar");
+				HideStatusBarLabel.SetTextKey("Display_HideStatsbar");
 			}
 			else
 				ok = false;
@@ -1992,8 +1992,8 @@ namespace App.Friends
 			HideStatusBarValue = window.GetFirstGroup().AddControl("HideStatsbar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 140.0f, 355.0f, 21.0f);
 			if (HideStatusBarValue != null)
 			{
-				HideStatusBarValue.SetFontId("Main");
-				HideStatusBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarValue.SetFont("Main");
+				HideStatusBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarValue.SetScale(1.0f, 1.0f);
 				HideStatusBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2003,11 +2003,11 @@ namespace App.Friends
 			ShowTimeLabel = window.GetFirstGroup().AddControl("ShowTimeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Time", 30.0f, 225.0f, 220.0f, 21.0f);
 			if (ShowTimeLabel != null)
 			{
-				ShowTimeLabel.SetFontId("Main");
-				ShowTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeLabel.SetFont("Main");
+				ShowTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeLabel.SetScale(1.0f, 1.0f);
 				ShowTimeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowTimeLabel.LookupText("Display_GameTime");
+				ShowTimeLabel.SetTextKey("Display_GameTime");
 			}
 			else
 				ok = false;
@@ -2015,8 +2015,8 @@ namespace App.Friends
 			ShowTimeValue = window.GetFirstGroup().AddControl("ShowTime", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 225.0f, 355.0f, 21.0f);
 			if (ShowTimeValue != null)
 			{
-				ShowTimeValue.SetFontId("Main");
-				ShowTimeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeValue.SetFont("Main");
+				ShowTimeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeValue.SetScale(1.0f, 1.0f);
 				ShowTimeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2026,11 +2026,11 @@ namespace App.Friends
 			TimeFormatLabel = window.GetFirstGroup().AddControl("TimeFormatText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Format", 30.0f, 250.0f, 220.0f, 21.0f);
 			if (TimeFormatLabel != null)
 			{
-				TimeFormatLabel.SetFontId("Main");
-				TimeFormatLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatLabel.SetFont("Main");
+				TimeFormatLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatLabel.SetScale(1.0f, 1.0f);
 				TimeFormatLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				TimeFormatLabel.LookupText("Display_Format");
+				TimeFormatLabel.SetTextKey("Display_Format");
 			}
 			else
 				ok = false;
@@ -2038,8 +2038,8 @@ namespace App.Friends
 			TimeFormatValue = window.GetFirstGroup().AddControl("TimeFormat", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 250.0f, 355.0f, 21.0f);
 			if (TimeFormatValue != null)
 			{
-				TimeFormatValue.SetFontId("Main");
-				TimeFormatValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatValue.SetFont("Main");
+				TimeFormatValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatValue.SetScale(1.0f, 1.0f);
 				TimeFormatValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2049,11 +2049,11 @@ namespace App.Friends
 			ShowScoresLabel = window.GetFirstGroup().AddControl("ShowScoresText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Score", 30.0f, 275.0f, 220.0f, 21.0f);
 			if (ShowScoresLabel != null)
 			{
-				ShowScoresLabel.SetFontId("Main");
-				ShowScoresLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresLabel.SetFont("Main");
+				ShowScoresLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresLabel.SetScale(1.0f, 1.0f);
 				ShowScoresLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowScoresLabel.LookupText("Display_GameScore");
+				ShowScoresLabel.SetTextKey("Display_GameScore");
 			}
 			else
 				ok = false;
@@ -2061,8 +2061,8 @@ namespace App.Friends
 			ShowScoresValue = window.GetFirstGroup().AddControl("ShowScores", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 275.0f, 355.0f, 21.0f);
 			if (ShowScoresValue != null)
 			{
-				ShowScoresValue.SetFontId("Main");
-				ShowScoresValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresValue.SetFont("Main");
+				ShowScoresValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresValue.SetScale(1.0f, 1.0f);
 				ShowScoresValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2072,13 +2072,13 @@ namespace App.Friends
 			ShowClockLabel = window.GetFirstGroup().AddControl("ShowClockText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clock", 30.0f, 300.0f, 220.0f, 21.0f);
 			if (ShowClockLabel != null)
 			{
-				ShowClockLabel.SetFontId("Main");
-				ShowClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockLabel.SetFont("Main");
+				ShowClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockLabel.SetScale(1.0f, 1.0f);
 				ShowClockLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
 				// The clock label uses the "GN_Clock" key here, while both phone layouts use
 				// "Display_Clock".
-				ShowClockLabel.LookupText("GN_Clock");
+				ShowClockLabel.SetTextKey("GN_Clock");
 			}
 			else
 				ok = false;
@@ -2086,8 +2086,8 @@ namespace App.Friends
 			ShowClockValue = window.GetFirstGroup().AddControl("ShowClock", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 300.0f, 355.0f, 21.0f);
 			if (ShowClockValue != null)
 			{
-				ShowClockValue.SetFontId("Main");
-				ShowClockValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockValue.SetFont("Main");
+				ShowClockValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockValue.SetScale(1.0f, 1.0f);
 				ShowClockValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2097,11 +2097,11 @@ namespace App.Friends
 			ShowBatteryLabel = window.GetFirstGroup().AddControl("ShowBatteryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Battery", 30.0f, 325.0f, 220.0f, 21.0f);
 			if (ShowBatteryLabel != null)
 			{
-				ShowBatteryLabel.SetFontId("Main");
-				ShowBatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryLabel.SetFont("Main");
+				ShowBatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryLabel.SetScale(1.0f, 1.0f);
 				ShowBatteryLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowBatteryLabel.LookupText("Display_Battery");
+				ShowBatteryLabel.SetTextKey("Display_Battery");
 			}
 			else
 				ok = false;
@@ -2109,8 +2109,8 @@ namespace App.Friends
 			ShowBatteryToggle = window.GetFirstGroup().AddControl("ShowBattery", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 325.0f, 355.0f, 21.0f);
 			if (ShowBatteryToggle != null)
 			{
-				ShowBatteryToggle.SetFontId("Main");
-				ShowBatteryToggle.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryToggle.SetFont("Main");
+				ShowBatteryToggle.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryToggle.SetScale(1.0f, 1.0f);
 				ShowBatteryToggle.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2120,11 +2120,11 @@ namespace App.Friends
 			AlignTextLabel = window.GetFirstGroup().AddControl("AlignText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Alignment", 30.0f, 355.0f, 220.0f, 21.0f);
 			if (AlignTextLabel != null)
 			{
-				AlignTextLabel.SetFontId("Main");
-				AlignTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignTextLabel.SetFont("Main");
+				AlignTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignTextLabel.SetScale(1.0f, 1.0f);
 				AlignTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				AlignTextLabel.LookupText("Display_AlignText");
+				AlignTextLabel.SetTextKey("Display_AlignText");
 			}
 			else
 				ok = false;
@@ -2132,8 +2132,8 @@ namespace App.Friends
 			AlignValue = window.GetFirstGroup().AddControl("Align", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 355.0f, 355.0f, 21.0f);
 			if (AlignValue != null)
 			{
-				AlignValue.SetFontId("Main");
-				AlignValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignValue.SetFont("Main");
+				AlignValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignValue.SetScale(1.0f, 1.0f);
 				AlignValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2143,11 +2143,11 @@ namespace App.Friends
 			SpacingLabel = window.GetFirstGroup().AddControl("SpacingText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Spacing", 30.0f, 380.0f, 220.0f, 21.0f);
 			if (SpacingLabel != null)
 			{
-				SpacingLabel.SetFontId("Main");
-				SpacingLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingLabel.SetFont("Main");
+				SpacingLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingLabel.SetScale(1.0f, 1.0f);
 				SpacingLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				SpacingLabel.LookupText("Display_SpacingText");
+				SpacingLabel.SetTextKey("Display_SpacingText");
 			}
 			else
 				ok = false;
@@ -2155,8 +2155,8 @@ namespace App.Friends
 			SpacingValue = window.GetFirstGroup().AddControl("Spacing", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 380.0f, 355.0f, 21.0f);
 			if (SpacingValue != null)
 			{
-				SpacingValue.SetFontId("Main");
-				SpacingValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingValue.SetFont("Main");
+				SpacingValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingValue.SetScale(1.0f, 1.0f);
 				SpacingValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2166,11 +2166,11 @@ namespace App.Friends
 			DeckNumLabel = window.GetFirstGroup().AddControl("DeckNumText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Number of Cards in Deck Indicator", 25.0f, 415.0f, 420.0f, 21.0f);
 			if (DeckNumLabel != null)
 			{
-				DeckNumLabel.SetFontId("Main");
-				DeckNumLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumLabel.SetFont("Main");
+				DeckNumLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumLabel.SetScale(1.0f, 1.0f);
 				DeckNumLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				DeckNumLabel.LookupText("Display_DeckNumText");
+				DeckNumLabel.SetTextKey("Display_DeckNumText");
 			}
 			else
 				ok = false;
@@ -2178,8 +2178,8 @@ namespace App.Friends
 			DeckNumValue = window.GetFirstGroup().AddControl("DeckNum", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 450.0f, 415.0f, 160.0f, 21.0f);
 			if (DeckNumValue != null)
 			{
-				DeckNumValue.SetFontId("Main");
-				DeckNumValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumValue.SetFont("Main");
+				DeckNumValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumValue.SetScale(1.0f, 1.0f);
 				DeckNumValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2191,11 +2191,11 @@ namespace App.Friends
 			HideTypeLabel = window.GetFirstGroup().AddControl("HideTypeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Type", 30.0f, 165.0f, 220.0f, 21.0f);
 			if (HideTypeLabel != null)
 			{
-				HideTypeLabel.SetFontId("Main");
-				HideTypeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeLabel.SetFont("Main");
+				HideTypeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeLabel.SetScale(1.0f, 1.0f);
 				HideTypeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideTypeLabel.LookupText("Display_HideType");
+				HideTypeLabel.SetTextKey("Display_HideType");
 			}
 			else
 				ok = false;
@@ -2203,8 +2203,8 @@ namespace App.Friends
 			HideTypeValue = window.GetFirstGroup().AddControl("HideType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 165.0f, 355.0f, 21.0f);
 			if (HideTypeValue != null)
 			{
-				HideTypeValue.SetFontId("Main");
-				HideTypeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeValue.SetFont("Main");
+				HideTypeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeValue.SetScale(1.0f, 1.0f);
 				HideTypeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2214,11 +2214,11 @@ namespace App.Friends
 			MenuPosLabel = window.GetFirstGroup().AddControl("MenuPosText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Bar Pos.", 30.0f, 190.0f, 220.0f, 21.0f);
 			if (MenuPosLabel != null)
 			{
-				MenuPosLabel.SetFontId("Main");
-				MenuPosLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosLabel.SetFont("Main");
+				MenuPosLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosLabel.SetScale(1.0f, 1.0f);
 				MenuPosLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				MenuPosLabel.LookupText("Display_MenuPos");
+				MenuPosLabel.SetTextKey("Display_MenuPos");
 			}
 			else
 				ok = false;
@@ -2226,8 +2226,8 @@ namespace App.Friends
 			MenuPosValue = window.GetFirstGroup().AddControl("MenuPos", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 255.0f, 190.0f, 355.0f, 21.0f);
 			if (MenuPosValue != null)
 			{
-				MenuPosValue.SetFontId("Main");
-				MenuPosValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosValue.SetFont("Main");
+				MenuPosValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosValue.SetScale(1.0f, 1.0f);
 				MenuPosValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2262,13 +2262,13 @@ namespace App.Friends
 				HasHideButton = false,
 				HasExtraButton = false,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
-				IconName = null,
+				Font = "MWIN_FONT_DEFAULT",
+				Title = null,
 				HideTexture = null,
 				HideButtonText = null,
 				ExtraTexture = null,
 				ExtraButtonText = null,
-				TitleToken = null,
+				TitleKey = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
 				HideButtonToken = null,
 				ExtraButtonToken = null
@@ -2353,8 +2353,8 @@ namespace App.Friends
 			BackgroundPanel = window.GetFirstGroup().AddControl("Bg", Core.Control.ControlKind.Button, "Back1", "", 10.0f, 35.0f, 620.0f, 376.0f);
 			if (BackgroundPanel != null)
 			{
-				BackgroundPanel.SetFontId("Main");
-				BackgroundPanel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BackgroundPanel.SetFont("Main");
+				BackgroundPanel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BackgroundPanel.SetScale(1.0f, 1.0f);
 				BackgroundPanel.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2366,11 +2366,11 @@ namespace App.Friends
 			BrightnessControl = window.GetFirstGroup().AddSlider("Brightness", "MWIN_TEXBUT_DEFAULT", "Overall Brightness", 17.24f, 43.35f, 180.0f, 30.0f);
 			if (BrightnessControl != null)
 			{
-				BrightnessControl.SetFontId("Main");
+				BrightnessControl.SetFont("Main");
 				BrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessControl.SetScale(1.0f, 1.0f);
 				BrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-				BrightnessControl.LookupText("Display_OverallBrightness");
+				BrightnessControl.SetTextKey("Display_OverallBrightness");
 			}
 			else
 				ok = false;
@@ -2378,11 +2378,11 @@ namespace App.Friends
 			CardsBrightnessControl = window.GetFirstGroup().AddSlider("CardsBrightness", "MWIN_TEXBUT_DEFAULT", "Cards Brightness", 205.0f, 43.35f, 180.0f, 30.0f);
 			if (CardsBrightnessControl != null)
 			{
-				CardsBrightnessControl.SetFontId("Main");
+				CardsBrightnessControl.SetFont("Main");
 				CardsBrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CardsBrightnessControl.SetScale(1.0f, 1.0f);
 				CardsBrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-				CardsBrightnessControl.LookupText("Display_CardsBrightness");
+				CardsBrightnessControl.SetTextKey("Display_CardsBrightness");
 			}
 			else
 				ok = false;
@@ -2390,11 +2390,11 @@ namespace App.Friends
 			BgBrightnessControl = window.GetFirstGroup().AddSlider("BgBrightness", "MWIN_TEXBUT_DEFAULT", "Background Brightness", 395.0f, 43.35f, 180.0f, 30.0f);
 			if (BgBrightnessControl != null)
 			{
-				BgBrightnessControl.SetFontId("Main");
+				BgBrightnessControl.SetFont("Main");
 				BgBrightnessControl.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BgBrightnessControl.SetScale(1.0f, 1.0f);
 				BgBrightnessControl.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-				BgBrightnessControl.LookupText("Display_BgBrightness");
+				BgBrightnessControl.SetTextKey("Display_BgBrightness");
 			}
 			else
 				ok = false;
@@ -2402,8 +2402,8 @@ namespace App.Friends
 			BrightnessInfoButton = window.GetFirstGroup().AddControl("BrightnessInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 585.0f, 43.35f, 39.0f, 30.0f);
 			if (BrightnessInfoButton != null)
 			{
-				BrightnessInfoButton.SetFontId("Main");
-				BrightnessInfoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				BrightnessInfoButton.SetFont("Main");
+				BrightnessInfoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessInfoButton.SetScale(1.0f, 1.0f);
 				BrightnessInfoButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2415,11 +2415,11 @@ namespace App.Friends
 			HideSystemBarLabel = window.GetFirstGroup().AddControl("HideSystemBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide System Bar", 12.42f, 95.0f, 142.42f, 30.0f);
 			if (HideSystemBarLabel != null)
 			{
-				HideSystemBarLabel.SetFontId("Main");
-				HideSystemBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarLabel.SetFont("Main");
+				HideSystemBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarLabel.SetScale(0.9f, 0.9f);
 				HideSystemBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideSystemBarLabel.LookupText("Display_HideSystemBar");
+				HideSystemBarLabel.SetTextKey("Display_HideSystemBar");
 			}
 			else
 				ok = false;
@@ -2427,8 +2427,8 @@ namespace App.Friends
 			HideSystemBarValue = window.GetFirstGroup().AddControl("HideSystemBar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 157.42f, 95.0f, 192.42f, 30.0f);
 			if (HideSystemBarValue != null)
 			{
-				HideSystemBarValue.SetFontId("Main");
-				HideSystemBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideSystemBarValue.SetFont("Main");
+				HideSystemBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideSystemBarValue.SetScale(1.0f, 1.0f);
 				HideSystemBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2438,11 +2438,11 @@ namespace App.Friends
 			HideMenuBarLabel = window.GetFirstGroup().AddControl("HideMenuBarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Menu Bar", 357.42f, 95.0f, 122.42f, 30.0f);
 			if (HideMenuBarLabel != null)
 			{
-				HideMenuBarLabel.SetFontId("Main");
-				HideMenuBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuBarLabel.SetFont("Main");
+				HideMenuBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuBarLabel.SetScale(0.9f, 0.9f);
 				HideMenuBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideMenuBarLabel.LookupText("Display_HideMenuBar");
+				HideMenuBarLabel.SetTextKey("Display_HideMenuBar");
 			}
 			else
 				ok = false;
@@ -2450,8 +2450,8 @@ namespace App.Friends
 			HideMenuValue = window.GetFirstGroup().AddControl("HideMenu", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 482.42f, 95.0f, 137.42f, 30.0f);
 			if (HideMenuValue != null)
 			{
-				HideMenuValue.SetFontId("Main");
-				HideMenuValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideMenuValue.SetFont("Main");
+				HideMenuValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideMenuValue.SetScale(1.0f, 1.0f);
 				HideMenuValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2461,11 +2461,11 @@ namespace App.Friends
 			HideStatusBarLabel = window.GetFirstGroup().AddControl("HideStatsbarText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Status Bar", 12.42f, 130.0f, 142.42f, 30.0f);
 			if (HideStatusBarLabel != null)
 			{
-				HideStatusBarLabel.SetFontId("Main");
-				HideStatusBarLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarLabel.SetFont("Main");
+				HideStatusBarLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarLabel.SetScale(0.9f, 0.9f);
 				HideStatusBarLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideStatusBarLabel.LookupText("Display_HideStatsbar");
+				HideStatusBarLabel.SetTextKey("Display_HideStatsbar");
 			}
 			else
 				ok = false;
@@ -2473,8 +2473,8 @@ namespace App.Friends
 			HideStatusBarValue = window.GetFirstGroup().AddControl("HideStatsbar", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 157.42f, 130.0f, 192.42f, 30.0f);
 			if (HideStatusBarValue != null)
 			{
-				HideStatusBarValue.SetFontId("Main");
-				HideStatusBarValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideStatusBarValue.SetFont("Main");
+				HideStatusBarValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideStatusBarValue.SetScale(1.0f, 1.0f);
 				HideStatusBarValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2484,11 +2484,11 @@ namespace App.Friends
 			ShowTimeLabel = window.GetFirstGroup().AddControl("ShowTimeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Time", 12.42f, 175.0f, 142.42f, 30.0f);
 			if (ShowTimeLabel != null)
 			{
-				ShowTimeLabel.SetFontId("Main");
-				ShowTimeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeLabel.SetFont("Main");
+				ShowTimeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeLabel.SetScale(0.9f, 0.9f);
 				ShowTimeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowTimeLabel.LookupText("Display_GameTime");
+				ShowTimeLabel.SetTextKey("Display_GameTime");
 			}
 			else
 				ok = false;
@@ -2496,8 +2496,8 @@ namespace App.Friends
 			ShowTimeValue = window.GetFirstGroup().AddControl("ShowTime", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 157.42f, 175.0f, 192.42f, 30.0f);
 			if (ShowTimeValue != null)
 			{
-				ShowTimeValue.SetFontId("Main");
-				ShowTimeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowTimeValue.SetFont("Main");
+				ShowTimeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowTimeValue.SetScale(1.0f, 1.0f);
 				ShowTimeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2507,11 +2507,11 @@ namespace App.Friends
 			TimeFormatLabel = window.GetFirstGroup().AddControl("TimeFormatText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Format", 12.42f, 210.0f, 142.42f, 30.0f);
 			if (TimeFormatLabel != null)
 			{
-				TimeFormatLabel.SetFontId("Main");
-				TimeFormatLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatLabel.SetFont("Main");
+				TimeFormatLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatLabel.SetScale(0.9f, 0.9f);
 				TimeFormatLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				TimeFormatLabel.LookupText("Display_Format");
+				TimeFormatLabel.SetTextKey("Display_Format");
 			}
 			else
 				ok = false;
@@ -2519,8 +2519,8 @@ namespace App.Friends
 			TimeFormatValue = window.GetFirstGroup().AddControl("TimeFormat", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 157.42f, 210.0f, 192.42f, 30.0f);
 			if (TimeFormatValue != null)
 			{
-				TimeFormatValue.SetFontId("Main");
-				TimeFormatValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				TimeFormatValue.SetFont("Main");
+				TimeFormatValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				TimeFormatValue.SetScale(1.0f, 1.0f);
 				TimeFormatValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2530,11 +2530,11 @@ namespace App.Friends
 			ShowScoresLabel = window.GetFirstGroup().AddControl("ShowScoresText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Score", 12.42f, 245.0f, 142.42f, 30.0f);
 			if (ShowScoresLabel != null)
 			{
-				ShowScoresLabel.SetFontId("Main");
-				ShowScoresLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresLabel.SetFont("Main");
+				ShowScoresLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresLabel.SetScale(0.9f, 0.9f);
 				ShowScoresLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowScoresLabel.LookupText("Display_GameScore");
+				ShowScoresLabel.SetTextKey("Display_GameScore");
 			}
 			else
 				ok = false;
@@ -2542,8 +2542,8 @@ namespace App.Friends
 			ShowScoresValue = window.GetFirstGroup().AddControl("ShowScores", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 157.42f, 245.0f, 192.42f, 30.0f);
 			if (ShowScoresValue != null)
 			{
-				ShowScoresValue.SetFontId("Main");
-				ShowScoresValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowScoresValue.SetFont("Main");
+				ShowScoresValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowScoresValue.SetScale(1.0f, 1.0f);
 				ShowScoresValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2555,11 +2555,11 @@ namespace App.Friends
 			ShowClockLabel = window.GetFirstGroup().AddControl("ShowClockText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Clock", 357.42f, 210.0f, 122.42f, 30.0f);
 			if (ShowClockLabel != null)
 			{
-				ShowClockLabel.SetFontId("Main");
-				ShowClockLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockLabel.SetFont("Main");
+				ShowClockLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockLabel.SetScale(0.9f, 0.9f);
 				ShowClockLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowClockLabel.LookupText("GN_Clock");
+				ShowClockLabel.SetTextKey("GN_Clock");
 			}
 			else
 				ok = false;
@@ -2567,8 +2567,8 @@ namespace App.Friends
 			ShowClockValue = window.GetFirstGroup().AddControl("ShowClock", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 482.42f, 210.0f, 137.42f, 30.0f);
 			if (ShowClockValue != null)
 			{
-				ShowClockValue.SetFontId("Main");
-				ShowClockValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowClockValue.SetFont("Main");
+				ShowClockValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowClockValue.SetScale(1.0f, 1.0f);
 				ShowClockValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2578,11 +2578,11 @@ namespace App.Friends
 			ShowBatteryLabel = window.GetFirstGroup().AddControl("ShowBatteryText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Battery", 357.42f, 245.0f, 122.42f, 30.0f);
 			if (ShowBatteryLabel != null)
 			{
-				ShowBatteryLabel.SetFontId("Main");
-				ShowBatteryLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryLabel.SetFont("Main");
+				ShowBatteryLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryLabel.SetScale(0.9f, 0.9f);
 				ShowBatteryLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				ShowBatteryLabel.LookupText("Display_Battery");
+				ShowBatteryLabel.SetTextKey("Display_Battery");
 			}
 			else
 				ok = false;
@@ -2590,8 +2590,8 @@ namespace App.Friends
 			ShowBatteryToggle = window.GetFirstGroup().AddControl("ShowBattery", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 482.42f, 245.0f, 137.42f, 30.0f);
 			if (ShowBatteryToggle != null)
 			{
-				ShowBatteryToggle.SetFontId("Main");
-				ShowBatteryToggle.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				ShowBatteryToggle.SetFont("Main");
+				ShowBatteryToggle.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				ShowBatteryToggle.SetScale(1.0f, 1.0f);
 				ShowBatteryToggle.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2603,11 +2603,11 @@ namespace App.Friends
 			AlignTextLabel = window.GetFirstGroup().AddControl("AlignText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Alignment", 55.0f, 290.0f, 170.0f, 30.0f);
 			if (AlignTextLabel != null)
 			{
-				AlignTextLabel.SetFontId("Main");
-				AlignTextLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignTextLabel.SetFont("Main");
+				AlignTextLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignTextLabel.SetScale(0.9f, 0.9f);
 				AlignTextLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				AlignTextLabel.LookupText("Display_AlignText");
+				AlignTextLabel.SetTextKey("Display_AlignText");
 			}
 			else
 				ok = false;
@@ -2615,8 +2615,8 @@ namespace App.Friends
 			AlignValue = window.GetFirstGroup().AddControl("Align", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 230.0f, 290.0f, 350.0f, 30.0f);
 			if (AlignValue != null)
 			{
-				AlignValue.SetFontId("Main");
-				AlignValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				AlignValue.SetFont("Main");
+				AlignValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				AlignValue.SetScale(1.0f, 1.0f);
 				AlignValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2626,11 +2626,11 @@ namespace App.Friends
 			SpacingLabel = window.GetFirstGroup().AddControl("SpacingText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Card Spacing", 55.0f, 325.0f, 170.0f, 30.0f);
 			if (SpacingLabel != null)
 			{
-				SpacingLabel.SetFontId("Main");
-				SpacingLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingLabel.SetFont("Main");
+				SpacingLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingLabel.SetScale(0.9f, 0.9f);
 				SpacingLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				SpacingLabel.LookupText("Display_SpacingText");
+				SpacingLabel.SetTextKey("Display_SpacingText");
 			}
 			else
 				ok = false;
@@ -2638,8 +2638,8 @@ namespace App.Friends
 			SpacingValue = window.GetFirstGroup().AddControl("Spacing", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 230.0f, 325.0f, 350.0f, 30.0f);
 			if (SpacingValue != null)
 			{
-				SpacingValue.SetFontId("Main");
-				SpacingValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				SpacingValue.SetFont("Main");
+				SpacingValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SpacingValue.SetScale(1.0f, 1.0f);
 				SpacingValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2650,11 +2650,11 @@ namespace App.Friends
 			DeckNumLabel = window.GetFirstGroup().AddControl("DeckNumText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Number of Cards in Deck Indicator", 75.0f, 370.0f, 340.0f, 30.0f);
 			if (DeckNumLabel != null)
 			{
-				DeckNumLabel.SetFontId("Main");
-				DeckNumLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumLabel.SetFont("Main");
+				DeckNumLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumLabel.SetScale(0.9f, 0.9f);
 				DeckNumLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				DeckNumLabel.LookupText("Display_DeckNumText");
+				DeckNumLabel.SetTextKey("Display_DeckNumText");
 			}
 			else
 				ok = false;
@@ -2662,8 +2662,8 @@ namespace App.Friends
 			DeckNumValue = window.GetFirstGroup().AddControl("DeckNum", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 420.0f, 370.0f, 160.0f, 30.0f);
 			if (DeckNumValue != null)
 			{
-				DeckNumValue.SetFontId("Main");
-				DeckNumValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DeckNumValue.SetFont("Main");
+				DeckNumValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DeckNumValue.SetScale(1.0f, 1.0f);
 				DeckNumValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2673,11 +2673,11 @@ namespace App.Friends
 			HideTypeLabel = window.GetFirstGroup().AddControl("HideTypeText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Hide Type", 357.42f, 130.0f, 122.42f, 30.0f);
 			if (HideTypeLabel != null)
 			{
-				HideTypeLabel.SetFontId("Main");
-				HideTypeLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeLabel.SetFont("Main");
+				HideTypeLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeLabel.SetScale(0.9f, 0.9f);
 				HideTypeLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				HideTypeLabel.LookupText("Display_HideType");
+				HideTypeLabel.SetTextKey("Display_HideType");
 			}
 			else
 				ok = false;
@@ -2685,8 +2685,8 @@ namespace App.Friends
 			HideTypeValue = window.GetFirstGroup().AddControl("HideType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 482.42f, 130.0f, 137.42f, 30.0f);
 			if (HideTypeValue != null)
 			{
-				HideTypeValue.SetFontId("Main");
-				HideTypeValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				HideTypeValue.SetFont("Main");
+				HideTypeValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				HideTypeValue.SetScale(1.0f, 1.0f);
 				HideTypeValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}
@@ -2696,11 +2696,11 @@ namespace App.Friends
 			MenuPosLabel = window.GetFirstGroup().AddControl("MenuPosText", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Menu Bar Pos.", 357.42f, 165.0f, 122.42f, 30.0f);
 			if (MenuPosLabel != null)
 			{
-				MenuPosLabel.SetFontId("Main");
-				MenuPosLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosLabel.SetFont("Main");
+				MenuPosLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosLabel.SetScale(0.9f, 0.9f);
 				MenuPosLabel.SetAlignment(App.TextRenderer.HorizontalAlignment.Right);
-				MenuPosLabel.LookupText("Display_MenuPos");
+				MenuPosLabel.SetTextKey("Display_MenuPos");
 			}
 			else
 				ok = false;
@@ -2708,8 +2708,8 @@ namespace App.Friends
 			MenuPosValue = window.GetFirstGroup().AddControl("MenuPos", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 482.42f, 165.0f, 137.42f, 30.0f);
 			if (MenuPosValue != null)
 			{
-				MenuPosValue.SetFontId("Main");
-				MenuPosValue.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				MenuPosValue.SetFont("Main");
+				MenuPosValue.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MenuPosValue.SetScale(1.0f, 1.0f);
 				MenuPosValue.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
 			}

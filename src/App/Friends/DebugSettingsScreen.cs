@@ -337,10 +337,10 @@ namespace App.Friends
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                IconName = null,
-                TitleToken = null,
+                Title = null,
+                TitleKey = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideButtonText = null,
                 HideTexture = null,
                 ExtraTexture = null,
@@ -441,8 +441,8 @@ namespace App.Friends
             // other controls.
             if (this.TitleLabel != null)
             {
-                this.TitleLabel.SetFontId("Main");
-                this.TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f);
+                this.TitleLabel.SetFont("Main");
+                this.TitleLabel.SetColour(1f, 1f, 1f, 0.75f);
                 this.TitleLabel.SetScale(1.3f, 1.42f);
                 this.TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -456,8 +456,8 @@ namespace App.Friends
             // row at y 385 lies inside it.
             if (this.TypeBackground != null)
             {
-                this.TypeBackground.SetFontId("Main");
-                this.TypeBackground.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.TypeBackground.SetFont("Main");
+                this.TypeBackground.SetColour(1f, 1f, 1f, 0.7f);
                 this.TypeBackground.SetScale(1, 1);
                 this.TypeBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -470,11 +470,11 @@ namespace App.Friends
             // roughly 0.7 used by the row labels.
             if (this.GeneralSettingsLabel != null)
             {
-                this.GeneralSettingsLabel.SetFontId("Main");
-                this.GeneralSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GeneralSettingsLabel.SetFont("Main");
+                this.GeneralSettingsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.GeneralSettingsLabel.SetScale(1, 1);
                 this.GeneralSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                this.GeneralSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
+                this.GeneralSettingsLabel.SetTextColour(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -485,11 +485,11 @@ namespace App.Friends
             // input at x 120 to 315, in rows 35 apart starting at y 90.
             if (this.LayoutsLabel != null)
             {
-                this.LayoutsLabel.SetFontId("Main");
-                this.LayoutsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LayoutsLabel.SetFont("Main");
+                this.LayoutsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.LayoutsLabel.SetScale(1, 1);
                 this.LayoutsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.LayoutsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.LayoutsLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -499,8 +499,8 @@ namespace App.Friends
             // Input boxes start with a single space, or with no text at all, as their content.
             if (this.LayoutsBox != null)
             {
-                this.LayoutsBox.SetFontId("Main");
-                this.LayoutsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LayoutsBox.SetFont("Main");
+                this.LayoutsBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.LayoutsBox.SetScale(1, 1);
                 this.LayoutsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -511,11 +511,11 @@ namespace App.Friends
             this.Exp1DlcLabel = win.GetFirstGroup().AddControl("Exp1DlcText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Exp 1 DLC", 30, 125, 80, 30);
             if (this.Exp1DlcLabel != null)
             {
-                this.Exp1DlcLabel.SetFontId("Main");
-                this.Exp1DlcLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.Exp1DlcLabel.SetFont("Main");
+                this.Exp1DlcLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.Exp1DlcLabel.SetScale(1, 1);
                 this.Exp1DlcLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.Exp1DlcLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.Exp1DlcLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -524,8 +524,8 @@ namespace App.Friends
             this.Exp1DlcBox = win.GetFirstGroup().AddControl("Exp1DLC", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 120, 125, 195, 30);
             if (this.Exp1DlcBox != null)
             {
-                this.Exp1DlcBox.SetFontId("Main");
-                this.Exp1DlcBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.Exp1DlcBox.SetFont("Main");
+                this.Exp1DlcBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.Exp1DlcBox.SetScale(1, 1);
                 this.Exp1DlcBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -536,11 +536,11 @@ namespace App.Friends
             this.DecksDlcLabel = win.GetFirstGroup().AddControl("DecksDLCText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Decks DLC", 30, 160, 80, 30);
             if (this.DecksDlcLabel != null)
             {
-                this.DecksDlcLabel.SetFontId("Main");
-                this.DecksDlcLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DecksDlcLabel.SetFont("Main");
+                this.DecksDlcLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.DecksDlcLabel.SetScale(1, 1);
                 this.DecksDlcLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.DecksDlcLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.DecksDlcLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -549,8 +549,8 @@ namespace App.Friends
             this.DecksDlcBox = win.GetFirstGroup().AddControl("DecksDLC", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 120, 160, 195, 30);
             if (this.DecksDlcBox != null)
             {
-                this.DecksDlcBox.SetFontId("Main");
-                this.DecksDlcBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DecksDlcBox.SetFont("Main");
+                this.DecksDlcBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.DecksDlcBox.SetScale(1, 1);
                 this.DecksDlcBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -561,11 +561,11 @@ namespace App.Friends
             this.AwardsLabel = win.GetFirstGroup().AddControl("AwardsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Awards", 30, 195, 80, 30);
             if (this.AwardsLabel != null)
             {
-                this.AwardsLabel.SetFontId("Main");
-                this.AwardsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.AwardsLabel.SetFont("Main");
+                this.AwardsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.AwardsLabel.SetScale(1, 1);
                 this.AwardsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.AwardsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.AwardsLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -574,8 +574,8 @@ namespace App.Friends
             this.AwardsBox = win.GetFirstGroup().AddControl("Awards", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 120, 195, 195, 30);
             if (this.AwardsBox != null)
             {
-                this.AwardsBox.SetFontId("Main");
-                this.AwardsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.AwardsBox.SetFont("Main");
+                this.AwardsBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.AwardsBox.SetScale(1, 1);
                 this.AwardsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -588,11 +588,11 @@ namespace App.Friends
             // to 610, staying inside the panel's right edge at 615.
             if (this.StartupSettingsLabel != null)
             {
-                this.StartupSettingsLabel.SetFontId("Main");
-                this.StartupSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.StartupSettingsLabel.SetFont("Main");
+                this.StartupSettingsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.StartupSettingsLabel.SetScale(1, 1);
                 this.StartupSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                this.StartupSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
+                this.StartupSettingsLabel.SetTextColour(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -601,11 +601,11 @@ namespace App.Friends
             this.StartupLabel = win.GetFirstGroup().AddControl("StartupText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Startup", 325, 90, 80, 30);
             if (this.StartupLabel != null)
             {
-                this.StartupLabel.SetFontId("Main");
-                this.StartupLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.StartupLabel.SetFont("Main");
+                this.StartupLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.StartupLabel.SetScale(1, 1);
                 this.StartupLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.StartupLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.StartupLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -614,8 +614,8 @@ namespace App.Friends
             this.StartupBox = win.GetFirstGroup().AddControl("Startup", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 415, 90, 195, 30);
             if (this.StartupBox != null)
             {
-                this.StartupBox.SetFontId("Main");
-                this.StartupBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.StartupBox.SetFont("Main");
+                this.StartupBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.StartupBox.SetScale(1, 1);
                 this.StartupBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -626,11 +626,11 @@ namespace App.Friends
             this.PlayingSettingsLabel = win.GetFirstGroup().AddControl("PlayingSettingsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "PLAYING SETTINGS", 325, 170, 140, 15);
             if (this.PlayingSettingsLabel != null)
             {
-                this.PlayingSettingsLabel.SetFontId("Main");
-                this.PlayingSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.PlayingSettingsLabel.SetFont("Main");
+                this.PlayingSettingsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.PlayingSettingsLabel.SetScale(1, 1);
                 this.PlayingSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                this.PlayingSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
+                this.PlayingSettingsLabel.SetTextColour(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -639,11 +639,11 @@ namespace App.Friends
             this.InstantAnimsLabel = win.GetFirstGroup().AddControl("InstantAnimsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Anims", 325, 190, 80, 30);
             if (this.InstantAnimsLabel != null)
             {
-                this.InstantAnimsLabel.SetFontId("Main");
-                this.InstantAnimsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.InstantAnimsLabel.SetFont("Main");
+                this.InstantAnimsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.InstantAnimsLabel.SetScale(1, 1);
                 this.InstantAnimsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.InstantAnimsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.InstantAnimsLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -652,8 +652,8 @@ namespace App.Friends
             this.InstantAnimsBox = win.GetFirstGroup().AddControl("InstantAnims", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 415, 190, 195, 30);
             if (this.InstantAnimsBox != null)
             {
-                this.InstantAnimsBox.SetFontId("Main");
-                this.InstantAnimsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.InstantAnimsBox.SetFont("Main");
+                this.InstantAnimsBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.InstantAnimsBox.SetScale(1, 1);
                 this.InstantAnimsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -664,11 +664,11 @@ namespace App.Friends
             this.CardsFaceUpLabel = win.GetFirstGroup().AddControl("CardsFaceUpText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Cards Face Up", 30, 385, 80, 30);
             if (this.CardsFaceUpLabel != null)
             {
-                this.CardsFaceUpLabel.SetFontId("Main");
-                this.CardsFaceUpLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CardsFaceUpLabel.SetFont("Main");
+                this.CardsFaceUpLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.CardsFaceUpLabel.SetScale(1, 1);
                 this.CardsFaceUpLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.CardsFaceUpLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.CardsFaceUpLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -677,8 +677,8 @@ namespace App.Friends
             this.CardsFaceUpBox = win.GetFirstGroup().AddControl("CardsFaceUp", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 120, 385, 195, 30);
             if (this.CardsFaceUpBox != null)
             {
-                this.CardsFaceUpBox.SetFontId("Main");
-                this.CardsFaceUpBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CardsFaceUpBox.SetFont("Main");
+                this.CardsFaceUpBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.CardsFaceUpBox.SetScale(1, 1);
                 this.CardsFaceUpBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -689,11 +689,11 @@ namespace App.Friends
             this.QuickMovesLabel = win.GetFirstGroup().AddControl("TestQuickMovesText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Quick Moves", 325, 225, 80, 30);
             if (this.QuickMovesLabel != null)
             {
-                this.QuickMovesLabel.SetFontId("Main");
-                this.QuickMovesLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.QuickMovesLabel.SetFont("Main");
+                this.QuickMovesLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.QuickMovesLabel.SetScale(1, 1);
                 this.QuickMovesLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.QuickMovesLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.QuickMovesLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -702,8 +702,8 @@ namespace App.Friends
             this.QuickMovesBox = win.GetFirstGroup().AddControl("TestQuickMoves", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 415, 225, 195, 30);
             if (this.QuickMovesBox != null)
             {
-                this.QuickMovesBox.SetFontId("Main");
-                this.QuickMovesBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.QuickMovesBox.SetFont("Main");
+                this.QuickMovesBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.QuickMovesBox.SetScale(1, 1);
                 this.QuickMovesBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -714,11 +714,11 @@ namespace App.Friends
             this.GameOverLabel = win.GetFirstGroup().AddControl("TestGameOverText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Game Over", 325, 260, 80, 30);
             if (this.GameOverLabel != null)
             {
-                this.GameOverLabel.SetFontId("Main");
-                this.GameOverLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GameOverLabel.SetFont("Main");
+                this.GameOverLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.GameOverLabel.SetScale(1, 1);
                 this.GameOverLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.GameOverLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.GameOverLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -727,8 +727,8 @@ namespace App.Friends
             this.GameOverBox = win.GetFirstGroup().AddControl("TestGameOver", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 415, 260, 195, 30);
             if (this.GameOverBox != null)
             {
-                this.GameOverBox.SetFontId("Main");
-                this.GameOverBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GameOverBox.SetFont("Main");
+                this.GameOverBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.GameOverBox.SetScale(1, 1);
                 this.GameOverBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -739,11 +739,11 @@ namespace App.Friends
             this.RunTestLabel = win.GetFirstGroup().AddControl("RunTestText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Run Test", 325, 295, 80, 30);
             if (this.RunTestLabel != null)
             {
-                this.RunTestLabel.SetFontId("Main");
-                this.RunTestLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.RunTestLabel.SetFont("Main");
+                this.RunTestLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.RunTestLabel.SetScale(1, 1);
                 this.RunTestLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.RunTestLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.RunTestLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -752,8 +752,8 @@ namespace App.Friends
             this.RunTestBox = win.GetFirstGroup().AddControl("RunTest", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 415, 295, 195, 30);
             if (this.RunTestBox != null)
             {
-                this.RunTestBox.SetFontId("Main");
-                this.RunTestBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.RunTestBox.SetFont("Main");
+                this.RunTestBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.RunTestBox.SetScale(1, 1);
                 this.RunTestBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -764,11 +764,11 @@ namespace App.Friends
             this.GraphicsSettingsLabel = win.GetFirstGroup().AddControl("GraphicsSettingsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "GRAPHICS SETTINGS", 25, 260, 140, 15);
             if (this.GraphicsSettingsLabel != null)
             {
-                this.GraphicsSettingsLabel.SetFontId("Main");
-                this.GraphicsSettingsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.GraphicsSettingsLabel.SetFont("Main");
+                this.GraphicsSettingsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.GraphicsSettingsLabel.SetScale(1, 1);
                 this.GraphicsSettingsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                this.GraphicsSettingsLabel.SetTintRgba(1f, 1f, 1f, 0.2033862f);
+                this.GraphicsSettingsLabel.SetTextColour(1f, 1f, 1f, 0.2033862f);
             } else {
                 ok = false;
             }
@@ -777,11 +777,11 @@ namespace App.Friends
             this.BackgroundsLabel = win.GetFirstGroup().AddControl("BackgroundsText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Hide Bg", 30, 280, 80, 30);
             if (this.BackgroundsLabel != null)
             {
-                this.BackgroundsLabel.SetFontId("Main");
-                this.BackgroundsLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.BackgroundsLabel.SetFont("Main");
+                this.BackgroundsLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.BackgroundsLabel.SetScale(1, 1);
                 this.BackgroundsLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.BackgroundsLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.BackgroundsLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -790,8 +790,8 @@ namespace App.Friends
             this.BackgroundsBox = win.GetFirstGroup().AddControl("Backgrounds", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 120, 280, 195, 30);
             if (this.BackgroundsBox != null)
             {
-                this.BackgroundsBox.SetFontId("Main");
-                this.BackgroundsBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.BackgroundsBox.SetFont("Main");
+                this.BackgroundsBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.BackgroundsBox.SetScale(1, 1);
                 this.BackgroundsBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -802,11 +802,11 @@ namespace App.Friends
             this.FrameRateLabel = win.GetFirstGroup().AddControl("FrameRateText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Frame Rate", 30, 315, 80, 30);
             if (this.FrameRateLabel != null)
             {
-                this.FrameRateLabel.SetFontId("Main");
-                this.FrameRateLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.FrameRateLabel.SetFont("Main");
+                this.FrameRateLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.FrameRateLabel.SetScale(1, 1);
                 this.FrameRateLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.FrameRateLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.FrameRateLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -815,8 +815,8 @@ namespace App.Friends
             this.FrameRateBox = win.GetFirstGroup().AddControl("FrameRate", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 120, 315, 195, 30);
             if (this.FrameRateBox != null)
             {
-                this.FrameRateBox.SetFontId("Main");
-                this.FrameRateBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.FrameRateBox.SetFont("Main");
+                this.FrameRateBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.FrameRateBox.SetScale(1, 1);
                 this.FrameRateBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -827,11 +827,11 @@ namespace App.Friends
             this.CursorLabel = win.GetFirstGroup().AddControl("CursorText", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "Show Cursor", 30, 350, 80, 30);
             if (this.CursorLabel != null)
             {
-                this.CursorLabel.SetFontId("Main");
-                this.CursorLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CursorLabel.SetFont("Main");
+                this.CursorLabel.SetColour(1f, 1f, 1f, 0.7f);
                 this.CursorLabel.SetScale(1, 1);
                 this.CursorLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                this.CursorLabel.SetTintRgba(1f, 1f, 1f, 0.7045313f);
+                this.CursorLabel.SetTextColour(1f, 1f, 1f, 0.7045313f);
             } else {
                 ok = false;
             }
@@ -840,8 +840,8 @@ namespace App.Friends
             this.CursorBox = win.GetFirstGroup().AddControl("Cursor", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Row 1", 120, 350, 195, 30);
             if (this.CursorBox != null)
             {
-                this.CursorBox.SetFontId("Main");
-                this.CursorBox.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.CursorBox.SetFont("Main");
+                this.CursorBox.SetColour(1f, 1f, 1f, 0.7f);
                 this.CursorBox.SetScale(1, 1);
                 this.CursorBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -852,8 +852,8 @@ namespace App.Friends
             this.ExportButton = win.GetFirstGroup().AddControl("Export", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Export", 25, 435, 65, 35);
             if (this.ExportButton != null)
             {
-                this.ExportButton.SetFontId("Main");
-                this.ExportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ExportButton.SetFont("Main");
+                this.ExportButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ExportButton.SetScale(1, 1);
                 this.ExportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -864,8 +864,8 @@ namespace App.Friends
             this.ImportButton = win.GetFirstGroup().AddControl("Import", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Import", 100, 435, 65, 35);
             if (this.ImportButton != null)
             {
-                this.ImportButton.SetFontId("Main");
-                this.ImportButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.ImportButton.SetFont("Main");
+                this.ImportButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.ImportButton.SetScale(1, 1);
                 this.ImportButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -876,8 +876,8 @@ namespace App.Friends
             this.LogsButton = win.GetFirstGroup().AddControl("LogsUI", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "LogsUI", 505, 435, 110, 35);
             if (this.LogsButton != null)
             {
-                this.LogsButton.SetFontId("Main");
-                this.LogsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.LogsButton.SetFont("Main");
+                this.LogsButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.LogsButton.SetScale(1, 1);
                 this.LogsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -888,8 +888,8 @@ namespace App.Friends
             this.DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 265, 435, 110, 35);
             if (this.DoneButton != null)
             {
-                this.DoneButton.SetFontId("Main");
-                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                this.DoneButton.SetFont("Main");
+                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);
                 this.DoneButton.SetScale(1, 1);
                 this.DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             } else {

@@ -172,7 +172,7 @@ namespace App.Friends
           OnLayout =
             cardsScreen.LayoutOptions,
           OnActivated =
-            ((ScreenElement)cardsScreen).Initialize,
+            ((ScreenElement)cardsScreen).ApplyData,
           OnSelected =
             cardsScreen.EditCardBack,
           OnInput =

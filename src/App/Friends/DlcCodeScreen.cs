@@ -276,15 +276,15 @@ namespace App.Friends
                 HasHideButton = true,
                 HasExtraButton = false,
                 HasTitleBar = true,
-                IconName = "DLC Code",
+                Title = "DLC Code",
                 HideButtonText = "Back",
                 ExtraButtonText = null,
-                TitleToken = "DlcCode_Title",
+                TitleKey = "DlcCode_Title",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
                 ExtraTexture = null,
-                FontName = "Main"
+                Font = "Main"
             };
 
             // This runs after CreateDlcCollection has set the group to mwinp.B(), so the group's
@@ -353,8 +353,8 @@ namespace App.Friends
                 Control.ControlKind.Text2, "Back1", "", 80f, 10f, 480f, 295f);   
             if (Background != null)
             { 
-                Background.SetFontId("Main");
-                Background.SetTintColour(1f, 1f, 1f, (float)0.7);
+                Background.SetFont("Main");
+                Background.SetColour(1f, 1f, 1f, (float)0.7);
                 Background.SetScale(1f, 1f);
                 Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -367,11 +367,11 @@ namespace App.Friends
                Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Enter the code you received when you purchased:", 115f, 15f, 410f, 35f);
             if (Heading != null)
             {
-                Heading.SetFontId("Main");
-                Heading.SetTintColour(1f, 1f, 1f, (float)0.7);
+                Heading.SetFont("Main");
+                Heading.SetColour(1f, 1f, 1f, (float)0.7);
                 Heading.SetScale(1f, 1f);
                 Heading.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                Heading.LookupText("Upgrades_EnterCodeDetails");
+                Heading.SetTextKey("Upgrades_EnterCodeDetails");
             }
             else
             {
@@ -384,8 +384,8 @@ namespace App.Friends
                Control.ControlKind.Text2, "Back3", "", 95f, 60f, 460f, 160f);
             if (InnerBackground != null)
             {
-                InnerBackground.SetFontId("Main");
-                InnerBackground.SetTintColour(1f, 1f, 1f, (float)0.7);
+                InnerBackground.SetFont("Main");
+                InnerBackground.SetColour(1f, 1f, 1f, (float)0.7);
                 InnerBackground.SetScale(1f, 1f);
                 InnerBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -400,12 +400,12 @@ namespace App.Friends
                 Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "First Name:", 105, 80, 80f, 30f);
             if (FirstNameLabel != null)
             {
-                FirstNameLabel.SetFontId("Main");
-                FirstNameLabel.SetTintColour(1f, 1f, 1f, (float)0.7);
+                FirstNameLabel.SetFont("Main");
+                FirstNameLabel.SetColour(1f, 1f, 1f, (float)0.7);
                 FirstNameLabel.SetScale(1f, 1f);
                 FirstNameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                FirstNameLabel.LookupText("Reg_EnterKeyFirstName");
-                FirstNameLabel.SetTintRgba(1f, 1f, 1f, 0.7846167f);
+                FirstNameLabel.SetTextKey("Reg_EnterKeyFirstName");
+                FirstNameLabel.SetTextColour(1f, 1f, 1f, 0.7846167f);
             }
             else
             {
@@ -416,12 +416,12 @@ namespace App.Friends
                 Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Last Name:", 105f, 125f, 80f, 30f);
             if (LastNameLabel != null)
             {
-                LastNameLabel.SetFontId("Main");
-                LastNameLabel.SetTintColour(1f, 1f, 1f, (float)0.7);
+                LastNameLabel.SetFont("Main");
+                LastNameLabel.SetColour(1f, 1f, 1f, (float)0.7);
                 LastNameLabel.SetScale(1f, 1f);
                 LastNameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                LastNameLabel.LookupText("Reg_EnterKeyLastName");
-                LastNameLabel.SetTintRgba(1f, 1f, 1f, 0.7846167f);
+                LastNameLabel.SetTextKey("Reg_EnterKeyLastName");
+                LastNameLabel.SetTextColour(1f, 1f, 1f, 0.7846167f);
             }
             else
             {
@@ -432,12 +432,12 @@ namespace App.Friends
                 Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Code:", 105f, 170f, 80f, 30f);
             if (CodeLabel != null)
             {
-                CodeLabel.SetFontId("Main");
-                CodeLabel.SetTintColour(1f, 1f, 1f, (float)0.7);
+                CodeLabel.SetFont("Main");
+                CodeLabel.SetColour(1f, 1f, 1f, (float)0.7);
                 CodeLabel.SetScale(1f, 1f);
                 CodeLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                CodeLabel.LookupText("DlcCode_Code");
-                CodeLabel.SetTintRgba(1f, 1f, 1f, 0.7846167f);
+                CodeLabel.SetTextKey("DlcCode_Code");
+                CodeLabel.SetTextColour(1f, 1f, 1f, 0.7846167f);
             }
             else
             {
@@ -451,13 +451,13 @@ namespace App.Friends
                 87.5f, 225f, 465, 20f);
             if (FullVersionNote != null)
             {
-                FullVersionNote.SetAutoScale(true);
-                FullVersionNote.SetFontId("Main");
-                FullVersionNote.SetTintColour(1f, 1f, 1f, (float)0.7);
+                FullVersionNote.SetAutoFit(true);
+                FullVersionNote.SetFont("Main");
+                FullVersionNote.SetColour(1f, 1f, 1f, (float)0.7);
                 FullVersionNote.SetScale(0.75f, 0.9f);
                 FullVersionNote.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                FullVersionNote.LookupText("DlcCode_FullVersionName");
-                FullVersionNote.SetTintRgba(1f, 1f, 1f, 0.6307715f);
+                FullVersionNote.SetTextKey("DlcCode_FullVersionName");
+                FullVersionNote.SetTextColour(1f, 1f, 1f, 0.6307715f);
             }
             else
             {
@@ -472,9 +472,9 @@ namespace App.Friends
                 Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 190f, 80f, 160f, 30f);
             if (FirstNameBox != null)
             {    
-                FirstNameBox.AttachAsFirst();
-                FirstNameBox.SetFontId("Main");
-                FirstNameBox.SetTintColour(1f, 1f, 1f, (float)0.7);
+                FirstNameBox.SetDefault();
+                FirstNameBox.SetFont("Main");
+                FirstNameBox.SetColour(1f, 1f, 1f, (float)0.7);
                 FirstNameBox.SetScale(0.9f, 0.9f);
                 FirstNameBox.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
@@ -487,8 +487,8 @@ namespace App.Friends
                 Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 190f, 125f, 160f, 30f);
             if (LastNameBox != null)
             {   
-                LastNameBox.SetFontId("Main");
-                LastNameBox.SetTintColour(1f, 1f, 1f, (float)0.7);
+                LastNameBox.SetFont("Main");
+                LastNameBox.SetColour(1f, 1f, 1f, (float)0.7);
                 LastNameBox.SetScale(0.9f, 0.9f);
                 LastNameBox.SetAlignment(TextRenderer.HorizontalAlignment.Left); 
             }
@@ -503,8 +503,8 @@ namespace App.Friends
                 Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", "", 190f, 170f, 355f, 30f);
             if (CodeBox != null)
             {   
-                CodeBox.SetFontId("Main");
-                CodeBox.SetTintColour(1f, 1f, 1f, (float)0.7);
+                CodeBox.SetFont("Main");
+                CodeBox.SetColour(1f, 1f, 1f, (float)0.7);
                 CodeBox.SetScale(0.9f, 0.9f);
                 CodeBox.SetAlignment(TextRenderer.HorizontalAlignment.Left); 
             }
@@ -521,11 +521,11 @@ namespace App.Friends
                 Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Activate", 260f, 260f, 120f, 30f);
             if (RedeemButton != null)
             {
-                RedeemButton.SetFontId("Main");
-                RedeemButton.SetTintColour(1f, 1f, 1f, (float)0.7);
+                RedeemButton.SetFont("Main");
+                RedeemButton.SetColour(1f, 1f, 1f, (float)0.7);
                 RedeemButton.SetScale(1f, 1f);
                 RedeemButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                RedeemButton.LookupText("DlcCode_Redeem");
+                RedeemButton.SetTextKey("DlcCode_Redeem");
             }
             else
             {
@@ -538,12 +538,12 @@ namespace App.Friends
                 Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Paste", 495, 145, 45, 20f);
             if (PasteButton != null)
             {
-                PasteButton.SetAutoScale(true);
-                PasteButton.SetFontId("Main");
-                PasteButton.SetTintColour(1f, 1f, 1f, (float)0.7);
+                PasteButton.SetAutoFit(true);
+                PasteButton.SetFont("Main");
+                PasteButton.SetColour(1f, 1f, 1f, (float)0.7);
                 PasteButton.SetScale(0.9f, 0.9f);
                 PasteButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PasteButton.LookupText("DlcCode_Paste");     
+                PasteButton.SetTextKey("DlcCode_Paste");     
             } 
             else
             {

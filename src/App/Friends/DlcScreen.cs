@@ -269,11 +269,11 @@ namespace App.Friends
                 ExtraTexture = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
 
-                FontName = "Main",
-                IconName = "Downloadable Content",
+                Font = "Main",
+                Title = "Downloadable Content",
                 HideButtonText = "Back",
                 ExtraButtonText = null,
-                TitleToken = "Dlc_Title",
+                TitleKey = "Dlc_Title",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = null
             };
@@ -325,12 +325,12 @@ namespace App.Friends
             //Title button
             TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 164.45f, 10f, 310.55f, 35f);
             if (TitleLabel != null)
-            { TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetFont("Main"); TitleLabel.SetColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 80.25f, 61.12f, 479.38f, 108.74f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // The Purchase button sits on the title row at x 485 to 555, between the title label
@@ -339,11 +339,11 @@ namespace App.Friends
             if (PurchaseButton != null)
             {
                 {
-                    PurchaseButton.SetFontId("Main");
-                    PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                    PurchaseButton.SetFont("Main");
+                    PurchaseButton.SetColour(1f, 1f, 1f, 0.7f);
                     PurchaseButton.SetScale(1f, 1f);
                     PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                    PurchaseButton.LookupText("Upgrades_PurchaseButton");
+                    PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
                 }
             }
             else on = false;
@@ -351,7 +351,7 @@ namespace App.Friends
             PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 104.75f, 180f, 430f, 265f);
             if (PictureFrame != null)
             {
-                { PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { PictureFrame.SetFont("Main"); PictureFrame.SetColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
@@ -360,7 +360,7 @@ namespace App.Friends
             PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 164.45f, 10f, 35f, 35f);
             if (PrevDlcButton != null)
             {
-                { PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { PrevDlcButton.SetFont("Main"); PrevDlcButton.SetColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
@@ -369,7 +369,7 @@ namespace App.Friends
             NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 445f, 10f, 30f, 35f);
             if (NextDlcButton != null)
             {
-                { NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { NextDlcButton.SetFont("Main"); NextDlcButton.SetColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
@@ -377,7 +377,7 @@ namespace App.Friends
             // 430x265, picture 105.25,183 size 428x258.
             PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 105.25f, 183f, 428f, 258f);
             if (PictureView != null)
-            { PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureView.SetFont("Main"); PictureView.SetColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // The picture browse buttons sit either side of the frame at the same height, left at
@@ -385,14 +385,14 @@ namespace App.Friends
             PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 40f, 297f, 35f, 30f);
             if (PrevPicButton != null)
             {
-                { PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { PrevPicButton.SetFont("Main"); PrevPicButton.SetColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
             NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 565f, 297f, 35f, 30f);
             if (NextPicButton != null)
             {
-                { NextPicButton.SetAlternateStyle(); NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                { NextPicButton.Disable(); NextPicButton.SetFont("Main"); NextPicButton.SetColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             }
             else on = false;
 
@@ -404,9 +404,9 @@ namespace App.Friends
             if (EnterCodeButton != null)
             {
                 {
-                    EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(0.9f, 0.9f);
+                    EnterCodeButton.SetFont("Main"); EnterCodeButton.SetColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(0.9f, 0.9f);
                     EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                    EnterCodeButton.LookupText("Upgrades_EnterCode");
+                    EnterCodeButton.SetTextKey("Upgrades_EnterCode");
                 }
             }
             else on = false;
@@ -443,11 +443,11 @@ namespace App.Friends
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                FontName = "Main",
-                IconName = "Downloadable Content",
+                Font = "Main",
+                Title = "Downloadable Content",
                 HideButtonText = "Back",
                 ExtraButtonText = "Restore",
-                TitleToken = "Dlc_Title",
+                TitleKey = "Dlc_Title",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Upgrades_Restore"
             };
@@ -498,14 +498,14 @@ namespace App.Friends
             {
                 // The title and the buttons in this layout opt into position-vector placement; the
                 // frame, picture and details panel do not.
-                TitleLabel.SetAutoScale(true);
-                TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                TitleLabel.SetAutoFit(true);
+                TitleLabel.SetFont("Main"); TitleLabel.SetColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 10f, 65f, 620f, 135f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
@@ -514,32 +514,32 @@ namespace App.Friends
 
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetAutoScale(true);
-                PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PurchaseButton.LookupText("Upgrades_PurchaseButton");
+                PurchaseButton.SetAutoFit(true);
+                PurchaseButton.SetFont("Main"); PurchaseButton.SetColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
             }
             else on = false;
 
             PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 100f, 205f, 440f, 165f);
             if (PictureFrame != null)
             {
-                PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PictureFrame.SetFont("Main"); PictureFrame.SetColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 10f, 8f, 80f, 45f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetAutoScale(true);
-                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoFit(true);
+                PrevDlcButton.SetFont("Main"); PrevDlcButton.SetColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 550f, 8f, 80f, 45f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetAutoScale(true);
-                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextDlcButton.SetAutoFit(true);
+                NextDlcButton.SetFont("Main"); NextDlcButton.SetColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
@@ -548,23 +548,23 @@ namespace App.Friends
             PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 105f, 208f, 430f, 160f);
             if (PictureView != null)
             {
-                PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PictureView.SetFont("Main"); PictureView.SetColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 15f, 266f, 80f, 45f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetAutoScale(true);
-                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevPicButton.SetAutoFit(true);
+                PrevPicButton.SetFont("Main"); PrevPicButton.SetColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 545f, 266f, 80f, 45f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetAutoScale(true);
-                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextPicButton.SetAutoFit(true);
+                NextPicButton.SetFont("Main"); NextPicButton.SetColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
@@ -574,10 +574,10 @@ namespace App.Friends
             EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 15f, 375f, 70f, 45f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetAutoScale(true);
-                EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
+                EnterCodeButton.SetAutoFit(true);
+                EnterCodeButton.SetFont("Main"); EnterCodeButton.SetColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.LookupText("Upgrades_EnterCode");
+                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
             }
             else on = false;
 
@@ -608,11 +608,11 @@ namespace App.Friends
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                FontName = "Main",
-                IconName = "Downloadable Content",
+                Font = "Main",
+                Title = "Downloadable Content",
                 HideButtonText = "Back",
                 ExtraButtonText = "Restore",
-                TitleToken = "Dlc_Title",
+                TitleKey = "Dlc_Title",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Upgrades_Restore"
             };
@@ -660,12 +660,12 @@ namespace App.Friends
             //Title button
             TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 75f, 5f, 490f, 55f);
             if (TitleLabel != null)
-            { TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetFont("Main"); TitleLabel.SetColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 10f, 70f, 620f, 135f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
@@ -675,8 +675,8 @@ namespace App.Friends
 
             if (PurchaseButton != null)
             {
-                { PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
-                PurchaseButton.LookupText("Upgrades_PurchaseButton");
+                { PurchaseButton.SetFont("Main"); PurchaseButton.SetColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
             }
             else on = false;
 
@@ -685,7 +685,7 @@ namespace App.Friends
             //x 165.0 y 215.0 w 310 h 200
             PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 165f, 215f, 310f, 200f);
             if (PictureFrame != null)
-            { PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureFrame.SetFont("Main"); PictureFrame.SetColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // In this layout the browse buttons are pinned rather than using position-vector
@@ -693,16 +693,16 @@ namespace App.Friends
             PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 10f, 5f, 60f, 55f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetAutoScale(true);
-                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoFit(true);
+                PrevDlcButton.SetFont("Main"); PrevDlcButton.SetColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 570f, 5f, 60f, 55f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetAutoScale(true);
-                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextDlcButton.SetAutoFit(true);
+                NextDlcButton.SetFont("Main"); NextDlcButton.SetColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
@@ -710,7 +710,7 @@ namespace App.Friends
             // 302.
             PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 169f, 219f, 302f, 192f);
             if (PictureView != null)
-            { PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureView.SetFont("Main"); PictureView.SetColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // Both picture buttons sit at y 360, beside the lower part of the frame, at 95 to 155
@@ -718,16 +718,16 @@ namespace App.Friends
             PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 95f, 360f, 60f, 55f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetAutoScale(true);
-                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevPicButton.SetAutoFit(true);
+                PrevPicButton.SetFont("Main"); PrevPicButton.SetColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 485f, 360f, 60f, 55f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetAutoScale(true);
-                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextPicButton.SetAutoFit(true);
+                NextPicButton.SetFont("Main"); NextPicButton.SetColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
@@ -737,9 +737,9 @@ namespace App.Friends
             EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 15f, 215f, 120f, 65f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
+                EnterCodeButton.SetFont("Main"); EnterCodeButton.SetColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.LookupText("Upgrades_EnterCode");
+                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
             }
             else on = false;
 
@@ -772,11 +772,11 @@ namespace App.Friends
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                FontName = "Main",
-                IconName = "Downloadable Content",
+                Font = "Main",
+                Title = "Downloadable Content",
                 HideButtonText = "Back",
                 ExtraButtonText = "Restore",
-                TitleToken = "Dlc_Title",
+                TitleKey = "Dlc_Title",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Upgrades_Restore"
             };
@@ -824,12 +824,12 @@ namespace App.Friends
             //Title button
             TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 115f, 10f, 410f, 30f);
             if (TitleLabel != null)
-            { TitleLabel.SetAutoScale(true); TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetAutoFit(true); TitleLabel.SetFont("Main"); TitleLabel.SetColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 20f, 45f, 600f, 125f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
@@ -838,9 +838,9 @@ namespace App.Friends
 
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetAutoScale(true);
-                PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PurchaseButton.LookupText("Upgrades_PurchaseButton");
+                PurchaseButton.SetAutoFit(true);
+                PurchaseButton.SetFont("Main"); PurchaseButton.SetColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
             }
             else on = false;
 
@@ -849,45 +849,45 @@ namespace App.Friends
             PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 145f, 180f, 350f, 210f);
             if (PictureFrame != null)
             {
-                PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PictureFrame.SetFont("Main"); PictureFrame.SetColour(1f, 1f, 1f, 0.7f); PictureFrame.SetScale(1f, 1f); PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20f, 10f, 85f, 30f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetAutoScale(true);
-                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoFit(true);
+                PrevDlcButton.SetFont("Main"); PrevDlcButton.SetColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 535f, 10f, 85f, 30f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetAutoScale(true);
-                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextDlcButton.SetAutoFit(true);
+                NextDlcButton.SetFont("Main"); NextDlcButton.SetColour(1f, 1f, 1f, 0.7f); NextDlcButton.SetScale(1f, 1f); NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             // In tablet layouts the picture uses exactly the frame's rectangle, with no inset.
             PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 145f, 180f, 350f, 210f);
             if (PictureView != null)
-            { PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { PictureView.SetFont("Main"); PictureView.SetColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f); PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 25f, 270f, 85f, 30f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetAutoScale(true);
-                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevPicButton.SetAutoFit(true);
+                PrevPicButton.SetFont("Main"); PrevPicButton.SetColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f); PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 530f, 270f, 85f, 30f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetAutoScale(true);
-                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                NextPicButton.SetAutoFit(true);
+                NextPicButton.SetFont("Main"); NextPicButton.SetColour(1f, 1f, 1f, 0.7f); NextPicButton.SetScale(1f, 1f); NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
@@ -897,10 +897,10 @@ namespace App.Friends
             EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 10f, 195f, 120f, 30f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetAutoScale(true);
-                EnterCodeButton.SetFontId("Main"); EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
+                EnterCodeButton.SetAutoFit(true);
+                EnterCodeButton.SetFont("Main"); EnterCodeButton.SetColour(1f, 1f, 1f, 0.7f); EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.LookupText("Upgrades_EnterCode");
+                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
             }
             else on = false;
 
@@ -933,11 +933,11 @@ namespace App.Friends
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
 
-                FontName = "Main",
-                IconName = "Downloadable Content",
+                Font = "Main",
+                Title = "Downloadable Content",
                 HideButtonText = "Back",
                 ExtraButtonText = "Restore",
-                TitleToken = "Dlc_Title",
+                TitleKey = "Dlc_Title",
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Upgrades_Restore"
             };
@@ -986,14 +986,14 @@ namespace App.Friends
             //Title button
             TitleLabel = w.GetFirstGroup().AddControl("PicTitle", Control.ControlKind.Text2, "Back3", "Heading", 75f, 10f, 380f, 35f);
             if (TitleLabel != null)
-            { TitleLabel.SetAutoScale(true); TitleLabel.SetFontId("Main"); TitleLabel.SetTintColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { TitleLabel.SetAutoFit(true); TitleLabel.SetFont("Main"); TitleLabel.SetColour(1f, 1f, 1f, 0.75f); TitleLabel.SetScale(1.3f, 1.42f); TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // In tablet landscape the details run as a tall column on the left (15 to 265) with
             // the picture on the right (280 to 625).
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 15f, 60f, 250f, 370f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFontId("Main"); DetailsPanel.SetTintColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
@@ -1002,9 +1002,9 @@ namespace App.Friends
 
             if (PurchaseButton != null)
             {
-                PurchaseButton.SetAutoScale(true);
-                PurchaseButton.SetFontId("Main"); PurchaseButton.SetTintColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                PurchaseButton.LookupText("Upgrades_PurchaseButton");
+                PurchaseButton.SetAutoFit(true);
+                PurchaseButton.SetFont("Main"); PurchaseButton.SetColour(1f, 1f, 1f, 0.7f); PurchaseButton.SetScale(1f, 1f); PurchaseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PurchaseButton.SetTextKey("Upgrades_PurchaseButton");
             }
             else on = false;
 
@@ -1013,7 +1013,7 @@ namespace App.Friends
             PictureFrame = w.GetFirstGroup().AddControl("PicFrame", Control.ControlKind.Text2, "Back3", "", 280f, 60f, 345f, 330f);
             if (PictureFrame != null)
             {
-                PictureFrame.SetFontId("Main"); PictureFrame.SetTintColour(1f, 1f, 1f, 0.7f);
+                PictureFrame.SetFont("Main"); PictureFrame.SetColour(1f, 1f, 1f, 0.7f);
                 PictureFrame.SetScale(1f, 1f);
                 PictureFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1022,16 +1022,16 @@ namespace App.Friends
             PrevDlcButton = w.GetFirstGroup().AddControl("PrevDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 20f, 10f, 50f, 35f);
             if (PrevDlcButton != null)
             {
-                PrevDlcButton.SetAutoScale(true);
-                PrevDlcButton.SetFontId("Main"); PrevDlcButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
+                PrevDlcButton.SetAutoFit(true);
+                PrevDlcButton.SetFont("Main"); PrevDlcButton.SetColour(1f, 1f, 1f, 0.7f); PrevDlcButton.SetScale(1f, 1f); PrevDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
 
             NextDlcButton = w.GetFirstGroup().AddControl("NextDlc", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 460f, 10f, 50f, 35f);
             if (NextDlcButton != null)
             {
-                NextDlcButton.SetAutoScale(true);
-                NextDlcButton.SetFontId("Main"); NextDlcButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                NextDlcButton.SetAutoFit(true);
+                NextDlcButton.SetFont("Main"); NextDlcButton.SetColour(1f, 1f, 1f, 0.7f);
                 NextDlcButton.SetScale(1f, 1f);
                 NextDlcButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1041,7 +1041,7 @@ namespace App.Friends
             PictureView = w.GetFirstGroup().AddControl("Pic", Control.ControlKind.Text2, "HorzLine", "", 280f, 60f, 345f, 330f);
             if (PictureView != null)
             {
-                PictureView.SetFontId("Main"); PictureView.SetTintColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f);
+                PictureView.SetFont("Main"); PictureView.SetColour(1f, 1f, 1f, 0.7f); PictureView.SetScale(1f, 1f);
                 PictureView.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
@@ -1051,8 +1051,8 @@ namespace App.Friends
             PrevPicButton = w.GetFirstGroup().AddControl("PrevPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 280f, 395f, 50f, 35f);
             if (PrevPicButton != null)
             {
-                PrevPicButton.SetAutoScale(true);
-                PrevPicButton.SetFontId("Main"); PrevPicButton.SetTintColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f);
+                PrevPicButton.SetAutoFit(true);
+                PrevPicButton.SetFont("Main"); PrevPicButton.SetColour(1f, 1f, 1f, 0.7f); PrevPicButton.SetScale(1f, 1f);
                 PrevPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
             else on = false;
@@ -1060,8 +1060,8 @@ namespace App.Friends
             NextPicButton = w.GetFirstGroup().AddControl("NextPic", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 575f, 395f, 50f, 35f);
             if (NextPicButton != null)
             {
-                NextPicButton.SetAutoScale(true);
-                NextPicButton.SetFontId("Main"); NextPicButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                NextPicButton.SetAutoFit(true);
+                NextPicButton.SetFont("Main"); NextPicButton.SetColour(1f, 1f, 1f, 0.7f);
                 NextPicButton.SetScale(1f, 1f);
                 NextPicButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1074,12 +1074,12 @@ namespace App.Friends
             EnterCodeButton = w.GetFirstGroup().AddControl("EnterCode", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Enter Code", 305f, 265f, 70f, 35f);
             if (EnterCodeButton != null)
             {
-                EnterCodeButton.SetAutoScale(true);
-                EnterCodeButton.SetFontId("Main");
-                EnterCodeButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                EnterCodeButton.SetAutoFit(true);
+                EnterCodeButton.SetFont("Main");
+                EnterCodeButton.SetColour(1f, 1f, 1f, 0.7f);
                 EnterCodeButton.SetScale(1f, 1f);
                 EnterCodeButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                EnterCodeButton.LookupText("Upgrades_EnterCode");
+                EnterCodeButton.SetTextKey("Upgrades_EnterCode");
             }
             else on = false;
 

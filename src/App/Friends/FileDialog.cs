@@ -162,7 +162,7 @@ namespace App.Friends
                 Log2.Error("Must at least have a files button");
                 return false;
             }
-            Window filesWindow = filesButton.GetParent();
+            Window filesWindow = filesButton.GetWindow();
             // The files control's window must belong to a group whose desktop is run by the same
             // manager as the control. That manager is kept for every later prompt and toast.
             if (filesWindow == null || filesWindow.Container == null || filesWindow.Container.desktop == null || filesWindow.Container.desktop.Owner == null || filesWindow.Container.desktop.Owner != filesButton.Host)
@@ -580,7 +580,7 @@ namespace App.Friends
             {
                 return;
             }
-            this.OnEntrySelected(controlEvent.CaretIndex, controlEvent.EndIndex, controlEvent.Owner);
+            this.OnEntrySelected(controlEvent.CaretIndex, (sbyte)controlEvent.EndIndex, controlEvent.Owner);
         }
 
         public void OnCancelClicked(MessageWindowManager originator, Control.ControlEvent controlEvent, int buttonNum, int option)
@@ -618,36 +618,35 @@ namespace App.Friends
                 return false;
             }
             this.historyDepth = 0;
-            this.filesButton.GetParent().ClosePopupMenu();
+            this.filesButton.GetWindow().ClosePopupMenu();
             if (this.keyHandlerEnabled)
             {
                 this.window.SetKeyHandler(new Window.KeyPressHandler(this.OnWindowKey));
             }
-            this.filesButton.SetSelectHandler(new Control.ControlSelectHandler(this.OnEntrySelected));
             if (this.rootsButton != null)
             {
-                this.rootsButton.SetIndexedCallback(new Control.ControlHandler(this.OnRootClicked), 0, 0, false);
+                this.rootsButton.SetClickHandler(new Control.ControlHandler(this.OnRootClicked), 0, 0, false);
             }
-            this.filesButton.SetIndexedCallback(new Control.ControlHandler(this.OnEntryClicked), 0, 0, false);
+            this.filesButton.SetClickHandler(new Control.ControlHandler(this.OnEntryClicked), 0, 0, false);
             this.filesButton.SetScroll(this.initialScroll);
             this.filesButton.SetMultiSelect(this.allowSelect);
             this.filesButton.ClearChecks();
             if (this.okButton != null)
             {
-                this.okButton.SetIndexedCallback(new Control.ControlHandler(this.OnOkClicked), 0, 0, false);
+                this.okButton.SetClickHandler(new Control.ControlHandler(this.OnOkClicked), 0, 0, false);
             }
             if (this.cancelButton != null)
             {
-                this.cancelButton.SetIndexedCallback(new Control.ControlHandler(this.OnCancelClicked), 0, 0, false);
+                this.cancelButton.SetClickHandler(new Control.ControlHandler(this.OnCancelClicked), 0, 0, false);
             }
             if (this.editEnabled && this.editButton != null)
             {
-                this.editButton.SetIndexedCallback(new Control.ControlHandler(this.OnEditClicked), 0, 0, false);
+                this.editButton.SetClickHandler(new Control.ControlHandler(this.OnEditClicked), 0, 0, false);
             }
             // Row height is recomputed on every show, so a height set by SetRowHeight before Show
             // is replaced by the automatic value.
             this.SetRowHeight(0f);
-            Dimension listBounds = this.filesButton.GetBoundsCopy();
+            Dimension listBounds = this.filesButton.GetBounds();
             if (this.rowHeight < 1f)
             {
                 this.rowHeight = 1f;
@@ -671,7 +670,7 @@ namespace App.Friends
             this.filesButton.SetMultiSelect(this.multiSelect, false);
             if (this.rootsButton != null)
             {
-                Dimension rootsBounds = this.rootsButton.GetBoundsCopy();
+                Dimension rootsBounds = this.rootsButton.GetBounds();
                 if (this.rowHeight < 1f)
                 {
                     this.rowHeight = 1f;
@@ -702,11 +701,11 @@ namespace App.Friends
                 float right = listBounds.X + listBounds.W;
                 listBounds.X = rootsBounds.X + rootsBounds.W + gap;
                 listBounds.W = right - listBounds.X;
-                this.rootsButton.SetBoundsCopy(rootsBounds);
-                this.filesButton.SetBoundsCopy(listBounds);
+                this.rootsButton.SetBounds(rootsBounds);
+                this.filesButton.SetBounds(listBounds);
                 if (!this.showDirectories)
                 {
-                    this.rootsButton.HideIfVisible();
+                    this.rootsButton.Hide();
                 }
             }
             this.ApplyScaling();
@@ -873,37 +872,37 @@ namespace App.Friends
             {
                 if (this.titleButton != null)
                 {
-                    this.titleButton.SetAutoScale(true, false);
+                    this.titleButton.SetAutoFit(true, false);
                 }
                 if (this.pathButton != null)
                 {
-                    this.pathButton.SetAutoScale(true, false);
+                    this.pathButton.SetAutoFit(true, false);
                 }
                 if (this.rootsButton != null)
                 {
-                    this.rootsButton.SetAutoScale(true, false);
+                    this.rootsButton.SetAutoFit(true, false);
                 }
                 if (this.filesButton != null)
                 {
-                    this.filesButton.SetAutoScale(true, false);
+                    this.filesButton.SetAutoFit(true, false);
                 }
                 if (this.okButton != null)
                 {
-                    this.okButton.SetAutoScale(true, false);
+                    this.okButton.SetAutoFit(true, false);
                 }
                 if (this.cancelButton != null)
                 {
-                    this.cancelButton.SetAutoScale(true, false);
+                    this.cancelButton.SetAutoFit(true, false);
                 }
                 if (this.editButton != null)
                 {
-                    this.editButton.SetAutoScale(true, false);
+                    this.editButton.SetAutoFit(true, false);
                 }
                 for (int i = 0; i < 6; i++)
                 {
                     if (this.actionButtons[i] != null)
                     {
-                        this.actionButtons[i].SetAutoScale(true, false);
+                        this.actionButtons[i].SetAutoFit(true, false);
                     }
                 }
             }
@@ -1285,10 +1284,10 @@ namespace App.Friends
             int directories = 0;
             int files = 0;
             bool hasUp = false;
-            int selectionCount = this.filesButton.CountChecked();
+            int selectionCount = this.filesButton.GetSelectionCount();
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetCheckedIndex(i);
+                int index = this.filesButton.GetSelectedItem(i);
                 if (index >= 0 && index < this.entryCount)
                 {
                     FileEntry entry = this.entries[index];
@@ -1462,7 +1461,7 @@ namespace App.Friends
             {
                 this.filesButton.Focus();
             }
-            return this.filesButton.HandleKeyInput(key);
+            return this.filesButton.HandleCommand(key);
         }
 
         private void OnRootSelected(int num, Control button)
@@ -2063,11 +2062,11 @@ namespace App.Friends
             this.inEditMode = !this.inEditMode;
             if (this.okButton != null)
             {
-                this.okButton.SetShown(!this.inEditMode);
+                this.okButton.SetVisible(!this.inEditMode);
             }
             if (this.cancelButton != null)
             {
-                this.cancelButton.SetShown(!this.inEditMode);
+                this.cancelButton.SetVisible(!this.inEditMode);
             }
             if (this.inEditMode)
             {
@@ -2087,7 +2086,7 @@ namespace App.Friends
                 // W is 0 when nothing was saved, so this restores only real bounds.
                 if (this.editButtonBounds.W > 0f)
                 {
-                    this.editButton.SetBoundsCopy(this.editButtonBounds);
+                    this.editButton.SetBounds(this.editButtonBounds);
                 }
                 this.editButtonBounds = new Dimension(0f, 0f, 0f, 0f);
                 this.editButton.SetText("Edit");
@@ -2171,8 +2170,8 @@ namespace App.Friends
                         this.actionButtons[i] = this.window.GetFirstGroup().AddControl(this.actionButtonIds[i], Control.ControlKind.Button, this.editButton.PrimaryTextureName(), this.actionButtonLabels[i], x, y, width, height);
                         // The button index is passed as buttonNum, and RunAction maps it to the
                         // operation. The order must match actionButtonIds and actionButtonLabels.
-                        this.actionButtons[i].SetIndexedCallback(new Control.ControlHandler(this.OnActionClicked), i, 0, false);
-                        this.actionButtons[i].SetFontId(this.editButton.FontId2);
+                        this.actionButtons[i].SetClickHandler(new Control.ControlHandler(this.OnActionClicked), i, 0, false);
+                        this.actionButtons[i].SetFont(this.editButton.FontId2);
                         ColourRGBA? colour = this.editButton.Tint;
                         this.actionButtons[i].SetBackground(in colour);
                     }
@@ -2245,7 +2244,7 @@ namespace App.Friends
             {
                 return;
             }
-            int selectionCount = this.filesButton.CountChecked();
+            int selectionCount = this.filesButton.GetSelectionCount();
             if (selectionCount < 1)
             {
                 return;
@@ -2257,7 +2256,7 @@ namespace App.Friends
             this.transferList.Add(source);
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetCheckedIndex(i);
+                int index = this.filesButton.GetSelectedItem(i);
                 if (index >= 0 && index < this.entryCount)
                 {
                     this.transferList.Add(this.entries[index]);
@@ -2433,7 +2432,7 @@ namespace App.Friends
             sbyte isDir;
             // Deletes the first selected item, which DeleteSelected required to be the only
             // directory selected.
-            if (!DataFile.DeleteDirectory(this.GetEntryPath(this.filesButton.GetCheckedIndex(0), out isDir)))
+            if (!DataFile.DeleteDirectory(this.GetEntryPath(this.filesButton.GetSelectedItem(0), out isDir)))
             {
                 this.ListDirectory();
                 this.messageManager.ShowToast("Deletion Failed", 2.0, false);
@@ -2453,7 +2452,7 @@ namespace App.Friends
             {
                 return;
             }
-            int selectionCount = this.filesButton.CountChecked();
+            int selectionCount = this.filesButton.GetSelectionCount();
             if (selectionCount < 1)
             {
                 return;
@@ -2461,7 +2460,7 @@ namespace App.Friends
             int failures = 0;
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetCheckedIndex(i);
+                int index = this.filesButton.GetSelectedItem(i);
                 sbyte isDir;
                 string path = this.GetEntryPath(index, out isDir);
                 // Reached only after a confirmed file prompt, so any directory in the selection
@@ -2499,7 +2498,7 @@ namespace App.Friends
             {
                 return;
             }
-            int selectionCount = this.filesButton.CountChecked();
+            int selectionCount = this.filesButton.GetSelectionCount();
             if (selectionCount < 1)
             {
                 return;
@@ -2508,7 +2507,7 @@ namespace App.Friends
             // confirmation covers every selected file through OnDeleteMultipleAnswer.
             for (int i = 0; i < selectionCount; i++)
             {
-                int index = this.filesButton.GetCheckedIndex(i);
+                int index = this.filesButton.GetSelectedItem(i);
                 sbyte isDir;
                 string path = this.GetEntryPath(index, out isDir);
                 // Only kinds 0 and 1 can be deleted. The parent link (2) is refused.
@@ -2575,7 +2574,7 @@ namespace App.Friends
                 }
             }
             sbyte isDir;
-            string oldPath = this.GetEntryPath(this.filesButton.GetCheckedIndex(0), out isDir);
+            string oldPath = this.GetEntryPath(this.filesButton.GetSelectedItem(0), out isDir);
             // The selection is read again when the answer arrives, and only a file or a real
             // directory is renamed.
             if (oldPath == null || StringExtensions.IsNullOrEmpty(oldPath) || isDir < 0 || isDir >= 2)
@@ -2613,7 +2612,7 @@ namespace App.Friends
             // this one.
             this.newName = new StringHolder(null);
             sbyte isDir = -1;
-            string name = this.GetEntryName(this.filesButton.GetCheckedIndex(0), out isDir);
+            string name = this.GetEntryName(this.filesButton.GetSelectedItem(0), out isDir);
             if (name == null || StringExtensions.IsNullOrEmpty(name) || isDir < 0 || isDir >= 2)
             {
                 return;
@@ -2703,7 +2702,7 @@ namespace App.Friends
                 {
                     if (this.previewButton != null)
                     {
-                        this.previewButton.ClearPicture();
+                        this.previewButton.ClearImage();
                     }
                     this.previewTexture = null;
                     // Folder mode has no image file to preview, so a request just clears the old
@@ -2720,7 +2719,7 @@ namespace App.Friends
                         // Anything else returns to idle with the preview blank.
                         if (extension != null && (extension.Equals("jpg", StringComparison.OrdinalIgnoreCase) || extension.Equals("gif", StringComparison.OrdinalIgnoreCase) || extension.Equals("bmp", StringComparison.OrdinalIgnoreCase) || extension.Equals("tga", StringComparison.OrdinalIgnoreCase) || extension.Equals("png", StringComparison.OrdinalIgnoreCase)))
                         {
-                            this.previewButton.ClearPicture();
+                            this.previewButton.ClearImage();
                             this.previewButton.SetText("Loading");
                             if (this.filesButton != null)
                             {
@@ -2762,14 +2761,14 @@ namespace App.Friends
                     // preview is cleared.
                     if (this.previewButton != null && this.previewTexture != null && this.previewTexture.HasTexture())
                     {
-                        this.previewButton.SetTexture(this.previewTexture, 0);
+                        this.previewButton.SetImage(this.previewTexture, 0);
                         this.previewButton.SetPadding(5f, 5f, 5f, 5f);
                     }
                     else
                     {
                         if (this.previewButton != null)
                         {
-                            this.previewButton.ClearPicture();
+                            this.previewButton.ClearImage();
                         }
                         this.previewTexture = null;
                     }
@@ -2802,7 +2801,7 @@ namespace App.Friends
             // The image is cleared only while the owning manager is still open.
             if (this.previewButton != null && this.messageManager != null && this.previewButton.Host == this.messageManager && this.messageManager.IsOpen())
             {
-                this.previewButton.ClearPicture();
+                this.previewButton.ClearImage();
             }
             this.previewTexture = null;
             this.windowGroup = null;

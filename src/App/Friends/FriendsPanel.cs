@@ -412,7 +412,7 @@ namespace App.Friends {
          // older window.
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  30f , Width =  640f , Height =  450f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  "Friends_Title" , HideButtonToken =  "Common_ButtonGoBack" , ExtraButtonToken =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  30f , Width =  640f , Height =  450f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleKey =  "Friends_Title" , HideButtonToken =  "Common_ButtonGoBack" , ExtraButtonToken =  null}
           ;
 
          // The group is set to this window's layout before the window is added, so the window is
@@ -511,9 +511,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFontId ( "Main" ) ;
+            FacebookBackground . SetFont ( "Main" ) ;
 
-            FacebookBackground . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookBackground . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 1f , 1f ) ;
 
@@ -533,9 +533,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFontId ( "Main" ) ;
+            FacebookLogo . SetFont ( "Main" ) ;
 
-            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -557,15 +557,15 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFontId ( "Main" ) ;
+            FacebookAccountText . SetFont ( "Main" ) ;
 
-            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
             FacebookAccountText . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Right ) ;
 
-            FacebookAccountText . LookupText ( "Friends_FbAccountText" ) ;
+            FacebookAccountText . SetTextKey ( "Friends_FbAccountText" ) ;
 
          }else {
 
@@ -581,9 +581,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFontId ( "Main" ) ;
+            FacebookAccount . SetFont ( "Main" ) ;
 
-            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -603,15 +603,15 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetFontId ( "Main" ) ;
+            FacebookConnectButton . SetFont ( "Main" ) ;
 
-            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -630,15 +630,15 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFontId ( "Main" ) ;
+            FriendsCountLabel . SetFont ( "Main" ) ;
 
-            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
             FriendsCountLabel . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Right ) ;
 
-            FriendsCountLabel . LookupText ( "Friends_FbNumFriendsLabel" ) ;
+            FriendsCountLabel . SetTextKey ( "Friends_FbNumFriendsLabel" ) ;
 
          }else {
 
@@ -654,9 +654,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFontId ( "Main" ) ;
+            FriendsCountValue . SetFont ( "Main" ) ;
 
-            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -676,15 +676,15 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetFontId ( "Main" ) ;
+            ShowFriendsButton . SetFont ( "Main" ) ;
 
-            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
             ShowFriendsButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            ShowFriendsButton . LookupText ( "Friends_FbFriendsShow" ) ;
+            ShowFriendsButton . SetTextKey ( "Friends_FbFriendsShow" ) ;
 
          }else {
 
@@ -700,15 +700,15 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetFontId ( "Main" ) ;
+            InviteFriendsButton . SetFont ( "Main" ) ;
 
-            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
             InviteFriendsButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            InviteFriendsButton . LookupText ( "Friends_FbInvite" ) ;
+            InviteFriendsButton . SetTextKey ( "Friends_FbInvite" ) ;
 
          }else {
 
@@ -726,15 +726,15 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetFontId ( "Main" ) ;
+            UnlockButton . SetFont ( "Main" ) ;
 
-            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
             UnlockButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            UnlockButton . LookupText ( "Friends_UnlockItem" ) ;
+            UnlockButton . SetTextKey ( "Friends_UnlockItem" ) ;
 
          }else {
 
@@ -754,17 +754,17 @@ namespace App.Friends {
 
             // A fixed scale keeps the 0.9 scale below from being overridden. Info keeps a scale of
             // 1.
-            PrivacyButton . SetAutoScale ( true ) ;
+            PrivacyButton . SetAutoFit ( true ) ;
 
-            PrivacyButton . SetFontId ( "Main" ) ;
+            PrivacyButton . SetFont ( "Main" ) ;
 
-            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
             PrivacyButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            PrivacyButton . LookupText ( "Friends_Privacy" ) ;
+            PrivacyButton . SetTextKey ( "Friends_Privacy" ) ;
 
          }else {
 
@@ -780,17 +780,17 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoScale ( true ) ;
+            InfoButton . SetAutoFit ( true ) ;
 
-            InfoButton . SetFontId ( "Main" ) ;
+            InfoButton . SetFont ( "Main" ) ;
 
-            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
             InfoButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            InfoButton . LookupText ( "Common_InfoShort" ) ;
+            InfoButton . SetTextKey ( "Common_InfoShort" ) ;
 
          }else {
 
@@ -808,9 +808,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFontId ( "Main" ) ;
+            FriendsInfoButton . SetFont ( "Main" ) ;
 
-            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -843,7 +843,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  50f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  50f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleKey =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . PhonePortrait ) ;
@@ -932,9 +932,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFontId ( "Main" ) ;
+            FacebookBackground . SetFont ( "Main" ) ;
 
-            FacebookBackground . SetTintColour ( 0f , 0f , 0f , 0.7f ) ;
+            FacebookBackground . SetColour ( 0f , 0f , 0f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 0.9f , 1.8f ) ;
 
@@ -954,9 +954,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFontId ( "Main" ) ;
+            FacebookLogo . SetFont ( "Main" ) ;
 
-            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -976,9 +976,9 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFontId ( "Main" ) ;
+            FacebookAccountText . SetFont ( "Main" ) ;
 
-            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -998,9 +998,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFontId ( "Main" ) ;
+            FacebookAccount . SetFont ( "Main" ) ;
 
-            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -1022,17 +1022,17 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetAutoScale ( true ) ;
+            FacebookConnectButton . SetAutoFit ( true ) ;
 
-            FacebookConnectButton . SetFontId ( "Main" ) ;
+            FacebookConnectButton . SetFont ( "Main" ) ;
 
-            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -1048,9 +1048,9 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFontId ( "Main" ) ;
+            FriendsCountLabel . SetFont ( "Main" ) ;
 
-            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -1070,9 +1070,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFontId ( "Main" ) ;
+            FriendsCountValue . SetFont ( "Main" ) ;
 
-            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -1094,9 +1094,9 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetFontId ( "Main" ) ;
+            ShowFriendsButton . SetFont ( "Main" ) ;
 
-            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1116,11 +1116,11 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetAutoScale ( true ) ;
+            InviteFriendsButton . SetAutoFit ( true ) ;
 
-            InviteFriendsButton . SetFontId ( "Main" ) ;
+            InviteFriendsButton . SetFont ( "Main" ) ;
 
-            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1142,11 +1142,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoScale ( true ) ;
+            UnlockButton . SetAutoFit ( true ) ;
 
-            UnlockButton . SetFontId ( "Main" ) ;
+            UnlockButton . SetFont ( "Main" ) ;
 
-            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -1166,11 +1166,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoScale ( true ) ;
+            PrivacyButton . SetAutoFit ( true ) ;
 
-            PrivacyButton . SetFontId ( "Main" ) ;
+            PrivacyButton . SetFont ( "Main" ) ;
 
-            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
@@ -1190,11 +1190,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoScale ( true ) ;
+            InfoButton . SetAutoFit ( true ) ;
 
-            InfoButton . SetFontId ( "Main" ) ;
+            InfoButton . SetFont ( "Main" ) ;
 
-            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1214,9 +1214,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFontId ( "Main" ) ;
+            FriendsInfoButton . SetFont ( "Main" ) ;
 
-            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1246,7 +1246,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  55f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  55f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleKey =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . PhoneLandscape ) ;
@@ -1333,9 +1333,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFontId ( "Main" ) ;
+            FacebookBackground . SetFont ( "Main" ) ;
 
-            FacebookBackground . SetTintColour ( 0f , 0f , 0f , 0.7f ) ;
+            FacebookBackground . SetColour ( 0f , 0f , 0f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 0.9f , 1.8f ) ;
 
@@ -1355,9 +1355,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFontId ( "Main" ) ;
+            FacebookLogo . SetFont ( "Main" ) ;
 
-            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -1377,9 +1377,9 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFontId ( "Main" ) ;
+            FacebookAccountText . SetFont ( "Main" ) ;
 
-            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -1399,9 +1399,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFontId ( "Main" ) ;
+            FacebookAccount . SetFont ( "Main" ) ;
 
-            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -1421,15 +1421,15 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetFontId ( "Main" ) ;
+            FacebookConnectButton . SetFont ( "Main" ) ;
 
-            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -1445,9 +1445,9 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFontId ( "Main" ) ;
+            FriendsCountLabel . SetFont ( "Main" ) ;
 
-            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -1467,9 +1467,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFontId ( "Main" ) ;
+            FriendsCountValue . SetFont ( "Main" ) ;
 
-            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -1491,9 +1491,9 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetFontId ( "Main" ) ;
+            ShowFriendsButton . SetFont ( "Main" ) ;
 
-            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1513,9 +1513,9 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetFontId ( "Main" ) ;
+            InviteFriendsButton . SetFont ( "Main" ) ;
 
-            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1537,11 +1537,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoScale ( true ) ;
+            UnlockButton . SetAutoFit ( true ) ;
 
-            UnlockButton . SetFontId ( "Main" ) ;
+            UnlockButton . SetFont ( "Main" ) ;
 
-            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -1561,11 +1561,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoScale ( true ) ;
+            PrivacyButton . SetAutoFit ( true ) ;
 
-            PrivacyButton . SetFontId ( "Main" ) ;
+            PrivacyButton . SetFont ( "Main" ) ;
 
-            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
@@ -1585,11 +1585,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoScale ( true ) ;
+            InfoButton . SetAutoFit ( true ) ;
 
-            InfoButton . SetFontId ( "Main" ) ;
+            InfoButton . SetFont ( "Main" ) ;
 
-            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1609,9 +1609,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFontId ( "Main" ) ;
+            FriendsInfoButton . SetFont ( "Main" ) ;
 
-            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -1641,7 +1641,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  35f , Width =  640f , Height =  445f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  35f , Width =  640f , Height =  445f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleKey =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . TabletPortrait ) ;
@@ -1727,9 +1727,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFontId ( "Main" ) ;
+            FacebookBackground . SetFont ( "Main" ) ;
 
-            FacebookBackground . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookBackground . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 1f , 1f ) ;
 
@@ -1751,11 +1751,11 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetAutoScale ( true ) ;
+            FacebookLogo . SetAutoFit ( true ) ;
 
-            FacebookLogo . SetFontId ( "Main" ) ;
+            FacebookLogo . SetFont ( "Main" ) ;
 
-            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -1775,11 +1775,11 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetAutoScale ( true ) ;
+            FacebookAccountText . SetAutoFit ( true ) ;
 
-            FacebookAccountText . SetFontId ( "Main" ) ;
+            FacebookAccountText . SetFont ( "Main" ) ;
 
-            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -1799,11 +1799,11 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetAutoScale ( true ) ;
+            FacebookAccount . SetAutoFit ( true ) ;
 
-            FacebookAccount . SetFontId ( "Main" ) ;
+            FacebookAccount . SetFont ( "Main" ) ;
 
-            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -1823,17 +1823,17 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetAutoScale ( true ) ;
+            FacebookConnectButton . SetAutoFit ( true ) ;
 
-            FacebookConnectButton . SetFontId ( "Main" ) ;
+            FacebookConnectButton . SetFont ( "Main" ) ;
 
-            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -1849,11 +1849,11 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetAutoScale ( true ) ;
+            FriendsCountLabel . SetAutoFit ( true ) ;
 
-            FriendsCountLabel . SetFontId ( "Main" ) ;
+            FriendsCountLabel . SetFont ( "Main" ) ;
 
-            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -1873,11 +1873,11 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetAutoScale ( true ) ;
+            FriendsCountValue . SetAutoFit ( true ) ;
 
-            FriendsCountValue . SetFontId ( "Main" ) ;
+            FriendsCountValue . SetFont ( "Main" ) ;
 
-            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -1897,11 +1897,11 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetAutoScale ( true ) ;
+            ShowFriendsButton . SetAutoFit ( true ) ;
 
-            ShowFriendsButton . SetFontId ( "Main" ) ;
+            ShowFriendsButton . SetFont ( "Main" ) ;
 
-            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1921,11 +1921,11 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetAutoScale ( true ) ;
+            InviteFriendsButton . SetAutoFit ( true ) ;
 
-            InviteFriendsButton . SetFontId ( "Main" ) ;
+            InviteFriendsButton . SetFont ( "Main" ) ;
 
-            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -1946,11 +1946,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoScale ( true ) ;
+            UnlockButton . SetAutoFit ( true ) ;
 
-            UnlockButton . SetFontId ( "Main" ) ;
+            UnlockButton . SetFont ( "Main" ) ;
 
-            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -1972,11 +1972,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoScale ( true ) ;
+            PrivacyButton . SetAutoFit ( true ) ;
 
-            PrivacyButton . SetFontId ( "Main" ) ;
+            PrivacyButton . SetFont ( "Main" ) ;
 
-            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.75f , 0.9f ) ;
 
@@ -1996,11 +1996,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoScale ( true ) ;
+            InfoButton . SetAutoFit ( true ) ;
 
-            InfoButton . SetFontId ( "Main" ) ;
+            InfoButton . SetFont ( "Main" ) ;
 
-            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 0.75f , 0.9f ) ;
 
@@ -2022,11 +2022,11 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetAutoScale ( true ) ;
+            FriendsInfoButton . SetAutoFit ( true ) ;
 
-            FriendsInfoButton . SetFontId ( "Main" ) ;
+            FriendsInfoButton . SetFont ( "Main" ) ;
 
-            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 
@@ -2056,7 +2056,7 @@ namespace App.Friends {
 
          MainWindow = null ;
 
-         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  40f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , FontName =  "Main" , IconName =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleToken =  null , HideButtonToken =  null , ExtraButtonToken =  null}
+         Core.Window . WindowOptions e = new Core.Window.WindowOptions() { Placement = global::Core.Window.WindowPlacement.Default , X =  0f , Y =  40f , Width =  640f , Height =  480f , DragMode = global::Core.Window.DragMode.None , HasTitleBar =  true , HasExtraButton =  false , HasHideButton =  true , BackgroundTexture =  "MWIN_TEXBUT_DEFAULT" , HideTexture =  "MWIN_TEXBUT_DEFAULT" , ExtraTexture =  null , BorderTexture =  "MWIN_TEXBUT_NONE" , Font =  "Main" , Title =  "Friends" , HideButtonText =  "Back" , ExtraButtonText =  null , TitleKey =  null , HideButtonToken =  null , ExtraButtonToken =  null}
           ;
 
          d . SetLayout ( global::App.AppGame . Layout . TabletLandscape ) ;
@@ -2142,9 +2142,9 @@ namespace App.Friends {
 
          if ( FacebookBackground != null ) {
 
-            FacebookBackground . SetFontId ( "Main" ) ;
+            FacebookBackground . SetFont ( "Main" ) ;
 
-            FacebookBackground . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookBackground . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookBackground . SetScale ( 1f , 1f ) ;
 
@@ -2164,9 +2164,9 @@ namespace App.Friends {
 
          if ( FacebookLogo != null ) {
 
-            FacebookLogo . SetFontId ( "Main" ) ;
+            FacebookLogo . SetFont ( "Main" ) ;
 
-            FacebookLogo . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookLogo . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookLogo . SetScale ( 1f , 1f ) ;
 
@@ -2186,9 +2186,9 @@ namespace App.Friends {
 
          if ( FacebookAccountText != null ) {
 
-            FacebookAccountText . SetFontId ( "Main" ) ;
+            FacebookAccountText . SetFont ( "Main" ) ;
 
-            FacebookAccountText . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccountText . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccountText . SetScale ( 1f , 1f ) ;
 
@@ -2208,9 +2208,9 @@ namespace App.Friends {
 
          if ( FacebookAccount != null ) {
 
-            FacebookAccount . SetFontId ( "Main" ) ;
+            FacebookAccount . SetFont ( "Main" ) ;
 
-            FacebookAccount . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookAccount . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookAccount . SetScale ( 1f , 1f ) ;
 
@@ -2230,15 +2230,15 @@ namespace App.Friends {
 
          if ( FacebookConnectButton != null ) {
 
-            FacebookConnectButton . SetFontId ( "Main" ) ;
+            FacebookConnectButton . SetFont ( "Main" ) ;
 
-            FacebookConnectButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FacebookConnectButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FacebookConnectButton . SetScale ( 1f , 1f ) ;
 
             FacebookConnectButton . SetAlignment ( global::App.TextRenderer . HorizontalAlignment . Center ) ;
 
-            FacebookConnectButton . LookupText ( "Common_ButtonConnect" ) ;
+            FacebookConnectButton . SetTextKey ( "Common_ButtonConnect" ) ;
 
          }else {
 
@@ -2254,9 +2254,9 @@ namespace App.Friends {
 
          if ( FriendsCountLabel != null ) {
 
-            FriendsCountLabel . SetFontId ( "Main" ) ;
+            FriendsCountLabel . SetFont ( "Main" ) ;
 
-            FriendsCountLabel . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountLabel . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountLabel . SetScale ( 1f , 1f ) ;
 
@@ -2276,9 +2276,9 @@ namespace App.Friends {
 
          if ( FriendsCountValue != null ) {
 
-            FriendsCountValue . SetFontId ( "Main" ) ;
+            FriendsCountValue . SetFont ( "Main" ) ;
 
-            FriendsCountValue . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsCountValue . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsCountValue . SetScale ( 1f , 1f ) ;
 
@@ -2299,11 +2299,11 @@ namespace App.Friends {
 
          if ( ShowFriendsButton != null ) {
 
-            ShowFriendsButton . SetAutoScale ( true ) ;
+            ShowFriendsButton . SetAutoFit ( true ) ;
 
-            ShowFriendsButton . SetFontId ( "Main" ) ;
+            ShowFriendsButton . SetFont ( "Main" ) ;
 
-            ShowFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            ShowFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             ShowFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -2323,9 +2323,9 @@ namespace App.Friends {
 
          if ( InviteFriendsButton != null ) {
 
-            InviteFriendsButton . SetFontId ( "Main" ) ;
+            InviteFriendsButton . SetFont ( "Main" ) ;
 
-            InviteFriendsButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InviteFriendsButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InviteFriendsButton . SetScale ( 1f , 1f ) ;
 
@@ -2346,11 +2346,11 @@ namespace App.Friends {
 
          if ( UnlockButton != null ) {
 
-            UnlockButton . SetAutoScale ( true ) ;
+            UnlockButton . SetAutoFit ( true ) ;
 
-            UnlockButton . SetFontId ( "Main" ) ;
+            UnlockButton . SetFont ( "Main" ) ;
 
-            UnlockButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            UnlockButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             UnlockButton . SetScale ( 1f , 1f ) ;
 
@@ -2372,11 +2372,11 @@ namespace App.Friends {
 
          if ( PrivacyButton != null ) {
 
-            PrivacyButton . SetAutoScale ( true ) ;
+            PrivacyButton . SetAutoFit ( true ) ;
 
-            PrivacyButton . SetFontId ( "Main" ) ;
+            PrivacyButton . SetFont ( "Main" ) ;
 
-            PrivacyButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            PrivacyButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             PrivacyButton . SetScale ( 0.9f , 0.9f ) ;
 
@@ -2396,11 +2396,11 @@ namespace App.Friends {
 
          if ( InfoButton != null ) {
 
-            InfoButton . SetAutoScale ( true ) ;
+            InfoButton . SetAutoFit ( true ) ;
 
-            InfoButton . SetFontId ( "Main" ) ;
+            InfoButton . SetFont ( "Main" ) ;
 
-            InfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            InfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             InfoButton . SetScale ( 1f , 1f ) ;
 
@@ -2420,9 +2420,9 @@ namespace App.Friends {
 
          if ( FriendsInfoButton != null ) {
 
-            FriendsInfoButton . SetFontId ( "Main" ) ;
+            FriendsInfoButton . SetFont ( "Main" ) ;
 
-            FriendsInfoButton . SetTintColour ( 1f , 1f , 1f , 0.7f ) ;
+            FriendsInfoButton . SetColour ( 1f , 1f , 1f , 0.7f ) ;
 
             FriendsInfoButton . SetScale ( 1f , 1f ) ;
 

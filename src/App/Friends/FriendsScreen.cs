@@ -267,13 +267,13 @@ namespace App.Friends
 				HideTexture = null,
 				ExtraTexture = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideButtonText = null,
 				ExtraButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null,
-				IconName = null,
-				TitleToken = null
+				Title = null,
+				TitleKey = null
 			};
 
 			c.SetLayout (AppGame.Layout.Desktop);
@@ -322,13 +322,13 @@ namespace App.Friends
 			// wide window. Most controls below are centred the same way.
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1, 1, 1, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 				// Only the desktop layout sets language keys on the title and back button; the
 				// other layouts show the literal text passed to Add.
-				TitleLabel.LookupText ("FriendsList_FriendsTitle");
+				TitleLabel.SetTextKey ("FriendsList_FriendsTitle");
 			} else {
 				fail = false;
 			}
@@ -336,8 +336,8 @@ namespace App.Friends
 			// Spans y 45 to 430, between the title and the back button at 435.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 125, 45, 390, 385);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetFontId ("Main");
-				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetFont ("Main");
+				BackgroundPanel.SetColour (0, 0, 0, 0.7f);
 				BackgroundPanel.SetScale (0.9f, 1.8f);
 				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -347,8 +347,8 @@ namespace App.Friends
 			// 140 + 360 / 2 = 320, centred inside the background panel.
 			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 140, 90, 360, 270);
 			if (FriendsView != null) {
-				FriendsView.SetFontId ("Main");
-				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetFont ("Main");
+				FriendsView.SetColour (1, 1, 1, 0.7f);
 				FriendsView.SetScale (1.0f, 1.0f);
 				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
@@ -358,8 +358,8 @@ namespace App.Friends
 			// 217.5 + 205 / 2 = 320; the half pixel keeps the input centred.
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 217.5f, 55, 205, 30);
 			if (SetButton != null) {
-				SetButton.SetFontId ("Main");
-				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetFont ("Main");
+				SetButton.SetColour (1, 1, 1, 0.7f);
 				SetButton.SetScale (1.0f, 1.0f);
 				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -369,11 +369,11 @@ namespace App.Friends
 			// 264 + 112 / 2 = 320, so the back button sits centred below the panel.
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 264, 435, 112, 41);
 			if (BackButton != null) {
-				BackButton.SetFontId ("Main");
-				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetFont ("Main");
+				BackButton.SetColour (1, 1, 1, 0.7f);
 				BackButton.SetScale (1.0f, 1.0f);
 				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				BackButton.LookupText ("Common_ButtonGoBack");
+				BackButton.SetTextKey ("Common_ButtonGoBack");
 			} else {
 				fail = false;
 			}
@@ -381,8 +381,8 @@ namespace App.Friends
 			// Placed from x 480 to 500, the same right edge as the friends table.
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 480, 55, 20, 30);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetFontId ("Main");
-				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetFont ("Main");
+				SetInfoButton.SetColour (1, 1, 1, 0.7f);
 				SetInfoButton.SetScale (1.0f, 1.0f);
 				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -420,13 +420,13 @@ namespace App.Friends
 				HideTexture = null,
 				ExtraTexture = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideButtonText = null,
 				ExtraButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null,
-				IconName = null,
-				TitleToken = null
+				Title = null,
+				TitleKey = null
 			};
 
 			c.SetLayout (AppGame.Layout.PhonePortrait);
@@ -471,8 +471,8 @@ namespace App.Friends
 			
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1, 1, 1, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -482,8 +482,8 @@ namespace App.Friends
 			// A 5 pixel margin on each side: 5 + 630 = 635.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 5, 5, 630, 425);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetFontId ("Main");
-				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetFont ("Main");
+				BackgroundPanel.SetColour (0, 0, 0, 0.7f);
 				BackgroundPanel.SetScale (0.9f, 1.8f);
 				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -492,8 +492,8 @@ namespace App.Friends
 			
 			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 15, 60, 610, 360);
 			if (FriendsView != null) {
-				FriendsView.SetFontId ("Main");
-				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetFont ("Main");
+				FriendsView.SetColour (1, 1, 1, 0.7f);
 				FriendsView.SetScale (0.9f, 0.9f);
 				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
@@ -504,9 +504,9 @@ namespace App.Friends
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 15
 			                           , 10, 610, 45);
 			if (SetButton != null) {
-				SetButton.SetAutoScale (true);
-				SetButton.SetFontId ("Main");
-				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetAutoFit (true);
+				SetButton.SetFont ("Main");
+				SetButton.SetColour (1, 1, 1, 0.7f);
 				SetButton.SetScale (0.9f, 0.9f);
 				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -517,9 +517,9 @@ namespace App.Friends
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 240
 			                            , 430, 160, 45);
 			if (BackButton != null) {
-				BackButton.SetAutoScale (true);
-				BackButton.SetFontId ("Main");
-				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetAutoFit (true);
+				BackButton.SetFont ("Main");
+				BackButton.SetColour (1, 1, 1, 0.7f);
 				BackButton.SetScale (1.0f, 1.0f);
 				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -530,9 +530,9 @@ namespace App.Friends
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?",
                                        570, 430, 55, 45);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetAutoScale (true);
-				SetInfoButton.SetFontId ("Main");
-				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetAutoFit (true);
+				SetInfoButton.SetFont ("Main");
+				SetInfoButton.SetColour (1, 1, 1, 0.7f);
 				SetInfoButton.SetScale (1.0f, 1.0f);
 				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -568,13 +568,13 @@ namespace App.Friends
 				HideTexture = null,
 				ExtraTexture = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideButtonText = null,
 				ExtraButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null,
-				IconName = null,
-				TitleToken = null
+				Title = null,
+				TitleKey = null
 			};
 
 			c.SetLayout (AppGame.Layout.PhoneLandscape);
@@ -618,8 +618,8 @@ namespace App.Friends
 			
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1, 1, 1, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -629,8 +629,8 @@ namespace App.Friends
 			// 70 + 500 / 2 = 320.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 70, 5, 500, 415);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetFontId ("Main");
-				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetFont ("Main");
+				BackgroundPanel.SetColour (0, 0, 0, 0.7f);
 				BackgroundPanel.SetScale (0.9f, 1.8f);
 				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -640,8 +640,8 @@ namespace App.Friends
 			// 82.5 + 475 / 2 = 320.
 			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 82.5f, 80, 475, 335);
 			if (FriendsView != null) {
-				FriendsView.SetFontId ("Main");
-				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetFont ("Main");
+				FriendsView.SetColour (1, 1, 1, 0.7f);
 				FriendsView.SetScale (0.9f, 0.9f);
 				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
@@ -652,9 +652,9 @@ namespace App.Friends
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 155
 			                           , 10, 330, 45);
 			if (SetButton != null) {
-				SetButton.SetAutoScale (true);
-				SetButton.SetFontId ("Main");
-				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetAutoFit (true);
+				SetButton.SetFont ("Main");
+				SetButton.SetColour (1, 1, 1, 0.7f);
 				SetButton.SetScale (0.9f, 0.9f);
 				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -665,9 +665,9 @@ namespace App.Friends
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 245
 			                            , 430, 150, 45);
 			if (BackButton != null) {
-				BackButton.SetAutoScale (true);
-				BackButton.SetFontId ("Main");
-				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetAutoFit (true);
+				BackButton.SetFont ("Main");
+				BackButton.SetColour (1, 1, 1, 0.7f);
 				BackButton.SetScale (1.0f, 1.0f);
 				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -678,9 +678,9 @@ namespace App.Friends
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?",
 			                            515, 10, 40, 45);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetAutoScale (true);
-				SetInfoButton.SetFontId ("Main");
-				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetAutoFit (true);
+				SetInfoButton.SetFont ("Main");
+				SetInfoButton.SetColour (1, 1, 1, 0.7f);
 				SetInfoButton.SetScale (1.0f, 1.0f);
 				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -716,13 +716,13 @@ namespace App.Friends
 				HideTexture = null,
 				ExtraTexture = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideButtonText = null,
 				ExtraButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null,
-				IconName = null,
-				TitleToken = null
+				Title = null,
+				TitleKey = null
 			};
 
 			c.SetLayout (AppGame.Layout.TabletPortrait);
@@ -766,8 +766,8 @@ namespace App.Friends
 			
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS", 125, 4, 390, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1, 1, 1, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -777,8 +777,8 @@ namespace App.Friends
 			// Spans y 45 to 385, ending above the back button at 435.
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 125, 45, 390, 340);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetFontId ("Main");
-				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetFont ("Main");
+				BackgroundPanel.SetColour (0, 0, 0, 0.7f);
 				BackgroundPanel.SetScale (0.9f, 1.8f);
 				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -787,8 +787,8 @@ namespace App.Friends
 			
 			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 140, 85, 360, 290);
 			if (FriendsView != null) {
-				FriendsView.SetFontId ("Main");
-				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetFont ("Main");
+				FriendsView.SetColour (1, 1, 1, 0.7f);
 				FriendsView.SetScale (0.9f, 0.9f);
 				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
@@ -797,9 +797,9 @@ namespace App.Friends
 			
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 217.5f, 55, 205, 30);
 			if (SetButton != null) {
-				SetButton.SetAutoScale (true);
-				SetButton.SetFontId ("Main");
-				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetAutoFit (true);
+				SetButton.SetFont ("Main");
+				SetButton.SetColour (1, 1, 1, 0.7f);
 				SetButton.SetScale (0.9f, 0.9f);
 				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -808,9 +808,9 @@ namespace App.Friends
 			
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 264, 435, 112, 30);
 			if (BackButton != null) {
-				BackButton.SetAutoScale (true);
-				BackButton.SetFontId ("Main");
-				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetAutoFit (true);
+				BackButton.SetFont ("Main");
+				BackButton.SetColour (1, 1, 1, 0.7f);
 				BackButton.SetScale (1.0f, 1.0f);
 				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -820,9 +820,9 @@ namespace App.Friends
 			// Ends at 460 + 40 = 500, the table's right edge.
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 460, 55, 40, 30);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetAutoScale (true);
-				SetInfoButton.SetFontId ("Main");
-				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetAutoFit (true);
+				SetInfoButton.SetFont ("Main");
+				SetInfoButton.SetColour (1, 1, 1, 0.7f);
 				SetInfoButton.SetScale (1.0f, 1.0f);
 				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -858,13 +858,13 @@ namespace App.Friends
 				HideTexture = null,
 				ExtraTexture = null,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideButtonText = null,
 				ExtraButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonToken = null,
-				IconName = null,
-				TitleToken = null
+				Title = null,
+				TitleKey = null
 			};
 
 			c.SetLayout (AppGame.Layout.TabletLandscape);
@@ -910,8 +910,8 @@ namespace App.Friends
 			TitleLabel = w.GetFirstGroup ().Add ("FriendsTitle", Control.ControlKind.Button, "Back2", "CONNECTED FRIENDS"
 			                                   , 120, 4, 400, 36);
 			if (TitleLabel != null) {
-				TitleLabel.SetFontId ("Main");
-				TitleLabel.SetTintColour (1, 1, 1, 0.75f);
+				TitleLabel.SetFont ("Main");
+				TitleLabel.SetColour (1, 1, 1, 0.75f);
 				TitleLabel.SetScale (1.3f, 1.42f);
 				TitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -920,8 +920,8 @@ namespace App.Friends
 			
 			BackgroundPanel = w.GetFirstGroup ().Add ("FriendsBg", Control.ControlKind.Button, "Back2", "", 120, 45, 400, 345);
 			if (BackgroundPanel != null) {
-				BackgroundPanel.SetFontId ("Main");
-				BackgroundPanel.SetTintColour (0, 0, 0, 0.7f);
+				BackgroundPanel.SetFont ("Main");
+				BackgroundPanel.SetColour (0, 0, 0, 0.7f);
 				BackgroundPanel.SetScale (0.9f, 1.8f);
 				BackgroundPanel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -930,8 +930,8 @@ namespace App.Friends
 			
 			FriendsView = w.GetFirstGroup ().AddTable ("Friends", "MWIN_TEXBUT_NONE", 140, 95, 360, 285);
 			if (FriendsView != null) {
-				FriendsView.SetFontId ("Main");
-				FriendsView.SetTintColour (1, 1, 1, 0.7f);
+				FriendsView.SetFont ("Main");
+				FriendsView.SetColour (1, 1, 1, 0.7f);
 				FriendsView.SetScale (0.9f, 0.9f);
 				FriendsView.SetAlignment (TextRenderer.HorizontalAlignment.Left);
 			} else {
@@ -941,9 +941,9 @@ namespace App.Friends
 			SetButton = w.GetFirstGroup ().Add ("Set", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", ""
 			                           , 217.5f, 55, 205, 45);
 			if (SetButton != null) {
-				SetButton.SetAutoScale (true);
-				SetButton.SetFontId ("Main");
-				SetButton.SetTintColour (1, 1, 1, 0.7f);
+				SetButton.SetAutoFit (true);
+				SetButton.SetFont ("Main");
+				SetButton.SetColour (1, 1, 1, 0.7f);
 				SetButton.SetScale (0.9f, 0.9f);
 				SetButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -953,9 +953,9 @@ namespace App.Friends
 			BackButton = w.GetFirstGroup ().Add ("Back", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 264
 			                            , 435, 112, 45);
 			if (BackButton != null) {
-				BackButton.SetAutoScale (true);
-				BackButton.SetFontId ("Main");
-				BackButton.SetTintColour (1, 1, 1, 0.7f);
+				BackButton.SetAutoFit (true);
+				BackButton.SetFont ("Main");
+				BackButton.SetColour (1, 1, 1, 0.7f);
 				BackButton.SetScale (1.0f, 1.0f);
 				BackButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -966,9 +966,9 @@ namespace App.Friends
 			SetInfoButton = w.GetFirstGroup ().Add ("SetInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?",
 			                            475, 55, 25, 45);
 			if (SetInfoButton != null) {
-				SetInfoButton.SetAutoScale (true);
-				SetInfoButton.SetFontId ("Main");
-				SetInfoButton.SetTintColour (1, 1, 1, 0.7f);
+				SetInfoButton.SetAutoFit (true);
+				SetInfoButton.SetFont ("Main");
+				SetInfoButton.SetColour (1, 1, 1, 0.7f);
 				SetInfoButton.SetScale (1.0f, 1.0f);
 				SetInfoButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {

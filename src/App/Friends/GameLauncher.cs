@@ -630,9 +630,9 @@ namespace App.Friends
                             if (Log2.HasErrorOccurred)
                             {
                                 game?
-                                    .D(
+                                    .GetWindows(
                                         true)?
-                                    .b(
+                                    .ShowError(
                                         "Errors Occurred.");
 
                                 publishDeadline =

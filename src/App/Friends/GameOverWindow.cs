@@ -211,10 +211,10 @@ namespace App.Friends
 				HasHideButton = false,
 				HasExtraButton = false,
 				BorderTexture = "MWIN_TEXBUT_NONE",
-				IconName = null,
-				TitleToken = null,
+				Title = null,
+				TitleKey = null,
 				BackgroundTexture = "MWIN_TEXBUT_NONE",
-				FontName = "MWIN_FONT_DEFAULT",
+				Font = "MWIN_FONT_DEFAULT",
 				HideButtonText = null,
 				HideButtonToken = null,
 				ExtraButtonText = null,
@@ -272,8 +272,8 @@ namespace App.Friends
 			// the bottom edge (445 + 35 = 480).
 			Bg = mainWin.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "", 0f, 445f, 640f, 35f);
 			if (Bg != null) {
-				Bg.SetFontId ("Main");
-				Bg.SetTintColour (1f, 1f, 1f, 0.7f);
+				Bg.SetFont ("Main");
+				Bg.SetColour (1f, 1f, 1f, 0.7f);
 				Bg.SetScale (1f, 1f); //1 is full size
 				Bg.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -284,22 +284,22 @@ namespace App.Friends
 			// ending at 475.
 			Text1 = mainWin.GetFirstGroup().AddControl("Music", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Music", 6f, 450f, 78f, 25f);
 			if (Text1 != null) {
-				Text1.SetFontId ("Main");
-				Text1.SetTintColour (1, 1f, 1f, 0.7f);
+				Text1.SetFont ("Main");
+				Text1.SetColour (1, 1f, 1f, 0.7f);
 				Text1.SetScale (0.9f, 0.9f); //1 is full size
 				Text1.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				Text1.LookupText("GameOver_Music");
+				Text1.SetTextKey("GameOver_Music");
 			} else {
 				isOk = false;
 			}
 
 			Text2 = mainWin.GetFirstGroup().AddControl("Text", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Text", 91f, 450f, 78f, 25f);
 			if (Text2 != null) {
-				Text2.SetFontId ("Main");
-				Text2.SetTintColour (1f, 1f, 1f, 0.7f);
+				Text2.SetFont ("Main");
+				Text2.SetColour (1f, 1f, 1f, 0.7f);
 				Text2.SetScale (0.9f, 0.9f);
 				Text2.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				Text2.LookupText("GameOver_Text");
+				Text2.SetTextKey("GameOver_Text");
 			} else {
 				isOk = false;
 			}
@@ -307,8 +307,8 @@ namespace App.Friends
 			// This display shows "Score: UNSET" until other code changes its text.
 			ScoreText = mainWin.GetFirstGroup().AddControl("ScoreText", Control.ControlKind.Button, "Box", "Score: UNSET", 205f, 450f, 160f, 25f);
 			if (ScoreText != null) {
-				ScoreText.SetFontId ("Main");
-				ScoreText.SetTintColour (1f, 1f, 1f, 0.7f);
+				ScoreText.SetFont ("Main");
+				ScoreText.SetColour (1f, 1f, 1f, 0.7f);
 				ScoreText.SetScale (0.9f, 0.9f);
 				ScoreText.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -320,33 +320,33 @@ namespace App.Friends
 			SubmitButton = mainWin.GetFirstGroup().AddControl("Submit", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Submit", 370f, 450f, 53f, 25f);
 			if (SubmitButton != null) {
 				SubmitButton.Disable ();
-				SubmitButton.SetFontId ("Main");
-				SubmitButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				SubmitButton.SetFont ("Main");
+				SubmitButton.SetColour (1f, 1f, 1f, 0.7f);
 				SubmitButton.SetScale (0.9f, 0.9f);
 				SubmitButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				SubmitButton.LookupText("Scores_Submit");
+				SubmitButton.SetTextKey("Scores_Submit");
 			} else {
 				isOk = false;
 			}
 
 			NewButton = mainWin.GetFirstGroup().AddControl("New", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "New", 460f, 450f, 53f, 25f);
 			if (NewButton != null) {
-				NewButton.SetFontId ("Main");
-				NewButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				NewButton.SetFont ("Main");
+				NewButton.SetColour (1f, 1f, 1f, 0.7f);
 				NewButton.SetScale (0.9f, 0.9f);
 				NewButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				NewButton.LookupText("InGame_New");
+				NewButton.SetTextKey("InGame_New");
 			} else {
 				isOk = false;
 			}
 
 			ScoresButton = mainWin.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 520f, 450f, 53f, 25f);
 			if (ScoresButton != null) {
-				ScoresButton.SetFontId ("Main");
-				ScoresButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				ScoresButton.SetFont ("Main");
+				ScoresButton.SetColour (1f, 1f, 1f, 0.7f);
 				ScoresButton.SetScale (0.9f, 0.9f);
 				ScoresButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				ScoresButton.LookupText("Scores_GameText");
+				ScoresButton.SetTextKey("Scores_GameText");
 			} else {
 				isOk = false;
 			}
@@ -355,11 +355,11 @@ namespace App.Friends
 			// buttons before it begin at 6, 91, 205, 370, 460 and 520.
 			MainButton = mainWin.GetFirstGroup().AddControl("Main", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Main", 580f, 450f, 53f, 25f);
 			if (MainButton != null) {
-				MainButton.SetFontId ("Main");
-				MainButton.SetTintColour (1f, 1f, 1f, 0.7f);
+				MainButton.SetFont ("Main");
+				MainButton.SetColour (1f, 1f, 1f, 0.7f);
 				MainButton.SetScale (0.9f, 0.9f);
 				MainButton.SetAlignment (TextRenderer.HorizontalAlignment.Center);
-				MainButton.LookupText("InGame_Main");
+				MainButton.SetTextKey("InGame_Main");
 			} else {
 				isOk = false;
 			}

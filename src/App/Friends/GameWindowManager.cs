@@ -280,7 +280,7 @@ namespace App.Friends
             mainWindow = null;
             // A fixed, frameless, undraggable window with no title, hide or extra button. The
             // panel's look comes only from the controls placed in it.
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleKey = null };
             // Set before AddWindow so the window is added under the desktop layout, whatever the
             // group held before.
             group.SetLayout(AppGame.Layout.Desktop);
@@ -337,8 +337,8 @@ namespace App.Friends
             tempBackground = window.GetFirstGroup().AddControl("TempBg", Control.ControlKind.Text2, "Back2", "", 215.00f, 105.00f, 410.00f, 320.00f);
             if (tempBackground != null)
             {
-                tempBackground.SetFontId("Main");
-                tempBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                tempBackground.SetFont("Main");
+                tempBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 tempBackground.SetScale(1.00f, 1.00f);
                 tempBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -348,8 +348,8 @@ namespace App.Friends
             background = window.GetFirstGroup().AddControl("Bg", Control.ControlKind.Text2, "Back3", "", 225.00f, 114.67f, 390.00f, 35.00f);
             if (background != null)
             {
-                background.SetFontId("Main");
-                background.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                background.SetFont("Main");
+                background.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 background.SetScale(1.00f, 1.00f);
                 background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -359,8 +359,8 @@ namespace App.Friends
             renderBackground = window.GetFirstGroup().AddControl("RenderBg", Control.ControlKind.Text2, "Black", "", 250.00f, 155.00f, 340.00f, 220.00f);
             if (renderBackground != null)
             {
-                renderBackground.SetFontId("Main");
-                renderBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                renderBackground.SetFont("Main");
+                renderBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 renderBackground.SetScale(1.00f, 1.00f);
                 renderBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -370,13 +370,13 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 275.00f, 120.67f, 42.00f, 22.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFontId("Main");
-                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetFont("Main");
+                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksBackground.SetScale(1.00f, 1.00f);
                 decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
                 // The same translucent grey is used for the difficulty and skill boxes, so all
                 // three selector boxes match.
-                decksBackground.SetTintColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
+                decksBackground.SetColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
             }
             else { ok = false; }
             // The deck buttons step by 12.5 with width 11, leaving a 1.5-unit gap: 278, 290.5,
@@ -384,8 +384,8 @@ namespace App.Friends
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 278.00f, 123.67f, 11.00f, 16.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFontId("Main");
-                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetFont("Main");
+                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck1Button.SetScale(1.00f, 1.00f);
                 deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -393,8 +393,8 @@ namespace App.Friends
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 290.50f, 123.67f, 11.00f, 16.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFontId("Main");
-                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetFont("Main");
+                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck2Button.SetScale(1.00f, 1.00f);
                 deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -402,8 +402,8 @@ namespace App.Friends
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 303.00f, 123.67f, 11.00f, 16.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFontId("Main");
-                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetFont("Main");
+                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck3Button.SetScale(1.00f, 1.00f);
                 deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -413,31 +413,31 @@ namespace App.Friends
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 227.00f, 122.67f, 47.00f, 19.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFontId("Main");
-                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetFont("Main");
+                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksLabel.SetScale(1.00f, 1.00f);
                 decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
                 // The text id replaces the literal "Decks" with its localised string, as for the
                 // other labels with text ids.
-                decksLabel.LookupText("Game_DecksText");
+                decksLabel.SetTextKey("Game_DecksText");
             }
             else { ok = false; }
             // Difficulty box, x 395 to 465. The selector inside runs from 397 to 462.
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 395.00f, 120.67f, 70.00f, 22.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFontId("Main");
-                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetFont("Main");
+                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyBackground.SetScale(1.00f, 1.00f);
                 difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                difficultyBackground.SetTintColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
+                difficultyBackground.SetColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
             }
             else { ok = false; }
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 397.00f, 123.67f, 65.00f, 16.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFontId("Main");
-                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetFont("Main");
+                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyButton.SetScale(1.00f, 1.00f);
                 difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -447,29 +447,29 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 328.00f, 122.67f, 65.00f, 19.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFontId("Main");
-                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetFont("Main");
+                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyLabel.SetScale(1.00f, 1.00f);
                 difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.LookupText("Game_DifficultyText");
+                difficultyLabel.SetTextKey("Game_DifficultyText");
             }
             else { ok = false; }
             // Skill box, x 532 to 603. The selector inside runs from 535 to 601.
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "", 532.00f, 120.67f, 71.00f, 22.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFontId("Main");
-                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetFont("Main");
+                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillBackground.SetScale(1.00f, 1.00f);
                 skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                skillBackground.SetTintColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
+                skillBackground.SetColour(0.2697f, 0.2828815f, 0.29f, 0.6f);
             }
             else { ok = false; }
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 535.00f, 123.67f, 66.00f, 16.00f);
             if (skillButton != null)
             {
-                skillButton.SetFontId("Main");
-                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetFont("Main");
+                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillButton.SetScale(1.00f, 1.00f);
                 skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -478,11 +478,11 @@ namespace App.Friends
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 468.00f, 122.67f, 65.00f, 19.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFontId("Main");
-                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetFont("Main");
+                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillLabel.SetScale(1.00f, 1.00f);
                 skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.LookupText("Game_SkillText");
+                skillLabel.SetTextKey("Game_SkillText");
             }
             else { ok = false; }
             // Bottom bar from x 220 to 620 and y 379.87 to 415.87. Game number and autoplay
@@ -490,8 +490,8 @@ namespace App.Friends
             bottomBackground = window.GetFirstGroup().AddControl("BotBg", Control.ControlKind.Text2, "Back3", "", 220.00f, 379.87f, 400.00f, 36.00f);
             if (bottomBackground != null)
             {
-                bottomBackground.SetFontId("Main");
-                bottomBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                bottomBackground.SetFont("Main");
+                bottomBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 bottomBackground.SetScale(1.00f, 1.00f);
                 bottomBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -500,12 +500,12 @@ namespace App.Friends
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 225.66f, 387.87f, 47.00f, 21.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFontId("Main");
-                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetFont("Main");
+                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 // The bottom-row controls use 0.9 text scale, against 1.0 in the top row.
                 gameNumLabel.SetScale(0.90f, 0.90f);
                 gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.LookupText("Game_GameNumText");
+                gameNumLabel.SetTextKey("Game_GameNumText");
             }
             else { ok = false; }
             // A button, unlike the Text2 labels, so the game number can be acted on. Auto-fit is
@@ -513,9 +513,9 @@ namespace App.Friends
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 276.66f, 387.87f, 80.61f, 20.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetAutoScale(true);
-                gameNumValue.SetFontId("Main");
-                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetAutoFit(true);
+                gameNumValue.SetFont("Main");
+                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumValue.SetScale(0.90f, 0.90f);
                 gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -524,11 +524,11 @@ namespace App.Friends
             autoplayLabel = window.GetFirstGroup().AddControl("AutoplayText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Autoplay", 365.00f, 387.87f, 90.00f, 21.00f);
             if (autoplayLabel != null)
             {
-                autoplayLabel.SetFontId("Main");
-                autoplayLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                autoplayLabel.SetFont("Main");
+                autoplayLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 autoplayLabel.SetScale(0.90f, 0.90f);
                 autoplayLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                autoplayLabel.LookupText("Game_AutoplayText");
+                autoplayLabel.SetTextKey("Game_AutoplayText");
             }
             else { ok = false; }
             // Dropdown spanning x 458.22 to 577.22. The "?" button at 583.66 follows it with about
@@ -536,9 +536,9 @@ namespace App.Friends
             autoplayButton = window.GetFirstGroup().AddControl("Autoplay", Control.ControlKind.Dropdown, "Main", "Row 1", 458.22f, 387.87f, 119.00f, 20.00f);
             if (autoplayButton != null)
             {
-                autoplayButton.SetAutoScale(true);
-                autoplayButton.SetFontId("Main");
-                autoplayButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                autoplayButton.SetAutoFit(true);
+                autoplayButton.SetFont("Main");
+                autoplayButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 autoplayButton.SetScale(0.90f, 0.90f);
                 autoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -548,8 +548,8 @@ namespace App.Friends
             autoplayInfoButton = window.GetFirstGroup().AddControl("AutoplayInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 583.66f, 388.87f, 23.00f, 18.00f);
             if (autoplayInfoButton != null)
             {
-                autoplayInfoButton.SetFontId("Main");
-                autoplayInfoButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                autoplayInfoButton.SetFont("Main");
+                autoplayInfoButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 autoplayInfoButton.SetScale(0.90f, 0.90f);
                 autoplayInfoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -565,7 +565,7 @@ namespace App.Friends
         public Window CreatePhonePortraitWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleKey = null };
             group.SetLayout(AppGame.Layout.PhonePortrait);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }
@@ -609,8 +609,8 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back3", "", 381.00f, 110.00f, 243.00f, 363.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFontId("Main");
-                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetFont("Main");
+                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 mainBackground.SetScale(1.00f, 1.00f);
                 mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -620,31 +620,31 @@ namespace App.Friends
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 395.00f, 122.00f, 215.00f, 35.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetFontId("Main");
-                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetFont("Main");
+                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 scoresButton.SetScale(1.00f, 1.00f);
                 scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.LookupText("Scores_GameText");
+                scoresButton.SetTextKey("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 395.00f, 164.00f, 105.00f, 35.00f);
             if (statsButton != null)
             {
-                statsButton.SetFontId("Main");
-                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetFont("Main");
+                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 statsButton.SetScale(1.00f, 1.00f);
                 statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.LookupText("Game_Stats");
+                statsButton.SetTextKey("Game_Stats");
             }
             else { ok = false; }
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 510.00f, 164.00f, 100.00f, 35.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetFontId("Main");
-                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetFont("Main");
+                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 rulesButton.SetScale(1.00f, 1.00f);
                 rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.LookupText("InGame_Rules");
+                rulesButton.SetTextKey("InGame_Rules");
             }
             else { ok = false; }
             // Boxes step down by 31 (205, 236, 267) while each is 32 high, so neighbouring boxes
@@ -652,8 +652,8 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Box", "", 398.00f, 205.00f, 212.00f, 32.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFontId("Main");
-                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetFont("Main");
+                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksBackground.SetScale(1.00f, 1.00f);
                 decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -663,11 +663,11 @@ namespace App.Friends
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 397.00f, 210.00f, 178.00f, 15.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFontId("Main");
-                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetFont("Main");
+                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksLabel.SetScale(1.00f, 1.00f);
                 decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                decksLabel.LookupText("Game_DecksText");
+                decksLabel.SetTextKey("Game_DecksText");
             }
             else { ok = false; }
             // Thin 6-high bars rather than labelled buttons. The three are 61 wide and step by 66:
@@ -675,8 +675,8 @@ namespace App.Friends
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 406.00f, 226.00f, 61.00f, 6.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFontId("Main");
-                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetFont("Main");
+                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck1Button.SetScale(1.00f, 1.00f);
                 deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -684,8 +684,8 @@ namespace App.Friends
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 472.00f, 226.00f, 61.00f, 6.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFontId("Main");
-                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetFont("Main");
+                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck2Button.SetScale(1.00f, 1.00f);
                 deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -693,8 +693,8 @@ namespace App.Friends
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 538.00f, 226.00f, 61.00f, 6.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFontId("Main");
-                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetFont("Main");
+                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck3Button.SetScale(1.00f, 1.00f);
                 deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -702,8 +702,8 @@ namespace App.Friends
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Box", "", 398.00f, 236.00f, 212.00f, 32.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFontId("Main");
-                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetFont("Main");
+                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyBackground.SetScale(1.00f, 1.00f);
                 difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -711,11 +711,11 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 397.00f, 241.00f, 178.00f, 15.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFontId("Main");
-                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetFont("Main");
+                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyLabel.SetScale(1.00f, 1.00f);
                 difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                difficultyLabel.LookupText("Game_DifficultyText");
+                difficultyLabel.SetTextKey("Game_DifficultyText");
             }
             else { ok = false; }
             // 193 wide, from 406 to 599, the same span as the three deck bars together, so the
@@ -723,8 +723,8 @@ namespace App.Friends
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 406.00f, 257.00f, 193.00f, 6.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFontId("Main");
-                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetFont("Main");
+                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyButton.SetScale(1.00f, 1.00f);
                 difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -732,8 +732,8 @@ namespace App.Friends
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Box", "", 398.00f, 267.00f, 212.00f, 32.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFontId("Main");
-                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetFont("Main");
+                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillBackground.SetScale(1.00f, 1.00f);
                 skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -741,18 +741,18 @@ namespace App.Friends
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 397.00f, 272.00f, 178.00f, 15.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFontId("Main");
-                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetFont("Main");
+                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillLabel.SetScale(1.00f, 1.00f);
                 skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                skillLabel.LookupText("Game_SkillText");
+                skillLabel.SetTextKey("Game_SkillText");
             }
             else { ok = false; }
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 406.00f, 288.00f, 193.00f, 6.00f);
             if (skillButton != null)
             {
-                skillButton.SetFontId("Main");
-                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetFont("Main");
+                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillButton.SetScale(1.00f, 1.00f);
                 skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -762,8 +762,8 @@ namespace App.Friends
             gameNumBackground = window.GetFirstGroup().AddControl("GameNumBack", Control.ControlKind.Text2, "Box", "", 398.00f, 301.00f, 212.00f, 51.00f);
             if (gameNumBackground != null)
             {
-                gameNumBackground.SetFontId("Main");
-                gameNumBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumBackground.SetFont("Main");
+                gameNumBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumBackground.SetScale(1.00f, 1.00f);
                 gameNumBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -771,19 +771,19 @@ namespace App.Friends
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 397.00f, 305.00f, 178.00f, 15.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFontId("Main");
-                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetFont("Main");
+                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumLabel.SetScale(1.00f, 1.00f);
                 gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
-                gameNumLabel.LookupText("Game_GameNumText");
+                gameNumLabel.SetTextKey("Game_GameNumText");
             }
             else { ok = false; }
             // Unlike desktop, no auto-fit is set. The value keeps the fixed 185 by 23 size.
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 410.00f, 323.00f, 185.00f, 23.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFontId("Main");
-                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetFont("Main");
+                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumValue.SetScale(0.90f, 0.90f);
                 gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -797,7 +797,7 @@ namespace App.Friends
         public Window CreatePhoneLandscapeWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleKey = null };
             group.SetLayout(AppGame.Layout.PhoneLandscape);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }
@@ -839,8 +839,8 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back3", "", 330.00f, 145.00f, 295.00f, 255.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFontId("Main");
-                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetFont("Main");
+                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 mainBackground.SetScale(1.00f, 1.00f);
                 mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -851,45 +851,45 @@ namespace App.Friends
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 340.00f, 155.00f, 85.00f, 50.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetAutoScale(true);
-                rulesButton.SetFontId("Main");
-                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetAutoFit(true);
+                rulesButton.SetFont("Main");
+                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 rulesButton.SetScale(1.00f, 1.00f);
                 rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.LookupText("InGame_Rules");
+                rulesButton.SetTextKey("InGame_Rules");
             }
             else { ok = false; }
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 530.00f, 155.00f, 85.00f, 50.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetAutoScale(true);
-                scoresButton.SetFontId("Main");
-                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetAutoFit(true);
+                scoresButton.SetFont("Main");
+                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 scoresButton.SetScale(1.00f, 1.00f);
                 scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.LookupText("Scores_GameText");
+                scoresButton.SetTextKey("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 435.00f, 155.00f, 85.00f, 50.00f);
             if (statsButton != null)
             {
-                statsButton.SetAutoScale(true);
-                statsButton.SetFontId("Main");
-                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetAutoFit(true);
+                statsButton.SetFont("Main");
+                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 statsButton.SetScale(1.00f, 1.00f);
                 statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.LookupText("Game_Stats");
+                statsButton.SetTextKey("Game_Stats");
             }
             else { ok = false; }
             // Ends at x 465, 5 units left of the decks box at 470, and is right-aligned toward it.
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 340.00f, 235.00f, 125.00f, 28.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFontId("Main");
-                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetFont("Main");
+                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksLabel.SetScale(0.90f, 0.90f);
                 decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                decksLabel.LookupText("Game_DecksText");
+                decksLabel.SetTextKey("Game_DecksText");
             }
             else { ok = false; }
             // Box from x 470 to 538.34. The deck buttons at 475, 495 and 515 (each 19 wide) end at
@@ -897,8 +897,8 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Back2", "", 470.00f, 235.00f, 68.34f, 28.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFontId("Main");
-                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetFont("Main");
+                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksBackground.SetScale(1.00f, 1.00f);
                 decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -906,8 +906,8 @@ namespace App.Friends
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 475.00f, 240.00f, 19.00f, 18.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFontId("Main");
-                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetFont("Main");
+                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck1Button.SetScale(1.00f, 1.00f);
                 deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -915,8 +915,8 @@ namespace App.Friends
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 495.00f, 240.00f, 19.00f, 18.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFontId("Main");
-                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetFont("Main");
+                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck2Button.SetScale(1.00f, 1.00f);
                 deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -924,8 +924,8 @@ namespace App.Friends
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 515.00f, 240.00f, 19.00f, 18.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFontId("Main");
-                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetFont("Main");
+                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck3Button.SetScale(1.00f, 1.00f);
                 deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -934,18 +934,18 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 340.00f, 270.00f, 125.00f, 28.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFontId("Main");
-                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetFont("Main");
+                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyLabel.SetScale(0.90f, 0.90f);
                 difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.LookupText("Game_DifficultyText");
+                difficultyLabel.SetTextKey("Game_DifficultyText");
             }
             else { ok = false; }
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Back2", "", 470.00f, 270.00f, 141.00f, 28.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFontId("Main");
-                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetFont("Main");
+                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyBackground.SetScale(1.00f, 1.00f);
                 difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -954,8 +954,8 @@ namespace App.Friends
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 475.00f, 275.00f, 132.00f, 18.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFontId("Main");
-                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetFont("Main");
+                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyButton.SetScale(1.00f, 1.00f);
                 difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -963,18 +963,18 @@ namespace App.Friends
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 340.00f, 305.00f, 125.00f, 28.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFontId("Main");
-                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetFont("Main");
+                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillLabel.SetScale(0.90f, 0.90f);
                 skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.LookupText("Game_SkillText");
+                skillLabel.SetTextKey("Game_SkillText");
             }
             else { ok = false; }
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Back2", "", 470.00f, 305.00f, 141.00f, 28.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFontId("Main");
-                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetFont("Main");
+                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillBackground.SetScale(1.00f, 1.00f);
                 skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -982,8 +982,8 @@ namespace App.Friends
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 475.00f, 310.00f, 132.00f, 18.00f);
             if (skillButton != null)
             {
-                skillButton.SetFontId("Main");
-                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetFont("Main");
+                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillButton.SetScale(1.00f, 1.00f);
                 skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -993,11 +993,11 @@ namespace App.Friends
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 340.00f, 355.00f, 125.00f, 30.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFontId("Main");
-                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetFont("Main");
+                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumLabel.SetScale(0.90f, 0.90f);
                 gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.LookupText("Game_GameNumText");
+                gameNumLabel.SetTextKey("Game_GameNumText");
             }
             else { ok = false; }
             // Aligns with the selectors above (x 475, width 132) but has no box behind it in this
@@ -1005,8 +1005,8 @@ namespace App.Friends
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 475.00f, 355.00f, 132.00f, 30.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFontId("Main");
-                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetFont("Main");
+                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumValue.SetScale(0.90f, 0.90f);
                 gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1020,7 +1020,7 @@ namespace App.Friends
         public Window CreateTabletPortraitWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleKey = null };
             group.SetLayout(AppGame.Layout.TabletPortrait);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }
@@ -1061,8 +1061,8 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back1", "", 330.00f, 95.00f, 305.00f, 200.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFontId("Main");
-                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetFont("Main");
+                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 mainBackground.SetScale(1.00f, 1.00f);
                 mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1071,41 +1071,41 @@ namespace App.Friends
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 345.00f, 105.00f, 85.00f, 25.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetFontId("Main");
-                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetFont("Main");
+                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 rulesButton.SetScale(1.00f, 1.00f);
                 rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.LookupText("InGame_Rules");
+                rulesButton.SetTextKey("InGame_Rules");
             }
             else { ok = false; }
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 440.00f, 105.00f, 85.00f, 25.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetFontId("Main");
-                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetFont("Main");
+                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 scoresButton.SetScale(1.00f, 1.00f);
                 scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.LookupText("Scores_GameText");
+                scoresButton.SetTextKey("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 535.00f, 105.00f, 85.00f, 25.00f);
             if (statsButton != null)
             {
-                statsButton.SetFontId("Main");
-                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetFont("Main");
+                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 statsButton.SetScale(1.00f, 1.00f);
                 statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.LookupText("Game_Stats");
+                statsButton.SetTextKey("Game_Stats");
             }
             else { ok = false; }
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 344.43f, 155.00f, 105.00f, 23.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFontId("Main");
-                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetFont("Main");
+                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksLabel.SetScale(1.00f, 1.00f);
                 decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                decksLabel.LookupText("Game_DecksText");
+                decksLabel.SetTextKey("Game_DecksText");
             }
             else { ok = false; }
             // Box from x 455 to 540. The deck buttons at 460, 485 and 510 (each 25 wide, no gap)
@@ -1113,8 +1113,8 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Black", "", 455.00f, 155.00f, 85.00f, 23.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFontId("Main");
-                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetFont("Main");
+                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksBackground.SetScale(1.00f, 1.00f);
                 decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1122,8 +1122,8 @@ namespace App.Friends
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 460.00f, 160.00f, 25.00f, 15.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFontId("Main");
-                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetFont("Main");
+                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck1Button.SetScale(1.00f, 1.00f);
                 deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1131,8 +1131,8 @@ namespace App.Friends
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 485.00f, 160.00f, 25.00f, 15.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFontId("Main");
-                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetFont("Main");
+                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck2Button.SetScale(1.00f, 1.00f);
                 deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1140,8 +1140,8 @@ namespace App.Friends
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 510.00f, 160.00f, 25.00f, 15.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFontId("Main");
-                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetFont("Main");
+                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck3Button.SetScale(1.00f, 1.00f);
                 deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1151,18 +1151,18 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 344.43f, 180.00f, 105.00f, 23.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFontId("Main");
-                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetFont("Main");
+                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyLabel.SetScale(1.00f, 1.00f);
                 difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.LookupText("Game_DifficultyText");
+                difficultyLabel.SetTextKey("Game_DifficultyText");
             }
             else { ok = false; }
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Black", "", 455.00f, 180.00f, 160.00f, 23.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFontId("Main");
-                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetFont("Main");
+                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyBackground.SetScale(1.00f, 1.00f);
                 difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1171,8 +1171,8 @@ namespace App.Friends
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 460.00f, 185.00f, 150.00f, 15.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFontId("Main");
-                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetFont("Main");
+                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyButton.SetScale(1.00f, 1.00f);
                 difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1180,18 +1180,18 @@ namespace App.Friends
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 344.43f, 210.00f, 105.00f, 23.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFontId("Main");
-                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetFont("Main");
+                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillLabel.SetScale(1.00f, 1.00f);
                 skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.LookupText("Game_SkillText");
+                skillLabel.SetTextKey("Game_SkillText");
             }
             else { ok = false; }
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Black", "", 455.00f, 210.00f, 160.00f, 23.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFontId("Main");
-                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetFont("Main");
+                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillBackground.SetScale(1.00f, 1.00f);
                 skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1199,8 +1199,8 @@ namespace App.Friends
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 460.00f, 215.00f, 150.00f, 15.00f);
             if (skillButton != null)
             {
-                skillButton.SetFontId("Main");
-                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetFont("Main");
+                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillButton.SetScale(1.00f, 1.00f);
                 skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1208,11 +1208,11 @@ namespace App.Friends
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 344.43f, 260.00f, 105.00f, 23.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFontId("Main");
-                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetFont("Main");
+                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumLabel.SetScale(1.00f, 1.00f);
                 gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.LookupText("Game_GameNumText");
+                gameNumLabel.SetTextKey("Game_GameNumText");
             }
             else { ok = false; }
             // Sits at the selectors' x (460) and width (150), directly on the panel background,
@@ -1220,8 +1220,8 @@ namespace App.Friends
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 460.00f, 260.00f, 150.00f, 23.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFontId("Main");
-                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetFont("Main");
+                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumValue.SetScale(0.90f, 0.90f);
                 gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1236,7 +1236,7 @@ namespace App.Friends
         public Window CreateTabletLandscapeWindow(WindowGroup group)
         {
             mainWindow = null;
-            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", IconName = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleToken = null };
+            Window.WindowOptions options = new Window.WindowOptions { Placement = Window.WindowPlacement.Default, X = 0.00f, Y = 0.00f, Width = 640.00f, Height = 480.00f, DragMode = Window.DragMode.None, HasTitleBar = false, HasHideButton = false, HasExtraButton = false, BorderTexture = "MWIN_TEXBUT_NONE", HideTexture = null, ExtraTexture = null, BackgroundTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", Title = null, HideButtonText = null, HideButtonToken = null, ExtraButtonText = null, ExtraButtonToken = null, TitleKey = null };
             group.SetLayout(AppGame.Layout.TabletLandscape);
             mainWindow = group.AddWindow("MainWin", options);
             if (mainWindow == null) { Log2.Error("Could not add window"); return null; }
@@ -1278,8 +1278,8 @@ namespace App.Friends
             mainBackground = window.GetFirstGroup().AddControl("MainBg", Control.ControlKind.Text2, "Back1", "", 313.55f, 125.00f, 306.45f, 190.00f);
             if (mainBackground != null)
             {
-                mainBackground.SetFontId("Main");
-                mainBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                mainBackground.SetFont("Main");
+                mainBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 mainBackground.SetScale(1.00f, 1.00f);
                 mainBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1290,41 +1290,41 @@ namespace App.Friends
             rulesButton = window.GetFirstGroup().AddControl("Rules", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Rules", 322.00f, 135.00f, 90.00f, 40.00f);
             if (rulesButton != null)
             {
-                rulesButton.SetFontId("Main");
-                rulesButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                rulesButton.SetFont("Main");
+                rulesButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 rulesButton.SetScale(1.00f, 1.00f);
                 rulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                rulesButton.LookupText("InGame_Rules");
+                rulesButton.SetTextKey("InGame_Rules");
             }
             else { ok = false; }
             scoresButton = window.GetFirstGroup().AddControl("Scores", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Scores", 522.00f, 135.00f, 90.00f, 40.00f);
             if (scoresButton != null)
             {
-                scoresButton.SetFontId("Main");
-                scoresButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                scoresButton.SetFont("Main");
+                scoresButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 scoresButton.SetScale(1.00f, 1.00f);
                 scoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                scoresButton.LookupText("Scores_GameText");
+                scoresButton.SetTextKey("Scores_GameText");
             }
             else { ok = false; }
             statsButton = window.GetFirstGroup().AddControl("Stats", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Stats", 422.00f, 135.00f, 90.00f, 40.00f);
             if (statsButton != null)
             {
-                statsButton.SetFontId("Main");
-                statsButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                statsButton.SetFont("Main");
+                statsButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 statsButton.SetScale(1.00f, 1.00f);
                 statsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-                statsButton.LookupText("Game_Stats");
+                statsButton.SetTextKey("Game_Stats");
             }
             else { ok = false; }
             decksLabel = window.GetFirstGroup().AddControl("DecksText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Decks", 327.00f, 185.00f, 115.00f, 30.00f);
             if (decksLabel != null)
             {
-                decksLabel.SetFontId("Main");
-                decksLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksLabel.SetFont("Main");
+                decksLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksLabel.SetScale(1.00f, 1.00f);
                 decksLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                decksLabel.LookupText("Game_DecksText");
+                decksLabel.SetTextKey("Game_DecksText");
             }
             else { ok = false; }
             // Box from x 446 to 514.34. The deck buttons at 451, 471 and 491 (each 19 wide) end at
@@ -1332,8 +1332,8 @@ namespace App.Friends
             decksBackground = window.GetFirstGroup().AddControl("DecksBack", Control.ControlKind.Text2, "Black", "", 446.00f, 185.00f, 68.34f, 30.00f);
             if (decksBackground != null)
             {
-                decksBackground.SetFontId("Main");
-                decksBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                decksBackground.SetFont("Main");
+                decksBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 decksBackground.SetScale(1.00f, 1.00f);
                 decksBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1341,8 +1341,8 @@ namespace App.Friends
             deck1Button = window.GetFirstGroup().AddControl("Deck1", Control.ControlKind.Text2, "Start", "", 451.00f, 190.00f, 19.00f, 20.00f);
             if (deck1Button != null)
             {
-                deck1Button.SetFontId("Main");
-                deck1Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck1Button.SetFont("Main");
+                deck1Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck1Button.SetScale(1.00f, 1.00f);
                 deck1Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1350,8 +1350,8 @@ namespace App.Friends
             deck2Button = window.GetFirstGroup().AddControl("Deck2", Control.ControlKind.Text2, "Start", "", 471.00f, 190.00f, 19.00f, 20.00f);
             if (deck2Button != null)
             {
-                deck2Button.SetFontId("Main");
-                deck2Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck2Button.SetFont("Main");
+                deck2Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck2Button.SetScale(1.00f, 1.00f);
                 deck2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1359,8 +1359,8 @@ namespace App.Friends
             deck3Button = window.GetFirstGroup().AddControl("Deck3", Control.ControlKind.Text2, "Start", "", 491.00f, 190.00f, 19.00f, 20.00f);
             if (deck3Button != null)
             {
-                deck3Button.SetFontId("Main");
-                deck3Button.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                deck3Button.SetFont("Main");
+                deck3Button.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 deck3Button.SetScale(1.00f, 1.00f);
                 deck3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1370,18 +1370,18 @@ namespace App.Friends
             difficultyLabel = window.GetFirstGroup().AddControl("DifficultyText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Difficulty", 327.00f, 215.00f, 115.00f, 30.00f);
             if (difficultyLabel != null)
             {
-                difficultyLabel.SetFontId("Main");
-                difficultyLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyLabel.SetFont("Main");
+                difficultyLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyLabel.SetScale(1.00f, 1.00f);
                 difficultyLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                difficultyLabel.LookupText("Game_DifficultyText");
+                difficultyLabel.SetTextKey("Game_DifficultyText");
             }
             else { ok = false; }
             difficultyBackground = window.GetFirstGroup().AddControl("DifficultyBack", Control.ControlKind.Text2, "Black", "", 446.00f, 215.00f, 139.00f, 30.00f);
             if (difficultyBackground != null)
             {
-                difficultyBackground.SetFontId("Main");
-                difficultyBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyBackground.SetFont("Main");
+                difficultyBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyBackground.SetScale(1.00f, 1.00f);
                 difficultyBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1390,8 +1390,8 @@ namespace App.Friends
             difficultyButton = window.GetFirstGroup().AddControl("Difficulty", Control.ControlKind.Text2, "Start", "", 451.00f, 220.00f, 132.00f, 20.00f);
             if (difficultyButton != null)
             {
-                difficultyButton.SetFontId("Main");
-                difficultyButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                difficultyButton.SetFont("Main");
+                difficultyButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 difficultyButton.SetScale(1.00f, 1.00f);
                 difficultyButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1399,18 +1399,18 @@ namespace App.Friends
             skillLabel = window.GetFirstGroup().AddControl("SkillText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Skill", 327.00f, 245.00f, 115.00f, 30.00f);
             if (skillLabel != null)
             {
-                skillLabel.SetFontId("Main");
-                skillLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillLabel.SetFont("Main");
+                skillLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillLabel.SetScale(1.00f, 1.00f);
                 skillLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                skillLabel.LookupText("Game_SkillText");
+                skillLabel.SetTextKey("Game_SkillText");
             }
             else { ok = false; }
             skillBackground = window.GetFirstGroup().AddControl("SkillBack", Control.ControlKind.Text2, "Black", "", 446.00f, 245.00f, 139.00f, 30.00f);
             if (skillBackground != null)
             {
-                skillBackground.SetFontId("Main");
-                skillBackground.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillBackground.SetFont("Main");
+                skillBackground.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillBackground.SetScale(1.00f, 1.00f);
                 skillBackground.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1418,8 +1418,8 @@ namespace App.Friends
             skillButton = window.GetFirstGroup().AddControl("Skill", Control.ControlKind.Text2, "Start", "", 451.00f, 250.00f, 132.00f, 20.00f);
             if (skillButton != null)
             {
-                skillButton.SetFontId("Main");
-                skillButton.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                skillButton.SetFont("Main");
+                skillButton.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 skillButton.SetScale(1.00f, 1.00f);
                 skillButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -1427,18 +1427,18 @@ namespace App.Friends
             gameNumLabel = window.GetFirstGroup().AddControl("GameNumText", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game #", 327.00f, 277.00f, 115.00f, 30.00f);
             if (gameNumLabel != null)
             {
-                gameNumLabel.SetFontId("Main");
-                gameNumLabel.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumLabel.SetFont("Main");
+                gameNumLabel.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumLabel.SetScale(1.00f, 1.00f);
                 gameNumLabel.SetAlignment(TextRenderer.HorizontalAlignment.Right);
-                gameNumLabel.LookupText("Game_GameNumText");
+                gameNumLabel.SetTextKey("Game_GameNumText");
             }
             else { ok = false; }
             gameNumValue = window.GetFirstGroup().AddControl("GameNum", Control.ControlKind.Button, "Main", "1234567890", 451.00f, 277.00f, 132.00f, 30.00f);
             if (gameNumValue != null)
             {
-                gameNumValue.SetFontId("Main");
-                gameNumValue.SetTintRgba(1.00f, 1.00f, 1.00f, 0.70f);
+                gameNumValue.SetFont("Main");
+                gameNumValue.SetTextColour(1.00f, 1.00f, 1.00f, 0.70f);
                 gameNumValue.SetScale(0.90f, 0.90f);
                 gameNumValue.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }

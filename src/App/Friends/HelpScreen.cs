@@ -290,11 +290,11 @@ namespace App.Friends {
                 HideTexture = null,
                 ExtraTexture = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
-                IconName = null,
+                Font = "MWIN_FONT_DEFAULT",
+                Title = null,
                 HideButtonText = null,
                 ExtraButtonText = null,
-                TitleToken = null,
+                TitleKey = null,
                 HideButtonToken = null,
                 ExtraButtonToken = null
             };
@@ -356,8 +356,8 @@ namespace App.Friends {
             // below sits directly on top of it: 69 + 36 = 105.
             backgroundWidget = d.GetFirstGroup().AddControl("Bg",global::Core.Control.ControlKind.Text2,"Back1","",215F,105F,410F,320F);
             if (backgroundWidget != null) {
-                backgroundWidget.SetFontId("Main");
-                backgroundWidget.SetTintColour(1F,1F,1F,0.7F);
+                backgroundWidget.SetFont("Main");
+                backgroundWidget.SetColour(1F,1F,1F,0.7F);
                 backgroundWidget.SetScale(1F,1F);
                 backgroundWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -366,8 +366,8 @@ namespace App.Friends {
             }
             titleWidget = d.GetFirstGroup().AddControl("Title",global::Core.Control.ControlKind.Text2,"Back1","Title",215F,69F,410F,36F);
             if (titleWidget != null) {
-                titleWidget.SetFontId("Main");
-                titleWidget.SetTintColour(1F,1F,1F,0.7F);
+                titleWidget.SetFont("Main");
+                titleWidget.SetColour(1F,1F,1F,0.7F);
                 titleWidget.SetScale(1F,1F);
                 titleWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -378,8 +378,8 @@ namespace App.Friends {
             // panel's 625 x 425.
             scriptBackgroundWidget = d.GetFirstGroup().AddControl("ScriptBg",global::Core.Control.ControlKind.Text2,"Black","",220F,109F,401F,261F);
             if (scriptBackgroundWidget != null) {
-                scriptBackgroundWidget.SetFontId("Main");
-                scriptBackgroundWidget.SetTintColour(1F,1F,1F,0.7F);
+                scriptBackgroundWidget.SetFont("Main");
+                scriptBackgroundWidget.SetColour(1F,1F,1F,0.7F);
                 scriptBackgroundWidget.SetScale(1F,1F);
                 scriptBackgroundWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             }
@@ -390,7 +390,7 @@ namespace App.Friends {
             // both inside ScriptBg's 621 x 370.
             scriptWidget = d.GetFirstGroup().AddDialogueBox("Script","MWIN_TEXBUT_NONE",224.17F,113.37F,393F,253F);
             if (scriptWidget != null) {
-                scriptWidget.SetFontId("Main");
+                scriptWidget.SetFont("Main");
                 scriptWidget.SetColour(1F,1F,1F,0.7F);
                 scriptWidget.SetScale(1F,1F);
                 ((Core.Control)scriptWidget).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
@@ -404,8 +404,8 @@ namespace App.Friends {
             // ends at 470 + 31 = 501.
             GlossaryButton1 = d.GetFirstGroup().AddControl("Glos1",global::Core.Control.ControlKind.Button,"Main","Glos N",222F,371F,31F,21F);
             if (GlossaryButton1 != null) {
-                GlossaryButton1.SetFontId("Main");
-                GlossaryButton1.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton1.SetFont("Main");
+                GlossaryButton1.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton1.SetScale(0.9F,0.9F);
                 GlossaryButton1.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -413,8 +413,8 @@ namespace App.Friends {
             }
             GlossaryButton2 = d.GetFirstGroup().AddControl("Glos2",global::Core.Control.ControlKind.Button,"Main","Glos N",258F,371F,31F,21F);
             if (GlossaryButton2 != null) {
-                GlossaryButton2.SetFontId("Main");
-                GlossaryButton2.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton2.SetFont("Main");
+                GlossaryButton2.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton2.SetScale(0.9F,0.9F);
                 GlossaryButton2.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -422,8 +422,8 @@ namespace App.Friends {
             }
             GlossaryButton3 = d.GetFirstGroup().AddControl("Glos3",global::Core.Control.ControlKind.Button,"Main","Glos N",293F,371F,31F,21F);
             if (GlossaryButton3 != null) {
-                GlossaryButton3.SetFontId("Main");
-                GlossaryButton3.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton3.SetFont("Main");
+                GlossaryButton3.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton3.SetScale(0.9F,0.9F);
                 GlossaryButton3.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -431,8 +431,8 @@ namespace App.Friends {
             }
             GlossaryButton4 = d.GetFirstGroup().AddControl("Glos4",global::Core.Control.ControlKind.Button,"Main","Glos N",329F,371F,31F,21F);
             if (GlossaryButton4 != null) {
-                GlossaryButton4.SetFontId("Main");
-                GlossaryButton4.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton4.SetFont("Main");
+                GlossaryButton4.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton4.SetScale(0.9F,0.9F);
                 GlossaryButton4.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -440,8 +440,8 @@ namespace App.Friends {
             }
             GlossaryButton5 = d.GetFirstGroup().AddControl("Glos5",global::Core.Control.ControlKind.Button,"Main","Glos N",364F,371F,31F,21F);
             if (GlossaryButton5 != null) {
-                GlossaryButton5.SetFontId("Main");
-                GlossaryButton5.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton5.SetFont("Main");
+                GlossaryButton5.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton5.SetScale(0.9F,0.9F);
                 GlossaryButton5.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -449,8 +449,8 @@ namespace App.Friends {
             }
             GlossaryButton6 = d.GetFirstGroup().AddControl("Glos6",global::Core.Control.ControlKind.Button,"Main","Glos N",400F,371F,31F,21F);
             if (GlossaryButton6 != null) {
-                GlossaryButton6.SetFontId("Main");
-                GlossaryButton6.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton6.SetFont("Main");
+                GlossaryButton6.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton6.SetScale(0.9F,0.9F);
                 GlossaryButton6.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -458,8 +458,8 @@ namespace App.Friends {
             }
             GlossaryButton7 = d.GetFirstGroup().AddControl("Glos7",global::Core.Control.ControlKind.Button,"Main","Glos N",435F,371F,31F,21F);
             if (GlossaryButton7 != null) {
-                GlossaryButton7.SetFontId("Main");
-                GlossaryButton7.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton7.SetFont("Main");
+                GlossaryButton7.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton7.SetScale(0.9F,0.9F);
                 GlossaryButton7.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -467,8 +467,8 @@ namespace App.Friends {
             }
             GlossaryButton8 = d.GetFirstGroup().AddControl("Glos8",global::Core.Control.ControlKind.Button,"Main","Glos N",470F,371F,31F,21F);
             if (GlossaryButton8 != null) {
-                GlossaryButton8.SetFontId("Main");
-                GlossaryButton8.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton8.SetFont("Main");
+                GlossaryButton8.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton8.SetScale(0.9F,0.9F);
                 GlossaryButton8.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -477,8 +477,8 @@ namespace App.Friends {
             // Second row of the grid; same x columns as the first row, 24 lower.
             GlossaryButton9 = d.GetFirstGroup().AddControl("Glos9",global::Core.Control.ControlKind.Button,"Main","Glos N",222F,395F,31F,21F);
             if (GlossaryButton9 != null) {
-                GlossaryButton9.SetFontId("Main");
-                GlossaryButton9.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton9.SetFont("Main");
+                GlossaryButton9.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton9.SetScale(0.9F,0.9F);
                 GlossaryButton9.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -486,8 +486,8 @@ namespace App.Friends {
             }
             GlossaryButton10 = d.GetFirstGroup().AddControl("Glos10",global::Core.Control.ControlKind.Button,"Main","Glos N",258F,395F,31F,21F);
             if (GlossaryButton10 != null) {
-                GlossaryButton10.SetFontId("Main");
-                GlossaryButton10.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton10.SetFont("Main");
+                GlossaryButton10.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton10.SetScale(0.9F,0.9F);
                 GlossaryButton10.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -495,8 +495,8 @@ namespace App.Friends {
             }
             GlossaryButton11 = d.GetFirstGroup().AddControl("Glos11",global::Core.Control.ControlKind.Button,"Main","Glos N",293F,395F,31F,21F);
             if (GlossaryButton11 != null) {
-                GlossaryButton11.SetFontId("Main");
-                GlossaryButton11.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton11.SetFont("Main");
+                GlossaryButton11.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton11.SetScale(0.9F,0.9F);
                 GlossaryButton11.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -504,8 +504,8 @@ namespace App.Friends {
             }
             GlossaryButton12 = d.GetFirstGroup().AddControl("Glos12",global::Core.Control.ControlKind.Button,"Main","Glos N",329F,395F,31F,21F);
             if (GlossaryButton12 != null) {
-                GlossaryButton12.SetFontId("Main");
-                GlossaryButton12.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton12.SetFont("Main");
+                GlossaryButton12.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton12.SetScale(0.9F,0.9F);
                 GlossaryButton12.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -513,8 +513,8 @@ namespace App.Friends {
             }
             GlossaryButton13 = d.GetFirstGroup().AddControl("Glos13",global::Core.Control.ControlKind.Button,"Main","Glos N",364F,395F,31F,21F);
             if (GlossaryButton13 != null) {
-                GlossaryButton13.SetFontId("Main");
-                GlossaryButton13.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton13.SetFont("Main");
+                GlossaryButton13.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton13.SetScale(0.9F,0.9F);
                 GlossaryButton13.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -522,8 +522,8 @@ namespace App.Friends {
             }
             GlossaryButton14 = d.GetFirstGroup().AddControl("Glos14",global::Core.Control.ControlKind.Button,"Main","Glos N",400F,395F,31F,21F);
             if (GlossaryButton14 != null) {
-                GlossaryButton14.SetFontId("Main");
-                GlossaryButton14.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton14.SetFont("Main");
+                GlossaryButton14.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton14.SetScale(0.9F,0.9F);
                 GlossaryButton14.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -531,8 +531,8 @@ namespace App.Friends {
             }
             GlossaryButton15 = d.GetFirstGroup().AddControl("Glos15",global::Core.Control.ControlKind.Button,"Main","Glos N",435F,395F,31F,21F);
             if (GlossaryButton15 != null) {
-                GlossaryButton15.SetFontId("Main");
-                GlossaryButton15.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton15.SetFont("Main");
+                GlossaryButton15.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton15.SetScale(0.9F,0.9F);
                 GlossaryButton15.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -540,8 +540,8 @@ namespace App.Friends {
             }
             GlossaryButton16 = d.GetFirstGroup().AddControl("Glos16",global::Core.Control.ControlKind.Button,"Main","Glos N",470F,395F,31F,21F);
             if (GlossaryButton16 != null) {
-                GlossaryButton16.SetFontId("Main");
-                GlossaryButton16.SetTintColour(1F,1F,1F,0.7F);
+                GlossaryButton16.SetFont("Main");
+                GlossaryButton16.SetColour(1F,1F,1F,0.7F);
                 GlossaryButton16.SetScale(0.9F,0.9F);
                 GlossaryButton16.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
             } else {
@@ -551,11 +551,11 @@ namespace App.Friends {
             // edge of 625.
             tutorialButton = d.GetFirstGroup().AddControl("Tutorial",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Tutorial",570F,391.8F,49.96F,26F);
             if (tutorialButton != null) {
-                tutorialButton.SetFontId("Main");
-                tutorialButton.SetTintColour(1F,1F,1F,0.7F);
+                tutorialButton.SetFont("Main");
+                tutorialButton.SetColour(1F,1F,1F,0.7F);
                 tutorialButton.SetScale(0.9F,0.9F);
                 tutorialButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                tutorialButton.LookupText("Help_Tutorial");
+                tutorialButton.SetTextKey("Help_Tutorial");
             } else {
                 e = false;
             }
@@ -563,11 +563,11 @@ namespace App.Friends {
             // window.
             doneButton = d.GetFirstGroup().AddControl("Done",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Done",364F,426F,112F,31F);
             if (doneButton != null) {
-                doneButton.SetFontId("Main");
-                doneButton.SetTintColour(1F,1F,1F,0.7F);
+                doneButton.SetFont("Main");
+                doneButton.SetColour(1F,1F,1F,0.7F);
                 doneButton.SetScale(1F,1F);
                 doneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
-                doneButton.LookupText("Common_ButtonDone");
+                doneButton.SetTextKey("Common_ButtonDone");
             } else {
                 e = false;
             }
@@ -598,11 +598,11 @@ namespace App.Friends {
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "Title",
+                Font = "Main",
+                Title = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                TitleToken = null,
+                TitleKey = null,
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Help_Tutorial"
             };
@@ -643,8 +643,8 @@ namespace App.Friends {
             // at its new size.
             titleWidget = d.GetFirstGroup().AddControl("Title",global::Core.Control.ControlKind.Text2,"Back1","Title",45F,15F,95F,50F);
             if (titleWidget != null) {
-                titleWidget.SetFontId("Main");
-                titleWidget.SetTintColour(1F,1F,1F,0.75F);
+                titleWidget.SetFont("Main");
+                titleWidget.SetColour(1F,1F,1F,0.75F);
                 titleWidget.SetScale(1.3F,1.42F);
                 titleWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 titleWidget.UpdateLayout();
@@ -655,7 +655,7 @@ namespace App.Friends {
             // own black background, so no separate ScriptBg is used.
             scriptWidget = d.GetFirstGroup().AddDialogueBox("Script","Black",10F,5F,620F,420F);
             if (scriptWidget != null) {
-                scriptWidget.SetFontId("Main");
+                scriptWidget.SetFont("Main");
                 scriptWidget.SetColour(1F,1F,1F,0.7F);
                 scriptWidget.SetScale(1F,1F);
                 ((Core.Control)scriptWidget).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
@@ -665,8 +665,8 @@ namespace App.Friends {
             // Right button spans 470.65..610.42, bottom edge 420.
             doneButton = d.GetFirstGroup().AddControl("Done",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Ok",470.65F,380F,139.77F,40F);
             if (doneButton != null) {
-                doneButton.SetFontId("Main");
-                doneButton.SetTintColour(1F,1F,1F,0.7F);
+                doneButton.SetFont("Main");
+                doneButton.SetColour(1F,1F,1F,0.7F);
                 doneButton.SetScale(1F,1F);
                 doneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 doneButton.UpdateLayout();
@@ -677,8 +677,8 @@ namespace App.Friends {
             // window.
             tutorialButton = d.GetFirstGroup().AddControl("Tutorial",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Tutorial",238.84F,380F,162.33F,40F);
             if (tutorialButton != null) {
-                tutorialButton.SetFontId("Main");
-                tutorialButton.SetTintColour(1F,1F,1F,0.7F);
+                tutorialButton.SetFont("Main");
+                tutorialButton.SetColour(1F,1F,1F,0.7F);
                 tutorialButton.SetScale(1F,1F);
                 tutorialButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 tutorialButton.UpdateLayout();
@@ -711,11 +711,11 @@ namespace App.Friends {
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "Title",
+                Font = "Main",
+                Title = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                TitleToken = null,
+                TitleKey = null,
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Help_Tutorial"
             };
@@ -752,9 +752,9 @@ namespace App.Friends {
             // The title, done and tutorial controls are anchored in this layout only.
             titleWidget = d.GetFirstGroup().AddControl("Title",global::Core.Control.ControlKind.Text2,"Back1","Title",29.57F,0F,55.43F,50F);
             if (titleWidget != null) {
-                titleWidget.SetAutoScale(true);
-                titleWidget.SetFontId("Main");
-                titleWidget.SetTintColour(1F,1F,1F,0.75F);
+                titleWidget.SetAutoFit(true);
+                titleWidget.SetFont("Main");
+                titleWidget.SetColour(1F,1F,1F,0.75F);
                 titleWidget.SetScale(1.3F,1.42F);
                 titleWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 titleWidget.UpdateLayout();
@@ -764,7 +764,7 @@ namespace App.Friends {
             // The script box fills the window: x 5..635, y 7.5..417.5 within the 425 height.
             scriptWidget = d.GetFirstGroup().AddDialogueBox("Script","Black",5F,7.5F,630F,410F);
             if (scriptWidget != null) {
-                scriptWidget.SetFontId("Main");
+                scriptWidget.SetFont("Main");
                 scriptWidget.SetColour(1F,1F,1F,0.7F);
                 scriptWidget.SetScale(1F,1F);
                 ((Core.Control)scriptWidget).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
@@ -774,9 +774,9 @@ namespace App.Friends {
             // Spans 510.42..610.42 and 370..420.
             doneButton = d.GetFirstGroup().AddControl("Done",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Ok",510.42F,370F,100F,50F);
             if (doneButton != null) {
-                doneButton.SetAutoScale(true);
-                doneButton.SetFontId("Main");
-                doneButton.SetTintColour(1F,1F,1F,0.7F);
+                doneButton.SetAutoFit(true);
+                doneButton.SetFont("Main");
+                doneButton.SetColour(1F,1F,1F,0.7F);
                 doneButton.SetScale(1F,1F);
                 doneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 doneButton.UpdateLayout();
@@ -786,9 +786,9 @@ namespace App.Friends {
             // Centred: 255.29 + 129.42 / 2 = 320.
             tutorialButton = d.GetFirstGroup().AddControl("Tutorial",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Tutorial",255.29F,370F,129.42F,50F);
             if (tutorialButton != null) {
-                tutorialButton.SetAutoScale(true);
-                tutorialButton.SetFontId("Main");
-                tutorialButton.SetTintColour(1F,1F,1F,0.7F);
+                tutorialButton.SetAutoFit(true);
+                tutorialButton.SetFont("Main");
+                tutorialButton.SetColour(1F,1F,1F,0.7F);
                 tutorialButton.SetScale(1F,1F);
                 tutorialButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 tutorialButton.UpdateLayout();
@@ -821,11 +821,11 @@ namespace App.Friends {
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "Title",
+                Font = "Main",
+                Title = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                TitleToken = null,
+                TitleKey = null,
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Help_Tutorial"
             };
@@ -865,8 +865,8 @@ namespace App.Friends {
             // Small 60.43x35 panel, scaled 1.8 x 2.3, with UpdateLayout applied after the scale.
             backgroundWidget = d.GetFirstGroup().AddControl("Bg",global::Core.Control.ControlKind.Text2,"Back1","",289.79F,205F,60.43F,35F);
             if (backgroundWidget != null) {
-                backgroundWidget.SetFontId("Main");
-                backgroundWidget.SetTintColour(1F,1F,1F,1F);
+                backgroundWidget.SetFont("Main");
+                backgroundWidget.SetColour(1F,1F,1F,1F);
                 backgroundWidget.SetScale(1.8F,2.3F);
                 backgroundWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 backgroundWidget.UpdateLayout();
@@ -875,8 +875,8 @@ namespace App.Friends {
             }
             titleWidget = d.GetFirstGroup().AddControl("Title",global::Core.Control.ControlKind.Text2,"Back1","Title",29.57F,0F,60.43F,29.73F);
             if (titleWidget != null) {
-                titleWidget.SetFontId("Main");
-                titleWidget.SetTintColour(1F,1F,1F,0.75F);
+                titleWidget.SetFont("Main");
+                titleWidget.SetColour(1F,1F,1F,0.75F);
                 titleWidget.SetScale(1.3F,1.42F);
                 titleWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 titleWidget.UpdateLayout();
@@ -888,8 +888,8 @@ namespace App.Friends {
             // MWIN_TEXBUT_NONE.
             scriptBackgroundWidget = d.GetFirstGroup().AddControl("ScriptBg",global::Core.Control.ControlKind.Text2,"Black","",31.08F,12.5F,577.85F,420F);
             if (scriptBackgroundWidget != null) {
-                scriptBackgroundWidget.SetFontId("Main");
-                scriptBackgroundWidget.SetTintColour(1F,1F,1F,0.7F);
+                scriptBackgroundWidget.SetFont("Main");
+                scriptBackgroundWidget.SetColour(1F,1F,1F,0.7F);
                 scriptBackgroundWidget.SetScale(1F,1F);
                 scriptBackgroundWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             } else {
@@ -897,7 +897,7 @@ namespace App.Friends {
             }
             scriptWidget = d.GetFirstGroup().AddDialogueBox("Script","MWIN_TEXBUT_NONE",31.08F,12.5F,577.85F,420F);
             if (scriptWidget != null) {
-                scriptWidget.SetFontId("Main");
+                scriptWidget.SetFont("Main");
                 scriptWidget.SetColour(1F,1F,1F,0.7F);
                 scriptWidget.SetScale(1F,1F);
                 ((Core.Control)scriptWidget).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
@@ -907,8 +907,8 @@ namespace App.Friends {
             // Spans 469.65..609.42, ending at y 435.4, near the bottom of the text rectangle.
             doneButton = d.GetFirstGroup().AddControl("Done",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Ok",469.65F,405F,139.77F,30.4F);
             if (doneButton != null) {
-                doneButton.SetFontId("Main");
-                doneButton.SetTintColour(1F,1F,1F,0.7F);
+                doneButton.SetFont("Main");
+                doneButton.SetColour(1F,1F,1F,0.7F);
                 doneButton.SetScale(1F,1F);
                 doneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 doneButton.UpdateLayout();
@@ -918,8 +918,8 @@ namespace App.Friends {
             // Centred: 238.84 + 162.33 / 2 = 320.
             tutorialButton = d.GetFirstGroup().AddControl("Tutorial",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Tutorial",238.84F,405F,162.33F,30.4F);
             if (tutorialButton != null) {
-                tutorialButton.SetFontId("Main");
-                tutorialButton.SetTintColour(1F,1F,1F,0.7F);
+                tutorialButton.SetFont("Main");
+                tutorialButton.SetColour(1F,1F,1F,0.7F);
                 tutorialButton.SetScale(1F,1F);
                 tutorialButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 tutorialButton.UpdateLayout();
@@ -952,11 +952,11 @@ namespace App.Friends {
                 HideTexture = "MWIN_TEXBUT_DEFAULT",
                 ExtraTexture = "MWIN_TEXBUT_DEFAULT",
                 BorderTexture = "MWIN_TEXBUT_DEFAULT",
-                FontName = "Main",
-                IconName = "Title",
+                Font = "Main",
+                Title = "Title",
                 HideButtonText = "Back",
                 ExtraButtonText = "Tutorial",
-                TitleToken = null,
+                TitleKey = null,
                 HideButtonToken = "Common_ButtonGoBack",
                 ExtraButtonToken = "Help_Tutorial"
             };
@@ -992,9 +992,9 @@ namespace App.Friends {
             // Anchored only in this layout; same scale as the tablet portrait panel.
             backgroundWidget = d.GetFirstGroup().AddControl("Bg",global::Core.Control.ControlKind.Text2,"Back1","",10F,5F,45.43F,35F);
             if (backgroundWidget != null) {
-                backgroundWidget.SetAutoScale(true);
-                backgroundWidget.SetFontId("Main");
-                backgroundWidget.SetTintColour(1F,1F,1F,1F);
+                backgroundWidget.SetAutoFit(true);
+                backgroundWidget.SetFont("Main");
+                backgroundWidget.SetColour(1F,1F,1F,1F);
                 backgroundWidget.SetScale(1.8F,2.3F);
                 backgroundWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 backgroundWidget.UpdateLayout();
@@ -1003,8 +1003,8 @@ namespace App.Friends {
             }
             titleWidget = d.GetFirstGroup().AddControl("Title",global::Core.Control.ControlKind.Text2,"Back1","Title",29.57F,5F,95.43F,50F);
             if (titleWidget != null) {
-                titleWidget.SetFontId("Main");
-                titleWidget.SetTintColour(1F,1F,1F,0.75F);
+                titleWidget.SetFont("Main");
+                titleWidget.SetColour(1F,1F,1F,0.75F);
                 titleWidget.SetScale(1.3F,1.42F);
                 titleWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 titleWidget.UpdateLayout();
@@ -1015,8 +1015,8 @@ namespace App.Friends {
             // the 440 height.
             scriptBackgroundWidget = d.GetFirstGroup().AddControl("ScriptBg",global::Core.Control.ControlKind.Text2,"Black","",31.08F,17.5F,577.85F,405F);
             if (scriptBackgroundWidget != null) {
-                scriptBackgroundWidget.SetFontId("Main");
-                scriptBackgroundWidget.SetTintColour(1F,1F,1F,0.7F);
+                scriptBackgroundWidget.SetFont("Main");
+                scriptBackgroundWidget.SetColour(1F,1F,1F,0.7F);
                 scriptBackgroundWidget.SetScale(1F,1F);
                 scriptBackgroundWidget.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
             } else {
@@ -1024,7 +1024,7 @@ namespace App.Friends {
             }
             scriptWidget = d.GetFirstGroup().AddDialogueBox("Script","MWIN_TEXBUT_NONE",31.08F,17.5F,577.85F,405F);
             if (scriptWidget != null) {
-                scriptWidget.SetFontId("Main");
+                scriptWidget.SetFont("Main");
                 scriptWidget.SetColour(1F,1F,1F,0.7F);
                 scriptWidget.SetScale(1F,1F);
                 ((Core.Control)scriptWidget).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Left);
@@ -1034,8 +1034,8 @@ namespace App.Friends {
             // Spans 509.42..609.42 and 380..430.
             doneButton = d.GetFirstGroup().AddControl("Done",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Ok",509.42F,380F,100F,50F);
             if (doneButton != null) {
-                doneButton.SetFontId("Main");
-                doneButton.SetTintColour(1F,1F,1F,0.7F);
+                doneButton.SetFont("Main");
+                doneButton.SetColour(1F,1F,1F,0.7F);
                 doneButton.SetScale(1F,1F);
                 doneButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 doneButton.UpdateLayout();
@@ -1045,8 +1045,8 @@ namespace App.Friends {
             // Centred: 260.29 + 119.42 / 2 = 320.
             tutorialButton = d.GetFirstGroup().AddControl("Tutorial",global::Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Tutorial",260.29F,380F,119.42F,50F);
             if (tutorialButton != null) {
-                tutorialButton.SetFontId("Main");
-                tutorialButton.SetTintColour(1F,1F,1F,0.7F);
+                tutorialButton.SetFont("Main");
+                tutorialButton.SetColour(1F,1F,1F,0.7F);
                 tutorialButton.SetScale(1F,1F);
                 tutorialButton.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
                 tutorialButton.UpdateLayout();

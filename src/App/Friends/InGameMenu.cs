@@ -252,10 +252,10 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			IconName = null,
-			TitleToken = null,
+			Title = null,
+			TitleKey = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "MWIN_FONT_DEFAULT",
+			Font = "MWIN_FONT_DEFAULT",
 			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
@@ -326,8 +326,8 @@ public class InGameMenu : ScreenElement
 
 		if (BackFrame != null)
 		{
-		  BackFrame.SetFontId("Main");
-		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetFont("Main");
+		  BackFrame.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  BackFrame.SetScale(0.75f, 0.9f);
 		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
@@ -339,11 +339,11 @@ public class InGameMenu : ScreenElement
 
 		if (UndoButton != null)
 		{
-		  UndoButton.SetFontId("Main");
-		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetFont("Main");
+		  UndoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  UndoButton.SetScale(0.75f, 0.9f);
 		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.LookupText("InGame_Undo");
+		  UndoButton.SetTextKey("InGame_Undo");
 		} else res = false;
 
 
@@ -351,11 +351,11 @@ public class InGameMenu : ScreenElement
 
 		if (RedoButton != null)
 		{
-            RedoButton.SetFontId("Main");
-		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RedoButton.SetFont("Main");
+		  RedoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RedoButton.SetScale(0.75f, 0.9f);
 		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.LookupText("InGame_Redo");
+		  RedoButton.SetTextKey("InGame_Redo");
 		} else res = false;
 
 
@@ -363,11 +363,11 @@ public class InGameMenu : ScreenElement
 
 		if (PauseButton != null)
 		{
-            PauseButton.SetFontId("Main");
-		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            PauseButton.SetFont("Main");
+		  PauseButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  PauseButton.SetScale(0.75f, 0.9f);
 		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.LookupText("Misc_MediaPause");
+		  PauseButton.SetTextKey("Misc_MediaPause");
 		} else res = false;
 
 
@@ -375,11 +375,11 @@ public class InGameMenu : ScreenElement
 
 		if (AutoplayButton != null)
 		{
-            AutoplayButton.SetFontId("Main");
-		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            AutoplayButton.SetFont("Main");
+		  AutoplayButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  AutoplayButton.SetScale(0.75f, 0.9f);
 		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.LookupText("InGame_Autoplay");
+		  AutoplayButton.SetTextKey("InGame_Autoplay");
 		} else res = false;
 
 
@@ -388,11 +388,11 @@ public class InGameMenu : ScreenElement
 
 		if (NewButton != null)
 		{
-            NewButton.SetFontId("Main");
-		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            NewButton.SetFont("Main");
+		  NewButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  NewButton.SetScale(0.75f, 0.9f);
 		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.LookupText("InGame_New");
+		  NewButton.SetTextKey("InGame_New");
 		} else res = false;
 
 
@@ -400,11 +400,11 @@ public class InGameMenu : ScreenElement
 
 		if (RestartButton != null)
 		{
-            RestartButton.SetFontId("Main");
-		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RestartButton.SetFont("Main");
+		  RestartButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RestartButton.SetScale(0.75f, 0.9f);
 		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.LookupText("Misc_MediaRestart");
+		  RestartButton.SetTextKey("Misc_MediaRestart");
 		} else res = false;
 
 
@@ -414,11 +414,11 @@ public class InGameMenu : ScreenElement
 
 		if (TutorialButton != null)
 		{
-            TutorialButton.SetFontId("Main");
-		  TutorialButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            TutorialButton.SetFont("Main");
+		  TutorialButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  TutorialButton.SetScale(0.75f, 0.9f);
 		  TutorialButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  TutorialButton.LookupText("Help_Tutorial");
+		  TutorialButton.SetTextKey("Help_Tutorial");
 
 		} else res = false;
 
@@ -427,11 +427,11 @@ public class InGameMenu : ScreenElement
 
 		if (RulesButton != null)
 		{
-            RulesButton.SetFontId("Main");
-		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RulesButton.SetFont("Main");
+		  RulesButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RulesButton.SetScale(0.75f, 0.9f);
 		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.LookupText("InGame_Rules");
+		  RulesButton.SetTextKey("InGame_Rules");
 		} else res = false;
 
 
@@ -439,11 +439,11 @@ public class InGameMenu : ScreenElement
 
 		if (ScoresButton != null)
 		{
-            ScoresButton.SetFontId("Main");
-		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            ScoresButton.SetFont("Main");
+		  ScoresButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  ScoresButton.SetScale(0.75f, 0.9f);
 		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.LookupText("Scores_GameText");
+		  ScoresButton.SetTextKey("Scores_GameText");
 		} else res = false;
 
 
@@ -451,11 +451,11 @@ public class InGameMenu : ScreenElement
 
 		if (OptionsButton != null)
 		{
-		 OptionsButton.SetFontId("Main");
-		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		 OptionsButton.SetFont("Main");
+		  OptionsButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  OptionsButton.SetScale(0.75f, 0.9f);
 		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.LookupText("InGame_Options");
+		  OptionsButton.SetTextKey("InGame_Options");
 		} else res = false;
 
 
@@ -463,11 +463,11 @@ public class InGameMenu : ScreenElement
 
 		if (MainButton != null)
 		{
-            MainButton.SetFontId("Main");
-		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            MainButton.SetFont("Main");
+		  MainButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  MainButton.SetScale(0.75f, 0.9f);
 		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.LookupText("InGame_Main");
+		  MainButton.SetTextKey("InGame_Main");
 		} else res = false;
 
 
@@ -477,11 +477,11 @@ public class InGameMenu : ScreenElement
 
 		if (ExitButton != null)
 		{
-            ExitButton.SetFontId("Main");
-		  ExitButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            ExitButton.SetFont("Main");
+		  ExitButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  ExitButton.SetScale(0.75f, 0.9f);
 		  ExitButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  ExitButton.LookupText("InGame_Exit");
+		  ExitButton.SetTextKey("InGame_Exit");
 		} else res = false;
 
 
@@ -509,10 +509,10 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			IconName = null,
-			TitleToken = null,
+			Title = null,
+			TitleKey = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "MWIN_FONT_DEFAULT",
+			Font = "MWIN_FONT_DEFAULT",
 			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
@@ -577,8 +577,8 @@ public class InGameMenu : ScreenElement
 
 		if (BackFrame != null)
 		{
-		  BackFrame.SetFontId("Main");
-		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetFont("Main");
+		  BackFrame.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  BackFrame.SetScale(0.75f, 0.9f);
 		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
@@ -592,12 +592,12 @@ public class InGameMenu : ScreenElement
 		{
 		  // Only the phone portrait buttons use dynamic sizing. Their actual width may therefore
 		  // differ from the 60 given here.
-		  UndoButton.SetAutoScale(true);
-		  UndoButton.SetFontId("Main");
-		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetAutoFit(true);
+		  UndoButton.SetFont("Main");
+		  UndoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  UndoButton.SetScale(0.75f, 0.9f);
 		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.LookupText("InGame_Undo");
+		  UndoButton.SetTextKey("InGame_Undo");
 		} else res = false;
 
 
@@ -605,24 +605,24 @@ public class InGameMenu : ScreenElement
 
         if (RedoButton != null)
 		{
-		  RedoButton.SetAutoScale(true);
-          RedoButton.SetFontId("Main");
-		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RedoButton.SetAutoFit(true);
+          RedoButton.SetFont("Main");
+		  RedoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RedoButton.SetScale(0.75f, 0.9f);
 		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.LookupText("InGame_Redo");
+		  RedoButton.SetTextKey("InGame_Redo");
 		} else res = false;
 
 		PauseButton = aWin.GetFirstGroup().AddControl("Pause", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 128.89f, 4.33f, 60, 31.59f);
 
 		if (PauseButton != null)
 		{
-		  PauseButton.SetAutoScale(true);
-          PauseButton.SetFontId("Main");
-		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  PauseButton.SetAutoFit(true);
+          PauseButton.SetFont("Main");
+		  PauseButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  PauseButton.SetScale(0.75f, 0.9f);
 		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.LookupText("Misc_MediaPause");
+		  PauseButton.SetTextKey("Misc_MediaPause");
 		} else res = false;
 
 
@@ -630,12 +630,12 @@ public class InGameMenu : ScreenElement
 
 		if (AutoplayButton != null)
 		{
-		  AutoplayButton.SetAutoScale(true);
-          AutoplayButton.SetFontId("Main");
-		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  AutoplayButton.SetAutoFit(true);
+          AutoplayButton.SetFont("Main");
+		  AutoplayButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  AutoplayButton.SetScale(0.75f, 0.9f);
 		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.LookupText("Game_AutoplayText");
+		  AutoplayButton.SetTextKey("Game_AutoplayText");
 		} else res = false;
 
 
@@ -644,12 +644,12 @@ public class InGameMenu : ScreenElement
 
 		if (RulesButton != null)
 		{
-		 RulesButton.SetAutoScale(true);
-          RulesButton.SetFontId("Main");
-		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		 RulesButton.SetAutoFit(true);
+          RulesButton.SetFont("Main");
+		  RulesButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RulesButton.SetScale(0.75f, 0.9f);
 		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.LookupText("InGame_Rules");
+		  RulesButton.SetTextKey("InGame_Rules");
  		} else res = false;
 
 
@@ -657,12 +657,12 @@ public class InGameMenu : ScreenElement
 
 		if (ScoresButton != null)
 		{
-		  ScoresButton.SetAutoScale(true);
-          ScoresButton.SetFontId("Main");
-		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  ScoresButton.SetAutoFit(true);
+          ScoresButton.SetFont("Main");
+		  ScoresButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  ScoresButton.SetScale(0.75f, 0.9f);
 		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.LookupText("Scores_GameText");
+		  ScoresButton.SetTextKey("Scores_GameText");
 		} else res = false;
 
 
@@ -670,12 +670,12 @@ public class InGameMenu : ScreenElement
 
 		if (OptionsButton != null)
 		{
-		  OptionsButton.SetAutoScale(true);
-          OptionsButton.SetFontId("Main");
-		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  OptionsButton.SetAutoFit(true);
+          OptionsButton.SetFont("Main");
+		  OptionsButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  OptionsButton.SetScale(0.75f, 0.9f);
 		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.LookupText("Main_Options");
+		  OptionsButton.SetTextKey("Main_Options");
  		} else res = false;
 
 
@@ -683,12 +683,12 @@ public class InGameMenu : ScreenElement
 
 		if (RestartButton != null)
 		{
-		  RestartButton.SetAutoScale(true);
-          RestartButton.SetFontId("Main");
-		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  RestartButton.SetAutoFit(true);
+          RestartButton.SetFont("Main");
+		  RestartButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RestartButton.SetScale(0.75f, 0.9f);
 		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.LookupText("Misc_MediaRestart");
+		  RestartButton.SetTextKey("Misc_MediaRestart");
 		} else res = false;
 
 
@@ -697,12 +697,12 @@ public class InGameMenu : ScreenElement
 
 		if (NewButton != null)
 		{
-		  NewButton.SetAutoScale(true);
-          NewButton.SetFontId("Main");
-		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  NewButton.SetAutoFit(true);
+          NewButton.SetFont("Main");
+		  NewButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  NewButton.SetScale(0.75f, 0.9f);
 		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.LookupText("Main_NewGame");
+		  NewButton.SetTextKey("Main_NewGame");
 		} else res = false;
 
 
@@ -712,12 +712,12 @@ public class InGameMenu : ScreenElement
 
 		if (MainButton != null)
 		{
-		  MainButton.SetAutoScale(true);
-          MainButton.SetFontId("Main");
-		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  MainButton.SetAutoFit(true);
+          MainButton.SetFont("Main");
+		  MainButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  MainButton.SetScale(0.75f, 0.9f);
 		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.LookupText("Common_ButtonMenu");
+		  MainButton.SetTextKey("Common_ButtonMenu");
 		} else res = false;
 
 
@@ -745,10 +745,10 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			IconName = null,
-			TitleToken = null,
+			Title = null,
+			TitleKey = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "MWIN_FONT_DEFAULT",
+			Font = "MWIN_FONT_DEFAULT",
 			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
@@ -811,11 +811,11 @@ public class InGameMenu : ScreenElement
 
 		if (UndoButton != null)
 		{
-		  UndoButton.SetFontId("Main");
-		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetFont("Main");
+		  UndoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  UndoButton.SetScale(0.75f, 0.9f);
 		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.LookupText("InGame_Undo");
+		  UndoButton.SetTextKey("InGame_Undo");
 		} else res = false;
 
 
@@ -823,22 +823,22 @@ public class InGameMenu : ScreenElement
 
         if (RedoButton != null)
 		{
-          RedoButton.SetFontId("Main");
-		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          RedoButton.SetFont("Main");
+		  RedoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RedoButton.SetScale(0.75f, 0.9f);
 		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.LookupText("InGame_Redo");
+		  RedoButton.SetTextKey("InGame_Redo");
 		} else res = false;
 
 		PauseButton = aWin.GetFirstGroup().AddControl("Pause", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 129.33f, 3.33f, 58, 36.7f);
 
 		if (PauseButton != null)
 		{
-          PauseButton.SetFontId("Main");
-		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          PauseButton.SetFont("Main");
+		  PauseButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  PauseButton.SetScale(0.75f, 0.9f);
 		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.LookupText("Misc_MediaPause");
+		  PauseButton.SetTextKey("Misc_MediaPause");
 		} else res = false;
 
 
@@ -846,11 +846,11 @@ public class InGameMenu : ScreenElement
 
 		if (AutoplayButton != null)
 		{
-          AutoplayButton.SetFontId("Main");
-		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          AutoplayButton.SetFont("Main");
+		  AutoplayButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  AutoplayButton.SetScale(0.75f, 0.9f);
 		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.LookupText("Game_AutoplayText");
+		  AutoplayButton.SetTextKey("Game_AutoplayText");
 		} else res = false;
 
 
@@ -859,11 +859,11 @@ public class InGameMenu : ScreenElement
 
 		if (RulesButton != null)
 		{
-          RulesButton.SetFontId("Main");
-		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          RulesButton.SetFont("Main");
+		  RulesButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RulesButton.SetScale(0.75f, 0.9f);
 		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.LookupText("InGame_Rules");
+		  RulesButton.SetTextKey("InGame_Rules");
  		} else res = false;
 
 
@@ -871,11 +871,11 @@ public class InGameMenu : ScreenElement
 
 		if (ScoresButton != null)
 		{
-          ScoresButton.SetFontId("Main");
-		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          ScoresButton.SetFont("Main");
+		  ScoresButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  ScoresButton.SetScale(0.75f, 0.9f);
 		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.LookupText("Scores_GameText");
+		  ScoresButton.SetTextKey("Scores_GameText");
 		} else res = false;
 
 
@@ -883,11 +883,11 @@ public class InGameMenu : ScreenElement
 
 		if (OptionsButton != null)
 		{
-          OptionsButton.SetFontId("Main");
-		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          OptionsButton.SetFont("Main");
+		  OptionsButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  OptionsButton.SetScale(0.75f, 0.9f);
 		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.LookupText("Main_Options");
+		  OptionsButton.SetTextKey("Main_Options");
  		} else res = false;
 
 
@@ -895,11 +895,11 @@ public class InGameMenu : ScreenElement
 
 		if (RestartButton != null)
 		{
-          RestartButton.SetFontId("Main");
-		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          RestartButton.SetFont("Main");
+		  RestartButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RestartButton.SetScale(0.75f, 0.9f);
 		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.LookupText("Misc_MediaRestart");
+		  RestartButton.SetTextKey("Misc_MediaRestart");
 		} else res = false;
 
 
@@ -908,11 +908,11 @@ public class InGameMenu : ScreenElement
 
 		if (NewButton != null)
 		{
-          NewButton.SetFontId("Main");
-		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          NewButton.SetFont("Main");
+		  NewButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  NewButton.SetScale(0.75f, 0.9f);
 		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.LookupText("Main_NewGame");
+		  NewButton.SetTextKey("Main_NewGame");
 		} else res = false;
 
 
@@ -920,11 +920,11 @@ public class InGameMenu : ScreenElement
 
 		if (MainButton != null)
 		{
-          MainButton.SetFontId("Main");
-		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+          MainButton.SetFont("Main");
+		  MainButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  MainButton.SetScale(0.75f, 0.9f);
 		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.LookupText("Common_ButtonMenu");
+		  MainButton.SetTextKey("Common_ButtonMenu");
 		} else res = false;
 
 		if (!res)
@@ -950,10 +950,10 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			IconName = null,
-			TitleToken = null,
+			Title = null,
+			TitleKey = null,
 			BackgroundTexture = "MWIN_TEXBUT_NONE",
-			FontName = "MWIN_FONT_DEFAULT",
+			Font = "MWIN_FONT_DEFAULT",
 			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
@@ -1018,8 +1018,8 @@ public class InGameMenu : ScreenElement
 
 		if (BackFrame != null)
 		{
-		  BackFrame.SetFontId("Main");
-		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetFont("Main");
+		  BackFrame.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  BackFrame.SetScale(0.9f, 0.9f);
 		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
@@ -1029,11 +1029,11 @@ public class InGameMenu : ScreenElement
 
 		if (UndoButton != null)
 		{
-		  UndoButton.SetFontId("Main");
-		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetFont("Main");
+		  UndoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  UndoButton.SetScale(0.9f, 0.9f);
 		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.LookupText("InGame_Undo");
+		  UndoButton.SetTextKey("InGame_Undo");
 		} else res = false;
 
 
@@ -1041,11 +1041,11 @@ public class InGameMenu : ScreenElement
 
 		if (RedoButton != null)
 		{
-            RedoButton.SetFontId("Main");
-		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RedoButton.SetFont("Main");
+		  RedoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RedoButton.SetScale(0.9f, 0.9f);
 		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.LookupText("InGame_Redo");
+		  RedoButton.SetTextKey("InGame_Redo");
 		} else res = false;
 
 
@@ -1054,11 +1054,11 @@ public class InGameMenu : ScreenElement
 
 		if (PauseButton != null)
 		{
-            PauseButton.SetFontId("Main");
- 		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            PauseButton.SetFont("Main");
+ 		  PauseButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  PauseButton.SetScale(0.9f, 0.9f);
 		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.LookupText("Misc_MediaPause");
+		  PauseButton.SetTextKey("Misc_MediaPause");
 		} else res = false;
 
 
@@ -1066,11 +1066,11 @@ public class InGameMenu : ScreenElement
 
 		if (AutoplayButton != null)
 		{
-            AutoplayButton.SetFontId("Main");
-		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            AutoplayButton.SetFont("Main");
+		  AutoplayButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  AutoplayButton.SetScale(0.9f, 0.9f);
 		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.LookupText("Game_AutoplayText");
+		  AutoplayButton.SetTextKey("Game_AutoplayText");
 		} else res = false;
 
 
@@ -1079,11 +1079,11 @@ public class InGameMenu : ScreenElement
 
 		if (RulesButton != null)
 		{
-            RulesButton.SetFontId("Main");
-		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RulesButton.SetFont("Main");
+		  RulesButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RulesButton.SetScale(0.9f, 0.9f);
 		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.LookupText("InGame_Rules");
+		  RulesButton.SetTextKey("InGame_Rules");
  		} else res = false;
 
 
@@ -1091,11 +1091,11 @@ public class InGameMenu : ScreenElement
 
 		if (ScoresButton != null)
 		{
-            ScoresButton.SetFontId("Main");
-		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            ScoresButton.SetFont("Main");
+		  ScoresButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  ScoresButton.SetScale(0.9f, 0.9f);
 		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.LookupText("Scores_GameText");
+		  ScoresButton.SetTextKey("Scores_GameText");
 		} else res = false;
 
 
@@ -1103,11 +1103,11 @@ public class InGameMenu : ScreenElement
 
 		if (OptionsButton != null)
 		{
-            OptionsButton.SetFontId("Main");
-		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            OptionsButton.SetFont("Main");
+		  OptionsButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  OptionsButton.SetScale(0.9f, 0.9f);
 		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.LookupText("Main_Options");
+		  OptionsButton.SetTextKey("Main_Options");
  		} else res = false;
 
 
@@ -1115,11 +1115,11 @@ public class InGameMenu : ScreenElement
 
 		if (RestartButton != null)
 		{
-            RestartButton.SetFontId("Main");
-		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RestartButton.SetFont("Main");
+		  RestartButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RestartButton.SetScale(0.9f, 0.9f);
 		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.LookupText("Misc_MediaRestart");
+		  RestartButton.SetTextKey("Misc_MediaRestart");
 		} else res = false;
 
 
@@ -1127,11 +1127,11 @@ public class InGameMenu : ScreenElement
 
 		if (NewButton != null)
 		{
-            NewButton.SetFontId("Main");
-		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            NewButton.SetFont("Main");
+		  NewButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  NewButton.SetScale(0.9f, 0.9f);
 		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.LookupText("Main_NewGame");
+		  NewButton.SetTextKey("Main_NewGame");
 		} else res = false;
 
 
@@ -1139,11 +1139,11 @@ public class InGameMenu : ScreenElement
 
 		if (MainButton != null)
 		{
-            MainButton.SetFontId("Main");
-		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            MainButton.SetFont("Main");
+		  MainButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  MainButton.SetScale(0.9f, 0.9f);
 		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.LookupText("Common_ButtonMenu");
+		  MainButton.SetTextKey("Common_ButtonMenu");
 		} else res = false;
 
 
@@ -1171,10 +1171,10 @@ public class InGameMenu : ScreenElement
 			HasHideButton = false,
 			HasExtraButton = false,
 			BorderTexture = "MWIN_TEXBUT_NONE",
-			IconName = null,
-			TitleToken = null,
+			Title = null,
+			TitleKey = null,
 			BackgroundTexture = "Back4",
-			FontName = "MWIN_FONT_DEFAULT",
+			Font = "MWIN_FONT_DEFAULT",
 			HideButtonText = null,
 			HideTexture = null,
 			ExtraTexture = null,
@@ -1239,8 +1239,8 @@ public class InGameMenu : ScreenElement
 
 		if (BackFrame != null)
 		{
-		  BackFrame.SetFontId("Main");
-		  BackFrame.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  BackFrame.SetFont("Main");
+		  BackFrame.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  BackFrame.SetScale(0.9f, 0.9f);
 		  BackFrame.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 		} else res = false;
@@ -1250,11 +1250,11 @@ public class InGameMenu : ScreenElement
 
 		if (UndoButton != null)
 		{
-		  UndoButton.SetFontId("Main");
-		  UndoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+		  UndoButton.SetFont("Main");
+		  UndoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  UndoButton.SetScale(0.9f, 0.9f);
 		  UndoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  UndoButton.LookupText("InGame_Undo");
+		  UndoButton.SetTextKey("InGame_Undo");
 		} else res = false;
 
 
@@ -1262,11 +1262,11 @@ public class InGameMenu : ScreenElement
 
 		if (RedoButton != null)
 		{
-            RedoButton.SetFontId("Main");
-		  RedoButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RedoButton.SetFont("Main");
+		  RedoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RedoButton.SetScale(0.9f, 0.9f);
 		  RedoButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RedoButton.LookupText("InGame_Redo");
+		  RedoButton.SetTextKey("InGame_Redo");
 		} else res = false;
 
 
@@ -1275,11 +1275,11 @@ public class InGameMenu : ScreenElement
 
 		if (PauseButton != null)
 		{
-            PauseButton.SetFontId("Main");
- 		  PauseButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            PauseButton.SetFont("Main");
+ 		  PauseButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  PauseButton.SetScale(0.9f, 0.9f);
 		  PauseButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  PauseButton.LookupText("Misc_MediaPause");
+		  PauseButton.SetTextKey("Misc_MediaPause");
 		} else res = false;
 
 
@@ -1287,11 +1287,11 @@ public class InGameMenu : ScreenElement
 
 		if (AutoplayButton != null)
 		{
-            AutoplayButton.SetFontId("Main");
-		  AutoplayButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            AutoplayButton.SetFont("Main");
+		  AutoplayButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  AutoplayButton.SetScale(0.9f, 0.9f);
 		  AutoplayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  AutoplayButton.LookupText("Game_AutoplayText");
+		  AutoplayButton.SetTextKey("Game_AutoplayText");
 		} else res = false;
 
 
@@ -1300,11 +1300,11 @@ public class InGameMenu : ScreenElement
 
 		if (RulesButton != null)
 		{
-            RulesButton.SetFontId("Main");
-		  RulesButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RulesButton.SetFont("Main");
+		  RulesButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RulesButton.SetScale(0.9f, 0.9f);
 		  RulesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RulesButton.LookupText("InGame_Rules");
+		  RulesButton.SetTextKey("InGame_Rules");
  		} else res = false;
 
 
@@ -1312,11 +1312,11 @@ public class InGameMenu : ScreenElement
 
 		if (ScoresButton != null)
 		{
-            ScoresButton.SetFontId("Main");
-		  ScoresButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            ScoresButton.SetFont("Main");
+		  ScoresButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  ScoresButton.SetScale(0.9f, 0.9f);
 		  ScoresButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  ScoresButton.LookupText("Scores_GameText");
+		  ScoresButton.SetTextKey("Scores_GameText");
 		} else res = false;
 
 
@@ -1324,11 +1324,11 @@ public class InGameMenu : ScreenElement
 
 		if (OptionsButton != null)
 		{
-            OptionsButton.SetFontId("Main");
-		  OptionsButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            OptionsButton.SetFont("Main");
+		  OptionsButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  OptionsButton.SetScale(0.9f, 0.9f);
 		  OptionsButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  OptionsButton.LookupText("Main_Options");
+		  OptionsButton.SetTextKey("Main_Options");
  		} else res = false;
 
 
@@ -1336,11 +1336,11 @@ public class InGameMenu : ScreenElement
 
 		if (RestartButton != null)
 		{
-            RestartButton.SetFontId("Main");
-		  RestartButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            RestartButton.SetFont("Main");
+		  RestartButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  RestartButton.SetScale(0.9f, 0.9f);
 		  RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  RestartButton.LookupText("Misc_MediaRestart");
+		  RestartButton.SetTextKey("Misc_MediaRestart");
 		} else res = false;
 
 
@@ -1348,11 +1348,11 @@ public class InGameMenu : ScreenElement
 
 		if (NewButton != null)
 		{
-            NewButton.SetFontId("Main");
-		  NewButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            NewButton.SetFont("Main");
+		  NewButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  NewButton.SetScale(0.9f, 0.9f);
 		  NewButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  NewButton.LookupText("Main_NewGame");
+		  NewButton.SetTextKey("Main_NewGame");
 		} else res = false;
 
 
@@ -1360,11 +1360,11 @@ public class InGameMenu : ScreenElement
 
 		if (MainButton != null)
 		{
-            MainButton.SetFontId("Main");
-		  MainButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+            MainButton.SetFont("Main");
+		  MainButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 		  MainButton.SetScale(0.9f, 0.9f);
 		  MainButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-		  MainButton.LookupText("Common_ButtonMenu");
+		  MainButton.SetTextKey("Common_ButtonMenu");
 		} else res = false;
 
 

@@ -218,10 +218,10 @@ namespace App.Friends {
             bwp.HasHideButton = false;
             bwp.HasExtraButton = false;
             bwp.BackgroundTexture = "MWIN_TEXBUT_NONE";
-            bwp.IconName = null;
-            bwp.TitleToken = null;
+            bwp.Title = null;
+            bwp.TitleKey = null;
             bwp.BorderTexture = "MWIN_TEXBUT_NONE";
-            bwp.FontName = "MWIN_FONT_DEFAULT";
+            bwp.Font = "MWIN_FONT_DEFAULT";
             bwp.HideTexture = null;
             bwp.ExtraTexture = null;
             bwp.HideButtonText = null;
@@ -321,8 +321,8 @@ namespace App.Friends {
             // the bottom bar.
             RenderBg = win.GetFirstGroup().AddControl("RenderBg", Control.ControlKind.Text2, "Back1", "", 195, 10, 435, 435);
             if(RenderBg != null) {
-                RenderBg.SetFontId("Main");
-                RenderBg.SetTintColour(1f, 1f, 1f, 0.7f);
+                RenderBg.SetFont("Main");
+                RenderBg.SetColour(1f, 1f, 1f, 0.7f);
                 RenderBg.SetScale(0.75f, 0.9f);
                 RenderBg.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -334,9 +334,9 @@ namespace App.Friends {
 
             NextGameButton = win.GetFirstGroup().AddControl("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 165, 25, 25, 20);
             if(NextGameButton != null) {
-                NextGameButton.SetShown(true);
-                NextGameButton.SetFontId("Main");
-                NextGameButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                NextGameButton.SetVisible(true);
+                NextGameButton.SetFont("Main");
+                NextGameButton.SetColour(1f, 1f, 1f, 0.7f);
                 NextGameButton.SetScale(0.75f, 0.9f);
                 NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -346,8 +346,8 @@ namespace App.Friends {
 
             DoneButton = win.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Done", 580, 450, 55, 25);
             if(DoneButton != null) {
-                DoneButton.SetFontId("Main");
-                DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                DoneButton.SetFont("Main");
+                DoneButton.SetColour(1f, 1f, 1f, 0.7f);
                 DoneButton.SetScale(0.75f, 0.9f);
                 DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -357,8 +357,8 @@ namespace App.Friends {
 
             LayoutButton = win.GetFirstGroup().AddControl("Layout", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 5, 450, 310, 25);
             if(LayoutButton != null) {
-                LayoutButton.SetFontId("Main");
-                LayoutButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                LayoutButton.SetFont("Main");
+                LayoutButton.SetColour(1f, 1f, 1f, 0.7f);
                 LayoutButton.SetScale(0.75f, 0.9f);
                 LayoutButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -368,9 +368,9 @@ namespace App.Friends {
 
             CurGameButton = win.GetFirstGroup().AddControl("CurGame", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 5, 25, 125, 20);
             if(CurGameButton != null) {
-                CurGameButton.SetShown(true);
-                CurGameButton.SetFontId("Main");
-                CurGameButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                CurGameButton.SetVisible(true);
+                CurGameButton.SetFont("Main");
+                CurGameButton.SetColour(1f, 1f, 1f, 0.7f);
                 CurGameButton.SetScale(0.75f, 0.9f);
                 CurGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -380,8 +380,8 @@ namespace App.Friends {
 
             ShowSpacesButton = win.GetFirstGroup().AddControl("ShowSpaces", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Spaces: Off", 490, 450, 75, 25);
             if(ShowSpacesButton != null) {
-                ShowSpacesButton.SetFontId("Main");
-                ShowSpacesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ShowSpacesButton.SetFont("Main");
+                ShowSpacesButton.SetColour(1f, 1f, 1f, 0.7f);
                 ShowSpacesButton.SetScale(0.75f, 0.9f);
                 ShowSpacesButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -393,9 +393,9 @@ namespace App.Friends {
             // 165 to 190. The row ends just left of the background at x 195.
             PrevGameButton = win.GetFirstGroup().AddControl("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 135, 25, 25, 20);
             if(PrevGameButton != null) {
-                PrevGameButton.SetShown(true);
-                PrevGameButton.SetFontId("Main");
-                PrevGameButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                PrevGameButton.SetVisible(true);
+                PrevGameButton.SetFont("Main");
+                PrevGameButton.SetColour(1f, 1f, 1f, 0.7f);
                 PrevGameButton.SetScale(0.75f, 0.9f);
                 PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -408,8 +408,8 @@ namespace App.Friends {
             // button's name.
             SelectedLabel = win.GetFirstGroup().AddControl("ShowSpaces2", Control.ControlKind.Button, "Back2", "Selected: Nothing", 5, 320, 185, 25);
             if(SelectedLabel != null) {
-                SelectedLabel.SetFontId("Main");
-                SelectedLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                SelectedLabel.SetFont("Main");
+                SelectedLabel.SetColour(1f, 1f, 1f, 0.7f);
                 SelectedLabel.SetScale(0.75f, 0.9f);
                 SelectedLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
@@ -419,8 +419,8 @@ namespace App.Friends {
 
             SelPosButton = win.GetFirstGroup().AddControl("SelPos", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 5, 350, 125, 25);
             if(SelPosButton != null) {
-                SelPosButton.SetFontId("Main");
-                SelPosButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SelPosButton.SetFont("Main");
+                SelPosButton.SetColour(1f, 1f, 1f, 0.7f);
                 SelPosButton.SetScale(0.75f, 0.9f);
                 SelPosButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
@@ -430,8 +430,8 @@ namespace App.Friends {
 
             SelMaxCardsButton = win.GetFirstGroup().AddControl("SelMaxCards", Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 5, 380, 125, 25);
             if(SelMaxCardsButton != null) {
-                SelMaxCardsButton.SetFontId("Main");
-                SelMaxCardsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                SelMaxCardsButton.SetFont("Main");
+                SelMaxCardsButton.SetColour(1f, 1f, 1f, 0.7f);
                 SelMaxCardsButton.SetScale(0.75f, 0.9f);
                 SelMaxCardsButton.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
@@ -441,8 +441,8 @@ namespace App.Friends {
 
             PosRightButton = win.GetFirstGroup().AddControl("PosRight", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 165, 375, 25, 25);
             if(PosRightButton != null) {
-                PosRightButton.SetFontId("Main");
-                PosRightButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                PosRightButton.SetFont("Main");
+                PosRightButton.SetColour(1f, 1f, 1f, 0.7f);
                 PosRightButton.SetScale(0.75f, 0.9f);
                 PosRightButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -452,8 +452,8 @@ namespace App.Friends {
 
             PosLeftButton = win.GetFirstGroup().AddControl("PosLeft", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 135, 375, 25, 25);
             if(PosLeftButton != null) {
-                PosLeftButton.SetFontId("Main");
-                PosLeftButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                PosLeftButton.SetFont("Main");
+                PosLeftButton.SetColour(1f, 1f, 1f, 0.7f);
                 PosLeftButton.SetScale(0.75f, 0.9f);
                 PosLeftButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -465,8 +465,8 @@ namespace App.Friends {
             // Down at y 400, Left at x 135 and Right at x 165, all 25 square.
             PosUpButton = win.GetFirstGroup().AddControl("PosUp", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "^", 150, 350, 25, 25);
             if(PosUpButton != null) {
-                PosUpButton.SetFontId("Main");
-                PosUpButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                PosUpButton.SetFont("Main");
+                PosUpButton.SetColour(1f, 1f, 1f, 0.7f);
                 PosUpButton.SetScale(0.75f, 0.9f);
                 PosUpButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -476,8 +476,8 @@ namespace App.Friends {
 
             PosDownButton = win.GetFirstGroup().AddControl("PosDown", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "v", 150, 400, 25, 25);
             if(PosDownButton != null) {
-                PosDownButton.SetFontId("Main");
-                PosDownButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                PosDownButton.SetFont("Main");
+                PosDownButton.SetColour(1f, 1f, 1f, 0.7f);
                 PosDownButton.SetScale(0.75f, 0.9f);
                 PosDownButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -487,7 +487,7 @@ namespace App.Friends {
 
             CardScaleLabel = win.GetFirstGroup().AddSlider("CardScale", "MWIN_TEXBUT_DEFAULT", "Card Scale:", 5, 140, 125, 25);
             if(CardScaleLabel != null) {
-                CardScaleLabel.SetFontId("Main");
+                CardScaleLabel.SetFont("Main");
                 CardScaleLabel.SetColour(1f, 1f, 1f, 0.7f);
                 CardScaleLabel.SetTextScale(0.75f, 0.9f);
                 CardScaleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
@@ -498,7 +498,7 @@ namespace App.Friends {
 
             XVarLabel = win.GetFirstGroup().AddSlider("XVar", "MWIN_TEXBUT_DEFAULT", "X:", 45, 170, 85, 25);
             if(XVarLabel != null) {
-                XVarLabel.SetFontId("Main");
+                XVarLabel.SetFont("Main");
                 XVarLabel.SetColour(1f, 1f, 1f, 0.7f);
                 XVarLabel.SetTextScale(0.75f, 0.9f);
                 XVarLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
@@ -511,8 +511,8 @@ namespace App.Friends {
             // follows from x 45 to 130, so the steppers at x 135 and beyond do not overlap it.
             XNextButton = win.GetFirstGroup().AddControl("XNext", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 25, 170, 15, 25);
             if(XNextButton != null) {
-                XNextButton.SetFontId("Main");
-                XNextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                XNextButton.SetFont("Main");
+                XNextButton.SetColour(1f, 1f, 1f, 0.7f);
                 XNextButton.SetScale(0.75f, 0.9f);
                 XNextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -522,8 +522,8 @@ namespace App.Friends {
 
             XPrevButton = win.GetFirstGroup().AddControl("XPrev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 5, 170, 15, 25);
             if(XPrevButton != null) {
-                XPrevButton.SetFontId("Main");
-                XPrevButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                XPrevButton.SetFont("Main");
+                XPrevButton.SetColour(1f, 1f, 1f, 0.7f);
                 XPrevButton.SetScale(0.75f, 0.9f);
                 XPrevButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -533,7 +533,7 @@ namespace App.Friends {
 
             YVarLabel = win.GetFirstGroup().AddSlider("YVar", "MWIN_TEXBUT_DEFAULT", "Y:", 45, 200, 85, 25);
             if(YVarLabel != null) {
-                YVarLabel.SetFontId("Main");
+                YVarLabel.SetFont("Main");
                 YVarLabel.SetColour(1f, 1f, 1f, 0.7f);
                 YVarLabel.SetTextScale(0.75f, 0.9f);
                 YVarLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
@@ -544,8 +544,8 @@ namespace App.Friends {
 
             YNextButton = win.GetFirstGroup().AddControl("YNext", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", ">", 25, 200, 15, 25);
             if(YNextButton != null) {
-                YNextButton.SetFontId("Main");
-                YNextButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                YNextButton.SetFont("Main");
+                YNextButton.SetColour(1f, 1f, 1f, 0.7f);
                 YNextButton.SetScale(0.75f, 0.9f);
                 YNextButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -555,8 +555,8 @@ namespace App.Friends {
 
             YPrevButton = win.GetFirstGroup().AddControl("YPrev", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 5, 200, 15, 25);
             if(YPrevButton != null) {
-                YPrevButton.SetFontId("Main");
-                YPrevButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                YPrevButton.SetFont("Main");
+                YPrevButton.SetColour(1f, 1f, 1f, 0.7f);
                 YPrevButton.SetScale(0.75f, 0.9f);
                 YPrevButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -570,8 +570,8 @@ namespace App.Friends {
             // 25-high X slider at y 170.
             XMinusButton = win.GetFirstGroup().AddControl("XMinus", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 175, 185, 15, 10);
             if(XMinusButton != null) {
-                XMinusButton.SetFontId("Main");
-                XMinusButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                XMinusButton.SetFont("Main");
+                XMinusButton.SetColour(1f, 1f, 1f, 0.7f);
                 XMinusButton.SetScale(0.75f, 0.9f);
                 XMinusButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -581,8 +581,8 @@ namespace App.Friends {
 
             XPlusButton = win.GetFirstGroup().AddControl("XPlus", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 175, 170, 15, 10);
             if(XPlusButton != null) {
-                XPlusButton.SetFontId("Main");
-                XPlusButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                XPlusButton.SetFont("Main");
+                XPlusButton.SetColour(1f, 1f, 1f, 0.7f);
                 XPlusButton.SetScale(0.75f, 0.9f);
                 XPlusButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -592,8 +592,8 @@ namespace App.Friends {
 
             YMinusButton = win.GetFirstGroup().AddControl("YMinus", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 175, 215, 15, 10);
             if(YMinusButton != null) {
-                YMinusButton.SetFontId("Main");
-                YMinusButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                YMinusButton.SetFont("Main");
+                YMinusButton.SetColour(1f, 1f, 1f, 0.7f);
                 YMinusButton.SetScale(0.75f, 0.9f);
                 YMinusButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -603,8 +603,8 @@ namespace App.Friends {
 
             YPlusButton = win.GetFirstGroup().AddControl("YPlus", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 175, 200, 15, 10);
             if(YPlusButton != null) {
-                YPlusButton.SetFontId("Main");
-                YPlusButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                YPlusButton.SetFont("Main");
+                YPlusButton.SetColour(1f, 1f, 1f, 0.7f);
                 YPlusButton.SetScale(0.75f, 0.9f);
                 YPlusButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -614,8 +614,8 @@ namespace App.Friends {
 
             XMinus2Button = win.GetFirstGroup().AddControl("XMinus2", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 155, 185, 15, 10);
             if(XMinus2Button != null) {
-                XMinus2Button.SetFontId("Main");
-                XMinus2Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                XMinus2Button.SetFont("Main");
+                XMinus2Button.SetColour(1f, 1f, 1f, 0.7f);
                 XMinus2Button.SetScale(0.75f, 0.9f);
                 XMinus2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -625,8 +625,8 @@ namespace App.Friends {
 
             XPlus2Button = win.GetFirstGroup().AddControl("XPlus2", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 155, 170, 15, 10);
             if(XPlus2Button != null) {
-                XPlus2Button.SetFontId("Main");
-                XPlus2Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                XPlus2Button.SetFont("Main");
+                XPlus2Button.SetColour(1f, 1f, 1f, 0.7f);
                 XPlus2Button.SetScale(0.75f, 0.9f);
                 XPlus2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -636,8 +636,8 @@ namespace App.Friends {
 
             YMinus2Button = win.GetFirstGroup().AddControl("YMinus2", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 155, 215, 15, 10);
             if(YMinus2Button != null) {
-                YMinus2Button.SetFontId("Main");
-                YMinus2Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                YMinus2Button.SetFont("Main");
+                YMinus2Button.SetColour(1f, 1f, 1f, 0.7f);
                 YMinus2Button.SetScale(0.75f, 0.9f);
                 YMinus2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -647,8 +647,8 @@ namespace App.Friends {
 
             YPlus2Button = win.GetFirstGroup().AddControl("YPlus2", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 155, 200, 15, 10);
             if(YPlus2Button != null) {
-                YPlus2Button.SetFontId("Main");
-                YPlus2Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                YPlus2Button.SetFont("Main");
+                YPlus2Button.SetColour(1f, 1f, 1f, 0.7f);
                 YPlus2Button.SetScale(0.75f, 0.9f);
                 YPlus2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -658,8 +658,8 @@ namespace App.Friends {
 
             XMinus3Button = win.GetFirstGroup().AddControl("XMinus3", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 135, 185, 15, 10);
             if(XMinus3Button != null) {
-                XMinus3Button.SetFontId("Main");
-                XMinus3Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                XMinus3Button.SetFont("Main");
+                XMinus3Button.SetColour(1f, 1f, 1f, 0.7f);
                 XMinus3Button.SetScale(0.75f, 0.9f);
                 XMinus3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -669,8 +669,8 @@ namespace App.Friends {
 
             XPlus3Button = win.GetFirstGroup().AddControl("XPlus3", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 135, 170, 15, 10);
             if(XPlus3Button != null) {
-                XPlus3Button.SetFontId("Main");
-                XPlus3Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                XPlus3Button.SetFont("Main");
+                XPlus3Button.SetColour(1f, 1f, 1f, 0.7f);
                 XPlus3Button.SetScale(0.75f, 0.9f);
                 XPlus3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -680,8 +680,8 @@ namespace App.Friends {
 
             YMinus3Button = win.GetFirstGroup().AddControl("YMinus3", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 135, 215, 15, 10);
             if(YMinus3Button != null) {
-                YMinus3Button.SetFontId("Main");
-                YMinus3Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                YMinus3Button.SetFont("Main");
+                YMinus3Button.SetColour(1f, 1f, 1f, 0.7f);
                 YMinus3Button.SetScale(0.75f, 0.9f);
                 YMinus3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -691,8 +691,8 @@ namespace App.Friends {
 
             YPlus3Button = win.GetFirstGroup().AddControl("YPlus3", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 135, 200, 15, 10);
             if(YPlus3Button != null) {
-                YPlus3Button.SetFontId("Main");
-                YPlus3Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                YPlus3Button.SetFont("Main");
+                YPlus3Button.SetColour(1f, 1f, 1f, 0.7f);
                 YPlus3Button.SetScale(0.75f, 0.9f);
                 YPlus3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -704,8 +704,8 @@ namespace App.Friends {
             // "+" covers 140 to 150 and "-" covers 155 to 165.
             ScaleMinusButton = win.GetFirstGroup().AddControl("ScaleMinus", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 175, 155, 15, 10);
             if(ScaleMinusButton != null) {
-                ScaleMinusButton.SetFontId("Main");
-                ScaleMinusButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ScaleMinusButton.SetFont("Main");
+                ScaleMinusButton.SetColour(1f, 1f, 1f, 0.7f);
                 ScaleMinusButton.SetScale(0.75f, 0.9f);
                 ScaleMinusButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -715,8 +715,8 @@ namespace App.Friends {
 
             ScalePlusButton = win.GetFirstGroup().AddControl("ScalePlus", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 175, 140, 15, 10);
             if(ScalePlusButton != null) {
-                ScalePlusButton.SetFontId("Main");
-                ScalePlusButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ScalePlusButton.SetFont("Main");
+                ScalePlusButton.SetColour(1f, 1f, 1f, 0.7f);
                 ScalePlusButton.SetScale(0.75f, 0.9f);
                 ScalePlusButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -726,8 +726,8 @@ namespace App.Friends {
 
             ScaleMinus2Button = win.GetFirstGroup().AddControl("ScaleMinus2", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 155, 155, 15, 10);
             if(ScaleMinus2Button != null) {
-                ScaleMinus2Button.SetFontId("Main");
-                ScaleMinus2Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                ScaleMinus2Button.SetFont("Main");
+                ScaleMinus2Button.SetColour(1f, 1f, 1f, 0.7f);
                 ScaleMinus2Button.SetScale(0.75f, 0.9f);
                 ScaleMinus2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -737,8 +737,8 @@ namespace App.Friends {
 
             ScalePlus2Button = win.GetFirstGroup().AddControl("ScalePlus2", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 155, 140, 15, 10);
             if(ScalePlus2Button != null) {
-                ScalePlus2Button.SetFontId("Main");
-                ScalePlus2Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                ScalePlus2Button.SetFont("Main");
+                ScalePlus2Button.SetColour(1f, 1f, 1f, 0.7f);
                 ScalePlus2Button.SetScale(0.75f, 0.9f);
                 ScalePlus2Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -748,8 +748,8 @@ namespace App.Friends {
 
             ScaleMinus3Button = win.GetFirstGroup().AddControl("ScaleMinus3", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "-", 135, 155, 15, 10);
             if(ScaleMinus3Button != null) {
-                ScaleMinus3Button.SetFontId("Main");
-                ScaleMinus3Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                ScaleMinus3Button.SetFont("Main");
+                ScaleMinus3Button.SetColour(1f, 1f, 1f, 0.7f);
                 ScaleMinus3Button.SetScale(0.75f, 0.9f);
                 ScaleMinus3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -759,8 +759,8 @@ namespace App.Friends {
 
             ScalePlus3Button = win.GetFirstGroup().AddControl("ScalePlus3", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 135, 140, 15, 10);
             if(ScalePlus3Button != null) {
-                ScalePlus3Button.SetFontId("Main");
-                ScalePlus3Button.SetTintColour(1f, 1f, 1f, 0.7f);
+                ScalePlus3Button.SetFont("Main");
+                ScalePlus3Button.SetColour(1f, 1f, 1f, 0.7f);
                 ScalePlus3Button.SetScale(0.75f, 0.9f);
                 ScalePlus3Button.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -772,8 +772,8 @@ namespace App.Friends {
             // spans x 135 to 165, over the 3 and 2 columns.
             AddCardScaleButton = win.GetFirstGroup().AddControl("AddCardScale", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Add", 135, 125, 30, 10);
             if(AddCardScaleButton != null) {
-                AddCardScaleButton.SetFontId("Main");
-                AddCardScaleButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AddCardScaleButton.SetFont("Main");
+                AddCardScaleButton.SetColour(1f, 1f, 1f, 0.7f);
                 // These 10-high buttons use a smaller text scale (0.7, 0.6) than the 25-high
                 // controls (0.75, 0.9) so the label fits the shorter box.
                 AddCardScaleButton.SetScale(0.7f, 0.6f);
@@ -786,8 +786,8 @@ namespace App.Friends {
             // Copy Desktop sits at y 230 to 240, under the Y row, which ends at y 225.
             CopyDesktopButton = win.GetFirstGroup().AddControl("CopyDesktop", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Copy Desktop", 65, 230, 45, 10);
             if(CopyDesktopButton != null) {
-                CopyDesktopButton.SetFontId("Main");
-                CopyDesktopButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                CopyDesktopButton.SetFont("Main");
+                CopyDesktopButton.SetColour(1f, 1f, 1f, 0.7f);
                 CopyDesktopButton.SetScale(0.7f, 0.6f);
                 CopyDesktopButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }
@@ -799,7 +799,7 @@ namespace App.Friends {
             // "1:1" 440 to 460, Spaces 490 to 565, Done 580 to 635.
             RatioLabel = win.GetFirstGroup().AddSlider("Ratio", "MWIN_TEXBUT_DEFAULT", "Ratio:", 350, 450, 85, 25);
             if(RatioLabel != null) {
-                RatioLabel.SetFontId("Main");
+                RatioLabel.SetFont("Main");
                 RatioLabel.SetColour(1f, 1f, 1f, 0.7f);
                 RatioLabel.SetTextScale(0.75f, 0.9f);
                 RatioLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
@@ -810,8 +810,8 @@ namespace App.Friends {
 
             RatioOneButton = win.GetFirstGroup().AddControl("RatioOne", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "1:1", 440, 450, 20, 25);
             if(RatioOneButton != null) {
-                RatioOneButton.SetFontId("Main");
-                RatioOneButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                RatioOneButton.SetFont("Main");
+                RatioOneButton.SetColour(1f, 1f, 1f, 0.7f);
                 RatioOneButton.SetScale(0.75f, 0.9f);
                 RatioOneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
             }

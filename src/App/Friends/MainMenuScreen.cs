@@ -376,10 +376,10 @@ namespace App.Friends
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleToken = null,
-                IconName = null,
+                TitleKey = null,
+                Title = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideButtonText = null,
                 HideButtonToken = null,
                 ExtraButtonText = null,
@@ -495,8 +495,8 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetFontId("Main");
-                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetFont("Main");
+                TextPicture.SetColour(1f,1f,1f,0.8f);
                 TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
@@ -511,8 +511,8 @@ namespace App.Friends
             
             if(GameSelBackground != null)
             {
-                GameSelBackground.SetFontId("Main");
-                GameSelBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameSelBackground.SetFont("Main");
+                GameSelBackground.SetColour(1f,1f,1f,0.8f);
                 GameSelBackground.SetScale(1f,1f);
                 GameSelBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -527,9 +527,9 @@ namespace App.Friends
             
             if(GamesButton != null)
             {
-                GamesButton.EnableScrolling();
-                GamesButton.SetFontId("Main");
-                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.UpdateLayout();
+                GamesButton.SetFont("Main");
+                GamesButton.SetColour(1f,1f,1f,0.8f);
                 GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -544,8 +544,8 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetFontId("Main");
-                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetFont("Main");
+                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
                 GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -560,11 +560,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetFontId("Main");
-                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.8f);
+                MoreSolitairesButton.SetFont("Main");
+                MoreSolitairesButton.SetColour(1f,1f,1f,0.8f);
                 MoreSolitairesButton.SetScale(1f,1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.LookupText("Main_Reg1");
+                MoreSolitairesButton.SetTextKey("Main_Reg1");
             }
             else
             {
@@ -577,8 +577,8 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetFontId("Main");
-                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetFont("Main");
+                BonusBackground.SetColour(1f,1f,1f,0.8f);
                 BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -593,8 +593,8 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetFontId("Main");
-                BonusNoteLabel.SetTintColour(1f,1f,1f,0.7f);
+                BonusNoteLabel.SetFont("Main");
+                BonusNoteLabel.SetColour(1f,1f,1f,0.7f);
                 BonusNoteLabel.SetScale(0.9f,0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
@@ -609,8 +609,8 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetFontId("Main");
-                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetFont("Main");
+                BonusMarker.SetColour(1f,1f,1f,0.8f);
                 BonusMarker.SetScale(1.6f,1.6f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
@@ -623,8 +623,8 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetFontId("Main");
-                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetFont("Main");
+                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
                 BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -639,8 +639,8 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetFontId("Main");
-                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetFont("Main");
+                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
                 FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -654,8 +654,8 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetFontId("Main");
-                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetFont("Main");
+                TabButton.SetColour(1f,1f,1f,0.8f);
                 TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -670,8 +670,8 @@ namespace App.Friends
             
             if(GameBackground != null)
             {
-                GameBackground.SetFontId("Main");
-                GameBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameBackground.SetFont("Main");
+                GameBackground.SetColour(1f,1f,1f,0.8f);
                 GameBackground.SetScale(1f,1f);
                 GameBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -686,8 +686,8 @@ namespace App.Friends
             
             if(DemoTimeLabel != null)
             {
-                DemoTimeLabel.SetFontId("Main");
-                DemoTimeLabel.SetTintColour(1f,1f,1f,0.7f);
+                DemoTimeLabel.SetFont("Main");
+                DemoTimeLabel.SetColour(1f,1f,1f,0.7f);
                 DemoTimeLabel.SetScale(0.8f,0.8f);
                 DemoTimeLabel.SetAlignment(HorizontalAlignment.Center);
             }
@@ -702,8 +702,8 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetFontId("Main");
-                GameTitleLabel.SetTintColour(1f,1f,1f,0.8f);
+                GameTitleLabel.SetFont("Main");
+                GameTitleLabel.SetColour(1f,1f,1f,0.8f);
                 GameTitleLabel.SetScale(1.6f,1.6f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Left);
             }
@@ -718,8 +718,8 @@ namespace App.Friends
             
             if(GameDivider != null)
             {
-                GameDivider.SetFontId("Main");
-                GameDivider.SetTintColour(1f,1f,1f,0.8f);
+                GameDivider.SetFont("Main");
+                GameDivider.SetColour(1f,1f,1f,0.8f);
                 GameDivider.SetScale(1f,1f);
                 GameDivider.SetAlignment(HorizontalAlignment.Center);
             }
@@ -735,8 +735,8 @@ namespace App.Friends
 
             if(CompeteButton != null)
             {
-                CompeteButton.SetFontId("Main");
-                CompeteButton.SetTintColour(1f,1f,1f,0.8f);
+                CompeteButton.SetFont("Main");
+                CompeteButton.SetColour(1f,1f,1f,0.8f);
                 CompeteButton.SetScale(1f,1f);
                 CompeteButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -751,12 +751,12 @@ namespace App.Friends
             
             if(ChallengeButton != null)
             {
-                ChallengeButton.SetAutoScale(true);
-                ChallengeButton.SetFontId("Main");
-                ChallengeButton.SetTintColour(1f,1f,1f,0.7f);
+                ChallengeButton.SetAutoFit(true);
+                ChallengeButton.SetFont("Main");
+                ChallengeButton.SetColour(1f,1f,1f,0.7f);
                 ChallengeButton.SetScale(0.9f,0.9f);
                 ChallengeButton.SetAlignment(HorizontalAlignment.Center);
-                ChallengeButton.SetTintRgba(1f,1f,1f,0.2990479f);
+                ChallengeButton.SetTextColour(1f,1f,1f,0.2990479f);
             }
             else
             {
@@ -769,12 +769,12 @@ namespace App.Friends
             
             if(OcmButton != null)
             {
-                OcmButton.SetAutoScale(true);
-                OcmButton.SetFontId("Main");
-                OcmButton.SetTintColour(1f,1f,1f,0.7f);
+                OcmButton.SetAutoFit(true);
+                OcmButton.SetFont("Main");
+                OcmButton.SetColour(1f,1f,1f,0.7f);
                 OcmButton.SetScale(0.9f,0.9f);
                 OcmButton.SetAlignment(HorizontalAlignment.Center);
-                OcmButton.SetTintRgba(1f,1f,1f,0.2990479f);
+                OcmButton.SetTextColour(1f,1f,1f,0.2990479f);
             }
             else
             {
@@ -786,11 +786,11 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetFontId("Main");
-                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetFont("Main");
+                DebugButton.SetColour(1f,1f,1f,0.7f);
                 DebugButton.SetScale(0.9f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
-                DebugButton.SetTintRgba(1f,1f,1f,0.2972412f);
+                DebugButton.SetTextColour(1f,1f,1f,0.2972412f);
             }
             else
             {
@@ -803,8 +803,8 @@ namespace App.Friends
             
             if(TypeButtonsBackground != null)
             {
-                TypeButtonsBackground.SetFontId("Main");
-                TypeButtonsBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeButtonsBackground.SetFont("Main");
+                TypeButtonsBackground.SetColour(1f,1f,1f,0.8f);
                 TypeButtonsBackground.SetScale(1f,1f);
                 TypeButtonsBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -818,8 +818,8 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetFontId("Main");
-                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetFont("Main");
+                TypeBackground.SetColour(1f,1f,1f,0.8f);
                 TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -832,8 +832,8 @@ namespace App.Friends
             
             if(TypeButton != null)
             {
-                TypeButton.SetFontId("Main");
-                TypeButton.SetTintColour(1f,1f,1f,0.8f);
+                TypeButton.SetFont("Main");
+                TypeButton.SetColour(1f,1f,1f,0.8f);
                 TypeButton.SetScale(1f,1f);
                 TypeButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -848,8 +848,8 @@ namespace App.Friends
             
             if(ConsoleMenuBackground != null)
             {
-                ConsoleMenuBackground.SetFontId("Main");
-                ConsoleMenuBackground.SetTintColour(1f,1f,1f,0.8f);
+                ConsoleMenuBackground.SetFont("Main");
+                ConsoleMenuBackground.SetColour(1f,1f,1f,0.8f);
                 ConsoleMenuBackground.SetScale(1f,1f);
                 ConsoleMenuBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -862,11 +862,11 @@ namespace App.Friends
                     
             if(ConsoleMenuButton != null)
             {
-                ConsoleMenuButton.SetFontId("Main");
-                ConsoleMenuButton.SetTintColour(1f,1f,1f,0.8f);
+                ConsoleMenuButton.SetFont("Main");
+                ConsoleMenuButton.SetColour(1f,1f,1f,0.8f);
                 ConsoleMenuButton.SetScale(1f,1f);
                 ConsoleMenuButton.SetAlignment(HorizontalAlignment.Center);
-                ConsoleMenuButton.LookupText("Common_ButtonMenu");
+                ConsoleMenuButton.SetTextKey("Common_ButtonMenu");
             }
             else
             {
@@ -879,11 +879,11 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetFontId("Main");
-                NewGameButton.SetTintColour(1f,1f,1f,0.8f);
+                NewGameButton.SetFont("Main");
+                NewGameButton.SetColour(1f,1f,1f,0.8f);
                 NewGameButton.SetScale(1f,1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.LookupText("Main_NewGame");
+                NewGameButton.SetTextKey("Main_NewGame");
             }
             else
             {
@@ -894,11 +894,11 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetFontId("Main");
-                ContinueGameButton.SetTintColour(1f,1f,1f,0.8f);
+                ContinueGameButton.SetFont("Main");
+                ContinueGameButton.SetColour(1f,1f,1f,0.8f);
                 ContinueGameButton.SetScale(1f,1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.LookupText("Main_ContinueGame");
+                ContinueGameButton.SetTextKey("Main_ContinueGame");
             }
             else
             {
@@ -909,11 +909,11 @@ namespace App.Friends
                         
             if(QuitGameButton != null)
             {
-                QuitGameButton.SetFontId("Main");
-                QuitGameButton.SetTintColour(1f,1f,1f,0.8f);
+                QuitGameButton.SetFont("Main");
+                QuitGameButton.SetColour(1f,1f,1f,0.8f);
                 QuitGameButton.SetScale(1f,1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.LookupText("Main_EndGame");
+                QuitGameButton.SetTextKey("Main_EndGame");
             }
             else
             {
@@ -926,8 +926,8 @@ namespace App.Friends
                     
             if(BottomDivider != null)
             {
-                BottomDivider.SetFontId("Main");
-                BottomDivider.SetTintColour(1f,1f,1f,0.8f);
+                BottomDivider.SetFont("Main");
+                BottomDivider.SetColour(1f,1f,1f,0.8f);
                 BottomDivider.SetScale(1f,1f);
                 BottomDivider.SetAlignment(HorizontalAlignment.Center);
             }
@@ -945,11 +945,11 @@ namespace App.Friends
 
             if(OptionsButton != null)
             {
-                OptionsButton.SetFontId("Main");
-                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetFont("Main");
+                OptionsButton.SetColour(1f,1f,1f,0.7f);
                 OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
-                OptionsButton.LookupText("Main_Options");
+                OptionsButton.SetTextKey("Main_Options");
             }
             else
             {
@@ -961,11 +961,11 @@ namespace App.Friends
 
             if(VideosButton != null)
             {
-                VideosButton.SetFontId("Main");
-                VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                VideosButton.SetFont("Main");
+                VideosButton.SetColour(1f,1f,1f,0.7f);
                 VideosButton.SetScale(0.9f,0.9f);
                 VideosButton.SetAlignment(HorizontalAlignment.Center);
-                VideosButton.LookupText("Main_Videos");
+                VideosButton.SetTextKey("Main_Videos");
             }
             else
             {
@@ -977,11 +977,11 @@ namespace App.Friends
 
             if(AwardsButton != null)
             {
-                AwardsButton.SetFontId("Main");
-                AwardsButton.SetTintColour(1f,1f,1f,0.7f);
+                AwardsButton.SetFont("Main");
+                AwardsButton.SetColour(1f,1f,1f,0.7f);
                 AwardsButton.SetScale(0.9f,0.9f);
                 AwardsButton.SetAlignment(HorizontalAlignment.Center);
-                AwardsButton.LookupText("Awards_Title");
+                AwardsButton.SetTextKey("Awards_Title");
             }
             else
             {
@@ -993,11 +993,11 @@ namespace App.Friends
 
             if(ShareButton != null)
             {
-                ShareButton.SetFontId("Main");
-                ShareButton.SetTintColour(1f,1f,1f,0.7f);
+                ShareButton.SetFont("Main");
+                ShareButton.SetColour(1f,1f,1f,0.7f);
                 ShareButton.SetScale(0.9f,0.9f);
                 ShareButton.SetAlignment(HorizontalAlignment.Center);
-                ShareButton.LookupText("Main_Share");
+                ShareButton.SetTextKey("Main_Share");
             }
             else
             {
@@ -1009,11 +1009,11 @@ namespace App.Friends
 
             if(TipsButton != null)
             {
-                TipsButton.SetFontId("Main");
-                TipsButton.SetTintColour(1f,1f,1f,0.7f);
+                TipsButton.SetFont("Main");
+                TipsButton.SetColour(1f,1f,1f,0.7f);
                 TipsButton.SetScale(0.9f,0.9f);
                 TipsButton.SetAlignment(HorizontalAlignment.Center);
-                TipsButton.LookupText("Main_Tips");
+                TipsButton.SetTextKey("Main_Tips");
             }
             else
             {
@@ -1025,11 +1025,11 @@ namespace App.Friends
 
             if(DlcButton != null)
             {
-                DlcButton.SetFontId("Main");
-                DlcButton.SetTintColour(1f,1f,1f,0.7f);
+                DlcButton.SetFont("Main");
+                DlcButton.SetColour(1f,1f,1f,0.7f);
                 DlcButton.SetScale(0.9f,0.9f);
                 DlcButton.SetAlignment(HorizontalAlignment.Center);
-                DlcButton.LookupText("Main_DLC");
+                DlcButton.SetTextKey("Main_DLC");
             }
             else
             {
@@ -1041,11 +1041,11 @@ namespace App.Friends
 
             if(OtherGamesButton != null)
             {
-                OtherGamesButton.SetFontId("Main");
-                OtherGamesButton.SetTintColour(1f,1f,1f,0.7f);
+                OtherGamesButton.SetFont("Main");
+                OtherGamesButton.SetColour(1f,1f,1f,0.7f);
                 OtherGamesButton.SetScale(0.9f,0.9f);
                 OtherGamesButton.SetAlignment(HorizontalAlignment.Center);
-                OtherGamesButton.LookupText("Main_OtherGames");
+                OtherGamesButton.SetTextKey("Main_OtherGames");
             }
             else
             {
@@ -1057,8 +1057,8 @@ namespace App.Friends
 
             if(PlayerChangeButton != null)
             {
-                PlayerChangeButton.SetFontId("Main");
-                PlayerChangeButton.SetTintColour(1f,1f,1f,0.7f);
+                PlayerChangeButton.SetFont("Main");
+                PlayerChangeButton.SetColour(1f,1f,1f,0.7f);
                 PlayerChangeButton.SetScale(0.9f,0.9f);
                 PlayerChangeButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1072,11 +1072,11 @@ namespace App.Friends
 
             if(AboutButton != null)
             {
-                AboutButton.SetFontId("Main");
-                AboutButton.SetTintColour(1f,1f,1f,0.7f);
+                AboutButton.SetFont("Main");
+                AboutButton.SetColour(1f,1f,1f,0.7f);
                 AboutButton.SetScale(0.9f,0.9f);
                 AboutButton.SetAlignment(HorizontalAlignment.Center);
-                AboutButton.LookupText("About_Title");
+                AboutButton.SetTextKey("About_Title");
             }
             else
             {
@@ -1089,11 +1089,11 @@ namespace App.Friends
 
             if(ExitButton != null)
             {
-                ExitButton.SetFontId("Main");
-                ExitButton.SetTintColour(1f,1f,1f,0.7f);
+                ExitButton.SetFont("Main");
+                ExitButton.SetColour(1f,1f,1f,0.7f);
                 ExitButton.SetScale(0.9f,0.9f);
                 ExitButton.SetAlignment(HorizontalAlignment.Center);
-                ExitButton.LookupText("Main_Exit");
+                ExitButton.SetTextKey("Main_Exit");
             }
             else
             {
@@ -1132,10 +1132,10 @@ namespace App.Friends
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleToken = null,
-                IconName = null,
+                TitleKey = null,
+                Title = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideButtonText = null,
                 HideButtonToken = null,
                 ExtraButtonText = null,
@@ -1219,8 +1219,8 @@ namespace App.Friends
             
             if(ButtonsBackground != null)
             {
-                ButtonsBackground.SetFontId("Main");
-                ButtonsBackground.SetTintColour(1f,1f,1f,0.8f);
+                ButtonsBackground.SetFont("Main");
+                ButtonsBackground.SetColour(1f,1f,1f,0.8f);
                 ButtonsBackground.SetScale(1f,1f);
                 ButtonsBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1234,8 +1234,8 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetFontId("Main");
-                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetFont("Main");
+                TextPicture.SetColour(1f,1f,1f,0.8f);
                 TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1248,8 +1248,8 @@ namespace App.Friends
             
             if(GameBackground != null)
             {
-                GameBackground.SetFontId("Main");
-                GameBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameBackground.SetFont("Main");
+                GameBackground.SetColour(1f,1f,1f,0.8f);
                 GameBackground.SetScale(1f,1f);
                 GameBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1264,8 +1264,8 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetFontId("Main");
-                GameTitleLabel.SetTintColour(1f,1f,1f,0.7f);
+                GameTitleLabel.SetFont("Main");
+                GameTitleLabel.SetColour(1f,1f,1f,0.7f);
                 GameTitleLabel.SetScale(0.9f,0.9f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1280,11 +1280,11 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetFontId("Main");
-                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetFont("Main");
+                DebugButton.SetColour(1f,1f,1f,0.7f);
                 DebugButton.SetScale(0.75f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
-                DebugButton.SetTintRgba(1f,1f,1f,0.3047925f);
+                DebugButton.SetTextColour(1f,1f,1f,0.3047925f);
             }
             else
             {
@@ -1297,8 +1297,8 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetFontId("Main");
-                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetFont("Main");
+                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
                 FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1311,8 +1311,8 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetFontId("Main");
-                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetFont("Main");
+                TabButton.SetColour(1f,1f,1f,0.8f);
                 TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1327,8 +1327,8 @@ namespace App.Friends
             
             if(GamesButton != null)
             {
-                GamesButton.SetFontId("Main");
-                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.SetFont("Main");
+                GamesButton.SetColour(1f,1f,1f,0.8f);
                 GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -1341,8 +1341,8 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetFontId("Main");
-                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetFont("Main");
+                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
                 GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -1357,8 +1357,8 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetFontId("Main");
-                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetFont("Main");
+                TypeBackground.SetColour(1f,1f,1f,0.8f);
                 TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1373,8 +1373,8 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetFontId("Main");
-                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetFont("Main");
+                BonusBackground.SetColour(1f,1f,1f,0.8f);
                 BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1387,8 +1387,8 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetFontId("Main");
-                BonusNoteLabel.SetTintColour(1f,1f,1f,0.8f);
+                BonusNoteLabel.SetFont("Main");
+                BonusNoteLabel.SetColour(1f,1f,1f,0.8f);
                 BonusNoteLabel.SetScale(1f,1f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
@@ -1401,8 +1401,8 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetFontId("Main");
-                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetFont("Main");
+                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
                 BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1417,8 +1417,8 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetFontId("Main");
-                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetFont("Main");
+                BonusMarker.SetColour(1f,1f,1f,0.8f);
                 BonusMarker.SetScale(1f,1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1434,11 +1434,11 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetFontId("Main");
-                NewGameButton.SetTintColour(1f,1f,1f,0.7f);
+                NewGameButton.SetFont("Main");
+                NewGameButton.SetColour(1f,1f,1f,0.7f);
                 NewGameButton.SetScale(0.9f,0.9f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.LookupText("Main_NewGame");
+                NewGameButton.SetTextKey("Main_NewGame");
             }
             else
             {
@@ -1449,11 +1449,11 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetFontId("Main");
-                ContinueGameButton.SetTintColour(1f,1f,1f,0.7f);
+                ContinueGameButton.SetFont("Main");
+                ContinueGameButton.SetColour(1f,1f,1f,0.7f);
                 ContinueGameButton.SetScale(0.9f,0.9f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.LookupText("Main_ContinueGame");
+                ContinueGameButton.SetTextKey("Main_ContinueGame");
             }
             else
             {
@@ -1464,11 +1464,11 @@ namespace App.Friends
                         
             if(QuitGameButton != null)
             {
-                QuitGameButton.SetFontId("Main");
-                QuitGameButton.SetTintColour(1f,1f,1f,0.7f);
+                QuitGameButton.SetFont("Main");
+                QuitGameButton.SetColour(1f,1f,1f,0.7f);
                 QuitGameButton.SetScale(0.9f,0.9f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.LookupText("Main_EndGame");
+                QuitGameButton.SetTextKey("Main_EndGame");
             }
             else
             {
@@ -1480,9 +1480,9 @@ namespace App.Friends
                                     
             if(MobileMenuButton != null)
             {
-                MobileMenuButton.SetTextureKind(TextureButtonManager.Overlay.Overlay0);
-                MobileMenuButton.SetFontId("Main");
-                MobileMenuButton.SetTintColour(1f,1f,1f,0.7f);
+                MobileMenuButton.SetOverlay(TextureButtonManager.Overlay.Overlay0);
+                MobileMenuButton.SetFont("Main");
+                MobileMenuButton.SetColour(1f,1f,1f,0.7f);
                 MobileMenuButton.SetScale(0.9f,0.9f);
                 MobileMenuButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1498,9 +1498,9 @@ namespace App.Friends
                                                 
             if(OptionsButton != null)
             {
-                OptionsButton.SetTextureKind(TextureButtonManager.Overlay.Overlay1);
-                OptionsButton.SetFontId("Main");
-                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetOverlay(TextureButtonManager.Overlay.Overlay1);
+                OptionsButton.SetFont("Main");
+                OptionsButton.SetColour(1f,1f,1f,0.7f);
                 OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1514,11 +1514,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetFontId("Main");
-                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.7f);
+                MoreSolitairesButton.SetFont("Main");
+                MoreSolitairesButton.SetColour(1f,1f,1f,0.7f);
                 MoreSolitairesButton.SetScale(0.9f,0.9f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.LookupText("Main_Reg1");
+                MoreSolitairesButton.SetTextKey("Main_Reg1");
             }
             else
             {
@@ -1554,10 +1554,10 @@ namespace App.Friends
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleToken = null,
-                IconName = null,
+                TitleKey = null,
+                Title = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideButtonText = null,
                 HideButtonToken = null,
                 ExtraButtonText = null,
@@ -1639,8 +1639,8 @@ namespace App.Friends
             
             if(ButtonsBackground != null)
             {
-                ButtonsBackground.SetFontId("Main");
-                ButtonsBackground.SetTintColour(1f,1f,1f,0.8f);
+                ButtonsBackground.SetFont("Main");
+                ButtonsBackground.SetColour(1f,1f,1f,0.8f);
                 ButtonsBackground.SetScale(1f,1f);
                 ButtonsBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1654,8 +1654,8 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetFontId("Main");
-                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetFont("Main");
+                TextPicture.SetColour(1f,1f,1f,0.8f);
                 TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1668,8 +1668,8 @@ namespace App.Friends
             
             if(GameBackground != null)
             {
-                GameBackground.SetFontId("Main");
-                GameBackground.SetTintColour(1f,1f,1f,0.8f);
+                GameBackground.SetFont("Main");
+                GameBackground.SetColour(1f,1f,1f,0.8f);
                 GameBackground.SetScale(1f,1f);
                 GameBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1683,8 +1683,8 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetFontId("Main");
-                GameTitleLabel.SetTintColour(1f,1f,1f,0.8f);
+                GameTitleLabel.SetFont("Main");
+                GameTitleLabel.SetColour(1f,1f,1f,0.8f);
                 GameTitleLabel.SetScale(1f,1f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1697,11 +1697,11 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetFontId("Main");
-                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetFont("Main");
+                DebugButton.SetColour(1f,1f,1f,0.7f);
                 DebugButton.SetScale(0.75f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
-                DebugButton.SetTintRgba(1f,1f,1f,0.301875f);
+                DebugButton.SetTextColour(1f,1f,1f,0.301875f);
             }
             else
             {
@@ -1714,8 +1714,8 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetFontId("Main");
-                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetFont("Main");
+                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
                 FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1729,8 +1729,8 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetFontId("Main");
-                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetFont("Main");
+                TabButton.SetColour(1f,1f,1f,0.8f);
                 TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1743,8 +1743,8 @@ namespace App.Friends
             
             if(GamesButton != null)
             {
-                GamesButton.SetFontId("Main");
-                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.SetFont("Main");
+                GamesButton.SetColour(1f,1f,1f,0.8f);
                 GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -1757,8 +1757,8 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetFontId("Main");
-                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetFont("Main");
+                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
                 GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -1772,8 +1772,8 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetFontId("Main");
-                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetFont("Main");
+                BonusBackground.SetColour(1f,1f,1f,0.8f);
                 BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1786,8 +1786,8 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetFontId("Main");
-                BonusNoteLabel.SetTintColour(1f,1f,1f,0.7f);
+                BonusNoteLabel.SetFont("Main");
+                BonusNoteLabel.SetColour(1f,1f,1f,0.7f);
                 BonusNoteLabel.SetScale(0.9f,0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
@@ -1800,8 +1800,8 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetFontId("Main");
-                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetFont("Main");
+                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
                 BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1814,8 +1814,8 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetFontId("Main");
-                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetFont("Main");
+                BonusMarker.SetColour(1f,1f,1f,0.8f);
                 BonusMarker.SetScale(1f,1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1829,8 +1829,8 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetFontId("Main");
-                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetFont("Main");
+                TypeBackground.SetColour(1f,1f,1f,0.8f);
                 TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1846,12 +1846,12 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetAutoScale(true);
-                NewGameButton.SetFontId("Main");
-                NewGameButton.SetTintColour(1f,1f,1f,0.8f);
+                NewGameButton.SetAutoFit(true);
+                NewGameButton.SetFont("Main");
+                NewGameButton.SetColour(1f,1f,1f,0.8f);
                 NewGameButton.SetScale(1f,1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.LookupText("Main_NewGame");
+                NewGameButton.SetTextKey("Main_NewGame");
             }
             else
             {
@@ -1862,12 +1862,12 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetAutoScale(true);
-                ContinueGameButton.SetFontId("Main");
-                ContinueGameButton.SetTintColour(1f,1f,1f,0.8f);
+                ContinueGameButton.SetAutoFit(true);
+                ContinueGameButton.SetFont("Main");
+                ContinueGameButton.SetColour(1f,1f,1f,0.8f);
                 ContinueGameButton.SetScale(1f,1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.LookupText("Main_ContinueGame");
+                ContinueGameButton.SetTextKey("Main_ContinueGame");
             }
             else
             {
@@ -1880,12 +1880,12 @@ namespace App.Friends
             {
                 // Only this layout marks the End button as highlighted.
                 QuitGameButton.SetDisabled(true);
-                QuitGameButton.SetAutoScale(true);
-                QuitGameButton.SetFontId("Main");
-                QuitGameButton.SetTintColour(1f,1f,1f,0.8f);
+                QuitGameButton.SetAutoFit(true);
+                QuitGameButton.SetFont("Main");
+                QuitGameButton.SetColour(1f,1f,1f,0.8f);
                 QuitGameButton.SetScale(1f,1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.LookupText("Main_EndGame");
+                QuitGameButton.SetTextKey("Main_EndGame");
             }
             else
             {
@@ -1898,9 +1898,9 @@ namespace App.Friends
                                     
             if(MobileMenuButton != null)
             {
-                MobileMenuButton.SetTextureKind(TextureButtonManager.Overlay.Overlay0);
-                MobileMenuButton.SetFontId("Main");
-                MobileMenuButton.SetTintColour(1f,1f,1f,0.7f);
+                MobileMenuButton.SetOverlay(TextureButtonManager.Overlay.Overlay0);
+                MobileMenuButton.SetFont("Main");
+                MobileMenuButton.SetColour(1f,1f,1f,0.7f);
                 MobileMenuButton.SetScale(0.9f,0.9f);
                 MobileMenuButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1913,9 +1913,9 @@ namespace App.Friends
                                                 
             if(OptionsButton != null)
             {
-                OptionsButton.SetTextureKind(TextureButtonManager.Overlay.Overlay1);
-                OptionsButton.SetFontId("Main");
-                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetOverlay(TextureButtonManager.Overlay.Overlay1);
+                OptionsButton.SetFont("Main");
+                OptionsButton.SetColour(1f,1f,1f,0.7f);
                 OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -1928,11 +1928,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetFontId("Main");
-                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.8f);
+                MoreSolitairesButton.SetFont("Main");
+                MoreSolitairesButton.SetColour(1f,1f,1f,0.8f);
                 MoreSolitairesButton.SetScale(1f,1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.LookupText("Main_Reg1");
+                MoreSolitairesButton.SetTextKey("Main_Reg1");
             }
             else
             {
@@ -1968,10 +1968,10 @@ namespace App.Friends
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleToken = null,
-                IconName = null,
+                TitleKey = null,
+                Title = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideButtonText = null,
                 HideButtonToken = null,
                 ExtraButtonText = null,
@@ -2060,8 +2060,8 @@ namespace App.Friends
 
             if(TextPicture != null)
             {
-                TextPicture.SetFontId("Main");
-                TextPicture.SetTintColour(1f,1f,1f,0.8f);
+                TextPicture.SetFont("Main");
+                TextPicture.SetColour(1f,1f,1f,0.8f);
                 TextPicture.SetScale(1f,1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2074,8 +2074,8 @@ namespace App.Friends
             
             if(GameTitleLabel != null)
             {
-                GameTitleLabel.SetFontId("Main");
-                GameTitleLabel.SetTintColour(1f,1f,1f,0.8f);
+                GameTitleLabel.SetFont("Main");
+                GameTitleLabel.SetColour(1f,1f,1f,0.8f);
                 GameTitleLabel.SetScale(1f,1f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2088,8 +2088,8 @@ namespace App.Friends
 
             if(DebugButton != null)
             {
-                DebugButton.SetFontId("Main");
-                DebugButton.SetTintColour(1f,1f,1f,0.7f);
+                DebugButton.SetFont("Main");
+                DebugButton.SetColour(1f,1f,1f,0.7f);
                 DebugButton.SetScale(0.75f,0.9f);
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2104,8 +2104,8 @@ namespace App.Friends
             
             if(FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetFontId("Main");
-                FavsAddRemoveButton.SetTintColour(1f,1f,1f,0.7f);
+                FavsAddRemoveButton.SetFont("Main");
+                FavsAddRemoveButton.SetColour(1f,1f,1f,0.7f);
                 FavsAddRemoveButton.SetScale(0.9f,0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2118,8 +2118,8 @@ namespace App.Friends
 
             if(TabButton != null)
             {
-                TabButton.SetFontId("Main");
-                TabButton.SetTintColour(1f,1f,1f,0.8f);
+                TabButton.SetFont("Main");
+                TabButton.SetColour(1f,1f,1f,0.8f);
                 TabButton.SetScale(1f,1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2135,8 +2135,8 @@ namespace App.Friends
             
             if(GamesBackground != null)
             {
-                GamesBackground.SetFontId("Main");
-                GamesBackground.SetTintColour(1f,1f,1f,0.8f);
+                GamesBackground.SetFont("Main");
+                GamesBackground.SetColour(1f,1f,1f,0.8f);
                 GamesBackground.SetScale(1f,1f);
                 GamesBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2149,8 +2149,8 @@ namespace App.Friends
             
             if(GamesButton != null)
             {
-                GamesButton.SetFontId("Main");
-                GamesButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesButton.SetFont("Main");
+                GamesButton.SetColour(1f,1f,1f,0.8f);
                 GamesButton.SetScale(1f,1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -2163,8 +2163,8 @@ namespace App.Friends
             
             if(GamesFavsButton != null)
             {
-                GamesFavsButton.SetFontId("Main");
-                GamesFavsButton.SetTintColour(1f,1f,1f,0.8f);
+                GamesFavsButton.SetFont("Main");
+                GamesFavsButton.SetColour(1f,1f,1f,0.8f);
                 GamesFavsButton.SetScale(1f,1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -2179,8 +2179,8 @@ namespace App.Friends
             
             if(BonusBackground != null)
             {
-                BonusBackground.SetFontId("Main");
-                BonusBackground.SetTintColour(1f,1f,1f,0.8f);
+                BonusBackground.SetFont("Main");
+                BonusBackground.SetColour(1f,1f,1f,0.8f);
                 BonusBackground.SetScale(1f,1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2193,8 +2193,8 @@ namespace App.Friends
             
             if(BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetFontId("Main");
-                BonusNoteLabel.SetTintColour(1f,1f,1f,0.7f);
+                BonusNoteLabel.SetFont("Main");
+                BonusNoteLabel.SetColour(1f,1f,1f,0.7f);
                 BonusNoteLabel.SetScale(0.9f,0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
@@ -2207,8 +2207,8 @@ namespace App.Friends
             
             if(BonusInfoButton != null)
             {
-                BonusInfoButton.SetFontId("Main");
-                BonusInfoButton.SetTintColour(1f,1f,1f,0.7f);
+                BonusInfoButton.SetFont("Main");
+                BonusInfoButton.SetColour(1f,1f,1f,0.7f);
                 BonusInfoButton.SetScale(0.9f,0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2221,8 +2221,8 @@ namespace App.Friends
             
             if(BonusMarker != null)
             {
-                BonusMarker.SetFontId("Main");
-                BonusMarker.SetTintColour(1f,1f,1f,0.8f);
+                BonusMarker.SetFont("Main");
+                BonusMarker.SetColour(1f,1f,1f,0.8f);
                 BonusMarker.SetScale(1f,1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2237,8 +2237,8 @@ namespace App.Friends
             
             if(TypeBackground != null)
             {
-                TypeBackground.SetFontId("Main");
-                TypeBackground.SetTintColour(1f,1f,1f,0.8f);
+                TypeBackground.SetFont("Main");
+                TypeBackground.SetColour(1f,1f,1f,0.8f);
                 TypeBackground.SetScale(1f,1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2251,11 +2251,11 @@ namespace App.Friends
                     
             if(NewGameButton != null)
             {
-                NewGameButton.SetFontId("Main");
-                NewGameButton.SetTintColour(1f,1f,1f,0.8f);
+                NewGameButton.SetFont("Main");
+                NewGameButton.SetColour(1f,1f,1f,0.8f);
                 NewGameButton.SetScale(1f,1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.LookupText("Main_NewGame");
+                NewGameButton.SetTextKey("Main_NewGame");
             }
             else
             {
@@ -2266,11 +2266,11 @@ namespace App.Friends
                             
             if(ContinueGameButton != null)
             {
-                ContinueGameButton.SetFontId("Main");
-                ContinueGameButton.SetTintColour(1f,1f,1f,0.8f);
+                ContinueGameButton.SetFont("Main");
+                ContinueGameButton.SetColour(1f,1f,1f,0.8f);
                 ContinueGameButton.SetScale(1f,1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.LookupText("Main_ContinueGame");
+                ContinueGameButton.SetTextKey("Main_ContinueGame");
             }
             else
             {
@@ -2281,11 +2281,11 @@ namespace App.Friends
                         
             if(QuitGameButton != null)
             {
-                QuitGameButton.SetFontId("Main");
-                QuitGameButton.SetTintColour(1f,1f,1f,0.8f);
+                QuitGameButton.SetFont("Main");
+                QuitGameButton.SetColour(1f,1f,1f,0.8f);
                 QuitGameButton.SetScale(1f,1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.LookupText("Main_EndGame");
+                QuitGameButton.SetTextKey("Main_EndGame");
             }
             else
             {
@@ -2296,11 +2296,11 @@ namespace App.Friends
             
             if(MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetFontId("Main");
-                MoreSolitairesButton.SetTintColour(1f,1f,1f,0.8f);
+                MoreSolitairesButton.SetFont("Main");
+                MoreSolitairesButton.SetColour(1f,1f,1f,0.8f);
                 MoreSolitairesButton.SetScale(1f,1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.LookupText("Main_Reg1");
+                MoreSolitairesButton.SetTextKey("Main_Reg1");
             }
             else
             {
@@ -2314,11 +2314,11 @@ namespace App.Friends
 
             if(ShareButton != null)
             {
-                ShareButton.SetFontId("Main");
-                ShareButton.SetTintColour(1f,1f,1f,0.7f);
+                ShareButton.SetFont("Main");
+                ShareButton.SetColour(1f,1f,1f,0.7f);
                 ShareButton.SetScale(0.9f,0.9f);
                 ShareButton.SetAlignment(HorizontalAlignment.Center);
-                ShareButton.LookupText("Main_Share");
+                ShareButton.SetTextKey("Main_Share");
             }
             else
             {
@@ -2331,11 +2331,11 @@ namespace App.Friends
                                                 
             if(OptionsButton != null)
             {
-                OptionsButton.SetFontId("Main");
-                OptionsButton.SetTintColour(1f,1f,1f,0.7f);
+                OptionsButton.SetFont("Main");
+                OptionsButton.SetColour(1f,1f,1f,0.7f);
                 OptionsButton.SetScale(0.9f,0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
-                OptionsButton.LookupText("Main_Options");
+                OptionsButton.SetTextKey("Main_Options");
             }
             else
             {
@@ -2346,8 +2346,8 @@ namespace App.Friends
             
             if(ChallengeButton != null)
             {
-                ChallengeButton.SetFontId("Main");
-                ChallengeButton.SetTintColour(1f,1f,1f,0.7f);
+                ChallengeButton.SetFont("Main");
+                ChallengeButton.SetColour(1f,1f,1f,0.7f);
                 ChallengeButton.SetScale(0.9f,0.9f);
                 ChallengeButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2362,11 +2362,11 @@ namespace App.Friends
 
             if(OtherGamesButton != null)
             {
-                OtherGamesButton.SetFontId("Main");
-                OtherGamesButton.SetTintColour(1f,1f,1f,0.8f);
+                OtherGamesButton.SetFont("Main");
+                OtherGamesButton.SetColour(1f,1f,1f,0.8f);
                 OtherGamesButton.SetScale(1f,1f);
                 OtherGamesButton.SetAlignment(HorizontalAlignment.Center);
-                OtherGamesButton.LookupText("Main_OtherGames");
+                OtherGamesButton.SetTextKey("Main_OtherGames");
             }
             else
             {
@@ -2377,11 +2377,11 @@ namespace App.Friends
 
             if(VideosButton != null)
             {
-                VideosButton.SetFontId("Main");
-                VideosButton.SetTintColour(1f,1f,1f,0.7f);
+                VideosButton.SetFont("Main");
+                VideosButton.SetColour(1f,1f,1f,0.7f);
                 VideosButton.SetScale(0.9f,0.9f);
                 VideosButton.SetAlignment(HorizontalAlignment.Center);
-                VideosButton.LookupText("Main_Videos");
+                VideosButton.SetTextKey("Main_Videos");
             }
             else
             {
@@ -2392,11 +2392,11 @@ namespace App.Friends
 
             if(AwardsButton != null)
             {
-                AwardsButton.SetFontId("Main");
-                AwardsButton.SetTintColour(1f,1f,1f,0.7f);
+                AwardsButton.SetFont("Main");
+                AwardsButton.SetColour(1f,1f,1f,0.7f);
                 AwardsButton.SetScale(0.9f,0.9f);
                 AwardsButton.SetAlignment(HorizontalAlignment.Center);
-                AwardsButton.LookupText("Awards_Title");
+                AwardsButton.SetTextKey("Awards_Title");
             }
             else
             {
@@ -2407,11 +2407,11 @@ namespace App.Friends
 
             if(TipsButton != null)
             {
-                TipsButton.SetFontId("Main");
-                TipsButton.SetTintColour(1f,1f,1f,0.7f);
+                TipsButton.SetFont("Main");
+                TipsButton.SetColour(1f,1f,1f,0.7f);
                 TipsButton.SetScale(0.9f,0.9f);
                 TipsButton.SetAlignment(HorizontalAlignment.Center);
-                TipsButton.LookupText("Main_Tips");
+                TipsButton.SetTextKey("Main_Tips");
             }
             else
             {
@@ -2423,11 +2423,11 @@ namespace App.Friends
 
             if(DlcButton != null)
             {
-                DlcButton.SetFontId("Main");
-                DlcButton.SetTintColour(1f,1f,1f,0.7f);
+                DlcButton.SetFont("Main");
+                DlcButton.SetColour(1f,1f,1f,0.7f);
                 DlcButton.SetScale(0.9f,0.9f);
                 DlcButton.SetAlignment(HorizontalAlignment.Center);
-                DlcButton.LookupText("Main_DLC");
+                DlcButton.SetTextKey("Main_DLC");
             }
             else
             {
@@ -2438,8 +2438,8 @@ namespace App.Friends
 
             if(PlayerChangeButton != null)
             {
-                PlayerChangeButton.SetFontId("Main");
-                PlayerChangeButton.SetTintColour(1f,1f,1f,0.8f);
+                PlayerChangeButton.SetFont("Main");
+                PlayerChangeButton.SetColour(1f,1f,1f,0.8f);
                 PlayerChangeButton.SetScale(1f,1f);
                 PlayerChangeButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2453,11 +2453,11 @@ namespace App.Friends
 
             if(AboutButton != null)
             {
-                AboutButton.SetFontId("Main");
-                AboutButton.SetTintColour(1f,1f,1f,0.7f);
+                AboutButton.SetFont("Main");
+                AboutButton.SetColour(1f,1f,1f,0.7f);
                 AboutButton.SetScale(0.9f,0.9f);
                 AboutButton.SetAlignment(HorizontalAlignment.Center);
-                AboutButton.LookupText("About_Title");
+                AboutButton.SetTextKey("About_Title");
             }
             else
             {
@@ -2494,10 +2494,10 @@ namespace App.Friends
                 HasHideButton = false,
                 HasExtraButton = false,
                 BackgroundTexture = "MWIN_TEXBUT_NONE",
-                TitleToken = null,
-                IconName = null,
+                TitleKey = null,
+                Title = null,
                 BorderTexture = "MWIN_TEXBUT_NONE",
-                FontName = "MWIN_FONT_DEFAULT",
+                Font = "MWIN_FONT_DEFAULT",
                 HideButtonText = null,
                 HideButtonToken = null,
                 ExtraButtonText = null,
@@ -2586,8 +2586,8 @@ namespace App.Friends
 
             if (TextPicture != null)
             {
-                TextPicture.SetFontId("Main");
-                TextPicture.SetTintColour(1f, 1f, 1f, 0.8f);
+                TextPicture.SetFont("Main");
+                TextPicture.SetColour(1f, 1f, 1f, 0.8f);
                 TextPicture.SetScale(1f, 1f);
                 TextPicture.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2600,8 +2600,8 @@ namespace App.Friends
 
             if (GameTitleLabel != null)
             {
-                GameTitleLabel.SetFontId("Main");
-                GameTitleLabel.SetTintColour(1f, 1f, 1f, 0.8f);
+                GameTitleLabel.SetFont("Main");
+                GameTitleLabel.SetColour(1f, 1f, 1f, 0.8f);
                 GameTitleLabel.SetScale(1f, 1f);
                 GameTitleLabel.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2615,9 +2615,9 @@ namespace App.Friends
             if (DebugButton != null)
             {
                 // Of the three Debug buttons, only this one has AutoSize enabled.
-                DebugButton.SetAutoScale(true);
-                DebugButton.SetFontId("Main");
-                DebugButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                DebugButton.SetAutoFit(true);
+                DebugButton.SetFont("Main");
+                DebugButton.SetColour(1f, 1f, 1f, 0.7f);
                 DebugButton.SetScale(0.75f, 0.9f);                
                 DebugButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2632,8 +2632,8 @@ namespace App.Friends
 
             if (FavsAddRemoveButton != null)
             {
-                FavsAddRemoveButton.SetFontId("Main");
-                FavsAddRemoveButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                FavsAddRemoveButton.SetFont("Main");
+                FavsAddRemoveButton.SetColour(1f, 1f, 1f, 0.7f);
                 FavsAddRemoveButton.SetScale(0.9f, 0.9f);
                 FavsAddRemoveButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2646,8 +2646,8 @@ namespace App.Friends
 
             if (TabButton != null)
             {
-                TabButton.SetFontId("Main");
-                TabButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                TabButton.SetFont("Main");
+                TabButton.SetColour(1f, 1f, 1f, 0.8f);
                 TabButton.SetScale(1f, 1f);
                 TabButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2662,8 +2662,8 @@ namespace App.Friends
 
             if (GamesBackground != null)
             {
-                GamesBackground.SetFontId("Main");
-                GamesBackground.SetTintColour(1f, 1f, 1f, 0.8f);
+                GamesBackground.SetFont("Main");
+                GamesBackground.SetColour(1f, 1f, 1f, 0.8f);
                 GamesBackground.SetScale(1f, 1f);
                 GamesBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2676,8 +2676,8 @@ namespace App.Friends
 
             if (GamesButton != null)
             {
-                GamesButton.SetFontId("Main");
-                GamesButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                GamesButton.SetFont("Main");
+                GamesButton.SetColour(1f, 1f, 1f, 0.8f);
                 GamesButton.SetScale(1f, 1f);
                 GamesButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -2690,8 +2690,8 @@ namespace App.Friends
 
             if (GamesFavsButton != null)
             {
-                GamesFavsButton.SetFontId("Main");
-                GamesFavsButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                GamesFavsButton.SetFont("Main");
+                GamesFavsButton.SetColour(1f, 1f, 1f, 0.8f);
                 GamesFavsButton.SetScale(1f, 1f);
                 GamesFavsButton.SetAlignment(HorizontalAlignment.Left);
             }
@@ -2704,8 +2704,8 @@ namespace App.Friends
 
             if (BonusBackground != null)
             {
-                BonusBackground.SetFontId("Main");
-                BonusBackground.SetTintColour(1f, 1f, 1f, 0.8f);
+                BonusBackground.SetFont("Main");
+                BonusBackground.SetColour(1f, 1f, 1f, 0.8f);
                 BonusBackground.SetScale(1f, 1f);
                 BonusBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2718,8 +2718,8 @@ namespace App.Friends
 
             if (BonusNoteLabel != null)
             {
-                BonusNoteLabel.SetFontId("Main");
-                BonusNoteLabel.SetTintColour(1f, 1f, 1f, 0.7f);
+                BonusNoteLabel.SetFont("Main");
+                BonusNoteLabel.SetColour(1f, 1f, 1f, 0.7f);
                 BonusNoteLabel.SetScale(0.9f, 0.9f);
                 BonusNoteLabel.SetAlignment(HorizontalAlignment.Left);
             }
@@ -2732,8 +2732,8 @@ namespace App.Friends
 
             if (BonusInfoButton != null)
             {
-                BonusInfoButton.SetFontId("Main");
-                BonusInfoButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                BonusInfoButton.SetFont("Main");
+                BonusInfoButton.SetColour(1f, 1f, 1f, 0.7f);
                 BonusInfoButton.SetScale(0.9f, 0.9f);
                 BonusInfoButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2746,8 +2746,8 @@ namespace App.Friends
 
             if (BonusMarker != null)
             {
-                BonusMarker.SetFontId("Main");
-                BonusMarker.SetTintColour(1f, 1f, 1f, 0.8f);
+                BonusMarker.SetFont("Main");
+                BonusMarker.SetColour(1f, 1f, 1f, 0.8f);
                 BonusMarker.SetScale(1f, 1f);
                 BonusMarker.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2762,8 +2762,8 @@ namespace App.Friends
 
             if (TypeBackground != null)
             {
-                TypeBackground.SetFontId("Main");
-                TypeBackground.SetTintColour(1f, 1f, 1f, 0.8f);
+                TypeBackground.SetFont("Main");
+                TypeBackground.SetColour(1f, 1f, 1f, 0.8f);
                 TypeBackground.SetScale(1f, 1f);
                 TypeBackground.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2779,11 +2779,11 @@ namespace App.Friends
 
             if (NewGameButton != null)
             {
-                NewGameButton.SetFontId("Main");
-                NewGameButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                NewGameButton.SetFont("Main");
+                NewGameButton.SetColour(1f, 1f, 1f, 0.8f);
                 NewGameButton.SetScale(1f, 1f);
                 NewGameButton.SetAlignment(HorizontalAlignment.Center);
-                NewGameButton.LookupText("Main_NewGame");
+                NewGameButton.SetTextKey("Main_NewGame");
             }
             else
             {
@@ -2794,11 +2794,11 @@ namespace App.Friends
 
             if (ContinueGameButton != null)
             {
-                ContinueGameButton.SetFontId("Main");
-                ContinueGameButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                ContinueGameButton.SetFont("Main");
+                ContinueGameButton.SetColour(1f, 1f, 1f, 0.8f);
                 ContinueGameButton.SetScale(1f, 1f);
                 ContinueGameButton.SetAlignment(HorizontalAlignment.Center);
-                ContinueGameButton.LookupText("Main_ContinueGame");
+                ContinueGameButton.SetTextKey("Main_ContinueGame");
             }
             else
             {
@@ -2809,11 +2809,11 @@ namespace App.Friends
 
             if (QuitGameButton != null)
             {
-                QuitGameButton.SetFontId("Main");
-                QuitGameButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                QuitGameButton.SetFont("Main");
+                QuitGameButton.SetColour(1f, 1f, 1f, 0.8f);
                 QuitGameButton.SetScale(1f, 1f);
                 QuitGameButton.SetAlignment(HorizontalAlignment.Center);
-                QuitGameButton.LookupText("Main_EndGame");
+                QuitGameButton.SetTextKey("Main_EndGame");
             }
             else
             {
@@ -2827,11 +2827,11 @@ namespace App.Friends
 
             if(ShareButton != null)
             {
-                ShareButton.SetFontId("Main");
-                ShareButton.SetTintColour(1f,1f,1f,0.7f);
+                ShareButton.SetFont("Main");
+                ShareButton.SetColour(1f,1f,1f,0.7f);
                 ShareButton.SetScale(0.9f,0.9f);
                 ShareButton.SetAlignment(HorizontalAlignment.Center);
-                ShareButton.LookupText("Main_Share");
+                ShareButton.SetTextKey("Main_Share");
             }
             else
             {
@@ -2843,11 +2843,11 @@ namespace App.Friends
 
             if (DlcButton != null)
             {
-                DlcButton.SetFontId("Main");
-                DlcButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                DlcButton.SetFont("Main");
+                DlcButton.SetColour(1f, 1f, 1f, 0.7f);
                 DlcButton.SetScale(0.9f, 0.9f);
                 DlcButton.SetAlignment(HorizontalAlignment.Center);
-                DlcButton.LookupText("Main_DLC");
+                DlcButton.SetTextKey("Main_DLC");
             }
             else
             {
@@ -2858,11 +2858,11 @@ namespace App.Friends
 
             if (OptionsButton != null)
             {
-                OptionsButton.SetFontId("Main");
-                OptionsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                OptionsButton.SetFont("Main");
+                OptionsButton.SetColour(1f, 1f, 1f, 0.7f);
                 OptionsButton.SetScale(0.9f, 0.9f);
                 OptionsButton.SetAlignment(HorizontalAlignment.Center);
-                OptionsButton.LookupText("Main_Options");
+                OptionsButton.SetTextKey("Main_Options");
             }
             else
             {
@@ -2873,9 +2873,9 @@ namespace App.Friends
 
             if (ChallengeButton != null)
             {
-                ChallengeButton.SetAutoScale(true);
-                ChallengeButton.SetFontId("Main");
-                ChallengeButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                ChallengeButton.SetAutoFit(true);
+                ChallengeButton.SetFont("Main");
+                ChallengeButton.SetColour(1f, 1f, 1f, 0.7f);
                 ChallengeButton.SetScale(0.9f, 0.9f);
                 ChallengeButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2890,12 +2890,12 @@ namespace App.Friends
 
             if (OtherGamesButton != null)
             {
-                OtherGamesButton.SetAutoScale(true);
-                OtherGamesButton.SetFontId("Main");
-                OtherGamesButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                OtherGamesButton.SetAutoFit(true);
+                OtherGamesButton.SetFont("Main");
+                OtherGamesButton.SetColour(1f, 1f, 1f, 0.7f);
                 OtherGamesButton.SetScale(0.9f, 0.9f);
                 OtherGamesButton.SetAlignment(HorizontalAlignment.Center);
-                OtherGamesButton.LookupText("Main_OtherGames");
+                OtherGamesButton.SetTextKey("Main_OtherGames");
             }
             else
             {
@@ -2906,11 +2906,11 @@ namespace App.Friends
 
             if (VideosButton != null)
             {
-                VideosButton.SetFontId("Main");
-                VideosButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                VideosButton.SetFont("Main");
+                VideosButton.SetColour(1f, 1f, 1f, 0.7f);
                 VideosButton.SetScale(0.9f, 0.9f);
                 VideosButton.SetAlignment(HorizontalAlignment.Center);
-                VideosButton.LookupText("Main_Videos");
+                VideosButton.SetTextKey("Main_Videos");
             }
             else
             {
@@ -2921,11 +2921,11 @@ namespace App.Friends
 
             if (AwardsButton != null)
             {
-                AwardsButton.SetFontId("Main");
-                AwardsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AwardsButton.SetFont("Main");
+                AwardsButton.SetColour(1f, 1f, 1f, 0.7f);
                 AwardsButton.SetScale(0.9f, 0.9f);
                 AwardsButton.SetAlignment(HorizontalAlignment.Center);
-                AwardsButton.LookupText("Awards_Title");
+                AwardsButton.SetTextKey("Awards_Title");
             }
             else
             {
@@ -2936,11 +2936,11 @@ namespace App.Friends
 
             if (TipsButton != null)
             {
-                TipsButton.SetFontId("Main");
-                TipsButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                TipsButton.SetFont("Main");
+                TipsButton.SetColour(1f, 1f, 1f, 0.7f);
                 TipsButton.SetScale(0.9f, 0.9f);
                 TipsButton.SetAlignment(HorizontalAlignment.Center);
-                TipsButton.LookupText("Main_Tips");
+                TipsButton.SetTextKey("Main_Tips");
             }
             else
             {
@@ -2951,9 +2951,9 @@ namespace App.Friends
 
             if (PlayerChangeButton != null)
             {
-                PlayerChangeButton.SetAutoScale(true);
-                PlayerChangeButton.SetFontId("Main");
-                PlayerChangeButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                PlayerChangeButton.SetAutoFit(true);
+                PlayerChangeButton.SetFont("Main");
+                PlayerChangeButton.SetColour(1f, 1f, 1f, 0.7f);
                 PlayerChangeButton.SetScale(0.9f, 0.9f);
                 PlayerChangeButton.SetAlignment(HorizontalAlignment.Center);
             }
@@ -2966,11 +2966,11 @@ namespace App.Friends
 
             if (MoreSolitairesButton != null)
             {
-                MoreSolitairesButton.SetFontId("Main");
-                MoreSolitairesButton.SetTintColour(1f, 1f, 1f, 0.8f);
+                MoreSolitairesButton.SetFont("Main");
+                MoreSolitairesButton.SetColour(1f, 1f, 1f, 0.8f);
                 MoreSolitairesButton.SetScale(1f, 1f);
                 MoreSolitairesButton.SetAlignment(HorizontalAlignment.Center);
-                MoreSolitairesButton.LookupText("Main_Reg1");
+                MoreSolitairesButton.SetTextKey("Main_Reg1");
             }
             else
             {
@@ -2982,11 +2982,11 @@ namespace App.Friends
 
             if (AboutButton != null)
             {
-                AboutButton.SetFontId("Main");
-                AboutButton.SetTintColour(1f, 1f, 1f, 0.7f);
+                AboutButton.SetFont("Main");
+                AboutButton.SetColour(1f, 1f, 1f, 0.7f);
                 AboutButton.SetScale(0.9f, 0.9f);
                 AboutButton.SetAlignment(HorizontalAlignment.Center);
-                AboutButton.LookupText("About_Title");
+                AboutButton.SetTextKey("About_Title");
             }
             else
             {

@@ -203,8 +203,8 @@ namespace App.Friends
                     return true;
                 }),
 
-                new Screens.PublishDeckScreen.UserNameProvider(() => { return session?.a(true)?.A(true); }),
-                new Screens.PublishDeckScreen.CountryCodeProvider(() => { return session?.a(true)?.aGx; }),
+                new Screens.PublishDeckScreen.UserNameProvider(() => { return session?.GetUser(true)?.GetDisplayName(true); }),
+                new Screens.PublishDeckScreen.CountryCodeProvider(() => { return session?.GetUser(true)?.CountryCode; }),
                 true,
                 true,
                 LanguageManager.FetchText("Decks_Lock4ColsMessageSol")?.GetKey(),
@@ -228,7 +228,7 @@ namespace App.Friends
             ToolbarPanel = new RecommendController(
                 this,
                 MessagePanel,
-                new Screens.RecommendScreen.CodeProvider(() => { return session?.a(true)?.A(true); }),
+                new Screens.RecommendScreen.CodeProvider(() => { return session?.GetUser(true)?.GetDisplayName(true); }),
                 GameAdCarousel.Game2.Solitaire3D,
                 7.84f,
                 program.Session

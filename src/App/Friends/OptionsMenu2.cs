@@ -307,13 +307,13 @@ namespace App.Friends
 			settings.HasTitleBar = false;
 			settings.BorderTexture = "MWIN_TEXBUT_NONE";
 			settings.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			settings.FontName = "MWIN_FONT_DEFAULT";
-			settings.IconName = null;
+			settings.Font = "MWIN_FONT_DEFAULT";
+			settings.Title = null;
 			settings.ExtraButtonToken = null;
 			settings.HideButtonToken = null;
 			settings.ExtraTexture = null;
 			settings.HideTexture = null;
-			settings.TitleToken = null;
+			settings.TitleKey = null;
 			settings.ExtraButtonText = null;
 			settings.HideButtonText = null;
 			Core.Window.WindowOptions options = settings;
@@ -401,8 +401,8 @@ namespace App.Friends
 			// leaves 50 on each side. It spans y 47.5 to 427.5, behind the rows from 55 down.
 			this.Background = window.GetFirstGroup ().AddControl ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 50f, 47.5f, 540f, 380f);
 			if (this.Background != null) {
-				this.Background.SetFontId ("Main");
-				this.Background.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.Background.SetFont ("Main");
+				this.Background.SetColour (1f, 1f, 1f, 0.8f);
 				this.Background.SetScale (1f, 1f);
 				this.Background.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -410,12 +410,12 @@ namespace App.Friends
 			}
 			this.InterfaceLabel = window.GetFirstGroup ().AddControl ("InterfaceText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Interface", 105f, 55f, 180f, 20f);
 			if (this.InterfaceLabel != null) {
-				this.InterfaceLabel.SetAutoScale (true);
-				this.InterfaceLabel.SetFontId ("Main");
-				this.InterfaceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.InterfaceLabel.SetAutoFit (true);
+				this.InterfaceLabel.SetFont ("Main");
+				this.InterfaceLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.InterfaceLabel.SetScale (1f, 1f);
 				this.InterfaceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.InterfaceLabel.LookupText ("General_Interface");
+				this.InterfaceLabel.SetTextKey ("General_Interface");
 			} else {
 				ok = false;
 			}
@@ -423,9 +423,9 @@ namespace App.Friends
 			// the value takes the space the other rows give to one.
 			this.InterfaceValue = window.GetFirstGroup ().AddControl ("Interface", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 290f, 55f, 260f, 20f);
 			if (this.InterfaceValue != null) {
-				this.InterfaceValue.SetAutoScale (true);
-				this.InterfaceValue.SetFontId ("Main");
-				this.InterfaceValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.InterfaceValue.SetAutoFit (true);
+				this.InterfaceValue.SetFont ("Main");
+				this.InterfaceValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.InterfaceValue.SetScale (1f, 1f);
 				this.InterfaceValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -433,23 +433,23 @@ namespace App.Friends
 			}
 			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 105f, 80f, 180f, 20f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.SetAutoScale (true);
-				this.GameNamesLabel.SetFontId ("Main");
-				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesLabel.SetAutoFit (true);
+				this.GameNamesLabel.SetFont ("Main");
+				this.GameNamesLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesLabel.SetScale (1f, 1f);
 				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.LookupText ("General_GameNames");
+				this.GameNamesLabel.SetTextKey ("General_GameNames");
 			} else {
 				ok = false;
 			}
 			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 290f, 80f, 230f, 20f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.SetAutoScale (true);
-				this.GameNamesValue.SetFontId ("Main");
-				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetAutoFit (true);
+				this.GameNamesValue.SetFont ("Main");
+				this.GameNamesValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesValue.SetScale (1f, 1f);
 				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.LookupText ("General_GameSpeed");
+				this.GameNamesValue.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
@@ -457,9 +457,9 @@ namespace App.Friends
 			// them are 230 wide and end at 520, which leaves a 10-unit gap.
 			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 80f, 21f, 20f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.SetAutoScale (true);
-				this.GameNamesInfo.SetFontId ("Main");
-				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetAutoFit (true);
+				this.GameNamesInfo.SetFont ("Main");
+				this.GameNamesInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesInfo.SetScale (1f, 1f);
 				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -467,31 +467,31 @@ namespace App.Friends
 			}
 			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 105f, 105f, 180f, 20f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.SetAutoScale (true);
-				this.GameSpeedLabel.SetFontId ("Main");
-				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedLabel.SetAutoFit (true);
+				this.GameSpeedLabel.SetFont ("Main");
+				this.GameSpeedLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedLabel.SetScale (1f, 1f);
 				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.LookupText ("General_GameSpeed");
+				this.GameSpeedLabel.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 290f, 105f, 230f, 20f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.SetAutoScale (true);
-				this.GameSpeedValue.SetFontId ("Main");
-				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetAutoFit (true);
+				this.GameSpeedValue.SetFont ("Main");
+				this.GameSpeedValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedValue.SetScale (1f, 1f);
 				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameSpeedValue.LookupText ("General_GameSpeed");
+				this.GameSpeedValue.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 105f, 21f, 20f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.SetAutoScale (true);
-				this.GameSpeedInfo.SetFontId ("Main");
-				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetAutoFit (true);
+				this.GameSpeedInfo.SetFont ("Main");
+				this.GameSpeedInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedInfo.SetScale (1f, 1f);
 				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -501,20 +501,20 @@ namespace App.Friends
 			// the values keep the same left edge of 290.
 			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 60f, 130f, 225f, 20f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.SetAutoScale (true);
-				this.UndoLabel.SetFontId ("Main");
-				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoLabel.SetAutoFit (true);
+				this.UndoLabel.SetFont ("Main");
+				this.UndoLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoLabel.SetScale (1f, 1f);
 				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.LookupText ("General_UndoText");
+				this.UndoLabel.SetTextKey ("General_UndoText");
 			} else {
 				ok = false;
 			}
 			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 130f, 230f, 20f);
 			if (this.UndoValue != null) {
-				this.UndoValue.SetAutoScale (true);
-				this.UndoValue.SetFontId ("Main");
-				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoValue.SetAutoFit (true);
+				this.UndoValue.SetFont ("Main");
+				this.UndoValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoValue.SetScale (1f, 1f);
 				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -522,9 +522,9 @@ namespace App.Friends
 			}
 			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 130f, 21f, 20f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.SetAutoScale (true);
-				this.UndoInfo.SetFontId ("Main");
-				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoInfo.SetAutoFit (true);
+				this.UndoInfo.SetFont ("Main");
+				this.UndoInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoInfo.SetScale (1f, 1f);
 				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -532,12 +532,12 @@ namespace App.Friends
 			}
 			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 60f, 155f, 225f, 20f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.SetAutoScale (true);
-				this.ScoresReductionLabel.SetFontId ("Main");
-				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ScoresReductionLabel.SetAutoFit (true);
+				this.ScoresReductionLabel.SetFont ("Main");
+				this.ScoresReductionLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.ScoresReductionLabel.SetScale (1f, 1f);
 				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetTextKey ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
@@ -545,9 +545,9 @@ namespace App.Friends
 			// right edge lines up with the "?" buttons.
 			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 155f, 259f, 20f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.SetAutoScale (true);
-				this.ScoresReductionValue.SetFontId ("Main");
-				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ScoresReductionValue.SetAutoFit (true);
+				this.ScoresReductionValue.SetFont ("Main");
+				this.ScoresReductionValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.ScoresReductionValue.SetScale (1f, 1f);
 				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -555,20 +555,20 @@ namespace App.Friends
 			}
 			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 60f, 180f, 225f, 20f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.SetAutoScale (true);
-				this.FndEffectsLabel.SetFontId ("Main");
-				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsLabel.SetAutoFit (true);
+				this.FndEffectsLabel.SetFont ("Main");
+				this.FndEffectsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.FndEffectsLabel.SetScale (1f, 1f);
 				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
+				this.FndEffectsLabel.SetTextKey ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
 			this.FndEffectsValue = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 290f, 180f, 259f, 20f);
 			if (this.FndEffectsValue != null) {
-				this.FndEffectsValue.SetAutoScale (true);
-				this.FndEffectsValue.SetFontId ("Main");
-				this.FndEffectsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsValue.SetAutoFit (true);
+				this.FndEffectsValue.SetFont ("Main");
+				this.FndEffectsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.FndEffectsValue.SetScale (1f, 1f);
 				this.FndEffectsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -576,20 +576,20 @@ namespace App.Friends
 			}
 			this.ShowPlayMovesLabel = window.GetFirstGroup ().AddControl ("ShowPlayMovesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Highlight Playable Moves", 60f, 205f, 225f, 20f);
 			if (this.ShowPlayMovesLabel != null) {
-				this.ShowPlayMovesLabel.SetAutoScale (true);
-				this.ShowPlayMovesLabel.SetFontId ("Main");
-				this.ShowPlayMovesLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ShowPlayMovesLabel.SetAutoFit (true);
+				this.ShowPlayMovesLabel.SetFont ("Main");
+				this.ShowPlayMovesLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.ShowPlayMovesLabel.SetScale (1f, 1f);
 				this.ShowPlayMovesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ShowPlayMovesLabel.LookupText ("General_ShowPlayMovesText");
+				this.ShowPlayMovesLabel.SetTextKey ("General_ShowPlayMovesText");
 			} else {
 				ok = false;
 			}
 			this.ShowPlayMovesValue = window.GetFirstGroup ().AddControl ("ShowPlayMoves", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 205f, 259f, 20f);
 			if (this.ShowPlayMovesValue != null) {
-				this.ShowPlayMovesValue.SetAutoScale (true);
-				this.ShowPlayMovesValue.SetFontId ("Main");
-				this.ShowPlayMovesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.ShowPlayMovesValue.SetAutoFit (true);
+				this.ShowPlayMovesValue.SetFont ("Main");
+				this.ShowPlayMovesValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.ShowPlayMovesValue.SetScale (1f, 1f);
 				this.ShowPlayMovesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -597,20 +597,20 @@ namespace App.Friends
 			}
 			this.SwapButtonsLabel = window.GetFirstGroup ().AddControl ("SwapButtonsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Swap mouse buttons", 60f, 230f, 225f, 20f);
 			if (this.SwapButtonsLabel != null) {
-				this.SwapButtonsLabel.SetAutoScale (true);
-				this.SwapButtonsLabel.SetFontId ("Main");
-				this.SwapButtonsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.SwapButtonsLabel.SetAutoFit (true);
+				this.SwapButtonsLabel.SetFont ("Main");
+				this.SwapButtonsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.SwapButtonsLabel.SetScale (1f, 1f);
 				this.SwapButtonsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.SwapButtonsLabel.LookupText ("General_SwapButtonsText");
+				this.SwapButtonsLabel.SetTextKey ("General_SwapButtonsText");
 			} else {
 				ok = false;
 			}
 			this.SwapButtonsValue = window.GetFirstGroup ().AddControl ("SwapButtons", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 230f, 259f, 20f);
 			if (this.SwapButtonsValue != null) {
-				this.SwapButtonsValue.SetAutoScale (true);
-				this.SwapButtonsValue.SetFontId ("Main");
-				this.SwapButtonsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.SwapButtonsValue.SetAutoFit (true);
+				this.SwapButtonsValue.SetFont ("Main");
+				this.SwapButtonsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.SwapButtonsValue.SetScale (1f, 1f);
 				this.SwapButtonsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -618,20 +618,20 @@ namespace App.Friends
 			}
 			this.CursorSpeedLabel = window.GetFirstGroup ().AddControl ("CursorSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Cursor Speed", 60f, 255f, 225f, 20f);
 			if (this.CursorSpeedLabel != null) {
-				this.CursorSpeedLabel.SetAutoScale (true);
-				this.CursorSpeedLabel.SetFontId ("Main");
-				this.CursorSpeedLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.CursorSpeedLabel.SetAutoFit (true);
+				this.CursorSpeedLabel.SetFont ("Main");
+				this.CursorSpeedLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.CursorSpeedLabel.SetScale (1f, 1f);
 				this.CursorSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.CursorSpeedLabel.LookupText ("General_CursorSpeedText");
+				this.CursorSpeedLabel.SetTextKey ("General_CursorSpeedText");
 			} else {
 				ok = false;
 			}
 			this.CursorSpeedValue = window.GetFirstGroup ().AddControl ("CursorSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 255f, 230f, 20f);
 			if (this.CursorSpeedValue != null) {
-				this.CursorSpeedValue.SetAutoScale (true);
-				this.CursorSpeedValue.SetFontId ("Main");
-				this.CursorSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.CursorSpeedValue.SetAutoFit (true);
+				this.CursorSpeedValue.SetFont ("Main");
+				this.CursorSpeedValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.CursorSpeedValue.SetScale (1f, 1f);
 				this.CursorSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -639,9 +639,9 @@ namespace App.Friends
 			}
 			this.CursorSpeedInfo = window.GetFirstGroup ().AddControl ("CursorSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 530f, 255f, 21f, 20f);
 			if (this.CursorSpeedInfo != null) {
-				this.CursorSpeedInfo.SetAutoScale (true);
-				this.CursorSpeedInfo.SetFontId ("Main");
-				this.CursorSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.CursorSpeedInfo.SetAutoFit (true);
+				this.CursorSpeedInfo.SetFont ("Main");
+				this.CursorSpeedInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.CursorSpeedInfo.SetScale (1f, 1f);
 				this.CursorSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -649,20 +649,20 @@ namespace App.Friends
 			}
 			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 60f, 280f, 225f, 20f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.SetAutoScale (true);
-				this.DateFormatLabel.SetFontId ("Main");
-				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatLabel.SetAutoFit (true);
+				this.DateFormatLabel.SetFont ("Main");
+				this.DateFormatLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.DateFormatLabel.SetScale (1f, 1f);
 				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.LookupText ("General_DateFormatText");
+				this.DateFormatLabel.SetTextKey ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
 			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 280f, 259f, 20f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.SetAutoScale (true);
-				this.DateFormatValue.SetFontId ("Main");
-				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatValue.SetAutoFit (true);
+				this.DateFormatValue.SetFont ("Main");
+				this.DateFormatValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.DateFormatValue.SetScale (1f, 1f);
 				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -670,20 +670,20 @@ namespace App.Friends
 			}
 			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 60f, 305f, 225f, 20f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.SetAutoScale (true);
-				this.UpdateScoresLabel.SetFontId ("Main");
-				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresLabel.SetAutoFit (true);
+				this.UpdateScoresLabel.SetFont ("Main");
+				this.UpdateScoresLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.UpdateScoresLabel.SetScale (1f, 1f);
 				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
+				this.UpdateScoresLabel.SetTextKey ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
 			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 305f, 259f, 20f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.SetAutoScale (true);
-				this.UpdateScoresValue.SetFontId ("Main");
-				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresValue.SetAutoFit (true);
+				this.UpdateScoresValue.SetFont ("Main");
+				this.UpdateScoresValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.UpdateScoresValue.SetScale (1f, 1f);
 				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -691,20 +691,20 @@ namespace App.Friends
 			}
 			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 60f, 330f, 225f, 20f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.SetAutoScale (true);
-				this.AwardsPopupsLabel.SetFontId ("Main");
-				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetAutoFit (true);
+				this.AwardsPopupsLabel.SetFont ("Main");
+				this.AwardsPopupsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsLabel.SetScale (1f, 1f);
 				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
+				this.AwardsPopupsLabel.SetTextKey ("Awards_Popups");
 			} else {
 				ok = false;
 			}
 			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 290f, 330f, 259f, 20f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.SetAutoScale (true);
-				this.AwardsPopupsValue.SetFontId ("Main");
-				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetAutoFit (true);
+				this.AwardsPopupsValue.SetFont ("Main");
+				this.AwardsPopupsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsValue.SetScale (1f, 1f);
 				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -715,11 +715,11 @@ namespace App.Friends
 			this.DeviceLabel = window.GetFirstGroup ().AddControl ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 58f, 390f, 60f, 30f);
 			if (this.DeviceLabel != null) {
 				this.DeviceLabel.SetDisabled (true);
-				this.DeviceLabel.SetFontId ("Main");
-				this.DeviceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DeviceLabel.SetFont ("Main");
+				this.DeviceLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.DeviceLabel.SetScale (1f, 1f);
 				this.DeviceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.DeviceLabel.LookupText ("Users_Device");
+				this.DeviceLabel.SetTextKey ("Users_Device");
 			} else {
 				ok = false;
 			}
@@ -727,11 +727,11 @@ namespace App.Friends
 			// the first end-game row at 375.
 			this.EndGameTitle = window.GetFirstGroup ().AddControl ("EndGameText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "END GAME OPTIONS", 125f, 355f, 414f, 19f);
 			if (this.EndGameTitle != null) {
-				this.EndGameTitle.SetFontId ("Main");
-				this.EndGameTitle.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameTitle.SetFont ("Main");
+				this.EndGameTitle.SetColour (1f, 1f, 1f, 0.8f);
 				this.EndGameTitle.SetScale (1f, 1f);
 				this.EndGameTitle.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.EndGameTitle.LookupText ("General_EndGameText");
+				this.EndGameTitle.SetTextKey ("General_EndGameText");
 			} else {
 				ok = false;
 			}
@@ -739,20 +739,20 @@ namespace App.Friends
 			// (233 wide, ending at 548).
 			this.EndGameCardsLabel = window.GetFirstGroup ().AddControl ("EndGameCardsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Move Cards Sequence", 125f, 375f, 185f, 20f);
 			if (this.EndGameCardsLabel != null) {
-				this.EndGameCardsLabel.SetAutoScale (true);
-				this.EndGameCardsLabel.SetFontId ("Main");
-				this.EndGameCardsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameCardsLabel.SetAutoFit (true);
+				this.EndGameCardsLabel.SetFont ("Main");
+				this.EndGameCardsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.EndGameCardsLabel.SetScale (1f, 1f);
 				this.EndGameCardsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.EndGameCardsLabel.LookupText ("General_EndGameCardsText");
+				this.EndGameCardsLabel.SetTextKey ("General_EndGameCardsText");
 			} else {
 				ok = false;
 			}
 			this.EndGameCardsValue = window.GetFirstGroup ().AddControl ("EndGameCards", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 315f, 375f, 233f, 20f);
 			if (this.EndGameCardsValue != null) {
-				this.EndGameCardsValue.SetAutoScale (true);
-				this.EndGameCardsValue.SetFontId ("Main");
-				this.EndGameCardsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameCardsValue.SetAutoFit (true);
+				this.EndGameCardsValue.SetFont ("Main");
+				this.EndGameCardsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.EndGameCardsValue.SetScale (1f, 1f);
 				this.EndGameCardsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -760,12 +760,12 @@ namespace App.Friends
 			}
 			this.EndGameAfterLabel = window.GetFirstGroup ().AddControl ("EndGameAfterText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "After End Game", 125f, 400f, 185f, 20f);
 			if (this.EndGameAfterLabel != null) {
-				this.EndGameAfterLabel.SetAutoScale (true);
-				this.EndGameAfterLabel.SetFontId ("Main");
-				this.EndGameAfterLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameAfterLabel.SetAutoFit (true);
+				this.EndGameAfterLabel.SetFont ("Main");
+				this.EndGameAfterLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.EndGameAfterLabel.SetScale (1f, 1f);
 				this.EndGameAfterLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.EndGameAfterLabel.LookupText ("General_EndGameAfterText");
+				this.EndGameAfterLabel.SetTextKey ("General_EndGameAfterText");
 			} else {
 				ok = false;
 			}
@@ -773,9 +773,9 @@ namespace App.Friends
 			// Its initial text is "Row 1".
 			this.EndGameAfterValue = window.GetFirstGroup ().AddControl ("EndGameAfter", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 315f, 400f, 233f, 20f);
 			if (this.EndGameAfterValue != null) {
-				this.EndGameAfterValue.SetAutoScale (true);
-				this.EndGameAfterValue.SetFontId ("Main");
-				this.EndGameAfterValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.EndGameAfterValue.SetAutoFit (true);
+				this.EndGameAfterValue.SetFont ("Main");
+				this.EndGameAfterValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.EndGameAfterValue.SetScale (1f, 1f);
 				this.EndGameAfterValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -810,11 +810,11 @@ namespace App.Friends
 			settings.HasTitleBar = true;
 			settings.BorderTexture = "MWIN_TEXBUT_DEFAULT";
 			settings.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
-			settings.FontName = "Main";
-			settings.IconName = "General Options";
+			settings.Font = "Main";
+			settings.Title = "General Options";
 			settings.HideButtonText = "Back";
 			settings.ExtraButtonText = null;
-			settings.TitleToken = "Options_MainTitle";
+			settings.TitleKey = "Options_MainTitle";
 			settings.HideTexture = "MWIN_TEXBUT_DEFAULT";
 			settings.ExtraTexture = null;
 			settings.HideButtonToken = "Common_ButtonGoBack";
@@ -878,20 +878,20 @@ namespace App.Friends
 			// 240 to 615.
 			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 105f, 15f, 125f, 45f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.SetAutoScale (true);
-				this.RotationLabel.SetFontId ("Main");
-				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationLabel.SetAutoFit (true);
+				this.RotationLabel.SetFont ("Main");
+				this.RotationLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.RotationLabel.SetScale (0.9f, 0.9f);
 				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetTextKey ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
 			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 15f, 375f, 45f);
 			if (this.RotationValue != null) {
-				this.RotationValue.SetAutoScale (true);
-				this.RotationValue.SetFontId ("Main");
-				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationValue.SetAutoFit (true);
+				this.RotationValue.SetFont ("Main");
+				this.RotationValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.RotationValue.SetScale (0.9f, 0.9f);
 				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -899,23 +899,23 @@ namespace App.Friends
 			}
 			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 15f, 70f, 215f, 45f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.SetAutoScale (true);
-				this.GameNamesLabel.SetFontId ("Main");
-				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameNamesLabel.SetAutoFit (true);
+				this.GameNamesLabel.SetFont ("Main");
+				this.GameNamesLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.GameNamesLabel.SetScale (0.9f, 0.9f);
 				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.LookupText ("General_GameNames");
+				this.GameNamesLabel.SetTextKey ("General_GameNames");
 			} else {
 				ok = false;
 			}
 			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 240f, 70f, 300f, 45f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.SetAutoScale (true);
-				this.GameNamesValue.SetFontId ("Main");
-				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetAutoFit (true);
+				this.GameNamesValue.SetFont ("Main");
+				this.GameNamesValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesValue.SetScale (1f, 1f);
 				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.LookupText ("General_GameSpeed");
+				this.GameNamesValue.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
@@ -923,9 +923,9 @@ namespace App.Friends
 			// edge as the full-width values.
 			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 70f, 65f, 45f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.SetAutoScale (true);
-				this.GameNamesInfo.SetFontId ("Main");
-				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetAutoFit (true);
+				this.GameNamesInfo.SetFont ("Main");
+				this.GameNamesInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesInfo.SetScale (1f, 1f);
 				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -933,20 +933,20 @@ namespace App.Friends
 			}
 			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 15f, 125f, 215f, 45f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.SetAutoScale (true);
-				this.GameSpeedLabel.SetFontId ("Main");
-				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameSpeedLabel.SetAutoFit (true);
+				this.GameSpeedLabel.SetFont ("Main");
+				this.GameSpeedLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.GameSpeedLabel.SetScale (0.9f, 0.9f);
 				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.LookupText ("General_GameSpeed");
+				this.GameSpeedLabel.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 125f, 300f, 45f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.SetAutoScale (true);
-				this.GameSpeedValue.SetFontId ("Main");
-				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetAutoFit (true);
+				this.GameSpeedValue.SetFont ("Main");
+				this.GameSpeedValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedValue.SetScale (1f, 1f);
 				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -954,9 +954,9 @@ namespace App.Friends
 			}
 			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 125f, 65f, 45f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.SetAutoScale (true);
-				this.GameSpeedInfo.SetFontId ("Main");
-				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetAutoFit (true);
+				this.GameSpeedInfo.SetFont ("Main");
+				this.GameSpeedInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedInfo.SetScale (1f, 1f);
 				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -964,20 +964,20 @@ namespace App.Friends
 			}
 			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 15f, 185f, 215f, 45f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.SetAutoScale (true);
-				this.UndoLabel.SetFontId ("Main");
-				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoLabel.SetAutoFit (true);
+				this.UndoLabel.SetFont ("Main");
+				this.UndoLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoLabel.SetScale (0.9f, 0.9f);
 				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.LookupText ("General_UndoText");
+				this.UndoLabel.SetTextKey ("General_UndoText");
 			} else {
 				ok = false;
 			}
 			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 240f, 185f, 300f, 45f);
 			if (this.UndoValue != null) {
-				this.UndoValue.SetAutoScale (true);
-				this.UndoValue.SetFontId ("Main");
-				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoValue.SetAutoFit (true);
+				this.UndoValue.SetFont ("Main");
+				this.UndoValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoValue.SetScale (0.9f, 0.9f);
 				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -985,9 +985,9 @@ namespace App.Friends
 			}
 			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 185f, 65f, 45f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.SetAutoScale (true);
-				this.UndoInfo.SetFontId ("Main");
-				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoInfo.SetAutoFit (true);
+				this.UndoInfo.SetFont ("Main");
+				this.UndoInfo.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoInfo.SetScale (0.9f, 0.9f);
 				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -998,19 +998,19 @@ namespace App.Friends
 			// is left null on phone layouts.
 			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 20f, 320f, 395f, 19f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.SetFontId ("Main");
-				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FndEffectsLabel.SetFont ("Main");
+				this.FndEffectsLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.FndEffectsLabel.SetScale (0.9f, 0.9f);
 				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
+				this.FndEffectsLabel.SetTextKey ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
 			this.FirstPanelEntry = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "First Panel Entry 1", 20f, 340f, 595f, 45f);
 			if (this.FirstPanelEntry != null) {
-				this.FirstPanelEntry.SetAutoScale (true);
-				this.FirstPanelEntry.SetFontId ("Main");
-				this.FirstPanelEntry.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FirstPanelEntry.SetAutoFit (true);
+				this.FirstPanelEntry.SetFont ("Main");
+				this.FirstPanelEntry.SetColour (1f, 1f, 1f, 0.7f);
 				this.FirstPanelEntry.SetScale (0.9f, 0.9f);
 				this.FirstPanelEntry.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1018,19 +1018,19 @@ namespace App.Friends
 			}
 			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 20f, 395f, 395f, 19f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.SetFontId ("Main");
-				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatLabel.SetFont ("Main");
+				this.DateFormatLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.DateFormatLabel.SetScale (0.9f, 0.9f);
 				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.DateFormatLabel.LookupText ("General_DateFormatText");
+				this.DateFormatLabel.SetTextKey ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
 			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 415f, 595f, 45f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.SetAutoScale (true);
-				this.DateFormatValue.SetFontId ("Main");
-				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatValue.SetAutoFit (true);
+				this.DateFormatValue.SetFont ("Main");
+				this.DateFormatValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.DateFormatValue.SetScale (0.9f, 0.9f);
 				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1038,19 +1038,19 @@ namespace App.Friends
 			}
 			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 20f, 470f, 395f, 19f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.SetFontId ("Main");
-				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetFont ("Main");
+				this.AwardsPopupsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsLabel.SetScale (1f, 1f);
 				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
+				this.AwardsPopupsLabel.SetTextKey ("Awards_Popups");
 			} else {
 				ok = false;
 			}
 			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 490f, 595f, 45f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.SetAutoScale (true);
-				this.AwardsPopupsValue.SetFontId ("Main");
-				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetAutoFit (true);
+				this.AwardsPopupsValue.SetFont ("Main");
+				this.AwardsPopupsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsValue.SetScale (1f, 1f);
 				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1058,19 +1058,19 @@ namespace App.Friends
 			}
 			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 20f, 545f, 395f, 19f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.SetFontId ("Main");
-				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresLabel.SetFont ("Main");
+				this.UpdateScoresLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.UpdateScoresLabel.SetScale (0.9f, 0.9f);
 				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
+				this.UpdateScoresLabel.SetTextKey ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
 			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 565f, 595f, 45f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.SetAutoScale (true);
-				this.UpdateScoresValue.SetFontId ("Main");
-				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresValue.SetAutoFit (true);
+				this.UpdateScoresValue.SetFont ("Main");
+				this.UpdateScoresValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.UpdateScoresValue.SetScale (0.9f, 0.9f);
 				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1081,11 +1081,11 @@ namespace App.Friends
 			// 320. Screen order follows y, not creation order.
 			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 20f, 245.02f, 395f, 19f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.SetFontId ("Main");
-				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetFont ("Main");
+				this.ScoresReductionLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
 				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
-				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetTextKey ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
@@ -1093,9 +1093,9 @@ namespace App.Friends
 			// label at 320.
 			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 20f, 265f, 595f, 45f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.SetAutoScale (true);
-				this.ScoresReductionValue.SetFontId ("Main");
-				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetAutoFit (true);
+				this.ScoresReductionValue.SetFont ("Main");
+				this.ScoresReductionValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
 				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1127,11 +1127,11 @@ namespace App.Friends
 			settings.HasTitleBar = true;
 			settings.BorderTexture = "MWIN_TEXBUT_DEFAULT";
 			settings.BackgroundTexture = "MWIN_TEXBUT_DEFAULT";
-			settings.FontName = "Main";
-			settings.IconName = "General Options";
+			settings.Font = "Main";
+			settings.Title = "General Options";
 			settings.HideButtonText = "Back";
 			settings.ExtraButtonText = null;
-			settings.TitleToken = "Options_MainTitle";
+			settings.TitleKey = "Options_MainTitle";
 			settings.HideTexture = "MWIN_TEXBUT_DEFAULT";
 			settings.ExtraTexture = null;
 			settings.HideButtonToken = "Common_ButtonGoBack";
@@ -1191,18 +1191,18 @@ namespace App.Friends
 			// The rotation row uses 65-high controls like every other row here.
 			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 5f, 10f, 255f, 65f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.SetFontId ("Main");
-				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationLabel.SetFont ("Main");
+				this.RotationLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.RotationLabel.SetScale (0.9f, 0.9f);
 				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetTextKey ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
 			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 10f, 350f, 65f);
 			if (this.RotationValue != null) {
-				this.RotationValue.SetFontId ("Main");
-				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationValue.SetFont ("Main");
+				this.RotationValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.RotationValue.SetScale (0.9f, 0.9f);
 				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1210,21 +1210,21 @@ namespace App.Friends
 			}
 			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 5f, 85f, 255f, 65f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.SetFontId ("Main");
-				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameNamesLabel.SetFont ("Main");
+				this.GameNamesLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.GameNamesLabel.SetScale (0.9f, 0.9f);
 				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.LookupText ("General_GameNames");
+				this.GameNamesLabel.SetTextKey ("General_GameNames");
 			} else {
 				ok = false;
 			}
 			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 265f, 85f, 275f, 65f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.SetFontId ("Main");
-				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetFont ("Main");
+				this.GameNamesValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesValue.SetScale (1f, 1f);
 				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.LookupText ("General_GameSpeed");
+				this.GameNamesValue.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
@@ -1233,8 +1233,8 @@ namespace App.Friends
 			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 85f, 60f, 65f);
 			if (this.GameNamesInfo != null) {
 				this.GameNamesInfo.SetDisabled (true);
-				this.GameNamesInfo.SetFontId ("Main");
-				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetFont ("Main");
+				this.GameNamesInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesInfo.SetScale (1f, 1f);
 				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1242,18 +1242,18 @@ namespace App.Friends
 			}
 			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 5f, 160f, 255f, 65f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.SetFontId ("Main");
-				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameSpeedLabel.SetFont ("Main");
+				this.GameSpeedLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.GameSpeedLabel.SetScale (0.9f, 0.9f);
 				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.LookupText ("General_GameSpeed");
+				this.GameSpeedLabel.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 160f, 275f, 65f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.SetFontId ("Main");
-				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetFont ("Main");
+				this.GameSpeedValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedValue.SetScale (1f, 1f);
 				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1262,8 +1262,8 @@ namespace App.Friends
 			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 160f, 60f, 65f);
 			if (this.GameSpeedInfo != null) {
 				this.GameSpeedInfo.SetDisabled (true);
-				this.GameSpeedInfo.SetFontId ("Main");
-				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetFont ("Main");
+				this.GameSpeedInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedInfo.SetScale (1f, 1f);
 				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1271,18 +1271,18 @@ namespace App.Friends
 			}
 			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 5f, 235f, 255f, 65f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.SetFontId ("Main");
-				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoLabel.SetFont ("Main");
+				this.UndoLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoLabel.SetScale (0.9f, 0.9f);
 				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.LookupText ("General_UndoText");
+				this.UndoLabel.SetTextKey ("General_UndoText");
 			} else {
 				ok = false;
 			}
 			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 235f, 275f, 65f);
 			if (this.UndoValue != null) {
-				this.UndoValue.SetFontId ("Main");
-				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoValue.SetFont ("Main");
+				this.UndoValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoValue.SetScale (0.9f, 0.9f);
 				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1291,8 +1291,8 @@ namespace App.Friends
 			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 235f, 60f, 65f);
 			if (this.UndoInfo != null) {
 				this.UndoInfo.SetDisabled (true);
-				this.UndoInfo.SetFontId ("Main");
-				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoInfo.SetFont ("Main");
+				this.UndoInfo.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoInfo.SetScale (0.9f, 0.9f);
 				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1300,18 +1300,18 @@ namespace App.Friends
 			}
 			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 5f, 310f, 255f, 65f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.SetFontId ("Main");
-				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetFont ("Main");
+				this.ScoresReductionLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
 				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetTextKey ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
 			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 310f, 350f, 65f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.SetFontId ("Main");
-				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetFont ("Main");
+				this.ScoresReductionValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
 				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1322,11 +1322,11 @@ namespace App.Friends
 			// awards 535 and update scores 610.
 			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 5f, 460f, 255f, 65f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.SetFontId ("Main");
-				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FndEffectsLabel.SetFont ("Main");
+				this.FndEffectsLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.FndEffectsLabel.SetScale (0.9f, 0.9f);
 				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
+				this.FndEffectsLabel.SetTextKey ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
@@ -1334,8 +1334,8 @@ namespace App.Friends
 			// FndEffectsValue stays null.
 			this.FirstPanelEntry = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "First Panel Entry 1", 265f, 460f, 350f, 65f);
 			if (this.FirstPanelEntry != null) {
-				this.FirstPanelEntry.SetFontId ("Main");
-				this.FirstPanelEntry.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FirstPanelEntry.SetFont ("Main");
+				this.FirstPanelEntry.SetColour (1f, 1f, 1f, 0.7f);
 				this.FirstPanelEntry.SetScale (0.9f, 0.9f);
 				this.FirstPanelEntry.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1343,18 +1343,18 @@ namespace App.Friends
 			}
 			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 5f, 385f, 255f, 65f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.SetFontId ("Main");
-				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatLabel.SetFont ("Main");
+				this.DateFormatLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.DateFormatLabel.SetScale (0.9f, 0.9f);
 				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.LookupText ("General_DateFormatText");
+				this.DateFormatLabel.SetTextKey ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
 			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 385f, 350f, 65f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.SetFontId ("Main");
-				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatValue.SetFont ("Main");
+				this.DateFormatValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.DateFormatValue.SetScale (0.9f, 0.9f);
 				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1362,18 +1362,18 @@ namespace App.Friends
 			}
 			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 5f, 535f, 255f, 65f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.SetFontId ("Main");
-				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.AwardsPopupsLabel.SetFont ("Main");
+				this.AwardsPopupsLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.AwardsPopupsLabel.SetScale (0.9f, 0.9f);
 				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
+				this.AwardsPopupsLabel.SetTextKey ("Awards_Popups");
 			} else {
 				ok = false;
 			}
 			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 535f, 350f, 65f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.SetFontId ("Main");
-				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.AwardsPopupsValue.SetFont ("Main");
+				this.AwardsPopupsValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.AwardsPopupsValue.SetScale (0.9f, 0.9f);
 				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1381,18 +1381,18 @@ namespace App.Friends
 			}
 			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 5f, 610f, 255f, 65f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.SetFontId ("Main");
-				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresLabel.SetFont ("Main");
+				this.UpdateScoresLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.UpdateScoresLabel.SetScale (0.9f, 0.9f);
 				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
+				this.UpdateScoresLabel.SetTextKey ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
 			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 265f, 610f, 350f, 65f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.SetFontId ("Main");
-				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresValue.SetFont ("Main");
+				this.UpdateScoresValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.UpdateScoresValue.SetScale (0.9f, 0.9f);
 				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1424,13 +1424,13 @@ namespace App.Friends
 			settings.HasTitleBar = false;
 			settings.BorderTexture = "MWIN_TEXBUT_NONE";
 			settings.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			settings.FontName = "MWIN_FONT_DEFAULT";
-			settings.IconName = null;
+			settings.Font = "MWIN_FONT_DEFAULT";
+			settings.Title = null;
 			settings.ExtraButtonToken = null;
 			settings.HideButtonToken = null;
 			settings.ExtraTexture = null;
 			settings.HideTexture = null;
-			settings.TitleToken = null;
+			settings.TitleKey = null;
 			settings.ExtraButtonText = null;
 			settings.HideButtonText = null;
 			Core.Window.WindowOptions options = settings;
@@ -1493,8 +1493,8 @@ namespace App.Friends
 			// runs y 40 to 450, which covers the last row at 410 to 440.
 			this.Background = window.GetFirstGroup ().AddControl ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 35f, 40f, 570f, 410f);
 			if (this.Background != null) {
-				this.Background.SetFontId ("Main");
-				this.Background.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.Background.SetFont ("Main");
+				this.Background.SetColour (1f, 1f, 1f, 0.8f);
 				this.Background.SetScale (1f, 1f);
 				this.Background.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1502,20 +1502,20 @@ namespace App.Friends
 			}
 			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 120f, 50f, 85f, 30f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.SetAutoScale (true);
-				this.RotationLabel.SetFontId ("Main");
-				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.RotationLabel.SetAutoFit (true);
+				this.RotationLabel.SetFont ("Main");
+				this.RotationLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.RotationLabel.SetScale (1f, 1f);
 				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetTextKey ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
 			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 50f, 380f, 30f);
 			if (this.RotationValue != null) {
-				this.RotationValue.SetAutoScale (true);
-				this.RotationValue.SetFontId ("Main");
-				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.RotationValue.SetAutoFit (true);
+				this.RotationValue.SetFont ("Main");
+				this.RotationValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.RotationValue.SetScale (1f, 1f);
 				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1523,31 +1523,31 @@ namespace App.Friends
 			}
 			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 50f, 90f, 155f, 30f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.SetAutoScale (true);
-				this.GameNamesLabel.SetFontId ("Main");
-				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesLabel.SetAutoFit (true);
+				this.GameNamesLabel.SetFont ("Main");
+				this.GameNamesLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesLabel.SetScale (1f, 1f);
 				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.LookupText ("General_GameNames");
+				this.GameNamesLabel.SetTextKey ("General_GameNames");
 			} else {
 				ok = false;
 			}
 			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 215f, 90f, 320f, 30f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.SetAutoScale (true);
-				this.GameNamesValue.SetFontId ("Main");
-				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetAutoFit (true);
+				this.GameNamesValue.SetFont ("Main");
+				this.GameNamesValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesValue.SetScale (1f, 1f);
 				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.LookupText ("General_GameSpeed");
+				this.GameNamesValue.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 90f, 50f, 30f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.SetAutoScale (true);
-				this.GameNamesInfo.SetFontId ("Main");
-				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetAutoFit (true);
+				this.GameNamesInfo.SetFont ("Main");
+				this.GameNamesInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesInfo.SetScale (1f, 1f);
 				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1555,20 +1555,20 @@ namespace App.Friends
 			}
 			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 50f, 130f, 155f, 30f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.SetAutoScale (true);
-				this.GameSpeedLabel.SetFontId ("Main");
-				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedLabel.SetAutoFit (true);
+				this.GameSpeedLabel.SetFont ("Main");
+				this.GameSpeedLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedLabel.SetScale (1f, 1f);
 				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.LookupText ("General_GameSpeed");
+				this.GameSpeedLabel.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 130f, 320f, 30f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.SetAutoScale (true);
-				this.GameSpeedValue.SetFontId ("Main");
-				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetAutoFit (true);
+				this.GameSpeedValue.SetFont ("Main");
+				this.GameSpeedValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedValue.SetScale (1f, 1f);
 				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1576,9 +1576,9 @@ namespace App.Friends
 			}
 			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 130f, 50f, 30f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.SetAutoScale (true);
-				this.GameSpeedInfo.SetFontId ("Main");
-				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetAutoFit (true);
+				this.GameSpeedInfo.SetFont ("Main");
+				this.GameSpeedInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedInfo.SetScale (1f, 1f);
 				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1586,20 +1586,20 @@ namespace App.Friends
 			}
 			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 50f, 170f, 155f, 30f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.SetAutoScale (true);
-				this.UndoLabel.SetFontId ("Main");
-				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoLabel.SetAutoFit (true);
+				this.UndoLabel.SetFont ("Main");
+				this.UndoLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoLabel.SetScale (1f, 1f);
 				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.LookupText ("General_UndoText");
+				this.UndoLabel.SetTextKey ("General_UndoText");
 			} else {
 				ok = false;
 			}
 			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 215f, 170f, 320f, 30f);
 			if (this.UndoValue != null) {
-				this.UndoValue.SetAutoScale (true);
-				this.UndoValue.SetFontId ("Main");
-				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoValue.SetAutoFit (true);
+				this.UndoValue.SetFont ("Main");
+				this.UndoValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoValue.SetScale (1f, 1f);
 				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1607,9 +1607,9 @@ namespace App.Friends
 			}
 			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 170f, 50f, 30f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.SetAutoScale (true);
-				this.UndoInfo.SetFontId ("Main");
-				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoInfo.SetAutoFit (true);
+				this.UndoInfo.SetFont ("Main");
+				this.UndoInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoInfo.SetScale (1f, 1f);
 				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1619,18 +1619,18 @@ namespace App.Friends
 			// 595. The value runs to 595 with no "?" button.
 			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 40f, 210f, 245f, 30f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.SetFontId ("Main");
-				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetFont ("Main");
+				this.ScoresReductionLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
 				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetTextKey ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
 			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 210f, 300f, 30f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.SetFontId ("Main");
-				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetFont ("Main");
+				this.ScoresReductionValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
 				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1638,20 +1638,20 @@ namespace App.Friends
 			}
 			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 50f, 250f, 235f, 30f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.SetAutoScale (true);
-				this.FndEffectsLabel.SetFontId ("Main");
-				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsLabel.SetAutoFit (true);
+				this.FndEffectsLabel.SetFont ("Main");
+				this.FndEffectsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.FndEffectsLabel.SetScale (1f, 1f);
 				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
+				this.FndEffectsLabel.SetTextKey ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
 			this.FndEffectsValue = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 295f, 250f, 300f, 30f);
 			if (this.FndEffectsValue != null) {
-				this.FndEffectsValue.SetAutoScale (true);
-				this.FndEffectsValue.SetFontId ("Main");
-				this.FndEffectsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsValue.SetAutoFit (true);
+				this.FndEffectsValue.SetFont ("Main");
+				this.FndEffectsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.FndEffectsValue.SetScale (1f, 1f);
 				this.FndEffectsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1662,20 +1662,20 @@ namespace App.Friends
 			// date 370, then the bottom row at 410.
 			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 50f, 370f, 235f, 30f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.SetAutoScale (true);
-				this.DateFormatLabel.SetFontId ("Main");
-				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatLabel.SetAutoFit (true);
+				this.DateFormatLabel.SetFont ("Main");
+				this.DateFormatLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.DateFormatLabel.SetScale (1f, 1f);
 				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.LookupText ("General_DateFormatText");
+				this.DateFormatLabel.SetTextKey ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
 			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 370f, 300f, 30f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.SetAutoScale (true);
-				this.DateFormatValue.SetFontId ("Main");
-				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatValue.SetAutoFit (true);
+				this.DateFormatValue.SetFont ("Main");
+				this.DateFormatValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.DateFormatValue.SetScale (1f, 1f);
 				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1683,20 +1683,20 @@ namespace App.Friends
 			}
 			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 50f, 290f, 235f, 30f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.SetAutoScale (true);
-				this.UpdateScoresLabel.SetFontId ("Main");
-				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresLabel.SetAutoFit (true);
+				this.UpdateScoresLabel.SetFont ("Main");
+				this.UpdateScoresLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.UpdateScoresLabel.SetScale (1f, 1f);
 				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
+				this.UpdateScoresLabel.SetTextKey ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
 			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 290f, 300f, 30f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.SetAutoScale (true);
-				this.UpdateScoresValue.SetFontId ("Main");
-				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresValue.SetAutoFit (true);
+				this.UpdateScoresValue.SetFont ("Main");
+				this.UpdateScoresValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.UpdateScoresValue.SetScale (1f, 1f);
 				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1704,20 +1704,20 @@ namespace App.Friends
 			}
 			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 50f, 330f, 235f, 30f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.SetAutoScale (true);
-				this.AwardsPopupsLabel.SetFontId ("Main");
-				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetAutoFit (true);
+				this.AwardsPopupsLabel.SetFont ("Main");
+				this.AwardsPopupsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsLabel.SetScale (1f, 1f);
 				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
+				this.AwardsPopupsLabel.SetTextKey ("Awards_Popups");
 			} else {
 				ok = false;
 			}
 			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 330f, 300f, 30f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.SetAutoScale (true);
-				this.AwardsPopupsValue.SetFontId ("Main");
-				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetAutoFit (true);
+				this.AwardsPopupsValue.SetFont ("Main");
+				this.AwardsPopupsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsValue.SetScale (1f, 1f);
 				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1727,20 +1727,20 @@ namespace App.Friends
 			// to 285, the mode value 295 to 535 and the "?" button 545 to 595.
 			this.HybridModeLabel = window.GetFirstGroup ().AddControl ("HybridModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Mode", 155f, 410f, 130f, 30f);
 			if (this.HybridModeLabel != null) {
-				this.HybridModeLabel.SetAutoScale (true);
-				this.HybridModeLabel.SetFontId ("Main");
-				this.HybridModeLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeLabel.SetAutoFit (true);
+				this.HybridModeLabel.SetFont ("Main");
+				this.HybridModeLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.HybridModeLabel.SetScale (1f, 1f);
 				this.HybridModeLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.HybridModeLabel.LookupText ("General_HybridMode");
+				this.HybridModeLabel.SetTextKey ("General_HybridMode");
 			} else {
 				ok = false;
 			}
 			this.HybridModeValue = window.GetFirstGroup ().AddControl ("HybridMode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 295f, 410f, 240f, 30f);
 			if (this.HybridModeValue != null) {
-				this.HybridModeValue.SetAutoScale (true);
-				this.HybridModeValue.SetFontId ("Main");
-				this.HybridModeValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeValue.SetAutoFit (true);
+				this.HybridModeValue.SetFont ("Main");
+				this.HybridModeValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.HybridModeValue.SetScale (1f, 1f);
 				this.HybridModeValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1748,9 +1748,9 @@ namespace App.Friends
 			}
 			this.HybridModeInfo = window.GetFirstGroup ().AddControl ("HybridModeInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 545f, 410f, 50f, 30f);
 			if (this.HybridModeInfo != null) {
-				this.HybridModeInfo.SetAutoScale (true);
-				this.HybridModeInfo.SetFontId ("Main");
-				this.HybridModeInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeInfo.SetAutoFit (true);
+				this.HybridModeInfo.SetFont ("Main");
+				this.HybridModeInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.HybridModeInfo.SetScale (1f, 1f);
 				this.HybridModeInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1758,12 +1758,12 @@ namespace App.Friends
 			}
 			this.DeviceLabel = window.GetFirstGroup ().AddControl ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 45f, 410f, 95f, 30f);
 			if (this.DeviceLabel != null) {
-				this.DeviceLabel.SetAutoScale (true);
-				this.DeviceLabel.SetFontId ("Main");
-				this.DeviceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DeviceLabel.SetAutoFit (true);
+				this.DeviceLabel.SetFont ("Main");
+				this.DeviceLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.DeviceLabel.SetScale (1f, 1f);
 				this.DeviceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.DeviceLabel.LookupText ("Users_Device");
+				this.DeviceLabel.SetTextKey ("Users_Device");
 			} else {
 				ok = false;
 			}
@@ -1792,13 +1792,13 @@ namespace App.Friends
 			settings.HasTitleBar = false;
 			settings.BorderTexture = "MWIN_TEXBUT_NONE";
 			settings.BackgroundTexture = "MWIN_TEXBUT_NONE";
-			settings.FontName = "MWIN_FONT_DEFAULT";
-			settings.IconName = null;
+			settings.Font = "MWIN_FONT_DEFAULT";
+			settings.Title = null;
 			settings.ExtraButtonToken = null;
 			settings.HideButtonToken = null;
 			settings.ExtraTexture = null;
 			settings.HideTexture = null;
-			settings.TitleToken = null;
+			settings.TitleKey = null;
 			settings.ExtraButtonText = null;
 			settings.HideButtonText = null;
 			Core.Window.WindowOptions options = settings;
@@ -1863,8 +1863,8 @@ namespace App.Friends
 			// 35 to 450, which covers the bottom row at 405 to 440.
 			this.Background = window.GetFirstGroup ().AddControl ("Bg", global::Core.Control.ControlKind.Text2, "Back1", "", 40f, 35f, 560f, 415f);
 			if (this.Background != null) {
-				this.Background.SetFontId ("Main");
-				this.Background.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.Background.SetFont ("Main");
+				this.Background.SetColour (1f, 1f, 1f, 0.8f);
 				this.Background.SetScale (1f, 1f);
 				this.Background.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1872,20 +1872,20 @@ namespace App.Friends
 			}
 			this.RotationLabel = window.GetFirstGroup ().AddControl ("RotationText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Rotation", 95f, 45f, 105f, 35f);
 			if (this.RotationLabel != null) {
-				this.RotationLabel.SetAutoScale (true);
-				this.RotationLabel.SetFontId ("Main");
-				this.RotationLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.RotationLabel.SetAutoFit (true);
+				this.RotationLabel.SetFont ("Main");
+				this.RotationLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.RotationLabel.SetScale (0.9f, 0.9f);
 				this.RotationLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.RotationLabel.LookupText ("Tips_Title_Rotation_Mobile");
+				this.RotationLabel.SetTextKey ("Tips_Title_Rotation_Mobile");
 			} else {
 				ok = false;
 			}
 			this.RotationValue = window.GetFirstGroup ().AddControl ("Rotation", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 45f, 380f, 35f);
 			if (this.RotationValue != null) {
-				this.RotationValue.SetAutoScale (true);
-				this.RotationValue.SetFontId ("Main");
-				this.RotationValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.RotationValue.SetAutoFit (true);
+				this.RotationValue.SetFont ("Main");
+				this.RotationValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.RotationValue.SetScale (1f, 1f);
 				this.RotationValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1895,20 +1895,20 @@ namespace App.Friends
 			// the y values decide the on-screen order.
 			this.GameSpeedLabel = window.GetFirstGroup ().AddControl ("GameSpeedText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Speed", 45f, 125f, 155f, 35f);
 			if (this.GameSpeedLabel != null) {
-				this.GameSpeedLabel.SetAutoScale (true);
-				this.GameSpeedLabel.SetFontId ("Main");
-				this.GameSpeedLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameSpeedLabel.SetAutoFit (true);
+				this.GameSpeedLabel.SetFont ("Main");
+				this.GameSpeedLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.GameSpeedLabel.SetScale (0.9f, 0.9f);
 				this.GameSpeedLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameSpeedLabel.LookupText ("General_GameSpeed");
+				this.GameSpeedLabel.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameSpeedValue = window.GetFirstGroup ().AddControl ("GameSpeed", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 125f, 320f, 35f);
 			if (this.GameSpeedValue != null) {
-				this.GameSpeedValue.SetAutoScale (true);
-				this.GameSpeedValue.SetFontId ("Main");
-				this.GameSpeedValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedValue.SetAutoFit (true);
+				this.GameSpeedValue.SetFont ("Main");
+				this.GameSpeedValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedValue.SetScale (1f, 1f);
 				this.GameSpeedValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1916,9 +1916,9 @@ namespace App.Friends
 			}
 			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 125f, 50f, 35f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.SetAutoScale (true);
-				this.GameSpeedInfo.SetFontId ("Main");
-				this.GameSpeedInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameSpeedInfo.SetAutoFit (true);
+				this.GameSpeedInfo.SetFont ("Main");
+				this.GameSpeedInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedInfo.SetScale (1f, 1f);
 				this.GameSpeedInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1926,31 +1926,31 @@ namespace App.Friends
 			}
 			this.GameNamesLabel = window.GetFirstGroup ().AddControl ("GameNamesText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Game Names", 45f, 85f, 155f, 35f);
 			if (this.GameNamesLabel != null) {
-				this.GameNamesLabel.SetAutoScale (true);
-				this.GameNamesLabel.SetFontId ("Main");
-				this.GameNamesLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.GameNamesLabel.SetAutoFit (true);
+				this.GameNamesLabel.SetFont ("Main");
+				this.GameNamesLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.GameNamesLabel.SetScale (0.9f, 0.9f);
 				this.GameNamesLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.GameNamesLabel.LookupText ("General_GameNames");
+				this.GameNamesLabel.SetTextKey ("General_GameNames");
 			} else {
 				ok = false;
 			}
 			this.GameNamesValue = window.GetFirstGroup ().AddControl ("GameNames", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "Game Speed", 205f, 85f, 320f, 35f);
 			if (this.GameNamesValue != null) {
-				this.GameNamesValue.SetAutoScale (true);
-				this.GameNamesValue.SetFontId ("Main");
-				this.GameNamesValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesValue.SetAutoFit (true);
+				this.GameNamesValue.SetFont ("Main");
+				this.GameNamesValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesValue.SetScale (1f, 1f);
 				this.GameNamesValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.GameNamesValue.LookupText ("General_GameSpeed");
+				this.GameNamesValue.SetTextKey ("General_GameSpeed");
 			} else {
 				ok = false;
 			}
 			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 85f, 50f, 35f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.SetAutoScale (true);
-				this.GameNamesInfo.SetFontId ("Main");
-				this.GameNamesInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.GameNamesInfo.SetAutoFit (true);
+				this.GameNamesInfo.SetFont ("Main");
+				this.GameNamesInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesInfo.SetScale (1f, 1f);
 				this.GameNamesInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1958,20 +1958,20 @@ namespace App.Friends
 			}
 			this.UndoLabel = window.GetFirstGroup ().AddControl ("UndoText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Undo Level", 45f, 165f, 155f, 35f);
 			if (this.UndoLabel != null) {
-				this.UndoLabel.SetAutoScale (true);
-				this.UndoLabel.SetFontId ("Main");
-				this.UndoLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UndoLabel.SetAutoFit (true);
+				this.UndoLabel.SetFont ("Main");
+				this.UndoLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoLabel.SetScale (0.9f, 0.9f);
 				this.UndoLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UndoLabel.LookupText ("General_UndoText");
+				this.UndoLabel.SetTextKey ("General_UndoText");
 			} else {
 				ok = false;
 			}
 			this.UndoValue = window.GetFirstGroup ().AddControl ("Undo", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 205f, 165f, 320f, 35f);
 			if (this.UndoValue != null) {
-				this.UndoValue.SetAutoScale (true);
-				this.UndoValue.SetFontId ("Main");
-				this.UndoValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoValue.SetAutoFit (true);
+				this.UndoValue.SetFont ("Main");
+				this.UndoValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoValue.SetScale (1f, 1f);
 				this.UndoValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1979,9 +1979,9 @@ namespace App.Friends
 			}
 			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 165f, 50f, 35f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.SetAutoScale (true);
-				this.UndoInfo.SetFontId ("Main");
-				this.UndoInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UndoInfo.SetAutoFit (true);
+				this.UndoInfo.SetFont ("Main");
+				this.UndoInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.UndoInfo.SetScale (1f, 1f);
 				this.UndoInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1989,18 +1989,18 @@ namespace App.Friends
 			}
 			this.ScoresReductionLabel = window.GetFirstGroup ().AddControl ("ScoresReductionText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Scores Reduction Warning", 45f, 205f, 235f, 35f);
 			if (this.ScoresReductionLabel != null) {
-				this.ScoresReductionLabel.SetFontId ("Main");
-				this.ScoresReductionLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionLabel.SetFont ("Main");
+				this.ScoresReductionLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionLabel.SetScale (0.9f, 0.9f);
 				this.ScoresReductionLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.ScoresReductionLabel.LookupText ("General_ScoresReduction");
+				this.ScoresReductionLabel.SetTextKey ("General_ScoresReduction");
 			} else {
 				ok = false;
 			}
 			this.ScoresReductionValue = window.GetFirstGroup ().AddControl ("ScoresReduction", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 205f, 300f, 35f);
 			if (this.ScoresReductionValue != null) {
-				this.ScoresReductionValue.SetFontId ("Main");
-				this.ScoresReductionValue.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.ScoresReductionValue.SetFont ("Main");
+				this.ScoresReductionValue.SetColour (1f, 1f, 1f, 0.7f);
 				this.ScoresReductionValue.SetScale (0.9f, 0.9f);
 				this.ScoresReductionValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -2008,20 +2008,20 @@ namespace App.Friends
 			}
 			this.FndEffectsLabel = window.GetFirstGroup ().AddControl ("FndEffectsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Foundation Effects", 45f, 245f, 235f, 35f);
 			if (this.FndEffectsLabel != null) {
-				this.FndEffectsLabel.SetAutoScale (true);
-				this.FndEffectsLabel.SetFontId ("Main");
-				this.FndEffectsLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.FndEffectsLabel.SetAutoFit (true);
+				this.FndEffectsLabel.SetFont ("Main");
+				this.FndEffectsLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.FndEffectsLabel.SetScale (0.9f, 0.9f);
 				this.FndEffectsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.FndEffectsLabel.LookupText ("General_FndEffectsText");
+				this.FndEffectsLabel.SetTextKey ("General_FndEffectsText");
 			} else {
 				ok = false;
 			}
 			this.FndEffectsValue = window.GetFirstGroup ().AddControl ("FndEffects", global::Core.Control.ControlKind.Dropdown, "MWIN_TEXBUT_DEFAULT", "Row 1", 285f, 245f, 300f, 35f);
 			if (this.FndEffectsValue != null) {
-				this.FndEffectsValue.SetAutoScale (true);
-				this.FndEffectsValue.SetFontId ("Main");
-				this.FndEffectsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.FndEffectsValue.SetAutoFit (true);
+				this.FndEffectsValue.SetFont ("Main");
+				this.FndEffectsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.FndEffectsValue.SetScale (1f, 1f);
 				this.FndEffectsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -2031,20 +2031,20 @@ namespace App.Friends
 			// is created before them.
 			this.DateFormatLabel = window.GetFirstGroup ().AddControl ("DateFormatText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Date Format", 45f, 365f, 235f, 35f);
 			if (this.DateFormatLabel != null) {
-				this.DateFormatLabel.SetAutoScale (true);
-				this.DateFormatLabel.SetFontId ("Main");
-				this.DateFormatLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.DateFormatLabel.SetAutoFit (true);
+				this.DateFormatLabel.SetFont ("Main");
+				this.DateFormatLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.DateFormatLabel.SetScale (0.9f, 0.9f);
 				this.DateFormatLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.DateFormatLabel.LookupText ("General_DateFormatText");
+				this.DateFormatLabel.SetTextKey ("General_DateFormatText");
 			} else {
 				ok = false;
 			}
 			this.DateFormatValue = window.GetFirstGroup ().AddControl ("DateFormat", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 365f, 300f, 35f);
 			if (this.DateFormatValue != null) {
-				this.DateFormatValue.SetAutoScale (true);
-				this.DateFormatValue.SetFontId ("Main");
-				this.DateFormatValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DateFormatValue.SetAutoFit (true);
+				this.DateFormatValue.SetFont ("Main");
+				this.DateFormatValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.DateFormatValue.SetScale (1f, 1f);
 				this.DateFormatValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -2052,20 +2052,20 @@ namespace App.Friends
 			}
 			this.UpdateScoresLabel = window.GetFirstGroup ().AddControl ("UpdateScoresText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Update World Scores", 45f, 285f, 235f, 35f);
 			if (this.UpdateScoresLabel != null) {
-				this.UpdateScoresLabel.SetAutoScale (true);
-				this.UpdateScoresLabel.SetFontId ("Main");
-				this.UpdateScoresLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.UpdateScoresLabel.SetAutoFit (true);
+				this.UpdateScoresLabel.SetFont ("Main");
+				this.UpdateScoresLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.UpdateScoresLabel.SetScale (0.9f, 0.9f);
 				this.UpdateScoresLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.UpdateScoresLabel.LookupText ("General_UpdateScores");
+				this.UpdateScoresLabel.SetTextKey ("General_UpdateScores");
 			} else {
 				ok = false;
 			}
 			this.UpdateScoresValue = window.GetFirstGroup ().AddControl ("UpdateScores", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 285f, 300f, 35f);
 			if (this.UpdateScoresValue != null) {
-				this.UpdateScoresValue.SetAutoScale (true);
-				this.UpdateScoresValue.SetFontId ("Main");
-				this.UpdateScoresValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.UpdateScoresValue.SetAutoFit (true);
+				this.UpdateScoresValue.SetFont ("Main");
+				this.UpdateScoresValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.UpdateScoresValue.SetScale (1f, 1f);
 				this.UpdateScoresValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -2073,20 +2073,20 @@ namespace App.Friends
 			}
 			this.AwardsPopupsLabel = window.GetFirstGroup ().AddControl ("AwardsPopupsText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Awards Popups", 45f, 325f, 235f, 35f);
 			if (this.AwardsPopupsLabel != null) {
-				this.AwardsPopupsLabel.SetAutoScale (true);
-				this.AwardsPopupsLabel.SetFontId ("Main");
-				this.AwardsPopupsLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsLabel.SetAutoFit (true);
+				this.AwardsPopupsLabel.SetFont ("Main");
+				this.AwardsPopupsLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsLabel.SetScale (1f, 1f);
 				this.AwardsPopupsLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.AwardsPopupsLabel.LookupText ("Awards_Popups");
+				this.AwardsPopupsLabel.SetTextKey ("Awards_Popups");
 			} else {
 				ok = false;
 			}
 			this.AwardsPopupsValue = window.GetFirstGroup ().AddControl ("AwardsPopups", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 325f, 300f, 35f);
 			if (this.AwardsPopupsValue != null) {
-				this.AwardsPopupsValue.SetAutoScale (true);
-				this.AwardsPopupsValue.SetFontId ("Main");
-				this.AwardsPopupsValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.AwardsPopupsValue.SetAutoFit (true);
+				this.AwardsPopupsValue.SetFont ("Main");
+				this.AwardsPopupsValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.AwardsPopupsValue.SetScale (1f, 1f);
 				this.AwardsPopupsValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -2096,20 +2096,20 @@ namespace App.Friends
 			// the mode value 285 to 525 and the "?" button 535 to 585.
 			this.HybridModeLabel = window.GetFirstGroup ().AddControl ("HybridModeText", global::Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Mode", 140f, 405f, 140f, 35f);
 			if (this.HybridModeLabel != null) {
-				this.HybridModeLabel.SetAutoScale (true);
-				this.HybridModeLabel.SetFontId ("Main");
-				this.HybridModeLabel.SetTintColour (1f, 1f, 1f, 0.7f);
+				this.HybridModeLabel.SetAutoFit (true);
+				this.HybridModeLabel.SetFont ("Main");
+				this.HybridModeLabel.SetColour (1f, 1f, 1f, 0.7f);
 				this.HybridModeLabel.SetScale (0.9f, 0.9f);
 				this.HybridModeLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Right);
-				this.HybridModeLabel.LookupText ("General_HybridMode");
+				this.HybridModeLabel.SetTextKey ("General_HybridMode");
 			} else {
 				ok = false;
 			}
 			this.HybridModeValue = window.GetFirstGroup ().AddControl ("HybridMode", global::Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", " ", 285f, 405f, 240f, 35f);
 			if (this.HybridModeValue != null) {
-				this.HybridModeValue.SetAutoScale (true);
-				this.HybridModeValue.SetFontId ("Main");
-				this.HybridModeValue.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeValue.SetAutoFit (true);
+				this.HybridModeValue.SetFont ("Main");
+				this.HybridModeValue.SetColour (1f, 1f, 1f, 0.8f);
 				this.HybridModeValue.SetScale (1f, 1f);
 				this.HybridModeValue.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -2117,9 +2117,9 @@ namespace App.Friends
 			}
 			this.HybridModeInfo = window.GetFirstGroup ().AddControl ("HybridModeInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535f, 405f, 50f, 35f);
 			if (this.HybridModeInfo != null) {
-				this.HybridModeInfo.SetAutoScale (true);
-				this.HybridModeInfo.SetFontId ("Main");
-				this.HybridModeInfo.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.HybridModeInfo.SetAutoFit (true);
+				this.HybridModeInfo.SetFont ("Main");
+				this.HybridModeInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.HybridModeInfo.SetScale (1f, 1f);
 				this.HybridModeInfo.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -2127,12 +2127,12 @@ namespace App.Friends
 			}
 			this.DeviceLabel = window.GetFirstGroup ().AddControl ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 50f, 405f, 80f, 35f);
 			if (this.DeviceLabel != null) {
-				this.DeviceLabel.SetAutoScale (true);
-				this.DeviceLabel.SetFontId ("Main");
-				this.DeviceLabel.SetTintColour (1f, 1f, 1f, 0.8f);
+				this.DeviceLabel.SetAutoFit (true);
+				this.DeviceLabel.SetFont ("Main");
+				this.DeviceLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.DeviceLabel.SetScale (1f, 1f);
 				this.DeviceLabel.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Center);
-				this.DeviceLabel.LookupText ("Users_Device");
+				this.DeviceLabel.SetTextKey ("Users_Device");
 			} else {
 				ok = false;
 			}

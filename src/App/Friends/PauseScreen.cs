@@ -371,7 +371,7 @@ namespace App.Friends
                     HasExtraButton = false,
                     BackgroundTexture = "MWIN_TEXBUT_NONE",
                     BorderTexture = "MWIN_TEXBUT_NONE",
-                    FontName = "MWIN_FONT_DEFAULT"
+                    Font = "MWIN_FONT_DEFAULT"
                     };
 
 
@@ -448,14 +448,14 @@ namespace App.Friends
             if (null != this.DoneButton)
                 {
                 // Marks Resume as the window's default control.
-                this.DoneButton.AttachAsFirst();
+                this.DoneButton.SetDefault();
 
-                this.DoneButton.SetFontId("Main");
-                this.DoneButton.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
+                this.DoneButton.SetFont("Main");
+                this.DoneButton.SetColour(1f, 1f, 1f, 0.7f);   // colour
                 this.DoneButton.SetScale(1f, 1f);    // scale
                 this.DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.DoneButton.LookupText("Pause_Done");
+                this.DoneButton.SetTextKey("Pause_Done");
                 }
 
             else
@@ -475,12 +475,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetFontId("Main");
-                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFont("Main");
+                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.LookupText("Pause_Box");
+                this.PauseBox.SetTextKey("Pause_Box");
                 }
 
             else
@@ -527,7 +527,7 @@ namespace App.Friends
                     HasExtraButton = false,
                     BackgroundTexture = "MWIN_TEXBUT_NONE",
                     BorderTexture = "MWIN_TEXBUT_NONE",
-                    FontName = "MWIN_FONT_DEFAULT"
+                    Font = "MWIN_FONT_DEFAULT"
                     };
 
 
@@ -598,12 +598,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetFontId("Main");
-                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFont("Main");
+                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.LookupText("Pause_Box");
+                this.PauseBox.SetTextKey("Pause_Box");
                 }
 
             else
@@ -650,7 +650,7 @@ namespace App.Friends
                     HasExtraButton = false,
                     BackgroundTexture = "MWIN_TEXBUT_NONE",
                     BorderTexture = "MWIN_TEXBUT_NONE",
-                    FontName = "MWIN_FONT_DEFAULT"
+                    Font = "MWIN_FONT_DEFAULT"
                     };
 
 
@@ -717,12 +717,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetFontId("Main");
-                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFont("Main");
+                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.LookupText("Pause_Box");
+                this.PauseBox.SetTextKey("Pause_Box");
                 }
 
             else
@@ -769,7 +769,7 @@ namespace App.Friends
                     HasExtraButton = false,
                     BackgroundTexture = "MWIN_TEXBUT_NONE",
                     BorderTexture = "MWIN_TEXBUT_NONE",
-                    FontName = "MWIN_FONT_DEFAULT"
+                    Font = "MWIN_FONT_DEFAULT"
                     };
 
 
@@ -837,12 +837,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetFontId("Main");
-                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFont("Main");
+                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.LookupText("Pause_Box");
+                this.PauseBox.SetTextKey("Pause_Box");
                 }
 
             else
@@ -889,7 +889,7 @@ namespace App.Friends
                     HasExtraButton = false,
                     BackgroundTexture = "MWIN_TEXBUT_NONE",
                     BorderTexture = "MWIN_TEXBUT_NONE",
-                    FontName = "MWIN_FONT_DEFAULT"
+                    Font = "MWIN_FONT_DEFAULT"
                     };
 
 
@@ -956,12 +956,12 @@ namespace App.Friends
 
             if (null != this.PauseBox)
                 {
-                this.PauseBox.SetFontId("Main");
-                this.PauseBox.SetTintColour(1f, 1f, 1f, 0.7f);   // colour
+                this.PauseBox.SetFont("Main");
+                this.PauseBox.SetColour(1f, 1f, 1f, 0.7f);   // colour
                 this.PauseBox.SetScale(1f, 1f);    // scale
                 this.PauseBox.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 
-                this.PauseBox.LookupText("Pause_Box");
+                this.PauseBox.SetTextKey("Pause_Box");
                 }
 
             else

@@ -255,13 +255,13 @@ namespace App.Friends
 
             creInf.BorderTexture = "MWIN_TEXBUT_NONE";
             creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
-            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.Font = "MWIN_FONT_DEFAULT";
             creInf.HideTexture = null;
             creInf.ExtraTexture = null;
-            creInf.IconName = null;
+            creInf.Title = null;
             creInf.HideButtonText = null;
             creInf.ExtraButtonText = null;
-            creInf.TitleToken = null;
+            creInf.TitleKey = null;
             creInf.HideButtonToken = null;
             creInf.ExtraButtonToken = null;
 
@@ -316,11 +316,11 @@ namespace App.Friends
             bool ok = true;
 
             // Main window
-            Frame = window.GetFirstGroup().AddButton("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 149.0F, 125.0F, 343.0F, 246.0F);
+            Frame = window.GetFirstGroup().AddControl("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 149.0F, 125.0F, 343.0F, 246.0F);
             if (Frame != null)
             {
-                Frame.SetFontId("Main");
-                Frame.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                Frame.SetFont("Main");
+                Frame.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 Frame.SetScale(1.0F, 1.0F);
                 Frame.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -328,11 +328,11 @@ namespace App.Friends
                 ok = false;
 
             // The title spans 160 to 480, centred at 320, 8 units below the frame top at 125.
-            TitleText = window.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 160.0F, 133.0F, 320.0F, 15.0F);
+            TitleText = window.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 160.0F, 133.0F, 320.0F, 15.0F);
             if (TitleText != null)
             {
-                TitleText.SetFontId("Main");
-                TitleText.SetTintColour(1.0F, 1.0F, 1.0F, 0.75F);
+                TitleText.SetFont("Main");
+                TitleText.SetColour(1.0F, 1.0F, 1.0F, 0.75F);
                 TitleText.SetScale(1.3F, 1.42F);
                 TitleText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
@@ -340,11 +340,11 @@ namespace App.Friends
                 ok = false;
 
             // The body text starts at y 160, just under the title, which ends at 133 + 15 = 148.
-            BodyText = window.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Button, "Back4", "", 160.0F, 160.0F, 323.0F, 140.0F);
+            BodyText = window.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Button, "Back4", "", 160.0F, 160.0F, 323.0F, 140.0F);
             if (BodyText != null)
             {
-                BodyText.SetFontId("Main");
-                BodyText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                BodyText.SetFont("Main");
+                BodyText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 BodyText.SetScale(1.0F, 1.0F);
                 BodyText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
                 BodyText.SetTextSecond("Unset");
@@ -354,15 +354,15 @@ namespace App.Friends
 
             // The desktop OK button is the only button here without the E(true) call that the
             // other layouts make on their buttons.
-            OkButton = window.GetFirstGroup().AddButton("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 270.0F, 339.0F, 101.0F, 23.0F);
+            OkButton = window.GetFirstGroup().AddControl("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 270.0F, 339.0F, 101.0F, 23.0F);
             if (OkButton != null)
             {
-                OkButton.AttachAsFirst();
-                OkButton.SetFontId("Main");
-                OkButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                OkButton.SetDefault();
+                OkButton.SetFont("Main");
+                OkButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 OkButton.SetScale(1.0F, 1.0F);
                 OkButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                OkButton.LookupText("Common_ButtonOk");
+                OkButton.SetTextKey("Common_ButtonOk");
             }
             else
                 ok = false;
@@ -370,57 +370,57 @@ namespace App.Friends
             // Buttons
 
             //	The "Restart the current game" button
-            RestartCurrentButton = window.GetFirstGroup().AddButton("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 170.0F, 375.0F, 90.0F, 23.0F);
+            RestartCurrentButton = window.GetFirstGroup().AddControl("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 170.0F, 375.0F, 90.0F, 23.0F);
             if (RestartCurrentButton != null)
             {
-                RestartCurrentButton.SetFontId("Main");
-                RestartCurrentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartCurrentButton.SetFont("Main");
+                RestartCurrentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartCurrentButton.SetScale(1.0F, 1.0F);
                 RestartCurrentButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartCurrentButton.LookupText("Popup_RestartCurrent");
+                RestartCurrentButton.SetTextKey("Popup_RestartCurrent");
             }
             else
                 ok = false;
 
             // "Restart the previous game" button
-            RestartPreviousButton = window.GetFirstGroup().AddButton("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 275.0F, 375.0F, 90.0F, 23.0F);
+            RestartPreviousButton = window.GetFirstGroup().AddControl("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 275.0F, 375.0F, 90.0F, 23.0F);
             if (RestartPreviousButton != null)
             {
-                RestartPreviousButton.SetFontId("Main");
-                RestartPreviousButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartPreviousButton.SetFont("Main");
+                RestartPreviousButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartPreviousButton.SetScale(1.0F, 1.0F);
                 RestartPreviousButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartPreviousButton.LookupText("Popup_RestartPrevious");
+                RestartPreviousButton.SetTextKey("Popup_RestartPrevious");
             }
             else
                 ok = false;
 
             // "Cancel" button
-            CancelButton = window.GetFirstGroup().AddButton("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 380.0F, 375.0F, 90.0F, 23.0F);
+            CancelButton = window.GetFirstGroup().AddControl("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 380.0F, 375.0F, 90.0F, 23.0F);
             if (CancelButton != null)
             {
-                CancelButton.SetFontId("Main");
-                CancelButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                CancelButton.SetFont("Main");
+                CancelButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 CancelButton.SetScale(1.0F, 1.0F);
                 CancelButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                CancelButton.LookupText("Popup_Cancel");
+                CancelButton.SetTextKey("Popup_Cancel");
             }
             else
                 ok = false;
 
 
             // "Show the messages again" checkbox
-            ShowAgainButton = window.GetFirstGroup().AddButton("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 213.57F, 308.0F, 212.85F, 20.0F);
+            ShowAgainButton = window.GetFirstGroup().AddControl("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 213.57F, 308.0F, 212.85F, 20.0F);
             if (ShowAgainButton != null)
             {
                 // Called before the other settings, in the same order as on the buttons of the
                 // other layouts.
-                ShowAgainButton.SetAutoScale(true);
-                ShowAgainButton.SetFontId("Main");
-                ShowAgainButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ShowAgainButton.SetAutoFit(true);
+                ShowAgainButton.SetFont("Main");
+                ShowAgainButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ShowAgainButton.SetScale(1.0F, 1.0F);
                 ShowAgainButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                ShowAgainButton.LookupText("Popup_ShowAgain");
+                ShowAgainButton.SetTextKey("Popup_ShowAgain");
             }
             else
                 ok = false;
@@ -457,13 +457,13 @@ namespace App.Friends
 
             creInf.BorderTexture = "MWIN_TEXBUT_NONE";
             creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
-            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.Font = "MWIN_FONT_DEFAULT";
             creInf.HideTexture = null;
             creInf.ExtraTexture = null;
-            creInf.IconName = null;
+            creInf.Title = null;
             creInf.HideButtonText = null;
             creInf.ExtraButtonText = null;
-            creInf.TitleToken = null;
+            creInf.TitleKey = null;
             creInf.HideButtonToken = null;
             creInf.ExtraButtonToken = null;
 
@@ -510,33 +510,33 @@ namespace App.Friends
             bool ok = true;
 
             // Main window
-            Frame = window.GetFirstGroup().AddButton("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 5.0F, 50.0F, 630.0F, 380.0F);
+            Frame = window.GetFirstGroup().AddControl("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 5.0F, 50.0F, 630.0F, 380.0F);
             if (Frame != null)
             {
-                Frame.SetFontId("Main");
-                Frame.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                Frame.SetFont("Main");
+                Frame.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 Frame.SetScale(1.0F, 1.0F);
                 Frame.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            TitleText = window.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 15.0F, 60.0F, 610.0F, 25.0F);
+            TitleText = window.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 15.0F, 60.0F, 610.0F, 25.0F);
             if (TitleText != null)
             {
-                TitleText.SetFontId("Main");
-                TitleText.SetTintColour(1.0F, 1.0F, 1.0F, 0.75F);
+                TitleText.SetFont("Main");
+                TitleText.SetColour(1.0F, 1.0F, 1.0F, 0.75F);
                 TitleText.SetScale(1.3F, 1.42F);
                 TitleText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            BodyText = window.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Button, "Back4", "", 15.0F, 95.0F, 610.0F, 220.0F);
+            BodyText = window.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Button, "Back4", "", 15.0F, 95.0F, 610.0F, 220.0F);
             if (BodyText != null)
             {
-                BodyText.SetFontId("Main");
-                BodyText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                BodyText.SetFont("Main");
+                BodyText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 BodyText.SetScale(1.0F, 1.0F);
                 BodyText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
                 BodyText.SetTextSecond("Unset");
@@ -545,15 +545,15 @@ namespace App.Friends
                 ok = false;
 
             // OK spans x 260 to 420, which puts its centre at 340 rather than 320.
-            OkButton = window.GetFirstGroup().AddButton("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 260.0F, 375.0F, 160.0F, 45.0F);
+            OkButton = window.GetFirstGroup().AddControl("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 260.0F, 375.0F, 160.0F, 45.0F);
             if (OkButton != null)
             {
-                OkButton.SetAutoScale(true);
-                OkButton.SetFontId("Main");
-                OkButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                OkButton.SetAutoFit(true);
+                OkButton.SetFont("Main");
+                OkButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 OkButton.SetScale(1.0F, 1.0F);
                 OkButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                OkButton.LookupText("Common_ButtonOk");
+                OkButton.SetTextKey("Common_ButtonOk");
             }
             else
                 ok = false;
@@ -561,57 +561,57 @@ namespace App.Friends
             // Buttons
 
             //	The "Restart the current game" button
-            RestartCurrentButton = window.GetFirstGroup().AddButton("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 10.0F, 430.0F, 235.0F, 45.0F);
+            RestartCurrentButton = window.GetFirstGroup().AddControl("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 10.0F, 430.0F, 235.0F, 45.0F);
             if (RestartCurrentButton != null)
             {
-                RestartCurrentButton.SetAutoScale(true);
-                RestartCurrentButton.SetFontId("Main");
-                RestartCurrentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartCurrentButton.SetAutoFit(true);
+                RestartCurrentButton.SetFont("Main");
+                RestartCurrentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartCurrentButton.SetScale(1.0F, 1.0F);
                 RestartCurrentButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartCurrentButton.LookupText("Popup_RestartCurrent");
+                RestartCurrentButton.SetTextKey("Popup_RestartCurrent");
             }
             else
                 ok = false;
 
             // "Restart the previous game" button
-            RestartPreviousButton = window.GetFirstGroup().AddButton("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 255.0F, 430.0F, 235.0F, 45.0F);
+            RestartPreviousButton = window.GetFirstGroup().AddControl("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 255.0F, 430.0F, 235.0F, 45.0F);
             if (RestartPreviousButton != null)
             {
-                RestartPreviousButton.SetAutoScale(true);
-                RestartPreviousButton.SetFontId("Main");
-                RestartPreviousButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartPreviousButton.SetAutoFit(true);
+                RestartPreviousButton.SetFont("Main");
+                RestartPreviousButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartPreviousButton.SetScale(1.0F, 1.0F);
                 RestartPreviousButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartPreviousButton.LookupText("Popup_RestartPrevious");
+                RestartPreviousButton.SetTextKey("Popup_RestartPrevious");
             }
             else
                 ok = false;
 
             // "Cancel" button
-            CancelButton = window.GetFirstGroup().AddButton("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 500.0F, 430.0F, 125.0F, 45.0F);
+            CancelButton = window.GetFirstGroup().AddControl("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 500.0F, 430.0F, 125.0F, 45.0F);
             if (CancelButton != null)
             {
-                CancelButton.SetAutoScale(true);
-                CancelButton.SetFontId("Main");
-                CancelButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                CancelButton.SetAutoFit(true);
+                CancelButton.SetFont("Main");
+                CancelButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 CancelButton.SetScale(1.0F, 1.0F);
                 CancelButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                CancelButton.LookupText("Popup_Cancel");
+                CancelButton.SetTextKey("Popup_Cancel");
             }
             else
                 ok = false;
 
             // "Show the messages again" checkbox
-            ShowAgainButton = window.GetFirstGroup().AddButton("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 95.0F, 325.0F, 450.0F, 45.0F);
+            ShowAgainButton = window.GetFirstGroup().AddControl("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 95.0F, 325.0F, 450.0F, 45.0F);
             if (ShowAgainButton != null)
             {
-                ShowAgainButton.SetAutoScale(true);
-                ShowAgainButton.SetFontId("Main");
-                ShowAgainButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ShowAgainButton.SetAutoFit(true);
+                ShowAgainButton.SetFont("Main");
+                ShowAgainButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ShowAgainButton.SetScale(1.0F, 1.0F);
                 ShowAgainButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                ShowAgainButton.LookupText("Popup_ShowAgain");
+                ShowAgainButton.SetTextKey("Popup_ShowAgain");
             }
             else
                 ok = false;
@@ -645,13 +645,13 @@ namespace App.Friends
 
             creInf.BorderTexture = "MWIN_TEXBUT_NONE";
             creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
-            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.Font = "MWIN_FONT_DEFAULT";
             creInf.HideTexture = null;
             creInf.ExtraTexture = null;
-            creInf.IconName = null;
+            creInf.Title = null;
             creInf.HideButtonText = null;
             creInf.ExtraButtonText = null;
-            creInf.TitleToken = null;
+            creInf.TitleKey = null;
             creInf.HideButtonToken = null;
             creInf.ExtraButtonToken = null;
 
@@ -698,33 +698,33 @@ namespace App.Friends
 
             bool ok = true;
             // Main window
-            Frame = window.GetFirstGroup().AddButton("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 45.0F, 20.0F, 550.0F, 440.0F);
+            Frame = window.GetFirstGroup().AddControl("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 45.0F, 20.0F, 550.0F, 440.0F);
             if (Frame != null)
             {
-                Frame.SetFontId("Main");
-                Frame.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                Frame.SetFont("Main");
+                Frame.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 Frame.SetScale(1.0F, 1.0F);
                 Frame.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            TitleText = window.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 50.0F, 30.0F, 540.0F, 35.0F);
+            TitleText = window.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 50.0F, 30.0F, 540.0F, 35.0F);
             if (TitleText != null)
             {
-                TitleText.SetFontId("Main");
-                TitleText.SetTintColour(1.0F, 1.0F, 1.0F, 0.75F);
+                TitleText.SetFont("Main");
+                TitleText.SetColour(1.0F, 1.0F, 1.0F, 0.75F);
                 TitleText.SetScale(1.3F, 1.42F);
                 TitleText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            BodyText = window.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Button, "Back4", "", 55.0F, 75.0F, 530.0F, 245.0F);
+            BodyText = window.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Button, "Back4", "", 55.0F, 75.0F, 530.0F, 245.0F);
             if (BodyText != null)
             {
-                BodyText.SetFontId("Main");
-                BodyText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                BodyText.SetFont("Main");
+                BodyText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 BodyText.SetScale(1.0F, 1.0F);
                 BodyText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
                 BodyText.SetTextSecond("Unset");
@@ -732,15 +732,15 @@ namespace App.Friends
             else
                 ok = false;
 
-            OkButton = window.GetFirstGroup().AddButton("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 265.0F, 400.0F, 110.0F, 50.0F);
+            OkButton = window.GetFirstGroup().AddControl("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 265.0F, 400.0F, 110.0F, 50.0F);
             if (OkButton != null)
             {
-                OkButton.SetAutoScale(true);
-                OkButton.SetFontId("Main");
-                OkButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                OkButton.SetAutoFit(true);
+                OkButton.SetFont("Main");
+                OkButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 OkButton.SetScale(1.0F, 1.0F);
                 OkButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                OkButton.LookupText("Common_ButtonOk");
+                OkButton.SetTextKey("Common_ButtonOk");
             }
             else
                 ok = false;
@@ -748,57 +748,57 @@ namespace App.Friends
             // Buttons
 
             //	The "Restart the current game" button
-            RestartCurrentButton = window.GetFirstGroup().AddButton("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 55.0F, 225.0F, 170.0F, 50.0F);
+            RestartCurrentButton = window.GetFirstGroup().AddControl("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 55.0F, 225.0F, 170.0F, 50.0F);
             if (RestartCurrentButton != null)
             {
-                RestartCurrentButton.SetAutoScale(true);
-                RestartCurrentButton.SetFontId("Main");
-                RestartCurrentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartCurrentButton.SetAutoFit(true);
+                RestartCurrentButton.SetFont("Main");
+                RestartCurrentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartCurrentButton.SetScale(1.0F, 1.0F);
                 RestartCurrentButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartCurrentButton.LookupText("Popup_RestartCurrent");
+                RestartCurrentButton.SetTextKey("Popup_RestartCurrent");
             }
             else
                 ok = false;
 
             // "Restart the previous game" button
-            RestartPreviousButton = window.GetFirstGroup().AddButton("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 235.0F, 225.0F, 170.0F, 50.0F);
+            RestartPreviousButton = window.GetFirstGroup().AddControl("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 235.0F, 225.0F, 170.0F, 50.0F);
             if (RestartPreviousButton != null)
             {
-                RestartPreviousButton.SetAutoScale(true);
-                RestartPreviousButton.SetFontId("Main");
-                RestartPreviousButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartPreviousButton.SetAutoFit(true);
+                RestartPreviousButton.SetFont("Main");
+                RestartPreviousButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartPreviousButton.SetScale(1.0F, 1.0F);
                 RestartPreviousButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartPreviousButton.LookupText("Popup_RestartPrevious");
+                RestartPreviousButton.SetTextKey("Popup_RestartPrevious");
             }
             else
                 ok = false;
 
             // "Cancel" button
-            CancelButton = window.GetFirstGroup().AddButton("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 415.0F, 225.0F, 170.0F, 50.0F);
+            CancelButton = window.GetFirstGroup().AddControl("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 415.0F, 225.0F, 170.0F, 50.0F);
             if (CancelButton != null)
             {
-                CancelButton.SetAutoScale(true);
-                CancelButton.SetFontId("Main");
-                CancelButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                CancelButton.SetAutoFit(true);
+                CancelButton.SetFont("Main");
+                CancelButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 CancelButton.SetScale(1.0F, 1.0F);
                 CancelButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                CancelButton.LookupText("Popup_Cancel");
+                CancelButton.SetTextKey("Popup_Cancel");
             }
             else
                 ok = false;
 
             // "Show the messages again" checkbox
-            ShowAgainButton = window.GetFirstGroup().AddButton("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 135.0F, 335.0F, 370.0F, 50.0F);
+            ShowAgainButton = window.GetFirstGroup().AddControl("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 135.0F, 335.0F, 370.0F, 50.0F);
             if (ShowAgainButton != null)
             {
-                ShowAgainButton.SetAutoScale(true);
-                ShowAgainButton.SetFontId("Main");
-                ShowAgainButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ShowAgainButton.SetAutoFit(true);
+                ShowAgainButton.SetFont("Main");
+                ShowAgainButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ShowAgainButton.SetScale(1.0F, 1.0F);
                 ShowAgainButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                ShowAgainButton.LookupText("Popup_ShowAgain");
+                ShowAgainButton.SetTextKey("Popup_ShowAgain");
             }
             else
                 ok = false;
@@ -832,13 +832,13 @@ namespace App.Friends
 
             creInf.BorderTexture = "MWIN_TEXBUT_NONE";
             creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
-            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.Font = "MWIN_FONT_DEFAULT";
             creInf.HideTexture = null;
             creInf.ExtraTexture = null;
-            creInf.IconName = null;
+            creInf.Title = null;
             creInf.HideButtonText = null;
             creInf.ExtraButtonText = null;
-            creInf.TitleToken = null;
+            creInf.TitleKey = null;
             creInf.HideButtonToken = null;
             creInf.ExtraButtonToken = null;
 
@@ -884,33 +884,33 @@ namespace App.Friends
 
             bool ok = true;
             // Main window
-            Frame = window.GetFirstGroup().AddButton("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 80.0F, 97.5F, 480.0F, 285.0F);
+            Frame = window.GetFirstGroup().AddControl("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 80.0F, 97.5F, 480.0F, 285.0F);
             if (Frame != null)
             {
-                Frame.SetFontId("Main");
-                Frame.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                Frame.SetFont("Main");
+                Frame.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 Frame.SetScale(1.0F, 1.0F);
                 Frame.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            TitleText = window.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 95.0F, 102.5F, 450.0F, 25.0F);
+            TitleText = window.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 95.0F, 102.5F, 450.0F, 25.0F);
             if (TitleText != null)
             {
-                TitleText.SetFontId("Main");
-                TitleText.SetTintColour(1.0F, 1.0F, 1.0F, 0.75F);
+                TitleText.SetFont("Main");
+                TitleText.SetColour(1.0F, 1.0F, 1.0F, 0.75F);
                 TitleText.SetScale(1.3F, 1.42F);
                 TitleText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            BodyText = window.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Button, "Back4", "", 90.0F, 137.5F, 460.0F, 155.0F);
+            BodyText = window.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Button, "Back4", "", 90.0F, 137.5F, 460.0F, 155.0F);
             if (BodyText != null)
             {
-                BodyText.SetFontId("Main");
-                BodyText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                BodyText.SetFont("Main");
+                BodyText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 BodyText.SetScale(1.0F, 1.0F);
                 BodyText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
                 BodyText.SetTextSecond("Unset");
@@ -919,15 +919,15 @@ namespace App.Friends
                 ok = false;
 
             // OK spans 270 to 371, centred at 320.5, like the desktop OK button.
-            OkButton = window.GetFirstGroup().AddButton("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 270.0F, 342.5F, 101.0F, 30.0F);
+            OkButton = window.GetFirstGroup().AddControl("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 270.0F, 342.5F, 101.0F, 30.0F);
             if (OkButton != null)
             {
-                OkButton.SetAutoScale(true);
-                OkButton.SetFontId("Main");
-                OkButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                OkButton.SetAutoFit(true);
+                OkButton.SetFont("Main");
+                OkButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 OkButton.SetScale(1.0F, 1.0F);
                 OkButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                OkButton.LookupText("Common_ButtonOk");
+                OkButton.SetTextKey("Common_ButtonOk");
             }
             else
                 ok = false;
@@ -935,58 +935,58 @@ namespace App.Friends
             // Buttons
 
             //	The "Restart the current game" button
-            RestartCurrentButton = window.GetFirstGroup().AddButton("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 105.0F, 415.0F, 165.0F, 30.0F);
+            RestartCurrentButton = window.GetFirstGroup().AddControl("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 105.0F, 415.0F, 165.0F, 30.0F);
             if (RestartCurrentButton != null)
             {
-                RestartCurrentButton.SetAutoScale(true);
-                RestartCurrentButton.SetFontId("Main");
-                RestartCurrentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartCurrentButton.SetAutoFit(true);
+                RestartCurrentButton.SetFont("Main");
+                RestartCurrentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartCurrentButton.SetScale(1.0F, 1.0F);
                 RestartCurrentButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartCurrentButton.LookupText("Popup_RestartCurrent");
+                RestartCurrentButton.SetTextKey("Popup_RestartCurrent");
             }
             else
                 ok = false;
 
             // "Restart the previous game" button
-            RestartPreviousButton = window.GetFirstGroup().AddButton("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 280.0F, 415.0F, 165.0F, 30.0F);
+            RestartPreviousButton = window.GetFirstGroup().AddControl("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 280.0F, 415.0F, 165.0F, 30.0F);
             if (RestartPreviousButton != null)
             {
-                RestartPreviousButton.SetAutoScale(true);
-                RestartPreviousButton.SetFontId("Main");
-                RestartPreviousButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartPreviousButton.SetAutoFit(true);
+                RestartPreviousButton.SetFont("Main");
+                RestartPreviousButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartPreviousButton.SetScale(1.0F, 1.0F);
                 RestartPreviousButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartPreviousButton.LookupText("Popup_RestartPrevious");
+                RestartPreviousButton.SetTextKey("Popup_RestartPrevious");
             }
             else
                 ok = false;
 
             // "Cancel" button
-            CancelButton = window.GetFirstGroup().AddButton("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 455.0F, 415.0F, 80.0F, 30.0F);
+            CancelButton = window.GetFirstGroup().AddControl("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 455.0F, 415.0F, 80.0F, 30.0F);
             if (CancelButton != null)
             {
-                CancelButton.SetAutoScale(true);
-                CancelButton.SetFontId("Main");
-                CancelButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                CancelButton.SetAutoFit(true);
+                CancelButton.SetFont("Main");
+                CancelButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 CancelButton.SetScale(1.0F, 1.0F);
                 CancelButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                CancelButton.LookupText("Popup_Cancel");
+                CancelButton.SetTextKey("Popup_Cancel");
             }
             else
                 ok = false;
 
 
             // "Show the messages again" checkbox
-            ShowAgainButton = window.GetFirstGroup().AddButton("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 160.0F, 302.5F, 320.0F, 30.0F);
+            ShowAgainButton = window.GetFirstGroup().AddControl("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 160.0F, 302.5F, 320.0F, 30.0F);
             if (ShowAgainButton != null)
             {
-                ShowAgainButton.SetAutoScale(true);
-                ShowAgainButton.SetFontId("Main");
-                ShowAgainButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ShowAgainButton.SetAutoFit(true);
+                ShowAgainButton.SetFont("Main");
+                ShowAgainButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ShowAgainButton.SetScale(1.0F, 1.0F);
                 ShowAgainButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                ShowAgainButton.LookupText("Popup_ShowAgain");
+                ShowAgainButton.SetTextKey("Popup_ShowAgain");
             }
             else
                 ok = false;
@@ -1020,13 +1020,13 @@ namespace App.Friends
 
             creInf.BorderTexture = "MWIN_TEXBUT_NONE";
             creInf.BackgroundTexture = "MWIN_TEXBUT_NONE";
-            creInf.FontName = "MWIN_FONT_DEFAULT";
+            creInf.Font = "MWIN_FONT_DEFAULT";
             creInf.HideTexture = null;
             creInf.ExtraTexture = null;
-            creInf.IconName = null;
+            creInf.Title = null;
             creInf.HideButtonText = null;
             creInf.ExtraButtonText = null;
-            creInf.TitleToken = null;
+            creInf.TitleKey = null;
             creInf.HideButtonToken = null;
             creInf.ExtraButtonToken = null;
 
@@ -1072,33 +1072,33 @@ namespace App.Friends
 
             bool ok = true;
             // Main window
-            Frame = window.GetFirstGroup().AddButton("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 75.0F, 70.0F, 490.0F, 340.0F);
+            Frame = window.GetFirstGroup().AddControl("Frame1", Core.Control.ControlKind.Text2, "Back1", "", 75.0F, 70.0F, 490.0F, 340.0F);
             if (Frame != null)
             {
-                Frame.SetFontId("Main");
-                Frame.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                Frame.SetFont("Main");
+                Frame.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 Frame.SetScale(1.0F, 1.0F);
                 Frame.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            TitleText = window.GetFirstGroup().AddButton("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 110.0F, 80.0F, 420.0F, 25.0F);
+            TitleText = window.GetFirstGroup().AddControl("Title", Core.Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Unset", 110.0F, 80.0F, 420.0F, 25.0F);
             if (TitleText != null)
             {
-                TitleText.SetFontId("Main");
-                TitleText.SetTintColour(1.0F, 1.0F, 1.0F, 0.75F);
+                TitleText.SetFont("Main");
+                TitleText.SetColour(1.0F, 1.0F, 1.0F, 0.75F);
                 TitleText.SetScale(1.3F, 1.42F);
                 TitleText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
             }
             else
                 ok = false;
 
-            BodyText = window.GetFirstGroup().AddButton("Text", Core.Control.ControlKind.Button, "Back4", "", 85.0F, 115.0F, 470.0F, 185.0F);
+            BodyText = window.GetFirstGroup().AddControl("Text", Core.Control.ControlKind.Button, "Back4", "", 85.0F, 115.0F, 470.0F, 185.0F);
             if (BodyText != null)
             {
-                BodyText.SetFontId("Main");
-                BodyText.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                BodyText.SetFont("Main");
+                BodyText.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 BodyText.SetScale(1.0F, 1.0F);
                 BodyText.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
                 BodyText.SetTextSecond("Unset");
@@ -1106,15 +1106,15 @@ namespace App.Friends
             else
                 ok = false;
 
-            OkButton = window.GetFirstGroup().AddButton("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 270.0F, 365.0F, 101.0F, 35.0F);
+            OkButton = window.GetFirstGroup().AddControl("Ok", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "OK", 270.0F, 365.0F, 101.0F, 35.0F);
             if (OkButton != null)
             {
-                OkButton.SetAutoScale(true);
-                OkButton.SetFontId("Main");
-                OkButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                OkButton.SetAutoFit(true);
+                OkButton.SetFont("Main");
+                OkButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 OkButton.SetScale(1.0F, 1.0F);
                 OkButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                OkButton.LookupText("Common_ButtonOk");
+                OkButton.SetTextKey("Common_ButtonOk");
             }
             else
                 ok = false;
@@ -1122,57 +1122,57 @@ namespace App.Friends
             // Buttons
 
             //	The "Restart the current game" button
-            RestartCurrentButton = window.GetFirstGroup().AddButton("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 130.0F, 415.0F, 135.0F, 35.0F);
+            RestartCurrentButton = window.GetFirstGroup().AddControl("RestartCurrent", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Current Game", 130.0F, 415.0F, 135.0F, 35.0F);
             if (RestartCurrentButton != null)
             {
-                RestartCurrentButton.SetAutoScale(true);
-                RestartCurrentButton.SetFontId("Main");
-                RestartCurrentButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartCurrentButton.SetAutoFit(true);
+                RestartCurrentButton.SetFont("Main");
+                RestartCurrentButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartCurrentButton.SetScale(1.0F, 1.0F);
                 RestartCurrentButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartCurrentButton.LookupText("Popup_RestartCurrent");
+                RestartCurrentButton.SetTextKey("Popup_RestartCurrent");
             }
             else
                 ok = false;
 
             // "Restart the previous game" button
-            RestartPreviousButton = window.GetFirstGroup().AddButton("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 280.0F, 415.0F, 140.0F, 35.0F);
+            RestartPreviousButton = window.GetFirstGroup().AddControl("RestartPrevious", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Previous Game", 280.0F, 415.0F, 140.0F, 35.0F);
             if (RestartPreviousButton != null)
             {
-                RestartPreviousButton.SetAutoScale(true);
-                RestartPreviousButton.SetFontId("Main");
-                RestartPreviousButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                RestartPreviousButton.SetAutoFit(true);
+                RestartPreviousButton.SetFont("Main");
+                RestartPreviousButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 RestartPreviousButton.SetScale(1.0F, 1.0F);
                 RestartPreviousButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                RestartPreviousButton.LookupText("Popup_RestartPrevious");
+                RestartPreviousButton.SetTextKey("Popup_RestartPrevious");
             }
             else
                 ok = false;
 
             // "Cancel" button
-            CancelButton = window.GetFirstGroup().AddButton("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 435.0F, 415.0F, 75.0F, 35.0F);
+            CancelButton = window.GetFirstGroup().AddControl("Cancel", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Cancel", 435.0F, 415.0F, 75.0F, 35.0F);
             if (CancelButton != null)
             {
-                CancelButton.SetAutoScale(true);
-                CancelButton.SetFontId("Main");
-                CancelButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                CancelButton.SetAutoFit(true);
+                CancelButton.SetFont("Main");
+                CancelButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 CancelButton.SetScale(1.0F, 1.0F);
                 CancelButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                CancelButton.LookupText("Popup_Cancel");
+                CancelButton.SetTextKey("Popup_Cancel");
             }
             else
                 ok = false;
 
             // "Show the messages again" checkbox
-            ShowAgainButton = window.GetFirstGroup().AddButton("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 213.57F, 315.0F, 212.85F, 35.0F);
+            ShowAgainButton = window.GetFirstGroup().AddControl("ShowAgain", Core.Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Show this message again", 213.57F, 315.0F, 212.85F, 35.0F);
             if (ShowAgainButton != null)
             {
-                ShowAgainButton.SetAutoScale(true);
-                ShowAgainButton.SetFontId("Main");
-                ShowAgainButton.SetTintColour(1.0F, 1.0F, 1.0F, 0.7F);
+                ShowAgainButton.SetAutoFit(true);
+                ShowAgainButton.SetFont("Main");
+                ShowAgainButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ShowAgainButton.SetScale(1.0F, 1.0F);
                 ShowAgainButton.SetAlignment(App.TextRenderer.HorizontalAlignment.Center);
-                ShowAgainButton.LookupText("Popup_ShowAgain");
+                ShowAgainButton.SetTextKey("Popup_ShowAgain");
             }
             else
                 ok = false;

@@ -248,10 +248,10 @@ namespace App.Friends {
 			// previous window.
 			MainWindow = null;
 			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
-				IconName = null, HideTexture = null,
-				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				Title = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", ExtraTexture = null,
 				HideButtonText = null, ExtraButtonText = null, 
-				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
+				TitleKey = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.Desktop);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -301,25 +301,25 @@ namespace App.Friends {
 			
 			// Header part.
 			
-			TitleLabel = mainWin.GetFirstGroup().AddButton("Title", Control.ControlKind.Button, "Back1",
+			TitleLabel = mainWin.GetFirstGroup().AddControl("Title", Control.ControlKind.Button, "Back1",
 					"Upgrade your game - Get Solitaire 3D!", 5.0f, 5.0f, 630, 35);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.LookupText("Upgrade_GetGame");
+				TitleLabel.SetTextKey("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
 			
 			// Background runs from y 50 to 435 (50 + 385), below the title and above the bottom
 			// row, which starts at y 440.
-			Background = mainWin.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1",
+			Background = mainWin.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1",
 					"", 5.0f, 50, 630, 385);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -329,71 +329,71 @@ namespace App.Friends {
 			
 			// Buttons part.
 			
-			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			DoneButton = mainWin.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 560, 445, 70, 25);
 			if(DoneButton != null) {
 				DoneButton.SetText("Main");
-				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.LookupText("Common_DoLater");
+				DoneButton.SetTextKey("Common_DoLater");
 			} else {
 				result = false;
 			}
 			
-			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GetButton = mainWin.GetFirstGroup().AddControl("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 465, 445, 80, 25);
 			if(GetButton != null) {
 				GetButton.SetText("Main");
-				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.LookupText("Common_GetIt");
+				GetButton.SetTextKey("Common_GetIt");
 			} else {
 				result = false;
 			}
 			
 			
-			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
+			CurrentGameLabel = mainWin.GetFirstGroup().AddControl("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 225, 440, 190, 35);
 			if(CurrentGameLabel != null) {
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
 			// The game browsing arrows get no press action here, unlike the other buttons.
-			PrevGameButton = mainWin.GetFirstGroup().AddButton("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			PrevGameButton = mainWin.GetFirstGroup().AddControl("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 195, 440, 30, 35);
 			if(PrevGameButton != null) {
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			NextGameButton = mainWin.GetFirstGroup().AddButton("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			NextGameButton = mainWin.GetFirstGroup().AddControl("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 415, 440, 30, 35);
 			if(NextGameButton != null) {
 				NextGameButton.SetText("Main");
-				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
 			
-			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GameListButton = mainWin.GetFirstGroup().AddControl("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 10, 445, 165, 25);
 			if(GameListButton != null) {
 				GameListButton.SetText("Main");
-				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.LookupText("Upgrade_SolitairesGameList");
+				GameListButton.SetTextKey("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -412,10 +412,10 @@ namespace App.Friends {
 		public Window CreatePhonePortraitWindow(WindowGroup inColl) {
 			MainWindow = null;
 			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
-				IconName = null, HideTexture = null,
-				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				Title = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", ExtraTexture = null,
 				HideButtonText = null, ExtraButtonText = null, 
-				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
+				TitleKey = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.PhonePortrait);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -460,26 +460,26 @@ namespace App.Friends {
 			
 			// Header part.
 			
-			TitleLabel = mainWin.GetFirstGroup().AddButton("Title", Control.ControlKind.Button, "Back1",
+			TitleLabel = mainWin.GetFirstGroup().AddControl("Title", Control.ControlKind.Button, "Back1",
 					"Upgrade your game - Get Solitaire 3D!", 0.0f, 0.0f, 640, 45);
 			if(TitleLabel != null) {
-				TitleLabel.SetAutoScale(true);
+				TitleLabel.SetAutoFit(true);
 				TitleLabel.SetText("Main");
-				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.LookupText("Upgrade_GetGame");
+				TitleLabel.SetTextKey("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
 			
 			// Background spans y 45..480 (45 + 435), from the title's bottom edge to the window's
 			// bottom edge.
-			Background = mainWin.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "MWIN_TEXBUT_NONE",
+			Background = mainWin.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "MWIN_TEXBUT_NONE",
 					"", 0.0f, 45, 640, 435);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -489,28 +489,28 @@ namespace App.Friends {
 			
 			// Buttons part.
 			
-			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			DoneButton = mainWin.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 495, 430, 134.89f, 45);
 			if(DoneButton != null) {
-				DoneButton.SetAutoScale(true);
+				DoneButton.SetAutoFit(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.LookupText("Common_DoLater");
+				DoneButton.SetTextKey("Common_DoLater");
 			} else {
 				result = false;
 			}
 			
-			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GetButton = mainWin.GetFirstGroup().AddControl("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 10.0f, 430, 135, 45);
 			if(GetButton != null) {
-				GetButton.SetAutoScale(true);
+				GetButton.SetAutoFit(true);
 				GetButton.SetText("Main");
-				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.LookupText("Common_GetIt");
+				GetButton.SetTextKey("Common_GetIt");
 			} else {
 				result = false;
 			}
@@ -518,53 +518,53 @@ namespace App.Friends {
 			
 			// Name row above the buttons, symmetric about x 320. "<" spans 25..85 and ">" spans
 			// 555..615 (25 + 615 = 640), with the label at 95..545 between them.
-			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
+			CurrentGameLabel = mainWin.GetFirstGroup().AddControl("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 95, 385, 450, 45);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetAutoScale(true);
+				CurrentGameLabel.SetAutoFit(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			PrevGameButton = mainWin.GetFirstGroup().AddButton("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			PrevGameButton = mainWin.GetFirstGroup().AddControl("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 25, 385, 60, 45);
 			if(PrevGameButton != null) {
 				// The arrows start disabled in this layout, while the tablet and desktop layouts
 				// leave them enabled.
 				PrevGameButton.SetDisabled(true);
-				PrevGameButton.SetAutoScale(true);
+				PrevGameButton.SetAutoFit(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			NextGameButton = mainWin.GetFirstGroup().AddButton("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			NextGameButton = mainWin.GetFirstGroup().AddControl("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 555, 385, 60, 45);
 			if(NextGameButton != null) {
 				NextGameButton.SetDisabled(true);
-				NextGameButton.SetAutoScale(true);
+				NextGameButton.SetAutoFit(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
 			
-			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GameListButton = mainWin.GetFirstGroup().AddControl("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 160, 430, 320, 45);
 			if(GameListButton != null) {
-				GameListButton.SetAutoScale(true);
+				GameListButton.SetAutoFit(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.LookupText("Upgrade_SolitairesGameList");
+				GameListButton.SetTextKey("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -582,10 +582,10 @@ namespace App.Friends {
 		public Window CreatePhoneLandscapeWindow(WindowGroup inColl) {
 			MainWindow = null;
 			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
-				IconName = null, HideTexture = null,
-				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				Title = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", ExtraTexture = null,
 				HideButtonText = null, ExtraButtonText = null, 
-				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
+				TitleKey = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.PhoneLandscape);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -630,23 +630,23 @@ namespace App.Friends {
 			
 			// Header part.
 			
-			TitleLabel = mainWin.GetFirstGroup().AddButton("Title", Control.ControlKind.Button, "Back1",
+			TitleLabel = mainWin.GetFirstGroup().AddControl("Title", Control.ControlKind.Button, "Back1",
 					"Upgrade your game - Get Solitaire 3D!", 0.0f, 0.0f, 640, 55);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.LookupText("Upgrade_GetGame");
+				TitleLabel.SetTextKey("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
 			
-			Background = mainWin.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "MWIN_TEXBUT_NONE",
+			Background = mainWin.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "MWIN_TEXBUT_NONE",
 					"", 0.0f, 55, 640, 425);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -656,66 +656,66 @@ namespace App.Friends {
 			
 			// Buttons part.
 			
-			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			DoneButton = mainWin.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 540, 425, 95, 50);
 			if(DoneButton != null) {
-				DoneButton.SetAutoScale(true);
+				DoneButton.SetAutoFit(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.LookupText("Common_DoLater");
+				DoneButton.SetTextKey("Common_DoLater");
 			} else {
 				result = false;
 			}
 			
 			// "Get It!" at 5..100 and "Later" at 540..635 sit 5 units in from each side of the
 			// window.
-			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GetButton = mainWin.GetFirstGroup().AddControl("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 5.0f, 425, 95, 50);
 			if(GetButton != null) {
-				GetButton.SetAutoScale(true);
+				GetButton.SetAutoFit(true);
 				GetButton.SetText("Main");
-				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.LookupText("Common_GetIt");
+				GetButton.SetTextKey("Common_GetIt");
 			} else {
 				result = false;
 			}
 			
 			
 			// The row is centred on x 320. "<" spans 120..180, the name 185..455 and ">" 460..520.
-			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
+			CurrentGameLabel = mainWin.GetFirstGroup().AddControl("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 185, 425, 270, 50);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetAutoScale(true);
+				CurrentGameLabel.SetAutoFit(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			PrevGameButton = mainWin.GetFirstGroup().AddButton("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			PrevGameButton = mainWin.GetFirstGroup().AddControl("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 120, 425, 60, 50);
 			if(PrevGameButton != null) {
 				PrevGameButton.SetDisabled(true);
-				PrevGameButton.SetAutoScale(true);
+				PrevGameButton.SetAutoFit(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			NextGameButton = mainWin.GetFirstGroup().AddButton("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			NextGameButton = mainWin.GetFirstGroup().AddControl("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 460, 425, 60, 50);
 			if(NextGameButton != null) {
 				NextGameButton.SetDisabled(true);
-				NextGameButton.SetAutoScale(true);
+				NextGameButton.SetAutoFit(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -724,15 +724,15 @@ namespace App.Friends {
 			
 			// Placed above the bottom row at y 375..425 and centred: 172.5 + 295 = 467.5, and the
 			// midpoint is 320.
-			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GameListButton = mainWin.GetFirstGroup().AddControl("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 172.5f, 375, 295, 50);
 			if(GameListButton != null) {
-				GameListButton.SetAutoScale(true);
+				GameListButton.SetAutoFit(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.LookupText("Upgrade_SolitairesGameList");
+				GameListButton.SetTextKey("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -750,10 +750,10 @@ namespace App.Friends {
 		public Window CreateTabletPortraitWindow(WindowGroup inColl) {
 			MainWindow = null;
 			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
-				IconName = null, HideTexture = null,
-				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				Title = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", ExtraTexture = null,
 				HideButtonText = null, ExtraButtonText = null, 
-				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
+				TitleKey = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.TabletPortrait);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -799,24 +799,24 @@ namespace App.Friends {
 			
 			// Header part.
 			
-			TitleLabel = mainWin.GetFirstGroup().AddButton("Title", Control.ControlKind.Button, "Back1",
+			TitleLabel = mainWin.GetFirstGroup().AddControl("Title", Control.ControlKind.Button, "Back1",
 					"Upgrade your game - Get Solitaire 3D!", 29.57f, 11.74f, 580.85f, 50);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.LookupText("Upgrade_GetGame");
+				TitleLabel.SetTextKey("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
 			
 			// Background spans y 64.89..427.32, below the title, which ends at 61.74.
-			Background = mainWin.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1",
+			Background = mainWin.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1",
 					"", 29.57f, 64.89f, 580.85f, 362.43f);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -826,30 +826,30 @@ namespace App.Friends {
 			
 			// Buttons part.
 			
-			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			DoneButton = mainWin.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 489.83f, 437.91f, 119.89f, 30);
 			if(DoneButton != null) {
-				DoneButton.SetAutoScale(true);
+				DoneButton.SetAutoFit(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.LookupText("Common_DoLater");
+				DoneButton.SetTextKey("Common_DoLater");
 			} else {
 				result = false;
 			}
 			
 			// "Get It!" starts at the panel's left inset. "Later" ends at 609.72 (489.83 +
 			// 119.89), close to the panel's right edge at 610.42.
-			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GetButton = mainWin.GetFirstGroup().AddControl("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 29.57f, 437.91f, 119.89f, 30);
 			if(GetButton != null) {
-				GetButton.SetAutoScale(true);
+				GetButton.SetAutoFit(true);
 				GetButton.SetText("Main");
-				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.LookupText("Common_GetIt");
+				GetButton.SetTextKey("Common_GetIt");
 			} else {
 				result = false;
 			}
@@ -857,34 +857,34 @@ namespace App.Friends {
 			
 			// The arrows overlap the name label by 5 units on each side: "<" spans 180..210
 			// against the label's 205, and ">" spans 430..460 against its end at 435.
-			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
+			CurrentGameLabel = mainWin.GetFirstGroup().AddControl("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 205, 437.91f, 230, 30);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetAutoScale(true);
+				CurrentGameLabel.SetAutoFit(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			PrevGameButton = mainWin.GetFirstGroup().AddButton("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			PrevGameButton = mainWin.GetFirstGroup().AddControl("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 180, 437.91f, 30, 30);
 			if(PrevGameButton != null) {
-				PrevGameButton.SetAutoScale(true);
+				PrevGameButton.SetAutoFit(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			NextGameButton = mainWin.GetFirstGroup().AddButton("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			NextGameButton = mainWin.GetFirstGroup().AddControl("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 430, 437.91f, 30, 30);
 			if(NextGameButton != null) {
-				NextGameButton.SetAutoScale(true);
+				NextGameButton.SetAutoFit(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -892,15 +892,15 @@ namespace App.Friends {
 			}
 			
 			// Centred above the bottom row: 167.5 + 305 = 472.5, with its midpoint at 320.
-			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GameListButton = mainWin.GetFirstGroup().AddControl("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 167.5f, 391, 305, 30);
 			if(GameListButton != null) {
-				GameListButton.SetAutoScale(true);
+				GameListButton.SetAutoFit(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.LookupText("Upgrade_SolitairesGameList");
+				GameListButton.SetTextKey("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}
@@ -917,10 +917,10 @@ namespace App.Friends {
 		public Window CreateTabletLandscapeWindow(WindowGroup inColl) {
 			MainWindow = null;
 			Window.WindowOptions newMainWin = new Window.WindowOptions() {Placement = Window.WindowPlacement.Default, X = 0.0f, Y = 0.0f, Width = 640, Height = 480, DragMode = Window.DragMode.None, HasTitleBar = false, HasExtraButton = false, HasHideButton = false, BackgroundTexture = "MWIN_TEXBUT_NONE",
-				IconName = null, HideTexture = null,
-				BorderTexture = "MWIN_TEXBUT_NONE", FontName = "MWIN_FONT_DEFAULT", ExtraTexture = null,
+				Title = null, HideTexture = null,
+				BorderTexture = "MWIN_TEXBUT_NONE", Font = "MWIN_FONT_DEFAULT", ExtraTexture = null,
 				HideButtonText = null, ExtraButtonText = null, 
-				TitleToken = null, HideButtonToken = null, ExtraButtonToken = null
+				TitleKey = null, HideButtonToken = null, ExtraButtonToken = null
 			};
 			inColl.SetLayout(AppGame.Layout.TabletLandscape);
 			MainWindow = inColl.AddWindow("MainWin", in newMainWin);
@@ -965,23 +965,23 @@ namespace App.Friends {
 			
 			// Header part.
 			
-			TitleLabel = mainWin.GetFirstGroup().AddButton("Title", Control.ControlKind.Button, "Back1",
+			TitleLabel = mainWin.GetFirstGroup().AddControl("Title", Control.ControlKind.Button, "Back1",
 					"Upgrade your game - Get Solitaire 3D!", 29.57f, 11.74f, 580.85f, 50);
 			if(TitleLabel != null) {
 				TitleLabel.SetText("Main");
-				TitleLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.75f);
+				TitleLabel.SetColour(1.0f, 1.0f, 1.0f, 0.75f);
 				TitleLabel.SetScale(1.3f, 1.42f);
 				TitleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				TitleLabel.LookupText("Upgrade_GetGame");
+				TitleLabel.SetTextKey("Upgrade_GetGame");
 			} else {
 				result = false;
 			}
 			
-			Background = mainWin.GetFirstGroup().AddButton("Bg", Control.ControlKind.Button, "Back1",
+			Background = mainWin.GetFirstGroup().AddControl("Bg", Control.ControlKind.Button, "Back1",
 					"", 29.57f, 64.89f, 580.85f, 350.43f);
 			if(Background != null) {
 				Background.SetText("Main");
-				Background.SetTintColour(1.0f, 1.0f, 1.0f, 1.0f);
+				Background.SetColour(1.0f, 1.0f, 1.0f, 1.0f);
 				Background.SetScale(1.8f, 2.3f);
 				Background.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -991,61 +991,61 @@ namespace App.Friends {
 			
 			// Buttons part.
 			
-			DoneButton = mainWin.GetFirstGroup().AddButton("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			DoneButton = mainWin.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Later", 509.72f, 422.72f, 100, 35);
 			if(DoneButton != null) {
-				DoneButton.SetAutoScale(true);
+				DoneButton.SetAutoFit(true);
 				DoneButton.SetText("Main");
-				DoneButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				DoneButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				DoneButton.SetScale(1.0f, 1.0f);
 				DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				DoneButton.LookupText("Common_DoLater");
+				DoneButton.SetTextKey("Common_DoLater");
 			} else {
 				result = false;
 			}
 			
-			GetButton = mainWin.GetFirstGroup().AddButton("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GetButton = mainWin.GetFirstGroup().AddControl("Get", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Get It!", 29.57f, 423.84f, 100, 35);
 			if(GetButton != null) {
-				GetButton.SetAutoScale(true);
+				GetButton.SetAutoFit(true);
 				GetButton.SetText("Main");
-				GetButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GetButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GetButton.SetScale(1.0f, 1.0f);
 				GetButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GetButton.LookupText("Common_GetIt");
+				GetButton.SetTextKey("Common_GetIt");
 			} else {
 				result = false;
 			}
 			
 			
-			CurrentGameLabel = mainWin.GetFirstGroup().AddButton("CurGameName", Control.ControlKind.Button, "Black",
+			CurrentGameLabel = mainWin.GetFirstGroup().AddControl("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 205, 440, 230, 35);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetAutoScale(true);
+				CurrentGameLabel.SetAutoFit(true);
 				CurrentGameLabel.SetText("Main");
-				CurrentGameLabel.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				CurrentGameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			PrevGameButton = mainWin.GetFirstGroup().AddButton("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			PrevGameButton = mainWin.GetFirstGroup().AddControl("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 180, 440, 30, 35);
 			if(PrevGameButton != null) {
-				PrevGameButton.SetAutoScale(true);
+				PrevGameButton.SetAutoFit(true);
 				PrevGameButton.SetText("Main");
-				PrevGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				PrevGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
 				result = false;
 			}
-			NextGameButton = mainWin.GetFirstGroup().AddButton("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			NextGameButton = mainWin.GetFirstGroup().AddControl("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 430, 440, 30, 35);
 			if(NextGameButton != null) {
-				NextGameButton.SetAutoScale(true);
+				NextGameButton.SetAutoFit(true);
 				NextGameButton.SetText("Main");
-				NextGameButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				NextGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
 			} else {
@@ -1054,15 +1054,15 @@ namespace App.Friends {
 			
 			// Centred: 215 + 210 = 425, with its midpoint at 320. It sits at y 375..410, clear of
 			// the name row starting at 440.
-			GameListButton = mainWin.GetFirstGroup().AddButton("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
+			GameListButton = mainWin.GetFirstGroup().AddControl("GameList", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"Full Solitaires List", 215, 375, 210, 35);
 			if(GameListButton != null) {
-				GameListButton.SetAutoScale(true);
+				GameListButton.SetAutoFit(true);
 				GameListButton.SetText("Main");
-				GameListButton.SetTintColour(1.0f, 1.0f, 1.0f, 0.7f);
+				GameListButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				GameListButton.SetScale(1.0f, 1.0f);
 				GameListButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
-				GameListButton.LookupText("Upgrade_SolitairesGameList");
+				GameListButton.SetTextKey("Upgrade_SolitairesGameList");
 			} else {
 				result = false;
 			}

@@ -78,9 +78,9 @@ namespace App.Friends
 		public static ushort NewUserId()
 		{
 			// Draws a fresh id in the MinUserId..MaxUserId range; whether the upper bound can be
-			// returned depends on RandomRange, and ids are not checked for uniqueness against
+			// returned depends on RandomBetween, and ids are not checked for uniqueness against
 			// other users.
-			return (ushort)ObjectCopier.RandomBetween((uint)1, (uint)30000);
+			return (ushort)ObjectCopier.RandomBetween(1, 30000);
 		}
 
 		public bool TrySetUserIdSmall(ushort id)
