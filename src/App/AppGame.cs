@@ -226,6 +226,15 @@ namespace App
     }
 
     /// <summary>
+    /// Phone landscape is the one layout whose default button style is enlarged (scale 1.1 in
+    /// ButtonStyler.ApplyButtonStyle).
+    /// </summary>
+    public bool IsLargeButtons()
+    {
+      return GetLayout()==Layout.PhoneLandscape;
+    }
+
+    /// <summary>
     /// Logical sizes per mobile layout are 320×480 for a phone and 768×1024 for a tablet, with
     /// width and height swapped in landscape. A non-mobile layout logs an error and falls back to
     /// 640×480.

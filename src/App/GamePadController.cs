@@ -1343,7 +1343,7 @@ namespace App
 
 			if (control.Kind == Control.ControlKind.Button)
 			{
-				if (control.State.Locked)
+				if (!control.IsEnabled ())
 				{
 					this.ClearActorCue (control);
 					return;

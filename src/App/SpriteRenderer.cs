@@ -2325,6 +2325,155 @@ namespace App
 			UpdateWorld();
 		}
 
+		/// <summary>
+		/// Mirrors what is drawn next left to right, around the centre of the 2D frame (x becomes
+		/// -x). The mirrored triangles wind the other way, so culling is turned off until
+		/// MirrorMatrixNormal puts the world and the culling back.
+		/// </summary>
+		public void MirrorMatrixHorizontal()
+		{
+			PushTransform();
+			SetWorldByValue(Matrix.CreateScale(-1f, 1f, 1f) * world);
+			mirrorSavedFlipCulling = ExchangeFlipCulling(true);
+		}
+
+		public void MirrorMatrixNormal()
+		{
+			ExchangeFlipCulling(mirrorSavedFlipCulling);
+			PopTransform();
+		}
+
+		private bool mirrorSavedFlipCulling;
+
+		/// <summary>
+		/// On: a 2D projection in the base screen's pixels, origin top left, so an overlay can be
+		/// drawn at pixel positions. Off: the projection that was in use before is put back.
+		/// </summary>
+		public void Set2dOrtho(bool on)
+		{
+			if (on)
+			{
+				savedOrthoProjection = projection;
+				Matrix ortho = Matrix.CreateOrthographicOffCenter(0f, screenScaler.BaseSize().W, screenScaler.BaseSize().H, 0f, -1f, 1f);
+				SetProjection(ref ortho);
+			}
+			else
+			{
+				SetProjection(ref savedOrthoProjection);
+			}
+		}
+
+		private Matrix savedOrthoProjection = Matrix.Identity;
+
+		/// <summary>
+		/// A video drawn as a picture in the picture: a viewport a quarter of the screen's size in
+		/// its top right corner. Expanded gives the video the whole screen again.
+		/// </summary>
+		public void PictureInPicture()
+		{
+			SetViewportRect(defaultViewport.Width * 3 / 4, 0, defaultViewport.Width / 4, defaultViewport.Height / 4);
+		}
+
+		public void Expanded()
+		{
+			ResetViewportToDefault();
+		}
+
+		/// <summary>
+		/// The camera that MotionTracker saves, moves and puts back: a view from a position towards a
+		/// target, a zoom that narrows the field of view, and an offset that shifts the picture.
+		/// A fixed camera is one that orbiting leaves where it is; the orbit is a state that
+		/// StartCameraOrbit and StopCameraOrbit switch, with its direction.
+		/// </summary>
+		private Vector3 cameraPosition = new Vector3(0f, 0f, 1f);
+		private Vector3 cameraTarget = Vector3.Zero;
+		private float cameraZoom = 1f;
+		private float cameraOffsetX;
+		private float cameraOffsetY;
+		private bool cameraFixed;
+		private bool cameraOrbiting;
+		private bool cameraOrbitClockwise;
+
+		public bool IsCameraOrbiting()
+		{
+			return cameraOrbiting;
+		}
+
+		public bool IsCameraOrbitClockwise()
+		{
+			return cameraOrbitClockwise;
+		}
+
+		/// <summary>
+		/// Returns the previous setting, which the caller hands back later to restore it.
+		/// </summary>
+		public bool SetCameraFixed(bool isFixed)
+		{
+			bool previous = cameraFixed;
+			cameraFixed = isFixed;
+			return previous;
+		}
+
+		public float GetCameraZoom()
+		{
+			return cameraZoom;
+		}
+
+		public void GetCameraOffset(out float x, out float y)
+		{
+			x = cameraOffsetX;
+			y = cameraOffsetY;
+		}
+
+		public void SetCameraZoom(float zoom, bool apply)
+		{
+			cameraZoom = zoom;
+			if (apply)
+			{
+				ApplyCamera();
+			}
+		}
+
+		public void SetCameraOffset(float x, float y, bool apply)
+		{
+			cameraOffsetX = x;
+			cameraOffsetY = y;
+			if (apply)
+			{
+				ApplyCamera();
+			}
+		}
+
+		public void SetCamera(in Vector3 position, in Vector3 target)
+		{
+			cameraPosition = position;
+			cameraTarget = target;
+			ApplyCamera();
+		}
+
+		/// <summary>
+		/// Builds the view from the position, target and offset, and the projection from the field
+		/// of view divided by the zoom.
+		/// </summary>
+		public void ApplyCamera()
+		{
+			view = Matrix.CreateLookAt(cameraPosition, cameraTarget, Vector3.Up) * Matrix.CreateTranslation(cameraOffsetX, cameraOffsetY, 0f);
+			UpdateView();
+			projection = Matrix.CreatePerspectiveFieldOfView(fieldOfViewRadians / Math.Max(cameraZoom, 0.01f), aspectRatio, nearPlane, farPlane);
+			SetProjection(ref projection);
+		}
+
+		public void StartCameraOrbit(bool clockwise)
+		{
+			cameraOrbiting = true;
+			cameraOrbitClockwise = clockwise;
+		}
+
+		public void StopCameraOrbit()
+		{
+			cameraOrbiting = false;
+		}
+
 		public void ApplyHostScale()
 		{
 			ApplyRotationPreset(game.GetCurrentOrientation());

@@ -18,6 +18,13 @@ namespace CardsCore
 			Cards = new Card.FacedBasic[d];
 		}
 
+		/// <summary>
+		/// For protobuf-net, which builds the group empty and then reads the cards into it.
+		/// </summary>
+		private CardFacedBasicGroup() : this(0)
+		{
+		}
+
 
 		public CardFacedBasicGroup(CardFacedBasicGroup d)
 		{

@@ -38,6 +38,8 @@ namespace Core {
 		
 		internal bool IsAnimated;
 		
+		internal bool HoverNotified;
+		
 		internal bool IsChecked3;
 		
 		internal float ScrollOffset;
@@ -365,6 +367,28 @@ namespace Core {
 
 		internal Page GetGroup() {
 			return this.Canvas;
+		}
+
+		/// <summary>
+		/// A control's children are the controls of its window whose Parent is this control. The
+		/// last one is taken out of its group, loses its parent and is returned; null when none.
+		/// </summary>
+		internal Control PopChild() {
+			if(this.Controller == null) {
+				return null;
+			}
+			for(int g = this.Controller.Groups.Count - 1; g >= 0; g--) {
+				Page group = this.Controller.Groups[g];
+				for(int i = group.Buttons.Count - 1; i >= 0; i--) {
+					Control child = group.Buttons[i];
+					if(child.Parent == this) {
+						group.RemoveButton(child);
+						child.Parent = null;
+						return child;
+					}
+				}
+			}
+			return null;
 		}
 
 		public void SetWrapText(bool wrap) {

@@ -332,7 +332,7 @@ namespace Core
                 button.SetTextNoLookup("V" + App.DesktopHelper.FormatFloat(version) + " - New Version Available!");
                 return;
             }
-            button.SetTextNoLookup (App.LanguageManager.FetchTextOrDefault ("Startup_Version", "Version", false) + " " + App.DesktopHelper.FormatFloat (version) + " (" + App.LanguageManager.FetchTextOrDefault ("Startup_VersionUpToDate", "up to date", false)?.A ()?.ToLower () + ")");
+            button.SetTextNoLookup (App.LanguageManager.FetchTextOrDefault ("Startup_Version", "Version", false) + " " + App.DesktopHelper.FormatFloat (version) + " (" + App.LanguageManager.FetchTextOrDefault ("Startup_VersionUpToDate", "up to date", false)?.GetKey ()?.ToLower () + ")");
         }
 
         public static void AnimateUpdateButton(App.AppGame game, Button button, UpdateManager.UpdateInfo info)

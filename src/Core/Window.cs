@@ -184,7 +184,7 @@ namespace Core
         {
             if (hideButton != null)
             {
-                return hideButton.Text;
+                return hideButton.GetFirstText();
             }
 
             return null;
@@ -209,7 +209,7 @@ namespace Core
         {
             if (extraButton != null)
             {
-                return extraButton.Text;
+                return extraButton.GetFirstText();
             }
 
             return null;
@@ -3422,7 +3422,7 @@ namespace Core
                 // When none remain, the method returns true and the sweep is finished until
                 // ResetAnimation.
                 while (animatedButton != null &&
-                       (animatedButton.CanAnimate() == false || animatedButton.IsShown() == false || animatedButton.IsEnabled() == false || animatedButton.CanFocus() == false))
+                       (animatedButton.IsAnimated == false || animatedButton.IsShown() == false || animatedButton.IsEnabled() == false || animatedButton.CanFocus() == false))
                 {
                     animatedButton = animatedButton.GetNextItemLink();
                 }
@@ -4530,7 +4530,7 @@ namespace Core
 
                         // Controls that capture input and are not under a press lose editing, so
                         // clicking elsewhere ends text entry.
-                        if (control.IsCapturing == true)
+                        if (control.IsDragging() == true)
                         {
                             control.EndEdit(0);
                         }

@@ -410,7 +410,7 @@ namespace DeckGenerator
 			historyText+="\n";
 			// The note is shown only when the popup is opened from somewhere other than the about
 			// screen itself.
-			if(game.GetScreens(false).CurrentState()!=App.Friends.MainMenuScreen2.AboutScreen)
+			if(((Core.ScreenHost)game.GetScreens(false)).CurrentState()!=App.Friends.MainMenuScreen2.AboutScreen)
 			{
 				historyText+="<4>Note: This message can also be viewed from the About screen.\n";
 			}

@@ -621,6 +621,17 @@ namespace Hud
             return this.tutorialPlayer;
         }
 
+        /// <summary>
+        /// The play handler is the tutorial player: SolitaireController resets its moves with the
+        /// board and hands it the card animation end.
+        /// </summary>
+        [System.Diagnostics.DebuggerStepThrough]
+        public TutorialPlayer GetPlayHandler(bool optional = false)
+        {
+            Log2.Assert(optional || this.tutorialPlayer != null, "");
+            return this.tutorialPlayer;
+        }
+
         [System.Diagnostics.DebuggerStepThrough]
         public ScoreKeeper GetScoreboard()
         {
@@ -724,7 +735,7 @@ namespace Hud
 
         internal bool ShowMainScreen()
         {
-            this.screens.IsActive().Dispatch(this.windows, (Control.ControlEvent)null, -99, 0);
+            this.screens.IsActive().RefreshLayout(this.windows, (Control.ControlEvent)null, -99, 0);
             this.windows.SetActive(true);
             SkinLoader.LoadWindowSkin(this.windows, PlatformDetector.AssetsFolder);
             this.windows.Fonts.ClearAllFonts();
@@ -1226,9 +1237,9 @@ namespace Hud
                 this.EnableCursorLock();
             }
             this.GetOptions(false).Misc.PowerType = this.GetResolution().PowerTypeMac;
-            this.screens.IsActive().Dispatch(this.windows, (Control.ControlEvent)null, -1, 0);
+            this.screens.IsActive().RefreshLayout(this.windows, (Control.ControlEvent)null, -1, 0);
             this.SyncLanguage();
-            this.screens.PeekState().Dispatch((Control.ControlEvent)null, true);
+            this.screens.PeekState().LayoutBattery((Control.ControlEvent)null, true);
             this.sounds.UpdateVolumes();
             this.windows.OpenScreen(this.GetDefaultScreen(), null);
             // A JustRegistered value of 1 shows the About screen once, then is advanced to 2 so it

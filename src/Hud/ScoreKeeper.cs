@@ -244,7 +244,7 @@ public class ScoreKeeper
     {
         varScore.ChangeKey(GS.GetUserOptions(false).GetCurrentGameOptions().GameScore.ToString());
         if(PlatformDetector.IsPhoneOrTablet())
-            GS.GetWindows(false).GetMainWindow().UpdateVar(varScore);
+            GS.GetScreens(false).GetDlcFriendsPanel().ShowTutorialText(varScore);
     }
 
     public void SaveScoresIfPlayed()
@@ -571,13 +571,13 @@ public class ScoreKeeper
     {
         localScores.Clear();
 
-        GS.GetWindows(false).GetScoresWindow().Invalidate();
+        GS.GetScreens(false).GetStatsPanel().RebuildList(-1);
 
         string origLfd = GetScoreFilePath(false, false);
 
         if(StringExtensions.IsNullOrEmpty(origLfd) || !DataFile.FileExists(origLfd, false))
         {
-            GS.GetWindows(false).GetScoresWindow().Invalidate();
+            GS.GetScreens(false).GetStatsPanel().RebuildList(-1);
             return;
         }
 
@@ -591,7 +591,7 @@ public class ScoreKeeper
 			if(!success_1)
 				DataFile.DeleteFile(origLfd, true);
 
-            GS.GetWindows(false).GetScoresWindow().Invalidate();
+            GS.GetScreens(false).GetStatsPanel().RebuildList(-1);
 			return; 
 		}
 
@@ -599,7 +599,7 @@ public class ScoreKeeper
 		{
 			Log2.Error("File version: " + lsfd.Version.ToString() + " != " + 7.1f.ToString());
 			DataFile.DeleteFile(origLfd, true);
-            GS.GetWindows(false).GetScoresWindow().Invalidate();
+            GS.GetScreens(false).GetStatsPanel().RebuildList(-1);
 			return; 
 		}
 
@@ -657,7 +657,7 @@ public class ScoreKeeper
         if(localScores.Count > 0)
             localScores.Sort(new Comparison<HighScores.ScoreEntry>(CompareScores));
 
-        GS.GetWindows(false).GetScoresWindow().Invalidate();
+        GS.GetScreens(false).GetStatsPanel().RebuildList(-1);
     }
 
     /// <summary>
@@ -835,7 +835,7 @@ public class ScoreKeeper
 
         SaveLocalScores();
 
-        ((ScreenElement)GS.GetWindows(false).GetScoresWindow()).ApplyData(null);
+        ((ScreenElement)GS.GetScreens(false).GetStatsPanel()).ApplyData(null);
     }
 
     /// <summary>
@@ -907,8 +907,8 @@ public class ScoreKeeper
         || game == gen.CanfieldIndex || game == gen.BaseDealCount || game == gen.CurdsAndWheyAltIndex
         || game == gen.GolfIndex || game == gen.VariantTableauFoundation || game == gen.FreeCellIndex
         || game == gen.AlternateGameNum || game == gen.TableauModeSuitRows || game == gen.ReserveModeWaste
-        || game == gen.ScoringVariantA || game == gen.ModeEta || game == gen.HalfDeckGameNum
-        || game == gen.FullDeckGameNum || game == gen.VariantSpiderLock || game == gen.ScoringVariantB
+        || game == gen.ExtraVariantG || game == gen.ModeEta || game == gen.HalfDeckGameNum
+        || game == gen.FullDeckGameNum || game == gen.VariantSpiderLock || game == gen.ExtraVariantK
         || game == gen.StonewallIndex || game == gen.ClockIndex || gen.IsReserveMode()
         || game == gen.ReserveModeDeck || game == gen.ModeKlondikeFive || game == gen.ModeKlondikeEight
         || game == gen.VariantTableauGrid || game == gen.AcesUpIndex || game == gen.ModeReverseDeal)
@@ -920,13 +920,13 @@ public class ScoreKeeper
         // example, VariantCellsBuild keeps rule 2 rather than the default -1, and BaseDealCount
         // ends on rule 21.
         if(game == gen.ColumnCount || game == gen.VariantWheelDeal || game == gen.ChallengeVariant
-        || game == gen.ChineseSolitaireIndex || game == gen.ScoringVariantC || game == gen.VariantWheelSpread
-        || game == gen.DoubleDealVariant || game == gen.ScoringVariantD || game == gen.VariantTableauFoundation
-        || game == gen.KlondikeVariantA || game == gen.ScoringVariantE || game == gen.DefaultGameNum
+        || game == gen.ChineseSolitaireIndex || game == gen.ExtraVariantD || game == gen.VariantWheelSpread
+        || game == gen.DoubleDealVariant || game == gen.ExtraVariantE || game == gen.VariantTableauFoundation
+        || game == gen.KlondikeVariantA || game == gen.ExtraVariantH || game == gen.DefaultGameNum
         || game == gen.VariantWheelLock || game == gen.VariantSpiderBuild || game == gen.VariantWheelCycle
-        || game == gen.ScoringVariantF || game == gen.VariantSpiderLock || game == gen.VariantFreeCellLike
+        || game == gen.ExtraVariantI || game == gen.VariantSpiderLock || game == gen.VariantFreeCellLike
         || game == gen.VariantDoubleDeal || game == gen.VariantDoubleTableau || game == gen.VariantTableauGrid
-        || game == gen.ScoringVariantG || game == gen.VariantWheelGrid || game == gen.VariantSpiderTriple
+        || game == gen.ExtraVariantL || game == gen.VariantWheelGrid || game == gen.VariantSpiderTriple
         || game == gen.ModeSpaceTableau)
         {
             rules.PrimaryRule = 1;
@@ -934,7 +934,7 @@ public class ScoreKeeper
 
         if(game == gen.VariantCellsBuild || game == gen.KlondikeIndex || game == gen.TableauModeHalfColumns
         || game == gen.VariantCellsRun || game == gen.VariantTableauStack || game == gen.FortyThievesAltIndex
-        || game == gen.ScoringVariantB || game == gen.TableauModeColumns || game == gen.ModeKlondikeFive
+        || game == gen.ExtraVariantK || game == gen.TableauModeColumns || game == gen.ModeKlondikeFive
         || game == gen.ModeKlondikeEight || game == gen.ModeFoundationOne || game == gen.ExemptGame1
         || game == gen.ExemptGame2 || game == gen.ExemptGame3 || game == gen.ModeLastCardsFaceUp
         || game == gen.ForeCellIndex || game == gen.ExemptGame4 || game == gen.ExemptGame5
@@ -947,7 +947,7 @@ public class ScoreKeeper
         if(game == gen.TableauModeRun || game == gen.TableauModeSuitRows)
             rules.PrimaryRule = 6;
 
-        if(game == gen.ScoringVariantH)
+        if(game == gen.ExtraVariantA)
             rules.PrimaryRule = 3;
 
         if(game == gen.BaseDealCount || game == gen.CurdsAndWheyAltIndex || game == gen.FreeCellIndex)
@@ -956,7 +956,7 @@ public class ScoreKeeper
         if(game == gen.VariantSpiderGrid)
             rules.PrimaryRule = 5;
 
-        if(game == gen.ScoringVariantI)
+        if(game == gen.ExtraVariantC)
             rules.PrimaryRule = 4;
 
         // This is an else-if chain, so only the first matching game applies its overrides. A game
@@ -974,7 +974,7 @@ public class ScoreKeeper
             rules.UndoPenalty = 100;
             rules.BonusCallback = new ScoreBonusCallback(GS.GetGameRules().ComputeScore);
         }
-        else if(game == gen.ScoringVariantJ)
+        else if(game == gen.ExtraVariantF)
         {
             rules.CheatUndoPenalty = 50;
             rules.NoMovePenalty = 0;
@@ -1066,7 +1066,7 @@ public class ScoreKeeper
             rules.UndoPenalty = 0;
             rules.BonusCallback = new ScoreBonusCallback(GS.GetGameRules().ComputeStackBonus);
         }
-        else if(game == gen.ScoringVariantK)
+        else if(game == gen.ExtraVariantM)
         {
             rules.StartPenalty = 80;
         }
@@ -1575,8 +1575,8 @@ public class ScoreKeeper
 
     public string GetUserId()
     {
-        if(GS.GetWindows(false).GetLogin().HasCountry())
-            return GS.GetWindows(false).GetLogin().GetCountry();
+        if(GS.GetScreens(false).GetInfoPanel().CanClose())
+            return GS.GetScreens(false).GetInfoPanel().GetTitle();
 
         return null;
     }
@@ -1643,7 +1643,7 @@ public class ScoreKeeper
 		{
 			GS.GetGraphics().RecordScoreSubmitted(GS.GetGameRules().GetCurrentGameCode(), FlagAccessors.RefValue1(ss));
 			
-			GS.GetWindows(false).GetScoresWindow().UpdateScores(true);
+			GS.GetScreens(false).GetStatsPanel().UploadIfWorld(true);
 		}
 
 		// Clearing the last version-check date makes the next check treat the version as never
@@ -1845,11 +1845,11 @@ public class ScoreKeeper
 		
 		if(retry_1)
         {
-			GS.GetWindows(false).GetScoresWindow().ShowMessage(LanguageManager.FetchText("Scores_OldVersionNormal")?.GetKey(), false);
+			GS.GetScreens(false).GetStatsPanel().SetStatus(LanguageManager.FetchText("Scores_OldVersionNormal")?.GetKey(), false);
 		}
 		else if(StringExtensions.IsNotNullOrEmpty(info_1))
         {
-			GS.GetWindows(false).GetScoresWindow().ShowMessage(info_1, vt == DataDownloader.DownloadStatus.Failed);
+			GS.GetScreens(false).GetStatsPanel().SetStatus(info_1, vt == DataDownloader.DownloadStatus.Failed);
 		}
 
         // Server entries are marked with Cheated -1 so they can be told apart from local entries,

@@ -78,7 +78,7 @@ namespace Hud
 				return;
 			}
 
-			session.GetPlayHandler(false).Reset();
+			session.GetPlayHandler(false).ResetMoves();
 
 			session.GetCards().SetEndHandlerCurrent(session.GetPlayHandler(false).OnAnimationEnd);
 		}

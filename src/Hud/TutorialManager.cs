@@ -324,7 +324,7 @@ namespace Hud {
                 if(choice==(sbyte)2) {
                     this.ClearMessage();
                     this.session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Forfeit);
-                    this.session.GetScreens(false).Start().N();
+                    this.session.GetScreens(false).Start().StartNewGame();
                     this.active=false;
                     this.ClearMessage();
                     this.HideOverlay();

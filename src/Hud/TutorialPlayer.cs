@@ -2502,6 +2502,12 @@ namespace Hud
         Setup();
     }
 
+    public void OnAnimationEnd( int animation )
+    {
+        // A finished card animation leaves cards in new slots, so the moves take their cards again.
+        RefreshCardReferences();
+    }
+
     bool LoadTutorialFile(GenClass.GameCode gc)
     {
         TutPlayFileData tutData = DataFile.ReadJson<TutPlayFileData>(Filename(gc), true);

@@ -48,7 +48,7 @@ namespace Hud
             {
                 // Returns true straight after the call; the result of the unlock is not checked
                 // here.
-                this.game.G(false);
+                this.game.UnlockDecksDlc(false);
                 return true;
             }
             Log2.Error("Unsupported: " + unlockKind.ToString());

@@ -134,7 +134,7 @@ namespace Screens
 			if (this.CanUpdateBackground())
 				this.OnShown();
 
-			this.SetButton?.ScrollToSelected(true, true);
+			this.SetButton?.CenterOnSelection();
 		}
 
 		private void AdjustMobileLayout()
@@ -415,7 +415,7 @@ namespace Screens
 
 		public override void HandleEvent(Core.ScreenView p0)
 		{
-			if (this.CurrentProfile.Display.IsActive() == false)
+			if (this.CurrentProfile.SceneRenderer.IsDeviceReady() == false)
 				return;
 
 			if ((this.EditButton == null) && (this.optionsMenu.GetEditPanel(false) != null) && (this.optionsMenu.GetEditPanel(false).WhichValue != null))
@@ -468,11 +468,11 @@ namespace Screens
 			{
 				if (App.PlatformDetector.IsPhoneOrTablet())
 				{
-					this.CurrentProfile.Display.Suspend();
-					this.CurrentProfile.Display.Flush();
+					this.CurrentProfile.SceneRenderer.TryEndSpriteBatch();
+					this.CurrentProfile.SceneRenderer.FlushEffect();
 					this.areaChangedHandler?.Invoke(new Engine.Dimension(0f, 0f, 640f, 480f), true);
-					this.CurrentProfile.Display.SetDirty(true);
-					this.CurrentProfile.Display.Resume();
+					this.CurrentProfile.SceneRenderer.UseDefaultViewport();
+					this.CurrentProfile.SceneRenderer.TryBeginSpriteBatch();
 				}
 
 				else
@@ -528,10 +528,10 @@ namespace Screens
 			}
 
 			// When p0 is false the view is reset and the board is drawn right away.
-			if ((p0 == false) && (this.CurrentProfile.Display != null))
+			if ((p0 == false) && (this.CurrentProfile.SceneRenderer != null))
 			{
-				this.CurrentProfile.Display.ResetView();
-				this.CurrentProfile.Display.Invalidate();
+				this.CurrentProfile.SceneRenderer.ResetViewportToDefault();
+				this.CurrentProfile.SceneRenderer.ClearScreen();
 
 				this.boardSetProvider().DrawBoard();
 			}
@@ -1077,7 +1077,7 @@ namespace Screens
 				if (this.colourTexture != null)
 				{
 					this.colourTexture.SetTintRgba(1f, 1f, 1f, 1f);
-					this.colourTexture.DrawRectColored(0f, 0f, -1f, -1f, curSetDesktop.currentBackground.BackgroundColour1);
+					this.colourTexture.DrawRectColored(0f, 0f, -1f, -1f, new Engine.ColourRGBA(curSetDesktop.currentBackground.BackgroundColour1, 1f));
 
 					if (this.colourTexture.HasTexture() == true)
 					{

@@ -1789,7 +1789,7 @@ namespace Screens
         /// </summary>
         public void OnOpenFolderRequested()
         {
-            if (UiManager.Window != null && !UiManager.Window.IsWindowed)
+            if (UiManager.Window != null && UiManager.graphicsManager.IsFullScreen)
             {
                 Screen.ShowMessage(null, LanguageManager.FetchText("DeckGen_SwitchToWindowedMode")?.GetDisplayText(), new MessageWindowManager.PopupCallback(OnSwitchToWindowedResult));
                 return;
@@ -1821,7 +1821,7 @@ namespace Screens
             {
                 return;
             }
-            if (UiManager.Window != null && !UiManager.Window.IsWindowed)
+            if (UiManager.Window != null && UiManager.graphicsManager.IsFullScreen)
             {
                 SaveSettingsIfChanged();
                 UiManager.ToggleFullScreen();

@@ -95,11 +95,11 @@ namespace Screens
 		{
 			splashScreen.Settings.CaptureWindowState();
 			splashScreen.Settings.SaveSettings(false);
-			wasFullScreen = ActiveProfile.Display.FullScreen;
+			wasFullScreen = ActiveProfile.graphicsManager.IsFullScreen;
 			ModeButton.SetCallback(2, GetWindowModeText);
-			ModeButton.SelectBool(ActiveProfile.Display.FullScreen, 0);
+			ModeButton.SelectBool(ActiveProfile.graphicsManager.IsFullScreen);
 			ResButton.SetItemCount(ActiveProfile.GetDisplayModes().Count(), GetModeLabel);
-			if (ActiveProfile.Display.FullScreen)
+			if (ActiveProfile.graphicsManager.IsFullScreen)
 			{
 				modeIndex = this.FindDisplayMode(splashScreen.Settings.Resolution.FSW, splashScreen.Settings.Resolution.FSH, splashScreen.Settings.Resolution.FSFormat, true);
 			}
@@ -144,7 +144,7 @@ namespace Screens
 				this.dirty = true;
 			}
 			ResButton.SetEnabled(!modeSelected);
-			if (ResButton.GetSelectedIndex() != modeIndex && !ActiveProfile.Display.FullScreen)
+			if (ResButton.GetSelectedIndex() != modeIndex && !ActiveProfile.graphicsManager.IsFullScreen)
 			{
 				dirty = true;
 			}
@@ -264,14 +264,14 @@ namespace Screens
 			{
 				return;
 			}
-			if (ActiveProfile.Display == null)
+			if (ActiveProfile.graphicsManager == null)
 			{
 				return;
 			}
 			this.splashScreen.Settings.CaptureWindowState();
 			if (ModeButton.GetBool())
 			{
-				if (ActiveProfile.Display.FullScreen)
+				if (ActiveProfile.graphicsManager.IsFullScreen)
 				{
 					ActiveProfile.SetMultiSampling(antialiasLevels[antialiasIndex], true);
 					RefreshApplyState();

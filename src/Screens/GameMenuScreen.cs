@@ -479,7 +479,7 @@ namespace Screens
 
             this.AnimateFocus(true, this.TutorialButton, true);
             this.main.GetDialogs().OpenOptions();
-            this.main.GetScreens(false).GetInfoPanel().Open();
+            this.main.GetScreens(false).ResetFlow().OpenTutorial();
             this.mtVeryBad = false;
         }
         public void ShowAbout()
@@ -567,7 +567,7 @@ namespace Screens
             }
 
             this.ClearPanelSelection();
-            this.main.GetScreens(false).GetInfoPanel().Close();
+            this.main.GetScreens(false).ResetFlow().ResetHelpIndex();
         }
 
         public void ClearPanelSelection()

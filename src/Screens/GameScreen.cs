@@ -194,9 +194,9 @@ namespace Screens
             }
             //
             // RENDERING
-            session.GetScreens(false).Start().b();
+            session.GetScreens(false).Start().UpdateButtonLayout();
             //
-            if (session.GetScreens(false).Start().t())
+            if (session.GetScreens(false).Start().InitializeMainMenu())
             {
                 Control target = renderBackground;
                 if (PlatformDetector.IsPhoneOrTablet())
@@ -1255,9 +1255,9 @@ namespace Screens
             {
                 return;
             }
-            // The calls to aI and ai bracket the drawing only when aSG exists and k() holds. Both
+            // HideFaces and ResetOutlineMode bracket the drawing only while the Continue button is shown. Both
             // checks use the same condition, so they stay paired.
-            if (session.GetScreens(false).Start().aSG != null && session.GetScreens(false).Start().aSG.k())
+            if (session.GetScreens(false).Start().ContinueGameButton != null && session.GetScreens(false).Start().ContinueGameButton.IsShown())
             {
                 session.GetCards().HideFaces();
             }
@@ -1301,7 +1301,7 @@ namespace Screens
                 }
             }
             session.GetCards().EndDraw();
-            if (session.GetScreens(false).Start().aSG != null && session.GetScreens(false).Start().aSG.k())
+            if (session.GetScreens(false).Start().ContinueGameButton != null && session.GetScreens(false).Start().ContinueGameButton.IsShown())
             {
                 session.GetCards().ResetOutlineMode();
             }
@@ -1391,7 +1391,7 @@ namespace Screens
             {
                 DataFile.CopyFile(file.Text, snapshot.Text, false);
             }
-            session.GetScreens(false).Start().N();
+            session.GetScreens(false).Start().StartNewGame();
             //
             // Ok
             RefreshInProgress = false;

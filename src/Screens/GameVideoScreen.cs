@@ -210,7 +210,6 @@ namespace Screens
 
 			if ( CurrentGameLabel != null )
 			{
-				CurrentGameLabel.BeginUpdate();
 		    	CurrentGameLabel.SetTextNoLookup( m_Session.GetGameRules().GetGameTitleByCodeName(m_PlayingFile) );
 		    	CurrentGameLabel.UpdateLayout();
 			}

@@ -113,7 +113,7 @@ namespace Screens
             }
 
             // The launcher is refreshed after the tutorial button state changes.
-            this.main.GetScreens(false).Start().Refresh();
+            this.main.GetScreens(false).Start().InitializeMainMenu();
 
             // Hooks the R key (see FilterKey) so it closes the help while this screen is showing.
             this.helpGroup?.SetInputFilter(this.FilterKey, true);

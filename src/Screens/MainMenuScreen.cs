@@ -1042,7 +1042,7 @@ namespace Screens
 		public void RefreshAfterAction ()
 		{
 			this.RefreshGameNames (true);
-			if (PlatformDetector.IsDesktopOrUnset () && this.session.GetCards ().N () != this.session.GetCardLoader ().A () && !this.session.GetCardLoader ().A ()) {
+			if (PlatformDetector.IsDesktopOrUnset () && this.session.GetCards ().IsFourColumns () != this.session.GetCardLoader ().CanLockFourColumns () && !this.session.GetCardLoader ().CanLockFourColumns ()) {
 				this.session.GetDeckFactory ().GenerateDeck (false, (sbyte)0, true);
 				this.session.GetDeckFactory ().LoadCardFaces2 (-1);
 			}

@@ -369,7 +369,6 @@ namespace Screens
 
                 // The item texts are rebuilt on every ApplyData. GetSubScreenText is called per
                 // index, so a LocalizedText label picks up the current language each time.
-                TypeButton.ClearItems(true);
                 TypeButton.SetCallback(SubScreens.Count, new MessageWindowManager.AutoplayCallback(GetSubScreenText));
 
                 TypeButton.SelectEntry(f, 0);
@@ -806,9 +805,9 @@ namespace Screens
                 {
                     TypeBackground.UpdateLayout();
                 }
-                if (TypeButton.GetGroup() != null)
+                if (TypeButton.GetWindow() != null)
                 {
-                    TypeButton.GetGroup().ResetScroll(true, false);
+                    TypeButton.GetWindow().ResetScroll();
                 }
 
                 TypeButton.FitWidthAndHeight();
@@ -1046,8 +1045,8 @@ namespace Screens
                 return true;
             }
 
-            if (button.GetGroup() != null &&
-                button.GetGroup().IsCloseButton(button))
+            if (button.GetWindow() != null &&
+                button.GetWindow().IsHideButton(button))
             {
                 NavigateBack(true, true);
                 return true;
@@ -1116,8 +1115,8 @@ namespace Screens
             }
 
             if (!handled &&
-                button.GetGroup() != null &&
-                button.GetGroup().IsBackButton(button))
+                button.GetWindow() != null &&
+                button.GetWindow().IsHideButton(button))
             {
                 NavigateBack(true, true);
                 return true;
@@ -1267,9 +1266,9 @@ namespace Screens
             {
                 options.HybridMode = newMode;
             }
-            // The mode is stored and set between BeginModeChange and EndModeChange so that layouts
+            // The mode is stored and set between ReleaseAll and LoadAll so that layouts
             // and textures reload for the new mode within one change.
-            Config.BeginModeChange();
+            Config.ReleaseAll();
 
             PlatformDetector.SetHybridMode(newMode);
 
@@ -1288,7 +1287,7 @@ namespace Screens
                 GoBack();
             }
 
-            Config.EndModeChange();
+            Config.LoadAll();
         }
 
         // Alert of Mode things.

@@ -315,7 +315,7 @@ namespace Screens
                     string recommendText = LanguageManager.FetchTextOrDefault("Recommend_Recommend", "Recommend", false)?.GetKey();
                     if (recommendText != null)
                     {
-                        recommendText = recommendText.ToDisplayText();
+                        recommendText = recommendText.CapitalizeFirst();
                     }
                     recommendButtons[row] = new Control(this.Screen, "Rec_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", recommendText, 0f, 0f, 1f, 1f);
                     recommendButtons[row].SetClickHandler(new Control.ControlHandler(this.SendRecommendation), row, -1, false);
@@ -326,7 +326,7 @@ namespace Screens
                         string verifyText = LanguageManager.FetchTextOrDefault("Recommend_Verify", "Verify", false)?.GetKey();
                         if (verifyText != null)
                         {
-                            verifyText = verifyText.ToDisplayText();
+                            verifyText = verifyText.CapitalizeFirst();
                         }
                         verifyButtons[row] = new Control(this.Screen, "Ver_" + row.ToString(), null, Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", verifyText, 0f, 0f, 1f, 1f);
                         verifyButtons[row].SetClickHandler(new Control.ControlHandler(this.StartVerify), row, -1, false);
@@ -388,7 +388,7 @@ namespace Screens
                 string noContactsText = LanguageManager.FetchTextOrDefault("Recommend_NoContacts", "(no contacts)", false)?.GetKey();
                 if (noContactsText != null)
                 {
-                    noContactsText = noContactsText.ToDisplayText();
+                    noContactsText = noContactsText.CapitalizeFirst();
                 }
                 this.ContactsList.AddRowWithTexts(new string[]
 				{
@@ -535,7 +535,7 @@ namespace Screens
             string waitText = LanguageManager.FetchTextOrDefault("Common_PleaseWait", "Please wait...", false)?.GetKey();
             if (waitText != null)
             {
-                waitText = waitText.ToDisplayText();
+                waitText = waitText.CapitalizeFirst();
             }
             this.Screen.ShowBusy(null, waitText);
             string referrerName = nameProvider != null ? nameProvider() : null;
@@ -569,14 +569,14 @@ namespace Screens
             string sentText = LanguageManager.FetchTextOrDefault("Recommend_SentOk", "Your recommendation was sent successfully.", false)?.GetKey();
             if (sentText != null)
             {
-                sentText = sentText.ToDisplayText();
+                sentText = sentText.CapitalizeFirst();
             }
             if (StringExtensions.IsNotNullOrEmpty(extraCode))
             {
                 string codeText = LanguageManager.FetchTextOrDefault("Recommend_SentCode", "A code to verify this contact was send with the recommendation email.", false)?.GetKey();
                 if (codeText != null)
                 {
-                    codeText = codeText.ToDisplayText();
+                    codeText = codeText.CapitalizeFirst();
                 }
                 // If the lookup above returned null this still joins, because string + null gives
                 // the other part.
@@ -585,7 +585,7 @@ namespace Screens
             string thanksText = LanguageManager.FetchTextOrDefault("Upgrades_Thanks", "Thanks!", false)?.GetKey();
             if (thanksText != null)
             {
-                thanksText = thanksText.ToDisplayText();
+                thanksText = thanksText.CapitalizeFirst();
             }
             this.Screen.ShowMessage(thanksText, sentText);
             lastSendTime = new DateTime?(DateTime.Now);
@@ -610,7 +610,7 @@ namespace Screens
             string prompt = LanguageManager.FetchTextOrDefault("Recommend_EnterCode", "Enter the code in the email your friend received from your recommendation", false)?.GetKey();
             if (prompt != null)
             {
-                prompt = prompt.ToDisplayText();
+                prompt = prompt.CapitalizeFirst();
             }
             // Input is limited to 4 characters, and IsValidCode applies the same limit plus digits
             // only.

@@ -84,29 +84,29 @@ namespace Screens {
 			_scoreKeeper.LoadLocalScores();
 			if (WhichSelector != null) {
 				WhichSelector.SetLocalizedItems(2, "Scores_WhichList");
-				WhichSelector.SetValueWithCallback<sbyte>((sbyte)(int)_session.GetUserOptions(false).Scores.Which, new Control.IndexChangedCallback(OnWhichChanged), false);
+				WhichSelector.SetValueWithCallback<sbyte>((sbyte)(int)_session.GetOptions(false).Scores.Which, new Control.IndexChangedCallback(OnWhichChanged), false);
 			}
 			if (RangeSelector != null) {
 				RangeSelector.SetCallback(_highScores.RangeCount - 1, new MessageWindowManager.AutoplayCallback(GetRangeLabel));
 				// Range is stored one-based while the selector is zero-based, so a stored 0 or a
 				// value past RangeCount falls back to Year before the index is set.
-				if ((int)_session.GetUserOptions(false).Scores.Range < 1 || (int)_session.GetUserOptions(false).Scores.Range >= _highScores.RangeCount) {
-					_session.GetUserOptions(false).Scores.Range = HighScores.Range.Year;
+				if ((int)_session.GetOptions(false).Scores.Range < 1 || (int)_session.GetOptions(false).Scores.Range >= _highScores.RangeCount) {
+					_session.GetOptions(false).Scores.Range = HighScores.Range.Year;
 				}
 				// Selector index is Range - 1, e.g. a stored Range of 2 selects item 1.
-				RangeSelector.SelectEntry((int)_session.GetUserOptions(false).Scores.Range - 1, 0);
+				RangeSelector.SelectEntry((int)_session.GetOptions(false).Scores.Range - 1, 0);
 				if (_highScores.RangeCount > 4 && PlatformDetector.IsDesktopOrUnset()) {
 					RangeSelector.SetPaddingAll(2f);
 				}
 			}
 			// Devices must lie below GetDeviceOptionCount for this platform, otherwise the stored
 			// value would point past the buttons' items; out-of-range values reset to 0.
-			if (_session.GetUserOptions(false).Scores.Devices < 0 || _session.GetUserOptions(false).Scores.Devices >= GetDeviceOptionCount()) {
-				_session.GetUserOptions(false).Scores.Devices = 0;
+			if (_session.GetOptions(false).Scores.Devices < 0 || _session.GetOptions(false).Scores.Devices >= GetDeviceOptionCount()) {
+				_session.GetOptions(false).Scores.Devices = 0;
 			}
 			if (DevicesButton != null) {
 				DevicesButton.SetCallback(GetDeviceOptionCount(), new MessageWindowManager.AutoplayCallback(GetDeviceLabel));
-				DevicesButton.SelectEntry((int)_session.GetUserOptions(false).Scores.Devices, 0);
+				DevicesButton.SelectEntry((int)_session.GetOptions(false).Scores.Devices, 0);
 			}
 			if (SocialFriendsButton != null) {
 				SocialFriendsButton.Hide();
@@ -187,10 +187,10 @@ namespace Screens {
 			if (SpeedButton != null) {
 				// Only speeds 0 and 1 exist in General_GameSpeedList; anything else is reset to 0
 				// before use as an index.
-				if (_session.GetUserOptions(false).GameSpeed < 0 || _session.GetUserOptions(false).GameSpeed > 1) {
-					_session.GetUserOptions(false).GameSpeed = 0;
+				if (_session.GetOptions(false).GameSpeed < 0 || _session.GetOptions(false).GameSpeed > 1) {
+					_session.GetOptions(false).GameSpeed = 0;
 				}
-				SpeedButton.SetText(LanguageManager.FetchSubText("General_GameSpeedList", (int)_session.GetUserOptions(false).GameSpeed));
+				SpeedButton.SetTextObject(LanguageManager.FetchSubText("General_GameSpeedList", (int)_session.GetOptions(false).GameSpeed));
 			}
 			if (PlatformDetector.IsPhoneOrTablet() && SpeedButton.GetWindow().GetExtraButton() != null) {
 				SpeedButton.GetWindow().SetScaleLevel(2);
@@ -221,12 +221,12 @@ namespace Screens {
 			// rebuilt with the final layout.
 			OnRangeChanged(null, null, 0, 0);
 			ResetRefreshState();
-			_session.GetScreens(false).Start().RefreshState();
+			_session.GetScreens(false).Start().InitializeMainMenu();
 			// On phone and tablet, automatic updating is switched on the first time only;
 			// AskedForAutoUpdate stops it being forced again after the user turns it off.
-			if (PlatformDetector.IsPhoneOrTablet() && !Screen.IsPopupOn() && !_session.GetUserOptions(false).Scores.UpdateAutomatically && !_session.GetUserOptions(false).Scores.AskedForAutoUpdate) {
-				_session.GetUserOptions(false).Scores.AskedForAutoUpdate = true;
-				_session.GetUserOptions(false).Scores.UpdateAutomatically = true;
+			if (PlatformDetector.IsPhoneOrTablet() && !Screen.IsPopupOn() && !_session.GetOptions(false).Scores.UpdateAutomatically && !_session.GetOptions(false).Scores.AskedForAutoUpdate) {
+				_session.GetOptions(false).Scores.AskedForAutoUpdate = true;
+				_session.GetOptions(false).Scores.UpdateAutomatically = true;
 			}
 			if (ScoreCollectionRef != null) {
 				ScoreCollectionRef.SetInputFilter(new WindowGroup.InputFilterHandler(HandleKey), true);
@@ -265,7 +265,7 @@ namespace Screens {
 			if (PlatformDetector.IsPhoneOrTablet() || _highScores.RangeCount == 4) {
 				return LanguageManager.FetchSubText("Scores_RangeListShort", index + 1)?.GetKey();
 			}
-			if (index == (int)_session.GetUserOptions(false).Scores.Range - 1) {
+			if (index == (int)_session.GetOptions(false).Scores.Range - 1) {
 				return LanguageManager.FetchSubText("Scores_RangeListShort", index + 1)?.GetKey();
 			}
 			return LanguageManager.FetchSubText("Scores_RangeListVeryShort", index + 1)?.GetKey();
@@ -313,29 +313,29 @@ namespace Screens {
 		/// "all" always match.
 		/// </summary>
 		private bool MatchesDeviceFilter(PlatformDetector.PlatformCode platform) {
-			if (_session.GetUserOptions(false).Scores.Which != UserOptionsManager.ScoresWhich.World) {
+			if (_session.GetOptions(false).Scores.Which != UserOptionsManager.ScoresWhich.World) {
 				return true;
 			}
-			if (_session.GetUserOptions(false).Scores.Devices == 0) {
+			if (_session.GetOptions(false).Scores.Devices == 0) {
 				return true;
 			}
 			if (PlatformDetector.IsLegacyDevice()) {
-				if (_session.GetUserOptions(false).Scores.Devices == 1) {
+				if (_session.GetOptions(false).Scores.Devices == 1) {
 					if (PlatformDetector.IsXboxCode(platform)) {
 						return true;
 					}
-				} else if (_session.GetUserOptions(false).Scores.Devices == 2 && platform == PlatformDetector.GetPlatformCode(false, false, false, false)) {
+				} else if (_session.GetOptions(false).Scores.Devices == 2 && platform == PlatformDetector.GetPlatformCode(false, false, false, false)) {
 					return true;
 				}
 			} else if (PlatformDetector.IsDesktopOrUnset()) {
-				if (_session.GetUserOptions(false).Scores.Devices == 1) {
+				if (_session.GetOptions(false).Scores.Devices == 1) {
 					if (PlatformDetector.IsDesktopPlatformCode(platform)) {
 						return true;
 					}
 					if (PlatformDetector.IsXboxCode(platform)) {
 						return true;
 					}
-				} else if (_session.GetUserOptions(false).Scores.Devices == 2) {
+				} else if (_session.GetOptions(false).Scores.Devices == 2) {
 					if (PlatformDetector.IsRunningInSandbox() && PlatformDetector.IsWindowsCode(platform)) {
 						return true;
 					}
@@ -371,7 +371,7 @@ namespace Screens {
 			if (Screen.IsOpen() && Screen.GetScreen() == App.Friends.MainMenuScreen2.ScoresScreen) {
 				return true;
 			}
-			if (PlatformDetector.IsDesktopOrUnset() && Screen.IsOpen() && Screen.GetScreen() == App.Friends.MainMenuScreen2.MainScreen && _session.GetGameState() == GameSession2.GameState.MainMenu && _session.GetUserOptions(false).Menus.McType == 3) {
+			if (PlatformDetector.IsDesktopOrUnset() && Screen.IsOpen() && Screen.GetScreen() == App.Friends.MainMenuScreen2.MainScreen && _session.GetGameState() == GameSession2.GameState.MainMenu && _session.GetOptions(false).Menus.McType == 3) {
 				return true;
 			}
 			return false;
@@ -414,7 +414,7 @@ namespace Screens {
 				// World lists with a period range show only day and month. Local lists, or a range
 				// of 0, add the year: years 2000 to 2999 become two digits (2024 gives "24"),
 				// others four digits.
-				if ((int)_session.GetUserOptions(false).Scores.Which != 0 && (int)_session.GetUserOptions(false).Scores.Range > 0) {
+				if ((int)_session.GetOptions(false).Scores.Which != 0 && (int)_session.GetOptions(false).Scores.Range > 0) {
 					return dayAndMonth;
 				}
 				if (entry.Date.Year >= 2000 && entry.Date.Year < 3000) {
@@ -472,11 +472,11 @@ namespace Screens {
 			_rowCount = 0;
 			// Period scores are filled every time, even for world lists, because the Submit check
 			// below always reads them.
-			_scoreKeeper.FillPeriodScores(_session.GetUserOptions(false).Scores.Range, _session.GetUserOptions(false).Scores.Friends, _session.GetUserOptions(false).GameSpeed, true);
-			if ((int)_session.GetUserOptions(false).Scores.Which == 0) {
+			_scoreKeeper.FillPeriodScores(_session.GetOptions(false).Scores.Range, _session.GetOptions(false).Scores.Friends, _session.GetOptions(false).GameSpeed, true);
+			if ((int)_session.GetOptions(false).Scores.Which == 0) {
 				_scoreCount = _scoreKeeper.periodScores.Count;
 				_scores = _scoreKeeper.periodScores;
-			} else if (_session.GetUserOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
+			} else if (_session.GetOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
 				_scoreCount = _scoreKeeper.GetScoreCount();
 				_scores = _scoreKeeper.GetScoreList();
 			}
@@ -515,7 +515,7 @@ namespace Screens {
 			}
 			// Device filtering copies only matching indexes into _rowMap, so _rowCount can be
 			// smaller than _scoreCount.
-			if (_session.GetUserOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World && _session.GetUserOptions(false).Scores.Devices > 0) {
+			if (_session.GetOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World && _session.GetOptions(false).Scores.Devices > 0) {
 				_rowCount = 0;
 				for (int index = 0; index < _scoreCount; index++) {
 					if (MatchesDeviceFilter(PlatformDetector.ToPlatformCode(_scores[index].Rating, true))) {
@@ -533,7 +533,7 @@ namespace Screens {
 			if (FindMeButton != null) {
 				// Find Me searches displayed rows, so _myWorldRow is a displayed row number and
 				// not a _scores index.
-				if ((int)_session.GetUserOptions(false).Scores.Which != 0) {
+				if ((int)_session.GetOptions(false).Scores.Which != 0) {
 					for (int row = 0; row < _rowCount; row++) {
 						HighScores.ScoreEntry entry = _scores[_rowMap[row]];
 						if (entry.UserId == _session.GetUser(false).GetUserIdSmall() && StringExtensions.EqualsNullSafe(entry.UserName, _session.GetUser(false).GetDisplayName(true)) && StringExtensions.EqualsNullSafe(entry.ClientCode, _session.GetUser(false).CountryCode)) {
@@ -558,14 +558,14 @@ namespace Screens {
 			// Position, name and country are filled in after the rows are added.
 			int[] widths = new int[] { -1, -1, -1, -1, -1, -1, -1 };
 			bool showDevices = true;
-			if (_session.GetUserOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World && _session.GetUserOptions(false).Scores.Devices > 0) {
+			if (_session.GetOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World && _session.GetOptions(false).Scores.Devices > 0) {
 				// Device icons are hidden when the filter already narrows to one device kind: any
 				// filter on legacy devices, or desktop's "this platform" item.
-				if (PlatformDetector.IsLegacyDevice() || PlatformDetector.IsDesktopOrUnset() && _session.GetUserOptions(false).Scores.Devices == 2) {
+				if (PlatformDetector.IsLegacyDevice() || PlatformDetector.IsDesktopOrUnset() && _session.GetOptions(false).Scores.Devices == 2) {
 					showDevices = false;
 				}
 			}
-			if ((int)_session.GetUserOptions(false).Scores.Which == 0) {
+			if ((int)_session.GetOptions(false).Scores.Which == 0) {
 				_colPos = 0;
 				_colName = 1;
 				_colCountry = 2;
@@ -625,7 +625,7 @@ namespace Screens {
 				}
 				// With a period range the date shows only day and month, so the column shrinks
 				// from 20 to 15.
-				if (_colDate >= 0 && (int)_session.GetUserOptions(false).Scores.Range > 0) {
+				if (_colDate >= 0 && (int)_session.GetOptions(false).Scores.Range > 0) {
 					widths[_colDate] = 15;
 				}
 			}
@@ -744,7 +744,7 @@ namespace Screens {
 					ScoresList.ScrollToSelected();
 					return;
 				}
-				if ((int)_session.GetUserOptions(false).Scores.Which == 0) {
+				if ((int)_session.GetOptions(false).Scores.Which == 0) {
 					for (int row = 0; row < _rowCount; row++) {
 						if (FlagAccessors.RefFlag4(_scores[_rowMap[row]]) != 0) {
 							ScoresList.SelectRow(row, 1, false, 0);
@@ -785,7 +785,7 @@ namespace Screens {
 			// A freshly stored local score is highlighted, and on each tick the list is rebuilt
 			// around it; about a second after the first tick the index is cleared so the highlight
 			// stops.
-			if (_selectedRow < 0 && _scoreKeeper.ScoreIndex >= 0 && (int)_session.GetUserOptions(false).Scores.Which == 0) {
+			if (_selectedRow < 0 && _scoreKeeper.ScoreIndex >= 0 && (int)_session.GetOptions(false).Scores.Which == 0) {
 				RebuildList(_scoreKeeper.ScoreIndex);
 				if (!_highlightTime.HasValue) {
 					_highlightTime = DateTime.Now;
@@ -805,7 +805,7 @@ namespace Screens {
 				}
 				_failedTime = null;
 			}
-			if (_session.GetUserOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
+			if (_session.GetOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
 				if (_scoreKeeper.IsScoreTableReady()) {
 					if (UpdateButton.IsEnabled()) {
 						ShowUpdating();
@@ -828,7 +828,7 @@ namespace Screens {
 					if (InfoLabel != null && InfoLabel.IsShown()) {
 						canRefresh = false;
 					}
-					if (canRefresh && (_refreshState != 0 || _session.GetUserOptions(false).Scores.UpdateAutomatically)) {
+					if (canRefresh && (_refreshState != 0 || _session.GetOptions(false).Scores.UpdateAutomatically)) {
 						if (!Screen.IsPopupOn() && _scoreKeeper.LoadScores() == 2) {
 							RebuildList(-1);
 							ScrollToSelected();
@@ -853,7 +853,7 @@ namespace Screens {
 			// State 2 set by ReloadScores rebuilds the local list once, keeping the selected row,
 			// then goes idle.
 			if (_refreshState == 2 && _refreshTime.HasValue && DateTime.Now > _refreshTime.Value) {
-				if ((int)_session.GetUserOptions(false).Scores.Which == 0) {
+				if ((int)_session.GetOptions(false).Scores.Which == 0) {
 					RebuildList(_selectedRow);
 				}
 				_refreshState = 0;
@@ -911,7 +911,7 @@ namespace Screens {
 			// Legacy devices get text labels and no icons; each other filter item gets the icon of
 			// its platform, centred, 1.2 times the button height wide in display scale.
 			if ((DevicesButton?.IsShown() ?? false) && !PlatformDetector.IsLegacyDevice()) {
-				float iconWidth = DevicesButton.GetHeight() * DeviceInfo.Display.Scale * 1.2f;
+				float iconWidth = DevicesButton.GetHeight() * DeviceInfo.ViewportManager.pointScaleX * 1.2f;
 				bool wasBatching = DeviceInfo.SceneRenderer.TryEndSpriteBatch();
 				for (int option = 1; option < GetDeviceOptionCount(); option++) {
 					float itemX, itemWidth;
@@ -949,7 +949,7 @@ namespace Screens {
 						} else {
 							halfWidth = 8f;
 						}
-						halfWidth *= DeviceInfo.Display.Scale;
+						halfWidth *= DeviceInfo.ViewportManager.pointScaleX;
 						cell.X = centre - halfWidth;
 						cell.W = halfWidth + halfWidth;
 						_session.GetModules().LoadingScreen.DrawFlag(flag, in cell);
@@ -969,7 +969,7 @@ namespace Screens {
 						} else {
 							halfWidth = 7f;
 						}
-						halfWidth *= DeviceInfo.Display.Scale;
+						halfWidth *= DeviceInfo.ViewportManager.pointScaleX;
 						cell.X = centre - halfWidth;
 						cell.W = halfWidth + halfWidth;
 						cell.Y++;
@@ -1077,7 +1077,7 @@ namespace Screens {
 				MainWindow.GetExtraButton().SetVisible(WhichSelector.GetSelection() == 0);
 			}
 			ResetRefreshState();
-			if ((int)_session.GetUserOptions(false).Scores.Which != 0) {
+			if ((int)_session.GetOptions(false).Scores.Which != 0) {
 				ScrollToSelected();
 			}
 		}
@@ -1093,7 +1093,7 @@ namespace Screens {
 				return;
 			}
 			// Selector index is zero-based and Range is one-based.
-			_session.GetUserOptions(false).Scores.Range = (HighScores.Range)(RangeSelector.GetSelection() + 1);
+			_session.GetOptions(false).Scores.Range = (HighScores.Range)(RangeSelector.GetSelection() + 1);
 			_selectedRow = -1;
 			_myWorldRow = -1;
 			_myLocalRow = -1;
@@ -1104,7 +1104,7 @@ namespace Screens {
 			_scores = null;
 			_rowCount = 0;
 			ResetRefreshState();
-			if ((int)_session.GetUserOptions(false).Scores.Which != 0) {
+			if ((int)_session.GetOptions(false).Scores.Which != 0) {
 				ScrollToSelected();
 			}
 		}
@@ -1117,12 +1117,12 @@ namespace Screens {
 			if (DevicesButton == null) {
 				return;
 			}
-			_session.GetUserOptions(false).Scores.Devices = DevicesButton.GetSelection();
+			_session.GetOptions(false).Scores.Devices = (sbyte)DevicesButton.GetSelection();
 			RebuildList(-1);
 		}
 
 		public void UploadIfWorld(bool showUpdating) {
-			if (_session.GetUserOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
+			if (_session.GetOptions(false).Scores.Which == UserOptionsManager.ScoresWhich.World) {
 				if (showUpdating) {
 					ShowUpdating();
 				}
@@ -1206,9 +1206,9 @@ namespace Screens {
 		public void OnSpeedSelected(MessageWindowManager.PopupResult result) {
 			// First choice is speed 0, every other result, including a dismissal, becomes speed 1.
 			if (result == MessageWindowManager.PopupResult.Confirmed) {
-				_session.GetUserOptions(false).GameSpeed = 0;
+				_session.GetOptions(false).GameSpeed = 0;
 			} else {
-				_session.GetUserOptions(false).GameSpeed = 1;
+				_session.GetOptions(false).GameSpeed = 1;
 			}
 			ApplyData(null);
 		}
@@ -1245,7 +1245,7 @@ namespace Screens {
 		}
 
 		private void OnWhichChanged(Control control) {
-			_session.GetUserOptions(false).Scores.Which = (UserOptionsManager.ScoresWhich)control.GetSelection();
+			_session.GetOptions(false).Scores.Which = (UserOptionsManager.ScoresWhich)control.GetSelection();
 		}
 
 		private bool HandleKey(VirtualKey key) {

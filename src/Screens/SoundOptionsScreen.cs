@@ -261,7 +261,7 @@ namespace Screens
 			{
 				_game.GetResolution().SoundOn = true;
 				_game.GetSettings(false).SaveSettings(false);
-				_game.UpdateCardSounds();
+				_game.ReloadSounds();
 			}
 			CardSoundsVolume.SetTextNoLookup(FormatVolume(_game.GetOptions(false).Sounds.CardSoundsVol));
 			if (controlEvent != null)
@@ -295,7 +295,7 @@ namespace Screens
 			{
 				_game.GetResolution().SoundOn = true;
 				_game.GetSettings(false).SaveSettings(false);
-				_game.UpdateCardSounds();
+				_game.ReloadSounds();
 			}
 			ControllerSoundsVolume.SetTextNoLookup(FormatVolume(_game.GetOptions(false).Sounds.ControllerSoundsVol));
 			if (controlEvent != null)
@@ -325,7 +325,7 @@ namespace Screens
 				_game.GetResolution().MenuSoundsOn = true;
 				_game.GetResolution().MenuSoundsVolume = _game.GetOptions(false).Sounds.MenuSoundsVol;
 				_game.GetSettings(false).SaveSettings(false);
-				_game.UpdateCardSounds();
+				_game.ReloadSounds();
 			}
 			_game.GetResolution().MenuSoundsOn = _game.GetOptions(false).Sounds.MenuSoundsOn;
 			_game.GetResolution().MenuSoundsVolume = _game.GetOptions(false).Sounds.MenuSoundsVol;
@@ -357,7 +357,7 @@ namespace Screens
 			{
 				_game.GetResolution().SoundOn = true;
 				_game.GetSettings(false).SaveSettings(false);
-				_game.UpdateCardSounds();
+				_game.ReloadSounds();
 			}
 			AwardsSoundsVolume.SetTextNoLookup(FormatVolume(_game.GetOptions(false).Sounds.AwardsSoundsVol));
 			// The awards preview is skipped when the event's Bee flag is set.

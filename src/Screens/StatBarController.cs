@@ -127,7 +127,7 @@ namespace Screens
 				BatteryLabel.SetScale(num7, num8);
 			}
 			ShowGameTime(null);
-			ShowBatteryLabel(_game.GetCursorHandler().IsMenuVisible());
+			ShowBatteryLabel(_game.GetCursorHandler().GetClockLabel());
 			ShowTutorialText(_game.GetScoreboard().GetScoreText());
 			BatteryLabel.SetTextNoLookup((string)null);
 			_game.GetPromotions()?.Refresh();

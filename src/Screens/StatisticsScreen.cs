@@ -159,7 +159,7 @@ public class StatisticsScreen : DeckGenerator.StatisticsScreen
             ShowTimesGraph();
         }
 
-        game.GetScreens(false).Start().t();
+        game.GetScreens(false).Start().InitializeMainMenu();
     }
 
     /// <summary>

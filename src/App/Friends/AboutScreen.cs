@@ -462,7 +462,7 @@ DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 179.5f, 77.9
 if (DetailsPanel!=null) {
 DetailsPanel.SetFont("Main");
 DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
-DetailsPanel.SetTextScale(0.9f, 0.9f);
+DetailsPanel.SetScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -698,7 +698,7 @@ DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 25f, 95.97f,
 if (DetailsPanel!=null) {
 DetailsPanel.SetFont("Main");
 DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
-DetailsPanel.SetTextScale(0.9f, 0.9f);
+DetailsPanel.SetScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -923,7 +923,7 @@ DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 113.7f, 95.9
 if (DetailsPanel!=null) {
 DetailsPanel.SetFont("Main");
 DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
-DetailsPanel.SetTextScale(0.9f, 0.9f);
+DetailsPanel.SetScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -1152,7 +1152,7 @@ DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 60f, 65.97f,
 if (DetailsPanel!=null) {
 DetailsPanel.SetFont("Main");
 DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
-DetailsPanel.SetTextScale(0.9f, 0.9f);
+DetailsPanel.SetScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;
@@ -1379,7 +1379,7 @@ DetailsPanel = d.GetFirstGroup().AddDialogueBox("Details", "Black", 107.35f, 85.
 if (DetailsPanel!=null) {
 DetailsPanel.SetFont("Main");
 DetailsPanel.SetColour(1f, 1f, 1f, 0.7f);
-DetailsPanel.SetTextScale(0.9f, 0.9f);
+DetailsPanel.SetScale(0.9f, 0.9f);
 ((Core.Control)(DetailsPanel)).SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
 } else {
 e = false;

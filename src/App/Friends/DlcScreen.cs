@@ -330,7 +330,7 @@ namespace App.Friends
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 80.25f, 61.12f, 479.38f, 108.74f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetScale(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
             // The Purchase button sits on the title row at x 485 to 555, between the title label
@@ -505,7 +505,7 @@ namespace App.Friends
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 10f, 65f, 620f, 135f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetScale(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
@@ -665,7 +665,7 @@ namespace App.Friends
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 10f, 70f, 620f, 135f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetScale(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
@@ -829,7 +829,7 @@ namespace App.Friends
 
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 20f, 45f, 600f, 125f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetScale(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 
@@ -993,7 +993,7 @@ namespace App.Friends
             // the picture on the right (280 to 625).
             DetailsPanel = w.GetFirstGroup().AddDialogueBox("Details", "Black", 15f, 60f, 250f, 370f);
             if (DetailsPanel != null)
-            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetSize(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
+            { DetailsPanel.SetFont("Main"); DetailsPanel.SetColour(1f, 1f, 1f, 0.7f); DetailsPanel.SetScale(1f, 1f); DetailsPanel.SetAlignment(TextRenderer.HorizontalAlignment.Center); }
             else on = false;
 
 

@@ -85,9 +85,11 @@ namespace App.Friends
 
             LoadLanguages();
 
+            // The save-file key is not in the source: the placeholder names the environment
+            // variable that holds it on this machine.
             Session =
                 new Encryptor(
-                    "ENCRYPTION_PASSWORD",
+                    System.Environment.GetEnvironmentVariable("ENCRYPTION_PASSWORD") ?? "ENCRYPTION_PASSWORD",
                     true);
 
             TouchOverlay();

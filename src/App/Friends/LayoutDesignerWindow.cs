@@ -489,7 +489,7 @@ namespace App.Friends {
             if(CardScaleLabel != null) {
                 CardScaleLabel.SetFont("Main");
                 CardScaleLabel.SetColour(1f, 1f, 1f, 0.7f);
-                CardScaleLabel.SetTextScale(0.75f, 0.9f);
+                CardScaleLabel.SetScale(0.75f, 0.9f);
                 CardScaleLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
             else {
@@ -500,7 +500,7 @@ namespace App.Friends {
             if(XVarLabel != null) {
                 XVarLabel.SetFont("Main");
                 XVarLabel.SetColour(1f, 1f, 1f, 0.7f);
-                XVarLabel.SetTextScale(0.75f, 0.9f);
+                XVarLabel.SetScale(0.75f, 0.9f);
                 XVarLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
             else {
@@ -535,7 +535,7 @@ namespace App.Friends {
             if(YVarLabel != null) {
                 YVarLabel.SetFont("Main");
                 YVarLabel.SetColour(1f, 1f, 1f, 0.7f);
-                YVarLabel.SetTextScale(0.75f, 0.9f);
+                YVarLabel.SetScale(0.75f, 0.9f);
                 YVarLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
             else {
@@ -801,7 +801,7 @@ namespace App.Friends {
             if(RatioLabel != null) {
                 RatioLabel.SetFont("Main");
                 RatioLabel.SetColour(1f, 1f, 1f, 0.7f);
-                RatioLabel.SetTextScale(0.75f, 0.9f);
+                RatioLabel.SetScale(0.75f, 0.9f);
                 RatioLabel.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             }
             else {

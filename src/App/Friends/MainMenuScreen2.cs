@@ -36,7 +36,7 @@ namespace App.Friends
             GamePanel = new Screens.MainMenuScreen(session, windows, this);
             ScorePanel = new Screens.StatisticsScreen(session, this);
             StatsPanel = new Screens.ScoresMenu(session, this);
-            AwardsPanel = new Screens.AwardsScreen(this, session.GetGraphics().ApplySoundSettings());
+            AwardsPanel = new Screens.AwardsScreen(this, session.GetGraphics().GetAwards());
             AboutPanel = new DeckGenerator.MainScreen(session, this);
             HelpPanel = new Screens.HelpScreen(session, windows, this);
             PausePanel = new Screens.GameScreen(session, windows, this);
@@ -215,7 +215,7 @@ namespace App.Friends
                     // when there is no session.
                     if (session == null) return;
 
-                    session.A(name, kind);
+                    session.ShowDeckOffer(name, kind);
                 })
                 );
 

@@ -613,7 +613,7 @@ namespace App.Friends
             // At full alpha the overlay is not drawn at all.
             if (_fadeAlpha != 1)
             {
-                _fader.Draw(_fadeAlpha);
+                _fader.DrawInvertedFade(_fadeAlpha);
             }
 
             if (mirrorNavigationMatrix)

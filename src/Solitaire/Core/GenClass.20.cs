@@ -805,7 +805,7 @@ namespace Solitaire.Core
                 return;
             if (gameHost.GetInteraction().IsTutorialActive())
                 return;
-            gameHost.GetDisplayDriver().Reset();
+            gameHost.GetDisplayDriver().StartGameMusic();
             // With the card-move setting on, the win sequence runs from the gesture completion
             // callback after the repeated moves. Otherwise it runs at once if gestures are ready.
             if (gameHost.GetOptions(false).Misc.GameOverMoveCards && gameHost.GetGestures().CanMove())

@@ -249,7 +249,7 @@ namespace Solitaire.Core
 				return ret;
 			}
 			gameHost.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Closed);
-			gameHost.GetGameScreen(false).GetGame().Quit();
+			gameHost.GetGame().Exit();
 			eventDispatcher.ShowMessage("SORRY!", "Due to an internal problem (cards missing) your game had to be quit.\n\nPlease start a new game.");
 			return false;
 		}

@@ -827,7 +827,7 @@ namespace Solitaire.Core
 			{
 				boardView.SceneRenderer.PushMatrices();
 			}
-			float num = gameHost.GetOptions(false).GetTheme().GetTextBrightness();
+			float num = gameHost.GetScreens(false).PeekState().GetOverallBrightness();
 			float num2 = 0.8f * num;
 			boardView.SceneRenderer.FlushEffect();
 			gameHost.GetDisplay().BeginPureDrawing();
