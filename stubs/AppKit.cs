@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Mac's AppKit namespace, with only the members the program calls. Nothing is shown
 // on screen and nothing outside the process is touched:
-// - NSApplication has no main window (MainWindow is null) and NSScreen.Screens is empty;
+// - NSApplication.MainWindow is one NSWindow standing for the game's SDL window (it keeps its settings only);
+// - NSScreen.Screens is one screen the size of the display, as SDL reports it through MonoGame;
 // - NSAlert.RunModal prints the alert's text and returns at once;
 // - NSOpenPanel.RunModal answers Cancel (0) with no URLs;
 // - NSWorkspace prints what it was asked to open or show, and opens nothing;
@@ -25,8 +26,10 @@ namespace AppKit
 
 		public static NSApplication SharedApplication => shared ??= new NSApplication();
 
-		/// <summary>The game's window is SDL's, not an NSWindow: always null.</summary>
-		public NSWindow MainWindow => null;
+		private NSWindow mainWindow;
+
+		/// <summary>Stands for the game's window (SDL's): the same NSWindow every time.</summary>
+		public NSWindow MainWindow => mainWindow ??= new NSWindow();
 
 		/// <summary>Nothing to bring to the front.</summary>
 		public void ActivateIgnoringOtherApps(bool flag)
@@ -60,10 +63,17 @@ namespace AppKit
 
 	public class NSScreen : NSObject
 	{
-		/// <summary>No screens are known through AppKit here: always empty.</summary>
-		public static NSScreen[] Screens { get; } = new NSScreen[0];
+		/// <summary>One screen: the display's current mode, as SDL reports it through MonoGame.</summary>
+		public static NSScreen[] Screens
+		{
+			get
+			{
+				var mode = Microsoft.Xna.Framework.Graphics.GraphicsAdapter.DefaultAdapter.CurrentDisplayMode;
+				return new[] { new NSScreen { VisibleFrame = new CGRect(0, 0, mode.Width, mode.Height) } };
+			}
+		}
 
-		public CGRect VisibleFrame { get; }
+		public CGRect VisibleFrame { get; private set; }
 	}
 
 	public enum NSAlertStyle

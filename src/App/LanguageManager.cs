@@ -583,13 +583,11 @@ namespace App
 					}
 
 					start = i + 1;
-					// Only the first "##" in a segment is collapsed to one '#'. start is moved one
-					// further, past the extra character.
+					// Only the first "##" in a segment is collapsed to one '#'.
 					int doubleHash = text.IndexOf("##");
 					if (doubleHash >= 0)
 					{
 						text = text.Substring(0, doubleHash) + text.Substring(doubleHash + 1);
-						start++;
 					}
 
 					SubText subText = new SubText();

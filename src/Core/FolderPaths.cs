@@ -18,8 +18,8 @@ namespace Core
 
             try
             {
-                // Uses Personal, not UserProfile, as the home folder.
-                home = PathUtil.NormalizeTrailingSlash(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+                // UserProfile is the home folder on every platform (Personal is Documents on Linux).
+                home = PathUtil.NormalizeTrailingSlash(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile));
 
                 if (StringExtensions.IsNullOrEmpty(home))
                 {

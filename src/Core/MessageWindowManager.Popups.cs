@@ -819,7 +819,7 @@ namespace Core
             popupMinLength = minLength;
             float top = PopupContentTop();
             string start = (target == null || nextInputStartsEmpty) ? "" : (target.GetValue() ?? "");
-            popupInput = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_INPUT", Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", start,
+            popupInput = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_INPUT", Control.ControlKind.Field, "MWIN_TEXBUT_DEFAULT", start,
                 PopupMargin, top, popupWindow.Bounds.W - PopupMargin * 2f, slot.ButtonHeight);
             if (popupInput != null)
             {
@@ -874,7 +874,7 @@ namespace Core
                 popupList.SetItems(count, visibleRows, itemText);
                 if (selection != null && selection.GetValue() >= 0 && selection.GetValue() < count)
                 {
-                    popupList.SelectIndex(selection.GetValue());
+                    popupList.Select(selection.GetValue());
                 }
                 popupList.SetOnClick(new Control.IndexChangedCallback(OnPopupListPicked));
                 panel?.Invoke(popupList);

@@ -140,8 +140,8 @@ namespace Core
             return group.FindWindowById(windowId, report);
         }
 
-        /// <summary>Finds a control by its group, window and control ids.</summary>
-        public Control FindButton(string groupId, string windowId, string controlId, bool report = true)
+        /// <summary>Finds a control by its group, window and control ids (quietly unless report is set).</summary>
+        public Control FindButton(string groupId, string windowId, string controlId, bool report = false)
         {
             Window window = FindWindow(groupId, windowId, report);
             if (window == null)

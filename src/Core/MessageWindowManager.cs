@@ -158,7 +158,7 @@ namespace Core
         }
 
         /// <summary>
-        /// Closes the manager: the popup is cancelled and every window group removed. While a toast
+        /// Closes the manager: the popup is discarded and every window group removed. While a toast
         /// is still showing, the close waits until it has gone.
         /// </summary>
         public void CloseManager()
@@ -173,7 +173,7 @@ namespace Core
                 return;
             }
             closeWhenToastsDone = false;
-            EndPopup();
+            DiscardPopup();
             desktop.ClearCollections();
             ReleaseCapture(false);
             isOpen = false;
@@ -275,7 +275,7 @@ namespace Core
                 return;
             }
             player.SetVolume(volume);
-            if (!player.IsPlaying())
+            if (player.HasSong() && !player.IsPlaying())
             {
                 player.Play(loop);
             }
@@ -1027,10 +1027,15 @@ namespace Core
         }
 
         /// <summary>
-        /// Moves the pointer with the left stick and scrolls with the right one.
+        /// Lets the current screen update (once per game update, never from a draw), then moves the
+        /// pointer with the left stick and scrolls with the right one.
         /// </summary>
         public void UpdateGamePad(Vector2 leftStick, Vector2 rightStick, float sensitivity)
         {
+            if (isOpen && host != null)
+            {
+                host.Update();
+            }
             if (!isOpen || !inputEnabled)
             {
                 return;
@@ -1055,7 +1060,7 @@ namespace Core
 
         /// <summary>
         /// Per-frame input work: picks the focused window from the pointer and lets it update its
-        /// hover and held controls, then lets the current screen update.
+        /// hover and held controls.
         /// </summary>
         public void ProcessInput()
         {
@@ -1071,14 +1076,10 @@ namespace Core
             {
                 desktop.TryHandleBack();
             }
-            if (host != null)
-            {
-                host.Update();
-            }
         }
 
         /// <summary>
-        /// Per-frame window work: window animations and scrolling.
+        /// Per-frame window work: window animations and scrolling, then the windows are drawn.
         /// </summary>
         public void ProcessWindows()
         {
@@ -1090,6 +1091,7 @@ namespace Core
             {
                 SetRedraw(RedrawMode.Redraw);
             }
+            Draw();
         }
     }
 }

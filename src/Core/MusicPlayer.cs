@@ -273,6 +273,11 @@ namespace Core
             return true;
         }
 
+        public bool HasSong()
+        {
+            return this.song != null;
+        }
+
         public bool IsModeActive()
         {
             if (this.mode == PlaybackMode.Disabled)

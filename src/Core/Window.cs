@@ -1312,7 +1312,7 @@ namespace Core
         /// <summary>
         /// With assertExists, a missing menu is asserted. Null is still returned when none is set.
         /// </summary>
-        internal ScreenElement GetPopupMenu(bool assertExists = true)
+        internal ScreenElement GetPopupMenu(bool assertExists = false)
         {
             if (assertExists == true)
             {

@@ -333,7 +333,7 @@ namespace DeckGenerator
 			MainWindow = null;
 			// All window builders use the same 640 by 480 window at the origin with no title bar,
 			// drag or border; only the layout tag and the control set differ.
-			Window.WindowOptions options = default(Window.WindowOptions);
+			Window.WindowOptions options = new Window.WindowOptions();
 			options.Placement = Window.WindowPlacement.Default;
 			options.X = 0f;
 			options.Y = 0f;

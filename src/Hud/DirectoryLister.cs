@@ -136,6 +136,8 @@ namespace Hud
                     Log2.Warn( "No files returned." );
                     return new List<string>();
                 }
+                // The file system's own order differs by platform; names are listed sorted.
+                Array.Sort( d2, StringComparer.Ordinal );
                 
                 List<string> results = new List<string>();                
                 // ".." is added for every folder except the root and a drive root; a path with ':'

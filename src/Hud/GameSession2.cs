@@ -729,7 +729,7 @@ namespace Hud
             this.SetGameState(GameState.UserMenus);
             ((ScreenHost)this.screens).Start();
             this.screens.GetOptionsMenu().GetBoardsPanel(false).SetRefreshHandler(new BoardsScreen.RefreshHandler(this.screens.PeekState().RefreshLayout));
-            this.screens.GetCountryScores().Reset();
+            this.screens.GetCountryScores().IsCurrentUserSet();
             return true;
         }
 
@@ -740,6 +740,7 @@ namespace Hud
             SkinLoader.LoadWindowSkin(this.windows, PlatformDetector.AssetsFolder);
             this.windows.Fonts.ClearAllFonts();
             this.windows.Fonts.CreateStandardFont("Main");
+            this.windows.Fonts.TryCreateStandard();
             this.ApplySkin();
             this.awards.GetAwards().SetSounds(SoundManager.GetSoundEngine());
             return true;

@@ -1,0 +1,148 @@
+// GameHost: the real program booted in this test process, shared by the tests of the "Game" collection.
+// Usage:
+//   [Collection("Game")]
+//   public class MyTests { readonly GameHost host; public MyTests(GameHost host) { this.host = host; } ... }
+// - host.Run(() => ...) / host.Run(() => value) runs code on the game's own thread (GL is bound to it);
+//   touch Launcher, Session and any game object only inside Run.
+// - host.Frames(n) steps n frames (Game.RunOneFrame); host.Click(control) and host.Key(key) send input
+//   through the program's own mouse and key handlers. Do not call Run, Frames, Click or Key from inside Run.
+// - After boot a new player (PlayerName) exists and the main menu (MAIN) is open; one boot per test run,
+//   so tests share that state. HOME is a temp folder, ENCRYPTION_PASSWORD a local test key.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using App;
+using App.Friends;
+using AppKit;
+using Core;
+using Hud;
+using Xunit;
+
+// The program keeps much of its state in statics (texts, log, sounds): tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Solitaire.Tests
+{
+	[CollectionDefinition("Game")]
+	public class GameCollection : ICollectionFixture<GameHost> { }
+
+	public sealed class GameHost : IDisposable
+	{
+		public const string PlayerName = "tester";
+
+		readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+		readonly Thread thread;
+
+		public string Home { get; }
+		public GameLauncher Launcher { get; private set; }
+		public GameSession2 Session { get; private set; }
+
+		public GameHost()
+		{
+			// Program.Main's environment: a home with the folders a Mac home has, the save-file key,
+			// and the folder holding Assets/ and Content/ as working directory.
+			Home = Path.Combine(Path.GetTempPath(), "solitaire-home-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(Home, "Documents"));
+			Directory.CreateDirectory(Path.Combine(Home, "Library", "Application Support"));
+			Environment.SetEnvironmentVariable("HOME", Home);
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ENCRYPTION_PASSWORD")))
+				Environment.SetEnvironmentVariable("ENCRYPTION_PASSWORD", "LocalKey-0123");
+			Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+			thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true, Name = "Game" };
+			thread.Start();
+			Run(Boot);
+		}
+
+		public void Run(Action action) { Run<object>(() => { action(); return null; }); }
+
+		public T Run<T>(Func<T> func)
+		{
+			var done = new TaskCompletionSource<T>();
+			work.Add(() => { try { done.SetResult(func()); } catch (Exception e) { done.SetException(e); } });
+			return done.Task.GetAwaiter().GetResult();
+		}
+
+		public void Frames(int n) { Run(() => Step(n)); }
+
+		public void Click(Control control) { Run(() => ClickNow(control)); }
+
+		public void Key(VirtualKey key) { Run(() => KeyNow(key)); }
+
+		public ScreenId CurrentScreen() { return Run(() => ((ScreenHost)Session.GetScreens(false)).CurrentState()); }
+
+		// As Program.Main does, then the first start as a user goes through it: the free licence dialog is
+		// answered with its "I Accept" button, the language list with OK, and a new player is made on the
+		// player screen (New, the name typed in, OK, Continue).
+		void Boot()
+		{
+			NSApplication.Init();
+			Launcher = new GameLauncher(true, default(AppGame.FolderLocation?), null, "Free Solitaire 3D", true, default(AppGame.FolderLocation?), null, false);
+			Step(1);
+			Session = (GameSession2)typeof(GameLauncher).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Launcher);
+			MessageWindowManager windows = Session.GetWindows(false);
+			UserMenu users = Session.GetScreens(false).GetCountryScores();
+			StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == UserMenu.UserKey && windows.IsPopupOn());
+			ClickNow(windows.GetFirstPopupButton());
+			StepUntil(() => windows.IsPopupOn());
+			ClickNow(windows.GetFirstPopupButton());
+			StepUntil(() => !windows.IsPopupOn());
+			ClickNow(users.GetUserPanel().NewButton);
+			StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == UserMenu.NewKey);
+			ClickNow(users.GetNewPanel().NameButton);
+			StepUntil(() => windows.IsPopupOn());
+			for (int i = 0; i < 24; i++) KeyNow(VirtualKey.Backspace);
+			foreach (char c in PlayerName) KeyNow((VirtualKey)char.ToUpperInvariant(c));
+			KeyNow(VirtualKey.Enter);
+			ClickNow(windows.GetFirstPopupButton());
+			Step(10);
+			ClickNow(users.GetNewPanel().ContinueButton);
+			StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == MainMenuScreen2.MainScreen);
+		}
+
+		void Step(int n) { for (int i = 0; i < n; i++) Launcher.RunOneFrame(); }
+
+		void StepUntil(Func<bool> done)
+		{
+			for (int i = 0; i < 600 && !done(); i++) Launcher.RunOneFrame();
+			if (!done()) throw new TimeoutException("The game did not get there in 600 frames.");
+		}
+
+		// The handlers MonoGame's mouse polling calls, at the centre of the control (window pixels).
+		void ClickNow(Control control)
+		{
+			Engine.Dimension b = control.GetScreenBounds();
+			float x = (b.X + b.W / 2) / Launcher.ViewportManager.inverseScale.X;
+			float y = (b.Y + b.H / 2) / Launcher.ViewportManager.inverseScale.Y;
+			Invoke("OnMouseMove", x, y);
+			Step(1);
+			Invoke("OnMouseButton", (byte)0, true, x, y);
+			Step(1);
+			Invoke("OnMouseButton", (byte)0, false, x, y);
+			Step(2);
+		}
+
+		// The handler of the window's key events: a press and a release.
+		void KeyNow(VirtualKey key)
+		{
+			Invoke("OnKey", (Microsoft.Xna.Framework.Input.Keys)key, true, false);
+			Invoke("OnKey", (Microsoft.Xna.Framework.Input.Keys)key, false, false);
+			Step(1);
+		}
+
+		void Invoke(string handler, params object[] args)
+		{
+			typeof(AppGame).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Launcher, args);
+		}
+
+		public void Dispose()
+		{
+			Run(() => Launcher?.Dispose());
+			work.CompleteAdding();
+			thread.Join(10000);
+			try { Directory.Delete(Home, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+		}
+	}
+}

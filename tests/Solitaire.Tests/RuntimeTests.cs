@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using App;
+using App.Friends;
+using Hud;
+using Xunit;
+
+namespace Solitaire.Tests
+{
+	/// <summary>
+	/// Saves and reads of a user's data (scores, stats records, options, recordings) through
+	/// DataFile, Serializer and Encryptor. Every file lives in a temp folder; the Encryptor gets a
+	/// local test key, never the product's.
+	/// </summary>
+	public class RuntimeTests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "rt-" + Guid.NewGuid().ToString("N"));
+
+		public RuntimeTests() { Directory.CreateDirectory(dir); }
+
+		public void Dispose() { try { Directory.Delete(dir, true); } catch (IOException) { } }
+
+		string P(string name) { return Path.Combine(dir, name); }
+
+		static Encryptor LocalKey() { return new Encryptor("LocalKey-0123", true); }
+
+		static HighScores.ScoreForScoreFile Score(int value, string name)
+		{
+			return new HighScores.ScoreForScoreFile { Value1 = value, Value2 = 95, UserId = 7, UserName = name,
+				Date = CalendarDate.Today(), Rating = 'L' };
+		}
+
+		[Fact]
+		public void ScoresFileSavedEncryptedIsReadBackByHighScores_AndNotUnderAnotherKey()
+		{
+			var scores = new HighScores(dir, LocalKey(), false);
+			Assert.True(scores.Setup(HighScores.ScoreType2.Beginner, 3, 1, 1, 50, 12, HighScores.Range.Month, null, false, 60));
+			string path = P("Scores_1_12_M.sco");
+			var file = new HighScores.ScoreFile { FileVersion = 3, FileDate = DateAndTime.Now(),
+				ScoresInFile = new[] { Score(1500, "Ann"), Score(900, "Bob") } };
+			Assert.True(LocalKey().SaveEncryptedObject(path, file));
+			Assert.DoesNotContain("Ann", File.ReadAllText(path));
+
+			Assert.Equal(2, scores.LoadSavedFile(12, true));
+			Assert.Equal(2, scores.ScoreCount());
+			Assert.Equal("Ann", scores.GetScore(0).UserName);
+			Assert.Equal(900, scores.GetScore(1).Value1);
+
+			new Encryptor("OtherKey-4567", true).TryReadObjectFromFile<HighScores.ScoreFile>(path, out bool ok);
+			Assert.False(ok);
+		}
+
+		[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
+		struct StatsRecord { public int Year; public sbyte Won; public int Time; }
+
+		[Fact]
+		public void EncryptedRecordsWrittenInSequenceReadBackInOrder()
+		{
+			var file = new DataFile();
+			Assert.True(file.Create(P("stats.dat")));
+			for (int i = 1; i <= 3; i++)
+				Assert.True(LocalKey().WriteStructToStream(file, new StatsRecord { Year = 2020 + i, Won = (sbyte)(i % 2), Time = 100 * i }));
+			file.Close();
+			Assert.Equal(3 * (9 + Encryptor.SaltLength), new FileInfo(P("stats.dat")).Length);
+
+			Assert.True(file.Open(P("stats.dat")));
+			for (int i = 1; i <= 3; i++)
+			{
+				var rec = new StatsRecord();
+				Assert.True(LocalKey().ReadStruct(file, ref rec));
+				Assert.Equal(2020 + i, rec.Year);
+				Assert.Equal(100 * i, rec.Time);
+			}
+			Assert.True(file.IsEndOfFile());
+			var past = new StatsRecord();
+			Assert.False(LocalKey().ReadStruct(file, ref past));
+			file.Close();
+		}
+
+		[Fact]
+		public void RecordingRecordReadersMatchTheMarshalledLayout_AndShortDataFails()
+		{
+			var header = new RecordingPlayer.RecordingHeader { Version = 7f, RecordingId = 0x01020304, VariantCode = 3,
+				ShuffleSeed = 123456789, StateCount = 2, CardAlign = 1, CardSpacing = -1, LockFourCols = true };
+			header.SetGameCode("Klondike"); header.SetLanguageCode("EN"); header.SetPlayerName("Ann");
+			header.SetDescription("Demo"); header.SetShortCode("KLON"); header.SetNotes("n");
+			File.WriteAllBytes(P("h.rec"), ObjectCopier.StructToBytes(header));
+			var file = new DataFile();
+			Assert.True(file.OpenForTextRead(P("h.rec")));
+			var read = new RecordingPlayer.RecordingHeader();
+			Assert.True(Serializer.TryRead(file, ref read, RecordingPlayer.RecordingHeader.ReadFrom));
+			file.Close();
+			Assert.True(ObjectCopier.AreStructsEqual(header, read));
+			Assert.Equal("KLON", read.GetShortCode());
+			Assert.Equal(RecordingPlayer.RecordingHeaderSize, ObjectCopier.StructToBytes(read).Length);
+
+			AssertReadsBack(new RecordingPlayer.StateHeader { StateType = 4, Reserved = 0, Time = 65000 }, RecordingPlayer.StateHeader.ReadFrom);
+			AssertReadsBack(new RecordingPlayer.MouseMoveEvent { Position = new RecordingPlayer.CardPosition { GroupId = 41, CardIndex = 2, X = -5, Y = 300 } }, RecordingPlayer.MouseMoveEvent.ReadFrom);
+			AssertReadsBack(new RecordingPlayer.MousePressEvent { Kind = -1, HasCardMove = true, IsAlt = true, Mode = 2,
+				Position = new RecordingPlayer.CardPosition { GroupId = 12, CardIndex = 5, X = 10, Y = -20 }, DragX = 1, DragY = -2, PointerX = 640, PointerY = 480 },
+				RecordingPlayer.MousePressEvent.ReadFrom);
+			AssertReadsBack(new RecordingPlayer.SelectEvent { Kind = 1, IsToggle = true, Count = 9, DragX = -300, DragY = 7 }, RecordingPlayer.SelectEvent.ReadFrom);
+			var text = new RecordingPlayer.TextEvent(); text.SetText("Move the king");
+			Assert.Equal("Move the king", AssertReadsBack(text, RecordingPlayer.TextEvent.ReadFrom).GetText());
+
+			byte[] shortData = new byte[ObjectCopier.GetStructSize(default(RecordingPlayer.MousePressEvent)) - 1];
+			Serializer.ReadData<RecordingPlayer.MousePressEvent>(shortData, RecordingPlayer.MousePressEvent.ReadFrom, out bool fail);
+			Assert.True(fail);
+		}
+
+		static T AssertReadsBack<T>(T value, Serializer.ReadDelegate<T> reader) where T : struct
+		{
+			T read = Serializer.ReadData(ObjectCopier.StructToBytes(value), reader, out bool fail);
+			Assert.False(fail);
+			Assert.True(ObjectCopier.AreStructsEqual(value, read), typeof(T).Name);
+			return read;
+		}
+
+		[Fact]
+		public void OptionsFileSavedAsJsonReadsBack()
+		{
+			var options = new UserOptionsManager.SolUserOptions { FileVersion = 7f, GameSpeed = 3, LastGameSeedNumber = 4000000000u };
+			options.Misc.ShowClock = true;
+			options.Sounds.CardSoundsVol = 0.25f;
+			Assert.True(UserOptionsManager.SaveSolOptions(P("Ann.opn"), options));
+
+			var read = DataFile.ReadJson<UserOptionsManager.SolUserOptions>(null, P("Ann.opn"), out bool ok);
+			Assert.True(ok);
+			Assert.Equal(7f, read.FileVersion);
+			Assert.Equal(3, read.GameSpeed);
+			Assert.Equal(4000000000u, read.LastGameSeedNumber);
+			Assert.True(read.Misc.ShowClock);
+			Assert.Equal(0.25f, read.Sounds.CardSoundsVol);
+		}
+
+		[Fact]
+		public void TextTableLoadsAndFillsPlaceholders()
+		{
+			File.WriteAllLines(P("English.txt"), new[] { "Language=English", "FlagCountryCode=GB", "; comment",
+				"Scores_YouScoredX = You scored %1", "Scores_Best=Your best %1 score for %2 (100%%, %1 again)",
+				"Main_Buttons=Exit#Windowed##Mode#Cancel", "General_Lines=One\\nTwo" });
+			File.WriteAllLines(P("German.txt"), new[] { "Language=Deutsch", "FlagCountryCode=DE", "Scores_YouScoredX=Du hast %1 Punkte" });
+			try
+			{
+				Assert.True(LanguageManager.Initialize(dir, "English"));
+				Assert.Equal(2, LanguageManager.GetLanguageCount());
+				LanguageManager.ActivateCurrentLanguage();
+
+				Assert.Equal("You scored 1500", LanguageManager.FormatToken("Scores_YouScoredX", "1500"));
+				Assert.Equal("Your best monthly score for Klondike (100%, %1 again)",
+					LanguageManager.FormatTokenWithTwoArgs("Scores_Best", "monthly", "Klondike"));
+				Assert.Equal("Exit", LanguageManager.FetchSubText("Main_Buttons", 0).GetKey());
+				Assert.Equal("Windowed#Mode", LanguageManager.FetchSubText("Main_Buttons", 1).GetKey());
+				Assert.Equal("Cancel", LanguageManager.FetchSubText("Main_Buttons", 2).GetKey());
+				Assert.Equal("One\nTwo", LanguageManager.FetchText("General_Lines").GetKey());
+				Assert.Null(LanguageManager.FetchText("Missing_Token"));
+				Assert.Equal("Fallback", LanguageManager.FetchTextOrDefault("Missing_Token", "Fallback").GetKey());
+
+				// Another language: its own text first, English for a key it lacks.
+				Assert.True(LanguageManager.Initialize(dir, "German"));
+				LanguageManager.ActivateCurrentLanguage();
+				Assert.Equal("Deutsch", LanguageManager.GetCurrentLanguageDisplayName());
+				Assert.Equal("Du hast 1500 Punkte", LanguageManager.FormatToken("Scores_YouScoredX", "1500"));
+				Assert.Equal("Exit", LanguageManager.FetchSubText("Main_Buttons", 0).GetKey());
+			}
+			finally
+			{
+				LanguageManager.ClearAll();
+			}
+		}
+	}
+}
