@@ -1604,11 +1604,11 @@ namespace App
       switch(location)
       {
         case FolderLocation.ApplicationSupport:
-          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
+          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify));
         case FolderLocation.Preferences:
-          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify));
         case FolderLocation.Documents:
-          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments));
+          return PathUtil.NormalizeSeparators(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
         default:
           Log2.ReportIncorrectParameters(null);
           return ".";

@@ -1326,7 +1326,7 @@ namespace Core {
 			return true;
 		}
 		
-		internal bool IsBackButton() {
+		internal bool IsParentsFirst() {
 			if(this.Controller == null) {
                 App.Log2.Error("No parent");
                 return false;
@@ -1335,6 +1335,11 @@ namespace Core {
                 return true;
             }
             return false;
+		}
+		
+		/// <summary>The window's Escape button or its hide (Back) button.</summary>
+		internal bool IsBackButton() {
+			return this.IsParentsFirst() || (this.Controller != null && this.Controller.IsHideButton(this));
 		}
 		
 		internal bool IsParentsFirstChild() {

@@ -185,7 +185,7 @@ namespace Core
         public static string GetAppDataFolder(bool showIfError = true)
         {
             string home = Environment.GetFolderPath(
-                Environment.SpecialFolder.ApplicationData);
+                Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify);
 
             if (StringExtensions.IsNullOrEmpty(home))
             {

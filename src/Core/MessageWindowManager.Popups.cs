@@ -851,13 +851,14 @@ namespace Core
         /// itemText. Picking an entry stores its index in selection and calls changed; with
         /// confirmButton an OK button confirms, without it the pick itself confirms (unless the
         /// list window is set not to close); with canCancel a Cancel button cancels. The panel
-        /// callback gets the list to style it.
+        /// callback gets the list to style it. The height is the list's; the title, text and buttons
+        /// are added to it.
         /// </summary>
         public bool ShowList(string title, string text, int count, int visibleRows, float width, float height, AutoplayCallback itemText, bool confirmButton, bool canCancel, IntHolder selection, ChoiceCallback changed, PanelCallback panel, PopupCallback callback)
         {
             WindowLayout slot = GetSlot();
             bool buttons = confirmButton || canCancel;
-            if (OpenPopup(PopupKind.List, ToText(title), ToText(text), callback, 0f, width, height) == null)
+            if (OpenPopup(PopupKind.List, ToText(title), ToText(text), callback, height + (buttons ? slot.ButtonHeight + PopupMargin : 0f), width, null) == null)
             {
                 ResetPopupOptions();
                 return false;
@@ -954,13 +955,16 @@ namespace Core
                 }
                 else
                 {
+                    Window menu = popupWindow;
                     action = () =>
                     {
-                        if (closeOnSelect)
+                        // The entry's action runs while its menu is still open (it may close it
+                        // itself); the menu is closed after it unless another popup has replaced it.
+                        entry.Action?.Invoke();
+                        if (closeOnSelect && popupWindow == menu)
                         {
                             EndPopup(PopupResult.Confirmed);
                         }
-                        entry.Action?.Invoke();
                     };
                 }
                 Control button = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_ENTRY" + i, Control.ControlKind.Button, Settings.DefaultButtonTexture, caption ?? "", x, y, buttonWidth, slot.ButtonHeight, action);

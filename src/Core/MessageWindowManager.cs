@@ -929,12 +929,10 @@ namespace Core
             {
                 case UnitStatus.UnitStateKind.Position:
                     gamePadMode = false;
+                    // A move only places the pointer: the windows update hover and drags from it
+                    // each frame. Its coordinates are no stick values for HandleDrag.
                     UpdatePointer(ToLocal(e.Position));
-                    if (!inputEnabled)
-                    {
-                        return false;
-                    }
-                    return desktop.HandleDrag(MousePosition.X, MousePosition.Y);
+                    return false;
 
                 case UnitStatus.UnitStateKind.Complete:
                 {

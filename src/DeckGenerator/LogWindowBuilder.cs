@@ -414,7 +414,7 @@ namespace DeckGenerator
             }
 
             // The text box starts with a single space as its text.
-            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
 
             if(this.LogTextBox != null)
             {
@@ -579,7 +579,7 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 365.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 365.0f);
 
             if(this.LogTextBox != null)
             {
@@ -741,7 +741,7 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 355.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 355.0f);
 
             if(this.LogTextBox != null)
             {
@@ -900,7 +900,7 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 400.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 400.0f);
 
             if(this.LogTextBox != null)
             {
@@ -1062,7 +1062,7 @@ namespace DeckGenerator
                 e = false;
             }
 
-            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.TextBox, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
+            this.LogTextBox = d.GetFirstGroup().AddControl("Log", global::Core.Control.ControlKind.List, "MWIN_TEXBUT_DEFAULT", " ", 10.0f, 5.0f, 620.0f, 390.0f);
 
             if(this.LogTextBox != null)
             {

@@ -994,7 +994,7 @@ namespace DeckGenerator
 			// Only this layout keeps the flag's aspect ratio. 575 + 60 = 635.
 			this.LanguageFlagButton = gw.GetFirstGroup().AddControl("LangFlag", Control.ControlKind.Button, "Main", "", 575, 5, 60,30);
 			if(this.LanguageFlagButton != null) {
-				this.LanguageFlagButton.SetDisabled(true);
+				this.LanguageFlagButton.SetPressed(true);
 				this.LanguageFlagButton.SetAutoFit(true);
 				this.LanguageFlagButton.SetFont("Main");
                 this.LanguageFlagButton.SetColour(1f, 1f, 1f, 0.7f);

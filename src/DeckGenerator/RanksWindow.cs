@@ -449,7 +449,7 @@ namespace DeckGenerator
       384f, 20f);
       if (i != null)
       {
-        i.SetDisabled (true);
+        i.SetPressed (true);
         i.SetFont ("Main");
         i.SetColour (1f, 1f, 1f, 0.7f);
         i.SetScale (1f, 1f);
@@ -469,7 +469,7 @@ namespace DeckGenerator
       165f, 20f);
       if (f2 != null)
       {
-        (f2 as Core.Control).SetDisabled (true);
+        (f2 as Core.Control).SetPressed (true);
         f2.SetFont ("Main");
         f2.SetColour (1f, 1f, 1f, 0.7f);
         f2.SetScale (1f, 1f);
@@ -488,7 +488,7 @@ namespace DeckGenerator
       99.24f, 20f);
       if (k != null)
       {
-        k.SetDisabled (true);
+        k.SetPressed (true);
         k.SetFont ("Main");
         k.SetColour (1f, 1f, 1f, 0.7f);
         k.SetScale (1f, 1f);
@@ -506,7 +506,7 @@ namespace DeckGenerator
       114.51f, 20f);
       if (f3 != null)
       {
-        f3.SetDisabled (true);
+        f3.SetPressed (true);
         f3.SetFont ("Main");
         f3.SetColour (1f, 1f, 1f, 0.7f);
         f3.SetScale (1f, 1f);
@@ -527,7 +527,7 @@ namespace DeckGenerator
       384f, 20f);
       if (l != null)
       {
-        (l as Core.Control).SetDisabled (true);
+        (l as Core.Control).SetPressed (true);
         l.SetFont ("Main");
         l.SetColour (1f, 1f, 1f, 0.7f);
         l.SetScale (1f, 1f);
@@ -546,7 +546,7 @@ namespace DeckGenerator
       384f, 20f);
       if (m != null)
       {
-        (m as Core.Control).SetDisabled (true);
+        (m as Core.Control).SetPressed (true);
         m.SetFont ("Main");
         m.SetColour (1f, 1f, 1f, 0.7f);
         m.SetScale (1f, 1f);
@@ -565,7 +565,7 @@ namespace DeckGenerator
       384f, 20f);
       if (n != null)
       {
-        (n as Core.Control).SetDisabled (true);
+        (n as Core.Control).SetPressed (true);
         n.SetFont ("Main");
         n.SetColour (1f, 1f, 1f, 0.7f);
         n.SetScale (1f, 1f);
@@ -584,7 +584,7 @@ namespace DeckGenerator
       384f, 20f);
       if (o != null)
       {
-        (o as Core.Control).SetDisabled (true);
+        (o as Core.Control).SetPressed (true);
         o.SetFont ("Main");
         o.SetColour (1f, 1f, 1f, 0.7f);
         o.SetScale (1f, 1f);

@@ -436,7 +436,7 @@ namespace DeckGenerator
 			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 365f, 60f, 50f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.SetDisabled(true);
+				AddContactButton.SetPressed(true);
 				AddContactButton.SetAutoFit(true);
 				AddContactButton.SetFont("Main");
 				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
@@ -478,7 +478,7 @@ namespace DeckGenerator
 			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 260f, 365f, 60f, 50f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.SetDisabled(true);
+				VerifyInfoButton.SetPressed(true);
 				VerifyInfoButton.SetAutoFit(true);
 				VerifyInfoButton.SetFont("Main");
 				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);
@@ -536,7 +536,7 @@ namespace DeckGenerator
 			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 570f, 405f, 60f, 30f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.SetDisabled(true);
+				AddContactButton.SetPressed(true);
 				AddContactButton.SetAutoFit(true);
 				AddContactButton.SetFont("Main");
 				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
@@ -578,7 +578,7 @@ namespace DeckGenerator
 			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 225f, 405f, 60f, 30f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.SetDisabled(true);
+				VerifyInfoButton.SetPressed(true);
 				VerifyInfoButton.SetAutoFit(true);
 				VerifyInfoButton.SetFont("Main");
 				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);
@@ -636,7 +636,7 @@ namespace DeckGenerator
 			AddContactButton = d.GetFirstGroup().AddControl("AddContact", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "+", 565f, 395f, 60f, 35f);
 			if (AddContactButton != null)
 			{
-				AddContactButton.SetDisabled(true);
+				AddContactButton.SetPressed(true);
 				AddContactButton.SetAutoFit(true);
 				AddContactButton.SetFont("Main");
 				AddContactButton.SetColour(1f, 1f, 1f, 0.7f);
@@ -678,7 +678,7 @@ namespace DeckGenerator
 			VerifyInfoButton = d.GetFirstGroup().AddControl("VerifyInfo", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 205f, 395f, 60f, 35f);
 			if (VerifyInfoButton != null)
 			{
-				VerifyInfoButton.SetDisabled(true);
+				VerifyInfoButton.SetPressed(true);
 				VerifyInfoButton.SetAutoFit(true);
 				VerifyInfoButton.SetFont("Main");
 				VerifyInfoButton.SetColour(1f, 1f, 1f, 0.7f);

@@ -1040,7 +1040,7 @@ namespace Core
 				return;
 			}
 			OnHide();
-			Screen.GetDesktop().RefreshCollections();
+			Screen.GetDesktop().ClearCollections();
 		}
 
 		private void OnFlowEnter()
@@ -1102,7 +1102,7 @@ namespace Core
 			flow.Pop(m);
 			if (Screen.IsOpen())
 			{
-				Screen.GetDesktop().RefreshCollections();
+				Screen.GetDesktop().ClearCollections();
 			}
 			OnExit();
 			Animate(1);

@@ -730,7 +730,7 @@ namespace DeckGenerator
             MessageWindowManager.WindowLayout styleSheet = GetTextMetrics();
             float num = styleSheet.EndHeight * GetParentScaleY();
             float thumbOffsetLeft = GetThumbLeft();
-            float num2 = Bounds.Y + Bounds.H / 2f - num / 2f;
+            float num2 = Bounds2.Y + Bounds2.H / 2f - num / 2f;
             ColourRGBA? value = null;
             if (HasBackground)
             {
@@ -738,11 +738,11 @@ namespace DeckGenerator
             }
             if (HasLeftArrow)
             {
-                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton5), stylePiece, Bounds.X + styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
+                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton5), stylePiece, Bounds2.X + styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
             }
             if (HasRightArrow)
             {
-                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton6), stylePiece, Bounds.X + Bounds.W - styleSheet.EndWidth - styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
+                Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton6), stylePiece, Bounds2.X + Bounds2.W - styleSheet.EndWidth - styleSheet.EndMargin, num2, styleSheet.EndWidth, styleSheet.EndHeight, value);
             }
             Host.Textures.DrawButtonAt(Host.Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton9), TextureButtonManager.ButtonState2.Normal, thumbOffsetLeft, num2, styleSheet.ThumbWidth * GetParentScaleX(), num, value);
         }
@@ -762,8 +762,8 @@ namespace DeckGenerator
             {
                 IsFocusable2 = true;
                 float x = Host.MouseLocal.X;
-                float x2 = Bounds.X;
-                if (x < x2 || x >= x2 + Bounds.W)
+                float x2 = Bounds2.X;
+                if (x < x2 || x >= x2 + Bounds2.W)
                 {
                     // IsCapturing is already set even when the press falls outside the horizontal
                     // bounds and false is returned.
@@ -775,7 +775,7 @@ namespace DeckGenerator
                     StepDirection(0);
                     return true;
                 }
-                if (HasRightArrow && x > x2 + Bounds.W - layout.EndMargin - layout.EndWidth && x < x2 + Bounds.W - layout.EndMargin)
+                if (HasRightArrow && x > x2 + Bounds2.W - layout.EndMargin - layout.EndWidth && x < x2 + Bounds2.W - layout.EndMargin)
                 {
                     StepDirection(1);
                     return true;
@@ -1072,7 +1072,7 @@ namespace DeckGenerator
         /// </summary>
         private float GetThumbLeft()
         {
-            float x = Bounds.X;
+            float x = Bounds2.X;
             MessageWindowManager.WindowLayout layout = GetTextMetrics();
             float num = layout.ThumbWidth * GetParentScaleX();
             double num2;
@@ -1102,13 +1102,13 @@ namespace DeckGenerator
             }
             if (HasLeftArrow)
             {
-                num2 *= Bounds.W - num - layout.TrackPadding * 2f - layout.EndWidth * 2f;
+                num2 *= Bounds2.W - num - layout.TrackPadding * 2f - layout.EndWidth * 2f;
             }
             else
             {
                 // x + W - x equals W, so without end arrows the usable width is W minus the thumb
                 // width and both paddings.
-                num2 *= x + Bounds.W - x - num - layout.TrackPadding * 2f;
+                num2 *= x + Bounds2.W - x - num - layout.TrackPadding * 2f;
             }
             float num5;
             if (HasLeftArrow)
@@ -1141,20 +1141,20 @@ namespace DeckGenerator
         {
             double num;
             double span;
-            float x = Bounds.X;
+            float x = Bounds2.X;
             MessageWindowManager.WindowLayout layout = GetTextMetrics();
             float num2 = layout.ThumbWidth * GetParentScaleX();
             if (HasLeftArrow)
             {
                 num = position - num2 / 2f - (x + layout.TrackPadding + layout.EndWidth);
                 num *= maximum - minimum;
-                span = Bounds.W - num2 - layout.TrackPadding * 2f - layout.EndWidth * 2f;
+                span = Bounds2.W - num2 - layout.TrackPadding * 2f - layout.EndWidth * 2f;
             }
             else
             {
                 num = position - num2 / 2f - (x + layout.TrackPadding);
                 num *= maximum - minimum;
-                span = Bounds.W - num2 - layout.TrackPadding * 2f;
+                span = Bounds2.W - num2 - layout.TrackPadding * 2f;
             }
             // A zero usable width returns 0 rather than minimum, which can fall outside the range.
             // Callers still clamp through SetValueInternal.
@@ -1170,7 +1170,7 @@ namespace DeckGenerator
             {
                 num = minimum;
             }
-            if (position < x + Bounds.W && num > maximum)
+            if (position < x + Bounds2.W && num > maximum)
             {
                 num = maximum;
             }
@@ -1207,7 +1207,7 @@ namespace DeckGenerator
             {
                 return false;
             }
-            if (Host.MouseLocal.Y < Bounds.Y || Host.MouseLocal.Y >= Bounds.Y + Bounds.H)
+            if (Host.MouseLocal.Y < Bounds2.Y || Host.MouseLocal.Y >= Bounds2.Y + Bounds2.H)
             {
                 return false;
             }

@@ -1563,7 +1563,7 @@ namespace DeckGenerator
             {
                 // The flip, highlight colour and hiding apply only to the controls in this layout.
                 // The window's right button is the visible reset.
-                ResetButton.SetDisabled(true);
+                ResetButton.SetPressed(true);
                 ResetButton.SetFont("Main");
                 ResetButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);
                 ResetButton.SetScale(0.9F, 0.9F);
@@ -2427,7 +2427,7 @@ namespace DeckGenerator
             ResetButton = window_in.GetFirstGroup().AddControl("Reset", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Reset", (float)570.0F, (float)5.0F, (float)60.0F, (float)35.0F);
             if (ResetButton != null)
             {
-                ResetButton.SetDisabled(true);
+                ResetButton.SetPressed(true);
                 ResetButton.SetAutoFit(true);
                 ResetButton.SetFont("Main");
                 ResetButton.SetColour(1.0F, 1.0F, 1.0F, 0.7F);

@@ -344,7 +344,7 @@ namespace DeckGenerator
             this.ViewButton = window.GetFirstGroup().AddControl("View",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Watch",485f,60f,60f,30f);
             if (this.ViewButton != null)
             {
-                this.ViewButton.SetDisabled(true);
+                this.ViewButton.SetPressed(true);
                 this.ViewButton.SetFont("Main");
                 this.ViewButton.SetColour(1f,1f,1f,0.7f);
                 this.ViewButton.SetScale(1f,1f);
@@ -358,7 +358,7 @@ namespace DeckGenerator
             this.DeleteButton = window.GetFirstGroup().AddControl("Delete",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Delete",100f,95f,60f,25f);
             if (this.DeleteButton != null)
             {
-                this.DeleteButton.SetDisabled(true);
+                this.DeleteButton.SetPressed(true);
                 this.DeleteButton.SetFont("Main");
                 this.DeleteButton.SetColour(1f,1f,1f,0.7f);
                 this.DeleteButton.SetScale(1f,1f);
@@ -371,7 +371,7 @@ namespace DeckGenerator
             this.RenameButton = window.GetFirstGroup().AddControl("Rename",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Rename",100f,65f,60f,25f);
             if (this.RenameButton != null)
             {
-                this.RenameButton.SetDisabled(true);
+                this.RenameButton.SetPressed(true);
                 this.RenameButton.SetFont("Main");
                 this.RenameButton.SetColour(1f,1f,1f,0.7f);
                 this.RenameButton.SetScale(1f,1f);
@@ -455,7 +455,7 @@ namespace DeckGenerator
             this.TestAllButton = window.GetFirstGroup().AddControl("TestAll",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test All",100f,155f,60f,25f);
             if (this.TestAllButton != null)
             {
-                this.TestAllButton.SetDisabled(true);
+                this.TestAllButton.SetPressed(true);
                 this.TestAllButton.SetFont("Main");
                 this.TestAllButton.SetColour(1f,1f,1f,0.7f);
                 this.TestAllButton.SetScale(0.9f,0.9f);
@@ -468,7 +468,7 @@ namespace DeckGenerator
             this.TestButton = window.GetFirstGroup().AddControl("Test",Core.Control.ControlKind.Button,"MWIN_TEXBUT_DEFAULT","Test",100f,125f,60f,25f);
             if (this.TestButton != null)
             {
-                this.TestButton.SetDisabled(true);
+                this.TestButton.SetPressed(true);
                 this.TestButton.SetFont("Main");
                 this.TestButton.SetColour(1f,1f,1f,0.7f);
                 this.TestButton.SetScale(0.9f,0.9f);

@@ -149,7 +149,7 @@ namespace Hud
 			{
 				if (readOnly)
 				{
-					stream = File.Open(path, FileMode.Open, FileAccess.Read);
+					stream = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 				}
 				else
 				{

@@ -1693,7 +1693,7 @@ namespace Hud
 
         public void ResetDeckView()
         {
-            this.screens.ResetFlow().ResetHelpIndex();
+            this.screens.ResetFlow().CloseHelp();
         }
 
         public void ToggleMenuMode()

@@ -426,7 +426,7 @@ namespace Hud
             // Completion is recorded before the rules reset at lines 378-380 clear the game.
             if (finished)
             {
-                game.GetGameRules().CommitGameFiles();
+                game.GetGameRules().CompleteTurn();
             }
 
             game.GetGameRules().ResetGame();

@@ -956,7 +956,7 @@ public class ScoreKeeper
         if(game == gen.VariantSpiderGrid)
             rules.PrimaryRule = 5;
 
-        if(game == gen.ExtraVariantC)
+        if(game == gen.ExtraVariantB)
             rules.PrimaryRule = 4;
 
         // This is an else-if chain, so only the first matching game applies its overrides. A game

@@ -222,7 +222,7 @@ namespace Screens
 			// would write past the rows that exist.
 			if (flag || this.tasksButton.GetRowCount() != this.sortedAwards.Count)
 			{
-				this.tasksButton.ClearRows();
+				this.tasksButton.RemoveAllRows();
 				result = true;
 			}
 

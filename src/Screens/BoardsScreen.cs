@@ -1108,7 +1108,7 @@ namespace Screens
 
 		private void OnTexQualityChanged(Core.Control p0)
 		{
-			this.modules.Settings.Resolution.BoardTexQuality = (sbyte)p0.GetSelectedIndex();
+			this.modules.Settings.Resolution.BoardTexQuality = (sbyte)p0.GetSelection();
 		}
 
 		private sealed class BoardSetCommands

@@ -166,6 +166,7 @@ public class ContactsListScreen : ContactsScreenBase
 				// A payload of another type makes damsg null; the exception is logged and the old
 				// store is kept.
 				m_contacts = damsg.Store;
+				m_ownsContacts = false;
 			} catch (Exception e) { Log2.LogException(e, null); }
 		}
 		if (m_contacts == null)

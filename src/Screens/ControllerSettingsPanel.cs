@@ -84,8 +84,8 @@ namespace Screens
         // UpdateEnabledStates then disables the size, alpha, show and direction options.
         if (this.gamePad.HasCursor())
         {
-          this.CursorTypeOption.SetStrings(this.gamePad.GetCursorNames());
-          this.CursorTypeOption.SelectIndex((int) settings.CursorType);
+          this.CursorTypeOption.SetStrings2(this.gamePad.GetCursorNames());
+          this.CursorTypeOption.SelectIndex2((int) settings.CursorType);
           this.CursorSizeOption.SelectIndex((int) settings.CursorSize);
           this.CursorDirOption.SelectIndex((int) settings.CursorDir);
           this.CursorShowOption.SelectIndex((int) settings.CursorShowType);
@@ -254,7 +254,7 @@ namespace Screens
       if (this.gamePad == null)
         Log2.ReportNotSetup((Log2.ModuleName) null);
       else
-        this.gamePad.SetCursorType((sbyte) this.CursorTypeOption.GetSelection());
+        this.gamePad.SetCursorType((sbyte) this.CursorTypeOption.GetSelectedIndex3());
       this.UpdateEnabledStates();
     }
 

@@ -183,7 +183,7 @@ namespace Screens
 
         private bool IsInDeckGenScreen()
         {
-            if (Screen != null && Screen.GetScreens().IsReady()
+            if (Screen != null && Screen.GetScreens().IsVisible()
                 && Screen.GetScreen() == DeckScreens.DeckGenTabId)
             {
                 if (cdkc == null || dkgs == null || loadCards == null)

@@ -335,7 +335,7 @@ namespace Screens
 					ScoresTimeBlendControl.SetValueWithCallback<float>(game.GetOptions(false).Misc.ScoreTimeBlend,SetScoreTimeBlend,false);
 				}
 				ShowBatteryValue.SetListToken(6,"Display_ShowBatteryList");
-				ShowBatteryValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.BatteryShowType,SetBatteryShowType,false);
+				ShowBatteryValue.SetValue2<sbyte>(game.GetOptions(false).Misc.BatteryShowType,SetBatteryShowType,false);
 
 				BatteryPosValue.SetLocalizedItems(4,"Display_BatteryPosList");
 				BatteryPosValue.SetValueWithCallback<sbyte>(game.GetOptions(false).Misc.BatteryPos,SetBatteryPos,false);
@@ -964,7 +964,7 @@ namespace Screens
 		/** <summary>Play settings change</summary> */
 		private void SetBatteryShowType(Control op)
 		{
-			game.GetOptions(false).Misc.BatteryShowType=op.GetChoiceSByte();
+			game.GetOptions(false).Misc.BatteryShowType=op.GetSelectedSByte();
 		}
 
 		/** <summary>Play settings change</summary> */

@@ -144,7 +144,7 @@ namespace Screens
 				this.dirty = true;
 			}
 			ResButton.SetEnabled(!modeSelected);
-			if (ResButton.GetSelectedIndex() != modeIndex && !ActiveProfile.graphicsManager.IsFullScreen)
+			if (ResButton.GetSelectedIndex3() != modeIndex && !ActiveProfile.graphicsManager.IsFullScreen)
 			{
 				dirty = true;
 			}
@@ -249,7 +249,7 @@ namespace Screens
 			{
 				return;
 			}
-			antialiasIndex = AaButton.GetSelectedIndex();
+			antialiasIndex = AaButton.GetSelectedIndex3();
 			this.RefreshControls();
 		}
 
@@ -281,7 +281,7 @@ namespace Screens
 				RefreshApplyState();
 				return;
 			}
-			int index = ResButton.GetSelectedIndex();
+			int index = ResButton.GetSelectedIndex3();
 			if (index < 0 || index >= ActiveProfile.GetDisplayModes().Count())
 			{
 				Log2.Error("Bad item " + index.ToString());

@@ -387,7 +387,7 @@ namespace Screens
             //
             // Convert into data.
             generator.CopyState(layoutState, in generator.Board, true, true);
-            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.Layout, true);
+            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.Motion, true);
             generator.WriteGameFile(file, generator.Board, false);
         }
 
@@ -412,7 +412,7 @@ namespace Screens
             bool found = false;
             //
             // Get a fresh one.
-            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
+            GenClass.GenFilePath file = generator.GetFilePath(GenClass.DealPhase.Motion, false);
             // A layout is reread from disk only when nothing is held, when it came from another
             // source, or when the file name changed. Otherwise the cached state from this source
             // is reused without touching the file.
@@ -470,7 +470,7 @@ namespace Screens
             //
             if (found == false)
             {
-                file = generator.GetFilePath(GenClass.DealPhase.Motion, false);
+                file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
                 if ((layoutState == null) || (layoutSource != 3) || !StringExtensions.EqualsNullSafe(file.Text, layoutFileName))
                 {
                     if (DataFile.FileExists(file.Text, false) == true)
@@ -500,12 +500,12 @@ namespace Screens
             {
                 found = false;
                 //
-                file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
+                file = generator.GetFilePath(GenClass.DealPhase.Motion, false);
                 if (DataFile.FileExists(file.Text, false) == true)
                 {
                     DataFile.DeleteFile(file.Text, true);
                 }
-                file = generator.GetFilePath(GenClass.DealPhase.Motion, false);
+                file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
                 if (DataFile.FileExists(file.Text, false) == true)
                 {
                     DataFile.DeleteFile(file.Text, true);
@@ -1335,7 +1335,7 @@ namespace Screens
             }
             Log2.Error("Content file not ok: " + file);
             file = generator.GetFilePath
-                (GenClass.DealPhase.Motion, false);
+                (GenClass.DealPhase.Layout, false);
             if (DataFile.FileExists(file.Text, false) == true)
             {
                 if (generator.ValidateSaveFile(file.Text) == true)
@@ -1383,8 +1383,8 @@ namespace Screens
             session.GetScreens(false).Start().GamesButton.SetScroll(scrollShift);
             //
             // Store the snapshot.
-            GenClass.GenFilePath snapshot = generator.GetFilePath(GenClass.DealPhase.Motion, true);
-            file = generator.GetFilePath(GenClass.DealPhase.Layout, false);
+            GenClass.GenFilePath snapshot = generator.GetFilePath(GenClass.DealPhase.Layout, true);
+            file = generator.GetFilePath(GenClass.DealPhase.Motion, false);
             // The snapshot is copied from the before-game file only when that file exists.
             // Otherwise no snapshot is written.
             if (DataFile.FileExists(file.Text, false) == true)

@@ -1237,11 +1237,6 @@ namespace Screens
 			} else {
 				index = gameIndex;
 			}
-			// The seed is kept only when the caller passes an explicit game index. With -1 the
-			// deal is always random.
-			if (gameIndex < 0) {
-				seed = 0u;
-			}
 			if (showScreen) {
 				if (PlatformDetector.IsPhoneOrTablet ()) {
 					this.Screen.OpenScreen (MainMenuScreen2.InGameMenuScreen, (object)null);
@@ -1636,20 +1631,20 @@ namespace Screens
 			this.ConsoleMenuBackground.SetWidth (this.TypeBackground.GetWidth ());
 			this.ConsoleMenuBackground.SetTop (this.TabButton.GetTop ());
 			this.ConsoleMenuBackground.SetTop (this.ConsoleMenuBackground.GetTop () - 3f);
-			this.ConsoleMenuBackground.SetLeftFromRight (37f);
-			Dimension buttonArea = new Dimension (0f, this.ConsoleMenuBackground.GetTop () + 6f, 0f, this.ConsoleMenuBackground.GetLeft () - 11f);
+			this.ConsoleMenuBackground.SetHeight (37f);
+			Dimension buttonArea = new Dimension (0f, this.ConsoleMenuBackground.GetTop () + 6f, 0f, this.ConsoleMenuBackground.GetHeight () - 11f);
 			this.ConsoleMenuButton.Show ();
-			this.NewGameButton.SetHorizontalFrom (in buttonArea);
-			this.ContinueGameButton.SetHorizontalFrom (in buttonArea);
-			this.QuitGameButton.SetHorizontalFrom (in buttonArea);
-			this.ConsoleMenuButton.SetHorizontalFrom (in buttonArea);
+			this.NewGameButton.SetVerticalFrom (in buttonArea);
+			this.ContinueGameButton.SetVerticalFrom (in buttonArea);
+			this.QuitGameButton.SetVerticalFrom (in buttonArea);
+			this.ConsoleMenuButton.SetVerticalFrom (in buttonArea);
 			Dimension menuBounds = this.ConsoleMenuButton.GetBounds ();
 			this.NewGameButton.SetBoundsFrom (in menuBounds);
 			menuBounds = this.ConsoleMenuButton.GetBounds ();
 			this.ContinueGameButton.SetBoundsFrom (in menuBounds);
 			menuBounds = this.ConsoleMenuButton.GetBounds ();
 			this.QuitGameButton.SetBoundsFrom (in menuBounds);
-			float indent = this.ConsoleMenuBackground.GetLeft () - this.ConsoleMenuButton.GetLeft ();
+			float indent = this.ConsoleMenuBackground.GetRight () - this.ConsoleMenuButton.GetRight ();
 			this.NewGameButton.SetLeft (this.ConsoleMenuBackground.GetLeft () + indent);
 			this.MainWindow.SpaceButtons (new Control[] {
 				this.NewGameButton,
@@ -1661,10 +1656,10 @@ namespace Screens
 			menuBounds = this.ConsoleMenuBackground.GetBounds ();
 			this.TypeButtonsBackground.SetBoundsFrom (in menuBounds);
 			this.TypeButtonsBackground.SetTop (this.ConsoleMenuBackground.GetBottom () + 10f);
-			this.TypeButtonsBackground.SetLeftFromRight (27f);
+			this.TypeButtonsBackground.SetHeight (27f);
 			buttonArea.Y = this.TypeButtonsBackground.GetTop () + 0f;
-			buttonArea.H = this.TypeButtonsBackground.GetLeft () - 0f;
-			this.TypeButton.SetHorizontalFrom (in buttonArea);
+			buttonArea.H = this.TypeButtonsBackground.GetHeight () - 0f;
+			this.TypeButton.SetVerticalFrom (in buttonArea);
 			this.TypeBackground.SetTop (this.TypeButtonsBackground.GetBottom () + 2f);
 			this.TypeBackground.SetHeightValue2 (470f);
 			switch (this.session.GetOptions (false).Menus.McType) {

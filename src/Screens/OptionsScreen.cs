@@ -156,7 +156,7 @@ namespace Screens
 				// Desktop foundation effects use B/a and its callback reads bD, while the mobile
 				// row below uses a/A and BR. Keep each row paired with its own reader.
 				FndEffectsValue.SetListToken( 4, "General_FndEffectsList" );
-				FndEffectsValue.SetValueWithCallback<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
+				FndEffectsValue.SetValue2<sbyte>( game.GetOptions(false).Misc.FoundationEffects, new Core.Control.IndexChangedCallback( OnFoundationEffectsSelected ), false );
 				}
 
 			if(App.PlatformDetector.IsPhoneOrTablet())
@@ -232,7 +232,7 @@ namespace Screens
 			if( EndGameAfterValue != null )
 				{
 				EndGameAfterValue.SetListToken( 3, "GameOver_AfterEngGameList" );
-				EndGameAfterValue.SetValueWithCallback<sbyte>( game.GetOptions(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
+				EndGameAfterValue.SetValue2<sbyte>( game.GetOptions(false).Misc.GameOverWhatToDo, new Core.Control.IndexChangedCallback( OnEndGameAfterSelected ), false );
 				}
 
 			if( HybridModeValue != null )
@@ -710,7 +710,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.FoundationEffects = control.GetChoiceSByte();
+			game.GetOptions(false).Misc.FoundationEffects = control.GetSelectedSByte();
 			}
 
 		private void
@@ -782,7 +782,7 @@ namespace Screens
 		Core.Control control
 		)
 			{
-			game.GetOptions(false).Misc.GameOverWhatToDo = (sbyte)control.GetSelection();
+			game.GetOptions(false).Misc.GameOverWhatToDo = (sbyte)control.GetSelectedIndex3();
 			}
 		}
 	}

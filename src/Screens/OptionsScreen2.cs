@@ -494,7 +494,7 @@ namespace Screens
                 if (PlatformDetector.IsPhoneOrTablet() &&
                     Config.IsLargeButtons())
                 {
-                    button.SetDisabled(true);
+                    button.SetPressed(true);
                 }
                 // Buttons are stacked from the top of the template button. For example, a height
                 // of 40 with the 5 gap places them at Top, Top+45, Top+90.
@@ -1179,7 +1179,7 @@ namespace Screens
                 return;
             }
 
-            int index = TypeButton.GetSelectedIndex();
+            int index = TypeButton.GetSelection();
             // A selection outside the list clears the stored id, which leads GetCurrentSubScreen
             // to return null on the next call.
             if (index >= 0 && index < SubScreens.Count)

@@ -213,7 +213,7 @@ namespace Screens {
 				Screen.EndPopup();
 			}
 			// Creation waits for the next Update, like a Continue press.
-			this.GetController(true);
+			this.GetController(false);
 			return true;
 		}
 

@@ -137,10 +137,10 @@ namespace Screens
 
       InfoLabel.SetText(LanguageManager.FetchText("Print_MainMessage")?.GetKey());
       InfoLabel.SetWrap(true);
-      CardShapeInput.SetLocalizedItems(3, "Print_ShapeList");
+      CardShapeInput.SetListToken(3, "Print_ShapeList");
       // Each control writes its choice straight into decks.Options when changed, so it persists
       // without a separate save.
-      CardShapeInput.SetValueWithCallback<sbyte>(decks.Options.PrintCardsCardsShape,
+      CardShapeInput.SetValue2<sbyte>(decks.Options.PrintCardsCardsShape,
        delegate(Control val)
       {
         decks.Options.PrintCardsCardsShape = val.GetSelectedSByte();
@@ -770,16 +770,16 @@ namespace Screens
       var szSelectionIndex = m_Decks.LoadingScreen.GetIndexByCode(decks.Options.PublishCountryCode,
        true
      );
-      CountryInput.SetCallback(m_Decks.LoadingScreen.GetCountryCount(),
+      CountryInput.SetItemCount(m_Decks.LoadingScreen.GetCountryCount(),
            new MessageWindowManager.AutoplayCallback(delegate(int index, Control val)
             {
               return m_Decks.LoadingScreen.GetCountryName(index, null, null);
             })
           );
-      CountryInput.SetValueWithCallback<int>(szSelectionIndex,
+      CountryInput.SetValue2<int>(szSelectionIndex,
         delegate(Control val)
         {
-          decks.Options.PublishCountryCode = m_Decks.LoadingScreen.GetCountryCode(val.GetSelectedIndex());
+          decks.Options.PublishCountryCode = m_Decks.LoadingScreen.GetCountryCode(val.GetSelectedIndex3());
         },
         false);
       CopyInput.SetLocalizedItems(2, "Common_NoYesList");

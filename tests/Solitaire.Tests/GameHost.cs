@@ -62,6 +62,8 @@ namespace Solitaire.Tests
 		{
 			var done = new TaskCompletionSource<T>();
 			work.Add(() => { try { done.SetResult(func()); } catch (Exception e) { done.SetException(e); } });
+			if (Task.WaitAny(new Task[] { done.Task }, TimeSpan.FromMinutes(4)) < 0)
+				throw new TimeoutException("The game thread did not finish the work in 4 minutes.");
 			return done.Task.GetAwaiter().GetResult();
 		}
 

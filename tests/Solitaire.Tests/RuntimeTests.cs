@@ -133,6 +133,50 @@ namespace Solitaire.Tests
 			Assert.Equal(0.25f, read.Sounds.CardSoundsVol);
 		}
 
+		// An old player file (.usr) is converted only from the version UserFileConverter reads (4.3): a file of
+		// another version, or of another size, is refused before anything is written, and kept; a new-style file
+		// of the player is never overwritten.
+		[Fact]
+		public void OldPlayerFileOfAnotherVersionIsNotConverted_AndIsKept()
+		{
+			int size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(UserFileConverter).GetNestedType("UserFileRecord", System.Reflection.BindingFlags.NonPublic));
+			byte[] Record(float version, uint id)
+			{
+				var bytes = new byte[size];
+				BitConverter.GetBytes(version).CopyTo(bytes, 0);
+				BitConverter.GetBytes(id).CopyTo(bytes, 4);
+				return LocalKey().Encrypt(bytes);
+			}
+			string old = P("Ann.usr"), made = P("Ann.usn");
+			var logged = new System.Collections.Generic.List<string>();
+			Log2.LogHandler onLog = a => { lock (logged) logged.Add(a.Message); };
+			Log2.Subscribe(onLog);
+			try
+			{
+				File.WriteAllBytes(old, Record(5f, 1234));
+				Assert.False(UserFileConverter.Convert(null, null, null, LocalKey(), old, made));
+				Assert.Contains(logged, m => m.Contains("Cannot convert user file with version of 5"));
+				Assert.True(File.Exists(old));
+				Assert.False(File.Exists(made));
+
+				// Version 4.3 passes the version check (its empty record then fails the next one).
+				logged.Clear();
+				File.WriteAllBytes(old, Record(4.3f, 0));
+				Assert.False(UserFileConverter.Convert(null, null, null, LocalKey(), old, made));
+				Assert.Contains(logged, m => m.Contains("Problem in old user file"));
+
+				File.WriteAllBytes(old, LocalKey().Encrypt(new byte[size - 1]));
+				Assert.False(UserFileConverter.Convert(null, null, null, LocalKey(), old, made));
+				Assert.False(File.Exists(made));
+
+				File.WriteAllBytes(old, Record(4.3f, 1234));
+				File.WriteAllText(made, "new");
+				Assert.False(UserFileConverter.Convert(null, null, null, LocalKey(), old, made));
+				Assert.Equal("new", File.ReadAllText(made));
+			}
+			finally { Log2.Unsubscribe(onLog); }
+		}
+
 		[Fact]
 		public void TextTableLoadsAndFillsPlaceholders()
 		{

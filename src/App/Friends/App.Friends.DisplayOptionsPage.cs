@@ -915,7 +915,7 @@ namespace App.Friends
 			BrightnessInfoButton = window.GetFirstGroup().AddControl("BrightnessInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535.0f, 20.0f, 60.0f, 45.0f);
 			if (BrightnessInfoButton != null)
 			{
-				BrightnessInfoButton.SetDisabled(true);
+				BrightnessInfoButton.SetPressed(true);
 				BrightnessInfoButton.SetAutoFit(true);
 				BrightnessInfoButton.SetFont("Main");
 				BrightnessInfoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
@@ -1420,7 +1420,7 @@ namespace App.Friends
 			BrightnessInfoButton = window.GetFirstGroup().AddControl("BrightnessInfo", Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 535.0f, 15.0f, 60.0f, 65.0f);
 			if (BrightnessInfoButton != null)
 			{
-				BrightnessInfoButton.SetDisabled(true);
+				BrightnessInfoButton.SetPressed(true);
 				BrightnessInfoButton.SetFont("Main");
 				BrightnessInfoButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				BrightnessInfoButton.SetScale(1.0f, 1.0f);

@@ -1879,7 +1879,7 @@ namespace App.Friends
             if(QuitGameButton != null)
             {
                 // Only this layout marks the End button as highlighted.
-                QuitGameButton.SetDisabled(true);
+                QuitGameButton.SetPressed(true);
                 QuitGameButton.SetAutoFit(true);
                 QuitGameButton.SetFont("Main");
                 QuitGameButton.SetColour(1f,1f,1f,0.8f);

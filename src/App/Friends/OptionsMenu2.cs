@@ -714,7 +714,7 @@ namespace App.Friends
 			// end-game rows, which reach y 420.
 			this.DeviceLabel = window.GetFirstGroup ().AddControl ("Device", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Device", 58f, 390f, 60f, 30f);
 			if (this.DeviceLabel != null) {
-				this.DeviceLabel.SetDisabled (true);
+				this.DeviceLabel.SetPressed (true);
 				this.DeviceLabel.SetFont ("Main");
 				this.DeviceLabel.SetColour (1f, 1f, 1f, 0.8f);
 				this.DeviceLabel.SetScale (1f, 1f);
@@ -1232,7 +1232,7 @@ namespace App.Friends
 			// 275 wide and end at 540.
 			this.GameNamesInfo = window.GetFirstGroup ().AddControl ("GameNamesInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 85f, 60f, 65f);
 			if (this.GameNamesInfo != null) {
-				this.GameNamesInfo.SetDisabled (true);
+				this.GameNamesInfo.SetPressed (true);
 				this.GameNamesInfo.SetFont ("Main");
 				this.GameNamesInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameNamesInfo.SetScale (1f, 1f);
@@ -1261,7 +1261,7 @@ namespace App.Friends
 			}
 			this.GameSpeedInfo = window.GetFirstGroup ().AddControl ("GameSpeedInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 160f, 60f, 65f);
 			if (this.GameSpeedInfo != null) {
-				this.GameSpeedInfo.SetDisabled (true);
+				this.GameSpeedInfo.SetPressed (true);
 				this.GameSpeedInfo.SetFont ("Main");
 				this.GameSpeedInfo.SetColour (1f, 1f, 1f, 0.8f);
 				this.GameSpeedInfo.SetScale (1f, 1f);
@@ -1290,7 +1290,7 @@ namespace App.Friends
 			}
 			this.UndoInfo = window.GetFirstGroup ().AddControl ("UndoInfo", global::Core.Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "?", 550f, 235f, 60f, 65f);
 			if (this.UndoInfo != null) {
-				this.UndoInfo.SetDisabled (true);
+				this.UndoInfo.SetPressed (true);
 				this.UndoInfo.SetFont ("Main");
 				this.UndoInfo.SetColour (1f, 1f, 1f, 0.7f);
 				this.UndoInfo.SetScale (0.9f, 0.9f);

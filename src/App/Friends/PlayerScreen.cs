@@ -360,7 +360,7 @@ namespace App.Friends
                 
                 // Loop is created as ImageText, not Button, in every layout. It spans 427..487,
                 // inside the background's right edge at 495.
-                LoopButton = window.GetFirstGroup( ).AddControl( "Loop", Control.ControlKind.ImageText, "MWIN_TEXBUT_DEFAULT", "Loop", 427f, 447f, 60f, 22f );
+                LoopButton = window.GetFirstGroup( ).AddControl( "Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 427f, 447f, 60f, 22f );
                 if( LoopButton != null ) { LoopButton.SetFont( "Main" ); LoopButton.SetTextColour( 1f, 1f, 1f, .7f ); LoopButton.SetScale( 1f, 1f ); LoopButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); LoopButton.SetSecondaryTexture( "Misc_MediaLoop" ); LoopButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
                 else member_add = false;
 
@@ -573,7 +573,7 @@ namespace App.Friends
 
                 // Loop text is left-aligned in the phone and tablet layouts, and centred on
                 // desktop.
-                LoopButton = window.GetFirstGroup( ).AddControl( "Loop", Control.ControlKind.ImageText, "MWIN_TEXBUT_DEFAULT", "Loop", 529f, 425f, 100f, 45f );
+                LoopButton = window.GetFirstGroup( ).AddControl( "Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 529f, 425f, 100f, 45f );
                 if( LoopButton != null ) { LoopButton.SetAutoFit( true ); LoopButton.SetFont( "Main" ); LoopButton.SetTextColour( 1f, 1f, 1f, .7f ); LoopButton.SetScale( 0.75f, 0.9f ); LoopButton.SetAlignment( TextRenderer.HorizontalAlignment.Left ); LoopButton.SetSecondaryTexture( "Misc_MediaLoop" ); }
                 else member_add = false;
 
@@ -752,7 +752,7 @@ namespace App.Friends
                 if (RestartButton != null) { RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetSecondaryTexture("Misc_MediaRestart"); }
                 else member_add = false;
 
-                LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.ImageText, "MWIN_TEXBUT_DEFAULT", "Loop", 480f, 425f, 75f, 45f);
+                LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 480f, 425f, 75f, 45f);
                 if (LoopButton != null) { LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetSecondaryTexture("Misc_MediaLoop"); }
                 else member_add = false;
 
@@ -926,7 +926,7 @@ namespace App.Friends
                 if (RestartButton != null) { RestartButton.SetAutoFit(true); RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetSecondaryTexture("Misc_MediaRestart"); }
                 else member_add = false;
 
-                LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.ImageText, "MWIN_TEXBUT_DEFAULT", "Loop", 465f, 430f, 75f, 30f);
+                LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 465f, 430f, 75f, 30f);
                 if (LoopButton != null) { LoopButton.SetAutoFit(true); LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetSecondaryTexture("Misc_MediaLoop"); }
                 else member_add = false;
 
@@ -1102,7 +1102,7 @@ namespace App.Friends
 
                 // Only this layout also hides Loop. It is still created, so LoopButton stays
                 // non-null.
-                LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.ImageText, "MWIN_TEXBUT_DEFAULT", "Loop", 452.5f, 425f, 60f, 30f);
+                LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 452.5f, 425f, 60f, 30f);
                 if (LoopButton != null) { LoopButton.SetDisabled(true); LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetSecondaryTexture("Misc_MediaLoop"); }
                 else member_add = false;
 

@@ -463,6 +463,7 @@ namespace Solitaire.Core
 		/// </summary>
 		public void ClearGameSet()
 		{                                                                                           // For setting up games each time we restart game
+			this.FillFullGameList();
 			this.GameCount = 0;
 			this.CacheGameNumbers();
 			this.FullSetSavedIndex = -1;

@@ -1504,7 +1504,7 @@ namespace Solitaire.Core
             }
             if (PlatformDetector.IsDesktopOrUnset())
             {
-                gameHost.GetScreens(false).CurrentState().ResetGameState();
+                gameHost.GetScreens(false).CurrentState().LoadLayout();
             }
             return true;
         }

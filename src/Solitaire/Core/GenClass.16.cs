@@ -140,7 +140,7 @@ namespace Solitaire.Core
 
 		  private bool LoadCompactGroups(CardGroupCollection groups, CardGroup.Compact[] compacts, int count, ref bool wasCompressed)
 		  {
-				if (count < compacts.Length || count > groups.GetCapacity())
+				if (compacts.Length > groups.GetCapacity() || count > groups.GetCapacity())
 				{
 					 Log2.Error("Invalid group count " + count.ToString() + " (" + compacts.Length.ToString() + ").");
 					 return false;
@@ -162,7 +162,7 @@ namespace Solitaire.Core
 				if (!DataFile.FileExists(filename, false))
 					 return false;
 
-				GenSaveFileData gsfd = boardView.Session.ReadObjectFromString<GenSaveFileData>(filename);
+				GenSaveFileData gsfd = boardView.Session.TryReadObjectFromFile<GenSaveFileData>(filename, out _);
 				if (gsfd == null)
 					 return false;
 
@@ -325,7 +325,7 @@ namespace Solitaire.Core
 					 return null;
 				}
 
-				GenSaveFileData gsfd = boardView.Session.ReadObjectFromFile<GenSaveFileData>(fn.Tag, fn.Text);
+				GenSaveFileData gsfd = boardView.Session.TryReadObjectFromNamedFile<GenSaveFileData>(fn.Tag, fn.Text, out _);
 
 				if (gsfd == null)
 				{

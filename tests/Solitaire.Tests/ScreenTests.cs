@@ -1,0 +1,488 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using App;
+using App.Friends;
+using Core;
+using Xunit;
+
+namespace Solitaire.Tests
+{
+	/// <summary>
+	/// The screens (issues 3 and 7): the registry MainMenuScreen2 fills through ScreenHost, and each
+	/// registered screen opened and left through the program's own navigation.
+	/// </summary>
+	[Collection("Game")]
+	public class ScreenTests
+	{
+		readonly GameHost host;
+
+		public ScreenTests(GameHost host) { this.host = host; }
+
+		MainMenuScreen2 Menus => (MainMenuScreen2)host.Session.GetScreens(false);
+		ScreenHost Flow => host.Session.GetScreens(false);
+		MessageWindowManager Windows => host.Session.GetWindows(false);
+
+		// The flow's entries, in registration order (ScreenFlow keeps them private).
+		static List<ScreenFlow.ScreenEntry> Registry(ScreenHost screens)
+		{
+			object flow = typeof(ScreenHost).GetField("flow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screens);
+			return (List<ScreenFlow.ScreenEntry>)typeof(ScreenFlow).GetField("screensP", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(flow);
+		}
+
+		// The first start asks the new player's country at MAIN (a message, then the country screen):
+		// answered as a user does, so that each test starts at MAIN with no popup.
+		void AtMain()
+		{
+			if (host.Run(() => Windows.IsPopupOn()))
+			{
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Frames(1);
+			}
+			if (host.CurrentScreen() == CountryFlagMap.CountryTag)
+			{
+				host.Run(() => Windows.GoBack());
+				host.Frames(1);
+			}
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+			Assert.False(host.Run(() => Windows.IsPopupOn()));
+		}
+
+		// Leaves the shared program at MAIN whatever a failed test left.
+		void BackToMain()
+		{
+			host.Run(() =>
+			{
+				if (Windows.IsPopupOn()) Windows.EndPopup(MessageWindowManager.PopupResult.None);
+				if (Flow.CurrentState() == MainMenuScreen2.MainScreen && Windows.IsOpen()) return;
+				if (Flow.IsActive() && Windows.IsOpen()) Flow.Show(MainMenuScreen2.MainScreen, null);
+				else Windows.PushScreen(MainMenuScreen2.MainScreen, -1);
+			});
+			host.Frames(1);
+		}
+
+		// Every screen MainMenuScreen2.IsReady registers, with UserMenu.ApplyAll, OptionsMenu.Validate,
+		// DeckScreens.RegisterScreens, RecommendController.Show and ContactsNavigator.Show, in that order.
+		static readonly (ScreenId Id, Type Class)[] Registered =
+		{
+			(MainMenuScreen2.IntroScreen, typeof(Screens.GameplayMenuScreen)),
+			(MainMenuScreen2.MainScreen, typeof(Screens.MainMenuScreen)),
+			(MainMenuScreen2.StatsScreen, typeof(Screens.StatisticsScreen)),
+			(MainMenuScreen2.ScoresScreen, typeof(Screens.ScoresMenu)),
+			(MainMenuScreen2.AwardsScreen, typeof(Screens.AwardsScreen)),
+			(MainMenuScreen2.AboutScreen, typeof(DeckGenerator.MainScreen)),
+			(MainMenuScreen2.HelpScreen, typeof(Screens.HelpScreen)),
+			(MainMenuScreen2.GameOverScreen, typeof(Screens.GameOverScreen)),
+			(MainMenuScreen2.InGameMenuScreen, typeof(Screens.GameMenuScreen)),
+			(MainMenuScreen2.VideosScreen, typeof(Screens.VideosScreen)),
+			(MainMenuScreen2.PlayerScreen, typeof(Screens.MusicPlayerScreen)),
+			(MainMenuScreen2.PauseScreen, typeof(Screens.SessionMenuScreen)),
+			(MainMenuScreen2.PopupScreen, typeof(Screens.UndoCheatScreen)),
+			(MainMenuScreen2.DlcOffersScreen, typeof(Screens.PackShopScreen)),
+			(MainMenuScreen2.DlcCodeScreen, typeof(Screens.CodeEntryScreen)),
+			(MainMenuScreen2.FinishScreen, typeof(Screens.GameVideoScreen)),
+			(MainMenuScreen2.FriendsScreen, typeof(Screens.NullPurchaseScreen)),
+			(MainMenuScreen2.FriendsListScreen, typeof(Screens.FallbackScreen)),
+			(MainMenuScreen2.GameAdsScreen, typeof(Screens.GameAdScreen)),
+			(UserMenu.UserSelectKey, typeof(Screens.UserLoadScreen)),
+			(UserMenu.UserKey, typeof(Screens.UserSelectionScreen)),
+			(UserMenu.LoadKey, typeof(Screens.UserSelectScreen)),
+			(UserMenu.NewKey, typeof(Screens.UserCreateScreen)),
+			(CountryFlagMap.CountryTag, typeof(Screens.CountrySelectPanel)),
+			(OptionsMenu.OptionsKey, typeof(Screens.OptionsScreen2)),
+			(OptionsMenu.CameraKey, typeof(Screens.CameraSettingsPanel)),
+			(OptionsMenu.SystemKey, typeof(Screens.DisplayScreen)),
+			(OptionsMenu.LightsKey, typeof(Screens.LightingScreen)),
+			(OptionsMenu.SettingsKey, typeof(Screens.BoardsScreen)),
+			(OptionsMenu.EditKey, typeof(Screens.TableEditScreen)),
+			(OptionsMenu.StartupKey, typeof(Screens.StartupOptionsScreen)),
+			(OptionsMenu.LogKey, typeof(Screens.LogScreen)),
+			(OptionsMenu.KeysKey, typeof(Screens.KeyHelpScreen)),
+			(OptionsMenu.ControllersKey, typeof(Screens.ControllerSettingsPanel)),
+			(DeckScreens.CardsDeckTabId, typeof(Screens.DeckEditorScreen)),
+			(DeckScreens.DeckGenTabId, typeof(Screens.DeckGenScreen)),
+			(DeckScreens.PrintTabId, typeof(Screens.PrintDeckScreen)),
+			(DeckScreens.PublishTabId, typeof(Screens.PublishDeckScreen)),
+			(RecommendController.RecommendScreenId, typeof(Screens.RecommendScreen)),
+			(ContactsNavigator.ContactsListRequest, typeof(Screens.ContactsListScreen)),
+			(ContactsNavigator.ContactsEditRequest, typeof(Screens.ContactEditScreen)),
+		};
+
+		[Fact]
+		public void RegistryHoldsEveryScreenUnderItsId_AndRefusesASecondUse()
+		{
+			host.Run(() =>
+			{
+				MainMenuScreen2 screens = Menus;
+				List<ScreenFlow.ScreenEntry> entries = Registry(screens);
+				Assert.Equal(Registered.Select(r => r.Id.ToString()), entries.Select(e => e.Screen.ToString()));
+				for (int i = 0; i < Registered.Length; i++)
+				{
+					Assert.IsType(Registered[i].Class, entries[i].Controller);
+					Assert.Same(screens, entries[i].Controller.GetController());
+				}
+				ScreenElement Of(ScreenId id) => entries.Single(e => e.Screen == id).Controller;
+				// The objects the registry's getters hand out are the ones registered.
+				Assert.Same(screens.Start(), Of(MainMenuScreen2.MainScreen));
+				Assert.Same(screens.GetStatsPanel(), Of(MainMenuScreen2.ScoresScreen));
+				Assert.Same(screens.GetDebugPanel(), Of(MainMenuScreen2.PauseScreen));
+				Assert.Same(screens.GetOptionsMenu().GetOptionsPage(), Of(OptionsMenu.OptionsKey));
+				Assert.Same(screens.GetCountryScores().GetNewPanel(), Of(UserMenu.NewKey));
+				Assert.Same(screens.GetDecksPanel().cardsScreen, Of(DeckScreens.CardsDeckTabId));
+
+				// A used id is refused and the first registration stays.
+				Assert.False(screens.TryEnter(MainMenuScreen2.MainScreen, screens.GetScreen()));
+				Assert.Equal(Registered.Length, entries.Count);
+				Assert.Same(screens.Start(), Of(MainMenuScreen2.MainScreen));
+			});
+		}
+
+		[Fact]
+		public void OptionsThenKeysArePushedAndPoppedBackInOrderToMain()
+		{
+			AtMain();
+			try
+			{
+				// As the main menu's Options entry does (MainMenuScreen.ShowOptions).
+				host.Run(() => Windows.OpenScreen(OptionsMenu.OptionsKey, null));
+				host.Frames(2);
+				Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
+				Assert.Equal(MainMenuScreen2.MainScreen, host.Run(() => Flow.NextState()));
+
+				host.Run(() => Windows.OpenScreen(OptionsMenu.KeysKey, null));
+				host.Frames(2);
+				Assert.Equal(OptionsMenu.KeysKey, host.CurrentScreen());
+				Assert.Equal(OptionsMenu.OptionsKey, host.Run(() => Flow.NextState()));
+
+				// An unknown id is refused: nothing moves.
+				host.Run(() => Windows.OpenScreen(new ScreenId("ZZZZ"), null));
+				Assert.Equal(OptionsMenu.KeysKey, host.CurrentScreen());
+
+				// Each screen's own back: the keys screen, then the options page.
+				host.Run(() => Menus.GetOptionsMenu().GetKeysPanel().Close());
+				host.Frames(2);
+				Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
+				Assert.Equal(MainMenuScreen2.MainScreen, host.Run(() => Flow.NextState()));
+				Assert.Equal(OptionsMenu.KeysKey, host.Run(() => Flow.PeekState()));
+
+				host.Run(() => Menus.GetOptionsMenu().GetOptionsPage().GoBack());
+				host.Frames(1);
+				Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+				Assert.True(host.Run(() => Windows.IsOpen() && Flow.IsActive()));
+			}
+			finally { BackToMain(); }
+		}
+
+		// Opens a screen from MAIN and back; what the program needs first is set up the way it does it.
+		sealed class Opening
+		{
+			public Action<ScreenTests> Open;       // on the test thread; default: MessageWindowManager.OpenScreen(id)
+			public ScreenId Expect;                // default: the id
+			public Action<ScreenTests> After;      // on the game thread: undo what Open set
+			public int Backs = 1;
+			public string[] Allowed = new string[0]; // errors of this screen that are reported, not mended here
+		}
+
+		Screens.ContactsListScreen ContactsList() =>
+			(Screens.ContactsListScreen)typeof(ContactsNavigator).GetField("m_listScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel());
+
+		static readonly Dictionary<string, Opening> Special = new Dictionary<string, Opening>
+		{
+			// The undo/restart popup opens only for a request (GameMenuScreen sets RestartRequested).
+			["POPU"] = new Opening { Open = t => t.host.Run(() => { t.Menus.GetPopupPanel().RestartRequested = true; t.Windows.OpenScreen(MainMenuScreen2.PopupScreen, null); }),
+				After = t => t.Menus.GetPopupPanel().RestartRequested = false },
+			// The code screen is opened by the pack shop for its pack (its button is the touch one).
+			["DLCC"] = new Opening { Open = t => { t.host.Run(() => t.Windows.OpenScreen(MainMenuScreen2.DlcOffersScreen, null)); t.host.Frames(1); t.host.Run(() => t.Menus.GetDlcOffersPanel().ShowInfo()); }, Backs = 2 },
+			// The ads screen needs its carousel: the main menu's ShowGameAds hands it over.
+			["GADS"] = new Opening { Open = t => t.host.Run(() => t.Menus.Start().ShowGameAds()) },
+			// The new-contact screen is opened by the contacts list's Add button, with the list's store.
+			["CONN"] = new Opening { Open = t => { t.host.Run(() => t.Windows.OpenScreen(ContactsNavigator.ContactsListRequest, null)); t.host.Frames(1); t.host.Click(t.host.Run(() => t.ContactsList().AddButton)); }, Backs = 2 },
+			// The game-over screen shows the last game's score: with no game played it reports it.
+			["GOVR"] = new Opening { Allowed = new[] { "GetLastScore: No last added score", "GameOverScreen::ApplyData: Internal error" } },
+			// An open fault (job 12, not mended here): a sprite batch begun twice around the scores
+			// table's clip in the draw pass (ScoresMenu.HandleEvent, SpriteRenderer).
+			["SCOR"] = new Opening { Allowed = new[] { "DisableCrop -> App.SpriteRenderer::EndSpriteBatch: Not rendering", "ScoresMenu::HandleEvent -> App.SpriteRenderer::BeginSpriteBatch: Already rendering" } },
+			// Placeholders in the first commit: they log "not implemented" and close at once.
+			["FRND"] = new Opening { Expect = MainMenuScreen2.MainScreen, Backs = 0 },
+			["FRLS"] = new Opening { Expect = MainMenuScreen2.MainScreen, Backs = 0 },
+			// The deck generator edits a user deck only, and making one needs the template
+			// Assets/Cards/Elements/Element Empty, which the data files here lack: it goes back.
+			["cDGN"] = new Opening { Expect = MainMenuScreen2.MainScreen, Backs = 0 },
+		};
+
+		// Errors that come from data or surroundings this copy doesn't have (texts, art, videos,
+		// layouts, a locale country, system contacts), or that the first commit itself reports.
+		static readonly string[] Expected =
+		{
+			"Token not found", "Invalid token name", "Could not find token", "Could not find tex but", "texture is not loaded",
+			"SetImage: No texture", "Could not find a part of the path", "Directory does not exist", "File does not exist",
+			"Content file not ok", "Invalid var num", "No videos", "ParseGameCode: No game code", "Could not get local country pos",
+			"Could not get a container id", "invalid pos : -1(Country", "Deck 0 is not a user deck",
+			"SpriteRenderer::ClearDepthBuffer: Not implemented", "NullPurchaseScreen::ApplyData: Not implemented",
+			"FallbackScreen::ApplyData: Not implemented", "Window::SetBorder -> Core.TextureButtonManager::FindButtonIndex: Incorrect parameters",
+		};
+
+		static bool EnteringMain(string stack) =>
+			stack.Contains("Screens.MainMenuScreen.ApplyData") || stack.Contains("Screens.GameScreen.ApplyData");
+
+		[Fact]
+		public void EachRegisteredScreenOpensFromMainAndGoesBack()
+		{
+			var failures = new List<string>();
+			var errors = new List<string>();
+			Log2.LogHandler onLog = a =>
+			{
+				string text = a.Caller + ": " + a.Message;
+				// Entering MAIN again (ABOU and the placeholders pass through it) is MAIN's own work, tested with it.
+				if (a.Level >= Log2.LogLevel2.Error && !Expected.Any(text.Contains) && !EnteringMain(Environment.StackTrace))
+					lock (errors) errors.Add(text);
+			};
+			AtMain();
+			Log2.Subscribe(onLog);
+			try
+			{
+				foreach (var (id, _) in Registered)
+				{
+					if (id == MainMenuScreen2.MainScreen)
+						continue;
+					Opening o = Special.TryGetValue(id.ToString(), out Opening found) ? found : new Opening();
+					lock (errors) errors.Clear();
+					string fault = null;
+					try
+					{
+						if (o.Open != null) o.Open(this); else host.Run(() => Windows.OpenScreen(id, null));
+						host.Frames(3);
+					}
+					catch (Exception x) { fault = x.GetType().Name + " " + x.Message + "\n" + x.StackTrace; }
+					ScreenId now = host.CurrentScreen();
+					List<string> logged;
+					lock (errors) logged = errors.Distinct().Where(e => !o.Allowed.Any(e.Contains)).ToList();
+					if (fault != null || now != (o.Expect.IsSet() ? o.Expect : id) || logged.Count > 0)
+						failures.Add(id + ": at " + now + (fault != null ? "; threw " + fault : "") + string.Concat(logged.Select(e => "\n    " + e)));
+					// Back to MAIN the way each screen leaves (GoBack), popups first.
+					host.Run(() =>
+					{
+						if (Windows.IsPopupOn()) Windows.EndPopup(MessageWindowManager.PopupResult.None);
+						for (int i = 0; i < o.Backs && Flow.CurrentState() != MainMenuScreen2.MainScreen; i++) Windows.GoBack();
+						o.After?.Invoke(this);
+					});
+					host.Frames(1);
+					if (host.CurrentScreen() != MainMenuScreen2.MainScreen || !host.Run(() => Windows.IsOpen() && !Windows.IsPopupOn()))
+					{
+						failures.Add(id + ": back at " + host.CurrentScreen() + ", not MAIN");
+						BackToMain();
+					}
+				}
+			}
+			finally
+			{
+				Log2.Unsubscribe(onLog);
+				BackToMain();
+			}
+			Assert.True(failures.Count == 0, string.Join("\n", failures));
+		}
+
+		// Errors the program logs while act runs, less those this copy's missing data causes.
+		List<string> ErrorsDuring(Action act)
+		{
+			var errors = new List<string>();
+			Log2.LogHandler onLog = a =>
+			{
+				string text = a.Caller + ": " + a.Message;
+				if (a.Level >= Log2.LogLevel2.Error && !Expected.Any(text.Contains) && !EnteringMain(Environment.StackTrace))
+					lock (errors) errors.Add(text);
+			};
+			Log2.Subscribe(onLog);
+			try { act(); }
+			finally { Log2.Unsubscribe(onLog); }
+			lock (errors) return errors.Distinct().ToList();
+		}
+
+		// The window's mouse handlers (as GameHost.Click uses them) at a point of the screen bounds,
+		// a frame after each; on the game thread.
+		void MouseNow(string handler, float x, float y, params object[] before)
+		{
+			Microsoft.Xna.Framework.Vector2 s = host.Launcher.ViewportManager.inverseScale;
+			typeof(AppGame).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Launcher, before.Concat(new object[] { x / s.X, y / s.Y }).ToArray());
+			host.Launcher.RunOneFrame();
+		}
+
+		// A click in the middle of one entry of a choice control.
+		void ClickPart(Control choice, int part)
+		{
+			host.Run(() =>
+			{
+				choice.GetPartBounds(part, out float x, out float w);
+				Engine.Dimension b = choice.GetScreenBounds();
+				MouseNow("OnMouseMove", x + w / 2, b.Y + b.H / 2);
+				MouseNow("OnMouseButton", x + w / 2, b.Y + b.H / 2, (byte)0, true);
+				MouseNow("OnMouseButton", x + w / 2, b.Y + b.H / 2, (byte)0, false);
+			});
+			host.Frames(2);
+		}
+
+		// On the desktop the main menu is in its console layout: its Menu button opens a menu of the
+		// bottom-bar entries (ShowMoreMenu); the entry named as the given main-menu button is clicked.
+		void ChooseFromMainMenu(Func<Screens.MainMenuScreen, Control> button)
+		{
+			host.Click(host.Run(() => Menus.Start().ConsoleMenuButton));
+			Assert.True(host.Run(() => Windows.IsPopupOn()));
+			host.Click(host.Run(() =>
+			{
+				string text = button(Menus.Start()).GetFirstText();
+				return Windows.GetPopupWindow().GetFirstGroup().Buttons.Single(c => c.GetFirstText() == text);
+			}));
+			host.Frames(2);
+		}
+
+		static Control HideButton(Window window) =>
+			(Control)typeof(Window).GetMethod("GetHideButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
+
+		// Job 14 (options hub, 14a-14h): the main menu's Options entry opens the options, a click on
+		// each entry of the type list shows its tab in the program's order, and the options' own back
+		// (their window's hide button) closes them to MAIN. On the way, the System tab's anti-aliasing
+		// list and the Boards tab's texture-quality choice must reach what they set, and the Sounds
+		// tab's volume thumb must be where the pointer finds it.
+		[Fact]
+		public void OptionsOpenFromMain_WalkEveryTab_AndCloseWithTheirOwnBack()
+		{
+			string[] tabs = { "GENo", "DISo", "SNDo", "STRo", "CAMo", "LIGo", "SETo", "CONo", "KEYo", "SYSo", "DEKo" };
+			AtMain();
+			sbyte quality = host.Run(() => host.Session.GetModules().Settings.Resolution.BoardTexQuality);
+			try
+			{
+				List<string> errors = ErrorsDuring(() =>
+				{
+					ChooseFromMainMenu(m => m.OptionsButton);
+					Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
+					Screens.OptionsScreen2 page = host.Run(() => Menus.GetOptionsMenu().GetOptionsPage());
+					Assert.Equal(tabs.Length, host.Run(() => page.TypeButton.GetEntryCount()));
+					for (int i = 0; i < tabs.Length; i++)
+					{
+						if (host.Run(() => page.TypeButton.GetSelection()) != i)
+							ClickPart(page.TypeButton, i);
+						Assert.Equal(i, host.Run(() => page.TypeButton.GetSelection()));
+						Assert.Equal(tabs[i], host.Run(() => page.GetActiveSubScreenId()).ToString());
+						Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
+						if (tabs[i] == "SNDo")
+						{
+							// Sounds: the pointer, moved along the card-volume slider, finds its thumb
+							// (as the window asks before it lets a swipe take a drag).
+							DeckGenerator.Slider volume = host.Run(() => Menus.SoundsPanel.CardSoundsVolume);
+							Assert.True(host.Run(() =>
+							{
+								Engine.Dimension b = volume.GetScreenBounds();
+								for (float x = b.X; x < b.X + b.W; x += 2)
+								{
+									MouseNow("OnMouseMove", x, b.Y + b.H / 2);
+									if (volume.IsMouseOverThumb()) return true;
+								}
+								return false;
+							}));
+						}
+						if (tabs[i] == "SETo")
+						{
+							// Boards: each texture quality picked is the one stored.
+							Control choice = host.Run(() => Menus.GetOptionsMenu().GetBoardsPanel().TexQualButton);
+							foreach (int q in new[] { (quality + 1) % 4, quality })
+							{
+								ClickPart(choice, q);
+								Assert.Equal(q, host.Run(() => host.Session.GetModules().Settings.Resolution.BoardTexQuality));
+							}
+						}
+						if (tabs[i] == "SYSo")
+						{
+							// System: another anti-aliasing entry picked from its list enables Change;
+							// the first one picked again disables it.
+							Screens.DisplayScreen system = host.Run(() => Menus.GetOptionsMenu().GetSystemPanel());
+							int first = host.Run(() => system.AaButton.GetSelectedIndex3());
+							Assert.False(host.Run(() => system.ChangeButton.IsEnabled()));
+							foreach (var (key, enabled) in new[] { (VirtualKey.ArrowDown, true), (VirtualKey.ArrowUp, false) })
+							{
+								host.Click(host.Run(() => system.AaButton));
+								host.Key(first == 0 ? key : key == VirtualKey.ArrowDown ? VirtualKey.ArrowUp : VirtualKey.ArrowDown);
+								host.Key(VirtualKey.Enter);
+								Assert.Equal(enabled, host.Run(() => system.ChangeButton.IsEnabled()));
+							}
+							Assert.Equal(first, host.Run(() => system.AaButton.GetSelectedIndex3()));
+						}
+					}
+					host.Click(host.Run(() => HideButton(page.MainWindow)));
+					host.Frames(2);
+				});
+				Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+				Assert.True(host.Run(() => Windows.IsOpen() && !Windows.IsPopupOn()));
+				Assert.Empty(errors);
+			}
+			finally
+			{
+				host.Run(() => host.Session.GetModules().Settings.Resolution.BoardTexQuality = quality);
+				BackToMain();
+			}
+		}
+
+		// Jobs 18, 20, 21 and 24: About (and from it the log screen), More Solitaires (the upgrade
+		// screen), Other Games and Videos open from their main-menu entries, and each screen's own back
+		// (the back key on its window, the upgrade screen's "Do later") returns to where it was opened from.
+		[Fact]
+		public void AboutLogUpgradeOtherGamesAndVideosOpenFromMainAndGoBack()
+		{
+			AtMain();
+			var failures = new List<string>();
+			void Step(Action open, ScreenId opens, ScreenId backTo, Func<Control> backButton = null)
+			{
+				ScreenId at = ScreenId.NotSet, back = ScreenId.NotSet;
+				List<string> errors = ErrorsDuring(() =>
+				{
+					try { open(); }
+					catch (Exception x) { failures.Add(opens + ": " + x.GetType().Name + " " + x.Message + " at " + host.CurrentScreen()); }
+					at = host.CurrentScreen();
+					if (at == opens)
+					{
+						if (backButton != null) host.Click(host.Run(backButton)); else host.Key(VirtualKey.Escape);
+						host.Frames(2);
+						back = host.CurrentScreen();
+					}
+				});
+				if (at != opens || back != backTo || errors.Count > 0)
+					failures.Add(opens + ": opened " + at + ", back at " + back + string.Concat(errors.Select(e => "\n    " + e)));
+			}
+			try
+			{
+				Step(() => ChooseFromMainMenu(m => m.AboutButton), MainMenuScreen2.AboutScreen, MainMenuScreen2.MainScreen);
+				// The log screen is opened from About's Log button; its back returns to About.
+				ChooseFromMainMenu(m => m.AboutButton);
+				Step(() =>
+				{
+					host.Click(host.Run(() => Menus.Flush().LogButton));
+					host.Frames(2);
+					// Its list holds the log's lines.
+					Assert.True(host.Run(() => Menus.GetOptionsMenu().GetLogPanel().LogTextBox.GetItemCount()) > 0);
+				}, OptionsMenu.LogKey, MainMenuScreen2.AboutScreen);
+				if (host.CurrentScreen() == MainMenuScreen2.AboutScreen)
+				{
+					host.Key(VirtualKey.Escape);
+					host.Frames(2);
+				}
+				// More Solitaires is the button under the games list; the upgrade screen's back is its "Do later".
+				Step(() => { host.Click(host.Run(() => Menus.Start().MoreSolitairesButton)); host.Frames(2); }, MainMenuScreen2.FinishScreen, MainMenuScreen2.MainScreen,
+					() => Menus.GetFinishPanel().DoneButton);
+				Step(() => ChooseFromMainMenu(m => m.OtherGamesButton), MainMenuScreen2.GameAdsScreen, MainMenuScreen2.MainScreen);
+				Step(() => ChooseFromMainMenu(m => m.VideosButton), MainMenuScreen2.VideosScreen, MainMenuScreen2.MainScreen);
+				// The videos' player bar opens for a chosen video (none in this copy, so it is opened as
+				// VideosScreen.PlaySelectedVideo opens it): its Loop box switches the replay's repeat.
+				host.Run(() => Windows.OpenScreen(MainMenuScreen2.PlayerScreen, null));
+				host.Frames(2);
+				bool repeat = host.Run(() => host.Session.GetTutorial().IsRepeating());
+				foreach (bool expected in new[] { !repeat, repeat })
+				{
+					host.Click(host.Run(() => Menus.PlayerPanel.LoopButton));
+					Assert.Equal(expected, host.Run(() => host.Session.GetTutorial().IsRepeating()));
+				}
+			}
+			finally { BackToMain(); }
+			Assert.True(failures.Count == 0, string.Join("\n", failures));
+		}
+	}
+}
