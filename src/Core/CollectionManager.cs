@@ -243,7 +243,7 @@ namespace Core
             Control bl = GetTopPopup();
             if ((bl != null) && bl.IsDragging())
             {
-                bl.CancelPress();
+                bl.TryMoveFocus();
                 return true;
             }
 

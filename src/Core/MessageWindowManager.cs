@@ -951,6 +951,14 @@ namespace Core
                         }
                         lastButton = e.Bearing;
                         lastButtonTime = game.GameTime;
+                        // A press off a text field being edited ends the edit, and the control under
+                        // the pointer takes the hover, so the press reaches it.
+                        Control editing = desktop.FocusedControl;
+                        if (editing != null && editing.IsEditing() && !IsMouseOver(editing.GetScreenBounds()))
+                        {
+                            editing.EndEdit(0);
+                            desktop.TryHandleBack();
+                        }
                     }
                     buttonHeld = e.IsDocked;
                     bool used = desktop.HandleKey(e.Bearing, e.IsDocked, clicks, false);

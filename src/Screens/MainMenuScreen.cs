@@ -1622,10 +1622,10 @@ namespace Screens
 				return;
 			}
 			Dimension dividerBounds = this.GameDivider.GetBounds ();
-			this.GameTitleLabel.SetBoundsFrom (in dividerBounds);
+			this.GameTitleLabel.SetHorizontalFrom (in dividerBounds);
 			this.GameTitleLabel.SetAlignment (TextRenderer.HorizontalAlignment.Center);
 			this.GameDivider.Hide ();
-			this.GameTitleLabel.MoveToBottom (this.TextPicture.GetTop () - 1f);
+			this.GameTitleLabel.MoveToBottom (this.TextPicture.GetBottom () - 1f);
 			this.ConsoleMenuBackground.Show ();
 			this.ConsoleMenuBackground.SetLeft (this.TypeBackground.GetLeft ());
 			this.ConsoleMenuBackground.SetWidth (this.TypeBackground.GetWidth ());

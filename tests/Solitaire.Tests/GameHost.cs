@@ -10,6 +10,7 @@
 //   so tests share that state. HOME is a temp folder, ENCRYPTION_PASSWORD a local test key.
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -80,8 +81,12 @@ namespace Solitaire.Tests
 		// player screen (New, the name typed in, OK, Continue).
 		void Boot()
 		{
+			// A user's system names a region; this machine's C locale has none, and the program would then
+			// ask the new player for a country over the main menu.
+			CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-GB");
 			NSApplication.Init();
-			Launcher = new GameLauncher(true, default(AppGame.FolderLocation?), null, "Free Solitaire 3D", true, default(AppGame.FolderLocation?), null, false);
+			// Program.Main passes the product's name; here the data folder is named "Solitaire".
+			Launcher = new GameLauncher(true, default(AppGame.FolderLocation?), null, "Solitaire", true, default(AppGame.FolderLocation?), null, false);
 			Step(1);
 			Session = (GameSession2)typeof(GameLauncher).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Launcher);
 			MessageWindowManager windows = Session.GetWindows(false);

@@ -1,0 +1,362 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using App;
+using App.Friends;
+using Core;
+using Engine;
+using Xunit;
+using HsvColourPicker = DeckGenerator.HsvColourPicker;
+using Slider = DeckGenerator.Slider;
+using TableView = DeckGenerator.TableView;
+
+namespace Solitaire.Tests
+{
+	/// <summary>
+	/// Controls as the screens use them (issues 4 and 8): the options, lighting and videos screens
+	/// built by the program, with clicks, keys and the wheel sent through its own input handlers.
+	/// </summary>
+	[Collection("Game")]
+	public class ControlTests
+	{
+		readonly GameHost host;
+
+		public ControlTests(GameHost host) { this.host = host; }
+
+		MainMenuScreen2 Menus => (MainMenuScreen2)host.Session.GetScreens(false);
+		MessageWindowManager Windows => host.Session.GetWindows(false);
+		bool PopupOn() => host.Run(() => Windows.IsPopupOn());
+
+		// The window's mouse handlers (as GameHost.Click uses them), at a point in the coordinates of
+		// GetScreenBounds.
+		void Mouse(string handler, params object[] args)
+		{
+			host.Run(() => typeof(AppGame).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Launcher, args));
+		}
+
+		Microsoft.Xna.Framework.Vector2 Scale() => host.Run(() => host.Launcher.ViewportManager.inverseScale);
+
+		void PointAt(float x, float y)
+		{
+			Microsoft.Xna.Framework.Vector2 s = Scale();
+			Mouse("OnMouseMove", x / s.X, y / s.Y);
+			host.Frames(2);
+		}
+
+		void ClickAt(float x, float y)
+		{
+			Microsoft.Xna.Framework.Vector2 s = Scale();
+			PointAt(x, y);
+			Mouse("OnMouseButton", (byte)0, true, x / s.X, y / s.Y);
+			host.Frames(1);
+			Mouse("OnMouseButton", (byte)0, false, x / s.X, y / s.Y);
+			host.Frames(2);
+		}
+
+		// A click in the middle of one entry of a choice control.
+		void ClickPart(Control choice, int part)
+		{
+			float x = 0, w = 0;
+			Dimension b = host.Run(() => { choice.GetPartBounds(part, out x, out w); return choice.GetScreenBounds(); });
+			ClickAt(x + w / 2, b.Y + b.H / 2);
+		}
+
+		// At MAIN with no popup.
+		void AtMainMenu()
+		{
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+			Assert.False(PopupOn());
+		}
+
+		// The options page opened as the main menu opens it, on the sub-screen chosen with a click on
+		// its type list (GENo, DISo, SNDo, STRo, CAMo, LIGo, ...).
+		Screens.OptionsScreen2 OpenOptions(int type)
+		{
+			AtMainMenu();
+			host.Run(() => Windows.OpenScreen(OptionsMenu.OptionsKey, null));
+			host.Frames(2);
+			Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
+			Screens.OptionsScreen2 page = host.Run(() => Menus.GetOptionsMenu().GetOptionsPage(false));
+			if (host.Run(() => page.TypeButton.GetSelection()) != type)
+				ClickPart(page.TypeButton, type);
+			Assert.Equal(type, host.Run(() => page.TypeButton.GetSelection()));
+			return page;
+		}
+
+		// Back to the main menu by the windows' own back.
+		void CloseOptions(Screens.OptionsScreen2 page)
+		{
+			host.Run(() => Windows.GoBack());
+			host.Frames(2);
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+		}
+
+		// The sub-screen the page keeps in the modules' options (GameSession2.GetModuleOptions is internal).
+		ScreenId SubScreen() => host.Run(() => ((SplashScreen2.Options)typeof(Hud.GameSession2).GetMethod("GetModuleOptions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Session, null)).OptionsSubScreenId);
+
+		[Fact]
+		public void ClickOnAnEnabledControlReachesItsHandler_ADisabledOrHiddenOneDoesNot()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(0);
+			Control info = host.Run(() => Menus.OptionsPanel.UndoInfo);
+			try
+			{
+				// The undo level's "?" opens its message through OptionsScreen.Dispatch.
+				host.Click(info);
+				Assert.True(PopupOn());
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Frames(2);
+				Assert.False(PopupOn());
+
+				host.Run(() => info.SetEnabled(false));
+				host.Click(info);
+				Assert.False(PopupOn());
+
+				host.Run(() => { info.SetEnabled(true); info.SetVisible(false); });
+				host.Click(info);
+				Assert.False(PopupOn());
+
+				// A text field being edited lets the next click through: OK on a name prompt (opened
+				// with AskText, as the screens open theirs) takes the typed text with no Enter.
+				StringHolder name = new StringHolder("");
+				MessageWindowManager.PopupResult answer = MessageWindowManager.PopupResult.None;
+				host.Run(() => Windows.AskText(null, "Name:", name, r => answer = r, null, null, null, null));
+				host.Key(VirtualKey.KeyA);
+				host.Key(VirtualKey.KeyB);
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Assert.False(PopupOn());
+				Assert.Equal(MessageWindowManager.PopupResult.Confirmed, answer);
+				Assert.Equal("ab", host.Run(() => name.GetValue()), ignoreCase: true);
+			}
+			finally
+			{
+				host.Run(() => { info.SetEnabled(true); info.SetVisible(true); Windows.EndPopup(); });
+			}
+			CloseOptions(page);
+
+			// A button the layout sets up is usable: the videos' Watch with no video selected says so.
+			AtMainMenu();
+			host.Run(() => Windows.OpenScreen(MainMenuScreen2.VideosScreen, null));
+			host.Frames(2);
+			Control watch = host.Run(() => Menus.VideoPanel.ViewButton);
+			Assert.True(host.Run(() => watch.IsEnabled()));
+			IList toasts = host.Run(() => (IList)typeof(MessageWindowManager).GetField("toasts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Windows));
+			int before = host.Run(() => toasts.Count);
+			host.Click(watch);
+			Assert.Equal(before + 1, host.Run(() => toasts.Count));
+			for (int i = 0; i < 300 && host.Run(() => toasts.Count) > before; i++)
+				host.Frames(1);
+			host.Run(() => Menus.VideoPanel.CloseVideos());
+			host.Frames(2);
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+		}
+
+		[Fact]
+		public void ChoiceSelectionMovesWithClicksAndKeysAndReportsItsIndex()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(0);
+			Control types = page.TypeButton;
+
+			// A click on entry 2 selects it, and the page opens the sub-screen of that index.
+			ClickPart(types, 2);
+			Assert.Equal(2, host.Run(() => types.GetSelection()));
+			Assert.Equal(MainMenuScreen2.SoundsOptionsScreen, SubScreen());
+			Assert.True(host.Run(() => Menus.SoundsPanel.CardSoundsVolume?.IsShown() ?? false));
+
+			// Moving the pointer away leaves the choice as it is.
+			Dimension b = host.Run(() => types.GetScreenBounds());
+			PointAt(b.X + b.W * 0.8f, b.Y + b.H * 4);
+			Assert.Equal(2, host.Run(() => types.GetSelection()));
+
+			// Keys step it while it has the pointer, and stop at the first entry.
+			PointAt(b.X + 5, b.Y + b.H / 2);
+			host.Key(VirtualKey.ArrowLeft);
+			Assert.Equal(1, host.Run(() => types.GetSelection()));
+			Assert.Equal(MainMenuScreen2.DisplayOptionsScreen, SubScreen());
+			host.Key(VirtualKey.ArrowLeft);
+			host.Key(VirtualKey.ArrowLeft);
+			Assert.Equal(0, host.Run(() => types.GetSelection()));
+			Assert.Equal(MainMenuScreen2.GeneralOptionsScreen, SubScreen());
+			CloseOptions(page);
+		}
+
+		[Fact]
+		public void BoundValueChangesWithItsControl()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(0);
+			Control undo = host.Run(() => Menus.OptionsPanel.UndoValue);
+			sbyte before = host.Run(() => host.Session.GetOptions(false).Misc.UndoLevel);
+			try
+			{
+				ClickPart(undo, 0);
+				Assert.Equal(0, host.Run(() => undo.GetSelection()));
+				Assert.Equal(0, host.Run(() => host.Session.GetOptions(false).Misc.UndoLevel));
+				ClickPart(undo, 1);
+				Assert.Equal(1, host.Run(() => host.Session.GetOptions(false).Misc.UndoLevel));
+
+				// Built again, the page shows the stored value.
+				host.Run(() => { host.Session.GetOptions(false).Misc.UndoLevel = 2; Menus.OptionsPanel.ApplyData(null); });
+				Assert.Equal(2, host.Run(() => undo.GetSelection()));
+			}
+			finally
+			{
+				host.Run(() => host.Session.GetOptions(false).Misc.UndoLevel = before);
+			}
+			CloseOptions(page);
+		}
+
+		[Fact]
+		public void SliderMovesWithInputWithinItsBoundsAndReachesItsSource()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(2);
+			Slider slider = host.Run(() => Menus.SoundsPanel.CardSoundsVolume);
+			float before = host.Run(() => host.Session.GetOptions(false).Sounds.CardSoundsVol);
+			float Value() => host.Run(() => slider.GetFloatValue());
+			float Source() => host.Run(() => host.Session.GetOptions(false).Sounds.CardSoundsVol);
+			try
+			{
+				host.Run(() => slider.SetValue(0.5f, true));
+				Assert.Equal(0.5f, Source(), 3);
+
+				// A click on the track left of the thumb moves it a page (a tenth of 0..1) down.
+				Dimension b = host.Run(() => slider.GetScreenBounds());
+				ClickAt(b.X + b.W * 0.2f, b.Y + b.H / 2);
+				Assert.Equal(0.4f, Value(), 3);
+				Assert.Equal(0.4f, Source(), 3);
+
+				// A press on the thumb drags it with the pointer until the release.
+				float thumb = host.Run(() => (float)typeof(Slider).GetMethod("GetThumbLeft", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(slider, null)) + 2;
+				PointAt(thumb, b.Y + b.H / 2);
+				Assert.True(host.Run(() => slider.IsMouseOverThumb()));
+				Microsoft.Xna.Framework.Vector2 s = Scale();
+				Mouse("OnMouseButton", (byte)0, true, thumb / s.X, (b.Y + b.H / 2) / s.Y);
+				host.Frames(1);
+				PointAt(thumb + b.W * 0.3f, b.Y + b.H / 2);
+				Mouse("OnMouseButton", (byte)0, false, (thumb + b.W * 0.3f) / s.X, (b.Y + b.H / 2) / s.Y);
+				host.Frames(2);
+				Assert.True(Value() > 0.55f, "value " + Value());
+				Assert.Equal(Value(), Source(), 3);
+
+				// The page keys stop at the ends of the range.
+				for (int i = 0; i < 12; i++)
+					host.Key(VirtualKey.ArrowLeft);
+				Assert.Equal(0f, Value(), 3);
+				Assert.Equal(0f, Source(), 3);
+				for (int i = 0; i < 12; i++)
+					host.Key(VirtualKey.ArrowRight);
+				Assert.Equal(1f, Value(), 3);
+				Assert.Equal(1f, Source(), 3);
+			}
+			finally
+			{
+				host.Run(() => slider.SetValue(before, true));
+			}
+			CloseOptions(page);
+		}
+
+		[Fact]
+		public void TableScrollsAndSelectsARow()
+		{
+			AtMainMenu();
+			host.Run(() => Windows.OpenScreen(MainMenuScreen2.VideosScreen, null));
+			host.Frames(2);
+			TableView table = host.Run(() => Menus.VideoPanel.VideosButton);
+			try
+			{
+				// Rows filled the way the videos screen fills its list.
+				host.Run(() =>
+				{
+					table.SetColumnCount(1);
+					for (int i = 0; i < 40; i++)
+					{
+						table.AddRow();
+						table.SetCellText(i, 0, "Video " + i);
+					}
+					table.UpdateLayout();
+				});
+				host.Frames(1);
+				Assert.Equal(40, host.Run(() => table.GetRowCount()));
+				Assert.Equal(0, host.Run(() => table.GetFirstVisibleRow()));
+				Assert.True(host.Run(() => table.GetVisibleRowCount()) < 40);
+
+				// The wheel over the table scrolls it down.
+				Dimension b = host.Run(() => table.GetScreenBounds());
+				PointAt(b.X + b.W / 2, b.Y + b.H / 2);
+				Mouse("OnMouseWheel", 0f, -360f);
+				host.Frames(2);
+				int first = host.Run(() => table.GetFirstVisibleRow());
+				Assert.True(first > 0, "first visible row " + first);
+
+				// A click on the third row shown selects that row.
+				Dimension row = host.Run(() => { table.GetCellBounds(2, 0, out Dimension d); return d; });
+				ClickAt(row.X + row.W / 2, row.Y + row.H / 2);
+				Assert.Equal(first + 2, host.Run(() => table.GetFirstSelectedRow()));
+			}
+			finally
+			{
+				host.Run(() => table.ClearRows());
+			}
+			host.Run(() => Menus.VideoPanel.CloseVideos());
+			host.Frames(2);
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+		}
+
+		// HSV to RGB as the standard formula gives it (H in degrees).
+		static ColourRGB Rgb(float h, float s, float v)
+		{
+			float c = v * s, x = c * (1 - Math.Abs(h / 60f % 2 - 1)), m = v - c;
+			float r, g, b;
+			if (h < 60) { r = c; g = x; b = 0; }
+			else if (h < 120) { r = x; g = c; b = 0; }
+			else if (h < 180) { r = 0; g = c; b = x; }
+			else if (h < 240) { r = 0; g = x; b = c; }
+			else if (h < 300) { r = x; g = 0; b = c; }
+			else { r = c; g = 0; b = x; }
+			return new ColourRGB(r + m, g + m, b + m);
+		}
+
+		[Fact]
+		public void ColourPickerHsvAndRgbValuesAgree()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(5);
+			Assert.Equal(OptionsMenu.LightsOptionKey, SubScreen());
+			HsvColourPicker picker = host.Run(() => Menus.GetOptionsMenu().GetLightsPanel(false).CustomColourPicker);
+			Slider[] bars = host.Run(() => (Slider[])typeof(HsvColourPicker).GetField("sliders", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker));
+			LightingPresets.Options lights = host.Run(() => host.Session.GetOptions(false).LightOptions);
+			ColourRGB colour = lights.MainColour;
+			LightingPresets.ColourSet set = lights.ColourSet;
+			void AssertAgree(float h, float s, float v)
+			{
+				Assert.Equal(h, host.Run(() => bars[0].GetFloatValue()), 1);
+				Assert.Equal(s, host.Run(() => bars[1].GetFloatValue()), 3);
+				Assert.Equal(v, host.Run(() => bars[2].GetFloatValue()), 3);
+				ColourRGB expected = Rgb(h, s, v), shown = host.Run(() => picker.GetColour());
+				Assert.Equal(expected.R, shown.R, 3);
+				Assert.Equal(expected.G, shown.G, 3);
+				Assert.Equal(expected.B, shown.B, 3);
+			}
+			try
+			{
+				// An RGB colour set on the picker shows as its hue, saturation and brightness.
+				host.Run(() => picker.SetColour(new ColourRGB(0.2f, 0.4f, 0.8f), false));
+				AssertAgree(220f, 0.75f, 0.8f);
+
+				// A click on the hue bar right of the thumb moves the hue a page (359/10) up; the RGB
+				// colour follows and reaches the light options as a custom colour.
+				Dimension hue = host.Run(() => bars[0].GetScreenBounds());
+				ClickAt(hue.X + hue.W * 0.95f, hue.Y + hue.H / 2);
+				AssertAgree(220f + 35.9f, 0.75f, 0.8f);
+				ColourRGB stored = host.Run(() => lights.MainColour), shown = host.Run(() => picker.GetColour());
+				Assert.Equal(shown.R, stored.R, 3);
+				Assert.Equal(shown.G, stored.G, 3);
+				Assert.Equal(shown.B, stored.B, 3);
+				Assert.Equal(LightingPresets.ColourSet.Custom, host.Run(() => lights.ColourSet));
+			}
+			finally
+			{
+				host.Run(() => { lights.MainColour = colour; lights.ColourSet = set; });
+			}
+			CloseOptions(page);
+		}
+	}
+}

@@ -1,0 +1,420 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using App;
+using App.Friends;
+using CardsCore;
+using Core;
+using Engine;
+using Hud;
+using Solitaire.Core;
+using Xunit;
+using Keys = Microsoft.Xna.Framework.Input.Keys;
+
+namespace Solitaire.Tests
+{
+	/// <summary>
+	/// The main menu and in-game jobs through the program's own buttons and keys: the games list, New Game
+	/// (with the first-play lesson), Continue, the type selector's side panels (deal number, rules,
+	/// statistics, high scores), the in-game bar, and the Menu button's awards, tips and exit.
+	/// New Game asks for Shift+Ctrl held in this build (ObjectCopier.UseByteArrays): the tests hold them.
+	/// </summary>
+	[Collection("Game")]
+	public class PlayTests : IDisposable
+	{
+		const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+		readonly GameHost host;
+
+		public PlayTests(GameHost host) { this.host = host; }
+
+		MainMenuScreen2 Menus => (MainMenuScreen2)host.Session.GetScreens(false);
+		Screens.MainMenuScreen Main => Menus.GamePanel;
+		MessageWindowManager Windows => host.Session.GetWindows(false);
+		GenClass Rules => (GenClass)typeof(GameSession2).GetMethod("GetGameRules", Hidden).Invoke(host.Session, null);
+		TutorialManager Lesson => (TutorialManager)typeof(GameSession2).GetField("tutorial", Hidden).GetValue(host.Session);
+		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, Hidden | BindingFlags.Public).GetValue(o);
+
+		bool Playing() => host.Run(() => host.Session.GetGameState() == GameSession2.GameState.Playing);
+		ScreenId Top() => host.Run(() => Windows.IsOpen() ? Windows.GetScreen() : default(ScreenId));
+		bool PopupOn() => host.Run(() => Windows.IsPopupOn());
+
+		// Back at MAIN with no popup, whatever a test left.
+		public void Dispose()
+		{
+			Settle();
+			if (Playing() && !PopupOn() && !host.Run(() => Lesson.IsTutorialActive()))
+			{
+				host.Key(VirtualKey.Escape);
+				host.Frames(2);
+			}
+			host.Run(() =>
+			{
+				if (Lesson.IsTutorialActive()) Lesson.Stop();
+				if (Windows.IsPopupOn()) Windows.EndPopup(MessageWindowManager.PopupResult.None);
+				if (host.Session.GetGameState() == GameSession2.GameState.Playing) host.Session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Quit);
+				if (Windows.IsPopupOn()) Windows.EndPopup(MessageWindowManager.PopupResult.None);
+				if (!Windows.IsOpen() || Windows.GetScreen() != MainMenuScreen2.MainScreen) Windows.OpenScreen(MainMenuScreen2.MainScreen, null);
+			});
+			host.Frames(2);
+		}
+
+		// The first start asks the new player's country at MAIN (a message, then the country screen):
+		// answered as ScreenTests does, so that each test starts at MAIN with no popup.
+		void AtMain()
+		{
+			if (PopupOn())
+			{
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Frames(1);
+			}
+			if (host.CurrentScreen() == CountryFlagMap.CountryTag)
+			{
+				host.Run(() => Windows.GoBack());
+				host.Frames(1);
+			}
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+			Assert.False(PopupOn());
+			Assert.False(Playing());
+		}
+
+		void Hold(Keys key, bool down)
+		{
+			host.Run(() => typeof(AppGame).GetMethod("OnKey", Hidden).Invoke(host.Launcher, new object[] { key, down, false }));
+		}
+
+		// The window's mouse handlers at a point in the 640x480 coordinates of GetScreenBounds.
+		void ClickAt(float x, float y)
+		{
+			host.Run(() =>
+			{
+				Microsoft.Xna.Framework.Vector2 s = host.Launcher.ViewportManager.inverseScale;
+				MethodInfo move = typeof(AppGame).GetMethod("OnMouseMove", Hidden), button = typeof(AppGame).GetMethod("OnMouseButton", Hidden);
+				move.Invoke(host.Launcher, new object[] { x / s.X, y / s.Y });
+				host.Launcher.RunOneFrame();
+				button.Invoke(host.Launcher, new object[] { (byte)0, true, x / s.X, y / s.Y });
+				host.Launcher.RunOneFrame();
+				button.Invoke(host.Launcher, new object[] { (byte)0, false, x / s.X, y / s.Y });
+				host.Launcher.RunOneFrame();
+				host.Launcher.RunOneFrame();
+			});
+		}
+
+		// Card animations run to their end, until the board stays the same for a few frames.
+		void Settle()
+		{
+			string last = null;
+			for (int n = 0; n < 100; n++)
+			{
+				host.Run(() =>
+				{
+					for (int i = 0; i < 900 && host.Session.GetGestures().IsBusy(); i++)
+						host.Launcher.RunOneFrame();
+				});
+				host.Frames(5);
+				string now = Position();
+				if (now == last && !host.Run(() => host.Session.GetGestures().IsBusy()))
+					return;
+				last = now;
+			}
+		}
+
+		// Row i of the games list, clicked where it shows.
+		void ClickGame(int index)
+		{
+			Dimension b = default;
+			int first = 0, rows = host.Run(() => { b = Main.GamesButton.GetScreenBounds(); Main.GamesButton.GetVisibleRange(out first, out int last); return Main.GamesButton.GetVisibleCount(); });
+			ClickAt(b.X + b.W / 2, b.Y + (index - first + 0.5f) * b.H / rows);
+			host.Frames(2);
+		}
+
+		// New Game as the developer build asks: Shift and Ctrl held while clicking.
+		void NewGame()
+		{
+			Hold(Keys.LeftShift, true);
+			Hold(Keys.LeftControl, true);
+			host.Click(host.Run(() => Main.NewGameButton));
+			host.Frames(2);
+			Hold(Keys.LeftControl, false);
+			Hold(Keys.LeftShift, false);
+			Settle();
+		}
+
+		// The lesson's intro buttons are drawn by TutorialManager; a click on one of them.
+		void ClickLessonButton(int i)
+		{
+			Dimension b = host.Run(() => Field<Dimension[]>(Lesson, "buttonBounds")[i]);
+			ClickAt(b.X + b.W / 2, b.Y + b.H / 2);
+			Settle();
+		}
+
+		void SkipLesson()
+		{
+			if (host.Run(() => Lesson.IsTutorialActive()))
+				ClickLessonButton(1);
+			Assert.False(host.Run(() => Lesson.IsTutorialActive()));
+		}
+
+		// The in-game bar opens with a click in the top right corner of the table.
+		Screens.GameMenuScreen OpenBar()
+		{
+			ClickAt(630, 8);
+			Assert.Equal(MainMenuScreen2.InGameMenuScreen, Top());
+			return host.Run(() => Menus.GameOverPanel);
+		}
+
+		string Position()
+		{
+			return host.Run(() =>
+			{
+				GenClass.GameState board = Rules.Board;
+				var sb = new StringBuilder();
+				void Add(string name, CardGroup g)
+				{
+					sb.Append(name).Append(':');
+					for (int i = 0; i < g.State.NumCards; i++) sb.Append(' ').Append(g.GetCardAt(i));
+					sb.Append('\n');
+				}
+				Add("stock", board.ruleSet);
+				Add("waste", board.rules);
+				foreach (var (name, c) in new[] { ("F", board.foundations), ("R", board.reserves), ("T", board.tableaus), ("Fan", board.fans), ("C", board.cells) })
+					for (int i = 0; i < c.GetCount(); i++) Add(name + i, c.GetGroup(i));
+				return sb.ToString();
+			});
+		}
+
+		void ChooseGame(GenClass.GameCode code)
+		{
+			int index = host.Run(() => Rules.FindGameIndex(code, false));
+			Assert.True(index >= 0, code + " is not offered.");
+			ClickGame(index);
+			Assert.Equal(code, host.Run(() => Rules.GetCurrentGameCode()));
+			Assert.Equal(code, host.Run(() => host.Session.GetOptions(false).Misc.GamesPanelGameCode));
+		}
+
+		// Jobs 1, 3 and 8: the menu row can be clicked, a game chosen in the list is dealt by New Game
+		// (only with Shift+Ctrl held in this build), and its first play offers the lesson, once.
+		[Fact]
+		public void GameChosenInTheListIsDealtByNewGame_AndItsFirstPlayOffersTheLesson()
+		{
+			AtMain();
+			Dimension[] row = host.Run(() => new[] { Main.NewGameButton, Main.ContinueGameButton, Main.QuitGameButton, Main.ConsoleMenuButton }.Select(c => c.GetScreenBounds()).ToArray());
+			for (int i = 0; i < row.Length; i++)
+			{
+				Assert.True(row[i].W >= 20 && row[i].H >= 15 && row[i].X >= 0 && row[i].X + row[i].W <= 640 && row[i].Y >= 0 && row[i].Y + row[i].H <= 480, "Menu button " + i + " at " + row[i].X + "," + row[i].Y + " size " + row[i].W + "x" + row[i].H);
+				Assert.True(i == 0 || row[i].X >= row[i - 1].X + row[i - 1].W, "Menu buttons overlap");
+			}
+			Dimension title = host.Run(() => Main.GameTitleLabel.GetScreenBounds());
+			Assert.True(title.Y >= 0 && title.H >= 15 && title.Y + title.H <= row[0].Y, "The game title is at " + title.Y + " height " + title.H);
+
+			GenClass.GameCode code = host.Run(() => Rules.GetCurrentGameCode()) == GenClass.GameCode.SCOR ? GenClass.GameCode.GAPS : GenClass.GameCode.SCOR;
+			ChooseGame(code);
+
+			// Without Shift+Ctrl this build refuses with a message.
+			host.Click(host.Run(() => Main.NewGameButton));
+			host.Frames(2);
+			Assert.True(PopupOn(), "New Game without Shift+Ctrl shows no message.");
+			Assert.False(Playing());
+			host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+			Assert.False(PopupOn());
+
+			// A first play of the game (its play count is what a new player has).
+			host.Run(() => { host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.NumPlays = 0; });
+			NewGame();
+			Assert.True(Playing());
+			Assert.Equal(code, host.Run(() => Rules.GetCurrentGameCode()));
+			Assert.True(host.Run(() => Lesson.IsTutorialActive()), "The first play offers no lesson.");
+			Assert.Equal(TutorialManager.TutorialState.Intro, host.Run(() => Lesson.CurrentState));
+			ClickLessonButton(1);
+			Assert.False(host.Run(() => Lesson.IsTutorialActive()));
+			Assert.True(Playing());
+
+			host.Key(VirtualKey.Escape);
+			Settle();
+			AtMain();
+			NewGame();
+			Assert.True(Playing());
+			Assert.False(host.Run(() => Lesson.IsTutorialActive()), "The lesson is offered again.");
+		}
+
+		// Job 2: a game left for the menu after a few moves comes back with Continue.
+		[Fact]
+		public void ContinueBringsBackTheGameLeftForTheMenu()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.TRPE);
+			NewGame();
+			SkipLesson();
+			string dealt = Position();
+			host.Key(VirtualKey.KeyF);
+			Settle();
+			string played = Position();
+			Assert.NotEqual(dealt, played);
+
+			host.Key(VirtualKey.Escape);
+			Settle();
+			AtMain();
+			Assert.True(host.Run(() => Main.ContinueGameButton.IsShown()));
+			host.Click(host.Run(() => Main.ContinueGameButton));
+			Settle();
+			Assert.True(Playing());
+			Assert.Equal(GenClass.GameCode.TRPE, host.Run(() => Rules.GetCurrentGameCode()));
+			Assert.Equal(played, Position());
+		}
+
+		// Jobs 9 and 17: the in-game bar's new deal, restart, pause and main menu buttons, and the keys
+		// Ctrl+N, P, R and Esc.
+		[Fact]
+		public void InGameBarAndKeys_NewDealRestartPauseHelpAndBackToMenu()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.SCOR);
+			NewGame();
+			SkipLesson();
+			string first = Position();
+
+			host.Click(OpenBar().NewButton);
+			Settle();
+			string second = Position();
+			Assert.NotEqual(first, second);
+			host.Key(VirtualKey.KeyF);
+			Settle();
+			Assert.NotEqual(second, Position());
+
+			// Restart asks first (POPU), then deals the same cards again.
+			host.Click(OpenBar().RestartButton);
+			Assert.Equal(MainMenuScreen2.PopupScreen, Top());
+			host.Click(host.Run(() => Menus.PopupPanel.RestartCurrentButton));
+			Settle();
+			Assert.Equal(GenClass.GameCode.SCOR, host.Run(() => Rules.GetCurrentGameCode()));
+			Assert.Equal(second, Position());
+
+			host.Click(OpenBar().PauseButton);
+			Assert.Equal(MainMenuScreen2.PauseScreen, Top());
+			host.Click(host.Run(() => Menus.DebugPanel.DoneButton));
+			Assert.NotEqual(MainMenuScreen2.PauseScreen, Top());
+
+			Hold(Keys.LeftControl, true);
+			host.Key(VirtualKey.KeyN);
+			Hold(Keys.LeftControl, false);
+			Settle();
+			Assert.NotEqual(second, Position());
+			Assert.True(Playing());
+
+			host.Key(VirtualKey.KeyP);
+			Assert.Equal(MainMenuScreen2.PauseScreen, Top());
+			host.Key(VirtualKey.KeyP);
+			Assert.NotEqual(MainMenuScreen2.PauseScreen, Top());
+
+			host.Key(VirtualKey.KeyR);
+			Assert.Equal(MainMenuScreen2.HelpScreen, Top());
+			host.Key(VirtualKey.Escape);
+			host.Frames(2);
+
+			host.Click(OpenBar().MainButton);
+			Settle();
+			if (PopupOn()) host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+			AtMain();
+		}
+
+		// Jobs 5, 11, 12 and 17: the type selector puts the game, rules, statistics or scores panel into
+		// the main menu; the game panel's deal number deals that numbered deal.
+		[Fact]
+		public void TypeSelectorShowsEachPanel_AndADealNumberDealsThatDeal()
+		{
+			AtMain();
+			Control type = host.Run(() => Main.TypeButton);
+			Func<Control>[] marks =
+			{
+				() => Menus.PausePanel.gameNumValue,
+				() => Menus.HelpPanel.scriptWidget,
+				() => Menus.ScorePanel.GraphSetBox,
+				() => Menus.StatsPanel.ScoresList,
+			};
+			foreach (int t in new[] { 1, 2, 3, 0 })
+			{
+				float x = 0, w = 0;
+				Dimension b = host.Run(() => { type.GetPartBounds(t, out x, out w); return type.GetScreenBounds(); });
+				ClickAt(x + w / 2, b.Y + b.H / 2);
+				Assert.Equal(t, (int)host.Run(() => host.Session.GetOptions(false).Menus.McType));
+				host.Run(() =>
+				{
+					Control mark = marks[t]();
+					Dimension area = Main.TypeBackground.GetScreenBounds(), m = mark.GetScreenBounds();
+					Assert.True(mark.IsShown(), "Panel " + t + " is not shown.");
+					Assert.True(m.X >= area.X && m.X + m.W <= area.X + area.W + 1 && m.Y >= area.Y - 1 && m.Y + m.H <= area.Y + area.H + 1, "Panel " + t + " lies outside its area.");
+				});
+			}
+
+			string[] deals = new string[2];
+			GenClass.GameCode code = host.Run(() => Rules.GetCurrentGameCode());
+			for (int n = 0; n < 2; n++)
+			{
+				Assert.Equal(code, host.Run(() => host.Session.GetOptions(false).Misc.GamesPanelGameCode));
+				host.Click(host.Run(() => Menus.PausePanel.gameNumValue));
+				Assert.True(PopupOn());
+				for (int i = 0; i < 12; i++) host.Key(VirtualKey.Backspace);
+				foreach (char c in "4321") host.Key((VirtualKey)c);
+				host.Key(VirtualKey.Enter);
+				// The entry's OK (if Enter left it open), then the note on numbered deals.
+				for (int i = 0; i < 2 && PopupOn(); i++) host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Settle();
+				SkipLesson();
+				Assert.True(Playing());
+				Assert.Equal(code, host.Run(() => Rules.GetCurrentGameCode()));
+				Assert.Equal(4321u, host.Run(() => Rules.Board.vars.ShuffleSeed));
+				Assert.True(host.Run(() => Rules.Board.vars.GameStartedWithSeed));
+				deals[n] = Position();
+				host.Key(VirtualKey.Escape);
+				Settle();
+				AtMain();
+			}
+			Assert.Equal(deals[0], deals[1]);
+		}
+
+		Control MenuEntry(Control mainButton)
+		{
+			string text = host.Run(() => mainButton.GetFirstText());
+			return host.Run(() => Field<System.Collections.Generic.List<Control>>(Windows, "popupButtons").First(c => c.GetFirstText() == text));
+		}
+
+		// Jobs 13, 25 and 26 from the Menu button: awards, a tip, and exit asked first ("No" keeps the
+		// program running).
+		[Fact]
+		public void MenuButtonOpensAwardsTipsAndAnExitQuestion()
+		{
+			AtMain();
+			host.Click(host.Run(() => Main.ConsoleMenuButton));
+			Assert.True(PopupOn());
+			host.Click(MenuEntry(host.Run(() => Main.AwardsButton)));
+			host.Frames(2);
+			Assert.Equal(MainMenuScreen2.AwardsScreen, host.CurrentScreen());
+			// Back to MAIN as ScreenTests leaves a screen.
+			host.Run(() => Windows.GoBack());
+			host.Frames(2);
+			AtMain();
+
+			host.Click(host.Run(() => Main.ConsoleMenuButton));
+			host.Click(MenuEntry(host.Run(() => Main.TipsButton)));
+			host.Frames(2);
+			Assert.True(PopupOn(), "No tip is shown.");
+			string tip = host.Run(() => Windows.GetPopupText()?.GetFirstText());
+			Assert.False(string.IsNullOrEmpty(tip));
+			host.Run(() => Windows.EndPopup(MessageWindowManager.PopupResult.None));
+			host.Frames(2);
+
+			host.Click(host.Run(() => Main.ConsoleMenuButton));
+			host.Click(MenuEntry(host.Run(() => Main.ExitButton)));
+			host.Frames(2);
+			Assert.True(PopupOn(), "Exit does not ask first.");
+			// The first button is the exit caption; the second one answers no.
+			Assert.Equal(host.Run(() => LanguageManager.FetchSubText("Main_ExitOrWindowedButtons", 0).ToString()), host.Run(() => Windows.GetFirstPopupButton().GetFirstText()));
+			host.Click(host.Run(() => Windows.GetSecondPopupButton()));
+			host.Frames(2);
+			Assert.False(PopupOn());
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+			host.Frames(2);
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+		}
+	}
+}
