@@ -1198,7 +1198,7 @@ namespace App
 			{
 				Log2.Error("Crop is not on.");
 			}
-			else if (cropRestartedBatch)
+			else if (cropRestartedBatch && IsRendering())
 			{
 				EndSpriteBatch();
 				cropRestartedBatch = false;

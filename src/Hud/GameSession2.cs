@@ -3097,7 +3097,7 @@ namespace Hud
                 }
                 this.Game.SceneRenderer.TryEndSpriteBatch();
                 this.screens.Handle(ScreenView.Middle);
-                this.Game.SceneRenderer.DisableCrop();
+                this.Game.SceneRenderer.TryDisableCrop();
                 if (this.windows.PopupCollection != null)
                 {
                     this.Game.SceneRenderer.BeginSpriteBatch(false);

@@ -200,9 +200,6 @@ namespace Solitaire.Tests
 			["CONN"] = new Opening { Open = t => { t.host.Run(() => t.Windows.OpenScreen(ContactsNavigator.ContactsListRequest, null)); t.host.Frames(1); t.host.Click(t.host.Run(() => t.ContactsList().AddButton)); }, Backs = 2 },
 			// The game-over screen shows the last game's score: with no game played it reports it.
 			["GOVR"] = new Opening { Allowed = new[] { "GetLastScore: No last added score", "GameOverScreen::ApplyData: Internal error" } },
-			// An open fault (job 12, not mended here): a sprite batch begun twice around the scores
-			// table's clip in the draw pass (ScoresMenu.HandleEvent, SpriteRenderer).
-			["SCOR"] = new Opening { Allowed = new[] { "DisableCrop -> App.SpriteRenderer::EndSpriteBatch: Not rendering", "ScoresMenu::HandleEvent -> App.SpriteRenderer::BeginSpriteBatch: Already rendering" } },
 			// Placeholders in the first commit: they log "not implemented" and close at once.
 			["FRND"] = new Opening { Expect = MainMenuScreen2.MainScreen, Backs = 0 },
 			["FRLS"] = new Opening { Expect = MainMenuScreen2.MainScreen, Backs = 0 },
