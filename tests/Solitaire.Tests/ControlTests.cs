@@ -61,18 +61,11 @@ namespace Solitaire.Tests
 			ClickAt(x + w / 2, b.Y + b.H / 2);
 		}
 
-		// At MAIN with no popup.
-		void AtMainMenu()
-		{
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
-			Assert.False(PopupOn());
-		}
-
 		// The options page opened as the main menu opens it, on the sub-screen chosen with a click on
 		// its type list (GENo, DISo, SNDo, STRo, CAMo, LIGo, ...).
 		Screens.OptionsScreen2 OpenOptions(int type)
 		{
-			AtMainMenu();
+			host.AtMain();
 			host.Run(() => Windows.OpenScreen(OptionsMenu.OptionsKey, null));
 			host.Frames(2);
 			Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
@@ -135,7 +128,7 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 
 			// A button the layout sets up is usable: the videos' Watch with no video selected says so.
-			AtMainMenu();
+			host.AtMain();
 			host.Run(() => Windows.OpenScreen(MainMenuScreen2.VideosScreen, null));
 			host.Frames(2);
 			Control watch = host.Run(() => Menus.VideoPanel.ViewButton);
@@ -257,7 +250,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void TableScrollsAndSelectsARow()
 		{
-			AtMainMenu();
+			host.AtMain();
 			host.Run(() => Windows.OpenScreen(MainMenuScreen2.VideosScreen, null));
 			host.Frames(2);
 			TableView table = host.Run(() => Menus.VideoPanel.VideosButton);

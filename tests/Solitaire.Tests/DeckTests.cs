@@ -30,30 +30,13 @@ namespace Solitaire.Tests
 		DeckManager Decks => host.Session.GetDecksSettings();
 		Cards CardSet => host.Session.GetCards();
 
-		// The first start asks the new player's country at MAIN: answered as a user does.
-		void AtMain()
-		{
-			if (host.Run(() => Windows.IsPopupOn()))
-			{
-				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
-				host.Frames(1);
-			}
-			if (host.CurrentScreen() == CountryFlagMap.CountryTag)
-			{
-				host.Run(() => Windows.GoBack());
-				host.Frames(1);
-			}
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
-			Assert.False(host.Run(() => Windows.IsPopupOn()));
-		}
-
 		// The options tab that was open before a test chose the Decks tab, put back by Leave.
 		ScreenId previousTab = ScreenId.NotSet;
 
 		// Options (as MainMenuScreen.ShowOptions does), then its Decks tab chosen in the tab selector.
 		void OpenDecksTab()
 		{
-			AtMain();
+			host.AtMain();
 			host.Run(() => Windows.OpenScreen(OptionsMenu.OptionsKey, null));
 			host.Frames(2);
 			Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
@@ -246,7 +229,7 @@ namespace Solitaire.Tests
 		{
 			try
 			{
-				AtMain();
+				host.AtMain();
 				Assert.False(host.Run(() => host.Session.HasDecksDlc()));
 				Control dlc = host.Run(() => Menus.Start().DlcButton);
 				if (host.Run(() => dlc != null && dlc.IsShown())) host.Click(dlc);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using App;
 using App.Friends;
 using Core;
@@ -31,23 +32,6 @@ namespace Solitaire.Tests
 		{
 			for (int i = 0; i < 300 && !host.Run(done); i++) host.Frames(1);
 			Assert.True(host.Run(done), what + " (at " + host.CurrentScreen() + ")");
-		}
-
-		// A new player is asked for a country at MAIN (a message, then the country screen): answered as a user does.
-		void AtMain()
-		{
-			if (host.Run(() => Windows.IsPopupOn()))
-			{
-				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
-				host.Frames(1);
-			}
-			if (host.CurrentScreen() == CountryFlagMap.CountryTag)
-			{
-				host.Run(() => Windows.GoBack());
-				host.Frames(1);
-			}
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
-			Assert.False(host.Run(() => Windows.IsPopupOn()));
 		}
 
 		// Leaves the shared program at MAIN with "tester" loaded, whatever a failed test left.
@@ -117,7 +101,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void SettingsSavedByTheProgramAreReadBackAtTheNextStart_AndAnotherVersionIsRefused()
 		{
-			AtMain();
+			host.AtMain();
 			host.Run(() =>
 			{
 				SettingsManager settings = host.Session.GetSettings(false);
@@ -154,6 +138,39 @@ namespace Solitaire.Tests
 			});
 		}
 
+		// Issue 6: the player's options file is read back as saved; one of another version is deleted and the
+		// defaults used, as UserOptionsManager.LoadSolOptions says.
+		[Fact]
+		public void PlayerOptionsAreReadBack_AndAFileOfAnotherVersionIsDeletedForTheDefaults()
+		{
+			host.AtMain();
+			host.Run(() =>
+			{
+				UserOptionsManager user = host.Session.GetUserOptions();
+				string file = (string)typeof(UserOptionsManager).GetMethod("GetOptionsFullFilename", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(user, new object[] { UserOptionsManager.UserFileKind.Options, false });
+				Assert.True(user.SaveAll());
+				string saved = File.ReadAllText(file);
+				try
+				{
+					user.GetOptions().Misc.ShowDeckNumCards = false;
+					Assert.True(user.SaveAll());
+					Assert.True(user.LoadAll(false, false));
+					Assert.False(user.GetOptions().Misc.ShowDeckNumCards);
+
+					File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "\"FileVersion\":\\s*7(\\.0)?", "\"FileVersion\": 6.0"));
+					Assert.False(user.LoadAll(false, false));
+					Assert.False(File.Exists(file));
+					Assert.True(user.GetOptions().Misc.ShowDeckNumCards);
+				}
+				finally
+				{
+					File.WriteAllText(file, saved);
+					user.LoadAll(false, false);
+				}
+			});
+		}
+
 		// Job 16: Player -> uUSR -> New (uNEW: name, Continue) -> MAIN as the new player; Player -> Load (uLOD)
 		// lists both; a player file that no longer loads is offered Reset, remade under its name and loaded;
 		// Delete removes it; Load brings "tester" back.
@@ -161,7 +178,7 @@ namespace Solitaire.Tests
 		public void APlayerIsCreatedListedLoadedResetAndDeletedThroughThePlayerScreens()
 		{
 			const string name = "friend";
-			AtMain();
+			host.AtMain();
 			try
 			{
 				ChangePlayer();
@@ -188,7 +205,7 @@ namespace Solitaire.Tests
 				host.Frames(10);
 				host.Click(host.Run(() => Users.GetNewPanel().ContinueButton));
 				Until(() => Flow.CurrentState() == MainMenuScreen2.MainScreen, "MAIN after Continue");
-				AtMain();
+				host.AtMain();
 				Assert.Equal(name, host.Run(() => host.Session.GetUser(false).GetName()));
 				Assert.True(File.Exists(UserFile(name)));
 				Assert.Equal(name, host.Run(() => host.Session.GetSettings(false).Resolution.LastUserLoaded));
@@ -206,7 +223,7 @@ namespace Solitaire.Tests
 				Assert.True(host.Run(() => Windows.IsPopupOn()), "no Reset/Delete offer");
 				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
 				Until(() => Flow.CurrentState() == MainMenuScreen2.MainScreen, "MAIN after Reset");
-				AtMain();
+				host.AtMain();
 				Assert.Equal(name, host.Run(() => host.Session.GetUser(false).GetName()));
 
 				ChangePlayer();
@@ -239,7 +256,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void AWonGamesScoreTakesItsPlaceInTheLocalTable()
 		{
-			AtMain();
+			host.AtMain();
 			ScoreKeeper keeper = host.Run(() => host.Session.GetScoreboard());
 			string path = host.Run(() => keeper.GetScoreFilePath(true, false));
 			byte[] saved = File.Exists(path) ? File.ReadAllBytes(path) : null;
@@ -293,7 +310,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void ShareOpensRecommend_AContactIsAddedListedAndRemoved()
 		{
-			AtMain();
+			host.AtMain();
 			try
 			{
 				PressInMenu(() => Menus.Start().ShareButton);

@@ -76,6 +76,13 @@ namespace Solitaire.Tests
 
 		public ScreenId CurrentScreen() { return Run(() => ((ScreenHost)Session.GetScreens(false)).CurrentState()); }
 
+		// Where each test starts and ends: the main menu, with no popup.
+		public void AtMain()
+		{
+			Assert.Equal(MainMenuScreen2.MainScreen, CurrentScreen());
+			Assert.False(Run(() => Session.GetWindows(false).IsPopupOn()));
+		}
+
 		// As Program.Main does, then the first start as a user goes through it: the free licence dialog is
 		// answered with its "I Accept" button, the language list with OK, and a new player is made on the
 		// player screen (New, the name typed in, OK, Continue).

@@ -59,22 +59,10 @@ namespace Solitaire.Tests
 			host.Frames(2);
 		}
 
-		// The first start asks the new player's country at MAIN (a message, then the country screen):
-		// answered as ScreenTests does, so that each test starts at MAIN with no popup.
+		// At MAIN with no popup and no game in play.
 		void AtMain()
 		{
-			if (PopupOn())
-			{
-				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
-				host.Frames(1);
-			}
-			if (host.CurrentScreen() == CountryFlagMap.CountryTag)
-			{
-				host.Run(() => Windows.GoBack());
-				host.Frames(1);
-			}
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
-			Assert.False(PopupOn());
+			host.AtMain();
 			Assert.False(Playing());
 		}
 

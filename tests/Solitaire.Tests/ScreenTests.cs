@@ -31,24 +31,6 @@ namespace Solitaire.Tests
 			return (List<ScreenFlow.ScreenEntry>)typeof(ScreenFlow).GetField("screensP", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(flow);
 		}
 
-		// The first start asks the new player's country at MAIN (a message, then the country screen):
-		// answered as a user does, so that each test starts at MAIN with no popup.
-		void AtMain()
-		{
-			if (host.Run(() => Windows.IsPopupOn()))
-			{
-				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
-				host.Frames(1);
-			}
-			if (host.CurrentScreen() == CountryFlagMap.CountryTag)
-			{
-				host.Run(() => Windows.GoBack());
-				host.Frames(1);
-			}
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
-			Assert.False(host.Run(() => Windows.IsPopupOn()));
-		}
-
 		// Leaves the shared program at MAIN whatever a failed test left.
 		void BackToMain()
 		{
@@ -141,7 +123,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void OptionsThenKeysArePushedAndPoppedBackInOrderToMain()
 		{
-			AtMain();
+			host.AtMain();
 			try
 			{
 				// As the main menu's Options entry does (MainMenuScreen.ShowOptions).
@@ -235,7 +217,7 @@ namespace Solitaire.Tests
 				if (a.Level >= Log2.LogLevel2.Error && !Expected.Any(text.Contains) && !EnteringMain(Environment.StackTrace))
 					lock (errors) errors.Add(text);
 			};
-			AtMain();
+			host.AtMain();
 			Log2.Subscribe(onLog);
 			try
 			{
@@ -345,7 +327,7 @@ namespace Solitaire.Tests
 		public void OptionsOpenFromMain_WalkEveryTab_AndCloseWithTheirOwnBack()
 		{
 			string[] tabs = { "GENo", "DISo", "SNDo", "STRo", "CAMo", "LIGo", "SETo", "CONo", "KEYo", "SYSo", "DEKo" };
-			AtMain();
+			host.AtMain();
 			sbyte quality = host.Run(() => host.Session.GetModules().Settings.Resolution.BoardTexQuality);
 			try
 			{
@@ -425,7 +407,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void AboutLogUpgradeOtherGamesAndVideosOpenFromMainAndGoBack()
 		{
-			AtMain();
+			host.AtMain();
 			var failures = new List<string>();
 			void Step(Action open, ScreenId opens, ScreenId backTo, Func<Control> backButton = null)
 			{
