@@ -119,14 +119,17 @@ namespace Core
             }
         }
 
-        /// <summary>Builds the current screen again (after its data changed).</summary>
+        /// <summary>
+        /// After its data changed (a country picked at the load's prompt, whose handler takes over
+        /// closing): the current screen closes and the one beneath is built again.
+        /// </summary>
         public void RefreshScreens()
         {
             if (host == null || !host.HasState())
             {
                 return;
             }
-            host.ResetFlow();
+            GoBack();
         }
 
         /// <summary>Finds a window by its group and window ids.</summary>

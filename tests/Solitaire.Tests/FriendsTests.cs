@@ -205,6 +205,7 @@ namespace Solitaire.Tests
 				host.Frames(10);
 				host.Click(host.Run(() => Users.GetNewPanel().ContinueButton));
 				Until(() => Flow.CurrentState() == MainMenuScreen2.MainScreen, "MAIN after Continue");
+				host.PickCountryIfAsked();
 				host.AtMain();
 				Assert.Equal(name, host.Run(() => host.Session.GetUser(false).GetName()));
 				Assert.True(File.Exists(UserFile(name)));
@@ -273,6 +274,7 @@ namespace Solitaire.Tests
 						game.GameTimeDeciSecs = 1500;
 						keeper.RecordGameScore();
 					}
+					Assert.NotNull(keeper.GetLastScore());
 					Assert.Equal(1200, FlagAccessors.RefValue1(keeper.GetLastScore()));
 					// The local list, as the screen's Which selector saves it (a new player starts on World).
 					host.Session.GetOptions(false).Scores.Which = UserOptionsManager.ScoresWhich.Local;

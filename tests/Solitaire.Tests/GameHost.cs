@@ -8,9 +8,9 @@
 //   through the program's own mouse and key handlers. Do not call Run, Frames, Click or Key from inside Run.
 // - After boot a new player (PlayerName) exists and the main menu (MAIN) is open; one boot per test run,
 //   so tests share that state. HOME is a temp folder, ENCRYPTION_PASSWORD a local test key.
+// - host.Restart() ends the program and starts it again on the same HOME, back at MAIN with the player.
 using System;
 using System.Collections.Concurrent;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -40,6 +40,8 @@ namespace Solitaire.Tests
 		public string Home { get; }
 		public GameLauncher Launcher { get; private set; }
 		public GameSession2 Session { get; private set; }
+		// Set when the program's run ends (MonoGame's Exiting: Program.Main's Run returns).
+		public bool Ended { get; private set; }
 
 		public GameHost()
 		{
@@ -84,18 +86,11 @@ namespace Solitaire.Tests
 		}
 
 		// As Program.Main does, then the first start as a user goes through it: the free licence dialog is
-		// answered with its "I Accept" button, the language list with OK, and a new player is made on the
-		// player screen (New, the name typed in, OK, Continue).
+		// answered with its "I Accept" button, the language list with OK, a new player is made on the
+		// player screen (New, the name typed in, OK, Continue), and a country is picked when asked.
 		void Boot()
 		{
-			// A user's system names a region; this machine's C locale has none, and the program would then
-			// ask the new player for a country over the main menu.
-			CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-GB");
-			NSApplication.Init();
-			// Program.Main passes the product's name; here the data folder is named "Solitaire".
-			Launcher = new GameLauncher(true, default(AppGame.FolderLocation?), null, "Solitaire", true, default(AppGame.FolderLocation?), null, false);
-			Step(1);
-			Session = (GameSession2)typeof(GameLauncher).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Launcher);
+			Launch();
 			MessageWindowManager windows = Session.GetWindows(false);
 			UserMenu users = Session.GetScreens(false).GetCountryScores();
 			StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == UserMenu.UserKey && windows.IsPopupOn());
@@ -114,6 +109,55 @@ namespace Solitaire.Tests
 			Step(10);
 			ClickNow(users.GetNewPanel().ContinueButton);
 			StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == MainMenuScreen2.MainScreen);
+			PickCountryNow();
+		}
+
+		// Where the system names no region (a C locale), the program asks a new player for a country over
+		// the main menu: its OK opens the country list, a row is picked and Continue closes the list.
+		public void PickCountryIfAsked() { Run(PickCountryNow); }
+
+		void PickCountryNow()
+		{
+			MessageWindowManager windows = Session.GetWindows(false);
+			Step(2);
+			if (!windows.IsPopupOn())
+				return;
+			ClickNow(windows.GetFirstPopupButton());
+			StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == CountryFlagMap.CountryTag);
+			ClickNow(Session.GetScreens(false).GetCountryScores().GetAccessPanel().CountryList);
+			ClickNow(Session.GetScreens(false).GetCountryScores().GetAccessPanel().ContinueButton);
+			StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == MainMenuScreen2.MainScreen && !windows.IsPopupOn());
+		}
+
+		void Launch()
+		{
+			NSApplication.Init();
+			// Program.Main passes the product's name; here the data folder is named "Solitaire".
+			Launcher = new GameLauncher(true, default(AppGame.FolderLocation?), null, "Solitaire", true, default(AppGame.FolderLocation?), null, false);
+			Ended = false;
+			Launcher.Exiting += (s, e) => Ended = true;
+			Step(1);
+			Session = (GameSession2)typeof(GameLauncher).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Launcher);
+		}
+
+		// The program ended (as closing its window ends it, unless it already ended) and started again on the
+		// same HOME, as Program.Main runs it: the player screen's "Continue Player" loads the last player and
+		// the main menu opens.
+		public void Restart()
+		{
+			Run(() =>
+			{
+				if (!Ended)
+				{
+					Launcher.Exit();
+					Step(1);
+				}
+				Launcher.Dispose();
+				Launch();
+				StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == UserMenu.UserKey);
+				ClickNow(Session.GetScreens(false).GetCountryScores().GetUserPanel().ContinueButton);
+				StepUntil(() => ((ScreenHost)Session.GetScreens(false)).CurrentState() == MainMenuScreen2.MainScreen && !Session.GetWindows(false).IsPopupOn());
+			});
 		}
 
 		void Step(int n) { for (int i = 0; i < n; i++) Launcher.RunOneFrame(); }

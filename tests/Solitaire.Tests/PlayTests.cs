@@ -88,7 +88,7 @@ namespace Solitaire.Tests
 			});
 		}
 
-		// Card animations run to their end, until the board stays the same for a few frames.
+		// Card animations run to their end (ticked, as RulesTests does), until the board stays the same for a few frames.
 		void Settle()
 		{
 			string last = null;
@@ -96,8 +96,9 @@ namespace Solitaire.Tests
 			{
 				host.Run(() =>
 				{
-					for (int i = 0; i < 900 && host.Session.GetGestures().IsBusy(); i++)
-						host.Launcher.RunOneFrame();
+					DateTime until = DateTime.Now.AddSeconds(30);
+					while (host.Session.GetGestures().IsBusy() && DateTime.Now < until)
+						host.Session.GetGestures().Tick();
 				});
 				host.Frames(5);
 				string now = Position();
@@ -247,6 +248,32 @@ namespace Solitaire.Tests
 			Settle();
 			Assert.True(Playing());
 			Assert.Equal(GenClass.GameCode.TRPE, host.Run(() => Rules.GetCurrentGameCode()));
+			Assert.Equal(played, Position());
+		}
+
+		// Job 2 across starts: the game left for the menu is saved when the program ends, and Continue in
+		// the program started again reads it back.
+		[Fact]
+		public void ContinueAfterTheProgramIsStartedAgainBringsBackTheSavedGame()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.PYRA);
+			NewGame();
+			SkipLesson();
+			string dealt = Position();
+			host.Key(VirtualKey.KeyF);
+			Settle();
+			string played = Position();
+			Assert.NotEqual(dealt, played);
+			host.Key(VirtualKey.Escape);
+			Settle();
+
+			host.Restart();
+			AtMain();
+			host.Click(host.Run(() => Main.ContinueGameButton));
+			Settle();
+			Assert.True(Playing());
+			Assert.Equal(GenClass.GameCode.PYRA, host.Run(() => Rules.GetCurrentGameCode()));
 			Assert.Equal(played, Position());
 		}
 
@@ -403,6 +430,23 @@ namespace Solitaire.Tests
 			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 			host.Frames(2);
 			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+		}
+
+		// Job 26: Exit answered Yes ends the program with exit code 0 (Program.Main returns it); it is then
+		// started again for the tests that follow.
+		[Fact]
+		public void ExitAnsweredYesEndsTheProgram()
+		{
+			AtMain();
+			host.Click(host.Run(() => Main.ConsoleMenuButton));
+			host.Click(MenuEntry(host.Run(() => Main.ExitButton)));
+			host.Frames(2);
+			Assert.True(PopupOn(), "Exit does not ask first.");
+			host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+			Assert.True(host.Ended, "Exit answered Yes leaves the program running.");
+			Assert.Equal(0, AppGame.OptionalIndex);
+			host.Restart();
+			AtMain();
 		}
 	}
 }

@@ -20,8 +20,6 @@ namespace Solitaire.Tests
 	/// the pointer through GameSession2.UpdatePointer and HandleButton (press and release; a click is the quick
 	/// move), undone with Ctrl+Z (MenuController.Undo). A won position is laid out one move before the end; the last move is played
 	/// the same way, and the win must lock the board, record the play, score it and open the game-over screen.
-	/// LayoutsNormal.dat here has no per-game spacing lines, so layouts that read them stack several piles
-	/// on one point; Spread() moves such piles apart (positions only) so that a pointer can tell them apart.
 	/// </summary>
 	[Collection("Game")]
 	public class RulesTests : IDisposable
@@ -87,25 +85,27 @@ namespace Solitaire.Tests
 			return (TutorialManager)typeof(GameSession2).GetField("tutorial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Session);
 		}
 
-		// Runs the card animations to their end, then a few frames so the rules' hold timer lapses.
+		// Runs the card animations to their end, then a few frames so the rules' hold timer lapses. A win's
+		// animation runs on under the game-over screen: the wait ends once that screen is open.
 		void Settle()
 		{
 			host.Run(() =>
 			{
 				DateTime until = DateTime.Now.AddSeconds(30);
-				while (host.Session.GetGestures().IsBusy() && DateTime.Now < until)
+				while (host.Session.GetGestures().IsBusy() && DateTime.Now < until && !GameOverOpen())
 					host.Session.GetGestures().Tick();
 			});
 			host.Frames(3);
 			host.Run(() =>
 			{
 				DateTime until = DateTime.Now.AddSeconds(30);
-				while (host.Session.GetGestures().IsBusy() && DateTime.Now < until)
+				while (host.Session.GetGestures().IsBusy() && DateTime.Now < until && !GameOverOpen())
 					host.Session.GetGestures().Tick();
 			});
 			host.Frames(2);
-			host.Run(Spread);
 		}
+
+		bool GameOverOpen() { return host.Session.GetWindows(false).IsOpen() && host.Session.GetWindows(false).GetScreen() == MainMenuScreen2.GameOverScreen; }
 
 		// ---- the pointer ----
 
@@ -237,60 +237,6 @@ namespace Solitaire.Tests
 			});
 		}
 
-		// Piles that sit on the same point as an earlier pile go to free places of a grid. The 28 pyramid
-		// places (Pyramid, Tri-Peaks) are laid out in their rows first, and the reserves dealt from the
-		// pyramid's last row onto them, because the rules tell a covered card by a reserve on its place.
-		void Spread()
-		{
-			float w = host.Session.GetCards().GetCardWidth(), h = host.Session.GetCards().GetCardHeight();
-			var placed = new List<Vector2>();
-			var stacked = new List<CardGroup>();
-			CardGroupCollection fans = Board.fans, reserves = Board.reserves;
-			if (fans.GetCount() == 28 && Groups(fans).All(g => g.State.Pos.X == fans.GetGroup(0).State.Pos.X && g.State.Pos.Y == fans.GetGroup(0).State.Pos.Y))
-			{
-				Vector3 old = fans.GetGroup(0).State.Pos;
-				int[] rows = rules.GetCurrentGameCode() == GenClass.GameCode.TRPE ? new[] { 3, 6, 9, 10 } : new[] { 1, 2, 3, 4, 5, 6, 7 };
-				int n = 0;
-				for (int r = 0; r < rows.Length; r++)
-					for (int k = 0; k < rows[r]; k++, n++)
-					{
-						CardGroup g = fans.GetGroup(n);
-						g.State.Pos.X = (k - (rows[r] - 1) / 2f) * w * 1.15f;
-						g.State.Pos.Y = 10f - r * h * 1.15f;
-						g.UpdateTransform();
-					}
-				var onPlace = Groups(reserves).Where(g => g.State.Pos.X == old.X && g.State.Pos.Y == old.Y).ToList();
-				for (int i = 0; i < onPlace.Count; i++)
-				{
-					onPlace[i].State.Pos = fans.GetGroup(28 - onPlace.Count + i).State.Pos;
-					onPlace[i].UpdateTransform();
-				}
-			}
-			foreach (CardGroup g in AllGroups())
-			{
-				var p = new Vector2(g.State.Pos.X, g.State.Pos.Y);
-				if (placed.Any(q => Math.Abs(q.X - p.X) < w * 0.2f && Math.Abs(q.Y - p.Y) < h * 0.2f) && !(g.State.NumCards <= 1 && Groups(reserves).Contains(g) && Groups(fans).Any(f => f.State.Pos == g.State.Pos)))
-					stacked.Add(g);
-				else
-					placed.Add(p);
-			}
-			if (stacked.Count == 0)
-				return;
-			for (float y = 10f; stacked.Count > 0 && y > -90f; y -= h * 1.25f)
-				for (float x = -24f; stacked.Count > 0 && x < 26f; x += w * 1.15f)
-				{
-					if (placed.Any(q => Math.Abs(q.X - x) < w * 1.05f && Math.Abs(q.Y - y) < h * 1.05f))
-						continue;
-					CardGroup g = stacked[0];
-					stacked.RemoveAt(0);
-					g.State.Pos.X = x;
-					g.State.Pos.Y = y;
-					g.UpdateTransform();
-					placed.Add(new Vector2(x, y));
-				}
-			rules.BuildHitCandidates();
-		}
-
 		static int Rank(Card c) { return (int)c.Rank2; }
 
 		// Lays a pile out for a won position: cards written as Card.ToString shows them ("Ks", "ah", "Td"), face up.
@@ -326,7 +272,7 @@ namespace Solitaire.Tests
 				Assert.True(score > 0, "Won with no score.");
 				Assert.Equal(score, FlagAccessors.RefValue1(host.Session.GetScoreboard().GetLastScore()));
 				// Job 10: the win sequence ends on the game-over screen.
-				Assert.True(host.Session.GetWindows(false).IsOpen() && host.Session.GetWindows(false).GetScreen() == MainMenuScreen2.GameOverScreen, "No game-over screen after the win.");
+				Assert.True(GameOverOpen(), "No game-over screen after the win.");
 			});
 		}
 

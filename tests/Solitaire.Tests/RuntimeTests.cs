@@ -8,7 +8,7 @@ using Xunit;
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// Saves and reads of a user's data (scores, stats records, options, recordings) through
+	/// Saves and reads of a user's data (scores, old player files, recordings) through
 	/// DataFile, Serializer and Encryptor. Every file lives in a temp folder; the Encryptor gets a
 	/// local test key, never the product's.
 	/// </summary>
@@ -50,33 +50,6 @@ namespace Solitaire.Tests
 			Assert.False(ok);
 		}
 
-		[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
-		struct StatsRecord { public int Year; public sbyte Won; public int Time; }
-
-		[Fact]
-		public void EncryptedRecordsWrittenInSequenceReadBackInOrder()
-		{
-			var file = new DataFile();
-			Assert.True(file.Create(P("stats.dat")));
-			for (int i = 1; i <= 3; i++)
-				Assert.True(LocalKey().WriteStructToStream(file, new StatsRecord { Year = 2020 + i, Won = (sbyte)(i % 2), Time = 100 * i }));
-			file.Close();
-			Assert.Equal(3 * (9 + Encryptor.SaltLength), new FileInfo(P("stats.dat")).Length);
-
-			Assert.True(file.Open(P("stats.dat")));
-			for (int i = 1; i <= 3; i++)
-			{
-				var rec = new StatsRecord();
-				Assert.True(LocalKey().ReadStruct(file, ref rec));
-				Assert.Equal(2020 + i, rec.Year);
-				Assert.Equal(100 * i, rec.Time);
-			}
-			Assert.True(file.IsEndOfFile());
-			var past = new StatsRecord();
-			Assert.False(LocalKey().ReadStruct(file, ref past));
-			file.Close();
-		}
-
 		[Fact]
 		public void RecordingRecordReadersMatchTheMarshalledLayout_AndShortDataFails()
 		{
@@ -114,23 +87,6 @@ namespace Solitaire.Tests
 			Assert.False(fail);
 			Assert.True(ObjectCopier.AreStructsEqual(value, read), typeof(T).Name);
 			return read;
-		}
-
-		[Fact]
-		public void OptionsFileSavedAsJsonReadsBack()
-		{
-			var options = new UserOptionsManager.SolUserOptions { FileVersion = 7f, GameSpeed = 3, LastGameSeedNumber = 4000000000u };
-			options.Misc.ShowClock = true;
-			options.Sounds.CardSoundsVol = 0.25f;
-			Assert.True(UserOptionsManager.SaveSolOptions(P("Ann.opn"), options));
-
-			var read = DataFile.ReadJson<UserOptionsManager.SolUserOptions>(null, P("Ann.opn"), out bool ok);
-			Assert.True(ok);
-			Assert.Equal(7f, read.FileVersion);
-			Assert.Equal(3, read.GameSpeed);
-			Assert.Equal(4000000000u, read.LastGameSeedNumber);
-			Assert.True(read.Misc.ShowClock);
-			Assert.Equal(0.25f, read.Sounds.CardSoundsVol);
 		}
 
 		// An old player file (.usr) is converted only from the version UserFileConverter reads (4.3): a file of

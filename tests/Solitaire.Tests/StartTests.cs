@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using App;
 using App.Friends;
+using Core;
 using Xunit;
 
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// The start (issue 10): the program's own self-test run as a user would start it, and the first
-	/// start of the shared in-process host, which ends on the main menu.
+	/// The start (issue 10): the program's own self-test run as a user would start it, and the update
+	/// check a start makes.
 	/// </summary>
 	public class PublishTestRun
 	{
@@ -73,11 +76,28 @@ namespace Solitaire.Tests
 
 		public StartTests(GameHost host) { this.host = host; }
 
+		// The update check at start (GameLauncher: SettingsManager.CheckForUpdates, at most weekly): its request
+		// to the maker's server fails here, which is logged and stamped as the week's check, and the main
+		// menu opens and answers as usual.
 		[Fact]
-		public void MainMenuIsOpenAfterTheNewPlayerIsCreated()
+		public void UpdateCheckAtStartFailsAndIsLogged_AndTheMainMenuIsUsable()
 		{
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
-			Assert.Equal(GameHost.PlayerName, host.Run(() => host.Session.GetUser(false).GetName()));
+			host.AtMain();
+			// The last check was over a week ago: the next start checks again.
+			host.Run(() => host.Session.GetSettings(false).Resolution.LastVersionCheckDate = CalendarDate.Today().AddDays(-8));
+			var logged = new List<string>();
+			Log2.LogHandler onLog = a => { lock (logged) logged.Add(a.Caller + ": " + a.Message); };
+			Log2.Subscribe(onLog);
+			try { host.Restart(); }
+			finally { Log2.Unsubscribe(onLog); }
+			Assert.Contains(logged, m => m.Contains("UpdateManager::FetchUpdateResult: Got result"));
+			Assert.True(CalendarDate.Today() == host.Run(() => host.Session.GetSettings(false).Resolution.LastVersionCheckDate));
+			host.AtMain();
+			host.Click(host.Run(() => ((MainMenuScreen2)host.Session.GetScreens(false)).GamePanel.ConsoleMenuButton));
+			Assert.True(host.Run(() => host.Session.GetWindows(false).IsPopupOn()), "The main menu's Menu button opens nothing.");
+			host.Run(() => host.Session.GetWindows(false).EndPopup(MessageWindowManager.PopupResult.None));
+			host.Frames(2);
+			host.AtMain();
 		}
 	}
 }
