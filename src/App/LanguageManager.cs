@@ -583,11 +583,13 @@ namespace App
 					}
 
 					start = i + 1;
-					// Only the first "##" in a segment is collapsed to one '#'.
+					// Only the first "##" in a segment is collapsed to one '#'. start is moved one
+					// further, past the extra character.
 					int doubleHash = text.IndexOf("##");
 					if (doubleHash >= 0)
 					{
 						text = text.Substring(0, doubleHash) + text.Substring(doubleHash + 1);
+						start++;
 					}
 
 					SubText subText = new SubText();

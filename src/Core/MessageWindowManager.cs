@@ -451,11 +451,6 @@ namespace Core
             SetRedraw(RedrawMode.Redraw);
         }
 
-        public RedrawMode GetPendingRedraw()
-        {
-            return pendingRedraw;
-        }
-
         /// <summary>
         /// Draws every window group, the popup last.
         /// </summary>
@@ -871,11 +866,6 @@ namespace Core
         public bool IsAutoCycling()
         {
             return autoCycling;
-        }
-
-        public void SetAutoCycling(bool cycle)
-        {
-            autoCycling = cycle;
         }
 
         private bool autoCycling;

@@ -958,7 +958,7 @@ namespace DeckGenerator
 			}
 			if (PlatformDetector.IsPhoneOrTablet() && swipe.IsEnabled() && swipe.ProcessDrag(Host.MousePosition, 0))
 			{
-				// A completed swipe resets the shared pointer state in the manager.
+				// A completed swipe has the manager redraw.
 				Host.RequestRedraw();
 				return true;
 			}

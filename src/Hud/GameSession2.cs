@@ -1434,9 +1434,9 @@ namespace Hud
         /// <summary>
         /// Rebuilds the deck list, the boards and the user graphics, so decks added since start-up
         /// are listed. This grants nothing: which decks may be used is still decided by
-        /// HasDecksDlc. keepView skips re-applying the camera and view.
+        /// HasDecksDlc.
         /// </summary>
-        public void ReloadDecks(bool keepView = false)
+        public void ReloadDecks()
         {
             if (!PlatformDetector.IsPhoneOrTablet())
             {
@@ -1448,10 +1448,7 @@ namespace Hud
                 this.board.Relayout(AppGame.Layout.Unset);
             }
             this.LoadUserGraphics();
-            if (!keepView)
-            {
-                this.ApplyUserGraphics();
-            }
+            this.ApplyUserGraphics();
         }
 
         /// <summary>

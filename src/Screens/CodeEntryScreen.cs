@@ -352,7 +352,7 @@ namespace Screens
 											{
 												// Decks are reloaded before the screen closes so the
 												// new decks are available when the popup appears.
-												m_Session.ReloadDecks(false);
+												m_Session.ReloadDecks();
 
 												Screen.GoBack();
 

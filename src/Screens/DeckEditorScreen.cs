@@ -24,10 +24,9 @@ namespace Screens
 		public delegate void DeckChangedHandler(string name, Cards.DeckKind kind);
 
 		/// <summary>
-		/// Deck sets of the Set selector: the game's own decks, and the decks the player made or
-		/// added.
+		/// Deck set of the Set selector that holds the decks the player made or added (0 holds the
+		/// game's own decks).
 		/// </summary>
-		private const sbyte StandardDecksSet = 0;
 		private const sbyte UserDecksSet = 1;
 
 		/// <summary>

@@ -1185,7 +1185,7 @@ namespace Screens
 				this.session.GetStatsConverter ().RecordPlay (false, true, 0);
 			}
 			this.session.GetUserOptions (false).SaveAll ();
-			this.BeginGame (false, seed, true, -1);
+			this.BeginGame (false, seed, true, this.GetGamesPanelPos ());
 			this.session.GetTimeTracker ().Start ();
 			this.session.GetScoreboard ().ResetScore ();
 			this.session.GetInteraction ().Resume ();
@@ -1236,6 +1236,11 @@ namespace Screens
 				index = this.GetGamesPanelPos ();
 			} else {
 				index = gameIndex;
+			}
+			// The seed is kept only when the caller passes an explicit game index. With -1 the
+			// deal is always random.
+			if (gameIndex < 0) {
+				seed = 0u;
 			}
 			if (showScreen) {
 				if (PlatformDetector.IsPhoneOrTablet ()) {

@@ -191,7 +191,7 @@ namespace Solitaire.Tests
 				Assert.Equal(loaded, host.Run(() => Decks.Options.LastLoadedDeckNameDesktop));
 
 				// Reloading the decks (as the code screen does) keeps it locked.
-				host.Run(() => host.Session.ReloadDecks(true));
+				host.Run(() => host.Session.ReloadDecks());
 				Assert.False(host.Run(() => CardSet.FindDeck(locked).IsShared()));
 			}
 			finally { Leave(); }

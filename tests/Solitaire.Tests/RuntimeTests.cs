@@ -182,7 +182,7 @@ namespace Solitaire.Tests
 		{
 			File.WriteAllLines(P("English.txt"), new[] { "Language=English", "FlagCountryCode=GB", "; comment",
 				"Scores_YouScoredX = You scored %1", "Scores_Best=Your best %1 score for %2 (100%%, %1 again)",
-				"Main_Buttons=Exit#Windowed##Mode#Cancel", "General_Lines=One\\nTwo" });
+				"Main_Buttons=Exit#Cancel#Windowed##Mode", "General_Lines=One\\nTwo" });
 			File.WriteAllLines(P("German.txt"), new[] { "Language=Deutsch", "FlagCountryCode=DE", "Scores_YouScoredX=Du hast %1 Punkte" });
 			try
 			{
@@ -194,8 +194,8 @@ namespace Solitaire.Tests
 				Assert.Equal("Your best monthly score for Klondike (100%, %1 again)",
 					LanguageManager.FormatTokenWithTwoArgs("Scores_Best", "monthly", "Klondike"));
 				Assert.Equal("Exit", LanguageManager.FetchSubText("Main_Buttons", 0).GetKey());
-				Assert.Equal("Windowed#Mode", LanguageManager.FetchSubText("Main_Buttons", 1).GetKey());
-				Assert.Equal("Cancel", LanguageManager.FetchSubText("Main_Buttons", 2).GetKey());
+				Assert.Equal("Cancel", LanguageManager.FetchSubText("Main_Buttons", 1).GetKey());
+				Assert.Equal("Windowed#Mode", LanguageManager.FetchSubText("Main_Buttons", 2).GetKey());
 				Assert.Equal("One\nTwo", LanguageManager.FetchText("General_Lines").GetKey());
 				Assert.Null(LanguageManager.FetchText("Missing_Token"));
 				Assert.Equal("Fallback", LanguageManager.FetchTextOrDefault("Missing_Token", "Fallback").GetKey());

@@ -623,6 +623,7 @@ namespace App.Friends
             {
                 this.window.SetKeyHandler(new Window.KeyPressHandler(this.OnWindowKey));
             }
+            this.filesButton.SetOnRelease(new Control.ControlSelectHandler(this.OnListKey));
             if (this.rootsButton != null)
             {
                 this.rootsButton.SetClickHandler(new Control.ControlHandler(this.OnRootClicked), 0, 0, false);

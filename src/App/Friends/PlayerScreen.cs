@@ -358,7 +358,7 @@ namespace App.Friends
                 if( RestartButton != null ) { RestartButton.SetFont( "Main" ); RestartButton.SetTextColour( 1f, 1f, 1f, .7f ); RestartButton.SetScale( 1f, 1f ); RestartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); RestartButton.SetSecondaryTexture( "Misc_MediaRestart" ); RestartButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
                 else member_add = false;
                 
-                // Loop is created as ImageText, not Button, in every layout. It spans 427..487,
+                // Loop is created as CheckBox, not Button, in every layout. It spans 427..487,
                 // inside the background's right edge at 495.
                 LoopButton = window.GetFirstGroup( ).AddControl( "Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 427f, 447f, 60f, 22f );
                 if( LoopButton != null ) { LoopButton.SetFont( "Main" ); LoopButton.SetTextColour( 1f, 1f, 1f, .7f ); LoopButton.SetScale( 1f, 1f ); LoopButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); LoopButton.SetSecondaryTexture( "Misc_MediaLoop" ); LoopButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }

@@ -811,7 +811,7 @@ namespace Solitaire.Core
         /// Shuffles the stock and deals it through the variant's deal callbacks; NewGame runs it
         /// once the layout is set up.
         /// </summary>
-        private void DealNewGame(bool newSeed, uint? seed)
+        private void ShuffleDeck(bool newSeed, uint? seed)
 		{
 			// The generator is reseeded before anything else. A seed given together with newSeed
 			// false only reseeds the generator, and ShuffleSeed keeps its old value.

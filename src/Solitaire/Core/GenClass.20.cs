@@ -64,25 +64,16 @@ namespace Solitaire.Core
             BeginGame(GameCode.UNSET, true);
         }
 
-        /// <summary>
-        /// shuffle true starts a new game: the variant is set up again, the stock is shuffled with
-        /// a new ShuffleSeed (seed, or a fresh one when null) and dealt. shuffle false redeals in
-        /// the current game: the layout and the cards already played stay, and the stock is
-        /// shuffled and dealt again with the generator reseeded from seed.
-        /// </summary>
         public void NewGame(bool shuffle, uint? seed)
         {
-            // Order matters. The games are set up, then shuffled and dealt, and undo history is
-            // cleared before the restart, so the new deal cannot be undone back into the old game.
-            // Hit candidates are rebuilt only after the restart produces the new layout.
+            // Order matters. The games are set up, then shuffled, and undo history is cleared
+            // before the restart, so the new deal cannot be undone back into the old game. Hit
+            // candidates are rebuilt only after the restart produces the new layout.
+            InitializeGames(true);
             if (shuffle)
-                InitializeGames(true);
-            DealNewGame(shuffle, seed);
-            if (shuffle)
-            {
-                ClearUndoHistory();
-                RestartGame3();
-            }
+                ShuffleDeck(true, seed);
+            ClearUndoHistory();
+            RestartGame3();
             BuildHitCandidates();
             ResetCandidates();
             ClearSelectionGroup();

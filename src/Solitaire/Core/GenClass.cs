@@ -437,7 +437,7 @@ namespace Solitaire.Core
             {
                 value = RandomHelper.NextUInt();
             }
-            NewGame(false, new uint?(value));
+            ShuffleDeck(false, new uint?(value));
             // Decremented after the shuffle, so the next redeal skips a different number of
             // values. HandleDrop stops queuing redeals once this reaches 0.
             Board.vars.CVar1--;
