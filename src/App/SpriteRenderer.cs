@@ -664,6 +664,11 @@ namespace App
 			Log2.ReportNotImplemented(null);
 		}
 
+		public void ClearDepth()
+		{
+			game.GraphicsDevice.Clear(ClearOptions.DepthBuffer, clearColour, 1f, 0);
+		}
+
 		public void ClearColourBuffer()
 		{
 			game.GraphicsDevice.Clear(clearColour);

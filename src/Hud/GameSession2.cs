@@ -2877,7 +2877,7 @@ namespace Hud
             }
             else if (this.gameRules.Board.isPaused && (this.gameRules.variant == this.gameRules.StonewallIndex || this.gameRules.variant == this.gameRules.ClockIndex))
             {
-                this.Game.SceneRenderer.ClearDepthBuffer();
+                this.Game.SceneRenderer.ClearDepth();
                 this.DrawBackground(false);
                 this.statusOverlay.CloseMenu(true);
             }
@@ -2963,7 +2963,7 @@ namespace Hud
             }
             this.menuCards.SetSpreadParams(2f, 1.5f, true);
             this.GetEffects()?.ApplyCameraView(-1, default(float?));
-            this.Game.SceneRenderer.SetViewportFromDimension(in area);
+            this.Game.SceneRenderer.SetViewportScaledDimension(in area);
             if (withBackground)
             {
                 this.DrawBackground(true);
@@ -2975,7 +2975,8 @@ namespace Hud
             this.statusOverlay.OnClosed();
             // The depth buffer is cleared so the windows drawn next are not hidden behind the
             // cards.
-            this.Game.SceneRenderer.ClearDepthBuffer();
+            this.Game.SceneRenderer.ClearDepth();
+            this.Game.SceneRenderer.ResetViewportToDefault();
         }
 
         /// <summary>
@@ -3069,7 +3070,7 @@ namespace Hud
                 this.Game.SceneRenderer.ResetProjection();
                 if (((ScreenHost)this.screens).CurrentState() == MainMenuScreen2.PopupScreen)
                 {
-                    this.Game.SceneRenderer.ClearDepthBuffer();
+                    this.Game.SceneRenderer.ClearDepth();
                 }
                 else if (!this.gameRules.Board.isPaused)
                 {

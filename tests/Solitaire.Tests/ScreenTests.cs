@@ -401,6 +401,86 @@ namespace Solitaire.Tests
 			}
 		}
 
+		// Jobs 14e-14g: Cameras, Lights and Boards draw the menu cards as a preview in a viewport of
+		// their own (GameSession2.DrawMenuCards); the options window drawn after it must have the
+		// whole window again, not be shrunk into the preview's viewport.
+		[Fact]
+		public void CamerasLightsAndBoardsPreviewsLeaveTheOptionsWindowTheFullViewport()
+		{
+			host.AtMain();
+			try
+			{
+				ChooseFromMainMenu(m => m.OptionsButton);
+				Screens.OptionsScreen2 page = host.Run(() => Menus.GetOptionsMenu().GetOptionsPage());
+				foreach (var (tab, id) in new[] { (4, "CAMo"), (5, "LIGo"), (6, "SETo") })
+				{
+					ClickPart(page.TypeButton, tab);
+					host.Frames(2);
+					Assert.Equal(id, host.Run(() => page.GetActiveSubScreenId()).ToString());
+					Assert.Equal(host.Run(() => host.Launcher.SceneRenderer.GetDefaultViewport().Bounds), host.Run(() => host.Launcher.GraphicsDevice.Viewport.Bounds));
+				}
+				host.Click(host.Run(() => HideButton(page.MainWindow)));
+			}
+			finally { BackToMain(); }
+		}
+
+		// Job 14g: the Boards tab's Create asks for a name. An empty one is refused with a message and
+		// makes no board; a new one writes the board's file and opens the board editor (mSED) on it,
+		// and once the editor is closed the board is listed and chosen.
+		[Fact]
+		public void BoardsCreateRefusesAnEmptyName_AndANamedBoardIsEditedSavedAndChosen()
+		{
+			const string name = "boardtest";
+			host.AtMain();
+			App.Friends.BoardManager set = host.Run(() => (App.Friends.BoardManager)typeof(Hud.GameSession2).GetMethod("GetTrackerPanel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Session, null));
+			short chosen = host.Run(() => set.setOptions.CurSetDesktop);
+			int count = host.Run(() => set.RefreshBoards());
+			Screens.BoardsScreen boards = host.Run(() => Menus.GetOptionsMenu().GetBoardsPanel());
+			Screens.TableEditScreen editor = host.Run(() => Menus.GetOptionsMenu().GetEditPanel());
+			try
+			{
+				host.Run(() => Windows.OpenScreen(OptionsMenu.OptionsKey, null));
+				host.Frames(2);
+				Assert.True(host.Run(() => Menus.GetOptionsMenu().GetOptionsPage().ShowSubScreen(OptionsMenu.SettingsOptionKey)));
+				host.Frames(2);
+				host.Click(host.Run(() => boards.CreateButton));
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Assert.Contains("Invalid new board name", host.Run(() => Windows.GetPopupText().GetText()));
+				Assert.Equal(count, host.Run(() => set.RefreshBoards()));
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+
+				host.Click(host.Run(() => boards.CreateButton));
+				foreach (char c in name) host.Key((VirtualKey)char.ToUpperInvariant(c));
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Frames(2);
+				Assert.Equal(count + 1, host.Run(() => set.boardCount));
+				Assert.True(System.IO.File.Exists(host.Run(() => set.BuildBoardPath(name, true, 1))));
+				Assert.Equal(host.Run(() => set.FindBoardIndex(name)), host.Run(() => set.setOptions.CurSetDesktop));
+				Assert.True(host.Run(() => editor.WhichValue != null && editor.CloseButton.IsShown()));
+
+				host.Click(host.Run(() => editor.CloseButton));
+				host.Frames(2);
+				Assert.Equal(OptionsMenu.SettingsOptionKey, host.Run(() => Menus.GetOptionsMenu().GetOptionsPage().GetActiveSubScreenId()));
+				// Listed, and chosen in the list after another board, as a click on its row does.
+				int index = host.Run(() => set.FindBoardIndex(name));
+				Assert.Equal(name, host.Run(() => boards.SetButton.GetText2(index)));
+				foreach (int row in new[] { 0, index })
+				{
+					Assert.True(host.Run(() => boards.SetButton.SelectByText(boards.SetButton.GetText2(row))));
+					Assert.Equal(row, host.Run(() => set.setOptions.CurSetDesktop));
+				}
+			}
+			finally
+			{
+				host.Run(() =>
+				{
+					if (set.FindBoardIndex(name) >= 0) { set.setOptions.CurSetDesktop = set.FindBoardIndex(name); set.DeleteCurrentBoard(); }
+					set.setOptions.CurSetDesktop = chosen;
+				});
+				BackToMain();
+			}
+		}
+
 		// Jobs 18, 20, 21 and 24: About (and from it the log screen), More Solitaires (the upgrade
 		// screen), Other Games and Videos open from their main-menu entries, and each screen's own back
 		// (the back key on its window, the upgrade screen's "Do later") returns to where it was opened from.
