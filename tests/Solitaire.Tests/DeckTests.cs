@@ -59,9 +59,12 @@ namespace Solitaire.Tests
 		// A row of the deck list picked by its text, as a click on that row does (notify 1).
 		void ChooseDeck(string name)
 		{
-			Assert.True(host.Run(() => Editor.DeckButton.SelectByText(name)), "no row " + name);
+			Assert.True(host.Run(() => Editor.DeckButton.SelectByText(Shown(name))), "no row " + name);
 			host.Frames(1);
 		}
+
+		// The text a deck's row shows: the game's decks are named from the text table (on the game thread).
+		string Shown(string deck) => CardSet.GetDeckName(CardSet.FindDeckIndex(deck) ?? -1, null, true);
 
 		string[] ListedDecks() => host.Run(() =>
 			Enumerable.Range(0, Editor.DeckButton.GetItemCount()).Select(i => Editor.DeckButton.GetText2(i)).ToArray());
@@ -170,7 +173,7 @@ namespace Solitaire.Tests
 
 				// Listed with the game's decks, but CanUseDeck marked it not owned.
 				ChooseSet(0);
-				Assert.Contains(locked, ListedDecks());
+				Assert.Contains(host.Run(() => Shown(locked)), ListedDecks());
 				Assert.False(host.Run(() => CardSet.FindDeck(locked).IsShared()));
 				ChooseDeck(locked);
 				Assert.False(host.Run(() => Editor.LoadButton.IsEnabled() || Editor.EditButton.IsEnabled() || Editor.DeleteButton.IsEnabled()));
