@@ -1121,7 +1121,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                                     /*err:*/ true);
     if (controlWithImage != null)
       {
-      controlWithImage.SetImage( (global::Core.ManagedTexture) null);
+      controlWithImage.ClearImage();
       }
 
     // On phones and tablets only Pic1 is cleared here.
@@ -1133,7 +1133,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
                                   /*err:*/ true);
       if (controlWithImage != null)
         {
-        controlWithImage.SetImage( (global::Core.ManagedTexture) null);
+        controlWithImage.ClearImage();
         }
       }
 

@@ -126,22 +126,6 @@ namespace Solitaire.Tests
 				host.Run(() => { info.SetEnabled(true); info.SetVisible(true); Windows.EndPopup(); });
 			}
 			CloseOptions(page);
-
-			// A button the layout sets up is usable: the videos' Watch with no video selected says so.
-			host.AtMain();
-			host.Run(() => Windows.OpenScreen(MainMenuScreen2.VideosScreen, null));
-			host.Frames(2);
-			Control watch = host.Run(() => Menus.VideoPanel.ViewButton);
-			Assert.True(host.Run(() => watch.IsEnabled()));
-			IList toasts = host.Run(() => (IList)typeof(MessageWindowManager).GetField("toasts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Windows));
-			int before = host.Run(() => toasts.Count);
-			host.Click(watch);
-			Assert.Equal(before + 1, host.Run(() => toasts.Count));
-			for (int i = 0; i < 300 && host.Run(() => toasts.Count) > before; i++)
-				host.Frames(1);
-			host.Run(() => Menus.VideoPanel.CloseVideos());
-			host.Frames(2);
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 		}
 
 		[Fact]

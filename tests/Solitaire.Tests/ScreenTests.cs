@@ -188,6 +188,8 @@ namespace Solitaire.Tests
 			// The deck generator edits a user deck only, and making one needs the template
 			// Assets/Cards/Elements/Element Empty, which the data files here lack: it goes back.
 			["cDGN"] = new Opening { Expect = MainMenuScreen2.MainScreen, Backs = 0 },
+			// The upgrade screen plays a sample; it leaves through its Done (Exit), which ends the replay.
+			["FINF"] = new Opening { Backs = 0, After = t => t.Menus.GetFinishPanel().Exit() },
 		};
 
 		// Errors that come from data or surroundings this copy doesn't have (texts, art, videos,
@@ -404,6 +406,8 @@ namespace Solitaire.Tests
 		// Jobs 18, 20, 21 and 24: About (and from it the log screen), More Solitaires (the upgrade
 		// screen), Other Games and Videos open from their main-menu entries, and each screen's own back
 		// (the back key on its window, the upgrade screen's "Do later") returns to where it was opened from.
+		// The upgrade screen plays the shipped sample, Other Games finds its pictures, and a shipped
+		// recording plays through the videos' player bar (issue 18).
 		[Fact]
 		public void AboutLogUpgradeOtherGamesAndVideosOpenFromMainAndGoBack()
 		{
@@ -445,20 +449,59 @@ namespace Solitaire.Tests
 					host.Frames(2);
 				}
 				// More Solitaires is the button under the games list; the upgrade screen's back is its "Do later".
-				Step(() => { host.Click(host.Run(() => Menus.Start().MoreSolitairesButton)); host.Frames(2); }, MainMenuScreen2.FinishScreen, MainMenuScreen2.MainScreen,
-					() => Menus.GetFinishPanel().DoneButton);
-				Step(() => ChooseFromMainMenu(m => m.OtherGamesButton), MainMenuScreen2.GameAdsScreen, MainMenuScreen2.MainScreen);
+				Hud.RecordingPlayer player = host.Run(() => host.Session.GetTutorial());
+				Step(() =>
+				{
+					host.Click(host.Run(() => Menus.Start().MoreSolitairesButton));
+					host.Frames(2);
+					Assert.True(host.Run(() => player.IsPlaying() && player.GetRecordingGameCode() == "ALGP"), "The upgrade screen plays no sample.");
+				}, MainMenuScreen2.FinishScreen, MainMenuScreen2.MainScreen, () => Menus.GetFinishPanel().DoneButton);
+				var missing = new List<string>();
+				Log2.LogHandler onPicture = a => { if (a.Level >= Log2.LogLevel2.Error && (a.Message.Contains("Assets/IGA") || a.Message == "No texture")) lock (missing) missing.Add(a.Message); };
+				Log2.Subscribe(onPicture);
+				try { Step(() => ChooseFromMainMenu(m => m.OtherGamesButton), MainMenuScreen2.GameAdsScreen, MainMenuScreen2.MainScreen); }
+				finally { Log2.Unsubscribe(onPicture); }
+				Assert.Empty(missing);
 				Step(() => ChooseFromMainMenu(m => m.VideosButton), MainMenuScreen2.VideosScreen, MainMenuScreen2.MainScreen);
-				// The videos' player bar opens for a chosen video (none in this copy, so it is opened as
-				// VideosScreen.PlaySelectedVideo opens it): its Loop box switches the replay's repeat.
-				host.Run(() => Windows.OpenScreen(MainMenuScreen2.PlayerScreen, null));
-				host.Frames(2);
-				bool repeat = host.Run(() => host.Session.GetTutorial().IsRepeating());
+				// Each tab of the videos lists the recording shipped for it; the tutorial one plays in the
+				// player bar (PLYR), whose buttons pause, change the speed, loop and restart the replay.
+				ChooseFromMainMenu(m => m.VideosButton);
+				Screens.VideosScreen videos = host.Run(() => Menus.VideoPanel);
+				foreach (int tab in new[] { 1, 0 })
+				{
+					ClickPart(videos.TypeButton, tab);
+					Assert.Equal((1, 1), host.Run(() => (host.Session.GetScreenMode().RecordCount(), videos.VideosButton.GetRowCount())));
+				}
+				host.Click(host.Run(() => videos.ViewButton));
+				Assert.Equal(MainMenuScreen2.PlayerScreen, host.CurrentScreen());
+				App.Friends.PlayerScreen bar = host.Run(() => Menus.PlayerPanel);
+				foreach (bool paused in new[] { true, false })
+				{
+					host.Click(host.Run(() => bar.PlayButton));
+					Assert.Equal(paused, host.Run(() => player.IsPaused()));
+				}
+				host.Click(host.Run(() => bar.SlowerButton));
+				Assert.Equal(1, host.Run(() => player.GetSpeedLevel()));
+				for (int i = 0; i < 3; i++)
+					host.Click(host.Run(() => bar.FasterButton));
+				Assert.Equal(4, host.Run(() => player.GetSpeedLevel()));
+				for (int i = 0; i < 600 && host.Run(() => player.GetPlayState()) == 1; i++)
+					host.Frames(1);
+				// The tri-peaks recording sends four cards and one stock card to the waste, over the
+				// deck's side model.
+				Assert.Equal(6, host.Run(() => ((Solitaire.Core.GenClass)typeof(Hud.GameSession2).GetMethod("GetGameRules", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Session, null)).Board.rules.State.NumCards));
+				Assert.NotNull(host.Run(() => host.Session.GetCards().GetDeckSide()));
+				bool repeat = host.Run(() => player.IsRepeating());
 				foreach (bool expected in new[] { !repeat, repeat })
 				{
-					host.Click(host.Run(() => Menus.PlayerPanel.LoopButton));
-					Assert.Equal(expected, host.Run(() => host.Session.GetTutorial().IsRepeating()));
+					host.Click(host.Run(() => bar.LoopButton));
+					Assert.Equal(expected, host.Run(() => player.IsRepeating()));
 				}
+				host.Click(host.Run(() => bar.RestartButton));
+				Assert.True(host.Run(() => player.GetPlayState() == 1 && player.GetCurrentStateIndex() < player.GetStateCount() - 1), "Restart did not start the replay again.");
+				host.Click(host.Run(() => bar.DoneButton));
+				Assert.Equal(MainMenuScreen2.VideosScreen, host.CurrentScreen());
+				Assert.False(host.Run(() => player.IsPlaying()));
 			}
 			finally { BackToMain(); }
 			Assert.True(failures.Count == 0, string.Join("\n", failures));
