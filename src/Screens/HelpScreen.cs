@@ -101,7 +101,7 @@ namespace Screens
                 // Phones with short titles show only the game name. Everything else uses the
                 // localised "rules for" format.
                 var text = global::App.PlatformDetector.IsPhoneActive() && this.Profile.IsPortraitNow() ? game : global::App.LanguageManager.FormatToken("Help_RulesForGame", game);
-                this.titleWidget.SetTextKey(text);
+                this.titleWidget.SetTextNoLookup(text);
                 if (this.titleWidget.GetWindow() != null)
                 {
                     this.titleWidget.GetWindow().SetIconName(text);

@@ -305,7 +305,7 @@ namespace Screens
 
 			if ( TitleLabel != null )
 			{
-				TitleLabel.SetTextKey( oPackInfo.title );
+				TitleLabel.SetTextNoLookup( oPackInfo.title );
 			}
 
 			PrevPicButton?.SetEnabled( (oPackInfo.imageIndex > 0) );

@@ -369,7 +369,7 @@ namespace Screens
                         if (slot == verifySlot && contacts.GetContact(row).Verified)
                         {
                             string verifiedText = LanguageManager.FetchTextOrDefault("Recommend_Verified", "Verified!", false)?.GetKey();
-                            button.SetTextKey(verifiedText);
+                            button.SetTextNoLookup(verifiedText);
                             button.Disable();
                             System.Nullable<Engine.ColourRGBA> tint = new System.Nullable<Engine.ColourRGBA>(ColourPresets.GreenTranslucent);
                             button.SetBackground(in tint);
