@@ -1299,6 +1299,8 @@ namespace Core
 			this.Binding.TextSink = holder;
 			this.SetMaxLength(maxLength);
 			this.SetText(holder.GetValue(), false);
+			// The holder gets the text the field shows ("" for a null value), as an ended edit hands it.
+			holder.SetValue(this.GetText());
 		}
 		public void BindInt(IntHolder holder, int? maxLength = null)
 		{

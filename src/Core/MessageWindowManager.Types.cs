@@ -330,7 +330,8 @@ namespace Core
             /// <summary>When nonzero, back is handled only after a visible group is chosen.</summary>
             public int BackGroupMode;
 
-            public bool ListDrawsFrame = true;
+            /// <summary>Lists draw their frame and empty rows past the last item; the program's list draw handlers take only item indexes.</summary>
+            public bool ListDrawsFrame;
             public bool ListShowsState = true;
             public bool ListHoverWhenIdle;
             public ColourRGBA ListBorderColour = new ColourRGBA(0.3f, 0.3f, 0.3f, 1f);

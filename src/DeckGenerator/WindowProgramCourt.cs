@@ -492,7 +492,7 @@ namespace DeckGenerator
 			CourtWidth = win.GetFirstGroup().AddSlider("CourtWidth", "MWIN_TEXBUT_DEFAULT", "Pictures Width", 133f, 114f, 182f, 20f);
 			if(CourtWidth != null)
 			{
-				CourtWidth.SetAutoFit(true);
+				CourtWidth.SetPressed(true);
 				CourtWidth.SetFont("Main");
 				CourtWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtWidth.SetScale(1.0f, 1.0f);
@@ -507,7 +507,7 @@ namespace DeckGenerator
 			CourtHeight = win.GetFirstGroup().AddSlider("CourtHeight", "MWIN_TEXBUT_DEFAULT", "Pictures Height", 133f, 137f, 182f, 20f);
 			if(CourtHeight != null)
 			{
-				CourtHeight.SetAutoFit(true);
+				CourtHeight.SetPressed(true);
 				CourtHeight.SetFont("Main");
 				CourtHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtHeight.SetScale(1.0f, 1.0f);
@@ -522,7 +522,7 @@ namespace DeckGenerator
 			CourtX = win.GetFirstGroup().AddSlider("CourtX", "MWIN_TEXBUT_DEFAULT", "Pictures X Pos", 133f, 160.33f, 182f, 20f);
 			if(CourtX != null)
 			{
-				CourtX.SetAutoFit(true);
+				CourtX.SetPressed(true);
 				CourtX.SetFont("Main");
 				CourtX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtX.SetScale(1.0f, 1.0f);
@@ -537,7 +537,7 @@ namespace DeckGenerator
 			CourtY = win.GetFirstGroup().AddSlider("CourtY", "MWIN_TEXBUT_DEFAULT", "Pictures Y Pos", 133f, 183.67f, 182f, 20f);
 			if(CourtY != null)
 			{
-				CourtY.SetAutoFit(true);
+				CourtY.SetPressed(true);
 				CourtY.SetFont("Main");
 				CourtY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtY.SetScale(1.0f, 1.0f);
@@ -552,7 +552,7 @@ namespace DeckGenerator
 			CourtAlpha = win.GetFirstGroup().AddSlider("CourtAlpha", "MWIN_TEXBUT_DEFAULT", "Extra Fade", 133f, 207f, 182f, 20f);
 			if(CourtAlpha != null)
 			{
-				CourtAlpha.SetAutoFit(true);
+				CourtAlpha.SetPressed(true);
 				CourtAlpha.SetFont("Main");
 				CourtAlpha.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtAlpha.SetScale(1.0f, 1.0f);
@@ -568,7 +568,7 @@ namespace DeckGenerator
 			CourtMirror = win.GetFirstGroup().AddControl("CourtMirror", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 133, 230, 182, 20);
 			if(CourtMirror != null)
 			{
-				CourtMirror.SetAutoFit(true);
+				CourtMirror.SetPressed(true);
 				CourtMirror.SetFont("Main");
 				CourtMirror.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtMirror.SetScale(1.0f, 1.0f);
@@ -584,7 +584,7 @@ namespace DeckGenerator
 			CourtPipsField = win.GetFirstGroup().AddControl("CourtPips", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 329, 114, 182, 20);
 			if(CourtPipsField != null)
 			{
-				CourtPipsField.SetAutoFit(true);
+				CourtPipsField.SetPressed(true);
 				CourtPipsField.SetFont("Main");
 				CourtPipsField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsField.SetScale(1.0f, 1.0f);
@@ -598,7 +598,7 @@ namespace DeckGenerator
 			CourtPipsX = win.GetFirstGroup().AddSlider("CourtPipsX", "MWIN_TEXBUT_DEFAULT", "Pips X Pos", 329f, 137f, 182f, 20f);
 			if(CourtPipsX != null)
 			{
-				CourtPipsX.SetAutoFit(true);
+				CourtPipsX.SetPressed(true);
 				CourtPipsX.SetFont("Main");
 				CourtPipsX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsX.SetScale(1.0f, 1.0f);
@@ -613,7 +613,7 @@ namespace DeckGenerator
 			CourtPipsY = win.GetFirstGroup().AddSlider("CourtPipsY", "MWIN_TEXBUT_DEFAULT", "Pips Y Pos", 329f, 160.33f, 182f, 20f);
 			if(CourtPipsY != null)
 			{
-				CourtPipsY.SetAutoFit(true);
+				CourtPipsY.SetPressed(true);
 				CourtPipsY.SetFont("Main");
 				CourtPipsY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsY.SetScale(1.0f, 1.0f);
@@ -628,7 +628,7 @@ namespace DeckGenerator
 			CourtPipsWidth = win.GetFirstGroup().AddSlider("CourtPipsW", "MWIN_TEXBUT_DEFAULT", "Pips Width", 329f, 183.67f, 182f, 20f);
 			if(CourtPipsWidth != null)
 			{
-				CourtPipsWidth.SetAutoFit(true);
+				CourtPipsWidth.SetPressed(true);
 				CourtPipsWidth.SetFont("Main");
 				CourtPipsWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsWidth.SetScale(1.0f, 1.0f);
@@ -643,7 +643,7 @@ namespace DeckGenerator
 			CourtPipsHeight = win.GetFirstGroup().AddSlider("CourtPipsH", "MWIN_TEXBUT_DEFAULT", "Pips Height", 329f, 207f, 182f, 20f);
 			if(CourtPipsHeight != null)
 			{
-				CourtPipsHeight.SetAutoFit(true);
+				CourtPipsHeight.SetPressed(true);
 				CourtPipsHeight.SetFont("Main");
 				CourtPipsHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CourtPipsHeight.SetScale(1.0f, 1.0f);
@@ -1029,7 +1029,7 @@ namespace DeckGenerator
 			MainPipsTypeField = win.GetFirstGroup().AddControl("MainPipsType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132, 80, 384, 20);
 			if(MainPipsTypeField != null)
 			{
-				MainPipsTypeField.SetAutoFit(true);
+				MainPipsTypeField.SetPressed(true);
 				MainPipsTypeField.SetFont("Main");
 				MainPipsTypeField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsTypeField.SetScale(1.0f, 1.0f);
@@ -1063,7 +1063,7 @@ namespace DeckGenerator
 			MainPipWidth = win.GetFirstGroup().AddSlider("MainPipW", "MWIN_TEXBUT_DEFAULT", "Main Pip Width", 132f, 103f, 190f, 20f);
 			if(MainPipWidth != null)
 			{
-				MainPipWidth.SetAutoFit(true);
+				MainPipWidth.SetPressed(true);
 				MainPipWidth.SetFont("Main");
 				MainPipWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipWidth.SetScale(1.0f, 1.0f);
@@ -1078,7 +1078,7 @@ namespace DeckGenerator
 			MainPipHeight = win.GetFirstGroup().AddSlider("MainPipH", "MWIN_TEXBUT_DEFAULT", "Main Pip Height", 132f, 125f, 190f, 20f);
 			if(MainPipHeight != null)
 			{
-				MainPipHeight.SetAutoFit(true);
+				MainPipHeight.SetPressed(true);
 				MainPipHeight.SetFont("Main");
 				MainPipHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipHeight.SetScale(1.0f, 1.0f);
@@ -1093,7 +1093,7 @@ namespace DeckGenerator
 			MainPipsWidth = win.GetFirstGroup().AddSlider("MainPipsW", "MWIN_TEXBUT_DEFAULT", "Main Pips Width", 326f, 103f, 190f, 20f);
 			if(MainPipsWidth != null)
 			{
-				MainPipsWidth.SetAutoFit(true);
+				MainPipsWidth.SetPressed(true);
 				MainPipsWidth.SetFont("Main");
 				MainPipsWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsWidth.SetScale(1.0f, 1.0f);
@@ -1108,7 +1108,7 @@ namespace DeckGenerator
 			MainPipsHeight = win.GetFirstGroup().AddSlider("MainPipsH", "MWIN_TEXBUT_DEFAULT", "Main Pips Height", 326f, 125f, 190f, 20f);
 			if(MainPipsHeight != null)
 			{
-				MainPipsHeight.SetAutoFit(true);
+				MainPipsHeight.SetPressed(true);
 				MainPipsHeight.SetFont("Main");
 				MainPipsHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsHeight.SetScale(1.0f, 1.0f);
@@ -1123,7 +1123,7 @@ namespace DeckGenerator
 			MainPipsX = win.GetFirstGroup().AddSlider("MainPipsX", "MWIN_TEXBUT_DEFAULT", "Main Pips X Pos", 132f, 147f, 190f, 20f);
 			if(MainPipsX != null)
 			{
-				MainPipsX.SetAutoFit(true);
+				MainPipsX.SetPressed(true);
 				MainPipsX.SetFont("Main");
 				MainPipsX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsX.SetScale(1.0f, 1.0f);
@@ -1138,7 +1138,7 @@ namespace DeckGenerator
 			MainPipsY = win.GetFirstGroup().AddSlider("MainPipsY", "MWIN_TEXBUT_DEFAULT", "Main Pips Y Pos", 326f, 147f, 190f, 20f);
 			if(MainPipsY != null)
 			{
-				MainPipsY.SetAutoFit(true);
+				MainPipsY.SetPressed(true);
 				MainPipsY.SetFont("Main");
 				MainPipsY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				MainPipsY.SetScale(1.0f, 1.0f);
@@ -1155,7 +1155,7 @@ namespace DeckGenerator
 			SidePipsTypeField = win.GetFirstGroup().AddControl("SidePipsType", Core.Control.ControlKind.Input2, "MWIN_TEXBUT_DEFAULT", "", 132f, 182f, 384f, 20f);
 			if(SidePipsTypeField != null)
 			{
-				SidePipsTypeField.SetAutoFit(true);
+				SidePipsTypeField.SetPressed(true);
 				SidePipsTypeField.SetFont("Main");
 				SidePipsTypeField.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsTypeField.SetScale(1.0f, 1.0f);
@@ -1169,7 +1169,7 @@ namespace DeckGenerator
 			SidePipsX = win.GetFirstGroup().AddSlider("SidePipsX", "MWIN_TEXBUT_DEFAULT", "Side Pips X", 132f, 205f, 190f, 20f);
 			if(SidePipsX != null)
 			{
-				SidePipsX.SetAutoFit(true);
+				SidePipsX.SetPressed(true);
 				SidePipsX.SetFont("Main");
 				SidePipsX.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsX.SetScale(1.0f, 1.0f);
@@ -1184,7 +1184,7 @@ namespace DeckGenerator
 			SidePipsY = win.GetFirstGroup().AddSlider("SidePipsY", "MWIN_TEXBUT_DEFAULT", "Side Pips Y", 132f, 227f, 190f, 20f);
 			if(SidePipsY != null)
 			{
-				SidePipsY.SetAutoFit(true);
+				SidePipsY.SetPressed(true);
 				SidePipsY.SetFont("Main");
 				SidePipsY.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsY.SetScale(1.0f, 1.0f);
@@ -1199,7 +1199,7 @@ namespace DeckGenerator
 			SidePipsWidth = win.GetFirstGroup().AddSlider("SidePipsW", "MWIN_TEXBUT_DEFAULT", "Side Pips Width", 326f, 205f, 190f, 20f);
 			if(SidePipsWidth != null)
 			{
-				SidePipsWidth.SetAutoFit(true);
+				SidePipsWidth.SetPressed(true);
 				SidePipsWidth.SetFont("Main");
 				SidePipsWidth.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsWidth.SetScale(1.0f, 1.0f);
@@ -1214,7 +1214,7 @@ namespace DeckGenerator
 			SidePipsHeight = win.GetFirstGroup().AddSlider("SidePipsH", "MWIN_TEXBUT_DEFAULT", "Side Pips Height", 326f, 227f, 190f, 20f);
 			if(SidePipsHeight != null)
 			{
-				SidePipsHeight.SetAutoFit(true);
+				SidePipsHeight.SetPressed(true);
 				SidePipsHeight.SetFont("Main");
 				SidePipsHeight.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				SidePipsHeight.SetScale(1.0f, 1.0f);

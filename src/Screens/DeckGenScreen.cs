@@ -511,7 +511,7 @@ namespace Screens
 
             mBase.UseBaseColButton.SetLocalizedItems(2, "Common_NoYesList");
             mBase.UseBaseColButton.SetValueWithCallback<bool>(cdkc.Layout.IsVisible, new Control.IndexChangedCallback(SetIsVisible), false);
-            ((Control)mBase.BaseColourSwatch).SetDisabled(cdkc.Layout.IsVisible);
+            ((Control)mBase.BaseColourSwatch).SetEnabled(cdkc.Layout.IsVisible);
 
             mSuits.SuitColsInput.SetLocalizedItems(2, "Common_NoYesList");
             mSuits.SuitColsInput.SetValueWithCallback<bool>(cdkc.Layout.IsEnabled, new Control.IndexChangedCallback(SetIsEnabled), false);
@@ -1167,24 +1167,24 @@ namespace Screens
             tmpItem = mMainPips.MainPipWidth;
             while (tmpItem != mMainPips.MainPipsY.GetNextItemLink())
             {
-                // Size and position sliders are grayed out when the main pip style is not 0.
-                tmpItem.SetDisabled((int)cdkc.Layout.BackStyle > 0);
+                // Size and position sliders take edits only when a main pip style (not 0) is chosen.
+                tmpItem.SetEnabled((int)cdkc.Layout.BackStyle > 0);
                 tmpItem = tmpItem.GetNextItemLink();
             }
 
             tmpItem = mMainPips.SidePipsX;
             while (tmpItem != mMainPips.SidePipsHeight.GetNextItemLink())
             {
-                tmpItem.SetDisabled(cdkc.Layout.GlowLayer > 0);
+                tmpItem.SetEnabled(cdkc.Layout.GlowLayer > 0);
                 tmpItem = tmpItem.GetNextItemLink();
             }
 
             mShapes.ShapeInput.Hide();
-            ((Control)mSuits.HeartsColInput).SetDisabled(!cdkc.Layout.IsEnabled);
-            ((Control)mSuits.SpadesColInput).SetDisabled(!cdkc.Layout.IsEnabled);
+            ((Control)mSuits.HeartsColInput).SetEnabled(!cdkc.Layout.IsEnabled);
+            ((Control)mSuits.SpadesColInput).SetEnabled(!cdkc.Layout.IsEnabled);
 
-            ((Control)mSuits.DiamondsColInput).SetDisabled(!cdkc.Layout.IsEnabled && cdkc.IsFourColumns());
-            ((Control)mSuits.ClubsColInput).SetDisabled(!cdkc.Layout.IsEnabled && cdkc.IsFourColumns());
+            ((Control)mSuits.DiamondsColInput).SetEnabled(!cdkc.Layout.IsEnabled && cdkc.IsFourColumns());
+            ((Control)mSuits.ClubsColInput).SetEnabled(!cdkc.Layout.IsEnabled && cdkc.IsFourColumns());
 
             mSuits.DiamondsLockButton.Hide();
             mSuits.ClubsLockButton.Hide();
@@ -1192,12 +1192,12 @@ namespace Screens
             tmpItem = mRanks.RankXInput;
             while (tmpItem != mRanks.RankHeightInput.GetNextItemLink())
             {
-                tmpItem.SetDisabled(cdkc.Layout.BorderIndex > 0);
+                tmpItem.SetEnabled(cdkc.Layout.BorderIndex > 0);
                 tmpItem = tmpItem.GetNextItemLink();
             }
 
-            mAces.AcesCenterPipTextButton.SetDisabled(cdkc.Deck.End > 0);
-            mAces.AcesCenterPipButton.SetDisabled(cdkc.Deck.End > 0);
+            mAces.AcesCenterPipTextButton.SetEnabled(cdkc.Deck.End > 0);
+            mAces.AcesCenterPipButton.SetEnabled(cdkc.Deck.End > 0);
 
             cdkc.ApplyDefaultRenderSettings();
         }
@@ -1612,7 +1612,7 @@ namespace Screens
 
         public void RefreshColourState()
         {
-            ((Control)mBase.BaseColourSwatch).SetDisabled(cdkc.Layout.IsVisible);
+            ((Control)mBase.BaseColourSwatch).SetEnabled(cdkc.Layout.IsVisible);
             SaveDeckChanges();
         }
 

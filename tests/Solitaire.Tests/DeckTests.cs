@@ -107,9 +107,20 @@ namespace Solitaire.Tests
 				// The generator has drawn the new deck's cards.
 				string drawn = host.Run(() => CardSet.GetDeckGenPath() + "/" + Decks.GetDeckPath());
 				Assert.True(Directory.Exists(drawn) && Directory.GetFiles(drawn, "*.tga").Length > 0);
-				host.Run(() => Windows.GoBack());
-				host.Frames(2);
+				// A pips row (the new deck has main pips, so their size rows are usable) takes a click and draws
+				// its text at the scale of the generator's other rows; Esc leaves through the generator's close,
+				// which saves the change to the deck's Settings.dat.
+				Window gen = host.Run(() => Menus.GetDecksPanel().deckScreen.MainWindow);
+				Control width = host.Run(() => gen.GetFirstGroup().Buttons.Single(c => c.Label == "MainPipW"));
+				float before = host.Run(() => CardSet.Layout.CardSize.W);
+				host.Click(width);
+				Assert.True(host.Run(() => CardSet.Layout.CardSize.W) > before);
+				Microsoft.Xna.Framework.Vector2 TextScale(Control c) => host.Run(() => { typeof(Control).GetMethod("PrepareFrame", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, null); return c.GetFrame().GetScale(); });
+				Assert.Equal(TextScale(host.Run(() => Menus.GetDecksPanel().deckScreen.EditSetValue)), TextScale(width));
+				host.Key(VirtualKey.Escape);
+				for (int i = 0; i < 20 && host.CurrentScreen() != OptionsMenu.OptionsKey; i++) host.Frames(1);
 				Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
+				Assert.Contains("MCG_MAIN_PIP_W: " + (before + 0.1f).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), File.ReadAllText(Path.Combine(folder, "Settings.dat")));
 
 				// The tab opens on My Decks with the new deck; the standard deck is chosen and loaded.
 				Assert.Contains(made, ListedDecks());
@@ -247,6 +258,15 @@ namespace Solitaire.Tests
 					host.Click(box);
 					foreach (char c in text) host.Key((VirtualKey)c);
 					host.Key(VirtualKey.Enter);
+				}
+				string Shown() => host.Run(() => ((Control)typeof(MessageWindowManager).GetField("popupText", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Windows)).GetText());
+				// Activate on fields never typed into, also after Back cleared them: the code's own refusal.
+				for (int open = 0; open < 2; open++)
+				{
+					host.Click(host.Run(() => code.RedeemButton));
+					Assert.Contains("first name", Shown());
+					host.Run(() => { Windows.EndPopup(MessageWindowManager.PopupResult.None); code.ResetAndClose(); Menus.GetDlcOffersPanel().ShowInfo(); });
+					host.Frames(2);
 				}
 				Type(host.Run(() => code.FirstNameBox), "ANN");
 				Type(host.Run(() => code.LastNameBox), "LEE");

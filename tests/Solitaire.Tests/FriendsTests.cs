@@ -214,6 +214,18 @@ namespace Solitaire.Tests
 				host.Click(host.Run(() => Users.GetUserPanel().LoadButton));
 				Until(() => Flow.CurrentState() == UserMenu.LoadKey, "uLOD");
 				Assert.True(PlayerRow(name) >= 0 && PlayerRow(GameHost.PlayerName) >= 0);
+				// The list under the pointer draws the players' rows only: no empty row asks for a player's file.
+				host.Run(() =>
+				{
+					Engine.Dimension b = Users.GetLoadPanel().PanelControl.GetScreenBounds();
+					typeof(AppGame).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Launcher,
+						new object[] { (b.X + b.W / 2) / host.Launcher.ViewportManager.inverseScale.X, (b.Y + b.H - 4) / host.Launcher.ViewportManager.inverseScale.Y });
+				});
+				var logged = new System.Collections.Generic.List<string>();
+				Log2.LogHandler onLog = a => { lock (logged) logged.Add(a.Caller); };
+				Log2.Subscribe(onLog);
+				try { host.Frames(3); } finally { Log2.Unsubscribe(onLog); }
+				Assert.DoesNotContain(logged, c => c.Contains("DrawUserItem"));
 
 				// The file spoilt: listed still; Load offers Reset / Delete / Cancel; Reset remakes the player under
 				// its name (uNEW's TryCreateUser) and loads it.
