@@ -500,30 +500,32 @@ namespace Core
         /// the left and right. Text of an unfocused window is faded by Settings.InactiveAlpha; with
         /// clipText or a clip area the drawing is cropped.
         /// </summary>
-        public void DrawText(int fontId, TextRenderer.HorizontalAlignment alignment, float padding, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool draw, bool clipText)
+        public void DrawText(int fontId, TextRenderer.HorizontalAlignment alignment, float padding, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool prepare, bool clipText)
         {
-            DrawTextAligned(fontId, alignment, TextRenderer.VerticalAlignment.Middle, padding, x, y, width, height, clip, text, focused, draw, clipText);
+            DrawTextAligned(fontId, alignment, TextRenderer.VerticalAlignment.Middle, padding, x, y, width, height, clip, text, focused, prepare, clipText);
         }
 
-        public void DrawText(int fontId, TextRenderer.HorizontalAlignment alignment, float padding, in Dimension bounds, in Dimension? clip, LocalizedText text, bool focused, bool draw, bool clipText)
+        public void DrawText(int fontId, TextRenderer.HorizontalAlignment alignment, float padding, in Dimension bounds, in Dimension? clip, LocalizedText text, bool focused, bool prepare, bool clipText)
         {
-            DrawTextAligned(fontId, alignment, TextRenderer.VerticalAlignment.Middle, padding, bounds.X, bounds.Y, bounds.W, bounds.H, clip, text, focused, draw, clipText);
+            DrawTextAligned(fontId, alignment, TextRenderer.VerticalAlignment.Middle, padding, bounds.X, bounds.Y, bounds.W, bounds.H, clip, text, focused, prepare, clipText);
         }
 
         /// <summary>Like DrawText, with the text at the top of the box.</summary>
-        public void DrawTextTop(int fontId, TextRenderer.HorizontalAlignment alignment, float padding, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool draw, bool clipText)
+        public void DrawTextTop(int fontId, TextRenderer.HorizontalAlignment alignment, float padding, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool prepare, bool clipText)
         {
-            DrawTextAligned(fontId, alignment, TextRenderer.VerticalAlignment.Top, padding, x, y, width, height, clip, text, focused, draw, clipText);
+            // LayoutText centres each line half a line below the last, from y: Middle keeps the
+            // first line at the top (Top would drop it half a line, below a table's row).
+            DrawTextAligned(fontId, alignment, TextRenderer.VerticalAlignment.Middle, padding, x, y, width, height, clip, text, focused, prepare, clipText);
         }
 
         /// <summary>Draws a window title, placed vertically as the layout says.</summary>
-        public void DrawTitleText(int fontId, TextRenderer.HorizontalAlignment alignment, TextRenderer.VerticalAlignment verticalAlignment, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool draw, bool clipText)
+        public void DrawTitleText(int fontId, TextRenderer.HorizontalAlignment alignment, TextRenderer.VerticalAlignment verticalAlignment, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool prepare, bool clipText)
         {
-            DrawTextAligned(fontId, alignment, verticalAlignment, GetSlot().TextPadding, x, y, width, height, clip, text, focused, draw, clipText);
+            DrawTextAligned(fontId, alignment, verticalAlignment, GetSlot().TextPadding, x, y, width, height, clip, text, focused, prepare, clipText);
         }
 
         /// <summary>Draws text with its own tint (line numbers and the like).</summary>
-        public void DrawText(int fontId, TextRenderer.HorizontalAlignment alignment, TextRenderer.VerticalAlignment verticalAlignment, float x, float y, float width, float height, Dimension? clip, LocalizedText text, ColourRGBA colour, bool draw, bool clipText)
+        public void DrawText(int fontId, TextRenderer.HorizontalAlignment alignment, TextRenderer.VerticalAlignment verticalAlignment, float x, float y, float width, float height, Dimension? clip, LocalizedText text, ColourRGBA colour, bool prepare, bool clipText)
         {
             TextRenderer font = Fonts.GetFontGraphics(fontId);
             if (font == null)
@@ -532,11 +534,11 @@ namespace Core
             }
             ColourRGBA old = font.GetTint();
             font.SetTint(in colour);
-            DrawTextAligned(fontId, alignment, verticalAlignment, 0f, x, y, width, height, clip, text, true, draw, clipText);
+            DrawTextAligned(fontId, alignment, verticalAlignment, 0f, x, y, width, height, clip, text, true, prepare, clipText);
             font.SetTint(in old);
         }
 
-        private void DrawTextAligned(int fontId, TextRenderer.HorizontalAlignment alignment, TextRenderer.VerticalAlignment verticalAlignment, float padding, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool draw, bool clipText)
+        private void DrawTextAligned(int fontId, TextRenderer.HorizontalAlignment alignment, TextRenderer.VerticalAlignment verticalAlignment, float padding, float x, float y, float width, float height, Dimension? clip, LocalizedText text, bool focused, bool prepare, bool clipText)
         {
             if (text == null || Renderer == null)
             {
@@ -575,7 +577,21 @@ namespace Core
                 cropped = true;
             }
 
-            font.LayoutText(x + padding, y, width - padding - padding, height, alignment, verticalAlignment, text, draw, 0);
+            // As TextRenderer.DrawTextAligned's prepare: the font's drawing is begun here unless it is
+            // already on; callers that pass false (tables, text boxes) begin and end it themselves.
+            bool began = false;
+            if (prepare)
+            {
+                font.BeginDrawingChecked2(1, out began);
+            }
+            // LayoutText draws each line at x by the alignment, so x is the box's left edge, centre or
+            // right edge, as DialogueBox passes it.
+            float anchor = alignment == TextRenderer.HorizontalAlignment.Center ? x + width / 2 : alignment == TextRenderer.HorizontalAlignment.Right ? x + width - padding : x + padding;
+            font.LayoutText(anchor, y, width - padding - padding, height, alignment, verticalAlignment, text, true, 0);
+            if (began)
+            {
+                font.EndDrawing();
+            }
 
             if (cropped && !cropWasActive)
             {

@@ -4017,7 +4017,7 @@ namespace DeckGenerator
 						{
 							if ( rows[ i ].Cells[ i2 ].ChildControl != null )
 							{
-                                rows[i].Cells[i2].ChildControl.UpdateLayout();
+                                rows[i].Cells[i2].ChildControl.Draw();
 							}
 						}
 					}

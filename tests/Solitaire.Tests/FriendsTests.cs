@@ -289,6 +289,15 @@ namespace Solitaire.Tests
 					int column = (int)typeof(Screens.ScoresMenu).GetField("_colScore", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetStatsPanel());
 					Assert.Equal("1900", Menus.GetStatsPanel().GetCellText(keeper.periodScores.IndexOf(mine[0]), column));
 				});
+				// The best score is drawn in its cell of the table shown, right-aligned.
+				Engine.Dimension best = host.Run(() =>
+				{
+					int column = (int)typeof(Screens.ScoresMenu).GetField("_colScore", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetStatsPanel());
+					int row = keeper.periodScores.FindIndex(s => s.UserName == GameHost.PlayerName && FlagAccessors.RefValue1(s) == 1900);
+					Assert.True(Menus.GetStatsPanel().ScoresList.GetCellBounds2(row, column, out Engine.Dimension d));
+					return new Engine.Dimension(d.X + d.W / 2, d.Y, d.W / 2, d.H);
+				});
+				Assert.True(host.Lit(best)[0] > 0, "The best score is not drawn.");
 			}
 			finally
 			{
@@ -304,11 +313,13 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Jobs 22 and 23: Share -> the unlock question -> RECM; Add contact -> CONL -> CONN; the contact saved is
-		// listed; Recommend goes to RecommendMailer, whose server (a .example address) can't be reached here, so
-		// the screen says so; the contact removed, Back returns to MAIN.
+		// Jobs 22 and 23: Share -> the unlock question -> RECM; Add contact -> CONN, and the list's New -> CONN again;
+		// the two contacts saved are listed and drawn on CONL and on RECM with their Recommend and Verify buttons.
+		// Recommend goes to RecommendMailer, whose server (a .example address) can't be reached here, so the screen
+		// says so; Verify asks for the friend's code. One contact removed with "-" stays removed for the next start
+		// (Contacts.dat read anew); the other one too, then Back returns to MAIN.
 		[Fact]
-		public void ShareOpensRecommend_AContactIsAddedListedAndRemoved()
+		public void ShareOpensRecommend_TwoContactsAreAddedListedAndRemoved()
 		{
 			host.AtMain();
 			try
@@ -318,33 +329,32 @@ namespace Solitaire.Tests
 				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
 				Until(() => Flow.CurrentState() == RecommendController.RecommendScreenId, "RECM");
 				var recommend = host.Run(() => (Screens.RecommendScreen)typeof(RecommendController).GetField("recommendScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetToolbarPanel()));
+				var list = host.Run(() => (Screens.ContactsListScreen)typeof(ContactsNavigator).GetField("m_listScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel()));
 				Assert.Equal(0, host.Run(() => Contacts(recommend).Count()));
 
-				host.Click(host.Run(() => recommend.AddContactButton));
-				Until(() => Flow.CurrentState() == ContactsNavigator.ContactsEditRequest, "CONN");
-				var edit = host.Run(() => (Screens.ContactEditScreen)typeof(ContactsNavigator).GetField("m_editScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel()));
-				// The fields as typed (an address's '@' has no key of its own here).
-				host.Run(() => { edit.FirstNameField.SetText("Ann", false); edit.LastNameField.SetText("Lee", false); edit.EmailField.SetText("ann@example.com", false); });
-				host.Click(host.Run(() => edit.OkButton));
-				Until(() => Flow.CurrentState() != ContactsNavigator.ContactsEditRequest, "OK leaves CONN");
-				host.Frames(2);
-				// Back on the list (CONL), the contact listed; Back (Escape) returns to RECM.
-				Assert.Equal(ContactsNavigator.ContactsListRequest, host.CurrentScreen());
-				host.Run(() =>
+				foreach (var (first, last, email) in new[] { ("Ann", "Lee", "ann@example.com"), ("Bo", "Ng", "bo@example.com") })
 				{
-					DeckGenerator.TableView list = ((Screens.ContactsListScreen)typeof(ContactsNavigator).GetField("m_listScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel())).ContactsList;
-					Assert.Equal(1, list.GetRowCount());
-					Assert.Contains("Ann", list.GetCellText(0, 0).GetKey());
-				});
+					host.Click(host.Run(() => first == "Ann" ? recommend.AddContactButton : list.AddButton));
+					Until(() => Flow.CurrentState() == ContactsNavigator.ContactsEditRequest, "CONN");
+					var edit = host.Run(() => (Screens.ContactEditScreen)typeof(ContactsNavigator).GetField("m_editScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel()));
+					// The fields as typed (an address's '@' has no key of its own here).
+					host.Run(() => { edit.FirstNameField.SetText(first, false); edit.LastNameField.SetText(last, false); edit.EmailField.SetText(email, false); });
+					host.Click(host.Run(() => edit.OkButton));
+					Until(() => Flow.CurrentState() != ContactsNavigator.ContactsEditRequest, "OK leaves CONN");
+					host.Frames(2);
+					Assert.Equal(ContactsNavigator.ContactsListRequest, host.CurrentScreen());
+				}
+				// Back on the list (CONL), both contacts listed and drawn; Back (Escape) returns to RECM.
+				Assert.Equal(2, host.Run(() => list.ContactsList.GetRowCount()));
+				Assert.Contains("Bo", host.Run(() => list.ContactsList.GetCellText(1, 0).GetKey()));
+				Assert.All(host.Lit(Cells(list.ContactsList, 2, 0)), lit => Assert.True(lit > 0, "A contact is not drawn on CONL."));
 				host.Key(VirtualKey.Escape);
 				Until(() => Flow.CurrentState() == RecommendController.RecommendScreenId, "RECM after Back");
-				host.Run(() =>
-				{
-					Assert.Equal(1, Contacts(recommend).Count());
-					Assert.Equal("ann@example.com", Contacts(recommend).GetContact(0).Email);
-					Assert.Equal(1, recommend.ContactsList.GetRowCount());
-					Assert.Equal(1, new ContactManager(host.Launcher, host.Launcher.Session).Count());
-				});
+				Assert.Equal(2, host.Run(() => recommend.ContactsList.GetRowCount()));
+				Assert.Equal("bo@example.com", host.Run(() => Contacts(recommend).GetContact(1).Email));
+				Engine.Dimension[] buttons = host.Run(() => new[] { "recommendButtons", "verifyButtons" }.SelectMany(f => Buttons(recommend, f)).Select(b => b.GetScreenBounds()).ToArray());
+				Assert.All(host.Lit(Cells(recommend.ContactsList, 2, 1).Concat(buttons).ToArray()),
+					lit => Assert.True(lit > 0, "A contact or its Recommend or Verify button is not drawn on RECM."));
 
 				host.Click(host.Run(() => Buttons(recommend, "recommendButtons")[0]));
 				Until(() => Windows.IsPopupOn(), "send result");
@@ -352,13 +362,27 @@ namespace Solitaire.Tests
 				Assert.False(RecommendMailer.WasSent());
 				host.Run(() => Windows.EndPopup(MessageWindowManager.PopupResult.None));
 				host.Frames(1);
-
-				host.Click(host.Run(() => Buttons(recommend, "deleteButtons")[0]));
-				Until(() => Windows.IsPopupOn(), "remove question");
-				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Click(host.Run(() => Buttons(recommend, "verifyButtons")[0]));
+				Until(() => Windows.IsPopupOn(), "code question");
+				Assert.Contains("code", host.Run(() => Windows.GetPopupText().GetText()));
+				host.Run(() => Windows.EndPopup(MessageWindowManager.PopupResult.None));
 				host.Frames(1);
-				Assert.Equal(0, host.Run(() => Contacts(recommend).Count()));
-				Assert.Equal(0, host.Run(() => new ContactManager(host.Launcher, host.Launcher.Session).Count()));
+
+				// "-" on the last row, answered Yes, each time: Ann is left first, also for the next start.
+				foreach (string left in new[] { "ann@example.com", null })
+				{
+					host.Click(host.Run(() => Buttons(recommend, "deleteButtons")[Contacts(recommend).Count() - 1]));
+					Until(() => Windows.IsPopupOn(), "remove question");
+					host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+					host.Frames(1);
+					host.Run(() =>
+					{
+						ContactManager next = new ContactManager(host.Launcher, host.Launcher.Session);
+						Assert.Equal(left == null ? 0 : 1, Contacts(recommend).Count());
+						Assert.Equal(left == null ? 0 : 1, next.Count());
+						if (left != null) Assert.Equal(left, next.GetContact(0).Email);
+					});
+				}
 
 				host.Key(VirtualKey.Escape);
 				host.Frames(2);
@@ -367,6 +391,9 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 		}
 
+		// Where rows 0 to count-1 of a table draw the given column (screen units).
+		Engine.Dimension[] Cells(DeckGenerator.TableView table, int count, int column) => host.Run(() =>
+			Enumerable.Range(0, count).Select(row => { table.GetCellBounds2(row, column, out Engine.Dimension d); return d; }).ToArray());
 
 		static ContactManager Contacts(Screens.RecommendScreen screen) =>
 			(ContactManager)typeof(Screens.RecommendScreen).GetField("contacts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);

@@ -76,6 +76,23 @@ namespace Solitaire.Tests
 
 		public ScreenId CurrentScreen() { return Run(() => ((ScreenHost)Session.GetScreens(false)).CurrentState()); }
 
+		// What the program draws, taken once through its own screenshot path (AppGame.RenderToTexture): for each
+		// area (screen units, as GetScreenBounds gives them), the pixels that stand out from the black ground.
+		public int[] Lit(params Engine.Dimension[] areas) => Run(() =>
+		{
+			using (var shot = (Microsoft.Xna.Framework.Graphics.Texture2D)typeof(AppGame).GetMethod("RenderToTexture", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Launcher, null))
+			{
+				Microsoft.Xna.Framework.Vector2 s = Launcher.ViewportManager.inverseScale;
+				return Array.ConvertAll(areas, area =>
+				{
+					var r = Microsoft.Xna.Framework.Rectangle.Intersect(shot.Bounds, new Microsoft.Xna.Framework.Rectangle((int)(area.X / s.X), (int)(area.Y / s.Y), (int)(area.W / s.X), (int)(area.H / s.Y)));
+					var pixels = new Microsoft.Xna.Framework.Color[r.Width * r.Height];
+					if (pixels.Length > 0) shot.GetData(0, r, pixels, 0, pixels.Length);
+					return Array.FindAll(pixels, c => c.R + c.G + c.B > 150).Length;
+				});
+			}
+		});
+
 		// Where each test starts and ends: the main menu, with no popup.
 		public void AtMain()
 		{

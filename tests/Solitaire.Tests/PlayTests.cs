@@ -377,6 +377,12 @@ namespace Solitaire.Tests
 			host.Click(MenuEntry(host.Run(() => Main.AwardsButton)));
 			host.Frames(2);
 			Assert.Equal(MainMenuScreen2.AwardsScreen, host.CurrentScreen());
+			// The eight awards listed, and the name of every award shown drawn on its row.
+			DeckGenerator.TableView awards = host.Run(() => Menus.AwardsPanel.tasksButton);
+			Assert.Equal(8, host.Run(() => awards.GetRowCount()));
+			Dimension[] names = host.Run(() => Enumerable.Range(0, awards.GetLastVisibleRow() + 1).Select(row => { awards.GetCellBounds2(row, 0, out Dimension d); return d; }).ToArray());
+			Assert.True(names.Length >= 4);
+			Assert.All(host.Lit(names), lit => Assert.True(lit > 0, "An award's row is not drawn."));
 			// Back to MAIN as ScreenTests leaves a screen.
 			host.Run(() => Windows.GoBack());
 			host.Frames(2);

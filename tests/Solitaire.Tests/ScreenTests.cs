@@ -401,6 +401,36 @@ namespace Solitaire.Tests
 			}
 		}
 
+		// Job 14h: the options' Keys tab (KEYo, the ninth entry) lists the keys the program answers: each row
+		// shown is drawn, its action (right-aligned) and its keys at the top of the row.
+		[Fact]
+		public void OptionsKeysTabDrawsEveryKeyOnItsRow()
+		{
+			host.AtMain();
+			try
+			{
+				ChooseFromMainMenu(m => m.OptionsButton);
+				Screens.OptionsScreen2 page = host.Run(() => Menus.GetOptionsMenu().GetOptionsPage());
+				if (host.Run(() => page.TypeButton.GetSelection()) != 8)
+					ClickPart(page.TypeButton, 8);
+				Assert.Equal("KEYo", host.Run(() => page.GetActiveSubScreenId()).ToString());
+				DeckGenerator.TableView keys = host.Run(() => Menus.GetOptionsMenu().GetKeysPanel().Mappings);
+				Engine.Dimension[] cells = host.Run(() => Enumerable.Range(0, (keys.GetLastVisibleRow() + 1) * 2).Select(n =>
+				{
+					keys.GetCellBounds2(n / 2, n % 2 * 2, out Engine.Dimension d);
+					return new Engine.Dimension(d.X, d.Y, d.W, d.H / 2);
+				}).ToArray());
+				Assert.True(cells.Length >= 24, "Fewer than 12 keys are listed.");
+				int[] lit = host.Lit(cells);
+				for (int n = 0; n < cells.Length; n++)
+					Assert.True(lit[n] > 0, "Key row " + n / 2 + ", column " + n % 2 * 2 + " is not drawn.");
+				host.Click(host.Run(() => HideButton(page.MainWindow)));
+				host.Frames(2);
+				Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+			}
+			finally { BackToMain(); }
+		}
+
 		// Jobs 18, 20, 21 and 24: About (and from it the log screen), More Solitaires (the upgrade
 		// screen), Other Games and Videos open from their main-menu entries, and each screen's own back
 		// (the back key on its window, the upgrade screen's "Do later") returns to where it was opened from.
