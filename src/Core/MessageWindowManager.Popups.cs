@@ -1059,7 +1059,9 @@ namespace Core
             {
                 return;
             }
-            bool began = Renderer.TryBeginSpriteBatch();
+            // As AwardTracker.DrawToasts draws its toasts: in a 2D frame of their own, the text
+            // between BeginDrawing and EndDrawing. In the table's frame nothing was seen.
+            SpriteRenderer.RenderScope scope = new SpriteRenderer.RenderScope(Renderer, true, true, true);
             WindowLayout slot = GetSlot();
             Vector2 screen = SlotSizes[(int)GetLayout()];
             ScreenScaler scaler = Desktop;
@@ -1075,13 +1077,12 @@ namespace Core
                 float top = toast.Top ? PopupMargin * sy + y : (screen.Y * sy - h) / 2f + y;
                 int index = Textures.GetStandardButtonIndex(TextureButtonManager.StandardButton.StandardButton30);
                 Textures.DrawButtonAt(index, TextureButtonManager.ButtonState2.Normal, x, top, w, h, null);
+                Fonts.GetFontGraphics(-1).BeginDrawing(1);
                 DrawText(-1, TextRenderer.HorizontalAlignment.Center, slot.TextPadding + PopupMargin, x, top, w, h, null, text, true, true, false);
+                Fonts.GetFontGraphics(-1).EndDrawing();
                 y += h + PopupMargin;
             }
-            if (began)
-            {
-                Renderer.EndSpriteBatch();
-            }
+            scope.Dispose();
         }
     }
 }

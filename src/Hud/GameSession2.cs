@@ -1743,6 +1743,12 @@ namespace Hud
             if (active)
             {
                 this.pausedOnDeactivate = false;
+                // Back from the browser that OnlineLauncher.OpenBrowser opened: its "Opening
+                // browser..." message ends here.
+                if (this.windows.IsBusy())
+                {
+                    this.windows.EndPopup();
+                }
             }
             if (!active)
             {

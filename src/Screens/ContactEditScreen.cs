@@ -87,10 +87,10 @@ public class ContactEditScreen : NewContactPage
 		// 254 is also the limit passed to the clipboard read in PastePressed.
 		EmailField.SetMaxLength(254);
 		FirstNameField.SetTextMode(Control.ControlKind2.None);
-		FirstNameField.SetFlagY();
+		FirstNameField.SetFlagZ();
 		FirstNameField.SetMaxLength(40);
 		LastNameField.SetTextMode(Control.ControlKind2.None);
-		LastNameField.SetFlagY();
+		LastNameField.SetFlagZ();
 		LastNameField.SetMaxLength(50);
 	} // ApplyData
 

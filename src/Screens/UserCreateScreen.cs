@@ -277,7 +277,7 @@ namespace Screens {
 		/// </summary>
 		public static void RefreshControls(AppGame menuParams, Control back2, Control profanity, Control name, string prompt) {
 			string key = back2.GetFirstText();
-			string key2 = back2.GetSecondText();
+			string key2 = back2.PrimaryTextureName();
 
 			if (prompt != null) {
 				UserSelectionScreen.SetLoadingLabel(back2, prompt);

@@ -179,6 +179,11 @@ namespace Solitaire.Tests
 		{
 			const string name = "friend";
 			host.AtMain();
+			// Issue 17: uNEW's Continue and uLOD's Load restyle their button while they work
+			// (UserCreateScreen.RefreshControls) and then put its own texture back, without an error.
+			var restyled = new System.Collections.Generic.List<string>();
+			Log2.LogHandler onLog = a => { if (a.Level >= Log2.LogLevel2.Error && a.Caller.Contains("RefreshControls")) lock (restyled) restyled.Add(a.Caller + ": " + a.Message); };
+			Log2.Subscribe(onLog);
 			try
 			{
 				ChangePlayer();
@@ -245,10 +250,12 @@ namespace Solitaire.Tests
 			}
 			finally
 			{
+				Log2.Unsubscribe(onLog);
 				BackToMain();
 				host.Run(() => { if (host.Session.GetModules().GameModule.UserFileExists(name)) host.Session.GetModules().GameModule.DeleteUser(name, false); });
 			}
 			Assert.Equal(GameHost.PlayerName, host.Run(() => host.Session.GetUser(false).GetName()));
+			Assert.Empty(restyled);
 		}
 
 		// Job 12: a won game's score (ScoreKeeper.RecordGameScore, as PlayStats records a win) goes into the
@@ -323,6 +330,9 @@ namespace Solitaire.Tests
 				host.Click(host.Run(() => recommend.AddContactButton));
 				Until(() => Flow.CurrentState() == ContactsNavigator.ContactsEditRequest, "CONN");
 				var edit = host.Run(() => (Screens.ContactEditScreen)typeof(ContactsNavigator).GetField("m_editScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel()));
+				// Issue 17: the names are typed into plain fields (EnableAutoCapitalise), not the masked kind
+				// that Control draws as '*' (SetFlagY).
+				Assert.False(host.Run(() => Masked(edit.FirstNameField) || Masked(edit.LastNameField)), "The name fields are masked.");
 				// The fields as typed (an address's '@' has no key of its own here).
 				host.Run(() => { edit.FirstNameField.SetText("Ann", false); edit.LastNameField.SetText("Lee", false); edit.EmailField.SetText("ann@example.com", false); });
 				host.Click(host.Run(() => edit.OkButton));
@@ -367,6 +377,13 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 		}
 
+
+		// The text state's flag that Control's drawing reads to draw a field's text as '*'.
+		static bool Masked(Control field)
+		{
+			object state = typeof(Control).GetField("state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(field);
+			return (bool)state.GetType().GetField("IsMouseDown").GetValue(state);
+		}
 
 		static ContactManager Contacts(Screens.RecommendScreen screen) =>
 			(ContactManager)typeof(Screens.RecommendScreen).GetField("contacts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);

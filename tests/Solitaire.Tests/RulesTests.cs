@@ -482,6 +482,32 @@ namespace Solitaire.Tests
 			AssertWon(last + "\nafter:\n" + Position());
 		}
 
+		// Issue 17: F (GenClass.TryDrawStock) with a king on top of Pyramid's stock takes that king alone to the
+		// foundation (GenClass.TryAutoMoveKing: place 400 is the stock), and the waste stays as it was.
+		[Fact]
+		public void PyramidKeyFTakesAKingOnTopOfTheStockToTheFoundation()
+		{
+			Start(GenClass.GameCode.PYRA, 1u);
+			host.Run(() =>
+			{
+				Lay(Board.ruleSet, "5h", "Kc");
+				Lay(Board.rules, "3d");
+				rules.BuildHitCandidates();
+			});
+			var errors = new List<string>();
+			Log2.LogHandler onLog = a => { if (a.Level >= Log2.LogLevel2.Error && a.Caller.Contains("TryAutoMoveKing")) lock (errors) errors.Add(a.Message); };
+			Log2.Subscribe(onLog);
+			try
+			{
+				host.Key(VirtualKey.KeyF);
+				Settle();
+			}
+			finally { Log2.Unsubscribe(onLog); }
+			string after = Position();
+			host.Run(() => Assert.True(Show(Board.foundations.GetGroup(0)) == "Kc+" && Show(Board.ruleSet) == "5h+" && Show(Board.rules) == "3d+", after));
+			Assert.Empty(errors);
+		}
+
 		// Tri-Peaks: three peaks of 28 cards, 18 face down under the 10 face-up cards of the last row, 23 in
 		// the stock and one face up on the waste. An uncovered card one rank above or below the waste card
 		// goes onto it (king and ace wrap); the stock turns a card onto the waste. Clearing the peaks wins.
@@ -546,6 +572,55 @@ namespace Solitaire.Tests
 			string last = Position();
 			Click(R.GetGroup(0));
 			AssertWon(last + "\nafter:\n" + Position());
+		}
+
+		// Issue 17 (job 11): a game played to its end changes the numbers the statistics panel shows
+		// (StatisticsScreen.ApplyData: PlayStats.LoadDayStats and GetPlayTotals for the game): a Tri-Peaks game of
+		// ten stock draws (F) lost when a new deal is dealt, then a won one; and the next start's PlayStats reads
+		// the same back from the player's file.
+		[Fact]
+		public void AFinishedGameChangesTheStatistics_AndTheNextStartReadsThemBack()
+		{
+			Func<PlayStats, (int Played, int Won)> totals = stats => host.Run(() =>
+			{
+				stats.Flush();
+				stats.LoadDayStats();
+				object[] args = { rules.variant, -1, 0, 0 };
+				typeof(PlayStats).GetMethod("GetPlayTotals", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stats, args);
+				return ((int)args[2], (int)args[3]);
+			});
+			PlayStats live = host.Run(() => (PlayStats)typeof(GameSession2).GetMethod("GetStatsConverter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Session, null));
+			Start(GenClass.GameCode.TRPE, 4242u);
+			var before = totals(live);
+			for (int i = 0; i < 10; i++)
+			{
+				host.Key(VirtualKey.KeyF);
+				Settle();
+			}
+			Assert.Equal(13, host.Run(() => Board.ruleSet.State.NumCards));
+			// A new deal (MenuController.StartNewGame, as Ctrl+N) leaves the game lost.
+			Start(GenClass.GameCode.TRPE, 4242u);
+			Assert.Equal((before.Played + 1, before.Won), totals(live));
+
+			// One card left on the peaks, next in rank to the waste's top card: clicked, the game is won.
+			var R = Board.reserves;
+			host.Run(() =>
+			{
+				Card left = R.GetGroup(0).GetCardAt(0);
+				List<Card> played = CardsOf(Board.rules).Concat(Groups(Board.fans).Concat(Groups(R)).SelectMany(CardsOf)).Where(c => c != left).ToList();
+				Card onTop = played.First(c => Math.Abs(Rank(c) - Rank(left)) == 1 || Math.Abs(Rank(c) - Rank(left)) == 12);
+				foreach (CardGroup g in Groups(Board.fans).Concat(Groups(R)))
+					Lay(g);
+				Lay(R.GetGroup(0), left.ToString().Substring(0, 2));
+				Lay(Board.rules, played.Where(c => c != onTop).Append(onTop).Select(c => c.ToString().Substring(0, 2)).ToArray());
+				rules.BuildHitCandidates();
+			});
+			host.Frames(10);
+			string last = Position();
+			Click(R.GetGroup(0));
+			AssertWon(last + "\nafter:\n" + Position());
+			Assert.Equal((before.Played + 2, before.Won + 1), totals(live));
+			Assert.Equal(totals(live), totals(host.Run(() => new PlayStats(host.Session))));
 		}
 
 		// Twenty: two decks; the four aces and four kings start the eight foundations, twenty piles of one
@@ -784,6 +859,40 @@ namespace Solitaire.Tests
 			finally
 			{
 				host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.AutoplayLevel = (sbyte)found);
+			}
+		}
+
+		// Issue 17: the level key A sets is shown in a toast over the table (MessageWindowManager.DrawToasts):
+		// the middle of the window drawn the frame after the key differs from the frame before it.
+		[Fact]
+		public void AutoplayKeyShowsItsMessageOverTheTable()
+		{
+			Start(GenClass.GameCode.TWEN, 4242u);
+			Func<int> level = () => host.Run(() => (int)host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.AutoplayLevel);
+			Func<Color[]> middle = () => host.Run(() =>
+			{
+				host.Launcher.RunOneFrame();
+				var device = host.Launcher.GraphicsDevice;
+				var pixels = new Color[200 * 20];
+				device.GetBackBufferData(new Rectangle(device.Viewport.Width / 2 - 100, device.Viewport.Height / 2 - 10, 200, 20), pixels, 0, pixels.Length);
+				return pixels;
+			});
+			int found = level();
+			try
+			{
+				Color[] before = middle();
+				host.Key(VirtualKey.KeyA);
+				Color[] after = middle();
+				Assert.NotEqual(found, level());
+				Assert.False(before.SequenceEqual(after), "No message over the table.");
+			}
+			finally
+			{
+				host.Run(() =>
+				{
+					host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.AutoplayLevel = (sbyte)found;
+					for (int i = 0; i < 600 && host.Session.GetWindows(false).IsOpen(); i++) host.Launcher.RunOneFrame();
+				});
 			}
 		}
 

@@ -463,5 +463,30 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 			Assert.True(failures.Count == 0, string.Join("\n", failures));
 		}
+
+		// Issue 17: More Solitaires' store link (GameVideoScreen.OpenStore -> OnlineLauncher.OpenBrowser) shows
+		// "Opening browser..." while the browser takes the focus; when the program is activated again (MonoGame's
+		// Activated event, AppGame.OnGameActivated) the message ends, and the screen's "Do later" goes back to MAIN.
+		[Fact]
+		public void AfterTheStoreLinkTheUpgradeScreenCanBeLeft()
+		{
+			host.AtMain();
+			try
+			{
+				host.Click(host.Run(() => Menus.Start().MoreSolitairesButton));
+				host.Frames(2);
+				Assert.Equal(MainMenuScreen2.FinishScreen, host.CurrentScreen());
+				host.Click(host.Run(() => Menus.GetFinishPanel().GetButton));
+				Assert.True(host.Run(() => Windows.IsBusy()), "No busy message after the store link.");
+				foreach (string focus in new[] { "OnGameDeactivated", "OnGameActivated" })
+					host.Run(() => typeof(AppGame).GetMethod(focus, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Launcher, new object[] { null, EventArgs.Empty }));
+				host.Frames(1);
+				Assert.False(host.Run(() => Windows.IsPopupOn()), "The busy message stays after the program is back.");
+				host.Click(host.Run(() => Menus.GetFinishPanel().DoneButton));
+				host.Frames(2);
+				Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+			}
+			finally { BackToMain(); }
+		}
 	}
 }

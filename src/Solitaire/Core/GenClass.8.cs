@@ -1265,11 +1265,11 @@ namespace Solitaire.Core
 			}
 			else if (flag2)
 			{
-				gameHost.GetGestures().MoveWasteToTableauStack(1, 0, 0.5f);
+				gameHost.GetGestures().MoveStockToReserve(1, 0, 0.5f);
 			}
 			else if (flag3)
 			{
-				gameHost.GetGestures().MoveStockToReserve(1, 0, 0.5f);
+				gameHost.GetGestures().MoveWasteToTableauStack(1, 0, 0.5f);
 			}
 			// After the King is moved, TryGatherSingles runs, so any further automatic gathering
 			// follows on.

@@ -217,6 +217,9 @@ namespace Solitaire.Core
 						return true;
 					}
 					this.QueueCallback(1, (GenClass.MoveCallback)null, 0.9f);
+					// Handled, as the draws above: ApplyMoveResult then puts the draw on the undo
+					// history, which counts the play.
+					return true;
 				}
 			}
 			return false;
