@@ -153,9 +153,8 @@ namespace Solitaire.Tests
 			// The code screen is opened by the pack shop for its pack (its button is the touch one).
 			["DLCC"] = new Opening { Open = t => { t.host.Run(() => t.Windows.OpenScreen(MainMenuScreen2.DlcOffersScreen, null)); t.host.Frames(1); t.host.Run(() => t.Menus.GetDlcOffersPanel().ShowInfo()); }, Backs = 2,
 				Allowed = new[] { "ManagedTexture::LoadFromContent: [ Assets/Cards/DLC/" } },
-			// The ads screen needs its carousel: the main menu's ShowGameAds hands it over. It shows the other
-			// games' pictures, which the data files lack.
-			["GADS"] = new Opening { Open = t => t.host.Run(() => t.Menus.Start().ShowGameAds()), Allowed = new[] { "ManagedTexture::LoadFromContent: [ Assets/IGA/" } },
+			// The ads screen needs its carousel: the main menu's ShowGameAds hands it over.
+			["GADS"] = new Opening { Open = t => t.host.Run(() => t.Menus.Start().ShowGameAds()) },
 			// The new-contact screen is opened by the contacts list's Add button, with the list's store.
 			["CONN"] = new Opening { Open = t => { t.host.Run(() => t.Windows.OpenScreen(ContactsNavigator.ContactsListRequest, null)); t.host.Frames(1); t.host.Click(t.host.Run(() => t.ContactsList().AddButton)); }, Backs = 2 },
 			// The game-over screen shows the last game's score: with no game played it reports it.
@@ -173,15 +172,14 @@ namespace Solitaire.Tests
 
 		static string[] AllowedOn(ScreenId id) => Special.TryGetValue(id.ToString(), out Opening o) ? o.Allowed : new string[0];
 
-		// Errors that come from data or surroundings this copy doesn't have (texts, art, videos,
+		// Errors that come from data or surroundings this copy doesn't have (texts, art,
 		// layouts, a locale country, system contacts), or that the first commit itself reports, on any
 		// screen; those of one screen are in its Allowed. Of the texts only the System tab's FetchText("")
 		// and the pack's name looked up as a key (DLCO, DLCC).
 		static readonly string[] Expected =
 		{
-			"Token not found: :0", "Invalid token name", "Could not find token: DLC_CardDecksPackName %1", "Could not find tex but", "texture is not loaded",
-			"SetImage: No texture", "Directory does not exist",
-			"Content file not ok", "Invalid var num", "No videos", "ParseGameCode: No game code", "Could not get local country pos",
+			"Token not found: :0", "Invalid token name", "Could not find token: DLC_CardDecksPackName %1",
+			"Content file not ok", "Invalid var num", "ParseGameCode: No game code", "Could not get local country pos",
 			"Could not get a container id", "invalid pos : -1(Country",
 			"NullPurchaseScreen::ApplyData: Not implemented",
 			"FallbackScreen::ApplyData: Not implemented",
@@ -517,6 +515,8 @@ namespace Solitaire.Tests
 					host.Click(host.Run(() => Menus.Start().MoreSolitairesButton));
 					host.Frames(2);
 					Assert.True(host.Run(() => player.IsPlaying() && player.GetRecordingGameCode() == "ALGP"), "The upgrade screen plays no sample.");
+					Assert.All(host.Lit(host.Run(() => new[] { Menus.GetFinishPanel().TitleLabel, Menus.GetFinishPanel().DoneButton }.Select(c => c.GetScreenBounds()).ToArray())),
+						lit => Assert.True(lit > 0, "The upgrade screen is not drawn over its sample."));
 				}, MainMenuScreen2.FinishScreen, MainMenuScreen2.MainScreen, () => Menus.GetFinishPanel().DoneButton);
 				var missing = new List<string>();
 				Log2.LogHandler onPicture = a => { if (a.Level >= Log2.LogLevel2.Error && (a.Message.Contains("Assets/IGA") || a.Message == "No texture")) lock (missing) missing.Add(a.Message); };
@@ -537,6 +537,9 @@ namespace Solitaire.Tests
 				host.Click(host.Run(() => videos.ViewButton));
 				Assert.Equal(MainMenuScreen2.PlayerScreen, host.CurrentScreen());
 				App.Friends.PlayerScreen bar = host.Run(() => Menus.PlayerPanel);
+				// The bar is drawn over the replay: its title and its buttons.
+				Assert.All(host.Lit(host.Run(() => new[] { bar.TitleLabel, bar.PlayButton, bar.RestartButton, bar.SlowerButton, bar.FasterButton, bar.DoneButton }.Select(c => c.GetScreenBounds()).ToArray())),
+					lit => Assert.True(lit > 0, "The player bar is not drawn."));
 				foreach (bool paused in new[] { true, false })
 				{
 					host.Click(host.Run(() => bar.PlayButton));

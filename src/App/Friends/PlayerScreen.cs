@@ -335,13 +335,13 @@ namespace App.Friends
                 // PlayButton is made the default control only in the desktop layout. Its "Pause"
                 // caption and pause icon are the same in every layout.
                 PlayButton = window.GetFirstGroup( ).AddControl( "Play", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 152f, 447f, 55f, 22f );
-                if( PlayButton != null ) { PlayButton.SetDefault( ); PlayButton.SetFont( "Main" ); PlayButton.SetTextColour( 1f, 1f, 1f, .7f ); PlayButton.SetScale( 1f, 1f ); PlayButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); PlayButton.SetSecondaryTexture( "Misc_MediaPause" ); PlayButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
+                if( PlayButton != null ) { PlayButton.SetDefault( ); PlayButton.SetFont( "Main" ); PlayButton.SetTextColour( 1f, 1f, 1f, .7f ); PlayButton.SetScale( 1f, 1f ); PlayButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); PlayButton.SetTextKey( "Misc_MediaPause" ); PlayButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
                 else member_add = false;
                 
                 // Speed (317..392) sits exactly between Slower (292..317) and Faster (392..417),
                 // with no gap on either side.
                 SpeedLabel = window.GetFirstGroup( ).AddControl( "Speed", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Speed", 317f, 447f, 75f, 22f );
-                if( SpeedLabel != null ) { SpeedLabel.SetFont( "Main" ); SpeedLabel.SetTextColour( 1f, 1f, 1f, .7f ); SpeedLabel.SetScale( 1f, 1f ); SpeedLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center ); SpeedLabel.SetSecondaryTexture( "Scores_Speed" ); SpeedLabel.SetColour( 1f, 1f, 1f, 0.4986456f ); }
+                if( SpeedLabel != null ) { SpeedLabel.SetFont( "Main" ); SpeedLabel.SetTextColour( 1f, 1f, 1f, .7f ); SpeedLabel.SetScale( 1f, 1f ); SpeedLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center ); SpeedLabel.SetTextKey( "Scores_Speed" ); SpeedLabel.SetColour( 1f, 1f, 1f, 0.4986456f ); }
                 else member_add = false;
                 
                 SlowerButton = window.GetFirstGroup( ).AddControl( "Slower", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 292f, 447f, 25f, 22f );
@@ -355,19 +355,19 @@ namespace App.Friends
                 // Restart is 217..282, between Play (152..207) and Slower (292..317), with 10-unit
                 // gaps on each side.
                 RestartButton = window.GetFirstGroup( ).AddControl( "Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 217f, 447f, 65f, 22f );
-                if( RestartButton != null ) { RestartButton.SetFont( "Main" ); RestartButton.SetTextColour( 1f, 1f, 1f, .7f ); RestartButton.SetScale( 1f, 1f ); RestartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); RestartButton.SetSecondaryTexture( "Misc_MediaRestart" ); RestartButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
+                if( RestartButton != null ) { RestartButton.SetFont( "Main" ); RestartButton.SetTextColour( 1f, 1f, 1f, .7f ); RestartButton.SetScale( 1f, 1f ); RestartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); RestartButton.SetTextKey( "Misc_MediaRestart" ); RestartButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
                 else member_add = false;
                 
                 // Loop is created as CheckBox, not Button, in every layout. It spans 427..487,
                 // inside the background's right edge at 495.
                 LoopButton = window.GetFirstGroup( ).AddControl( "Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 427f, 447f, 60f, 22f );
-                if( LoopButton != null ) { LoopButton.SetFont( "Main" ); LoopButton.SetTextColour( 1f, 1f, 1f, .7f ); LoopButton.SetScale( 1f, 1f ); LoopButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); LoopButton.SetSecondaryTexture( "Misc_MediaLoop" ); LoopButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
+                if( LoopButton != null ) { LoopButton.SetFont( "Main" ); LoopButton.SetTextColour( 1f, 1f, 1f, .7f ); LoopButton.SetScale( 1f, 1f ); LoopButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); LoopButton.SetTextKey( "Misc_MediaLoop" ); LoopButton.SetColour( 1f, 1f, 1f, 0.4986456f ); }
                 else member_add = false;
 
                 // Back sits at 5,5 inside the 35-high title strip, over the left end of
                 // TitleLabel.
                 DoneButton = window.GetFirstGroup( ).AddControl( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 5f, 5f, 56f, 27f );
-                if( DoneButton != null ) { DoneButton.SetFont( "Main" ); DoneButton.SetTextColour( 1f, 1f, 1f, .7f ); DoneButton.SetScale( 1f, 1f ); DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); DoneButton.SetSecondaryTexture( "Common_ButtonGoBack" ); }
+                if( DoneButton != null ) { DoneButton.SetFont( "Main" ); DoneButton.SetTextColour( 1f, 1f, 1f, .7f ); DoneButton.SetScale( 1f, 1f ); DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); DoneButton.SetTextKey( "Common_ButtonGoBack" ); }
                 else member_add = false;
                 
                 // Background for the second row: x 40..600 (40 + 560), y 395..431.
@@ -535,7 +535,7 @@ namespace App.Friends
                 else member_add = false;
 
                 DoneButton = window.GetFirstGroup( ).AddControl( "Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 10f, 6f, 90f, 35f );
-                if( DoneButton != null ) { DoneButton.SetFont( "Main" ); DoneButton.SetTextColour( 1f, 1f, 1f, .7f ); DoneButton.SetScale( 0.75f, 0.9f ); DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); DoneButton.SetSecondaryTexture( "Common_ButtonGoBack" ); }
+                if( DoneButton != null ) { DoneButton.SetFont( "Main" ); DoneButton.SetTextColour( 1f, 1f, 1f, .7f ); DoneButton.SetScale( 0.75f, 0.9f ); DoneButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); DoneButton.SetTextKey( "Common_ButtonGoBack" ); }
                 else member_add = false;
 
                 // Title 0..45 plus ViewArea 45..480 (45 + 435) fill the window.
@@ -552,11 +552,11 @@ namespace App.Friends
                 // Speed 354..439, Faster 435..510, Loop 529..629. Speed overlaps both arrows by a
                 // few units.
                 PlayButton = window.GetFirstGroup( ).AddControl( "Play", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 15f, 425f, 105f, 45f );
-                if( PlayButton != null ) { PlayButton.SetAutoFit( true ); PlayButton.SetFont( "Main" ); PlayButton.SetTextColour( 1f, 1f, 1f, .7f ); PlayButton.SetScale( 0.75f, 0.9f ); PlayButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); PlayButton.SetSecondaryTexture( "Misc_MediaPause" ); }
+                if( PlayButton != null ) { PlayButton.SetAutoFit( true ); PlayButton.SetFont( "Main" ); PlayButton.SetTextColour( 1f, 1f, 1f, .7f ); PlayButton.SetScale( 0.75f, 0.9f ); PlayButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); PlayButton.SetTextKey( "Misc_MediaPause" ); }
                 else member_add = false;
 
                 SpeedLabel = window.GetFirstGroup( ).AddControl( "Speed", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Speed", 354f, 425f, 85f, 45f );
-                if( SpeedLabel != null ) { SpeedLabel.SetAutoFit( true ); SpeedLabel.SetFont( "Main" ); SpeedLabel.SetTextColour( 1f, 1f, 1f, .7f ); SpeedLabel.SetScale( 0.75f, 0.9f ); SpeedLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center ); SpeedLabel.SetSecondaryTexture( "Scores_Speed" ); }
+                if( SpeedLabel != null ) { SpeedLabel.SetAutoFit( true ); SpeedLabel.SetFont( "Main" ); SpeedLabel.SetTextColour( 1f, 1f, 1f, .7f ); SpeedLabel.SetScale( 0.75f, 0.9f ); SpeedLabel.SetAlignment( TextRenderer.HorizontalAlignment.Center ); SpeedLabel.SetTextKey( "Scores_Speed" ); }
                 else member_add = false;
 
                 SlowerButton = window.GetFirstGroup( ).AddControl( "Slower", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 285f, 425f, 75f, 45f );
@@ -568,13 +568,13 @@ namespace App.Friends
                 else member_add = false;
 
                 RestartButton = window.GetFirstGroup( ).AddControl( "Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 140f, 425f, 125f, 45f );
-                if( RestartButton != null ) { RestartButton.SetAutoFit( true ); RestartButton.SetFont( "Main" ); RestartButton.SetTextColour( 1f, 1f, 1f, .7f ); RestartButton.SetScale( 0.75f, 0.9f ); RestartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); RestartButton.SetSecondaryTexture( "Misc_MediaRestart" ); }
+                if( RestartButton != null ) { RestartButton.SetAutoFit( true ); RestartButton.SetFont( "Main" ); RestartButton.SetTextColour( 1f, 1f, 1f, .7f ); RestartButton.SetScale( 0.75f, 0.9f ); RestartButton.SetAlignment( TextRenderer.HorizontalAlignment.Center ); RestartButton.SetTextKey( "Misc_MediaRestart" ); }
                 else member_add = false;
 
                 // Loop text is left-aligned in the phone and tablet layouts, and centred on
                 // desktop.
                 LoopButton = window.GetFirstGroup( ).AddControl( "Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 529f, 425f, 100f, 45f );
-                if( LoopButton != null ) { LoopButton.SetAutoFit( true ); LoopButton.SetFont( "Main" ); LoopButton.SetTextColour( 1f, 1f, 1f, .7f ); LoopButton.SetScale( 0.75f, 0.9f ); LoopButton.SetAlignment( TextRenderer.HorizontalAlignment.Left ); LoopButton.SetSecondaryTexture( "Misc_MediaLoop" ); }
+                if( LoopButton != null ) { LoopButton.SetAutoFit( true ); LoopButton.SetFont( "Main" ); LoopButton.SetTextColour( 1f, 1f, 1f, .7f ); LoopButton.SetScale( 0.75f, 0.9f ); LoopButton.SetAlignment( TextRenderer.HorizontalAlignment.Left ); LoopButton.SetTextKey( "Misc_MediaLoop" ); }
                 else member_add = false;
 
                 // The second-row background spans y 350..405. The frame-number label sits just
@@ -721,7 +721,7 @@ namespace App.Friends
                 else member_add = false;
 
                 DoneButton = window.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 5f, 6f, 70f, 40f);
-                if (DoneButton != null) { DoneButton.SetFont("Main"); DoneButton.SetTextColour(1f, 1f, 1f, .7f); DoneButton.SetScale(0.9f, 0.9f); DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); DoneButton.SetSecondaryTexture("Common_ButtonGoBack"); }
+                if (DoneButton != null) { DoneButton.SetFont("Main"); DoneButton.SetTextColour(1f, 1f, 1f, .7f); DoneButton.SetScale(0.9f, 0.9f); DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); DoneButton.SetTextKey("Common_ButtonGoBack"); }
                 else member_add = false;
 
                 // Bottom background spans x 75..560 and y 418..477.
@@ -730,14 +730,14 @@ namespace App.Friends
                 else member_add = false;
 
                 PlayButton = window.GetFirstGroup().AddControl("Play", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 85f, 425f, 70f, 45f);
-                if (PlayButton != null) { PlayButton.SetFont("Main"); PlayButton.SetTextColour(1f, 1f, 1f, .7f); PlayButton.SetScale(0.9f, 0.9f); PlayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); PlayButton.SetSecondaryTexture("Misc_MediaPause"); }
+                if (PlayButton != null) { PlayButton.SetFont("Main"); PlayButton.SetTextColour(1f, 1f, 1f, .7f); PlayButton.SetScale(0.9f, 0.9f); PlayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); PlayButton.SetTextKey("Misc_MediaPause"); }
                 else member_add = false;
 
                 // Speed is created and configured but hidden, so SpeedLabel is still non-null in
                 // this layout. Slower (280..335) and Faster (405..460) are left with a gap where
                 // it would be.
                 SpeedLabel = window.GetFirstGroup().AddControl("Speed", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Speed", 340f, 425f, 60f, 45f);
-                if (SpeedLabel != null) { SpeedLabel.SetDisabled(true); SpeedLabel.SetFont("Main"); SpeedLabel.SetTextColour(1f, 1f, 1f, .7f); SpeedLabel.SetScale(0.9f, 0.9f); SpeedLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); SpeedLabel.SetSecondaryTexture("Scores_Speed"); }
+                if (SpeedLabel != null) { SpeedLabel.SetDisabled(true); SpeedLabel.SetFont("Main"); SpeedLabel.SetTextColour(1f, 1f, 1f, .7f); SpeedLabel.SetScale(0.9f, 0.9f); SpeedLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); SpeedLabel.SetTextKey("Scores_Speed"); }
                 else member_add = false;
 
                 SlowerButton = window.GetFirstGroup().AddControl("Slower", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 280f, 425f, 55f, 45f);
@@ -749,11 +749,11 @@ namespace App.Friends
                 else member_add = false;
 
                 RestartButton = window.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 175f, 425f, 85f, 45f);
-                if (RestartButton != null) { RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetSecondaryTexture("Misc_MediaRestart"); }
+                if (RestartButton != null) { RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetTextKey("Misc_MediaRestart"); }
                 else member_add = false;
 
                 LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 480f, 425f, 75f, 45f);
-                if (LoopButton != null) { LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetSecondaryTexture("Misc_MediaLoop"); }
+                if (LoopButton != null) { LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetTextKey("Misc_MediaLoop"); }
                 else member_add = false;
 
                 // The second-row background spans x 5..635 and y 360..405.
@@ -896,7 +896,7 @@ namespace App.Friends
                 else member_add = false;
 
                 DoneButton = window.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 8f, 6f, 70f, 20f);
-                if (DoneButton != null) { DoneButton.SetFont("Main"); DoneButton.SetTextColour(1f, 1f, 1f, .7f); DoneButton.SetScale(0.9f, 0.9f); DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); DoneButton.SetSecondaryTexture("Common_ButtonGoBack"); }
+                if (DoneButton != null) { DoneButton.SetFont("Main"); DoneButton.SetTextColour(1f, 1f, 1f, .7f); DoneButton.SetScale(0.9f, 0.9f); DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); DoneButton.SetTextKey("Common_ButtonGoBack"); }
                 else member_add = false;
 
                 // The background is centred: (640 - 455) / 2 = 92.5, so it spans 92.5..547.5.
@@ -905,13 +905,13 @@ namespace App.Friends
                 else member_add = false;
 
                 PlayButton = window.GetFirstGroup().AddControl("Play", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 100f, 430f, 70f, 30f);
-                if (PlayButton != null) { PlayButton.SetAutoFit(true); PlayButton.SetFont("Main"); PlayButton.SetTextColour(1f, 1f, 1f, .7f); PlayButton.SetScale(0.9f, 0.9f); PlayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); PlayButton.SetSecondaryTexture("Misc_MediaPause"); }
+                if (PlayButton != null) { PlayButton.SetAutoFit(true); PlayButton.SetFont("Main"); PlayButton.SetTextColour(1f, 1f, 1f, .7f); PlayButton.SetScale(0.9f, 0.9f); PlayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); PlayButton.SetTextKey("Misc_MediaPause"); }
                 else member_add = false;
 
                 // Speed is hidden here as in landscape. Slower (295..335) and Faster (405..445)
                 // leave its slot empty.
                 SpeedLabel = window.GetFirstGroup().AddControl("Speed", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Speed", 340f, 430f, 60f, 30f);
-                if (SpeedLabel != null) { SpeedLabel.SetDisabled(true); SpeedLabel.SetAutoFit(true); SpeedLabel.SetFont("Main"); SpeedLabel.SetTextColour(1f, 1f, 1f, .7f); SpeedLabel.SetScale(0.9f, 0.9f); SpeedLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); SpeedLabel.SetSecondaryTexture("Scores_Speed"); }
+                if (SpeedLabel != null) { SpeedLabel.SetDisabled(true); SpeedLabel.SetAutoFit(true); SpeedLabel.SetFont("Main"); SpeedLabel.SetTextColour(1f, 1f, 1f, .7f); SpeedLabel.SetScale(0.9f, 0.9f); SpeedLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); SpeedLabel.SetTextKey("Scores_Speed"); }
                 else member_add = false;
 
                 SlowerButton = window.GetFirstGroup().AddControl("Slower", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 295f, 430f, 40f, 30f);
@@ -923,11 +923,11 @@ namespace App.Friends
                 else member_add = false;
 
                 RestartButton = window.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 190f, 430f, 85f, 30f);
-                if (RestartButton != null) { RestartButton.SetAutoFit(true); RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetSecondaryTexture("Misc_MediaRestart"); }
+                if (RestartButton != null) { RestartButton.SetAutoFit(true); RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetTextKey("Misc_MediaRestart"); }
                 else member_add = false;
 
                 LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 465f, 430f, 75f, 30f);
-                if (LoopButton != null) { LoopButton.SetAutoFit(true); LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetSecondaryTexture("Misc_MediaLoop"); }
+                if (LoopButton != null) { LoopButton.SetAutoFit(true); LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetTextKey("Misc_MediaLoop"); }
                 else member_add = false;
 
                 Controls2Background = window.GetFirstGroup().AddControl("Controls2Bg", Control.ControlKind.Text2, "Back1", "", 5f, 360f, 630f, 40f);
@@ -1069,7 +1069,7 @@ namespace App.Friends
                 else member_add = false;
 
                 DoneButton = window.GetFirstGroup().AddControl("Done", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Back", 5f, 6f, 70f, 35f);
-                if (DoneButton != null) { DoneButton.SetAutoFit(true); DoneButton.SetFont("Main"); DoneButton.SetTextColour(1f, 1f, 1f, .7f); DoneButton.SetScale(0.9f, 0.9f); DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); DoneButton.SetSecondaryTexture("Common_ButtonGoBack"); }
+                if (DoneButton != null) { DoneButton.SetAutoFit(true); DoneButton.SetFont("Main"); DoneButton.SetTextColour(1f, 1f, 1f, .7f); DoneButton.SetScale(0.9f, 0.9f); DoneButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); DoneButton.SetTextKey("Common_ButtonGoBack"); }
                 else member_add = false;
 
                 // The background is centred: (640 - 400) / 2 = 120, so it spans 120..520.
@@ -1080,12 +1080,12 @@ namespace App.Friends
                 // The bottom row uses half-unit x positions so that it sits inside the centred
                 // background: Play 127.5..182.5, Restart 192.5..262.5.
                 PlayButton = window.GetFirstGroup().AddControl("Play", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Pause", 127.5f, 425f, 55f, 30f);
-                if (PlayButton != null) { PlayButton.SetFont("Main"); PlayButton.SetTextColour(1f, 1f, 1f, .7f); PlayButton.SetScale(0.9f, 0.9f); PlayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); PlayButton.SetSecondaryTexture("Misc_MediaPause"); }
+                if (PlayButton != null) { PlayButton.SetFont("Main"); PlayButton.SetTextColour(1f, 1f, 1f, .7f); PlayButton.SetScale(0.9f, 0.9f); PlayButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); PlayButton.SetTextKey("Misc_MediaPause"); }
                 else member_add = false;
 
                 // Speed is hidden here. Slower ends at 322.5 and Faster starts at 392.5.
                 SpeedLabel = window.GetFirstGroup().AddControl("Speed", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", "Speed", 327.5f, 425f, 60f, 30f);
-                if (SpeedLabel != null) { SpeedLabel.SetDisabled(true); SpeedLabel.SetFont("Main"); SpeedLabel.SetTextColour(1f, 1f, 1f, .7f); SpeedLabel.SetScale(0.9f, 0.9f); SpeedLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); SpeedLabel.SetSecondaryTexture("Scores_Speed"); }
+                if (SpeedLabel != null) { SpeedLabel.SetDisabled(true); SpeedLabel.SetFont("Main"); SpeedLabel.SetTextColour(1f, 1f, 1f, .7f); SpeedLabel.SetScale(0.9f, 0.9f); SpeedLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center); SpeedLabel.SetTextKey("Scores_Speed"); }
                 else member_add = false;
 
                 SlowerButton = window.GetFirstGroup().AddControl("Slower", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "<", 287.5f, 425f, 35f, 30f);
@@ -1097,13 +1097,13 @@ namespace App.Friends
                 else member_add = false;
 
                 RestartButton = window.GetFirstGroup().AddControl("Restart", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT", "Restart", 192.5f, 425f, 70f, 30f);
-                if (RestartButton != null) { RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetSecondaryTexture("Misc_MediaRestart"); }
+                if (RestartButton != null) { RestartButton.SetFont("Main"); RestartButton.SetTextColour(1f, 1f, 1f, .7f); RestartButton.SetScale(0.9f, 0.9f); RestartButton.SetAlignment(TextRenderer.HorizontalAlignment.Center); RestartButton.SetTextKey("Misc_MediaRestart"); }
                 else member_add = false;
 
                 // Only this layout also hides Loop. It is still created, so LoopButton stays
                 // non-null.
                 LoopButton = window.GetFirstGroup().AddControl("Loop", Control.ControlKind.CheckBox, "MWIN_TEXBUT_DEFAULT", "Loop", 452.5f, 425f, 60f, 30f);
-                if (LoopButton != null) { LoopButton.SetDisabled(true); LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetSecondaryTexture("Misc_MediaLoop"); }
+                if (LoopButton != null) { LoopButton.SetDisabled(true); LoopButton.SetFont("Main"); LoopButton.SetTextColour(1f, 1f, 1f, .7f); LoopButton.SetScale(0.9f, 0.9f); LoopButton.SetAlignment(TextRenderer.HorizontalAlignment.Left); LoopButton.SetTextKey("Misc_MediaLoop"); }
                 else member_add = false;
 
                 Controls2Background = window.GetFirstGroup().AddControl("Controls2Bg", Control.ControlKind.Text2, "Back1", "", 5f, 360f, 630f, 45f);
