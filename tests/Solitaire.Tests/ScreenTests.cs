@@ -176,10 +176,10 @@ namespace Solitaire.Tests
 		// Errors that come from data or surroundings this copy doesn't have (texts, art, videos,
 		// layouts, a locale country, system contacts), or that the first commit itself reports, on any
 		// screen; those of one screen are in its Allowed. Of the texts only the System tab's FetchText("")
-		// and the pack's name looked up as a key (DLCO, DLCC).
+		// and the code screen's title, joined from the pack's name, looked up as a key (DLCC).
 		static readonly string[] Expected =
 		{
-			"Token not found: :0", "Invalid token name", "Could not find token: DLC_CardDecksPackName %1", "Could not find tex but", "texture is not loaded",
+			"Token not found: :0", "Invalid token name", "Could not find token: DLC_CardDecksPackName %1 - Upgrades_EnterCode", "Could not find tex but", "texture is not loaded",
 			"SetImage: No texture", "Directory does not exist",
 			"Content file not ok", "Invalid var num", "No videos", "ParseGameCode: No game code", "Could not get local country pos",
 			"Could not get a container id", "invalid pos : -1(Country",
