@@ -467,12 +467,19 @@ namespace Core
                     group.RefreshWindows();
                 }
             }
+            // Windows are drawn in the 2D frame (no camera, lighting or depth), as GameSession2.DrawFrame
+            // prepares it; pictures' quads need it, and a frame already prepared by the caller is kept.
+            bool prepared = Renderer.TryPrepare(true);
             bool began = Renderer.TryBeginSpriteBatch();
             desktop.Refresh();
             desktop.UpdatePopup();
             if (began)
             {
                 Renderer.EndSpriteBatch();
+            }
+            if (prepared)
+            {
+                Renderer.FinishFrame();
             }
             DrawToasts();
             pendingRedraw = RedrawMode.None;

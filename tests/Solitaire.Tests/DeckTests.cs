@@ -120,10 +120,25 @@ namespace Solitaire.Tests
 				Assert.True(host.Run(() => CardSet.Layout.CardSize.W) > before);
 				Microsoft.Xna.Framework.Vector2 TextScale(Control c) => host.Run(() => { typeof(Control).GetMethod("PrepareFrame", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, null); return c.GetFrame().GetScale(); });
 				Assert.Equal(TextScale(host.Run(() => Menus.GetDecksPanel().deckScreen.EditSetValue)), TextScale(width));
+				// The base edit set previews its cards; the base colour, enabled and set to black on its picker,
+				// is drawn on them.
+				Control Row(string label) => host.Run(() => gen.GetFirstGroup().Buttons.Single(c => c.Label == label));
+				Control useBase = Row("UseBaseCol");
+				var baseColour = (DeckGenerator.HsvColourPicker)Row("BaseCol");
+				host.Run(() => Menus.GetDecksPanel().deckScreen.EditSetValue.SelectEntry(2, 2));
+				host.Frames(1);
+				Engine.Dimension card = host.Run(() => Menus.GetDecksPanel().deckScreen.CardPic1.GetScreenBounds());
+				int white = host.Lit(card)[0];
+				host.Run(() => useBase.SelectEntry(1, 2));
+				host.Run(() => baseColour.SetColour(Engine.Colour.Black, true));
+				host.Frames(1);
+				Assert.True(host.Lit(card)[0] < white, "The previewed card is not drawn in the deck's new base colour.");
 				host.Key(VirtualKey.Escape);
 				for (int i = 0; i < 20 && host.CurrentScreen() != OptionsMenu.OptionsKey; i++) host.Frames(1);
 				Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
-				Assert.Contains("MCG_MAIN_PIP_W: " + (before + 0.1f).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), File.ReadAllText(Path.Combine(folder, "Settings.dat")));
+				string settings = File.ReadAllText(Path.Combine(folder, "Settings.dat"));
+				Assert.Contains("MCG_MAIN_PIP_W: " + (before + 0.1f).ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), settings);
+				Assert.Contains("MCG_BASE_COL: 0.00000 0.00000 0.00000", settings);
 
 				// The tab opens on My Decks with the new deck; the standard deck is chosen and loaded.
 				Assert.Contains(made, ListedDecks());
