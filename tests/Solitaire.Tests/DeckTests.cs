@@ -128,11 +128,12 @@ namespace Solitaire.Tests
 				host.Run(() => Menus.GetDecksPanel().deckScreen.EditSetValue.SelectEntry(2, 2));
 				host.Frames(1);
 				Engine.Dimension card = host.Run(() => Menus.GetDecksPanel().deckScreen.CardPic1.GetScreenBounds());
-				int white = host.Lit(card)[0];
+				Func<Microsoft.Xna.Framework.Color[], int> brightness = pixels => pixels.Sum(c => c.R + c.G + c.B) / pixels.Length;
+				int white = host.Shot(brightness, card)[0];
 				host.Run(() => useBase.SelectEntry(1, 2));
 				host.Run(() => baseColour.SetColour(Engine.Colour.Black, true));
 				host.Frames(1);
-				Assert.True(host.Lit(card)[0] < white, "The previewed card is not drawn in the deck's new base colour.");
+				Assert.True(host.Shot(brightness, card)[0] < white, "The previewed card is not drawn in the deck's new base colour.");
 				host.Key(VirtualKey.Escape);
 				for (int i = 0; i < 20 && host.CurrentScreen() != OptionsMenu.OptionsKey; i++) host.Frames(1);
 				Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());

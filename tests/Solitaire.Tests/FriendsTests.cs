@@ -310,13 +310,13 @@ namespace Solitaire.Tests
 					int column = (int)typeof(Screens.ScoresMenu).GetField("_colScore", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetStatsPanel());
 					Assert.Equal("1900", Menus.GetStatsPanel().GetCellText(keeper.periodScores.IndexOf(mine[0]), column));
 				});
-				// The best score is drawn in its cell of the table shown, right-aligned.
+				// The best score is drawn in its cell of the table shown, right-aligned (within the row's lines).
 				Engine.Dimension best = host.Run(() =>
 				{
 					int column = (int)typeof(Screens.ScoresMenu).GetField("_colScore", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetStatsPanel());
 					int row = keeper.periodScores.FindIndex(s => s.UserName == GameHost.PlayerName && FlagAccessors.RefValue1(s) == 1900);
 					Assert.True(Menus.GetStatsPanel().ScoresList.GetCellBounds2(row, column, out Engine.Dimension d));
-					return new Engine.Dimension(d.X + d.W / 2, d.Y, d.W / 2, d.H);
+					return new Engine.Dimension(d.X + d.W / 2, d.Y + d.H / 4, d.W / 2, d.H / 2);
 				});
 				Assert.True(host.Lit(best)[0] > 0, "The best score is not drawn.");
 			}

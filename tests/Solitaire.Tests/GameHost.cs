@@ -12,6 +12,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -79,8 +80,15 @@ namespace Solitaire.Tests
 		public ScreenId CurrentScreen() { return Run(() => ((ScreenHost)Session.GetScreens(false)).CurrentState()); }
 
 		// What the program draws, taken once through its own screenshot path (AppGame.RenderToTexture): for each
-		// area (screen units, as GetScreenBounds gives them), the pixels that stand out from the black ground.
-		public int[] Lit(params Engine.Dimension[] areas) => Run(() =>
+		// area (screen units, as GetScreenBounds gives them), the pixels that stand out from its ground (the colour most of it has).
+		public int[] Lit(params Engine.Dimension[] areas) => Shot(pixels =>
+		{
+			var ground = pixels.GroupBy(c => c.PackedValue).OrderByDescending(g => g.Count()).First().First();
+			return pixels.Count(c => Math.Abs(c.R - ground.R) + Math.Abs(c.G - ground.G) + Math.Abs(c.B - ground.B) > 60);
+		}, areas);
+
+		// The same screenshot, each area's pixels measured as the caller asks.
+		public int[] Shot(Func<Microsoft.Xna.Framework.Color[], int> measure, params Engine.Dimension[] areas) => Run(() =>
 		{
 			using (var shot = (Microsoft.Xna.Framework.Graphics.Texture2D)typeof(AppGame).GetMethod("RenderToTexture", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Launcher, null))
 			{
@@ -89,8 +97,9 @@ namespace Solitaire.Tests
 				{
 					var r = Microsoft.Xna.Framework.Rectangle.Intersect(shot.Bounds, new Microsoft.Xna.Framework.Rectangle((int)(area.X / s.X), (int)(area.Y / s.Y), (int)(area.W / s.X), (int)(area.H / s.Y)));
 					var pixels = new Microsoft.Xna.Framework.Color[r.Width * r.Height];
-					if (pixels.Length > 0) shot.GetData(0, r, pixels, 0, pixels.Length);
-					return Array.FindAll(pixels, c => c.R + c.G + c.B > 150).Length;
+					if (pixels.Length == 0) return 0;
+					shot.GetData(0, r, pixels, 0, pixels.Length);
+					return measure(pixels);
 				});
 			}
 		});
