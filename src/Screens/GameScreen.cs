@@ -1200,7 +1200,7 @@ namespace Screens
         /// </summary>
         public override void HandleEvent(ScreenView view)
         {
-            if (view != ScreenView.Middle)
+            if (view != ScreenView.Foreground)
             {
                 return;
             }

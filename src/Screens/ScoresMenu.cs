@@ -895,7 +895,7 @@ namespace Screens {
 		}
 
 		public override void HandleEvent(ScreenView view) {
-			if (view != ScreenView.Middle) {
+			if (view != ScreenView.Foreground) {
 				return;
 			}
 			if (ScoresList == null) {

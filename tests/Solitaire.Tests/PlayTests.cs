@@ -332,8 +332,8 @@ namespace Solitaire.Tests
 			AtMain();
 		}
 
-		// Jobs 5, 11, 12 and 17: the type selector puts the game, rules, statistics or scores panel into
-		// the main menu; the game panel's deal number deals that numbered deal.
+		// Jobs 5, 11, 12 and 17: the type selector puts the game (with its preview), rules, statistics or scores
+		// panel into the main menu; the game panel's deal number deals that numbered deal.
 		[Fact]
 		public void TypeSelectorShowsEachPanel_AndADealNumberDealsThatDeal()
 		{
@@ -360,6 +360,9 @@ namespace Solitaire.Tests
 					Assert.True(m.X >= area.X && m.X + m.W <= area.X + area.W + 1 && m.Y >= area.Y - 1 && m.Y + m.H <= area.Y + area.H + 1, "Panel " + t + " lies outside its area.");
 				});
 			}
+			// The game panel previews the chosen game's cards in its picture area.
+			host.Frames(1);
+			Assert.True(host.Lit(host.Run(() => Field<Control>(Menus.PausePanel, "renderBackground").GetScreenBounds()))[0] > 0, "The game's preview is not drawn.");
 
 			string[] deals = new string[2];
 			GenClass.GameCode code = host.Run(() => Rules.GetCurrentGameCode());
