@@ -226,12 +226,11 @@ namespace Solitaire.Tests
 			Assert.False(host.Run(() => Lesson.IsTutorialActive()), "The lesson is offered again.");
 		}
 
-		// Job 2: a game left for the menu after a few moves comes back with Continue.
-		[Fact]
-		public void ContinueBringsBackTheGameLeftForTheMenu()
+		// A new deal of the game, one stock draw (key F), then Esc to the menu; the position left.
+		string LeaveAGameAfterOneDraw(GenClass.GameCode code)
 		{
 			AtMain();
-			ChooseGame(GenClass.GameCode.TRPE);
+			ChooseGame(code);
 			NewGame();
 			SkipLesson();
 			string dealt = Position();
@@ -239,9 +238,16 @@ namespace Solitaire.Tests
 			Settle();
 			string played = Position();
 			Assert.NotEqual(dealt, played);
-
 			host.Key(VirtualKey.Escape);
 			Settle();
+			return played;
+		}
+
+		// Job 2: a game left for the menu after a few moves comes back with Continue.
+		[Fact]
+		public void ContinueBringsBackTheGameLeftForTheMenu()
+		{
+			string played = LeaveAGameAfterOneDraw(GenClass.GameCode.TRPE);
 			AtMain();
 			Assert.True(host.Run(() => Main.ContinueGameButton.IsShown()));
 			host.Click(host.Run(() => Main.ContinueGameButton));
@@ -256,18 +262,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void ContinueAfterTheProgramIsStartedAgainBringsBackTheSavedGame()
 		{
-			AtMain();
-			ChooseGame(GenClass.GameCode.PYRA);
-			NewGame();
-			SkipLesson();
-			string dealt = Position();
-			host.Key(VirtualKey.KeyF);
-			Settle();
-			string played = Position();
-			Assert.NotEqual(dealt, played);
-			host.Key(VirtualKey.Escape);
-			Settle();
-
+			string played = LeaveAGameAfterOneDraw(GenClass.GameCode.PYRA);
 			host.Restart();
 			AtMain();
 			host.Click(host.Run(() => Main.ContinueGameButton));
