@@ -452,9 +452,10 @@ namespace Core
         }
 
         /// <summary>
-        /// Draws every window group, the popup last.
+        /// Draws every window group, the popup last. On desktop ProcessWindows draws the groups before
+        /// the screens' Foreground pass (previews drawn over their windows) and GameSession2 the popup after it.
         /// </summary>
-        public void Draw()
+        public void Draw(bool groups = true, bool popup = true)
         {
             if (!isOpen || Renderer == null)
             {
@@ -471,8 +472,14 @@ namespace Core
             // prepares it; pictures' quads need it, and a frame already prepared by the caller is kept.
             bool prepared = Renderer.TryPrepare(true);
             bool began = Renderer.TryBeginSpriteBatch();
-            desktop.Refresh();
-            desktop.UpdatePopup();
+            if (groups)
+            {
+                desktop.Refresh();
+            }
+            if (popup)
+            {
+                desktop.UpdatePopup();
+            }
             if (began)
             {
                 Renderer.EndSpriteBatch();
@@ -481,7 +488,10 @@ namespace Core
             {
                 Renderer.FinishFrame();
             }
-            DrawToasts();
+            if (popup)
+            {
+                DrawToasts();
+            }
             pendingRedraw = RedrawMode.None;
         }
 
@@ -1046,12 +1056,13 @@ namespace Core
         }
 
         /// <summary>
-        /// Lets the current screen update (once per game update, never from a draw), then moves the
+        /// Lets the current screen update (once per game update, never from a draw; not while a popup's
+        /// text field takes the keys, which the screen's key shortcuts would act on), then moves the
         /// pointer with the left stick and scrolls with the right one.
         /// </summary>
         public void UpdateGamePad(Vector2 leftStick, Vector2 rightStick, float sensitivity)
         {
-            if (isOpen && host != null)
+            if (isOpen && host != null && popupInput == null)
             {
                 host.Update();
             }
@@ -1098,7 +1109,8 @@ namespace Core
         }
 
         /// <summary>
-        /// Per-frame window work: window animations and scrolling, then the windows are drawn.
+        /// Per-frame window work: window animations and scrolling, then the windows are drawn (on
+        /// desktop the popup is drawn after the screens' Foreground pass).
         /// </summary>
         public void ProcessWindows()
         {
@@ -1110,7 +1122,7 @@ namespace Core
             {
                 SetRedraw(RedrawMode.Redraw);
             }
-            Draw();
+            Draw(true, PlatformDetector.IsPhoneOrTablet());
         }
     }
 }

@@ -2824,6 +2824,7 @@ namespace Hud
                 this.windows.ProcessPopups();
                 this.windows.ProcessWindows();
                 this.DrawOverlay();
+                this.windows.Draw(false, true);
             }
             else
             {

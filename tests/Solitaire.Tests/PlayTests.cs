@@ -328,7 +328,9 @@ namespace Solitaire.Tests
 		}
 
 		// Jobs 5, 11, 12 and 17: the type selector puts the game (with its preview), rules, statistics or scores
-		// panel into the main menu; the game panel's deal number deals that numbered deal.
+		// panel into the main menu; the game panel's deal number deals that numbered deal. The deal-number
+		// dialog is drawn over the preview (none of the cards' dark blue inside it), and a letter typed into
+		// its field (O, the main menu's Options key, held on the keyboard) leaves the dialog open.
 		[Fact]
 		public void TypeSelectorShowsEachPanel_AndADealNumberDealsThatDeal()
 		{
@@ -366,6 +368,13 @@ namespace Solitaire.Tests
 				Assert.Equal(code, host.Run(() => host.Session.GetOptions(false).Misc.GamesPanelGameCode));
 				host.Click(host.Run(() => Menus.PausePanel.gameNumValue));
 				Assert.True(PopupOn());
+				Assert.True(host.Shot(pixels => pixels.Count(c => c.B - c.R > 15), host.Run(() => (Dimension)typeof(Window).GetMethod("GetScreenBounds", Hidden).Invoke(Windows.GetPopupWindow(), null)))[0] == 0, "The preview is drawn over the deal-number dialog.");
+				var keyboard = (System.Collections.Generic.List<Keys>)typeof(Microsoft.Xna.Framework.Input.Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				host.Run(() => keyboard.Add(Keys.O));
+				host.Key(VirtualKey.KeyO);
+				host.Run(() => keyboard.Remove(Keys.O));
+				Assert.True(PopupOn(), "A letter typed into the deal number closed the dialog.");
+				Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 				for (int i = 0; i < 12; i++) host.Key(VirtualKey.Backspace);
 				foreach (char c in "4321") host.Key((VirtualKey)c);
 				host.Key(VirtualKey.Enter);
