@@ -286,7 +286,7 @@ namespace Hud
             }
                 
             m_Game.SetGameState(GameSession2.GameState.MainMenu);
-            m_Game.ResetView(false);
+            m_Game.ResetView(true);
 
             m_TitleControl = null;
             m_AreaControl = null;

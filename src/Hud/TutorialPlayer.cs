@@ -279,7 +279,7 @@ namespace Hud
             return true;
         }
 
-        if( Gen.variant == Gen.AcesUpIndex )
+        if( Gen.variant == Gen.ExtraVariantM )
         {
             return true;
         }
@@ -507,7 +507,7 @@ namespace Hud
             return;
         }
 
-        if( Gen.variant == Gen.AcesUpIndex )
+        if( Gen.variant == Gen.ExtraVariantM )
         {
             AddPlayPart( "Tutorials_FirstFourFoundationsUpInSuit", "Tutorials_SpacesFilledAutoFromStock", null, GenClass.GenPlace.Reserve, GenClass.GenPlace.Foundation, 4, OneSameSuitLowerOrSpaceType );
             AddPlayPart( "Tutorials_LastFourFoundationsDownInSuit", "Tutorials_SpacesFilledAutoFromStock", null, GenClass.GenPlace.Reserve, GenClass.GenPlace.Foundation, 3, OneSameSuitHigherOrSpaceType );
@@ -1829,7 +1829,7 @@ namespace Hud
             }
             if( ok )
             {
-                if( Gen.variant == Gen.AcesUpIndex ||
+                if( Gen.variant == Gen.ExtraVariantM ||
                     Gen.IsStandardVariant() ||
                     Gen.IsSupportedVariant( -1 )    )
                 {

@@ -43,7 +43,7 @@ public class LogScreen : LogWindowBuilder
 			num = this.CountEntries();
 		}
 		this.LogTextBox.SetTintAlpha2(0.6f);
-		this.LogTextBox.EnableMultiSelect();
+		this.LogTextBox.SetMultiSelect(true);
 		this.LogTextBox.SetFlags(true, true);
 		this.LogTextBox.SetItems(num, -2, new MessageWindowManager.AutoplayCallback(this.GetEntryLabel));
 		this.LogTextBox.SetScroll((float)(num - 1));

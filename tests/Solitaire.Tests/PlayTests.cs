@@ -226,6 +226,54 @@ namespace Solitaire.Tests
 			Assert.False(host.Run(() => Lesson.IsTutorialActive()), "The lesson is offered again.");
 		}
 
+		// Issue 29: a game's help (key R) shows a glossary button for each term its rules use (the game's
+		// FullGameInfo.Rules), and each button opens its term. Scorpion's rules speak of the tableau, the
+		// reserve and building down in suit.
+		[Fact]
+		public void HelpShowsTheGlossaryButtonsOfTheGamesTerms_AndEachOpensItsTerm()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.SCOR);
+			NewGame();
+			SkipLesson();
+			host.Key(VirtualKey.KeyR);
+			Assert.Equal(MainMenuScreen2.HelpScreen, Top());
+			Screens.HelpScreen help = host.Run(() => Menus.HelpPanel);
+			Control[] buttons = host.Run(() => new[] { help.GlossaryButton1, help.GlossaryButton2, help.GlossaryButton3, help.GlossaryButton4 });
+			Assert.Equal(new[] { true, true, true, false }, host.Run(() => buttons.Select(b => b.IsShown()).ToArray()));
+			string[] terms = { "Tableau", "Reserve", "DownInSuit" };
+			for (int i = 0; i < terms.Length; i++)
+			{
+				host.Click(buttons[i]);
+				Assert.True(PopupOn(), "Glossary button " + i + " opens nothing.");
+				Assert.Equal(LanguageManager.FetchText("Help_GlossaryText" + terms[i])?.GetKey(), host.Run(() => Windows.GetPopupText().GetFirstText()));
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Assert.False(PopupOn());
+			}
+			host.Key(VirtualKey.Escape);
+			host.Frames(2);
+		}
+
+		// Issue 29: the first Twenty game offers its lesson too (TutorialPlayer.HasTutorial), and its OK starts
+		// Twenty's own steps (TutorialPlayer.SetupPlayParts): the lesson shows moves from the twenty piles.
+		[Fact]
+		public void FirstTwentyGameOffersItsLesson_AndOkShowsItsSteps()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.TWEN);
+			host.Run(() => { host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.NumPlays = 0; });
+			NewGame();
+			Assert.True(Playing());
+			Assert.True(host.Run(() => Lesson.IsTutorialActive()), "The first Twenty game offers no lesson.");
+			Assert.Equal(TutorialManager.TutorialState.Intro, host.Run(() => Lesson.CurrentState));
+			ClickLessonButton(0);
+			for (int i = 0; i < 300 && host.Run(() => Lesson.CurrentState) == TutorialManager.TutorialState.Waiting; i++)
+				host.Frames(1);
+			Assert.Equal(TutorialManager.TutorialState.Finished, host.Run(() => Lesson.CurrentState));
+			Assert.True(host.Run(() => host.Session.GetPlayHandler(false).HasPlayParts()), "OK starts no steps of Twenty's lesson.");
+			Assert.NotEmpty(host.Run(() => Field<System.Collections.IList>(host.Session.GetPlayHandler(false), "Moves")));
+		}
+
 		// A new deal of the game, one stock draw (key F), then Esc to the menu; the position left.
 		string LeaveAGameAfterOneDraw(GenClass.GameCode code)
 		{

@@ -808,6 +808,47 @@ namespace Solitaire.Tests
 			}
 		}
 
+		// Issue 29: in Twenty at autoplay level 2, the card that autoplay takes from a pile leaves it empty while
+		// it moves; the stock refills each emptied pile once the move has ended (GenClass.DealToEmptyPile), and no
+		// deal is started over the running move (no "Animation already On", "Not prepared" or callback overwritten).
+		[Fact]
+		public void TwentyAutoplayRefillsEachEmptiedPileAfterTheMoveWithoutErrors()
+		{
+			Start(GenClass.GameCode.TWEN, 4242u);
+			int found = host.Run(() => (int)host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.AutoplayLevel);
+			var errors = new List<string>();
+			Log2.LogHandler onLog = a => { if (a.Level >= Log2.LogLevel2.Error) lock (errors) errors.Add(a.Message); };
+			try
+			{
+				var R = Board.reserves;
+				var F = Board.foundations;
+				host.Run(() =>
+				{
+					host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.AutoplayLevel = 2;
+					for (int f = 0; f < 4; f++)
+						Lay(F.GetGroup(f), Run("hsdc"[f], 1, 5));
+					foreach (CardGroup g in Groups(R))
+						Lay(g, "Qs");
+					Lay(R.GetGroup(0), "6h");
+					Lay(R.GetGroup(1), "7h");
+					Lay(Board.ruleSet, "2c", "3c", "4c");
+					rules.BuildHitCandidates();
+				});
+				string before = Position();
+				Log2.Subscribe(onLog);
+				Drag(R.GetGroup(0), 0, F.GetGroup(0));
+				Log2.Unsubscribe(onLog);
+				string after = Position();
+				host.Run(() => Assert.True(Show(F.GetGroup(0)).EndsWith("6h+ 7h+") && Show(R.GetGroup(0)) == "4c+" && Show(R.GetGroup(1)) == "3c+" && Show(Board.ruleSet) == "2c+", before + "\nafter:\n" + after));
+				Assert.Empty(errors);
+			}
+			finally
+			{
+				Log2.Unsubscribe(onLog);
+				host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions().GameOptions.AutoplayLevel = (sbyte)found);
+			}
+		}
+
 		// Issue 17: the level key A sets is shown in a toast over the table (MessageWindowManager.DrawToasts):
 		// the middle of the window drawn the frame after the key differs from the frame before it.
 		[Fact]

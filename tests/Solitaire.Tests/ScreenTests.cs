@@ -596,5 +596,86 @@ namespace Solitaire.Tests
 			}
 			finally { BackToMain(); }
 		}
+
+		// Issue 29: About -> Log lists the log's lines with multi-select on (LogScreen.ApplyData): a click selects a
+		// row, a Shift+click the rows from it to the one clicked, and Copy Selected puts those lines on the clipboard.
+		[Fact]
+		public void LogRowsClickedAndShiftClickedAreCopiedByCopySelected()
+		{
+			host.AtMain();
+			try
+			{
+				ChooseFromMainMenu(m => m.AboutButton);
+				host.Click(host.Run(() => Menus.Flush().LogButton));
+				host.Frames(2);
+				Assert.Equal(OptionsMenu.LogKey, host.CurrentScreen());
+				Screens.LogScreen log = host.Run(() => Menus.GetOptionsMenu().GetLogPanel());
+				int first = 0, end = 0;
+				Engine.Dimension b = host.Run(() => { log.LogTextBox.GetVisibleRange(out first, out end); return log.LogTextBox.GetScreenBounds(); });
+				void ClickRow(int row)
+				{
+					float y = b.Y + (row - first + 0.5f) * b.H / (end - first);
+					host.Run(() =>
+					{
+						MouseNow("OnMouseMove", b.X + b.W / 2, y);
+						MouseNow("OnMouseButton", b.X + b.W / 2, y, (byte)0, true);
+						MouseNow("OnMouseButton", b.X + b.W / 2, y, (byte)0, false);
+					});
+					host.Frames(2);
+				}
+				void Shift(bool down) => host.Run(() => typeof(AppGame).GetMethod("OnKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Launcher, new object[] { Microsoft.Xna.Framework.Input.Keys.LeftShift, down, false }));
+				int last = end - 1;
+				ClickRow(last - 2);
+				Assert.Equal(new[] { last - 2 }, host.Run(() => log.LogTextBox.GetCheckedIndices()));
+				Shift(true);
+				ClickRow(last);
+				Shift(false);
+				Assert.Equal(new[] { last - 2, last - 1, last }, host.Run(() => log.LogTextBox.GetCheckedIndices()));
+				string[] lines = host.Run(() => new[] { log.GetEntryText(last - 2), log.GetEntryText(last - 1), log.GetEntryText(last) });
+				host.Click(host.Run(() => log.CopySelectedButton));
+				Assert.True(host.Run(() => Windows.IsPopupOn()));
+				string copied = Clipboard.PasteText();
+				Assert.StartsWith("Selected log entries", copied);
+				Assert.EndsWith("\n\n" + string.Join("\n", lines) + "\n", copied);
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+			}
+			finally { BackToMain(); }
+		}
+
+		// Issue 29: the upgrade screen's sample starts again when it ends (GameVideoScreen.Dismiss -> NextVideo,
+		// whose RecordingPlayer.Teardown resets the view): the "Opening browser..." message that Get It showed
+		// stays, and the upgrade screen stays open under it.
+		[Fact]
+		public void UpgradeScreenKeepsItsMessageWhenItsSampleStartsAgain()
+		{
+			host.AtMain();
+			try
+			{
+				host.Click(host.Run(() => Menus.Start().MoreSolitairesButton));
+				host.Frames(2);
+				Assert.Equal(MainMenuScreen2.FinishScreen, host.CurrentScreen());
+				Hud.RecordingPlayer player = host.Run(() => host.Session.GetTutorial());
+				host.Click(host.Run(() => Menus.GetFinishPanel().GetButton));
+				Assert.True(host.Run(() => Windows.IsBusy()), "No busy message after the store link.");
+				bool restarted = false;
+				for (int i = 0, last = 0; i < 300 && !restarted; i++)
+				{
+					host.Frames(10);
+					int now = host.Run(() => player.GetCurrentStateIndex());
+					restarted = now < last;
+					last = now;
+				}
+				Assert.True(restarted, "The sample did not start again.");
+				Assert.True(host.Run(() => Windows.IsBusy()), "The busy message ended when the sample started again.");
+				Assert.Equal(MainMenuScreen2.FinishScreen, host.CurrentScreen());
+				foreach (string focus in new[] { "OnGameDeactivated", "OnGameActivated" })
+					host.Run(() => typeof(AppGame).GetMethod(focus, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Launcher, new object[] { null, EventArgs.Empty }));
+				host.Frames(1);
+				host.Click(host.Run(() => Menus.GetFinishPanel().DoneButton));
+				host.Frames(2);
+				Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+			}
+			finally { BackToMain(); }
+		}
 	}
 }

@@ -496,6 +496,12 @@ namespace Solitaire.Core
 				{
 					if (this.Board.reserves.GetGroup(i).State.NumCards == 0)
 					{
+						// A move that autoplay has just started has this method queued after it
+						// (its completion callback), so the deal waits for that call.
+						if (this.gameHost.GetGestures().IsBusy())
+						{
+							return false;
+						}
 						this.gameHost.GetGestures().MoveWasteToReserves(1, i, 0, 0.7f);
 						this.gameHost.GetGestures().SetCompletionCallback(new GenClass.MoveCallback(this.DealToEmptyPile));
 						return false;
