@@ -54,6 +54,7 @@ namespace Core
         private bool popupInputRestoresFocus;
         private Control focusBeforePopup;
         private LocalizedText popupBaseText;
+        private double popupCloseTime;
         private float popupDim = 0.5f;
 
         // Options for the next popup; ResetPopupOptions puts them back after each one.
@@ -305,6 +306,7 @@ namespace Core
             popupListTarget = null;
             popupListChanged = null;
             popupBaseText = null;
+            popupCloseTime = 0;
             desktop.StopFade();
             desktop.RefreshCollections();
             SetRedraw(RedrawMode.Redraw);
@@ -690,17 +692,16 @@ namespace Core
         }
 
         /// <summary>
-        /// A progress message with one button (the callback learns whether it was pressed), or
-        /// without buttons when there is no callback; its text and button change with SetText and
-        /// SetPercentDone.
+        /// A progress message with one button that only closes it when a callback is given (the
+        /// submission's message callback), or without buttons when there is none.
         /// </summary>
-        public bool ShowProgress(string title, string text, PopupCallback callback = null)
+        public bool ShowProgress(string title, string text, App.Friends.HighScores.MessageCallback callback = null)
         {
             if (callback == null)
             {
                 return ShowBusy(title, text);
             }
-            if (OpenPopup(PopupKind.Busy, ToText(title), ToText(text), callback, GetSlot().ButtonHeight + PopupMargin, null, null) == null)
+            if (OpenPopup(PopupKind.Busy, ToText(title), ToText(text), null, GetSlot().ButtonHeight + PopupMargin, null, null) == null)
             {
                 ResetPopupOptions();
                 return false;
@@ -711,49 +712,30 @@ namespace Core
         }
 
         /// <summary>
-        /// Changes the text of the popup and the caption of its first button.
+        /// Shows a progress message with the title and the text, without buttons, in place of the
+        /// popup on.
         /// </summary>
-        public void SetText(string text, string buttonText)
+        public void SetText(string title, string text)
         {
-            if (!IsPopupOn())
-            {
-                return;
-            }
-            popupBaseText = ToText(text);
-            popupText?.SetTextNoLookup(text);
-            Control button = GetPopupButton(0);
-            if (button != null && buttonText != null)
-            {
-                button.SetTextNoLookup(buttonText);
-            }
-            SetRedraw(RedrawMode.Redraw);
+            ShowBusy(title, text);
         }
 
         /// <summary>
-        /// Tells that the connection is offline: the popup shows text, or a message opens if none is
-        /// on.
+        /// Shows the message that ends the work (the title, the text and an OK button) in place of
+        /// the progress message.
         /// </summary>
-        public void ShowOffline(string text, string buttonText)
+        public void ShowOffline(string title, string text)
+        {
+            ShowMessage(title, text, null);
+        }
+
+        /// <summary>The popup on closes by itself after the seconds given.</summary>
+        public void SetPercentDone(double seconds)
         {
             if (IsPopupOn())
             {
-                SetText(text, buttonText);
-                return;
+                popupCloseTime = game.GameTime + seconds;
             }
-            SetButtonCaptions(buttonText);
-            ShowMessage(null, text, null);
-        }
-
-        /// <summary>Shows how far the work of a progress popup has got.</summary>
-        public void SetPercentDone(double percent)
-        {
-            if (!IsPopupOn() || popupText == null)
-            {
-                return;
-            }
-            string text = popupBaseText != null ? popupBaseText.ToString() : "";
-            popupText.SetTextNoLookup(text + " (" + ((int)Math.Round(percent)).ToString() + "%)");
-            SetRedraw(RedrawMode.Redraw);
         }
 
         /// <summary>
@@ -1045,6 +1027,10 @@ namespace Core
                 {
                     DrawToasts();
                 }
+            }
+            if (popupCloseTime > 0 && game.GameTime >= popupCloseTime)
+            {
+                EndPopup(PopupResult.None);
             }
             if (closeWhenToastsDone && toasts.Count == 0)
             {

@@ -1619,7 +1619,7 @@ public class ScoreKeeper
 		{
 			mwin.ShowProgress((string) null,
 			LanguageManager.FetchText("Score_InternetGameNumberMessage")?.GetKey(),
-			new MessageWindowManager.PopupCallback(OnGameEvent));
+			new HighScores.MessageCallback(OnSubmitProgress));
 			
 			return false;
 		}

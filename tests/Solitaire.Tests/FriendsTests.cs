@@ -334,6 +334,121 @@ namespace Solitaire.Tests
 			}
 		}
 
+		// Issue 28: a won game's score recorded (as PlayStats records a win), from a deal number or a random deal,
+		// the local table opened on SCOR and its Submit pressed. Returns the score file as it was before Submit.
+		byte[] SubmitWonGame(ScoreKeeper keeper, string path, bool dealNumber)
+		{
+			host.Run(() =>
+			{
+				Rules.Board.vars.GameStartedWithSeed = dealNumber;
+				var game = host.Session.GetUserOptions(false).GetCurrentGameOptions();
+				game.GameScore = 150000;
+				game.GameTimeDeciSecs = 1700;
+				keeper.RecordGameScore();
+				host.Session.GetOptions(false).Scores.Which = UserOptionsManager.ScoresWhich.Local;
+				Windows.OpenScreen(MainMenuScreen2.ScoresScreen, null);
+			});
+			host.Frames(2);
+			byte[] before = host.Run(() => File.ReadAllBytes(path));
+			host.Click(host.Run(() => Menus.GetStatsPanel().SubmitButton));
+			Until(() => Windows.IsPopupOn(), "message after Submit");
+			return before;
+		}
+
+		GenClass Rules => (GenClass)typeof(GameSession2).GetMethod("GetGameRules", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Session, null);
+
+		bool HoldsTheScore(ScoreKeeper keeper) => host.Run(() =>
+		{
+			keeper.LoadLocalScores();
+			return keeper.localScores.Any(s => s.UserName == GameHost.PlayerName && FlagAccessors.RefValue1(s) == 150000 && FlagAccessors.RefValue2(s) == 1700);
+		});
+
+		void RunSubmitCase(bool dealNumber, Action<ScoreKeeper, string> check)
+		{
+			host.AtMain();
+			ScoreKeeper keeper = host.Run(() => host.Session.GetScoreboard());
+			string path = host.Run(() => keeper.GetScoreFilePath(true, false));
+			byte[] saved = File.Exists(path) ? File.ReadAllBytes(path) : null;
+			var game = host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions());
+			int oldScore = game.GameScore, oldTime = game.GameTimeDeciSecs;
+			var which = host.Run(() => host.Session.GetOptions(false).Scores.Which);
+			try
+			{
+				check(keeper, path);
+			}
+			finally
+			{
+				host.Run(() =>
+				{
+					Rules.Board.vars.GameStartedWithSeed = false;
+					game.GameScore = oldScore;
+					game.GameTimeDeciSecs = oldTime;
+					if (saved != null) File.WriteAllBytes(path, saved); else File.Delete(path);
+					keeper.LoadLocalScores();
+					keeper.ScoreIndex = -1;
+					host.Session.GetOptions(false).Scores.Which = which;
+				});
+				BackToMain();
+			}
+		}
+
+		// Issue 28: Submit for a deal-number game tells that such games are not sent; its one button closes the
+		// message and the score stays in the file (it was removed: the button ran ScoreKeeper.OnGameEvent).
+		[Fact]
+		public void ClosingTheDealNumberSubmitMessageKeepsTheScore()
+		{
+			RunSubmitCase(true, (keeper, path) =>
+			{
+				byte[] before = SubmitWonGame(keeper, path, true);
+				Assert.Equal(LanguageManager.FetchText("Score_InternetGameNumberMessage").GetKey(), host.Run(() => Windows.GetPopupText().GetText()));
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Until(() => !Windows.IsPopupOn(), "the message closes");
+				Assert.Equal(before, host.Run(() => File.ReadAllBytes(path)));
+				Assert.True(HoldsTheScore(keeper), "The deal-number score was removed.");
+			});
+		}
+
+		// Issue 28: Submit for a random deal goes to HighScores.SubmitScore, whose server (a .example address) can't
+		// be reached: the failure is shown with its title as the title, its message as the text and an OK button.
+		[Fact]
+		public void SubmitOfARandomDealShowsTheFailureWithItsTitleAndText()
+		{
+			RunSubmitCase(false, (keeper, path) =>
+			{
+				SubmitWonGame(keeper, path, false);
+				Assert.Equal(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false).GetKey(), host.Run(() => Windows.GetPopupWindow().GetTitleText()));
+				Assert.StartsWith("Problem encountered", host.Run(() => Windows.GetPopupText().GetText()));
+				Assert.Equal(LanguageManager.FetchTextOrDefault("Common_ButtonOk", "OK", false).GetKey(), host.Run(() => Windows.GetFirstPopupButton().GetFirstText()));
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Until(() => !Windows.IsPopupOn(), "the message closes");
+				Assert.True(HoldsTheScore(keeper), "The score is not in the local table.");
+			});
+		}
+
+		// Issue 28: the messages HighScores.SubmitScore hands the submission callback (ScoreKeeper.OnSubmitProgress)
+		// as a score is sent: "Submitting..." without buttons, then the answer with its title and text, which
+		// closes by itself after the seconds to show that come with it (a score submitted).
+		[Fact]
+		public void SubmissionMessagesShowAsHandedAndATimedOneClosesByItself()
+		{
+			host.AtMain();
+			var callback = (HighScores.MessageCallback)Delegate.CreateDelegate(typeof(HighScores.MessageCallback), host.Run(() => host.Session.GetScoreboard()), "OnSubmitProgress");
+			try
+			{
+				host.Run(() => Assert.True(callback(true, false, null, null) && callback(false, true, null, "Submitting your score...")));
+				Assert.Equal("Submitting your score...", host.Run(() => Windows.GetPopupText().GetText()));
+				Assert.Null(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Run(() => Assert.True(callback(false, false, "Congratulations!", "Your score was submitted successfully!", 3)));
+				Assert.Equal("Your score was submitted successfully!", host.Run(() => Windows.GetPopupText().GetText()));
+				Assert.Equal("Congratulations!", host.Run(() => Windows.GetPopupWindow().GetTitleText()));
+				DateTime until = DateTime.Now.AddSeconds(2);
+				while (DateTime.Now < until) host.Frames(1);
+				Assert.True(host.Run(() => Windows.IsPopupOn()), "The message closed too soon.");
+				Until(() => !Windows.IsPopupOn(), "the message closes after 3 seconds");
+			}
+			finally { BackToMain(); }
+		}
+
 		// Jobs 22 and 23: Share -> the unlock question -> RECM; Add contact -> CONN, and the list's New -> CONN again;
 		// the two contacts saved are listed and drawn on CONL and on RECM with their Recommend and Verify buttons.
 		// Recommend goes to RecommendMailer, whose server (a .example address) can't be reached here, so the screen
