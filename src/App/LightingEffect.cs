@@ -7,8 +7,9 @@ namespace App
 	/// <summary>
 	/// The lit 3D effect of the scene and of scene text, built on MonoGame's BasicEffect. Besides
 	/// BasicEffect's directional light 0 it has one point light. BasicEffect has no point lights,
-	/// so ApplyChanges turns it into directional light 1, pointing from the light to the origin of
-	/// the current world transform, with its colour scaled by the attenuation at that distance.
+	/// so ApplyChanges turns it into directional light 1, pointing from the origin of the current
+	/// world transform to the light (the way the game gives the directional light's direction, such
+	/// as (50,50,100)), with its colour scaled by the attenuation at that distance.
 	/// </summary>
 	public class LightingEffect : BasicEffect
 	{
@@ -78,19 +79,19 @@ namespace App
 				target.Enabled = false;
 				return;
 			}
-			Vector3 toScene = this.World.Translation - this.pointLight.Position;
-			float distance = toScene.Length();
+			Vector3 toLight = this.pointLight.Position - this.World.Translation;
+			float distance = toLight.Length();
 			if (distance <= 0f)
 			{
-				toScene = new Vector3(0f, 0f, -1f);
+				toLight = new Vector3(0f, 0f, 1f);
 				distance = 0f;
 			}
 			else
 			{
-				toScene /= distance;
+				toLight /= distance;
 			}
 			float attenuation = this.pointLight.GetAttenuation(distance);
-			target.Direction = toScene;
+			target.Direction = toLight;
 			target.DiffuseColor = this.pointLight.Diffuse * attenuation;
 			target.SpecularColor = Vector3.Zero;
 			target.Enabled = attenuation > 0f;

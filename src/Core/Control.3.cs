@@ -268,7 +268,7 @@ namespace Core
             // whenever they are measured, selected or drawn.
             Check.IsClipped = true;
 
-            SetTextKey( token );
+            LookupText( token );
 
             initialized = true;
 

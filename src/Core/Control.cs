@@ -370,22 +370,17 @@ namespace Core {
 		}
 
 		/// <summary>
-		/// A control's children are the controls of its window whose Parent is this control. The
-		/// last one is taken out of its group, loses its parent and is returned; null when none.
+		/// A control's children are the shown controls that follow it in its group, as the options
+		/// page's type selector is followed by its tab's controls (OptionsScreen2.ApplySelectedType).
+		/// The first of them is taken out of the group and hidden, so it no longer shows or takes
+		/// presses, and is returned; null when none is left.
 		/// </summary>
 		internal Control PopChild() {
-			if(this.Controller == null) {
-				return null;
-			}
-			for(int g = this.Controller.Groups.Count - 1; g >= 0; g--) {
-				Page group = this.Controller.Groups[g];
-				for(int i = group.Buttons.Count - 1; i >= 0; i--) {
-					Control child = group.Buttons[i];
-					if(child.Parent == this) {
-						group.RemoveButton(child);
-						child.Parent = null;
-						return child;
-					}
+			for(Control child = this.GetNextItemLink(); child != null; child = child.GetNextItemLink()) {
+				if(child.IsShown()) {
+					child.Canvas.RemoveButton(child);
+					child.SetVisible(false);
+					return child;
 				}
 			}
 			return null;
@@ -1627,6 +1622,16 @@ namespace Core {
             }
             this.Host.RequestRedraw();
             return true;
+        }
+
+        /// <summary>
+        /// Looks a key up in the text table for a list whose entries are the key's sub-texts
+        /// (TextTableId), as SetChoices' token mode reads them. Unlike SetTextKey it leaves the
+        /// caption (Frames, IsLookupText) alone, so only the chosen entry is shown.
+        /// </summary>
+        public bool LookupText(string lst) {
+            this.TextTableId = !App.LanguageManager.HasLanguages() || App.StringExtensions.IsNullOrEmpty(lst) ? -1 : App.LanguageManager.GetTokenIndex(lst);
+            return this.TextTableId >= 0;
         }
 		
 		public void RefreshLookup() {

@@ -3596,7 +3596,7 @@ namespace Core
                         hideButton.SetForcedState(TextureButtonManager.ButtonState2.Pressed);
                     }
 
-                    hideButton.Draw();
+                    hideButton.DrawFrame();
                     if (hidePressed == true)
                     {
                         hideButton.SetForcedState(null);
@@ -3610,7 +3610,7 @@ namespace Core
                         extraButton.SetForcedState(TextureButtonManager.ButtonState2.Pressed);
                     }
 
-                    extraButton.Draw();
+                    extraButton.DrawFrame();
                     if (extraPressed == true)
                     {
                         extraButton.SetForcedState(null);

@@ -344,6 +344,7 @@ namespace DeckGenerator
                 }
             }
             RenderDefault();
+            RefreshBounds();
         }
 
         public void OnSliderChanged(Core.MessageWindowManager tb, Core.Control.ControlEvent evt, int i, int j)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using App;
 using App.Friends;
@@ -334,6 +335,124 @@ namespace Solitaire.Tests
 				host.Run(() => { lights.MainColour = colour; lights.ColourSet = set; });
 			}
 			CloseOptions(page);
+		}
+
+		// Issue 30: the options window's Back (its hide button) sits in the title bar, above the client
+		// area its controls are clipped to; the window draws it all the same.
+		[Fact]
+		public void OptionsBackButtonIsDrawnInTheTitleBar()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(0);
+			Control back = host.Run(() => (Control)typeof(Window).GetMethod("GetHideButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page.MainWindow, null));
+			Dimension b = host.Run(() => back.GetScreenBounds());
+			// The button and twice its width of the bar left of it: the bar's grey is the ground, the button a lighter grey.
+			int lit = host.Shot(px =>
+			{
+				var ground = px.GroupBy(c => c.PackedValue).OrderByDescending(g => g.Count()).First().First();
+				return px.Count(c => Math.Abs(c.R - ground.R) + Math.Abs(c.G - ground.G) + Math.Abs(c.B - ground.B) > 24);
+			}, new Dimension(b.X - b.W * 2, b.Y + b.H / 4, b.W * 3, b.H / 2))[0];
+			Assert.True(lit > b.W * b.H / 4, "The Back button is not drawn.");
+			CloseOptions(page);
+		}
+
+		// Issue 30: a choice in arrow mode whose entries come from a text key shows the chosen entry alone,
+		// not a second entry under it.
+		[Fact]
+		public void ArrowChoiceShowsOnlyTheChosenEntry()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(0);
+			Control choice = host.Run(() => Menus.OptionsPanel.InterfaceValue);
+			Assert.Equal(host.Run(() => App.LocalizedTextExtensions.GetKeyOrNull(LanguageManager.FetchTokenSubText(LanguageManager.GetTokenIndex("General_InterfaceList"), choice.GetSelection()))), host.Run(() => choice.GetFirstText()));
+			Assert.False(host.Run(() => choice.HasSecondText()), "A second entry is drawn: " + host.Run(() => choice.GetSecondText()));
+			CloseOptions(page);
+		}
+
+		// Issue 30: Boards, Create: the name asked, the board editor takes the tab's place (the Boards list
+		// is no longer shown), and Close brings the tab back.
+		[Fact]
+		public void CreatedBoardOpensTheEditorAloneAndTheTabComesBack()
+		{
+			Screens.OptionsScreen2 page = OpenOptions(0);
+			Screens.BoardsScreen boards = host.Run(() => Menus.GetOptionsMenu().GetBoardsPanel(false));
+			Screens.TableEditScreen editor = host.Run(() => Menus.GetOptionsMenu().GetEditPanel(false));
+			Assert.True(host.Run(() => page.ShowSubScreen(OptionsMenu.SettingsOptionKey)));
+			host.Frames(2);
+			BoardManager manager = host.Run(() => (BoardManager)typeof(Screens.BoardsScreen).GetMethod("GetBoardManager", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(boards, null));
+			short board = host.Run(() => manager.setOptions.CurSetDesktop);
+			Control list = host.Run(() => boards.SetButton), create = host.Run(() => boards.CreateButton);
+			Assert.True(host.Run(() => list.IsShown()));
+			try
+			{
+				host.Click(create);
+				Assert.True(PopupOn());
+				foreach (char c in "MEADOW") host.Key((VirtualKey)c);
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Frames(2);
+				Assert.True(host.Run(() => editor.CloseButton != null && editor.CloseButton.IsShown()));
+				Assert.False(host.Run(() => list.IsShown() || create.IsShown()), "The Boards list is still shown under the editor.");
+
+				host.Click(host.Run(() => editor.CloseButton));
+				host.Frames(2);
+				Assert.True(host.Run(() => boards.SetButton.IsShown() && boards.CreateButton.IsShown() && page.MainWindow.GetFirstGroup().Buttons.Contains(boards.SetButton)));
+				Assert.Null(host.Run(() => editor.CloseButton));
+			}
+			finally
+			{
+				// The tab rebuilt as Close does, and the new board (the current one) deleted as a confirmed Delete does.
+				host.Run(() =>
+				{
+					if (Windows.IsPopupOn()) Windows.EndPopup(MessageWindowManager.PopupResult.None);
+					page.ApplySelectedType(null);
+					if (manager.setOptions.CurSetDesktop >= 9) boards.OnDeleteConfirmed(MessageWindowManager.PopupResult.Confirmed);
+					manager.setOptions.CurSetDesktop = board;
+					page.ShowSubScreen(MainMenuScreen2.GeneralOptionsScreen);
+				});
+			}
+			CloseOptions(page);
+		}
+
+		// Issue 30: in a game with the point light, the light's colour set tints the table (Blue bluer than
+		// Red), as the Lights tab's change applies it (GameSession2.ApplyLighting).
+		[Fact]
+		public void PointLightColourTintsTheTableInAGame()
+		{
+			host.AtMain();
+			LightingPresets.Options lights = host.Run(() => host.Session.GetOptions(false).LightOptions);
+			LightingPresets.System system = lights.System;
+			LightingPresets.ColourSet set = lights.ColourSet;
+			ColourRGB colour = lights.MainColour;
+			void Hold(Microsoft.Xna.Framework.Input.Keys key, bool down) => Mouse("OnKey", key, down, false);
+			// New Game with Shift+Ctrl held (the build's release check), the lesson it offers left.
+			Hold(Microsoft.Xna.Framework.Input.Keys.LeftShift, true);
+			Hold(Microsoft.Xna.Framework.Input.Keys.LeftControl, true);
+			host.Click(host.Run(() => Menus.GamePanel.NewGameButton));
+			Hold(Microsoft.Xna.Framework.Input.Keys.LeftControl, false);
+			Hold(Microsoft.Xna.Framework.Input.Keys.LeftShift, false);
+			try
+			{
+				host.Frames(20);
+				host.Run(() => ((Hud.TutorialManager)typeof(Hud.GameSession2).GetField("tutorial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Session)).Stop());
+				Assert.Equal(Hud.GameSession2.GameState.Playing, host.Run(() => host.Session.GetGameState()));
+				int BlueOverRed(LightingPresets.ColourSet chosen)
+				{
+					host.Run(() => { lights.System = LightingPresets.System.Point; lights.ColourSet = chosen; LightingPresets.ApplyColourSet(chosen, ref lights.MainColour); host.Session.ApplyLighting(true); });
+					host.Frames(2);
+					return host.Shot(px => (int)px.Average(c => c.B - c.R), new Dimension(20, 300, 600, 150))[0];
+				}
+				int blue = BlueOverRed(LightingPresets.ColourSet.Blue), red = BlueOverRed(LightingPresets.ColourSet.Red);
+				Assert.True(blue > red + 5, "Blue " + blue + ", Red " + red);
+			}
+			finally
+			{
+				host.Run(() =>
+				{
+					lights.System = system; lights.ColourSet = set; lights.MainColour = colour;
+					if (host.Session.GetGameState() == Hud.GameSession2.GameState.Playing) host.Session.GetDialogs().ReturnToMenu(Hud.MenuController.ReturnReason.Quit);
+					if (Windows.IsPopupOn()) Windows.EndPopup(MessageWindowManager.PopupResult.None);
+					if (!Windows.IsOpen() || Windows.GetScreen() != MainMenuScreen2.MainScreen) Windows.OpenScreen(MainMenuScreen2.MainScreen, null);
+				});
+				host.Frames(2);
+			}
 		}
 	}
 }

@@ -303,5 +303,44 @@ namespace Solitaire.Tests
 			}
 			finally { Leave(); }
 		}
+
+		// Issue 30: the generator's Suits page (edit set 3) draws colour pickers; the generator window's
+		// background is still drawn on the frames after it.
+		[Fact]
+		public void GeneratorSuitsPageKeepsItsWindowDrawn()
+		{
+			const string name = "SUITTEST";
+			string folder = null;
+			try
+			{
+				OpenDecksTab();
+				host.Click(host.Run(() => Editor.NewButton));
+				foreach (char c in name) host.Key((VirtualKey)c);
+				host.Key(VirtualKey.Enter);
+				if (host.Run(() => Windows.IsPopupOn()))
+					host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Frames(3);
+				string made = host.Run(() => Decks.Options.CurDeckNameDesktop);
+				folder = host.Run(() => CardSet.GetSubFolderPath(made, false, true));
+				Assert.Equal(DeckScreens.DeckGenTabId, host.CurrentScreen());
+				host.Run(() => Menus.GetDecksPanel().deckScreen.EditSetValue.SelectEntry(3, 2));
+				host.Frames(2);
+				// A part of the window left of the card previews, with no control on it: the window's grey.
+				int brightness = host.Shot(pixels => pixels.Sum(c => c.R + c.G + c.B) / pixels.Length, new Engine.Dimension(5, 330, 100, 130))[0];
+				Assert.True(brightness > 90, "The generator window is not drawn on the Suits page (brightness " + brightness + ").");
+				host.Key(VirtualKey.Escape);
+				for (int i = 0; i < 20 && host.CurrentScreen() != OptionsMenu.OptionsKey; i++) host.Frames(1);
+				ChooseSet(1);
+				ChooseDeck(made);
+				host.Click(host.Run(() => Editor.DeleteButton));
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				host.Frames(2);
+			}
+			finally
+			{
+				if (folder != null && Directory.Exists(folder)) Directory.Delete(folder, true);
+				Leave();
+			}
+		}
 	}
 }
