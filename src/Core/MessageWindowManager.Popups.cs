@@ -411,6 +411,7 @@ namespace Core
             options.BorderTexture = Settings.DefaultTitleTexture;
             options.Font = Settings.DefaultTitleFont;
             options.Alignment = TextRenderer.HorizontalAlignment.Center;
+            options.Colour = new ColourRGBA(1f, 1f, 1f, 1f);
 
             popupWindow = PopupCollection.AddWindow(PopupWindowName, in options);
             if (popupWindow == null)
@@ -430,7 +431,7 @@ namespace Core
                 if (popupText != null)
                 {
                     popupText.SetWrapText(true);
-                    popupText.SetTextScale(messageScale);
+                    popupText.SetScale(messageScale, messageScale);
                 }
             }
 
@@ -470,14 +471,13 @@ namespace Core
             {
                 return slot.ButtonHeight * Math.Max(1, content.Split('\n').Length);
             }
-            float lineHeight = font.GetLineHeightScaled(true, false) * messageScale;
-            int lines = 0;
-            foreach (string paragraph in content.Split('\n'))
-            {
-                float paragraphWidth = font.MeasureTextWidth(paragraph, true) * messageScale;
-                lines += Math.Max(1, (int)Math.Ceiling(paragraphWidth / Math.Max(1f, width)));
-            }
-            return Math.Max(slot.ButtonHeight, lines * lineHeight);
+            // Laid out as the text control draws it: the popup's window fits its size and the
+            // font to the screen, and the text wraps inside the control's padding.
+            Vector2 oldScale = font.GetScale();
+            font.ScaleRelative(messageScale, messageScale);
+            font.LayoutText(0f, 0f, width * Desktop.fitX - slot.BorderWidth * 2f, float.MaxValue, TextRenderer.HorizontalAlignment.Left, TextRenderer.VerticalAlignment.Middle, text, false, 0, null, out _, out float textHeight, out _, out _);
+            font.SetScale(oldScale.X, oldScale.Y);
+            return Math.Max(slot.ButtonHeight, textHeight / Desktop.fitY);
         }
 
         /// <summary>

@@ -242,7 +242,7 @@ public class GameAdScreen : global::DeckGenerator.GameAdsScreen
         }
 
       DescriptionBox.SetTextNoLookup( /*text:*/ "");
-      DescriptionBox.SetTextNoLookup( /*text:*/ text);
+      DescriptionBox.SetText( /*text:*/ text);
       DescriptionBox.SetEnabled( true);
       }
 

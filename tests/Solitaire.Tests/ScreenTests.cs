@@ -596,5 +596,67 @@ namespace Solitaire.Tests
 			}
 			finally { BackToMain(); }
 		}
+			// The glyphs' white cores in each area (text drawn at full white; the skins and what shows through
+		// the popups are greyer).
+		int[] White(params Engine.Dimension[] areas) => host.Shot(px => px.Count(c => c.R >= 235 && c.G >= 235 && c.B >= 235), areas);
+
+		// Issue 27: the licence as the first start shows it (SettingsManager.ShowLicenseDialog) draws its title,
+		// its whole text at the scale it asks for (every paragraph, down to the last line) and both button
+		// captions whole ("I Do Not Accept" is not cut to "I Do Not").
+		[Fact]
+		public void TheLicenceShowsItsTitle_ItsWholeText_AndWholeCaptions()
+		{
+			host.AtMain();
+			try
+			{
+				host.Run(() => host.Session.GetSettings(false).ShowLicenseDialog(Windows));
+				host.Frames(2);
+				var (text, content, title, accept, decline) = host.Run(() =>
+				{
+					Window popup = Windows.GetPopupWindow();
+					Engine.Dimension bar = new Engine.Dimension(popup.ScreenBounds.X + popup.TitleBounds.X, popup.ScreenBounds.Y + popup.TitleBounds.Y, popup.TitleBounds.W, popup.TitleBounds.H);
+					return (Windows.GetPopupText().GetScreenBounds(), Windows.GetPopupText().GetText(), bar,
+						Windows.GetFirstPopupButton().GetScreenBounds(), Windows.GetSecondPopupButton().GetScreenBounds());
+				});
+				Assert.True(White(title)[0] > 0, "The licence's title is not drawn.");
+
+				// Each row of the text's left part (the board is drawn over the popup's middle): the rows
+				// with glyphs make the lines, and a gap taller than half a line is a blank line between
+				// paragraphs. Every paragraph of the text is drawn, the last one too.
+				int[] rows = White(Enumerable.Range(0, (int)text.H).Select(i => new Engine.Dimension(text.X, text.Y + i, text.W * 0.4f, 1)).ToArray());
+				var runs = new List<(bool Ink, int Length)>();
+				foreach (int row in rows.SkipWhile(r => r == 0).Reverse().SkipWhile(r => r == 0).Reverse())
+					if (runs.Count > 0 && runs[^1].Ink == row > 0) runs[^1] = (row > 0, runs[^1].Length + 1); else runs.Add((row > 0, 1));
+				int line = runs.Where(r => r.Ink).Max(r => r.Length);
+				Assert.Equal(content.Split("\n\n").Length, 1 + runs.Count(r => !r.Ink && r.Length * 2 > line));
+
+				// "I Do Not Accept" has nearly twice the letters of "I Accept".
+				int[] captions = host.Lit(accept, decline);
+				Assert.True(captions[1] > captions[0] * 3 / 2, "Captions drawn: " + captions[0] + " and " + captions[1]);
+			}
+			finally
+			{
+				// Anything but Accept quits the program.
+				host.Run(() => Windows.EndPopup(MessageWindowManager.PopupResult.Confirmed));
+				BackToMain();
+			}
+		}
+
+		// Issue 27: Other Games (the main menu's ShowGameAds) shows each game's description in its text box.
+		[Fact]
+		public void OtherGamesShowTheDescriptionOfEachGame()
+		{
+			host.AtMain();
+			try
+			{
+				host.Run(() => Menus.Start().ShowGameAds());
+				host.Frames(2);
+				Assert.Equal(MainMenuScreen2.GameAdsScreen, host.CurrentScreen());
+				// The box less its scroll bar at the right.
+				Engine.Dimension box = host.Run(() => Menus.GetGameAdsPanel().DescriptionBox.GetScreenBounds());
+				Assert.True(White(new Engine.Dimension(box.X, box.Y, box.W * 0.8f, box.H))[0] > 0, "No description is drawn.");
+			}
+			finally { BackToMain(); }
+		}
 	}
 }
