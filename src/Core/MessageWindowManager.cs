@@ -589,10 +589,18 @@ namespace Core
             // LayoutText draws each line at x by the alignment, so x is the box's left edge, centre or
             // right edge, as DialogueBox passes it.
             float anchor = alignment == TextRenderer.HorizontalAlignment.Center ? x + width / 2 : alignment == TextRenderer.HorizontalAlignment.Right ? x + width - padding : x + padding;
-            // A box with room for one line only (a caption) keeps its text on that line, cut at the
-            // box if it is too long: wrapped, the rest would fall below the box and not be drawn.
-            float wrapWidth = height < font.GetLineHeightScaled(true, true) * 2f ? float.MaxValue : width - padding - padding;
-            font.LayoutText(anchor, y, wrapWidth, height, alignment, verticalAlignment, text, true, 0);
+            // A box with room for one line only (a caption, a field) keeps its text on that line,
+            // centred in the box and cut at it if too long: wrapped, the rest would fall below the
+            // box and not be drawn, and from the top a line taller than the box loses its bottom.
+            float lineHeight = font.GetLineHeightScaled(true, true);
+            if (height < lineHeight * 2f)
+            {
+                font.LayoutText(anchor, y + (height - lineHeight) / 2, float.MaxValue, height, alignment, verticalAlignment, text, true, 0);
+            }
+            else
+            {
+                font.LayoutText(anchor, y, width - padding - padding, height, alignment, verticalAlignment, text, true, 0);
+            }
             if (began)
             {
                 font.EndDrawing();

@@ -618,7 +618,11 @@ namespace Solitaire.Tests
 					return (Windows.GetPopupText().GetScreenBounds(), Windows.GetPopupText().GetText(), bar,
 						Windows.GetFirstPopupButton().GetScreenBounds(), Windows.GetSecondPopupButton().GetScreenBounds());
 				});
-				Assert.True(White(title)[0] > 0, "The licence's title is not drawn.");
+				// The title is drawn, in the middle of its bar (a one-line box) rather than at its top.
+				int[] bar = White(Enumerable.Range(0, (int)title.H).Select(i => new Engine.Dimension(title.X, title.Y + i, title.W, 1)).ToArray());
+				Assert.True(bar.Any(r => r > 0), "The licence's title is not drawn.");
+				int above = Array.FindIndex(bar, r => r > 0), below = bar.Length - 1 - Array.FindLastIndex(bar, r => r > 0);
+				Assert.True(Math.Abs(above - below) <= 2, "The title is " + above + " below the bar's top and " + below + " above its bottom.");
 
 				// Each row of the text's left part (the board is drawn over the popup's middle): the rows
 				// with glyphs make the lines, and a gap taller than half a line is a blank line between
