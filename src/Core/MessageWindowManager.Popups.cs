@@ -625,7 +625,8 @@ namespace Core
         }
 
         /// <summary>
-        /// A question with Yes and No buttons: Confirmed for yes, No for no, None when cancelled.
+        /// A question with Yes and No buttons: Confirmed for yes, None for no or when cancelled (the
+        /// exit question quits on any other answer).
         /// </summary>
         public bool ShowQuestion(LocalizedText title, LocalizedText text, PopupCallback callback)
         {
@@ -635,7 +636,7 @@ namespace Core
                 return false;
             }
             AddPopupButtons(new string[] { Caption("Common_ButtonYes", "Yes"), Caption("Common_ButtonNo", "No") },
-                new PopupResult[] { PopupResult.Confirmed, PopupResult.No });
+                new PopupResult[] { PopupResult.Confirmed, PopupResult.None });
             FinishPopup();
             return true;
         }

@@ -491,6 +491,14 @@ namespace Solitaire.Tests
 			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 			host.Frames(2);
 			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+
+			// Escape asks the same question (GameSession2.OnExitConfirmed quits on any answer but None).
+			host.Key(VirtualKey.Escape);
+			Assert.True(PopupOn(), "Escape does not ask first.");
+			host.Click(host.Run(() => Windows.GetSecondPopupButton()));
+			host.Frames(2);
+			Assert.False(host.Ended, "No to the Escape exit question ends the program.");
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 		}
 
 		// Job 26: Exit answered Yes ends the program with exit code 0 (Program.Main returns it); it is then
