@@ -476,7 +476,7 @@ namespace Core {
 			// With IsChecked2 set, offsets are multiplied by the desktop scale before scaleMult is
 			// applied.
 			if (IsChecked2) {
-				this.SetFrameOffset(renderer, in layout.FrameOffsetScale, OffsetX * Host.Desktop.mouseScale.X, OffsetY * Host.Desktop.mouseScale.Y);
+				this.SetFrameOffset(renderer, in layout.FrameOffsetScale, OffsetX * Host.Desktop.scaleRatio.X, OffsetY * Host.Desktop.scaleRatio.Y);
 				return;
 			}
 			this.SetFrameOffset(renderer, in layout.FrameOffsetScale, OffsetX, OffsetY);

@@ -744,5 +744,47 @@ namespace Solitaire.Tests
 			}
 			finally { BackToMain(); }
 		}
+
+		// Issue 27: the contact editor's (CONN) auto-fit label and field draw their text at the window's layout
+		// scale (Control.PrepareFrame), so a typed name keeps its glyphs: blank rows stay above and below it.
+		[Fact]
+		public void TheContactEditorDrawsItsLabelAndTypedNameWhole()
+		{
+			host.AtMain();
+			try
+			{
+				host.Run(() => Windows.OpenScreen(ContactsNavigator.ContactsListRequest, null));
+				host.Frames(1);
+				host.Click(host.Run(() => ContactsList().AddButton));
+				Assert.Equal(ContactsNavigator.ContactsEditRequest, host.CurrentScreen());
+				var edit = host.Run(() => (Screens.ContactEditScreen)typeof(ContactsNavigator).GetField("m_editScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel()));
+				host.Run(() => edit.LastNameField.SetText("Jones", false));
+				host.Frames(1);
+				foreach (Engine.Dimension b in host.Run(() => new[] { edit.LastNameLabel, edit.LastNameField }.Select(c => c.GetScreenBounds()).ToArray()))
+				{
+					int[] rows = host.Lit(Enumerable.Range(0, (int)b.H).Select(i => new Engine.Dimension(b.X + 2, b.Y + i, b.W - 4, 1)).ToArray());
+					Assert.True(rows.Any(r => r > 0), "No text drawn.");
+					Assert.True(rows[0] == 0 && rows[^1] == 0, "The text fills its box from top to bottom: " + string.Join(",", rows));
+				}
+			}
+			finally { BackToMain(); }
+		}
+
+		// Issue 27: the upgrade screen's (FINF) game-list button draws its caption (its key's one text).
+		[Fact]
+		public void TheUpgradeScreensGameListButtonShowsItsCaption()
+		{
+			host.AtMain();
+			try
+			{
+				host.Click(host.Run(() => Menus.Start().MoreSolitairesButton));
+				host.Frames(2);
+				Assert.Equal(MainMenuScreen2.FinishScreen, host.CurrentScreen());
+				Assert.True(host.Lit(host.Run(() => Menus.GetFinishPanel().GameListButton.GetScreenBounds()))[0] > 0, "The game-list button has no caption.");
+				host.Click(host.Run(() => Menus.GetFinishPanel().DoneButton));
+				host.Frames(2);
+			}
+			finally { BackToMain(); }
+		}
 	}
 }
