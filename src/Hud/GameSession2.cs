@@ -2972,11 +2972,18 @@ namespace Hud
             {
                 this.DrawBackground(true);
             }
+            // The table and cards are lit as in a game (lighting is off from the start until a game's
+            // draw turns it on); the state before is put back after them.
+            bool lit = this.Game.SceneRenderer.TryEnableLighting();
             this.statusOverlay.CloseMenu(withBackground);
             this.CardSystem.BeginDraw();
             this.menuCards.NotifyGroup();
             this.CardSystem.EndDraw();
             this.statusOverlay.OnClosed();
+            if (lit)
+            {
+                this.Game.SceneRenderer.DisableLighting();
+            }
             // The depth buffer is cleared so the windows drawn next are not hidden behind the
             // cards.
             this.Game.SceneRenderer.ClearDepth();

@@ -411,6 +411,50 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
+		// Issue 30: the Lights tab's preview (GameSession2.DrawMenuCards) is lit, also with lighting off as the
+		// program's start leaves it (GameSession2.ResetView): with the point light, Blue draws it bluer than
+		// Red, and a lower ambient level darker.
+		[Fact]
+		public void LightsPreviewFollowsTheColourSetAndTheAmbientLevel()
+		{
+			host.Run(() => host.Launcher.SceneRenderer.DisableLighting());
+			Screens.OptionsScreen2 page = OpenOptions(5);
+			Screens.LightingScreen tab = host.Run(() => Menus.GetOptionsMenu().GetLightsPanel(false));
+			LightingPresets.Options lights = host.Run(() => host.Session.GetOptions(false).LightOptions);
+			LightingPresets.System system = lights.System;
+			LightingPresets.ColourSet set = lights.ColourSet;
+			ColourRGB colour = lights.MainColour;
+			float ambient = lights.PointAmbientLevel;
+			Dimension preview = host.Run(() => tab.RenderBackPanel.GetScreenBounds());
+			int Measure(Func<Microsoft.Xna.Framework.Color, int> value) => host.Shot(px => (int)px.Average(value), preview)[0];
+			void ClickEnd(Control control, bool right)
+			{
+				Dimension b = host.Run(() => control.GetScreenBounds());
+				ClickAt(right ? b.X + b.W - b.H / 2 : b.X + 2, b.Y + b.H / 2);
+			}
+			try
+			{
+				ClickPart(host.Run(() => tab.SystemValue), 1);
+				for (int i = 0; i < 5 && host.Run(() => tab.ColourSetValue.GetSelection()) != (int)LightingPresets.ColourSet.Blue; i++) ClickEnd(tab.ColourSetValue, true);
+				int blue = Measure(c => c.B - c.R);
+				ClickEnd(tab.ColourSetValue, true);
+				Assert.Equal(LightingPresets.ColourSet.Red, host.Run(() => lights.ColourSet));
+				int red = Measure(c => c.B - c.R);
+				Assert.True(blue > red + 5, "Blue " + blue + ", Red " + red);
+
+				int bright = Measure(c => c.R + c.G + c.B);
+				ClickEnd(tab.AmbientLevelValue, false);
+				Assert.True(host.Run(() => lights.PointAmbientLevel) < ambient);
+				int dim = Measure(c => c.R + c.G + c.B);
+				Assert.True(dim < bright - 10, "Ambient lowered " + dim + ", before " + bright);
+			}
+			finally
+			{
+				host.Run(() => { lights.System = system; lights.ColourSet = set; lights.MainColour = colour; lights.PointAmbientLevel = ambient; host.Session.ApplyLighting(true); });
+			}
+			CloseOptions(page);
+		}
+
 		// Issue 30: in a game with the point light, the light's colour set tints the table (Blue bluer than
 		// Red), as the Lights tab's change applies it (GameSession2.ApplyLighting).
 		[Fact]
