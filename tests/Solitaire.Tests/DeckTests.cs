@@ -134,6 +134,12 @@ namespace Solitaire.Tests
 				host.Run(() => baseColour.SetColour(Engine.Colour.Black, true));
 				host.Frames(1);
 				Assert.True(host.Shot(brightness, card)[0] < white, "The previewed card is not drawn in the deck's new base colour.");
+				// The Suits page (edit set 3) draws colour pickers; the window is still drawn on the frames after it
+				// (a part left of the card previews, with no control on it: the window's grey).
+				host.Run(() => Menus.GetDecksPanel().deckScreen.EditSetValue.SelectEntry(3, 2));
+				host.Frames(2);
+				int ground = host.Shot(brightness, new Engine.Dimension(5, 330, 100, 130))[0];
+				Assert.True(ground > 90, "The generator window is not drawn on the Suits page (brightness " + ground + ").");
 				host.Key(VirtualKey.Escape);
 				for (int i = 0; i < 20 && host.CurrentScreen() != OptionsMenu.OptionsKey; i++) host.Frames(1);
 				Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
@@ -302,45 +308,6 @@ namespace Solitaire.Tests
 				Assert.False(host.Run(() => CardSet.FindDeck("Belgian 2").IsShared()));
 			}
 			finally { Leave(); }
-		}
-
-		// Issue 30: the generator's Suits page (edit set 3) draws colour pickers; the generator window's
-		// background is still drawn on the frames after it.
-		[Fact]
-		public void GeneratorSuitsPageKeepsItsWindowDrawn()
-		{
-			const string name = "SUITTEST";
-			string folder = null;
-			try
-			{
-				OpenDecksTab();
-				host.Click(host.Run(() => Editor.NewButton));
-				foreach (char c in name) host.Key((VirtualKey)c);
-				host.Key(VirtualKey.Enter);
-				if (host.Run(() => Windows.IsPopupOn()))
-					host.Click(host.Run(() => Windows.GetFirstPopupButton()));
-				host.Frames(3);
-				string made = host.Run(() => Decks.Options.CurDeckNameDesktop);
-				folder = host.Run(() => CardSet.GetSubFolderPath(made, false, true));
-				Assert.Equal(DeckScreens.DeckGenTabId, host.CurrentScreen());
-				host.Run(() => Menus.GetDecksPanel().deckScreen.EditSetValue.SelectEntry(3, 2));
-				host.Frames(2);
-				// A part of the window left of the card previews, with no control on it: the window's grey.
-				int brightness = host.Shot(pixels => pixels.Sum(c => c.R + c.G + c.B) / pixels.Length, new Engine.Dimension(5, 330, 100, 130))[0];
-				Assert.True(brightness > 90, "The generator window is not drawn on the Suits page (brightness " + brightness + ").");
-				host.Key(VirtualKey.Escape);
-				for (int i = 0; i < 20 && host.CurrentScreen() != OptionsMenu.OptionsKey; i++) host.Frames(1);
-				ChooseSet(1);
-				ChooseDeck(made);
-				host.Click(host.Run(() => Editor.DeleteButton));
-				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
-				host.Frames(2);
-			}
-			finally
-			{
-				if (folder != null && Directory.Exists(folder)) Directory.Delete(folder, true);
-				Leave();
-			}
 		}
 	}
 }

@@ -276,17 +276,11 @@ namespace Solitaire.Tests
 		[Fact]
 		public void AWonGamesScoreTakesItsPlaceInTheLocalTable()
 		{
-			host.AtMain();
-			ScoreKeeper keeper = host.Run(() => host.Session.GetScoreboard());
-			string path = host.Run(() => keeper.GetScoreFilePath(true, false));
-			byte[] saved = File.Exists(path) ? File.ReadAllBytes(path) : null;
-			var game = host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions());
-			int oldScore = game.GameScore, oldTime = game.GameTimeDeciSecs;
-			var which = host.Run(() => host.Session.GetOptions(false).Scores.Which);
-			try
+			KeepingTheScores((keeper, path) =>
 			{
 				host.Run(() =>
 				{
+					var game = host.Session.GetUserOptions(false).GetCurrentGameOptions();
 					foreach (int score in new[] { 700, 1900, 1200 })
 					{
 						game.GameScore = score;
@@ -319,19 +313,7 @@ namespace Solitaire.Tests
 					return new Engine.Dimension(d.X + d.W / 2, d.Y + d.H / 4, d.W / 2, d.H / 2);
 				});
 				Assert.True(host.Lit(best)[0] > 0, "The best score is not drawn.");
-			}
-			finally
-			{
-				host.Run(() =>
-				{
-					game.GameScore = oldScore;
-					game.GameTimeDeciSecs = oldTime;
-					if (saved != null) File.WriteAllBytes(path, saved); else File.Delete(path);
-					keeper.ScoreIndex = -1;
-					host.Session.GetOptions(false).Scores.Which = which;
-				});
-				BackToMain();
-			}
+			});
 		}
 
 		// Issue 28: a won game's score recorded (as PlayStats records a win), from a deal number or a random deal,
@@ -363,7 +345,7 @@ namespace Solitaire.Tests
 			return keeper.localScores.Any(s => s.UserName == GameHost.PlayerName && FlagAccessors.RefValue1(s) == 150000 && FlagAccessors.RefValue2(s) == 1700);
 		});
 
-		void RunSubmitCase(bool dealNumber, Action<ScoreKeeper, string> check)
+		void KeepingTheScores(Action<ScoreKeeper, string> check)
 		{
 			host.AtMain();
 			ScoreKeeper keeper = host.Run(() => host.Session.GetScoreboard());
@@ -397,7 +379,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void ClosingTheDealNumberSubmitMessageKeepsTheScore()
 		{
-			RunSubmitCase(true, (keeper, path) =>
+			KeepingTheScores((keeper, path) =>
 			{
 				byte[] before = SubmitWonGame(keeper, path, true);
 				Assert.Equal(LanguageManager.FetchText("Score_InternetGameNumberMessage").GetKey(), host.Run(() => Windows.GetPopupText().GetText()));
@@ -413,7 +395,7 @@ namespace Solitaire.Tests
 		[Fact]
 		public void SubmitOfARandomDealShowsTheFailureWithItsTitleAndText()
 		{
-			RunSubmitCase(false, (keeper, path) =>
+			KeepingTheScores((keeper, path) =>
 			{
 				SubmitWonGame(keeper, path, false);
 				Assert.Equal(LanguageManager.FetchTextOrDefault("Common_Error", "Error", false).GetKey(), host.Run(() => Windows.GetPopupWindow().GetTitleText()));
