@@ -79,9 +79,24 @@ namespace Solitaire.Tests
 
 		public ScreenId CurrentScreen() { return Run(() => ((ScreenHost)Session.GetScreens(false)).CurrentState()); }
 
-		// What the program draws, taken once through its own screenshot path (AppGame.RenderToTexture): for each
+		// What the program draws, taken through its own screenshot path (AppGame.RenderToTexture): for each
 		// area (screen units, as GetScreenBounds gives them), the pixels that stand out from its ground (the colour most of it has).
-		public int[] Lit(params Engine.Dimension[] areas) => Shot(pixels =>
+		// While an area shows nothing it is taken again over the next frames, up to about a second and a half: what
+		// the program does meanwhile on its own (a screen just opened, a server's answer) may cover it for a moment.
+		public int[] Lit(params Engine.Dimension[] areas)
+		{
+			int[] lit = LitOnce(areas);
+			for (int i = 0; i < 30 && Array.IndexOf(lit, 0) >= 0; i++)
+			{
+				Thread.Sleep(50);
+				Frames(1);
+				lit = LitOnce(areas);
+			}
+			return lit;
+		}
+
+		// Taken once, for areas a test expects to stay blank.
+		public int[] LitOnce(params Engine.Dimension[] areas) => Shot(pixels =>
 		{
 			var ground = pixels.GroupBy(c => c.PackedValue).OrderByDescending(g => g.Count()).First().First();
 			return pixels.Count(c => Math.Abs(c.R - ground.R) + Math.Abs(c.G - ground.G) + Math.Abs(c.B - ground.B) > 60);

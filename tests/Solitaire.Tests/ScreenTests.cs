@@ -762,7 +762,7 @@ namespace Solitaire.Tests
 				host.Frames(1);
 				foreach (Engine.Dimension b in host.Run(() => new[] { edit.LastNameLabel, edit.LastNameField }.Select(c => c.GetScreenBounds()).ToArray()))
 				{
-					int[] rows = host.Lit(Enumerable.Range(0, (int)b.H).Select(i => new Engine.Dimension(b.X + 2, b.Y + i, b.W - 4, 1)).ToArray());
+					int[] rows = host.LitOnce(Enumerable.Range(0, (int)b.H).Select(i => new Engine.Dimension(b.X + 2, b.Y + i, b.W - 4, 1)).ToArray());
 					Assert.True(rows.Any(r => r > 0), "No text drawn.");
 					Assert.True(rows[0] == 0 && rows[^1] == 0, "The text fills its box from top to bottom: " + string.Join(",", rows));
 				}
