@@ -53,7 +53,6 @@ namespace Core
         private bool popupListConfirms;
         private bool popupInputRestoresFocus;
         private Control focusBeforePopup;
-        private LocalizedText popupBaseText;
         private double popupCloseTime;
         private float popupDim = 0.5f;
 
@@ -305,7 +304,6 @@ namespace Core
             popupMinLength = null;
             popupListTarget = null;
             popupListChanged = null;
-            popupBaseText = null;
             popupCloseTime = 0;
             desktop.StopFade();
             desktop.RefreshCollections();
@@ -428,7 +426,6 @@ namespace Core
             float top = PopupMargin;
             if (text != null)
             {
-                popupBaseText = text;
                 popupText = popupWindow.GetFirstGroup().AddControl("MWIN_POPUP_TEXT", Control.ControlKind.Text2, "MWIN_TEXBUT_NONE", text.ToString(), PopupMargin, top, textWidth, textHeight);
                 if (popupText != null)
                 {

@@ -515,7 +515,8 @@ namespace Solitaire.Tests
 					host.Click(host.Run(() => Menus.Start().MoreSolitairesButton));
 					host.Frames(2);
 					Assert.True(host.Run(() => player.IsPlaying() && player.GetRecordingGameCode() == "ALGP"), "The upgrade screen plays no sample.");
-					Assert.All(host.Lit(host.Run(() => new[] { Menus.GetFinishPanel().TitleLabel, Menus.GetFinishPanel().DoneButton }.Select(c => c.GetScreenBounds()).ToArray())),
+					// Its title, its Do later and its game-list button (its key's one text) are drawn over the sample.
+					Assert.All(host.Lit(host.Run(() => new[] { Menus.GetFinishPanel().TitleLabel, Menus.GetFinishPanel().DoneButton, Menus.GetFinishPanel().GameListButton }.Select(c => c.GetScreenBounds()).ToArray())),
 						lit => Assert.True(lit > 0, "The upgrade screen is not drawn over its sample."));
 				}, MainMenuScreen2.FinishScreen, MainMenuScreen2.MainScreen, () => Menus.GetFinishPanel().DoneButton);
 				var missing = new List<string>();
@@ -766,23 +767,6 @@ namespace Solitaire.Tests
 					Assert.True(rows.Any(r => r > 0), "No text drawn.");
 					Assert.True(rows[0] == 0 && rows[^1] == 0, "The text fills its box from top to bottom: " + string.Join(",", rows));
 				}
-			}
-			finally { BackToMain(); }
-		}
-
-		// Issue 27: the upgrade screen's (FINF) game-list button draws its caption (its key's one text).
-		[Fact]
-		public void TheUpgradeScreensGameListButtonShowsItsCaption()
-		{
-			host.AtMain();
-			try
-			{
-				host.Click(host.Run(() => Menus.Start().MoreSolitairesButton));
-				host.Frames(2);
-				Assert.Equal(MainMenuScreen2.FinishScreen, host.CurrentScreen());
-				Assert.True(host.Lit(host.Run(() => Menus.GetFinishPanel().GameListButton.GetScreenBounds()))[0] > 0, "The game-list button has no caption.");
-				host.Click(host.Run(() => Menus.GetFinishPanel().DoneButton));
-				host.Frames(2);
 			}
 			finally { BackToMain(); }
 		}
