@@ -411,10 +411,15 @@ namespace Core
 
         /// <summary>
         /// Lays out the windows again and picks the focus again after windows were built or
-        /// changed.
+        /// changed. A popup its caller moved (the main menu's Menu list under its button) is kept
+        /// on the screen.
         /// </summary>
         public void Refresh()
         {
+            if (IsPopupOn())
+            {
+                popupWindow.ClampToScreen();
+            }
             foreach (WindowGroup group in desktop.Collections.ToList())
             {
                 group.RefreshFocus();

@@ -723,6 +723,7 @@ namespace Screens
 				return;
 			}
 			decks.Options.CurBackDesktop = (short)back;
+			GetCards().MarkDirty();
 			decks.ApplyDeckChange((sbyte)2, true, GetTexQuality(), Screen);
 			EditCardBack();
 		}
@@ -790,6 +791,7 @@ namespace Screens
 			decks.Options.UserCardBacksDesktop[slot] = file;
 			LoadCardBackImages();
 			decks.Options.CurBackDesktop = (short)back;
+			GetCards().MarkDirty();
 			decks.ApplyDeckChange((sbyte)2, true, GetTexQuality(), Screen);
 			EditCardBack();
 		}

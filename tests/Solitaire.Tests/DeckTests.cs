@@ -192,6 +192,39 @@ namespace Solitaire.Tests
 			}
 		}
 
+		// Issue 33: in a game (New Game with Shift+Ctrl held), a back pressed on the Decks tab is drawn onto the deck
+		// in play: its back image (ba.tga) is made again.
+		[Fact]
+		public void ACardBackChosenInAGameIsDrawnOntoTheDeck()
+		{
+			short back = 0;
+			try
+			{
+				host.AtMain();
+				void Hold(bool down) { foreach (var key in new[] { Microsoft.Xna.Framework.Input.Keys.LeftShift, Microsoft.Xna.Framework.Input.Keys.LeftControl }) host.Run(() => typeof(AppGame).GetMethod("OnKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Launcher, new object[] { key, down, false })); }
+				Hold(true);
+				host.Click(host.Run(() => Menus.GamePanel.NewGameButton));
+				Hold(false);
+				Assert.Equal(Hud.GameSession2.GameState.Playing, host.Run(() => host.Session.GetGameState()));
+				host.Run(() => Windows.OpenScreen(OptionsMenu.OptionsKey, null));
+				host.Frames(2);
+				Assert.True(host.Run(() => Page.ShowSubScreen(DeckScreens.DecksOptionsId)));
+				host.Frames(2);
+				back = host.Run(() => Decks.Options.CurBackDesktop);
+				string file = host.Run(() => CardSet.GetDeckFolder()) + "/ba.tga";
+				byte[] before = File.ReadAllBytes(file);
+				host.Click(host.Run(() => back == 7 ? Editor.Card1Button : Editor.Card8Button));
+				Assert.NotEqual(back, host.Run(() => Decks.Options.CurBackDesktop));
+				Assert.NotEqual(before, File.ReadAllBytes(file));
+			}
+			finally
+			{
+				host.Run(() => Editor.SelectCardBack(back));
+				host.Run(() => host.Session.GetDialogs().ReturnToMenu(Hud.MenuController.ReturnReason.Quit));
+				Leave();
+			}
+		}
+
 		[Fact]
 		public void CardDecksPackDeckStaysLockedWithoutTheDlc()
 		{

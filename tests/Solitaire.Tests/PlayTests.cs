@@ -449,11 +449,16 @@ namespace Solitaire.Tests
 		}
 
 		// Jobs 13, 25 and 26 from the Menu button: awards, a tip, and exit asked first ("No" keeps the
-		// program running).
+		// program running). Issue 33: every entry of its list is on the screen, and the last, Go Back, closes it.
 		[Fact]
 		public void MenuButtonOpensAwardsTipsAndAnExitQuestion()
 		{
 			AtMain();
+			host.Click(host.Run(() => Main.ConsoleMenuButton));
+			Control[] entries = host.Run(() => Field<System.Collections.Generic.List<Control>>(Windows, "popupButtons").ToArray());
+			Assert.All(host.Run(() => entries.Select(c => c.GetScreenBounds()).ToArray()), b => Assert.True(b.X >= 0 && b.Y >= 0 && b.X + b.W <= 640 && b.Y + b.H <= 480, "An entry of the Menu list is off the screen: " + b));
+			host.Click(entries[^1]);
+			Assert.False(PopupOn(), "Go Back leaves the Menu list open.");
 			host.Click(host.Run(() => Main.ConsoleMenuButton));
 			Assert.True(PopupOn());
 			host.Click(MenuEntry(host.Run(() => Main.AwardsButton)));

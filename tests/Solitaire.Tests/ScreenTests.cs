@@ -518,6 +518,8 @@ namespace Solitaire.Tests
 					// Its title, its Do later and its game-list button (its key's one text) are drawn over the sample.
 					Assert.All(host.Lit(host.Run(() => new[] { Menus.GetFinishPanel().TitleLabel, Menus.GetFinishPanel().DoneButton, Menus.GetFinishPanel().GameListButton }.Select(c => c.GetScreenBounds()).ToArray())),
 						lit => Assert.True(lit > 0, "The upgrade screen is not drawn over its sample."));
+					// Its arrows under the sample read "<" and ">" (issue 33).
+					Assert.Equal(new[] { "<", ">" }, host.Run(() => new[] { Menus.GetFinishPanel().PrevGameButton.GetFirstText(), Menus.GetFinishPanel().NextGameButton.GetFirstText() }));
 				}, MainMenuScreen2.FinishScreen, MainMenuScreen2.MainScreen, () => Menus.GetFinishPanel().DoneButton);
 				var missing = new List<string>();
 				Log2.LogHandler onPicture = a => { if (a.Level >= Log2.LogLevel2.Error && (a.Message.Contains("Assets/IGA") || a.Message == "No texture")) lock (missing) missing.Add(a.Message); };

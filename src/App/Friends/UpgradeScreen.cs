@@ -357,7 +357,7 @@ namespace App.Friends {
 			CurrentGameLabel = mainWin.GetFirstGroup().AddControl("CurGameName", Control.ControlKind.Button, "Black",
 					"Current Game", 225, 440, 190, 35);
 			if(CurrentGameLabel != null) {
-				CurrentGameLabel.SetText("Main");
+				CurrentGameLabel.SetFont("Main");
 				CurrentGameLabel.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				CurrentGameLabel.SetScale(1.0f, 1.0f);
 				CurrentGameLabel.SetAlignment(TextRenderer.HorizontalAlignment.Center);
@@ -368,7 +368,7 @@ namespace App.Friends {
 			PrevGameButton = mainWin.GetFirstGroup().AddControl("PrevGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					"<", 195, 440, 30, 35);
 			if(PrevGameButton != null) {
-				PrevGameButton.SetText("Main");
+				PrevGameButton.SetFont("Main");
 				PrevGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				PrevGameButton.SetScale(1.0f, 1.0f);
 				PrevGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
@@ -378,7 +378,7 @@ namespace App.Friends {
 			NextGameButton = mainWin.GetFirstGroup().AddControl("NextGame", Control.ControlKind.Button, "MWIN_TEXBUT_DEFAULT",
 					">", 415, 440, 30, 35);
 			if(NextGameButton != null) {
-				NextGameButton.SetText("Main");
+				NextGameButton.SetFont("Main");
 				NextGameButton.SetColour(1.0f, 1.0f, 1.0f, 0.7f);
 				NextGameButton.SetScale(1.0f, 1.0f);
 				NextGameButton.SetAlignment(TextRenderer.HorizontalAlignment.Center);
