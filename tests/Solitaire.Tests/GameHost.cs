@@ -55,10 +55,17 @@ namespace Solitaire.Tests
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ENCRYPTION_PASSWORD")))
 				Environment.SetEnvironmentVariable("ENCRYPTION_PASSWORD", "LocalKey-0123");
 			Directory.SetCurrentDirectory(AppContext.BaseDirectory);
+			// Xvfb resets when its last client leaves, and a start that connects meanwhile gets SDL's offscreen
+			// display (1024x768) as the screen, to which the program shrinks its view in the larger window: a
+			// connection held for the whole run keeps the X server up while Restart ends the program and starts it again.
+			XOpenDisplay(null);
 			thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true, Name = "Game" };
 			thread.Start();
 			Run(Boot);
 		}
+
+		[System.Runtime.InteropServices.DllImport("libX11.so.6")]
+		static extern IntPtr XOpenDisplay(string name);
 
 		public void Run(Action action) { Run<object>(() => { action(); return null; }); }
 
