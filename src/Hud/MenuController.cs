@@ -508,7 +508,7 @@ namespace Hud
             if (slot == 10)
             {
                 game.GetScreens(false).NextState().GetController(false);
-                game.GetTimeTracker().Start();
+                game.GetTimeTracker().Pause();
 
                 ShowPanel(OptionsMenu.CameraKey);
 
@@ -537,7 +537,7 @@ namespace Hud
 
             if (index == 99)
             {
-                game.GetTimeTracker().Start();
+                game.GetTimeTracker().Pause();
                 OpenProfile();
 
                 return;
@@ -608,7 +608,7 @@ namespace Hud
 
 
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             if (!messageWindows.IsOpen())
@@ -633,7 +633,7 @@ namespace Hud
 
 
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             if (!messageWindows.IsOpen())
@@ -649,7 +649,7 @@ namespace Hud
         public void OpenCredits()
         {
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             if (!messageWindows.IsOpen())
@@ -668,7 +668,7 @@ namespace Hud
         public void OpenPreferences()
         {
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             if (!messageWindows.IsOpen())
@@ -700,7 +700,7 @@ namespace Hud
 
 
                 game.GetScreens(false).NextState().GetController(false);
-                game.GetTimeTracker().Start();
+                game.GetTimeTracker().Pause();
 
 
                 this.ShowPanel(DeckScreens.DeckGenTabId);
@@ -710,7 +710,7 @@ namespace Hud
         public void ChooseSet()
         {
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             #region Mobile.
@@ -825,7 +825,7 @@ namespace Hud
 
 
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             #region MWin not on.
@@ -841,7 +841,7 @@ namespace Hud
         public void OpenShop()
         {
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             #region MWin not on.
@@ -877,7 +877,7 @@ namespace Hud
 
 
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             #region MWin not on.
@@ -904,7 +904,7 @@ namespace Hud
         public void OpenProfile()
         {
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             #region MWin not on.
@@ -920,7 +920,7 @@ namespace Hud
         public void OpenLeaderboard()
         {
             game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Start();
+            game.GetTimeTracker().Pause();
 
 
             #region MWin not on.

@@ -375,6 +375,25 @@ namespace Solitaire.Tests
 			AtMain();
 		}
 
+		// Issue 36: P (pause) and Done in a game of more than 4 plays keep the game's time, and its score unmarked.
+		[Fact]
+		public void PauseKeepsTheGameTime_AndTheScoreUnmarked()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.TRPE);
+			NewGame();
+			SkipLesson();
+			for (int i = 0; i < 6; i++) { host.Key(VirtualKey.KeyF); Settle(); }
+			System.Threading.Thread.Sleep(1000);
+			host.Frames(2);
+			host.Key(VirtualKey.KeyP);
+			Assert.Equal(MainMenuScreen2.PauseScreen, Top());
+			host.Click(host.Run(() => Menus.DebugPanel.DoneButton));
+			Assert.True(host.Run(() => Rules.Board.vars.NumPlays) > 4);
+			Assert.True(host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs) >= 10, "The pause set the game's time back to 0.");
+			Assert.False(host.Run(() => Rules.Board.vars.ScoreProblem));
+		}
+
 		// Jobs 5, 11, 12 and 17: the type selector puts the game (with its preview), rules, statistics or scores
 		// panel into the main menu; the game panel's deal number deals that numbered deal. The deal-number
 		// dialog is drawn over the preview (none of the cards' dark blue inside it), and a letter typed into
