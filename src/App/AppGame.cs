@@ -274,7 +274,7 @@ namespace App
 
     /// <summary>
     /// Give exactly one of width or height. The other follows the layout's width/height ratio. For
-    /// phone portrait the ratio is 0.667, so width 300 gives height 200. Each max limit then scales
+    /// phone portrait the ratio is 0.667, so width 300 gives height 450. Each max limit then scales
     /// both sides down together. Giving both or neither is reported and returns 10 by 10×ratio.
     /// </summary>
     public Engine.Size ComputeSize(float? width,float? height,float? maxWidth,float? maxHeight,Layout layout=Layout.Unset)
@@ -284,12 +284,12 @@ namespace App
       if(width.HasValue && !height.HasValue)
       {
         w=width.Value;
-        h=width.Value*aspect;
+        h=width.Value/aspect;
       }
       else if(height.HasValue && !width.HasValue)
       {
         h=height.Value;
-        w=height.Value/aspect;
+        w=height.Value*aspect;
       }
       else
       {
