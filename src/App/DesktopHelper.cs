@@ -1606,7 +1606,7 @@ namespace App
                     position = 0;
                     for (int j = 0; j < 11; j++)
                     {
-                        if (current <= speeds[j])
+                        if (Math.Abs(current - speeds[j]) < Math.Abs(current - speeds[position]))
                         {
                             position = j;
                         }
