@@ -33,7 +33,7 @@ namespace App.Friends
     private const string POWER_SOURCE_STATE_TXT = "Power Source State";
 
     /// <summary>
-    /// The Copy functions return CoreFoundation objects owned by the caller; here they are not
+    /// The Copy functions return CoreFoundation objects owned by the caller; here they are
     /// released after reading.
     /// </summary>
     [DllImport("/System/Library/Frameworks/IOKit.framework/IOKit", EntryPoint = "IOPSCopyPowerSourcesInfo")]
@@ -50,6 +50,9 @@ namespace App.Friends
     
     [DllImport("/System/Library/Frameworks/CoreFoundation.framework/CoreFoundation", EntryPoint = "CFArrayGetValueAtIndex")]
     static extern IntPtr CFArrayGetValueAtIndex(IntPtr array, nint index);
+
+    [DllImport("/System/Library/Frameworks/CoreFoundation.framework/CoreFoundation", EntryPoint = "CFRelease")]
+    static extern void CFRelease(IntPtr cf);
 
     public BatteryIndicator(AppGame App)
     {
@@ -193,6 +196,8 @@ namespace App.Friends
       // place.
       if (!battery.ChargePercent.HasValue) return false;
 
+      if (BatteryHandle == null) return false;
+
       // ChargePercent 60 gives a ratio of 0.6.
       float ratio = battery.ChargePercent.Value * 0.01f;
 
@@ -315,15 +320,18 @@ namespace App.Friends
       // The flag is cleared first, so it reads false after any failed or partial read.
       MacBatteryInfo.IsPresent = false;
 
+      IntPtr powerSourcesInfoBlobRef = IntPtr.Zero;
+      IntPtr listRef                 = IntPtr.Zero;
+
       try
       {
-        IntPtr powerSourcesInfoBlobRef = IOPowerSourceCopyPowerSourcesInfo();
+        powerSourcesInfoBlobRef = IOPowerSourceCopyPowerSourcesInfo();
         if (powerSourcesInfoBlobRef == IntPtr.Zero)
         {
           return false;
         }
 
-        IntPtr listRef = IOPowerSourceCopyPowerSourcesList(powerSourcesInfoBlobRef);
+        listRef = IOPowerSourceCopyPowerSourcesList(powerSourcesInfoBlobRef);
         if (listRef == IntPtr.Zero)
         {
           return false;
@@ -462,6 +470,18 @@ namespace App.Friends
       catch (Exception Exception)
       {
         Log2.LogException(Exception, null);
+      }
+      finally
+      {
+        if (listRef != IntPtr.Zero)
+        {
+          CFRelease(listRef);
+        }
+
+        if (powerSourcesInfoBlobRef != IntPtr.Zero)
+        {
+          CFRelease(powerSourcesInfoBlobRef);
+        }
       }
 
       return false;
