@@ -644,6 +644,8 @@ namespace App.Friends
 
 			DataFile.DeleteFile(dir, true);
 
+			setOptions.CurSetDesktop = DefaultSetsOptions().CurSetDesktop;
+
 			RefreshBoards();
 		}
 
