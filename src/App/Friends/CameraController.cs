@@ -445,10 +445,11 @@ namespace App.Friends {
                 LookAt = dragLookAt.Value + s;
                 LookFrom = dragLookFrom.Value + s;
                 UpdateView();
-                // The baseline is rebased after each step. Because s is still measured from
-                // dragStartPoint, a steady offset keeps moving the view.
+                // The baseline and start point are rebased after each step, so only new movement
+                // moves the view.
                 dragLookFrom = LookFrom;
                 dragLookAt = LookAt;
+                dragStartPoint = lookFrom;
             }
 
             if (zoomTouch != null) {
