@@ -188,9 +188,8 @@ namespace App.Friends
         return -1;
       }
 
-      // FirstName is trimmed without a null check, so a null first name throws here instead of
-      // returning -1.
-      FirstName = FirstName.Trim();
+      // A null first name stays null after trimming and is rejected below with -1.
+      FirstName = FirstName?.Trim();
       if (StringExtensions.IsNullOrEmpty(FirstName))
       {
         Error = LanguageManager.FetchTextOrDefault("Contacts_FirstNameMissing", "You must provide a first name.", false)?.GetKey();
@@ -320,7 +319,7 @@ namespace App.Friends
 
     /// <summary>
     /// Loaded entries are dropped without a message when they have no display name or email, or
-    /// when either matches an entry already in the list.
+    /// when the email matches an entry already in the list.
     /// </summary>
     private void AddLoadedContact(ContactEntry Entry)
     {
@@ -334,8 +333,7 @@ namespace App.Friends
 
       if (StringExtensions.IsNotNullOrEmpty(DisplayName)
           && StringExtensions.IsNotNullOrEmpty(Entry.Email)
-          && (Contacts.Where(Item => StringExtensions.EqualsNullSafe(Item.GetDisplayText(false), DisplayName)
-                                  || StringExtensions.EqualsCultureIgnoreCase(Item.Email, Entry.Email)).FirstOrDefault() == null))
+          && (Contacts.Where(Item => StringExtensions.EqualsCultureIgnoreCase(Item.Email, Entry.Email)).FirstOrDefault() == null))
       {
         Contacts.Add(Entry);
       }
