@@ -60,7 +60,7 @@ namespace App.Friends
         {
           // Get email address(es) for this entry.          
           CNLabeledValue<NSString>[] EmailAddresses = Entry.EmailAddresses;
-          if (EmailAddresses != null)
+          if (EmailAddresses != null && EmailAddresses.Length > 0)
           {
             foreach (var Item in EmailAddresses)
             {
