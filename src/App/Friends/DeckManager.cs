@@ -437,7 +437,8 @@ namespace App.Friends {
 
         /// <summary>
         /// Sets element 8 (back), element 10 (side) and element 9 (overlay) for the current back.
-        /// Backs GetBackCount()..21 are invalid and reset to 0; 22 and up use the user back files.
+        /// Backs GetBackCount()..21 and past 31 are invalid and reset to 0; 22..31 use the user back
+        /// files.
         /// </summary>
         public void ApplyCardBack(bool is_normal_back) {
             if (PlatformDetector.IsPhoneOrTablet()) {
@@ -447,7 +448,7 @@ namespace App.Friends {
             int deck_back = this.Options.CurBackDesktop;
             // The valid range depends on the handler: with a complete handler only 0..2 and 22..31
             // pass, without one 0..31.
-            if (deck_back < 0 || (deck_back >= this.GetBackCount() && deck_back < DeckManager.UserBackStartIndex)) {
+            if (deck_back < 0 || (deck_back >= this.GetBackCount() && deck_back < DeckManager.UserBackStartIndex) || deck_back >= DeckManager.UserBackStartIndex + DeckManager.UserBackCount) {
                 Log2.Error("Bad cur back desktop " + deck_back.ToString() + ".");
                 this.Options.CurBackDesktop = 0;
                 deck_back = this.Options.CurBackDesktop;
