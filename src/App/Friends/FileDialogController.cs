@@ -30,7 +30,7 @@ namespace App.Friends
 				App.Log2.Error("No get file");
 				return null;
 			}
-			return gfile.GetCurrentDir();
+			return System.IO.Path.GetFileName(gfile.GetSelectedPath());
 		}
 		public FileDialogController(App.AppGame ecore)
 		{
