@@ -1314,7 +1314,7 @@ namespace App.Friends
                                     {
                                         Value3 = value3.Value, Value4 = value4.Value, Date = date, UserName = userName.Replace('_', ' '),
                                         UserId = (ushort) ui.Value, ClientCode = clientCode, Feedback = feedback, Value1 = value1.Value,
-                                        Value2 = value2.Value, Rating = play
+                                        Value2 = value2.Value, Rating = play, SetNumber = _setId
                                     };
                                     bool include;
                                     if (_subFilter != null)
