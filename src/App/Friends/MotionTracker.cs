@@ -200,8 +200,8 @@ namespace App.Friends
 
       App.SceneRenderer.SetCameraFixed(IsCameraFixed);
 
-      // Orbit is restarted in its saved direction. When it was not orbiting, the saved direction
-      // being clockwise triggers the stop call.
+      // Orbit is restarted in its saved direction. When it was not orbiting, any orbit started
+      // since Apply is stopped.
       if (IsOrbitActive)
       {
         if (IsOrbitClockwise)
@@ -213,7 +213,7 @@ namespace App.Friends
           App.SceneRenderer.StartCameraOrbit(false);
         }
       }
-      else if (IsOrbitClockwise)
+      else
       {
         App.SceneRenderer.StopCameraOrbit();
       }
