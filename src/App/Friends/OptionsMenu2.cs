@@ -1808,10 +1808,10 @@ namespace App.Friends
 				global::App.Log2.Error ("Could not add window");
 				return null;
 			}
-			// Unlike the other windows, this one gets colour (0, 0, 0, 0) and scale (0, 0) before
-			// its controls are added.
-			this.MainWindow.SetColour (0f, 0f, 0f, 0f);
-			this.MainWindow.SetScale (0f, 0f);
+			// Like the tablet portrait window, this one gets colour (1, 1, 1, 1) and scale (1, 1)
+			// before its controls are added.
+			this.MainWindow.SetColour (1f, 1f, 1f, 1f);
+			this.MainWindow.SetScale (1f, 1f);
 			this.MainWindow.SetAlignment (global::App.TextRenderer.HorizontalAlignment.Left);
 			this.MainWindow.SetScrollRange (0f, 0f);
 			if (!this.AddTabletLandscapeControls (this.MainWindow)) {
