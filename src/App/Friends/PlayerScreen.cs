@@ -475,8 +475,8 @@ namespace App.Friends
             if( MainWindow == null ) { Log2.Error( "Could not add window" ); return null; }
 
             // Add presentables to window.
-            MainWindow.SetColour( -5.965414e+29f, -5.965414e+29f, -5.965414e+29f, -5.965414e+29f );
-            MainWindow.SetScale( -5.965414e+29f, -5.965414e+29f );
+            MainWindow.SetColour( 0f, 0f, 0f, 1f );
+            MainWindow.SetScale( 1f, 1f );
             MainWindow.SetAlignment( TextRenderer.HorizontalAlignment.Center );
             MainWindow.SetScrollRange( 0f, 0f );
             // As in the desktop build, a control failure is only logged, and the window is still
@@ -667,8 +667,8 @@ namespace App.Friends
             if( MainWindow == null ) { Log2.Error( "Could not add window" ); return null; }
 
             // Add presentables to window.
-            MainWindow.SetColour( 7.5747e-26f, 3.245839e+13f, 3.907032e+14f, 1.780554e+18f );
-            MainWindow.SetScale( 7.592344e+32f, -9.408412e+14f );
+            MainWindow.SetColour( 0f, 0f, 0f, 1f );
+            MainWindow.SetScale( 1f, 1f );
             MainWindow.SetAlignment( TextRenderer.HorizontalAlignment.Center );
             MainWindow.SetScrollRange( 0f, 0f );
             // A control failure is only logged; the window is still returned.
@@ -843,8 +843,8 @@ namespace App.Friends
             if (MainWindow == null) { Log2.Error("Could not add window"); return null; }
 
             // Add presentables to window.
-            MainWindow.SetColour(-0.004222604f, -8.243001e+26f, -5.001349e-09f, -5580.292f);
-            MainWindow.SetScale(7.5747e-26f, 3.245839e+13f);
+            MainWindow.SetColour(0f, 0f, 0f, 1f);
+            MainWindow.SetScale(1f, 1f);
             MainWindow.SetAlignment(TextRenderer.HorizontalAlignment.Left);
             MainWindow.SetScrollRange(0f, 0f);
             // A control failure is only logged; the window is still returned.
@@ -1016,8 +1016,8 @@ namespace App.Friends
             if( MainWindow == null ) { Log2.Error( "Could not add window" ); return null; }
 
             // Add presentables to window.
-            MainWindow.SetColour( 0.0006108642f, 1.663377e-33f, 1.138445e+37f, 1.649556e-33f );
-            MainWindow.SetScale( 2.783745e+12f, 15.27817f );
+            MainWindow.SetColour( 0f, 0f, 0f, 1f );
+            MainWindow.SetScale( 1f, 1f );
             MainWindow.SetAlignment( TextRenderer.HorizontalAlignment.Left );
             MainWindow.SetScrollRange( 0f, 0f );
             // A control failure is only logged; the window is still returned.
