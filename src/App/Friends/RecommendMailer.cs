@@ -75,14 +75,14 @@ public static class RecommendMailer
 
     if (iFromUsername != null)
       {
-      fromUsernameParam = iFromUsername;
+      fromUsernameParam = iFromUsername.Replace("\r", " ").Replace("\n", " ");
       }
 
     string friendsUsernameParam = "";
 
     if (iFriendsUsername != null)
       {
-      friendsUsernameParam = iFriendsUsername;
+      friendsUsernameParam = iFriendsUsername.Replace("\r", " ").Replace("\n", " ");
       }
 
     // A newline-separated record. The server reads it by position, so the field order and count
