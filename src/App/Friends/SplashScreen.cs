@@ -114,9 +114,10 @@ namespace App.Friends
             {
                 if (!Log2.Require(DataFile.FileExists(tex4, false), "Tex 4 does not exist:" + tex4)) { return false; }
             }
-            // Slots 2–4 are written only when a name is given. Otherwise each keeps its earlier
-            // value: empty from the constructor, or null after ShowTransition.
+            // Slots 2–4 are cleared first and written only when a name is given, so images from
+            // an earlier call are not kept.
             _texs[0] = tex1;
+            _texs[1] = _texs[2] = _texs[3] = "";
             if (StringExtensions.IsNotNullOrEmpty(tex2))
             {
                 _texs[1] = tex2;
