@@ -724,6 +724,14 @@ namespace App
 					this._gpadChangeStableSince = null;
 					// A disconnect re-arms the centred-stick check for the next connect.
 					this._sendForcedFirstEvent = true;
+
+					for (int i = 0; i < ButtonCount; i++)
+					{
+						if (this._btnsStates[i].NextRepeatTime != null)
+						{
+							this.EventOnButton ((GamePadButton)i, false);
+						}
+					}
 				}
 
 				actionTaken = true;
