@@ -583,13 +583,12 @@ namespace App
 					}
 
 					start = i + 1;
-					// Only the first "##" in a segment is collapsed to one '#'. start is moved one
-					// further, past the extra character.
+					// Only the first "##" in a segment is collapsed to one '#'. start stays just
+					// past the split, since the segment already held both characters.
 					int doubleHash = text.IndexOf("##");
 					if (doubleHash >= 0)
 					{
 						text = text.Substring(0, doubleHash) + text.Substring(doubleHash + 1);
-						start++;
 					}
 
 					SubText subText = new SubText();
@@ -1324,6 +1323,7 @@ namespace App
 
 			// A reload is needed so the appended line enters the token list; the index is then
 			// looked up again.
+			ClearTokens(tokens[1]);
 			if (!LoadLanguage(currentLanguage, false))
 			{
 				Log2.Error("Failed parsing language: " + languages[currentLanguage].GetId());
@@ -1335,6 +1335,12 @@ namespace App
 				{
 					return i;
 				}
+			}
+
+			int fallbackIndex = LookupTokenIndex(token, 0, true);
+			if (fallbackIndex >= 0)
+			{
+				return fallbackIndex;
 			}
 
 			Log2.Error("Error adding token");
