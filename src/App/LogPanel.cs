@@ -378,6 +378,10 @@ namespace App
 			}
 			UnwrapLines();
 			FlushPending();
+			if (!mUserScrolled)
+			{
+				mFirstLine = 0;
+			}
 			UpdateScrollBar();
 		}
 
@@ -1108,7 +1112,7 @@ namespace App
 				}
 				else
 				{
-					mFirstLine = mLines.Count - 1;
+					mFirstLine = mLines.Count - mLinesPerPage;
 				}
 				mUserScrolled = false;
 			}
