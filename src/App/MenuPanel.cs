@@ -610,8 +610,8 @@ namespace App
 					return;
 				}
 				// Closes an open sub-menu once the pointer has rested 0.25 s on another row. A
-				// sub-menu on row 0 is exempt from this check.
-				if (this.pendingSubMenuRow < 0 && this.openSubMenuRow != 0 && this.hoverRow >= 0 && this.hoverRow != this.openSubMenuRow && this.game.GameTime >= this.subMenuTime + 0.25)
+				// sub-menu on any row, row 0 included, is subject to this check.
+				if (this.pendingSubMenuRow < 0 && this.openSubMenuRow >= 0 && this.hoverRow >= 0 && this.hoverRow != this.openSubMenuRow && this.game.GameTime >= this.subMenuTime + 0.25)
 				{
 					this.openSubMenuRow = -1;
 					this.pendingSubMenuRow = -1;
@@ -820,7 +820,7 @@ namespace App
 			{
 				foreach (MenuPanel.MenuRow row in column.rows)
 				{
-					if (row.tag.GetType() == typeof(T))
+					if (row.tag != null && row.tag.GetType() == typeof(T))
 					{
 						if (((T)row.tag).Equals((object)tag))
 							row.isChecked = isChecked;
@@ -1464,9 +1464,9 @@ namespace App
 								this.DrawText(column.x + column.contentWidth - this.state.innerPadding, (float)(row.rowY + this.state.textBaseline), row.detailText, TextRenderer.HorizontalAlignment.Right, TextRenderer.VerticalAlignment.Middle);
 							if (row.isDisabled || rowIndex == this.hoverRow)
 								this.SetTextColour(this.state.backgroundColour);
-							// The arrow and sub-menu text appear only for rows with detail text;
-							// rows with a sub-menu but no detail text draw no sub-menu text.
-							if (LocalizedTextExtensions.IsNotBlank(row.detailText) && row.isExpanded && !row.isDisabled)
+							// The arrow and sub-menu text appear only for enabled rows with a
+							// sub-menu.
+							if (row.isExpanded && !row.isDisabled)
 							{
 								this.DrawText(column.x + column.contentWidth - this.state.padding, (float)(row.rowY + this.state.textBaseline), this.subMenuArrow, TextRenderer.HorizontalAlignment.Right, TextRenderer.VerticalAlignment.Middle);
 								if (rowIndex == this.openSubMenuRow && row.subRows != null)
@@ -1537,13 +1537,14 @@ namespace App
 				this.pointerY = (int)(pos.Value.Y * this.screen.inverseScale.Y);
 			}
 			// While a hide is pending or sliding out, only a pointer inside the still-visible
-			// strip counts; it cancels the hide by asking for a reveal. During a reveal every
+			// strip counts; it cancels the hide and reverses any slide-out. During a reveal every
 			// pointer is passed through.
 			if (this.slideState == 1 || this.hidePending)
 			{
 				if (this.pointerY < this.state.baseHeight - this.slideOffset)
 				{
-					this.RequestReveal();
+					this.hidePending = false;
+					this.StartRevealing();
 					return true;
 				}
 				return false;
