@@ -534,7 +534,7 @@ namespace CardsCore
         card_y = card_y + (float)Group.State.Pos.Y;
       }
 
-      if (Rot2.Z == 0f)
+      if (Rot2.Z + (Group != null ? Group.State.Angle : 0f) == 0f)
       {
         if (x >= card_x - Deck.CardPadding.X && x < card_x + Deck.CardPadding.X && y >= card_y - Deck.CardPadding.Y && y < card_y + Deck.CardPadding.Y)
         {
@@ -547,8 +547,8 @@ namespace CardsCore
       GetCorners( out tlc, out trc, out blc, out brc);
       float brx = trc.X - tlc.X;
       float bry = trc.Y - tlc.Y;
-      float blx = brc.X - tlc.X;
-      float bly = brc.Y - tlc.Y;
+      float blx = blc.X - tlc.X;
+      float bly = blc.Y - tlc.Y;
       if ((x - tlc.X) * brx + (y - tlc.Y) * bry < 0f)
       {
         return false;
@@ -561,7 +561,7 @@ namespace CardsCore
       {
         return false;
       }
-      if ((x - brc.X) * blx + (y - brc.Y) * bly > 0f)
+      if ((x - blc.X) * blx + (y - blc.Y) * bly > 0f)
       {
         return false;
       }
