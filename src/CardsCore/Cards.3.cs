@@ -622,7 +622,7 @@ namespace CardsCore {
             // removed again further down.
             to.AddCard(from.GetCardAt(fromCardNum), false, false, true);
             to.ApplyLayout(to.GetNumCards(), false, 0f, 0f, 0f, 0f, false);
-            for (short m = 0; m < to.GetNumCards(); m = (short)(m + 1)) {
+            for (short m = 0; m < to.GetNumCards() - 1; m = (short)(m + 1)) {
                 AnimatedCard cardAnim = ad.Slots[m + 1];
                 Card fcc = null;
                 // Cards before the insert point keep their index; cards at or after it shift up by
