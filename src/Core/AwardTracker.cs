@@ -1698,8 +1698,8 @@ namespace Core
         /// </summary>
         public void Clear()
         {
-            // Clear does not reset isDirty, so a later Load is still refused if awards were
-            // reached before the clear.
+            // Clear also resets isDirty, since no awards are left to save, so a later Load is
+            // accepted.
             if (awards != null)
                 awards.Clear();
 
@@ -1707,6 +1707,7 @@ namespace Core
                 toasts.Clear();
 
             isShowingToasts = false;
+            isDirty = false;
         }
 
         /// <summary>
