@@ -372,8 +372,8 @@ namespace Core
                     {
                         // Worked example with ShowCaret on: Bounds2.W = 300, three entries
                         // measuring 40, 60 and 100 (total 200). extra = 300 / 3 * 0.25 = 25, so a
-                        // selected entry 0 gets 25 + 40 * 300 / 200 = 85.
-                        Check.LineWidths[i] = extra + Check.LineWidths[i] * Bounds2.W / totalWidth;
+                        // selected entry 0 gets 25 + 40 * 275 / 200 = 80.
+                        Check.LineWidths[i] = extra + Check.LineWidths[i] * (Bounds2.W - extra) / totalWidth;
                     }
                     else
                     {
@@ -557,7 +557,11 @@ namespace Core
             // source is set, using the same precedence as GetText.
             if (Check.IsWrapped)
             {
-                if (Check.ScrollMode != null)
+                if (Check.LineCount < 0)
+                {
+                    SetTextNoLookup( "" );
+                }
+                else if (Check.ScrollMode != null)
                 {
                     LocalizedText text = Check.ScrollMode( Check.LineCount, this );
 
