@@ -1085,8 +1085,8 @@ namespace Core
             if (target < first) {
                 SetScroll(Items.Gap - (first - target));
             }
-            if (target > last) {
-                SetScroll(Items.Gap + (target - last));
+            if (target >= last) {
+                SetScroll(Items.Gap + (target - last + 1));
             }
         }
 
