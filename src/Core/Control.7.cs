@@ -304,9 +304,9 @@ namespace Core
 								caret = this.state.CurrentText.GetKey().Length;
 							}
 							this.state.CaretPosition = caret;
-							if (this.state.CaretPosition >= this.state.CurrentText.GetKey().Length)
+							if (this.state.CaretPosition > this.state.CurrentText.GetKey().Length)
 							{
-								this.state.CaretPosition = this.state.CurrentText.GetKey().Length - 1;
+								this.state.CaretPosition = this.state.CurrentText.GetKey().Length;
 							}
 							if (this.state.CaretPosition < 0)
 							{
