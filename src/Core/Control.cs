@@ -914,7 +914,7 @@ namespace Core {
         }
 
         public float ScreenTop() {
-            return this.GetScreenX(); 
+            return this.GetScreenY(); 
         }
 
         public float ScreenX() {
