@@ -92,6 +92,7 @@ namespace Core {
             if (isStandard) {
                 item.UsesProgramFont = true;
             } else {
+                item.UsesProgramFont = false;
                 item.Source.CopyFrom(font);
             }
 
