@@ -168,7 +168,7 @@ namespace Core
 				}
 				// World matrix is the local matrix followed by the line matrix, so line transforms
 				// apply on top of the letter's.
-				this.worldMatrix = Microsoft.Xna.Framework.Matrix.Multiply(this.line.matrix, this.localMatrix);
+				this.worldMatrix = Microsoft.Xna.Framework.Matrix.Multiply(this.localMatrix, this.line.matrix);
 			}
 		}
 
@@ -180,14 +180,17 @@ namespace Core
 			if (this.offsetSet)
 			{
 				this.offsetSet = false;
+				changed = true;
 			}
 			if (this.rotationSet)
 			{
 				this.rotationSet = false;
+				changed = true;
 			}
 			if (this.scaleSet)
 			{
 				this.scaleSet = false;
+				changed = true;
 			}
 			if (this.colourSet)
 			{
@@ -318,8 +321,8 @@ namespace Core
 					changed = true;
 				}
 			}
-			// Matrix is rebuilt only when shake, tilt or wave applied, not for colour or alpha
-			// alone.
+			// Matrix is rebuilt only when shake, tilt or wave applied now or last frame, not for
+			// colour or alpha alone.
 			if (changed)
 			{
 				this.UpdateMatrix();
