@@ -1158,10 +1158,10 @@ namespace Core
         private static byte MaxChannelOf(in Color c)
         {
             byte r = c.R, g = c.G, b = c.B;
-            // Ties go to red. For (200,200,10) neither red nor green is strictly larger, so c.R
+            // Ties with green go to green. For (200,200,10) red is not strictly larger, so c.G
             // (200) is returned, which is still the maximum.
             if (r > g && r > b) return c.R;
-            if (g > r && g > b) return c.G;
+            if (g >= r && g >= b) return c.G;
             if (b > r && b > g) return c.B;
             return c.R;
         }
@@ -1169,9 +1169,9 @@ namespace Core
         private static byte MinChannelOf(in Color c)
         {
             byte r = c.R, g = c.G, b = c.B;
-            // Ties go to red. For (10,10,200) the result is c.R (10), which is still the minimum.
+            // Ties with green go to green. For (10,10,200) the result is c.G (10), which is still the minimum.
             if (r < g && r < b) return c.R;
-            if (g < r && g < b) return c.G;
+            if (g <= r && g <= b) return c.G;
             if (b < r && b < g) return c.B;
             return c.R;
         }
