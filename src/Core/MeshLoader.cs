@@ -355,6 +355,7 @@ namespace Core
          this.ResetPart( true );
          this.level = 0;
          result = 0;
+         bool parseFailed = false;
 
          do
          {
@@ -379,6 +380,11 @@ namespace Core
                {
                   Log2.LogException( ex, null );
                   result = 0;
+               }
+
+               if ( result == 0 )
+               {
+                  parseFailed = true;
                }
             }
 
@@ -437,6 +443,7 @@ namespace Core
 
                   if ( !keepGoing )
                   {
+                     reader.Close();
                      return false;
                   }
                }
@@ -448,6 +455,7 @@ namespace Core
                if ( this.partIndex > model.parts.Length )
                {
                   Log2.ReportInternalError( null );
+                  reader.Close();
                   return false;
                }
 
@@ -500,6 +508,13 @@ namespace Core
             }
          }
          while ( result > 0 );
+
+         reader.Close();
+
+         if ( parseFailed )
+         {
+            return false;
+         }
 
          if ( this.verboseLog )
          {
@@ -654,6 +669,7 @@ namespace Core
          this.faceIndex = 0;
 
          this.materialIndexRead = 0;
+         this.modelTextured = false;
 
          if ( !this.clearPartData )
          {
@@ -1192,6 +1208,10 @@ namespace Core
                      {
                         Log2.Error( "Could not find _material <" + this.meshMaterials[this.currentMaterial].MaterialName + "> in file" );
                      }
+                     else if ( StringExtensions.IsNullOrEmpty( this.materialTextures[this.currentPart.TextureIndex].TextureFile ) )
+                     {
+                        this.currentPart.TextureIndex = -1;
+                     }
 
                      this.parseState = 19;
                   }
@@ -1337,8 +1357,8 @@ namespace Core
                   // are parsed as state 0 lines for the next part.
                   if ( this.vertexIndex >= this.Vertices.Length )
                   {
-                     // modelTextured is never cleared by ResetPart. After the first textured part,
-                     // every later part is treated as textured, including its coordinate lookups.
+                     // modelTextured is cleared by ResetPart, so only this part is treated as
+                     // textured, including its coordinate lookups.
                      this.modelTextured = true;
 
                      if ( !this.FinishPart() )
@@ -1841,20 +1861,14 @@ namespace Core
                // Vector3.Transform returns a new vector; the original element is passed by value
                // and is not changed here, so the frame matrix only takes effect if the result is
                // stored.
-               Vector3.Transform( this.Vertices[index], frameMatrix );
+               this.Vertices[index] = Vector3.Transform( this.Vertices[index], frameMatrix );
             }
-
-            // Before the frame matrix is applied to normals, these three terms are zeroed. Normals
-            // are directions, so they are handled differently from positions.
-            frameMatrix.M12 = 0f;
-            frameMatrix.M13 = 0f;
-            frameMatrix.M14 = 0f;
 
             for ( index = 0; index < this.Normals.Length; index++ )
             {
-               // As with the vertices, the transformed normal is returned rather than written
-               // back, so this element keeps its value and is only renormalised below.
-               Vector3.Transform( this.Normals[index], frameMatrix );
+               // The transformed normal is written back without translation and then
+               // renormalised below.
+               this.Normals[index] = Vector3.TransformNormal( this.Normals[index], frameMatrix );
 
                this.Normals[index].Normalize();
             }
@@ -1942,14 +1956,13 @@ namespace Core
             {
                // Vector3.Transform returns its result, so the orientation rotation only reaches
                // the vertex array if that result is assigned back.
-               Vector3.Transform( this.Vertices[index], rotation );
+               this.Vertices[index] = Vector3.Transform( this.Vertices[index], rotation );
             }
 
             for ( index = 0; index < this.Normals.Length; index++ )
             {
-               // The rotated normal is returned and not assigned, so the normals array is not
-               // changed by this call.
-               Vector3.Transform( this.Normals[index], rotation );
+               // The rotated normal is assigned back into the normals array.
+               this.Normals[index] = Vector3.TransformNormal( this.Normals[index], rotation );
             }
          }
 
