@@ -928,7 +928,7 @@ namespace Core
 		// SetName string (optional).
 		public bool AddSet(string _TSetName)
 		{
-			PictureSet NewSet = new PictureSet();
+			PictureSet NewSet = new PictureSet() { CheckValue = SetCheck };
 
 			// Name given?
 			if (_TSetName != null && StringExtensions.IsNotNullOrEmpty(_TSetName))
@@ -1204,6 +1204,10 @@ namespace Core
 			else
 				_TSetIn.Stages2.RemoveAt(_TStage);
 
+			// Restart progress if the current stage is gone.
+			if (_TSetIn.Progress.StageIndex >= _TSetIn.Stages2.Count)
+				UpdateGuiStartTimer(_TSetIn.Progress);
+
 			// Recreate old.
 			if (HadGraphics)
 				CreateGraphics();
@@ -1450,7 +1454,10 @@ namespace Core
 
 			// No textures?
 			if (mTextures.Count < 1)
+			{
+				mGraphicsCreated = true;
 				return true;
+			}
 
 			// Already created?
 			if (mGraphicsCreated)
@@ -2236,7 +2243,7 @@ namespace Core
 			{
 				if (AlphaSet.AlphaThrobOn2)
 				{
-					SaveGraphics.SetAlpha(AlphaSet.AlphaLevel2 * AlphaData.Alpha);
+					SaveGraphics.SetAlpha(AlphaData.Alpha);
 				}
 				else
 				{
@@ -2247,7 +2254,7 @@ namespace Core
 			{
 				if (AlphaSet.AlphaThrobOn2)
 				{
-					SaveGraphics.SetAlpha(AlphaSet.AlphaLevel2 * AlphaData.Alpha * _TDrawDisabler);
+					SaveGraphics.SetAlpha(AlphaData.Alpha * _TDrawDisabler);
 				}
 				else
 				{
@@ -2394,11 +2401,11 @@ namespace Core
 				// Negative is clockwise.
 				Matrix Co = Matrix.CreateRotationZ((-RotData.Angle) * 0.017453292f);
 
-				DimT = Matrix.Multiply(DimT, Co);
+				DimS = Matrix.Multiply(DimS, Co);
 			}
 
-			// Scale after rotation.
-			DimT = Matrix.Multiply(DimT, DimS);
+			// Scale and rotation before translation.
+			DimT = Matrix.Multiply(DimS, DimT);
 
 			mApp.SceneRenderer.PushTransform();
 
