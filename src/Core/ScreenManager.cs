@@ -338,6 +338,8 @@ namespace Core
 
         public void RefreshCurrent()
         {
+            if (currentScreenIndexP < 0)
+                return;
             ScreenEntry screen = screensP[currentScreenIndexP];
             if (screen == null)
                 return;
@@ -442,6 +444,8 @@ namespace Core
 
         public void GoBack()
         {
+            if (currentScreenIndexP < 0)
+                return;
             var screen = screensP[currentScreenIndexP];
             if (screen == null)
                 return;
