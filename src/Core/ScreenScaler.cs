@@ -170,7 +170,7 @@ namespace Core
 				this.pointScaleX = this.fitX;
 			}
 			this.fitY = (float)this.BaseSize().W / (float)this.BaseSize().H;
-			this.fitY *= (float)this.CurrentSize().W / (float)this.CurrentSize().H;
+			this.fitY *= (float)this.CurrentSize().H / (float)this.CurrentSize().W;
 			if (this.fitY > 1f) this.fitY = 1f;
 			if (forceMobile || PlatformDetector.IsPhoneOrTablet())
 			{
