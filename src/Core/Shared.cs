@@ -54,8 +54,8 @@ namespace Core
         {
             if (firstLight != null)
             {
-                firstLight.Color = new Vector3(0, 0, -10);
-                firstLight.Position = new Vector3(1f, 0.9607844f, 0.8078432f);
+                firstLight.Position = new Vector3(0, 0, -10);
+                firstLight.Color = new Vector3(1f, 0.9607844f, 0.8078432f);
 
                 firstLight.SetAttenuation(0, 1, 0, 0);
 
@@ -64,8 +64,8 @@ namespace Core
 
             if (secondLight != null)
             {
-                secondLight.Color = new Vector3(-10, -10, -10);
-                secondLight.Position = new Vector3(0.9647059f, 0.7607844f, 0.4078432f);
+                secondLight.Position = new Vector3(-10, -10, -10);
+                secondLight.Color = new Vector3(0.9647059f, 0.7607844f, 0.4078432f);
 
                 secondLight.SetAttenuation(0, 1, 0, 0);
 
