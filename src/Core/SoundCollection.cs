@@ -204,7 +204,7 @@ namespace Core
 
                 if (this.isSingle)
                 {
-                    return this.sound.Play2(0);
+                    return loop ? this.sound.PlayLooped(0) : this.sound.Play2(0);
                 }
                 
                 // Brings an index that has gone out of range back to 0 rather than failing.
