@@ -285,7 +285,7 @@ namespace Core
 
                 case UnitStatus.UnitStateKind.Patrolling: //mouse up...
 
-                    return ProcessTouch(mousePosParam.Bearing, false, mouseGiosPos, false, true, true);
+                    return ProcessTouch(mousePosParam.Bearing, false, mouseGiosPos, false, true, false);
 
                 case UnitStatus.UnitStateKind.Guarding: //mouse button up outside...
 
