@@ -34,6 +34,7 @@ namespace Core
         private Engine.Size line1Size, line2Size; //Internal line 1, 2
         private bool disposed;
         private Timer disposeTimer; //Delayed close
+        private volatile bool disposeRequested; //Delayed close due, handled on the game thread
 
 
         public TextLabel(App.AppGame appGame, App.TextRenderer font, string firstLine, string secondLine, VerticalAnchor position = VerticalAnchor.Middle, float textScale = 1)
@@ -128,9 +129,9 @@ namespace Core
         }
         private void OnDisposeTimer(object state)
         {
-            disposeTimer.Dispose();
-            disposeTimer = null;
-            Dispose();
+            Timer timer = Interlocked.Exchange(ref disposeTimer, null);
+            if (timer != null) { timer.Dispose(); }
+            disposeRequested = true;
         }
 
         private void OnResize()
@@ -311,6 +312,7 @@ namespace Core
         public void Draw()
         {
             if (disposed) { global::App.Log2.ReportDisposed(null); return; }
+            if (disposeRequested) { Dispose(); return; } //Delayed close runs on the game thread
 
             if (!visible) { return; }
             if (spriteBatch == null || spriteBatch.IsDisposed) { return; }
