@@ -358,16 +358,23 @@ namespace Core
             }
             if(texture != null || Pixels != null)
             {
+                Pixel[] source = texture != null ? GetTexturePixels(texture) : Pixels;
+                if(source == null)
+                {
+                    file.Close();
+                    Log2.Error("Problems reading texture data for file <" + path + ">");
+                    return false;
+                }
                 int rowLength;
                 if(texture != null)
                 {
-                    rowLength = dataSize / height;
+                    rowLength = dataSize / 4 / height;
                 }
                 else
                 {
                     // PixelCount / height is the row width in pixels. The texture path uses
-                    // dataSize / height, which is a width in bytes, and both are used to index
-                    // Pixels.
+                    // dataSize / 4 / height, also a width in pixels, and both are used to index
+                    // the source pixels.
                     rowLength = PixelCount / height;
                 }
                 // Rows are written last to first, mirroring LoadFile, so a save then load keeps
@@ -378,7 +385,7 @@ namespace Core
                     for(int i = 0; i < rowLength; i++)
                     {
                         DataFile writer = file;
-                        byte[] data = Pixels[rowStart + i].ToBgra();
+                        byte[] data = source[rowStart + i].ToBgra();
                         if(!writer.WriteBuffer(in data, 0, 4))
                         {
                             file.Close();
