@@ -489,6 +489,7 @@ namespace Core
                 return false;
             }
 
+            downloadState = 0;
             if (interactive == true)
             {
                 if (progressWindow != null)
