@@ -444,7 +444,7 @@ namespace Core
 		/// </summary>
 		public void Draw()
 		{
-			if (renderer.lightingEffect == null || indices == null) {
+			if (renderer.lightingEffect == null || indices == null || indices.Length == 0) {
 				return;
 			}
 			try {
