@@ -1050,12 +1050,20 @@ namespace Core
 
         private bool LoadCustomTextures()
         {
-            // Loading always starts by releasing textures. A texture supplied directly without a
-            // file name is released too, and is not reloaded.
-            ReleaseCustomTextures();
+            // Loading always starts by releasing textures loaded from a file. A texture supplied
+            // directly without a file name is kept, since it cannot be reloaded.
+            for (int stateIndex = 0; stateIndex < 4; ++stateIndex)
+            {
+                if (string.IsNullOrEmpty(customTextures.States[stateIndex].FileName) == false && customTextures.States[stateIndex].Texture != null)
+                {
+                    customTextures.States[stateIndex].Texture.ReleaseTexture();
+                    customTextures.States[stateIndex].Texture = null;
+                }
+            }
 
             if (hasCustomTexture == false)
             {
+                ReleaseCustomTextures();
                 return true;
             }
 
@@ -2774,11 +2782,11 @@ namespace Core
                                             out float width,
                                             out float height)
         {
-            x = Bounds.X;
-            y = Bounds.Y;
+            x = ScreenBounds.X;
+            y = ScreenBounds.Y;
 
-            width = Bounds.W;
-            height = Bounds.H;
+            width = ScreenBounds.W;
+            height = ScreenBounds.H;
         }
 
         internal void CopyScreenBounds(out Dimension bounds)
@@ -5667,9 +5675,12 @@ namespace Core
 
         private void UpdateScrollBars()
         {
-            // Scroll state is reset before the bars are rebuilt. Every layout pass therefore
-            // returns both positions to 0 and ContentOffset to zero.
-            this.ResetScrollStates();
+            // Scroll state is reset only when there are no scroll bars. Otherwise positions are
+            // kept and clamped to the ranges as the bars are rebuilt.
+            if (HasScrollbars == false)
+            {
+                this.ResetScrollStates();
+            }
 
             if (Host == null)
             {
