@@ -35,7 +35,7 @@ namespace DeckGenerator {
         }
 
         /// <summary>
-        /// Binding a handler turns on the close button. Only this overload creates the "X" label
+        /// Binding a handler turns on the close button. Both overloads create the "X" label
         /// that the button draws.
         /// </summary>
         public void BindSimple(SimpleHandler handler, bool escapeCloses) {
@@ -47,10 +47,11 @@ namespace DeckGenerator {
         }
         
         /// <summary>
-        /// This overload leaves closeLabel as a previous bind set it; it may be null.
+        /// This overload also creates the "X" label that the button draws.
         /// </summary>
         public void BindPress(ControlHandler handler, bool escapeCloses) {
             hasCloseButton = true;
+            closeLabel = new LocalizedText("X");
             pressHandler = handler;
             closeOnEscape = escapeCloses;
             initialized = true;
