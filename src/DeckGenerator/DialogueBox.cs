@@ -422,7 +422,7 @@ namespace DeckGenerator
 						float scale;
 						// A style scale of 0 means "use the default size". Only a positive scale
 						// enlarges or shrinks the font for the lines in that span.
-						if (span.Style > 0 && state.Styles[span.Style - 1].Scale > 0.0f)
+						if (span.Style > 0 && span.Style <= state.Styles.Length && state.Styles[span.Style - 1].Scale > 0.0f)
 						{
 							scale = state.Styles[span.Style - 1].Scale;
 							SetFrameOffset(font, layout.FontScale, OffsetX * scale, OffsetY * scale);
@@ -495,7 +495,7 @@ namespace DeckGenerator
 				for (int k = 0; k < state.Spans.Count; k++)
 				{
 					DialogueBox.LineSpan checkSpan = state.Spans[k];
-					if (checkSpan.Start >= textLength)
+					if (checkSpan.Start > textLength)
 					{
 						Log2.Error(k + ": Bad start pos " + checkSpan.Start + " (" + textLength + ").");
 						valid = false;
@@ -756,7 +756,7 @@ namespace DeckGenerator
 						textX = right;
 					}
 					font.SetTint(colour);
-					if (item.StyleIndex > 0 && state.Styles[item.StyleIndex - 1].Scale > 0.0f)
+					if (item.StyleIndex > 0 && item.StyleIndex <= state.Styles.Length && state.Styles[item.StyleIndex - 1].Scale > 0.0f)
 					{
 						scale = state.Styles[item.StyleIndex - 1].Scale;
 						SetFrameOffset(font, layout.FontScale, OffsetX * scale, OffsetY * scale);
