@@ -102,10 +102,10 @@ namespace DeckGenerator
 		{
 			if (max < min) return;
 			
-			// Integer division makes these defaults 0 for small spans. Example: 0..50 gives small
-			// = 0.
-			if (large == 0) large = (max - min) / 10;
-			if (small == 0) small = (max - min) / 100;
+			// Integer division would make these defaults 0 for small spans, so they are at least 1.
+			// Example: 0..50 gives small = 1.
+			if (large == 0) large = Math.Max(1, (max - min) / 10);
+			if (small == 0) small = Math.Max(1, (max - min) / 100);
 			
 			currentValue = (double)min;
 			minimum = (double)min;
@@ -756,6 +756,7 @@ namespace DeckGenerator
 				return false;
 			}
 			double d = PositionToValue(Manager.MouseLocal.X);
+			if (integerOnly) d = Math.Round(d);
 			ApplyValue(d, true, false, true, false);
 			return true;
 		}
