@@ -708,8 +708,8 @@ namespace DeckGenerator
 			MainWindow = d.AddWindow ("MainWin", D);
 			if (MainWindow == null) { Log2.Error ("Could not add window"); return null; }
 
-			MainWindow.SetColour (0, 0, 0, 0);
-			MainWindow.SetScale (0, 0);
+			MainWindow.SetColour (1, 1, 1, 1);
+			MainWindow.SetScale (1, 1);
 			MainWindow.SetAlignment (HorizontalAlignment.Left);
 			MainWindow.SetScrollRange (0, 0);
 
