@@ -693,8 +693,8 @@ public class StartupOptionsPage : Core.ScreenElement
       Log2.Error("Could not add window");
       return null;
     }
-    MainWindow.SetColour(-0.004222604F, -8.243001E+26F, -5.001349E-09F, -5580.292F);
-    MainWindow.SetScale(7.5747E-26F, 32458390000000.0F);
+    MainWindow.SetColour(1.0F, 1.0F, 1.0F, 1.0F);
+    MainWindow.SetScale(1.0F, 1.0F);
     MainWindow.SetAlignment(global::App.TextRenderer.HorizontalAlignment.Center);
     MainWindow.SetScrollRange(0.0F, 0.0F);
     if (!AddTabletLandscapeButtons(MainWindow)) {
