@@ -55,7 +55,7 @@ namespace Engine
         /// </summary>
         public static async Task<byte[]> ReadAllBytesAsync(string fileName)
         {
-            using (FileStream sourceStream = File.Open(fileName, FileMode.Open))
+            using (FileStream sourceStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 byte[] buffer = new byte[sourceStream.Length];
                 await sourceStream.ReadAsync(buffer, 0, (int)sourceStream.Length);
