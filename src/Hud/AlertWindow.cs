@@ -51,8 +51,8 @@ namespace Hud
         private bool isModalRunning;
         private TimerCallback timerCallback;
         /// <summary>
-        /// System.Timers.Timer raises Elapsed on a thread-pool thread, not the main thread, so the
-        /// timer callback runs off the AppKit thread.
+        /// System.Timers.Timer raises Elapsed on a thread-pool thread, not the main thread, so
+        /// OnTimerElapsed passes the timer callback to the AppKit thread.
         /// </summary>
         private Timer timer;
         private NSAlert alert;
@@ -732,9 +732,11 @@ namespace Hud
                     NSButton btnOk = (NSButton)alert.AddButton( ab );
                     btnOk.Activated += delegate ( object sender, EventArgs e )
                     {
-                        // ac is not checked for null here, so a titled button with no callback
-                        // throws when pressed.
-                        ac();
+                        // A titled button with no callback does nothing when pressed.
+                        if( ac != null )
+                        {
+                            ac();
+                        }
                     };
                 }
                 return true;
@@ -818,27 +820,35 @@ namespace Hud
 
         private void OnTimerElapsed( object aa, ElapsedEventArgs ab )
         {            
-            if( timerCallback == null )
+            NSApplication.SharedApplication.BeginInvokeOnMainThread( delegate
             {
-                Log2.ReportInternalError( null );
-                return;
-            }
-
-            // A false return from the callback ends polling and closes the modal; true keeps the
-            // timer running.
-            bool ac = timerCallback();
-            if( !ac )
-            {
-                if( timer != null )
+                // Ticks from a timer that has since been stopped or replaced are ignored.
+                if( aa != timer )
                 {
-                    timer.Stop();
-                    timer.Dispose();
-                    timer = null;
+                    return;
                 }
-                // Passing false makes this a no-op if the modal has already ended, with no error
-                // logged.
-                this.AbortModal( false );
-            }
+                if( timerCallback == null )
+                {
+                    Log2.ReportInternalError( null );
+                    return;
+                }
+
+                // A false return from the callback ends polling and closes the modal; true keeps
+                // the timer running.
+                bool ac = timerCallback();
+                if( !ac )
+                {
+                    if( timer != null )
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        timer = null;
+                    }
+                    // Passing false makes this a no-op if the modal has already ended, with no
+                    // error logged.
+                    this.AbortModal( false );
+                }
+            } );
         }
 
         private bool StopNativeModal()
