@@ -1282,7 +1282,7 @@ namespace Hud
 				return false;
 			}
 
-			if (!file.ReadStruct<T>(ref value))
+			if (!file.ReadStruct<T>(ref value, handler))
 			{
 				global::App.Log2.Error("Could not read from file : " + path);
 				file.Close();
