@@ -188,7 +188,7 @@ namespace Hud
 
                 IntPtr intPtr = Marshal.AllocHGlobal(size);
 
-                Marshal.StructureToPtr(value, intPtr, true);
+                Marshal.StructureToPtr(value, intPtr, false);
                 
                 Marshal.Copy(intPtr, data, 0, size);
 
@@ -377,10 +377,12 @@ namespace Hud
                     return result;
                 }
 
-                if (name.Length > length) {
+                if (Encoding.UTF8.GetByteCount(name) > length) {
                     if (truncate) {
                         Log2.Warn("Name too long: " + name + ". Truncating...");
-                        name = name.Substring(0, length);
+                        while (Encoding.UTF8.GetByteCount(name) > length) {
+                            name = name.Substring(0, name.Length - 1);
+                        }
                     } else {
                         Log2.Error("Name too long: " + name);
                         return null;
@@ -518,7 +520,7 @@ namespace Hud
 		            return false;
 				}
 
-				using (FileStream fileStream = new FileStream(path, FileMode.Open))	
+				using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))	
 				{
 					using (StreamReader streamReader = new StreamReader(fileStream)) 
 					{
