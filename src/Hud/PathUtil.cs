@@ -205,9 +205,9 @@ namespace Hud
 
         public static string GetFileNameWithoutExtension(string path)
         {
-            // The extension is removed before the file name is taken. A path with no extension
-            // gives null, which GetFileName logs.
-            return GetFileName(GetPathWithoutExtension(path, false));
+            // The file name is taken before the extension is removed. A path with no extension
+            // gives null, which GetPathWithoutExtension logs.
+            return GetPathWithoutExtension(GetFileName(path), false);
         }
 
         /// <summary>
@@ -258,7 +258,9 @@ namespace Hud
             }
 
             if (index == (path.Length - 1)) {
-                return path.Substring(0, path.Length - 1);
+                string trimmed = path.Substring(0, path.Length - 1);
+                int start = trimmed.Length > 0 ? LastSeparatorIndex(trimmed) : -1;
+                return trimmed.Substring(start + 1);
             }
 
             return path.Substring(index + 1);
