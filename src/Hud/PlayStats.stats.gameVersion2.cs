@@ -236,10 +236,12 @@ namespace Hud
         return;
       }
 
+      bool keepOld = true;
       NamedFileVersion? file_version = ReadVersion(ss_old);
       if (!file_version.HasValue) {
         Log2.ReportInternalError(null);
       } else if (WriteVersion(ss_new)) {
+        keepOld = false;
         // We write the contents of the file we just opened,
         // leaving out the lines of the current game.
         while (true/*this won't be an endless loop*/)
@@ -247,6 +249,7 @@ namespace Hud
           bool wasPastEOF;
           NamedStatsLine? line_old = ReadLine(ss_old, out wasPastEOF);
           if (!line_old.HasValue) {
+            keepOld = !wasPastEOF;
             Log2.Error("Internal Error 2");
             break;
           }
@@ -256,6 +259,7 @@ namespace Hud
           if (!StringExtensions.EqualsNullSafe(line_old2.GetName(), GetGameName())) {
             if (!WriteLine(ss_new, line_old.Value)) {
             // Write error.
+              keepOld = true;
               break;
             }
           }
@@ -268,7 +272,12 @@ namespace Hud
 
       ss_new.Close();
       ss_old.Close();
-      DataFile.DeleteFile(path_tmp, true);
+      if (keepOld) {
+        DataFile.DeleteFile(path, true);
+        DataFile.MoveFile(path_tmp, path);
+      } else {
+        DataFile.DeleteFile(path_tmp, true);
+      }
     }
 
     internal int ReadDayStats(List<PlayStats.DayStats> ptList)
