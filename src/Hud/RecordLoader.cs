@@ -90,11 +90,13 @@ namespace Hud
 
 							// Keep only the letters.
 							{
-								// Only letters are kept, so digits and the underscore are dropped.
-								// This shifts characters, so posUnderscore no longer lines up with
-								// gameCodeText.
+								// Only letters and digits are kept, so the underscore and any other character are
+								// dropped. This shifts characters, so posUnderscore is moved to the matching
+								// position in gameCodeText.
 								for (int i = 0; i < fileName_rs.Length; i ++)
 								{
+									if (i == posUnderscore)
+										posUnderscore = gameCodeText.Length;
 									if (TextTools.IsSafeChar(
 										fileName_rs[i],
 										false, false, false, false))
