@@ -1600,7 +1600,12 @@ namespace Hud
                 {
                     ((AppGame)m_Launcher).EndTimeMeasure(timeoutMs.Value);
                 }
+                sbyte advanceRes = AdvancePlayback(false);
                 m_Sol.FinishMove();
+                if (advanceRes != 1)
+                {
+                    break;
+                }
             }
 
             SetSpeedLevel(oldSpeed);
