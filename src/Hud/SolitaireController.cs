@@ -523,6 +523,11 @@ namespace Hud
 			// Target sizes are snapshotted because pile counts do not change while cards are
 			// queued; each queued card takes the next slot in its own copy.
 			int[] sizes = new int[this.state.tableaus.GetCount()];
+			int[] cellSizes = new int[this.state.cells.GetCount()];
+			for (int i = 0; i < this.state.cells.GetCount(); i++)
+			{
+				cellSizes[i] = this.state.cells.GetGroup(i).State.NumCards;
+			}
 			for (int i = 0; i < this.state.tableaus.GetCount(); i++)
 			{
 				sizes[i] = this.state.tableaus.GetGroup(i).State.NumCards;
@@ -536,8 +541,9 @@ namespace Hud
 				}
 				CardGroup source = this.state.cells.GetGroup(from);
 				CardGroup target = this.state.tableaus.GetGroup(to);
-				// The source index is always the top of the current cell, read fresh per card.
-				this.cards.AddCardToAnimation(source, source.State.NumCards - 1, target, sizes[to]++, true, false);
+				// The source index is the top of the current cell's copy, which drops by one per
+				// queued card.
+				this.cards.AddCardToAnimation(source, --cellSizes[from], target, sizes[to]++, true, false);
 				if (cycleTarget)
 				{
 					to++;
@@ -560,7 +566,7 @@ namespace Hud
 						}
 						tries++;
 					}
-					while (this.state.cells.GetGroup(from).State.NumCards == 0 && tries <= this.state.cells.GetCount());
+					while (cellSizes[from] == 0 && tries <= this.state.cells.GetCount());
 				}
 			}
 			this.cards.FinishAddingCards(true);
