@@ -310,14 +310,14 @@ namespace Hud
 
                 // Only select whole words
                 regex = caseSensitive 
-                            ? new Regex(@"^(.*)\b" + pattern + @"\b(.*)$") 
-                            : new Regex(@"^(.*)\b" + pattern + @"\b(.*)$", RegexOptions.IgnoreCase);
+                            ? new Regex(@"^(.*)\b" + pattern + @"\b(.*)$", RegexOptions.Singleline) 
+                            : new Regex(@"^(.*)\b" + pattern + @"\b(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             } else {
                 
                 // Select any instance 
                 regex = caseSensitive 
-                            ? new Regex(@"^(.*)" + pattern + @"(.*)$") 
-                            : new Regex(@"^(.*)" + pattern + @"(.*)$", RegexOptions.IgnoreCase);
+                            ? new Regex(@"^(.*)" + pattern + @"(.*)$", RegexOptions.Singleline) 
+                            : new Regex(@"^(.*)" + pattern + @"(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             }
 
             Match match = regex.Match(text);
