@@ -601,6 +601,12 @@ namespace Hud
                             downloadFailedText = "The download was cancelled.";
                             downloadFailed = true;
                         }
+                        if (!downloadFailed && e.Error != null)
+                        {
+                            Log2.LogException(e.Error, null);
+                            downloadFailedText = "There was a problem downloading the file.";
+                            downloadFailed = true;
+                        }
                         // A missing file at localPath counts as a failed save.
                         if (!downloadFailed && !File.Exists(localPath))
                         {
@@ -613,7 +619,7 @@ namespace Hud
                         if (!downloadFailed && expectedSize > 0)
                         {
                             var actualSize = GetFileSize(localPath);
-                            if (actualSize != null && actualSize > 0)
+                            if (actualSize != null)
                                 if (actualSize < expectedSize)
                                 {
                                     downloadFailedText = "There was a problem downloading the file.";
