@@ -131,9 +131,8 @@ namespace Screens
       else
       {
         int index = panel.CountryList.GetSelectedIndex();
-        // Index 0 and below are treated as no selection, so the first list entry can never be
-        // chosen.
-        if (index <= 0)
+        // A negative index is treated as no selection.
+        if (index < 0)
         {
           screen.ShowMessage((LocalizedText) null, LanguageManager.FetchTextOrDefault("Country_PleaseSelectACountryFirst", "Please select a country first", false));
         }
