@@ -146,7 +146,7 @@ namespace Screens
 				return;
 			}
 
-			if ( StringExtensions.IsNotNullOrEmpty(m_SampleGame) )
+			if ( m_SampleIdx < 0 && StringExtensions.IsNotNullOrEmpty(m_SampleGame) )
 			{
 				m_SampleIdx = -1;
 
