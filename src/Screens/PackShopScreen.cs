@@ -296,10 +296,9 @@ namespace Screens
 			{
 			    PictureView.SetImage(m_CardProviderBack, 0);
 			}
-			else
+			else if ( PictureView != null )
 			{
-				// Reached when PictureView is null as well, so that case calls through a null
-				// reference.
+				// Reached when there is no texture to show, so the view is left empty.
 				PictureView.ClearImage();
 			}
 
