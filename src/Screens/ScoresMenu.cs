@@ -487,11 +487,10 @@ namespace Screens {
 						badCount++;
 					}
 				}
-				// A single bad entry is logged but the list is still shown; two or more drop the
-				// whole list.
+				// Any bad entry is logged and drops the whole list.
 				if (badCount != 0) {
 					Log2.Error(badCount.ToString() + " bad scores.");
-					if (badCount >= 2) {
+					if (badCount >= 1) {
 						_scoreCount = 0;
 						_scores = null;
 					}
