@@ -1009,9 +1009,11 @@ namespace Solitaire.Core
 							}
 						}
 						// The drop rule is changed between attempts: first same suit, then rank
-						// only, then default space handling. The changed TableauRule is not put
-						// back here.
+						// only, then default space handling. The saved rules are put back
+						// afterwards.
 						ref GenClass.SelectionRule dropRule = ref Board.vars.SelDropRule;
+						short previousRule = dropRule.TableauRule;
+						short previousSpaceRule = dropRule.TableauSpaceRule;
 						dropRule.TableauRule = 2;
 						dropRule.TableauSpaceRule = FanSpaceCode;
 						if ((sameSuitRun && (int)hitPile == 0) & foundSameSuit)
@@ -1025,6 +1027,8 @@ namespace Solitaire.Core
 							hitPile = this.TryQuickMove(targetPlace, targetPile, out rbOther);
 						if ((int)hitPile == 0 && !sameSuitRun)
 							hitPile = this.TryQuickMove((short)-1, (short)-1, out rbOther);
+						dropRule.TableauRule = previousRule;
+						dropRule.TableauSpaceRule = previousSpaceRule;
 					}
 					else if (variant == BaseDealCount || variant == CurdsAndWheyAltIndex)
 					{
