@@ -247,10 +247,10 @@ namespace Solitaire.Core
 				lastFileName = null;
 
 				bool wasSaved;
-				ReadGameFile(fn, true, null, false, out wasSaved);
+				var readBack = ReadGameFile(fn, true, null, false, out wasSaved);
 				// A file that cannot be read back is treated as corrupt, and both the progress and
 				// motion files are deleted.
-				if (!wasSaved)
+				if (readBack == null)
 				{
 					 CommitGameFiles();
 					 return false;
