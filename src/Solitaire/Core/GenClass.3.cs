@@ -584,7 +584,7 @@ namespace Solitaire.Core
                 t.SetMaxRenderW(Board.vars.FanMaxWidth);
 
                 t.FillGroupChecked(gameHost.GetCards(), "Fan " + hx.ToString() + ":" + i.ToString(), 16, 0, (SByte)1, (SByte)1, t.State.Pos.X, t.State.Pos.Y, t.State.Pos.Z, (SByte)1,
-                    CardGroup.AlignType.HorzSpreadFan1, 0, 0.0f, FanOffset2, 0.0f, FanOffset2, (SByte)0, 300 + hx, 0);
+                    CardGroup.AlignType.HorzSpreadFan1, 0, 0.0f, FanOffset2, 0.0f, FanOffset2, (SByte)0, 300 + i * 4 + hx, 0);
 
                 t.State.RenderSpaceIfEmpty = false;
 
