@@ -200,6 +200,16 @@ namespace Solitaire.Core
 			// 26-card deal sh is 13, so 13 faces appear twice each.
 			int sh = my_deal.Cards.Length / 2;
 
+			// The distinct faces are copied first, because the writes below may reach the slots
+			// they were taken from.
+			CardsCore.Cards.Suit[] faceSuits = new CardsCore.Cards.Suit[numflags];
+			CardsCore.Cards.Rank[] faceRanks = new CardsCore.Cards.Rank[numflags];
+			for (int f = 0; f < numflags; f++)
+			{
+				faceSuits[f] = cards.GetCardAt(flags[f]).Suit2;
+				faceRanks[f] = cards.GetCardAt(flags[f]).Rank2;
+			}
+
 			for (int i = 0; i < my_deal.Cards.Length; i++)
 			{
 				CardsCore.Card c = null;
@@ -218,7 +228,8 @@ namespace Solitaire.Core
 
 				// The dealt cards are read from the top of the deck, slot 103 - i, so only slots
 				// 103 down to 104 - deal length are rewritten. This assumes a 104-card deck.
-				cards.GetCardAt(103 - i).SetFace(c.Suit2, c.Rank2);
+				int fi = (i < sh) ? i : i - sh;
+				cards.GetCardAt(103 - i).SetFace(faceSuits[fi], faceRanks[fi]);
 			}
 
 			// Shuffle the cards about
