@@ -589,6 +589,8 @@ namespace Solitaire.Core
             // result is passed on as is.
             if (Board.isPaused || gameHost.GetGestures().IsBusy())
                 return result;
+            if (Board.ruleSet.State.NumCards <= 0)
+                return result;
             for (Int32 i = 0; i < Board.fans.GetCount(); i++)
             {
                 if (Board.fans.GetGroup(i).State.NumCards == 0)
@@ -958,7 +960,7 @@ namespace Solitaire.Core
                 CardsCore.Cards.Rank rank;
                 // Cards are read from the top of the stock down, so deal slot i matches the i-th
                 // card from the top.
-                GetCardFace(Board.ruleSet.GetCardAt(deal.Cards.Length - i - 1), Board.vars.AcesHigh, out suit, out rank);
+                GetCardFace(Board.ruleSet.GetCardAt(Board.ruleSet.State.NumCards - i - 1), Board.vars.AcesHigh, out suit, out rank);
                 if ((variant == TableauModeRun || variant == TableauModeColumns || variant == TableauModeHalfColumns) && rank == CardsCore.Cards.Rank.AceLow)
                 {
                     deal.Place[i] = (Int16)(FoundationBase + (Int32)suit);
