@@ -742,6 +742,11 @@ namespace Solitaire
 						return;
 					currentUndoIndex--;
 					GameState newState = RestoreUndoState(currentUndoIndex);
+					if (newState == null)
+					{
+						currentUndoIndex++;
+						return;
+					}
 					// The restored copy goes into the live Board and is then cleared, so only
 					// Board holds the cards.
 					CopyState(Board, in newState, true, true);
@@ -758,6 +763,11 @@ namespace Solitaire
 						return;
 					currentUndoIndex++;
 					GameState newState = RestoreUndoState(currentUndoIndex);
+					if (newState == null)
+					{
+						currentUndoIndex--;
+						return;
+					}
 					CopyState(Board, in newState, true, true);
 					PersistLayout(Board);
 					ClearState(newState);
