@@ -159,8 +159,8 @@ namespace Screens
                         currentSeed = null;
                         seedFileContent = null;
                         GenClass.GameState savedState = generator.ReadGameFile(seedFile, false,
-                            null, false, out bool loaded);
-                        if ((loaded == true) && (savedState != null))
+                            null, false, out _);
+                        if (savedState != null)
                         {
                             // A number is shown only for games started from an explicit seed.
                             // Otherwise the field is cleared.
