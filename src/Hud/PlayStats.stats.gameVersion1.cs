@@ -208,7 +208,8 @@ namespace Hud
 
     /// <summary>
     /// Rewrites the file without the current game's records. The file is moved to .tmp, the kept
-    /// records are copied into a new file, and the .tmp is deleted.
+    /// records are copied into a new file, and the .tmp is deleted, or moved back if the copy
+    /// fails.
     /// </summary>
     internal void CompactFile()
     {
@@ -224,8 +225,8 @@ namespace Hud
       if (DataFile.FileExists(path_tmp, false)) {
         DataFile.DeleteFile(path_tmp, true);
       }
-      // After this move, the data exists only in the .tmp file until it has been copied. Every
-      // later exit still deletes the .tmp.
+      // After this move, the data exists only in the .tmp file until it has been copied. The two
+      // failed opens below still delete the .tmp.
       if (!DataFile.MoveFile(path, path_tmp)) {
         Log2.Error("Could not move file <" + path + "> to <" + path_tmp + ">");
         return;
@@ -246,10 +247,12 @@ namespace Hud
         return;
       }
 
+      bool keepOld = true;
       FileVersion? file_version = ReadVersion(ss_old);
       if (!file_version.HasValue) {
         Log2.ReportInternalError(null);
       } else if (WriteVersion(ss_new)) {
+        keepOld = false;
         ScreenId currentGame = GetGameId();
         // We write the contents of the file we just opened,
         // leaving out the lines of the current game.
@@ -258,6 +261,7 @@ namespace Hud
           bool wasPastEOF;
           StatsLine? line_old = ReadLine(ss_old, out wasPastEOF);
           if (!line_old.HasValue) {
+            keepOld = !wasPastEOF;
             Log2.Error("Internal Error 2");
             break;
           }
@@ -265,6 +269,7 @@ namespace Hud
           if (line_old.Value.Game != currentGame) {
             if (!WriteLine(ss_new, line_old.Value)) {
             // Write error.
+              keepOld = true;
               break;
             }
           }
@@ -277,7 +282,12 @@ namespace Hud
 
       ss_new.Close();
       ss_old.Close();
-      DataFile.DeleteFile(path_tmp, true);
+      if (keepOld) {
+        DataFile.DeleteFile(path, true);
+        DataFile.MoveFile(path_tmp, path);
+      } else {
+        DataFile.DeleteFile(path_tmp, true);
+      }
     }
 
     public int ReadDayStats(List<PlayStats.DayStats> ptList)
