@@ -129,6 +129,33 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
+		// A click right of the text typed in a name prompt puts the caret after its last letter, so the
+		// next letter typed goes at the end.
+		[Fact]
+		public void ClickRightOfTypedTextPutsTheCaretAtItsEnd()
+		{
+			host.AtMain();
+			StringHolder name = new StringHolder("");
+			host.Run(() => Windows.AskText(null, "Name:", name, r => { }, null, null, null, null));
+			try
+			{
+				host.Key(VirtualKey.KeyA);
+				host.Key(VirtualKey.KeyB);
+				Control field = host.Run(() => Windows.GetPopupWindow().GetFirstGroup().Buttons.First(c => c.Kind == Control.ControlKind.Field));
+				Dimension b = host.Run(() => field.GetScreenBounds());
+				ClickAt(b.X + b.W - 4, b.Y + b.H / 2);
+				host.Key(VirtualKey.KeyC);
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Assert.Equal("abc", host.Run(() => name.GetValue()), ignoreCase: true);
+			}
+			finally
+			{
+				host.Run(() => { if (Windows.IsPopupOn()) Windows.EndPopup(); });
+				host.Frames(2);
+			}
+			host.AtMain();
+		}
+
 		[Fact]
 		public void ChoiceSelectionMovesWithClicksAndKeysAndReportsItsIndex()
 		{

@@ -271,6 +271,31 @@ namespace Solitaire.Tests
 			Assert.Empty(restyled);
 		}
 
+		// The country list's first row (Afghanistan, index 0) is a country that Continue takes, with no
+		// "Please select a country first".
+		[Fact]
+		public void TheCountryListsFirstRowIsTakenByContinue()
+		{
+			host.AtMain();
+			string country = host.Run(() => host.Session.GetUser(false).CountryCode);
+			try
+			{
+				host.Run(() => Windows.OpenScreen(CountryFlagMap.CountryTag, null));
+				Until(() => Flow.CurrentState() == CountryFlagMap.CountryTag, "mCTY");
+				host.Run(() => Users.GetAccessPanel().CountryList.Select(0, 0, 0));
+				host.Click(host.Run(() => Users.GetAccessPanel().ContinueButton));
+				host.Frames(2);
+				Assert.False(host.Run(() => Windows.IsPopupOn()), "Continue on the first row asks for a country.");
+				Assert.NotEqual(CountryFlagMap.CountryTag, host.CurrentScreen());
+				Assert.Equal("AF", host.Run(() => Users.GetAccessPanel().SelectedCountry));
+			}
+			finally
+			{
+				host.Run(() => host.Session.GetUser(false).CountryCode = country);
+				BackToMain();
+			}
+		}
+
 		// Job 12: a won game's score (ScoreKeeper.RecordGameScore, as PlayStats records a win) goes into the
 		// variant's local table, best first, and the scores screen (SCOR) reads it back from the file.
 		[Fact]
@@ -510,6 +535,23 @@ namespace Solitaire.Tests
 				Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 			}
 			finally { BackToMain(); }
+		}
+
+		// Two contacts with the same name and different addresses are both there when the saved list is read again.
+		[Fact]
+		public void ContactsWithTheSameNameAreBothKeptForTheNextStart()
+		{
+			int[] counts = host.Run(() =>
+			{
+				ContactManager contacts = new ContactManager(host.Launcher, host.Launcher.Session);
+				int start = contacts.Count();
+				contacts.AddContact("Ann", "Lee", "ann@example.com", false, false, out _);
+				contacts.AddContact("Ann", "Lee", "ann.lee@example.com", false, true, out _);
+				int read = new ContactManager(host.Launcher, host.Launcher.Session).Count();
+				while (contacts.Count() > start) contacts.RemoveContact(contacts.Count() - 1);
+				return new[] { start + 2, read };
+			});
+			Assert.Equal(counts[0], counts[1]);
 		}
 
 		// Where rows 0 to count-1 of a table draw the given column (screen units).

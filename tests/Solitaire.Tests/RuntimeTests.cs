@@ -168,5 +168,23 @@ namespace Solitaire.Tests
 				LanguageManager.ClearAll();
 			}
 		}
+
+		// A "##" in one sub-text does not cost the next sub-text its first character.
+		[Fact]
+		public void EscapedHashBeforeASplitKeepsTheNextSubTextWhole()
+		{
+			File.WriteAllLines(P("English.txt"), new[] { "Language=English", "FlagCountryCode=GB", "Main_Keys=Ctrl##Alt#Shift" });
+			try
+			{
+				Assert.True(LanguageManager.Initialize(dir, "English"));
+				LanguageManager.ActivateCurrentLanguage();
+				Assert.Equal("Ctrl#Alt", LanguageManager.FetchSubText("Main_Keys", 0).GetKey());
+				Assert.Equal("Shift", LanguageManager.FetchSubText("Main_Keys", 1).GetKey());
+			}
+			finally
+			{
+				LanguageManager.ClearAll();
+			}
+		}
 	}
 }

@@ -432,6 +432,38 @@ namespace Solitaire.Tests
 			}
 		}
 
+		// Deleting the chosen custom board leaves the other custom board's file as it was.
+		[Fact]
+		public void DeletingACustomBoardLeavesTheOtherBoardsFileAlone()
+		{
+			string[] names = { "boardtesta", "boardtestb" };
+			App.Friends.BoardManager set = host.Run(() => (App.Friends.BoardManager)typeof(Hud.GameSession2).GetMethod("GetTrackerPanel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(host.Session, null));
+			short chosen = host.Run(() => set.setOptions.CurSetDesktop);
+			string kept = host.Run(() => set.BuildBoardPath(names[1], true, 1));
+			try
+			{
+				host.Run(() => { foreach (string n in names) set.GetBoardStatus(n); set.RefreshBoards(); });
+				string before = System.IO.File.ReadAllText(kept);
+				host.Run(() =>
+				{
+					set.setOptions.CurSetDesktop = set.FindBoardIndex(names[0]);
+					set.currentBackground.TableLit = !set.currentBackground.TableLit;
+					set.DeleteCurrentBoard();
+					set.currentBackground.TableLit = !set.currentBackground.TableLit;
+				});
+				Assert.Equal(before, System.IO.File.ReadAllText(kept));
+			}
+			finally
+			{
+				host.Run(() =>
+				{
+					foreach (string n in names)
+						if (set.FindBoardIndex(n) >= 0) { set.setOptions.CurSetDesktop = set.FindBoardIndex(n); set.DeleteCurrentBoard(); }
+					set.setOptions.CurSetDesktop = chosen;
+				});
+			}
+		}
+
 		// Job 14h: the options' Keys tab (KEYo, the ninth entry) lists the keys the program answers: each row
 		// shown is drawn, its action (right-aligned) and its keys at the top of the row.
 		[Fact]
