@@ -14,7 +14,7 @@ using TableView = DeckGenerator.TableView;
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// Controls as the screens use them (issues 4 and 8): the options, lighting and videos screens
+	/// Controls as the screens use them: the options, lighting and videos screens
 	/// built by the program, with clicks, keys and the wheel sent through its own input handlers.
 	/// </summary>
 	[Collection("Game")]
@@ -364,7 +364,7 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
-		// Issue 30: the options window's Back (its hide button) sits in the title bar, above the client
+		// The options window's Back (its hide button) sits in the title bar, above the client
 		// area its controls are clipped to; the window draws it all the same.
 		[Fact]
 		public void OptionsBackButtonIsDrawnInTheTitleBar()
@@ -382,7 +382,7 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
-		// Issue 30: a choice in arrow mode whose entries come from a text key shows the chosen entry alone,
+		// A choice in arrow mode whose entries come from a text key shows the chosen entry alone,
 		// not a second entry under it.
 		[Fact]
 		public void ArrowChoiceShowsOnlyTheChosenEntry()
@@ -394,7 +394,7 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
-		// Issue 30: Boards, Create: the name asked, the board editor takes the tab's place (the Boards list
+		// Boards, Create: the name asked, the board editor takes the tab's place (the Boards list
 		// is no longer shown), and Close brings the tab back.
 		[Fact]
 		public void CreatedBoardOpensTheEditorAloneAndTheTabComesBack()
@@ -438,7 +438,7 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
-		// Issue 30: the Lights tab's preview (GameSession2.DrawMenuCards) is lit, also with lighting off as the
+		// The Lights tab's preview (GameSession2.DrawMenuCards) is lit, also with lighting off as the
 		// program's start leaves it (GameSession2.ResetView): with the point light, Blue draws it bluer than
 		// Red, and a lower ambient level darker.
 		[Fact]
@@ -482,7 +482,7 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
-		// Issue 30: in a game with the point light, the light's colour set tints the table (Blue bluer than
+		// In a game with the point light, the light's colour set tints the table (Blue bluer than
 		// Red), as the Lights tab's change applies it (GameSession2.ApplyLighting).
 		[Fact]
 		public void PointLightColourTintsTheTableInAGame()

@@ -11,7 +11,7 @@ using Xunit;
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// Card decks (issue 11, jobs 15 and 19): the Decks tab of the options (Screens.DeckEditorScreen),
+	/// Card decks: the Decks tab of the options (Screens.DeckEditorScreen),
 	/// making, choosing, editing and deleting a deck through it and the generator (cDGN), print (cPRT)
 	/// and publish (cPUB), the Card Decks lock, and the DLC code screen (DLCC).
 	/// </summary>
@@ -192,7 +192,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Issue 33: in a game (New Game with Shift+Ctrl held), a back pressed on the Decks tab is drawn onto the deck
+		// In a game (New Game with Shift+Ctrl held), a back pressed on the Decks tab is drawn onto the deck
 		// in play: its back image (ba.tga) is made again.
 		[Fact]
 		public void ACardBackChosenInAGameIsDrawnOntoTheDeck()

@@ -13,7 +13,7 @@ using Xunit;
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// App/Friends (issue 9) and the jobs on it: the settings file, the players (uUSR, uNEW, uLOD),
+	/// App/Friends and the jobs on it: the settings file, the players (uUSR, uNEW, uLOD),
 	/// the local high-score table, Share (RECM) and the contacts (CONL, CONN).
 	/// </summary>
 	[Collection("Game")]
@@ -138,7 +138,7 @@ namespace Solitaire.Tests
 			});
 		}
 
-		// Issue 6: the player's options file is read back as saved; one of another version is deleted and the
+		// The player's options file is read back as saved; one of another version is deleted and the
 		// defaults used, as UserOptionsManager.LoadSolOptions says.
 		[Fact]
 		public void PlayerOptionsAreReadBack_AndAFileOfAnotherVersionIsDeletedForTheDefaults()
@@ -171,7 +171,7 @@ namespace Solitaire.Tests
 			});
 		}
 
-		// Job 16: Player -> uUSR -> New (uNEW: name, Continue) -> MAIN as the new player; Player -> Load (uLOD)
+		// Player -> uUSR -> New (uNEW: name, Continue) -> MAIN as the new player; Player -> Load (uLOD)
 		// lists both; a player file that no longer loads is offered Reset, remade under its name and loaded;
 		// Delete removes it; Load brings "tester" back.
 		[Fact]
@@ -179,7 +179,7 @@ namespace Solitaire.Tests
 		{
 			const string name = "friend";
 			host.AtMain();
-			// Issue 17: uNEW's Continue and uLOD's Load restyle their button while they work
+			// uNEW's Continue and uLOD's Load restyle their button while they work
 			// (UserCreateScreen.RefreshControls) and then put its own texture back, without an error.
 			var restyled = new System.Collections.Generic.List<string>();
 			Log2.LogHandler onLog = a => { if (a.Level >= Log2.LogLevel2.Error && a.Caller.Contains("RefreshControls")) lock (restyled) restyled.Add(a.Caller + ": " + a.Message); };
@@ -296,7 +296,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Job 12: a won game's score (ScoreKeeper.RecordGameScore, as PlayStats records a win) goes into the
+		// A won game's score (ScoreKeeper.RecordGameScore, as PlayStats records a win) goes into the
 		// variant's local table, best first, and the scores screen (SCOR) reads it back from the file.
 		[Fact]
 		public void AWonGamesScoreTakesItsPlaceInTheLocalTable()
@@ -341,7 +341,7 @@ namespace Solitaire.Tests
 			});
 		}
 
-		// Issue 28: a won game's score recorded (as PlayStats records a win), from a deal number or a random deal,
+		// A won game's score recorded (as PlayStats records a win), from a deal number or a random deal,
 		// the local table opened on SCOR and its Submit pressed. Returns the score file as it was before Submit.
 		byte[] SubmitWonGame(ScoreKeeper keeper, string path, bool dealNumber)
 		{
@@ -399,7 +399,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Issue 28: Submit for a deal-number game tells that such games are not sent; its one button closes the
+		// Submit for a deal-number game tells that such games are not sent; its one button closes the
 		// message and the score stays in the file (it was removed: the button ran ScoreKeeper.OnGameEvent).
 		[Fact]
 		public void ClosingTheDealNumberSubmitMessageKeepsTheScore()
@@ -415,7 +415,7 @@ namespace Solitaire.Tests
 			});
 		}
 
-		// Issue 28: Submit for a random deal goes to HighScores.SubmitScore, whose server (a .example address) can't
+		// Submit for a random deal goes to HighScores.SubmitScore, whose server (a .example address) can't
 		// be reached: the failure is shown with its title as the title, its message as the text and an OK button.
 		[Fact]
 		public void SubmitOfARandomDealShowsTheFailureWithItsTitleAndText()
@@ -432,7 +432,7 @@ namespace Solitaire.Tests
 			});
 		}
 
-		// Issue 28: the messages HighScores.SubmitScore hands the submission callback (ScoreKeeper.OnSubmitProgress)
+		// The messages HighScores.SubmitScore hands the submission callback (ScoreKeeper.OnSubmitProgress)
 		// as a score is sent: "Submitting..." without buttons, then the answer with its title and text, which
 		// closes by itself after the seconds to show that come with it (a score submitted).
 		[Fact]

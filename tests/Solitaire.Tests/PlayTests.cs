@@ -226,7 +226,7 @@ namespace Solitaire.Tests
 			Assert.False(host.Run(() => Lesson.IsTutorialActive()), "The lesson is offered again.");
 		}
 
-		// Issue 29: a game's help (key R) shows a glossary button for each term its rules use (the game's
+		// A game's help (key R) shows a glossary button for each term its rules use (the game's
 		// FullGameInfo.Rules), and each button opens its term. Scorpion's rules speak of the tableau, the
 		// reserve and building down in suit.
 		[Fact]
@@ -254,7 +254,7 @@ namespace Solitaire.Tests
 			host.Frames(2);
 		}
 
-		// Issue 29: the first Twenty game offers its lesson too (TutorialPlayer.HasTutorial), and its OK starts
+		// The first Twenty game offers its lesson too (TutorialPlayer.HasTutorial), and its OK starts
 		// Twenty's own steps (TutorialPlayer.SetupPlayParts): the lesson shows moves from the twenty piles.
 		[Fact]
 		public void FirstTwentyGameOffersItsLesson_AndOkShowsItsSteps()
@@ -291,7 +291,7 @@ namespace Solitaire.Tests
 			return played;
 		}
 
-		// Job 2: a game left for the menu after a few moves comes back with Continue.
+		// A game left for the menu after a few moves comes back with Continue.
 		[Fact]
 		public void ContinueBringsBackTheGameLeftForTheMenu()
 		{
@@ -305,7 +305,7 @@ namespace Solitaire.Tests
 			Assert.Equal(played, Position());
 		}
 
-		// Job 2 across starts: the game left for the menu is saved when the program ends, and Continue in
+		// Across starts, the game left for the menu is saved when the program ends, and Continue in
 		// the program started again reads it back.
 		[Fact]
 		public void ContinueAfterTheProgramIsStartedAgainBringsBackTheSavedGame()
@@ -375,7 +375,7 @@ namespace Solitaire.Tests
 			AtMain();
 		}
 
-		// Issue 36: P (pause) and Done in a game of more than 4 plays keep the game's time, and its score unmarked.
+		// P (pause) and Done in a game of more than 4 plays keep the game's time, and its score unmarked.
 		[Fact]
 		public void PauseKeepsTheGameTime_AndTheScoreUnmarked()
 		{
@@ -468,7 +468,7 @@ namespace Solitaire.Tests
 		}
 
 		// Jobs 13, 25 and 26 from the Menu button: awards, a tip, and exit asked first ("No" keeps the
-		// program running). Issue 33: every entry of its list is on the screen, and the last, Go Back, closes it.
+		// program running). Every entry of its list is on the screen, and the last, Go Back, closes it.
 		[Fact]
 		public void MenuButtonOpensAwardsTipsAndAnExitQuestion()
 		{
@@ -525,7 +525,7 @@ namespace Solitaire.Tests
 			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 		}
 
-		// Job 26: Exit answered Yes ends the program with exit code 0 (Program.Main returns it); it is then
+		// Exit answered Yes ends the program with exit code 0 (Program.Main returns it); it is then
 		// started again for the tests that follow.
 		[Fact]
 		public void ExitAnsweredYesEndsTheProgram()

@@ -15,7 +15,7 @@ using Keys = Microsoft.Xna.Framework.Input.Keys;
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// The six variants this edition offers (issue 5), each dealt from a seed through the GenClass that
+	/// The six variants this edition offers, each dealt from a seed through the GenClass that
 	/// GameSession2 made, started as MenuController.StartNewGame starts a seeded game, and played with
 	/// the pointer through GameSession2.UpdatePointer and HandleButton (press and release; a click is the quick
 	/// move), undone with Ctrl+Z (MenuController.Undo). A won position is laid out one move before the end; the last move is played
@@ -177,7 +177,7 @@ namespace Solitaire.Tests
 			Settle();
 		}
 
-		// Job 6: Ctrl+Z undoes (MenuController.HandleCommand -> Undo, as the in-game Undo button), Ctrl+Shift+Z redoes.
+		// Ctrl+Z undoes (MenuController.HandleCommand -> Undo, as the in-game Undo button), Ctrl+Shift+Z redoes.
 		void Undo(bool redo = false)
 		{
 			var keys = redo ? new[] { Keys.LeftControl, Keys.LeftShift } : new[] { Keys.LeftControl };
@@ -271,7 +271,7 @@ namespace Solitaire.Tests
 				int score = host.Session.GetUserOptions(false).GetCurrentGameOptions().GameScore;
 				Assert.True(score > 0, "Won with no score.");
 				Assert.Equal(score, FlagAccessors.RefValue1(host.Session.GetScoreboard().GetLastScore()));
-				// Job 10: the win sequence ends on the game-over screen.
+				// The win sequence ends on the game-over screen.
 				Assert.True(GameOverOpen(), "No game-over screen after the win.");
 			});
 		}
@@ -428,7 +428,7 @@ namespace Solitaire.Tests
 			AssertWon(last + "\nafter:\n" + Position());
 		}
 
-		// Issue 17: F (GenClass.TryDrawStock) with a king on top of Pyramid's stock takes that king alone to the
+		// F (GenClass.TryDrawStock) with a king on top of Pyramid's stock takes that king alone to the
 		// foundation (GenClass.TryAutoMoveKing: place 400 is the stock), and the waste stays as it was.
 		[Fact]
 		public void PyramidKeyFTakesAKingOnTopOfTheStockToTheFoundation()
@@ -520,7 +520,7 @@ namespace Solitaire.Tests
 			AssertWon(last + "\nafter:\n" + Position());
 		}
 
-		// Issue 17 (job 11): a game played to its end changes the numbers the statistics panel shows
+		// A game played to its end changes the numbers the statistics panel shows
 		// (StatisticsScreen.ApplyData: PlayStats.LoadDayStats and GetPlayTotals for the game): a Tri-Peaks game of
 		// ten stock draws (F) lost when a new deal is dealt, then a won one; and the next start's PlayStats reads
 		// the same back from the player's file.
@@ -726,7 +726,7 @@ namespace Solitaire.Tests
 			AssertWon(last + "\nafter:\n" + Position());
 		}
 
-		// Job 6, the blocked undo: at the undo level that forbids undoing a turned-up card (General options,
+		// The blocked undo: at the undo level that forbids undoing a turned-up card (General options,
 		// OptionsScreen.OnUndoLevelSelected sets Misc.UndoLevel), Ctrl+Z after a move that turned a card up
 		// opens the popup (POPU) that says so, and the move stays. The level is put back as found.
 		[Fact]
@@ -765,7 +765,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Job 7, autoplay: key A (MenuController.ShowTextPopup -> GameScreen.TryChangeAutoplay) steps through the
+		// Autoplay: key A (MenuController.ShowTextPopup -> GameScreen.TryChangeAutoplay) steps through the
 		// levels Twenty offers; at level 3 a move is followed by GenClass2.TryAutoplay playing the reserve card
 		// that now fits the foundation. The level found is put back at the end.
 		[Fact]
@@ -808,7 +808,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Issue 29: in Twenty at autoplay level 2, the card that autoplay takes from a pile leaves it empty while
+		// In Twenty at autoplay level 2, the card that autoplay takes from a pile leaves it empty while
 		// it moves; the stock refills each emptied pile once the move has ended (GenClass.DealToEmptyPile), and no
 		// deal is started over the running move (no "Animation already On", "Not prepared" or callback overwritten).
 		[Fact]
@@ -849,7 +849,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Issue 17: the level key A sets is shown in a toast over the table (MessageWindowManager.DrawToasts):
+		// The level key A sets is shown in a toast over the table (MessageWindowManager.DrawToasts):
 		// the middle of the window drawn the frame after the key differs from the frame before it.
 		[Fact]
 		public void AutoplayKeyShowsItsMessageOverTheTable()
@@ -887,7 +887,7 @@ namespace Solitaire.Tests
 		// (two on the middle four), 56 in the stock. A top card builds up or down in suit on a tableau
 		// or goes to a foundation (four up from ace, four down from king); the stock deals twelve onto
 		// the tableaus. All 104 cards on the foundations win.
-		// ALGP is the Share reward (jobs.md #22): MainMenuScreen.ApplyData sets
+		// ALGP is the Share reward: MainMenuScreen.ApplyData sets
 		// ExtraData.AlgerianPatienceUnlocked once a recommendation was sent and two contacts are verified
 		// with the codes the recommendation mail carried to them (RecommendScreen.OnCodeEntered). That mail
 		// goes through the maker's web service (RecommendMailer.SendRecommendation), which can't be had

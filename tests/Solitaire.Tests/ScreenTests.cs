@@ -10,7 +10,7 @@ using Xunit;
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// The screens (issues 3 and 7): the registry MainMenuScreen2 fills through ScreenHost, and each
+	/// The screens: the registry MainMenuScreen2 fills through ScreenHost, and each
 	/// registered screen opened and left through the program's own navigation.
 	/// </summary>
 	[Collection("Game")]
@@ -301,7 +301,7 @@ namespace Solitaire.Tests
 		static Control HideButton(Window window) =>
 			(Control)typeof(Window).GetMethod("GetHideButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, null);
 
-		// Job 14 (options hub, 14a-14h): the main menu's Options entry opens the options, a click on
+		// The options hub: the main menu's Options entry opens the options, a click on
 		// each entry of the type list shows its tab in the program's order, and the options' own back
 		// (their window's hide button) closes them to MAIN. On the way, the System tab's anti-aliasing
 		// list must reach what it sets.
@@ -375,7 +375,7 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 		}
 
-		// Job 14g: the Boards tab's Create asks for a name. An empty one is refused with a message and
+		// The Boards tab's Create asks for a name. An empty one is refused with a message and
 		// makes no board; a new one writes the board's file and opens the board editor (mSED) on it,
 		// and once the editor is closed the board is listed and chosen.
 		[Fact]
@@ -464,7 +464,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Job 14h: the options' Keys tab (KEYo, the ninth entry) lists the keys the program answers: each row
+		// The options' Keys tab (KEYo, the ninth entry) lists the keys the program answers: each row
 		// shown is drawn, its action (right-aligned) and its keys at the top of the row.
 		[Fact]
 		public void OptionsKeysTabDrawsEveryKeyOnItsRow()
@@ -498,7 +498,7 @@ namespace Solitaire.Tests
 		// screen), Other Games and Videos open from their main-menu entries, and each screen's own back
 		// (the back key on its window, the upgrade screen's "Do later") returns to where it was opened from.
 		// The upgrade screen plays the shipped sample, Other Games finds its pictures, and a shipped
-		// recording plays through the videos' player bar (issue 18).
+		// recording plays through the videos' player bar.
 		[Fact]
 		public void AboutLogUpgradeOtherGamesAndVideosOpenFromMainAndGoBack()
 		{
@@ -550,7 +550,7 @@ namespace Solitaire.Tests
 					// Its title, its Do later and its game-list button (its key's one text) are drawn over the sample.
 					Assert.All(host.Lit(host.Run(() => new[] { Menus.GetFinishPanel().TitleLabel, Menus.GetFinishPanel().DoneButton, Menus.GetFinishPanel().GameListButton }.Select(c => c.GetScreenBounds()).ToArray())),
 						lit => Assert.True(lit > 0, "The upgrade screen is not drawn over its sample."));
-					// Its arrows under the sample read "<" and ">" (issue 33).
+					// Its arrows under the sample read "<" and ">".
 					Assert.Equal(new[] { "<", ">" }, host.Run(() => new[] { Menus.GetFinishPanel().PrevGameButton.GetFirstText(), Menus.GetFinishPanel().NextGameButton.GetFirstText() }));
 				}, MainMenuScreen2.FinishScreen, MainMenuScreen2.MainScreen, () => Menus.GetFinishPanel().DoneButton);
 				var missing = new List<string>();
@@ -607,7 +607,7 @@ namespace Solitaire.Tests
 			Assert.True(failures.Count == 0, string.Join("\n", failures));
 		}
 
-		// Issue 17: More Solitaires' store link (GameVideoScreen.OpenStore -> OnlineLauncher.OpenBrowser) shows
+		// More Solitaires' store link (GameVideoScreen.OpenStore -> OnlineLauncher.OpenBrowser) shows
 		// "Opening browser..." while the browser takes the focus; when the program is activated again (MonoGame's
 		// Activated event, AppGame.OnGameActivated) the message ends, and the screen's "Do later" goes back to MAIN.
 		[Fact]
@@ -632,7 +632,7 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 		}
 
-		// Issue 29: About -> Log lists the log's lines with multi-select on (LogScreen.ApplyData): a click selects a
+		// About -> Log lists the log's lines with multi-select on (LogScreen.ApplyData): a click selects a
 		// row, a Shift+click the rows from it to the one clicked, and Copy Selected puts those lines on the clipboard.
 		[Fact]
 		public void LogRowsClickedAndShiftClickedAreCopiedByCopySelected()
@@ -677,7 +677,7 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 		}
 
-		// Issue 29: the upgrade screen's sample starts again when it ends (GameVideoScreen.Dismiss -> NextVideo,
+		// The upgrade screen's sample starts again when it ends (GameVideoScreen.Dismiss -> NextVideo,
 		// whose RecordingPlayer.Teardown resets the view): the "Opening browser..." message that Get It showed
 		// stays, and the upgrade screen stays open under it.
 		[Fact]
@@ -717,7 +717,7 @@ namespace Solitaire.Tests
 		// the popups are greyer).
 		int[] White(params Engine.Dimension[] areas) => host.Shot(px => px.Count(c => c.R >= 235 && c.G >= 235 && c.B >= 235), areas);
 
-		// Issue 27: the licence as the first start shows it (SettingsManager.ShowLicenseDialog) draws its title,
+		// The licence as the first start shows it (SettingsManager.ShowLicenseDialog) draws its title,
 		// its whole text at the scale it asks for (every paragraph, down to the last line) and both button
 		// captions whole ("I Do Not Accept" is not cut to "I Do Not").
 		[Fact]
@@ -763,7 +763,7 @@ namespace Solitaire.Tests
 			}
 		}
 
-		// Issue 27: Other Games (the main menu's ShowGameAds) shows each game's description in its text box.
+		// Other Games (the main menu's ShowGameAds) shows each game's description in its text box.
 		[Fact]
 		public void OtherGamesShowTheDescriptionOfEachGame()
 		{
@@ -780,7 +780,7 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 		}
 
-		// Issue 27: the contact editor's (CONN) auto-fit label and field draw their text at the window's layout
+		// The contact editor's (CONN) auto-fit label and field draw their text at the window's layout
 		// scale (Control.PrepareFrame), so a typed name keeps its glyphs: blank rows stay above and below it.
 		[Fact]
 		public void TheContactEditorDrawsItsLabelAndTypedNameWhole()

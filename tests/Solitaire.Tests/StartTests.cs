@@ -10,7 +10,7 @@ using Xunit;
 namespace Solitaire.Tests
 {
 	/// <summary>
-	/// The start (issue 10): the program's own self-test run as a user would start it, and the update
+	/// The start: the program's own self-test run as a user would start it, and the update
 	/// check a start makes.
 	/// </summary>
 	public class PublishTestRun
