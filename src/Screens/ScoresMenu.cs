@@ -490,10 +490,8 @@ namespace Screens {
 				// Any bad entry is logged and drops the whole list.
 				if (badCount != 0) {
 					Log2.Error(badCount.ToString() + " bad scores.");
-					if (badCount >= 1) {
-						_scoreCount = 0;
-						_scores = null;
-					}
+					_scoreCount = 0;
+					_scores = null;
 				}
 			}
 			_myLocalRow = -1;

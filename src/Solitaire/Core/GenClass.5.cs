@@ -212,19 +212,9 @@ namespace Solitaire.Core
 
 			for (int i = 0; i < my_deal.Cards.Length; i++)
 			{
-				CardsCore.Card c = null;
 				// Each dealt card goes to tableau 200 + i, one card per pile, dealt face down.
 				my_deal.Place[i] = 200 + i;
 				my_deal.Cards.GetCard(i).FaceUp = false;
-
-				if (i < sh)
-				{
-					c = cards.GetCardAt(flags[i]);
-				}
-				else
-				{
-					c = cards.GetCardAt(flags[i - sh]);
-				}
 
 				// The dealt cards are read from the top of the deck, slot 103 - i, so only slots
 				// 103 down to 104 - deal length are rewritten. This assumes a 104-card deck.
