@@ -1111,7 +1111,7 @@ namespace Hud
                         if( toCard != null )
                         {
                             // Check that the game allows the pick up and drop
-                            if( board.selection.IsFull() )
+                            if( board.selection.IsEmpty() )
                             {
                                 if( Gen.AutoplayContext.dropCallback != null )
                                 {

@@ -88,7 +88,7 @@ namespace Solitaire.Core
             if (gameHost.GetGameState() != GameSession2.GameState.Playing) return false;
             if (gameHost.GetGestures().IsBusy()) return false;
             if (Board.isPaused) return false;
-            if (Board.selection.IsEmpty()) return false;
+            if (Board.selection.HasCards()) return false;
             if (ActionLock != 0) return false;
             if (gameHost.GetTutorial().IsPlaying()) return false;
             // PreviewingMove stays true for both calls, so the pick-up and drop run as a preview.
@@ -113,7 +113,7 @@ namespace Solitaire.Core
             if (gameHost.GetGameState() != GameSession2.GameState.Playing) return false;
             if (gameHost.GetGestures().IsBusy()) return false;
             if (Board.isPaused) return false;
-            if (Board.selection.IsEmpty()) return false;
+            if (Board.selection.HasCards()) return false;
             if (ActionLock != 0) return false;
             if (gameHost.GetTutorial().IsPlaying()) return false;
             if (Board.foundations.GetCount() <= 0) return false;
@@ -702,7 +702,7 @@ namespace Solitaire.Core
             }
             // The selection group, code 801, is returned last, only when after is set and the
             // selection is empty.
-            if (after && Board.selection.IsEmpty())
+            if (after && Board.selection.HasCards())
             {
                 if (pass)
                 {

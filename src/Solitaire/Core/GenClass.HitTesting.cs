@@ -477,7 +477,7 @@ namespace Solitaire.Core
 		{
 			worldX = this.PointerPosition.X;
 			worldY = this.PointerPosition.Y;
-			if (this.Board.selection.IsEmpty())
+			if (this.Board.selection.HasCards())
 			{
 				worldX -= this.GrabOffsetX;
 				worldY -= this.GrabOffsetY;
@@ -505,7 +505,7 @@ namespace Solitaire.Core
 		{
 			this.boardView.SceneRenderer.UnprojectToWorld(this.cursorPosition, depth, ref point);
 		}
-		if (this.Board.selection.IsEmpty())
+		if (this.Board.selection.HasCards())
 		{
 			point.X -= this.GrabOffsetX;
 			point.Y -= this.GrabOffsetY;
@@ -523,7 +523,7 @@ namespace Solitaire.Core
 		{
 			return false;
 		}
-		if (this.Board.selection.IsEmpty())
+		if (this.Board.selection.HasCards())
 		{
 			return true;
 		}
@@ -776,7 +776,7 @@ namespace Solitaire.Core
 	public void BuildHitCandidates()
         {
 		this.HoveredIndex = -1;
-		if (this.Board.selection.IsEmpty())
+		if (this.Board.selection.HasCards())
 		{
 			return;
 		}
@@ -937,7 +937,7 @@ namespace Solitaire.Core
 			}
 			// A step within a pile is only allowed while the selection is full and focus is on a
 			// card. Vertical-from-top piles step with dy, other piles with dx.
-			if((dx != 0 || dy != 0) && this.Board.selection.IsFull() && current != null && current.Group != null && (int)current.CardIndex >= 0)
+			if((dx != 0 || dy != 0) && this.Board.selection.IsEmpty() && current != null && current.Group != null && (int)current.CardIndex >= 0)
 			{
 				bool canStep = false;
 				short targetIndex = current.CardIndex;
@@ -1064,7 +1064,7 @@ namespace Solitaire.Core
 		GenClass.GroupKind kind;
 		if(!alternate)
 		{
-			if (this.Board.selection.IsEmpty())
+			if (this.Board.selection.HasCards())
 			{
 				kind = GenClass.GroupKind.Drop;
 			}

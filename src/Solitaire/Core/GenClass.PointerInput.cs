@@ -573,7 +573,7 @@ namespace Solitaire.Core
 				// Touch only: while pressing with nothing selected, pointer travel feeds a limited
 				// scroll of the selection group. For example, a 10 unit move with a 1/60 s step
 				// gives 6*10/60 = 1 unit, capped by remainingScroll.
-				if (this.dragDirection == 1 && Board.selection.IsEmpty() && (double)this.remainingScroll > 0.0)
+				if (this.dragDirection == 1 && Board.selection.HasCards() && (double)this.remainingScroll > 0.0)
 				{
 					Vector2 delta = pos - this.previousDragPosition;
 					float distance = (float)Math.Sqrt(delta.X * (double)delta.X + delta.Y * (double)delta.Y);
@@ -599,7 +599,7 @@ namespace Solitaire.Core
 		}
 		public void EndDragHover(bool skipHighlight)
 		{                                                                                           // Move active pack to current mouse position
-			if (Board.isDealing && Board.selection.IsEmpty())
+			if (Board.isDealing && Board.selection.HasCards())
 			{
 				Board.selection.cardGroup.ArrangeAt(this.PointerPosition.X - this.GrabOffsetX, this.PointerPosition.Y - this.GrabOffsetY, Board.selection.cardGroup.State.Pos.Z);
 				this.FindClosestDropTarget();
@@ -807,7 +807,7 @@ namespace Solitaire.Core
 						}
 					}
 				}
-				if (action == (sbyte)0 && isReplay == false && IsHoldActive() == false && (isPress == false && Board.selection.IsEmpty()))
+				if (action == (sbyte)0 && isReplay == false && IsHoldActive() == false && (isPress == false && Board.selection.HasCards()))
 				{
 					// A tap on touch, or a non-drag click on desktop, is turned into a
 					// press/release pair with action 1 and isInternal set. This runs the
@@ -1068,7 +1068,7 @@ namespace Solitaire.Core
 				this.UpdateSelection(forDrag);
 			if ((int)this.ClickTarget < 0)
 			{
-				if (!isReplay && Board.selection.IsEmpty())
+				if (!isReplay && Board.selection.HasCards())
 				{
 					this.CompleteDrop();
 					if (gameHost.GetOptions(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCards)
@@ -1089,7 +1089,7 @@ namespace Solitaire.Core
 			// and reports no move.
 			if ((int)action == 1 && (int)this.ClickTarget != 400)
 			{
-				if (Board.selection.IsEmpty())
+				if (Board.selection.HasCards())
 					CompleteDrop();
 				return false;
 			}
@@ -1114,7 +1114,7 @@ namespace Solitaire.Core
 						ProcessAutoRefill(true);
 						if (gameHost.GetOptions(false).Sounds.CardSoundsOn && !isReplay && Board.selection.cardGroup.State.NumCards != numCardsBefore && !gameHost.GetGestures().ConsumeSkip(true))
 						{
-							if (Board.selection.IsEmpty())
+							if (Board.selection.HasCards())
 								gameHost.GetDisplayDriver().PlaySoundById(gameHost.GetGestures().GetFoundationDelay());
 							else
 								gameHost.GetDisplayDriver().PlaySoundById(gameHost.GetGestures().GetMoveDelay());
@@ -1145,7 +1145,7 @@ namespace Solitaire.Core
 			{
 				if (this.Board.isPaused)
 					return false;
-				if (this.Board.selection.IsEmpty())
+				if (this.Board.selection.HasCards())
 					return false;
 				if (this.TryAutoMove2())
 					return true;

@@ -342,7 +342,7 @@ namespace Solitaire.Core
             }
             // While cards are held, the aim point moves to the gap between this card and the next,
             // so a drop appears to slot in between them.
-            if (Board.selection.IsFull())
+            if (Board.selection.IsEmpty())
             {
                 if (group != null && group.State.Align != CardGroup.AlignType.Stacked && cardIndex >= 0 && cardIndex < group.GetNumCards() - 1)
                 {

@@ -926,7 +926,7 @@ namespace Solitaire.Core
             }
             // If the outline glow cannot be drawn, the selection group is cleared so the failure
             // does not repeat every frame.
-            if (outlineGroup != null && Board.selection.IsFull() && !IsHoldActive()
+            if (outlineGroup != null && Board.selection.IsEmpty() && !IsHoldActive()
                 && !cardFactory.DrawGlow(outlineGroup, outlineX, outlineY))
             {
                 Log2.Error("Could not render outline.");

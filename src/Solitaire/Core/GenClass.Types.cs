@@ -163,11 +163,11 @@ namespace Solitaire.Core
                 pickedUp = new SelectionPickedUpDetails(selection.PickedUp);
             }
             /// <summary>
-            /// IsEmpty returns true when the group has cards, and IsFull returns true when it has
+            /// HasCards returns true when the group has cards, and IsEmpty returns true when it has
             /// none.
             /// </summary>
-            public bool IsEmpty() { return cardGroup.HasCards(); }
-            public bool IsFull() { return cardGroup.IsEmpty(); }
+            public bool HasCards() { return cardGroup.HasCards(); }
+            public bool IsEmpty() { return cardGroup.IsEmpty(); }
             /// <summary>
             /// Replaces the picked-up details with a new empty object instead of clearing them in
             /// place, so a reference held elsewhere keeps the old values.
