@@ -852,9 +852,9 @@ namespace CardsCore
 			if (entry == null) {
 				result = false;
 			} else {
-				// Only built-in decks load parts from their folder here, and a negative result
+				// Only user decks load parts from their folder here, and a negative result
 				// from LoadPartsFromFolder stops the method.
-				if (entry.IsBuiltIn() && this.LoadPartsFromFolder(entry.GetDeckPath(), false) < 0) {
+				if (entry.IsUserDeck() && this.LoadPartsFromFolder(entry.GetDeckPath(), false) < 0) {
 					result = false;
 				} else {
 					string elementName;

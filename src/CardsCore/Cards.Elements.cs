@@ -292,7 +292,7 @@ namespace CardsCore
 			if (index < 0 || index >= GetDeckCount()) {
 				return "???";
 			}
-			if (localised && Decks[index].IsUserDeck()) {
+			if (localised && Decks[index].IsBuiltIn()) {
 				string key = Decks[index].DeckName.Replace(" ", "");
 				string localisedName = App.LanguageManager.FetchText("Decks_Deck" + key)?.GetKey();
 				if (App.StringExtensions.IsNotNullOrEmpty(localisedName)) {

@@ -464,32 +464,32 @@ namespace CardsCore
         public class DeckEntry
         {
             public string DeckName;
-            private bool isUser;
+            private bool isBuiltIn;
             private string basePath;
             private bool isReadOnly;
 
             public DeckEntry(
                 string name,
-                bool user,
+                bool builtIn,
                 string folder,
                 bool readOnly)
             {
                 DeckName = name;
-                isUser = user;
+                isBuiltIn = builtIn;
                 basePath = global::App.DesktopHelper.ResolvePath(folder);
                 isReadOnly = readOnly;
             }
 
             /// <summary>
-            /// Succeeds only for a deck that is not a user deck, has a non-empty deck path, and
+            /// Succeeds only for a deck that is not a built-in deck, has a non-empty deck path, and
             /// whose folder exists. The settings file is opened only when checkRead or checkWrite
             /// is set.
             /// </summary>
             public bool Validate(bool checkRead, bool checkWrite)
             {
-                // IsBuiltIn is the inverse of isUser, so this rejects user decks even though the
-                // logged text reads "Not a user deck."
-                if (!this.IsBuiltIn())
+                // IsUserDeck is the inverse of isBuiltIn, so this rejects built-in decks, as the
+                // logged text "Not a user deck." says.
+                if (!this.IsUserDeck())
                 {
                     global::App.Log2.Error("Not a user deck.");
                     return false;
@@ -527,7 +527,7 @@ namespace CardsCore
             private bool CheckSettings(bool checkRead, bool checkWrite)
             {
                 // Passing true makes GetSettingsPath return null when the file is missing, which
-                // is checked next. The null folder is only used for user decks, and Validate has
+                // is checked next. The null folder is only used for built-in decks, and Validate has
                 // already excluded those.
                 string file = this.GetSettingsPath(null, true);
                 if (file == null)
@@ -562,14 +562,14 @@ namespace CardsCore
                 return true;
             }
 
-            public bool IsUserDeck()
-            {
-                return isUser;
-            }
-
             public bool IsBuiltIn()
             {
-                return !isUser;
+                return isBuiltIn;
+            }
+
+            public bool IsUserDeck()
+            {
+                return !isBuiltIn;
             }
 
             public bool IsShared()
@@ -578,12 +578,12 @@ namespace CardsCore
             }
 
             /// <summary>
-            /// Returns null for user decks, which keep settings in a caller-supplied folder rather
+            /// Returns null for built-in decks, which keep settings in a caller-supplied folder rather
             /// than under basePath. Example: basePath "/decks" and name "Red" give "/decks/Red".
             /// </summary>
             public string GetDeckPath()
             {
-                if (isUser)
+                if (isBuiltIn)
                 {
                     global::App.Log2.Error("Not a user deck.");
                     return null;
@@ -593,7 +593,7 @@ namespace CardsCore
             }
 
             /// <summary>
-            /// For a user deck the file is "&lt;folder&gt;/&lt;DeckName&gt;.dat"; otherwise it is
+            /// For a built-in deck the file is "&lt;folder&gt;/&lt;DeckName&gt;.dat"; otherwise it is
             /// "Settings.dat" inside the deck folder. With checkExists false the path comes back
             /// unchecked, even if the file is absent.
             /// </summary>
@@ -603,9 +603,9 @@ namespace CardsCore
             {
                 string file;
 
-                // A null folder for a user deck still yields a path, "/<DeckName>.dat", so callers
-                // must pass a folder for user decks.
-                if (isUser)
+                // A null folder for a built-in deck still yields a path, "/<DeckName>.dat", so callers
+                // must pass a folder for built-in decks.
+                if (isBuiltIn)
                 {
                     file = folder + "/" + DeckName + ".dat";
                 }
@@ -621,7 +621,7 @@ namespace CardsCore
                 if (global::Hud.DataFile.FileExists(file, false) == false)
                 {
                     global::App.Log2.WarnRaw("Settings file does not exist for deck: " +
-                        DeckName + " (D:" + global::App.BoolExtensions.ToYN(isUser) + ")");
+                        DeckName + " (D:" + global::App.BoolExtensions.ToYN(isBuiltIn) + ")");
                     return null;
                 }
 

@@ -685,7 +685,7 @@ namespace Hud
         }
 
         /// <summary>
-        /// Only for a non-user deck, and only in play with no window or popup up.
+        /// Only for a user deck, and only in play with no window or popup up.
         /// </summary>
         public void ChooseDeck()
         {
@@ -693,7 +693,7 @@ namespace Hud
 
             if (deck != null)
             {
-                if (deck.IsUserDeck()) { return; }
+                if (deck.IsBuiltIn()) { return; }
 
 
                 if (messageWindows.IsOpen() || messageWindows.IsPopupOn() || game.GetGameState() != GameSession2.GameState.Playing) { return; }

@@ -258,12 +258,12 @@ namespace Screens
 		}
 
 		/// <summary>
-		/// A deck the player made or added: the entry flag reads inverted, so IsBuiltIn() is true
-		/// for these (the deck generator and DeckManager.ValidateUserDeck test it the same way).
+		/// A deck the player made or added: IsUserDeck() is true for these (the deck generator and
+		/// DeckManager.ValidateUserDeck test it the same way).
 		/// </summary>
 		private static bool IsUserDeck(Cards.DeckEntry deck)
 		{
-			return deck.IsBuiltIn();
+			return deck.IsUserDeck();
 		}
 
 		/// <summary>

@@ -267,14 +267,14 @@ namespace Screens
             mSuits.SpadesColLabel.ResetState();
             mSuits.ClubsColLabel.ResetState();
 
-            // The screen leaves when the current deck cannot be found or fails the built-in check.
+            // The screen leaves when the current deck cannot be found or fails the user-deck check.
             Cards.DeckEntry ud = cdkc.FindDeck(dkgs.Options.CurDeckNameDesktop);
             if (ud == null)
             {
                 Screen.GoBack();
                 return;
             }
-            if (!ud.IsBuiltIn())
+            if (!ud.IsUserDeck())
             {
                 Log2.Error("Deck " + dkgs.GetActiveDeckIndex().ToString() + " is not a user deck.");
                 Screen.GoBack();

@@ -105,7 +105,7 @@ namespace Solitaire.Tests
 				Assert.Equal(name, made, ignoreCase: true);
 				folder = host.Run(() => CardSet.GetSubFolderPath(made, false, true));
 				Assert.True(File.Exists(Path.Combine(folder, "Settings.dat")));
-				Assert.True(host.Run(() => CardSet.FindDeck(made).IsBuiltIn()));
+				Assert.True(host.Run(() => CardSet.FindDeck(made).IsUserDeck()));
 				Assert.Equal(DeckScreens.DeckGenTabId, host.CurrentScreen());
 				// The generator has drawn the new deck's cards.
 				string drawn = host.Run(() => CardSet.GetDeckGenPath() + "/" + Decks.GetDeckPath());

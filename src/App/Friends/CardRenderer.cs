@@ -286,8 +286,8 @@ namespace App.Friends {
 
             if (force_generation < (sbyte) 0) {
                 // Retries with the default deck only when the name is empty, unknown or a deck for
-                // which IsBuiltIn() is true.
-                if (StringExtensions.IsNullOrEmpty(card_space_name) || this.CardsClass.FindDeck(card_space_name) == null || this.CardsClass.FindDeck(card_space_name).IsBuiltIn()) {
+                // which IsUserDeck() is true.
+                if (StringExtensions.IsNullOrEmpty(card_space_name) || this.CardsClass.FindDeck(card_space_name) == null || this.CardsClass.FindDeck(card_space_name).IsUserDeck()) {
                     Log2.Error("Generating deck failed, trying deck 'Belgian 1'.");
                     this.GetDeckOptions().CurDeckNameDesktop = "Belgian 1";
                     force_generation = this.CardsClass.GenerateDeck(this.GetDeckOptions().CurDeckNameDesktop, controlled_desk_res_generation, test_it);

@@ -242,9 +242,9 @@ namespace App.Friends {
             Cards.DeckEntry d = this.CardsClass.GetDeck(this.GetActiveDeckIndex());
             if (d == null)
                 return false;
-            // Only decks for which IsBuiltIn() is true pass on to the delete; all others stop
+            // Only decks for which IsUserDeck() is true pass on to the delete; all others stop
             // here.
-            if (!d.IsBuiltIn()) {
+            if (!d.IsUserDeck()) {
                 Log2.Error("Deck is not a user deck.");
                 return false;
             }
