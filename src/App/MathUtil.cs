@@ -624,7 +624,7 @@ namespace App
       /// Returns true when any axis is non-zero and has Min &lt;= Max, which means that axis is a
       /// usable range.
       /// </summary>
-      public static bool HasInvalidRange(in Range3 rv )
+      public static bool HasValidRange(in Range3 rv )
       {
          if (((rv.X.Min != 0f || rv.X.Max != 0f) && rv.X.Min <= rv.X.Max) ||
              ((rv.Y.Min != 0f || rv.Y.Max != 0f) && rv.Y.Min <= rv.Y.Max) ||

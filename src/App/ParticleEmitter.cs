@@ -531,12 +531,12 @@ namespace App
         {
             if (!created)
                 return;
-            // Each Has* flag is taken from HasInvalidRange on the matching range.
-            settings.HasVelocityRange = MathUtil.HasInvalidRange(settings.VelocityRange);
-            settings.HasPositionRange = MathUtil.HasInvalidRange(settings.PositionRange);
-            settings.HasRotationRange = MathUtil.HasInvalidRange(settings.RotationRange);
-            settings.HasOrbitRange = MathUtil.HasInvalidRange(settings.OrbitRange);
-            settings.HasSpinRange = MathUtil.HasInvalidRange(settings.SpinRange);
+            // Each Has* flag is taken from HasValidRange on the matching range.
+            settings.HasVelocityRange = MathUtil.HasValidRange(settings.VelocityRange);
+            settings.HasPositionRange = MathUtil.HasValidRange(settings.PositionRange);
+            settings.HasRotationRange = MathUtil.HasValidRange(settings.RotationRange);
+            settings.HasOrbitRange = MathUtil.HasValidRange(settings.OrbitRange);
+            settings.HasSpinRange = MathUtil.HasValidRange(settings.SpinRange);
             if (settings.WobbleModes[0] != 0 || settings.WobbleModes[1] != 0 || settings.WobbleModes[2] != 0) settings.HasWobble = true;
             else settings.HasWobble = false;
         }
