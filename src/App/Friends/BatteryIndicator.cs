@@ -115,11 +115,11 @@ namespace App.Friends
     }
 
     /// <summary>
-    /// The flag is stored as IsHorizontal unchanged, so passing true gives the horizontal layout.
+    /// The flag is stored as IsHorizontal, so passing true gives the horizontal layout.
     /// </summary>
-    public void ConfigureArea(bool VerticalOrientation, in Engine.Dimension area)
+    public void ConfigureArea(bool Horizontal, in Engine.Dimension area)
     {
-      BarInfo.IsHorizontal  = VerticalOrientation;
+      BarInfo.IsHorizontal  = Horizontal;
       BarInfo.Bounds        = area;
     }
 
