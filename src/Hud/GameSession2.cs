@@ -2129,7 +2129,7 @@ namespace Hud
                         if (PlatformDetector.IsPhoneOrTablet())
                         {
                             // tapState 1 means the previous press is still a tap candidate. In
-                            // that case the release is treated as a drag release (dragging =
+                            // that case the release is treated as a tap (isTap =
                             // true).
                             if (this.tapState == 1)
                             {
@@ -2351,7 +2351,7 @@ namespace Hud
         /// returns true only when the press was fully consumed. On desktop it returns false even
         /// after toggling the menu window or playing a card.
         /// </summary>
-        public bool HandleButton(sbyte button, bool pressed, bool dragging, bool fromPointer, bool fromController = false)
+        public bool HandleButton(sbyte button, bool pressed, bool isTap, bool fromPointer, bool fromController = false)
         {
             if (PlatformDetector.IsPhoneOrTablet())
             {
@@ -2386,7 +2386,7 @@ namespace Hud
                 {
                     if (this.recordingPlayer.IsPlaying())
                     {
-                        this.recordingPlayer.OnSpeedChanged(button, pressed, dragging);
+                        this.recordingPlayer.OnSpeedChanged(button, pressed, isTap);
                         return true;
                     }
                     if (this.tutorial.TryHandleClick(button, pressed))
@@ -2396,7 +2396,7 @@ namespace Hud
                     if (!this.gameRules.Board.isPaused)
                     {
                         this.controller.ClearState();
-                        this.gameRules.TryPlayCard(button, pressed, false, dragging, false, null, false, false);
+                        this.gameRules.TryPlayCard(button, pressed, false, isTap, false, null, false, false);
                         if (this.controller.HasState())
                         {
                             // Backdating lastClickTime by the full window means the next press
@@ -2491,7 +2491,7 @@ namespace Hud
                 {
                     if (this.recordingPlayer.IsPlaying())
                     {
-                        this.recordingPlayer.OnSpeedChanged(button, pressed, dragging);
+                        this.recordingPlayer.OnSpeedChanged(button, pressed, isTap);
                         return true;
                     }
                     if (this.tutorial.TryHandleClick(button, pressed))
