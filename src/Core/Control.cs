@@ -901,11 +901,11 @@ namespace Core {
             return this.GetScreenX(); 
         }
 
-        public float ScreenWidth() {
+        public float ScreenY() {
             return this.GetScreenY(); 
         }
 
-        public float ScreenRight() {
+        public float ScreenWidth() {
             return this.GetScreenWidth(); 
         }
 
@@ -917,7 +917,7 @@ namespace Core {
             return this.GetScreenY(); 
         }
 
-        public float ScreenX() {
+        public float ScreenOriginY() {
             return this.GetScreenY(); 
         }
 
