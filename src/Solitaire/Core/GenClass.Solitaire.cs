@@ -158,10 +158,10 @@ namespace Solitaire.Core
         public const short PlaceFoundation = 10;
         public const short PlaceCell = 100;
         public const short PlaceTableau = 200;
-        public const short PlaceReserve = 300;
-        public const short PlaceFan = 400;
+        public const short PlaceFan = 300;
+        public const short PlaceDeck = 400;
         public const short PlaceWaste = 500;
-        public const short PlaceStock = 600;
+        public const short PlaceReserve = 600;
         public const short PlaceButton = 700;
         public const short PlaceButton1 = 701;
         public const short PlaceButton2 = 702;
@@ -448,11 +448,11 @@ namespace Solitaire.Core
                     }
                 }
 
-            // Cards 29 onward go to the stock. Each gets its own place offset (PlaceStock + index
-            // - 29), so their order in the stock follows the deal order.
+            // Cards 29 onward go to the reserves. Each gets its own place offset (PlaceReserve + index
+            // - 29), so their order in the reserves follows the deal order.
             for (index = 29; index < deal.Cards.Length; index++)
                 {
-                deal.Place[index] = PlaceStock + index - 29;
+                deal.Place[index] = PlaceReserve + index - 29;
                 deal.Cards.GetCard(index).FaceUp = true;
                 }
 
@@ -464,7 +464,7 @@ namespace Solitaire.Core
 
 
         /// <summary>
-        /// Click handling is tried in a fixed order: tableau, then foundation, then stock pickup.
+        /// Click handling is tried in a fixed order: tableau, then foundation, then reserve pickup.
         /// The first handler that accepts the input wins. Only when none accepts and a foundation
         /// run may start is the gesture queued.
         /// </summary>
@@ -476,7 +476,7 @@ namespace Solitaire.Core
             if (this.TryHandleClick(source, isQuick, selection, (short)FoundationBase))
                 return true;
 
-            if (this.TryPickUpSelection(source, isQuick, selection, PlaceStock))
+            if (this.TryPickUpSelection(source, isQuick, selection, PlaceReserve))
                 return true;
 
             if (!this.CanStartFoundationRun(source, isQuick, selection))
@@ -856,7 +856,7 @@ namespace Solitaire.Core
             if (this.DropSelection((int)source, isQuick, selection, FoundationBase, false) > 0)
                 return true;
 
-            if (this.TryHandleClick(source, isQuick, selection, PlaceStock))
+            if (this.TryHandleClick(source, isQuick, selection, PlaceReserve))
                 return true;
 
             if (!this.CanStartFoundationRun(source, isQuick, selection))
@@ -880,9 +880,9 @@ namespace Solitaire.Core
 
         public bool CanPickUp(short place, sbyte selection)
             {
-            // Only the stock pile is limited: it can be picked up only once it is empty. Every
+            // Only the reserve piles are limited: they can be picked up only once the deck is empty. Every
             // other pile is always allowed.
-            if (this.GetPlaceSection(place) != PlaceStock)
+            if (this.GetPlaceSection(place) != PlaceReserve)
                 return true;
 
             if (this.Board.ruleSet.State.NumCards > 0)
@@ -1272,7 +1272,7 @@ namespace Solitaire.Core
             if (this.TryPickUpSelection(source, isQuick, selection, PlaceWaste))
                 return true;
 
-            if (this.TryPickUpSelection(source, isQuick, selection, PlaceStock))
+            if (this.TryPickUpSelection(source, isQuick, selection, PlaceReserve))
                 return true;
 
             if (!this.CanStartFoundationRun(source, isQuick, selection))
