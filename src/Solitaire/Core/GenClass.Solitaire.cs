@@ -449,7 +449,7 @@ namespace Solitaire.Core
                 }
 
             // Cards 29 onward go to the reserves. Each gets its own place offset (PlaceReserve + index
-            // - 29), so their order in the reserves follows the deal order.
+            // - 29), so each reserve pile receives one card in deal order.
             for (index = 29; index < deal.Cards.Length; index++)
                 {
                 deal.Place[index] = PlaceReserve + index - 29;
