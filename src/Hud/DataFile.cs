@@ -1941,7 +1941,13 @@ namespace Hud
 				assemblyName = Assembly.GetExecutingAssembly().FullName;
 				typeName = typeName.Replace(old_assembly, assemblyName);
 
-				return Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+				// Only the program's own types and the plain values written alone (a ushort, an int)
+				// are read back; any other type that a file names is refused.
+				Type type = Type.GetType(string.Format("{0}, {1}", typeName, assemblyName)) ?? typeof(int).Assembly.GetType(typeName);
+				if (type == null || (!type.IsPrimitive && type.Assembly != Assembly.GetExecutingAssembly()))
+					throw new SerializationException("Type is not one the program saves: " + typeName);
+
+				return type;
 			}
 
 			public override void BindToName(Type serializedType, out string assemblyName,

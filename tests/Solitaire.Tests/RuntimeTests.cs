@@ -50,6 +50,34 @@ namespace Solitaire.Tests
 			Assert.False(ok);
 		}
 
+		// Without an Encryptor the scores cache is kept in plain form through DataFile's formatter, which
+		// reads back only the types the program writes.
+		[Fact]
+		public void ScoresFileSavedPlainIsReadBackByHighScores_AndAForeignTypeIsRefused()
+		{
+			// The program's build enables the formatter; the test host's does not.
+			AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
+			var scores = new HighScores(dir, null, false);
+			Assert.True(scores.Setup(HighScores.ScoreType2.Beginner, 3, 1, 1, 50, 12, HighScores.Range.Month, null, false, 60));
+			var file = new DataFile();
+			Assert.True(file.Create(P("Scores_1_12_M.sco"), false));
+			Assert.True(file.WriteObject<ushort>(3) && file.WriteObject(DateAndTime.Now()) && file.WriteObject(1)
+				&& file.WriteObject(new HighScores.ScoreEntry(12, Score(1500, "Ann"))));
+			file.Close();
+			Assert.Equal(2, scores.LoadSavedFile(12, true));
+			Assert.Equal("Ann", scores.GetScore(0).UserName);
+
+			var formatter = DataFile.CreateFormatter();
+			formatter.Binder = null;
+			using (var stream = File.Create(P("v.bin")))
+				formatter.Serialize(stream, new Version(1, 2));
+			file = new DataFile();
+			Assert.True(file.Open(P("v.bin"), true));
+			file.ReadObject<Version>(out bool failed);
+			file.Close();
+			Assert.True(failed);
+		}
+
 		[Fact]
 		public void RecordingRecordReadersMatchTheMarshalledLayout_AndShortDataFails()
 		{
