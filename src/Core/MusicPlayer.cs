@@ -51,8 +51,6 @@ namespace Core
         public bool Initialize(string musicPlayList = null)
         {
             // Returns early only when the requested mode is already active and not Disabled.
-            // Otherwise ResetMode sets mode to Disabled while activeMode keeps the requested
-            // value.
             if (this.mode == this.activeMode &&
                 this.activeMode != PlaybackMode.Disabled)
             {
@@ -60,7 +58,6 @@ namespace Core
             }
 
             this.activeMode = this.mode;
-            ResetMode();
             return InitMusic(musicPlayList);
         }
 
