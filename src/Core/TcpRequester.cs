@@ -109,11 +109,20 @@ namespace Core
                     if (received == null)
                     {
                         received = ByteArrayExtensions.Slice(readBuffer, 0, count);
-
-                        continue;
+                    }
+                    else
+                    {
+                        ByteArrayExtensions.AppendRange(ref received, readBuffer, 0, count);
                     }
 
-                    ByteArrayExtensions.AppendRange(ref received, readBuffer, 0, count);
+                    // The four terminating zero bytes can arrive split across two reads.
+                    int length = received.Length;
+                    if (length >= 4 && received[length - 1] == 0 && received[length - 2] == 0 && received[length - 3] == 0 && received[length - 4] == 0)
+                    {
+                        received = ByteArrayExtensions.Slice(received, 0, length - 4);
+
+                        complete = true;
+                    }
                 }
 
                 if (received == null || received.Length == 0)
