@@ -200,6 +200,7 @@ namespace DeckGenerator
 			} else {
 				verticalBar = null;
 				horizontalBar = null;
+				horizontalBarOn = false;
 				textArea.W = Bounds.W - marginX - marginX;
 				textArea.H = Bounds.H - marginY - marginY;
 			}
