@@ -881,6 +881,8 @@ namespace Core
 			// Only this slot changes. The other slots keep their earlier data and are reloaded
 			// with it.
 			MessageWindowManager.ButtonLayout slot = this.Skin.States[(int)buttonState];
+			// A texture left here by SetSlotHandler belongs to its caller and must not be loaded into.
+			slot.Texture = null;
 			slot.FileName = fileName;
 			slot.LoadFlag = loadFlag;
 			slot.AlphaMode = alphaMode;
@@ -919,6 +921,7 @@ namespace Core
 				buttonState = TextureButtonManager.ButtonState2.Normal;
 			}
 			MessageWindowManager.ButtonLayout slot = this.TextureSetB.States[(int)buttonState];
+			slot.Texture = null;
 			slot.FileName = fileName;
 			slot.LoadFlag = loadFlag;
 			slot.AlphaMode = alphaMode;
