@@ -655,7 +655,7 @@ namespace App
 			else
 			{
 				renderScale = Settings.Scale * renderer.ViewportScale;
-				pureScale = Settings.Scale * game.ViewportManager.mouseScale;
+				pureScale = Settings.Scale;
 			}
 		}
 

@@ -394,6 +394,24 @@ namespace Solitaire.Tests
 			Assert.False(host.Run(() => Rules.Board.vars.ScoreProblem));
 		}
 
+
+		// Scene text (a game's scores drawn with the scene's matrices) with no scale set is sized as with a scale
+		// just off 1: the window's size reaches it through those matrices only, not through the mouse's factor.
+		[Fact]
+		public void SceneTextWithNoScaleIsSizedAsWithAScaleOfOne()
+		{
+			var sizes = host.Run(() =>
+			{
+				TextRenderer display = host.Session.GetDisplay();
+				Microsoft.Xna.Framework.Vector2 kept = display.GetScale();
+				Microsoft.Xna.Framework.Vector2 Pure(float scale) { display.SetScale(scale, scale); return Field<Microsoft.Xna.Framework.Vector2>(display, "pureScale"); }
+				var both = (none: Pure(1f), near: Pure(1.001f));
+				display.SetScale(kept.X, kept.Y);
+				return both;
+			});
+			Assert.Equal(sizes.near.X, sizes.none.X * 1.001f, 3);
+			Assert.Equal(sizes.near.Y, sizes.none.Y * 1.001f, 3);
+		}
 		// Jobs 5, 11, 12 and 17: the type selector puts the game (with its preview), rules, statistics or scores
 		// panel into the main menu; the game panel's deal number deals that numbered deal. The deal-number
 		// dialog is drawn over the preview (none of the cards' dark blue inside it), and a letter typed into
