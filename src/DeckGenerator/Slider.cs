@@ -392,7 +392,7 @@ namespace DeckGenerator
                 case SourceKind.Int:
                     if (Binding.IntValue != null)
                     {
-                        Binding.IntValue.SetValue(MathUtil.Round(newValue));
+                        Binding.IntValue.SetValue(MathUtil.Round(newValue / Binding.IntScale));
                     }
                     break;
                 case SourceKind.Float:

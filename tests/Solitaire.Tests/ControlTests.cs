@@ -259,6 +259,20 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
+		// A whole number bound with a scale shows as the number times the scale; what the slider
+		// stores back is its value divided by the scale, so the number stays put.
+		[Fact]
+		public void SliderBoundToAScaledIntegerStoresItUnscaled()
+		{
+			IntHolder holder = new IntHolder(3);
+			Slider slider = host.Run(() => new Slider(Windows, "ScaledInt", null, "MWIN_TEXBUT_NONE", null, 0, 0, 100, 20));
+			host.Run(() => { slider.SetRange(0, 100); slider.Bind(holder, 10, false); });
+			Assert.Equal(30, host.Run(() => slider.GetIntValue()));
+			Assert.Equal(3, holder.GetValue());
+			host.Run(() => slider.SetValue(50, false));
+			Assert.Equal(5, holder.GetValue());
+		}
+
 		[Fact]
 		public void TableScrollsAndSelectsARow()
 		{
