@@ -327,7 +327,7 @@ namespace DeckGenerator
             {
                 if (Binding.IntValue != null)
                 {
-                    Binding.IntValue.SetValue((MathUtil.Round(value)));
+                    Binding.IntValue.SetValue((MathUtil.Round(value / Binding.IntScale)));
                 }
             }
             else if (Binding.Kind == Control.SourceKind.Float)

@@ -274,6 +274,18 @@ namespace Solitaire.Tests
 		}
 
 		[Fact]
+		public void ScrollBarBoundToAScaledIntegerStoresItUnscaled()
+		{
+			IntHolder holder = new IntHolder(3);
+			DeckGenerator.ScrollBar bar = host.Run(() => new DeckGenerator.ScrollBar(Windows, "ScaledInt", null, "MWIN_TEXBUT_NONE", null, 0, 0, 100, 20));
+			host.Run(() => { bar.SetRange(0, 100); bar.SetValueFromHolder(holder, 10, false); });
+			Assert.Equal(30, host.Run(() => bar.GetIntValue()));
+			Assert.Equal(3, holder.GetValue());
+			host.Run(() => bar.SetValue(50, false));
+			Assert.Equal(5, holder.GetValue());
+		}
+
+		[Fact]
 		public void TableScrollsAndSelectsARow()
 		{
 			host.AtMain();
