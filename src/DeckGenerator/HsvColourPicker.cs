@@ -51,7 +51,7 @@ namespace DeckGenerator
             // Until the sliders exist, reset values stay in hsv alone.
             if (sliders[0] != null)
             {
-                UpdateFromSliders(false);
+                SyncSliders();
             }
         }
 
@@ -147,13 +147,13 @@ namespace DeckGenerator
             else
             {
                 // Without a manager or textures, all sliders are dropped. The following
-                // UpdateFromSliders then logs and leaves hsv unchanged.
+                // SyncSliders then has no bar to set and leaves hsv unchanged.
                 for (int i = 0; i < 3; i++)
                 {
                     sliders[i] = null;
                 }
             }
-            UpdateFromSliders(false);
+            SyncSliders();
             return true;
         }
 

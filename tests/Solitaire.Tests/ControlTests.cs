@@ -390,6 +390,23 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
+		// Reset puts the picker back to hue 180, saturation and brightness 0.5, on its bars as well.
+		[Fact]
+		public void ColourPickerResetShowsTheResetColour()
+		{
+			HsvColourPicker picker = host.Run(() => new HsvColourPicker(Windows, "ResetColour", null, "MWIN_TEXBUT_NONE", " ", 0, 0, 270, 53));
+			Slider[] bars = host.Run(() => (Slider[])typeof(HsvColourPicker).GetField("sliders", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker));
+			host.Run(() => picker.SetColour(new ColourRGB(0.2f, 0.4f, 0.8f), false));
+			host.Run(() => picker.Reset());
+			Assert.Equal(180f, host.Run(() => bars[0].GetFloatValue()), 1);
+			Assert.Equal(0.5f, host.Run(() => bars[1].GetFloatValue()), 3);
+			Assert.Equal(0.5f, host.Run(() => bars[2].GetFloatValue()), 3);
+			ColourRGB expected = Rgb(180f, 0.5f, 0.5f), shown = host.Run(() => picker.GetColour());
+			Assert.Equal(expected.R, shown.R, 3);
+			Assert.Equal(expected.G, shown.G, 3);
+			Assert.Equal(expected.B, shown.B, 3);
+		}
+
 		// The options window's Back (its hide button) sits in the title bar, above the client
 		// area its controls are clipped to; the window draws it all the same.
 		[Fact]
