@@ -2747,10 +2747,11 @@ namespace DeckGenerator
             }
             else
             {
-                // With no heading, bottomPadding is used on both top and bottom. headingHeight is
-                // also 0 here, because SetStyleFlags zeroes it whenever the heading is off.
-                this.contentBounds.H = this.Bounds2.H - this.bottomPadding - this.headingHeight - this.bottomPadding;
-                this.contentBounds.Y = this.Bounds2.Y + this.bottomPadding + this.headingHeight;
+                // With no heading, bottomPadding is used on both top and bottom and no heading
+                // height is taken: after ResetState headingHeight still holds the layout's
+                // default, kept for a heading turned on later.
+                this.contentBounds.H = this.Bounds2.H - this.bottomPadding - this.bottomPadding;
+                this.contentBounds.Y = this.Bounds2.Y + this.bottomPadding;
             }
 
 			// rowsPerPage of 0 or less would divide by zero, so one row then fills the whole
@@ -2888,8 +2889,8 @@ namespace DeckGenerator
 				}
 				else
 				{
-					pt2b1.Y = this.Bounds.Y + this.bottomPadding + this.headingHeight;
-					pt2b1.H = this.Bounds.H - this.bottomPadding - this.bottomPadding - this.headingHeight;
+					pt2b1.Y = this.Bounds.Y + this.bottomPadding;
+					pt2b1.H = this.Bounds.H - this.bottomPadding - this.bottomPadding;
 				}
 
 				this.scrollBar.SetBounds(

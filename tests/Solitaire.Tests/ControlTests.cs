@@ -332,6 +332,34 @@ namespace Solitaire.Tests
 			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
 		}
 
+		[Fact]
+		public void TableWithoutAHeadingKeepsNoStripForIt()
+		{
+			host.AtMain();
+			host.Run(() => Windows.OpenScreen(MainMenuScreen2.VideosScreen, null));
+			host.Frames(2);
+			TableView table = host.Run(() => Menus.VideoPanel.VideosButton);
+			// A table as it is built, heading off, with a few rows: the rows area has the same
+			// padding above it as below it.
+			float[] gaps = host.Run(() =>
+			{
+				table.ResetState();
+				table.SetColumnCount(1);
+				for (int i = 0; i < 3; i++)
+				{
+					table.AddRow();
+					table.SetCellText(i, 0, "Video " + i);
+				}
+				table.UpdateLayout();
+				Dimension rows = table.GetContentBounds();
+				return new[] { rows.Y - table.Bounds2.Y, table.Bounds2.Y + table.Bounds2.H - (rows.Y + rows.H) };
+			});
+			Assert.Equal(gaps[1], gaps[0], 3);
+			host.Run(() => Menus.VideoPanel.CloseVideos());
+			host.Frames(2);
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+		}
+
 		// HSV to RGB as the standard formula gives it (H in degrees).
 		static ColourRGB Rgb(float h, float s, float v)
 		{
