@@ -122,7 +122,7 @@ namespace Hud
                 this.cards.PrepareTexture(this.reserveSpace, false, true);
             }
             this.cards.PrepareTexture(this.StockSpace, false, false);
-            this.game.GetModules().ComputeLayout(this.game.GetTrackerPanel(), this.game.GetEffects(), out this.gen.RightMargin, out this.gen.BottomMargin, out this.gen.CenterMargin, AppGame.Layout.Unset, null, null);
+            this.game.GetModules().ComputeLayout(this.game.GetTrackerPanel(), this.game.GetEffects(), out this.gen.RightMargin, out this.gen.BottomMargin, out this.gen.CenterMargin, layout, null, null);
             // The margins are half of the computed values; for example Fm = 60 gives TopMargin =
             // 30.
             this.gen.TopMargin = this.gen.RightMargin * 0.5F; this.gen.LeftMargin = this.gen.BottomMargin * 0.5F;
