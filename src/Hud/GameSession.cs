@@ -281,9 +281,9 @@ namespace Hud
 			// Draw system.
 			emitter.Render();
 
-			// End calls mirror the begin calls above, keyed on the same flags, so renderer state
-			// is always restored after Render.
-			if( beginDraw == true )
+			// The frame is finished only when endDraw asks for it, so one begin and one end can
+			// enclose several systems. The transform pushed for allow3dDraw is popped below.
+			if( endDraw == true )
 				launcher.SceneRenderer.FinishFrame();
 
 			if( allow3dDraw == true )
