@@ -469,6 +469,7 @@ namespace DeckGenerator {
 				NewGameButton.SetScale( 0.9F, 0.9F );
 				NewGameButton.SetAlignment( TextRenderer.HorizontalAlignment.Center );
 				NewGameButton.SetTextColour( 1F, 1F, 1F, 0.5F );
+				NewGameButton.Hide();
 			} else {
 				e = false;
 			}
