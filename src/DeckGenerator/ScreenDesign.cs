@@ -297,13 +297,13 @@ namespace DeckGenerator
 				t = MathUtil.Clamp(t, 0, 255);
 				Binding.ByteValue.SetValue((byte)t);
 			} else if (Binding.Kind == global::Core.Control.SourceKind.Int && Binding.IntValue != null) {
-				Binding.IntValue.SetValue(MathUtil.Round(value));
+				Binding.IntValue.SetValue(MathUtil.Round(value / Binding.IntScale));
 			} else if (Binding.Kind == global::Core.Control.SourceKind.Long && Binding.LongValue != null) {
-				Binding.LongValue.SetValue((long)MathUtil.Round(value));
+				Binding.LongValue.SetValue((long)MathUtil.Round(value / Binding.LongScale));
 			} else if (Binding.Kind == global::Core.Control.SourceKind.ULong && Binding.ULongValue != null) {
 				// The value is rounded and cast to uint first, so negative values wrap instead of
 				// being stored as a negative.
-				Binding.ULongValue.SetValue((ulong)((uint)MathUtil.Round(value)));
+				Binding.ULongValue.SetValue((ulong)((uint)MathUtil.Round(value / Binding.ULongScale)));
 			} else if (Binding.Kind == global::Core.Control.SourceKind.Float && Binding.FloatValue != null)	{
 				if (Binding.FloatScale > 0.0f) {
 					Binding.FloatValue.SetValue((float)value / Binding.FloatScale);
