@@ -149,7 +149,7 @@ namespace Hud
       StatsLine line = new StatsLine {
         Date = dt,
         Won = (sbyte)(isWin ? 1 : 0),
-        Time = (session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs * 10),
+        Time = (session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs / 10),
         Game = GetGameId()
       };
       int? size_of_struct = ObjectCopier.TryGetStructSize((object)line);

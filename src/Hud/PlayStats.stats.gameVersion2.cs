@@ -148,7 +148,7 @@ namespace Hud
         Month = dt.Month,
         Day = dt.Day,
         Won = (sbyte)(isWin ? 1 : 0),
-        Time = (session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs * 10)
+        Time = (session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs / 10)
       };
       // The name is wrapped in underscores, or is "_?_" when unknown, and ImportLines depends on
       // that wrapping.

@@ -412,6 +412,43 @@ namespace Solitaire.Tests
 			Assert.Equal(sizes.near.X, sizes.none.X * 1.001f, 3);
 			Assert.Equal(sizes.near.Y, sizes.none.Y * 1.001f, 3);
 		}
+
+		// The seconds of play that today's statistics hold for the game chosen.
+		int DayTime() => host.Run(() =>
+		{
+			var stats = (PlayStats)typeof(GameSession2).GetMethod("GetStatsConverter", Hidden).Invoke(host.Session, null);
+			stats.LoadDayStats();
+			object[] args = { 0, 0, 0, 0, 0 };
+			typeof(PlayStats).GetMethod("GetDayStats", Hidden).Invoke(stats, args);
+			return (int)args[4];
+		});
+
+		// A Tri-Peaks game with 8 stock draws, then a wait of two seconds; its time in whole seconds.
+		int PlayEightDraws()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.TRPE);
+			NewGame();
+			SkipLesson();
+			for (int i = 0; i < 8; i++) { host.Key(VirtualKey.KeyF); Settle(); }
+			for (int i = 0; i < 2; i++) { System.Threading.Thread.Sleep(1000); host.Frames(1); }
+			return host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs) / 10;
+		}
+
+		// A game of 8 plays left for a new deal (Ctrl+N) goes into today's statistics with its time in seconds.
+		[Fact]
+		public void NewDealRecordsTheGameLeftWithItsTimeInSeconds()
+		{
+			int secs = PlayEightDraws();
+			int before = DayTime();
+			Hold(Keys.LeftControl, true);
+			host.Key(VirtualKey.KeyN);
+			Hold(Keys.LeftControl, false);
+			Settle();
+			Assert.True(secs >= 1);
+			Assert.InRange(DayTime() - before, secs, secs + 1);
+		}
+
 		// Jobs 5, 11, 12 and 17: the type selector puts the game (with its preview), rules, statistics or scores
 		// panel into the main menu; the game panel's deal number deals that numbered deal. The deal-number
 		// dialog is drawn over the preview (none of the cards' dark blue inside it), and a letter typed into
