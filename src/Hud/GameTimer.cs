@@ -326,12 +326,15 @@ namespace Hud
                 return;
             }
 
+            // While paused the clock is read as at the pause start, so pause time never counts.
+            double ac = (this.paused ? this.pauseStartTime : this.game.GetGame().GameTime);
+
             // While held, keep the start time at the current time.
             if (this.held)
             {
                 // While held the start follows the clock, so the elapsed time stays at zero until
                 // the timer is released.
-                this.startTime = this.game.GetGame().GameTime;
+                this.startTime = ac;
             }
 
             // Calculate the new time.
@@ -345,7 +348,7 @@ namespace Hud
             }
             else
             {
-                ab = (this.game.GetGame().GameTime - this.startTime);
+                ab = (ac - this.startTime);
             }
 
             // Only redraw if time has changed.

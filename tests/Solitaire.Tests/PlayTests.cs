@@ -449,6 +449,39 @@ namespace Solitaire.Tests
 			Assert.InRange(DayTime() - before, secs, secs + 1);
 		}
 
+		// The options (O) pause the game. A new game speed chosen there ends a game of 8 plays (after a
+		// question), and the game goes into today's statistics without the time spent in the options.
+		[Fact]
+		public void SpeedChangedInTheOptionsRecordsTheGameWithoutTheTimeSpentThere()
+		{
+			void ClickPart(Control control, int part)
+			{
+				float x = 0, w = 0;
+				Dimension b = host.Run(() => { control.GetPartBounds(part, out x, out w); return control.GetScreenBounds(); });
+				ClickAt(x + w / 2, b.Y + b.H / 2);
+			}
+			PlayEightDraws();
+			host.Key(VirtualKey.KeyO);
+			Assert.Equal(OptionsMenu.OptionsKey, Top());
+			Control type = host.Run(() => Menus.GetOptionsMenu().GetOptionsPage(false).TypeButton);
+			if (host.Run(() => type.GetSelection()) != 0)
+				ClickPart(type, 0);
+			int secs = host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs) / 10;
+			int before = DayTime();
+			sbyte speed = host.Run(() => host.Session.GetOptions(false).GameSpeed);
+			for (int i = 0; i < 3; i++) { System.Threading.Thread.Sleep(1000); host.Frames(1); }
+			try
+			{
+				ClickPart(host.Run(() => Menus.OptionsPanel.GameSpeedValue), 1 - speed);
+				Assert.True(PopupOn(), "No question before the game ends.");
+				host.Click(host.Run(() => Windows.GetFirstPopupButton()));
+				Settle();
+				Assert.NotEqual(speed, host.Run(() => host.Session.GetOptions(false).GameSpeed));
+				Assert.Equal(secs, DayTime() - before);
+			}
+			finally { host.Run(() => { host.Session.GetOptions(false).GameSpeed = speed; }); }
+		}
+
 		// Jobs 5, 11, 12 and 17: the type selector puts the game (with its preview), rules, statistics or scores
 		// panel into the main menu; the game panel's deal number deals that numbered deal. The deal-number
 		// dialog is drawn over the preview (none of the cards' dark blue inside it), and a letter typed into
