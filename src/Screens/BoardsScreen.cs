@@ -834,8 +834,7 @@ namespace Screens
 				return false;
 			}
 
-			// The busy message goes up before any early return, and none of the return paths below
-			// takes it down.
+			// The busy message goes up here, and every return path below takes it down.
 			this.Screen.ShowBusy((string)null, "Working...");
 
 			int boardMaxTexSize;
@@ -882,12 +881,18 @@ namespace Screens
 				var img = new Core.ManagedTexture(this.CurrentProfile, null, false);
 
 				if (img.LoadImage(p0, true, Core.ManagedTexture.TextureAlphaMode.None) == false)
+				{
+					this.Screen.EndPopup();
 					return false;
+				}
 
 				p1 = new Core.TgaImage();
 
 				if (p1.DrawTexture(img) == false)
+				{
+					this.Screen.EndPopup();
 					return false;
+				}
 
 				img = null;
 			}
@@ -895,6 +900,7 @@ namespace Screens
 			else if (p1 == null)
 			{
 				App.Log2.ReportIncorrectParameters(null);
+				this.Screen.EndPopup();
 				return false;
 			}
 
@@ -907,6 +913,7 @@ namespace Screens
 				if (tempImage.Downsample(p1, true) == false)
 				{
 					p1.Release();
+					this.Screen.EndPopup();
 					return false;
 				}
 
@@ -918,6 +925,7 @@ namespace Screens
 				if (p1.CopyFrom(tempImage, true) == false)
 				{
 					tempImage.Release();
+					this.Screen.EndPopup();
 					return false;
 				}
 
@@ -931,6 +939,7 @@ namespace Screens
 			{
 				this.imageCallback.Invoke(p1);
 				p1.Release();
+				this.Screen.EndPopup();
 				return true;
 			}
 
@@ -940,6 +949,7 @@ namespace Screens
 			if (p1.Save(this.CurrentProfile.GetAppDataFolder(true) + "/SelectedBoard.tga") == false)
 			{
 				p1.Release();
+				this.Screen.EndPopup();
 				return false;
 			}
 
@@ -948,6 +958,7 @@ namespace Screens
 			curSetDesktop.setOptions.UsingCustomPhoto = true;
 			this.RefreshBoards();
 
+			this.Screen.EndPopup();
 			return true;
 		}
 
