@@ -1906,14 +1906,16 @@ namespace Hud
 			m_TravARB = m_TravARA + 3;
 			m_TravAB = m_TravAA + 3;
 
-			// On phone or tablet the scroll direction is mirrored.
+			// On phone or tablet the scroll direction is mirrored. The mirrored edges are kept apart
+			// from the shared scroll state, so the scroll goes on from frame to frame.
+			float travAA = m_TravAA, travAB = m_TravAB, travARA = m_TravARA, travARB = m_TravARB;
 			if( PlatformDetector.IsPhoneOrTablet() )
 			{
-				m_TravAA = 1 - m_TravAA;
-				m_TravAB = 1 - m_TravAB;
+				travAA = 1 - m_TravAA;
+				travAB = 1 - m_TravAB;
 				
-				m_TravARA = 1 - m_TravARA;
-				m_TravARB = 1 - m_TravARB;
+				travARA = 1 - m_TravARA;
+				travARB = 1 - m_TravARB;
 			}
 			
 			for( int i = 0; i < NumWhiteFadeUseColours; i ++ )
@@ -1938,14 +1940,14 @@ namespace Hud
 			{
 				m_GraphicsManager.SceneRenderer.PrepareFrame( true );
 
-				this.m_Square.SetUV( 0, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 1, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetUV( 2, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 3, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetUV( 4, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 5, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
-				this.m_Square.SetUV( 6, m_TravARA, m_TravAA, m_TravARA, m_TravAB, m_TravARB, m_TravAB );
-				this.m_Square.SetUV( 7, m_TravARA, m_TravAA, m_TravARB, m_TravAB, m_TravARB, m_TravAA );
+				this.m_Square.SetUV( 0, travARA, travAA, travARA, travAB, travARB, travAB );
+				this.m_Square.SetUV( 1, travARA, travAA, travARB, travAB, travARB, travAA );
+				this.m_Square.SetUV( 2, travARA, travAA, travARA, travAB, travARB, travAB );
+				this.m_Square.SetUV( 3, travARA, travAA, travARB, travAB, travARB, travAA );
+				this.m_Square.SetUV( 4, travARA, travAA, travARA, travAB, travARB, travAB );
+				this.m_Square.SetUV( 5, travARA, travAA, travARB, travAB, travARB, travAA );
+				this.m_Square.SetUV( 6, travARA, travAA, travARA, travAB, travARB, travAB );
+				this.m_Square.SetUV( 7, travARA, travAA, travARB, travAB, travARB, travAA );
 				
 				// Neighbouring quads share colour slots at their common corners, so the nine
 				// slowly changing colours blend smoothly across the grid.
