@@ -394,7 +394,6 @@ namespace Solitaire.Tests
 			Assert.False(host.Run(() => Rules.Board.vars.ScoreProblem));
 		}
 
-
 		// Scene text (a game's scores drawn with the scene's matrices) with no scale set is sized as with a scale
 		// just off 1: the window's size reaches it through those matrices only, not through the mouse's factor.
 		[Fact]
