@@ -710,6 +710,7 @@ namespace DeckGenerator
 
         internal void CommitPendingChange()
         {
+            this.DragState = 0;
             if (this.changePending == false)
             {
                 return;
@@ -717,7 +718,6 @@ namespace DeckGenerator
             // The flag is cleared before SetValue so that the re-entrant call can't commit twice.
             this.changePending = false;
 
-            this.DragState = 0;
             this.IsFocusable2 = false;
             this.SetValue(this.GetValue(), false, false, true);
         }
