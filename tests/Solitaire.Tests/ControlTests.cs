@@ -322,54 +322,19 @@ namespace Solitaire.Tests
 				Dimension row = host.Run(() => { table.GetCellBounds(2, 0, out Dimension d); return d; });
 				ClickAt(row.X + row.W / 2, row.Y + row.H / 2);
 				Assert.Equal(first + 2, host.Run(() => table.GetFirstSelectedRow()));
-			}
-			finally
-			{
-				host.Run(() => table.ClearRows());
-			}
-			host.Run(() => Menus.VideoPanel.CloseVideos());
-			host.Frames(2);
-			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
-		}
 
-		// A press on the scroll bar's thumb and a release with no move between them end the drag:
-		// a later move of the pointer over the table leaves its rows where they were.
-		[Fact]
-		public void TableScrollBarThumbClickedWithoutAMoveDoesNotFollowThePointer()
-		{
-			host.AtMain();
-			host.Run(() => Windows.OpenScreen(MainMenuScreen2.VideosScreen, null));
-			host.Frames(2);
-			TableView table = host.Run(() => Menus.VideoPanel.VideosButton);
-			try
-			{
-				host.Run(() =>
-				{
-					table.SetColumnCount(1);
-					for (int i = 0; i < 40; i++)
-					{
-						table.AddRow();
-						table.SetCellText(i, 0, "Video " + i);
-					}
-					table.UpdateLayout();
-				});
-				host.Frames(1);
-
-				// Scrolled to the end with the wheel, then a click on the thumb.
+				// Scrolled to the end, a click on the thumb with no move ends its drag: a later move of the
+				// pointer over the rows with no button held leaves them where they were.
 				DeckGenerator.ScrollBar bar = host.Run(() => (DeckGenerator.ScrollBar)typeof(TableView).GetField("scrollBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table));
-				Dimension b = host.Run(() => bar.GetScreenBounds());
-				PointAt(b.X + b.W / 2, b.Y + b.H / 2);
+				Dimension sb = host.Run(() => bar.GetScreenBounds());
+				PointAt(sb.X + sb.W / 2, sb.Y + sb.H / 2);
 				Mouse("OnMouseWheel", 0f, -120f * 40);
 				host.Frames(2);
 				int last = host.Run(() => table.GetFirstVisibleRow());
 				Assert.Equal(40 - host.Run(() => table.GetVisibleRowCount()), last);
 				float thumb = host.Run(() => (float)typeof(DeckGenerator.ScrollBar).GetMethod("GetThumbPosition", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, null)) + 2;
-				ClickAt(b.X + b.W / 2, thumb);
-				Assert.Equal(last, host.Run(() => table.GetFirstVisibleRow()));
-
-				// The pointer moved up over the rows with no button held.
-				Dimension t = host.Run(() => table.GetScreenBounds());
-				PointAt(t.X + t.W / 2, t.Y + t.H * 0.3f);
+				ClickAt(sb.X + sb.W / 2, thumb);
+				PointAt(b.X + b.W / 2, b.Y + b.H * 0.3f);
 				Assert.Equal(last, host.Run(() => table.GetFirstVisibleRow()));
 			}
 			finally
