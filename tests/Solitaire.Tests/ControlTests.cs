@@ -259,30 +259,19 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
-		// A whole number bound with a scale shows as the number times the scale; what the slider
-		// stores back is its value divided by the scale, so the number stays put.
+		// A whole number bound with a scale shows as the number times the scale; what a slider or a
+		// scroll bar stores back is its value divided by the scale, so the number stays put.
 		[Fact]
-		public void SliderBoundToAScaledIntegerStoresItUnscaled()
+		public void SliderAndScrollBarBoundToAScaledIntegerStoreItUnscaled()
 		{
-			IntHolder holder = new IntHolder(3);
+			IntHolder sliderHolder = new IntHolder(3), barHolder = new IntHolder(3);
 			Slider slider = host.Run(() => new Slider(Windows, "ScaledInt", null, "MWIN_TEXBUT_NONE", null, 0, 0, 100, 20));
-			host.Run(() => { slider.SetRange(0, 100); slider.Bind(holder, 10, false); });
-			Assert.Equal(30, host.Run(() => slider.GetIntValue()));
-			Assert.Equal(3, holder.GetValue());
-			host.Run(() => slider.SetValue(50, false));
-			Assert.Equal(5, holder.GetValue());
-		}
-
-		[Fact]
-		public void ScrollBarBoundToAScaledIntegerStoresItUnscaled()
-		{
-			IntHolder holder = new IntHolder(3);
 			DeckGenerator.ScrollBar bar = host.Run(() => new DeckGenerator.ScrollBar(Windows, "ScaledInt", null, "MWIN_TEXBUT_NONE", null, 0, 0, 100, 20));
-			host.Run(() => { bar.SetRange(0, 100); bar.SetValueFromHolder(holder, 10, false); });
-			Assert.Equal(30, host.Run(() => bar.GetIntValue()));
-			Assert.Equal(3, holder.GetValue());
-			host.Run(() => bar.SetValue(50, false));
-			Assert.Equal(5, holder.GetValue());
+			host.Run(() => { slider.SetRange(0, 100); slider.Bind(sliderHolder, 10, false); bar.SetRange(0, 100); bar.SetValueFromHolder(barHolder, 10, false); });
+			Assert.Equal((30, 30), host.Run(() => (slider.GetIntValue(), bar.GetIntValue())));
+			Assert.Equal((3, 3), (sliderHolder.GetValue(), barHolder.GetValue()));
+			host.Run(() => { slider.SetValue(50, false); bar.SetValue(50, false); });
+			Assert.Equal((5, 5), (sliderHolder.GetValue(), barHolder.GetValue()));
 		}
 
 		[Fact]
