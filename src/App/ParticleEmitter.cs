@@ -621,9 +621,9 @@ namespace App
 			// lastUpdateTime does not advance, so the next delta grows.
 			if(outside == 0)
 			{
+				lastUpdateTime = time_val;
 				if (settings.EmitMode == 1 || settings.EmitMode == 2)
 				{ // Constant.
-					lastUpdateTime = time_val;
 					numEmitted = 0;
 					// Update continous particles.
 					for (i = 0; i < numParticles; ++i)

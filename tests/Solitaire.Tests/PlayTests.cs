@@ -412,6 +412,24 @@ namespace Solitaire.Tests
 			Assert.Equal(sizes.near.Y, sizes.none.Y * 1.001f, 3);
 		}
 
+		// A timed emitter spawns for the time since its last call: at 10 a second, calls at 1 s and 2 s
+		// spawn 10 each.
+		[Fact]
+		public void TimedParticlesSpawnForTheTimeSinceTheLastCall()
+		{
+			int live = host.Run(() =>
+			{
+				var emitter = new ParticleEmitter(host.Launcher);
+				emitter.Create(100, new ParticleEmitter.EmitterSettings { EmitMode = 0, EmitRate = 10, SpreadFactor = 1, LifeMin = 50, LifeMax = 50 }, false);
+				emitter.Emit(1f, 0);
+				emitter.Emit(2f, 0);
+				int n = emitter.GetParticles().Count(p => p.Age > ParticleEmitter.NoTarget);
+				emitter.Reset(true);
+				return n;
+			});
+			Assert.Equal(20, live);
+		}
+
 		// The seconds of play that today's statistics hold for the game chosen.
 		int DayTime() => host.Run(() =>
 		{
