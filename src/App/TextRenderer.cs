@@ -95,6 +95,7 @@ namespace App
 			ResetState();
 
 			Settings = font;
+			RecalculateRenderTransform();
 			game.AddResizeHandler(OnScalingChanged);
 		}
 

@@ -412,6 +412,14 @@ namespace Solitaire.Tests
 			Assert.Equal(sizes.near.Y, sizes.none.Y * 1.001f, 3);
 		}
 
+		// A renderer made with a font whose scale is not 1 draws at that scale from the start.
+		[Fact]
+		public void TextMadeWithAScaledFontIsSizedByItsScale()
+		{
+			var pure = host.Run(() => Field<Microsoft.Xna.Framework.Vector2>(new TextRenderer(host.Launcher, new TextRenderer.FontSettings("") { Scale = new Microsoft.Xna.Framework.Vector2(2f, 3f) }), "pureScale"));
+			Assert.Equal(new Microsoft.Xna.Framework.Vector2(2f, 3f), pure);
+		}
+
 		// A timed emitter spawns for the time since its last call: at 10 a second, calls at 1 s and 2 s
 		// spawn 10 each.
 		[Fact]
