@@ -244,6 +244,7 @@ namespace DeckGenerator
 			horzMin = 0.0M;
 			horzMax = 100.0M;
 			marks = null;
+			markCount = 0;
 			vertScaleMin = 0.0M;
 			vertMin = 0.0M;
 			vertMax = 100.0M;

@@ -274,6 +274,20 @@ namespace Solitaire.Tests
 			Assert.Equal((5, 5), (sliderHolder.GetValue(), barHolder.GetValue()));
 		}
 
+		// A graph reset after it was scaled takes a new series as a new graph does.
+		[Fact]
+		public void GraphResetAfterAScaleTakesANewSeries()
+		{
+			Assert.Equal(0, host.Run(() =>
+			{
+				var graph = new DeckGenerator.GraphControl(Windows, "Graph", null, "", 0, 0, 200, 100);
+				graph.SetScale(0, 100, 5, 0, 100);
+				graph.Reset();
+				graph.AddSeries();
+				return graph.GetMarkCount();
+			}));
+		}
+
 		[Fact]
 		public void TableScrollsAndSelectsARow()
 		{
