@@ -97,7 +97,7 @@ namespace Screens
 			splashScreen.Settings.SaveSettings(false);
 			wasFullScreen = ActiveProfile.graphicsManager.IsFullScreen;
 			ModeButton.SetCallback(2, GetWindowModeText);
-			ModeButton.SelectBool(ActiveProfile.graphicsManager.IsFullScreen);
+			ModeButton.SelectBool(!ActiveProfile.graphicsManager.IsFullScreen);
 			ResButton.SetItemCount(ActiveProfile.GetDisplayModes().Count(), GetModeLabel);
 			if (ActiveProfile.graphicsManager.IsFullScreen)
 			{
@@ -139,12 +139,12 @@ namespace Screens
 		{
 			dirty = false;
 			bool modeSelected = ModeButton.GetBool();
-			if (modeSelected != this.wasFullScreen)
+			if (modeSelected == this.wasFullScreen)
 			{
 				this.dirty = true;
 			}
 			ResButton.SetEnabled(!modeSelected);
-			if (ResButton.GetSelectedIndex3() != modeIndex && !ActiveProfile.graphicsManager.IsFullScreen)
+			if (ResButton.GetSelectedIndex3() != modeIndex && !modeSelected)
 			{
 				dirty = true;
 			}

@@ -340,6 +340,8 @@ namespace Solitaire.Tests
 								Assert.Equal(enabled, host.Run(() => system.ChangeButton.IsEnabled()));
 							}
 							Assert.Equal(first, host.Run(() => system.AaButton.GetSelectedIndex3()));
+							// The window is windowed: the mode shows Windowed and the resolution is off.
+							Assert.True(host.Run(() => system.ModeButton.GetBool() && !system.ResButton.IsEnabled()));
 						}
 					}
 					host.Click(host.Run(() => HideButton(page.MainWindow)));
