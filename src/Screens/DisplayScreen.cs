@@ -271,7 +271,7 @@ namespace Screens
 			this.splashScreen.Settings.CaptureWindowState();
 			if (ModeButton.GetBool())
 			{
-				if (ActiveProfile.graphicsManager.IsFullScreen)
+				if (!ActiveProfile.graphicsManager.IsFullScreen)
 				{
 					ActiveProfile.SetMultiSampling(antialiasLevels[antialiasIndex], true);
 					RefreshApplyState();

@@ -340,8 +340,25 @@ namespace Solitaire.Tests
 								Assert.Equal(enabled, host.Run(() => system.ChangeButton.IsEnabled()));
 							}
 							Assert.Equal(first, host.Run(() => system.AaButton.GetSelectedIndex3()));
-							// The window is windowed: the mode shows Windowed and the resolution is off.
+							// The window is windowed: the mode shows Windowed and the resolution is off. Opened
+							// while full screen, Windowed picked and Change leave full screen.
 							Assert.True(host.Run(() => system.ModeButton.GetBool() && !system.ResButton.IsEnabled()));
+							var graphics = host.Run(() => (Microsoft.Xna.Framework.GraphicsDeviceManager)host.Launcher.Services.GetService(typeof(Microsoft.Xna.Framework.IGraphicsDeviceManager)));
+							host.Run(() =>
+							{
+								try
+								{
+									graphics.IsFullScreen = true;
+									system.ApplyData(null);
+									Assert.False(system.ModeButton.GetBool() || system.ChangeButton.IsEnabled());
+									system.ModeButton.SelectBool(true);
+									system.OnModeChanged();
+									Assert.True(system.ChangeButton.IsEnabled());
+									system.ApplyDisplayMode();
+									Assert.False(graphics.IsFullScreen);
+								}
+								finally { graphics.IsFullScreen = false; system.ApplyData(null); }
+							});
 						}
 					}
 					host.Click(host.Run(() => HideButton(page.MainWindow)));
