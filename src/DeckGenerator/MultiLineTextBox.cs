@@ -1375,9 +1375,10 @@ namespace DeckGenerator
 			default:
 				return base.FilterKey(key, false);
 			}
-			// Ctrl+A only requests a redraw. When selection is enabled the key is consumed;
-			// otherwise it goes to the base handler.
+			// Ctrl+A selects every line and requests a redraw. When selection is enabled the key
+			// is consumed; otherwise it goes to the base handler.
 			if (selectAll) {
+				SetSelection(GetLineCount() > 0 ? new LineRange(0, GetLineCount() - 1) : null);
 				Invalidate();
 			} else if (selectionEnabled) {
 				return true;

@@ -288,6 +288,19 @@ namespace Solitaire.Tests
 			}));
 		}
 
+		// Ctrl+A in a text box with selection on selects every line.
+		[Fact]
+		public void CtrlAInATextBoxSelectsEveryLine()
+		{
+			var box = host.Run(() => new DeckGenerator.MultiLineTextBox(Windows, "Lines", null, "MWIN_TEXBUT_NONE", 0, 0, 200, 100));
+			// Set and hovered, as the window asks of a control it sends a key to.
+			host.Run(() => { box.SetText("one\ntwo\nthree"); typeof(Control).GetMethod("Press", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, null); });
+			Mouse("OnKey", Microsoft.Xna.Framework.Input.Keys.LeftControl, true, false);
+			try { host.Run(() => typeof(DeckGenerator.MultiLineTextBox).GetMethod("HandleCommand", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { VirtualKey.KeyA })); }
+			finally { Mouse("OnKey", Microsoft.Xna.Framework.Input.Keys.LeftControl, false, false); }
+			Assert.Equal(new[] { "one", "two", "three" }, host.Run(() => box.GetSelectedLines()));
+		}
+
 		[Fact]
 		public void TableScrollsAndSelectsARow()
 		{
