@@ -684,7 +684,8 @@ namespace Screens
                 // stored level is not offered, no position is selected.
                 for (int level = 0; level < 4; level++)
                 {
-                    if (options.AutoplayLevel == level)
+                    if ((options.AutoplayLevel == level)
+                        && (autoplayLevels[level] != 0))
                     {
                         autoplayButton.SelectItem(position, false);
                     }
