@@ -269,7 +269,7 @@ namespace Screens
 
 			if(SpacingValue!=null)
 			{
-				SpacingValue.SetLocalizedItems(4,"Display_CardAlignList");
+				SpacingValue.SetLocalizedItems(4,"Display_CardSpacingList");
 			}
 
 			if(SpacingValue!=null)

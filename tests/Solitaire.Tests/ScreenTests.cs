@@ -325,6 +325,9 @@ namespace Solitaire.Tests
 						Assert.Equal(i, host.Run(() => page.TypeButton.GetSelection()));
 						Assert.Equal(tabs[i], host.Run(() => page.GetActiveSubScreenId()).ToString());
 						Assert.Equal(OptionsMenu.OptionsKey, host.CurrentScreen());
+						// Display: the card spacing picker lists spacing captions, not the alignment ones.
+						if (tabs[i] == "DISo")
+							Assert.Equal(host.Run(() => App.LanguageManager.GetTokenIndex("Display_CardSpacingList")), host.Run(() => Menus.DisplayPanel.SpacingValue.TextTableId));
 						if (tabs[i] == "SYSo")
 						{
 							// System: another anti-aliasing entry picked from its list enables Change;
