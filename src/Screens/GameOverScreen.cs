@@ -116,6 +116,8 @@ namespace Screens
 			for( Core.Control control=Bg; control!=null; control=control.GetNextItemLink() )
 				control.SetTintAlpha2( panelOpacity );
 
+			submitHighScore = false;
+
 			if( game.GetUserOptions(false).GetCurrentGameOptions().GameScore > 0 )
 				{
 				App.Friends.HighScores.ScoreEntry	// Score for last game played.
@@ -126,8 +128,6 @@ namespace Screens
 				// reported.
 				if( lastScore != null && Hud.FlagAccessors.RefValue1( lastScore ) == game.GetUserOptions(false).GetCurrentGameOptions().GameScore )
 					{
-					submitHighScore = false;
-
 					highScoreRange = App.Friends.HighScores.Range.All;
 					for( int rangeIndex=0; rangeIndex<game.GetScoreboard().GetScoreTable().RangeCount; rangeIndex++ )
 						{

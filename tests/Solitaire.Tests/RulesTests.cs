@@ -569,6 +569,56 @@ namespace Solitaire.Tests
 			Assert.Equal(totals(live), totals(host.Run(() => new PlayStats(host.Session))));
 		}
 
+		// A won game that the time penalty left with no points, after a won game with a new high score: its
+		// game-over screen (GameOverScreen.ApplyData) offers no submission left from the game before.
+		[Fact]
+		public void AWinWithNoPointsAfterAHighScoreOffersNoSubmissionOfTheGameBefore()
+		{
+			var errors = new List<string>();
+			Log2.LogHandler onLog = a => { if (a.Level >= Log2.LogLevel2.Error && a.Caller.Contains("GameOverScreen::Update")) lock (errors) errors.Add(a.Caller + ": " + a.Message); };
+			Log2.Subscribe(onLog);
+			try
+			{
+				foreach (bool slow in new[] { false, true })
+				{
+					Start(GenClass.GameCode.TRPE, 4242u);
+					var R = Board.reserves;
+					host.Run(() =>
+					{
+						Card left = R.GetGroup(0).GetCardAt(0);
+						List<Card> played = CardsOf(Board.rules).Concat(Groups(Board.fans).Concat(Groups(R)).SelectMany(CardsOf)).Where(c => c != left).ToList();
+						Card onTop = played.First(c => Math.Abs(Rank(c) - Rank(left)) == 1 || Math.Abs(Rank(c) - Rank(left)) == 12);
+						foreach (CardGroup g in Groups(Board.fans).Concat(Groups(R)))
+							Lay(g);
+						Lay(R.GetGroup(0), left.ToString().Substring(0, 2));
+						Lay(Board.rules, played.Where(c => c != onTop).Append(onTop).Select(c => c.ToString().Substring(0, 2)).ToArray());
+						rules.BuildHitCandidates();
+						if (slow)
+						{
+							host.Session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs = 10000000;
+							host.Session.GetTimeTracker().Restore();
+						}
+					});
+					host.Frames(10);
+					Click(R.GetGroup(0));
+					Assert.True(host.Run(() => GameOverOpen()), "No game-over screen after the win.");
+					Assert.Equal(slow, host.Run(() => host.Session.GetUserOptions(false).GetCurrentGameOptions().GameScore) == 0);
+					for (int i = 0; i < 400 && !host.Run(() => host.Session.GetTransitions().IsWhiteCanEnd()); i++)
+						host.Frames(1);
+					host.Frames(10);
+					Assert.Equal(!slow, host.Run(() => host.Session.GetWindows(false).IsPopupOn()));
+					host.Run(() =>
+					{
+						if (host.Session.GetWindows(false).IsPopupOn()) host.Session.GetWindows(false).EndPopup(global::Core.MessageWindowManager.PopupResult.None);
+						host.Session.GetDialogs().ReturnToMenu(MenuController.ReturnReason.Quit);
+					});
+					host.Frames(2);
+				}
+			}
+			finally { Log2.Unsubscribe(onLog); }
+			Assert.Empty(errors);
+		}
+
 		// Twenty: two decks; the four aces and four kings start the eight foundations, twenty piles of one
 		// card each. A pile's card goes up in suit onto an ace pile or down in suit onto a king pile, and
 		// an emptied pile is filled from the stock. All 104 cards on the foundations win.
