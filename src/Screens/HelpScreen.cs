@@ -307,18 +307,19 @@ namespace Screens
                 this.text += this.gen.FormatGameString(Solitaire.Core.GenClass.PlaceKind.GameString, this.tutIndex, -1, false);
             }
 
-            // Up to eight rule sections. The variant argument is -1 here for both cases, and a
-            // title that is null or empty skips the whole section.
+            // Up to eight rule sections, read like the objective: by variant for the current
+            // variant, from fullGameList by tutIndex for a list entry. A title that is null or
+            // empty skips the whole section.
             for (int i = 0; i < 8; i++)
             {
-                var head = this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.GameCardTypes, -1, i);
+                var head = this.tutIndex < 0 ? this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.GameCardTypes, -1, i) : this.gen.FormatGameString(Solitaire.Core.GenClass.PlaceKind.GameCardTypes, this.tutIndex, i, false);
                 if ((((head != null)) && (head.Length > 0)))
                 {
                     this.text += "\n\n";
                     this.text += "<1<";
                     this.text += head;
                     this.text += "\n";
-                    this.text += this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.CardPointTypes, -1, i);
+                    this.text += this.tutIndex < 0 ? this.gen.GetGameString(Solitaire.Core.GenClass.PlaceKind.CardPointTypes, -1, i) : this.gen.FormatGameString(Solitaire.Core.GenClass.PlaceKind.CardPointTypes, this.tutIndex, i, false);
                 }
             }
 

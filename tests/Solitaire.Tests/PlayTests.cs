@@ -254,6 +254,26 @@ namespace Solitaire.Tests
 			host.Frames(2);
 		}
 
+		// Help for an entry of the full game list (HelpScreen.SetHelpIndex, a full-list index) describes that
+		// game in its rule sections, as in its title and objective, not the game chosen in the list.
+		[Fact]
+		public void HelpForAnEntryOfTheFullGameListShowsThatGamesRules()
+		{
+			AtMain();
+			ChooseGame(GenClass.GameCode.GAPS);
+			Screens.HelpScreen help = host.Run(() => Menus.HelpPanel);
+			int scor = host.Run(() => Rules.GetFullGameCodeIndex(Rules.FindGameIndex(GenClass.GameCode.SCOR, false)));
+			try
+			{
+				host.Run(() => { help.SetHelpIndex(scor); Windows.OpenScreen(MainMenuScreen2.HelpScreen, null); });
+				host.Frames(2);
+				string text = host.Run(() => Field<DeckGenerator.DialogueBox.DialogueState>(help.scriptWidget, "state").Text);
+				Assert.Contains(host.Run(() => Rules.FormatGameString(GenClass.PlaceKind.GameCardTypes, scor, 0, false)), text);
+				Assert.DoesNotContain(host.Run(() => Rules.GetGameString(GenClass.PlaceKind.GameCardTypes, -1, 0)), text);
+			}
+			finally { host.Run(() => help.ResetHelpIndex()); }
+		}
+
 		// The first Twenty game offers its lesson too (TutorialPlayer.HasTutorial), and its OK starts
 		// Twenty's own steps (TutorialPlayer.SetupPlayParts): the lesson shows moves from the twenty piles.
 		[Fact]
