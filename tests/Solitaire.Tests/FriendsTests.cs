@@ -537,6 +537,25 @@ namespace Solitaire.Tests
 			finally { BackToMain(); }
 		}
 
+		// The file panel's list (FileDialog) under a root with no standard folder below it starts at the root
+		// (SetStartDir(null) called itself without end); a root cleared with null is no root (it was read).
+		[Fact]
+		public void FileDialogUnderARootWithoutStandardFoldersStartsAtIt_AndAClearedRootIsNone()
+		{
+			string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "fd-root-" + Guid.NewGuid().ToString("N"))).FullName;
+			try
+			{
+				host.Run(() =>
+				{
+					var dialog = new FileDialog(host.Launcher);
+					Assert.True(dialog.SetRootDir(root));
+					dialog.SetStartDir(null);
+					Assert.Equal(root, dialog.GetCurrentDir());
+				});
+			}
+			finally { Directory.Delete(root); }
+		}
+
 		// Two contacts with the same name and different addresses are both there when the saved list is read again.
 		[Fact]
 		public void ContactsWithTheSameNameAreBothKeptForTheNextStart()

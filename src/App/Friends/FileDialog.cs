@@ -330,7 +330,7 @@ namespace App.Friends
 
         //
         // Starting dir.
-        // If empty/null a standard folder is used
+        // If empty/null a standard folder is used (the root dir when none lies under it)
         //
         public void SetStartDir(string dir)
         {
@@ -429,7 +429,16 @@ namespace App.Friends
                     if (!found)
                     {
                         Log2.Error("Start dir < [" + this.currentDir + "] > not under root dir < [" + this.rootDir + "] >");
-                        this.SetStartDir(null);
+                        // A given dir falls back to the standard folders; when those are not under
+                        // the root either, the root itself is the start.
+                        if (StringExtensions.IsNotNullOrEmpty(dir))
+                        {
+                            this.SetStartDir(null);
+                        }
+                        else
+                        {
+                            this.currentDir = this.rootDir;
+                        }
                         return;
                     }
                 }
