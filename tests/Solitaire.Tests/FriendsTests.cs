@@ -551,6 +551,9 @@ namespace Solitaire.Tests
 					Assert.True(dialog.SetRootDir(root));
 					dialog.SetStartDir(null);
 					Assert.Equal(root, dialog.GetCurrentDir());
+					Assert.True(dialog.SetRootDir(null));
+					dialog.SetStartDir(host.Home);
+					Assert.Equal(host.Home, dialog.GetCurrentDir());
 				});
 			}
 			finally { Directory.Delete(root); }

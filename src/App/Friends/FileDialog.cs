@@ -512,7 +512,7 @@ namespace App.Friends
             }
             else
             {
-                this.rootDir = null;
+                this.rootDir = "";
                 return true;
             }
             int length = this.rootDir.Length;
