@@ -252,6 +252,21 @@ namespace Solitaire.Tests
 			}
 		}
 
+		// Tri-Peaks one click from a win: one card left on the peaks, the others on the waste, the top one
+		// next in rank to it.
+		void LayOneCardFromATriPeaksWin()
+		{
+			var R = Board.reserves;
+			Card left = R.GetGroup(0).GetCardAt(0);
+			List<Card> played = CardsOf(Board.rules).Concat(Groups(Board.fans).Concat(Groups(R)).SelectMany(CardsOf)).Where(c => c != left).ToList();
+			Card onTop = played.First(c => Math.Abs(Rank(c) - Rank(left)) == 1 || Math.Abs(Rank(c) - Rank(left)) == 12);
+			foreach (CardGroup g in Groups(Board.fans).Concat(Groups(R)))
+				Lay(g);
+			Lay(R.GetGroup(0), left.ToString().Substring(0, 2));
+			Lay(Board.rules, played.Where(c => c != onTop).Append(onTop).Select(c => c.ToString().Substring(0, 2)).ToArray());
+			rules.BuildHitCandidates();
+		}
+
 		static string[] Run(char suit, int from, int to)
 		{
 			var list = new List<string>();
@@ -500,19 +515,7 @@ namespace Solitaire.Tests
 			Assert.Equal(dealt, Position());
 
 			// One card left on the peaks, the others on the waste, the top one next in rank to it.
-			host.Run(() =>
-			{
-				Card left = R.GetGroup(0).GetCardAt(0);
-				List<Card> played = CardsOf(Board.rules).Concat(Groups(Board.fans).Concat(Groups(R)).SelectMany(CardsOf)).Where(c => c != left).ToList();
-				Card onTop = played.First(c => next(c, left));
-				string[] waste = played.Where(c => c != onTop).Append(onTop).Select(c => c.ToString().Substring(0, 2)).ToArray();
-				string last1 = left.ToString().Substring(0, 2);
-				foreach (CardGroup g in Groups(Board.fans).Concat(Groups(R)))
-					Lay(g);
-				Lay(R.GetGroup(0), last1);
-				Lay(Board.rules, waste);
-				rules.BuildHitCandidates();
-			});
+			host.Run(LayOneCardFromATriPeaksWin);
 			// The game timer rescores the board every tenth of a second of play; the winning move itself locks the board first.
 			host.Frames(10);
 			string last = Position();
@@ -550,17 +553,7 @@ namespace Solitaire.Tests
 
 			// One card left on the peaks, next in rank to the waste's top card: clicked, the game is won.
 			var R = Board.reserves;
-			host.Run(() =>
-			{
-				Card left = R.GetGroup(0).GetCardAt(0);
-				List<Card> played = CardsOf(Board.rules).Concat(Groups(Board.fans).Concat(Groups(R)).SelectMany(CardsOf)).Where(c => c != left).ToList();
-				Card onTop = played.First(c => Math.Abs(Rank(c) - Rank(left)) == 1 || Math.Abs(Rank(c) - Rank(left)) == 12);
-				foreach (CardGroup g in Groups(Board.fans).Concat(Groups(R)))
-					Lay(g);
-				Lay(R.GetGroup(0), left.ToString().Substring(0, 2));
-				Lay(Board.rules, played.Where(c => c != onTop).Append(onTop).Select(c => c.ToString().Substring(0, 2)).ToArray());
-				rules.BuildHitCandidates();
-			});
+			host.Run(LayOneCardFromATriPeaksWin);
 			host.Frames(10);
 			string last = Position();
 			Click(R.GetGroup(0));
@@ -585,14 +578,7 @@ namespace Solitaire.Tests
 					var R = Board.reserves;
 					host.Run(() =>
 					{
-						Card left = R.GetGroup(0).GetCardAt(0);
-						List<Card> played = CardsOf(Board.rules).Concat(Groups(Board.fans).Concat(Groups(R)).SelectMany(CardsOf)).Where(c => c != left).ToList();
-						Card onTop = played.First(c => Math.Abs(Rank(c) - Rank(left)) == 1 || Math.Abs(Rank(c) - Rank(left)) == 12);
-						foreach (CardGroup g in Groups(Board.fans).Concat(Groups(R)))
-							Lay(g);
-						Lay(R.GetGroup(0), left.ToString().Substring(0, 2));
-						Lay(Board.rules, played.Where(c => c != onTop).Append(onTop).Select(c => c.ToString().Substring(0, 2)).ToArray());
-						rules.BuildHitCandidates();
+						LayOneCardFromATriPeaksWin();
 						if (slow)
 						{
 							host.Session.GetUserOptions(false).GetCurrentGameOptions().GameTimeDeciSecs = 10000000;
