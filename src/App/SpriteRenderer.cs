@@ -2520,7 +2520,7 @@ namespace App
 		public void SetRotationRadians(float x, float y, float z)
 		{
 			Vector3 rot = new Vector3(x * ((float)Math.PI / 180f), y * ((float)Math.PI / 180f), z * ((float)Math.PI / 180f));
-			Matrix matrix = CreateTranslation(in rot);
+			Matrix matrix = CreateRotation(in rot);
 			SetWorld(ref matrix);
 		}
 

@@ -440,6 +440,24 @@ namespace Solitaire.Tests
 			Assert.Equal(new Microsoft.Xna.Framework.Vector2(2f, 3f), pure);
 		}
 
+		// SetRotationRadians, given degrees, turns the scene's world: 90 about Z takes the X axis onto Y.
+		[Fact]
+		public void SceneRotationTurnsTheWorldByItsAngles()
+		{
+			var x = host.Run(() =>
+			{
+				App.SpriteRenderer renderer = host.Launcher.SceneRenderer;
+				Microsoft.Xna.Framework.Matrix kept = renderer.GetWorld();
+				renderer.SetRotationRadians(0f, 0f, 90f);
+				Microsoft.Xna.Framework.Vector3 turned = Microsoft.Xna.Framework.Vector3.Transform(Microsoft.Xna.Framework.Vector3.UnitX, renderer.GetWorld());
+				renderer.SetWorld(ref kept);
+				return turned;
+			});
+			Assert.Equal(0f, x.X, 4);
+			Assert.Equal(1f, x.Y, 4);
+			Assert.Equal(0f, x.Z, 4);
+		}
+
 		// A timed emitter spawns for the time since its last call: at 10 a second, calls at 1 s and 2 s
 		// spawn 10 each.
 		[Fact]
