@@ -1432,8 +1432,8 @@ namespace App
 						// Scene text: the negative Y scale and translation by -y flip screen-style
 						// downward Y into the world's upward Y before the scene world matrix is
 						// applied.
-						Matrix transform = Matrix.Multiply(Matrix.CreateScale(pureScale.X, -pureScale.Y, 1), worldMatrix);
-						transform = Matrix.Multiply(transform, translation);
+						Matrix transform = Matrix.Multiply(Matrix.CreateScale(pureScale.X, -pureScale.Y, 1), translation);
+						transform = Matrix.Multiply(transform, worldMatrix);
 
 						renderer.SetWorld(ref transform);
 

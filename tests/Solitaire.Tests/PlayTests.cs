@@ -432,6 +432,38 @@ namespace Solitaire.Tests
 			Assert.Equal(sizes.near.Y, sizes.none.Y * 1.001f, 3);
 		}
 
+		// Scene text in a dynamic font is placed before the scene's world matrix: under a half turn about Z,
+		// text drawn right of the origin shows on its left.
+		[Fact]
+		public void SceneTextInADynamicFontIsPlacedBeforeTheWorldMatrix()
+		{
+			bool[] sides = host.Run(() =>
+			{
+				App.SpriteRenderer renderer = host.Launcher.SceneRenderer;
+				var text = new TextRenderer(host.Launcher, new TextRenderer.FontSettings(PlatformDetector.AssetsFolder + "/Fonts/NotoSansCJK.ttf") { LoadType = TextRenderer.FontSourceKind.Dynamic, FontSize = 30 });
+				text.LoadFont();
+				var px = new Microsoft.Xna.Framework.Color[200 * 200];
+				using (var target = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(host.Launcher.GraphicsDevice, 200, 200))
+				{
+					host.Launcher.GraphicsDevice.SetRenderTarget(target);
+					host.Launcher.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Black);
+					renderer.PushMatrices();
+					var ortho = Microsoft.Xna.Framework.Matrix.CreateOrthographicOffCenter(-100, 100, -100, 100, -10, 10);
+					renderer.SetView(ref ortho);
+					renderer.ResetProjection();
+					renderer.SetWorldByValue(Microsoft.Xna.Framework.Matrix.CreateRotationZ(MathF.PI));
+					text.BeginPureDrawing();
+					text.DrawTextAligned(50f, 0f, new LocalizedText("W"), false);
+					text.EndDrawing();
+					renderer.PopMatrices();
+					host.Launcher.GraphicsDevice.SetRenderTarget(null);
+					target.GetData(px);
+				}
+				return Enumerable.Range(0, px.Length).Where(i => px[i].R > 60).Select(i => i % 200 < 100).Distinct().ToArray();
+			});
+			Assert.Equal(new[] { true }, sides);
+		}
+
 		// A renderer made with a font whose scale is not 1 draws at that scale from the start.
 		[Fact]
 		public void TextMadeWithAScaledFontIsSizedByItsScale()
