@@ -617,9 +617,9 @@ namespace App
 
 		public void GetClearColourComponents(out float red, out float green, float blue)
 		{
-			red = clearColour.R * 255f;
-			green = clearColour.G * 255f;
-			blue = clearColour.B * 255f;
+			red = clearColour.R / 255f;
+			green = clearColour.G / 255f;
+			blue = clearColour.B / 255f;
 		}
 
 		/// <summary>

@@ -490,6 +490,23 @@ namespace Solitaire.Tests
 			Assert.Equal(0f, x.Z, 4);
 		}
 
+		// The clear colour's components are read back as set, from 0 to 1.
+		[Fact]
+		public void ClearColourComponentsReadBackAsSet()
+		{
+			var (red, green) = host.Run(() =>
+			{
+				App.SpriteRenderer renderer = host.Launcher.SceneRenderer;
+				ColourRGB kept = renderer.GetClearColour();
+				renderer.SetClearColour(0.2f, 0.4f, 0.6f);
+				renderer.GetClearColourComponents(out float r, out float g, 0f);
+				renderer.SetClearColour(in kept);
+				return (r, g);
+			});
+			Assert.Equal(0.2f, red, 2);
+			Assert.Equal(0.4f, green, 2);
+		}
+
 		// A timed emitter spawns for the time since its last call: at 10 a second, calls at 1 s and 2 s
 		// spawn 10 each.
 		[Fact]
