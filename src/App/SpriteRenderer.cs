@@ -615,7 +615,7 @@ namespace App
 			return XnaColourExtensions.ToColourRGB(clearColour);
 		}
 
-		public void GetClearColourComponents(out float red, out float green, float blue)
+		public void GetClearColourComponents(out float red, out float green, out float blue)
 		{
 			red = clearColour.R / 255f;
 			green = clearColour.G / 255f;

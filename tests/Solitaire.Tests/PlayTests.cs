@@ -494,17 +494,18 @@ namespace Solitaire.Tests
 		[Fact]
 		public void ClearColourComponentsReadBackAsSet()
 		{
-			var (red, green) = host.Run(() =>
+			var (red, green, blue) = host.Run(() =>
 			{
 				App.SpriteRenderer renderer = host.Launcher.SceneRenderer;
 				ColourRGB kept = renderer.GetClearColour();
 				renderer.SetClearColour(0.2f, 0.4f, 0.6f);
-				renderer.GetClearColourComponents(out float r, out float g, 0f);
+				renderer.GetClearColourComponents(out float r, out float g, out float b);
 				renderer.SetClearColour(in kept);
-				return (r, g);
+				return (r, g, b);
 			});
 			Assert.Equal(0.2f, red, 2);
 			Assert.Equal(0.4f, green, 2);
+			Assert.Equal(0.6f, blue, 2);
 		}
 
 		// A timed emitter spawns for the time since its last call: at 10 a second, calls at 1 s and 2 s
