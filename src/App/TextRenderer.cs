@@ -573,6 +573,7 @@ namespace App
 		{
 			hasScale = false;
 			scaleFactor = new Vector2(1.0f, 1.0f);
+			RecalculateRenderTransform();
 		}
 
 		/// <summary>

@@ -416,6 +416,7 @@ namespace Solitaire.Tests
 
 		// Scene text (a game's scores drawn with the scene's matrices) with no scale set is sized as with a scale
 		// just off 1: the window's size reaches it through those matrices only, not through the mouse's factor.
+		// ResetScale after a scale sizes it so again.
 		[Fact]
 		public void SceneTextWithNoScaleIsSizedAsWithAScaleOfOne()
 		{
@@ -424,12 +425,15 @@ namespace Solitaire.Tests
 				TextRenderer display = host.Session.GetDisplay();
 				Microsoft.Xna.Framework.Vector2 kept = display.GetScale();
 				Microsoft.Xna.Framework.Vector2 Pure(float scale) { display.SetScale(scale, scale); return Field<Microsoft.Xna.Framework.Vector2>(display, "pureScale"); }
-				var both = (none: Pure(1f), near: Pure(1.001f));
+				var all = (none: Pure(1f), near: Pure(1.001f), reset: Microsoft.Xna.Framework.Vector2.Zero);
+				display.ResetScale();
+				all.reset = Field<Microsoft.Xna.Framework.Vector2>(display, "pureScale");
 				display.SetScale(kept.X, kept.Y);
-				return both;
+				return all;
 			});
 			Assert.Equal(sizes.near.X, sizes.none.X * 1.001f, 3);
 			Assert.Equal(sizes.near.Y, sizes.none.Y * 1.001f, 3);
+			Assert.Equal(sizes.none, sizes.reset);
 		}
 
 		// Scene text in a dynamic font is placed before the scene's world matrix: under a half turn about Z,
