@@ -559,6 +559,34 @@ namespace Solitaire.Tests
 			finally { Directory.Delete(root); }
 		}
 
+		// A dialog rooted in Documents/Decks whose start dir is gone falls back to Documents, shorter than its
+		// root: the path shows the whole dir and the folder is listed (it threw).
+		[Fact]
+		public void FileDialogFallingBackAboveItsRootListsThatFolder()
+		{
+			string documents = Path.Combine(host.Home, "Documents"), root = Path.Combine(documents, "Decks");
+			Directory.CreateDirectory(Path.Combine(root, "Old"));
+			try
+			{
+				host.Run(() =>
+				{
+					var dialog = new FileDialog(host.Launcher);
+					Control path = new Control(Windows, "Path", null, Control.ControlKind.Button, "MWIN_TEXBUT_NONE", "", 0, 0, 200, 20);
+					Control files = new Control(Windows, "Files", null, Control.ControlKind.List, "MWIN_TEXBUT_NONE", "", 0, 0, 200, 100);
+					files.Arrange();
+					typeof(FileDialog).GetField("pathButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, path);
+					typeof(FileDialog).GetField("filesButton", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dialog, files);
+					dialog.SetRootDir(root);
+					dialog.SetStartDir(Path.Combine(root, "Old"));
+					Directory.Delete(Path.Combine(root, "Old"));
+					dialog.Reload();
+					Assert.Equal(documents, dialog.GetCurrentDir());
+					Assert.Equal(documents, path.GetText());
+				});
+			}
+			finally { Directory.Delete(root, true); }
+		}
+
 		// Two contacts with the same name and different addresses are both there when the saved list is read again.
 		[Fact]
 		public void ContactsWithTheSameNameAreBothKeptForTheNextStart()

@@ -1063,7 +1063,7 @@ namespace App.Friends
                 else if (StringExtensions.IsNotNullOrEmpty(this.rootDir))
                 {
                     int rootLength = this.rootDir.Length;
-                    if (StringExtensions.EqualsNullSafe(this.currentDir.Substring(0, rootLength), this.rootDir.Substring(0, rootLength)))
+                    if (rootLength <= this.currentDir.Length && StringExtensions.EqualsNullSafe(this.currentDir.Substring(0, rootLength), this.rootDir.Substring(0, rootLength)))
                     {
                         if (rootLength < this.currentDir.Length)
                         {
