@@ -924,6 +924,8 @@ namespace DeckGenerator
 					}
 				}
 
+				BeginHorzMarkValues();
+
 				if(IsDateMode())     // Is time series
 				{
 					if(series.Data != null)
@@ -992,6 +994,8 @@ namespace DeckGenerator
 						}
 					}
 				}
+
+				EndHorzMarkValues(true);
 			}
 
 			vertScaleMin = savedScaleMin;

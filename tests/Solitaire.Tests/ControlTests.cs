@@ -288,6 +288,23 @@ namespace Solitaire.Tests
 			}));
 		}
 
+		// A point series with uneven x gaps keeps the value of each point.
+		[Fact]
+		public void GraphKeepsEveryPointOfAnUnevenSeries()
+		{
+			Assert.Equal(new decimal[] { 10, 20, 30 }, GraphValues(0, 2, 3));
+		}
+
+		// The values a new graph holds after one point per x (y = 10, 20, ...) is added.
+		decimal[] GraphValues(params int[] xs) => host.Run(() =>
+		{
+			var graph = new DeckGenerator.GraphControl(Windows, "Graph", null, "", 0, 0, 200, 100);
+			graph.AddSeries();
+			for (int i = 0; i < xs.Length; i++)
+				graph.AddPoint(0, xs[i], 10 * (i + 1), i == xs.Length - 1);
+			return graph.AllSeries[0].PointValues.Where(v => v.Value.HasValue).Select(v => v.Value.Value).ToArray();
+		});
+
 		// Ctrl+A in a text box with selection on selects every line.
 		[Fact]
 		public void CtrlAInATextBoxSelectsEveryLine()
