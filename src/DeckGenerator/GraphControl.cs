@@ -903,10 +903,11 @@ namespace DeckGenerator
 				// Group values into buckets by matching mark values
 				if(smallestGap <= 0) smallestGap = 1;
 
-				// The bucket count is the span divided by the smallest positive gap, truncated.
-				// Example: x from 0 to 10 with gaps of 2 and 3 gives 10/2 = 5 buckets. When every
-				// x is the same, smallestGap is forced to 1 and the count is 0.
-				int bucketCount = (int)((horzMax - horzMin) / smallestGap);
+				// The bucket count is the span divided by the smallest positive gap, truncated, plus
+				// one, as the marks include both ends. Example: x from 0 to 10 with gaps of 2 and 3
+				// gives 10/2 + 1 = 6 buckets, at 0, 2, ... 10. When every x is the same, smallestGap
+				// is forced to 1 and the count is 1.
+				int bucketCount = (int)((horzMax - horzMin) / smallestGap) + 1;
 
 				if(keepMarks != true)
 				{

@@ -293,6 +293,7 @@ namespace Solitaire.Tests
 		public void GraphKeepsEveryPointOfAnUnevenSeries()
 		{
 			Assert.Equal(new decimal[] { 10, 20, 30 }, GraphValues(0, 2, 3));
+			Assert.Equal(new decimal[] { 10, 20, 30, 40, 50 }, GraphValues(0, 1, 2, 3, 5));
 		}
 
 		// The values a new graph holds after one point per x (y = 10, 20, ...) is added.
