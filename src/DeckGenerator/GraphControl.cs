@@ -1677,12 +1677,14 @@ namespace DeckGenerator
 							top -= step;
 						}
 						top = vertMax - top;  // round down to even from right
-						// Decimal % keeps the sign of the dividend, so a negative vertMin moves
-						// toward zero and ends above vertMin. Example: vertMin -13, step 10 gives
-						// -13 - (-3) = -10.
-						vertScaleMin = vertMin - (vertMin % step);   // round down to even from left
+						// Decimal % keeps the sign of the dividend, so step is added before a
+						// second % to make the remainder non-negative, and a negative vertMin
+						// rounds down as well. Example: vertMin -13, step 10 gives -13 - 7 = -20.
+						vertScaleMin = vertMin - ((vertMin % step + step) % step);   // round down to even from left
 
-						decimal bottom = vertScaleMin;
+						// The loop only reduces a positive minimum; a negative one is its own
+						// bottom, so the labels from it still reach top.
+						decimal bottom = Math.Max(vertScaleMin, 0);
 						while(bottom > step)
 						{
 							bottom -= step;

@@ -296,6 +296,25 @@ namespace Solitaire.Tests
 			Assert.Equal(new decimal[] { 10, 20, 30, 40, 50 }, GraphValues(0, 1, 2, 3, 5));
 		}
 
+		// The vertical labels of a graph start at or below its lowest value and reach its highest.
+		[Fact]
+		public void GraphLabelsSpanANegativeRange()
+		{
+			string[] labels = GraphLabels(-13, 47);
+			Assert.Equal("-20", labels[0]);
+			Assert.Contains("40", labels);
+			Assert.Contains("5", GraphLabels(-5, 5));
+		}
+
+		string[] GraphLabels(decimal min, decimal max) => host.Run(() =>
+		{
+			var graph = new DeckGenerator.GraphControl(Windows, "Graph", null, "", 0, 0, 200, 100);
+			graph.SetVertAxis(new DeckGenerator.GraphControl.AxisOptions { showLabels = true });
+			graph.SetScale(0, 10, 5, min, max);
+			var labels = (Array)typeof(DeckGenerator.GraphControl).GetField("vertLabels", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
+			return labels.Cast<object>().Select(l => l.ToString().Split(':')[0]).ToArray();
+		});
+
 		// The values a new graph holds after one point per x (y = 10, 20, ...) is added.
 		decimal[] GraphValues(params int[] xs) => host.Run(() =>
 		{
