@@ -780,8 +780,11 @@ namespace DeckGenerator
 				textArea.H -= horizontalBar.Bounds.H;
 			}
 			ComputeVisibleLineCount();
-			// Every layout pass resets horizontal scrolling to the first character.
-			horizontalScroll.SetValue(0f);
+			// Without a horizontal bar, horizontal scrolling returns to the first character; with
+			// one, it stays where the bar holds it.
+			if (!horizontalBarOn) {
+				horizontalScroll.SetValue(0f);
+			}
 
 			// On phones and tablets the swipe animator scrolls between 0 and the last line that
 			// can be at the top. It is disabled when there are no lines or none fit.

@@ -338,6 +338,21 @@ namespace Solitaire.Tests
 			Assert.Equal(new[] { "one", "two", "three" }, host.Run(() => box.GetSelectedLines()));
 		}
 
+		// A text box scrolled across keeps that place when it is scrolled down.
+		[Fact]
+		public void TextBoxKeepsItsHorizontalScrollWhenScrolledDown()
+		{
+			var F = BindingFlags.NonPublic | BindingFlags.Instance;
+			Assert.Equal(5f, host.Run(() =>
+			{
+				var box = new DeckGenerator.MultiLineTextBox(Windows, "Lines", null, "MWIN_TEXBUT_NONE", 0, 0, 200, 100);
+				box.SetText(string.Join("\n", Enumerable.Range(0, 20).Select(i => new string('x', 80))));
+				((Slider)typeof(DeckGenerator.MultiLineTextBox).GetField("horizontalBar", F).GetValue(box)).SetValue(5, false);
+				box.ScrollToLine(3);
+				return ((FloatHolder)typeof(DeckGenerator.MultiLineTextBox).GetField("horizontalScroll", F).GetValue(box)).GetValue();
+			}));
+		}
+
 		[Fact]
 		public void TableScrollsAndSelectsARow()
 		{
