@@ -804,6 +804,9 @@ namespace Core
 			}
 			else
 			{
+				// As for the default and none textures, a custom skin is released first.
+				this.UnloadPrimaryTextures();
+				this.HasCustomSkin = false;
 				// The name is stored even when no index is found, so PrimaryTextureName can report
 				// an id that did not resolve.
 				this.textureNameA = id;

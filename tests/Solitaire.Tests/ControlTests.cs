@@ -526,12 +526,21 @@ namespace Solitaire.Tests
 			Control back = host.Run(() => (Control)typeof(Window).GetMethod("GetHideButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page.MainWindow, null));
 			Dimension b = host.Run(() => back.GetScreenBounds());
 			// The button and twice its width of the bar left of it: the bar's grey is the ground, the button a lighter grey.
-			int lit = host.Shot(px =>
+			// The pixels of that area that `counted` picks, given the ground and the pixel.
+			int Count(Func<Microsoft.Xna.Framework.Color, Microsoft.Xna.Framework.Color, bool> counted) => host.Shot(px =>
 			{
 				var ground = px.GroupBy(c => c.PackedValue).OrderByDescending(g => g.Count()).First().First();
-				return px.Count(c => Math.Abs(c.R - ground.R) + Math.Abs(c.G - ground.G) + Math.Abs(c.B - ground.B) > 24);
+				return px.Count(c => counted(ground, c));
 			}, new Dimension(b.X - b.W * 2, b.Y + b.H / 4, b.W * 3, b.H / 2))[0];
+			int lit = Count((ground, c) => Math.Abs(c.R - ground.R) + Math.Abs(c.G - ground.G) + Math.Abs(c.B - ground.B) > 24);
 			Assert.True(lit > b.W * b.H / 4, "The Back button is not drawn.");
+			// A custom skin (a blank image, drawn black) given to it is dropped when the window sets its named texture
+			// again: the button is not drawn dark.
+			Func<Microsoft.Xna.Framework.Color, Microsoft.Xna.Framework.Color, bool> darker = (ground, c) => c.R + c.G + c.B + 24 < ground.R + ground.G + ground.B;
+			int dark = Count(darker);
+			Assert.True(host.Run(() => (bool)typeof(Control).GetMethod("SetTextureNamed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(back, new object[] { "Assets/Cards/Letters/Blank.png" })));
+			host.Run(() => typeof(Window).GetMethod("SetHideTexture", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page.MainWindow, new object[] { page.MainWindow.Options.HideTexture }));
+			Assert.Equal(dark, Count(darker));
 			CloseOptions(page);
 		}
 
