@@ -4164,8 +4164,10 @@ namespace Core
                 // screen stays put but keeps the drag active.
                 if (newX >= 0 && newX + ScreenBounds.W <= screenWidth && newY >= 0 && newY + ScreenBounds.H <= screenHeight)
                 {
-                    // Dragging moves only the screen bounds; Bounds is not updated. A later
-                    // SetBounds or SetPosition returns the window to its last Bounds.
+                    // Bounds follows by the same move in layout units (SetPosition's scaling
+                    // undone), so a later SetBounds or SetPosition keeps the dragged place.
+                    Bounds.X += (newX - ScreenBounds.X) / (UsesScaling == true ? Host.Desktop.pointScaleX : 1);
+                    Bounds.Y += (newY - ScreenBounds.Y) / (UsesScaling == true ? Host.Desktop.pointScaleY : 1);
                     ScreenBounds.X = newX;
                     ScreenBounds.Y = newY;
 

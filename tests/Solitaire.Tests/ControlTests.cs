@@ -544,6 +544,42 @@ namespace Solitaire.Tests
 			CloseOptions(page);
 		}
 
+		// A window dragged (the contact window, set to drag by its whole area) keeps its new place when the
+		// windows are laid out again, as a change of language lays them out.
+		[Fact]
+		public void DraggedWindowKeepsItsPlaceWhenLaidOutAgain()
+		{
+			host.AtMain();
+			host.Run(() => Windows.OpenScreen(ContactsNavigator.ContactsEditRequest, null));
+			host.Frames(2);
+			Window window = host.Run(() => ((Screens.ContactEditScreen)typeof(ContactsNavigator).GetField("m_editScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Menus.GetMessagePanel())).MainWindow);
+			MethodInfo dragMode = typeof(Window).GetMethod("SetDragMode", BindingFlags.NonPublic | BindingFlags.Instance);
+			try
+			{
+				host.Run(() => dragMode.Invoke(window, new object[] { Window.DragMode.WholeWindow }));
+				Dimension b = host.Run(() => window.ScreenBounds);
+				Microsoft.Xna.Framework.Vector2 s = Scale();
+				float x = b.X + 20, y = b.Y + b.H * 0.6f;
+				PointAt(x, y);
+				Mouse("OnMouseButton", (byte)0, true, x / s.X, y / s.Y);
+				host.Frames(1);
+				PointAt(x + 40, y + 30);
+				Mouse("OnMouseButton", (byte)0, false, (x + 40) / s.X, (y + 30) / s.Y);
+				host.Frames(2);
+				host.Run(() => Windows.RefreshLayout());
+				Dimension moved = host.Run(() => window.ScreenBounds);
+				Assert.Equal(b.X + 40, moved.X, 1);
+				Assert.Equal(b.Y + 30, moved.Y, 1);
+			}
+			finally
+			{
+				host.Run(() => dragMode.Invoke(window, new object[] { Window.DragMode.TitleBar }));
+				host.Run(() => Windows.GoBack());
+				host.Frames(2);
+			}
+			Assert.Equal(MainMenuScreen2.MainScreen, host.CurrentScreen());
+		}
+
 		// A choice in arrow mode whose entries come from a text key shows the chosen entry alone,
 		// not a second entry under it.
 		[Fact]
