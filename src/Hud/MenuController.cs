@@ -709,10 +709,6 @@ namespace Hud
 
         public void ChooseSet()
         {
-            game.GetScreens(false).NextState().GetController(false);
-            game.GetTimeTracker().Pause();
-
-
             #region Mobile.
 
             if (PlatformDetector.IsPhoneOrTablet()) { return; }
@@ -734,6 +730,9 @@ namespace Hud
             {
                 return;
             }
+
+            game.GetScreens(false).NextState().GetController(false);
+            game.GetTimeTracker().Pause();
 
             this.ShowPanel(OptionsMenu.EditKey);
 

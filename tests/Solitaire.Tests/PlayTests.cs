@@ -341,7 +341,7 @@ namespace Solitaire.Tests
 		}
 
 		// Jobs 9 and 17: the in-game bar's new deal, restart, pause and main menu buttons, and the keys
-		// Ctrl+N, P, R and Esc.
+		// Ctrl+N, P, R, Shift+B and Esc.
 		[Fact]
 		public void InGameBarAndKeys_NewDealRestartPauseHelpAndBackToMenu()
 		{
@@ -388,6 +388,12 @@ namespace Solitaire.Tests
 			Assert.Equal(MainMenuScreen2.HelpScreen, Top());
 			host.Key(VirtualKey.Escape);
 			host.Frames(2);
+
+			// Shift+B with no card set to edit (a new player's set is below 9) opens nothing, and the clock runs on.
+			Hold(Keys.LeftShift, true);
+			host.Key(VirtualKey.KeyB);
+			Hold(Keys.LeftShift, false);
+			Assert.False(host.Run(() => host.Session.GetTimeTracker().IsPaused()), "Shift+B paused the game with no panel shown.");
 
 			host.Click(OpenBar().MainButton);
 			Settle();
