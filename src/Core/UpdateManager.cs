@@ -187,6 +187,12 @@ namespace Core
                     }
                     return;
                 }
+                if (UpdateManager.downloadState != 2)
+                {
+                    // Cancelled: the transfer ran on to its end, but its file is not kept.
+                    Hud.DataFile.DeleteFile(PartFilePathValue, true);
+                    return;
+                }
                 if (App.StringExtensions.IsNullOrEmpty(UpdateManager.downloadFileName) == true)
                 {
                     Hud.DataFile.DeleteFile(PartFilePathValue, true);
@@ -800,6 +806,10 @@ namespace Core
         private static void CancelDownload()
         {
             errorMessage = "The download was cancelled.";
+            if (downloadState == 2)
+            {
+                downloadState = 3;
+            }
             if (progressWindow != null)
             {
                 progressWindow.StopModal();

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using App;
 using App.Friends;
 using Core;
@@ -11,7 +14,7 @@ namespace Solitaire.Tests
 {
 	/// <summary>
 	/// The start: the program's own self-test run as a user would start it, and the update
-	/// check a start makes.
+	/// check a start makes, with the download of an update.
 	/// </summary>
 	public class PublishTestRun
 	{
@@ -98,6 +101,50 @@ namespace Solitaire.Tests
 			host.Run(() => host.Session.GetWindows(false).EndPopup(MessageWindowManager.PopupResult.None));
 			host.Frames(2);
 			host.AtMain();
+		}
+
+		// Cancel in the update's download window (UpdateManager.CancelDownload) while the file is on its way from
+		// the server: the transfer runs to its end, but no file is put in place and the download stays cancelled.
+		[Fact]
+		public void CancelledUpdateDownloadPutsNoFileInPlace()
+		{
+			const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
+			FieldInfo Field(string name) => typeof(UpdateManager).GetField(name, Hidden);
+			var port = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			port.Start();
+			string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)port.LocalEndpoint).Port + "/";
+			port.Stop();
+			var server = new System.Net.HttpListener();
+			server.Prefixes.Add(url);
+			server.Start();
+			var cancelled = new ManualResetEventSlim();
+			var served = Task.Run(() =>
+			{
+				var c = server.GetContext();
+				cancelled.Wait(10000);
+				c.Response.OutputStream.Write(new byte[600000]);
+				c.Response.Close();
+			});
+			string part = null;
+			try
+			{
+				Field("downloadLink").SetValue(null, url + "Solitaire.zip");
+				Field("downloadFileName").SetValue(null, "Solitaire.zip");
+				Field("downloadState").SetValue(null, 0);
+				Assert.True((bool)typeof(UpdateManager).GetMethod("ProcessDownload", Hidden).Invoke(null, null));
+				part = (string)Field("partFilePath").GetValue(null);
+				typeof(UpdateManager).GetMethod("CancelDownload", Hidden).Invoke(null, null);
+				cancelled.Set();
+				served.Wait(10000);
+				for (int i = 0; i < 100 && File.Exists(part); i++) Thread.Sleep(100);
+				Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(part), "Solitaire.zip")), "The cancelled download was put in place.");
+				Assert.Equal(3, Field("downloadState").GetValue(null));
+			}
+			finally
+			{
+				server.Stop();
+				if (part != null) File.Delete(Path.Combine(Path.GetDirectoryName(part), "Solitaire.zip"));
+			}
 		}
 	}
 }
