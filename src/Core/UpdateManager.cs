@@ -858,8 +858,7 @@ namespace Core
                 Hud.DataFile.DeleteFile(handler.PartFilePathValue, true);
             }
 
-            Hud.WebHelper.DownloadFile(downloadLink, handler.PartFilePathValue, new Hud.WebHelper.DownloadProgressCallback(handler.OnProgress), new Hud.WebHelper.DownloadCompletedCallback(handler.OnFinished), 512000L, 1800.0);
-            return true;
+            return Hud.WebHelper.DownloadFile(downloadLink, handler.PartFilePathValue, new Hud.WebHelper.DownloadProgressCallback(handler.OnProgress), new Hud.WebHelper.DownloadCompletedCallback(handler.OnFinished), 512000L, 1800.0);
         }
     }
 }

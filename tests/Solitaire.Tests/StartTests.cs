@@ -104,9 +104,10 @@ namespace Solitaire.Tests
 		}
 
 		// Cancel in the update's download window (UpdateManager.CancelDownload) while the file is on its way from
-		// the server: the transfer runs to its end, but no file is put in place and the download stays cancelled.
+		// the server: the transfer runs to its end, but no file is put in place and the download stays cancelled. A
+		// download that cannot start ends at once.
 		[Fact]
-		public void CancelledUpdateDownloadPutsNoFileInPlace()
+		public void CancelledUpdateDownloadPutsNoFileInPlace_AndOneThatCannotStartEnds()
 		{
 			const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
 			FieldInfo Field(string name) => typeof(UpdateManager).GetField(name, Hidden);
@@ -139,6 +140,12 @@ namespace Solitaire.Tests
 				for (int i = 0; i < 100 && File.Exists(part); i++) Thread.Sleep(100);
 				Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(part), "Solitaire.zip")), "The cancelled download was put in place.");
 				Assert.Equal(3, Field("downloadState").GetValue(null));
+
+				// A link that is no web address never starts: the download ends as not started (4), not left in progress.
+				Field("downloadLink").SetValue(null, "Solitaire.zip");
+				Field("downloadState").SetValue(null, 0);
+				Assert.False((bool)typeof(UpdateManager).GetMethod("ProcessDownload", Hidden).Invoke(null, null));
+				Assert.Equal(4, Field("downloadState").GetValue(null));
 			}
 			finally
 			{
