@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using App;
 using App.Friends;
 using Core;
@@ -615,7 +616,7 @@ namespace Screens
                     // The window height is fitted to its buttons plus 20, then clamped so the
                     // bottom stays at or above 480. For example, Y=100 and a button extent of 420
                     // would give a bottom of 540, so H becomes 380.
-                    float hei = window.GetMaxButtonX();
+                    float hei = window.Groups.SelectMany(page => page.Buttons).Where(button => button.IsShown()).Select(button => button.GetBottom()).DefaultIfEmpty(0f).Max();
 
                     Dimension posSiz = window.GetBounds();
                     posSiz.H = hei + 20f;
